@@ -1,0 +1,584 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Collections;
+using Infragistics.Web.UI;
+using Infragistics.Web.UI.NavigationControls;
+using Infragistics.Web.UI.GridControls;
+using Infragistics.Web.UI.ListControls;
+using Infragistics.Web.UI.LayoutControls;
+
+public partial class Admin_LibReqClass:System.Web.UI.Page
+{
+	/// <summary>
+	/// Request-class list last bound by UpdateList; the delete handler reads it to fill the
+	/// alternatives, so it must be bound before click handlers run.
+	/// </summary>
+	public DataSet ds;
+	/// <summary>
+	/// Excluded request-type names for the current class, rebuilt when the types dialog opens and
+	/// read while the tree is built.
+	/// </summary>
+	public Hashtable htTypeClass;
+	public int nRequest = 0;
+
+	/// <summary>
+	/// The list is rebound on every request, postbacks too, so ds is set before the event handlers
+	/// run.
+	/// </summary>
+	protected void Page_Load(object sender, EventArgs e)
+	{		
+	    LayUtil.CheckLoginAdmin(Session, Response);
+	    UpdateList();	    
+	
+		if (!IsPostBack)
+		{
+			InitCtrl();		
+			HideDialog();			
+		}		
+	}
+	
+	void UpdateList()
+	{
+		dgRequestClass.ClearDataSource();   
+        // Column 0 holds the class name and column 1 its display text.
+        ds	= LibReqClassBR.GetReqClassList();         
+        dgRequestClass.DataSource = ds;  
+        dgRequestClass.DataBind();
+    }
+    
+    
+    protected override void OnInit(System.EventArgs e)
+    {
+        base.OnInit(e);
+
+        dgRequestClass.InitializeRow += new Infragistics.Web.UI.GridControls.InitializeRowEventHandler(dg_InitializeRow);
+    
+    }
+    
+    /// <summary>
+    /// Font setting covers the whole form and repeats for each grid row.
+    /// </summary>
+    void dg_InitializeRow(object sender, RowEventArgs e)
+    {
+        LayUtil.SetFont(form1, Application);
+    }
+	
+	/// <summary>
+	/// First-load only; captions take the configured application terms.
+	/// </summary>
+	void InitCtrl()
+	{
+		
+		//always set back to string for multilingual
+		lbTTL.Text = "Manage " + Application["apprequestterm"].ToString() + " Class";		
+		lbAdd2NewEndUser.Text = "Add To New " + Application["appenduserterm"].ToString();		
+		lbAdd2NewUser.Text = "Add To New " + Application["appuserterm"].ToString();		
+		lbClose.Text = "Close " + Application["apprequestterm"].ToString() + " when " + Application["appactionterm"].ToString() + "s Complete";
+
+		lbFrmGen.Text = "Dynamic Form Generator";
+
+		((FieldCaption)dgRequestClass.Columns[(2)].Header).Text = Application["apprequesttypeterm"].ToString();
+
+		((LayoutHeader)dialogInfo.Header).CaptionText = Application["apprequestterm"].ToString() + " Class Properties";				
+		((LayoutHeader)dialogRequestTypes.Header).CaptionText = Application["apprequesttypeterm"].ToString();		
+		((LayoutHeader)dialogReqSelClass.Header).CaptionText = "Select Alternative " + Application["apprequestterm"] + " Class";
+
+		lbBeforeDel.Text = "The " + Application["apprequestterm"] + " Class is against " + Application["apprequestterm"] + "s or Templates";		
+		lbBeforeDel2.Text = "You may delete the " + Application["apprequestterm"] + " Class if you opt to switch those requests using it to";		
+		lblCForms.Text = "Create Forms";
+		lblAnal.Text = "Analyst";
+		lblEuser.Text = "End User";
+		lblSpawn.Text = "Spawn";
+
+		Control d = dgRequestClass.EmptyRowsTemplateContainer.FindControl("LabelNoRecord");
+		if (d != null )
+		{
+			Label lc = (Label)d;
+			lc.Text = "No " + Application["apprequestterm"] + " Class";
+		}
+
+		LayUtil.SetFont(form1, Application);
+	}
+
+	/// <summary>
+	/// The class comes from the hidden box set when the row was opened.
+	/// </summary>
+	protected void btnDeleteClass_Clicked(object sender, ImageClickEventArgs e)
+	{
+		string strClass=textCurrClassH.Text;
+
+		// The default class is never deleted; a notice opens in place of the confirm dialog.
+		if (strClass == "(Default)")
+		{
+			dialogConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+			dialogDefNot.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
+			return;
+		}
+
+		nRequest = LibReqClassBR.GetClassRequestCount(strClass);
+		// An unused class is deleted at once; a used one needs a target class for its requests.
+		if (nRequest == 0)
+		{
+			LibReqClassBR.DeleteClass(strClass);		
+			dialogConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+
+			UpdateList();
+		}
+		else
+		{
+			listRequestClass.Items.Clear();			
+			// Lists every other class as a possible target, from the list bound during this
+			// request.
+			foreach ( DataRow dr in ds.Tables[0].Rows)
+			{		
+
+				string strTmp=dr[0].ToString();
+				if ( strTmp != strClass)
+				{
+					DropDownItem item = new DropDownItem(dr[1].ToString());			
+					item.Value = dr[0].ToString();
+					listRequestClass.Items.Add(item);
+				}
+			}
+			// If no other class exists the list stays empty and the replace step exits without
+			// deleting.
+			if (listRequestClass.Items.Count > 0)
+			{				
+				listRequestClass.SelectedItemIndex = 0;
+			}
+			dialogConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+			dialogReqSelClass.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
+		}
+	}
+	
+	protected void btnReplaceDelete_Click(object sender, ImageClickEventArgs e)
+	{		
+		// Nothing is deleted until a target class is chosen.
+		if ( listRequestClass.SelectedValue == "")
+		{
+			return;
+		}
+		string strnewClass = listRequestClass.SelectedValue;
+		string strClass=textCurrClassH.Text;
+		LibReqClassBR.DeleteClass( strClass, strnewClass);
+
+		UpdatePage();
+	}
+	
+	/// <summary>
+	/// Enabling the form generator turns on "only show dynamic form" and clears analyst and spawn;
+	/// disabling it hides and clears that option.
+	/// </summary>
+	protected void chk_OnChkFrmChange(Object sender, EventArgs e)
+	{
+		if (chkFrmGen.Checked)
+		{
+			lblOnlyFrm.Text = "Only Show Dynamic Form";
+			lblOnlyFrm.Visible = true;
+			chkOnlyFrm.Visible = true;
+			chkOnlyFrm.Checked = true;
+			chkAnal.Checked = false;
+			chkSpawn.Checked = false;
+		}
+		if (chkFrmGen.Checked == false)
+		{	
+			chkFrmGen.Checked = false;		
+			lblOnlyFrm.Visible = false;
+			chkOnlyFrm.Visible = false;		
+			chkOnlyFrm.Checked = false;
+		}
+	}
+
+	protected void btnEditPre_Clicked(object sender, EventArgs e)
+	{
+		LinkButton LinkDel = (LinkButton)sender;
+    	string strClass = LinkDel.CommandArgument;	
+    	// Remembers the edited class for the update, delete and types actions.
+    	textCurrClassH.Text = strClass;
+    	
+		DataSet DS = LibReqClassDA.GetReqClass(strClass);
+				
+		// For a class with no row the dialog does not open.
+		if (DS == null ||DS.Tables.Count == 0 || DS.Tables[0].Rows.Count == 0)
+		{
+			return;
+		}
+    	
+    	
+    	textClass.Text = strClass;
+		// The default class cannot be renamed; its name box is made read-only.
+		if (strClass == "(Default)")
+		{
+			textClass.ReadOnly = true;
+		}
+		textDesc.Text = DS.Tables[0].Rows[0]["sys_requestclass_desc"].ToString();
+		txtRplEmail.Text = DS.Tables[0].Rows[0]["sys_replyemail"].ToString();
+    	
+    	
+		if (DS.Tables[0].Rows[0]["sys_requestclass_newuser"].ToString() == "1")
+		{
+			chkNewUser.Checked = true;
+		}
+		else
+		{
+			chkNewUser.Checked = false;	
+		}
+		
+		if (DS.Tables[0].Rows[0]["sys_requestclass_neweuser"].ToString() == "1")
+		{
+			chkNewEndUser.Checked = true;
+		}
+		else
+		{
+			chkNewEndUser.Checked = false;	
+		}
+		if (DS.Tables[0].Rows[0]["sys_requestclass_closeontaskscomplete"].ToString() == "1")
+		{
+			chkComplete.Checked = true;
+		}
+		else
+		{
+			chkComplete.Checked = false;	
+		}
+
+		if (DS.Tables[0].Rows[0]["sys_formgenerator"].ToString() == "1")
+		{
+			chkFrmGen.Checked = true;
+			lblOnlyFrm.Text = "Only Show Dynamic Form";
+			lblOnlyFrm.Visible = true;
+			chkOnlyFrm.Visible = true;
+		}
+		else
+		{
+			chkFrmGen.Checked = false;	
+			chkOnlyFrm.Checked = false;					
+		}
+
+		// Read apart from the form-generator flag, so it can show as set while that flag is off.
+		if (DS.Tables[0].Rows[0]["sys_allrequestclass"].ToString() == "1")
+		{
+			chkOnlyFrm.Checked = true;
+			lblOnlyFrm.Text = "Only Show Dynamic Form";
+			lblOnlyFrm.Visible = true;
+			chkOnlyFrm.Visible = true;
+		}
+
+		if (DS.Tables[0].Rows[0]["sys_requestanalclass"].ToString() == "1")
+		{
+			chkAnal.Checked = true;
+		}
+		else
+		{
+			chkAnal.Checked = false;	
+		}
+		if (DS.Tables[0].Rows[0]["sys_requesteuserclass"].ToString() == "1")
+		{
+			chkEuser.Checked = true;
+		}
+		else
+		{
+			chkEuser.Checked = false;	
+		}
+		if (DS.Tables[0].Rows[0]["sys_requestspawnclass"].ToString() == "1")
+		{
+			chkSpawn.Checked = true;
+		}
+		else
+		{
+			chkSpawn.Checked = false;	
+		}
+		 dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
+	}
+	
+	/// <summary>
+	/// The hidden box selects the mode: empty inserts, a changed name renames, the same name
+	/// updates in place.
+	/// </summary>
+	protected void btnUpdate_Click(object sender, ImageClickEventArgs e)
+	{
+		string strCurrClass = textCurrClassH.Text;
+		string strClass = textClass.Text;
+		string strDesc = textDesc.Text;
+		string strReplyEmail = txtRplEmail.Text;
+		int nAddNewUser = 0;
+		int nAddNewEndUser = 0;
+		int nCompleteClosed = 0;
+		int nForm = 0;
+		// Analyst, end user and spawn start on and are cleared when unchecked; the other flags
+		// start off.
+		int nAnal = 1;
+		int nEuser = 1;
+		int nSpawn = 1;
+		int nAllRequestClass=0;
+					
+		// Parentheses are dropped before validating so "(Default)" is accepted.
+		if (LayUtil.IsValidName(strClass.Replace("(","").Replace(")","")) == false)
+		{
+			dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+			ShowMsg("Name can only consist of Characters and Numbers.");
+			return;
+		}
+			
+		if (chkNewUser.Checked)
+		{
+			nAddNewUser = 1;
+		}
+
+		if (chkNewEndUser.Checked)
+		{
+			nAddNewEndUser = 1;
+		}
+
+		if (chkComplete.Checked)
+		{
+			nCompleteClosed = 1;
+		}
+
+		if (chkFrmGen.Checked)
+		{
+			nForm = 1;
+		}
+
+		if (chkOnlyFrm.Checked)
+		{
+			nAllRequestClass = 1;
+		}
+		if (chkAnal.Checked == false)
+		{
+			nAnal = 0;
+		}
+		if (chkEuser.Checked == false)
+		{
+			nEuser = 0;
+		}
+		if (chkSpawn.Checked == false)
+		{
+			nSpawn = 0;
+		}
+
+
+		// A new or renamed class may not take an existing name; the error shows and nothing is
+		// saved.
+		if (strCurrClass == "")
+		{
+			if (LibReqClassBR.ReqClassExist(strClass))
+			{			
+				lbErrorMsg.Text = Application["apprequestterm"] + "Class '" + strClass + "' already exists!";
+				return;
+			}
+			LibReqClassBR.InsertClass(strClass, strDesc, nAddNewUser, nAddNewEndUser,nCompleteClosed,nAnal, nEuser, nSpawn, nForm, nAllRequestClass,  strReplyEmail);
+		}
+		else if ( strCurrClass != strClass)
+		{			
+			if (LibReqClassBR.ReqClassExist(strClass))
+			{			
+				lbErrorMsg.Text = Application["apprequestterm"] + "Class '" + strClass + "' already exists!";
+				return;
+			}
+			LibReqClassBR.UpdateClassChangeClass(strCurrClass, strClass, strDesc, nAddNewUser, nAddNewEndUser,nCompleteClosed, nAnal, nEuser, nSpawn, nForm, nAllRequestClass, strReplyEmail);
+		}
+		else
+		{						
+			LibReqClassBR.UpdateClassSameClass( strClass, strDesc, nAddNewUser, nAddNewEndUser,nCompleteClosed, nAnal, nEuser, nSpawn, nForm, nAllRequestClass,  strReplyEmail);
+
+		}
+		
+		dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+		UpdateList();
+	}
+	protected void btnClassRequestTypes_Click(object sender, ImageClickEventArgs e)
+	{
+		ImageButton LinkDel = (ImageButton)sender;		
+    	string strClass = LinkDel.CommandArgument;	
+    	textCurrClassH.Text = strClass;
+    	    	
+    	DataSet DS = LibReqClassBR.GetRequestTypeExclude(strClass);
+    	htTypeClass = new Hashtable();
+		foreach(DataRow dr in DS.Tables[0].Rows)
+		{
+			htTypeClass.Add(dr[0].ToString(), dr[1].ToString());
+		}	
+		LoadClassTypesTree();
+
+		dialogRequestTypes.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
+	}
+
+	/// <summary>
+	/// Builds the checkbox tree from the top-level request types down.
+	/// </summary>
+	void LoadClassTypesTree()
+	{
+		treeRequestTypes.Nodes.Clear();
+		DataSet DS = LibReqClassBR.GetRequestTypeNodes("");
+
+		foreach(DataRow dr in DS.Tables[0].Rows)
+		{
+
+			DataTreeNode pNode = new DataTreeNode();
+			pNode.Text = dr[0].ToString();
+			treeRequestTypes.Nodes.Add(pNode);
+			LoadSubTree(pNode.Text, pNode, false);
+		}
+		
+	}
+
+	/// <summary>
+	/// Returns 0 unchecked, 1 mixed, 2 checked and sets the node to match; an excluded type forces
+	/// its subtree unchecked through bClear.
+	/// </summary>
+	int LoadSubTree(string strParent, DataTreeNode pNode, bool bClear)
+	{
+		int nMixed=1;//0:all unchecked, 1:Mixed, 2:all checked
+		bool bHaveChecked = false;
+		bool bHaveUnchecked = false;
+		bool bHaveMixedNode = false;
+		
+		if (htTypeClass.ContainsKey(strParent) == true)
+		{
+			bClear = true;
+		}
+		
+		DataSet DS = LibReqClassBR.GetRequestTypeNodes(strParent);
+		foreach(DataRow dr in DS.Tables[0].Rows)
+		{
+			DataTreeNode node = new DataTreeNode();		
+			string strNodeFull=dr[0].ToString();
+			// Child names carry the parent path plus one separator character; for parent "A" and
+			// child "A/B" the shown text is "B".
+			node.Text = strNodeFull.Substring(strParent.Length +1);	
+			pNode.Nodes.Add(node);
+			
+			int nState = LoadSubTree(strNodeFull, node, bClear);
+			if ( nState == 0)
+			{
+				bHaveUnchecked = true;
+			}
+			else if (nState ==1)
+			{
+				bHaveMixedNode = true;
+			}
+			else
+			{
+				bHaveChecked = true;
+			}
+		}
+		if (bClear == true)
+		{
+			nMixed = 0;
+			pNode.CheckState = CheckBoxState.Unchecked;
+		}
+		else if ( bHaveUnchecked == true && bHaveMixedNode == false && bHaveChecked == false)
+		{
+			nMixed = 0;
+			pNode.CheckState = CheckBoxState.Unchecked;
+		}
+		else if ( bHaveUnchecked == false && bHaveMixedNode == false && bHaveChecked == true)
+		{
+			nMixed = 2;
+			pNode.CheckState = CheckBoxState.Checked;
+		}
+		else if ( bHaveChecked == false &&bHaveUnchecked == false && bHaveMixedNode == false)
+		{
+			if (htTypeClass.ContainsKey(pNode.Text) == true)
+			{
+				nMixed = 0;
+				pNode.CheckState = CheckBoxState.Unchecked;
+			}
+			else
+			{
+				nMixed = 2;
+				pNode.CheckState = CheckBoxState.Checked;
+			}
+		}
+		else
+		{
+			nMixed = 1;
+			pNode.CheckState = CheckBoxState.Partial;
+		}
+		
+		return nMixed;
+	}
+
+	/// <summary>
+	/// Exclusions are cleared first, then saved again from the tree, so the tree replaces the
+	/// stored set.
+	/// </summary>
+	protected void btnUpdateReqTypes_Click(object sender, ImageClickEventArgs e)
+	{
+		string strClass;
+
+		strClass = textCurrClassH.Text;
+				
+		LibReqClassBR.ClearReqTypeExc(strClass);
+		
+		foreach(DataTreeNode node in treeRequestTypes.Nodes)
+		{
+			CheckSubTree(node, strClass, "");
+		}
+
+		dialogRequestTypes.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;		
+	}
+	
+	/// <summary>
+	/// Joins parts with "/"; an unchecked node saves one exclusion for its whole subtree, a mixed
+	/// node recurses, and a checked node saves nothing.
+	/// </summary>
+	void CheckSubTree(DataTreeNode pNode, string strClass, string strPrefix)
+	{
+		string strText= strPrefix;
+		if (strText != "")
+		{
+			strText += "/"; 
+		}
+		if (pNode.CheckState == CheckBoxState.Unchecked)
+		{
+			LibReqClassBR.AddTypeExc(strText + pNode.Text, strClass);
+			return;
+		}
+		else if (pNode.CheckState == CheckBoxState.Partial)
+		{
+			foreach(DataTreeNode node in pNode.Nodes)
+			{
+				CheckSubTree(node, strClass, strText + pNode.Text);
+			}	
+		}
+		
+	}
+	void HideDialog()
+	{
+		dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+		dialogConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+		dialogRequestTypes.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;		
+		dialogReqSelClass.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+		dialogDefNot.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+		dialogMsg.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;		
+	}
+	
+	
+	void UpdatePage()
+	{
+		HideDialog();
+		UpdateList();
+	}
+		
+
+	protected void DeleteClass_Click(object sender, ImageClickEventArgs e)
+	{	
+		Response.Redirect("news.sina.com.cn");
+	}	
+	
+	/// <summary>
+	/// Shows the message centred, not following scrolling.
+	/// </summary>
+	void ShowMsg(string strMsg)
+	{
+		lbMsg.Text=strMsg;
+		dialogMsg.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;		      
+ 	    dialogMsg.MaintainLocationOnScroll =false;      
+        dialogMsg.InitialLocation = Infragistics.Web.UI.LayoutControls.DialogWindowPosition.Centered;
+	}
+}

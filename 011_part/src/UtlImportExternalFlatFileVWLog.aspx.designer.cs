@@ -1,0 +1,8 @@
+public partial class UtlImportExternalFlatFileVWLog
+{
+    protected global::System.Web.UI.ScriptManager ScriptManager1;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}

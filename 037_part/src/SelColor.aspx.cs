@@ -1,0 +1,24 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+public partial class SelColor : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        LayUtil.CheckLoginUser(Session, Response);
+        if (!(IsPostBack))
+        {
+            string strVal = LayUtil.GetQueryString(Request, "value");
+            if (strVal == "")
+            {
+                return;
+            }
+            RadColorPicker1.SelectedColor = LayUtil.GetColorFrmStr("#" + strVal);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using Infragistics.UltraChart.Render.ActiveImage;
+using Infragistics.UltraChart.Support;
+using Infragistics.UltraChart.Resources.Appearance;
+
+namespace Infragistics.UltraChart.Render.ActiveImage
+{
+}
