@@ -1,0 +1,117 @@
+#!/usr/bin/env bash
+# Builds and starts the help desk's programs on this machine (127.0.0.1 only).
+#   ./run.sh test      build everything, bring up what the tests need, run the tests
+#   ./run.sh web       start the SQL Server stand-in, the web application (fastcgi + nginx); prints the URL
+#   ./run.sh service   start the SQL Server stand-in and the mail and escalation service (mono-service)
+#   ./run.sh dbtool    open the database tool window (under Xvfb when there is no display)
+#   ./run.sh stop      stop what the commands above started
+set -euo pipefail
+ROOT=$(cd "$(dirname "$0")" && pwd)
+RUN="$ROOT/.run"
+SQL_PORT=${SQL_PORT:-14330}
+FCGI_PORT=${FCGI_PORT:-9090}
+WEB_PORT=${WEB_PORT:-8080}
+export DB_PASSWORD=${DB_PASSWORD:-HelpDesk#1}
+export MONO_IOMAP=all
+mkdir -p "$RUN"
+
+build() {
+  [ -n "${NO_BUILD:-}" ] && return 0
+  (cd "$ROOT" && dotnet build HelpDesk.sln -nologo -v q -clp:ErrorsOnly)
+}
+
+wait_port() {  # wait until 127.0.0.1:$1 accepts connections
+  for _ in $(seq 1 100); do
+    (exec 3<>/dev/tcp/127.0.0.1/"$1") 2>/dev/null && return 0
+    sleep 0.3
+  done
+  echo "nothing listens on 127.0.0.1:$1" >&2; return 1
+}
+
+start_db() {
+  if ! (exec 3<>/dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null; then
+    local fresh=""
+    [ -d "$RUN/sqldata" ] || fresh=1
+    mkdir -p "$RUN/sqldata"
+    nohup mono "$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServer.exe" --port "$SQL_PORT" --data "$RUN/sqldata" \
+      > "$RUN/sqlserver.log" 2>&1 &
+    echo $! > "$RUN/sqlserver.pid"
+    wait_port "$SQL_PORT"
+    [ -n "$fresh" ] && "$ROOT/db/load.sh" "$SQL_PORT"
+  fi
+  return 0
+}
+
+start_web() {
+  start_db
+  if ! (exec 3<>/dev/tcp/127.0.0.1/$FCGI_PORT) 2>/dev/null; then
+    nohup fastcgi-mono-server4 /applications=/:"$ROOT/web/" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=true \
+      > "$RUN/fastcgi.log" 2>&1 &
+    echo $! > "$RUN/fastcgi.pid"
+    wait_port "$FCGI_PORT"
+  fi
+  mkdir -p "$RUN/nginx"
+  cat > "$RUN/nginx/nginx.conf" <<CONF
+worker_processes 1;
+pid $RUN/nginx/nginx.pid;
+error_log $RUN/nginx/error.log;
+events { worker_connections 64; }
+http {
+  access_log off;
+  client_body_temp_path $RUN/nginx/body; fastcgi_temp_path $RUN/nginx/fastcgi;
+  proxy_temp_path $RUN/nginx/proxy; uwsgi_temp_path $RUN/nginx/uwsgi; scgi_temp_path $RUN/nginx/scgi;
+  server {
+    listen 127.0.0.1:$WEB_PORT;
+    root $ROOT/web;
+    index login.aspx Default.aspx;
+    location / {
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param PATH_INFO "";
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+      fastcgi_index login.aspx;
+      fastcgi_pass 127.0.0.1:$FCGI_PORT;
+    }
+  }
+}
+CONF
+  [ -f "$RUN/nginx/nginx.pid" ] && kill "$(cat "$RUN/nginx/nginx.pid")" 2>/dev/null && sleep 0.5 || true
+  nginx -c "$RUN/nginx/nginx.conf"
+  wait_port "$WEB_PORT"
+  echo "The help desk runs at http://127.0.0.1:$WEB_PORT/"
+}
+
+stop_all() {
+  [ -f "$RUN/nginx/nginx.pid" ] && kill "$(cat "$RUN/nginx/nginx.pid")" 2>/dev/null || true
+  for p in fastcgi service sqlserver; do
+    [ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true
+    rm -f "$RUN/$p.pid"
+  done
+  pkill -f "fastcgi-mono-server4 /applications=/:$ROOT/web/" 2>/dev/null || true
+  return 0
+}
+
+case "${1:-}" in
+  test)
+    build
+    start_web
+    trap stop_all EXIT
+    (cd "$ROOT" && dotnet test tests/HelpDesk.Tests/HelpDesk.Tests.csproj -nologo --no-build 2>&1) | tee "$RUN/test.log"
+    status=${PIPESTATUS[0]}
+    passed=$(grep -oE "Passed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')
+    failed=$(grep -oE "Failed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')
+    echo "$passed passed, $failed failed"
+    exit "$status" ;;
+  web) build; start_web ;;
+  service)
+    build; start_db
+    cd "$ROOT/051_CyleLia/bin/Debug/net48"
+    mono-service -d:"$PWD" -l:"$RUN/service.lock" -m:CyleLia CyleLia.exe
+    pgrep -f "mono-service.*CyleLia.exe" | head -1 > "$RUN/service.pid"
+    echo "The service runs; its log: $RUN/service.log" ;;
+  dbtool)
+    build
+    if [ -n "${DISPLAY:-}" ]; then mono "$ROOT/038_DBTool/bin/Debug/net48/DBTool.exe"
+    else xvfb-run -a mono "$ROOT/038_DBTool/bin/Debug/net48/DBTool.exe"; fi ;;
+  stop) stop_all ;;
+  *) sed -n '2,7p' "$0"; exit 2 ;;
+esac
