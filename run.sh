@@ -37,7 +37,7 @@ start_db() {
       > "$RUN/sqlserver.log" 2>&1 &
     echo $! > "$RUN/sqlserver.pid"
     wait_port "$SQL_PORT"
-    [ -n "$fresh" ] && "$ROOT/db/load.sh" "$SQL_PORT"
+    [ -n "$fresh" ] && DB_PORT=$SQL_PORT "$ROOT/db/load.sh" all
   fi
   return 0
 }

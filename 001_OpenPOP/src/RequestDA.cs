@@ -9,6 +9,13 @@ using System.Linq;
 using System.IO;
 using System.DirectoryServices;
 using System.Text.RegularExpressions;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.OleDb;
+using System.Web.Configuration;
+using System.Web.Security;
+using Infragistics.WebUI.UltraWebTab;
 
 // RMS Request relevant data access
 public partial class RequestDA
@@ -1083,4 +1090,2309 @@ public partial class RequestDA
 
         return LayUtilDA.GetDSCMD(cmd);
     }
+
+    #region merged from RequestDA.2.cs
+
+    //check if action is prefined, if so check to see if all preceeding tasks have been completed
+    //If yes, return true, if no, return false
+    public static bool ActionPreFined(string strActionId)
+    {
+        //fnd request & actions in the actions table
+        SqlCommand cmdSQL = new SqlCommand();
+        // Depends counts every task this action depends on. DependsComplete counts only those with
+        // a completed date, so the two are equal once every prerequisite is done.
+        cmdSQL.CommandText = "SELECT *, (SELECT COUNT(actiondepend.sys_action_id) FROM actiondepend WHERE actiondepend.sys_action_id = action.sys_action_id) AS [Depends], (SELECT COUNT(actiondepend.sys_action_id) FROM actiondepend INNER JOIN action AS [action2] ON actiondepend.sys_actiondependson_id = action2.sys_action_id WHERE actiondepend.sys_action_id = action.sys_action_id AND action2.sys_actioncompleteddate IS NOT NULL) AS [DependsComplete] FROM action WHERE sys_action_id=@strActionId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strActionId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strActionId;
+        cmdSQL.Parameters.Add(pm);
+
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSQL);
+        if (ds != null)
+        {
+            if (ds.Tables.Count > 0)
+            {
+                if (ds.Tables[0].Rows.Count > 0)
+                {
+                    DataRow drTemp = ds.Tables[0].Rows[0];
+                    // The counts come back as numbers and are parsed from their string form. COUNT
+                    // never yields null, so this parse has a value to work on.
+                    int intHasDependCnt = int.Parse(drTemp["depends"].ToString());
+                    int intDependCptDone = int.Parse(drTemp["dependscomplete"].ToString());
+
+                    // The method returns false only when at least one prerequisite is still open.
+                    // An unknown action id, or no result at all, falls through to true.
+                    if (intHasDependCnt > intDependCptDone)
+                    {
+                        return false;
+                    }
+                }
+            }
+        }
+        //default
+        return true;
+    }
+
+    //===========================================================================
+    // returns the value in minutes between the inputs taking into account the suspension timings
+    // strFrom can be blank where it returns 0
+    //===========================================================================
+    public static double GetReqDuration(string strFrom, System.DateTime dtEnd, List<SusPeriod> list)
+    {
+        // The start is parsed here and again inside GetReqDuration24Min; a blank or unparseable
+        // strFrom returns 0 here, before any suspension is looked at.
+        System.DateTime dtStart;
+        //get the start time
+        try
+        {
+            dtStart = System.DateTime.Parse(strFrom);
+        }
+        catch
+        {
+            return 0;
+        }
+
+        //Get the span between the two dates
+        double dblMins = GetReqDuration24Min(strFrom, dtEnd);
+
+        //no suspensions merely return the span
+        if (list == null || list.Count == 0)
+        {
+            return dblMins;
+        }
+
+        //work with the timespan in minutes to compare with the suspension
+        TimeSpan spanIn = new TimeSpan(0, (int)dblMins, 0);
+        //now loop through the suspensions taking any time away that should not have been counted.
+        TimeSpan spanSuspended;
+        spanSuspended = new TimeSpan();
+        int intSuspLoc = -1;
+        // The list is taken to be ordered by start time. The loop stops at the first suspension
+        // that starts at or after dtEnd, so any later entry is never counted, even one that starts
+        // earlier.
+        for (int intCounter = 0; intCounter <= list.Count - 1; intCounter++)
+        {
+            SusPeriod data = list.ElementAt(intCounter);
+            if (System.DateTime.Compare(data.dtStart, dtEnd) >= 0)
+            {
+                break;
+            }
+
+            //get the total suspension time within this the suspension time
+            spanSuspended = spanSuspended + data.dtEnd.Subtract(data.dtStart);
+            // This remembers the last period that was counted, so that its overrun past dtEnd can
+            // be removed afterwards.
+            intSuspLoc = intCounter;
+        }
+
+        // Only the first suspension is checked for starting before the request began. It is the
+        // only period whose overlap before dtStart is taken off.
+        SusPeriod dataFirst = list.ElementAt(0);
+        if (System.DateTime.Compare(dataFirst.dtStart, dtStart) < 0)
+        {
+            // For example, with a request open 09:00 to 17:00 (480 minutes) and a suspension from
+            // 08:00 to 10:00, 120 minutes are added and 60 are taken off here, which leaves 420
+            // minutes counted.
+            spanSuspended = spanSuspended - dtStart.Subtract(dataFirst.dtStart);
+        }
+
+        if (intSuspLoc != -1)
+        {
+            SusPeriod data = list.ElementAt(intSuspLoc);
+            // If the last counted suspension is still running after dtEnd, the part beyond dtEnd
+            // is removed. For example, a suspension from 16:00 to 18:00 against an end of 17:00
+            // counts only 60 minutes.
+            if (System.DateTime.Compare(data.dtEnd, dtEnd) > 0)
+            {
+                spanSuspended = spanSuspended - data.dtEnd.Subtract(dtEnd);
+            }
+        }
+
+        dblMins = (spanIn - spanSuspended).TotalMinutes;
+        // The result is clamped at zero, so overlapping or oversized suspensions can never produce
+        // a negative duration from this overload.
+        if (dblMins < 0)
+        {
+            dblMins = 0;
+        }
+
+        return dblMins;
+    }
+
+    //===========================================================================
+    // returns the value in minutes between the inputs taking into account the suspension timings
+    //===========================================================================
+    public static double GetReqDuration(System.DateTime dtFrom, System.DateTime dtEnd, List<SusPeriod> list)
+    {
+        //Get the span between the two dates, give me any og beginning or end outside the current suspension period
+        double dblMins = GetReqDuration24Min(dtFrom.ToString(), dtEnd);
+
+        //no suspensions merely return the span
+        if (list == null || list.Count == 0)
+        {
+            return dblMins;
+        }
+
+        //work with the timespan in minutes to compare with the suspension
+        TimeSpan spanIn = new TimeSpan(0, (int)dblMins, 0);
+        //now loop through the suspensions taking any time away that should not have been counted.
+        TimeSpan spanSuspended;
+        spanSuspended = new TimeSpan();
+        for (int intCounter = 0; intCounter <= list.Count - 1; intCounter++)
+        {
+            SusPeriod data = list.ElementAt(intCounter);
+            // Only periods that SusWithin accepts for this range are added in full. The partial
+            // overlaps at either end are handled below.
+            if (SusWithin(dtFrom, dtEnd, data) == true)
+            {
+                //add on this period
+                spanSuspended = spanSuspended + data.dtEnd.Subtract(data.dtStart);
+            }
+        }
+
+        //check the start and end dates
+        SusPeriod dataMatch = DateInSuspension(dtFrom, list);
+        if (dataMatch != null)
+        {
+            spanSuspended = spanSuspended - dtFrom.Subtract(dataMatch.dtStart);
+        }
+        // The same is done at the other end. If dtEnd falls inside a suspension, the part after
+        // dtEnd is removed.
+        dataMatch = DateInSuspension(dtEnd, list);
+        if (dataMatch != null)
+        {
+            spanSuspended = spanSuspended - dataMatch.dtEnd.Subtract(dtEnd);
+        }
+
+        // There is no clamp here, so the caller can receive a negative value.
+        dblMins = (spanIn - spanSuspended).TotalMinutes;
+        return dblMins;
+    }
+
+    //===========================================================================
+    // returns the value in minutes between the two dates
+    //===========================================================================
+    public static double GetReqDuration24Min(string strFrom, System.DateTime dtEnd)
+    {
+        // A blank start means no duration, and 0 is returned instead of an exception.
+        if (strFrom == "")
+        {
+            return 0;
+        }
+
+        //dates may be sent as string
+        try
+        {
+            // Parsing uses the current culture, so the string must be in a format the server's
+            // culture accepts. Any parse failure returns 0.
+            System.DateTime dtStart = System.DateTime.Parse(strFrom);
+
+            //Get the span between the two dates
+            TimeSpan span = dtEnd.Subtract(dtStart);
+            //working 24 shift mins
+            return span.TotalMinutes;
+        }
+        catch
+        {
+            return 0;
+        }
+    }
+
+    //get the max existing request
+    public static string GetMaxReqId()
+    {
+        DataSet ds = LayUtilDA.GetDSSQL("SELECT max(sys_request_id) AS newid FROM request");
+        //always return a value, even if it is not accurate (would be better to use the sql property in cmd object, but couldnt make it work
+        if (ds != null || ds.Tables.Count > 0 || ds.Tables[0].Rows.Count > 0)
+        {
+            return ds.Tables[0].Rows[0][0].ToString();
+        }
+        else
+        {
+            return "1";
+        }
+    }
+
+    //get the max existing action
+    public static string GetMaxActionId()
+    {
+        DataSet ds = LayUtilDA.GetDSSQL("SELECT max(sys_action_id) AS newid FROM action");
+        //always return a value, even if it is not accurate (would be better to use the sql property in cmd object, but couldnt make it work
+        if (ds != null || ds.Tables.Count > 0 || ds.Tables[0].Rows.Count > 0)
+        {
+            return ds.Tables[0].Rows[0][0].ToString();
+        }
+        else
+        {
+            return "1";
+        }
+    }
+
+    //get the max existing comment
+    public static string GetMaxCommentId()
+    {
+        DataSet ds = LayUtilDA.GetDSSQL("SELECT max(sys_comment_id) AS newid FROM comments");
+        //always return a value, even if it is not accurate (would be better to use the sql property in cmd object, but couldnt make it work
+        if (ds != null || ds.Tables.Count > 0 || ds.Tables[0].Rows.Count > 0)
+        {
+            return ds.Tables[0].Rows[0][0].ToString();
+        }
+        else
+        {
+            return "1";
+        }
+    }
+
+
+    //strActionId - get request id that actionid is attached to
+    public static DataSet GetReqActionInfo(string strActionId)
+    {
+        //fnd request & actions in the actions table
+        SqlCommand cmdSQL = new SqlCommand();
+        // The RIGHT JOIN means the action row is returned even when it has no matching request. In
+        // that case the request columns are null.
+        cmdSQL.CommandText = "SELECT [action].*, [request].* FROM [request] RIGHT JOIN [action] ON [request].sys_request_id = [action].sys_request_id WHERE sys_action_id=@strActionId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strActionId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strActionId;
+        cmdSQL.Parameters.Add(pm);
+
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSQL);
+        return ds;
+    }
+
+    //strReqId - is request in suspension
+    public static bool ReqInSus(string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // The LEFT JOIN keeps the request when its status row is missing. sys_suspend is then
+        // null, and the request reads as not suspended.
+        cmdSQL.CommandText = "SELECT request.sys_request_id, request.sys_requestdate, status.sys_status, status.sys_suspend FROM request LEFT JOIN status ON request.sys_requeststatus = status.sys_status_ID WHERE sys_request_id=@strReqId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSQL);
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
+        {
+            // The flag is compared as text, so only a value whose string form is "1" counts as
+            // suspended.
+            if (ds.Tables[0].Rows[0]["sys_suspend"].ToString() == "1")
+            {
+                //yes it is
+                return true;
+            }
+        }
+        //no am not
+        return false;
+    }
+
+    //insert the start of a suspension for the request
+    public static bool ReqInsertSus(string strReqId, string strBegin, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO [suspend] (sys_request_id, sys_suspend_begin, sys_suspend_begin_user) VALUES (@strReqId,@strBegin,@strUser)";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strBegin";
+        pm.Direction = ParameterDirection.Input;
+        // strBegin is parsed with no blank check, so an empty or invalid start throws instead of
+        // being stored as null.
+        pm.Value = System.DateTime.Parse(strBegin);
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        // An empty user name is stored as NULL rather than as an empty string.
+        if (strUser != "")
+        {
+            pm.Value = strUser;
+        }
+        else
+        {
+            pm.Value = System.DBNull.Value;
+        }
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //insert a full suspension period for the request, blank values are stored as null
+    public static bool ReqInsertSus(string strReqId, string strBegin, string strEnd, string strBeginUser, string strEndUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO [suspend] (sys_request_id, sys_suspend_begin,sys_suspend_end, sys_suspend_begin_user,sys_suspend_end_user) VALUES (@sys_request_id, @sys_suspend_begin,@sys_suspend_end, @sys_suspend_begin_user,@sys_suspend_end_user)";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@sys_request_id";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@sys_suspend_begin";
+        pm.Direction = ParameterDirection.Input;
+        // Here a blank begin is stored as NULL. This differs from the three-argument overload,
+        // which always parses the begin time.
+        if (strBegin != "")
+        {
+            pm.Value = System.DateTime.Parse(strBegin);
+        }
+        else
+        {
+            pm.Value = System.DBNull.Value;
+        }
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@sys_suspend_end";
+        pm.Direction = ParameterDirection.Input;
+        // A blank end is stored as NULL, which leaves the suspension recorded as still open.
+        if (strEnd != "")
+        {
+            pm.Value = System.DateTime.Parse(strEnd);
+        }
+        else
+        {
+            pm.Value = System.DBNull.Value;
+        }
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@sys_suspend_begin_user";
+        pm.Direction = ParameterDirection.Input;
+        if (strBeginUser != "")
+        {
+            pm.Value = strBeginUser;
+        }
+        else
+        {
+            pm.Value = System.DBNull.Value;
+        }
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@sys_suspend_end_user";
+        pm.Direction = ParameterDirection.Input;
+        if (strEndUser != "")
+        {
+            pm.Value = strEndUser;
+        }
+        else
+        {
+            pm.Value = System.DBNull.Value;
+        }
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //returns true if:-
+    //worked, return false if not
+    public static bool UpdReqEsc(string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // This clears the resolve and all three escalation times for the request.
+        cmdSQL.CommandText = "UPDATE [request] SET sys_resolve = NULL, sys_escalate1 = NULL, sys_escalate2 = NULL, sys_escalate3 = NULL WHERE sys_request_id=@strReqId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //returns true if:-
+    //worked, return false if not
+    public static bool UpdReqRespond(string strReqId, System.DateTime dt, string strAssignedTo)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "UPDATE [request] SET sys_responded=@dt,sys_respondedby=@strAssignedTo WHERE sys_request_id=@strReqId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strAssignedTo";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strAssignedTo;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@dt";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = dt;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //returns true if:-
+    //worked, return false if not
+    public static bool UpdReqEmail(string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // This resets the sent flags for the resolve and escalation emails to 0.
+        cmdSQL.CommandText = "UPDATE request SET sys_resolve_emailed = 0, sys_escalate1_emailed = 0, sys_escalate2_emailed = 0, sys_escalate3_emailed = 0 WHERE sys_request_id=@strReqId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //returns true if:-
+    //worked, return false if not
+    public static bool InsReqAudit(string strReqId, System.DateTime dt, string strUser, string strSummary, string strField, string strFrm, string strTo)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO auditrequest (sys_request_id, sys_Timestamp, sys_user, sys_changesummary, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (@strReqId, @dt,@strUser,@strSummary,@strField,@strFrm,@strTo)";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@dt";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = dt;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strSummary";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strSummary;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strField";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strField;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strFrm";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strFrm;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strTo";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strTo;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //returns true if:-
+    //worked, return false if not
+    public static bool InsReqAuditEUser(string strReqId, System.DateTime dt, string strEUser, string strSummary, string strField, string strFrm, string strTo)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // This is the same insert as InsReqAudit, except that the actor is written to sys_enduser
+        // instead of sys_user.
+        cmdSQL.CommandText = "INSERT INTO auditrequest (sys_request_id, sys_Timestamp, sys_enduser, sys_changesummary, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (@strReqId, @dt,@strEUser,@strSummary,@strField,@strFrm,@strTo)";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@dt";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = dt;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strEUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strEUser;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strSummary";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strSummary;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strField";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strField;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strFrm";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strFrm;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strTo";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strTo;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //returns a dataset of the user in this analyst group
+    public static DataSet GetReqGrpEMail(string strGrpId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // Absence counts the user's unavailability entries of status type 1 that cover the
+        // database server's current time. Users with group email blocked, and disabled users, are
+        // left out.
+        cmdSQL.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND [user].sys_disabled <> 1 AND useranalgroup.sys_analgroup=@strGrpId";
+        cmdSQL.CommandType = CommandType.Text;
+
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strGrpId";
+        pm.Direction = ParameterDirection.Input;
+        // An empty group id is sent as NULL. The equality test then matches no rows, so the result
+        // is an empty set.
+        if (strGrpId != "")
+        {
+            pm.Value = strGrpId;
+        }
+        else
+        {
+            pm.Value = System.DBNull.Value;
+        }
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //only allow column names, commas, brackets and sort directions in an order by clause
+    private static string SanitizeOrderBy(string strOrder)
+    {
+        // The allowed characters are word characters, whitespace, commas, dots and square
+        // brackets. A null clause, or one with any other character, is replaced by the default
+        // sort on sys_request_id.
+        if (strOrder == null || !Regex.IsMatch(strOrder, @"^[\w\s,\.\[\]]+$"))
+        {
+            return "sys_request_id";
+        }
+        return strOrder;
+    }
+
+    //returns a dataset of the requests for this end user
+    public static DataSet GetEUserReq(string strEUser, string strOrder)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // The order clause is appended as text because ORDER BY cannot take a parameter, so it
+        // must go through SanitizeOrderBy. spawncount counts child requests with link type 1, and
+        // linkcount counts those with no link type.
+        cmdSQL.CommandText = "SELECT *, (SELECT Sys_Status FROM [status] WHERE sys_status_id = sys_requeststatus) As Status, (SELECT Sys_StatusForceColor FROM [status] WHERE sys_status_id = sys_requeststatus) As StatusForceColor, (SELECT Sys_StatusColor FROM [status] WHERE sys_status_id = sys_requeststatus) As StatusColor, (SELECT Count(sys_action_id) FROM [action] WHERE action.sys_request_id = request.sys_request_id) As [ActionCount], (SELECT Count(sys_comment_id) FROM [comments] WHERE comments.sys_request_id = request.sys_request_id) As [CommentCount], (SELECT count(sys_request_id) FROM request AS [request2] WHERE request2.sys_requestparent_id = request.sys_request_id AND request2.sys_requestlinktype = 1) AS [spawncount], (SELECT count(sys_request_id) FROM request AS [request2] WHERE request2.sys_requestparent_id = request.sys_request_id AND request2.sys_requestlinktype is null) AS [linkcount] FROM request WHERE sys_eusername=@strEUser ORDER BY " + SanitizeOrderBy(strOrder);
+        cmdSQL.CommandType = CommandType.Text;
+
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strEUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strEUser;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //returns a dataset of the requests for the site
+    public static DataSet GetSiteReq(string strSite, string strOrder)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // This uses the same projection and ordering rules as GetEUserReq, filtered by site
+        // instead of by end user.
+        cmdSQL.CommandText = "SELECT *, (SELECT Sys_Status FROM [status] WHERE sys_status_id = sys_requeststatus) As Status, (SELECT Sys_StatusForceColor FROM [status] WHERE sys_status_id = sys_requeststatus) As StatusForceColor, (SELECT Sys_StatusColor FROM [status] WHERE sys_status_id = sys_requeststatus) As StatusColor, (SELECT Count(sys_action_id) FROM [action] WHERE action.sys_request_id = request.sys_request_id) As [ActionCount], (SELECT Count(sys_comment_id) FROM [comments] WHERE comments.sys_request_id = request.sys_request_id) As [CommentCount], (SELECT count(sys_request_id) FROM request AS [request2] WHERE request2.sys_requestparent_id = request.sys_request_id AND request2.sys_requestlinktype = 1) AS [spawncount], (SELECT count(sys_request_id) FROM request AS [request2] WHERE request2.sys_requestparent_id = request.sys_request_id AND request2.sys_requestlinktype is null) AS [linkcount] FROM request WHERE sys_siteid=@strSite ORDER BY " + SanitizeOrderBy(strOrder);
+        cmdSQL.CommandType = CommandType.Text;
+
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strSite";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strSite;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //returns only the tasks for this request
+    public static DataSet GetReqTasks(string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // Depends and DependsComplete are computed here as in ActionPreFined, so the caller can
+        // tell for each task whether its prerequisites are done.
+        cmdSQL.CommandText = "SELECT *, (SELECT COUNT(actiondepend.sys_action_id) FROM actiondepend WHERE actiondepend.sys_action_id = action.sys_action_id) AS [Depends], (SELECT COUNT(actiondepend.sys_action_id) FROM actiondepend INNER JOIN action AS [action2] ON actiondepend.sys_actiondependson_id = action2.sys_action_id WHERE actiondepend.sys_action_id = action.sys_action_id AND action2.sys_actioncompleteddate IS NOT NULL) AS [DependsComplete] FROM action WHERE action.sys_request_id=@strReqId ORDER BY sys_action_id, sys_actiondate DESC";
+        cmdSQL.CommandType = CommandType.Text;
+
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //Get the request templates for this request class
+    public static DataSet GetReqTemplateByClass(string strReqClass)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM requesttemplate WHERE sys_requestclass_id=@strReqClass ORDER BY sys_requesttemplate";
+        cmdSQL.CommandType = CommandType.Text;
+
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqClass";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqClass;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //Get the request details from template id
+    public static DataSet GetReqTemplateById(string strTemplateId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // The template is matched on sys_request_id within the requesttemplate table.
+        cmdSQL.CommandText = "SELECT * FROM requesttemplate WHERE sys_request_id=@strTemplateId ORDER BY sys_request_id";
+        cmdSQL.CommandType = CommandType.Text;
+
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strTemplateId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strTemplateId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //get comment by id, should never return multiple rows
+    public static DataSet GetCommentById(string strId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * from comments where sys_comment_id=@strId";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //get comments by Request_Id
+    public static DataSet GetCommentByReqId(string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * from comments where sys_request_id=@strReqId ORDER BY sys_comment_id desc";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //get comments by Request_Id that are visible to end user
+    public static DataSet GetEUserCommentByReqId(string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM comments WHERE sys_visible_euser = 1 AND sys_request_id=@strReqId ORDER BY sys_commentdate desc";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //get # comments read by username & Request_Id
+    public static DataSet GetCommentReadByUserReqId(string strReqId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // The result has one row per comment and viewing record for this user, so the row count is
+        // the number of comments this user has viewed.
+        cmdSQL.CommandText = "SELECT * FROM comments INNER JOIN commentsviewed ON comments.sys_comment_id = commentsviewed.sys_comment_id WHERE commentsviewed.sys_username=@strUser AND comments.sys_request_id=@strReqId ORDER BY comments.sys_comment_id desc";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //<Comment> get # comments by Request_Id
+    public static int GetCommentCntByReqId(string strReqId)
+    {
+        // The count comes from fetching every comment row. No SQL COUNT is used here, so the cost
+        // grows with the number of comments.
+        DataSet ds = GetCommentByReqId(strReqId);
+        if (ds != null)
+        {
+            if (ds.Tables.Count > 0)
+            {
+                return ds.Tables[0].Rows.Count;
+            }
+        }
+        // A null result, or a result with no table, gives 0.
+        return 0;
+    }
+
+    //<Comment> get # comments read by username & Request_Id
+    public static int GetCommentReadCntByUserReqId(string strReqId, string strUser)
+    {
+        DataSet ds = GetCommentReadByUserReqId(strReqId, strUser);
+        if (ds != null)
+        {
+            if (ds.Tables.Count > 0)
+            {
+                return ds.Tables[0].Rows.Count;
+            }
+        }
+        return 0;
+    }
+
+    //get comments by Request_Id restricted to the user's analyst groups, with who has read them
+    public static DataSet GetCommentByReqIdWithGrpRes(string strReqId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // A comment with no analyst group is visible to everyone. Others are shown only if the
+        // user belongs to that group. readby is null when this user has not viewed the comment.
+        cmdSQL.CommandText = "SELECT comments.*, (SELECT top 1 sys_username FROM commentsviewed WHERE comments.sys_comment_id = commentsviewed.sys_comment_id AND commentsviewed.sys_username=@strUser) AS [readby] FROM comments WHERE (sys_analgroup IS NULL OR sys_analgroup IN (SELECT sys_analgroup FROM useranalgroup WHERE sys_username=@strUser)) AND sys_request_id=@strReqId ORDER BY sys_commentdate desc";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //get comments by Request_Id, with who has read them
+    public static DataSet GetCommentByReqIdUser(string strReqId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        // This returns the same readby column without the group restriction, so every comment on
+        // the request is returned.
+        cmdSQL.CommandText = "SELECT comments.*, (SELECT top 1 sys_username FROM commentsviewed WHERE comments.sys_comment_id = commentsviewed.sys_comment_id AND commentsviewed.sys_username=@strUser) AS [readby] FROM comments WHERE sys_request_id=@strReqId ORDER BY sys_commentdate desc";
+        cmdSQL.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strReqId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqId;
+        cmdSQL.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmdSQL.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+    #endregion
+
+    #region merged from RequestDA.3.cs
+
+	
+	#region Get Request Information
+
+	public static DataSet GetReqClassByReqId(string strReqId)
+	{
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// Returns the class's close-on-tasks-complete flag next to the number of this request's
+		// actions still at status 0 (open). A count of 0 means every task is finished, or the
+		// request has no tasks at all.
+		myCommand.CommandText = "SELECT sys_requestclass_closeontaskscomplete, (SELECT count(sys_action_id) FROM action WHERE action.sys_request_id = request.sys_request_id AND sys_actionstatus = 0) as [IncompleteCount] FROM requestclass INNER JOIN request ON request.sys_requestclass_id = requestclass.sys_requestclass_id WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		// An unknown id gives an empty table, not null. Callers should check Rows.Count before
+		// reading row 0.
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+	public static DataSet GetReqFullInfoById(string strReqId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// spawncount counts only children with link type 1 whose status is not a sys_suspend=2
+		// status. linkcount counts children whose link type is NULL, whatever their status. A
+		// child with any other link type is counted in neither.
+		myCommand.CommandText = "SELECT request.*, (SELECT sys_status FROM status WHERE sys_status_ID = request.sys_requeststatus) as [StatusName]," +
+								"(SELECT count(sys_request_id) FROM request AS [request2] WHERE request2.sys_requestparent_id = request.sys_request_id " +
+									"AND request2.sys_requestlinktype = 1 AND (request2.sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))) AS [spawncount]," +
+								"(SELECT count(sys_request_id) FROM request AS [request2] WHERE request2.sys_requestparent_id = request.sys_request_id AND request2.sys_requestlinktype is null) AS [linkcount]" +
+								" FROM request WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+    public static DataTable GetReqInfoWithEUserById(string strReqId)
+    {
+        SqlCommand myCommand = new SqlCommand();
+        // LEFT JOIN keeps the request when no euser matches; sys_eclient_id is then DBNull.
+        myCommand.CommandText = "SELECT request.*, euser.sys_eclient_id FROM request" +
+                                    " LEFT JOIN euser ON request.sys_eusername=euser.sys_eusername" +
+                                    " WHERE sys_request_id=@strReqId";
+        myCommand.CommandType = CommandType.Text;
+        myCommand.Parameters.AddWithValue("@strReqId", strReqId);
+
+        return LayUtilDA.GetDTCMD(myCommand);
+    }
+    public static DataSet GetReqOpenActions(string strReqId) {
+        // parameterized query
+        SqlCommand myCommand = new SqlCommand();
+        myCommand.CommandText = "SELECT * FROM [action] WHERE sys_actionstatus = 0 AND sys_request_id=@strReqId";
+        myCommand.CommandType = CommandType.Text;
+        SqlParameter myParam = new SqlParameter();
+        myParam.ParameterName = "@strReqId";
+        myParam.Direction = ParameterDirection.Input;
+        myParam.Value = strReqId;
+        myCommand.Parameters.Add(myParam);
+
+        return LayUtilDA.GetDSCMD(myCommand);
+    }
+    public static DataSet GetOpenReq() {
+		// non-parameterized query
+        string strQry;
+		// A request is open when its status row has sys_suspend other than 2. A status id with no
+		// row in status is excluded, because IN finds no match.
+		strQry = "SELECT * FROM request WHERE (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) ORDER BY sys_request_id desc";
+
+		return LayUtilDA.GetDSSQL(strQry);
+	}
+	public static DataSet GetReqLinks(string strReqId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		myCommand.CommandText = "SELECT * FROM req_problem_change WHERE req_problem_change.sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+	
+	#endregion
+	
+	#region Delete Request(s) from database
+	
+	public static bool RemvReqLinks(string strReqId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// Removes every problem and change link of the request in one statement. It reports
+		// success even when no links existed.
+		myCommand.CommandText = "DELETE FROM req_problem_change WHERE req_problem_change.sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}
+	public static bool RemvReqCost(string strReqId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// Cost transactions must be deleted first. This subquery finds them through costsummary,
+		// so once the summary rows are gone the transactions could no longer be reached by request
+		// id.
+		myCommand.CommandText = "DELETE FROM costtransaction WHERE sys_cost_id IN (SELECT sys_cost_id FROM costsummary WHERE sys_request_id=@strReqId)";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		// The result of the first delete is discarded. The method reports only whether the
+		// costsummary delete succeeded.
+		LayUtilDA.RunSqlCmd(myCommand);
+
+		// parameterized query
+		myCommand = new SqlCommand();
+		myCommand.CommandText = "DELETE FROM costsummary WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}
+	#endregion
+
+	#region Sub Forms - Reservd for future
+	public static DataSet GetOpenLinkReq4Problem(string strProblemId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// Rows include every open request plus any request linked to this problem, even closed
+		// ones. LinkedProblem is the link count, so sorting on it descending puts linked requests
+		// first. TOP 2000 applies after the sort, so linked requests are kept ahead of unlinked
+		// ones when the limit is reached.
+		myCommand.CommandText = "SELECT top 2000 request.*, (select count(sys_problem_id) from req_problem_change where req_problem_change.sys_request_id=request.sys_request_id AND req_problem_change.sys_problem_id=@strProblemId) AS LinkedProblem FROM request " +
+									"WHERE (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) OR (request.sys_request_id in (SELECT sys_request_id FROM req_problem_change where sys_problem_id=@strProblemId)) " +
+									"ORDER BY LinkedProblem desc, sys_request_id desc";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strProblemId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strProblemId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+	
+	public static DataSet GetOpenLinkReq4Change(string strChangeId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// Same layout as the problem version, keyed on the change id: linked requests first,
+		// newest id next, capped at 2000 rows.
+		myCommand.CommandText = "SELECT top 2000 request.*, (select count(sys_change_id) from req_problem_change where req_problem_change.sys_request_id=request.sys_request_id AND req_problem_change.sys_change_id=@strChangeId) AS LinkedChange FROM request " +
+									"WHERE (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) OR (request.sys_request_id in (SELECT sys_request_id FROM req_problem_change where sys_change_id=@strChangeId)) " +
+									"ORDER BY LinkedChange desc, sys_request_id desc";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strChangeId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strChangeId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+	
+	public static DataSet GetOpenLinkReqSrh4Problem(string strProblemId, string field, string str) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// field selects the column to search: "1" matches the request id, "2" the request type,
+		// "0" a substring of the problem summary.
+		if(field == "1")
+			myCommand.CommandText = "SELECT top 2000 request.*, (select count(sys_problem_id) from req_problem_change where req_problem_change.sys_request_id=request.sys_request_id AND req_problem_change.sys_problem_id=@strProblemId) AS LinkedProblem FROM request " +
+									"WHERE request.sys_request_id = @str and (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) OR (request.sys_request_id in (SELECT sys_request_id FROM req_problem_change where sys_problem_id=@strProblemId)) " +
+									"ORDER BY LinkedProblem desc, sys_request_id desc";
+		else if (field == "2")
+			myCommand.CommandText = "SELECT top 2000 request.*, (select count(sys_problem_id) from req_problem_change where req_problem_change.sys_request_id=request.sys_request_id AND req_problem_change.sys_problem_id=@strProblemId) AS LinkedProblem FROM request " +
+									"WHERE request.sys_requesttype_id = @str and (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) OR (request.sys_request_id in (SELECT sys_request_id FROM req_problem_change where sys_problem_id=@strProblemId)) " +
+									"ORDER BY LinkedProblem desc, sys_request_id desc";
+		else if (field == "0")
+			myCommand.CommandText = "SELECT top 2000 request.*, (select count(sys_problem_id) from req_problem_change where req_problem_change.sys_request_id=request.sys_request_id AND req_problem_change.sys_problem_id=@strProblemId) AS LinkedProblem FROM request " +
+									"WHERE request.sys_problemsummary like @str and (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) OR (request.sys_request_id in (SELECT sys_request_id FROM req_problem_change where sys_problem_id=@strProblemId)) " +
+									"ORDER BY LinkedProblem desc, sys_request_id desc";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam1 = new SqlParameter();
+		myParam1.ParameterName = "@strProblemId";
+		myParam1.Direction = ParameterDirection.Input;
+		myParam1.Value = strProblemId;
+		myCommand.Parameters.Add(myParam1);
+		SqlParameter myParam2 = new SqlParameter();
+		myParam2.ParameterName = "@str";
+		myParam2.Direction = ParameterDirection.Input;
+		// For the summary search the text is wrapped in % so LIKE matches it anywhere. % or _
+		// inside str still act as wildcards.
+		if (field == "0")
+			myParam2.Value = "%" + str + "%";
+		else
+			myParam2.Value = str;
+		myCommand.Parameters.Add(myParam2);
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+	
+	#endregion
+	
+	/// <summary>
+	/// Runs the full open-request query and counts the rows in memory. Returns 0 when the data set
+	/// or its table is missing.
+	/// </summary>
+	public static int GetOpenReqCnt() {
+		DataSet myDs;
+		myDs = GetOpenReq();
+		if (myDs!=null && myDs.Tables.Count>0)
+			return myDs.Tables[0].Rows.Count;
+		else
+			return 0;
+	}
+
+	public static DataSet GetReqWithEUser(String strReqId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// LEFT JOIN keeps requests whose end user has no euser row; sys_blocksurvey is then
+		// DBNull.
+		myCommand.CommandText = "SELECT request.*, euser.sys_blocksurvey FROM request LEFT JOIN euser ON request.sys_eusername = euser.sys_eusername WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+    }
+
+    public static DataSet GetAllReq2Close(string strReqId, bool bChildIncluded) {
+		SqlCommand myCommand = new SqlCommand();
+		// With children included, only direct children are returned, one level down. Grandchildren
+		// are not fetched.
+		if (bChildIncluded)
+			myCommand.CommandText = "SELECT request.*, (SELECT sys_status FROM status WHERE sys_status_ID = request.sys_requeststatus) as [StatusName] FROM request WHERE sys_request_id=@strReqId OR sys_requestparent_id=@strReqId";
+		else
+			myCommand.CommandText = "SELECT request.*, (SELECT sys_status FROM status WHERE sys_status_ID = request.sys_requeststatus) as [StatusName] FROM request WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+
+	public static DataSet GetSpawnReq(String strReqId)
+	{
+		SqlCommand myCommand = new SqlCommand();
+		// Returns every direct child of the request whatever its link type, unlike spawncount,
+		// which counts link type 1 only.
+		myCommand.CommandText = "SELECT request.*, (SELECT sys_status FROM status WHERE sys_status_ID = request.sys_requeststatus) as [StatusName] FROM request WHERE sys_requestparent_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
+
+	public static bool CheckExistReqSus(String strReqId) {
+		SqlCommand myCommand = new SqlCommand();
+		// isnull(sys_suspend_end, 0)=0 matches suspensions with no end time, which are the ones
+		// still open. The request counts as suspended when at least one such row exists.
+		myCommand.CommandText = "SELECT * FROM suspend WHERE sys_request_id=@strReqId AND isnull(sys_suspend_end, 0)=0";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+		DataSet myDataSet;
+		myDataSet = LayUtilDA.GetDSCMD(myCommand);
+		if (myDataSet!=null && myDataSet.Tables.Count>0 && myDataSet.Tables[0].Rows.Count>0)
+			return true;
+
+		return false;
+   	}
+
+   	public static bool CompleteReqSuspention(String strReqId, DateTime dtEnd, String strUser) {
+		SqlCommand myCommand = new SqlCommand();
+		// Closes every open suspension row for the request, not just the latest one. If none is
+		// open, nothing changes.
+		myCommand.CommandText = "UPDATE suspend SET sys_suspend_end=@dtEnd, sys_suspend_end_user=@strUser WHERE sys_request_id=@strReqId AND isnull(sys_suspend_end, 0)=0";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtEnd";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtEnd;
+		myCommand.Parameters.Add(myParam);
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strUser";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strUser;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}
+
+	public static bool UpdReqSuspentionBegin(String strReqId, DateTime dtBegin, String strUser) {
+		SqlCommand myCommand = new SqlCommand();
+		// Rewrites the start time and user only on the open suspension rows. If the request is not
+		// currently suspended, no row is touched.
+		myCommand.CommandText = "UPDATE suspend SET sys_suspend_begin=@dtBegin, sys_suspend_begin_user=@strUser WHERE sys_request_id=@strReqId AND isnull(sys_suspend_end, 0)=0";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtBegin";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtBegin;
+		myCommand.Parameters.Add(myParam);
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strUser";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strUser;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+   	}
+    public static bool UpdReqResolve(String strReqId, DateTime dtFrom) {
+		SqlCommand myCommand = new SqlCommand();
+		// Clears the resolve deadline and its emailed marker only when the deadline lies after
+		// dtFrom. A deadline at or before dtFrom, or a NULL one, is left as it is.
+		myCommand.CommandText = "UPDATE request SET sys_resolve = NULL, sys_resolve_emailed = NULL WHERE sys_request_id=@strReqId AND sys_resolve>@dtFrom";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtFrom";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtFrom;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+   	}
+	public static bool UpdReqEsc1(String strReqId, DateTime dtFrom) {
+		SqlCommand myCommand = new SqlCommand();
+		// Same rule as the resolve deadline, applied to escalation level 1: cleared only when
+		// later than dtFrom.
+		myCommand.CommandText = "UPDATE request SET sys_escalate1 = NULL, sys_escalate1_emailed = NULL WHERE sys_request_id=@strReqId AND sys_escalate1>@dtFrom";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtFrom";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtFrom;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+   	}
+	/// <summary>
+	/// An empty string writes NULL to its column; any other text is parsed as a date.
+	/// DateTime.Parse throws on text it cannot read and on a null argument, because null is not
+	/// equal to "". In either case the update is never sent. The emailed markers are left unchanged
+	/// here, unlike UpdReqEscEmail.
+	/// </summary>
+	public static bool UpdEscalation(String strReqId, String strEsc1, String strEsc2, String strEsc3, String strExpire) {
+		SqlCommand myCommand = new SqlCommand();
+		myCommand.CommandText = "UPDATE request SET sys_resolve=@strExpire, sys_escalate1=@strEsc1, sys_escalate2=@strEsc2, sys_escalate3=@strEsc3 WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strExpire";
+		myParam.Direction = ParameterDirection.Input;
+		// DateTime.Parse uses the culture of the current thread. The same text can therefore give
+		// different dates depending on the request's culture, for example 03/04 read as March 4 or
+		// April 3.
+		if (strExpire != "")
+			myParam.Value = System.DateTime.Parse(strExpire);
+		else
+			myParam.Value = DBNull.Value;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strEsc1";
+		myParam.Direction = ParameterDirection.Input;
+		if (strEsc1 != "")
+			myParam.Value = System.DateTime.Parse(strEsc1);
+		else
+			myParam.Value = DBNull.Value;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strEsc2";
+		myParam.Direction = ParameterDirection.Input;
+		if (strEsc2 != "")
+			myParam.Value = System.DateTime.Parse(strEsc2);
+		else
+			myParam.Value = DBNull.Value;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strEsc3";
+		myParam.Direction = ParameterDirection.Input;
+		if (strEsc3 != "")
+			myParam.Value = System.DateTime.Parse(strEsc3);
+		else
+			myParam.Value = DBNull.Value;
+		myCommand.Parameters.Add(myParam);
+		
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}
+   	public static bool UpdReqEsc2(String strReqId, DateTime dtFrom) {
+		SqlCommand myCommand = new SqlCommand();
+		// Same rule, applied to escalation level 2.
+		myCommand.CommandText = "UPDATE request SET sys_escalate2 = NULL, sys_escalate2_emailed = NULL WHERE sys_request_id=@strReqId AND sys_escalate2>@dtFrom";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtFrom";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtFrom;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+   	}
+   	public static bool UpdReqEsc3(String strReqId, DateTime dtFrom) {
+		SqlCommand myCommand = new SqlCommand();
+		// Same rule, applied to escalation level 3.
+		myCommand.CommandText = "UPDATE request SET sys_escalate3 = NULL, sys_escalate3_emailed = NULL WHERE sys_request_id=@strReqId AND sys_escalate3>@dtFrom";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtFrom";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtFrom;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+   	}
+
+	public static bool UpdReqEscEmail(String strReqId, String strReslv, String strEsc1, String strEsc2, String strEsc3) {
+		SqlCommand myCommand = new SqlCommand();
+		// Sets all four deadlines and clears all four emailed markers in one statement, so every
+		// notice can be sent again against the new times. Empty strings become NULL; other text is
+		// parsed as a date and throws if unreadable.
+		myCommand.CommandText = "UPDATE request SET sys_resolve=@strReslv, sys_escalate1=@strEsc1,sys_escalate2=@strEsc2,sys_escalate3=@strEsc3, sys_resolve_emailed=NULL,sys_escalate1_emailed=NULL,sys_escalate2_emailed=NULL,sys_escalate3_emailed=NULL WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strReslv";
+		myParam.Direction = ParameterDirection.Input;
+		if (strReslv == "")
+			myParam.Value = DBNull.Value;
+		else
+			myParam.Value = System.DateTime.Parse(strReslv);
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strEsc1";
+		myParam.Direction = ParameterDirection.Input;
+		if (strEsc1 == "")
+			myParam.Value = DBNull.Value;
+		else
+			myParam.Value = System.DateTime.Parse(strEsc1);
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strEsc2";
+		myParam.Direction = ParameterDirection.Input;
+		if (strEsc2 == "")
+			myParam.Value = DBNull.Value;
+		else
+			myParam.Value = System.DateTime.Parse(strEsc2);
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strEsc3";
+		myParam.Direction = ParameterDirection.Input;
+		if (strEsc3 == "")
+			myParam.Value = DBNull.Value;
+		else
+			myParam.Value = System.DateTime.Parse(strEsc3);
+		myCommand.Parameters.Add(myParam);
+		
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}
+	
+	public static bool ReOpenReq(String strReqId, String strNewStatus) {
+		SqlCommand myCommand = new SqlCommand();
+		// Reopening clears the close date and the on-schedule flag, stamps the reopen time from
+		// the database clock and adds one to the reopen count. In SQL, NULL + 1 stays NULL, so the
+		// count only grows if the column already holds a number.
+		myCommand.CommandText = "UPDATE request SET sys_requeststatus=@strNewStatus, sys_requestclosedate = Null, sys_closedonschedule = 0, sys_requestdatereopened=GETDATE(), sys_requestcountreopened = sys_requestcountreopened + 1 WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strNewStatus";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strNewStatus;
+		myCommand.Parameters.Add(myParam);
+			
+		return LayUtilDA.RunSqlCmd(myCommand);
+   	}
+	
+	public static bool UpdReqStatus(String strReqId, String strNewStatus) {
+		SqlCommand myCommand = new SqlCommand();
+		// Every status change clears the close date and the on-schedule flag, including a change
+		// to a closed status. The change time comes from the web server clock (DateTime.Now),
+		// while ReOpenReq uses the database clock (GETDATE).
+		myCommand.CommandText = "UPDATE request SET sys_requeststatus=@strNewStatus, sys_requestclosedate = Null, sys_closedonschedule = 0, sys_changestatus_date=@sys_changestatus_date WHERE sys_request_id=@strReqId";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@strNewStatus";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strNewStatus;
+		myCommand.Parameters.Add(myParam);
+
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@sys_changestatus_date";
+		myParam.Direction = ParameterDirection.Input;
+		// Local server time, not UTC.
+		myParam.Value = DateTime.Now;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}	
+	public static DataSet GetLastSurReq() {
+		// non-parameterized query
+		string strQry;
+		// Only surveys whose request has been closed are listed, newest survey id first, so the
+		// first row is the most recent survey on a closed request.
+		strQry = "SELECT survey.sys_request_id, request.sys_requestclosedate FROM request INNER JOIN survey ON request.sys_request_id = survey.sys_request_id WHERE request.sys_requestclosedate IS NOT NULL ORDER BY survey.sys_survey_id desc";
+		return LayUtilDA.GetDSSQL(strQry);
+	}
+	public static string GetMaxSurveyId() {
+		DataSet ds;
+		// MAX over an empty table still returns one row holding NULL. DBNull.ToString() gives "",
+		// so an empty table and an empty result set both yield "".
+		ds=LayUtilDA.GetDSSQL("SELECT max(sys_survey_id) AS newid FROM [survey]");
+		if (ds!=null && ds.Tables.Count>0 && ds.Tables[0].Rows.Count>0)
+			return ds.Tables[0].Rows[0][0].ToString();
+		else
+			return "";
+	}
+	public static DataSet GetReqSinceLastSur(String strReqId, DateTime dtTime) {
+		// A non-empty id counts requests at status 0 closed at or after dtTime, excluding that
+		// request itself. An empty id drops both filters and counts every status-0 request.
+		if (strReqId != "") {
+			SqlCommand myCommand = new SqlCommand();
+			// For example, if three status-0 requests closed after dtTime and one of them is
+			// strReqId, reqcount is 2.
+			myCommand.CommandText = "SELECT count(sys_request_id) AS [reqcount] FROM request WHERE sys_requeststatus = 0 AND sys_request_id<>@strReqId AND sys_requestclosedate >=@strTime";
+			myCommand.CommandType = CommandType.Text;
+			SqlParameter myParam = new SqlParameter();
+			myParam.ParameterName = "@strReqId";
+			myParam.Direction = ParameterDirection.Input;
+			myParam.Value = strReqId;
+			myCommand.Parameters.Add(myParam);
+			myParam = new SqlParameter();
+			myParam.ParameterName = "@strTime";
+			myParam.Direction = ParameterDirection.Input;
+			myParam.Value = dtTime;
+			myCommand.Parameters.Add(myParam);
+
+			return LayUtilDA.GetDSCMD(myCommand);
+		} else
+			return LayUtilDA.GetDSSQL("SELECT count(sys_request_id) AS [reqcount] FROM request WHERE sys_requeststatus = 0");
+	}
+	public static bool InsSurvey(DateTime dtTime, String strReqId) {
+		// parameterized query
+		SqlCommand myCommand = new SqlCommand();
+		// The survey time is whatever the caller passes, not the database clock.
+		myCommand.CommandText = "INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (@dtTime, @strReqId)";
+		myCommand.CommandType = CommandType.Text;
+		SqlParameter myParam = new SqlParameter();
+		myParam.ParameterName = "@strReqId";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = strReqId;
+		myCommand.Parameters.Add(myParam);
+		myParam = new SqlParameter();
+		myParam.ParameterName = "@dtTime";
+		myParam.Direction = ParameterDirection.Input;
+		myParam.Value = dtTime;
+		myCommand.Parameters.Add(myParam);
+
+		return LayUtilDA.RunSqlCmd(myCommand);
+	}
+    #endregion
+
+    #region merged from RequestDA.4.cs
+
+        public static DataSet GetLinkedProblem(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // The inner join leaves out change-only link rows, since their sys_problem_id is NULL.
+            // Newest problems come first.
+            sqlCmd.CommandText = "SELECT * FROM [req_problem_change] INNER JOIN [problem] on [problem].sys_problem_id=[req_problem_change].sys_problem_id WHERE sys_request_id=@strReqId ORDER BY [req_problem_change].sys_problem_id desc";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.GetDSCMD(sqlCmd);
+        }
+
+        public static DataSet GetLinkedChange(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // The inner join leaves out problem-only link rows. Newest changes come first.
+            sqlCmd.CommandText = "SELECT * FROM [req_problem_change] INNER JOIN [change] on [change].sys_change_id=[req_problem_change].sys_change_id  Where sys_request_id=@strReqId  ORDER BY [req_problem_change].sys_change_id desc ";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.GetDSCMD(sqlCmd);
+
+
+        }
+
+        public static DataSet GetUnLinkedProblem(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // This lists open problems (suspend not 2) that are not yet linked to the request. IS
+            // NOT NULL in the subquery is needed because NOT IN against a NULL value matches no
+            // rows, and the change-only links leave sys_problem_id NULL.
+            sqlCmd.CommandText = "SELECT * FROM problem WHERE (sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2)) AND sys_problem_id NOT IN (SELECT sys_problem_id FROM req_problem_change WHERE sys_request_id=@strReqId AND sys_problem_id IS NOT NULL) ORDER BY sys_problem_id desc ";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.GetDSCMD(sqlCmd);
+        }
+
+        public static DataSet GetUnLinkedChange(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // This is the same as the unlinked-problem query, for changes. The problem-only links
+            // leave sys_change_id NULL.
+            sqlCmd.CommandText = "SELECT * FROM change WHERE (sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend<>2)) AND sys_change_id NOT IN (SELECT sys_change_id FROM req_problem_change WHERE sys_request_id=@strReqId AND sys_change_id IS NOT NULL) ORDER BY sys_change_id desc ";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.GetDSCMD(sqlCmd);
+
+        }
+
+        public static bool LinkReq2Problem(string strReqId, string strProblemId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // Each link row carries either a problem id or a change id, and the other column stays
+            // NULL. The unlinked and linked queries rely on that.
+            sqlCmd.CommandText = "INSERT INTO [req_problem_change](sys_request_id,sys_problem_id) VALUES(@strReqId, @strProblemId)";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strProblemId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strProblemId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.RunSqlCmd(sqlCmd);
+        }
+
+        public static bool DeLinkReq2Problem(string strReqId, string strProblemId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // This deletes every link row for this request and problem pair, including any
+            // duplicate rows.
+            sqlCmd.CommandText = "DELETE FROM [req_problem_change] WHERE sys_request_id=@strReqId AND sys_problem_id=@strProblemId";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strProblemId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strProblemId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.RunSqlCmd(sqlCmd);
+        }
+        public static bool LinkReq2Change(string strReqId, string strChangeId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // This writes a change-only link row, the counterpart of the problem link above. The
+            // unlinked query excludes it by its non-null sys_change_id.
+            sqlCmd.CommandText = "INSERT INTO [req_problem_change](sys_request_id,sys_change_id) VALUES(@strReqId, @strChangeId)";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strChangeId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strChangeId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.RunSqlCmd(sqlCmd);
+        }
+
+        public static bool DeLinkReq2Change(string strReqId, string strChangeId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            sqlCmd.CommandText = "DELETE FROM [req_problem_change] WHERE sys_request_id=@strReqId AND sys_change_id=@strChangeId";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strChangeId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strChangeId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.RunSqlCmd(sqlCmd);
+        }
+        public static bool CopySol2Req(string strSol, string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // This overwrites the request's solution text and does not append to it.
+            sqlCmd.CommandText = "UPDATE request SET sys_solutiondesc=@strSol WHERE sys_request_id=@strReqId";
+            sqlCmd.CommandType = CommandType.Text;
+
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strSol";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strSol;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.RunSqlCmd(sqlCmd);
+        }
+
+        /// <summary>
+        /// Returns 0 when the query yields no DataSet or no table.
+        /// </summary>
+        public static int GetLinkedOpenProblemCnt(string strReqId)
+        {
+            DataSet dsProblem = GetLinkedOpenProblem(strReqId);
+            if (dsProblem != null && dsProblem.Tables.Count > 0)
+            {
+                return dsProblem.Tables[0].Rows.Count;
+            }
+            return 0;
+        }
+        public static DataSet GetLinkedOpenProblem(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // Only links to problems whose status has sys_problem_suspend other than 2 are
+            // returned. Change-only links drop out because their NULL sys_problem_id joins
+            // nothing.
+            sqlCmd.CommandText = "SELECT [req_problem_change].* FROM [req_problem_change], [problem],[problemstatus] Where [req_problem_change].sys_request_id=@strReqId AND [req_problem_change].sys_problem_id=[problem].sys_problem_id AND [problem].sys_problem_status=[problemstatus].sys_problem_status_id AND [problemstatus].sys_problem_suspend<>2";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.GetDSCMD(sqlCmd);
+        }
+
+        /// <summary>
+        /// Copies the attachments from a mailed-in message's folder into the request's attachment
+        /// folder, creating that folder when it does not exist.
+        /// </summary>
+        public static bool CopyAttachFrmMail(string strMailId, string strReqId)
+        {
+            // Both folders are mapped from the hosting environment. MapPath resolves virtual paths
+            // against the running web application.
+            string strDestPath = System.Web.Hosting.HostingEnvironment.MapPath(DataCommon.AttachFolder + strReqId);
+            string strSourePath = System.Web.Hosting.HostingEnvironment.MapPath(DataCommon.MailInFolder + strMailId);
+            try
+            {
+                // A mail with no folder has nothing to attach, so this returns true rather than
+                // reporting a failure.
+                if (!System.IO.Directory.Exists(strSourePath))
+                {
+                    return true;
+                }
+                string[] subdirs = System.IO.Directory.GetDirectories(strSourePath);
+                if (!System.IO.Directory.Exists(strDestPath))
+                {
+                    System.IO.Directory.CreateDirectory(strDestPath);
+                }
+                System.IO.DirectoryInfo fod = new System.IO.DirectoryInfo(strSourePath);
+                System.IO.DirectoryInfo[] fsubdirs = fod.GetDirectories();
+                string strSourTopFolder = fod.FullName;
+                System.IO.FileInfo[] fs = fod.GetFiles();
+                foreach (System.IO.FileInfo f in fs)
+                {
+                    // body.htm is skipped so the mail body is not copied as an attachment. The
+                    // comparison ignores case.
+                    if (f.Name.ToLower() == "body.htm")
+                        continue;
+                    string strSourFile = f.FullName;
+                    string strTail = f.Extension.TrimStart('.').ToLower();
+                    // Files with these extensions are never copied into the attachment folder. The
+                    // check lowercases the extension and drops its leading dot.
+                    if (strTail == "dll" || strTail == "hta" || strTail == "exe" || strTail == "vbs" || strTail == "asp" || strTail == "aspx" || strTail == "js")
+                        continue;
+                    // The destination path is made by swapping the source folder prefix for the
+                    // destination folder. Only top-level files are copied, so each target lands
+                    // directly in the request's attachment folder.
+                    string strDestFile = strSourFile.Replace(strSourTopFolder, strDestPath);
+                    try
+                    {
+                        // overwrite is false, so a file that already exists in the request folder
+                        // makes this copy throw. The inner catch logs it and moves on, so one
+                        // failed file does not stop the rest.
+                        f.CopyTo(strDestFile, false);
+                    }
+                    catch (Exception excp2)
+                    {
+                        LayUtil.LogInfo(LayUtil.LogType.Error, "CopyAttachFrmMail", excp2.Message, DateTime.Now);
+                    }
+                }
+
+            }
+            catch (Exception excp)
+            {
+                // Failures outside the per-file copy, such as mapping, listing or creating a
+                // directory, are logged and reported as false. Per-file copy failures still return
+                // true.
+                LayUtil.LogInfo(LayUtil.LogType.Error, "CopyAttachFrmMail", excp.Message, DateTime.Now);
+                return false;
+            }
+            return true;
+
+        }
+
+
+
+        public static SqlCommand GetReqMailCmd(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // Aliased name and email columns are selected ahead of [user].* and [euser].*. This
+            // keeps the assignee and end-user fields apart, because both tables have sys_forename,
+            // sys_surname and sys_email. The command is returned unexecuted, and the caller runs
+            // it.
+            sqlCmd.CommandText = "SELECT request.*,[user].sys_forename as sys_user_forename, [user].sys_surname as sys_user_surname,[user].sys_email as sys_user_email ,euser.sys_forename as sys_euser_forename, euser.sys_surname as sys_euser_surname,[euser].sys_email as sys_euser_email,[euser].sys_siteid as sys_enduser_siteid, [user].*, [euser].* FROM [request] left join [user] on request.sys_assignedto=[user].sys_username left join [euser] on request.sys_eusername=[euser].sys_eusername WHERE sys_request_id=@strId";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return sqlCmd;
+        }
+        public static SqlCommand GetReqCommentsMailCmd(string strCommentId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // The RIGHT JOIN from comments keeps the comment row even when no request matches,
+            // leaving the request columns NULL.
+            sqlCmd.CommandText = "SELECT request.*,[comments].*, [user].sys_forename as sys_user_forename, [user].sys_surname as sys_user_surname,[user].sys_email as sys_user_email ,euser.sys_forename as sys_euser_forename, euser.sys_surname as sys_euser_surname,[euser].sys_email as sys_euser_email,[euser].sys_siteid as sys_enduser_siteid, [user].*, [euser].* FROM [request] RIGHT JOIN [comments] ON [request].sys_request_id = [comments].sys_request_id left join [user] on request.sys_assignedto=[user].sys_username left join [euser] on request.sys_eusername=[euser].sys_eusername WHERE [comments].sys_comment_id=@strId";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strCommentId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return sqlCmd;
+        }
+
+        public static SqlCommand GetReqCommentsMailCmd4AdditionalUser(string strCommentId, string strUserEmail)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // The comma join with [user] pairs the comment's request with every user whose email
+            // matches. Each matching user yields its own row, and no match yields no rows.
+            sqlCmd.CommandText = "SELECT [user].sys_forename as sys_user_forename, [user].sys_surname as sys_user_surname,[user].sys_email as sys_user_email, euser.sys_forename as sys_euser_forename, euser.sys_surname as sys_euser_surname,[euser].sys_email as sys_euser_email,[euser].sys_siteid as sys_enduser_siteid, request.*,[comments].*, [user].*, [euser].* FROM [user], [request] RIGHT JOIN [comments] ON [request].sys_request_id = [comments].sys_request_id left join [euser] on request.sys_eusername=[euser].sys_eusername WHERE [comments].sys_comment_id=@strId and [user].sys_email=@strUserEmail";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strCommentId;
+            sqlCmd.Parameters.Add(sqlPara);
+            sqlCmd.Parameters.AddWithValue("@strUserEmail", strUserEmail);
+            return sqlCmd;
+        }
+
+        public static SqlCommand GetReqCommentsMailCmd4AdditionalEndUser(string strCommentId, string strEndUserEmail)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // This mirrors the additional-user query above, but selects end users by email, and
+            // [user] is joined on the assignee.
+            sqlCmd.CommandText = "SELECT [user].sys_forename as sys_user_forename, [user].sys_surname as sys_user_surname,[user].sys_email as sys_user_email, euser.sys_forename as sys_euser_forename, euser.sys_surname as sys_euser_surname,[euser].sys_email as sys_euser_email,[euser].sys_siteid as sys_enduser_siteid, request.*,[comments].*, [user].*, [euser].* FROM [euser], [request] RIGHT JOIN [comments] ON [request].sys_request_id = [comments].sys_request_id left join [user] on request.sys_assignedto=[user].sys_username WHERE [comments].sys_comment_id=@strId and [euser].sys_email=@strEndUserEmail";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strCommentId;
+            sqlCmd.Parameters.Add(sqlPara);
+            sqlCmd.Parameters.AddWithValue("@strEndUserEmail", strEndUserEmail);
+            return sqlCmd;
+        }
+
+        public static SqlCommand GetReqActionMailCmd(string strActionId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // The [user] columns here come from the user who logged the action, not from the
+            // request's assignee.
+            sqlCmd.CommandText = "SELECT request.*,[action].*, [user].sys_forename as sys_user_forename, [user].sys_surname as sys_user_surname,[user].sys_email as sys_user_email ,euser.sys_forename as sys_euser_forename, euser.sys_surname as sys_euser_surname,[euser].sys_email as sys_euser_email,[euser].sys_siteid as sys_enduser_siteid, [user].*, [euser].* FROM [request] RIGHT JOIN [action] ON [request].sys_request_id = [action].sys_request_id left join [user] on [action].sys_username=[user].sys_username left join [euser] on request.sys_eusername=[euser].sys_eusername WHERE [action].sys_action_id=@strId";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strActionId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return sqlCmd;
+        }
+
+        public static SqlCommand GetReqSurveyMailCmd(string strSurveyId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // The [user] columns here come from the request's assignee, as in the request mail
+            // query.
+            sqlCmd.CommandText = "SELECT request.*,[survey].*, [user].sys_forename as sys_user_forename, [user].sys_surname as sys_user_surname,[user].sys_email as sys_user_email ,euser.sys_forename as sys_euser_forename, euser.sys_surname as sys_euser_surname,[euser].sys_email as sys_euser_email,[euser].sys_siteid as sys_enduser_siteid, [user].*, [euser].* FROM [request] RIGHT JOIN [survey] ON [request].sys_request_id = [survey].sys_request_id left join [user] on request.sys_assignedto=[user].sys_username left join [euser] on request.sys_eusername=[euser].sys_eusername WHERE [survey].sys_survey_id=@strId";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strSurveyId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return sqlCmd;
+        }
+
+        /// <summary>
+        /// Removes every action on the request along with its dependency rows. The two statements
+        /// run as separate commands, so they are not atomic.
+        /// </summary>
+        public static bool ClearReqTasks(string strReqId)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // Rows in actiondepend are deleted first, because they refer to the actions removed
+            // next. The result of this statement is not used; only the second delete decides the
+            // return value.
+            sqlCmd.CommandText = "DELETE FROM [actiondepend] WHERE sys_action_id IN (SELECT sys_action_id FROM action WHERE sys_request_id=@strReqId)";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+            LayUtilDA.RunSqlCmd(sqlCmd);
+
+            sqlCmd = new SqlCommand();
+            sqlCmd.CommandText = "DELETE FROM [action] WHERE sys_request_id=@strReqId";
+            sqlCmd.CommandType = CommandType.Text;
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@strReqId";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = strReqId;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.RunSqlCmd(sqlCmd);
+        }
+
+        public static DataSet GetReqLogged(DateTime dtStart, DateTime dtEnd)
+        {
+            SqlCommand sqlCmd = new SqlCommand();
+            // BETWEEN includes both ends. A request stamped exactly at dtEnd is counted, and a
+            // request at the boundary between two adjacent ranges is counted in both.
+            sqlCmd.CommandText = "SELECT * FROM request WHERE sys_requestdate BETWEEN @dtStart AND @dtEnd";
+            sqlCmd.CommandType = CommandType.Text;
+            SqlParameter sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@dtStart";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = dtStart;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            sqlPara = new SqlParameter();
+            sqlPara.ParameterName = "@dtEnd";
+            sqlPara.Direction = ParameterDirection.Input;
+            sqlPara.Value = dtEnd;
+            sqlCmd.Parameters.Add(sqlPara);
+
+            return LayUtilDA.GetDSCMD(sqlCmd);
+        }
+
+        public static int GetReqLoggedCnt(DateTime dtStart, DateTime dtEnd, int nDays)
+        {
+            DataSet dsReq = GetReqLogged(dtStart, dtEnd);
+            if (dsReq != null && dsReq.Tables.Count > 0)
+            {
+                // This is the average number logged per day, rounded half up. Adding 0.5 before
+                // truncating to int rounds the result: 17 requests over 5 days is 3.4, plus 0.5 is
+                // 3.9, so 3; 18 over 5 days is 3.6, plus 0.5 is 4.1, so 4. nDays is expected to be
+                // positive.
+                return (int)(((double)dsReq.Tables[0].Rows.Count) / nDays + 0.5);
+            }
+            return 0;
+        }
+
+        public static DataSet GetUnassignedReq()
+        {
+            // Only requests whose status has sys_suspend other than 2 are counted. The same filter
+            // appears in each of the dashboard queries below.
+            string strClosedReq = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+
+
+            // Both NULL and an empty string count as unassigned.
+            return LayUtilDA.GetDSSQL("SELECT * FROM request WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND " + strClosedReq);
+
+        }
+
+        public static int GetUnassignedReqCnt()
+        {
+            DataSet dsReq = GetUnassignedReq();
+            if (dsReq != null && dsReq.Tables.Count > 0)
+            {
+                return dsReq.Tables[0].Rows.Count;
+            }
+            return 0;
+        }
+
+        public static DataSet GetMissResponseReq()
+        {
+            string strClosedReq = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+
+
+            // A request is overdue when it has a respond-by time that has passed, measured by the
+            // SQL Server clock, and no responded time yet.
+            return LayUtilDA.GetDSSQL("SELECT * FROM request WHERE sys_responded IS NULL AND sys_respond IS NOT NULL AND GetDate() > sys_respond AND " + strClosedReq);
+
+        }
+
+        public static int GetMissResponseReqCnt()
+        {
+            DataSet dsReq = GetMissResponseReq();
+            if (dsReq != null && dsReq.Tables.Count > 0)
+            {
+                return dsReq.Tables[0].Rows.Count;
+            }
+            return 0;
+        }
+        public static DataSet GetGrpQue()
+        {
+
+            string strClosedReq = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+            string strClosedProblem = "(sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2))";
+
+            string strClosedChg = " (sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend<>2))";
+
+
+
+            // There is one row per analyst group, with six correlated counts. Each count splits
+            // open requests, problems and changes into unassigned and assigned, treating both NULL
+            // and '' as unassigned.
+            DataSet dsATotal = LayUtilDA.GetDSSQL("SELECT sys_analgroup, (SELECT COUNT(sys_request_id) FROM request WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strClosedReq + " ) AS UnAssgnReq, (SELECT COUNT(sys_request_id) FROM request WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strClosedReq + " ) AS AssgnReq, (SELECT COUNT(sys_problem_id) FROM problem WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strClosedProblem + " ) AS UnAssgnProblem, (SELECT COUNT(sys_problem_id) FROM problem WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strClosedProblem + " ) AS AssgnProblem, (SELECT COUNT(sys_change_id) FROM change WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strClosedChg + " ) AS UnAssgnChg, (SELECT COUNT(sys_change_id) FROM change WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strClosedChg + " ) AS AssgnChg FROM analgroup order by sys_analgroup");
+
+
+
+            // These six queries count the same things for items whose group is NULL or empty.
+            // Those items match no row in analgroup.
+            DataSet dsUnAssgnReq = LayUtilDA.GetDSSQL("SELECT COUNT(sys_request_id) AS UnAssgnReq FROM request WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strClosedReq);
+            DataSet dsAssgnReq = LayUtilDA.GetDSSQL("SELECT COUNT(sys_request_id) AS AssgnReq FROM request WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strClosedReq);
+            DataSet dsUnAssgnProblem = LayUtilDA.GetDSSQL("SELECT COUNT(sys_problem_id) AS UnAssgnProblem FROM problem WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strClosedProblem);
+            DataSet dsAssgnProblem = LayUtilDA.GetDSSQL("SELECT COUNT(sys_problem_id) AS AssgnProblem FROM problem WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strClosedProblem);
+            DataSet dsUnAssgnChg = LayUtilDA.GetDSSQL("SELECT COUNT(sys_change_id) AS UnAssgnChg FROM change WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strClosedChg);
+            DataSet dsAssgnChg = LayUtilDA.GetDSSQL("SELECT COUNT(sys_change_id) AS AssgnChg FROM change WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strClosedChg);
+
+            
+
+            // The "No Group" row collects the items with no analyst group, which the per-group
+            // query above cannot reach. Each count falls back to "0" when its query returns
+            // nothing, so every column in this row always holds a value.
+            DataRow drow = dsATotal.Tables[0].NewRow();
+            drow["sys_analgroup"] = "No Group";
+            if (dsUnAssgnReq != null && dsUnAssgnReq.Tables.Count > 0 && dsUnAssgnReq.Tables[0].Rows.Count>0)
+            {
+                drow["UnAssgnReq"] = dsUnAssgnReq.Tables[0].Rows[0]["UnAssgnReq"].ToString();
+            }
+            else
+            {
+                drow["UnAssgnReq"] = "0";
+            }
+            if (dsAssgnReq != null && dsAssgnReq.Tables.Count > 0 && dsAssgnReq.Tables[0].Rows.Count > 0)
+            {
+                drow["AssgnReq"] = dsAssgnReq.Tables[0].Rows[0]["AssgnReq"].ToString();
+            }
+            else
+            {
+                drow["AssgnReq"] = "0";
+            }
+            if (dsUnAssgnProblem != null && dsUnAssgnProblem.Tables.Count > 0 && dsUnAssgnProblem.Tables[0].Rows.Count > 0)
+            {
+                drow["UnAssgnProblem"] = dsUnAssgnProblem.Tables[0].Rows[0]["UnAssgnProblem"].ToString();
+            }
+            else
+            {
+                drow["UnAssgnProblem"] = "0";
+            }
+            if (dsAssgnProblem != null && dsAssgnProblem.Tables.Count > 0 && dsAssgnProblem.Tables[0].Rows.Count > 0)
+            {
+                drow["AssgnProblem"] = dsAssgnProblem.Tables[0].Rows[0]["AssgnProblem"].ToString();
+            }
+            else
+            {
+                drow["AssgnProblem"] = "0";
+            }
+            if (dsUnAssgnChg != null && dsUnAssgnChg.Tables.Count > 0 && dsUnAssgnChg.Tables[0].Rows.Count > 0)
+            {
+                drow["UnAssgnChg"] = dsUnAssgnChg.Tables[0].Rows[0]["UnAssgnChg"].ToString();
+            }
+            else
+            {
+                drow["UnAssgnChg"] = "0";
+            }
+            if (dsAssgnChg != null && dsAssgnChg.Tables.Count > 0 && dsAssgnChg.Tables[0].Rows.Count > 0)
+            {
+                drow["AssgnChg"] = dsAssgnChg.Tables[0].Rows[0]["AssgnChg"].ToString();
+            }
+            else
+            {
+                drow["AssgnChg"] = "0";
+            }
+            // Insert at index 0 so "No Group" is the first row, ahead of the named groups, which
+            // the query sorts by sys_analgroup.
+            dsATotal.Tables[0].Rows.InsertAt(drow, 0);
+            return dsATotal;
+
+        }
+    #endregion
+
+    #region merged from requestDA.5.cs
+
+
+    /// <summary>
+    /// Builds one row per support group with unassigned and assigned counts of requests, problems
+    /// and changes, plus a leading "No Group" row. A record counts as unassigned when
+    /// sys_assignedto is NULL or empty. The two predicates are exact complements, so each record
+    /// lands in exactly one column.
+    /// </summary>
+    public static DataSet GetGrpQue(string strUser) {
+        // Only records whose status has sys_suspend other than 2 are counted. The same status
+        // filter is applied to every count below, so per-group and no-group totals follow one
+        // rule.
+        string strReqCond = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+        string strProblemCond = "(sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2))";
+        string strChgCond = " (sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend<>2))";
+        // A null user becomes an empty string, and embedded single quotes are doubled so the name
+        // stays inside the SQL literal. For example, O'Neil becomes O''Neil. Only requests are
+        // filtered by the user's request classes; problems and changes are counted for all users.
+        string strReqClassCond = "(sys_requestclass_id IN (SELECT sys_requestclass_id FROM userrequestclass WHERE sys_username='" + (strUser ?? "").Replace("'", "''") + "'))";
+        DataSet dsGrpQue = LayUtilDA.GetDSSQL(
+            "SELECT sys_analgroup, " +
+            "(SELECT COUNT(sys_request_id) FROM request WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strReqCond + " AND " + strReqClassCond + ") AS UnAssgnReq, " +
+            "(SELECT COUNT(sys_request_id) FROM request WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strReqCond + " AND " + strReqClassCond + ") AS AssgnReq, " +
+            "(SELECT COUNT(sys_problem_id) FROM problem WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strProblemCond + " ) AS UnAssgnProblem, " +
+            "(SELECT COUNT(sys_problem_id) FROM problem WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strProblemCond + " ) AS AssgnProblem, " +
+            "(SELECT COUNT(sys_change_id) FROM change WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strChgCond + " ) AS UnAssgnChg, " +
+            "(SELECT COUNT(sys_change_id) FROM change WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strChgCond + " ) AS AssgnChg " +
+            "FROM analgroup order by sys_analgroup"
+            );
+        // Rows whose group is NULL or empty never match sys_assignedtoanalgroup=sys_analgroup in
+        // the per-group query, so they are counted separately here and shown as the "No Group"
+        // row.
+        DataSet dsReqUnAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_request_id) AS UnAssgnReq FROM request " +
+            "WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " +
+            strReqCond + "AND " + strReqClassCond
+            );
+        DataSet dsReqAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_request_id) AS AssgnReq FROM request " +
+            "WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strReqCond + "AND " + strReqClassCond
+            );
+        DataSet dsProblemUnAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_problem_id) AS UnAssgnProblem FROM problem " +
+            "WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " +
+            strProblemCond
+            );
+        DataSet dsProblemAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_problem_id) AS AssgnProblem FROM problem " +
+            "WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strProblemCond
+            );
+        DataSet dsChgUnAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_change_id) AS UnAssgnChg FROM change " +
+            "WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " +
+            strChgCond
+            );
+        DataSet dsChgAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_change_id) AS AssgnChg FROM change " +
+            "WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " +
+            strChgCond
+            );
+
+        // NewRow takes its schema from the per-group result, so the column names assigned below
+        // must match the aliases in that SELECT. If that query failed and returned null, this line
+        // throws.
+        DataRow drNoGrp = dsGrpQue.Tables[0].NewRow();
+        drNoGrp["sys_analgroup"] = "No Group";
+        // Each count falls back to "0" when its query returns no DataSet, no table or no row. The
+        // value is written as a string and converted by the DataTable to the column's type.
+        if (dsReqUnAssgnDefGrp != null && dsReqUnAssgnDefGrp.Tables.Count > 0 && dsReqUnAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["UnAssgnReq"] = dsReqUnAssgnDefGrp.Tables[0].Rows[0]["UnAssgnReq"].ToString();
+        } else {
+            drNoGrp["UnAssgnReq"] = "0";
+        }
+        if (dsReqAssgnDefGrp != null && dsReqAssgnDefGrp.Tables.Count > 0 && dsReqAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["AssgnReq"] = dsReqAssgnDefGrp.Tables[0].Rows[0]["AssgnReq"].ToString();
+        } else {
+            drNoGrp["AssgnReq"] = "0";
+        }
+        if (dsProblemUnAssgnDefGrp != null && dsProblemUnAssgnDefGrp.Tables.Count > 0 && dsProblemUnAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["UnAssgnProblem"] = dsProblemUnAssgnDefGrp.Tables[0].Rows[0]["UnAssgnProblem"].ToString();
+        } else {
+            drNoGrp["UnAssgnProblem"] = "0";
+        }
+        if (dsProblemAssgnDefGrp != null && dsProblemAssgnDefGrp.Tables.Count > 0 && dsProblemAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["AssgnProblem"] = dsProblemAssgnDefGrp.Tables[0].Rows[0]["AssgnProblem"].ToString();
+        } else {
+            drNoGrp["AssgnProblem"] = "0";
+        }
+        if (dsChgUnAssgnDefGrp != null && dsChgUnAssgnDefGrp.Tables.Count > 0 && dsChgUnAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["UnAssgnChg"] = dsChgUnAssgnDefGrp.Tables[0].Rows[0]["UnAssgnChg"].ToString();
+        } else {
+            drNoGrp["UnAssgnChg"] = "0";
+        }
+        if (dsChgAssgnDefGrp != null && dsChgAssgnDefGrp.Tables.Count > 0 && dsChgAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["AssgnChg"] = dsChgAssgnDefGrp.Tables[0].Rows[0]["AssgnChg"].ToString();
+        } else {
+            drNoGrp["AssgnChg"] = "0";
+        }
+        // The synthetic "No Group" row is inserted at index 0, so callers always see it first,
+        // ahead of the groups sorted by name. It is added to the table but never accepted, so it
+        // stays in the Added row state.
+        dsGrpQue.Tables[0].Rows.InsertAt(drNoGrp, 0);
+
+        return dsGrpQue;
+    }
+
+    /// <summary>
+    /// Request-only variant of GetGrpQue. It applies no request-class filter, so counts cover every
+    /// request class. It also has no ORDER BY, so group order depends on the database.
+    /// </summary>
+    public static DataSet GetReqGrpQue() { 
+        string strReqCond = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+        DataSet dsGrpQue = LayUtilDA.GetDSSQL(
+            "SELECT sys_analgroup, " +
+            "(SELECT COUNT(sys_request_id) FROM request WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND sys_assignedtoanalgroup=sys_analgroup AND " + strReqCond + " ) AS UnAssgnReq, " +
+            "(SELECT COUNT(sys_request_id) FROM request WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND sys_assignedtoanalgroup=sys_analgroup AND " + strReqCond + " ) AS AssgnReq " +
+            "FROM analgroup"
+            );
+        DataSet dsReqUnAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_request_id) AS UnAssgnReq FROM request " +
+            "WHERE (sys_assignedto IS NULL OR sys_assignedto='') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " +
+            strReqCond
+            );
+        DataSet dsReqAssgnDefGrp = LayUtilDA.GetDSSQL(
+            "SELECT COUNT(sys_request_id) AS AssgnReq FROM request " +
+            "WHERE (sys_assignedto IS NOT NULL AND sys_assignedto<>'') AND (sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='') AND " + strReqCond
+            );
+        DataRow drNoGrp = dsGrpQue.Tables[0].NewRow();
+        drNoGrp["sys_analgroup"] = "No Group";
+        if (dsReqUnAssgnDefGrp != null && dsReqUnAssgnDefGrp.Tables.Count > 0 && dsReqUnAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["UnAssgnReq"] = dsReqUnAssgnDefGrp.Tables[0].Rows[0]["UnAssgnReq"].ToString();
+        } else {
+            drNoGrp["UnAssgnReq"] = "0";
+        }
+        if (dsReqAssgnDefGrp != null && dsReqAssgnDefGrp.Tables.Count > 0 && dsReqAssgnDefGrp.Tables[0].Rows.Count > 0) {
+            drNoGrp["AssgnReq"] = dsReqAssgnDefGrp.Tables[0].Rows[0]["AssgnReq"].ToString();
+        } else {
+            drNoGrp["AssgnReq"] = "0";
+        }
+        // The "No Group" row is placed first here as well, matching GetGrpQue.
+        dsGrpQue.Tables[0].Rows.InsertAt(drNoGrp, 0);
+        return dsGrpQue;
+    }
+
+    #region Request Operations
+    /// <summary>
+    /// The duration is passed as a string parameter, and AddWithValue types it as nvarchar. SQL
+    /// Server converts it to the column type, and the update fails if the text cannot be converted.
+    /// </summary>
+    public static bool UpdReqDuration(string strReqId, string strDurHD) {
+        SqlCommand quCmd = new SqlCommand();
+        quCmd.CommandText = "UPDATE [request] SET sys_request_hdmins=@sys_request_hdmins WHERE sys_request_id=@sys_request_id";
+        quCmd.CommandType = CommandType.Text;
+        quCmd.Parameters.AddWithValue("@sys_request_id", strReqId);
+        quCmd.Parameters.AddWithValue("@sys_request_hdmins", strDurHD);
+        return LayUtilDA.RunSqlCmd(quCmd);
+    }
+
+    /// <summary>
+    /// Rows are ordered newest first by audit id, so row 0 is the latest change of strField. An
+    /// empty table means the field has no audit entry.
+    /// </summary>
+    public static DataTable GetReqLastPriorityChgAudit(string strReqId, string strField) {
+        SqlCommand quCmd = new SqlCommand();
+        quCmd.CommandText = "SELECT * FROM auditrequest WHERE sys_request_id=@sys_request_id AND sys_changedfield=@sys_changedfield ORDER BY sys_auditrequest_id DESC";
+        quCmd.CommandType = CommandType.Text;
+        quCmd.Parameters.AddWithValue("@sys_request_id", strReqId);
+        quCmd.Parameters.AddWithValue("@sys_changedfield", strField);
+        return LayUtilDA.GetDTCMD(quCmd);
+    }
+
+    public static bool UpdAuditNotes(string strAuditId, string strNotes) {
+        SqlCommand quCmd = new SqlCommand();
+        quCmd.CommandText = "UPDATE [auditrequest] SET sys_changenote=@sys_changenote WHERE sys_auditrequest_id=@sys_auditrequest_id";
+        quCmd.CommandType = CommandType.Text;
+        quCmd.Parameters.AddWithValue("@sys_auditrequest_id", strAuditId);
+        quCmd.Parameters.AddWithValue("@sys_changenote", strNotes);
+        return LayUtilDA.RunSqlCmd(quCmd);
+    }
+
+    public static bool UpdReqSolution(string strReqId, string strSolution) {
+        SqlCommand quCmd = new SqlCommand();
+        quCmd.CommandText = "UPDATE [request] SET sys_solutiondesc=@sys_solutiondesc WHERE sys_request_id=@sys_request_id";
+        quCmd.CommandType = CommandType.Text;
+        quCmd.Parameters.AddWithValue("@sys_request_id", strReqId);
+        quCmd.Parameters.AddWithValue("@sys_solutiondesc", strSolution);
+        return LayUtilDA.RunSqlCmd(quCmd);
+    }
+
+    /// <summary>
+    /// Sets the export flag as the literal 'true'. Calling it again on an already exported request
+    /// rewrites the same value.
+    /// </summary>
+    public static bool UpdReqExported(string strReqId) {
+        SqlCommand quCmd = new SqlCommand();
+        quCmd.CommandText = "UPDATE [request] SET sys_exported='true' WHERE sys_request_id=@sys_request_id";
+        quCmd.CommandType = CommandType.Text;
+        quCmd.Parameters.AddWithValue("@sys_request_id", strReqId);
+        return LayUtilDA.RunSqlCmd(quCmd);
+    }
+
+    /// <summary>
+    /// The scalar subquery must yield at most one status, which holds when sys_request_id is
+    /// unique. If the request or its status is missing, the scalar result is null or DBNull.
+    /// Convert.ToInt32 turns null into 0 but throws on DBNull.
+    /// </summary>
+    public static int GetReqStatusSuspend(string reqId) {
+        SqlCommand quCmd = new SqlCommand();
+        quCmd.CommandText = "SELECT sys_suspend from [status] where sys_status_ID = (select sys_requeststatus from request where sys_request_id = @sys_requestId)";
+        quCmd.CommandType = CommandType.Text;
+        SqlParameter pinReqId = new SqlParameter();
+        pinReqId.ParameterName = "@sys_requestId";
+        pinReqId.Direction = ParameterDirection.Input;
+        pinReqId.Value = reqId;
+        quCmd.Parameters.Add(pinReqId);
+        return Convert.ToInt32(LayUtilDA.ExecuteCommandString_ExecuteScalar(quCmd));
+    }
+
+    #endregion
+    #endregion
 }
