@@ -22,6 +22,8 @@ using Infragistics.WebUI.WebControls;
 
 namespace Infragistics.WebUI.WebCombo
 {
+	using UltraWebGrid = Infragistics.WebUI.UltraWebGrid.UltraWebGrid;
+	using AppStyling = Infragistics.WebUI.Shared.AppStyling;
 	[LicenseProvider(typeof(Infragistics.WebUI.Shared.UltraLicenseProvider))]
 	[IntellisenseTargetNamespace("http://schemas.example/ASPNET/WebControls/WebCombo")]
 	[Designer("Infragistics.WebUI.WebCombo.Design.WebComboDesigner, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
