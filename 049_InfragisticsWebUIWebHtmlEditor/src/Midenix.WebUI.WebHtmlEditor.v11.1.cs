@@ -9,6 +9,7 @@ namespace Infragistics.WebUI.WebHtmlEditor {
     using System.Web.UI.WebControls;
     using Infragistics.Shared;
     using Infragistics.WebUI.Shared;
+    using Style = System.Web.UI.WebControls.Style;
     
     
     /// <summary>

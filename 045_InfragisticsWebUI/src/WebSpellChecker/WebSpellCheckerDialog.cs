@@ -24,6 +24,7 @@ using Style = Infragistics.WebUI.Shared.Style;
 
 namespace Infragistics.WebUI.WebSpellChecker
 {
+    using Util = Infragistics.WebUI.Shared.Util;
 	/// <summary>
 	/// Class to render the spell checker UI.
 	/// </summary>

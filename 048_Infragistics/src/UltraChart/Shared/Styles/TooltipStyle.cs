@@ -24,6 +24,9 @@ namespace Infragistics.UltraChart.Shared.Styles
 		/// <summary>
 		/// The tooltip displays custom content
 		/// </summary>
-		Custom = 4
+		Custom = 4,
+		UseFormatString = Custom,
+		SelectedValue = 5,
+		YDataValue = 6
 	}
 }
