@@ -33,7 +33,7 @@ start_db() {
     local fresh=""
     [ -d "$RUN/sqldata" ] || fresh=1
     mkdir -p "$RUN/sqldata"
-    nohup mono "$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServer.exe" --port "$SQL_PORT" --data "$RUN/sqldata" \
+    nohup mono "$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServer.exe" "$SQL_PORT" "$RUN/sqldata" "$DB_PASSWORD" \
       > "$RUN/sqlserver.log" 2>&1 &
     echo $! > "$RUN/sqlserver.pid"
     wait_port "$SQL_PORT"
