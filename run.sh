@@ -105,9 +105,8 @@ case "${1:-}" in
   service)
     build; start_db
     cd "$ROOT/051_CyleLia/bin/Debug/net48"
-    mono-service -d:"$PWD" -l:"$RUN/service.lock" -m:CyleLia CyleLia.exe
-    pgrep -f "mono-service.*CyleLia.exe" | head -1 > "$RUN/service.pid"
-    echo "The service runs; its log: $RUN/service.log" ;;
+    mono-service -d:"$PWD" -l:"$RUN/service.pid" CyleLia.exe
+    echo "The service runs; its log is in $PWD/LogFiles/" ;;
   dbtool)
     build
     if [ -n "${DISPLAY:-}" ]; then mono "$ROOT/038_DBTool/bin/Debug/net48/DBTool.exe"

@@ -55,7 +55,7 @@ CREATE TABLE [AUDITEDITEMS] (
     [_NAME] nvarchar(255),
     [_VALUE] nvarchar(max),
     [_ICON] nvarchar(255),
-    [_DISPLAYUNITS] int,
+    [_DISPLAYUNITS] nvarchar(50),
     [_GROUPED] bit
 )
 GO

@@ -217,7 +217,8 @@ CREATE TABLE [user] (
     [sys_field2] nvarchar(255),
     [sys_field3] nvarchar(255),
     [sys_statsgroupaccess] nvarchar(255),
-    [sys_requestcost_rate] decimal(18,2)
+    [sys_requestcost_rate] decimal(18,2),
+    [sys_respondemail] nvarchar(255)
 )
 GO
 CREATE TABLE [useranalgroup] (
@@ -241,7 +242,8 @@ CREATE TABLE [analgroup] (
     [sys_requestsovernotifyfreq] nvarchar(255),
     [sys_crosssiteassignto] int,
     [sys_blockgroupemail] int,
-    [sys_requestsovertriggereddate] datetime
+    [sys_requestsovertriggereddate] datetime,
+    [sys_respondemail] nvarchar(255)
 )
 GO
 CREATE TABLE [analgroupsite] (
@@ -865,7 +867,11 @@ CREATE TABLE [action] (
     [sys_username] nvarchar(255),
     [sys_action_notifybeforedue] int,
     [sys_action_timespent] int,
-    [actiondesc] nvarchar(max)
+    [actiondesc] nvarchar(max),
+    [sys_resolve] datetime,
+    [sys_escalate1] datetime,
+    [sys_escalate2] datetime,
+    [sys_escalate3] datetime
 )
 GO
 CREATE TABLE [actiondepend] (
@@ -1192,7 +1198,7 @@ CREATE TABLE [mailin] (
     [sys_company_id] nvarchar(255),
     [sys_emailnotexists] nvarchar(max),
     [sys_mail_id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [sys_mail_tried] int
+    [sys_mail_tried] int DEFAULT 0
 )
 GO
 CREATE TABLE [mailinhis] (

@@ -38,8 +38,10 @@ namespace CyleLia
                 var objWorkerThread = new HBThread();
                 LayUtilDA.LogInfo(LogType.Info, "OnStart", "3", DateTime.Now);
                 // The thread is foreground by default, so it keeps the process alive until Worker
-                // returns.
+                // returns. Under mono-service the process must end once OnStop has run (Worker never
+                // returns), so the thread is made a background one.
                 workerThread = new Thread(objWorkerThread.Worker);
+                workerThread.IsBackground = true;
                 LayUtilDA.LogInfo(LogType.Info, "OnStart", "4", DateTime.Now);
                 workerThread.Start();
                 LayUtilDA.LogInfo(LogType.Info, "OnStart", "5", DateTime.Now);

@@ -479,7 +479,7 @@ namespace CyleLia {
 		/// absent key compares "PriteTix" to "true" and reads as false.
 		/// </summary>
 		private string GetConfigurationValue(string key) {
-			string fullpath = System.Reflection.Assembly.GetAssembly(typeof(CyleLia.CyleLiaInst)).Location;
+			string fullpath = System.Reflection.Assembly.GetAssembly(typeof(CyleLiaInst)).Location;
 
 			Configuration configuration = ConfigurationManager.OpenExeConfiguration(fullpath);
 			string value = string.Empty;
