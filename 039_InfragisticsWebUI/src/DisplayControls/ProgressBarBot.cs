@@ -5,6 +5,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using Infragistics.Web.UI.Framework;
+using AppStyling = Infragistics.Web.UI.Framework.AppStyling;
 using System.Web.Script.Serialization;
 
 namespace Infragistics.Web.UI.DisplayControls

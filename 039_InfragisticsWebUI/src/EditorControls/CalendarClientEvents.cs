@@ -57,7 +57,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// Gets whether the specific event should cause a postback.
         /// </summary>
         /// <param name="indexOfClientEventName">The index of the client event name to evaluate.</param>
-        protected override EF.AutoPostBackFlag PostBackAction( int indexOfClientEventName )
+        protected override Infragistics.Web.UI.AutoPostBackFlag PostBackAction( int indexOfClientEventName )
         {
             // Only selection and visible-month changes can post back. Every other client event
             // stays on the client whatever the owner's postback flags say.
@@ -68,7 +68,7 @@ namespace Infragistics.Web.UI.EditorControls
 
             // Indexes that belong to the base class, or fall outside the table, never post back
             // from this override.
-            return EF.AutoPostBackFlag.Off;
+            return Infragistics.Web.UI.AutoPostBackFlag.Off;
         }
 		#endregion //PostBackAction
 

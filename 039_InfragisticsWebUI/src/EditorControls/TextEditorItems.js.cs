@@ -1063,7 +1063,7 @@ namespace Infragistics.Web.UI.EditorControls
 				{
 					// MultiLine mode never shows buttons, even when spin or custom buttons are
 					// configured.
-					_hasButtons = (Buttons.SpinButtonsDisplay != SpinButtonDisplay.None || Buttons.CustomButtonDisplay != ButtonDisplay.Never) && TextMode != TextBoxMode.MultiLine ? 1 : -1;
+					_hasButtons = (Buttons.SpinButtonsDisplay != ButtonDisplay.None || Buttons.CustomButtonDisplay != ButtonDisplay.Never) && TextMode != TextBoxMode.MultiLine ? 1 : -1;
 				}
 
 				return _hasButtons > 0;
@@ -1205,6 +1205,9 @@ namespace Infragistics.Web.UI.EditorControls
 
 			str.Append(this.Text);
 		}
+
+		// Called as UpdateDesigner() by the derived editors.
+		internal void UpdateDesigner() { UpdateDesigner0(); }
 
         /// <summary>
         /// Notifies the designer that the text related properties have changed.

@@ -10,7 +10,7 @@ using System.Web.UI.Design;
 using Infragistics.Web.UI.Design;
 using System.Reflection;
 
-namespace Infragistics.Web.UI.Framework
+namespace Infragistics.Web.UI
 {
 	/// <summary>
 	/// Flags indicating the desired auto post back action.  
@@ -67,7 +67,12 @@ namespace Infragistics.Web.UI.Framework
 		/// control.  
 		/// </remarks>
 		RequestDataClick = RequestData | 0x8,
+		// Used by the grid's and calendar's client events; posts back like On.
+		Async = 0x10,
 	}
+}
+namespace Infragistics.Web.UI.Framework
+{
 
 	/// <summary>
 	/// Defines the set of events for controls to raise when certain conditions are satisfied.
@@ -291,7 +296,7 @@ namespace Infragistics.Web.UI.Framework
 		/// Specify the desired functionality of an event as it relates to a server-side event.
 		/// </summary>
 		/// <param name="indexOfClientEventName">The index into the collection returned by <see cref="GetClientEventNameList"/></param>
-		protected virtual Infragistics.Web.UI.Framework.AutoPostBackFlag PostBackAction( int indexOfClientEventName )
+		protected virtual Infragistics.Web.UI.AutoPostBackFlag PostBackAction( int indexOfClientEventName )
 		{
 			return AutoPostBackFlag.Off;
 		}

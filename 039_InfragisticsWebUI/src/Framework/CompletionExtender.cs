@@ -186,6 +186,12 @@ namespace Infragistics.Web.UI.Framework {
             arguments = args;
         }
 
+        // Called with types in place of type names by some client events; a type stands for its full name.
+        public ClientSideEventArgumentsAttribute(string name1, Type type1, string name2, Type type2)
+            : this(name1, type1 == null ? null : type1.FullName, name2, type2 == null ? null : type2.FullName)
+        {
+        }
+
         /// <summary>
         /// Gets the arguments.
         /// </summary>

@@ -69,7 +69,7 @@ namespace Infragistics.Web.UI.Framework
         /// </summary>
         /// <value>The run bot.</value>
         /// <remarks>This property cannot be overridden.</remarks>
-        protected RunBot RunBot
+        protected internal RunBot RunBot
         {
             // Created on first use so that the virtual CreateRunBot runs after the derived
             // constructor has started, not during the base constructor.
@@ -471,7 +471,7 @@ namespace Infragistics.Web.UI.Framework
         [NotifyParentProperty(true)]
         [DefaultValue("")]
         [LocalizedCategory("LC_AppStyling")]
-        public string StyleSetName
+        public virtual string StyleSetName
         {
             // Stored on the RunBot, so it is saved with the RunBot's view state.
             get
@@ -492,7 +492,7 @@ namespace Infragistics.Web.UI.Framework
         [NotifyParentProperty(true)]
         [LocalizedCategory("LC_AppStyling")]
         [LocalizedDescription("LD_StyleSetPath")]
-        public string StyleSetPath
+        public virtual string StyleSetPath
         {
             // Stored on the RunBot, like StyleSetName.
             get

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Collections.Specialized;
 using Infragistics.Web.UI;
 using Infragistics.Web.UI.GridControls.Interfaces;
+using Infragistics.Web.UI.Framework;
 
 
 #region  ContainerGrid

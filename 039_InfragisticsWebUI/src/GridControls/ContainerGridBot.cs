@@ -127,7 +127,7 @@ namespace Infragistics.Web.UI.GridControls
             base.RegisterScripts(scriptReferences);
 
             // The drag-drop script is added only when the group area is always visible.
-            if (Grid.MainGrid.GroupingSettings.GroupAreaVisibility == HeaderGroupAreaVisibility.Always)
+            if (Grid.MainGrid.GroupingSettings.GroupAreaVisibility == GroupSectionVisibility.Visible)
                 scriptReferences.Add(Grid.RunBot.ResolveScriptReference("Infragistics.Web.UI.SharedScripts", "Infragistics.Web.UI.SharedScripts_obf", "igDragDrop.js"));
 
             scriptReferences.Add(Grid.RunBot.ResolveScriptReference("Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid.js", "Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid.js_obf", "igWebHierarchicalDataGrid.js"));

@@ -9,6 +9,7 @@ using System.ComponentModel.Design;
 using Infragistics.Web.UI.EditorControls;
 using System.IO;
 using Infragistics.Web.UI.GridControls;
+using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.Framework.Persistence;
 
 namespace Infragistics.Web.UI.GridControls

@@ -13,6 +13,7 @@ using System.ComponentModel.Design;
 
 using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.ListControls;
+using Infragistics.Web.UI.EditorControls;
 #endregion Using directives
 
 

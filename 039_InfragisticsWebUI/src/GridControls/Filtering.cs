@@ -492,7 +492,7 @@ namespace Infragistics.Web.UI.GridControls
 
             // A child grid with no records drops any leftover row filter and reports itself as
             // unfiltered, then skips filtering altogether.
-            if (this.Grid is GridView.ContainerGrid && !((this.Grid as GridView.ContainerGrid).DoesGridHaveRecords))
+            if (this.Grid is ContainerGrid && !((this.Grid as ContainerGrid).DoesGridHaveRecords))
             {
                 if (!string.IsNullOrEmpty(this.OldFilterExpression))
                 {
@@ -505,8 +505,8 @@ namespace Infragistics.Web.UI.GridControls
             // Filters are rebuilt from ColumnFilters in two cases. The first is a first load,
             // parent population or record-set change while no filter has been applied yet. The
             // second is every postback when client rendering is on.
-            if ((!this.Grid.Page.IsPostBack || this.Grid is GridView.ContainerGrid && ((this.Grid as GridView.ContainerGrid).IsParentRowPopulating 
-                || (this.Grid as GridView.ContainerGrid).DoesGridHaveRecordsChanged)) 
+            if ((!this.Grid.Page.IsPostBack || this.Grid is ContainerGrid && ((this.Grid as ContainerGrid).IsParentRowPopulating 
+                || (this.Grid as ContainerGrid).DoesGridHaveRecordsChanged)) 
                 && !this.FilteredStatus || (this.Grid.Page.IsPostBack && this.Grid.EnableClientRendering))
             {
                 if (this.ColumnFilters.Count > 0)
@@ -1090,10 +1090,10 @@ namespace Infragistics.Web.UI.GridControls
 
             // A child grid with active filters must still show when empty, so that the filter row
             // stays reachable and the filter can be removed.
-            if (this.Grid is Infragistics.Web.UI.GridControls.GridView.ContainerGrid && this.Enabled &&
+            if (this.Grid is Infragistics.Web.UI.GridControls.ContainerGrid && this.Enabled &&
                 this._columnFilters != null && this._columnFilters.Count > 0)
             {
-                (this.Grid as Infragistics.Web.UI.GridControls.GridView.ContainerGrid).ForceEmptyRowIslandDisplay = true;
+                (this.Grid as Infragistics.Web.UI.GridControls.ContainerGrid).ForceEmptyRowIslandDisplay = true;
             }
         }
 
@@ -1253,9 +1253,9 @@ namespace Infragistics.Web.UI.GridControls
          int localRowCount = this.Grid.Rows.Count;      
             // In design mode, or for a top-level grid, the local row count is used. A child
             // container grid reports its TotalRowCount.
-            int totalRowCount = (!(this.Grid is Infragistics.Web.UI.GridControls.GridView.ContainerGrid) || this.Grid.RunBot != null && this.Grid.RunBot.DesignMode) 
+            int totalRowCount = (!(this.Grid is Infragistics.Web.UI.GridControls.ContainerGrid) || this.Grid.RunBot != null && this.Grid.RunBot.DesignMode) 
                 ? localRowCount 
-                : (this.Grid as Infragistics.Web.UI.GridControls.GridView.ContainerGrid).TotalRowCount; 
+                : (this.Grid as Infragistics.Web.UI.GridControls.ContainerGrid).TotalRowCount; 
          this.WriteClientOnlyProperty("ftrowcnt", totalRowCount);
          this.WriteClientOnlyProperty("ftrowcnt", totalRowCount);
 
@@ -1423,12 +1423,12 @@ namespace Infragistics.Web.UI.GridControls
 
         protected void ClearSelection()
         {
-            foreach (Behaviors.IGridBehavior behavior in Grid.Behaviors)
+            foreach (IGridBehavior behavior in Grid.Behaviors)
             {
-                if (behavior is Behaviors.ISelectionBehavior)
+                if (behavior is ISelectionBehavior)
                 {
-                    ((Behaviors.ISelectionBehavior)behavior).SelectedCells.Clear();
-                    ((Behaviors.ISelectionBehavior)behavior).SelectedRows.Clear();
+                    ((ISelectionBehavior)behavior).SelectedCells.Clear();
+                    ((ISelectionBehavior)behavior).SelectedRows.Clear();
                 }
             }
         }

@@ -10,6 +10,7 @@ namespace Infragistics.Web.UI.GridControls
     using System.Xml;
 
     using Infragistics.Web.UI;
+    using Infragistics.Web.UI.Framework;
     using Infragistics.Web.UI.Framework.Data;
     using Infragistics.Web.UI.GridControls;
 
@@ -339,7 +340,7 @@ namespace Infragistics.Web.UI.GridControls
             if (this.OwnerField is UnboundCheckBoxField && this.IsHeaderCaption)
             {
                 UnboundCheckBoxField unbField = (this.OwnerField as UnboundCheckBoxField);
-                if (unbField.HeaderCheckBoxMode != HeaderCheckBoxMode.None)
+                if (unbField.HeaderCheckBoxMode != CheckBoxMode.None)
                 { 
                     CheckBoxState state = unbField.HeaderCheckBoxState;
                     attributes["checkUrl"] = unbField.CalculateImageUrl(state);

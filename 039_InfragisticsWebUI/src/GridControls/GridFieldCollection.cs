@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
 using DateTime = System.DateTime;
+using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.Framework.Persistence;
 
 namespace Infragistics.Web.UI.GridControls
@@ -235,7 +236,7 @@ namespace Infragistics.Web.UI.GridControls
             base.Clear();
             // The cached Fields list is cleared only once view state has loaded; the unbound data
             // fields are cleared in either case.
-            if (Grid != null && Grid.IsViewStateLoaded)
+            if (Grid != null && Grid.IsViewStateLoaded && Grid.Fields != this)
             {
                 Grid.Fields.Clear();
             }

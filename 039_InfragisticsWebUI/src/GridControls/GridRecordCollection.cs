@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using DateTime = System.DateTime;
+using Infragistics.Web.UI.Framework;
 
 namespace Infragistics.Web.UI.GridControls
 {

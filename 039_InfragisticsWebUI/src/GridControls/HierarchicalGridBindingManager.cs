@@ -10,6 +10,8 @@ using System.Web.UI.WebControls;
 using System.ComponentModel;
 using System.Security.Permissions;
 using System.Web.Security;
+using DataBinding = Infragistics.Web.UI.Framework.Data.DataBinding;
+using DataBindingCollection = Infragistics.Web.UI.Framework.Data.DataBindingCollection;
 
 namespace Infragistics.Web.UI.GridControls
 {

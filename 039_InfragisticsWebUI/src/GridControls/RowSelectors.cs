@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using Infragistics.Web.UI.Framework;
+using Infragistics.Web.UI.Framework.AppStyling;
 
 namespace Infragistics.Web.UI.GridControls
 {
@@ -164,7 +165,7 @@ namespace Infragistics.Web.UI.GridControls
         protected override void RegisterScripts(System.Collections.Generic.List<ScriptReference> scriptReferences)
         {
             base.RegisterScripts(scriptReferences);
-            scriptReferences.Add(Infragistics.Web.UI.ControlRunBot.ResolveScriptReference(
+            scriptReferences.Add(this.ControlRunBot.ResolveScriptReference(
                 "Infragistics.Web.UI.GridControls.WebDataGrid.js",
                 "Infragistics.Web.UI.GridControls.WebDataGrid.js_obf",
                 "igWebDataGridRowSelectors.js"));

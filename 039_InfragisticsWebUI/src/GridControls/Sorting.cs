@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Web.UI;
 using Infragistics.Web.UI.Framework.ComponentModel;
 using Infragistics.Web.UI.Framework;
+using Infragistics.Web.UI.Framework.AppStyling;
 using Infragistics.Web.UI.Framework.Data;
 using System.Drawing.Design;
 using System.Collections.Generic;

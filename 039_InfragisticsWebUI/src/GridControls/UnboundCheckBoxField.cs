@@ -702,8 +702,8 @@ namespace Infragistics.Web.UI.GridControls
 			this.WriteClientOnlyProperty("chkpa", CalculateImageAlt(CheckBoxState.Partial));        
 
 			//storage states for true/false on client - used for setting checkboxes programmatically - serialized JSON
-			this.WriteClientOnlyProperty("chkdt", this.BaseGrid.JavaScriptSerializer.Serialize(true));
-			this.WriteClientOnlyProperty("chkdf", this.BaseGrid.JavaScriptSerializer.Serialize(false));
+			this.WriteClientOnlyProperty("chkdt", BaseGrid.JavaScriptSerializer.Serialize(true));
+			this.WriteClientOnlyProperty("chkdf", BaseGrid.JavaScriptSerializer.Serialize(false));
 
 			//header checkbox stuff
             this.WriteClientOnlyProperty("tr", this.TotalRows);

@@ -24,6 +24,8 @@ namespace Infragistics.Web.UI.LayoutControls
 	/// <seealso cref="ControlBot"/>
     internal class DialogWindowBot : RunBot
     {
+        // Indexes of the dialog window values kept on the bot (referenced as DialogWindowBot.Property).
+        internal enum Property { Left, Top, Width, Height, InitialLocation, WindowState, LastWindowState, Modal, Moveable, MaintainLocationOnScroll, UpdateChildControlsByAsyncPostBack }
         #region Member Variables
 
         private WebDialogWindow _dialogWindow;

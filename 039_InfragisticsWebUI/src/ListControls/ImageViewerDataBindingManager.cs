@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Web.UI;
 using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.Framework.Data;
+using DataBinding = Infragistics.Web.UI.Framework.Data.DataBinding;
 
 namespace Infragistics.Web.UI.ListControls
 {

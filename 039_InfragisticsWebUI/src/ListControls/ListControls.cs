@@ -12,6 +12,7 @@ namespace Infragistics.Web.UI.ListControls
 	using Infragistics.Web.Resources.ListControls;
 	using Infragistics.Web.UI.Framework;
 	using Infragistics.Web.UI.Framework.Data;
+	using DataBinding = Infragistics.Web.UI.Framework.Data.DataBinding;
 	using Infragistics.Web.UI.Framework.Rendering;
 
     #endregion // using

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using Infragistics.Web.UI.Framework;
+using AppStyling = Infragistics.Web.UI.Framework.AppStyling;
 using System.Web.UI;
 using Infragistics.Web.UI.ListControls;
 using System.Web.UI.WebControls;

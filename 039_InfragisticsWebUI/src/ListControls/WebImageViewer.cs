@@ -14,6 +14,7 @@ using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.Framework.PerAppFramework;
 using Infragistics.Web.Resources;
 using Infragistics.Web.UI.Framework.Data;
+using DataBinding = Infragistics.Web.UI.Framework.Data.DataBinding;
 
 namespace Infragistics.Web.UI.ListControls
 {

@@ -10,6 +10,7 @@ using System.Drawing;
 using System.Security.Permissions;
 using System.Web;
 using System.Web.UI;
+using DataBinding = Infragistics.Web.UI.Framework.Data.DataBinding;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Drawing.Design;

@@ -1,4 +1,5 @@
 using System.Web.UI;
+using DataBinding = Infragistics.Web.UI.Framework.Data.DataBinding;
 using Infragistics.Web.UI.Framework.Data;
 using Infragistics.Web.UI.Framework;
 

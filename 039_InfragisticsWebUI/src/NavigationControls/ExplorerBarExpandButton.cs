@@ -5,6 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
+using ImageButton = Infragistics.Web.UI.Framework.ImageButton;
 using System.Web.UI.Design;
 using System.Drawing.Design;
 using Infragistics.Web.UI;

@@ -420,10 +420,10 @@ namespace Infragistics.Web.UI.NavigationControls
 					switch ( (char)types[i] )
 					{
 						case 'i':
-							curItem = new ExplorerBarItem( null );
+							curItem = new ExplorerBarItem( (string)null );
 							break;
 						case 'g':
-							curItem = new ExplorerBarGroup( null );							
+							curItem = new ExplorerBarGroup( (string)null );							
 							break;
 					}
 					
@@ -452,9 +452,9 @@ namespace Infragistics.Web.UI.NavigationControls
 					{
 						ExplorerBarItemBase curItem = null;
 						if ( (char)types[i] == 'i' )						
-							curItem = new ExplorerBarItem( null );
+							curItem = new ExplorerBarItem( (string)null );
 						else if ( (char)types[i] == 'g' )							
-							curItem = new ExplorerBarGroup( null );
+							curItem = new ExplorerBarGroup( (string)null );
 						
 						this.Add( curItem );
 						((IStateManager)curItem).LoadViewState( itemStates[i] );

@@ -5,6 +5,7 @@ namespace Infragistics.Web.UI.NavigationControls
 	using System;
 	using System.Web.UI.WebControls;
 	using Infragistics.Web.UI.Framework.Data;
+	using DataBindingCollection = Infragistics.Web.UI.Framework.Data.DataBindingCollection;
 	using Infragistics.Web.UI.Framework;
 	using Infragistics.Shared;
 	#region Using...

@@ -419,6 +419,13 @@ namespace Infragistics.Web.UI.Framework
             return ViewState[id] != null;
         }
 
+        // Called as GetValue<T>(id, default) by the upload and video player objects.
+        protected internal T GetValue<T>(string id, T def)
+        {
+            object val = GetValue(id, (object)def);
+            return val is T ? (T)val : def;
+        }
+
         protected internal virtual object GetValue(string id, object def)
         {
             object result = this.ViewState[id];
