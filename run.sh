@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds and starts the help desk's programs on this machine (127.0.0.1 only).
-#   ./run.sh test      build everything, bring up what the tests need, run the tests
+#   ./run.sh test      build everything, bring up what the tests need (database, site, local mail servers), run the tests
 #   ./run.sh web       start the SQL Server stand-in, the web application (fastcgi + nginx); prints the URL
 #   ./run.sh service   start the SQL Server stand-in and the mail and escalation service (mono-service)
 #   ./run.sh dbtool    open the database tool window (under Xvfb when there is no display)
@@ -93,9 +93,10 @@ stop_all() {
 case "${1:-}" in
   test)
     build
+    bash "$ROOT/stubs/mailserver-setup.sh"
     start_web
     trap stop_all EXIT
-    (cd "$ROOT" && dotnet test tests/HelpDesk.Tests/HelpDesk.Tests.csproj -nologo --no-build 2>&1) | tee "$RUN/test.log"
+    (cd "$ROOT" && xvfb-run -a dotnet test tests/HelpDesk.Tests/HelpDesk.Tests.csproj -nologo --no-build 2>&1) | tee "$RUN/test.log"
     status=${PIPESTATUS[0]}
     passed=$(grep -oE "Passed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')
     failed=$(grep -oE "Failed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')

@@ -1,26 +1,32 @@
 #!/bin/bash
 # Local mail servers for testing the mail stand-ins (stubs/EASendMail, EAGetMail, ActiveUp.Net, CDO)
 # and the service's mail code: Debian's exim4 (SMTP, port 25) and dovecot (POP3 110, IMAP 143), both
-# on 127.0.0.1 only, plain authentication without TLS. One local mailbox:
+# on 127.0.0.1 only, plain authentication without TLS. Local mailboxes:
 #   user "helpdesk", password "helpdesk", address helpdesk@localhost (Maildir in /home/helpdesk).
+# A second one for the seeded end user, enduser/enduser (enduser@localhost): the service test reads the
+# notifications sent to the end user there, so the service's own mailbox does not take them in as requests.
 # Mail to any @localhost address of that user is delivered into the mailbox that POP3/IMAP read.
 # Run as root; safe to run again (it rewrites the same config and starts or reloads the daemons).
 # Usage: bash stubs/mailserver-setup.sh        (MAIL_USER / MAIL_PASS override the account)
 set -e
 MAIL_USER=${MAIL_USER:-helpdesk}
 MAIL_PASS=${MAIL_PASS:-helpdesk}
+MAIL_USER2=${MAIL_USER2:-enduser}
+MAIL_PASS2=${MAIL_PASS2:-enduser}
 
 if ! command -v dovecot >/dev/null || ! [ -x /usr/sbin/exim4 ] || ! [ -e /usr/share/dovecot/protocols.d/pop3d.protocol ] || ! [ -e /usr/share/dovecot/protocols.d/imapd.protocol ]; then
     apt-get update -q >/dev/null
     DEBIAN_FRONTEND=noninteractive apt-get install -y -q dovecot-pop3d dovecot-imapd exim4-daemon-light >/dev/null
 fi
 
-# The mailbox account (a system user, so exim can deliver to it and dovecot can read it).
-id "$MAIL_USER" >/dev/null 2>&1 || useradd -m -s /usr/sbin/nologin "$MAIL_USER"
-echo "$MAIL_USER:$MAIL_PASS" | chpasswd
-HOME_DIR=$(getent passwd "$MAIL_USER" | cut -d: -f6)
+# The mailbox accounts (system users, so exim can deliver to them and dovecot can read them).
+for U in "$MAIL_USER:$MAIL_PASS" "$MAIL_USER2:$MAIL_PASS2"; do
+id "${U%%:*}" >/dev/null 2>&1 || useradd -m -s /usr/sbin/nologin "${U%%:*}"
+echo "$U" | chpasswd
+HOME_DIR=$(getent passwd "${U%%:*}" | cut -d: -f6)
 for d in cur new tmp; do mkdir -p "$HOME_DIR/Maildir/$d"; done
-chown -R "$MAIL_USER:" "$HOME_DIR/Maildir"
+chown -R "${U%%:*}:" "$HOME_DIR/Maildir"
+done
 
 # dovecot: POP3 and IMAP on 127.0.0.1, Maildir, plain passwords accepted without TLS.
 cat > /etc/dovecot/local.conf <<EOF
@@ -35,7 +41,7 @@ passdb {
   args = scheme=PLAIN username_format=%n /etc/dovecot/helpdesk.passwd
 }
 EOF
-echo "$MAIL_USER:{PLAIN}$MAIL_PASS" > /etc/dovecot/helpdesk.passwd
+printf '%s:{PLAIN}%s\n' "$MAIL_USER" "$MAIL_PASS" "$MAIL_USER2" "$MAIL_PASS2" > /etc/dovecot/helpdesk.passwd
 chmod 640 /etc/dovecot/helpdesk.passwd
 chgrp dovecot /etc/dovecot/helpdesk.passwd 2>/dev/null || true
 

@@ -1,0 +1,143 @@
+// Issue 6: the mail and escalation service (part 051) run as it is run, by mono-service, against the SQL
+// Server stand-in and Debian's mail servers on 127.0.0.1 (stubs/mailserver-setup.sh: the service's mailbox
+// helpdesk/helpdesk, the seeded end user's mailbox enduser/enduser). It runs alone, after the other tests,
+// because the service works on every queued and incoming mail of the shared database and mailbox.
+using System;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Xml;
+using MailKit.Net.Pop3;
+using MailKit.Security;
+using Xunit;
+
+[CollectionDefinition("Service", DisableParallelization = true)]
+public class ServiceCollection { }
+
+[Collection("Service")]
+public class ServiceTests
+{
+    static readonly string Root = FindRoot();
+    static readonly string ExeDir = Path.Combine(Root, "051_CyleLia", "bin", "Debug", "net48");
+    static readonly string Conn = ConnStr();
+
+    // The mail settings rows the service reads on each pass (HBThread.LoadSetting / ReceiveEmail / SendOutEmail).
+    static readonly string[,] Settings =
+    {
+        { "inemailmethod", "pop3" }, { "inemailpopserver", "127.0.0.1" }, { "inemailpopport", "110" },
+        { "inemailpopusr", "helpdesk" }, { "inemailpoppwd", "helpdesk" }, { "inemailpopssl", "false" },
+        { "inemailimportrequests", "true" },
+        { "outemailmethod", "smtp" }, { "outemailsmtpserver", "127.0.0.1" }, { "outemailsmtpport", "25" },
+        { "outemailssl", "false" }, { "outemailaddr", "helpdesk@localhost" }, { "outemaildispname", "Help Desk" },
+        { "outemailsmtpuser", "" }, { "outemailsmtppass", "" },
+    };
+
+    [Fact]
+    public void Mail_to_the_mailbox_becomes_a_request_and_a_queued_notification_is_delivered()
+    {
+        string id = Guid.NewGuid().ToString("N");
+        string subject = "Printer jams on floor two " + id, notice = "Your printer ticket " + id;
+        object[] old = new object[Settings.GetLength(0)];
+        int pid = 0, saved = 0;
+        string pidFile = Path.Combine(Path.GetTempPath(), "cylelia-test-" + id + ".pid");
+        try
+        {
+            for (; saved < old.Length; saved++)
+            {
+                old[saved] = Scalar("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name=@p0", Settings[saved, 0]);
+                Save(Settings[saved, 0], Settings[saved, 1]);
+            }
+
+            // The end user writes to the help desk ...
+            using (var smtp = new System.Net.Mail.SmtpClient("127.0.0.1", 25))
+                smtp.Send(new System.Net.Mail.MailMessage("enduser@localhost", "helpdesk@localhost", subject, "It jams on every page."));
+            // ... and a notification to the end user waits in the queue, as LayUtilDA.InsMail queues it.
+            Scalar("INSERT INTO mail(sys_mail_to, sys_mail_subject, sys_mail_body, sys_mail_tried, sys_mail_status, sys_mail_creationtime, sys_mail_siteid,sys_mail_signatureuser,sys_reqclass) " +
+                "VALUES(@p0, @p1, @p2,0,'Pending',GETDATE(), @p3,@p4,@p5)", "enduser@localhost", notice, "<p>We are on it.</p>", "", "", "");
+
+            var psi = new ProcessStartInfo("mono-service", "-d:\"" + ExeDir + "\" -l:\"" + pidFile + "\" CyleLia.exe") { WorkingDirectory = ExeDir, UseShellExecute = false };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = Process.Start(psi)) p.WaitForExit(30000);
+            for (int i = 0; i < 50 && pid == 0; i++) { Thread.Sleep(200); if (File.Exists(pidFile)) int.TryParse(File.ReadAllText(pidFile).Trim(), out pid); }
+            Assert.NotEqual(0, pid);
+
+            bool request = false, delivered = false;
+            for (DateTime end = DateTime.Now.AddSeconds(90); DateTime.Now < end && !(request && delivered); Thread.Sleep(2000))
+            {
+                request = request || Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [request] WHERE sys_problemsummary=@p0 AND sys_eusername='enduser'", subject)) == 1;
+                delivered = delivered || TakeFromMailbox("enduser", "enduser", notice);
+            }
+            Assert.True(request, "no request from the mail");
+            Assert.True(delivered, "the notification did not reach enduser@localhost");
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mail] WHERE sys_mail_subject=@p0", notice)));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mailin] WHERE sys_mail_subject=@p0", subject)));
+        }
+        finally
+        {
+            if (pid != 0) Stop(pid);
+            File.Delete(pidFile);
+            for (int i = 0; i < saved; i++)
+                Save(Settings[i, 0], old[i]);
+            Scalar("DELETE FROM [mail] WHERE sys_mail_subject=@p0", notice);
+        }
+    }
+
+    // Reads the mailbox over POP3 and deletes the message with the given subject, if it is there.
+    static bool TakeFromMailbox(string user, string pass, string subject)
+    {
+        using (var pop = new Pop3Client())
+        {
+            pop.Connect("127.0.0.1", 110, SecureSocketOptions.None);
+            pop.Authenticate(user, pass);
+            bool found = false;
+            for (int i = 0; i < pop.Count; i++)
+                if (pop.GetMessage(i).Subject == subject) { pop.DeleteMessage(i); found = true; }
+            pop.Disconnect(true);
+            return found;
+        }
+    }
+
+    static void Stop(int pid)
+    {
+        using (var kill = Process.Start(new ProcessStartInfo("kill", pid.ToString()) { UseShellExecute = false })) kill.WaitForExit();
+        try { using (var p = Process.GetProcessById(pid)) if (!p.WaitForExit(15000)) p.Kill(); }
+        catch (ArgumentException) { }
+    }
+
+    // Writes a settings row; null (no row before) removes it.
+    static void Save(string name, object value)
+    {
+        Scalar("DELETE FROM [setting] WHERE sys_setting_name=@p0", name);
+        if (value != null)
+            Scalar("INSERT INTO [setting](sys_setting_name, sys_setting_value) VALUES(@p0, @p1)", name, value);
+    }
+
+    static object Scalar(string sql, params object[] values)
+    {
+        using (var c = new SqlConnection(Conn))
+        using (var cmd = new SqlCommand(sql, c))
+        {
+            for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+            c.Open();
+            return cmd.ExecuteScalar();
+        }
+    }
+
+    // The connection string as the service builds it (SysDA.LoadConnStr) from its data folder's config.xml.
+    static string ConnStr()
+    {
+        var config = new XmlDocument();
+        config.Load(Path.Combine(Root, "web", "Data", "ConfigXML", "config.xml"));
+        Func<string, string> v = n => config.DocumentElement[n].InnerText;
+        return "Data Source=" + v("appodbc") + ";Initial Catalog=" + v("appdb") + ";uid=" + v("appdbuid") + ";pwd=" + v("appdbpwd");
+    }
+
+    static string FindRoot()
+    {
+        string dir = AppDomain.CurrentDomain.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "HelpDesk.sln")))
+            dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+}
