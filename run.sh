@@ -96,8 +96,10 @@ case "${1:-}" in
     bash "$ROOT/stubs/mailserver-setup.sh"
     start_web
     trap stop_all EXIT
+    set +e
     (cd "$ROOT" && xvfb-run -a dotnet test tests/HelpDesk.Tests/HelpDesk.Tests.csproj -nologo --no-build 2>&1) | tee "$RUN/test.log"
     status=${PIPESTATUS[0]}
+    set -e
     passed=$(grep -oE "Passed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')
     failed=$(grep -oE "Failed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')
     echo "$passed passed, $failed failed"

@@ -1,6 +1,6 @@
 #!/bin/bash
 # Local mail servers for testing the mail stand-ins (stubs/EASendMail, EAGetMail, ActiveUp.Net, CDO)
-# and the service's mail code: Debian's exim4 (SMTP, port 25) and dovecot (POP3 110, IMAP 143), both
+# and the service's mail code: Debian's exim4 (SMTP, port 25) and dovecot (POP3 110, IMAP 143, IMAPS 993 with the package's own certificate), both
 # on 127.0.0.1 only, plain authentication without TLS. Local mailboxes:
 #   user "helpdesk", password "helpdesk", address helpdesk@localhost (Maildir in /home/helpdesk).
 # A second one for the seeded end user, enduser/enduser (enduser@localhost): the service test reads the
@@ -32,7 +32,7 @@ done
 cat > /etc/dovecot/local.conf <<EOF
 listen = 127.0.0.1
 protocols = imap pop3
-ssl = no
+ssl = yes
 disable_plaintext_auth = no
 auth_mechanisms = plain login
 mail_location = maildir:~/Maildir
@@ -90,8 +90,8 @@ PID=$(cat /run/exim4/exim.pid 2>/dev/null || true)
 if [ -n "$PID" ] && kill -0 "$PID" 2>/dev/null; then kill -HUP "$PID"; else /usr/sbin/exim4 -bd -q1m; fi
 
 # Wait until all three ports answer.
-for port in 25 110 143; do
+for port in 25 110 143 993; do
     i=0
     until (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null || [ $i -ge 50 ]; do sleep 0.2; i=$((i+1)); done
 done 2>/dev/null
-echo "mail servers up on 127.0.0.1: smtp 25, pop3 110, imap 143; account $MAIL_USER/$MAIL_PASS ($MAIL_USER@localhost)"
+echo "mail servers up on 127.0.0.1: smtp 25, pop3 110, imap 143, imaps 993; account $MAIL_USER/$MAIL_PASS ($MAIL_USER@localhost)"

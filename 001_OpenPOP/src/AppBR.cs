@@ -19,5 +19,12 @@ public class AppBR
         appDA.LoadConnectionStr(app);
         appDA.LoadGlobalFrmDB(app);
         appDA.LoadDBVersion(app);
+
+        // Licence state (KeyValid, UserLimit, EUserLimit) from the stored key, as the service does.
+        LSDKey key = LicenseDA.ValidateKey(app);
+        if (key != null && LicenseDA.ValidateUserCnt(key) && LicenseDA.ValidateEUserCnt(key))
+            LicenseDA.SetValidApp(key, app);
+        else
+            LicenseDA.SetInvalidApp(app);
     }
 }

@@ -496,7 +496,7 @@ public class ReportingDA
             xheader.AppendChild(xElement);
         }
 
-        System.Xml.XmlNode xdetail = xml.GetElementsByTagName("detail").Item(0);
+        System.Xml.XmlElement xdetail = (System.Xml.XmlElement)xml.GetElementsByTagName("detail").Item(0);
         string strtop = LayUtil.GetAttribute(xdetail, "top");
         string strleft = LayUtil.GetAttribute(xdetail, "left");
         string strwidth = LayUtil.GetAttribute(xdetail, "width");

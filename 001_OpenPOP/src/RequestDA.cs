@@ -2587,6 +2587,14 @@ public partial class RequestDA
 		} else
 			return LayUtilDA.GetDSSQL("SELECT count(sys_request_id) AS [reqcount] FROM request WHERE sys_requeststatus = 0");
 	}
+	/// <summary>The surveys still to be completed on the requests of this end user, newest first.</summary>
+	public static DataSet GetEUserSurvey(String strEUser) {
+		SqlCommand myCommand = new SqlCommand();
+		myCommand.CommandText = "SELECT survey.* FROM survey INNER JOIN request ON survey.sys_request_id = request.sys_request_id WHERE request.sys_eusername=@strEUser AND survey.sys_completeddate IS NULL ORDER BY survey.sys_survey_id desc";
+		myCommand.CommandType = CommandType.Text;
+		myCommand.Parameters.AddWithValue("@strEUser", strEUser);
+		return LayUtilDA.GetDSCMD(myCommand);
+	}
 	public static bool InsSurvey(DateTime dtTime, String strReqId) {
 		// parameterized query
 		SqlCommand myCommand = new SqlCommand();

@@ -642,7 +642,7 @@ public partial class LoginEUser : System.Web.UI.Page, System.Web.SessionState.IR
                     return;
                 }
             }
-            else if ((dsT.Tables[0].Rows[0]["sys_userpwd"].ToString() != "") || (strPwd != ""))
+            else if ((dsT.Tables[0].Rows[0]["sys_euserpwd"].ToString() != "") || (strPwd != ""))
             {
                 if (!UserDA.ChkEUserPass(strUser, strPwd))
                 {

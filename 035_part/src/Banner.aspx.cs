@@ -5,6 +5,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 using System.Xml;

@@ -306,7 +306,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		[Browsable(false)]
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		public NavItemCollection Items
+		protected internal NavItemCollection Items
 		{
 			get
 			{

@@ -1,0 +1,33 @@
+// Directory sign-in used by the login pages when apploginauthentication is "ldap": binds to the
+// configured server path as DOMAIN\user with the given password and looks the account up.
+using System;
+using System.DirectoryServices;
+
+public class LdapAuthentication
+{
+    private string _path;
+
+    public LdapAuthentication(string path)
+    {
+        _path = path;
+    }
+
+    public bool IsAuthenticated(string domain, string username, string pwd)
+    {
+        try
+        {
+            using (DirectoryEntry entry = new DirectoryEntry(_path, domain + "\\" + username, pwd))
+            {
+                object obj = entry.NativeObject; // forces the bind with these credentials
+                DirectorySearcher search = new DirectorySearcher(entry);
+                search.Filter = "(SAMAccountName=" + username.Replace("\\", "\\5c").Replace("*", "\\2a").Replace("(", "\\28").Replace(")", "\\29") + ")";
+                search.PropertiesToLoad.Add("cn");
+                return search.FindOne() != null;
+            }
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public partial class LoginUserTrans
+{
+    protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+}

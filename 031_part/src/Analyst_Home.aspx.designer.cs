@@ -1,0 +1,4 @@
+public partial class Analyst_Home
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}

@@ -1,0 +1,140 @@
+// The analysts' request list (UserRequest.aspx), which the first commit lacks: the home page, the menus,
+// the dashboard and the group queue send users here with a filter in the query string; the page lists the
+// matching requests, newest first, each linking to ReqInfo.aspx.
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+public partial class UserRequest : System.Web.UI.Page
+{
+    private const string strOpen = "(sys_requeststatus IN (SELECT sys_status_id FROM status WHERE sys_suspend<>2))";
+    private const string strMyGrp = "sys_assignedtoanalgroup IN (SELECT sys_analgroup FROM useranalgroup WHERE sys_username=@strUser)";
+    private const string strMySite = "sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser)";
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        LayUtil.CheckLoginUser(Session, Response);
+        Session["ReqList"] = "UserRequest.aspx?" + Request.QueryString.ToString();
+        Session["ButtonBack"] = Session["ReqList"];
+
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
+        cmd.CommandText = "SELECT * FROM request WHERE " + GetWhere(cmd) + " ORDER BY sys_request_id DESC";
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+
+        Table tbl = new Table();
+        tbl.ID = "tblReq";
+        TableHeaderRow hr = new TableHeaderRow();
+        foreach (string strCol in new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" })
+        {
+            TableHeaderCell hc = new TableHeaderCell();
+            hc.Text = Server.HtmlEncode(strCol);
+            hr.Cells.Add(hc);
+        }
+        tbl.Rows.Add(hr);
+        int nCnt = 0;
+        if (ds != null && ds.Tables.Count > 0)
+        {
+            foreach (DataRow dr in ds.Tables[0].Rows)
+            {
+                TableRow tr = new TableRow();
+                TableCell tc = new TableCell();
+                HyperLink hl = new HyperLink();
+                hl.Text = dr["sys_request_id"].ToString();
+                hl.NavigateUrl = "ReqInfo.aspx?sys_request_id=" + dr["sys_request_id"];
+                tc.Controls.Add(hl);
+                tr.Cells.Add(tc);
+                foreach (string strField in new string[] { "sys_requestdate", "sys_eusername", "sys_problemsummary", "sys_assignedto", "sys_requeststatus" })
+                {
+                    tc = new TableCell();
+                    tc.Text = Server.HtmlEncode(strField == "sys_requeststatus" ? LayUtilDA.GetRecFromTbl("status", dr[strField].ToString(), "sys_status_id", "sys_status") : dr[strField].ToString());
+                    tr.Cells.Add(tc);
+                }
+                tbl.Rows.Add(tr);
+                nCnt++;
+            }
+        }
+        phList.Controls.Add(tbl);
+        lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
+        LayUtil.SetFont(form1, Application);
+    }
+
+    private string Q(string strKey)
+    {
+        return LayUtil.GetQueryString(Request, strKey);
+    }
+
+    private string Param(SqlCommand cmd, string strName, string strValue)
+    {
+        cmd.Parameters.AddWithValue(strName, strValue);
+        return strName;
+    }
+
+    /// <summary>
+    /// The condition for the query values the callers pass: filter (home screen and list views), the
+    /// dashboard's status, escl, owned, user and action/today, the group queue's analgroup and unassgn.
+    /// </summary>
+    private string GetWhere(SqlCommand cmd)
+    {
+        if (Q("groupque") == "true")
+        {
+            string strAssigned = Q("unassgn") == "true" ? "(sys_assignedto IS NULL OR sys_assignedto='')" : "(sys_assignedto IS NOT NULL AND sys_assignedto<>'')";
+            string strGrp = Q("analgroup");
+            return strAssigned + " AND " + (strGrp != "" ? "sys_assignedtoanalgroup=" + Param(cmd, "@strGrp", strGrp) : "(sys_assignedtoanalgroup IS NULL OR sys_assignedtoanalgroup='')") + " AND " + strOpen;
+        }
+        if (Q("dashborad") == "true")
+        {
+            if (Q("status") == "unassigned") return "(sys_assignedto IS NULL OR sys_assignedto='') AND " + strOpen;
+            if (Q("status") == "open") return strOpen;
+            if (Q("status") == "hold") return "sys_requeststatus IN (SELECT sys_status_id FROM status WHERE sys_suspend=1)";
+            if (Q("status") == "missresponse") return "sys_responded IS NULL AND sys_respond IS NOT NULL AND GETDATE() > sys_respond AND " + strOpen;
+            if (Q("action") == "log" && Q("today") != "") return "DATEDIFF(D, sys_requestdate, GETDATE())=0";
+            if (Q("action") == "close" && Q("today") != "") return "DATEDIFF(D, sys_requestclosedate, GETDATE())=0";
+            if (Q("escl") != "") return Escalation(Q("escl"));
+            if (Request.QueryString["owned"] != null) return "sys_ownedby=" + Param(cmd, "@strOwned", Q("owned")) + " AND " + strOpen;
+            if (Request.QueryString["user"] != null) return "sys_assignedto=" + Param(cmd, "@strAssigned", Q("user")) + " AND " + strOpen;
+            return strOpen;
+        }
+        if (Request.QueryString["user"] != null)
+            return "sys_assignedto=" + Param(cmd, "@strAssigned", Q("user")) + " AND " + strOpen;
+        if (Q("status") == "closed") return "NOT " + strOpen;
+        if (Q("status") == "all") return "1=1";
+        if (Q("status") == "open") return strOpen;
+
+        switch (Q("filter"))
+        {
+            case "myownedopen": return "sys_ownedby=@strUser AND " + strOpen;
+            case "unassigned": return "(sys_assignedto IS NULL OR sys_assignedto='') AND " + strOpen;
+            case "all": return "1=1";
+            case "allopen": return strOpen;
+            case "mysiteopen": return strMySite + " AND " + strOpen;
+            case "mysiteall": return strMySite;
+            case "mygroupassginedall": return "sys_assignedto IS NOT NULL AND " + strMyGrp;
+            case "mygroupunassginedall": return "sys_assignedto IS NULL AND " + strMyGrp;
+            case "mygroupassginedopen": return "sys_assignedto IS NOT NULL AND " + strMyGrp + " AND " + strOpen;
+            case "mygroupunassginedopen": return "sys_assignedto IS NULL AND " + strMyGrp + " AND " + strOpen;
+            case "mygroupopenall": return strMyGrp + " AND " + strOpen;
+            case "mygroupunassginedandmyassignedopen": return "(sys_assignedto=@strUser OR sys_assignedto IS NULL AND " + strMyGrp + ") AND " + strOpen;
+            case "outsla": return Escalation("4");
+            case "escl3": return Escalation("3");
+            case "escl2": return Escalation("2");
+            case "escl1": return Escalation("1");
+            default: return "sys_assignedto=@strUser AND " + strOpen; // myassignedopen
+        }
+    }
+
+    /// <summary>Requests past their resolve time (4) or at escalation level 3, 2 or 1.</summary>
+    private string Escalation(string strLevel)
+    {
+        switch (strLevel)
+        {
+            case "4": return "sys_resolve<GETDATE() AND " + strOpen;
+            case "3": return "sys_escalate3<GETDATE() AND (sys_resolve IS NULL OR sys_resolve>GETDATE()) AND " + strOpen;
+            case "2": return "sys_escalate2<GETDATE() AND (sys_escalate3 IS NULL OR sys_escalate3>GETDATE()) AND (sys_resolve IS NULL OR sys_resolve>GETDATE()) AND " + strOpen;
+            default: return "sys_escalate1<GETDATE() AND (sys_escalate2 IS NULL OR sys_escalate2>GETDATE()) AND (sys_escalate3 IS NULL OR sys_escalate3>GETDATE()) AND (sys_resolve IS NULL OR sys_resolve>GETDATE()) AND " + strOpen;
+        }
+    }
+}

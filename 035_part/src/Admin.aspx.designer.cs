@@ -1,0 +1,4 @@
+public partial class Admin_Admin
+{
+    protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+}

@@ -1,0 +1,11 @@
+public partial class Banner
+{
+    protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.ScriptManager ScriptManager1;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl StyleArea;
+    protected global::System.Web.UI.WebControls.Label lbWBLeft;
+    protected global::System.Web.UI.WebControls.PlaceHolder phCtrls;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogMsg;
+    protected global::System.Web.UI.WebControls.Label lbMsg;
+}
