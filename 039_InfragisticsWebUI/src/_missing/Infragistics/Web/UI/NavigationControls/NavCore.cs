@@ -34,8 +34,10 @@ namespace Infragistics.Web.UI.NavigationControls
 	/// <summary>An item of a navigation control: text, value, key, link, image and child items.</summary>
 	public abstract class NavItem : HierarchicalUIObject
 	{
-		private const int TextID = 0, ValueID = 1, KeyID = 2, NavigateUrlID = 3, TargetID = 4, ToolTipID = 5, ImageUrlID = 6,
-			ImageToolTipID = 7, EnabledID = 8, VisibleID = 10;
+		// Above the indexes that DataMenuItem (Text 4, ClientLevel 10, IsSeparator 12) and the tree
+		// nodes keep their own values under.
+		private const int TextID = 0, ValueID = 41, KeyID = 42, NavigateUrlID = 43, TargetID = 44, ToolTipID = 45, ImageUrlID = 46,
+			ImageToolTipID = 47, EnabledID = 48, VisibleID = 50;
 
 		protected NavItem() { }
 
