@@ -85,7 +85,8 @@ public class LayUtil
     {
         Info,
         Warning,
-        Error
+        Error,
+        SysErrorLog
     }
 
     /// <summary>

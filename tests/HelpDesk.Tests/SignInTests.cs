@@ -86,7 +86,8 @@ namespace HelpDesk.Tests
             {
                 // First run of a fresh install: the sample-data page offers to go on without importing.
                 Match back = Regex.Match(html2, "href=\"([^\"]*LoginUserTrans\\.aspx\\?sampleimported=true[^\"]*)\"");
-                html2 = Get(c, back.Success ? HttpUtility.HtmlDecode(back.Groups[1].Value) : "LoginUserTrans.aspx?sampleimported=true&form=&brand=", out final);
+                Assert.True(back.Success, "the sample-data page offers no way on");
+                html2 = Get(c, HttpUtility.HtmlDecode(back.Groups[1].Value), out final);
             }
             Assert.EndsWith("LoginUserTrans.aspx", final.AbsolutePath, StringComparison.OrdinalIgnoreCase);
             string next = ScriptTarget(html2);
