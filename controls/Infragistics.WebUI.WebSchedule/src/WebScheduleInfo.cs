@@ -417,9 +417,17 @@ namespace Infragistics.WebUI.WebSchedule
     /// <summary>A date input: the value is shown as a date text and read back from the post.</summary>
     [ToolboxData("<{0}:WebDateChooser runat=server></{0}:WebDateChooser>")]
     [ValidationProperty("Text")]
+    [LicenseProvider(typeof(UltraLicenseProvider))]
+    [UltraLicense("WebDateChooser")]
     public class WebDateChooser : WebControl, IPostBackDataHandler
     {
-        public WebDateChooser() : base(HtmlTextWriterTag.Input) { }
+        private UltraLicense license;
+
+        public WebDateChooser() : base(HtmlTextWriterTag.Input)
+        {
+            try { license = LicenseManager.Validate(typeof(WebDateChooser), this) as UltraLicense; }
+            catch (NullReferenceException) { }
+        }
 
         /// <summary>Raised on post back when the posted date differs from the previous value.</summary>
         public event EventHandler ValueChanged;

@@ -119,6 +119,8 @@ namespace Infragistics.Web.UI.EditorControls
 	/// DisplayModeFormat. In the browser the editor is a date (or date and time) input.
 	/// </summary>
 	[ToolboxData("<{0}:WebDateTimeEditor runat=\"server\"></{0}:WebDateTimeEditor>")]
+	[UltraLicense("WebDateTimeEditor")]
+	[LicenseProvider(typeof(UltraLicenseProvider))]
 	public class WebDateTimeEditor : WebTextEditor
 	{
 		private const string DateID = "DT", DisplayFormatID = "DF", EditFormatID = "EF", MinID = "MN", MaxID = "MX";
@@ -293,12 +295,16 @@ namespace Infragistics.Web.UI.EditorControls
 
 	/// <summary>Numeric editor of currency values.</summary>
 	[ToolboxData("<{0}:WebCurrencyEditor runat=\"server\"></{0}:WebCurrencyEditor>")]
+	[UltraLicense("WebCurrencyEditor")]
+	[LicenseProvider(typeof(UltraLicenseProvider))]
 	public class WebCurrencyEditor : WebNumericEditor
 	{
 	}
 
 	/// <summary>Numeric editor of percent values.</summary>
 	[ToolboxData("<{0}:WebPercentEditor runat=\"server\"></{0}:WebPercentEditor>")]
+	[UltraLicense("WebPercentEditor")]
+	[LicenseProvider(typeof(UltraLicenseProvider))]
 	public class WebPercentEditor : WebNumericEditor
 	{
 	}
