@@ -32,9 +32,6 @@ using System.DirectoryServices.AccountManagement;
 using System.Text.RegularExpressions;
 using Independentsoft.Webdav.Exchange.Message;
 using ActiveUp.Net.Imap4;
-// The pieces also named namespaces of other versions of this program, whose classes here are
-// this namespace's (DataBase.DataCommon is the global DataCommon) or are not used at all:
-// Lm = LayoutDesigner.MiscLibrary, LayoutDesigner, DataMaintenanceView.Areas.ExportExcel, PriteTix, PriteTix.Configure.MailSetting.DA, PriteTix.LicenseDefine, PriteTix.User.Login.DA, ServiceDesk.Tickets.DA, LayUtil, DataBase, LayDAO, LayVu.Renralio.ServiceDesk.Common, CyleLia.SharedClass, PriteTixConvertCs.LaytoncsDB, PriteTixConvertCs.LaytoncsDB.NotCompiled, Association, HB.PriteTix.DataAccess, HB.PriteTix.Utility.
 using System.Diagnostics.Eventing.Reader;
 using NReco.PdfGenerator;
 using System.Data.OleDb;
@@ -10400,13 +10397,12 @@ namespace CyleLia
         #region Members written from their callers (SMTP sending, new requests from mail, escalation, closing)
 
         /// <summary>
-        /// Web address of the application (this machine and the application name), which the
-        /// inline-image links of stored mails start with.
+        /// Web address of the application (stored by the web application's sign-in in
+        /// admin.ap_serverpath), which the inline-image links of stored mails start with.
         /// </summary>
         private string GetServerPath()
         {
-            string strAppName = GetLSDAppName();
-            return "http://" + Environment.MachineName + (strAppName == "" ? "" : "/" + strAppName);
+            return LayUtilDA.GetRecFromTbl("admin", "ap_serverpath", "sys_admin_id", "sys_admin_value").Trim();
         }
 
         /// <summary>
@@ -10647,9 +10643,9 @@ namespace CyleLia
 
         /// <summary>
         /// Finishes the closing of requests that were put into a closed status (suspend 2) without
-        /// a close date, for example by a mail keyword or a business rule: stamps the close date,
-        /// closes spawned requests with them when "requestspawnclose" is on, and sends the close
-        /// notices that the close flags ask for.
+        /// a close date, for example by a mail keyword or a business rule: stamps the close date and
+        /// closes spawned requests with them when "requestspawnclose" is on. The close notices
+        /// were sent when the status changed.
         /// </summary>
         private void ProcessAutoCloseEmail()
         {
@@ -10675,29 +10671,7 @@ namespace CyleLia
                     cmdClose.Parameters.AddWithValue("@status", strClosedStatus);
                     cmdClose.Parameters.AddWithValue("@closeddate", DateTime.Now);
                     cmdClose.Parameters.AddWithValue("@reqId", strReqId);
-                    if (!LayUtilDA.RunSqlCmd(cmdClose))
-                        continue;
-                    string strReqClass = dr["sys_requestclass_id"].ToString();
-                    if (GetSettingVal("appemailcloseenduserflag") == "true" && dr["sys_eusername"].ToString() != "")
-                    {
-                        DataSet dsEUser = ReqDA.GetEUserInfo(dr["sys_eusername"].ToString());
-                        if (dsEUser != null && dsEUser.Tables.Count > 0 && dsEUser.Tables[0].Rows.Count > 0 && dsEUser.Tables[0].Rows[0]["sys_email"].ToString() != "")
-                            LayUtilDA.SendOutEmail(htSetting, "req_close_enduser", dsEUser.Tables[0].Rows[0]["sys_email"].ToString(), "", dr["sys_eusername"].ToString(), "request", strReqId, strReqClass, ReqDA.GetReqMailCmd(strReqId));
-                    }
-                    if (GetSettingVal("appemailcloseownerflag") == "true" && dr["sys_ownedby"].ToString() != "")
-                    {
-                        DataSet dsUser = UserDA.GetUserInfo(dr["sys_ownedby"].ToString());
-                        if (dsUser != null && dsUser.Tables.Count > 0 && dsUser.Tables[0].Rows.Count > 0 && dsUser.Tables[0].Rows[0]["sys_email"].ToString() != "")
-                            LayUtilDA.SendOutEmail(htSetting, "req_close_requestowner", dsUser.Tables[0].Rows[0]["sys_email"].ToString(), "", dr["sys_ownedby"].ToString(), "request", strReqId, strReqClass, ReqDA.GetReqMailCmd(strReqId));
-                    }
-                    if (GetSettingVal("appemailcloseusergroupflag") == "true" && dr["sys_assignedtoanalgroup"].ToString() != "")
-                    {
-                        DataSet dsGrp = UserDA.GetUserInGrpFullInfo(dr["sys_assignedtoanalgroup"].ToString());
-                        if (dsGrp != null && dsGrp.Tables.Count > 0)
-                            foreach (DataRow drGrp in dsGrp.Tables[0].Rows)
-                                if (drGrp["sys_email"].ToString() != "")
-                                    LayUtilDA.SendOutEmail(htSetting, "req_close_usergroup", drGrp["sys_email"].ToString(), drGrp["sys_username"].ToString(), "", "request", strReqId, strReqClass, ReqDA.GetReqMailCmd(strReqId));
-                    }
+                    LayUtilDA.RunSqlCmd(cmdClose);
                 }
             }
         }
@@ -10870,7 +10844,8 @@ namespace CyleLia
                         foreach (DataRow dr in dsUser.Tables[0].Rows)
                         {
                             string strName = dr["sys_username"].ToString();
-                            if (htADUser[strName.ToLower()] == null)
+                            // can't disable admin
+                            if (htADUser[strName.ToLower()] == null && strName.ToLower() != "admin")
                             {
                                 WriteImportLog(strTerm + ": '" + strName + "'  no longer in Active Directory, disabled");
                                 UserDA.DisableUser(strName, true);
@@ -11521,9 +11496,10 @@ namespace CyleLia
                 // A scheduled run has nobody to ask for "user defined" filter values, so the
                 // values stored with the report are used.
 
-                string SafeFilterValue1 = EnteredFilterValue1.Replace("'", "''");
+                nParamCnt++;
+                string ParamValue1 = "@Param" + nParamCnt.ToString();
                 double dNumber;
-                string SqlFilterValue1 = double.TryParse(EnteredFilterValue1, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dNumber) ? EnteredFilterValue1 : "'" + SafeFilterValue1 + "'";
+                object SqlFilterValue1 = double.TryParse(EnteredFilterValue1, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dNumber) ? (object)dNumber : EnteredFilterValue1;
 
                 if (sbWhere.ToString().Trim() == "WHERE (()") sbWhere.Clear();
                 if (AndOr == "AND" && !(sbWhere.ToString().Equals(string.Empty)))
@@ -11570,39 +11546,41 @@ namespace CyleLia
                 switch (DateFilterOperator)
                 {
                     case IS:
+                        cmd.Parameters.AddWithValue(ParamValue1, EnteredFilterValue1);
                         if (AndOr == "AND" && !(bAndStmts))
                         {
-                            sbAndStmts.Append(string.Format(" {0} = '{1}'", FilterValue, SafeFilterValue1));
+                            sbAndStmts.Append(string.Format(" {0} = {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NULL", FilterValue, SafeFilterValue1));
+                                sbAndStmts.Append(string.Format(" OR {0} IS NULL", FilterValue));
                             }
                         }
                         else
                         {
-                            sbWhere.Append(string.Format(" {0} = '{1}'", FilterValue, SafeFilterValue1));
+                            sbWhere.Append(string.Format(" {0} = {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NULL", FilterValue, SafeFilterValue1));
+                                sbWhere.Append(string.Format(" OR {0} IS NULL", FilterValue));
                             }
                         }
                         break;
 
                     case IS_NOT:
+                        cmd.Parameters.AddWithValue(ParamValue1, EnteredFilterValue1);
                         if (AndOr == "AND" && !(bAndStmts))
                         {
-                            sbAndStmts.Append(string.Format(" {0} <> '{1}'", FilterValue, SafeFilterValue1));
+                            sbAndStmts.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
                             }
                         }
                         else
                         {
-                            sbWhere.Append(string.Format(" {0} <> '{1}'", FilterValue, SafeFilterValue1));
+                            sbWhere.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
                             }
                         }
                         break;
@@ -11610,18 +11588,18 @@ namespace CyleLia
                     case IS_EMPTY:
                         if (AndOr == "AND" && !(bAndStmts))
                         {
-                            sbAndStmts.Append(string.Format(" {0} = ''", FilterValue, SafeFilterValue1));
+                            sbAndStmts.Append(string.Format(" {0} = ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NULL", FilterValue, SafeFilterValue1));
+                                sbAndStmts.Append(string.Format(" OR {0} IS NULL", FilterValue));
                             }
                         }
                         else
                         {
-                            sbWhere.Append(string.Format(" {0} = ''", FilterValue, SafeFilterValue1));
+                            sbWhere.Append(string.Format(" {0} = ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NULL", FilterValue, SafeFilterValue1));
+                                sbWhere.Append(string.Format(" OR {0} IS NULL", FilterValue));
                             }
                         }
                         break;
@@ -11629,70 +11607,80 @@ namespace CyleLia
                     case IS_NOT_EMPTY:
                         if (AndOr == "AND" && !(bAndStmts))
                         {
-                            sbAndStmts.Append(string.Format(" {0} <> ''", FilterValue, SafeFilterValue1));
+                            sbAndStmts.Append(string.Format(" {0} <> ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
                             }
                         }
                         else
                         {
-                            sbWhere.Append(string.Format(" {0} <> ''", FilterValue, SafeFilterValue1));
+                            sbWhere.Append(string.Format(" {0} <> ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
                             }
                         }
                         break;
 
                     case STARTS_WITH:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} LIKE '{1}%'", FilterValue, SafeFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} LIKE '{1}%'", FilterValue, SafeFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, EnteredFilterValue1 + "%");
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} LIKE {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} LIKE {1}", FilterValue, ParamValue1));
                         break;
 
                     case ENDS_WITH:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} LIKE '%{1}'", FilterValue, SafeFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} LIKE '%{1}'", FilterValue, SafeFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, "%" + EnteredFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} LIKE {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} LIKE {1}", FilterValue, ParamValue1));
                         break;
 
                     case CONTAINS:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} LIKE '%{1}%'", FilterValue, SafeFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} LIKE '%{1}%'", FilterValue, SafeFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, "%" + EnteredFilterValue1 + "%");
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} LIKE {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} LIKE {1}", FilterValue, ParamValue1));
                         break;
 
                     case DOES_NOT_CONTAIN:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} NOT LIKE '%{1}%'", FilterValue, SafeFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} NOT LIKE '%{1}%'", FilterValue, SafeFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, "%" + EnteredFilterValue1 + "%");
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} NOT LIKE {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} NOT LIKE {1}", FilterValue, ParamValue1));
                         break;
 
                     case EQUALS:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} = {1}", FilterValue, SqlFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} = {1}", FilterValue, SqlFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, SqlFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} = {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} = {1}", FilterValue, ParamValue1));
                         break;
 
                     case NOT_EQUALS:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} <> {1}", FilterValue, SqlFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} <> {1}", FilterValue, SqlFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, SqlFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                         break;
 
                     case LESS_THAN:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} < {1}", FilterValue, SqlFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} < {1}", FilterValue, SqlFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, SqlFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} < {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} < {1}", FilterValue, ParamValue1));
                         break;
 
                     case LESS_THAN_OR_EQUAL:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} <= {1}", FilterValue, SqlFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} <= {1}", FilterValue, SqlFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, SqlFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} <= {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} <= {1}", FilterValue, ParamValue1));
                         break;
 
                     case GREATER_THAN:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} > {1}", FilterValue, SqlFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} > {1}", FilterValue, SqlFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, SqlFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} > {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} > {1}", FilterValue, ParamValue1));
                         break;
 
                     case GREATER_THAN_OR_EQUAL:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} >= {1}", FilterValue, SqlFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} >= {1}", FilterValue, SqlFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, SqlFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} >= {1}", FilterValue, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} >= {1}", FilterValue, ParamValue1));
                         break;
 
                     case ON:
@@ -11705,8 +11693,9 @@ namespace CyleLia
                         break;
 
                     default:
-                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} {1} '{2}'", FilterValue, DateFilterOperator, SafeFilterValue1));
-                        else sbWhere.Append(string.Format(" {0} {1} '{2}'", FilterValue, DateFilterOperator, SafeFilterValue1));
+                        cmd.Parameters.AddWithValue(ParamValue1, EnteredFilterValue1);
+                        if (AndOr == "AND" && !(bAndStmts)) sbAndStmts.Append(string.Format(" {0} {1} {2}", FilterValue, DateFilterOperator, ParamValue1));
+                        else sbWhere.Append(string.Format(" {0} {1} {2}", FilterValue, DateFilterOperator, ParamValue1));
                         break;
                 }
                 if (AndOr == "AND" && bAndStmts == false)
