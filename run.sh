@@ -31,13 +31,14 @@ wait_port() {  # wait until 127.0.0.1:$1 accepts connections
 start_db() {
   if ! (exec 3<>/dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null; then
     local fresh=""
-    [ -d "$RUN/sqldata" ] || fresh=1
+    # A database folder counts only once db/ was loaded into it completely.
+    [ -f "$RUN/sqldata/.loaded" ] || { fresh=1; rm -rf "$RUN/sqldata"; }
     mkdir -p "$RUN/sqldata"
     nohup mono "$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServer.exe" "$SQL_PORT" "$RUN/sqldata" "$DB_PASSWORD" \
       > "$RUN/sqlserver.log" 2>&1 &
     echo $! > "$RUN/sqlserver.pid"
     wait_port "$SQL_PORT"
-    [ -n "$fresh" ] && DB_PORT=$SQL_PORT "$ROOT/db/load.sh" all
+    [ -z "$fresh" ] || { DB_PORT=$SQL_PORT "$ROOT/db/load.sh" all && touch "$RUN/sqldata/.loaded"; }
   fi
   return 0
 }
@@ -80,13 +81,20 @@ CONF
   echo "The help desk runs at http://127.0.0.1:$WEB_PORT/"
 }
 
+wait_free() {  # wait until nothing listens on 127.0.0.1:$1
+  for _ in $(seq 1 50); do
+    (exec 3<>/dev/tcp/127.0.0.1/"$1") 2>/dev/null || return 0
+    sleep 0.2
+  done
+}
+
 stop_all() {
   [ -f "$RUN/nginx/nginx.pid" ] && kill "$(cat "$RUN/nginx/nginx.pid")" 2>/dev/null || true
   for p in fastcgi service sqlserver; do
     [ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true
     rm -f "$RUN/$p.pid"
   done
-  pkill -f "fastcgi-mono-server4 /applications=/:$ROOT/web/" 2>/dev/null || true
+  wait_free "$SQL_PORT"; wait_free "$FCGI_PORT"
   return 0
 }
 
@@ -94,11 +102,18 @@ case "${1:-}" in
   test)
     build
     bash "$ROOT/stubs/mailserver-setup.sh"
+    stop_all
+    rm -rf "$RUN/sqldata"   # the tests start from a fresh install
     start_web
     trap stop_all EXIT
     set +e
-    (cd "$ROOT" && xvfb-run -a dotnet test tests/HelpDesk.Tests/HelpDesk.Tests.csproj -nologo --no-build 2>&1) | tee "$RUN/test.log"
-    status=${PIPESTATUS[0]}
+    for try in 1 2; do
+      (cd "$ROOT" && xvfb-run -a dotnet test tests/HelpDesk.Tests/HelpDesk.Tests.csproj -nologo --no-build 2>&1) | tee "$RUN/test.log"
+      status=${PIPESTATUS[0]}
+      # Mono's test host now and then crashes natively (seen about once in fifteen runs); only then run again.
+      grep -q "Test host process crashed" "$RUN/test.log" || break
+      echo "The test host crashed; running the tests once more."
+    done
     set -e
     passed=$(grep -oE "Passed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')
     failed=$(grep -oE "Failed: +[0-9]+" "$RUN/test.log" | awk '{s+=$2} END {print s+0}')

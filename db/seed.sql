@@ -1,4 +1,4 @@
--- Rows a fresh install starts with. $(DbPort), $(DbPassword) and $(AssetDbName) are filled in by db/load.sh.
+-- Rows a fresh install starts with. @DbPort, @DbPassword and @AssetDbName are parameters that db/load.sh passes.
 
 -- ===== Installation state (first-run marker as LoginUserTrans expects it; no licence key) =====
 INSERT INTO [admin] (sys_admin_id, sys_admin_value) VALUES (N'ap_firstrun', N'lsa=l4sa-0./,n,mlweori.szi421lmdoi50jlfafdlvm.xc')
@@ -48,11 +48,11 @@ INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopop
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulaterequestedbychg', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulaterequestedbyspecchg', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawautolocation', N'false')
-INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawdbname', N'$(AssetDbName)')
-INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawdbpath', N'127.0.0.1,$(DbPort)')
+INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawdbname', @AssetDbName)
+INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawdbpath', N'127.0.0.1,' + @DbPort)
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawenabled', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawlastreqasset', N'false')
-INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawsqlpwd', N'$(DbPassword)')
+INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawsqlpwd', @DbPassword)
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appawsqluser', N'sa')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appbackcolor', N'#F8F8F8')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appbackimg', N'')

@@ -1,5 +1,6 @@
-// Loader for the db/ scripts: reads a T-SQL file, fills in $(Name) variables given as Name=Value,
-// splits it on GO lines and runs each batch through System.Data.SqlClient. Stops at the first failing batch.
+// Loader for the db/ scripts: reads a T-SQL file, splits it on GO lines and runs each batch through
+// System.Data.SqlClient, with each Name=Value given as the parameter @Name of the batches that use it.
+// Stops at the first failing batch.
 // Usage: mono DbLoad.exe "<connection string>" <file.sql> [Name=Value ...]
 using System;
 using System.Collections.Generic;
@@ -26,7 +27,6 @@ namespace DbLoad
                 if (eq > 0) vars[args[i].Substring(0, eq)] = args[i].Substring(eq + 1);
             }
             string text = File.ReadAllText(args[1], Encoding.UTF8);
-            text = Regex.Replace(text, @"\$\((\w+)\)", m => vars.ContainsKey(m.Groups[1].Value) ? vars[m.Groups[1].Value] : m.Value);
 
             List<string> batches = Split(text);
             int n = 0;
@@ -41,6 +41,9 @@ namespace DbLoad
                         using (var cmd = new SqlCommand(batch, conn))
                         {
                             cmd.CommandTimeout = 300;
+                            foreach (var v in vars)
+                                if (Regex.IsMatch(batch, "@" + v.Key + @"\b", RegexOptions.IgnoreCase))
+                                    cmd.Parameters.AddWithValue("@" + v.Key, v.Value);
                             cmd.ExecuteNonQuery();
                         }
                     }

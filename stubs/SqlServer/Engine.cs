@@ -32,7 +32,6 @@ namespace SqlServerStandIn
         Dictionary<string, string> varTypes = new Dictionary<string, string>();
         Dictionary<string, Dictionary<string, string>> tables; long schemaVersion = -1;
         Dictionary<string, bool> textCols;
-        Dictionary<int, string> prepared = new Dictionary<int, string>(); int nextHandle = 1;
         Tw w;
 
         string loginDb;
@@ -171,18 +170,6 @@ namespace SqlServerStandIn
             {
                 LoadSchema();
                 if (procId == 10 || pn == "sp_executesql") { bool n = nocount; try { ExecSql(ps, 0); } finally { nocount = n; } }
-                else if (procId == 11 || procId == 13 || pn == "sp_prepare" || pn == "sp_prepexec")
-                {
-                    int h = nextHandle++; prepared[h] = ps[2].Value as string; ps[0].Value = (long)h;
-                    if (procId == 13 || pn == "sp_prepexec") { SetParams(ps, 3); RunText(prepared[h]); ReadBack(ps, 3); }
-                }
-                else if (procId == 12 || pn == "sp_execute")
-                {
-                    string text;
-                    if (!prepared.TryGetValue((int)Convert.ToInt64(ps[0].Value), out text)) throw new SqlError("Could not find prepared statement with handle " + ps[0].Value + ".", 8179);
-                    SetParams(ps, 1); RunText(text); ReadBack(ps, 1);
-                }
-                else if (procId == 15 || pn == "sp_unprepare") prepared.Remove((int)Convert.ToInt64(ps[0].Value));
                 else
                 {
                     var args = ps.Select(p => new Arg { Name = p.Name, Value = Store(p.Value), Output = p.Output }).ToList();
@@ -327,7 +314,6 @@ namespace SqlServerStandIn
                 case "BEGIN": BeginTran(); return;
                 case "COMMIT": CommitTran(); return;
                 case "ROLLBACK": RollbackTran(); return;
-                case "SAVE": return;
                 case "TRUNCATE":
                     {
                         string tn = Name(t, 2);
@@ -653,9 +639,9 @@ namespace SqlServerStandIn
                 }
                 Done(0, 0, false); return;
             }
-            if (what == "FUNCTION" || what == "TRIGGER" || what == "DATABASE" || what == "LOGIN" || what == "USER" || what == "SCHEMA" || what == "STATISTICS") { Done(0, 0, false); return; }
+            if (what == "DATABASE") { Done(0, 0, false); return; }
             if (t[0].Is("ALTER") && what == "TABLE") { AlterTable(t); return; }
-            if (t[0].Is("ALTER")) { Done(0, 0, false); return; }
+            if (t[0].Is("ALTER")) throw new SqlError("ALTER " + what + " is not supported by this server.", 102);
             if (what == "TABLE") { Exec1(CreateTable(t), null); DateTriggers(Name(t, k + 1)); Done(0, 0, false); return; }
             if (what == "VIEW")
             {

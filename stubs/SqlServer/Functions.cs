@@ -295,10 +295,6 @@ namespace SqlServerStandIn
             switch ((F.Str(a[0]) ?? "").ToLowerInvariant())
             {
                 case "edition": return "Standard Edition";
-                case "productversion": return "15.0.2000.5";
-                case "productlevel": return "RTM";
-                case "servername": case "machinename": return "SQLSTANDIN";
-                case "engineedition": return 2L;
             }
             return null;
         }

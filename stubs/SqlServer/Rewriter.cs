@@ -159,13 +159,11 @@ namespace SqlServerStandIn
             if (k.Is("BEGIN") && !Peek(1, "TRAN") && !Peek(1, "TRANSACTION") && !Peek(1, "DISTRIBUTED"))
             {
                 p++;
-                bool isTry = Peek(0, "TRY"), isCatch = Peek(0, "CATCH");
-                if (isTry || isCatch) p++;
+                if (Peek(0, "TRY") || Peek(0, "CATCH")) throw new SqlError("TRY/CATCH is not supported by this server.", 102);
                 var b = new BlockNode();
                 while (Skip() && !t[p].Is("END")) b.Body.Add(Stmt());
                 p++;
-                if (isTry || isCatch) p++;
-                return isCatch ? new BlockNode() : (Node)b;
+                return b;
             }
             if ((k.Is("CREATE") || k.Is("ALTER")) && (Peek(1, "PROC") || Peek(1, "PROCEDURE") || Peek(1, "FUNCTION") || Peek(1, "TRIGGER")))
             {
@@ -451,9 +449,6 @@ namespace SqlServerStandIn
                 case "@@IDENTITY": return "last_insert_rowid()";
                 case "@@ERROR": return "0";
                 case "@@TRANCOUNT": return ctx.TranCount.ToString();
-                case "@@VERSION": return "'Microsoft SQL Server 2019 (stand-in on SQLite)'";
-                case "@@SPID": return "51";
-                case "@@SERVERNAME": return "'SQLSTANDIN'";
                 case "@@FETCH_STATUS": return "-1";
             }
             string p = ParamName(v.StartsWith("@@") ? "@__" + v.Substring(2) : v);
