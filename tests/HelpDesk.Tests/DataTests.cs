@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Web;
 using Xunit;
 
@@ -53,7 +54,8 @@ public class DataTests
     {
         string closed = Database.Scalar(DataCommon.ConnectionString, "SELECT sys_status_ID FROM status WHERE sys_suspend=2").ToString();
         string reqId = Database.Scalar(DataCommon.ConnectionString,
-            "INSERT INTO request (sys_requeststatus, sys_requestdate) VALUES (" + closed + ", GETDATE()); SELECT SCOPE_IDENTITY()").ToString();
+            "INSERT INTO request (sys_requeststatus, sys_requestdate) VALUES (@status, GETDATE()); SELECT SCOPE_IDENTITY()",
+            new SqlParameter("@status", int.Parse(closed))).ToString();
         string problemId = new Random().Next(100000, 999999).ToString();
 
         Assert.True(RequestDA.LinkReq2Problem(reqId, problemId));
@@ -69,9 +71,9 @@ public class DataTests
     {
         string assetId = Database.Scalar(AssetDA.ConnectionString,
             "INSERT INTO ASSETS (_NAME, _STOCKSTATUS, _LASTAUDIT) VALUES ('PC-TEST', 1, GETDATE()); SELECT SCOPE_IDENTITY()").ToString();
-        Database.Scalar(AssetDA.ConnectionString, "INSERT INTO AUDITEDITEMS (_ASSETID, _CATEGORY, _NAME, _VALUE, _DISPLAYUNITS, _GROUPED) VALUES ("
-            + assetId + ", 'Hardware|Memory', 'Total', '8', 'GB', 0); INSERT INTO AUDITEDITEMS (_ASSETID, _CATEGORY, _NAME, _VALUE, _GROUPED) VALUES ("
-            + assetId + ", 'System', 'OS', 'Linux', 0)");
+        Database.Scalar(AssetDA.ConnectionString, "INSERT INTO AUDITEDITEMS (_ASSETID, _CATEGORY, _NAME, _VALUE, _DISPLAYUNITS, _GROUPED) VALUES "
+            + "(@asset, 'Hardware|Memory', 'Total', '8', 'GB', 0); INSERT INTO AUDITEDITEMS (_ASSETID, _CATEGORY, _NAME, _VALUE, _GROUPED) VALUES "
+            + "(@asset, 'System', 'OS', 'Linux', 0)", new SqlParameter("@asset", int.Parse(assetId)));
 
         AssetObj asset = new AssetObj(AssetDA.GetAssetByID(int.Parse(assetId)).Tables[0].Rows[0]);
         Assert.Equal("PC-TEST", asset._name);

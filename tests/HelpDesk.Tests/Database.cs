@@ -30,12 +30,14 @@ static class Database
         return (HttpApplicationState)Activator.CreateInstance(typeof(HttpApplicationState), true);
     }
 
-    public static object Scalar(string connectionString, string sql)
+    public static object Scalar(string connectionString, string sql, params SqlParameter[] parameters)
     {
         using (SqlConnection conn = new SqlConnection(connectionString))
         {
             conn.Open();
-            return new SqlCommand(sql, conn).ExecuteScalar();
+            SqlCommand cmd = new SqlCommand(sql, conn);
+            cmd.Parameters.AddRange(parameters);
+            return cmd.ExecuteScalar();
         }
     }
 
