@@ -12,7 +12,7 @@ public class FileSystemFolder
     public int ParentID;
     public string Name;
     public string FullPath;
-    public List<FileSystemFolder> FoldersList = new List<FileSystemFolder>();
+    public FileSystemFolderList FoldersList = new FileSystemFolderList();
     public List<FileSystemFile> FilesList = new List<FileSystemFile>();
 
     public FileSystemFolder(DataRow dataRow)
@@ -30,35 +30,17 @@ public class FileSystemFolder
 
     public FileSystemFolder FindFolder(int folderID)
     {
-        foreach (FileSystemFolder folder in FoldersList)
-        {
-            FileSystemFolder found = folder.FolderID == folderID ? folder : folder.FindFolder(folderID);
-            if (found != null)
-                return found;
-        }
-        return null;
+        return FoldersList.FindFolder(folderID);
     }
 
     public FileSystemFolder FindFolder(string folderName)
     {
-        foreach (FileSystemFolder folder in FoldersList)
-        {
-            FileSystemFolder found = string.Compare(folder.Name, folderName, true) == 0 ? folder : folder.FindFolder(folderName);
-            if (found != null)
-                return found;
-        }
-        return null;
+        return FoldersList.FindFolder(folderName);
     }
 
     public FileSystemFolder FindFolderByPath(string path)
     {
-        foreach (FileSystemFolder folder in FoldersList)
-        {
-            FileSystemFolder found = string.Compare(folder.FullPath, path, true) == 0 ? folder : folder.FindFolderByPath(path);
-            if (found != null)
-                return found;
-        }
-        return null;
+        return FoldersList.FindFolderByPath(path);
     }
 }
 
