@@ -6,7 +6,17 @@
     <style type="text/css">html, body, form { margin: 0; height: 100%; }</style>
     <script type="text/javascript">
         function setClientTime() { document.getElementById('<%=HiddenFieldClientTime.ClientID%>').value = new Date().getTimezoneOffset(); }
-        function Navto(key, url) { window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'].location.href = url; }
+        // Opens a page in the content frame; a section without a page (the site map's section roots) shows the
+        // section's menu, as its toolbar button does.
+        function Navto(key, url) {
+            if (url != '') { window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'].location.href = url; return; }
+            var ids = {};
+            <% for (int i = 0; i < UltraWebToolbar1.Items.Count; i++) {
+                   Infragistics.WebUI.UltraWebToolbar.TBButtonGroup g = UltraWebToolbar1.Items[i] as Infragistics.WebUI.UltraWebToolbar.TBButtonGroup;
+                   if (g != null) for (int j = 0; j < g.Buttons.Count; j++) Response.Write("ids['" + g.Buttons[j].Key + "'] = '" + i + "_" + j + "';\n");
+               } %>
+            if (ids[key]) __doPostBack('<%=UltraWebToolbar1.UniqueID%>', ids[key]);
+        }
     </script>
 </head>
 <body onload="setClientTime()">
@@ -28,6 +38,19 @@
                                     <igtbar:TBarButton Key="Assets" Text="Assets" />
                                     <igtbar:TBarButton Key="Solutions" Text="Solutions" />
                                     <igtbar:TBarButton Key="AnalystSettings" Text="Settings" />
+                                </Buttons>
+                            </igtbar:TBButtonGroup>
+                            <igtbar:TBButtonGroup Key="Admin">
+                                <Buttons>
+                                    <igtbar:TBarButton Key="FormDesign" Text="Form Design" />
+                                    <igtbar:TBarButton Key="DataDesign" Text="Data Design" />
+                                    <igtbar:TBarButton Key="GlobalListViews" Text="Global List Views" />
+                                    <igtbar:TBarButton Key="Libraries" Text="Libraries" />
+                                    <igtbar:TBarButton Key="CompanyStructure" Text="Company Structure" />
+                                    <igtbar:TBarButton Key="Reports" Text="Reports" />
+                                    <igtbar:TBarButton Key="GeneralSettings" Text="General Settings" />
+                                    <igtbar:TBarButton Key="Utilities" Text="Utilities" />
+                                    <igtbar:TBarButton Key="SystemSettings" Text="System Settings" />
                                 </Buttons>
                             </igtbar:TBButtonGroup>
                         </Items>

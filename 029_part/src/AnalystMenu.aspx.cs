@@ -293,6 +293,8 @@ public class Analyst_AnalystMenu : System.Web.UI.Page
             {
                 WebDataMenu1.Items.RemoveAt(0);
                 intMoveWidth = intMoveWidth + 22;
+                // The administrator's sections, the toolbar's second group, likewise.
+                UltraWebToolbar1.Items.RemoveAt(1);
             }
 
             // 105px fits all five icons. Example: log-off hidden, no e-mail, non-administrator
