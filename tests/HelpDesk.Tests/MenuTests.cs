@@ -55,6 +55,7 @@ namespace HelpDesk.Tests
             c.Get(SignInTests.ScriptTarget(c.Html));
             c.Get(SiteClient.Link(c.Html, "EUserHome.aspx"));
             Assert.EndsWith("EUserRequest.aspx?status=open", c.Final.PathAndQuery, StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("tblReq", c.Html);
         }
     }
 }
