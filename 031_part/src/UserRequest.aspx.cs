@@ -23,41 +23,8 @@ public partial class UserRequest : System.Web.UI.Page
         cmd.CommandType = CommandType.Text;
         cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
         cmd.CommandText = "SELECT * FROM request WHERE " + GetWhere(cmd) + " ORDER BY sys_request_id DESC";
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-
-        Table tbl = new Table();
-        tbl.ID = "tblReq";
-        TableHeaderRow hr = new TableHeaderRow();
-        foreach (string strCol in new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" })
-        {
-            TableHeaderCell hc = new TableHeaderCell();
-            hc.Text = Server.HtmlEncode(strCol);
-            hr.Cells.Add(hc);
-        }
-        tbl.Rows.Add(hr);
-        int nCnt = 0;
-        if (ds != null && ds.Tables.Count > 0)
-        {
-            foreach (DataRow dr in ds.Tables[0].Rows)
-            {
-                TableRow tr = new TableRow();
-                TableCell tc = new TableCell();
-                HyperLink hl = new HyperLink();
-                hl.Text = dr["sys_request_id"].ToString();
-                hl.NavigateUrl = "ReqInfo.aspx?sys_request_id=" + dr["sys_request_id"];
-                tc.Controls.Add(hl);
-                tr.Cells.Add(tc);
-                foreach (string strField in new string[] { "sys_requestdate", "sys_eusername", "sys_problemsummary", "sys_assignedto", "sys_requeststatus" })
-                {
-                    tc = new TableCell();
-                    tc.Text = Server.HtmlEncode(strField == "sys_requeststatus" ? LayUtilDA.GetRecFromTbl("status", dr[strField].ToString(), "sys_status_id", "sys_status") : dr[strField].ToString());
-                    tr.Cells.Add(tc);
-                }
-                tbl.Rows.Add(tr);
-                nCnt++;
-            }
-        }
-        phList.Controls.Add(tbl);
+        int nCnt = RowList.Add(phList, "tblReq", cmd, new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" }, "sys_request_id", "ReqInfo.aspx?sys_request_id=",
+            new string[] { "sys_requestdate", "sys_eusername", "sys_problemsummary", "sys_assignedto", "sys_requeststatus" }, RowList.RequestField);
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
     }

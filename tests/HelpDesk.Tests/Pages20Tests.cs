@@ -1,4 +1,5 @@
 // The pages the first commit links to and lacks (issue 20), through the running site.
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;
 
@@ -12,10 +13,10 @@ namespace HelpDesk.Tests
             Database.Use();
             string open = Database.Scalar(DataCommon.ConnectionString, "SELECT sys_status_id FROM status WHERE sys_suspend=0").ToString();
             string closed = Database.Scalar(DataCommon.ConnectionString, "SELECT sys_status_id FROM status WHERE sys_suspend=2").ToString();
-            string insert = "INSERT INTO request (sys_requeststatus, sys_requestdate, sys_eusername, sys_problemsummary) VALUES (@status, GETDATE(), @user, @summary); SELECT SCOPE_IDENTITY()";
-            string openId = Database.Scalar(DataCommon.ConnectionString, insert, new SqlParameter("@status", open), new SqlParameter("@user", "enduser"), new SqlParameter("@summary", "printer jams")).ToString();
-            string closedId = Database.Scalar(DataCommon.ConnectionString, insert, new SqlParameter("@status", closed), new SqlParameter("@user", "enduser"), new SqlParameter("@summary", "mail bounced")).ToString();
-            string otherId = Database.Scalar(DataCommon.ConnectionString, insert, new SqlParameter("@status", open), new SqlParameter("@user", "someoneelse"), new SqlParameter("@summary", "not mine")).ToString();
+            string insert = "INSERT INTO request (sys_requeststatus, sys_requestdate, sys_eusername, sys_problemsummary) VALUES (@status, GETDATE(), @user, @summary)";
+            string openId = Insert(insert, "@status", open, "@user", "enduser", "@summary", "printer jams");
+            string closedId = Insert(insert, "@status", closed, "@user", "enduser", "@summary", "mail bounced");
+            string otherId = Insert(insert, "@status", open, "@user", "someoneelse", "@summary", "not mine");
 
             SiteClient c = SiteClient.EndUser();
             c.Get("EUserRequest.aspx?status=open");
@@ -28,6 +29,58 @@ namespace HelpDesk.Tests
             c.Get("EUserRequest.aspx?status=all");
             Assert.Contains("mail bounced", c.Html);
             Assert.Contains("printer jams", c.Html);
+        }
+
+        private static string Insert(string sql, params object[] nameValues)
+        {
+            Database.Use();
+            var ps = new SqlParameter[nameValues.Length / 2];
+            for (int i = 0; i < ps.Length; i++) ps[i] = new SqlParameter((string)nameValues[2 * i], nameValues[2 * i + 1]);
+            return Database.Scalar(DataCommon.ConnectionString, sql + "; SELECT SCOPE_IDENTITY()", ps).ToString();
+        }
+
+        [Fact]
+        public void AnalystListsChangesByFilter()
+        {
+            string open = Insert("INSERT INTO changestatus (sys_change_status, sys_change_suspend) VALUES ('Planned', 0)");
+            string done = Insert("INSERT INTO changestatus (sys_change_status, sys_change_suspend) VALUES ('Done', 2)");
+            string mine = Insert("INSERT INTO change (sys_change_summary, sys_change_status, sys_assignedto, sys_changedate) VALUES ('swap router', @s, 'admin', GETDATE())", "@s", open);
+            string closed = Insert("INSERT INTO change (sys_change_summary, sys_change_status, sys_assignedto, sys_changedate) VALUES ('old router', @s, 'admin', GETDATE())", "@s", done);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserChgHome.aspx");
+            Assert.EndsWith("UserChange.aspx?filter=myassignedopen", c.Final.PathAndQuery);
+            Assert.Contains("ChangeInfo.aspx?sys_change_id=" + mine + "\"", c.Html);
+            Assert.Contains("Planned", c.Html);
+            Assert.DoesNotContain("ChangeInfo.aspx?sys_change_id=" + closed + "\"", c.Html);
+            c.Get("UserChange.aspx?filter=myassignedall");
+            Assert.Contains("ChangeInfo.aspx?sys_change_id=" + closed + "\"", c.Html);
+        }
+
+        [Fact]
+        public void AnalystListsOpenTasksOfUserAndProblem()
+        {
+            string mine = Insert("INSERT INTO [action] (sys_username, sys_actionstatus, sys_problem_id, actiondesc, sys_actiondate) VALUES ('admin', 0, 7, 'patch server', GETDATE())");
+            string done = Insert("INSERT INTO [action] (sys_username, sys_actionstatus, actiondesc, sys_actiondate) VALUES ('admin', 1, 'finished', GETDATE())");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserTask.aspx?");
+            Assert.Contains("TaskInfo.aspx?sys_action_id=" + mine + "\"", c.Html);
+            Assert.DoesNotContain("TaskInfo.aspx?sys_action_id=" + done + "\"", c.Html);
+            c.Get("UserTask.aspx?sys_problem_id=8");
+            Assert.DoesNotContain("TaskInfo.aspx?sys_action_id=" + mine + "\"", c.Html);
+        }
+
+        [Fact]
+        public void AnalystSearchesRequestsAndRefusesAnIdThatIsNoNumber()
+        {
+            string id = Insert("INSERT INTO request (sys_requestdate, sys_problemsummary) VALUES (GETDATE(), 'keyboard sticky keys')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SrchReq.aspx");
+            c.Post(new Dictionary<string, string> { { "tbxText", "sticky" } }, "btnSearch");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbxText", "no such words" } }, "btnSearch");
+            Assert.DoesNotContain("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbxId", "abc" } }, "btnSearch");
+            Assert.Contains("The ID must be a number.", c.Html);
         }
     }
 }

@@ -1,0 +1,60 @@
+// The plain list of the list and search pages written for links the first commit lacks (UserRequest,
+// EUserRequest, UserChange, UserTask, the search pages): a table with a heading row and a row a record, whose
+// first cell links to the record's info page.
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+public static class RowList
+{
+    /// <summary>
+    /// Runs cmd and adds its rows to ph as table tblId: the id field links to infoUrl + id, then one cell for each
+    /// field, its text through format when given. Returns the number of rows.
+    /// </summary>
+    public static int Add(Control ph, string tblId, SqlCommand cmd, string[] headings, string idField, string infoUrl, string[] fields, Func<string, DataRow, string> format)
+    {
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        Table tbl = new Table();
+        tbl.ID = tblId;
+        TableHeaderRow hr = new TableHeaderRow();
+        foreach (string strCol in headings)
+        {
+            TableHeaderCell hc = new TableHeaderCell();
+            hc.Text = System.Web.HttpUtility.HtmlEncode(strCol);
+            hr.Cells.Add(hc);
+        }
+        tbl.Rows.Add(hr);
+        int nCnt = 0;
+        if (ds != null && ds.Tables.Count > 0)
+        {
+            foreach (DataRow dr in ds.Tables[0].Rows)
+            {
+                TableRow tr = new TableRow();
+                TableCell tc = new TableCell();
+                HyperLink hl = new HyperLink();
+                hl.Text = dr[idField].ToString();
+                hl.NavigateUrl = infoUrl + dr[idField];
+                tc.Controls.Add(hl);
+                tr.Cells.Add(tc);
+                foreach (string strField in fields)
+                {
+                    tc = new TableCell();
+                    tc.Text = System.Web.HttpUtility.HtmlEncode(format != null ? format(strField, dr) : dr[strField].ToString());
+                    tr.Cells.Add(tc);
+                }
+                tbl.Rows.Add(tr);
+                nCnt++;
+            }
+        }
+        ph.Controls.Add(tbl);
+        return nCnt;
+    }
+
+    /// <summary>A request's field as text; its status as the status's name.</summary>
+    public static string RequestField(string strField, DataRow dr)
+    {
+        return strField == "sys_requeststatus" ? LayUtilDA.GetRecFromTbl("status", dr[strField].ToString(), "sys_status_id", "sys_status") : dr[strField].ToString();
+    }
+}
