@@ -82,5 +82,35 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "tbxId", "abc" } }, "btnSearch");
             Assert.Contains("The ID must be a number.", c.Html);
         }
+
+        [Fact]
+        public void AnalystAddsATaskToARequestAndCompletesIt()
+        {
+            string req = Insert("INSERT INTO request (sys_requestdate, sys_problemsummary) VALUES (GETDATE(), 'new starter laptop')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("TaskInfo.aspx?from=req&field=tab3&sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "tbxDesc", "image the laptop" } }, "btnSave");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + req + "&field=tab3", c.Final.PathAndQuery);
+            string task = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_action_id) FROM [action] WHERE sys_request_id=@r", new SqlParameter("@r", req)).ToString();
+            Assert.Equal("image the laptop", Database.Scalar(DataCommon.ConnectionString, "SELECT actiondesc FROM [action] WHERE sys_action_id=@a", new SqlParameter("@a", task)));
+            c.Get("TaskInfo.aspx?sys_action_id=" + task);
+            Assert.Contains("image the laptop", c.Html);
+            c.Post(null, "btnComplete");
+            Assert.Equal("1", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actionstatus FROM [action] WHERE sys_action_id=@a", new SqlParameter("@a", task)).ToString());
+        }
+
+        [Fact]
+        public void TaskIsRefusedWithoutItsRequestOrDescription()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("TaskInfo.aspx");
+            c.Post(new Dictionary<string, string> { { "tbxDesc", "orphan" } }, "btnSave");
+            Assert.Contains("must belong to a", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbxReqId", "999999" }, { "tbxDesc", "orphan" } }, "btnSave");
+            Assert.Contains("does not exist", c.Html);
+            string req = Insert("INSERT INTO request (sys_requestdate) VALUES (GETDATE())");
+            c.Post(new Dictionary<string, string> { { "tbxReqId", req }, { "tbxDesc", "" } }, "btnSave");
+            Assert.Contains("You must enter a description.", c.Html);
+        }
     }
 }
