@@ -3403,4 +3403,53 @@ public partial class RequestDA
 
     #endregion
     #endregion
+
+    #region comments and callbacks read by the request pages
+    /// <summary>
+    /// Statuses whose sys_suspend is not 2, as ProblemDA.GetOpenStatus reads open problem statuses.
+    /// </summary>
+    public static DataSet GetOpenStatus()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM status WHERE sys_suspend<>2");
+    }
+
+    //delete one comment and the marks of who viewed it
+    public static bool DelComment(string strId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "DELETE FROM [commentsviewedenduser] WHERE sys_comment_id=@strId";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strId", strId);
+        LayUtilDA.RunSqlCmd(cmdSQL);
+
+        SysUtlDA.DelComtViewed(strId);
+
+        cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "DELETE FROM [comments] WHERE sys_comment_id=@strId";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strId", strId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //mark a comment as read by an end user (once)
+    public static bool SetCommentEUserRead(string strCommentId, string strEUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO [commentsviewedenduser](sys_comment_id, sys_eusername) SELECT @strCommentId, @strEUser WHERE NOT EXISTS (SELECT * FROM [commentsviewedenduser] WHERE sys_comment_id=@strCommentId AND sys_eusername=@strEUser)";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@strEUser", strEUser);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //get callback by id, should never return multiple rows
+    public static DataSet GetCallbackById(string strId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM callback WHERE sys_callback_id=@strId";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strId", strId);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+    #endregion
 }

@@ -11,6 +11,7 @@ using System.Security.Cryptography.X509Certificates;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class Admin_LibChgStatus : System.Web.UI.Page
 {

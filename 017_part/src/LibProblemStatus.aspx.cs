@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.GridControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class LibProblemStatus : System.Web.UI.Page
 {

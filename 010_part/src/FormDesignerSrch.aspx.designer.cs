@@ -1,0 +1,5 @@
+public partial class Admin_FormDesignerSrch
+{
+    protected global::System.Web.UI.WebControls.ImageButton imgGridSwitch4;
+    protected global::System.Web.UI.HtmlControls.HtmlForm aspnetForm;
+}

@@ -1,0 +1,4 @@
+public partial class SelReqTemplateApply
+{
+    protected global::System.Web.UI.WebControls.TextBox txtArray;
+}
