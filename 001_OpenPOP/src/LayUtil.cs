@@ -86,7 +86,8 @@ public class LayUtil
         Info,
         Warning,
         Error,
-        SysErrorLog
+        SysErrorLog,
+        FATAL
     }
 
     /// <summary>

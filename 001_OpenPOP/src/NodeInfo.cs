@@ -14,17 +14,20 @@ public class NodeInfo
 {
     public enum NODETYPE
     {
-        AssetGrp, Asset, AllAsset
+        AssetGrp, Asset, AllAsset,
+        NODE_GROUP, NODE_ASSET, NODE_ALL_ASSET
     }
 
     public enum ASSETSUBTYPE
     {
-        asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata
+        asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata,
+        Asset_Asset, Asset_SubAsset, Asset_Application, Asset_Hardware, Asset_System, Asset_Internet, Asset_FileSystem, Asset_History, UserData
     }
 
     public enum ALLASSETSUBTYPE
     {
-        root
+        root,
+        AllAsset_All
     }
 
 

@@ -17,6 +17,7 @@ using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.LayoutControls;
 
 using Telerik.Web.UI;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class EUserSurveyInfo : System.Web.UI.Page
 {

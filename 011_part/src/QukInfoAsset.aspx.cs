@@ -13,7 +13,6 @@ using Telerik.Web.UI;
 
 using Infragistics.WebUI.UltraWebTab;
 using Infragistics.Web.UI.NavigationControls;
-using LicenseMan;
 
 public partial class QukInfoAsset : System.Web.UI.Page
 {
@@ -469,7 +468,7 @@ public partial class QukInfoAsset : System.Web.UI.Page
             strIcon == "server.png")
         {
             string strStatus = "";
-            STOCKSTATUS nStatus = obj._stockStatus;
+            STOCKSTATUS nStatus = (STOCKSTATUS)obj._stockStatus;
 
             switch (nStatus)
             {

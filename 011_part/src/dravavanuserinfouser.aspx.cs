@@ -22,6 +22,7 @@ using Infragistics.Web.UI.LayoutControls;
 using Telerik.Web.UI;
 using System.Xml.XPath;
 using System.Drawing;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class EUserInfoUser : System.Web.UI.Page
 {
@@ -1901,7 +1902,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
 
         if (strOldPK == "")
         {
-            if (EUserDA.CheckExistEUser(strNewPK))
+            if (UserDA.CheckExistEUser(strNewPK))
             {
                 this.ShowMsg("You already have this username established.");
                 return false;

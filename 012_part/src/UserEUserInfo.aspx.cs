@@ -17,6 +17,7 @@ using Infragistics.Web.UI;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.LayoutControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -1465,7 +1466,7 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
         }
         if (strOldPK == "")
         {
-            if (EUserDA.CheckExistEUser(strNewPK))
+            if (UserDA.CheckExistEUser(strNewPK))
             {
                 ShowMsg("You already have this username established.");
                 return false;

@@ -20,6 +20,7 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.LayoutControls;
 using Telerik.Web.UI;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class Admin_FormDesigner : System.Web.UI.Page
 {

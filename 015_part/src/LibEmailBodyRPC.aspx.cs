@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Infragistics.Web.UI.GridControls;
-using DataDynamics.PageFX;
 using System.Xml;
 using System.IO;
 

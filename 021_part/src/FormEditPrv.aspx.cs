@@ -15,13 +15,11 @@ using Infragistics.WebUI.UltraWebChart;
 
 using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.Framework.Layout;
-using Infragistics.WebUI.UltraWebLayout;
 
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.ProviderControls;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.ListControls;
-using Infragistics.WebUI.Editors;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.DataSourceControls;
 using Infragistics.WebUI.WebDataInput;

@@ -200,6 +200,7 @@ namespace ActiveUp.Net.Mail
 
         /// <summary>Returns the server greeting.</summary>
         public string Connect(string host, int port) { return Open(host, port, SecureSocketOptions.None, SslProtocols.None); }
+        public string ConnectSsl(string host, int port) { return Open(host, port, SecureSocketOptions.SslOnConnect, SslProtocols.None); }
         public string ConnectSsl(string host, int port, SslHandShake sslHandShake)
         { return Open(host, port, SecureSocketOptions.SslOnConnect, sslHandShake != null ? sslHandShake.SslProtocol : SslProtocols.None); }
 

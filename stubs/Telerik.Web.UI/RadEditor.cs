@@ -45,6 +45,12 @@ namespace Telerik.Web.UI
             set { ViewState["Content"] = value; }
         }
 
+        /// <summary>The content as plain text: tags dropped, entities decoded.</summary>
+        public string Text
+        {
+            get { return HttpUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(Content, "<[^>]*>", "")); }
+        }
+
         public string ToolsFile { get; set; } = "";
         public string Skin { get; set; } = "";
         public bool EnableResize { get; set; } = true;
