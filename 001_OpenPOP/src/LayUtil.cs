@@ -86,7 +86,9 @@ public class LayUtil
         Info,
         Warning,
         Error,
-        SysErrorLog
+        SysErrorLog,
+        PageInLoad,
+        DB_ERROR
     }
 
     /// <summary>

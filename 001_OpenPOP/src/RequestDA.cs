@@ -879,6 +879,90 @@ public partial class RequestDA
         return LayUtilDA.GetDSSQL("SELECT *from [status] where sys_changestatus<>'off'");
     }
 
+    // Statuses other than the closed kind (sys_suspend 2): open ones and suspended ones.
+    public static DataSet GetOpenStatus()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM [status] WHERE sys_suspend<>2");
+    }
+
+    // Statuses that suspend the clock (sys_suspend 1).
+    public static DataSet GetSusStatus()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM [status] WHERE sys_suspend=1");
+    }
+
+    // Request types of one level: the top level when strParent is empty, else the children of strParent.
+    // DenyCount counts the denials of the type for the request class; sys_solution_popupcount counts
+    // the type's solutions ("1": of the type itself, "2": of the type and its subtypes, "0": none).
+    public static DataSet GetReqTypeByClass(string strReqClass, string strPopupSolutions, string strParent)
+    {
+        SqlCommand cmd = new SqlCommand();
+        string strPopup = "0";
+        if (strPopupSolutions == "1")
+            strPopup = "(SELECT COUNT(*) FROM [solution] WHERE solution.sys_requesttype_id=requesttype.sys_requesttype_id)";
+        else if (strPopupSolutions == "2")
+            strPopup = "(SELECT COUNT(*) FROM [solution] WHERE solution.sys_requesttype_id=requesttype.sys_requesttype_id OR solution.sys_requesttype_id LIKE requesttype.sys_requesttype_id + ':%')";
+        cmd.CommandText = "SELECT requesttype.*, " +
+            "(SELECT COUNT(*) FROM [requesttypedeny] WHERE requesttypedeny.sys_requesttype_id=requesttype.sys_requesttype_id AND requesttypedeny.sys_requestclass_id=@strReqClass) AS DenyCount, " +
+            strPopup + " AS sys_solution_popupcount FROM [requesttype] WHERE " +
+            (strParent == "" ? "(sys_requesttypeparent_id IS NULL OR sys_requesttypeparent_id='')" : "sys_requesttypeparent_id=@strParent") +
+            " ORDER BY sys_requesttype_id";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strReqClass", strReqClass ?? "");
+        if (strParent != "")
+            cmd.Parameters.AddWithValue("@strParent", strParent);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    // The solutions of a request type, with those of its subtypes when bSubTypes is set.
+    public static DataSet GetSolutionByReqType(string strReqTypeId, bool bSubTypes)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [solution] WHERE sys_requesttype_id=@strReqTypeId" +
+            (bSubTypes ? " OR sys_requesttype_id LIKE @strReqTypeId + ':%'" : "") + " ORDER BY sys_solution_id";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strReqTypeId", strReqTypeId);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    // Deletes a comment and its read marks.
+    public static bool DelComment(string strCommentId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "DELETE FROM [commentsviewed] WHERE sys_comment_id=@strId; DELETE FROM [commentsviewedenduser] WHERE sys_comment_id=@strId; DELETE FROM [comments] WHERE sys_comment_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strId", strCommentId);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    // Marks a comment read by an analyst (once).
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "IF NOT EXISTS (SELECT * FROM [commentsviewed] WHERE sys_comment_id=@strId AND sys_username=@strUser) INSERT INTO [commentsviewed] (sys_comment_id, sys_username) VALUES (@strId, @strUser)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strId", strCommentId);
+        cmd.Parameters.AddWithValue("@strUser", strUser ?? "");
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    // Marks a comment read by an end user (once).
+    public static bool SetCommentEUserRead(string strCommentId, string strEUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "IF NOT EXISTS (SELECT * FROM [commentsviewedenduser] WHERE sys_comment_id=@strId AND sys_eusername=@strEUser) INSERT INTO [commentsviewedenduser] (sys_comment_id, sys_eusername) VALUES (@strId, @strEUser)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strId", strCommentId);
+        cmd.Parameters.AddWithValue("@strEUser", strEUser ?? "");
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    // An end user's new comment counts as read by its author.
+    public static bool InsCommentEUserRead(string strCommentId, string strEUser)
+    {
+        return SetCommentEUserRead(strCommentId, strEUser);
+    }
+
     public static DataSet GetRequestdata()
     {
         // Returns only requests whose status id is 2.

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Infragistics.Shared;
-using Infragistics.WebUI.UltraWebNavigator;
 using Infragistics.WebUI.WebDataInput;
 using System.Collections;
 using Infragistics.Web.UI.NavigationControls;

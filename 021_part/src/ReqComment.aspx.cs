@@ -212,7 +212,7 @@ public class Analyst_ReqComment : System.Web.UI.Page
     /// </summary>
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
-        ImageButton img = (ImageButton)sender;
+        System.Web.UI.WebControls.ImageButton img = (System.Web.UI.WebControls.ImageButton)sender;
         string strCommentId = img.CommandArgument;
         if (!GetDelete() || !IsListedComment(strCommentId))
         {

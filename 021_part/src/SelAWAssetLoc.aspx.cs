@@ -13,10 +13,10 @@ public partial class SelAWAssetLoc : System.Web.UI.Page
     public string strEUserCom = "";
     protected void Page_Load(object sender, EventArgs e)
     {
-        SolveDex.CheckLogin(Session, Response);
+        LayUtil.CheckLogin(Session, Response);
         if (!IsPostBack)
         {
-            ViewState["element"] = SolveDex.GetQueryString(Request, "element");
+            ViewState["element"] = LayUtil.GetQueryString(Request, "element");
             hlClear.NavigateUrl = "javascript:window.opener.effect_awassetlocation('','" + JsArg(ViewState["element"].ToString()) + "');self.close();";
 
             hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
@@ -32,7 +32,7 @@ public partial class SelAWAssetLoc : System.Web.UI.Page
             }
 
             LoadLocTree();
-            SolveDex.SetFont(form1, Application);
+            LayUtil.SetFont(form1, Application);
         }
     }
 

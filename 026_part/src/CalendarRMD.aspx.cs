@@ -1,8 +1,6 @@
 using System;
 using System.Web.UI;
 using Infragistics.WebUI.WebSchedule;
-using LayerWeb;
-using LayDAL;
 using System.Data;
 using System.Web.Security;
 using System.Web;

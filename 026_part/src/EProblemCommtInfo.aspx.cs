@@ -1,7 +1,6 @@
 using System;
+using System.Web.UI;
 using System.Web.UI.WebControls;
-using LayerWeb;
-using LayDAL;
 using System.Data;
 using System.Web;
 

@@ -75,7 +75,7 @@ public partial class SelReqType : System.Web.UI.Page
         DataSet ds1;
         if (ViewState["sys_eusername"].ToString() != "")
         {
-            ds1 = EUserDA.GetDeptByEUser(ViewState["sys_eusername"].ToString());
+            ds1 = UserDA.GetDeptByEUser(ViewState["sys_eusername"].ToString());
             if (ds1 != null && ds1.Tables.Count > 0 && ds1.Tables[0].Rows.Count > 0)
             {
                 strDeptManager = ds1.Tables[0].Rows[0]["sys_eclient_username"].ToString();

@@ -381,7 +381,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::Infragistics.Web.UI.LayoutControls.DialogWindow dialogEsc;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogEsc;
     
     /// <summary>
     /// imgLdDefEsc control.
@@ -444,7 +444,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgTask;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgTask;
     
     /// <summary>
     /// dgAttach control.
@@ -453,7 +453,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgAttach;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgAttach;
     
     /// <summary>
     /// tabLink control.
@@ -471,7 +471,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgReq;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgReq;
     
     /// <summary>
     /// dgChange control.
@@ -480,7 +480,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgChange;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgChange;
     
     /// <summary>
     /// dgCommt control.
@@ -489,7 +489,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgCommt;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgCommt;
     
     /// <summary>
     /// dgCallback control.
@@ -498,7 +498,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgCallback;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgCallback;
     
     /// <summary>
     /// dgCost control.
@@ -507,7 +507,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgCost;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgCost;
     
     /// <summary>
     /// dgHistory control.
@@ -516,7 +516,7 @@ public partial class ProblemInfo {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.WebControls.DataGrid dgHistory;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgHistory;
     
     /// <summary>
     /// edtProblem control.
@@ -553,4 +553,28 @@ public partial class ProblemInfo {
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
     protected global::System.Web.UI.WebControls.Label UploadStatusLabel;
+    protected global::System.Web.UI.ScriptManager ScriptManager1;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogComComfirm;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogMsg;
+    protected global::Infragistics.Web.UI.EditorControls.WebDateTimeEditor dpEsc1;
+    protected global::Infragistics.Web.UI.EditorControls.WebDateTimeEditor dpEsc2;
+    protected global::Infragistics.Web.UI.EditorControls.WebDateTimeEditor dpEsc3;
+    protected global::Infragistics.Web.UI.EditorControls.WebDateTimeEditor dpExpire;
+    protected global::System.Web.UI.WebControls.TextBox ele_tabsize;
+    protected global::System.Web.UI.WebControls.PlaceHolder phCtrls;
+    protected global::System.Web.UI.WebControls.PlaceHolder phDG;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl StyleArea;
+    protected global::System.Web.UI.WebControls.TextBox sys_assignedtoanalgroupH;
+    protected global::System.Web.UI.WebControls.TextBox sys_assignedtoH;
+    protected global::System.Web.UI.WebControls.TextBox sys_eusernameH;
+    protected global::System.Web.UI.WebControls.TextBox sys_loggedbyH;
+    protected global::System.Web.UI.WebControls.TextBox sys_requesttype_idH;
+    protected global::System.Web.UI.WebControls.TextBox sys_siteidH;
+    protected global::System.Web.UI.WebControls.TextBox sys_solution_idH;
+    protected global::System.Web.UI.WebControls.TextBox textChgAllowed;
+    protected global::System.Web.UI.WebControls.TextBox textIdH;
+    protected global::System.Web.UI.WebControls.TextBox textItemH;
+    protected global::System.Web.UI.WebControls.TextBox textTabCIdH;
+    protected global::System.Web.UI.WebControls.Literal txtArray;
 }

@@ -55,13 +55,9 @@ public partial class ProblemInfo : System.Web.UI.Page
     public bool bRule;
     public Label lbCost;
     public bool bDelComment;
-    public RadEditor edtProblem;
-    public RadEditor edtCause;
-    public RadEditor edtSolution;
     public bool HistFlag = false;
 
     HtmlTableCell hdgCommCell;
-    public bool bAllowChange = true;
 
     private void Page_Init()
     {

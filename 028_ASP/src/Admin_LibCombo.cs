@@ -196,7 +196,7 @@ public partial class Admin_LibCombo : System.Web.UI.Page
 
     protected void btnDelSub_Clicked(object sender, ImageClickEventArgs e)
     {
-        ImageButton btn = (ImageButton)sender;
+        System.Web.UI.WebControls.ImageButton btn = (System.Web.UI.WebControls.ImageButton)sender;
         string strID = btn.CommandArgument;
         // The button's CommandArgument holds the numeric sub-item id; text that is not numeric
         // makes int.Parse throw.

@@ -424,7 +424,7 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                 }
                 if (child.Name == "sys_button1")
                 {
-                    ImageButton btnSave = new ImageButton();
+                    System.Web.UI.WebControls.ImageButton btnSave = new System.Web.UI.WebControls.ImageButton();
                     btnSave.ImageUrl = child.GetAttribute("image");
                     btnSave.Click += new ImageClickEventHandler(this.sys_button1_Click);
                     btnSave.ToolTip = LayUtil.RplTm(Application, child.GetAttribute("imagealt"));
@@ -441,7 +441,7 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                 }
                 else
                 {
-                    ImageButton btnCancel = new ImageButton();
+                    System.Web.UI.WebControls.ImageButton btnCancel = new System.Web.UI.WebControls.ImageButton();
                     btnCancel.ImageUrl = child.GetAttribute("image");
                     btnCancel.PostBackUrl = "LibPriority.aspx";
                     btnCancel.ToolTip = LayUtil.RplTm(Application, child.GetAttribute("imagealt"));

@@ -78,9 +78,9 @@ public partial class Admin_FormEditUsrField : System.Web.UI.Page
     protected CheckBox chkIgnoreBRNew;
     protected CheckBox chkIgnoreBRUpd;
     protected Label lbMSG;
-    protected ImageButton imgBack;
-    protected ImageButton imgDel;
-    protected ImageButton imgSave;
+    protected System.Web.UI.WebControls.ImageButton imgBack;
+    protected System.Web.UI.WebControls.ImageButton imgDel;
+    protected System.Web.UI.WebControls.ImageButton imgSave;
     protected WebDataGrid dgUserList;
     protected WebDialogWindow dialogSelUser;
     protected Label lbInfo;

@@ -44,7 +44,12 @@ namespace CDO
 {
     public enum cdoSendUsing { cdoSendUsingPickup = 1, cdoSendUsingPort = 2 }
 
-    public class Configuration
+    public interface IConfiguration
+    {
+        ADODB.Fields Fields { get; }
+    }
+
+    public class Configuration : IConfiguration
     {
         public ADODB.Fields Fields { get; } = new ADODB.Fields();
     }
@@ -237,6 +242,9 @@ namespace CDO
     {
         IMessages GetMessages(string dirName);
     }
+
+    // The message class as the company mail page's CDO test creates it.
+    public class MessageClass : Message { }
 
     public class DropDirectoryClass : DropDirectory
     {

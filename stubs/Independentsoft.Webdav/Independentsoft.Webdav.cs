@@ -14,8 +14,6 @@ namespace Independentsoft.Webdav
     }
 
     public class Response { public string HRef { get; set; } }
-
-    public class MultiStatus { public Response[] Response { get; set; } = new Response[0]; }
 }
 
 // Namespaces the callers import; nothing in them is called.
@@ -43,7 +41,7 @@ namespace Independentsoft.Webdav.Exchange.Properties
 
 namespace Independentsoft.Webdav.Exchange.Sql
 {
-    public enum Operator { Eq, IsEqualTo }
+    public enum Operator { Eq, IsEqualTo, Equal }
     public class Select { public Select(PropertyName[] properties) { Properties = properties; } public PropertyName[] Properties { get; } }
     public class From { public From(string folderUrl) { FolderUrl = folderUrl; } public string FolderUrl { get; } }
     public class Condition
@@ -101,6 +99,8 @@ namespace Independentsoft.Webdav.Exchange.ContentClass
 namespace Independentsoft.Webdav.Exchange
 {
     using Independentsoft.Webdav.Exchange.ContentClass;
+
+    public class MultiStatus { public Response[] Response { get; set; } = new Response[0]; }
 
     public class PropertyName
     {

@@ -51,6 +51,15 @@ namespace Telerik.Web.UI
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
         public string OnClientModeChange { get; set; } = "";
+        public string OnClientCommandExecuting { get; set; } = "";
+        public EditModes EditModes { get; set; } = EditModes.All;
+        public EditorToolbarMode ToolbarMode { get; set; } = EditorToolbarMode.Default;
+
+        /// <summary>The content as plain text: tags dropped, entities decoded.</summary>
+        public string Text
+        {
+            get { return System.Web.HttpUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(Content, "<[^>]*>", "")); }
+        }
         public EditorStripFormattingOptions StripFormattingOptions { get; set; }
         public EditorFilters ContentFilters { get; set; } = EditorFilters.DefaultFilters;
         public List<EditorModule> Modules { get; } = new List<EditorModule>();
