@@ -87,7 +87,9 @@ public class LayUtil
         Warning,
         Error,
         SysErrorLog,
-        FATAL
+        FATAL,
+        PageInLoad,
+        DB_ERROR
     }
 
     /// <summary>

@@ -190,13 +190,6 @@ namespace Telerik.Web.UI
         public void RaisePostDataChangedEvent() { }
     }
 
-    public class RadToolTip : WebControl
-    {
-        public string TargetControlID { get; set; }
-        public string Text { get; set; }
-        protected override void Render(HtmlTextWriter w) { }
-    }
-
     public class RadWindow : WebControl
     {
         public string NavigateUrl { get; set; }
