@@ -1891,6 +1891,80 @@ public partial class RequestDA
         return 0;
     }
 
+    /// <summary>
+    /// Deletes one comment (of a request, problem or change) with the records of who viewed it.
+    /// </summary>
+    public static bool DelComment(string strId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "DELETE FROM commentsviewed WHERE sys_comment_id=@strId; DELETE FROM commentsviewedenduser WHERE sys_comment_id=@strId; DELETE FROM comments WHERE sys_comment_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strId;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>
+    /// Records that the user has viewed the comment, once.
+    /// </summary>
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO commentsviewed (sys_comment_id, sys_username) SELECT @strId, @strUser WHERE NOT EXISTS (SELECT * FROM commentsviewed WHERE sys_comment_id=@strId AND sys_username=@strUser)";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strCommentId;
+        cmd.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>
+    /// The callbacks that a user has set, newest first.
+    /// </summary>
+    public static DataSet GetUserCallback(string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM callback WHERE sys_username=@strUser ORDER BY sys_callback_id DESC";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>
+    /// One callback by its id.
+    /// </summary>
+    public static DataSet GetCallbackById(string strId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM callback WHERE sys_callback_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strId;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
     //<Comment> get # comments read by username & Request_Id
     public static int GetCommentReadCntByUserReqId(string strReqId, string strUser)
     {

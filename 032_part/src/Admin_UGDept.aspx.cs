@@ -9,8 +9,6 @@ using System.Web.UI.HtmlControls;
 
 //Added for access data
 using System.Xml;
-using DataAccess;
-using Layout;
 
 using Infragistics.WebUI.UltraWebChart;
 using Infragistics.WebUI.WebDataInput;

@@ -12,7 +12,6 @@ using Infragistics.WebUI.UltraWebGrid;
 using Infragistics.WebUI.UltraWebTab;
 
 using System.Web.UI.WebControls.Expressions;
-using Infragistics.WebUI.UltraWebNavigator;
 using Infragistics.WebUI.WebCombo;
 using Infragistics.WebUI.WebDataInput;
 

@@ -9,12 +9,9 @@ using Microsoft.Exchange.WebServices.Data;
 using System.Web.Configuration;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using DefaultTheme = Infragistics.Web.UI.AppearanceDefaultTheme;
 using Infragistics.Web.UI;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.EditorControls;
-using System.Web.Services;
-using System.Web.Script.Services;
 using Infragistics.Web.UI.GridControls;
 
 public partial class UserAbsenceExchange : System.Web.UI.Page
@@ -143,11 +140,11 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         string strErr = "";
         string strEmailAddr = tbTestUser.Text.Trim();
         string uniqueItemId = "";
-        if (LayUtil.CreateExchangeAppointment(strServiceURL, strVersion, strExchangeName, strExchangePwd, strEmailAddr, strEmailSubject, startTime, endTime, ref uniqueItemId, ref strErr))
+        if (LayUtil.CreateExchangeAppointment(strServiceURL, strVersion, strExchangeName, strExchangePwd, strEmailAddr, strEmailSubject, startTime, endTime, out uniqueItemId, out strErr))
         {
             lbMsg.Text = "Connected Successfully.";
             // Only the create step decides the message; the outcome of this delete is not shown.
-            LayUtil.DeleteExchangeAppointment(strServiceURL, strVersion, strExchangeName, strExchangePwd, uniqueItemId, ref strErr, strExchangeName);
+            LayUtil.DeleteExchangeAppointment(strServiceURL, strVersion, strExchangeName, strExchangePwd, uniqueItemId, out strErr, strExchangeName);
         }
         else
         {

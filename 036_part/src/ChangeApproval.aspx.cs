@@ -16,6 +16,7 @@ using System.Web.UI.HtmlControls;
 using Infragistics.Web.UI.NavigationControls.Framework;
 using Infragistics.Web.UI.GridControls.EventObjects;
 using Telerik.Web.UI;
+using TemplateContainer = Infragistics.Web.UI.TemplateContainer;
 
 public partial class ChangeApproval : System.Web.UI.Page
 {

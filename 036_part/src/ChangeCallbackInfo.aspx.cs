@@ -13,9 +13,7 @@ using Microsoft.Win32;
 using System.Net.Mail;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.LayoutControls;
-using Utilities;
 
-using WNVData;
 
 public partial class ChangeCallbackInfo : System.Web.UI.Page
 {

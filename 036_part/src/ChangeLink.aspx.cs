@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Infragistics.WebUI.UltraWebNavigator;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.GridControls;

@@ -7,10 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using ctlr;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;
-using wc;
 
 
 public partial class ReqLink : System.Web.UI.Page

@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 
 using Telerik.Web.UI;
 
-using MimeTec.Projects.CEAI;
 
 public partial class SelMultiUsers : System.Web.UI.Page {
 	private DataRow drUser;

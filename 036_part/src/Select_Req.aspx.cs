@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using MimeTec.Projects.CEAI;
 
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.GridControls;

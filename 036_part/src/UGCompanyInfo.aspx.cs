@@ -10,6 +10,7 @@ using System.Web.UI.HtmlControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.EditorControls;
 using Telerik.Web.UI;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 /// <summary>
 ///UGCompanyInfo 的摘要描述

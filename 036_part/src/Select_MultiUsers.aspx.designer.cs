@@ -1,0 +1,7 @@
+public partial class SelMultiUsers
+{
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::Telerik.Web.UI.RadListBox RadListBoxDestination;
+    protected global::Telerik.Web.UI.RadListBox RadListBoxSource;
+}

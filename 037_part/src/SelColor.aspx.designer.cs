@@ -1,0 +1,4 @@
+public partial class SelColor
+{
+    protected global::Telerik.Web.UI.RadColorPicker RadColorPicker1;
+}
