@@ -4,7 +4,8 @@ using System.Data;
 /// <summary>
 /// End-user data calls of the directory import. The field mappings of a directory server are the
 /// rows of [directorymapping] (server id, end-user field, directory attribute), which UserDA
-/// already reads and writes; these calls are those of UserDA under the end-user names.
+/// already reads and writes; these calls, and the end-user lookups, are those of UserDA under
+/// the end-user names.
 /// </summary>
 public partial class EUserDA
 {
@@ -36,5 +37,15 @@ public partial class EUserDA
     public static DataSet DelEUserADMappingField(String strId, String strEUserField)
     {
         return UserDA.DelUserADMappingField(strId, strEUserField);
+    }
+
+    public static DataSet GetDeptByEUser(String strEUser)
+    {
+        return UserDA.GetDeptByEUser(strEUser);
+    }
+
+    public static DataSet GetEUserInfo(String strName)
+    {
+        return UserDA.GetEUserInfo(strName);
     }
 }

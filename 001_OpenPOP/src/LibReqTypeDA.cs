@@ -23,4 +23,13 @@ public class LibReqTypeDA
         cmd.Parameters.AddWithValue("@sys_requesttype_id", strId);
         return LayUtilDA.GetDSCMD(cmd);
     }
+
+    /// <summary>
+    /// True when a request type of this id exists.
+    /// </summary>
+    public static bool CheckExist(string strTypeID)
+    {
+        DataSet ds = GetReqTypeInfo(strTypeID);
+        return ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0;
+    }
 }

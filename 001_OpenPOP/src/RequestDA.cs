@@ -1965,6 +1965,86 @@ public partial class RequestDA
         return LayUtilDA.GetDSCMD(cmd);
     }
 
+    /// <summary>
+    /// Records that the end user has viewed the comment, once.
+    /// </summary>
+    public static bool SetCommentEUserRead(string strCommentId, string strEUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO commentsviewedenduser (sys_comment_id, sys_eusername) SELECT @strId, @strEUser WHERE NOT EXISTS (SELECT * FROM commentsviewedenduser WHERE sys_comment_id=@strId AND sys_eusername=@strEUser)";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strCommentId;
+        cmd.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strEUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strEUser;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>
+    /// Request statuses that are not closed (sys_suspend other than 2).
+    /// </summary>
+    public static DataSet GetOpenStatus()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM status WHERE sys_suspend<>2");
+    }
+
+    /// <summary>
+    /// One request type by its id.
+    /// </summary>
+    public static DataSet GetReqTypeById(string strReqTypeId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM requesttype WHERE sys_requesttype_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqTypeId;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>
+    /// Every request type with its parent.
+    /// </summary>
+    public static DataSet GetReqTypeList()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM requesttype ORDER BY sys_requesttype_id");
+    }
+
+    /// <summary>
+    /// The request types under a parent (an empty parent gives the top level). denycount is the
+    /// number of requesttypedeny rows that keep the type from the request class: 0 means allowed.
+    /// </summary>
+    public static DataSet GetReqTypeByClassParent(string strReqClass, string strParent)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT requesttype.*, (SELECT COUNT(*) FROM requesttypedeny WHERE requesttypedeny.sys_requesttype_id=requesttype.sys_requesttype_id AND requesttypedeny.sys_requestclass_id=@strReqClass) AS denycount FROM requesttype WHERE ISNULL(sys_requesttypeparent_id,'')=@strParent ORDER BY sys_requesttype_id";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqClass";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqClass ?? "";
+        cmd.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strParent";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strParent ?? "";
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
     //<Comment> get # comments read by username & Request_Id
     public static int GetCommentReadCntByUserReqId(string strReqId, string strUser)
     {

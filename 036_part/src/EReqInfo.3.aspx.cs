@@ -659,7 +659,7 @@ public partial class EReqInfo : System.Web.UI.Page
             DataSet dsTbl = DataDesignDA.GetTblCol("action");
             if (dsTbl == null || dsTbl.Tables.Count <= 0 || dsTbl.Tables[0].Rows.Count <= 0)
             {
-                LayUtil.LogInfo(LayUtil.LogType.INFO, "Create Tasks From Template", "Failed to get action table columns type", DateTime.Now);
+                LayUtil.LogInfo(LayUtil.LogType.Info, "Create Tasks From Template", "Failed to get action table columns type", DateTime.Now);
                 return false;
             }
 

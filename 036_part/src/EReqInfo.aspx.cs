@@ -11,7 +11,6 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Text;
 
-using Property;
 using System.Drawing;
 
 using Infragistics.Web.UI.ListControls;
@@ -25,6 +24,7 @@ using System.Security.Cryptography;
 using Infragistics.Web.UI.EditorControls;
 using RadEditor = Telerik.Web.UI.RadEditor;
 using SlideDirection = Infragistics.Web.UI.SlideDirection;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 
 public partial class EReqInfo : System.Web.UI.Page
@@ -471,7 +471,7 @@ public partial class EReqInfo : System.Web.UI.Page
                         t.Style["Top"] = node.GetAttribute("top") + "px";
                         t.Style["Left"] = node.GetAttribute("left") + "px";
                         t.Style["Position"] = "absolute";
-                        t.CalendarAnimation.SlideOpenDirection = SlideDirection.DownRight;
+                        t.CalendarAnimation.SlideOpenDirection = SlideDirection.BottomRight;
 
                         if (strCtrlValue != "")
                         {
@@ -990,7 +990,7 @@ public partial class EReqInfo : System.Web.UI.Page
                         t.Style["Top"] = node.GetAttribute("top") + "px";
                         t.Style["Left"] = node.GetAttribute("left") + "px";
                         t.Style["Position"] = "absolute";
-                        t.CalendarAnimation.SlideOpenDirection = SlideDirection.DownRight;
+                        t.CalendarAnimation.SlideOpenDirection = SlideDirection.BottomRight;
 
                         if (strCtrlValue != "")
                         {
@@ -1075,7 +1075,7 @@ public partial class EReqInfo : System.Web.UI.Page
                         t.Style["Top"] = node.GetAttribute("top") + "px";
                         t.Style["Left"] = node.GetAttribute("left") + "px";
                         t.Style["Position"] = "absolute";
-                        t.CalendarAnimation.SlideOpenDirection = SlideDirection.DownRight;
+                        t.CalendarAnimation.SlideOpenDirection = SlideDirection.BottomRight;
 
                         if (strCtrlValue != "")
                         {

@@ -514,7 +514,7 @@ public partial class EReqInfo : System.Web.UI.Page
         //Site from Priority Def
         DataSet ds = LibPriorityDA.GetPriorityInfo("");
         //Site from user def structure
-        DataSet ds1 = LibPriorityDA.GetUserSitePriPridavo(Session["User"].ToString());
+        DataSet ds1 = LibPriorityDA.GetUserSitePriAslam(Session["User"].ToString());
         // The list uses the user's site priorities, and the general priority list is not used.
         ds = ds1;
 

@@ -15,7 +15,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml;
 using Telerik.Web.UI;
-using System.Web.Services;
 ///
 /// EReqInfo
 ///

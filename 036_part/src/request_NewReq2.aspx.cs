@@ -12,20 +12,6 @@ using System.Xml;
 using System.Data.SqlClient;
 public partial class EReqInfo : System.Web.UI.Page
 {
-protected System.Web.UI.WebControls.TextBox sys_requesttype_idH;
-    public System.Xml.XmlDocument xmlForm;
-    public string strReqClass;
-    public string strReqLinkType;
-    private List<SusPeriod> listSus;
-
-    // Map of controls to xmlForm
-    public Hashtable htCtrl;
-
-    // Map of controls to indivudal nodes in xmlForm
-    public Hashtable htCtrlNode;
-
-    public Hashtable htBRVal;  // Business rule
-
     private SqlCommand GetInsCmd()
     {
         // A suggested user is looked up only when the business rules set neither an assignee nor

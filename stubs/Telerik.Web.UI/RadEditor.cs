@@ -50,6 +50,7 @@ namespace Telerik.Web.UI
         public bool EnableResize { get; set; } = true;
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
+        public string OnClientCommandExecuting { get; set; } = "";
         public string OnClientModeChange { get; set; } = "";
         public EditorStripFormattingOptions StripFormattingOptions { get; set; }
         public EditorFilters ContentFilters { get; set; } = EditorFilters.DefaultFilters;
