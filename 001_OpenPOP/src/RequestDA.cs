@@ -1975,6 +1975,89 @@ public partial class RequestDA
         return 0;
     }
 
+    /// <summary>
+    /// The callbacks that a user has set, newest first.
+    /// </summary>
+    public static DataSet GetUserCallback(string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM callback WHERE sys_username=@strUser ORDER BY sys_callback_id DESC";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strUser";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strUser;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>
+    /// One callback by its id.
+    /// </summary>
+    public static DataSet GetCallbackById(string strId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM callback WHERE sys_callback_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strId;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>
+    /// One request type by its id.
+    /// </summary>
+    public static DataSet GetReqTypeById(string strReqTypeId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM requesttype WHERE sys_requesttype_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strId";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqTypeId;
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>
+    /// Every request type with its parent.
+    /// </summary>
+    public static DataSet GetReqTypeList()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM requesttype ORDER BY sys_requesttype_id");
+    }
+
+    /// <summary>
+    /// The request types under a parent (an empty parent gives the top level). denycount is the
+    /// number of requesttypedeny rows that keep the type from the request class: 0 means allowed.
+    /// </summary>
+    public static DataSet GetReqTypeByClassParent(string strReqClass, string strParent)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT requesttype.*, (SELECT COUNT(*) FROM requesttypedeny WHERE requesttypedeny.sys_requesttype_id=requesttype.sys_requesttype_id AND requesttypedeny.sys_requestclass_id=@strReqClass) AS denycount FROM requesttype WHERE ISNULL(sys_requesttypeparent_id,'')=@strParent ORDER BY sys_requesttype_id";
+        cmd.CommandType = CommandType.Text;
+        SqlParameter pm = new SqlParameter();
+        pm.ParameterName = "@strReqClass";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strReqClass ?? "";
+        cmd.Parameters.Add(pm);
+
+        pm = new SqlParameter();
+        pm.ParameterName = "@strParent";
+        pm.Direction = ParameterDirection.Input;
+        pm.Value = strParent ?? "";
+        cmd.Parameters.Add(pm);
+
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
     //<Comment> get # comments read by username & Request_Id
     public static int GetCommentReadCntByUserReqId(string strReqId, string strUser)
     {
@@ -3488,15 +3571,4 @@ public partial class RequestDA
     #endregion
     #endregion
 
-    #region comments and callbacks read by the request pages
-    //get callback by id, should never return multiple rows
-    public static DataSet GetCallbackById(string strId)
-    {
-        SqlCommand cmdSQL = new SqlCommand();
-        cmdSQL.CommandText = "SELECT * FROM callback WHERE sys_callback_id=@strId";
-        cmdSQL.CommandType = CommandType.Text;
-        cmdSQL.Parameters.AddWithValue("@strId", strId);
-        return LayUtilDA.GetDSCMD(cmdSQL);
-    }
-    #endregion
 }

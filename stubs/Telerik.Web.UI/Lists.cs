@@ -163,36 +163,4 @@ namespace Telerik.Web.UI
         protected override string Format { get { return "HH:mm"; } }
     }
 
-    /// <summary>A text input holding a colour (#rrggbb).</summary>
-    public class RadColorPicker : WebControl, IPostBackDataHandler
-    {
-        public Color SelectedColor
-        {
-            get { object o = ViewState["SelectedColor"]; return o == null ? Color.Empty : (Color)o; }
-            set { ViewState["SelectedColor"] = value; }
-        }
-        protected override void Render(HtmlTextWriter w)
-        {
-            w.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-            w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
-            w.AddAttribute(HtmlTextWriterAttribute.Type, "text");
-            w.AddAttribute(HtmlTextWriterAttribute.Value, SelectedColor.IsEmpty ? "" : ColorTranslator.ToHtml(SelectedColor));
-            w.RenderBeginTag(HtmlTextWriterTag.Input);
-            w.RenderEndTag();
-        }
-        public bool LoadPostData(string key, NameValueCollection values)
-        {
-            string v = values[key];
-            if (v == null) return false;
-            try { SelectedColor = v == "" ? Color.Empty : ColorTranslator.FromHtml(v); } catch (Exception) { }
-            return false;
-        }
-        public void RaisePostDataChangedEvent() { }
-    }
-
-    public class RadWindow : WebControl
-    {
-        public string NavigateUrl { get; set; }
-        protected override void Render(HtmlTextWriter w) { }
-    }
 }

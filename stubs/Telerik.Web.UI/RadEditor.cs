@@ -56,8 +56,8 @@ namespace Telerik.Web.UI
         public bool EnableResize { get; set; } = true;
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
-        public string OnClientModeChange { get; set; } = "";
         public string OnClientCommandExecuting { get; set; } = "";
+        public string OnClientModeChange { get; set; } = "";
         public EditModes EditModes { get; set; } = EditModes.All;
         public EditorToolbarMode ToolbarMode { get; set; } = EditorToolbarMode.Default;
 
