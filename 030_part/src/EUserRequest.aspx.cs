@@ -21,7 +21,7 @@ public partial class EUserRequest : System.Web.UI.Page
         string strStatus = LayUtil.GetQueryString(Request, "status");
         string strWhere = strStatus == "closed" ? " AND NOT " + strOpen : (strStatus == "all" ? "" : " AND " + strOpen);
         cmd.CommandText = "SELECT * FROM request WHERE sys_eusername=@strUser" + strWhere + " ORDER BY sys_request_id DESC";
-        int nCnt = RowList.Add(phList, "tblReq", cmd, new string[] { "ID", "Date", "Summary", "Status" }, "sys_request_id", "EReqInfo.aspx?sys_request_id=",
+        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", "Summary", "Status" }, "sys_request_id", "EReqInfo.aspx?sys_request_id=",
             new string[] { "sys_requestdate", "sys_problemsummary", "sys_requeststatus" }, RowList.RequestField);
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);

@@ -3,19 +3,17 @@
 // first cell links to the record's info page.
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
 public static class RowList
 {
     /// <summary>
-    /// Runs cmd and adds its rows to ph as table tblId: the id field links to infoUrl + id, then one cell for each
+    /// Adds the rows of ds to ph as table tblId: the id field links to infoUrl + id, then one cell for each
     /// field, its text through format when given. Returns the number of rows.
     /// </summary>
-    public static int Add(Control ph, string tblId, SqlCommand cmd, string[] headings, string idField, string infoUrl, string[] fields, Func<string, DataRow, string> format)
+    public static int Add(Control ph, string tblId, DataSet ds, string[] headings, string idField, string infoUrl, string[] fields, Func<string, DataRow, string> format)
     {
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         Table tbl = new Table();
         tbl.ID = tblId;
         TableHeaderRow hr = new TableHeaderRow();

@@ -1,6 +1,6 @@
 // The analyst's search pages for requests, problems, tasks and surveys (SrchReq.aspx, SrchProblem.aspx,
-// SrchTask.aspx, SrchSurvey.aspx), which the first commit lacks: the menus' search entries and the home page
-// open them. A search by ID and by a text the summary (a survey: its request ID) contains lists the matches,
+// SrchTask.aspx, SrchSurvey.aspx) and the end user's request search (EUserSrchReq.aspx, over their own
+// requests), which the first commit lacks: the menus' search entries and the home pages open them. A search by ID and by a text the summary (a survey: its request ID) contains lists the matches,
 // each linking to its info page; the problem search hands its command to the problem list, as the change
 // search does to the change list. With back=true (the survey page's way back) the last search runs again.
 using System;
@@ -11,14 +11,19 @@ using System.Web.UI.WebControls;
 
 public partial class SrchList : System.Web.UI.Page
 {
-    private string strTable, strId, strText, strInfo;
+    private string strTable, strId, strText, strInfo, strOwner = "";
     private string[] strHeadings, strFields;
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        LayUtil.CheckLoginUser(Session, Response);
-        switch (Path.GetFileNameWithoutExtension(Request.Path).ToLower())
+        string strPage = Path.GetFileNameWithoutExtension(Request.Path).ToLower();
+        if (strPage == "eusersrchreq") LayUtil.CheckLoginEUser(Session, Response); else LayUtil.CheckLoginUser(Session, Response);
+        switch (strPage)
         {
+            case "eusersrchreq":
+                Set("request", "sys_request_id", "sys_problemsummary", "EReqInfo.aspx?sys_request_id=", new string[] { "Date", "Summary", "Status" }, new string[] { "sys_requestdate", "sys_problemsummary", "sys_requeststatus" });
+                strOwner = "sys_eusername";
+                break;
             case "srchproblem":
                 Set("problem", "sys_problem_id", "sys_problem_summary", "ProblemInfo.aspx?sys_problem_id=", new string[] { "Date", "Summary", "Assigned To" }, new string[] { "sys_problemdate", "sys_problem_summary", "sys_assignedto" });
                 break;
@@ -68,6 +73,11 @@ public partial class SrchList : System.Web.UI.Page
         SqlCommand cmd = new SqlCommand();
         cmd.CommandType = CommandType.Text;
         string strWhere = " WHERE 1=1";
+        if (strOwner != "")
+        {
+            cmd.Parameters.AddWithValue("@strOwner", Session["User"].ToString());
+            strWhere += " AND " + strOwner + "=@strOwner";
+        }
         if (tbxId.Text.Trim() != "")
         {
             cmd.Parameters.AddWithValue("@nId", tbxId.Text.Trim());
@@ -85,7 +95,7 @@ public partial class SrchList : System.Web.UI.Page
             Response.Redirect("UserProblem.aspx?searchsql=true");
         }
         cmd.CommandText = "SELECT * FROM " + strTable + strWhere + " ORDER BY " + strId + " DESC";
-        int nCnt = RowList.Add(phList, "tblResult", cmd, strHeadings, strId, strInfo, strFields, RowList.RequestField);
+        int nCnt = RowList.Add(phList, "tblResult", LayUtilDA.GetDSCMD(cmd), strHeadings, strId, strInfo, strFields, RowList.RequestField);
         lbCount.Text = nCnt + " found";
     }
 }

@@ -17,7 +17,7 @@ public partial class UserChange : System.Web.UI.Page
         Session["ButtonBack"] = Session["ChangeList"];
 
         SqlCommand cmd = GetCmd();
-        int nCnt = RowList.Add(phList, "tblChange", cmd, new string[] { "ID", "Date", "Summary", "Assigned To", "Status" }, "sys_change_id", "ChangeInfo.aspx?sys_change_id=",
+        int nCnt = RowList.Add(phList, "tblChange", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", "Summary", "Assigned To", "Status" }, "sys_change_id", "ChangeInfo.aspx?sys_change_id=",
             new string[] { "sys_changedate", "sys_change_summary", "sys_assignedto", "sys_change_status" }, ChangeField);
         lbCount.Text = nCnt + " Change(s)";
         LayUtil.SetFont(form1, Application);

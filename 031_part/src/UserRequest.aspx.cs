@@ -23,7 +23,7 @@ public partial class UserRequest : System.Web.UI.Page
         cmd.CommandType = CommandType.Text;
         cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
         cmd.CommandText = "SELECT * FROM request WHERE " + GetWhere(cmd) + " ORDER BY sys_request_id DESC";
-        int nCnt = RowList.Add(phList, "tblReq", cmd, new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" }, "sys_request_id", "ReqInfo.aspx?sys_request_id=",
+        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" }, "sys_request_id", "ReqInfo.aspx?sys_request_id=",
             new string[] { "sys_requestdate", "sys_eusername", "sys_problemsummary", "sys_assignedto", "sys_requeststatus" }, RowList.RequestField);
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);

@@ -27,7 +27,7 @@ public partial class UserTask : System.Web.UI.Page
             strWhere = "sys_username=@strUser";
         }
         cmd.CommandText = "SELECT * FROM [action] WHERE sys_actionstatus=0 AND " + strWhere + " ORDER BY sys_action_id DESC";
-        int nCnt = RowList.Add(phList, "tblTask", cmd, new string[] { "ID", "Date", Application["apprequestterm"] + "", "Type", "Assigned To", "Description" }, "sys_action_id", "TaskInfo.aspx?sys_action_id=",
+        int nCnt = RowList.Add(phList, "tblTask", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", Application["apprequestterm"] + "", "Type", "Assigned To", "Description" }, "sys_action_id", "TaskInfo.aspx?sys_action_id=",
             new string[] { "sys_actiondate", "sys_request_id", "sys_actiontype_id", "sys_username", "actiondesc" }, null);
         lbCount.Text = nCnt + " " + Application["appactionterm"] + "(s)";
         LayUtil.SetFont(form1, Application);

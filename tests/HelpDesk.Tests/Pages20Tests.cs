@@ -112,5 +112,29 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "tbxReqId", req }, { "tbxDesc", "" } }, "btnSave");
             Assert.Contains("You must enter a description.", c.Html);
         }
+
+        [Fact]
+        public void AnalystListsTheCallbacksOfAChange()
+        {
+            string change = Insert("INSERT INTO change (sys_change_summary, sys_changedate) VALUES ('move rack', GETDATE())");
+            string cb = Insert("INSERT INTO callback (sys_change_id, sys_callback_datetime, sys_callback_note, sys_username) VALUES (@c, GETDATE(), 'ring the vendor', 'admin')", "@c", change);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeCallback.aspx?sys_change_id=" + change);
+            Assert.Contains("ring the vendor", c.Html);
+            Assert.Contains("sys_callback_id=" + cb + "\"", c.Html);
+            Assert.Contains("ChangeCallbackInfo.aspx?sys_change_id=" + change + "&amp;sys_username=\"", c.Html);
+        }
+
+        [Fact]
+        public void EndUserSearchesOnlyTheirOwnRequests()
+        {
+            string mine = Insert("INSERT INTO request (sys_requestdate, sys_eusername, sys_problemsummary) VALUES (GETDATE(), 'enduser', 'monitor flickers')");
+            string other = Insert("INSERT INTO request (sys_requestdate, sys_eusername, sys_problemsummary) VALUES (GETDATE(), 'someoneelse', 'monitor flickers too')");
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserSrchReq.aspx");
+            c.Post(new Dictionary<string, string> { { "tbxText", "monitor" } }, "btnSearch");
+            Assert.Contains("EReqInfo.aspx?sys_request_id=" + mine + "\"", c.Html);
+            Assert.DoesNotContain("sys_request_id=" + other + "\"", c.Html);
+        }
     }
 }
