@@ -23,4 +23,16 @@ public class LibReqTypeDA
         cmd.Parameters.AddWithValue("@sys_requesttype_id", strId);
         return LayUtilDA.GetDSCMD(cmd);
     }
+
+    /// <summary>Request types marked as incidents (sys_requesttypeincident = 1).</summary>
+    public static DataSet GetIncidentType()
+    {
+        return LayUtilDA.GetDSSQL("SELECT sys_requesttype_id FROM requesttype WHERE sys_requesttypeincident=1 ORDER BY sys_requesttype_id");
+    }
+
+    /// <summary>The assets named on requests of an incident type, each once.</summary>
+    public static DataSet GetIncidentAsset()
+    {
+        return LayUtilDA.GetDSSQL("SELECT DISTINCT request.sys_asset_id FROM request INNER JOIN requesttype ON requesttype.sys_requesttype_id = request.sys_requesttype_id WHERE requesttype.sys_requesttypeincident=1 ORDER BY request.sys_asset_id");
+    }
 }

@@ -14,12 +14,12 @@ public class NodeInfo
 {
     public enum NODETYPE
     {
-        AssetGrp, Asset, AllAsset
+        AssetGrp, Asset, AllAsset, node, asset
     }
 
     public enum ASSETSUBTYPE
     {
-        asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata
+        asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata, main
     }
 
     public enum ALLASSETSUBTYPE

@@ -17,6 +17,7 @@ using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.EditorControls;
 using System.Security.Cryptography;
 using System.Security;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 
 public partial class EUserTask : System.Web.UI.Page

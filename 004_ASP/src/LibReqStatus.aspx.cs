@@ -13,6 +13,7 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class Admin_LibReqStatus : System.Web.UI.Page
 {

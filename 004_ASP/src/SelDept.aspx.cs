@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;
+using TemplateContainer = Infragistics.Web.UI.TemplateContainer;
 
 public partial class SelDept : System.Web.UI.Page
 {

@@ -15,6 +15,7 @@ using Infragistics.Web.UI.GridControls;
 using System.Text;
 using Telerik.Web.UI;
 using System.Web.UI.WebControls.WebParts;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class QukInfoSiteReq : System.Web.UI.Page
 {

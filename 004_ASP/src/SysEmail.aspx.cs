@@ -217,7 +217,7 @@ public partial class SysEmail : System.Web.UI.Page
     protected void lbTestIncoming_Click(object sender, EventArgs e)
     {
         string strServer = textPop3Server.Text;
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "POP EMAILNEW", "Start POP Test", DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "POP EMAILNEW", "Start POP Test", DateTime.Now);
         if (strServer == "")
         {
             ShowMsg("POP3 Server cannot be empty.");
@@ -237,32 +237,32 @@ public partial class SysEmail : System.Web.UI.Page
         // int.Parse can still throw if IsNumeric accepts text that is not a valid Int32, for
         // example a value above 2147483647.
         nPort = int.Parse(strPort);
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "POP EMAILNEW", "Port :" + nPort, DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "POP EMAILNEW", "Port :" + nPort, DateTime.Now);
         string strUser = textPop3Account.Text;
         string strPass = textPop3Pass.Text;
         bool bSSL = checkPop3SSL.Checked;
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "POP EMAILNEW", "User :" + strUser, DateTime.Now);
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "POP EMAILNEW", "Server :" + strServer, DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "POP EMAILNEW", "User :" + strUser, DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "POP EMAILNEW", "Server :" + strServer, DateTime.Now);
         string strResult = TestReceiveEmail(strServer, nPort, strUser, strPass, bSSL);
         ShowMsg(strResult);
     }
     protected void lbTestIMAP_Click(object sender, EventArgs e)
     {
         string strServer = tbIMAPServer.Text;
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW", "Start IMAP Test", DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW", "Start IMAP Test", DateTime.Now);
         if (strServer == "")
         {
             ShowMsg("IMAP Server cannot be empty.");
-            LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW", "IMAP Server cannot be empty.", DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW", "IMAP Server cannot be empty.", DateTime.Now);
             return;
         }
         int nPort = 993;
         string strPort = tbIMAPPort.Text;
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW PORT", strPort, DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW PORT", strPort, DateTime.Now);
         if (!LayUtil.IsNumeric(strPort))
         {
             ShowMsg("Port should be a number. Normally it is 110 or 995 for SSL connection.");
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "IMAP EMAILNEW PORT", strPort, DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "IMAP EMAILNEW PORT", strPort, DateTime.Now);
             return;
         }
         nPort = int.Parse(strPort);
@@ -274,7 +274,7 @@ public partial class SysEmail : System.Web.UI.Page
         // With no mailbox set, the test selects a mailbox literally named "Testing". So a test
         // with no mailbox fails unless the account has that folder.
         if (strIMAPMailbox == "") strIMAPMailbox = "Testing";
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW Mailbox", strIMAPMailbox, DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW Mailbox", strIMAPMailbox, DateTime.Now);
         string strResult = TestReceiveEmailIMAP(strServer, nPort, strUser, strPass, bSSL, strIMAPMailbox);
         ShowMsg(strResult);
     }
@@ -296,17 +296,17 @@ public partial class SysEmail : System.Web.UI.Page
         }
         catch (OpenPOP.POP3.PopServerNotFoundException Exc)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc.ToString(), DateTime.Now);
             return "Pop3 Server was not found.";
         }
         catch (OpenPOP.POP3.PopServerNotAvailableException Exc1)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc1.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc1.ToString(), DateTime.Now);
             return "Pop3 Server was not available.";
         }
         catch (Exception Exc2)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc2.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc2.ToString(), DateTime.Now);
             return "Pop3 Server Connect Exception.";
         }
         try
@@ -315,22 +315,22 @@ public partial class SysEmail : System.Web.UI.Page
         }
         catch (OpenPOP.POP3.InvalidLoginException Exc)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc.ToString(), DateTime.Now);
             return "Wrong Account.";
         }
         catch (OpenPOP.POP3.PopServerLockException Exc1)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc1.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc1.ToString(), DateTime.Now);
             return "Mailbox is locked.";
         }
         catch (InvalidPasswordException Exc2)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc2.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc2.ToString(), DateTime.Now);
             return "Wrong password.";
         }
         catch (Exception Exc3)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "POP EMAILNEW", Exc3.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "POP EMAILNEW", Exc3.ToString(), DateTime.Now);
             return "Pop3 Server Authenticate Failed.";
         }
 
@@ -365,7 +365,7 @@ public partial class SysEmail : System.Web.UI.Page
     {
 
         ActiveUp.Net.Mail.Imap4Client imap = new ActiveUp.Net.Mail.Imap4Client();
-        LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW server", strServer, DateTime.Now);
+        LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW server", strServer, DateTime.Now);
         string strResp;
         try
         {
@@ -374,26 +374,26 @@ public partial class SysEmail : System.Web.UI.Page
             // handshake.
             if (bSSL) strResp = imap.ConnectSsl(strServer, nPort, new ActiveUp.Net.Security.SslHandShake(strServer, System.Security.Authentication.SslProtocols.Tls12));
             else strResp = imap.Connect(strServer, nPort);
-            LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW server Response : ", strResp, DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW server Response : ", strResp, DateTime.Now);
             if (strResp.ToLower().StartsWith("ok")) return "Cannot connect to IMAP server.";
         }
         catch (Exception Exc)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "IMAP EMAILNEW server Response : ", Exc.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "IMAP EMAILNEW server Response : ", Exc.ToString(), DateTime.Now);
             return "Cannot connect to IMAP server.";
         }
         string strRespLogin;
         try
         {
             strRespLogin = imap.Login(strUser, strPass).ToLower();
-            LayUtil.LogInfo(LayUtil.LogType.INFORMATION, "IMAP EMAILNEW server Response : ", strRespLogin, DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW server Response : ", strRespLogin, DateTime.Now);
             // The login response is lowercased before it is checked. It passes if it contains
             // "success" or "ok" anywhere in the text.
             if (!strRespLogin.Contains("success") && !strRespLogin.Contains("ok")) return "Authenticate Failed.";
         }
         catch (Exception Exc)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "IMAP EMAILNEW server Response : ", Exc.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "IMAP EMAILNEW server Response : ", Exc.ToString(), DateTime.Now);
             return "Authenticate Failed.";
         }
 
@@ -410,7 +410,7 @@ public partial class SysEmail : System.Web.UI.Page
         }
         catch (Exception Exc)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "IMAP EMAILNEW server Response : ", Exc.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "IMAP EMAILNEW server Response : ", Exc.ToString(), DateTime.Now);
             return "Cannot connect to Mailbox.";
         }
         return "Successfully connected to the email account.";

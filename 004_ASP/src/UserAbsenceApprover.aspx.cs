@@ -14,6 +14,7 @@ using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.LayoutControls;
+using TemplateContainer = Infragistics.Web.UI.TemplateContainer;
 
 public partial class UserAbsenceApprover : System.Web.UI.Page
 {

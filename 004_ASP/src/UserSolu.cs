@@ -10,8 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using Renralio.Cls;
-using Renralio.DA;
 using System.Text;
 using Telerik.Web.UI;
 using System.Web.SessionState;
@@ -20,6 +18,7 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.LayoutControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class UserSolu : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState 
 {

@@ -338,7 +338,7 @@ public partial class UtlImportExternalFlatFile : System.Web.UI.Page
         }
         catch (Exception e)
         {
-            LayUtil.LogInfo(LayUtil.LogType.ERROR, "ImportFlatFileById", e.Message, DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Error, "ImportFlatFileById", e.Message, DateTime.Now);
         }
     }
 

@@ -15,6 +15,7 @@ public partial class ReportMngLayout : System.Web.UI.Page
     public XmlElement dgNode = null;
     public XmlElement dgHeader = null;
     public Report gReport = null;
+    public XmlDocument xmlForm = null;
 
     protected void Page_Load(object sender, System.EventArgs e)
     {

@@ -10,6 +10,7 @@ using System.Xml;
 using System.Web.UI.WebControls;
 using System.Web;
 using System.Web.Security;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 /// <summary>
 /// Admin page for organisations. It lists them, deletes one only when nothing depends on it, and

@@ -11,6 +11,7 @@ using System.Data.OleDb;
 using System.Collections;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class UGDeptInfo : System.Web.UI.Page
 {

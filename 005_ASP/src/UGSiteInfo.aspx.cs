@@ -17,6 +17,7 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.LayoutControls;
 using Telerik.Web.UI;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class UGSiteInfo : System.Web.UI.Page
 {

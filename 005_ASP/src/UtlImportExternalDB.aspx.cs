@@ -207,14 +207,14 @@ public partial class UtlImportExternalDB : System.Web.UI.Page
         nEUsername = 0;
         nError = 0;
         htMapFld = new Hashtable();
-        dsMapping = EUserDA.GetEUserADMapping(strId);
+        dsMapping = UserDA.GetEUserADMapping(strId);
         if (dsMapping != null && dsMapping.Tables.Count > 0) {
             foreach (DataRow dr2 in dsMapping.Tables[0].Rows) {
                 htMapFld[dr2["sys_euser_attribute"].ToString()] = dr2["sys_ad_attribute"].ToString();
             }
         }
         htEUser = new Hashtable();
-        System.Data.DataSet dsEUser = EUserDA.GetAllEUser();
+        System.Data.DataSet dsEUser = UserDA.GetAllEUser();
 
         if (dsEUser != null && dsEUser.Tables.Count > 0) {
             foreach (DataRow dr2 in dsEUser.Tables[0].Rows) {
@@ -227,7 +227,7 @@ public partial class UtlImportExternalDB : System.Web.UI.Page
         WriteImportLog("Active Directory " + Application["appenduserterm"] + " Import Begin At: " + DateTime.Now.ToString());
         WriteImportLog("Begun By:" + Session["User"]);
         WriteImportLog("");
-        System.Data.DataSet dsAD = EUserDA.GetEUserADSel(strId);
+        System.Data.DataSet dsAD = UserDA.GetEUserADSel(strId);
 
         if (dsAD != null && dsAD.Tables.Count > 0) {
             foreach (DataRow dr2 in dsAD.Tables[0].Rows) {
@@ -235,7 +235,7 @@ public partial class UtlImportExternalDB : System.Web.UI.Page
             }
         }
 
-        EUserDA.UpdADImportSchdl(strId);
+        UserDA.UpdADImportSchdl(strId);
         int nDelUser = 0;
         if (dsEUser != null && dsEUser.Tables.Count > 0) {
             foreach (DataRow dr2 in dsEUser.Tables[0].Rows) {

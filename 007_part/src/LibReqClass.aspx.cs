@@ -10,6 +10,7 @@ using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.LayoutControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class Admin_LibReqClass:System.Web.UI.Page
 {

@@ -342,7 +342,7 @@ public class SelAssetAffected : System.Web.UI.Page
         if (strIcon == "computer.png" || strIcon == "laptop.png" || strIcon == "domaincontroller.png" || strIcon == "server.png")
         {
             string strSuffix = "";
-            SelAssetAffected.STOCKSTATUS s = obj._stockStatus;
+            SelAssetAffected.STOCKSTATUS s = (SelAssetAffected.STOCKSTATUS)obj._stockStatus;
             switch (s)
             {
                 case SelAssetAffected.STOCKSTATUS.disposed:

@@ -129,7 +129,7 @@ public partial class SelSite : System.Web.UI.Page
             {
                 if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                 {
-                    DataSet dsEUser = EUserDA.GetEUserInfo(Session["User"].ToString());
+                    DataSet dsEUser = UserDA.GetEUserInfo(Session["User"].ToString());
 
                     if ((dsEUser != null) && (dsEUser.Tables.Count > 0) && (dsEUser.Tables[0].Rows.Count > 0))
                     {
@@ -273,7 +273,7 @@ public partial class SelSite : System.Web.UI.Page
             {
                 if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                 {
-                    DataSet dsEUser = EUserDA.GetEUserInfo(Session["User"].ToString());
+                    DataSet dsEUser = UserDA.GetEUserInfo(Session["User"].ToString());
 
                     if ((dsEUser != null) && (dsEUser.Tables.Count > 0) && (dsEUser.Tables[0].Rows.Count > 0))
                     {
@@ -457,7 +457,7 @@ public partial class SelSite : System.Web.UI.Page
             {
                 if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                 {
-                    DataSet dsEUser = EUserDA.GetEUserInfo(Session["User"].ToString());
+                    DataSet dsEUser = UserDA.GetEUserInfo(Session["User"].ToString());
 
                     if ((dsEUser != null) && (dsEUser.Tables.Count > 0) && (dsEUser.Tables[0].Rows.Count > 0))
                     {

@@ -17,9 +17,18 @@ namespace Microsoft.Exchange.WebServices.Data
         public ServiceRequestException(string message) : base(message) { }
     }
 
+    public delegate bool AutodiscoverRedirectionUrlValidationCallback(string redirectionUrl);
+
+    public class AutodiscoverLocalException : Exception
+    {
+        public AutodiscoverLocalException(string message) : base(message) { }
+    }
+
     public class WebCredentials
     {
         public WebCredentials(string username, string password) { Credentials = new NetworkCredential(username, password); }
+        public WebCredentials(NetworkCredential credentials) { Credentials = credentials; }
+        public static implicit operator WebCredentials(NetworkCredential credentials) { return new WebCredentials(credentials); }
         public ICredentials Credentials { get; }
     }
 
@@ -32,11 +41,18 @@ namespace Microsoft.Exchange.WebServices.Data
 
     public class ExchangeService
     {
+        public ExchangeService() : this(ExchangeVersion.Exchange2013_SP1) { }
         public ExchangeService(ExchangeVersion requestedServerVersion) { RequestedServerVersion = requestedServerVersion; }
         public ExchangeVersion RequestedServerVersion { get; }
         public WebCredentials Credentials { get; set; }
         public Uri Url { get; set; }
         public ImpersonatedUserId ImpersonatedUserId { get; set; }
+
+        /// <summary>Autodiscover asks the directory for the Exchange endpoint; none is reachable here.</summary>
+        public void AutodiscoverUrl(string emailAddress, AutodiscoverRedirectionUrlValidationCallback validateRedirectionUrlCallback)
+        {
+            throw new AutodiscoverLocalException("The Autodiscover service couldn't be located.");
+        }
 
         internal Exception Unreachable()
         {
