@@ -15,13 +15,13 @@ public class NodeInfo
     public enum NODETYPE
     {
         AssetGrp, Asset, AllAsset,
-        NODE_GROUP, NODE_ASSET, NODE_ALL_ASSET
+        NODE_GROUP, NODE_ASSET, NODE_ALL_ASSET, node, asset
     }
 
     public enum ASSETSUBTYPE
     {
         asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata,
-        Asset_Asset, Asset_SubAsset, Asset_Application, Asset_Hardware, Asset_System, Asset_Internet, Asset_FileSystem, Asset_History, UserData
+        Asset_Asset, Asset_SubAsset, Asset_Application, Asset_Hardware, Asset_System, Asset_Internet, Asset_FileSystem, Asset_History, UserData, main
     }
 
     public enum ALLASSETSUBTYPE

@@ -19,12 +19,28 @@ namespace Telerik.Web.UI
         public string Text { get; set; }
         public string Value { get; set; }
         public bool Selected { get; set; }
+        [NonSerialized] internal RadListBoxItemCollection Owner;
+        /// <summary>Takes the item out of the list box that holds it.</summary>
+        public void Remove() { if (Owner != null) Owner.Remove(this); }
+    }
+
+    public class RadListBoxItemCollection : List<RadListBoxItem>
+    {
+        public new void Add(RadListBoxItem item) { item.Owner = this; base.Add(item); }
+        public new void Insert(int index, RadListBoxItem item) { item.Owner = this; base.Insert(Math.Min(index, Count), item); }
+        public new bool Remove(RadListBoxItem item) { item.Owner = null; return base.Remove(item); }
     }
 
     public partial class RadListBox : IPostBackDataHandler
     {
-        private List<RadListBoxItem> items = new List<RadListBoxItem>();
-        public List<RadListBoxItem> Items { get { return items; } }
+        private RadListBoxItemCollection items = new RadListBoxItemCollection();
+        public RadListBoxItemCollection Items { get { return items; } }
+        /// <summary>The first selected item's index, or -1; setting it selects that item alone.</summary>
+        public int SelectedIndex
+        {
+            get { return items.FindIndex(i => i.Selected); }
+            set { for (int i = 0; i < items.Count; i++) items[i].Selected = i == value; }
+        }
 
         protected override object SaveViewState() { return new Pair(base.SaveViewState(), items.ToArray()); }
         protected override void LoadViewState(object state)
@@ -32,7 +48,7 @@ namespace Telerik.Web.UI
             Pair p = state as Pair;
             if (p == null) { base.LoadViewState(state); return; }
             base.LoadViewState(p.First);
-            if (p.Second != null) items = new List<RadListBoxItem>((RadListBoxItem[])p.Second);
+            if (p.Second != null) { items = new RadListBoxItemCollection(); foreach (RadListBoxItem i in (RadListBoxItem[])p.Second) items.Add(i); }
         }
         protected override void OnPreRender(EventArgs e) { base.OnPreRender(e); if (Page != null) Page.RegisterRequiresPostBack(this); }
         protected override void Render(HtmlTextWriter w)
@@ -163,4 +179,9 @@ namespace Telerik.Web.UI
         protected override string Format { get { return "HH:mm"; } }
     }
 
+    public class RadListBoxDroppedEventArgs : EventArgs
+    {
+        public string HtmlElementID { get; set; } = "";
+        public List<RadListBoxItem> SourceDragItems { get; } = new List<RadListBoxItem>();
+    }
 }

@@ -38,6 +38,31 @@ namespace Telerik.Web.UI
 
     public class GridGroupFooterItem : GridItem { }
 
+    /// <summary>The filter row; cells are found by the column's unique name.</summary>
+    public class GridFilteringItem : GridItem
+    {
+        public TableCell this[string uniqueName]
+        {
+            get
+            {
+                Control c = Parent;
+                while (c != null && !(c is RadGrid)) c = c.Parent;
+                RadGrid grid = c as RadGrid;
+                for (int i = 0; grid != null && i < grid.Columns.Count && i < Cells.Count; i++)
+                    if (grid.Columns[i].UniqueName == uniqueName) return Cells[i];
+                return new TableCell();
+            }
+        }
+    }
+
+    public class GridItemEventArgs : EventArgs
+    {
+        public GridItemEventArgs(GridItem item) { Item = item; }
+        public GridItem Item { get; private set; }
+    }
+
+    public delegate void GridItemEventHandler(object sender, GridItemEventArgs e);
+
     public class GridGroupHeaderItem : GridItem
     {
         internal readonly List<GridItem> Children = new List<GridItem>();
@@ -64,6 +89,7 @@ namespace Telerik.Web.UI
     public class GridTemplateColumn : GridColumn
     {
         public ITemplate ItemTemplate { get; set; }
+        public Unit FilterControlWidth { get; set; }
     }
 
     public class GridColumnCollection : List<GridColumn> { }
@@ -146,6 +172,7 @@ namespace Telerik.Web.UI
         public GridColumnCollection Columns { get; } = new GridColumnCollection();
 
         public event GridCustomAggregateEventHandler CustomAggregate;
+        public event GridItemEventHandler ItemCreated;
 
         private DataView SourceView()
         {
@@ -177,6 +204,7 @@ namespace Telerik.Web.UI
                 header.Cells.Add(th);
             }
             table.Rows.Add(header);
+            if (ItemCreated != null) ItemCreated(this, new GridItemEventArgs(header));
             if (view == null) return;
 
             // The first group-by expression groups the rows, in the order each value first shows.
@@ -231,6 +259,7 @@ namespace Telerik.Web.UI
                         item.Cells.Add(cell);
                     }
                     table.Rows.Add(item);
+                    if (ItemCreated != null) ItemCreated(this, new GridItemEventArgs(item));
                     item.DataBind();
                     MasterTableView.AllItems.Add(item);
                     if (groupHeader != null) groupHeader.Children.Add(item);

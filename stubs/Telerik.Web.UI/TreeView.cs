@@ -18,9 +18,16 @@ namespace Telerik.Web.UI
     public class RadTreeNode
     {
         public RadTreeNode() { Nodes = new RadTreeNodeCollection(this); }
+        public RadTreeNode(string text) : this() { Text = text; }
         public RadTreeNode(string text, string value) : this() { Text = text; Value = value; }
         public string Text { get; set; }
         public string Value { get; set; }
+        public string ImageUrl { get; set; } = "";
+        /// <summary>The data row the node was built from; not kept across post-backs.</summary>
+        public object DataItem { get; set; }
+        public int Level { get { return ParentNode == null || ParentNode.ParentNode == null ? 0 : ParentNode.Level + 1; } }
+        /// <summary>Takes the node out of the nodes that hold it.</summary>
+        public void Remove() { if (ParentNode != null) ParentNode.Nodes.Remove(this); }
         public bool Expanded { get; set; }
         public bool Selected { get; set; }
         public RadTreeNode ParentNode { get; internal set; }
@@ -46,6 +53,8 @@ namespace Telerik.Web.UI
 
     public class RadTreeNodeDragDropEventArgs : EventArgs
     {
+        public string HtmlElementID { get; set; } = "";
+        public List<RadTreeNode> DraggedNodes { get; } = new List<RadTreeNode>();
         public RadTreeNode SourceDragNode { get; set; }
         public RadTreeNode DestDragNode { get; set; }
     }
