@@ -3403,4 +3403,245 @@ public partial class RequestDA
 
     #endregion
     #endregion
+
+    #region Members the change-comment, class-change, take and dashboard pages call
+    private const string strOpenReqFilter = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+
+    private static int CountCmd(SqlCommand cmd)
+    {
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        if (ds != null && ds.Tables.Count > 0)
+            return ds.Tables[0].Rows.Count;
+        return 0;
+    }
+
+    private static int CountSql(string strSql)
+    {
+        return CountCmd(new SqlCommand(strSql));
+    }
+
+    // Deletes a comment and the records of who has read it.
+    public static bool DelComment(string strCommentId)
+    {
+        SqlCommand cmdRead = new SqlCommand("DELETE FROM commentsviewed WHERE sys_comment_id=@strId");
+        cmdRead.Parameters.AddWithValue("@strId", strCommentId);
+        LayUtilDA.RunSqlCmd(cmdRead);
+
+        SqlCommand cmdSQL = new SqlCommand("DELETE FROM comments WHERE sys_comment_id=@strId");
+        cmdSQL.Parameters.AddWithValue("@strId", strCommentId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Records that the user has read the comment.
+    public static bool InsCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("INSERT INTO commentsviewed (sys_comment_id, sys_username) VALUES (@strId, @strUser)");
+        cmdSQL.Parameters.AddWithValue("@strId", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Records that the user has read the comment unless that is recorded already.
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdCheck = new SqlCommand("SELECT * FROM commentsviewed WHERE sys_comment_id=@strId AND sys_username=@strUser");
+        cmdCheck.Parameters.AddWithValue("@strId", strCommentId);
+        cmdCheck.Parameters.AddWithValue("@strUser", strUser);
+        if (CountCmd(cmdCheck) > 0)
+            return true;
+        return InsCommentRead(strCommentId, strUser);
+    }
+
+    // Moves the request to another class.
+    public static bool SetReqClass(string strReqId, string strReqClass)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_requestclass_id=@strClass WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strClass", strReqClass);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Moves the request to another class and sets its request type.
+    public static bool SetReqClass(string strReqId, string strReqClass, string strReqType)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_requestclass_id=@strClass, sys_requesttype_id=@strType WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strClass", strReqClass);
+        cmdSQL.Parameters.AddWithValue("@strType", strReqType);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Copies a request into a new one logged now by strUser (optionally with its comments and
+    // actions) and returns the new request's id, or "" when the request is missing. Attachments are
+    // files in the request's folder, not rows, so there is nothing to copy for them here.
+    public static string CopyReq(string strReqId, bool bComments, bool bActions, bool bAttachments, string strUser)
+    {
+        SqlCommand cmdSel = new SqlCommand("SELECT * FROM [request] WHERE sys_request_id=@strReqId");
+        cmdSel.Parameters.AddWithValue("@strReqId", strReqId);
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSel);
+        if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
+            return "";
+
+        DataRow dr = ds.Tables[0].Rows[0];
+        dr["sys_requestdate"] = DateTime.Now;
+        if (ds.Tables[0].Columns.Contains("sys_loggedby"))
+            dr["sys_loggedby"] = strUser;
+        if (!CopyRow("request", "sys_request_id", dr))
+            return "";
+        string strNewId = GetMaxReqId();
+
+        if (bComments)
+            CopyChildRows("comments", "sys_comment_id", strReqId, strNewId);
+        if (bActions)
+            CopyChildRows("action", "sys_action_id", strReqId, strNewId);
+        return strNewId;
+    }
+
+    private static bool CopyRow(string strTable, string strIdCol, DataRow dr)
+    {
+        string strCols = "", strVals = "";
+        SqlCommand cmdIns = new SqlCommand();
+        int i = 0;
+        foreach (DataColumn dc in dr.Table.Columns)
+        {
+            if (dc.ColumnName == strIdCol)
+                continue;
+            strCols += (strCols == "" ? "" : ",") + "[" + dc.ColumnName + "]";
+            strVals += (strVals == "" ? "" : ",") + "@p" + i;
+            cmdIns.Parameters.AddWithValue("@p" + i, dr[dc]);
+            i++;
+        }
+        cmdIns.CommandText = "INSERT INTO [" + strTable + "] (" + strCols + ") VALUES (" + strVals + ")";
+        return LayUtilDA.RunSqlCmd(cmdIns);
+    }
+
+    private static void CopyChildRows(string strTable, string strIdCol, string strReqId, string strNewReqId)
+    {
+        SqlCommand cmdSel = new SqlCommand("SELECT * FROM [" + strTable + "] WHERE sys_request_id=@strReqId");
+        cmdSel.Parameters.AddWithValue("@strReqId", strReqId);
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSel);
+        if (ds == null || ds.Tables.Count <= 0)
+            return;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            dr["sys_request_id"] = strNewReqId;
+            CopyRow(strTable, strIdCol, dr);
+        }
+    }
+
+    // Takes the request: assigns it to the user in the analyst group.
+    public static bool SetReqAssignment(string strUser, string strGrp, string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_assignedto=@strUser, sys_assignedtoanalgroup=@strGrp WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        cmdSQL.Parameters.AddWithValue("@strGrp", strGrp);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    public static bool SetReqOwnedBy(string strReqId, string strOwnedBy)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_ownedby=@strOwnedBy WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strOwnedBy", strOwnedBy);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Marks the request responded at dt by the user (the same columns as UpdReqRespond).
+    public static bool SetReqResponded(string strReqId, string strUser, DateTime dt)
+    {
+        return UpdReqRespond(strReqId, dt, strUser);
+    }
+
+    public static DataSet GetReqTypeList()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM [requesttype] ORDER BY sys_requesttype_id");
+    }
+
+    public static DataSet GetReqTypeById(string strReqTypeId)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT * FROM [requesttype] WHERE sys_requesttype_id=@strId");
+        cmdSQL.Parameters.AddWithValue("@strId", strReqTypeId);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    // The request types under strParent ("" for the top level) that the class does not deny.
+    public static DataSet GetReqTypeByClassParent(string strReqClass, string strParent)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        string strDeny = " AND sys_requesttype_id NOT IN (SELECT sys_requesttype_id FROM requesttypedeny WHERE sys_requestclass_id=@strClass)";
+        if (strParent == "")
+        {
+            cmdSQL.CommandText = "SELECT * FROM [requesttype] WHERE (sys_requesttypeparent_id IS NULL OR sys_requesttypeparent_id='')" + strDeny + " ORDER BY sys_requesttype_id";
+        }
+        else
+        {
+            cmdSQL.CommandText = "SELECT * FROM [requesttype] WHERE sys_requesttypeparent_id=@strParent" + strDeny + " ORDER BY sys_requesttype_id";
+            cmdSQL.Parameters.AddWithValue("@strParent", strParent);
+        }
+        cmdSQL.Parameters.AddWithValue("@strClass", strReqClass);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    // Dashboard counts of open requests.
+    public static int GetUserOpenReqCnt(string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT sys_request_id FROM request WHERE sys_assignedto=@strUser AND " + strOpenReqFilter);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return CountCmd(cmdSQL);
+    }
+
+    public static int GetUserOwnedOpenReqCnt(string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT sys_request_id FROM request WHERE sys_ownedby=@strUser AND " + strOpenReqFilter);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return CountCmd(cmdSQL);
+    }
+
+    // Actions (tasks) assigned to the user and not completed.
+    public static int GetUserOpenActionCnt(string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT sys_action_id FROM action WHERE sys_username=@strUser AND sys_actioncompleteddate IS NULL");
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return CountCmd(cmdSQL);
+    }
+
+    // Open requests whose status suspends them (on hold).
+    public static int GetReqCntByHold()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend=1)");
+    }
+
+    // Open requests past their resolve-by time.
+    public static int GetReqByOutSLACnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_resolve IS NOT NULL AND GetDate() > sys_resolve AND " + strOpenReqFilter);
+    }
+
+    public static int GetReqByLevel1Cnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_escalate1 IS NOT NULL AND GetDate() > sys_escalate1 AND (sys_escalate2 IS NULL OR GetDate() <= sys_escalate2) AND " + strOpenReqFilter);
+    }
+
+    public static int GetReqByLevel2Cnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_escalate2 IS NOT NULL AND GetDate() > sys_escalate2 AND (sys_escalate3 IS NULL OR GetDate() <= sys_escalate3) AND " + strOpenReqFilter);
+    }
+
+    public static int GetReqByLevel3Cnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_escalate3 IS NOT NULL AND GetDate() > sys_escalate3 AND " + strOpenReqFilter);
+    }
+
+    // Requests logged today and closed today.
+    public static int GetTDLogReqCnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE DATEDIFF(day, sys_requestdate, GetDate())=0");
+    }
+
+    public static int GetTDClsReqCnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE DATEDIFF(day, sys_requestclosedate, GetDate())=0");
+    }
+    #endregion
 }

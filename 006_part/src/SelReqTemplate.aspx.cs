@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using HelpDesk.Common;
 using Infragistics.Web.UI.GridControls;
 using System.Data;
 

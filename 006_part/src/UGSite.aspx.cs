@@ -8,6 +8,8 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+using ListItem = System.Web.UI.WebControls.ListItem;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.EditorControls;
@@ -168,12 +170,12 @@ public partial class Admin_UGSite : System.Web.UI.Page
             // every company.
             if (ddCom.SelectedValue == "0" && strsite == "")
             {
-                ds = UserDA.GetComSitesList(ref counter, "0", strsite, minRowNumber, maxRowNumber);
+                ds = UserDA.GetComSitesList(out counter, "0", strsite, minRowNumber, maxRowNumber);
                 pger.ItemCount = (double)counter;
             }
             else
             {
-                ds = UserDA.GetComSitesList(ref counter, ddCom.SelectedValue, strsite, minRowNumber, maxRowNumber);
+                ds = UserDA.GetComSitesList(out counter, ddCom.SelectedValue, strsite, minRowNumber, maxRowNumber);
                 pger.ItemCount = (double)counter;
             }
             pger.MinRowNumber = minRowNumber + 1;
@@ -217,11 +219,11 @@ public partial class Admin_UGSite : System.Web.UI.Page
             strsite = Session["siteid"].ToString();
             if (strsite != "")
             {
-                ds = UserDA.GetComOffSitesList(ref counter, minRowNumber, maxRowNumber, strsite);
+                ds = UserDA.GetComOffSitesList(out counter, minRowNumber, maxRowNumber, strsite);
             }
             else
             {
-                ds = UserDA.GetComOffSitesList(ref counter, minRowNumber, maxRowNumber,strsite);
+                ds = UserDA.GetComOffSitesList(out counter, minRowNumber, maxRowNumber,strsite);
             }
             pger.ItemCount = (double)counter;
             pger.MinRowNumber = minRowNumber + 1;

@@ -12,10 +12,12 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+using ListItem = System.Web.UI.WebControls.ListItem;
 using System.Text;
 using Infragistics.WebUI.WebSchedule;
 using System.Data.SqlTypes;
-using Infragistics.Web.UI.Framework.AppSettings;
+using static Infragistics.Web.UI.Framework.AppSettings;
 using SortDirection = Infragistics.Web.UI.SortDirection;
 using TemplateContainer = Infragistics.Web.UI.TemplateContainer;
 

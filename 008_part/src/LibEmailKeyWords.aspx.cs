@@ -1,4 +1,6 @@
 using System;
+using System.Web.Profile;
+using ASP;
 using System.Web;
 using System.Collections;
 using System.Web.UI;

@@ -1,4 +1,6 @@
 using System;
+using System.Web.Profile;
+using ASP;
 using System.Data;
 using System.Web;
 using System.Web.Security;

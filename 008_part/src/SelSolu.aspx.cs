@@ -14,6 +14,7 @@ using System.IO;
 
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.GridControls;
+using Infragistics.Web.UI;
 
 public partial class SelSolu : System.Web.UI.Page
 {

@@ -17,6 +17,8 @@ using System.Text;
 
 using System.Data.SqlClient;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+using ListItem = System.Web.UI.WebControls.ListItem;
 
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.EditorControls;

@@ -44,7 +44,12 @@ namespace CDO
 {
     public enum cdoSendUsing { cdoSendUsingPickup = 1, cdoSendUsingPort = 2 }
 
-    public class Configuration
+    public interface IConfiguration
+    {
+        ADODB.Fields Fields { get; }
+    }
+
+    public class Configuration : IConfiguration
     {
         public ADODB.Fields Fields { get; } = new ADODB.Fields();
     }
@@ -193,6 +198,9 @@ namespace CDO
             }
         }
     }
+
+    /// <summary>The creatable class of the message (new MessageClass()).</summary>
+    public class MessageClass : Message { }
 
     public interface IMessages
     {

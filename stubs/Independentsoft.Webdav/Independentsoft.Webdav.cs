@@ -15,7 +15,6 @@ namespace Independentsoft.Webdav
 
     public class Response { public string HRef { get; set; } }
 
-    public class MultiStatus { public Response[] Response { get; set; } = new Response[0]; }
 }
 
 // Namespaces the callers import; nothing in them is called.
@@ -43,7 +42,7 @@ namespace Independentsoft.Webdav.Exchange.Properties
 
 namespace Independentsoft.Webdav.Exchange.Sql
 {
-    public enum Operator { Eq, IsEqualTo }
+    public enum Operator { Eq, IsEqualTo, Equal }
     public class Select { public Select(PropertyName[] properties) { Properties = properties; } public PropertyName[] Properties { get; } }
     public class From { public From(string folderUrl) { FolderUrl = folderUrl; } public string FolderUrl { get; } }
     public class Condition
@@ -101,6 +100,9 @@ namespace Independentsoft.Webdav.Exchange.ContentClass
 namespace Independentsoft.Webdav.Exchange
 {
     using Independentsoft.Webdav.Exchange.ContentClass;
+
+    /// <summary>The multi-status answer of the server (what CreateItem and Search return).</summary>
+    public class MultiStatus { public Response[] Response { get; set; } = new Response[0]; }
 
     public class PropertyName
     {

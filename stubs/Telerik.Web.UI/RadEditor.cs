@@ -25,6 +25,11 @@ namespace Telerik.Web.UI
     /// <summary>An appointment's place in a recurring series (the absence data calls take it).</summary>
     public enum RecurrenceState { None, NotRecurring, Master, Occurrence, Exception }
 
+    [Flags]
+    public enum EditModes { Design = 1, Html = 2, Preview = 4, All = 7 }
+
+    public enum EditorToolbarMode { Default, Floating, PageTop, ShowOnFocus, RibbonBar, RibbonBarFloating, RibbonBarPageTop, RibbonBarShowOnFocus }
+
     public class EditorModule { public string Name { get; set; } }
 
     public class FileManagerDialogConfiguration
@@ -51,6 +56,9 @@ namespace Telerik.Web.UI
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
         public string OnClientModeChange { get; set; } = "";
+        public string OnClientCommandExecuting { get; set; } = "";
+        public EditModes EditModes { get; set; } = EditModes.All;
+        public EditorToolbarMode ToolbarMode { get; set; }
         public EditorStripFormattingOptions StripFormattingOptions { get; set; }
         public EditorFilters ContentFilters { get; set; } = EditorFilters.DefaultFilters;
         public List<EditorModule> Modules { get; } = new List<EditorModule>();

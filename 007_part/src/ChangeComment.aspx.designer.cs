@@ -1,0 +1,8 @@
+public partial class ChangeComment
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid hdgData;
+    protected global::Infragistics.Web.UI.DataSourceControls.WebHierarchicalDataSource hds;
+    protected global::System.Web.UI.WebControls.HyperLink hlAdd;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+}

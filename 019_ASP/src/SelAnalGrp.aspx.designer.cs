@@ -1,0 +1,9 @@
+public partial class SelAnalGrp
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.HyperLink hlClear;
+    protected global::System.Web.UI.WebControls.HyperLink hlSuggested;
+    protected global::System.Web.UI.WebControls.Label lbSuggestMsg;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+}
