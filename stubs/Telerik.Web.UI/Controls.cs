@@ -1,9 +1,9 @@
-// Stands in for Telerik.Web.UI's tree view, list box and file explorer controls. The data layer only
-// sets their font and colour, so they are plain web controls here.
+// Stands in for Telerik.Web.UI's file explorer and window controls. Nothing calls into them beyond
+// the data layer's font and colour, so they are plain web controls here.
 using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadTreeView : WebControl { }
     public class RadFileExplorer : WebControl { }
+    public class RadWindow : WebControl { }
 }
