@@ -1,0 +1,11 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserSurveyFin" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="LibReqTemplateInfo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <div id="StyleArea" runat="server"></div>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:TextBox ID="sys_asset_idH" runat="server" />
+        <asp:TextBox ID="sys_asset_locationH" runat="server" />
+        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <asp:TextBox ID="sys_eusernameH" runat="server" />
+        <asp:TextBox ID="sys_ownedbyH" runat="server" />
+        <asp:TextBox ID="sys_requestparent_idH" runat="server" />
+        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="sys_solution_idH" runat="server" />
+        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <asp:Literal ID="txtArray" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelAsset" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:DataGrid ID="dgResult" runat="server" />
+        <asp:HyperLink ID="hlLastAsset" runat="server" />
+        <asp:ImageButton ID="imgClear" runat="server" />
+        <asp:Label ID="lbLastAsset" runat="server" />
+        <asp:Panel ID="pnlResult" runat="server" />
+        <asp:Panel ID="pnlSrch" runat="server" />
+        <asp:CheckBox ID="radioAssetName" runat="server" />
+        <asp:CheckBox ID="radioAssetTagName" runat="server" />
+        <asp:CheckBox ID="radioIPAddr" runat="server" />
+        <asp:CheckBox ID="radioSite" runat="server" />
+        <asp:CheckBox ID="radioUserName" runat="server" />
+        <asp:TextBox ID="textKey" runat="server" />
+    </form>
+</body>
+</html>

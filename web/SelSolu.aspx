@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SelSolu" %>
+<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:HyperLink ID="hlClear" runat="server" />
+        <asp:HyperLink ID="hlSel" runat="server" />
+        <asp:ImageButton ID="imgAdd" runat="server" />
+        <asp:Label ID="lbSolDesc" runat="server" />
+        <asp:PlaceHolder ID="phInfo" runat="server" />
+        <x695:RadEditor ID="radProblemDesc" runat="server" />
+        <x695:RadEditor ID="radSolDesc" runat="server" />
+        <asp:TextBox ID="textKeyWord" runat="server" />
+        <ignav:WebDataTree ID="tree" runat="server" />
+    </form>
+</body>
+</html>

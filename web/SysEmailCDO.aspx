@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SysEmailCDO" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSendEmail" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:HyperLink ID="hlPendingInEMails" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbPopMsg" runat="server" />
+        <asp:CheckBox ID="rbCDO" runat="server" />
+        <asp:CheckBox ID="rbSMTPPop3" runat="server" />
+        <asp:CheckBox ID="rbWebDAV" runat="server" />
+        <asp:TextBox ID="tbDropFolder" runat="server" />
+        <asp:TextBox ID="tbExchangeURL" runat="server" />
+        <asp:TextBox ID="tbFromAddress" runat="server" />
+        <asp:TextBox ID="tbFromEmailWebDAV" runat="server" />
+        <asp:TextBox ID="tbPassword" runat="server" />
+        <asp:TextBox ID="tbToEmail" runat="server" />
+        <asp:TextBox ID="tbUserName" runat="server" />
+    </form>
+</body>
+</html>

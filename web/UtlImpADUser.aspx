@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UtlImpADUser" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbOpMsg" runat="server" />
+        <asp:ImageButton ID="imgSaveSel" runat="server" OnClick="imgSaveSel_Click" />
+        <asp:ImageButton ID="imgImport" runat="server" OnClick="imgImport_Click" />
+        <ignav:WebDataTree ID="treeADUsers" runat="server" />
+        <asp:Label ID="lbTotal" runat="server" />
+        <asp:Label ID="lbValid" runat="server" />
+        <asp:Label ID="lbNullPK" runat="server" />
+        <asp:Label ID="lbInvalidPK" runat="server" />
+        <asp:Label ID="lbFilterout" runat="server" />
+        <asp:Label ID="lbLicense" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbMsg2" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    </form>
+</body>
+</html>

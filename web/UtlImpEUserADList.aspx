@@ -1,0 +1,61 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UtlImpEUserADList" %>
+<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:HiddenField ID="hfURL" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="btnAddPre" runat="server" />
+        <x711:WebDataGrid ID="dg" runat="server" />
+        <asp:Label ID="Label6" runat="server" />
+        <asp:TextBox ID="textName" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <x576:WebDropDown ID="ddLDAP" runat="server" />
+        <asp:Label ID="Label60" runat="server" />
+        <asp:TextBox ID="textLDAPServer" runat="server" />
+        <asp:Label ID="Label4" runat="server" />
+        <asp:TextBox ID="textLDAPUser" runat="server" />
+        <asp:Label ID="Label5" runat="server" />
+        <asp:TextBox ID="textLDAPPass" runat="server" />
+        <asp:Label ID="lbFilterUserEmpEmail" runat="server" />
+        <x576:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
+        <asp:Label ID="lbLDAPUserImpIntvl" runat="server" />
+        <x576:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
+        <asp:Label ID="lbDefPassImpEUser" runat="server" />
+        <asp:TextBox ID="textDefPassImpEUser" runat="server" />
+        <asp:Label ID="lbCompany" runat="server" />
+        <asp:TextBox ID="textCompany" runat="server" />
+        <asp:ImageButton ID="imgSelCom" runat="server" />
+        <asp:Label ID="Label61" runat="server" />
+        <asp:TextBox ID="textNameBaseDN" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbImpMSG" runat="server" />
+        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" />
+        <ig:WebDialogWindow ID="dialogImpConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbTotal" runat="server" />
+        <asp:Label ID="lbValid" runat="server" />
+        <asp:Label ID="lbNullPK" runat="server" />
+        <asp:Label ID="lbInvalidPK" runat="server" />
+        <asp:Label ID="lbFilterout" runat="server" />
+        <asp:Label ID="lbLicense" runat="server" />
+        <asp:Label ID="lbdisabled" runat="server" />
+        <ig:WebDialogWindow ID="dialogRes" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbMsg2" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:TextBox ID="textOP" runat="server" />
+        <asp:TextBox ID="textIDH" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+    </form>
+</body>
+</html>
