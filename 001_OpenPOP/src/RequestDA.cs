@@ -3571,4 +3571,105 @@ public partial class RequestDA
     #endregion
     #endregion
 
+    #region Members the change-comment, class-change, take and dashboard pages call
+    private const string strOpenReqFilter = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
+
+    private static int CountCmd(SqlCommand cmd)
+    {
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        if (ds != null && ds.Tables.Count > 0)
+            return ds.Tables[0].Rows.Count;
+        return 0;
+    }
+
+    private static int CountSql(string strSql)
+    {
+        return CountCmd(new SqlCommand(strSql));
+    }
+
+    // Records that the user has read the comment.
+    public static bool InsCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("INSERT INTO commentsviewed (sys_comment_id, sys_username) VALUES (@strId, @strUser)");
+        cmdSQL.Parameters.AddWithValue("@strId", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Moves the request to another class.
+    public static bool SetReqClass(string strReqId, string strReqClass)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_requestclass_id=@strClass WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strClass", strReqClass);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Moves the request to another class and sets its request type.
+    public static bool SetReqClass(string strReqId, string strReqClass, string strReqType)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_requestclass_id=@strClass, sys_requesttype_id=@strType WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strClass", strReqClass);
+        cmdSQL.Parameters.AddWithValue("@strType", strReqType);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    private static bool CopyRow(string strTable, string strIdCol, DataRow dr)
+    {
+        string strCols = "", strVals = "";
+        SqlCommand cmdIns = new SqlCommand();
+        int i = 0;
+        foreach (DataColumn dc in dr.Table.Columns)
+        {
+            if (dc.ColumnName == strIdCol)
+                continue;
+            strCols += (strCols == "" ? "" : ",") + "[" + dc.ColumnName + "]";
+            strVals += (strVals == "" ? "" : ",") + "@p" + i;
+            cmdIns.Parameters.AddWithValue("@p" + i, dr[dc]);
+            i++;
+        }
+        cmdIns.CommandText = "INSERT INTO [" + strTable + "] (" + strCols + ") VALUES (" + strVals + ")";
+        return LayUtilDA.RunSqlCmd(cmdIns);
+    }
+
+    private static void CopyChildRows(string strTable, string strIdCol, string strReqId, string strNewReqId)
+    {
+        SqlCommand cmdSel = new SqlCommand("SELECT * FROM [" + strTable + "] WHERE sys_request_id=@strReqId");
+        cmdSel.Parameters.AddWithValue("@strReqId", strReqId);
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSel);
+        if (ds == null || ds.Tables.Count <= 0)
+            return;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            dr["sys_request_id"] = strNewReqId;
+            CopyRow(strTable, strIdCol, dr);
+        }
+    }
+
+    // Takes the request: assigns it to the user in the analyst group.
+    public static bool SetReqAssignment(string strUser, string strGrp, string strReqId)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_assignedto=@strUser, sys_assignedtoanalgroup=@strGrp WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        cmdSQL.Parameters.AddWithValue("@strGrp", strGrp);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    public static bool SetReqOwnedBy(string strReqId, string strOwnedBy)
+    {
+        SqlCommand cmdSQL = new SqlCommand("UPDATE [request] SET sys_ownedby=@strOwnedBy WHERE sys_request_id=@strReqId");
+        cmdSQL.Parameters.AddWithValue("@strOwnedBy", strOwnedBy);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    // Marks the request responded at dt by the user (the same columns as UpdReqRespond).
+    public static bool SetReqResponded(string strReqId, string strUser, DateTime dt)
+    {
+        return UpdReqRespond(strReqId, dt, strUser);
+    }
+
+    #endregion
 }

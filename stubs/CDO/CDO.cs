@@ -199,6 +199,9 @@ namespace CDO
         }
     }
 
+    /// <summary>The creatable class of the message (new MessageClass()).</summary>
+    public class MessageClass : Message { }
+
     public interface IMessages
     {
         int Count { get; }
@@ -242,9 +245,6 @@ namespace CDO
     {
         IMessages GetMessages(string dirName);
     }
-
-    // The message class as the company mail page's CDO test creates it.
-    public class MessageClass : Message { }
 
     public class DropDirectoryClass : DropDirectory
     {

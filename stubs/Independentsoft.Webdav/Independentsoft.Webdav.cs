@@ -14,6 +14,7 @@ namespace Independentsoft.Webdav
     }
 
     public class Response { public string HRef { get; set; } }
+
 }
 
 // Namespaces the callers import; nothing in them is called.
@@ -100,6 +101,7 @@ namespace Independentsoft.Webdav.Exchange
 {
     using Independentsoft.Webdav.Exchange.ContentClass;
 
+    /// <summary>The multi-status answer of the server (what CreateItem and Search return).</summary>
     public class MultiStatus { public Response[] Response { get; set; } = new Response[0]; }
 
     public class PropertyName

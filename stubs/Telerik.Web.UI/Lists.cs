@@ -15,6 +15,7 @@ namespace Telerik.Web.UI
     public class RadListBoxItem
     {
         public RadListBoxItem() { }
+        public RadListBoxItem(string text) : this(text, text) { }
         public RadListBoxItem(string text, string value) { Text = text; Value = value; }
         public string Text { get; set; }
         public string Value { get; set; }
@@ -35,6 +36,7 @@ namespace Telerik.Web.UI
     {
         private RadListBoxItemCollection items = new RadListBoxItemCollection();
         public RadListBoxItemCollection Items { get { return items; } }
+        public object DataSource { get; set; }
         /// <summary>The first selected item's index, or -1; setting it selects that item alone.</summary>
         public int SelectedIndex
         {

@@ -23,6 +23,9 @@ namespace Telerik.Web.UI
         public string Text { get; set; }
         public string Value { get; set; }
         public string ImageUrl { get; set; } = "";
+        /// <summary>Where the node's link goes; without it the link posts back and selects the node.</summary>
+        public string NavigateUrl { get; set; } = "";
+        public void ExpandParentNodes() { for (RadTreeNode p = ParentNode; p != null; p = p.ParentNode) p.Expanded = true; }
         /// <summary>The data row the node was built from; not kept across post-backs.</summary>
         public object DataItem { get; set; }
         public int Level { get { return ParentNode == null || ParentNode.ParentNode == null ? 0 : ParentNode.Level + 1; } }
@@ -93,14 +96,14 @@ namespace Telerik.Web.UI
         {
             object[] c = new object[n.Nodes.Count];
             for (int i = 0; i < c.Length; i++) c[i] = Save(n.Nodes[i]);
-            return new object[] { n.Text, n.Value, n.Expanded, n.Selected, c };
+            return new object[] { n.Text, n.Value, n.Expanded, n.Selected, c, n.NavigateUrl };
         }
         private static void Load(RadTreeNode into, object[] s)
         {
             foreach (object o in (object[])s[4])
             {
                 object[] a = (object[])o;
-                RadTreeNode n = new RadTreeNode((string)a[0], (string)a[1]) { Expanded = (bool)a[2], Selected = (bool)a[3] };
+                RadTreeNode n = new RadTreeNode((string)a[0], (string)a[1]) { Expanded = (bool)a[2], Selected = (bool)a[3], NavigateUrl = (string)a[5] };
                 into.Nodes.Add(n);
                 Load(n, a);
             }
@@ -129,7 +132,7 @@ namespace Telerik.Web.UI
             foreach (RadTreeNode n in nodes)
             {
                 w.RenderBeginTag(HtmlTextWriterTag.Li);
-                w.AddAttribute(HtmlTextWriterAttribute.Href, Page.ClientScript.GetPostBackClientHyperlink(this, "s:" + n.Value));
+                w.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(n.NavigateUrl) ? Page.ClientScript.GetPostBackClientHyperlink(this, "s:" + n.Value) : n.NavigateUrl);
                 if (n.Selected) w.AddStyleAttribute(HtmlTextWriterStyle.FontWeight, "bold");
                 w.RenderBeginTag(HtmlTextWriterTag.A);
                 w.WriteEncodedText(n.Text ?? "");
