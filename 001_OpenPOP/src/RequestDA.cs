@@ -3442,6 +3442,44 @@ public partial class RequestDA
         return LayUtilDA.RunSqlCmd(cmdSQL);
     }
 
+    //mark a comment as read by an analyst (once)
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO [commentsviewed](sys_comment_id, sys_username) SELECT @strCommentId, @strUser WHERE NOT EXISTS (SELECT * FROM [commentsviewed] WHERE sys_comment_id=@strCommentId AND sys_username=@strUser)";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    //delete one task
+    public static bool DelTask(string strTaskId)
+    {
+        return SysUtlDA.DelTask(strTaskId);
+    }
+
+    //get request type by id
+    public static DataSet GetReqTypeById(string strReqTypeId)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM requesttype WHERE sys_requesttype_id=@strReqTypeId";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strReqTypeId", strReqTypeId);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    //request types under a parent ("" for the top level), leaving out those denied to the request class
+    public static DataSet GetReqTypeByClassParent(string strReqClass, string strParent)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM requesttype WHERE ISNULL(sys_requesttypeparent_id,'')=@strParent AND sys_requesttype_id NOT IN (SELECT sys_requesttype_id FROM requesttypedeny WHERE sys_requestclass_id=@strReqClass) ORDER BY sys_requesttype_id";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strParent", strParent);
+        cmdSQL.Parameters.AddWithValue("@strReqClass", strReqClass);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
     //get callback by id, should never return multiple rows
     public static DataSet GetCallbackById(string strId)
     {

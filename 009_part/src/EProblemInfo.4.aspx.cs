@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Xml;
 using System.Xml.XPath;
 using Telerik.Web.UI;
-using Ers.Classes;
 
 public partial class EProblemInfo : System.Web.UI.Page
 {

@@ -12,7 +12,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml;
 using Microsoft.Win32;
-using PridavexDAL;
 using Infragistics.Web.UI;
 using Infragistics.Web.UI.GridControls;
 using Telerik.Web.UI;

@@ -190,8 +190,11 @@ namespace Telerik.Web.UI
         public void RaisePostDataChangedEvent() { }
     }
 
+    public enum ToolTipPosition { TopLeft, TopCenter, TopRight, MiddleLeft, Center, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+
     public class RadToolTip : WebControl
     {
+        public ToolTipPosition Position { get; set; } = ToolTipPosition.BottomCenter;
         public string TargetControlID { get; set; }
         public string Text { get; set; }
         protected override void Render(HtmlTextWriter w) { }

@@ -57,6 +57,7 @@ namespace Telerik.Web.UI
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
         public string OnClientModeChange { get; set; } = "";
+        public string OnClientCommandExecuting { get; set; } = "";
         public EditorStripFormattingOptions StripFormattingOptions { get; set; }
         public EditorFilters ContentFilters { get; set; } = EditorFilters.DefaultFilters;
         public List<EditorModule> Modules { get; } = new List<EditorModule>();
