@@ -1478,6 +1478,9 @@ namespace Infragistics.Web.UI.GridControls
 			_dataItems = items;
 			this.Rows.Clear();
 			this.ClearTemplateContainers();
+			// The empty-rows container always comes before the cell containers, whether or not the page
+			// read it before binding, so the posted-back view state of each container finds its own.
+			TemplateContainer emptyRows = this.EmptyRowsTemplateContainer;
 			if (_requireRecordsClear || !this.HasColumns || this.AutoGenerateColumns)
 			{
 				this.Fields.Clear();

@@ -1,0 +1,83 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="LibProblemStatus" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="tk" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_16px.png" AlternateText="Add" OnClick="btnAddPre_Click" OnClientClick="return addPre();" />
+        <script type="text/javascript">
+            function addPre() {
+                document.getElementById('<%= textOP.ClientID %>').value = 'Add';
+                document.getElementById('<%= textStatus.ClientID %>').value = '';
+                document.getElementById('<%= dialogInfo.ClientID %>').style.display = '';
+                return false;
+            }
+            function delPre(id) { document.getElementById('<%= textStatusIDH.ClientID %>').value = id; }
+        </script>
+        <igg:WebDataGrid ID="dgProblemStatus" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_problem_status_id">
+            <Columns>
+                <igg:TemplateDataField Key="sys_problem_status">
+                    <Header Text="Status" />
+                    <ItemTemplate>
+                        <asp:LinkButton ID="btnEditPre" runat="server" Text='<%# Eval("sys_problem_status") %>' CommandArgument='<%# Eval("sys_problem_status_id") %>' OnClick="btnEditPre_Clicked" />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="sys_problem_suspend">
+                    <Header Text="Behaviour" />
+                    <ItemTemplate><%# GetStatusName(Eval("sys_problem_suspend")) %></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="Delete" />
+                    <ItemTemplate>
+                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_16px.png" AlternateText="Delete" CommandArgument='<%# Eval("sys_problem_status_id") %>' OnClick="btnDelPre_Clicked"
+                            OnClientClick='<%# "delPre(\"" + Eval("sys_problem_status_id") + "\");" %>' />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+            <EmptyRowsTemplate><asp:Label ID="LabelNoRecord" runat="server" /></EmptyRowsTemplate>
+        </igg:WebDataGrid>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p>Status <asp:TextBox ID="textStatus" runat="server" /></p>
+                    <p>Behaviour <igl:WebDropDown ID="ddOnStatus" runat="server" /></p>
+                    <p>Force colour
+                        <igl:WebDropDown ID="ddForceColor" runat="server">
+                            <Items>
+                                <igl:DropDownItem Text="No" Value="0" />
+                                <igl:DropDownItem Text="Yes" Value="1" />
+                            </Items>
+                        </igl:WebDropDown>
+                    </p>
+                    <p>Colour <asp:TextBox ID="textFieldColor" runat="server" /> <tk:RadColorPicker ID="cpField" runat="server" /></p>
+                    <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/save_16px.png" AlternateText="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/16x16/close_16px.png" AlternateText="Close" OnClick="btnClose_Click" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p><asp:Label ID="lbDelMSG" runat="server" /> <asp:HyperLink ID="hlChgDef" runat="server" Visible="false" /></p>
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/ok_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/16x16/close_16px.png" AlternateText="No" OnClick="btnDelClose_Click" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server">
+            <ContentPane>
+                <Template>
+                    <asp:TextBox ID="textStatusIDH" runat="server" />
+                    <asp:TextBox ID="textOP" runat="server" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+    </form>
+</body>
+</html>
