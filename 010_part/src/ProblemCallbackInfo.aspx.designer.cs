@@ -10,7 +10,7 @@ public partial class ProblemCallbackInfo
     protected global::System.Web.UI.WebControls.TextBox textProblemID;
     protected global::Infragistics.Web.UI.EditorControls.WebDatePicker dateCallback;
     protected global::System.Web.UI.WebControls.TextBox textUser;
-    protected global::System.Web.UI.WebControls.Label sys_usernameH;
+    protected global::System.Web.UI.WebControls.TextBox sys_usernameH;
     protected global::System.Web.UI.WebControls.CheckBox chkReminder;
     protected global::System.Web.UI.WebControls.TextBox textNote;
     protected global::System.Web.UI.WebControls.Label lbMsg;

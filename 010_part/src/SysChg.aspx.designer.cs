@@ -13,8 +13,8 @@ public partial class SysChg
     protected global::Infragistics.Web.UI.ListControls.WebDropDown ddCabTemplatePriority;
     protected global::System.Web.UI.HtmlControls.HtmlForm form1;
     protected global::System.Web.UI.WebControls.TextBox textRequestedBySpf;
-    protected global::System.Web.UI.WebControls.Label sys_requestedbyH;
+    protected global::System.Web.UI.WebControls.TextBox sys_requestedbyH;
     protected global::System.Web.UI.WebControls.TextBox textAssgnSpf;
-    protected global::System.Web.UI.WebControls.Label sys_assignedtoH;
+    protected global::System.Web.UI.WebControls.TextBox sys_assignedtoH;
     protected global::System.Web.UI.WebControls.Label lbMsg;
 }

@@ -1,0 +1,60 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EProblemInfo" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:PlaceHolder ID="phDG" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="sys_solution_idH" runat="server" />
+        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        <asp:TextBox ID="sys_loggedbyH" runat="server" />
+        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <asp:TextBox ID="txtArray" runat="server" />
+        <asp:TextBox ID="textChgAllowed" runat="server" />
+        <asp:TextBox ID="textItemH" runat="server" />
+        <asp:TextBox ID="textIdH" runat="server" />
+        <asp:TextBox ID="ele_tabsize" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogEsc" runat="server" />
+        <ig:WebDialogWindow ID="dialogComComfirm" runat="server" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <ige:WebDatePicker ID="dpExpire" runat="server" />
+        <ige:WebDatePicker ID="dpEsc1" runat="server" />
+        <ige:WebDatePicker ID="dpEsc2" runat="server" />
+        <ige:WebDatePicker ID="dpEsc3" runat="server" />
+        <igg:WebDataGrid ID="dgAttach" runat="server" />
+        <igg:WebDataGrid ID="dgTask" runat="server" />
+        <igg:WebDataGrid ID="dgCost" runat="server" />
+        <igg:WebDataGrid ID="dgReq" runat="server" />
+        <igg:WebDataGrid ID="dgChange" runat="server" />
+        <igg:WebDataGrid ID="dgHistory" runat="server" />
+        <igg:WebDataGrid ID="dgCallback" runat="server" />
+        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
+        <asp:ImageButton ID="sys_button2" runat="server" ImageUrl="Application_Images/16x16/sys_button2.png" AlternateText="sys_button2" OnClick="sys_button2_Click" />
+        <asp:ImageButton ID="sys_button3" runat="server" ImageUrl="Application_Images/16x16/sys_button3.png" AlternateText="sys_button3" OnClick="sys_button3_Click" />
+        <asp:ImageButton ID="sys_button4" runat="server" ImageUrl="Application_Images/16x16/sys_button4.png" AlternateText="sys_button4" OnClick="sys_button4_Click" />
+        <asp:ImageButton ID="sys_button5" runat="server" ImageUrl="Application_Images/16x16/sys_button5.png" AlternateText="sys_button5" OnClick="sys_button5_Click" />
+        <asp:ImageButton ID="sys_button6" runat="server" ImageUrl="Application_Images/16x16/sys_button6.png" AlternateText="sys_button6" OnClick="sys_button6_Click" />
+        <asp:ImageButton ID="sys_button7" runat="server" ImageUrl="Application_Images/16x16/sys_button7.png" AlternateText="sys_button7" OnClick="sys_button7_Click" />
+        <asp:ImageButton ID="sys_button10" runat="server" ImageUrl="Application_Images/16x16/sys_button10.png" AlternateText="sys_button10" OnClick="sys_button10_Click" />
+        <asp:ImageButton ID="sys_button11" runat="server" ImageUrl="Application_Images/16x16/sys_button11.png" AlternateText="sys_button11" OnClick="sys_button11_Click" />
+        <asp:ImageButton ID="sys_button12" runat="server" ImageUrl="Application_Images/16x16/sys_button12.png" AlternateText="sys_button12" OnClick="sys_button12_Click" />
+        <asp:ImageButton ID="sys_button13" runat="server" ImageUrl="Application_Images/16x16/sys_button13.png" AlternateText="sys_button13" OnClick="sys_button13_Click" />
+        <asp:ImageButton ID="sys_button14" runat="server" ImageUrl="Application_Images/16x16/sys_button14.png" AlternateText="sys_button14" OnClick="sys_button14_Click" />
+        <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/16x16/imgLdDefEsc.png" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
+        <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/16x16/imgSaveEsc.png" AlternateText="imgSaveEsc" OnClick="imgSaveEsc_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <!-- handler ddField_ValueChanged(DropDownValueChangedEventArgs) -->
+        <!-- handler hdgData_RowIslandsPopulated(Infragistics.Web.UI.GridControls.ContainerRowEventArgs) -->
+        <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/16x16/btnCompltTask.png" AlternateText="btnCompltTask" OnClick="btnCompltTask_Click" />
+    </form>
+</body>
+</html>

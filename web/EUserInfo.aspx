@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserInfo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Literal ID="txtArray" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:HtmlGenericControl ID="StyleArea" runat="server" />
+        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
+    </form>
+</body>
+</html>

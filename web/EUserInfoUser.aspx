@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserInfoUser" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Literal ID="txtArray" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <asp:TextBox ID="sys_eusername_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:FileUpload ID="fuMain" runat="server" />
+        <asp:Label ID="lbMSGAttach" runat="server" />
+        <asp:ImageButton ID="btnUpload" runat="server" ImageUrl="Application_Images/16x16/btnUpload.png" AlternateText="btnUpload" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
+    </form>
+</body>
+</html>

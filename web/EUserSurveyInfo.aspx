@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserSurveyInfo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Literal ID="txtArray" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:TextBox ID="textChgAllowed" runat="server" />
+        <asp:TextBox ID="sys_eusernameH" runat="server" />
+        <asp:TextBox ID="sys_asset_locationH" runat="server" />
+        <asp:TextBox ID="sys_usernameH" runat="server" />
+        <asp:TextBox ID="sys_actiontype_idH" runat="server" />
+        <asp:TextBox ID="sys_request_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
+        <asp:ImageButton ID="sys_button2" runat="server" ImageUrl="Application_Images/16x16/sys_button2.png" AlternateText="sys_button2" OnClick="sys_button2_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,51 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_FormEditComboField" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="tk" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
+        <ig:WebDialogWindow ID="dialogSelUser" runat="server" />
+        <asp:CheckBox ID="chkIgnoreBRNew" runat="server" />
+        <asp:CheckBox ID="chkIgnoreBRUpd" runat="server" />
+        <asp:TextBox ID="textSrchFormH" runat="server" />
+        <asp:TextBox ID="textFormH" runat="server" />
+        <asp:TextBox ID="textReqClassH" runat="server" />
+        <asp:TextBox ID="textEleH" runat="server" />
+        <asp:TextBox ID="textQukInfoH" runat="server" />
+        <asp:TextBox ID="textRessetH" runat="server" />
+        <asp:Label ID="lbFieldName" runat="server" />
+        <igl:WebDropDown ID="ddFieldName" runat="server" />
+        <igl:WebDropDown ID="ddCombo" runat="server" />
+        <asp:TextBox ID="textCaption" runat="server" />
+        <asp:TextBox ID="textLeft" runat="server" />
+        <asp:TextBox ID="textTop" runat="server" />
+        <asp:TextBox ID="textWidth" runat="server" />
+        <igl:WebDropDown ID="ddFont" runat="server" />
+        <igl:WebDropDown ID="ddFontSize" runat="server" />
+        <asp:TextBox ID="textFieldColor" runat="server" />
+        <tk:RadColorPicker ID="cpField" runat="server" />
+        <asp:TextBox ID="textTabInd" runat="server" />
+        <asp:CheckBox ID="chkRequired" runat="server" />
+        <asp:Label ID="lbRngSrch" runat="server" />
+        <igl:WebDropDown ID="ddRgnSrch" runat="server" />
+        <asp:Label ID="lbReqClose" runat="server" />
+        <asp:CheckBox ID="chkReqClose" runat="server" />
+        <asp:Label ID="lbReadOnly" runat="server" />
+        <asp:CheckBox ID="chkReadOnly" runat="server" />
+        <asp:Label ID="lbEditUser" runat="server" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />
+        <asp:Label ID="lbIgnoreBRNew" runat="server" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
+        <igg:WebDataGrid ID="dgUserList" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:Label ID="lbInfo" runat="server" />
+        <asp:RadioButton ID="radioMTLayer" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+    </form>
+</body>
+</html>

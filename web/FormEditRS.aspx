@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_FormEditRS" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
+        <asp:TextBox ID="textGlobalH" runat="server" />
+        <asp:TextBox ID="textFormH" runat="server" />
+        <asp:TextBox ID="textReqClassH" runat="server" />
+        <asp:TextBox ID="textEleH" runat="server" />
+        <asp:TextBox ID="textQukInfoH" runat="server" />
+        <asp:TextBox ID="textRessetH" runat="server" />
+        <asp:TextBox ID="textBrandH" runat="server" />
+        <asp:TextBox ID="textWidth" runat="server" />
+        <asp:TextBox ID="textHeight" runat="server" />
+        <asp:TextBox ID="textPageSize" runat="server" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,42 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="LibEmailBodyRPC" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="tk" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <igg:WebDataGrid ID="dgReq" runat="server" />
+        <igg:WebDataGrid ID="dgProblem" runat="server" />
+        <igg:WebDataGrid ID="dgChange" runat="server" />
+        <igg:WebDataGrid ID="dgMisc" runat="server" />
+        <ig:WebTab ID="wtMain" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:TextBox ID="textSubject" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <tk:RadEditor ID="htmlBody" runat="server" />
+        <asp:Label ID="Label3" runat="server" />
+        <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
+        <asp:Label ID="Label4" runat="server" />
+        <igl:WebDropDown ID="ddFields" runat="server" />
+        <asp:Panel ID="pnlField" runat="server" />
+        <asp:ImageButton ID="btnSaveBody" runat="server" OnClick="btnSaveBody_Click" ImageUrl="Application_Images/16x16/btnSaveBody.png" AlternateText="btnSaveBody" />
+        <ig:WebDialogWindow ID="dialogMailBody" runat="server" />
+        <asp:TextBox ID="textReqClassH" runat="server" />
+        <asp:TextBox ID="textEmailH" runat="server" />
+        <asp:TextBox ID="textRPCH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
+        <!-- handler ddRstChg_ValueChanged(EventArgs) -->
+        <!-- handler CheckBtn_CheckedChanged(EventArgs) -->
+        <!-- handler ddGroup_ValueChanged(EventArgs) -->
+        <!-- handler ddAnaGroup_ValueChanged(Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs) -->
+        <!-- handler CheckBtn_CheckedChanged(EventArgs) -->
+        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
+        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
+        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,36 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="LibTaskType" %>
+<%@ Register TagPrefix="tk" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
+        <ig:WebDialogWindow ID="dialogDelete" runat="server" />
+        <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogRootPrompt" runat="server" />
+        <asp:Label ID="lbName" runat="server" />
+        <asp:TextBox ID="textTypeName" runat="server" />
+        <asp:Label ID="lbRootTypeMSG" runat="server" />
+        <tk:RadTreeView ID="treeTaskTypes" runat="server" />
+        <asp:RadioButton ID="radioSub" runat="server" />
+        <asp:RadioButton ID="radioMerge" runat="server" />
+        <asp:TextBox ID="textSrcNodeH" runat="server" />
+        <asp:TextBox ID="textDesNodeH" runat="server" />
+        <asp:Label ID="lbAddMsg" runat="server" />
+        <asp:TextBox ID="tbOpH" runat="server" />
+        <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
+        <asp:Label ID="lbMsg2" runat="server" />
+        <asp:Image ID="imgExpand" runat="server" />
+        <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDelete_Click" ImageUrl="Application_Images/16x16/btnDelete.png" AlternateText="btnDelete" />
+        <asp:Label ID="lbPrompt" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <!-- handler treeRequestTypes_SelectionChanged(Infragistics.Web.UI.NavigationControls.DataTreeSelectionEventArgs) -->
+        <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/btnUpdate.png" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="imgDragDrop" runat="server" ImageUrl="Application_Images/16x16/imgDragDrop.png" AlternateText="imgDragDrop" OnClick="imgDragDrop_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,14 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ReportUserDefineVal" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+    </form>
+</body>
+</html>
