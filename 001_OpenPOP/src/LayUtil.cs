@@ -86,7 +86,9 @@ public class LayUtil
         Info,
         Warning,
         Error,
-        SysErrorLog
+        SysErrorLog,
+        // The name the asset tree page (AWAssets) logs its errors under.
+        log_error = Error
     }
 
     /// <summary>
@@ -303,6 +305,13 @@ public class LayUtil
     /// order. A posted value can therefore answer before the query string is checked. Returns an
     /// empty string when no value is found.
     /// </summary>
+    /// <summary>The application's product term (the application setting "appterm"), "" when unset.</summary>
+    public static string GetAppTerm(HttpApplicationState app)
+    {
+        object o = app["appterm"];
+        return o == null ? "" : o.ToString();
+    }
+
     public static string GetQueryString(HttpRequest req, string strName)
     {
         string strRep = string.Empty;

@@ -23,4 +23,16 @@ public class LibReqTypeDA
         cmd.Parameters.AddWithValue("@sys_requesttype_id", strId);
         return LayUtilDA.GetDSCMD(cmd);
     }
+
+    /// <summary>The number of levels of the request-type tree (depths run from 0), 0 when there are none.</summary>
+    public static int GetMaxDepth()
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT MAX(sys_requesttype_depth) FROM [requesttype]";
+        cmd.CommandType = CommandType.Text;
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0 || ds.Tables[0].Rows[0][0] == DBNull.Value)
+            return 0;
+        return Convert.ToInt32(ds.Tables[0].Rows[0][0]) + 1;
+    }
 }

@@ -14,17 +14,24 @@ public class NodeInfo
 {
     public enum NODETYPE
     {
-        AssetGrp, Asset, AllAsset
+        AssetGrp, Asset, AllAsset,
+        // The names the asset tree page (AWAssets) uses.
+        node_group = AssetGrp, node_asset = Asset, node_allassets = AllAsset
     }
 
     public enum ASSETSUBTYPE
     {
-        asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata
+        asset, asset_auditdata_category, asset_filesystem, asset_summary, asset_applications, asset_hardware, asset_system, asset_iexplorer, asset_history, asset_userdata,
+        // The names the asset tree page (AWAssets) uses.
+        node_assetchild = asset, node_auditeddata = asset_auditdata_category, node_filesys = asset_filesystem, node_appaudit = asset_applications,
+        node_hardaudit = asset_hardware, node_systemaudit = asset_system, node_inetaudit = asset_iexplorer, node_assethistory = asset_history, node_userdata = asset_userdata
     }
 
     public enum ALLASSETSUBTYPE
     {
-        root
+        root,
+        // The name the asset tree page (AWAssets) uses.
+        node_allassetroot = root
     }
 
 

@@ -3403,4 +3403,88 @@ public partial class RequestDA
 
     #endregion
     #endregion
+
+    /// <summary>A request comment with its request's columns.</summary>
+    public static DataSet GetReqCommFullInfo(string strId)
+    {
+        return ChangeDA.GetReqCommFullInfo(strId);
+    }
+
+    /// <summary>Marks the comment read by the user, once.</summary>
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT COUNT(*) FROM [commentsviewed] WHERE sys_comment_id=@sys_comment_id AND sys_username=@sys_username";
+        cmdSQL.Parameters.AddWithValue("@sys_comment_id", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@sys_username", strUser);
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSQL);
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 && Convert.ToInt32(ds.Tables[0].Rows[0][0]) > 0)
+            return true;
+        return InsCommentRead(strCommentId, strUser);
+    }
+
+    public static bool InsCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO [commentsviewed] (sys_comment_id, sys_username) VALUES (@sys_comment_id, @sys_username)";
+        cmdSQL.Parameters.AddWithValue("@sys_comment_id", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@sys_username", strUser);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    /// <summary>The request's last comment date.</summary>
+    public static bool UpdCommentdate(string strReqId, DateTime dt)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "UPDATE [request] SET sys_lastcommentdate=@dt WHERE sys_request_id=@strReqId";
+        cmdSQL.Parameters.AddWithValue("@dt", dt);
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    /// <summary>Marks the request responded by the user at the given time.</summary>
+    public static bool SetReqResponded(string strReqId, string strUser, DateTime dt)
+    {
+        return UpdReqRespond(strReqId, dt, strUser);
+    }
+
+    /// <summary>Adds a request comment with its additional notification addresses.</summary>
+    public static bool InsCommentAdtNotify(string strReqId, DateTime dt, string strSubject, string strComment, string strUserAuthor,
+        string strEUserAuthor, string strVisibleEuser, string strResGrp, string strNotifyEmail)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO [comments] (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_comment_euser, sys_analgroup, sys_visible_euser, sys_additionalemail) " +
+                             "VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser, @sys_additionalemail)";
+        cmdSQL.Parameters.AddWithValue("@sys_request_id", strReqId);
+        AddCommentParams(cmdSQL, dt, strSubject, strComment, strUserAuthor, strEUserAuthor, strVisibleEuser, strResGrp, strNotifyEmail);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    /// <summary>Updates a request comment with its additional notification addresses.</summary>
+    public static bool UpdCommentAdtNotify(string strId, string strReqId, DateTime dt, string strSubject, string strComment, string strUserAuthor,
+        string strEUserAuthor, string strVisibleEuser, string strResGrp, string strNotifyEmail)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "UPDATE [comments] SET sys_request_id=@sys_request_id, sys_commentdate=@sys_commentdate, sys_commentsubject=@sys_commentsubject, sys_comment=@sys_comment, " +
+                             "sys_comment_user=@sys_comment_user, sys_comment_euser=@sys_comment_euser, sys_analgroup=@sys_analgroup, sys_visible_euser=@sys_visible_euser, sys_additionalemail=@sys_additionalemail " +
+                             "WHERE sys_comment_id=@sys_comment_id";
+        cmdSQL.Parameters.AddWithValue("@sys_comment_id", strId);
+        cmdSQL.Parameters.AddWithValue("@sys_request_id", strReqId);
+        AddCommentParams(cmdSQL, dt, strSubject, strComment, strUserAuthor, strEUserAuthor, strVisibleEuser, strResGrp, strNotifyEmail);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    /// <summary>The comment's values; an empty author or group is stored as NULL.</summary>
+    private static void AddCommentParams(SqlCommand cmdSQL, DateTime dt, string strSubject, string strComment, string strUserAuthor,
+        string strEUserAuthor, string strVisibleEuser, string strResGrp, string strNotifyEmail)
+    {
+        cmdSQL.Parameters.AddWithValue("@sys_commentdate", dt);
+        cmdSQL.Parameters.AddWithValue("@sys_commentsubject", strSubject);
+        cmdSQL.Parameters.AddWithValue("@sys_comment", strComment);
+        cmdSQL.Parameters.AddWithValue("@sys_comment_user", strUserAuthor == "" ? (object)DBNull.Value : strUserAuthor);
+        cmdSQL.Parameters.AddWithValue("@sys_comment_euser", strEUserAuthor == "" ? (object)DBNull.Value : strEUserAuthor);
+        cmdSQL.Parameters.AddWithValue("@sys_analgroup", strResGrp == "" ? (object)DBNull.Value : strResGrp);
+        cmdSQL.Parameters.AddWithValue("@sys_visible_euser", strVisibleEuser);
+        cmdSQL.Parameters.AddWithValue("@sys_additionalemail", strNotifyEmail);
+    }
 }

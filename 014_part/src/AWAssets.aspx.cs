@@ -631,7 +631,7 @@ public partial class AWAssets : System.Web.UI.Page
             strIcon == "server.png")
         {
             string strStkStatus = "";
-            switch (obj._stockStatus)
+            switch ((STOCKSTATUS)obj._stockStatus)
             {
                 case STOCKSTATUS.disposed:
                     strStkStatus = "_disposed";
@@ -649,7 +649,7 @@ public partial class AWAssets : System.Web.UI.Page
             strIcon = strIcon.Substring(0, strIcon.Length - 4) + strStkStatus + ".png";
 
             if ((obj._lastAudit == DateTime.MinValue)
-                && (obj._stockStatus == STOCKSTATUS.inuse)
+                && ((STOCKSTATUS)obj._stockStatus == STOCKSTATUS.inuse)
                 && (strIcon == "computer.png"))
             {
                 strIcon = strIcon.Substring(0, strIcon.Length - 4) + "_notaudited" + ".png";

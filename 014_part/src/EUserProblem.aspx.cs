@@ -18,6 +18,9 @@ using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.EditorControls;
+// ImageButton and ListItem of the page are the web forms controls (the list controls have types of the same names).
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+using ListItem = System.Web.UI.WebControls.ListItem;
 
 
 public partial class EUserProblem : System.Web.UI.Page
@@ -905,7 +908,7 @@ public partial class EUserProblem : System.Web.UI.Page
 
             cmdData.CommandText = cmdData.CommandText.Replace("(ORDER BY sys_problem_id desc) as RowIndex", "(ORDER BY " + strSort + ") as RowIndex");                                    
         }
-        DataSet ds = LayUtilDA.GetDSCMD(cmdData);
+        ds = LayUtilDA.GetDSCMD(cmdData);
         SetColor(ds);
         if (strField != "")
         {

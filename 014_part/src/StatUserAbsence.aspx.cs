@@ -305,29 +305,3 @@ public class StatUserAbsence : System.Web.UI.Page
      
     }  
 }
-
-public class MyLabelRendererStatByCom : Infragistics.UltraChart.Resources.IRenderLabel
-{
-    private DataTable _dt;
-    private String _Fld;
-    private String _Val;
-
-    public MyLabelRendererStatByCom(DataTable dt, String strFld, String strVal)
-    {
-        _dt = dt;
-        _Fld = strFld;
-        _Val = strVal;
-    }
-
-    public String ToString(System.Collections.Hashtable context)
-    {
-
-        int i = (int)context["DATA_ROW"];
-        if (i < _dt.Rows.Count)
-        {
-            String ret = _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
-            return ret;
-        }
-        return "";
-    }
-}

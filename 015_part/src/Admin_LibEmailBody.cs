@@ -11,6 +11,9 @@ using System.Xml;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.LayoutControls;
+using Infragistics.Web.UI;
+// ImageButton and ListItem of the page are the web forms controls (the list controls have types of the same names).
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class Admin_LibEmailBody : System.Web.UI.Page
 {

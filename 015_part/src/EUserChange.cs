@@ -14,6 +14,9 @@ using Infragistics.Web.UI.LayoutControls;
 using System.Xml;
 using Infragistics.Web.UI.EditorControls;
 using Infragistics.Web.UI.ListControls;
+// ImageButton and ListItem of the page are the web forms controls (the list controls have types of the same names).
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+using ListItem = System.Web.UI.WebControls.ListItem;
 using SortDirection = Infragistics.Web.UI.SortDirection;
 using SlideDirection = Infragistics.Web.UI.SlideDirection;
 using TemplateContainer = Infragistics.Web.UI.TemplateContainer;

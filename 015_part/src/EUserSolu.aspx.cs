@@ -10,12 +10,15 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.EditorControls;
+using Infragistics.Web.UI;
 using System.Collections;
 using System.Text;
 using Infragistics.WebUI.UltraWebChart;
 using System.Data.SqlClient;
 using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
+// ImageButton and ListItem of the page are the web forms controls (the list controls have types of the same names).
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class EUserSolu : Page, IRequiresSessionState
 {

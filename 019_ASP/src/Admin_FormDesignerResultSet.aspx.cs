@@ -12,6 +12,8 @@ using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;  
 using Infragistics.Web.UI.LayoutControls;   
 using Infragistics.Web.UI.NavigationControls;
+// ImageButton and ListItem of the page are the web forms controls (the list controls have types of the same names).
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
     public partial class Admin_FormDesignerResultSet : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
     {

@@ -35,7 +35,7 @@ namespace Telerik.Web.UI
         public string[] DeletePaths { get; set; } = new string[0];
     }
 
-    public class RadEditor : WebControl, IPostBackDataHandler
+    public partial class RadEditor : WebControl, IPostBackDataHandler
     {
         public RadEditor() : base(HtmlTextWriterTag.Textarea) { }
 

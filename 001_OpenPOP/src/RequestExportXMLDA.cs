@@ -1,0 +1,19 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+
+/// <summary>
+/// The tags of a request's XML export: each row names an XML tag and the request field it carries.
+/// </summary>
+public class RequestExportXMLDA
+{
+    public static DataTable GetTagList()
+    {
+        SqlCommand objCommand = new SqlCommand();
+        objCommand.CommandText = "SELECT * FROM [requestexportxml] ORDER BY sys_requestexportxml_id";
+        objCommand.CommandType = CommandType.Text;
+        DataSet ds = LayUtilDA.GetDSCMD(objCommand);
+        if (ds == null || ds.Tables.Count <= 0) return null;
+        return ds.Tables[0];
+    }
+}

@@ -1,0 +1,12 @@
+public partial class EUserProblem
+{
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl StyleArea;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddFilter;
+    protected global::System.Web.UI.WebControls.PlaceHolder phCtrls;
+    protected global::System.Web.UI.WebControls.TextBox textColNameH;
+    protected global::System.Web.UI.WebControls.TextBox textColWidthH;
+    protected global::System.Web.UI.WebControls.TextBox textHeightH;
+    protected global::System.Web.UI.WebControls.TextBox textMoveColH;
+    protected global::System.Web.UI.WebControls.TextBox textTargetIndexH;
+    protected global::System.Web.UI.WebControls.TextBox textWidthH;
+}

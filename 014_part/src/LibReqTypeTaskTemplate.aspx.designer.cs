@@ -1,0 +1,12 @@
+public partial class LibReqTypeTaskTemplate
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgTaskTemplateList;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogHidden;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogSelDepend;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.Label lbDelMSG;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+    protected global::System.Web.UI.WebControls.TextBox textIDH;
+}

@@ -1,0 +1,27 @@
+public partial class Admin_FormEditROField
+{
+    protected global::Telerik.Web.UI.RadColorPicker cpField;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddDispLinkField;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddDispTableName;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddFieldName;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddFont;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddFontSize;
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddMasLinkField;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogInfo;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.ImageButton imgBack;
+    protected global::System.Web.UI.WebControls.ImageButton imgDel;
+    protected global::System.Web.UI.WebControls.Label lbDispTable;
+    protected global::System.Web.UI.WebControls.Label lbMasTable;
+    protected global::System.Web.UI.WebControls.Label lbTableName;
+    protected global::System.Web.UI.WebControls.TextBox textEleH;
+    protected global::System.Web.UI.WebControls.TextBox textFieldColor;
+    protected global::System.Web.UI.WebControls.TextBox textFormH;
+    protected global::System.Web.UI.WebControls.TextBox textLeft;
+    protected global::System.Web.UI.WebControls.TextBox textQukInfoH;
+    protected global::System.Web.UI.WebControls.TextBox textReqClassH;
+    protected global::System.Web.UI.WebControls.TextBox textRessetH;
+    protected global::System.Web.UI.WebControls.TextBox textSrchFormH;
+    protected global::System.Web.UI.WebControls.TextBox textTop;
+    protected global::System.Web.UI.WebControls.TextBox textWidth;
+}
