@@ -1312,6 +1312,12 @@ CREATE TABLE [importexternalflatfilehistory] (
     [sys_import_by] nvarchar(255)
 )
 GO
+CREATE TABLE [requestexportxml] (
+    [sys_xmltagname] nvarchar(255),
+    [sys_datafield] nvarchar(255),
+    [sys_requestexportxml_id] int IDENTITY(1,1) NOT NULL PRIMARY KEY
+)
+GO
 CREATE TABLE [exportexternaldbfieldmapping] (
     [sys_lsd_field] nvarchar(255),
     [sys_external_field] nvarchar(255),
