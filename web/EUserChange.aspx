@@ -1,0 +1,24 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserChange" %>
+<%@ Register TagPrefix="iggrid" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <!-- XmlElement node -->
+        <iggrid:WebDataGrid ID="dg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:TextBox ID="textColNameH" runat="server" />
+        <asp:TextBox ID="textColWidthH" runat="server" />
+        <asp:TextBox ID="textMoveColH" runat="server" />
+        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <asp:TextBox ID="textHeightH" runat="server" />
+        <asp:TextBox ID="textWidthH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <igl:WebDropDown ID="ddFilter" runat="server" />
+        <div id="StyleArea" runat="server"></div>
+    </form>
+</body>
+</html>

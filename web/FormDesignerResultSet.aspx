@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_FormDesignerResultSet" %>
+<%@ Register TagPrefix="iggrid" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="aspnetForm" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <iggrid:WebDataGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized" />
+        <!-- WebResizingExtender ext -->
+        <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="imgGridSwitch4" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:TextBox ID="textRessetH" runat="server" />
+        <asp:TextBox ID="textGlobalH" runat="server" />
+        <asp:TextBox ID="textColNameH" runat="server" />
+        <asp:TextBox ID="textColWidthH" runat="server" />
+        <asp:TextBox ID="textMoveColH" runat="server" />
+        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <asp:TextBox ID="textHeightH" runat="server" />
+        <asp:TextBox ID="textWidthH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+    </form>
+</body>
+</html>

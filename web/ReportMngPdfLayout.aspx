@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ReportMngPdfLayout" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="aspnetForm" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogUpdConfirm" runat="server" />
+        <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="imgGridSwitch4" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <igchart:UltraChart ID="radChartResults" runat="server" />
+        <telerik:RadGrid ID="radGridResults" runat="server" />
+        <asp:TextBox ID="textColNameH" runat="server" />
+        <asp:TextBox ID="textColWidthH" runat="server" />
+        <asp:TextBox ID="textHeightH" runat="server" />
+        <asp:TextBox ID="textMoveColH" runat="server" />
+        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <asp:TextBox ID="textWidthH" runat="server" />
+        <asp:ImageButton ID="btnUpd" runat="server" AlternateText="btnUpd" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpd_Click" />
+    </form>
+</body>
+</html>

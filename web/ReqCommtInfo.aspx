@@ -1,0 +1,47 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Analyst_ReqCommtInfo" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <igl:WebDropDown ID="ddPublic" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlSelEUser" runat="server" />
+        <asp:HyperLink ID="hlSelUser" runat="server" />
+        <telerik:RadEditor ID="htmlComment" runat="server" />
+        <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" AlternateText="imgAddFreeInputEmail" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:ImageButton ID="imgSelEUser" runat="server" AlternateText="imgSelEUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:ImageButton ID="imgSelGrp" runat="server" AlternateText="imgSelGrp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:ImageButton ID="imgSelUser" runat="server" AlternateText="imgSelUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:Label ID="lbAuthor" runat="server" />
+        <asp:Label ID="lbComment" runat="server" />
+        <asp:Label ID="lbEUserAuthor" runat="server" />
+        <asp:Label ID="lbFreeInputEmail" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbReqId" runat="server" />
+        <asp:Label ID="lbResGrp" runat="server" />
+        <asp:Label ID="lbSelEUser" runat="server" />
+        <asp:Label ID="lbSelUser" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lbUserNotification" runat="server" />
+        <telerik:RadListBox ID="rlbUserNotification" runat="server" />
+        <asp:TextBox ID="sys_eusernameH" runat="server" />
+        <asp:TextBox ID="sys_request_idH" runat="server" />
+        <asp:TextBox ID="sys_userH" runat="server" />
+        <asp:TextBox ID="sys_usergroupH" runat="server" />
+        <asp:TextBox ID="tbFreeInputEmail" runat="server" />
+        <asp:TextBox ID="textAuthor" runat="server" />
+        <asp:TextBox ID="textComments" runat="server" />
+        <asp:TextBox ID="textDate" runat="server" />
+        <asp:TextBox ID="textEUserAuthor" runat="server" />
+        <asp:TextBox ID="textReqId" runat="server" />
+        <asp:TextBox ID="textResGrp" runat="server" />
+        <asp:TextBox ID="textSubject" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,27 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SchedulingTaskInfo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Literal ID="txtArray" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:TextBox ID="textChgAllowed" runat="server" />
+        <asp:TextBox ID="sys_eusernameH" runat="server" />
+        <asp:TextBox ID="sys_asset_locationH" runat="server" />
+        <asp:TextBox ID="sys_usernameH" runat="server" />
+        <asp:TextBox ID="sys_actiontype_idH" runat="server" />
+        <asp:TextBox ID="sys_request_idH" runat="server" />
+        <asp:TextBox ID="sys_problem_idH" runat="server" />
+        <asp:TextBox ID="sys_change_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <div id="StyleArea" runat="server"></div>
+        <!-- DropDownItem item -->
+        <asp:ImageButton ID="sys_button1" runat="server" AlternateText="sys_button1" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="sys_button1_Click" />
+        <asp:ImageButton ID="sys_button2" runat="server" AlternateText="sys_button2" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="sys_button2_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,27 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="StatByReqTypeParent" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="igedit" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <!-- DataTable _dt -->
+        <igchart:UltraChart ID="chartReq" runat="server" />
+        <igl:WebDropDown ID="ddTop" runat="server" />
+        <telerik:RadGrid ID="dgResult" runat="server" />
+        <igedit:WebDatePicker ID="dpFrom" runat="server" />
+        <igedit:WebDatePicker ID="dpTo" runat="server" />
+        <asp:Label ID="lbSite" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lblReqTypeDepth" runat="server" />
+        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
+    </form>
+</body>
+</html>

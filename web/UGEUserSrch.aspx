@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UGEUserSrch" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <!-- XmlDocument xmlForm -->
+        <!-- XmlDocument xmlResSetForm -->
+        <!-- Hashtable htCols -->
+        <!-- Hashtable htColSize -->
+        <div id="StyleArea" runat="server"></div>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:PlaceHolder ID="phResSet" runat="server" />
+        <asp:TextBox ID="textColNameH" runat="server" />
+        <asp:TextBox ID="textColWidthH" runat="server" />
+        <asp:TextBox ID="textHeightH" runat="server" />
+        <asp:TextBox ID="textMoveColH" runat="server" />
+        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <asp:TextBox ID="textWidthH" runat="server" />
+    </form>
+</body>
+</html>
