@@ -93,4 +93,22 @@ public partial class EUserDA
         cmdl.Parameters.AddWithValue("@strId", strId);
         return LayUtilDA.GetDSCMD(cmdl);
     }
+
+    public static bool InsEUserADSel(string strId, string strNodeSel)
+    {
+        SqlCommand objCommand = new SqlCommand();
+        objCommand.CommandText = "INSERT INTO directoryincl (sys_ldapserver_id, sys_userou_id) VALUES (@strId, @strNodeSel)";
+        objCommand.Parameters.AddWithValue("@strId", strId);
+        objCommand.Parameters.AddWithValue("@strNodeSel", strNodeSel);
+        return LayUtilDA.RunSqlCmd(objCommand);
+    }
+
+    public static bool DelEUserADSel(string strId)
+    {
+        SqlCommand objCommand = new SqlCommand();
+        objCommand.CommandText = "DELETE FROM directoryincl WHERE sys_ldapserver_id=@strId";
+        objCommand.Parameters.AddWithValue("@strId", strId);
+        return LayUtilDA.RunSqlCmd(objCommand);
+    }
+
 }

@@ -7,8 +7,11 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
+    public enum TreeNodeExpandMode { ClientSide, ServerSide, ServerSideCallBack, WebService }
+
     public class RadTreeNodeCollection : List<RadTreeNode>
     {
+        public RadTreeNode FindNodeByText(string text) { return Find(n => n.Text == text); }
         private readonly RadTreeNode owner;
         public RadTreeNodeCollection(RadTreeNode owner) { this.owner = owner; }
         public new void Add(RadTreeNode node) { node.ParentNode = owner; base.Add(node); }
@@ -25,6 +28,9 @@ namespace Telerik.Web.UI
         public string ImageUrl { get; set; } = "";
         /// <summary>Where the node's link goes; without it the link posts back and selects the node.</summary>
         public string NavigateUrl { get; set; } = "";
+        public string Target { get; set; } = "";
+        /// <summary>ServerSide: the node's children are added by the NodeExpand event when it is expanded.</summary>
+        public TreeNodeExpandMode ExpandMode { get; set; }
         public void ExpandParentNodes() { for (RadTreeNode p = ParentNode; p != null; p = p.ParentNode) p.Expanded = true; }
         /// <summary>The data row the node was built from; not kept across post-backs.</summary>
         public object DataItem { get; set; }
@@ -68,6 +74,7 @@ namespace Telerik.Web.UI
         public RadTreeNodeCollection Nodes { get { return root.Nodes; } }
         public event EventHandler<RadTreeNodeEventArgs> NodeClick;
         public event EventHandler<RadTreeNodeDragDropEventArgs> NodeDrop;
+        public event EventHandler<RadTreeNodeEventArgs> NodeExpand;
 
         private IEnumerable<RadTreeNode> AllNodes()
         {
@@ -96,14 +103,14 @@ namespace Telerik.Web.UI
         {
             object[] c = new object[n.Nodes.Count];
             for (int i = 0; i < c.Length; i++) c[i] = Save(n.Nodes[i]);
-            return new object[] { n.Text, n.Value, n.Expanded, n.Selected, c, n.NavigateUrl };
+            return new object[] { n.Text, n.Value, n.Expanded, n.Selected, c, n.NavigateUrl, n.Target, n.ExpandMode, n.ImageUrl };
         }
         private static void Load(RadTreeNode into, object[] s)
         {
             foreach (object o in (object[])s[4])
             {
                 object[] a = (object[])o;
-                RadTreeNode n = new RadTreeNode((string)a[0], (string)a[1]) { Expanded = (bool)a[2], Selected = (bool)a[3], NavigateUrl = (string)a[5] };
+                RadTreeNode n = new RadTreeNode((string)a[0], (string)a[1]) { Expanded = (bool)a[2], Selected = (bool)a[3], NavigateUrl = (string)a[5], Target = (string)a[6], ExpandMode = (TreeNodeExpandMode)a[7], ImageUrl = (string)a[8] };
                 into.Nodes.Add(n);
                 Load(n, a);
             }
@@ -132,7 +139,23 @@ namespace Telerik.Web.UI
             foreach (RadTreeNode n in nodes)
             {
                 w.RenderBeginTag(HtmlTextWriterTag.Li);
-                w.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(n.NavigateUrl) ? Page.ClientScript.GetPostBackClientHyperlink(this, "s:" + n.Value) : n.NavigateUrl);
+                if (n.Nodes.Count == 0 && n.ExpandMode == TreeNodeExpandMode.ServerSide)
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Href, Page.ClientScript.GetPostBackClientHyperlink(this, "e:" + n.Value));
+                    w.RenderBeginTag(HtmlTextWriterTag.A);
+                    w.Write("+");
+                    w.RenderEndTag();
+                    w.Write(" ");
+                }
+                if (!string.IsNullOrEmpty(n.ImageUrl))
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Src, ResolveUrl(n.ImageUrl));
+                    w.AddAttribute(HtmlTextWriterAttribute.Alt, "");
+                    w.RenderBeginTag(HtmlTextWriterTag.Img);
+                    w.RenderEndTag();
+                }
+                w.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(n.NavigateUrl) ? Page.ClientScript.GetPostBackClientHyperlink(this, "s:" + n.Value) : ResolveUrl(n.NavigateUrl));
+                if (!string.IsNullOrEmpty(n.Target)) w.AddAttribute(HtmlTextWriterAttribute.Target, n.Target);
                 if (n.Selected) w.AddStyleAttribute(HtmlTextWriterStyle.FontWeight, "bold");
                 w.RenderBeginTag(HtmlTextWriterTag.A);
                 w.WriteEncodedText(n.Text ?? "");
@@ -143,7 +166,7 @@ namespace Telerik.Web.UI
             w.RenderEndTag();
         }
 
-        /// <summary>"s:value" selects a node; "d:source|dest" drops one node on another.</summary>
+        /// <summary>"s:value" selects a node; "e:value" expands a server-side node; "d:source|dest" drops one node on another.</summary>
         public void RaisePostBackEvent(string arg)
         {
             if (arg == null) return;
@@ -154,6 +177,13 @@ namespace Telerik.Web.UI
                 foreach (RadTreeNode o in AllNodes()) o.Selected = false;
                 n.Selected = true;
                 if (NodeClick != null) NodeClick(this, new RadTreeNodeEventArgs(n));
+            }
+            else if (arg.StartsWith("e:"))
+            {
+                RadTreeNode n = FindNodeByValue(arg.Substring(2));
+                if (n == null) return;
+                n.Expanded = true;
+                if (NodeExpand != null) NodeExpand(this, new RadTreeNodeEventArgs(n));
             }
             else if (arg.StartsWith("d:") && arg.IndexOf('|') > 0)
             {
