@@ -86,7 +86,10 @@ public class LayUtil
         Info,
         Warning,
         Error,
-        SysErrorLog
+        SysErrorLog,
+        Log,
+        Err,
+        ProInfo
     }
 
     /// <summary>

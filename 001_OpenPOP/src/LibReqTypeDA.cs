@@ -23,4 +23,10 @@ public class LibReqTypeDA
         cmd.Parameters.AddWithValue("@sys_requesttype_id", strId);
         return LayUtilDA.GetDSCMD(cmd);
     }
+
+    /// <summary>The request types flagged as incident types (sys_requesttypeincident = 1).</summary>
+    public static DataSet GetIncidentType()
+    {
+        return LayUtilDA.GetDSSQL("SELECT * FROM requesttype WHERE sys_requesttypeincident=1 ORDER BY sys_requesttype_id");
+    }
 }

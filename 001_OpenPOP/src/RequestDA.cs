@@ -3403,4 +3403,43 @@ public partial class RequestDA
 
     #endregion
     #endregion
+
+    /// <summary>
+    /// Marks a comment read by the user (one commentsviewed row per comment and user).
+    /// </summary>
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "INSERT INTO commentsviewed (sys_comment_id, sys_username) SELECT @strCommentId, @strUser WHERE NOT EXISTS (SELECT sys_comment_id FROM commentsviewed WHERE sys_comment_id=@strCommentId AND sys_username=@strUser)";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return LayUtilDA.RunSqlCmd(cmdSQL);
+    }
+
+    /// <summary>
+    /// The audit rows of a request, newest first; a field name keeps only the changes of that field.
+    /// </summary>
+    public static DataSet GetReqHistory(string strReqId, string strField)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM auditrequest WHERE sys_request_id=@strReqId" + (strField != "" ? " AND sys_changedfield=@strField" : "") + " ORDER BY sys_Timestamp DESC, sys_auditrequest_id DESC";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        if (strField != "")
+            cmdSQL.Parameters.AddWithValue("@strField", strField);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
+
+    /// <summary>The request type's row (the request-type library's own read).</summary>
+    public static DataSet GetReqTypeById(string strReqTypeId)
+    {
+        return LibReqTypeDA.GetReqTypeInfo(strReqTypeId);
+    }
+
+    /// <summary>Every request type with its parent.</summary>
+    public static DataSet GetReqTypeList()
+    {
+        return LibReqTypeDA.GetReqTypeInfo("");
+    }
 }

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using AdminDAClassLibrary;
 
 public partial class Admin_UtlPurge : System.Web.UI.Page
 {
@@ -236,9 +235,9 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
         {
             if (radioReqBef.Checked)
             {
-                // The .Value.Value dereference relies on CheckData having rejected a null date.
-                DataSet dsReq = SysUtlDA.GetReqBefDate(dateDelReqBef.Value.Value);
-                DataSet dsReqWithOutLink = SysUtlDA.GetReqBefDateWithoutLink(dateDelReqBef.Value.Value);
+                // The cast of the date's Value relies on CheckData having rejected a null date.
+                DataSet dsReq = SysUtlDA.GetReqBefDate(((DateTime)dateDelReqBef.Value));
+                DataSet dsReqWithOutLink = SysUtlDA.GetReqBefDateWithoutLink(((DateTime)dateDelReqBef.Value));
 
                 // A count mismatch means some selected requests have links. For example, 10
                 // matches with 7 unlinked produces "3 of 10 ... are linked". Offering both "Purge
@@ -317,8 +316,8 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 if (radioProblemBef.Checked)
                 {
-                    DataSet dsProblem = SysUtlDA.GetProblemBefDate(dateDelProblemBef.Value.Value);
-                    DataSet dsProblemWithOutLink = SysUtlDA.GetProblemBefDateWithoutLink(dateDelProblemBef.Value.Value);
+                    DataSet dsProblem = SysUtlDA.GetProblemBefDate(((DateTime)dateDelProblemBef.Value));
+                    DataSet dsProblemWithOutLink = SysUtlDA.GetProblemBefDateWithoutLink(((DateTime)dateDelProblemBef.Value));
 
                     if (dsProblem.Tables[0].Rows.Count != dsProblemWithOutLink.Tables[0].Rows.Count)
                     {                        
@@ -382,8 +381,8 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 if (radioChgBef.Checked)
                 {
-                    DataSet dsChg = SysUtlDA.GetChgBefDate(dateDelChgBef.Value.Value);
-                    DataSet dsChgWithtOutLink = SysUtlDA.GetChgBefDateWithoutLink(dateDelChgBef.Value.Value);
+                    DataSet dsChg = SysUtlDA.GetChgBefDate(((DateTime)dateDelChgBef.Value));
+                    DataSet dsChgWithtOutLink = SysUtlDA.GetChgBefDateWithoutLink(((DateTime)dateDelChgBef.Value));
 
                     if (dsChg.Tables[0].Rows.Count != dsChgWithtOutLink.Tables[0].Rows.Count)
                     {                        
@@ -449,7 +448,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 // When the date option is not checked, all completed actions are purged regardless
                 // of date.
-                SysUtlDA.DelActionBef(dateActionBef.Value.Value);
+                SysUtlDA.DelActionBef(((DateTime)dateActionBef.Value));
             }
             else
             {
@@ -513,7 +512,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             if (radioReqBef.Checked)
             {
                 // Depends on the date control still holding its value on this postback.
-                DataSet dsReq = SysUtlDA.GetReqBefDate(dateDelReqBef.Value.Value);
+                DataSet dsReq = SysUtlDA.GetReqBefDate(((DateTime)dateDelReqBef.Value));
 
                 foreach (DataRow dr in dsReq.Tables[0].Rows)
                 {
@@ -543,7 +542,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 if (radioProblemBef.Checked)
                 {
-                    DataSet dsProblem = SysUtlDA.GetProblemBefDate(dateDelProblemBef.Value.Value);
+                    DataSet dsProblem = SysUtlDA.GetProblemBefDate(((DateTime)dateDelProblemBef.Value));
 
                     foreach (DataRow dr in dsProblem.Tables[0].Rows)
                     {
@@ -570,7 +569,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 if (radioChgBef.Checked)
                 {
-                    DataSet dsChg = SysUtlDA.GetChgBefDate(dateDelChgBef.Value.Value);
+                    DataSet dsChg = SysUtlDA.GetChgBefDate(((DateTime)dateDelChgBef.Value));
 
                     foreach (DataRow dr in dsChg.Tables[0].Rows)
                     {
@@ -609,7 +608,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
         {
             if (radioReqBef.Checked)
             {
-                DataSet dsReq = SysUtlDA.GetReqBefDateWithoutLink(dateDelReqBef.Value.Value);
+                DataSet dsReq = SysUtlDA.GetReqBefDateWithoutLink(((DateTime)dateDelReqBef.Value));
 
                 foreach (DataRow dr in dsReq.Tables[0].Rows)
                 {
@@ -634,7 +633,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 if (radioProblemBef.Checked)
                 {
-                    DataSet dsProblem = SysUtlDA.GetProblemBefDateWithoutLink(dateDelProblemBef.Value.Value);
+                    DataSet dsProblem = SysUtlDA.GetProblemBefDateWithoutLink(((DateTime)dateDelProblemBef.Value));
 
                     foreach (DataRow dr in dsProblem.Tables[0].Rows)
                     {
@@ -655,7 +654,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
             {
                 if (radioChgBef.Checked)
                 {
-                    DataSet dsChg = SysUtlDA.GetChgBefDateWithoutLink(dateDelChgBef.Value.Value);
+                    DataSet dsChg = SysUtlDA.GetChgBefDateWithoutLink(((DateTime)dateDelChgBef.Value));
 
                     foreach (DataRow dr in dsChg.Tables[0].Rows)
                     {

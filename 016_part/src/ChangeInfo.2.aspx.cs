@@ -14,6 +14,7 @@ using Infragistics.Web.UI.ListControls;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Infragistics.Web.UI;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class ChangeInfo : System.Web.UI.Page
 {

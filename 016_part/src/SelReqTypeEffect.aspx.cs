@@ -12,7 +12,6 @@ using Infragistics.WebUI.Shared;
 using Infragistics.WebUI.UltraWebGrid;
 using Infragistics.WebUI.UltraWebToolbar;
 using Infragistics.WebUI.WebSchedule;
-using Infragistics.WebUI.WebResizable;
 using Infragistics.WebUI.WebSpellChecker;
 using Infragistics.WebUI.WebDataInput;
 using System.Data.SqlClient;

@@ -29,12 +29,12 @@ public class EUserSetting : System.Web.UI.Page, System.Web.SessionState.IRequire
     protected CheckBox chkReqAccess;
     protected Label Label1;
     protected WebDropDown ddCopyTo;
-    protected ImageButton btnCopyPre;
+    protected System.Web.UI.WebControls.ImageButton btnCopyPre;
     protected Infragistics.Web.UI.LayoutControls.WebTab wtSetting;
     protected HyperLink hlBack;
-    protected ImageButton imgSave;
+    protected System.Web.UI.WebControls.ImageButton imgSave;
     protected Label lbCopyMSG;
-    protected ImageButton btnCopy;
+    protected System.Web.UI.WebControls.ImageButton btnCopy;
     protected Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogCopyConfirm;
     protected Label lbMsg;
     protected Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogMsg;

@@ -9,8 +9,6 @@ using Infragistics.WebUI.WebSchedule;
 using Infragistics.WebUI.UltraWebChart;
 using Telerik.Web.UI;
 using Infragistics.WebUI.WebDataInput;
-using Infragistics.WebUI.WebResizingExtender;
-using Infragistics.WebUI.WebScheduleDataProvider;
 
 public partial class Admin_FormDesignerSave : System.Web.UI.Page 
 {

@@ -16,8 +16,6 @@ using Infragistics.WebUI.WebDataInput.DataFilter;
 using Infragistics.WebUI.UltraWebToolbar;
 using Infragistics.WebUI.UltraWebChart;
 using Infragistics.WebUI.UltraWebTab;
-using Infragistics.WebUI.UltraWebTree;
-using Infragistics.WebUI.UltraWebListbar;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI.NavigationControls;
 using Infragistics.Web.UI.LayoutControls;

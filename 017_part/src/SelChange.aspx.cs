@@ -13,8 +13,6 @@ using Infragistics.WebUI.WebDataInput.DataFilter;
 using Infragistics.WebUI.UltraWebToolbar;
 using Infragistics.WebUI.UltraWebChart;
 using Infragistics.WebUI.UltraWebTab;
-using Infragistics.WebUI.UltraWebTree;
-using Infragistics.WebUI.UltraWebListbar;
 using Infragistics.Web.UI.GridControls;
 
 public partial class SelChange : System.Web.UI.Page

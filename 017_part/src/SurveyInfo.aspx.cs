@@ -15,6 +15,7 @@ using Infragistics.Web.UI.LayoutControls;
 using System.Collections.Generic;
 using System.Xml;
 using Independentsoft.Webdav.Exchange;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 public partial class Analyst_SurveyInfo : System.Web.UI.Page
 {
     private List<SusPeriod> listSus;

@@ -13,6 +13,7 @@ using System.Net;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.ListControls;
 using Microsoft.Win32;
+using Independentsoft.Webdav;
 using Independentsoft.Webdav.Exchange;
 using Independentsoft.Webdav.Exchange.Properties;
 

@@ -15,7 +15,6 @@ using Microsoft.Exchange.WebServices.Data;
 using System.Net.Mail;
 using System.Net.Security;
 
-using ActiveUp.Net.Mail;
 using System.Data.SqlClient;
 
 using System.Security.Cryptography;

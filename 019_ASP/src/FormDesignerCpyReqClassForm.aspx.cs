@@ -117,7 +117,7 @@ public partial class FormDesignerCpyReqClassForm : System.Web.UI.Page
             // The grid rows come from the data source bound in UpdateList, so each row's DataItem
             // is a DataRowView carrying sys_requestclass_id; the class id plus column type keeps
             // checkbox IDs unique across the three columns.
-            string strClass = ((DataRowView)((TemplateContainer)container).DataItem)["sys_requestclass_id"].ToString();
+            string strClass = ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_requestclass_id"].ToString();
             CheckBox chk = new CheckBox();
             chk.Checked = false;
             chk.ID = strClass + strType;

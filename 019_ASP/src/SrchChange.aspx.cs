@@ -14,6 +14,7 @@ using Telerik.Web.UI;
 using System.Text;
 using System.Web;
 using System.Web.SessionState;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class SrchChange : System.Web.UI.Page, IRequiresSessionState {
     /// <summary>

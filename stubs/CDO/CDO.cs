@@ -44,7 +44,13 @@ namespace CDO
 {
     public enum cdoSendUsing { cdoSendUsingPickup = 1, cdoSendUsingPort = 2 }
 
-    public class Configuration
+    /// <summary>The configuration interface the callers declare (CDO.IConfiguration).</summary>
+    public interface IConfiguration
+    {
+        ADODB.Fields Fields { get; }
+    }
+
+    public class Configuration : IConfiguration
     {
         public ADODB.Fields Fields { get; } = new ADODB.Fields();
     }
@@ -193,6 +199,9 @@ namespace CDO
             }
         }
     }
+
+    /// <summary>The creatable coclass of Message (new CDO.MessageClass()).</summary>
+    public class MessageClass : Message { }
 
     public interface IMessages
     {

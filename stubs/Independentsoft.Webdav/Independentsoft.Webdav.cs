@@ -43,7 +43,7 @@ namespace Independentsoft.Webdav.Exchange.Properties
 
 namespace Independentsoft.Webdav.Exchange.Sql
 {
-    public enum Operator { Eq, IsEqualTo }
+    public enum Operator { Eq, IsEqualTo, Equal }
     public class Select { public Select(PropertyName[] properties) { Properties = properties; } public PropertyName[] Properties { get; } }
     public class From { public From(string folderUrl) { FolderUrl = folderUrl; } public string FolderUrl { get; } }
     public class Condition
@@ -139,6 +139,7 @@ namespace Independentsoft.Webdav.Exchange
     }
 
     public class SearchResultRecord { public string Address { get; set; } }
+    public class Record : SearchResultRecord { }
 
     public class SearchResult : MultiStatus
     {
@@ -146,11 +147,11 @@ namespace Independentsoft.Webdav.Exchange
         public SearchResult(MultiStatus multiStatus, PropertyName[] properties)
         {
             Response = multiStatus.Response;
-            var list = new List<SearchResultRecord>();
-            foreach (var r in multiStatus.Response) list.Add(new SearchResultRecord { Address = r.HRef });
+            var list = new List<Record>();
+            foreach (var r in multiStatus.Response) list.Add(new Record { Address = r.HRef });
             Record = list.ToArray();
         }
-        public SearchResultRecord[] Record { get; private set; } = new SearchResultRecord[0];
+        public Record[] Record { get; private set; } = new Record[0];
     }
 
     public class Resource

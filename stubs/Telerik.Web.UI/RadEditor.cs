@@ -51,6 +51,13 @@ namespace Telerik.Web.UI
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
         public string OnClientModeChange { get; set; } = "";
+        public string OnClientCommandExecuting { get; set; } = "";
+
+        /// <summary>The content as plain text: tags removed, entities decoded.</summary>
+        public string Text
+        {
+            get { return HttpUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(Content, "<[^>]*>", "")); }
+        }
         public EditorStripFormattingOptions StripFormattingOptions { get; set; }
         public EditorFilters ContentFilters { get; set; } = EditorFilters.DefaultFilters;
         public List<EditorModule> Modules { get; } = new List<EditorModule>();

@@ -17,7 +17,6 @@ namespace ASP {
     using Infragistics.Web.UI.LayoutControls;
     using Infragistics.Web.UI.NavigationControls;
     using Infragistics.Web.UI.EditorControls;
-    using IGWebUltraChart = Infragistics.Web.UI.DataVisualization;
     
     
     /// <summary>

@@ -22,7 +22,7 @@ namespace Infragistics.Web.UI
 
 	public enum ContentOverflow { Auto = 0, Hidden = 1, Scroll = 2, Visible = 3 }
 
-	public enum SlideDirection { Automatic = 0, Down = 1, Up = 2, Left = 3, Right = 4, BottomRight = 5 }
+	public enum SlideDirection { Automatic = 0, Auto = 0, Down = 1, Up = 2, Left = 3, Right = 4, BottomRight = 5 }
 
 	/// <summary>
 	/// Naming container into which a template is instantiated; carries the object (data item) it stands for.

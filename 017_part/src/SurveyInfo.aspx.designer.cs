@@ -1,0 +1,8 @@
+public partial class Analyst_SurveyInfo
+{
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl StyleArea;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogMsg;
+    protected global::System.Web.UI.WebControls.Label lbMsg;
+    protected global::System.Web.UI.WebControls.PlaceHolder phCtrls;
+    protected global::System.Web.UI.WebControls.Literal txtArray;
+}

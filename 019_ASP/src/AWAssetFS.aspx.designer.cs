@@ -1,0 +1,6 @@
+public partial class AWAssetFS
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+}

@@ -1,0 +1,11 @@
+public partial class ChangeCost
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogHidden;
+    protected global::System.Web.UI.WebControls.HyperLink hlCostAdd;
+    protected global::System.Web.UI.WebControls.Label lbCostTotal;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+    protected global::System.Web.UI.WebControls.TextBox textIDH;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}

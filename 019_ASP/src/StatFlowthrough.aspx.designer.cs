@@ -1,0 +1,9 @@
+public partial class StatFlowthrough
+{
+    protected global::Infragistics.Web.UI.ListControls.WebDropDown ddAnalysis;
+    protected global::Telerik.Web.UI.RadGrid dgResult;
+    protected global::Infragistics.Web.UI.EditorControls.WebDatePicker dpFrom;
+    protected global::Infragistics.Web.UI.EditorControls.WebDatePicker dpTo;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}

@@ -1,0 +1,10 @@
+public partial class SysBRList
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogHidden;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.HyperLink hlBRAdd;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+    protected global::System.Web.UI.WebControls.TextBox textIDH;
+}
