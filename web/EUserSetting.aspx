@@ -1,0 +1,38 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserSetting" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <igg:WebDataGrid ID="dgReqClass" runat="server" AutoGenerateColumns="true" />
+        <asp:Label ID="lbPrompt" runat="server" />
+        <asp:CheckBox ID="chkSiteReq" runat="server" />
+        <asp:CheckBox ID="chkDeptReq" runat="server" />
+        <asp:CheckBox ID="chkComReq" runat="server" />
+        <asp:CheckBox ID="chkAllReq" runat="server" />
+        <asp:CheckBox ID="chkrestrictAddChg" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:CheckBox ID="chkReqClass" runat="server" />
+        <asp:CheckBox ID="chkReqAccess" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <igl:WebDropDown ID="ddCopyTo" runat="server" />
+        <asp:ImageButton ID="btnCopyPre" runat="server" ImageUrl="Application_Images/16x16/btnCopyPre.png" AlternateText="btnCopyPre" />
+        <ig:WebTab ID="wtSetting" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:Label ID="lbCopyMSG" runat="server" />
+        <asp:ImageButton ID="btnCopy" runat="server" ImageUrl="Application_Images/16x16/btnCopy.png" AlternateText="btnCopy" OnClick="btnCopy_Click" />
+        <ig:WebDialogWindow ID="dialogCopyConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+    </form>
+</body>
+</html>

@@ -1,0 +1,51 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ReportScheduling" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:CheckBox ID="chkCsv" runat="server" />
+        <asp:CheckBox ID="chkFri" runat="server" />
+        <asp:CheckBox ID="chkMon" runat="server" />
+        <asp:CheckBox ID="chkPdf" runat="server" />
+        <asp:CheckBox ID="chkSat" runat="server" />
+        <asp:CheckBox ID="chkSun" runat="server" />
+        <asp:CheckBox ID="chkThu" runat="server" />
+        <asp:CheckBox ID="chkTue" runat="server" />
+        <asp:CheckBox ID="chkWed" runat="server" />
+        <ige:WebDatePicker ID="dateFrom" runat="server" />
+        <igl:WebDropDown ID="ddReportList" runat="server" OnValueChanged="ddReportList_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="true" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSchedule" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogScheduleName" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ige:WebNumericEditor ID="nDaily" runat="server" />
+        <ige:WebNumericEditor ID="nMonthly" runat="server" />
+        <ige:WebNumericEditor ID="nWeekly" runat="server" />
+        <asp:RadioButton ID="radioDaily" runat="server" />
+        <asp:RadioButton ID="radioMonthly" runat="server" />
+        <asp:RadioButton ID="radioWeekly" runat="server" />
+        <asp:TextBox ID="textIDH" runat="server" />
+        <asp:TextBox ID="textName" runat="server" />
+        <asp:TextBox ID="textOPH" runat="server" />
+        <ige:WebDateTimeEditor ID="timeDaily" runat="server" />
+        <ige:WebDateTimeEditor ID="timeMonthly" runat="server" />
+        <ige:WebDateTimeEditor ID="timeWeekly" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnUpdName" runat="server" ImageUrl="Application_Images/16x16/btnUpdName.png" AlternateText="btnUpdName" OnClick="btnUpdName_Click" />
+        <asp:LinkButton ID="btnEditPre" runat="server" Text="btnEditPre" OnClick="btnEditPre_Click" />
+        <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="imgSaveSchedule" OnClick="imgSaveSchedule_Click" />
+    </form>
+</body>
+</html>

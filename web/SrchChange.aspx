@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SrchChange" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <asp:TextBox ID="sys_assignedtocabgroupH" runat="server" />
+        <asp:TextBox ID="sys_change_requesttypeH" runat="server" />
+        <asp:TextBox ID="sys_requestedbyH" runat="server" />
+        <asp:Literal ID="txtArray" runat="server" />
+    </form>
+</body>
+</html>

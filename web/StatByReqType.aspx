@@ -1,0 +1,29 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="StatByReqType" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <igchart:UltraChart ID="chartReq" runat="server" />
+        <igl:WebDropDown ID="ddTop" runat="server" />
+        <telerik:RadGrid ID="dgResult" runat="server" />
+        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        <ige:WebDatePicker ID="dpTo" runat="server" />
+        <asp:Label ID="lbReqType" runat="server" />
+        <asp:Label ID="lbSite" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="tbReqType" runat="server" />
+        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/16x16/imgRun.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+    </form>
+</body>
+</html>

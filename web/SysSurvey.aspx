@@ -1,0 +1,28 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SysSurvey" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <igl:WebDropDown ID="ddEnableEUserSurvey" runat="server" />
+        <igl:WebDropDown ID="ddRateIncrement" runat="server" />
+        <igl:WebDropDown ID="ddRateIncrementOutof" runat="server" />
+        <igl:WebDropDown ID="ddSampleIntvl" runat="server" />
+        <igl:WebDropDown ID="ddShowImComSurveyWH" runat="server" />
+        <asp:Label ID="lbEnableEUserSurvey" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbSampleIntvl" runat="server" />
+        <asp:Label ID="lbShowImComSurveyWH" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" OnClick="imgBack_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,50 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_UGAnalyst" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/16x16/btnClose.png" AlternateText="btnClose" OnClick="btnClose_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnRmvDel" runat="server" ImageUrl="Application_Images/16x16/btnRmvDel.png" AlternateText="btnRmvDel" OnClick="btnRmvDel_Click" />
+        <igl:WebDropDown ID="ddAnalyst" runat="server" OnValueChanged="ddAnalyst_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dgReqClass" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dgSiteList" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dgSiteListWithoutCom" runat="server" AutoGenerateColumns="true" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogRequestTypes" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelReqClass" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelSite" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSetPass" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:HyperLink ID="hlAdd" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:Label ID="lbDelMSG1" runat="server" />
+        <asp:Label ID="lbLicMsg" runat="server" />
+        <asp:Label ID="lbPassMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lblHedMsg" runat="server" />
+        <asp:Label ID="lblMvmsg" runat="server" />
+        <asp:RadioButton ID="rbnAnalassign" runat="server" />
+        <asp:RadioButton ID="rbnPruge" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <asp:TextBox ID="textPass" runat="server" />
+        <asp:TextBox ID="textRePass" runat="server" />
+        <ignav:WebDataTree ID="treeRequestTypes" runat="server" />
+        <asp:ImageButton ID="btnEditSkillsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSkillsPre.png" AlternateText="btnEditSkillsPre" OnClick="btnEditSkillsPre_Clicked" />
+        <asp:ImageButton ID="btnUpdateReqTypes" runat="server" ImageUrl="Application_Images/16x16/btnUpdateReqTypes.png" AlternateText="btnUpdateReqTypes" OnClick="btnUpdateReqTypes_Click" />
+        <asp:ImageButton ID="btnEditReqClassPre" runat="server" ImageUrl="Application_Images/16x16/btnEditReqClassPre.png" AlternateText="btnEditReqClassPre" OnClick="btnEditReqClassPre_Clicked" />
+        <asp:ImageButton ID="btnEditSitePre" runat="server" ImageUrl="Application_Images/16x16/btnEditSitePre.png" AlternateText="btnEditSitePre" OnClick="btnEditSitePre_Clicked" />
+        <asp:ImageButton ID="btnEditSettingsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSettingsPre.png" AlternateText="btnEditSettingsPre" OnClick="btnEditSettingsPre_Clicked" />
+        <asp:ImageButton ID="btnSavePass" runat="server" ImageUrl="Application_Images/16x16/btnSavePass.png" AlternateText="btnSavePass" OnClick="btnSavePass_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,49 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_UtlPurge" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ige:WebDatePicker ID="dateActionBef" runat="server" />
+        <ige:WebDatePicker ID="dateDelChgBef" runat="server" />
+        <ige:WebDatePicker ID="dateDelProblemBef" runat="server" />
+        <ige:WebDatePicker ID="dateDelReqBef" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <asp:ImageButton ID="imgPurgUnLink" runat="server" ImageUrl="Application_Images/16x16/imgPurgUnLink.png" AlternateText="imgPurgUnLink" OnClick="imgPurgUnLink_Click" />
+        <asp:ImageButton ID="imgPurgeAll" runat="server" ImageUrl="Application_Images/16x16/imgPurgeAll.png" AlternateText="imgPurgeAll" OnClick="imgPurgeAll_Click" />
+        <asp:Label ID="lbActionBef" runat="server" />
+        <asp:Label ID="lbDelCloseReqBef" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbReqSpecific" runat="server" />
+        <asp:Label ID="lbWMsg" runat="server" />
+        <asp:PlaceHolder ID="phProChg" runat="server" />
+        <asp:RadioButton ID="radioAction" runat="server" />
+        <asp:RadioButton ID="radioActionBef" runat="server" />
+        <asp:RadioButton ID="radioChg" runat="server" />
+        <asp:RadioButton ID="radioChgAllClosed" runat="server" />
+        <asp:RadioButton ID="radioChgBef" runat="server" />
+        <asp:RadioButton ID="radioChgSpeific" runat="server" />
+        <asp:RadioButton ID="radioEUser" runat="server" />
+        <asp:RadioButton ID="radioProblem" runat="server" />
+        <asp:RadioButton ID="radioProblemAllClosed" runat="server" />
+        <asp:RadioButton ID="radioProblemBef" runat="server" />
+        <asp:RadioButton ID="radioProblemSpeific" runat="server" />
+        <asp:RadioButton ID="radioReq" runat="server" />
+        <asp:RadioButton ID="radioReqAllClosed" runat="server" />
+        <asp:RadioButton ID="radioReqBef" runat="server" />
+        <asp:RadioButton ID="radioReqSpeific" runat="server" />
+        <asp:RadioButton ID="radioSolution" runat="server" />
+        <asp:TextBox ID="textChgSpecific" runat="server" />
+        <asp:TextBox ID="textProblemSpecific" runat="server" />
+        <asp:TextBox ID="textReqSpecific" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+    </form>
+</body>
+</html>
