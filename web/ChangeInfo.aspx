@@ -11,6 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <div id="StyleArea" runat="server"></div>
         <asp:Literal ID="txtArray" runat="server" />
         <asp:HiddenField ID="hdnSomeField" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />

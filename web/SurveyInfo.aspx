@@ -11,6 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <div id="StyleArea" runat="server"></div>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />

@@ -25,7 +25,7 @@
         <asp:HyperLink ID="hlSelValue" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lblHours" runat="server" />
-        <asp:RadioButton ID="radioAnd" runat="server" />
+        <asp:RadioButton ID="radioAnd" runat="server" GroupName="logic" Text="AND" />
         <asp:TextBox ID="textActionValue" runat="server" />
         <asp:TextBox ID="textActionValueH" runat="server" />
         <asp:TextBox ID="textDesc" runat="server" />
@@ -36,7 +36,7 @@
         <asp:TextBox ID="textValueH" runat="server" />
         <igl:WebDropDown ID="ddlDateRngType" runat="server" OnValueChanged="ddlDateRngType_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igl:WebDropDown ID="ddlDateRngVal" runat="server" />
-        <asp:RadioButton ID="radioOr" runat="server" />
+        <asp:RadioButton ID="radioOr" runat="server" GroupName="logic" Text="OR" />
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
         <asp:ImageButton ID="imgAddSel" runat="server" ImageUrl="Application_Images/16x16/imgAddSel.png" AlternateText="imgAddSel" OnClick="imgAddSel_Click" />
         <asp:ImageButton ID="imgAddAction" runat="server" ImageUrl="Application_Images/16x16/imgAddAction.png" AlternateText="imgAddAction" OnClick="imgAddAction_Click" />

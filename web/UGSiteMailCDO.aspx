@@ -11,6 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <div id="StyleAreaPage" runat="server"></div>
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
