@@ -672,6 +672,7 @@ CREATE TABLE [priority] (
     [sys_priority_id] nvarchar(255) NOT NULL PRIMARY KEY,
     [sys_priority_order] int,
     [sys_prioritysla] nvarchar(255),
+    [usr_ResolutionWithinServiceLevel] nvarchar(255),
     [sys_respondhours] float,
     [sys_resolvehours] float,
     [sys_escalate1hours] float,

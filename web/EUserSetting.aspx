@@ -12,7 +12,9 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <igg:WebDataGrid ID="dgReqClass" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dgReqClass" runat="server" AutoGenerateColumns="false">
+            <Columns><igg:BoundDataField Key="sys_requestclass_id" DataFieldName="sys_requestclass_id"><Header Text="Class" /></igg:BoundDataField></Columns>
+        </igg:WebDataGrid>
         <asp:Label ID="lbPrompt" runat="server" />
         <asp:CheckBox ID="chkSiteReq" runat="server" />
         <asp:CheckBox ID="chkDeptReq" runat="server" />
@@ -25,7 +27,7 @@
         <asp:Label ID="Label1" runat="server" />
         <igl:WebDropDown ID="ddCopyTo" runat="server" />
         <asp:ImageButton ID="btnCopyPre" runat="server" ImageUrl="Application_Images/16x16/btnCopyPre.png" AlternateText="btnCopyPre" />
-        <ig:WebTab ID="wtSetting" runat="server" />
+        <ig:WebTab ID="wtSetting" runat="server"><Tabs><ig:ContentTabItem Text="Class"></ig:ContentTabItem></Tabs></ig:WebTab>
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
         <asp:Label ID="lbCopyMSG" runat="server" />

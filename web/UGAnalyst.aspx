@@ -15,10 +15,35 @@
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
         <asp:ImageButton ID="btnRmvDel" runat="server" ImageUrl="Application_Images/16x16/btnRmvDel.png" AlternateText="btnRmvDel" OnClick="btnRmvDel_Click" />
         <igl:WebDropDown ID="ddAnalyst" runat="server" OnValueChanged="ddAnalyst_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgReqClass" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgSiteList" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgSiteListWithoutCom" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_username">
+            <Columns>
+                <igg:TemplateDataField Key="sys_username">
+                    <Header Text="Name" />
+                    <ItemTemplate><a href="<%# GetUserUrl(Eval("sys_username")) %>"><%# HttpUtility.HtmlEncode(Eval("sys_username")) %></a></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:BoundDataField Key="sys_forename" DataFieldName="sys_forename"><Header Text="Forename" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_requestclassrestrict" DataFieldName="sys_requestclassrestrict"><Header Text="Class" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_surname" DataFieldName="sys_surname"><Header Text="Surname" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_reqaccesssite" DataFieldName="sys_reqaccesssite"><Header Text="Site" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_usergroup" DataFieldName="sys_usergroup"><Header Text="Role" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="#" onclick="document.getElementById('<%# textNameH.ClientID %>').value='<%# Eval("sys_username") %>';document.getElementById('<%# btnDel.ClientID %>').click();return false;">Delete</a></ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgReqClass" runat="server" AutoGenerateColumns="false">
+            <Columns><igg:BoundDataField Key="sys_requestclass_id" DataFieldName="sys_requestclass_id"><Header Text="Class" /></igg:BoundDataField></Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgSiteList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField Key="sys_company_id" DataFieldName="sys_company_id"><Header Text="Company" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_siteid" DataFieldName="sys_siteid"><Header Text="Site" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgSiteListWithoutCom" runat="server" AutoGenerateColumns="false">
+            <Columns><igg:BoundDataField Key="sys_siteid" DataFieldName="sys_siteid"><Header Text="Site" /></igg:BoundDataField></Columns>
+        </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogRequestTypes" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
@@ -33,8 +58,8 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lblHedMsg" runat="server" />
         <asp:Label ID="lblMvmsg" runat="server" />
-        <asp:RadioButton ID="rbnAnalassign" runat="server" />
-        <asp:RadioButton ID="rbnPruge" runat="server" />
+        <asp:RadioButton ID="rbnAnalassign" runat="server" GroupName="del" AutoPostBack="true" OnCheckedChanged="checked_analystchange" />
+        <asp:RadioButton ID="rbnPruge" runat="server" GroupName="del" AutoPostBack="true" OnCheckedChanged="checked_pruge" />
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:TextBox ID="textPass" runat="server" />
         <asp:TextBox ID="textRePass" runat="server" />
