@@ -1011,6 +1011,7 @@ CREATE TABLE [change] (
     [sys_assignedtoanalgroup] nvarchar(255),
     [sys_assignedtocabgroup] nvarchar(255),
     [sys_change_id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [sys_chk_changedate] datetime,
     [sys_change_requesttype] nvarchar(255),
     [sys_change_status] int,
     [sys_change_summary] nvarchar(255),
