@@ -24,22 +24,22 @@
         <asp:Label ID="lbReqSpecific" runat="server" />
         <asp:Label ID="lbWMsg" runat="server" />
         <asp:PlaceHolder ID="phProChg" runat="server" />
-        <asp:RadioButton ID="radioAction" runat="server" />
-        <asp:RadioButton ID="radioActionBef" runat="server" />
-        <asp:RadioButton ID="radioChg" runat="server" />
-        <asp:RadioButton ID="radioChgAllClosed" runat="server" />
-        <asp:RadioButton ID="radioChgBef" runat="server" />
-        <asp:RadioButton ID="radioChgSpeific" runat="server" />
-        <asp:RadioButton ID="radioEUser" runat="server" />
-        <asp:RadioButton ID="radioProblem" runat="server" />
-        <asp:RadioButton ID="radioProblemAllClosed" runat="server" />
-        <asp:RadioButton ID="radioProblemBef" runat="server" />
-        <asp:RadioButton ID="radioProblemSpeific" runat="server" />
-        <asp:RadioButton ID="radioReq" runat="server" />
-        <asp:RadioButton ID="radioReqAllClosed" runat="server" />
-        <asp:RadioButton ID="radioReqBef" runat="server" />
-        <asp:RadioButton ID="radioReqSpeific" runat="server" />
-        <asp:RadioButton ID="radioSolution" runat="server" />
+        <asp:RadioButton ID="radioAction" runat="server" GroupName="purge" />
+        <asp:RadioButton ID="radioActionBef" runat="server" GroupName="actionopt" />
+        <asp:RadioButton ID="radioChg" runat="server" GroupName="purge" />
+        <asp:RadioButton ID="radioChgAllClosed" runat="server" GroupName="chgopt" />
+        <asp:RadioButton ID="radioChgBef" runat="server" GroupName="chgopt" />
+        <asp:RadioButton ID="radioChgSpeific" runat="server" GroupName="chgopt" />
+        <asp:RadioButton ID="radioEUser" runat="server" GroupName="purge" />
+        <asp:RadioButton ID="radioProblem" runat="server" GroupName="purge" />
+        <asp:RadioButton ID="radioProblemAllClosed" runat="server" GroupName="problemopt" />
+        <asp:RadioButton ID="radioProblemBef" runat="server" GroupName="problemopt" />
+        <asp:RadioButton ID="radioProblemSpeific" runat="server" GroupName="problemopt" />
+        <asp:RadioButton ID="radioReq" runat="server" GroupName="purge" />
+        <asp:RadioButton ID="radioReqAllClosed" runat="server" GroupName="reqopt" />
+        <asp:RadioButton ID="radioReqBef" runat="server" GroupName="reqopt" />
+        <asp:RadioButton ID="radioReqSpeific" runat="server" GroupName="reqopt" />
+        <asp:RadioButton ID="radioSolution" runat="server" GroupName="purge" />
         <asp:TextBox ID="textChgSpecific" runat="server" />
         <asp:TextBox ID="textProblemSpecific" runat="server" />
         <asp:TextBox ID="textReqSpecific" runat="server" />

@@ -1,0 +1,131 @@
+// The pages of parts 016-019 through the running site (./run.sh test starts it): a change is saved and
+// shown again, business rules are listed, linked and deleted, costs and request history are listed,
+// the analyst list links each analyst, a statistics page draws its chart, and the utilities refuse
+// what they cannot run.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages16Tests
+    {
+        public Pages16Tests() { Database.Use(); }
+
+        private static object Scalar(string sql, params SqlParameter[] parameters)
+        {
+            return Database.Scalar(DataCommon.ConnectionString, sql, parameters);
+        }
+
+        private static Dictionary<string, string> Values(params string[] pairs)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        [Fact]
+        public void ChangeIsSavedAndShownOnReload()
+        {
+            string summary = "Change " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeInfo.aspx?sys_change_id=");
+            c.Post(Values("textsys_field1", summary, "textsys_field2", "Move the mail server"), "imgbtnsys_button1");
+            object id = Scalar("SELECT sys_change_id FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary));
+            Assert.NotNull(id);
+
+            c.Get("ChangeInfo.aspx?sys_change_id=" + id);
+            c.Post(Values("textsys_field1", summary + " edited"), "imgbtnsys_button1");
+            c.Get("ChangeInfo.aspx?sys_change_id=" + id);
+            Assert.Contains(summary + " edited", c.Html);
+        }
+
+        [Fact]
+        public void BusinessRuleIsListedLinkedAndDeleted()
+        {
+            string name = "Rule " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysBRList.aspx?sys_businessrule_type=r");
+            c.Get(SiteClient.Link(c.Html, "SysBRInfo.aspx?sys_businessrule_id=&"));
+            c.Post(Values("textName", name, "textDesc", "set by the test"), "imgSave");
+            Assert.EndsWith("SysBRList.aspx", c.Final.AbsolutePath);
+            Assert.Contains(name, c.Html);
+
+            string id = Scalar("SELECT sys_businessrule_id FROM businessrule WHERE sys_businessrule_name=@n", new SqlParameter("@n", name)).ToString();
+            string list = c.Html;
+            c.Get(SiteClient.Link(list, "SysBRInfo.aspx?sys_businessrule_id=" + id + "&"));
+            Assert.Contains(name, c.Html);
+
+            c.Get("SysBRList.aspx?sys_businessrule_type=r");
+            c.Post(Values("textIDH", id), "btnDel");
+            Assert.DoesNotContain(name, c.Html);
+            Assert.Null(Scalar("SELECT sys_businessrule_id FROM businessrule WHERE sys_businessrule_id=@id", new SqlParameter("@id", id)));
+        }
+
+        [Theory]
+        [InlineData("ChangeCost.aspx?sys_change_id=", "sys_change_id", "back=Change")]
+        [InlineData("ReqCost.aspx?sys_request_id=", "sys_request_id", "back=Req")]
+        public void CostsAreListedLinkedAndDeleted(string page, string key, string back)
+        {
+            string desc = "Cost " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string costId = Scalar("INSERT INTO costsummary (" + key + ", sys_cost_date, sys_cost_description, sys_cost_value) VALUES (900, GETDATE(), @d, 12.5); SELECT MAX(sys_cost_id) FROM costsummary",
+                new SqlParameter("@d", desc)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get(page + "900");
+            Assert.Contains(desc, c.Html);
+            Assert.Contains("CostTransn.aspx?" + back + "&amp;sys_cost_id=" + costId, c.Html);
+
+            c.Post(Values("textIDH", costId), "btnDel");
+            Assert.DoesNotContain(desc, c.Html);
+        }
+
+        [Fact]
+        public void RequestHistoryListsTheChangesOfTheRequest()
+        {
+            string note = "History " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Scalar("INSERT INTO auditrequest (sys_request_id, sys_timestamp, sys_user, sys_changesummary, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (901, GETDATE(), 'admin', @n, 'sys_requeststatus', '1', '2')",
+                new SqlParameter("@n", note));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqHistory.aspx?sys_request_id=901");
+            Assert.Contains(note, c.Html);
+            c.Get("ReqHistory.aspx?sys_request_id=902");
+            Assert.DoesNotContain(note, c.Html);
+        }
+
+        [Fact]
+        public void AnalystListLinksEachAnalystAndKeepsAdmin()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalyst.aspx");
+            Assert.Contains("UserInfo.aspx?sys_username=admin", c.Html);
+
+            c.Post(Values("textNameH", "admin"), "btnDel");
+            Assert.Contains("is built-in. It cannot be deleted.", c.Html);
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [user] WHERE sys_username='admin'")));
+        }
+
+        [Fact]
+        public void StatisticsByDepartmentDrawsItsChart()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatByDept.aspx");
+            c.Post(null, "imgRun");
+            string src = SiteClient.Link(c.Html, "ChartImages/");
+            Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(src).Result.StatusCode);
+        }
+
+        [Fact]
+        public void UtilitiesRefuseWhatTheyCannotRun()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlPurge.aspx");
+            c.Post(Values("purge", "radioReq", "reqopt", "radioReqBef"), "imgSave");
+            Assert.Contains("Please select date for Purge", c.Html);
+
+            c.Get("UtlClearDB.aspx");
+            c.Post(Values("txtSeed", "many"), "imgSave");
+            Assert.Contains("You must enter a numeric value", c.Html);
+        }
+    }
+}
