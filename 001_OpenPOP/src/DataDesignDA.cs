@@ -17,7 +17,8 @@ public class DataDesignDA
 
         SqlConnection myConn;
         SqlDataAdapter myCmd;
-        // The schema is read through SqlClient: Mono has no OLE DB provider.
+        // Mono has no OLE DB provider (its OleDbConnection throws NotImplementedException, even
+        // from its finalizer), so the schema is read through SqlClient with the same string.
         myConn = new SqlConnection(DataCommon.ConnectionString);
         myCmd = new SqlDataAdapter("select * from [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
 

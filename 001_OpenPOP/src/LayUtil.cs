@@ -91,7 +91,10 @@ public class LayUtil
         PageInLoad,
         DB_ERROR,
         // The name the asset tree page (AWAssets) logs its errors under.
-        log_error = Error
+        log_error = Error,
+        Log,
+        Err,
+        ProInfo
     }
 
     /// <summary>

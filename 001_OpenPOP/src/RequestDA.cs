@@ -3728,4 +3728,18 @@ public partial class RequestDA
         cmdSQL.Parameters.AddWithValue("@sys_visible_euser", strVisibleEuser);
         cmdSQL.Parameters.AddWithValue("@sys_additionalemail", strNotifyEmail);
     }
+
+    /// <summary>
+    /// The audit rows of a request, newest first; a field name keeps only the changes of that field.
+    /// </summary>
+    public static DataSet GetReqHistory(string strReqId, string strField)
+    {
+        SqlCommand cmdSQL = new SqlCommand();
+        cmdSQL.CommandText = "SELECT * FROM auditrequest WHERE sys_request_id=@strReqId" + (strField != "" ? " AND sys_changedfield=@strField" : "") + " ORDER BY sys_Timestamp DESC, sys_auditrequest_id DESC";
+        cmdSQL.CommandType = CommandType.Text;
+        cmdSQL.Parameters.AddWithValue("@strReqId", strReqId);
+        if (strField != "")
+            cmdSQL.Parameters.AddWithValue("@strField", strField);
+        return LayUtilDA.GetDSCMD(cmdSQL);
+    }
 }

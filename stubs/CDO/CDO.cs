@@ -44,6 +44,7 @@ namespace CDO
 {
     public enum cdoSendUsing { cdoSendUsingPickup = 1, cdoSendUsingPort = 2 }
 
+    /// <summary>The configuration interface the callers declare (CDO.IConfiguration).</summary>
     public interface IConfiguration
     {
         ADODB.Fields Fields { get; }
