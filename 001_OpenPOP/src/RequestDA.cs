@@ -963,6 +963,38 @@ public partial class RequestDA
         return SetCommentEUserRead(strCommentId, strEUser);
     }
 
+    // One request type by its id.
+    public static DataSet GetReqTypeById(string strReqTypeId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [requesttype] WHERE sys_requesttype_id=@strReqTypeId";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strReqTypeId", strReqTypeId ?? "");
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    // The request types under strParent (the top level when it is empty) that the request class does
+    // not deny; an empty class denies none.
+    public static DataSet GetReqTypeByClassParent(string strReqClass, string strParent)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [requesttype] WHERE " +
+            (string.IsNullOrEmpty(strParent) ? "(sys_requesttypeparent_id IS NULL OR sys_requesttypeparent_id='')" : "sys_requesttypeparent_id=@strParent") +
+            " AND sys_requesttype_id NOT IN (SELECT sys_requesttype_id FROM [requesttypedeny] WHERE sys_requestclass_id=@strReqClass AND sys_requesttype_id IS NOT NULL)" +
+            " ORDER BY sys_requesttype_id";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strReqClass", strReqClass ?? "");
+        if (!string.IsNullOrEmpty(strParent))
+            cmd.Parameters.AddWithValue("@strParent", strParent);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    // Deletes one task (action) by its id, as SysUtlDA.DelTask does.
+    public static bool DelTask(string strTaskId)
+    {
+        return SysUtlDA.DelTask(strTaskId);
+    }
+
     public static DataSet GetRequestdata()
     {
         // Returns only requests whose status id is 2.

@@ -11,6 +11,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml;
 using System.Web.SessionState;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 using Telerik.Web.UI;
 using Infragistics.Web.UI;

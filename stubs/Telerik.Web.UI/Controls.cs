@@ -5,6 +5,6 @@ using System.Web.UI.WebControls;
 namespace Telerik.Web.UI
 {
     public class RadTreeView : WebControl { }
-    public class RadListBox : WebControl { }
+    public partial class RadListBox : WebControl { }
     public class RadFileExplorer : WebControl { }
 }
