@@ -966,6 +966,7 @@ CREATE TABLE [problem] (
     [sys_problem_summary] nvarchar(255),
     [sys_problemcountreopened] int,
     [sys_problemdate] datetime,
+    [sys_chk_problemdate] datetime,
     [sys_problemdatereopened] datetime,
     [sys_requesttype_id] nvarchar(255),
     [sys_resolve] datetime,

@@ -14,12 +14,11 @@ public class DataDesignDA
         DataSet myData;
         myData = new DataSet();
 
-        OleDbConnection myConn;
-        OleDbDataAdapter myCmd;
-        // The SqlClient-style connection string is reused with an OLE DB provider prefix; keys
-        // such as "integrated security=SSPI" must suit both.
-        myConn = new OleDbConnection("Provider=SQLOLEDB;" + DataCommon.ConnectionString);
-        myCmd = new OleDbDataAdapter("select * from [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
+        // Read through SqlClient like the rest of the data layer: Mono has no OLE DB provider.
+        System.Data.SqlClient.SqlConnection myConn;
+        System.Data.SqlClient.SqlDataAdapter myCmd;
+        myConn = new System.Data.SqlClient.SqlConnection(DataCommon.ConnectionString);
+        myCmd = new System.Data.SqlClient.SqlDataAdapter("select * from [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
 
         try
         {
