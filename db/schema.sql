@@ -616,7 +616,8 @@ CREATE TABLE [requesttype] (
     [sys_requesttypeparent_id] nvarchar(255),
     [sys_requesttype_assigntype] nvarchar(255),
     [sys_requesttype_depth] int,
-    [sys_donotemail] int
+    [sys_donotemail] int,
+    [sys_requestclass_id] nvarchar(255)
 )
 GO
 CREATE TABLE [requesttypedeny] (
@@ -642,7 +643,8 @@ CREATE TABLE [requesttemplate] (
     [sys_respondedby] nvarchar(255),
     [sys_siteid] nvarchar(255),
     [sys_solution_id] nvarchar(255),
-    [sys_source] nvarchar(255)
+    [sys_source] nvarchar(255),
+    [sys_requesttype_id] nvarchar(255)
 )
 GO
 CREATE TABLE [status] (

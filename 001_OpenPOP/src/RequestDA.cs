@@ -3403,4 +3403,164 @@ public partial class RequestDA
 
     #endregion
     #endregion
+
+    #region Callbacks and comments of a request (written from the callback and comment pages)
+
+    public static DataSet GetReqCallback(string strReqId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [callback] WHERE sys_request_id=@strReqId ORDER BY sys_callback_datetime";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    public static DataSet GetUserCallback(string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [callback] WHERE sys_username=@strUser ORDER BY sys_callback_datetime";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strUser", strUser);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    public static bool DeleteReqCallback(string strId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "DELETE FROM [callback] WHERE sys_callback_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strId", strId);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    private static object CommentValue(string str)
+    {
+        return str == "" ? (object)DBNull.Value : str;
+    }
+
+    /// <summary>A request comment; an empty analyst, end user or group is stored as NULL.</summary>
+    public static bool InsComment(string strReqId, DateTime dt, string strSubject, string strComment, string strUser, string strEUser, string strVisibleEUser, string strGrp)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO [comments] (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_comment_euser, sys_visible_euser, sys_analgroup)" +
+            " VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_visible_euser, @sys_analgroup)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@sys_request_id", strReqId);
+        cmd.Parameters.AddWithValue("@sys_commentdate", dt);
+        cmd.Parameters.AddWithValue("@sys_commentsubject", strSubject);
+        cmd.Parameters.AddWithValue("@sys_comment", strComment);
+        cmd.Parameters.AddWithValue("@sys_comment_user", CommentValue(strUser));
+        cmd.Parameters.AddWithValue("@sys_comment_euser", CommentValue(strEUser));
+        cmd.Parameters.AddWithValue("@sys_visible_euser", CommentValue(strVisibleEUser));
+        cmd.Parameters.AddWithValue("@sys_analgroup", CommentValue(strGrp));
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>As InsComment; the request and the comment date stay as inserted.</summary>
+    public static bool UpdComment(string strId, string strReqId, DateTime dt, string strSubject, string strComment, string strUser, string strEUser, string strVisibleEUser, string strGrp)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "UPDATE [comments] SET sys_commentsubject=@sys_commentsubject, sys_comment=@sys_comment, sys_comment_user=@sys_comment_user, sys_comment_euser=@sys_comment_euser," +
+            " sys_visible_euser=@sys_visible_euser, sys_analgroup=@sys_analgroup WHERE sys_comment_id=@sys_comment_id";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@sys_comment_id", strId);
+        cmd.Parameters.AddWithValue("@sys_commentsubject", strSubject);
+        cmd.Parameters.AddWithValue("@sys_comment", strComment);
+        cmd.Parameters.AddWithValue("@sys_comment_user", CommentValue(strUser));
+        cmd.Parameters.AddWithValue("@sys_comment_euser", CommentValue(strEUser));
+        cmd.Parameters.AddWithValue("@sys_visible_euser", CommentValue(strVisibleEUser));
+        cmd.Parameters.AddWithValue("@sys_analgroup", CommentValue(strGrp));
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>The request's date of its last comment.</summary>
+    public static bool UpdCommentdate(string strReqId, DateTime dt)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "UPDATE [request] SET sys_lastcommentdate=@dt WHERE sys_request_id=@strReqId";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@dt", dt);
+        cmd.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>The comment with its request's columns (assignee, class, status, end user).</summary>
+    public static DataSet GetReqCommFullInfo(string strCommentId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT request.*, comments.sys_comment_id, comments.sys_commentdate, comments.sys_commentsubject, comments.sys_comment, comments.sys_comment_user, comments.sys_comment_euser" +
+            " FROM comments INNER JOIN request ON comments.sys_request_id = request.sys_request_id WHERE comments.sys_comment_id=@strCommentId";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strCommentId", strCommentId);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>Marks a comment read by an analyst (commentsviewed).</summary>
+    public static bool InsCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO [commentsviewed] (sys_comment_id, sys_username) VALUES (@strCommentId, @strUser)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmd.Parameters.AddWithValue("@strUser", strUser);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>As InsCommentRead, once: nothing is added when the user has read the comment already.</summary>
+    public static bool SetCommentRead(string strCommentId, string strUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [commentsviewed] WHERE sys_comment_id=@strCommentId AND sys_username=@strUser";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmd.Parameters.AddWithValue("@strUser", strUser);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) return true;
+        return InsCommentRead(strCommentId, strUser);
+    }
+
+    /// <summary>Marks a comment read by an end user (commentsviewedenduser).</summary>
+    public static bool InsCommentEUserRead(string strCommentId, string strEUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO [commentsviewedenduser] (sys_comment_id, sys_eusername) VALUES (@strCommentId, @strEUser)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmd.Parameters.AddWithValue("@strEUser", strEUser);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>As InsCommentEUserRead, once.</summary>
+    public static bool SetCommentEUserRead(string strCommentId, string strEUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [commentsviewedenduser] WHERE sys_comment_id=@strCommentId AND sys_eusername=@strEUser";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strCommentId", strCommentId);
+        cmd.Parameters.AddWithValue("@strEUser", strEUser);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) return true;
+        return InsCommentEUserRead(strCommentId, strEUser);
+    }
+
+    /// <summary>The requests of a request type (the type library refuses to delete a type in use).</summary>
+    public static DataSet GetReqByReqType(string strType)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT sys_request_id FROM [request] WHERE sys_requesttype_id=@strType";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strType", strType);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>The request templates of a request type.</summary>
+    public static DataSet GetReqTemplateByReqType(string strType)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT sys_request_id FROM [requesttemplate] WHERE sys_requesttype_id=@strType";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strType", strType);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+    #endregion
 }

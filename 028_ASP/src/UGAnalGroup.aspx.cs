@@ -9,6 +9,7 @@ using System.Web.UI.HtmlControls;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.ListControls;
 using Infragistics.Web.UI;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class Admin_UGAnalGroup : System.Web.UI.Page
 {

@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadTreeView : WebControl { }
-    public class RadListBox : WebControl { }
-    public class RadFileExplorer : WebControl { }
+    public partial class RadTreeView : WebControl { }
+    public partial class RadListBox : WebControl { }
+    public partial class RadFileExplorer : WebControl { }
 }

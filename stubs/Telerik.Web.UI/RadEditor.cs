@@ -27,6 +27,10 @@ namespace Telerik.Web.UI
 
     public class EditorModule { public string Name { get; set; } }
 
+    [Flags]
+    public enum EditModes { Design = 1, Html = 2, Preview = 4, All = 7 }
+    public enum EditorToolbarMode { Default, Floating, PageTop, ShowOnFocus, RibbonBar }
+
     public class FileManagerDialogConfiguration
     {
         public int MaxUploadFileSize { get; set; } = 204800;
@@ -46,6 +50,9 @@ namespace Telerik.Web.UI
         }
 
         public string ToolsFile { get; set; } = "";
+        /// <summary>Preview alone shows the content read-only.</summary>
+        public EditModes EditModes { get; set; } = EditModes.All;
+        public EditorToolbarMode ToolbarMode { get; set; }
         public string Skin { get; set; } = "";
         public bool EnableResize { get; set; } = true;
         public bool AutoResizeHeight { get; set; }
@@ -76,6 +83,7 @@ namespace Telerik.Web.UI
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            if (EditModes == EditModes.Preview) writer.AddAttribute(HtmlTextWriterAttribute.ReadOnly, "readonly");
             base.AddAttributesToRender(writer);
         }
 

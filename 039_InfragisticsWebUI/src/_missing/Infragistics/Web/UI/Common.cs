@@ -9,7 +9,7 @@ namespace Infragistics.Web.UI
 {
 	public enum DefaultableBoolean { NotSet = 0, Default = 0, True = 1, False = 2 }
 
-	public enum CheckBoxState { Unchecked = 0, Checked = 1, Partial = 2 }
+	public enum CheckBoxState { Unchecked = 0, Checked = 1, Partial = 2, Indeterminate = Partial }
 
 	/// <summary>Names of the design-time assembly the editor attributes point to.</summary>
 	internal static class AssemblyRef

@@ -1,0 +1,8 @@
+public partial class Analyst_ReqCallback
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogHidden;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.TextBox textNameH;
+}

@@ -1,0 +1,9 @@
+public partial class Admin_UtlImportEUserMenu
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogInfo;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.FileUpload fuMain;
+    protected global::System.Web.UI.WebControls.Label lbMSG;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+}

@@ -1,0 +1,7 @@
+public partial class SelReqClass
+{
+    protected global::Infragistics.Web.UI.GridControls.WebDataGrid dg;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.HyperLink hlClear;
+    protected global::System.Web.UI.WebControls.Label lbTTL;
+}

@@ -1,0 +1,5 @@
+public partial class EReqHdgCommt
+{
+    protected global::Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid hdgCommntData;
+    protected global::Infragistics.Web.UI.DataSourceControls.WebHierarchicalDataSource hdsCommnt;
+}
