@@ -1,0 +1,35 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="LibChgReqType" %>
+<%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.LayoutControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:ImageButton ID="imgCabGroup" runat="server" OnClick="imgCabGroup_Click" />
+        <asp:ImageButton ID="imgExpand" runat="server" />
+        <asp:ImageButton ID="imgSelUser" runat="server" />
+        <asp:ImageButton ID="imgTaskTemplate" runat="server" OnClick="imgTaskTemplate_Click" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbSaveMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <igl:WebDropDown ID="listApprovalStatus" runat="server" />
+        <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <asp:Panel ID="pnContent" runat="server" />
+        <asp:RadioButton ID="radioMerge" runat="server" />
+        <asp:RadioButton ID="radioSub" runat="server" />
+        <asp:TextBox ID="sys_userH" runat="server" />
+        <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
+        <asp:TextBox ID="textAssignedAnalyst" runat="server" />
+        <asp:TextBox ID="textDesNodeH" runat="server" />
+        <asp:TextBox ID="textSrcNodeH" runat="server" />
+        <asp:TextBox ID="textTypeName" runat="server" />
+        <telerik:RadTreeView ID="treeChgReqTypes" runat="server" OnNodeDrop="treeChgReqTypes_NodeDrop" OnNodeClick="treeChgReqTypes_NodeClick" />
+    </form>
+</body>
+</html>

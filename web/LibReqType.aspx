@@ -1,0 +1,52 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_LibReqType" %>
+<%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.LayoutControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="btnAddClient" runat="server" OnClick="btnAddClient_Click" />
+        <asp:ImageButton ID="btnDeleteClient" runat="server" />
+        <asp:ImageButton ID="imgExpand" runat="server" />
+        <telerik:RadTreeView ID="treeReqTypes" runat="server" OnNodeDrop="treeReqTypes_NodeDrop" OnNodeClick="treeReqTypes_NodeClick" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:TextBox ID="textTypeName" runat="server" />
+        <asp:Label ID="Label3" runat="server" />
+        <asp:CheckBox ID="chkIncident" runat="server" />
+        <asp:Label ID="lblRqCls" runat="server" />
+        <igl:WebDropDown ID="ddRqCls" runat="server" />
+        <asp:Label ID="lbDefPriority" runat="server" />
+        <igl:WebDropDown ID="listPriority" runat="server" />
+        <asp:Label ID="Label4" runat="server" />
+        <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <asp:Label ID="Label5" runat="server" />
+        <asp:TextBox ID="textAssignedAnalyst" runat="server" />
+        <asp:ImageButton ID="imgSelUser" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:CheckBox ID="chkNotEmail" runat="server" />
+        <asp:Label ID="lbSaveMsg" runat="server" />
+        <asp:ImageButton ID="imgCancel" runat="server" OnClick="imgCancel_Click" />
+        <asp:ImageButton ID="imgTaskTemplate" runat="server" OnClick="imgTaskTemplate_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+        <asp:Panel ID="pnContent" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <asp:RadioButton ID="radioSub" runat="server" />
+        <asp:RadioButton ID="radioMerge" runat="server" />
+        <asp:ImageButton ID="imgDragDrop" runat="server" OnClick="imgDragDrop_Click" />
+        <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
+        <asp:TextBox ID="sys_userH" runat="server" />
+        <asp:TextBox ID="textSrcNodeH" runat="server" />
+        <asp:TextBox ID="textDesNodeH" runat="server" />
+        <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ProblemTake" %>
+<%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.LayoutControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <igl:WebDropDown ID="ddGrp" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:Label ID="lbGrp" runat="server" />
+        <asp:Label ID="lbInfo" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+    </form>
+</body>
+</html>

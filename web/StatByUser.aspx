@@ -1,0 +1,39 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ASP.StatByUser" %>
+<%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.LayoutControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        <asp:Label ID="lbAnalGrp" runat="server" />
+        <asp:TextBox ID="tbGrp" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <ige:WebDatePicker ID="dpTo" runat="server" />
+        <asp:Label ID="lbDept" runat="server" />
+        <asp:TextBox ID="tbDept" runat="server" />
+        <asp:Label ID="lbSite" runat="server" />
+        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:Label ID="lbComp" runat="server" />
+        <asp:TextBox ID="tbComp" runat="server" />
+        <asp:PlaceHolder ID="phComp" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" OnClick="imgRun_Click" />
+        <telerik:RadGrid ID="dgResult" runat="server" />
+        <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <igchart:UltraChart ID="chartReq" runat="server" />
+        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    </form>
+</body>
+</html>

@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SysDBConn" %>
+<%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.LayoutControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogConfirm" runat="server" />
+        <asp:Label ID="lblDataBaseValue" runat="server" />
+        <asp:Label ID="lblServerValue" runat="server" />
+        <asp:Label ID="lblUserValue" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:TextBox ID="textBackupPath" runat="server" />
+        <asp:TextBox ID="textDBConn" runat="server" />
+        <asp:TextBox ID="textDBName" runat="server" />
+        <asp:TextBox ID="textDBPass" runat="server" />
+        <asp:TextBox ID="textDBUser" runat="server" />
+    </form>
+</body>
+</html>

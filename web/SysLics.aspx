@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SysLics" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbAppVer" runat="server" />
+        <asp:Label ID="lbDBVer" runat="server" />
+        <asp:Label ID="lbEUserLimit" runat="server" />
+        <asp:Label ID="lbEUserLimitLB" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbUserLimit" runat="server" />
+        <asp:Label ID="lbUserLimitLB" runat="server" />
+        <asp:TextBox ID="textCustomerID" runat="server" />
+        <asp:TextBox ID="textCustomerName" runat="server" />
+        <asp:TextBox ID="textLicenceKey" runat="server" />
+    </form>
+</body>
+</html>
