@@ -11,8 +11,27 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igl:WebDropDown ID="ddCostItems" runat="server" OnSelectionChanged="ddCostItems_SelectionChanged" />
         <igl:WebDropDown ID="ddLabourUser" runat="server" OnSelectionChanged="ddLabourUser_SelectionChanged" />
-        <igg:WebDataGrid ID="dgItem" runat="server" />
-        <igg:WebDataGrid ID="dgLabour" runat="server" />
+        <igg:WebDataGrid ID="dgLabour" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="user"><Header Text="User" /><ItemTemplate><asp:LinkButton ID="btnEditLabourPre" runat="server" Text='<%# Eval("sys_costtransaction") %>' CommandArgument='<%# Eval("sys_costtransaction_id") %>' OnClick="btnEditLabourPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:BoundDataField Key="desc" DataFieldName="sys_costtransaction_description"><Header Text="Description" /></igg:BoundDataField>
+                <igg:BoundDataField Key="start" DataFieldName="sys_costtransaction_starttime"><Header Text="Start" /></igg:BoundDataField>
+                <igg:BoundDataField Key="finish" DataFieldName="sys_costtransaction_finishtime"><Header Text="Finish" /></igg:BoundDataField>
+                <igg:BoundDataField Key="value" DataFieldName="sys_costtransaction_value"><Header Text="Rate" /></igg:BoundDataField>
+                <igg:BoundDataField Key="total" DataFieldName="sys_costtransaction_total"><Header Text="Total" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="del"><Header Text="" /><ItemTemplate><a href="javascript:document.getElementById('textIDH').value='<%# Eval("sys_costtransaction_id") %>';document.getElementById('btnDel').click();">Delete</a></ItemTemplate></igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgItem" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="item"><Header Text="Item" /><ItemTemplate><asp:LinkButton ID="btnEditItemPre" runat="server" Text='<%# Eval("sys_costtransaction") %>' CommandArgument='<%# Eval("sys_costtransaction_id") %>' OnClick="btnEditItemPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:BoundDataField Key="desc" DataFieldName="sys_costtransaction_description"><Header Text="Description" /></igg:BoundDataField>
+                <igg:BoundDataField Key="value" DataFieldName="sys_costtransaction_value"><Header Text="Cost" /></igg:BoundDataField>
+                <igg:BoundDataField Key="qty" DataFieldName="sys_costtransaction_quantity"><Header Text="Quantity" /></igg:BoundDataField>
+                <igg:BoundDataField Key="total" DataFieldName="sys_costtransaction_total"><Header Text="Total" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="del"><Header Text="" /><ItemTemplate><a href="javascript:document.getElementById('textIDH').value='<%# Eval("sys_costtransaction_id") %>';document.getElementById('btnDel').click();">Delete</a></ItemTemplate></igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
@@ -27,7 +46,11 @@
         <asp:Label ID="lbTotal" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbUser" runat="server" />
-        <asp:TextBox ID="textIDH" runat="server" />
+        <asp:TextBox ID="textIDH" runat="server" ClientIDMode="Static" style="display:none" />
+        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
+        <asp:ImageButton ID="btnAddLabour" runat="server" AlternateText="Add labour" OnClick="btnAddLabour_Clicked" />
+        <asp:ImageButton ID="btnAddItem" runat="server" AlternateText="Add item" OnClick="btnAddItem_Clicked" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:TextBox ID="textItemCost" runat="server" />
         <asp:TextBox ID="textItemDesc" runat="server" />
         <asp:TextBox ID="textItemQty" runat="server" OnTextChanged="textItemQty_TextChanged" AutoPostBack="true" />

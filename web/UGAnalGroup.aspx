@@ -14,10 +14,32 @@
         <asp:CheckBox ID="chkBlkEmail" runat="server" />
         <igl:WebDropDown ID="ddMailGrp" runat="server" />
         <igl:WebDropDown ID="ddMailGrpEvry" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" />
-        <igg:WebDataGrid ID="dgSiteList" runat="server" />
-        <igg:WebDataGrid ID="dgSiteListWithoutCom" runat="server" />
-        <igg:WebDataGrid ID="dgUserList" runat="server" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="sys_analgroup"><Header Text="Group" /><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" Text='<%# Eval("sys_analgroup") %>' CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="skills"><Header Text="Skills" /><ItemTemplate><asp:ImageButton ID="btnEditSkillsPre" runat="server" AlternateText="Skills" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSkillsPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="analysts"><Header Text="Analysts" /><ItemTemplate><asp:ImageButton ID="btnEditAnalystPre" runat="server" AlternateText="Members" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditAnalystPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="sites"><Header Text="Sites" /><ItemTemplate><asp:ImageButton ID="btnEditSitePre" runat="server" AlternateText="Sites" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSitePre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="settings"><Header Text="Settings" /><ItemTemplate><asp:ImageButton ID="btnEditSettingsPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSettingsPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="del"><Header Text="" /><ItemTemplate><a href="javascript:document.getElementById('textNameH').value='<%# Eval("sys_analgroup") %>';void(0);">Delete</a></ItemTemplate></igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgSiteList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField Key="sys_company_id" DataFieldName="sys_company_id"><Header Text="Company" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_siteid" DataFieldName="sys_siteid"><Header Text="Site" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgSiteListWithoutCom" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField Key="sys_siteid" DataFieldName="sys_siteid"><Header Text="Site" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField Key="sys_username" DataFieldName="sys_username"><Header Text="User" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
@@ -36,8 +58,10 @@
         <asp:TextBox ID="textEsc2" runat="server" />
         <asp:TextBox ID="textEsc3" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
-        <asp:TextBox ID="textNameH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" ClientIDMode="Static" style="display:none" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="btnUpdateReqTypes" runat="server" AlternateText="Save skills" OnClick="btnUpdateReqTypes_Click" />
+        <asp:TextBox ID="textOP" runat="server" ClientIDMode="Static" style="display:none" />
         <asp:TextBox ID="textReqOver" runat="server" />
         <asp:TextBox ID="textRes" runat="server" />
         <ignav:WebDataTree ID="treeRequestTypes" runat="server" />
