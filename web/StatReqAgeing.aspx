@@ -7,6 +7,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:TextBox ID="tbBand1" runat="server" Text="0" Width="40px" /> <asp:TextBox ID="tbBand2" runat="server" Text="5" Width="40px" /> <asp:TextBox ID="tbBand3" runat="server" Text="10" Width="40px" /> <asp:TextBox ID="tbBand4" runat="server" Text="20" Width="40px" /> <asp:TextBox ID="tbBand5" runat="server" Text="30" Width="40px" /> <asp:TextBox ID="tbBand6" runat="server" Text="50" Width="40px" /> <asp:TextBox ID="tbBand7" runat="server" Text="100" Width="40px" /> 
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />

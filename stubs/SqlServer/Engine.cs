@@ -895,7 +895,8 @@ namespace SqlServerStandIn
             return null;
         }
 
-        static readonly Regex Ident = new Regex(@"^[A-Za-z_#@$][\w#@$ ]*$");
+        // A column name (an alias may start with a digit, as [1AssignCount] does); a bare number or an expression is no name.
+        static readonly Regex Ident = new Regex(@"^(?=[\w#@$ ]*[A-Za-z_#@$])[\w#@$ ]+$");
 
         long Read(SqliteCommand c, Action<ResultSet, object[]> onRow, Action<ResultSet> onResult)
         {
