@@ -1,0 +1,105 @@
+// The pages of parts 027-031 through the running site: each opened with the query string its links
+// pass, its form posted back, and the result read from the page or the database.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages18Tests
+    {
+        public Pages18Tests() { Database.Use(); }
+
+        private static object Db(string sql, params object[] values)
+        {
+            var ps = new List<SqlParameter>();
+            for (int i = 0; i < values.Length; i++) ps.Add(new SqlParameter("@p" + i, values[i]));
+            return Database.Scalar(DataCommon.ConnectionString, sql, ps.ToArray());
+        }
+
+        private static int Count(string sql, params object[] values) { return Convert.ToInt32(Db(sql, values)); }
+
+        private static string Unique(string prefix) { return prefix + DateTime.Now.Ticks.ToString().Substring(10); }
+
+        private static Dictionary<string, string> V(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        [Fact]
+        public void RequestCallbacksListAndDelete()
+        {
+            string note = Unique("Ring back ");
+            int reqId = 900000 + new Random().Next(99999);
+            Db("INSERT INTO [callback] (sys_request_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@p0, GETDATE(), @p1, 'admin', 1)", reqId, note);
+            string id = Db("SELECT sys_callback_id FROM [callback] WHERE sys_callback_note=@p0", note).ToString();
+
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqCallback.aspx?sys_request_id=" + reqId);
+            Assert.Contains(note, c.Html);
+            Assert.Contains("ReqCallbackInfo.aspx?sys_callback_id=" + id + "&sys_request_id=" + reqId, SiteClient.Link(c.Html, "ReqCallbackInfo.aspx"));
+
+            c.Post(V("textNameH", id), "btnDel");
+            Assert.DoesNotContain(note, c.Html);
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM [callback] WHERE sys_callback_id=@p0", id));
+        }
+
+        [Fact]
+        public void CabGroupAddRefusesDuplicateAndEmptyThenDeletes()
+        {
+            string name = Unique("Cab");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCabGrp.aspx");
+            c.Post(V("textOP", "Add", "textName", name, "textDesc", "Approvers"), "btnUpdate");
+            Assert.Equal("Approvers", Db("SELECT sys_cab_description FROM [cab] WHERE sys_cab=@p0", name));
+            c.Get("UGCabGrp.aspx");
+            Assert.Contains(name, c.Html);
+
+            c.Post(V("textOP", "Add", "textName", name, "textDesc", "again"), "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(V("textOP", "Add", "textName", "", "textDesc", "x"), "btnUpdate");
+            Assert.Contains("Group Name cannot be empty", c.Html);
+
+            c.Post(V("textNameH", name), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM [cab] WHERE sys_cab=@p0", name));
+        }
+
+        [Fact]
+        public void ImpactLibraryAddUpdateDelete()
+        {
+            string name = Unique("Imp");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibImpact.aspx");
+            c.Post(V("textOP", "Add", "textName", name, "textDesc", "Whole floor"), "btnUpdate");
+            Assert.Contains(name, c.Html);
+            c.Post(V("textOP", "Add", "textName", name, "textDesc", "again"), "btnUpdate");
+            Assert.Contains("already exists.", c.Html);
+            c.Post(V("textOP", "Add", "textName", "Imp|1", "textDesc", "x"), "btnUpdate");
+            Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
+
+            c.Post(V("textOP", "Update", "textNameH", name, "textName", name, "textDesc", "One desk"), "btnUpdate");
+            Assert.Equal("One desk", Db("SELECT sys_impact_description FROM impact WHERE sys_impact=@p0", name));
+            c.Post(V("textNameH", name), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM impact WHERE sys_impact=@p0", name));
+        }
+
+        [Fact]
+        public void StatisticsByAnalystDrawsChartFromRequests()
+        {
+            string summary = Unique("Stat ");
+            Db("INSERT INTO request (sys_requestdate, sys_assignedto, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'admin', 'enduser', 1, @p0)", summary);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatByUser.aspx");
+            c.Post(null, "imgRun");
+            Match img = Regex.Match(c.Html, "src=\"(ChartImages/[^\"]+)\"");
+            Assert.True(img.Success, "no chart in: " + c.Html);
+            Assert.Matches("<td[^>]*><span[^>]*>admin</span></td>", c.Html);
+            var r = c.Http.GetAsync(img.Groups[1].Value).Result;
+            Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
+        }
+    }
+}
