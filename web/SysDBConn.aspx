@@ -14,8 +14,11 @@
         <asp:TextBox ID="textBackupPath" runat="server" />
         <asp:TextBox ID="textDBConn" runat="server" />
         <asp:TextBox ID="textDBName" runat="server" />
-        <asp:TextBox ID="textDBPass" runat="server" />
+        <asp:TextBox ID="textDBPass" runat="server" TextMode="Password" />
         <asp:TextBox ID="textDBUser" runat="server" />
+        <asp:ImageButton ID="btnSave" runat="server" AlternateText="Save" OnClick="btnSave_Click" />
+        <asp:ImageButton ID="imgBackupDB" runat="server" AlternateText="Backup" OnClick="imgBackupDB_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

@@ -15,6 +15,8 @@
         <asp:TextBox ID="textCustomerID" runat="server" />
         <asp:TextBox ID="textCustomerName" runat="server" />
         <asp:TextBox ID="textLicenceKey" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>
