@@ -3742,4 +3742,82 @@ public partial class RequestDA
             cmdSQL.Parameters.AddWithValue("@strField", strField);
         return LayUtilDA.GetDSCMD(cmdSQL);
     }
+
+    public static DataSet GetReqCallback(string strReqId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT * FROM [callback] WHERE sys_request_id=@strReqId ORDER BY sys_callback_datetime";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strReqId", strReqId);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    public static bool DeleteReqCallback(string strId)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "DELETE FROM [callback] WHERE sys_callback_id=@strId";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strId", strId);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    private static object CommentValue(string str)
+    {
+        return str == "" ? (object)DBNull.Value : str;
+    }
+
+    /// <summary>A request comment; an empty analyst, end user or group is stored as NULL.</summary>
+    public static bool InsComment(string strReqId, DateTime dt, string strSubject, string strComment, string strUser, string strEUser, string strVisibleEUser, string strGrp)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO [comments] (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_comment_euser, sys_visible_euser, sys_analgroup)" +
+            " VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_visible_euser, @sys_analgroup)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@sys_request_id", strReqId);
+        cmd.Parameters.AddWithValue("@sys_commentdate", dt);
+        cmd.Parameters.AddWithValue("@sys_commentsubject", strSubject);
+        cmd.Parameters.AddWithValue("@sys_comment", strComment);
+        cmd.Parameters.AddWithValue("@sys_comment_user", CommentValue(strUser));
+        cmd.Parameters.AddWithValue("@sys_comment_euser", CommentValue(strEUser));
+        cmd.Parameters.AddWithValue("@sys_visible_euser", CommentValue(strVisibleEUser));
+        cmd.Parameters.AddWithValue("@sys_analgroup", CommentValue(strGrp));
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>As InsComment; the request and the comment date stay as inserted.</summary>
+    public static bool UpdComment(string strId, string strReqId, DateTime dt, string strSubject, string strComment, string strUser, string strEUser, string strVisibleEUser, string strGrp)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "UPDATE [comments] SET sys_commentsubject=@sys_commentsubject, sys_comment=@sys_comment, sys_comment_user=@sys_comment_user, sys_comment_euser=@sys_comment_euser," +
+            " sys_visible_euser=@sys_visible_euser, sys_analgroup=@sys_analgroup WHERE sys_comment_id=@sys_comment_id";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@sys_comment_id", strId);
+        cmd.Parameters.AddWithValue("@sys_commentsubject", strSubject);
+        cmd.Parameters.AddWithValue("@sys_comment", strComment);
+        cmd.Parameters.AddWithValue("@sys_comment_user", CommentValue(strUser));
+        cmd.Parameters.AddWithValue("@sys_comment_euser", CommentValue(strEUser));
+        cmd.Parameters.AddWithValue("@sys_visible_euser", CommentValue(strVisibleEUser));
+        cmd.Parameters.AddWithValue("@sys_analgroup", CommentValue(strGrp));
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+
+    /// <summary>The requests of a request type (the type library refuses to delete a type in use).</summary>
+    public static DataSet GetReqByReqType(string strType)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT sys_request_id FROM [request] WHERE sys_requesttype_id=@strType";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strType", strType);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
+
+    /// <summary>The request templates of a request type.</summary>
+    public static DataSet GetReqTemplateByReqType(string strType)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "SELECT sys_request_id FROM [requesttemplate] WHERE sys_requesttype_id=@strType";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strType", strType);
+        return LayUtilDA.GetDSCMD(cmd);
+    }
 }

@@ -52,6 +52,7 @@ namespace Telerik.Web.UI
         }
 
         public string ToolsFile { get; set; } = "";
+        /// <summary>Preview alone shows the content read-only.</summary>
         public string Skin { get; set; } = "";
         public bool EnableResize { get; set; } = true;
         public bool AutoResizeHeight { get; set; }
@@ -86,6 +87,7 @@ namespace Telerik.Web.UI
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            if (EditModes == EditModes.Preview) writer.AddAttribute(HtmlTextWriterAttribute.ReadOnly, "readonly");
             base.AddAttributesToRender(writer);
         }
 

@@ -20,6 +20,16 @@ namespace Telerik.Web.UI
 
     public enum GridGroupLoadMode { Server, Client }
 
+    public enum GridSortOrder { None, Ascending, Descending }
+
+    public class GridGroupsChangingEventArgs : EventArgs
+    {
+        public bool Canceled { get; set; }
+        public GridGroupByExpression Expression { get; set; }
+    }
+
+    public delegate void GridGroupsChangingEventHandler(object source, GridGroupsChangingEventArgs e);
+
     public enum GridItemType { Header, Item, AlternatingItem, GroupHeader, GroupFooter, Footer }
 
     public class GridItem : TableRow, INamingContainer
@@ -79,6 +89,9 @@ namespace Telerik.Web.UI
         public bool AllowFiltering { get; set; } = true;
         public bool Groupable { get; set; } = true;
         public GridAggregateFunction Aggregate { get; set; }
+        public string FooterAggregateFormatString { get; set; } = "";
+        public string SortExpression { get; set; } = "";
+        public Unit FilterControlWidth { get; set; }
         public TableItemStyle HeaderStyle { get; } = new TableItemStyle();
         public TableItemStyle ItemStyle { get; } = new TableItemStyle();
         public TableItemStyle FooterStyle { get; } = new TableItemStyle();
@@ -89,16 +102,26 @@ namespace Telerik.Web.UI
     public class GridTemplateColumn : GridColumn
     {
         public ITemplate ItemTemplate { get; set; }
-        public Unit FilterControlWidth { get; set; }
     }
 
-    public class GridColumnCollection : List<GridColumn> { }
+    public class GridColumnCollection : List<GridColumn>
+    {
+        public GridColumn FindByUniqueNameSafe(string uniqueName) { return Find(c => c.UniqueName == uniqueName); }
+
+        public GridColumn FindByUniqueName(string uniqueName)
+        {
+            GridColumn col = FindByUniqueNameSafe(uniqueName);
+            if (col == null) throw new Exception("Cannot find a column with UniqueName '" + uniqueName + "'");
+            return col;
+        }
+    }
 
     public class GridGroupByField
     {
         public string FieldName { get; set; } = "";
         public string HeaderText { get; set; } = "";
         public string FormatString { get; set; } = "{0}";
+        public GridSortOrder SortOrder { get; set; } = GridSortOrder.Ascending;
     }
 
     public class GridGroupByExpression
@@ -143,6 +166,8 @@ namespace Telerik.Web.UI
     public class GridGroupingSettings
     {
         public bool RetainGroupFootersVisibility { get; set; }
+        public bool ShowUnGroupButton { get; set; }
+        public bool CaseSensitive { get; set; } = true;
     }
 
     public class GridCustomAggregateEventArgs : EventArgs
@@ -173,6 +198,12 @@ namespace Telerik.Web.UI
 
         public event GridCustomAggregateEventHandler CustomAggregate;
         public event GridItemEventHandler ItemCreated;
+        public event GridGroupsChangingEventHandler GroupsChanging;
+        public bool AllowFilteringByColumn { get; set; }
+        public bool GroupingEnabled { get; set; }
+        public bool ShowGroupPanel { get; set; }
+        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
+        public TableItemStyle AlternatingItemStyle { get; } = new TableItemStyle();
 
         private DataView SourceView()
         {
@@ -329,6 +360,9 @@ namespace Telerik.Web.UI
             get { object o = ViewState["SelectedColor"]; return o == null ? Color.Empty : (Color)o; }
             set { ViewState["SelectedColor"] = value; }
         }
+        public string OnClientColorChange { get; set; } = "";
+        public bool ShowIcon { get; set; }
+        public string Preset { get; set; } = "";
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -364,6 +398,15 @@ namespace Telerik.Web.UI
         public RadWindow() : base(HtmlTextWriterTag.Div) { }
         public string NavigateUrl { get; set; } = "";
         public bool VisibleOnPageLoad { get; set; }
+        public bool Modal { get; set; }
+        public string Title { get; set; } = "";
+        public string OnClientClose { get; set; } = "";
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (VisibleOnPageLoad && NavigateUrl != "")
+                writer.Write("<iframe src=\"" + System.Web.HttpUtility.HtmlAttributeEncode(ResolveUrl(NavigateUrl)) + "\" style=\"width:100%;height:100%\"></iframe>");
+        }
     }
 
     public enum ToolTipPosition { TopLeft, TopCenter, TopRight, MiddleLeft, Center, MiddleRight, BottomLeft, BottomCenter, BottomRight }
@@ -383,5 +426,46 @@ namespace Telerik.Web.UI
         }
 
         protected override void Render(HtmlTextWriter writer) { }
+    }
+
+    public class GridSettingsPersister
+    {
+        private readonly RadGrid grid;
+        public GridSettingsPersister(RadGrid grid) { this.grid = grid; }
+
+        public string SaveSettings()
+        {
+            List<string> cols = new List<string>(), groups = new List<string>();
+            foreach (GridColumn c in grid.Columns) cols.Add(c.UniqueName);
+            foreach (GridGroupByExpression exp in grid.MasterTableView.GroupByExpressions)
+                if (exp.GroupByFields.Count > 0) groups.Add(exp.GroupByFields[0].FieldName);
+            return string.Join(",", cols) + "|" + string.Join(",", groups);
+        }
+
+        public void LoadSettings(string settings)
+        {
+            if (string.IsNullOrEmpty(settings)) return;
+            string[] parts = settings.Split('|');
+            List<GridColumn> ordered = new List<GridColumn>();
+            foreach (string name in parts[0].Split(','))
+            {
+                GridColumn c = grid.Columns.FindByUniqueNameSafe(name);
+                if (c != null && !ordered.Contains(c)) ordered.Add(c);
+            }
+            foreach (GridColumn c in grid.Columns) if (!ordered.Contains(c)) ordered.Add(c);
+            grid.Columns.Clear();
+            grid.Columns.AddRange(ordered);
+            if (parts.Length > 1 && parts[1] != "")
+            {
+                grid.MasterTableView.GroupByExpressions.Clear();
+                foreach (string g in parts[1].Split(','))
+                {
+                    GridGroupByExpression exp = new GridGroupByExpression();
+                    exp.SelectFields.Add(new GridGroupByField { FieldName = g, HeaderText = g });
+                    exp.GroupByFields.Add(new GridGroupByField { FieldName = g });
+                    grid.MasterTableView.GroupByExpressions.Add(exp);
+                }
+            }
+        }
     }
 }

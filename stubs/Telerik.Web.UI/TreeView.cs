@@ -1,7 +1,11 @@
-// Stands in for Telerik.Web.UI's tree view nodes. The tree renders nested lists; a node's link posts
-// back and selects it. Nodes round-trip through view state.
+// Stands in for Telerik.Web.UI's tree view: nodes, their state-managed node lists (callers clear them as
+// one), click, expand and drop events. The tree draws nested lists; a node's link goes to its NavigateUrl
+// or posts back a click ("c:value"); a server-side node without children offers an expand link ("e:value");
+// a drop is posted back as "d:source|destination". Nodes are kept in view state.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -9,188 +13,265 @@ namespace Telerik.Web.UI
 {
     public enum TreeNodeExpandMode { ClientSide, ServerSide, ServerSideCallBack, WebService }
 
-    public class RadTreeNodeCollection : List<RadTreeNode>
-    {
-        public RadTreeNode FindNodeByText(string text) { return Find(n => n.Text == text); }
-        private readonly RadTreeNode owner;
-        public RadTreeNodeCollection(RadTreeNode owner) { this.owner = owner; }
-        public new void Add(RadTreeNode node) { node.ParentNode = owner; base.Add(node); }
-        public new bool Remove(RadTreeNode node) { node.ParentNode = null; return base.Remove(node); }
-    }
-
     public class RadTreeNode
     {
         public RadTreeNode() { Nodes = new RadTreeNodeCollection(this); }
         public RadTreeNode(string text) : this() { Text = text; }
         public RadTreeNode(string text, string value) : this() { Text = text; Value = value; }
-        public string Text { get; set; }
-        public string Value { get; set; }
+
+        public string Text { get; set; } = "";
+        public string Value { get; set; } = "";
+        public string ToolTip { get; set; } = "";
         public string ImageUrl { get; set; } = "";
-        /// <summary>Where the node's link goes; without it the link posts back and selects the node.</summary>
         public string NavigateUrl { get; set; } = "";
         public string Target { get; set; } = "";
         /// <summary>ServerSide: the node's children are added by the NodeExpand event when it is expanded.</summary>
         public TreeNodeExpandMode ExpandMode { get; set; }
-        public void ExpandParentNodes() { for (RadTreeNode p = ParentNode; p != null; p = p.ParentNode) p.Expanded = true; }
         /// <summary>The data row the node was built from; not kept across post-backs.</summary>
         public object DataItem { get; set; }
-        public int Level { get { return ParentNode == null || ParentNode.ParentNode == null ? 0 : ParentNode.Level + 1; } }
-        /// <summary>Takes the node out of the nodes that hold it.</summary>
-        public void Remove() { if (ParentNode != null) ParentNode.Nodes.Remove(this); }
         public bool Expanded { get; set; }
-        public bool Selected { get; set; }
+        public bool AllowDrag { get; set; } = true;
+        public bool AllowDrop { get; set; } = true;
+        public RadTreeNodeCollection Nodes { get; }
         public RadTreeNode ParentNode { get; internal set; }
-        public RadTreeNodeCollection Nodes { get; private set; }
+        internal RadTreeView TreeView { get; set; }
+        internal RadTreeNodeCollection Owner { get; set; }
+
+        public bool Selected
+        {
+            get { RadTreeView t = Tree; return t != null && t.SelectedNode == this; }
+            set
+            {
+                RadTreeView t = Tree;
+                if (t == null) return;
+                if (value) t.SelectedNode = this;
+                else if (t.SelectedNode == this) t.SelectedNode = null;
+            }
+        }
+
+        internal RadTreeView Tree { get { RadTreeNode n = this; while (n.ParentNode != null) n = n.ParentNode; return n.TreeView; } }
+
+        public int Level { get { int l = 0; for (RadTreeNode n = ParentNode; n != null; n = n.ParentNode) l++; return l; } }
+        public int Index { get { return Owner == null ? -1 : Owner.IndexOf(this); } }
+        public RadTreeNode Next { get { int i = Index; return (Owner != null && i >= 0 && i + 1 < Owner.Count) ? Owner[i + 1] : null; } }
+        public RadTreeNode Prev { get { int i = Index; return (Owner != null && i > 0) ? Owner[i - 1] : null; } }
+
+        /// <summary>Takes the node out of the node list that holds it.</summary>
+        public void Remove() { if (Owner != null) Owner.Remove(this); }
+
         public bool IsAncestorOf(RadTreeNode node)
         {
             for (RadTreeNode n = node == null ? null : node.ParentNode; n != null; n = n.ParentNode)
                 if (n == this) return true;
             return false;
         }
-        internal IEnumerable<RadTreeNode> All()
+
+        public void ExpandParentNodes()
         {
-            yield return this;
-            foreach (RadTreeNode c in Nodes) foreach (RadTreeNode d in c.All()) yield return d;
+            for (RadTreeNode n = ParentNode; n != null; n = n.ParentNode) n.Expanded = true;
         }
+
+        internal IEnumerable<RadTreeNode> Descendants()
+        {
+            foreach (RadTreeNode c in Nodes)
+            {
+                yield return c;
+                foreach (RadTreeNode d in c.Descendants()) yield return d;
+            }
+        }
+    }
+
+    /// <summary>A node list; like the library's, it is a state-managed collection (callers clear it as one).</summary>
+    public class RadTreeNodeCollection : StateManagedCollection
+    {
+        private readonly RadTreeNode parent;
+        private readonly RadTreeView tree;
+        internal RadTreeNodeCollection(RadTreeNode parent) { this.parent = parent; }
+        internal RadTreeNodeCollection(RadTreeView tree) { this.tree = tree; }
+
+        public RadTreeNode this[int index] { get { return (RadTreeNode)((IList)this)[index]; } }
+        public int IndexOf(RadTreeNode node) { return ((IList)this).IndexOf(node); }
+        public RadTreeNode[] ToArray() { RadTreeNode[] a = new RadTreeNode[Count]; CopyTo(a, 0); return a; }
+        public RadTreeNode FindNodeByText(string text) { foreach (RadTreeNode n in this) if (n.Text == text) return n; return null; }
+
+        private void Attach(RadTreeNode node)
+        {
+            node.ParentNode = parent;
+            node.TreeView = tree;
+            node.Owner = this;
+        }
+
+        private static void Detach(RadTreeNode node)
+        {
+            RadTreeView t = node.Tree;
+            if (t != null && (t.SelectedNode == node || node.IsAncestorOf(t.SelectedNode))) t.SelectedNode = null;
+            node.ParentNode = null;
+            node.TreeView = null;
+            node.Owner = null;
+        }
+
+        public void Add(RadTreeNode node) { Attach(node); ((IList)this).Add(node); }
+        public void Insert(int index, RadTreeNode node) { Attach(node); ((IList)this).Insert(index, node); }
+        public void Remove(RadTreeNode node) { if (IndexOf(node) < 0) return; Detach(node); ((IList)this).Remove(node); }
+
+        protected override void OnClear()
+        {
+            foreach (RadTreeNode n in ToArray()) Detach(n);
+            base.OnClear();
+        }
+
+        protected override object CreateKnownType(int index) { return new RadTreeNode(); }
+        protected override Type[] GetKnownTypes() { return new[] { typeof(RadTreeNode) }; }
+        protected override void SetDirtyObject(object o) { }
     }
 
     public class RadTreeNodeEventArgs : EventArgs
     {
         public RadTreeNodeEventArgs(RadTreeNode node) { Node = node; }
-        public RadTreeNode Node { get; private set; }
+        public RadTreeNode Node { get; }
     }
+    public delegate void RadTreeNodeEventHandler(object sender, RadTreeNodeEventArgs e);
 
     public class RadTreeNodeDragDropEventArgs : EventArgs
     {
         public string HtmlElementID { get; set; } = "";
-        public List<RadTreeNode> DraggedNodes { get; } = new List<RadTreeNode>();
         public RadTreeNode SourceDragNode { get; set; }
         public RadTreeNode DestDragNode { get; set; }
+        public List<RadTreeNode> DraggedNodes { get; } = new List<RadTreeNode>();
     }
+    public delegate void RadTreeNodeDragDropEventHandler(object sender, RadTreeNodeDragDropEventArgs e);
 
     public partial class RadTreeView : IPostBackEventHandler
     {
-        private readonly RadTreeNode root = new RadTreeNode();
-        public RadTreeNodeCollection Nodes { get { return root.Nodes; } }
-        public event EventHandler<RadTreeNodeEventArgs> NodeClick;
-        public event EventHandler<RadTreeNodeDragDropEventArgs> NodeDrop;
-        public event EventHandler<RadTreeNodeEventArgs> NodeExpand;
+        private RadTreeNodeCollection nodes;
+        private RadTreeNode selected;
 
-        private IEnumerable<RadTreeNode> AllNodes()
+        public RadTreeNodeCollection Nodes { get { return nodes ?? (nodes = new RadTreeNodeCollection(this)); } }
+        public bool EnableDragAndDrop { get; set; }
+        public string OnClientNodeClicked { get; set; } = "";
+        public string OnClientNodeDropping { get; set; } = "";
+
+        public IList<RadTreeNode> SelectedNodes { get { List<RadTreeNode> l = new List<RadTreeNode>(); if (selected != null) l.Add(selected); return l; } }
+
+        public RadTreeNode SelectedNode
         {
-            foreach (RadTreeNode n in root.Nodes) foreach (RadTreeNode d in n.All()) yield return d;
+            get { return selected; }
+            internal set { selected = value; }
         }
-        public IList<RadTreeNode> SelectedNodes
+
+        public event RadTreeNodeEventHandler NodeClick;
+        public event RadTreeNodeDragDropEventHandler NodeDrop;
+        public event RadTreeNodeEventHandler NodeExpand;
+
+        private IEnumerable<RadTreeNode> All()
         {
-            get { List<RadTreeNode> l = new List<RadTreeNode>(); foreach (RadTreeNode n in AllNodes()) if (n.Selected) l.Add(n); return l; }
+            foreach (RadTreeNode n in Nodes)
+            {
+                yield return n;
+                foreach (RadTreeNode d in n.Descendants()) yield return d;
+            }
         }
-        public RadTreeNode SelectedNode { get { IList<RadTreeNode> l = SelectedNodes; return l.Count > 0 ? l[0] : null; } }
+
         public RadTreeNode FindNodeByValue(string value)
         {
-            foreach (RadTreeNode n in AllNodes()) if (n.Value == value) return n;
+            foreach (RadTreeNode n in All()) if (n.Value == value) return n;
             return null;
         }
+
         public RadTreeNode FindNodeByText(string text)
         {
-            foreach (RadTreeNode n in AllNodes()) if (n.Text == text) return n;
+            foreach (RadTreeNode n in All()) if (n.Text == text) return n;
             return null;
         }
-        public void ExpandAllNodes() { foreach (RadTreeNode n in AllNodes()) n.Expanded = true; }
-        public void CollapseAllNodes() { foreach (RadTreeNode n in AllNodes()) n.Expanded = false; }
 
-        // View state: each node as (text, value, expanded, selected, children).
+        public void ExpandAllNodes() { foreach (RadTreeNode n in All()) n.Expanded = true; }
+        public void CollapseAllNodes() { foreach (RadTreeNode n in All()) n.Expanded = false; }
+
         private static object Save(RadTreeNode n)
         {
-            object[] c = new object[n.Nodes.Count];
-            for (int i = 0; i < c.Length; i++) c[i] = Save(n.Nodes[i]);
-            return new object[] { n.Text, n.Value, n.Expanded, n.Selected, c, n.NavigateUrl, n.Target, n.ExpandMode, n.ImageUrl };
-        }
-        private static void Load(RadTreeNode into, object[] s)
-        {
-            foreach (object o in (object[])s[4])
-            {
-                object[] a = (object[])o;
-                RadTreeNode n = new RadTreeNode((string)a[0], (string)a[1]) { Expanded = (bool)a[2], Selected = (bool)a[3], NavigateUrl = (string)a[5], Target = (string)a[6], ExpandMode = (TreeNodeExpandMode)a[7], ImageUrl = (string)a[8] };
-                into.Nodes.Add(n);
-                Load(n, a);
-            }
-        }
-        protected override object SaveViewState() { return new Pair(base.SaveViewState(), Save(root)); }
-        protected override void LoadViewState(object state)
-        {
-            Pair p = state as Pair;
-            if (p == null) { base.LoadViewState(state); return; }
-            base.LoadViewState(p.First);
-            root.Nodes.Clear();
-            if (p.Second != null) Load(root, (object[])p.Second);
+            List<object> kids = new List<object>();
+            foreach (RadTreeNode c in n.Nodes) kids.Add(Save(c));
+            return new object[] { n.Text, n.Value, n.Expanded, n.ToolTip, n.ImageUrl, n.NavigateUrl, kids.ToArray(), n.Target, n.ExpandMode };
         }
 
-        protected override void Render(HtmlTextWriter w)
+        private RadTreeNode Load(object state, RadTreeNodeCollection into, string selValue, ref RadTreeNode sel)
         {
-            w.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-            w.RenderBeginTag(HtmlTextWriterTag.Div);
-            RenderNodes(w, root.Nodes);
-            w.RenderEndTag();
-        }
-        private void RenderNodes(HtmlTextWriter w, RadTreeNodeCollection nodes)
-        {
-            if (nodes.Count == 0) return;
-            w.RenderBeginTag(HtmlTextWriterTag.Ul);
-            foreach (RadTreeNode n in nodes)
-            {
-                w.RenderBeginTag(HtmlTextWriterTag.Li);
-                if (n.Nodes.Count == 0 && n.ExpandMode == TreeNodeExpandMode.ServerSide)
-                {
-                    w.AddAttribute(HtmlTextWriterAttribute.Href, Page.ClientScript.GetPostBackClientHyperlink(this, "e:" + n.Value));
-                    w.RenderBeginTag(HtmlTextWriterTag.A);
-                    w.Write("+");
-                    w.RenderEndTag();
-                    w.Write(" ");
-                }
-                if (!string.IsNullOrEmpty(n.ImageUrl))
-                {
-                    w.AddAttribute(HtmlTextWriterAttribute.Src, ResolveUrl(n.ImageUrl));
-                    w.AddAttribute(HtmlTextWriterAttribute.Alt, "");
-                    w.RenderBeginTag(HtmlTextWriterTag.Img);
-                    w.RenderEndTag();
-                }
-                w.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(n.NavigateUrl) ? Page.ClientScript.GetPostBackClientHyperlink(this, "s:" + n.Value) : ResolveUrl(n.NavigateUrl));
-                if (!string.IsNullOrEmpty(n.Target)) w.AddAttribute(HtmlTextWriterAttribute.Target, n.Target);
-                if (n.Selected) w.AddStyleAttribute(HtmlTextWriterStyle.FontWeight, "bold");
-                w.RenderBeginTag(HtmlTextWriterTag.A);
-                w.WriteEncodedText(n.Text ?? "");
-                w.RenderEndTag();
-                RenderNodes(w, n.Nodes);
-                w.RenderEndTag();
-            }
-            w.RenderEndTag();
+            object[] s = (object[])state;
+            RadTreeNode n = new RadTreeNode((string)s[0], (string)s[1]) { Expanded = (bool)s[2], ToolTip = (string)s[3], ImageUrl = (string)s[4], NavigateUrl = (string)s[5], Target = (string)s[7], ExpandMode = (TreeNodeExpandMode)s[8] };
+            into.Add(n);
+            if (sel == null && selValue != null && n.Value == selValue) sel = n;
+            foreach (object k in (object[])s[6]) Load(k, n.Nodes, selValue, ref sel);
+            return n;
         }
 
-        /// <summary>"s:value" selects a node; "e:value" expands a server-side node; "d:source|dest" drops one node on another.</summary>
-        public void RaisePostBackEvent(string arg)
+        protected override object SaveViewState()
         {
-            if (arg == null) return;
-            if (arg.StartsWith("s:"))
+            List<object> list = new List<object>();
+            foreach (RadTreeNode n in Nodes) list.Add(Save(n));
+            return new object[] { base.SaveViewState(), list.ToArray(), selected == null ? null : selected.Value };
+        }
+
+        protected override void LoadViewState(object savedState)
+        {
+            object[] s = (object[])savedState;
+            base.LoadViewState(s[0]);
+            Nodes.Clear();
+            RadTreeNode sel = null;
+            foreach (object n in (object[])s[1]) Load(n, Nodes, (string)s[2], ref sel);
+            selected = sel;
+        }
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            if (eventArgument.StartsWith("c:"))
             {
-                RadTreeNode n = FindNodeByValue(arg.Substring(2));
+                RadTreeNode n = FindNodeByValue(eventArgument.Substring(2));
                 if (n == null) return;
-                foreach (RadTreeNode o in AllNodes()) o.Selected = false;
-                n.Selected = true;
+                selected = n;
                 if (NodeClick != null) NodeClick(this, new RadTreeNodeEventArgs(n));
             }
-            else if (arg.StartsWith("e:"))
+            else if (eventArgument.StartsWith("e:"))
             {
-                RadTreeNode n = FindNodeByValue(arg.Substring(2));
+                RadTreeNode n = FindNodeByValue(eventArgument.Substring(2));
                 if (n == null) return;
                 n.Expanded = true;
                 if (NodeExpand != null) NodeExpand(this, new RadTreeNodeEventArgs(n));
             }
-            else if (arg.StartsWith("d:") && arg.IndexOf('|') > 0)
+            else if (eventArgument.StartsWith("d:"))
             {
-                string[] a = arg.Substring(2).Split('|');
-                RadTreeNode s = FindNodeByValue(a[0]), d = FindNodeByValue(a[1]);
-                if (s != null && d != null && NodeDrop != null) NodeDrop(this, new RadTreeNodeDragDropEventArgs { SourceDragNode = s, DestDragNode = d });
+                string[] p = eventArgument.Substring(2).Split('|');
+                RadTreeNodeDragDropEventArgs e = new RadTreeNodeDragDropEventArgs { SourceDragNode = FindNodeByValue(p[0]), DestDragNode = p.Length > 1 ? FindNodeByValue(p[1]) : null };
+                if (e.SourceDragNode != null) e.DraggedNodes.Add(e.SourceDragNode);
+                if (NodeDrop != null && e.SourceDragNode != null) NodeDrop(this, e);
             }
+        }
+
+        protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            RenderNodes(writer, Nodes);
+        }
+
+        private void RenderNodes(HtmlTextWriter writer, RadTreeNodeCollection list)
+        {
+            if (list.Count == 0) return;
+            writer.Write("<ul>");
+            foreach (RadTreeNode n in list)
+            {
+                writer.Write("<li>");
+                if (n.Nodes.Count == 0 && n.ExpandMode == TreeNodeExpandMode.ServerSide && Page != null)
+                    writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "e:" + n.Value)) + "\">+</a> ");
+                if (n.ImageUrl != "") writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(n.ImageUrl)) + "\" alt=\"\" /> ");
+                string href = n.NavigateUrl != "" ? n.NavigateUrl
+                    : (Page != null ? "javascript:" + Page.ClientScript.GetPostBackEventReference(this, "c:" + n.Value) : "#");
+                writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(href) + "\"" + (n.Target != "" ? " target=\"" + HttpUtility.HtmlAttributeEncode(n.Target) + "\"" : "") + (n.Selected ? " class=\"rtSelected\" style=\"font-weight:bold\"" : "") + ">");
+                writer.Write(HttpUtility.HtmlEncode(n.Text));
+                writer.Write("</a>");
+                if (n.Expanded || n.Level == 0 || n.IsAncestorOf(selected)) RenderNodes(writer, n.Nodes);
+                writer.Write("</li>");
+            }
+            writer.Write("</ul>");
         }
     }
 }
