@@ -1,0 +1,24 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_LibITService" %>
+<%@ Register TagPrefix="iggrid" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <asp:TextBox ID="textName" runat="server" />
+        <asp:TextBox ID="textDesc" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:Button ID="btnEditPre" runat="server" Text="btnEditPre" OnClick="btnEditPre_Clicked" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
+    </form>
+</body>
+</html>

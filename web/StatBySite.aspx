@@ -1,0 +1,34 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="StatBySite" %>
+<%@ Register TagPrefix="igedit" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="iglist" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <iglist:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged"></iglist:WebDropDown>
+        <asp:Label ID="lbTTL" runat="server" />
+        <igedit:WebDatePicker ID="dpFrom" runat="server"></igedit:WebDatePicker>
+        <igedit:WebDatePicker ID="dpTo" runat="server"></igedit:WebDatePicker>
+        <asp:Label ID="lbAnalGrp" runat="server" />
+        <asp:Label ID="lbComp" runat="server" />
+        <asp:TextBox ID="tbComp" runat="server" />
+        <asp:PlaceHolder ID="phComp" runat="server" />
+        <asp:Label ID="lbDept" runat="server" />
+        <asp:Label ID="lbAnalyst" runat="server" />
+        <asp:TextBox ID="tbAnalyst" runat="server" />
+        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        <asp:TextBox ID="tbGrp" runat="server" />
+        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <asp:TextBox ID="tbDept" runat="server" />
+        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <igchart:UltraChart ID="chartReq" runat="server"></igchart:UltraChart>
+        <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="StatReqActivity" %>
+<%@ Register TagPrefix="igedit" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="iglist" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <igedit:WebDatePicker ID="dpFrom" runat="server"></igedit:WebDatePicker>
+        <iglist:WebDropDown ID="ddReqClass" runat="server"></iglist:WebDropDown>
+        <asp:Label ID="lbReqClass" runat="server" />
+        <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+    </form>
+</body>
+</html>

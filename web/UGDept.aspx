@@ -1,0 +1,55 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_UGDept" %>
+<%@ Register TagPrefix="igedit" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="iggrid" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="iglist" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igtxt" Namespace="Infragistics.WebUI.WebDataInput" Assembly="Infragistics.WebUI.WebDataInput" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:TextBox ID="textDeptIdH" runat="server" />
+        <ig:WebDialogWindow ID="dialogCP" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogCPInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHours" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lbCompany" runat="server" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <iglist:WebDropDown ID="ddCom" runat="server" OnValueChanged="ddCom_ValueChanged"></iglist:WebDropDown>
+        <iggrid:WebDataGrid ID="dgWithoutCom" runat="server"></iggrid:WebDataGrid>
+        <iggrid:WebDataGrid ID="dgWithCom" runat="server"></iggrid:WebDataGrid>
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:Label ID="lbHoursMsg" runat="server" />
+        <igtxt:WebDateTimeEdit ID="tMonOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tMonClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tTueOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tTueClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tWenOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tWenClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tThuOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tThuClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tFriOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tFriClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSatOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSatClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSunOpen" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSunClose" runat="server"></igtxt:WebDateTimeEdit>
+        <asp:TextBox ID="textCPSusIdH" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+        <asp:Label ID="lbCPMSG" runat="server" />
+        <igedit:WebDatePicker ID="dateStart" runat="server"></igedit:WebDatePicker>
+        <igedit:WebDatePicker ID="dateEnd" runat="server"></igedit:WebDatePicker>
+        <iggrid:WebDataGrid ID="dgCPList" runat="server"></iggrid:WebDataGrid>
+        <asp:ImageButton ID="btnHoursSave" runat="server" AlternateText="btnHoursSave" OnClick="btnHoursSave_Click" />
+        <asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="btnEditWHPre" OnClick="btnEditWHPre_Clicked" />
+        <asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="btnEditCPPre" OnClick="btnEditCPPre_Clicked" />
+        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="btnSusDel" OnClick="btnSusDel_Click" />
+        <asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="btnEditCPListPre" OnClick="btnEditCPListPre_Clicked" />
+        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="btnCPSave" OnClick="btnCPSave_Click" />
+    </form>
+</body>
+</html>
