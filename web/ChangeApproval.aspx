@@ -20,8 +20,8 @@
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Button ID="btnAddUserPre" runat="server" Text="btnAddUserPre" OnClick="btnAddUserPre_Click" />
-        <asp:Button ID="btnAddGrpPre" runat="server" Text="btnAddGrpPre" />
+        <asp:ImageButton ID="btnAddUserPre" runat="server" OnClick="btnAddUserPre_Click" />
+        <asp:ImageButton ID="btnAddGrpPre" runat="server" />
         <iggrid:WebDataGrid ID="dgCabList" runat="server"></iggrid:WebDataGrid>
         <iggrid:WebDataGrid ID="dgApprvalDepd" runat="server"></iggrid:WebDataGrid>
         <asp:Label ID="lbInfoMsg" runat="server" />

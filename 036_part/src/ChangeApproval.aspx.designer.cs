@@ -13,8 +13,8 @@ public partial class ChangeApproval
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogMsg;
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogHidden;
-    protected global::System.Web.UI.WebControls.Button btnAddUserPre;
-    protected global::System.Web.UI.WebControls.Button btnAddGrpPre;
+    protected global::System.Web.UI.WebControls.ImageButton btnAddUserPre;
+    protected global::System.Web.UI.WebControls.ImageButton btnAddGrpPre;
     protected global::System.Web.UI.HtmlControls.HtmlForm form1;
     protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgCabList;
     protected global::Infragistics.Web.UI.GridControls.WebDataGrid dgApprvalDepd;
