@@ -7,9 +7,18 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <iggrid:WebDataGrid ID="dgHistory" runat="server"></iggrid:WebDataGrid>
-        <iglist:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged"></iglist:WebDropDown>
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        Field: <iglist:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged"></iglist:WebDropDown>
+        <iggrid:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:BoundDataField Key="sys_timestamp" DataFieldName="sys_timestamp"><Header Text="Date" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_user" DataFieldName="sys_user"><Header Text="User" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_changedfield" DataFieldName="sys_changedfield"><Header Text="Field" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_changedfrom" DataFieldName="sys_changedfrom"><Header Text="From" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_changedto" DataFieldName="sys_changedto"><Header Text="To" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_changesummary" DataFieldName="sys_changesummary"><Header Text="Summary" /></iggrid:BoundDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
     </form>
 </body>
 </html>
