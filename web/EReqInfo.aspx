@@ -12,7 +12,7 @@
         <asp:HiddenField ID="hdexpandallcomments" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <asp:Label ID="lblRqMsg" runat="server" />
         <asp:ImageButton ID="ImageButton1" runat="server" />
@@ -40,6 +40,7 @@
         <div id="StyleArea" runat="server"></div>
         <asp:PlaceHolder ID="phDG" runat="server" />
         <asp:ImageButton ID="sys_button2" runat="server" AlternateText="sys_button2" OnClick="sys_button2_Click" />
+        <asp:ImageButton ID="btnOk" runat="server" AlternateText="btnOk" OnClick="btnOk_Click" />
     </form>
 </body>
 </html>

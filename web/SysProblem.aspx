@@ -19,6 +19,8 @@
         <asp:TextBox ID="textAssgnSpf" runat="server" />
         <asp:TextBox ID="sys_assignedtoH" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

@@ -7,20 +7,31 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <a href="javascript:void(0)" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';document.getElementById('<%=textNameH.ClientID%>').value='';">Add</a>
+        <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:TemplateDataField Key="Field">
+                    <Header Text="End User Field" />
+                    <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_euser_attribute") %>' Text='<%# Eval("sys_euser_attribute") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:BoundDataField Key="sys_ad_attribute" DataFieldName="sys_ad_attribute"><Header Text="Active Directory Attribute" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_euser_attribute") %>';">Delete</a></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbEUserField" runat="server" />
-        <iglist:WebDropDown ID="ddFieldName" runat="server"></iglist:WebDropDown>
-        <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
+        <p><asp:Label ID="lbEUserField" runat="server" />: <iglist:WebDropDown ID="ddFieldName" runat="server"></iglist:WebDropDown>
+        Active Directory Attribute: <asp:TextBox ID="textADAtt" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
+        <asp:Label ID="lbMSG" runat="server" /></p>
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <asp:TextBox ID="textNameH" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:TextBox ID="textADAtt" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
-        <asp:Button ID="btnEditPre" runat="server" Text="btnEditPre" OnClick="btnEditPre_Clicked" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
     </form>
 </body>
 </html>

@@ -8,6 +8,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
     </form>
 </body>
 </html>
