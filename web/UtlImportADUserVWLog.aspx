@@ -6,9 +6,17 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:BoundDataField Key="FileName" DataFieldName="FileName"><Header Text="Log File" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="CreationTime" DataFieldName="CreationTime"><Header Text="Created" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" CommandArgument='<%# Eval("FileName") %>' OnClick="btnDel_Click" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
     </form>
 </body>
 </html>

@@ -6,19 +6,30 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <a href="javascript:void(0)" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';document.getElementById('<%=tbIdH.ClientID%>').value='';">Add</a>
+        <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_mapping_id">
+            <Columns>
+                <iggrid:TemplateDataField Key="Field">
+                    <Header Text="External Field" />
+                    <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_mapping_id") %>' Text='<%# Eval("sys_field") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:BoundDataField Key="sys_lsd_field" DataFieldName="sys_lsd_field"><Header Text="Table Field" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= tbIdH.ClientID %>').value='<%# Eval("sys_mapping_id") %>';">Delete</a></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
+        <p>External Field: <asp:TextBox ID="tbField" runat="server" /> Table Field: <asp:TextBox ID="tbLSDField" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
+        <asp:Label ID="lbMSG" runat="server" /></p>
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <asp:TextBox ID="tbIdH" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:TextBox ID="tbField" runat="server" />
-        <asp:TextBox ID="tbLSDField" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
-        <asp:Button ID="btnEditPre" runat="server" Text="btnEditPre" OnClick="btnEditPre_Clicked" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
     </form>
 </body>
 </html>
