@@ -8,7 +8,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />
-        <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
+        <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false"></iggrid:WebDataGrid>
     </form>
 </body>
 </html>
