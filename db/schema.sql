@@ -1489,20 +1489,25 @@ DELETE FROM mailinhis
 SELECT '' AS ErrMsg
 GO
 
--- Statistics (StatFirstAllResolution): per analyst, requests closed in the range (TotalCnt) and
+-- Statistics (StatFirstAllResolution): per analyst and analyst group, requests closed in the range
+-- (TotalCnt, with their minutes TotalMinutes and AvgMinutes) and
 -- those closed without being reopened or reassigned (FirstResolutionCnt).
 CREATE PROCEDURE ReportAllFirstRequestResolution
     @DateFrom datetime,
     @DateTo datetime
 AS
-SELECT [user].sys_username,
+SELECT [user].sys_username, useranalgroup.sys_analgroup,
     (SELECT COUNT(*) FROM request WHERE request.sys_assignedto = [user].sys_username
         AND request.sys_requestclosedate BETWEEN @DateFrom AND @DateTo) AS TotalCnt,
+    (SELECT SUM(sys_request_hdmins) FROM request WHERE request.sys_assignedto = [user].sys_username
+        AND request.sys_requestclosedate BETWEEN @DateFrom AND @DateTo) AS TotalMinutes,
+    (SELECT AVG(sys_request_hdmins) FROM request WHERE request.sys_assignedto = [user].sys_username
+        AND request.sys_requestclosedate BETWEEN @DateFrom AND @DateTo) AS AvgMinutes,
     (SELECT COUNT(*) FROM request WHERE request.sys_assignedto = [user].sys_username
         AND request.sys_requestclosedate BETWEEN @DateFrom AND @DateTo
         AND ISNULL(request.sys_requestcountreopened, 0) = 0
         AND NOT EXISTS (SELECT sys_request_id FROM auditrequest WHERE auditrequest.sys_request_id = request.sys_request_id
             AND auditrequest.sys_changedfield = 'sys_assignedto' AND ISNULL(auditrequest.sys_changedfrom, '') <> '')) AS FirstResolutionCnt
-FROM [user]
+FROM [user] LEFT JOIN useranalgroup ON useranalgroup.sys_username = [user].sys_username
 ORDER BY [user].sys_username
 GO
