@@ -114,5 +114,126 @@ namespace HelpDesk.Tests
             Assert.Contains("&#39;Dup19&#39; already exists.", c.Html.Replace("'", "&#39;"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Dup19'"));
         }
+
+        /// <summary>The option shown selected in the named list.</summary>
+        private static string Selected(string html, string list)
+        {
+            Match m = Regex.Match(html, "<select[^>]*name=\"" + list + "\"[^>]*>.*?selected=\"selected\"[^>]*>\\s*([^<]*?)\\s*<", RegexOptions.Singleline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        [Fact]
+        public void ProblemAndAssignmentSettingsAreSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysAssignment.aspx");
+            c.Post(Values("ddDefGroupEmailAutoAssign", Option(c.Html, "Support")), "imgSave");
+            Assert.Equal("Support", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appdefgrpemailautoassign'"));
+            c.Get("SysAssignment.aspx");
+            Assert.Equal("Support", Selected(c.Html, "ddDefGroupEmailAutoAssign"));
+            c.Get("SysProblem.aspx");
+            c.Post(Values("ddDefStatus", Option(c.Html, "Closed")), "imgSave");
+            c.Get("SysProblem.aspx");
+            Assert.Equal("Closed", Selected(c.Html, "ddDefStatus"));
+        }
+
+        [Fact]
+        public void ExchangeAbsenceSettingsAreSavedAndTheTestShowsTheServersError()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserAbsenceExchange.aspx");
+            c.Post(Values("tbServerUrl", ""), "btnTest");
+            Assert.Contains("Please specify Exchange Server URL.", c.Html);
+            c.Post(Values("tbServerUrl", "https://127.0.0.1/EWS/Exchange.asmx", "tbUser", "ex19", "tbPassword", "pw19"), "btnSave");
+            Assert.Equal("ex19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appabsenceexchangeuser'"));
+            c.Get("UserAbsenceExchange.aspx");
+            Assert.Contains("value=\"https://127.0.0.1/EWS/Exchange.asmx\"", c.Html);
+            c.Post(Values("tbTestUser", "enduser@localhost"), "btnTest");
+            Assert.Contains("Failed. Details:", c.Html);
+        }
+
+        [Fact]
+        public void ExportMappingIsAddedAndAnEmptyFieldRefused()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlExportReqDBInfo.aspx");
+            c.Post(Values("textOP", "Add", "tbLSDField", "", "tbExternalField", "ext19"), "btnUpdate");
+            Assert.Contains("LSD Field cannot be empty", c.Html);
+            c.Post(Values("textOP", "Add", "tbLSDField", "sys_request_id", "tbExternalField", "ext19"), "btnUpdate");
+            Assert.Contains(">ext19<", c.Html);
+            c.Post(Values("textDBName", "extdb19"), "btnSave");
+            Assert.Equal("extdb19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appexportdb'"));
+        }
+
+        [Fact]
+        public void DirectoryAndDatabaseImportMappingsAreAddedOnce()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportADEUserMapping.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
+            string email = Option(c.Html, "sys_email");
+            c.Post(Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            Assert.Contains(">mail<", c.Html);
+            c.Post(Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            Assert.Contains("A mapping for &#39;sys_email&#39; already exists.", c.Html.Replace("'", "&#39;"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=919"));
+            c.Get("UtlImportExternalDBMapping.aspx?sys_db_id=919&sys_name=ext19");
+            c.Post(Values("textOP", "Add", "tbField", "emp_mail", "tbLSDField", "sys_email"), "btnUpdate");
+            Assert.Contains(">emp_mail<", c.Html);
+        }
+
+        [Fact]
+        public void DirectoryImportLogsAreListedAndDeleted()
+        {
+            string log = System.IO.Path.Combine(Database.Root, "web", "Data", "Export", "AD_User919" + DateTime.Now.Ticks + ".txt");
+            System.IO.File.WriteAllText(log, "imported");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportADUserVWLog.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
+            Assert.Contains(System.IO.Path.GetFileName(log), c.Html);
+            c.Post(null, Regex.Match(c.Html, "name=\"([^\"]*btnDel)\"").Groups[1].Value);
+            Assert.False(System.IO.File.Exists(log));
+        }
+
+        [Fact]
+        public void EndUserVerificationShowsTheUserOrNoMatch()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelVerifyEUser.aspx?sys_eusername=enduser");
+            Assert.Contains("enduser@localhost", c.Html);
+            Assert.Contains("onclick=\"verify()\"", c.Html);
+            c.Get("SelVerifyEUser.aspx?sys_eusername=nobody19");
+            Assert.Contains("No end user matches.", c.Html);
+        }
+
+        [Fact]
+        public void SelectionPopUpsHandTheChoiceBack()
+        {
+            Sql("INSERT INTO urgency (sys_urgency, sys_urgency_description) VALUES ('Urgent19', 'now')");
+            Sql("INSERT INTO actiontype (sys_actiontype_id, sys_actiontypeparent_id) VALUES ('Install19', NULL)");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelUrgency.aspx?element=urg");
+            Assert.Contains("window.opener.effect_urgency(&#39;Urgent19&#39;,&#39;urg&#39;)", c.Html);
+            c.Get("SelActionType.aspx?element=act");
+            Assert.Contains("window.opener.effect_actiontype(&#39;Install19&#39;,&#39;act&#39;)", c.Html);
+            c.Get("Select_Req.aspx?element=req");
+            Assert.Contains("window.opener.effect_request(&#39;&#39;,&#39;req&#39;)", c.Html);
+        }
+
+        [Fact]
+        public void StatisticsPagesDrawTheirChartAndGrids()
+        {
+            Sql("UPDATE [user] SET sys_statsaccess=0 WHERE sys_username='admin'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatBySite.aspx");
+            string chart = Regex.Match(c.Html, "<img id=\"chartReq_BaseImage\" src=\"([^\"]*)\"").Groups[1].Value;
+            Assert.StartsWith("ChartImages/", chart);
+            Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(chart).Result.StatusCode);
+            c.Get("StatFirstResolution.aspx");
+            Assert.Contains("Resolved on First Contact", c.Html);
+            Assert.Contains("Group: Support", c.Html);
+            c.Get("StatFirstAllResolution.aspx");
+            Assert.Contains("Group: Support", c.Html);
+            c.Get("StatReqActivity.aspx");
+            Assert.Contains("Still Open This Month", c.Html);
+        }
     }
 }
