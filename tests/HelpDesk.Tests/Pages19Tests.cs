@@ -207,13 +207,14 @@ namespace HelpDesk.Tests
         [Fact]
         public void SelectionPopUpsHandTheChoiceBack()
         {
-            Sql("INSERT INTO urgency (sys_urgency, sys_urgency_description) VALUES ('Urgent19', 'now')");
-            Sql("INSERT INTO actiontype (sys_actiontype_id, sys_actiontypeparent_id) VALUES ('Install19', NULL)");
+            string tag = DateTime.Now.Ticks.ToString();
+            Sql("INSERT INTO urgency (sys_urgency, sys_urgency_description) VALUES (@p0, 'now')", "Urgent" + tag);
+            Sql("INSERT INTO actiontype (sys_actiontype_id, sys_actiontypeparent_id) VALUES (@p0, NULL)", "Install" + tag);
             SiteClient c = SiteClient.Analyst();
             c.Get("SelUrgency.aspx?element=urg");
-            Assert.Contains("window.opener.effect_urgency(&#39;Urgent19&#39;,&#39;urg&#39;)", c.Html);
+            Assert.Contains("window.opener.effect_urgency(&#39;Urgent" + tag + "&#39;,&#39;urg&#39;)", c.Html);
             c.Get("SelActionType.aspx?element=act");
-            Assert.Contains("window.opener.effect_actiontype(&#39;Install19&#39;,&#39;act&#39;)", c.Html);
+            Assert.Contains("window.opener.effect_actiontype(&#39;Install" + tag + "&#39;,&#39;act&#39;)", c.Html);
             c.Get("Select_Req.aspx?element=req");
             Assert.Contains("window.opener.effect_request(&#39;&#39;,&#39;req&#39;)", c.Html);
         }
