@@ -18,8 +18,46 @@
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <iglist:WebDropDown ID="ddCom" runat="server" OnValueChanged="ddCom_ValueChanged"></iglist:WebDropDown>
-        <iggrid:WebDataGrid ID="dgWithoutCom" runat="server"></iggrid:WebDataGrid>
-        <iggrid:WebDataGrid ID="dgWithCom" runat="server"></iggrid:WebDataGrid>
+        <iggrid:WebDataGrid ID="dgWithoutCom" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:TemplateDataField Key="Dept">
+                    <Header Text="Department" />
+                    <ItemTemplate><a href="<%# GetDeptUrl(Eval("sys_eclient_id")) %>"><%# Eval("sys_eclient_id") %></a></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Hours">
+                    <Header Text="Working Hours" />
+                    <ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" CommandArgument='<%# Eval("sys_eclient_id") %>' OnClick="btnEditWHPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Closed">
+                    <Header Text="Closed Periods" />
+                    <ItemTemplate><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Closed Periods" CommandArgument='<%# Eval("sys_eclient_id") %>' OnClick="btnEditCPPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_eclient_id") %>';">Delete</a></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
+        <iggrid:WebDataGrid ID="dgWithCom" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:TemplateDataField Key="Dept">
+                    <Header Text="Department" />
+                    <ItemTemplate><a href="<%# GetDeptUrl(Eval("sys_eclient_id")) %>"><%# Eval("sys_eclient_id") %></a></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Hours">
+                    <Header Text="Working Hours" />
+                    <ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" CommandArgument='<%# Eval("sys_eclient_id") %>' OnClick="btnEditWHPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Closed">
+                    <Header Text="Closed Periods" />
+                    <ItemTemplate><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Closed Periods" CommandArgument='<%# Eval("sys_eclient_id") %>' OnClick="btnEditCPPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_eclient_id") %>';">Delete</a></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
@@ -43,12 +81,21 @@
         <asp:Label ID="lbCPMSG" runat="server" />
         <igedit:WebDatePicker ID="dateStart" runat="server"></igedit:WebDatePicker>
         <igedit:WebDatePicker ID="dateEnd" runat="server"></igedit:WebDatePicker>
-        <iggrid:WebDataGrid ID="dgCPList" runat="server"></iggrid:WebDataGrid>
+        <iggrid:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:TemplateDataField Key="Edit">
+                    <Header Text="" />
+                    <ItemTemplate><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Edit" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnEditCPListPre_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:BoundDataField Key="sys_suspend_begin" DataFieldName="sys_suspend_begin"><Header Text="From" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_suspend_end" DataFieldName="sys_suspend_end"><Header Text="To" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><asp:ImageButton ID="btnSusDel" runat="server" AlternateText="Delete Period" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnSusDel_Click" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <asp:ImageButton ID="btnHoursSave" runat="server" AlternateText="btnHoursSave" OnClick="btnHoursSave_Click" />
-        <asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="btnEditWHPre" OnClick="btnEditWHPre_Clicked" />
-        <asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="btnEditCPPre" OnClick="btnEditCPPre_Clicked" />
-        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="btnSusDel" OnClick="btnSusDel_Click" />
-        <asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="btnEditCPListPre" OnClick="btnEditCPListPre_Clicked" />
         <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="btnCPSave" OnClick="btnCPSave_Click" />
     </form>
 </body>
