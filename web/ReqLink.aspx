@@ -7,15 +7,33 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ig:WebTab ID="WebTab1" runat="server"></ig:WebTab>
-        <iglist:WebDropDown ID="ddProbfield" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddChgfield" runat="server"></iglist:WebDropDown>
-        <iggrid:WebDataGrid ID="dgProblem" runat="server"></iggrid:WebDataGrid>
-        <asp:HyperLink ID="hl" runat="server" />
-        <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:TextBox ID="txtdatafield" runat="server" />
-        <iggrid:WebDataGrid ID="dgChange" runat="server"></iggrid:WebDataGrid>
-        <asp:ImageButton ID="imgBtnSrch" runat="server" AlternateText="imgBtnSrch" OnClick="imgBtnSrch_Click" />
+        <h3>Linked Problems and Changes</h3>
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
+        <p>Search: <iglist:WebDropDown ID="ddProbfield" runat="server" OnSelectionChanged="Filter_ValueChanged"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddChgfield" runat="server" OnSelectionChanged="Filter_ValueChanged1"></iglist:WebDropDown>
+        <asp:TextBox ID="txtdatafield" runat="server" /> <asp:HyperLink ID="hl" runat="server" Text="Select" />
+        <asp:ImageButton ID="imgBtnSrch" runat="server" AlternateText="Search" OnClick="imgBtnSrch_Click" /></p>
+        <ig:WebTab ID="WebTab1" runat="server" OnSelectedIndexChanged="igWebTab1_SelectedIndexChanged">
+            <Tabs>
+                <ig:ContentTabItem runat="server" Text="Problems"></ig:ContentTabItem>
+                <ig:ContentTabItem runat="server" Text="Changes"></ig:ContentTabItem>
+            </Tabs>
+        </ig:WebTab>
+        <iggrid:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:BoundDataField Key="sys_problem_id" DataFieldName="sys_problem_id"><Header Text="ID" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_problemdate" DataFieldName="sys_problemdate"><Header Text="Date" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_requesttype_id" DataFieldName="sys_requesttype_id"><Header Text="Type" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_priority" DataFieldName="sys_priority"><Header Text="Priority" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_problem_summary" DataFieldName="sys_problem_summary"><Header Text="Summary" /></iggrid:BoundDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
+        <iggrid:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:BoundDataField Key="sys_change_id" DataFieldName="sys_change_id"><Header Text="ID" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_change_summary" DataFieldName="sys_change_summary"><Header Text="Summary" /></iggrid:BoundDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
     </form>
 </body>
 </html>
