@@ -1,0 +1,240 @@
+// The pages of parts 032-037 through the running site (./run.sh test starts it): each opens from the
+// address its link uses, posts its form and the result is read back from the page or the database.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages19Tests
+    {
+        public Pages19Tests() { Database.Use(); }
+
+        /// <summary>Runs SQL with the values as @p0, @p1, ... and returns the first column of the first row.</summary>
+        private static object Sql(string sql, params object[] values)
+        {
+            var ps = new List<SqlParameter>();
+            for (int i = 0; i < values.Length; i++) ps.Add(new SqlParameter("@p" + i, values[i]));
+            return Database.Scalar(DataCommon.ConnectionString, sql, ps.ToArray());
+        }
+
+        private static int Count(string sql, params object[] values) { return Convert.ToInt32(Sql(sql, values)); }
+
+        /// <summary>A new problem's id.</summary>
+        private static string NewProblem(string summary)
+        {
+            Sql("INSERT INTO problem (sys_problem_summary) VALUES (@p0)", summary);
+            return Sql("SELECT MAX(sys_problem_id) FROM problem").ToString();
+        }
+
+        /// <summary>The value a drop-down posts for the option showing the text.</summary>
+        private static string Option(string html, string text)
+        {
+            Match m = Regex.Match(html, "<option value=\"([^\"]*)\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
+            Assert.True(m.Success, "no option " + text);
+            return m.Groups[1].Value;
+        }
+
+        private static Dictionary<string, string> Values(params string[] pairs)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        [Fact]
+        public void RequestSettingsAreSavedAndShownOnReload()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysReq.aspx");
+            c.Post(Values("textCurrency", "EUR19"), "imgSave");
+            Assert.Equal("EUR19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appcostcurrency'"));
+            c.Get("SysReq.aspx");
+            Assert.Contains("value=\"EUR19\"", c.Html);
+        }
+
+        [Fact]
+        public void ProblemCallbacksAreListedAndDeleted()
+        {
+            string id = NewProblem("Callback problem");
+            Sql("INSERT INTO callback (sys_problem_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@p0, @p1, 'ring back 19', 'admin', 1)", int.Parse(id), DateTime.Now.AddDays(1));
+            string cb = Sql("SELECT MAX(sys_callback_id) FROM callback").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCallback.aspx?sys_problem_id=" + id);
+            Assert.Contains("ring back 19", c.Html);
+            Assert.Contains("ProblemCallbackInfo.aspx?sys_callback_id=" + cb, c.Html);
+            c.Post(Values("textNameH", cb), "btnDel");
+            Assert.DoesNotContain("ring back 19", c.Html);
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM callback WHERE sys_callback_id=@p0", int.Parse(cb)));
+        }
+
+        [Fact]
+        public void ProblemHistoryListsChangesOfTheChosenField()
+        {
+            string id = NewProblem("History problem");
+            Sql("INSERT INTO auditproblem (sys_problem_id, sys_timestamp, sys_user, sys_changesummary, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (@p0, @p1, 'admin', 'status 19 changed', 'sys_problem_status', '1', '2')", int.Parse(id), DateTime.Now);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemHistory.aspx?sys_problem_id=" + id);
+            Assert.Contains("status 19 changed", c.Html);
+            c.Post(Values("ddField", Option(c.Html, "sys_assignedto")));
+            Assert.DoesNotContain("status 19 changed", c.Html);
+            c.Post(Values("ddField", Option(c.Html, "sys_problem_status")));
+            Assert.Contains("status 19 changed", c.Html);
+        }
+
+        [Fact]
+        public void ItServiceIsAddedEditedAndDeleted()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibITService.aspx");
+            c.Post(Values("textOP", "Add", "textNameH", "", "textName", "Svc19", "textDesc", "first"), "btnUpdate");
+            Assert.Contains(">Svc19<", c.Html);
+            string edit = Regex.Match(c.Html, "__doPostBack\\(&#39;([^&]*)&#39;[^>]*>Svc19<").Groups[1].Value;
+            c.PostBack(edit);
+            Assert.Contains("value=\"first\"", c.Html);
+            c.Post(Values("textDesc", "second"), "btnUpdate");
+            Assert.Equal("second", Sql("SELECT sys_itservice_description FROM itservice WHERE sys_itservice='Svc19'"));
+            c.Post(Values("textNameH", "Svc19"), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Svc19'"));
+        }
+
+        [Fact]
+        public void ItServiceRefusesEmptyBadAndDuplicateNames()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibITService.aspx");
+            c.Post(Values("textOP", "Add", "textName", "", "textDesc", ""), "btnUpdate");
+            Assert.Contains("cannot be empty", c.Html);
+            c.Post(Values("textOP", "Add", "textName", "bad~name"), "btnUpdate");
+            Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
+            c.Post(Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
+            c.Post(Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
+            Assert.Contains("&#39;Dup19&#39; already exists.", c.Html.Replace("'", "&#39;"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Dup19'"));
+        }
+
+        /// <summary>The option shown selected in the named list.</summary>
+        private static string Selected(string html, string list)
+        {
+            Match m = Regex.Match(html, "<select[^>]*name=\"" + list + "\"[^>]*>.*?selected=\"selected\"[^>]*>\\s*([^<]*?)\\s*<", RegexOptions.Singleline);
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
+        [Fact]
+        public void ProblemAndAssignmentSettingsAreSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysAssignment.aspx");
+            c.Post(Values("ddDefGroupEmailAutoAssign", Option(c.Html, "Support")), "imgSave");
+            Assert.Equal("Support", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appdefgrpemailautoassign'"));
+            c.Get("SysAssignment.aspx");
+            Assert.Equal("Support", Selected(c.Html, "ddDefGroupEmailAutoAssign"));
+            c.Get("SysProblem.aspx");
+            c.Post(Values("ddDefStatus", Option(c.Html, "Closed")), "imgSave");
+            c.Get("SysProblem.aspx");
+            Assert.Equal("Closed", Selected(c.Html, "ddDefStatus"));
+        }
+
+        [Fact]
+        public void ExchangeAbsenceSettingsAreSavedAndTheTestShowsTheServersError()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserAbsenceExchange.aspx");
+            c.Post(Values("tbServerUrl", ""), "btnTest");
+            Assert.Contains("Please specify Exchange Server URL.", c.Html);
+            c.Post(Values("tbServerUrl", "https://127.0.0.1/EWS/Exchange.asmx", "tbUser", "ex19", "tbPassword", "pw19"), "btnSave");
+            Assert.Equal("ex19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appabsenceexchangeuser'"));
+            c.Get("UserAbsenceExchange.aspx");
+            Assert.Contains("value=\"https://127.0.0.1/EWS/Exchange.asmx\"", c.Html);
+            c.Post(Values("tbTestUser", "enduser@localhost"), "btnTest");
+            Assert.Contains("Failed. Details:", c.Html);
+        }
+
+        [Fact]
+        public void ExportMappingIsAddedAndAnEmptyFieldRefused()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlExportReqDBInfo.aspx");
+            c.Post(Values("textOP", "Add", "tbLSDField", "", "tbExternalField", "ext19"), "btnUpdate");
+            Assert.Contains("LSD Field cannot be empty", c.Html);
+            c.Post(Values("textOP", "Add", "tbLSDField", "sys_request_id", "tbExternalField", "ext19"), "btnUpdate");
+            Assert.Contains(">ext19<", c.Html);
+            c.Post(Values("textDBName", "extdb19"), "btnSave");
+            Assert.Equal("extdb19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appexportdb'"));
+        }
+
+        [Fact]
+        public void DirectoryAndDatabaseImportMappingsAreAddedOnce()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportADEUserMapping.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
+            string email = Option(c.Html, "sys_email");
+            c.Post(Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            Assert.Contains(">mail<", c.Html);
+            c.Post(Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            Assert.Contains("A mapping for &#39;sys_email&#39; already exists.", c.Html.Replace("'", "&#39;"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=919"));
+            c.Get("UtlImportExternalDBMapping.aspx?sys_db_id=919&sys_name=ext19");
+            c.Post(Values("textOP", "Add", "tbField", "emp_mail", "tbLSDField", "sys_email"), "btnUpdate");
+            Assert.Contains(">emp_mail<", c.Html);
+        }
+
+        [Fact]
+        public void DirectoryImportLogsAreListedAndDeleted()
+        {
+            string log = System.IO.Path.Combine(Database.Root, "web", "Data", "Export", "AD_User919" + DateTime.Now.Ticks + ".txt");
+            System.IO.File.WriteAllText(log, "imported");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportADUserVWLog.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
+            Assert.Contains(System.IO.Path.GetFileName(log), c.Html);
+            c.Post(null, Regex.Match(c.Html, "name=\"([^\"]*btnDel)\"").Groups[1].Value);
+            Assert.False(System.IO.File.Exists(log));
+        }
+
+        [Fact]
+        public void EndUserVerificationShowsTheUserOrNoMatch()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelVerifyEUser.aspx?sys_eusername=enduser");
+            Assert.Contains("enduser@localhost", c.Html);
+            Assert.Contains("onclick=\"verify()\"", c.Html);
+            c.Get("SelVerifyEUser.aspx?sys_eusername=nobody19");
+            Assert.Contains("No end user matches.", c.Html);
+        }
+
+        [Fact]
+        public void SelectionPopUpsHandTheChoiceBack()
+        {
+            string tag = DateTime.Now.Ticks.ToString();
+            Sql("INSERT INTO urgency (sys_urgency, sys_urgency_description) VALUES (@p0, 'now')", "Urgent" + tag);
+            Sql("INSERT INTO actiontype (sys_actiontype_id, sys_actiontypeparent_id) VALUES (@p0, NULL)", "Install" + tag);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelUrgency.aspx?element=urg");
+            Assert.Contains("window.opener.effect_urgency(&#39;Urgent" + tag + "&#39;,&#39;urg&#39;)", c.Html);
+            c.Get("SelActionType.aspx?element=act");
+            Assert.Contains("window.opener.effect_actiontype(&#39;Install" + tag + "&#39;,&#39;act&#39;)", c.Html);
+            c.Get("Select_Req.aspx?element=req");
+            Assert.Contains("window.opener.effect_request(&#39;&#39;,&#39;req&#39;)", c.Html);
+        }
+
+        [Fact]
+        public void StatisticsPagesDrawTheirChartAndGrids()
+        {
+            Sql("UPDATE [user] SET sys_statsaccess=0 WHERE sys_username='admin'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatBySite.aspx");
+            string chart = Regex.Match(c.Html, "<img id=\"chartReq_BaseImage\" src=\"([^\"]*)\"").Groups[1].Value;
+            Assert.StartsWith("ChartImages/", chart);
+            Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(chart).Result.StatusCode);
+            c.Get("StatFirstResolution.aspx");
+            Assert.Contains("Resolved on First Contact", c.Html);
+            Assert.Contains("Group: Support", c.Html);
+            c.Get("StatFirstAllResolution.aspx");
+            Assert.Contains("Group: Support", c.Html);
+            c.Get("StatReqActivity.aspx");
+            Assert.Contains("Still Open This Month", c.Html);
+        }
+    }
+}
