@@ -136,5 +136,76 @@ namespace HelpDesk.Tests
             Assert.Contains("EReqInfo.aspx?sys_request_id=" + mine + "\"", c.Html);
             Assert.DoesNotContain("sys_request_id=" + other + "\"", c.Html);
         }
+
+        [Fact]
+        public void EndUserSeesAProblemsPublicCommentsAndTakesItsAssignment()
+        {
+            string problem = Insert("INSERT INTO problem (sys_problem_summary, sys_problemdate) VALUES ('shared drive slow', GETDATE())");
+            Insert("INSERT INTO comments (sys_problem_id, sys_commentdate, sys_commentsubject, sys_visible_euser) VALUES (@p, GETDATE(), 'public note', 1)", "@p", problem);
+            Insert("INSERT INTO comments (sys_problem_id, sys_commentdate, sys_commentsubject, sys_visible_euser) VALUES (@p, GETDATE(), 'private note', 0)", "@p", problem);
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EProblemComment.aspx?sys_problem_id=" + problem);
+            Assert.Contains("public note", c.Html);
+            Assert.DoesNotContain("private note", c.Html);
+            Assert.Contains("EProblemCommtInfo.aspx?sys_problem_id=" + problem + "\"", c.Html);
+
+            c.Get("EProblemTake.aspx?option=assign&sys_problem_id=" + problem);
+            c.Post(null, "btnTake");
+            Assert.Equal("enduser", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_assignedto FROM problem WHERE sys_problem_id=@p", new SqlParameter("@p", problem)));
+            c.Get("EProblemTake.aspx?option=assign&sys_problem_id=" + problem);
+            c.Post(null, "btnTake");
+            Assert.Contains("assigned already", c.Html);
+        }
+
+        [Fact]
+        public void EndUserChangesTheStatusOfOwnRequestOnly()
+        {
+            string hold = Database.Scalar(DataCommon.ConnectionString, "SELECT sys_status_id FROM status WHERE sys_suspend=1").ToString();
+            string open = Database.Scalar(DataCommon.ConnectionString, "SELECT sys_status_id FROM status WHERE sys_suspend=0").ToString();
+            string mine = Insert("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus) VALUES (GETDATE(), 'enduser', @s)", "@s", open);
+            string other = Insert("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus) VALUES (GETDATE(), 'someoneelse', @s)", "@s", open);
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqChgStatus.aspx?sys_request_id=" + mine);
+            c.Post(new Dictionary<string, string> { { "ddStatus", hold } }, "btnSave");
+            Assert.Equal(hold, Database.Scalar(DataCommon.ConnectionString, "SELECT sys_requeststatus FROM request WHERE sys_request_id=@r", new SqlParameter("@r", mine)).ToString());
+            Assert.Contains("EReqInfo.aspx?sys_request_id=" + mine, c.Final.PathAndQuery);
+            c.Get("EReqChgStatus.aspx?sys_request_id=" + other);
+            Assert.Contains("does not exist", c.Html);
+        }
+
+        [Fact]
+        public void AdministratorAddsATaskToARequestTypesTemplate()
+        {
+            Insert("INSERT INTO actiontype (sys_actiontype_id) VALUES ('Cabling')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=&sys_requesttype_id=Network");
+            c.Post(null, "btnSave");
+            Assert.Contains("You must select a task type.", c.Html);
+            c.Post(new Dictionary<string, string> { { "ddType", "Cabling" }, { "tbxPriority", "High" } }, "btnSave");
+            Assert.Contains("LibReqTypeTaskTemplate.aspx?sys_requesttype_id=Network", c.Final.PathAndQuery);
+            Assert.Equal("High", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actionpriority FROM requesttypeactions WHERE sys_requesttype_id='Network' AND sys_actiontype_id='Cabling'"));
+            c.Get("LibChgReqTypeTaskTemplateTaskInfo.aspx?sys_change_requesttype_id=Upgrade");
+            c.Post(new Dictionary<string, string> { { "ddType", "Cabling" } }, "btnSave");
+            Assert.Equal("Cabling", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actiontype_id FROM requesttypeactions WHERE sys_change_requesttype_id='Upgrade'"));
+        }
+
+        [Fact]
+        public void LinkedNamesOpenThePagesThatServeThem()
+        {
+            SiteClient c = SiteClient.Analyst();
+            foreach (string page in new[] { "ChangeCommtInfoInLine.aspx?inline=true&sys_comment_id=&sys_change_id=1", "ProblemCommtInfoInLine.aspx?inline=true&sys_comment_id=&sys_problem_id=1" })
+            {
+                System.Net.Http.HttpResponseMessage r = c.Http.GetAsync(page).Result;
+                Assert.True(r.IsSuccessStatusCode, page + ": " + r.StatusCode);
+                Assert.Contains("__VIEWSTATE", r.Content.ReadAsStringAsync().Result);
+            }
+            SiteClient e = SiteClient.EndUser();
+            foreach (string page in new[] { "EReqCommtInfoInLine.aspx?inline=true&sys_comment_id=&sys_request_id=1", "EUserReqInfo.aspx?sys_request_id=1" })
+            {
+                System.Net.Http.HttpResponseMessage r = e.Http.GetAsync(page).Result;
+                Assert.True(r.IsSuccessStatusCode, page + ": " + r.StatusCode);
+                Assert.Contains("__VIEWSTATE", r.Content.ReadAsStringAsync().Result);
+            }
+        }
     }
 }
