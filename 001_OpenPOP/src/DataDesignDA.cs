@@ -190,6 +190,29 @@ public class DataDesignDA
     // 增加表字段
     public static bool AddField(string strTblName, string strFldName)
     {
-        return true;
+        return AddField(strTblName, strFldName, "Text", "255");
+    }
+
+    /// <summary>
+    /// Adds a column of one of the types GetTblCol reports (Text of a size, Integer, DateTime, Decimal).
+    /// </summary>
+    public static bool AddField(string strTblName, string strFldName, string strType, string strSize)
+    {
+        int nSize;
+        string strSqlType;
+        switch (strType)
+        {
+            case "Integer": strSqlType = "int"; break;
+            case "DateTime": strSqlType = "datetime"; break;
+            case "Decimal": strSqlType = "decimal(18,2)"; break;
+            default: strSqlType = int.TryParse(strSize, out nSize) && nSize > 0 && nSize <= 4000 ? "nvarchar(" + nSize + ")" : "nvarchar(max)"; break;
+        }
+        return LayUtilDA.RunSqlCmd(new SqlCommand("ALTER TABLE [" + LayUtilDA.QuoteName(strTblName) + "] ADD [" + LayUtilDA.QuoteName(strFldName) + "] " + strSqlType));
+    }
+
+    // Removes a column.
+    public static bool DelField(string strTblName, string strFldName)
+    {
+        return LayUtilDA.RunSqlCmd(new SqlCommand("ALTER TABLE [" + LayUtilDA.QuoteName(strTblName) + "] DROP COLUMN [" + LayUtilDA.QuoteName(strFldName) + "]"));
     }
 }

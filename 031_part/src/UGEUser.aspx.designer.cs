@@ -1,0 +1,6 @@
+public partial class UGEUser
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.Label lbCount;
+    protected global::System.Web.UI.WebControls.PlaceHolder phList;
+}

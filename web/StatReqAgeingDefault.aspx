@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="StatReqAgeing" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:TextBox ID="tbBand1" runat="server" Text="0" Width="40px" /> <asp:TextBox ID="tbBand2" runat="server" Text="5" Width="40px" /> <asp:TextBox ID="tbBand3" runat="server" Text="10" Width="40px" /> <asp:TextBox ID="tbBand4" runat="server" Text="20" Width="40px" /> <asp:TextBox ID="tbBand5" runat="server" Text="30" Width="40px" /> <asp:TextBox ID="tbBand6" runat="server" Text="50" Width="40px" /> <asp:TextBox ID="tbBand7" runat="server" Text="100" Width="40px" /> 
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <igchart:UltraChart ID="chartReq" runat="server" />
+        <telerik:RadGrid ID="dgResult" runat="server" />
+        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        <asp:Label ID="lbComp" runat="server" />
+        <asp:Label ID="lbSite" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:PlaceHolder ID="phComp" runat="server" />
+        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <asp:TextBox ID="tbComp" runat="server" />
+        <asp:TextBox ID="tbSite" runat="server" />
+    </form>
+</body>
+</html>
