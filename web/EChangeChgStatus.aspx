@@ -1,0 +1,15 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EChangeChgStatus" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <x2:WebDropDown ID="ddStatus" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserPass" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:TextBox ID="textOld" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:TextBox ID="textPass" runat="server" />
+        <asp:Label ID="Label3" runat="server" />
+        <asp:TextBox ID="textRePass" runat="server" />
+        <asp:Label ID="lbPassMsg" runat="server" />
+        <asp:ImageButton ID="btnSavePass" runat="server" OnClick="btnSavePass_Click" />
+    </form>
+</body>
+</html>

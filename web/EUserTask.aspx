@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EUserTask" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <div id="StyleArea" runat="server"></div>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <asp:TextBox ID="textColNameH" runat="server" />
+        <asp:TextBox ID="textColWidthH" runat="server" />
+        <asp:TextBox ID="textMoveColH" runat="server" />
+        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <asp:TextBox ID="textHeightH" runat="server" />
+        <asp:TextBox ID="textWidthH" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:XmlNode ID="dgNode" runat="server" />
+    </form>
+</body>
+</html>

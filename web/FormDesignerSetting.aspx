@@ -1,0 +1,16 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="FormDesignerSetting" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:TextBox ID="textPixels" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_LibPriority" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dgSiteList" runat="server" />
+        <x0:WebDataGrid ID="dgSiteListWithoutCom" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogSelSite" runat="server" />
+        <asp:Label ID="lbConfirm" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+    </form>
+</body>
+</html>

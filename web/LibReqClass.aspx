@@ -1,0 +1,64 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_LibReqClass" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.NavigationControls" TagPrefix="x6" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <x0:WebDataGrid ID="dgRequestClass" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:TextBox ID="textClass" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textClass" ErrorMessage="*" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:TextBox ID="textDesc" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="textDesc" ErrorMessage="*" />
+        <asp:Label ID="lblAltEmail" runat="server" />
+        <asp:TextBox ID="txtRplEmail" runat="server" />
+        <asp:Label ID="lbAdd2NewUser" runat="server" />
+        <asp:CheckBox ID="chkNewUser" runat="server" />
+        <asp:Label ID="lbAdd2NewEndUser" runat="server" />
+        <asp:CheckBox ID="chkNewEndUser" runat="server" />
+        <asp:Label ID="lbClose" runat="server" />
+        <asp:CheckBox ID="chkComplete" runat="server" />
+        <asp:Label ID="lbFrmGen" runat="server" />
+        <asp:CheckBox ID="chkFrmGen" runat="server" />
+        <asp:Label ID="lblOnlyFrm" runat="server" />
+        <asp:CheckBox ID="chkOnlyFrm" runat="server" />
+        <asp:Label ID="lbErrorMsg" runat="server" />
+        <asp:Label ID="lblCForms" runat="server" />
+        <asp:Label ID="lblAnal" runat="server" />
+        <asp:CheckBox ID="chkAnal" runat="server" />
+        <asp:Label ID="lblEuser" runat="server" />
+        <asp:CheckBox ID="chkEuser" runat="server" />
+        <asp:Label ID="lblSpawn" runat="server" />
+        <asp:CheckBox ID="chkSpawn" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
+        <asp:Panel ID="Panel2" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <asp:Label ID="msgPrompt" runat="server" />
+        <asp:ImageButton ID="btnDelete" runat="server" />
+        <x1:WebDialogWindow ID="dialogConfirm" runat="server" />
+        <x6:WebDataTree ID="treeRequestTypes" runat="server" />
+        <asp:ImageButton ID="btnUpdateReqTypes" runat="server" OnClick="btnUpdateReqTypes_Click" />
+        <x1:WebDialogWindow ID="dialogRequestTypes" runat="server" />
+        <asp:Label ID="lbBeforeDel" runat="server" />
+        <asp:Label ID="lbBeforeDel2" runat="server" />
+        <x2:WebDropDown ID="listRequestClass" runat="server" />
+        <asp:ImageButton ID="btnReplaceDelete" runat="server" OnClick="btnReplaceDelete_Click" />
+        <x1:WebDialogWindow ID="dialogReqSelClass" runat="server" />
+        <asp:Label ID="Label3" runat="server" />
+        <asp:Panel ID="Panel1" runat="server" />
+        <x1:WebDialogWindow ID="dialogDefNot" runat="server" />
+        <asp:TextBox ID="textCurrClassH" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    </form>
+</body>
+</html>

@@ -1,0 +1,43 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_LibReqStatus" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<%@ Register Assembly="Telerik.Web.UI" Namespace="Telerik.Web.UI" TagPrefix="x3" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <x3:RadColorPicker ID="cpField" runat="server" />
+        <x2:WebDropDown ID="ddAllowUser" runat="server" />
+        <x2:WebDropDown ID="ddForceColor" runat="server" />
+        <x2:WebDropDown ID="ddOnStatus" runat="server" />
+        <x2:WebDropDown ID="ddchangeStatus" runat="server" />
+        <x0:WebDataGrid ID="dgGrpList" runat="server" />
+        <x0:WebDataGrid ID="dgRequestStatus" runat="server" />
+        <x0:WebDataGrid ID="dgUserList" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogSelUserAccess" runat="server" />
+        <asp:HyperLink ID="hlChgDef" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:Label ID="lbMsg1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lblClosedby" runat="server" />
+        <asp:Label ID="lblNoOfDays" runat="server" />
+        <asp:Label ID="lblSolution" runat="server" />
+        <asp:Label ID="lblchgstatus" runat="server" />
+        <x1:WebTab ID="tabAccess" runat="server" />
+        <asp:TextBox ID="textFieldColor" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+        <asp:TextBox ID="textStatus" runat="server" />
+        <asp:TextBox ID="textStatusIDH" runat="server" />
+        <asp:TextBox ID="txtClosedby" runat="server" />
+        <asp:TextBox ID="txtNoOfDays" runat="server" />
+        <asp:TextBox ID="txtSolution" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,31 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_LibUrgency" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="btnAddPre" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" />
+        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:TextBox ID="textName" runat="server" />
+        <asp:Label ID="Label3" runat="server" />
+        <asp:TextBox ID="textDesc" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textDesc" ErrorMessage="*" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    </form>
+</body>
+</html>

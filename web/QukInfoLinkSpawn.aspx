@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="QukInfoLinkSpawn" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <x0:WebDataGrid ID="dgResLnk" runat="server" />
+        <asp:HyperLink ID="hlParent" runat="server" />
+        <asp:Label ID="lbParentType" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,16 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="QukInfoSiteReq" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <div id="StyleArea" runat="server"></div>
+    <form id="form1" runat="server">
+        <asp:XmlNode ID="dgNode" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:TextBox ID="textColNameH" runat="server" />
+        <asp:TextBox ID="textColWidthH" runat="server" />
+        <asp:TextBox ID="textMoveColH" runat="server" />
+        <asp:TextBox ID="textTargetIndexH" runat="server" />
+    </form>
+</body>
+</html>

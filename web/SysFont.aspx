@@ -1,0 +1,24 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="SysFont" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="Label52" runat="server" />
+        <x2:WebDropDown ID="ddFont" runat="server" />
+        <asp:Label ID="Label53" runat="server" />
+        <asp:TextBox ID="textFontColor" runat="server" />
+        <asp:Label ID="Label54" runat="server" />
+        <x2:WebDropDown ID="ddFontSize" runat="server" />
+        <asp:Label ID="Label57" runat="server" />
+        <asp:TextBox ID="textTTLFontColor" runat="server" />
+        <asp:Label ID="Label58" runat="server" />
+        <x2:WebDropDown ID="ddTTLFontSize" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+    </form>
+</body>
+</html>

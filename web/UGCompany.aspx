@@ -1,0 +1,83 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_UGCompany" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.EditorControls" TagPrefix="x4" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<%@ Register Assembly="Infragistics.WebUI.WebDataInput" Namespace="Infragistics.WebUI.WebDataInput" TagPrefix="x7" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" />
+        <asp:Label ID="lbDelMSG" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <asp:Label ID="lbMailOver" runat="server" />
+        <asp:TextBox ID="textMailOverReq" runat="server" />
+        <asp:Label ID="lbMailGrp" runat="server" />
+        <x2:WebDropDown ID="ddMailUserGrp" runat="server" />
+        <asp:Label ID="lbMailGrpEvery" runat="server" />
+        <x2:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
+        <asp:ImageButton ID="ImageButton1" runat="server" />
+        <x1:WebDialogWindow ID="dialogSetting" runat="server" />
+        <asp:Label ID="Label2" runat="server" />
+        <asp:Label ID="Label3" runat="server" />
+        <x7:WebDateTimeEdit ID="tMonOpen" runat="server" />
+        <asp:Label ID="Label4" runat="server" />
+        <x7:WebDateTimeEdit ID="tMonClose" runat="server" />
+        <asp:Label ID="Label5" runat="server" />
+        <asp:Label ID="Label6" runat="server" />
+        <x7:WebDateTimeEdit ID="tTueOpen" runat="server" />
+        <asp:Label ID="Label7" runat="server" />
+        <x7:WebDateTimeEdit ID="tTueClose" runat="server" />
+        <asp:Label ID="Label8" runat="server" />
+        <asp:Label ID="Label9" runat="server" />
+        <x7:WebDateTimeEdit ID="tWenOpen" runat="server" />
+        <asp:Label ID="Label10" runat="server" />
+        <x7:WebDateTimeEdit ID="tWenClose" runat="server" />
+        <asp:Label ID="Label11" runat="server" />
+        <asp:Label ID="Label12" runat="server" />
+        <x7:WebDateTimeEdit ID="tThuOpen" runat="server" />
+        <asp:Label ID="Label13" runat="server" />
+        <x7:WebDateTimeEdit ID="tThuClose" runat="server" />
+        <asp:Label ID="Label14" runat="server" />
+        <asp:Label ID="Label15" runat="server" />
+        <x7:WebDateTimeEdit ID="tFriOpen" runat="server" />
+        <asp:Label ID="Label16" runat="server" />
+        <x7:WebDateTimeEdit ID="tFriClose" runat="server" />
+        <asp:Label ID="Label17" runat="server" />
+        <asp:Label ID="Label18" runat="server" />
+        <x7:WebDateTimeEdit ID="tSatOpen" runat="server" />
+        <asp:Label ID="Label19" runat="server" />
+        <x7:WebDateTimeEdit ID="tSatClose" runat="server" />
+        <asp:Label ID="Label20" runat="server" />
+        <asp:Label ID="Label21" runat="server" />
+        <x7:WebDateTimeEdit ID="tSunOpen" runat="server" />
+        <asp:Label ID="Label22" runat="server" />
+        <x7:WebDateTimeEdit ID="tSunClose" runat="server" />
+        <asp:Label ID="lbHoursMsg" runat="server" />
+        <asp:ImageButton ID="ImageButton2" runat="server" />
+        <x1:WebDialogWindow ID="dialogHours" runat="server" />
+        <x0:WebDataGrid ID="dgCPList" runat="server" />
+        <asp:ImageButton ID="btnCPAdd" runat="server" />
+        <x1:WebDialogWindow ID="dialogCP" runat="server" />
+        <asp:Label ID="Label24" runat="server" />
+        <x4:WebDatePicker ID="dateStart" runat="server" />
+        <asp:Label ID="Label25" runat="server" />
+        <x4:WebDatePicker ID="dateEnd" runat="server" />
+        <asp:Label ID="lbCPMSG" runat="server" />
+        <asp:ImageButton ID="ImageButton3" runat="server" />
+        <x1:WebDialogWindow ID="dialogCPInfo" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+        <asp:TextBox ID="textNameH" runat="server" />
+        <asp:TextBox ID="CurSel" runat="server" />
+        <asp:TextBox ID="textComIdH" runat="server" />
+        <asp:TextBox ID="textCPSusIdH" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+    </form>
+</body>
+</html>

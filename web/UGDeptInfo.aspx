@@ -1,0 +1,16 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UGDeptInfo" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <div id="StyleArea" runat="server"></div>
+    <form id="form1" runat="server">
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="sys_company_idH" runat="server" />
+        <asp:Label ID="sys_eclient_usernameH" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,27 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UserSolu" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.NavigationControls" TagPrefix="x6" %>
+<%@ Register Assembly="Telerik.Web.UI" Namespace="Telerik.Web.UI" TagPrefix="x3" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <div id="StyleArea" runat="server"></div>
+    <form id="form1" runat="server">
+        <x3:RadEditor ID="edtProblem" runat="server" />
+        <x3:RadEditor ID="edtSolution" runat="server" />
+        <asp:StringBuilder ID="sbTxt" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:Label ID="ele_tabsize" runat="server" />
+        <asp:Label ID="lbDelMsg" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="textKeyWord" runat="server" />
+        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <x6:WebDataTree ID="tree" runat="server" />
+        <asp:TextBox ID="txtArray" runat="server" />
+    </form>
+</body>
+</html>

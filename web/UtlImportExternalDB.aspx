@@ -1,0 +1,39 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UtlImportExternalDB" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <x2:WebDropDown ID="ddDBImpIntvl" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogRes" runat="server" />
+        <asp:Label ID="lbFilterout" runat="server" />
+        <asp:Label ID="lbInvalidPK" runat="server" />
+        <asp:Label ID="lbLicense" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:Label ID="lbMsg2" runat="server" />
+        <asp:Label ID="lbNullPK" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lbTotal" runat="server" />
+        <asp:Label ID="lbValid" runat="server" />
+        <asp:TextBox ID="tbDBName" runat="server" />
+        <asp:TextBox ID="tbDBServer" runat="server" />
+        <asp:TextBox ID="tbLSDTableName" runat="server" />
+        <asp:TextBox ID="tbName" runat="server" />
+        <asp:TextBox ID="tbPass" runat="server" />
+        <asp:TextBox ID="tbRunOrder" runat="server" />
+        <asp:TextBox ID="tbTableName" runat="server" />
+        <asp:TextBox ID="tbUser" runat="server" />
+        <asp:TextBox ID="textIDH" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+    </form>
+</body>
+</html>

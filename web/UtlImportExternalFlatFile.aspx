@@ -1,0 +1,33 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UtlImportExternalFlatFile" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.GridControls" TagPrefix="x0" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <x2:WebDropDown ID="ddAutoImport" runat="server" />
+        <x2:WebDropDown ID="ddDelimiter" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogRes" runat="server" />
+        <asp:Label ID="lbFail" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" />
+        <asp:Label ID="lbMsg2" runat="server" />
+        <asp:Label ID="lbSuccess" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lbTotal" runat="server" />
+        <asp:TextBox ID="tbLSDTableName" runat="server" />
+        <asp:TextBox ID="tbName" runat="server" />
+        <asp:TextBox ID="tbPickupFolder" runat="server" />
+        <asp:TextBox ID="tbRunOrder" runat="server" />
+        <asp:TextBox ID="textIDH" runat="server" />
+        <asp:TextBox ID="textOP" runat="server" />
+    </form>
+</body>
+</html>
