@@ -11,14 +11,14 @@
         <x0:WebDataGrid ID="dgAttach" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label1" runat="server" />
         <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:ImageButton ID="btnUpload" runat="server" OnClick="btnUpload_Click" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textNameH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

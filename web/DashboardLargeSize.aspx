@@ -7,6 +7,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <table><tr id="TrReqChart3" runat="server"><td></td></tr></table>
         <table><tr id="TrReqChart4" runat="server"><td></td></tr></table>
         <table><tr id="TrReqGrpBy3" runat="server"><td></td></tr></table>

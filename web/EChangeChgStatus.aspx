@@ -6,8 +6,9 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x2:WebDropDown ID="ddStatus" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
     </form>

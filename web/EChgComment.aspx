@@ -6,6 +6,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x0:WebHierarchicalDataGrid ID="hdgData" runat="server" />
         <x5:WebHierarchicalDataSource ID="hds" runat="server" />
         <asp:HyperLink ID="hlAdd" runat="server" />

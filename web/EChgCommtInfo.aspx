@@ -25,7 +25,7 @@
         <asp:TextBox ID="sys_eusernameH" runat="server" />
         <asp:TextBox ID="sys_userH" runat="server" />
         <asp:TextBox ID="sys_usergroupH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

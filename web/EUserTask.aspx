@@ -10,7 +10,7 @@
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textColNameH" runat="server" />
         <asp:TextBox ID="textColWidthH" runat="server" />
         <asp:TextBox ID="textMoveColH" runat="server" />
@@ -18,9 +18,8 @@
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:TextBox ID="textHeightH" runat="server" />
         <asp:TextBox ID="textWidthH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:XmlNode ID="dgNode" runat="server" />
     </form>
 </body>
 </html>

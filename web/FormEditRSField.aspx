@@ -46,7 +46,7 @@
         <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
         <asp:Label ID="lbInfo" runat="server" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textSrchFormH" runat="server" />
         <asp:TextBox ID="textFormH" runat="server" />
         <asp:TextBox ID="textReqClassH" runat="server" />
@@ -55,7 +55,7 @@
         <asp:TextBox ID="textQukInfoH" runat="server" />
         <asp:TextBox ID="textRessetH" runat="server" />
         <asp:TextBox ID="textGlobalH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

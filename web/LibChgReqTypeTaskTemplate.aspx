@@ -6,11 +6,12 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x0:WebDataGrid ID="dg" runat="server" />
         <x0:WebDataGrid ID="dgTaskTemplateList" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
-        <x1:WebDialogWindow ID="dialogSelDepend" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:TextBox ID="textIDH" runat="server" />

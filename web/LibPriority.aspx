@@ -6,12 +6,13 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x0:WebDataGrid ID="dg" runat="server" />
         <x0:WebDataGrid ID="dgSiteList" runat="server" />
         <x0:WebDataGrid ID="dgSiteListWithoutCom" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelInfo" runat="server" />
-        <x1:WebDialogWindow ID="dialogSelSite" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogDelInfo" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogSelSite" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbConfirm" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />

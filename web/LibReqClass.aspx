@@ -39,25 +39,25 @@
         <asp:CheckBox ID="chkSpawn" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
         <asp:Panel ID="Panel2" runat="server" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:Label ID="msgPrompt" runat="server" />
         <asp:ImageButton ID="btnDelete" runat="server" />
-        <x1:WebDialogWindow ID="dialogConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogConfirm" runat="server" WindowState="Hidden" />
         <x6:WebDataTree ID="treeRequestTypes" runat="server" />
         <asp:ImageButton ID="btnUpdateReqTypes" runat="server" OnClick="btnUpdateReqTypes_Click" />
-        <x1:WebDialogWindow ID="dialogRequestTypes" runat="server" />
+        <x1:WebDialogWindow ID="dialogRequestTypes" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbBeforeDel" runat="server" />
         <asp:Label ID="lbBeforeDel2" runat="server" />
         <x2:WebDropDown ID="listRequestClass" runat="server" />
         <asp:ImageButton ID="btnReplaceDelete" runat="server" OnClick="btnReplaceDelete_Click" />
-        <x1:WebDialogWindow ID="dialogReqSelClass" runat="server" />
+        <x1:WebDialogWindow ID="dialogReqSelClass" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label3" runat="server" />
         <asp:Panel ID="Panel1" runat="server" />
-        <x1:WebDialogWindow ID="dialogDefNot" runat="server" />
+        <x1:WebDialogWindow ID="dialogDefNot" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textCurrClassH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbMsg" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>
 </body>

@@ -8,6 +8,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x3:RadColorPicker ID="cpField" runat="server" />
         <x2:WebDropDown ID="ddAllowUser" runat="server" />
         <x2:WebDropDown ID="ddForceColor" runat="server" />
@@ -16,11 +17,11 @@
         <x0:WebDataGrid ID="dgGrpList" runat="server" />
         <x0:WebDataGrid ID="dgRequestStatus" runat="server" />
         <x0:WebDataGrid ID="dgUserList" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
-        <x1:WebDialogWindow ID="dialogSelUserAccess" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogSelUserAccess" runat="server" WindowState="Hidden" />
         <asp:HyperLink ID="hlChgDef" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />

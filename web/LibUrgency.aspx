@@ -18,13 +18,13 @@
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textDesc" ErrorMessage="*" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>
 </body>

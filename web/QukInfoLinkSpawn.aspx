@@ -5,6 +5,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x0:WebDataGrid ID="dgResLnk" runat="server" />
         <asp:HyperLink ID="hlParent" runat="server" />
         <asp:Label ID="lbParentType" runat="server" />

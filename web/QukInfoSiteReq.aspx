@@ -5,7 +5,7 @@
 <body>
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
-        <asp:XmlNode ID="dgNode" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:TextBox ID="textColNameH" runat="server" />
         <asp:TextBox ID="textColWidthH" runat="server" />

@@ -33,7 +33,7 @@
         <asp:ImageButton ID="imgBack" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
         <asp:Label ID="lbInfo" runat="server" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textSrchFormH" runat="server" />
         <asp:TextBox ID="textFormH" runat="server" />
         <asp:TextBox ID="textReqClassH" runat="server" />
@@ -42,7 +42,7 @@
         <asp:TextBox ID="textQukInfoH" runat="server" />
         <asp:TextBox ID="textRessetH" runat="server" />
         <asp:TextBox ID="textGlobalH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

@@ -6,6 +6,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="aspnetForm" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:ImageButton ID="imgGridSwitch4" runat="server" />
         <x8:UltraChart ID="radChartResults" runat="server" />
         <x3:RadGrid ID="radGridResults" runat="server" />

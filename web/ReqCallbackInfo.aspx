@@ -7,10 +7,11 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:CheckBox ID="chkReminder" runat="server" />
         <x4:WebDatePicker ID="dateCallback" runat="server" />
         <x2:WebDropDown ID="ddIntvl" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbReq" runat="server" />

@@ -4,6 +4,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="Label1" runat="server" />
         <asp:CheckBox ID="chkComm" runat="server" />

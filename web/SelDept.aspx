@@ -6,6 +6,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x2:WebDropDown ID="ddCom" runat="server" OnValueChanged="ddCom_ValueChanged" />
         <x0:WebDataGrid ID="dg" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />

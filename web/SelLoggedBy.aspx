@@ -5,6 +5,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x0:WebDataGrid ID="dg" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />

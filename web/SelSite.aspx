@@ -6,6 +6,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:ImageButton ID="ImgAdd" runat="server" OnClick="ImgAdd_Click" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <x2:WebDropDown ID="ddCom" runat="server" OnValueChanged="ddCom_ValueChanged" />

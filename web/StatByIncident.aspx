@@ -7,6 +7,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x2:WebDropDown ID="ddAsset" runat="server" />
         <x2:WebDropDown ID="ddIncident" runat="server" />
         <x3:RadGrid ID="dgResult" runat="server" />

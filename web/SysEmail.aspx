@@ -6,6 +6,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="Label17" runat="server" />
         <asp:Label ID="Label5" runat="server" />
         <asp:CheckBox ID="checkPop3SSL" runat="server" />
@@ -13,8 +14,8 @@
         <asp:CheckBox ID="chkSMTPSSL" runat="server" />
         <x2:WebDropDown ID="ddImpEmailComm" runat="server" />
         <x2:WebDropDown ID="ddImpEmailReq" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
-        <x1:WebDialogWindow ID="dialogSendEmail" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogSendEmail" runat="server" WindowState="Hidden" />
         <asp:HyperLink ID="hlPendingInEMails" runat="server" />
         <asp:Label ID="lbImpEmailComm" runat="server" />
         <asp:Label ID="lbImpEmailReq" runat="server" />

@@ -14,7 +14,7 @@
         <x0:WebDataGrid ID="dg" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbMailOver" runat="server" />
         <asp:TextBox ID="textMailOverReq" runat="server" />
         <asp:Label ID="lbMailGrp" runat="server" />
@@ -22,7 +22,7 @@
         <asp:Label ID="lbMailGrpEvery" runat="server" />
         <x2:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
         <asp:ImageButton ID="ImageButton1" runat="server" />
-        <x1:WebDialogWindow ID="dialogSetting" runat="server" />
+        <x1:WebDialogWindow ID="dialogSetting" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
         <x7:WebDateTimeEdit ID="tMonOpen" runat="server" />
@@ -60,23 +60,23 @@
         <x7:WebDateTimeEdit ID="tSunClose" runat="server" />
         <asp:Label ID="lbHoursMsg" runat="server" />
         <asp:ImageButton ID="ImageButton2" runat="server" />
-        <x1:WebDialogWindow ID="dialogHours" runat="server" />
+        <x1:WebDialogWindow ID="dialogHours" runat="server" WindowState="Hidden" />
         <x0:WebDataGrid ID="dgCPList" runat="server" />
         <asp:ImageButton ID="btnCPAdd" runat="server" />
-        <x1:WebDialogWindow ID="dialogCP" runat="server" />
+        <x1:WebDialogWindow ID="dialogCP" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label24" runat="server" />
         <x4:WebDatePicker ID="dateStart" runat="server" />
         <asp:Label ID="Label25" runat="server" />
         <x4:WebDatePicker ID="dateEnd" runat="server" />
         <asp:Label ID="lbCPMSG" runat="server" />
         <asp:ImageButton ID="ImageButton3" runat="server" />
-        <x1:WebDialogWindow ID="dialogCPInfo" runat="server" />
+        <x1:WebDialogWindow ID="dialogCPInfo" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:TextBox ID="CurSel" runat="server" />
         <asp:TextBox ID="textComIdH" runat="server" />
         <asp:TextBox ID="textCPSusIdH" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>
 </body>

@@ -6,7 +6,8 @@
 <body>
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
     </form>

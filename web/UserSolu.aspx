@@ -8,11 +8,11 @@
 <body>
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x3:RadEditor ID="edtProblem" runat="server" />
         <x3:RadEditor ID="edtSolution" runat="server" />
-        <asp:StringBuilder ID="sbTxt" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:Label ID="ele_tabsize" runat="server" />
         <asp:Label ID="lbDelMsg" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />

@@ -7,14 +7,15 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x2:WebDropDown ID="ddDBImpIntvl" runat="server" />
         <x0:WebDataGrid ID="dg" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <x1:WebDialogWindow ID="dialogHidden" runat="server" />
-        <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" />
-        <x1:WebDialogWindow ID="dialogRes" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogRes" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbFilterout" runat="server" />
         <asp:Label ID="lbInvalidPK" runat="server" />
         <asp:Label ID="lbLicense" runat="server" />
