@@ -9,13 +9,19 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:ImageButton ID="btnAddPre" runat="server" />
-        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_urgency_id">
+            <Columns>
+                <x0:BoundDataField Key="sys_urgency" DataFieldName="sys_urgency"><Header Text="Urgency" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_urgency_description" DataFieldName="sys_urgency_description"><Header Text="Description" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:LinkButton ID="btnEdit" runat="server" Text="Edit" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_urgency") %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <asp:Label ID="Label1" runat="server" />
         <asp:Label ID="Label2" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:Label ID="Label3" runat="server" />
         <asp:TextBox ID="textDesc" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textDesc" ErrorMessage="*" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textName" ErrorMessage="*" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />

@@ -1,0 +1,47 @@
+// Pages of parts 004-005 on the running site (./run.sh test starts it; HELPDESK_URL overrides):
+// each page opens for the user its links are for, and its jobs store and show their rows.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages12Tests
+    {
+        private static object Db(string sql, params SqlParameter[] ps)
+        {
+            Database.Use();
+            return Database.Scalar(DataCommon.ConnectionString, sql, ps);
+        }
+
+        private static void Opens(SiteClient c, string url)
+        {
+            c.Get(url);
+            Assert.DoesNotContain("Error 500", c.Html);
+            Assert.EndsWith(url.Split('?')[0], c.Final.AbsolutePath, StringComparison.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void UrgencyIsAddedListedRefusedTwiceAndDeleted()
+        {
+            string name = "Urg" + DateTime.Now.Ticks % 100000;
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibUrgency.aspx");
+            c.Post(new Dictionary<string, string> { { "textName", name }, { "textDesc", "Test urgency" }, { "textOP", "Add" } }, "btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            Assert.Equal("Test urgency", Db("SELECT sys_urgency_description FROM urgency WHERE sys_urgency=@n", new SqlParameter("@n", name)));
+
+            c.Post(new Dictionary<string, string> { { "textName", name }, { "textDesc", "again" }, { "textOP", "Add" } }, "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textName", "" }, { "textOP", "Add" } }, "btnUpdate");
+            Assert.Contains("Status cannot be empty", c.Html);
+
+            c.Post(new Dictionary<string, string> { { "textNameH", name } }, "btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Null(Db("SELECT sys_urgency_id FROM urgency WHERE sys_urgency=@n", new SqlParameter("@n", name)));
+        }
+    }
+}
