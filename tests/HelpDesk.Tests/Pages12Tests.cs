@@ -43,5 +43,25 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain(">" + name + "<", c.Html);
             Assert.Null(Db("SELECT sys_urgency_id FROM urgency WHERE sys_urgency=@n", new SqlParameter("@n", name)));
         }
+
+        [Fact]
+        public void GlobalWorkingHoursRefuseCloseBeforeOpenAndSave()
+        {
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "SysGlobalWH.aspx");
+            Assert.Contains("value=\"09:00\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "tMonOpen", "18:00" }, { "tMonClose", "08:00" } }, "ImageButton2");
+            Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
+            try
+            {
+                c.Post(new Dictionary<string, string> { { "tMonOpen", "08:30" }, { "tMonClose", "17:00" } }, "ImageButton2");
+                Opens(c, "SysGlobalWH.aspx");
+                Assert.Contains("value=\"08:30\"", c.Html);
+            }
+            finally
+            {
+                c.Post(new Dictionary<string, string> { { "tMonOpen", "09:00" }, { "tMonClose", "17:00" } }, "ImageButton2");
+            }
+        }
     }
 }
