@@ -63,5 +63,20 @@ namespace HelpDesk.Tests
                 c.Post(new Dictionary<string, string> { { "tMonOpen", "09:00" }, { "tMonClose", "17:00" } }, "ImageButton2");
             }
         }
+
+        [Fact]
+        public void EndUserPasswordChecksOldAndRepeatThenUpdates()
+        {
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EUserPass.aspx");
+            c.Post(new Dictionary<string, string> { { "textOld", "wrong" }, { "textPass", "enduser" }, { "textRePass", "enduser" } }, "btnSavePass");
+            Assert.Contains("Old Password is not correct.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOld", "enduser" }, { "textPass", "enduser" }, { "textRePass", "other" } }, "btnSavePass");
+            Assert.Contains("Passwords don't match.", c.Html);
+            // The same password again: stored anew, and the sign-in of the other tests still holds.
+            c.Post(new Dictionary<string, string> { { "textOld", "enduser" }, { "textPass", "enduser" }, { "textRePass", "enduser" } }, "btnSavePass");
+            Assert.Contains("Password updated.", c.Html);
+            SiteClient.EndUser();
+        }
     }
 }
