@@ -78,5 +78,19 @@ namespace HelpDesk.Tests
             Assert.Contains("Password updated.", c.Html);
             SiteClient.EndUser();
         }
+
+        [Theory]
+        [InlineData("SelDept.aspx?element=textDept", "INSERT INTO eclient (sys_eclient_id) VALUES (@n)", "effect_dept('{0}','textDept')")]
+        [InlineData("SelSite.aspx?element=textSite&CtrlID=textSite", "INSERT INTO site (sys_siteid) VALUES (@n)", "effect_site('{0}','textSite')")]
+        [InlineData("SelCabGrp.aspx?element=textCab", "INSERT INTO cab (sys_cab) VALUES (@n)", "effect_cabgroup('{0}','textCab','')")]
+        [InlineData("SelLoggedBy.aspx?element=textBy", null, "effect_loggedby('{{{{user}}}}','textBy')")]
+        public void SelectionPopupListsRowsAndHandsChoiceBack(string url, string insert, string handBack)
+        {
+            string name = "Sel" + DateTime.Now.Ticks % 1000000;
+            if (insert != null) Db(insert, new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, url);
+            Assert.Contains("window.opener." + string.Format(handBack, name) + ";self.close();", System.Web.HttpUtility.HtmlDecode(c.Html));
+        }
     }
 }
