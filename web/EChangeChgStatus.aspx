@@ -11,6 +11,7 @@
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgSaveStatus" runat="server" OnClick="imgSaveStatus_Click" AlternateText="imgSaveStatus" />
     </form>
 </body>
 </html>

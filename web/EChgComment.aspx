@@ -11,6 +11,7 @@
         <x5:WebHierarchicalDataSource ID="hds" runat="server" />
         <asp:HyperLink ID="hlAdd" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>
 </html>

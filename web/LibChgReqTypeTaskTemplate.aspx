@@ -15,6 +15,7 @@
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:TextBox ID="textIDH" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>
 </html>

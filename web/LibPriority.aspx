@@ -16,6 +16,9 @@
         <asp:Label ID="lbConfirm" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="btnSite" runat="server" OnClick="btnSite_Clicked" AlternateText="btnSite" />
+        <asp:ImageButton ID="btnDelPre" runat="server" OnClick="btnDelPre_Click" AlternateText="btnDelPre" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>
 </html>

@@ -59,6 +59,9 @@
         <asp:Label ID="lbMsg" runat="server" />
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:ImageButton ID="btnDeleteClass" runat="server" OnClick="btnDeleteClass_Clicked" AlternateText="btnDeleteClass" />
+        <asp:ImageButton ID="btnClassRequestTypes" runat="server" OnClick="btnClassRequestTypes_Click" AlternateText="btnClassRequestTypes" />
+        <asp:ImageButton ID="DeleteClass" runat="server" OnClick="DeleteClass_Click" AlternateText="DeleteClass" />
     </form>
 </body>
 </html>

@@ -39,6 +39,13 @@
         <asp:TextBox ID="txtClosedby" runat="server" />
         <asp:TextBox ID="txtNoOfDays" runat="server" />
         <asp:TextBox ID="txtSolution" runat="server" />
+        <asp:ImageButton ID="btnAddPre" runat="server" OnClick="btnAddPre_Click" AlternateText="btnAddPre" />
+        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />
+        <asp:ImageButton ID="btnClose" runat="server" OnClick="btnClose_Click" AlternateText="btnClose" />
+        <asp:ImageButton ID="btnDelClose" runat="server" OnClick="btnDelClose_Click" AlternateText="btnDelClose" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
+        <asp:ImageButton ID="btnAccess" runat="server" OnClick="btnAccess_Clicked" AlternateText="btnAccess" />
+        <asp:ImageButton ID="btnDelPre" runat="server" OnClick="btnDelPre_Clicked" AlternateText="btnDelPre" />
     </form>
 </body>
 </html>

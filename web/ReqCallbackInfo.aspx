@@ -21,6 +21,7 @@
         <asp:TextBox ID="textNote" runat="server" />
         <asp:TextBox ID="textReqID" runat="server" />
         <asp:TextBox ID="textUser" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="imgSave" />
     </form>
 </body>
 </html>

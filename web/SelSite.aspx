@@ -17,6 +17,7 @@
         <asp:Label ID="lblsearch" runat="server" />
         <asp:Label ID="lblsite" runat="server" />
         <asp:TextBox ID="txtsite" runat="server" />
+        <asp:ImageButton ID="imgbtnsearchprv" runat="server" OnClick="imgbtnsearchprv_Click" AlternateText="imgbtnsearchprv" />
     </form>
 </body>
 </html>

@@ -14,6 +14,7 @@
         <x4:WebDatePicker ID="dpFrom" runat="server" />
         <x4:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" OnClick="imgRun_Click" AlternateText="imgRun" />
     </form>
 </body>
 </html>

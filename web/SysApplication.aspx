@@ -40,6 +40,7 @@
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
         <x3:RadWindow ID="ExplorerWindow" runat="server" />
+        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="imgBack" />
     </form>
 </body>
 </html>

@@ -42,6 +42,9 @@
         <asp:TextBox ID="textSMTPRplyEmail" runat="server" />
         <asp:TextBox ID="textSMTPServer" runat="server" />
         <asp:TextBox ID="textSMTPUser" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="imgSave" />
+        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="imgBack" />
+        <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="btnTestSend" />
     </form>
 </body>
 </html>

@@ -19,6 +19,7 @@
         <x2:WebDropDown ID="ddTTLFontSize" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="imgBack" />
     </form>
 </body>
 </html>

@@ -78,6 +78,14 @@
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:ImageButton ID="btnHoursSave" runat="server" OnClick="btnHoursSave_Click" AlternateText="btnHoursSave" />
+        <asp:ImageButton ID="btnEditWHPre" runat="server" OnClick="btnEditWHPre_Clicked" AlternateText="btnEditWHPre" />
+        <asp:ImageButton ID="btnEditSettingPre" runat="server" OnClick="btnEditSettingPre_Clicked" AlternateText="btnEditSettingPre" />
+        <asp:ImageButton ID="btnSettingSave" runat="server" OnClick="btnSettingSave_Click" AlternateText="btnSettingSave" />
+        <asp:ImageButton ID="btnEditCPPre" runat="server" OnClick="btnEditCPPre_Clicked" AlternateText="btnEditCPPre" />
+        <asp:ImageButton ID="btnSusDel" runat="server" OnClick="btnSusDel_Click" AlternateText="btnSusDel" />
+        <asp:ImageButton ID="btnEditCPListPre" runat="server" OnClick="btnEditCPListPre_Clicked" AlternateText="btnEditCPListPre" />
+        <asp:ImageButton ID="btnCPSave" runat="server" OnClick="btnCPSave_Click" AlternateText="btnCPSave" />
     </form>
 </body>
 </html>

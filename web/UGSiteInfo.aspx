@@ -20,6 +20,7 @@
         <asp:Label ID="lbMSGAttach" runat="server" />
         <asp:ImageButton ID="btnUpload" runat="server" OnClick="btnUpload_Click" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
+        <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="sys_button1" />
     </form>
 </body>
 </html>

@@ -22,6 +22,13 @@
         <asp:TextBox ID="textTabCIdH" runat="server" />
         <x6:WebDataTree ID="tree" runat="server" />
         <asp:TextBox ID="txtArray" runat="server" />
+        <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="sys_button1" />
+        <asp:ImageButton ID="sys_button2" runat="server" OnClick="sys_button2_Click" AlternateText="sys_button2" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" AlternateText="imgDel" />
+        <asp:ImageButton ID="sys_button4" runat="server" OnClick="sys_button4_Click" AlternateText="sys_button4" />
+        <asp:ImageButton ID="imgSearch" runat="server" OnClick="imgSearch_Click" AlternateText="imgSearch" />
+        <asp:ImageButton ID="imgAdd" runat="server" OnClick="imgAdd_Click" AlternateText="imgAdd" />
+        <asp:ImageButton ID="imgRestore" runat="server" OnClick="imgRestore_Click" AlternateText="imgRestore" />
     </form>
 </body>
 </html>

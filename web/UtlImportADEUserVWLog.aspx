@@ -9,6 +9,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <x0:WebDataGrid ID="dg" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>
 </html>

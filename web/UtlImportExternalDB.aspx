@@ -35,6 +35,9 @@
         <asp:TextBox ID="tbUser" runat="server" />
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
+        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="btnImp" />
     </form>
 </body>
 </html>

@@ -92,5 +92,56 @@ namespace HelpDesk.Tests
             Opens(c, url);
             Assert.Contains("window.opener." + string.Format(handBack, name) + ";self.close();", System.Web.HttpUtility.HtmlDecode(c.Html));
         }
+
+        private static string NewRequest(string summary)
+        {
+            Db("INSERT INTO request (sys_requestdate, sys_problemsummary, sys_eusername) VALUES (@d, @s, 'enduser')", new SqlParameter("@d", DateTime.Now), new SqlParameter("@s", summary));
+            return Db("SELECT MAX(sys_request_id) FROM request WHERE sys_problemsummary=@s", new SqlParameter("@s", summary)).ToString();
+        }
+
+        [Fact]
+        public void RequestCallbackNeedsNoteAndIsStored()
+        {
+            string req = NewRequest("Callback " + DateTime.Now.Ticks);
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ReqCallbackInfo.aspx?sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "textNote", "" }, { "textUser", "admin" } }, "imgSave");
+            Assert.Contains("You must specify a callback note.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textNote", "Ring back about the printer" }, { "textUser", "admin" } }, "imgSave");
+            Assert.Equal("Ring back about the printer", Db("SELECT sys_callback_note FROM callback WHERE sys_request_id=@r", new SqlParameter("@r", req)));
+        }
+
+        [Fact]
+        public void RequestCopyMakesNewRequestWithComments()
+        {
+            string summary = "Copy " + DateTime.Now.Ticks;
+            string req = NewRequest(summary);
+            Db("INSERT INTO comments (sys_request_id, sys_commentsubject, sys_comment) VALUES (@r, 'Note', 'First comment')", new SqlParameter("@r", req));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ReqCopy.aspx?sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "chkComm", "on" } }, "imgSave");
+            string copy = Db("SELECT MAX(sys_request_id) FROM request WHERE sys_problemsummary=@s", new SqlParameter("@s", summary)).ToString();
+            Assert.NotEqual(req, copy);
+            Assert.Contains("sys_request_id=" + copy, c.Final.Query);
+            Assert.Equal("First comment", Db("SELECT sys_comment FROM comments WHERE sys_request_id=@r", new SqlParameter("@r", copy)));
+        }
+
+        [Fact]
+        public void FontSettingsAreSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "SysFont.aspx");
+            string old = c.Fields()["textTTLFontColor"];
+            try
+            {
+                c.Post(new Dictionary<string, string> { { "textTTLFontColor", "#123456" } }, "imgSave");
+                Assert.Contains("Saved.", c.Html);
+                Assert.Equal("#123456", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='apptitlefontcolor'"));
+            }
+            finally
+            {
+                c.Post(new Dictionary<string, string> { { "textTTLFontColor", old } }, "imgSave");
+            }
+        }
     }
 }
