@@ -143,5 +143,16 @@ namespace HelpDesk.Tests
                 c.Post(new Dictionary<string, string> { { "textTTLFontColor", old } }, "imgSave");
             }
         }
+
+        [Fact]
+        public void EndUserSurveysListLinksEachToItsInfoPage()
+        {
+            string req = NewRequest("Survey " + DateTime.Now.Ticks);
+            Db("INSERT INTO survey (sys_request_id, sys_surveydate) VALUES (@r, @d)", new SqlParameter("@r", req), new SqlParameter("@d", DateTime.Now));
+            string survey = Db("SELECT MAX(sys_survey_id) FROM survey WHERE sys_request_id=@r", new SqlParameter("@r", req)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EUserSurvey.aspx");
+            Assert.Equal("EUserSurveyInfo.aspx?sys_survey_id=" + survey, SiteClient.Link(c.Html, "EUserSurveyInfo.aspx?sys_survey_id=" + survey + "\""));
+        }
     }
 }
