@@ -152,7 +152,7 @@ namespace HelpDesk.Tests
             string survey = Db("SELECT MAX(sys_survey_id) FROM survey WHERE sys_request_id=@r", new SqlParameter("@r", req)).ToString();
             SiteClient c = SiteClient.EndUser();
             Opens(c, "EUserSurvey.aspx");
-            Assert.Equal("EUserSurveyInfo.aspx?sys_survey_id=" + survey, SiteClient.Link(c.Html, "EUserSurveyInfo.aspx?sys_survey_id=" + survey + "\""));
+            Assert.Contains("href=\"EUserSurveyInfo.aspx?sys_survey_id=" + survey + "\"", c.Html);
         }
     }
 }
