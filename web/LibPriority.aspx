@@ -7,7 +7,15 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_priority_id">
+            <Columns>
+                <x0:TemplateDataField Key="sys_priority_id"><ItemTemplate><asp:HyperLink ID="hlPriority" runat="server" NavigateUrl='<%# "PriorityDetail.aspx?sys_priority_id=" + HttpUtility.UrlEncode(DataBinder.Eval(Container, "DataItem.sys_priority_id").ToString()) %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:BoundDataField Key="sys_prioritysla" DataFieldName="sys_prioritysla"><Header Text="SLA" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Sites"><ItemTemplate><asp:ImageButton ID="btnSite" runat="server" AlternateText="Sites" OnClick="btnSite_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Order"><ItemTemplate><asp:ImageButton ID="btnPriorityUp" runat="server" AlternateText="Up" CommandName="Up" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") + "_" + DataBinder.Eval(Container, "DataItem.sys_priority_order") %>' /><asp:ImageButton ID="btnPriorityDown" runat="server" AlternateText="Down" CommandName="Down" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") + "_" + DataBinder.Eval(Container, "DataItem.sys_priority_order") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Delete"><ItemTemplate><asp:ImageButton ID="btnDelPre" runat="server" AlternateText="Delete" OnClick="btnDelPre_Click" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <x0:WebDataGrid ID="dgSiteList" runat="server" />
         <x0:WebDataGrid ID="dgSiteListWithoutCom" runat="server" />
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
@@ -16,8 +24,6 @@
         <asp:Label ID="lbConfirm" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnSite" runat="server" OnClick="btnSite_Clicked" AlternateText="btnSite" />
-        <asp:ImageButton ID="btnDelPre" runat="server" OnClick="btnDelPre_Click" AlternateText="btnDelPre" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>

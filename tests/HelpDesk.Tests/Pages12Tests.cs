@@ -154,5 +154,30 @@ namespace HelpDesk.Tests
             Opens(c, "EUserSurvey.aspx");
             Assert.Contains("href=\"EUserSurveyInfo.aspx?sys_survey_id=" + survey + "\"", c.Html);
         }
+
+        /// <summary>The posted name of a button in the grid row that shows the given text.</summary>
+        private static string RowButton(string html, string rowText, string buttonId)
+        {
+            Match row = Regex.Match(html, "<tr[^>]*>(?:(?!</tr>).)*>" + Regex.Escape(rowText) + "<(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success, "no row " + rowText);
+            Match b = Regex.Match(row.Value, "name=\"([^\"]*" + buttonId + ")\"");
+            Assert.True(b.Success, "no " + buttonId + " in " + row.Value);
+            return b.Groups[1].Value;
+        }
+
+        [Fact]
+        public void PriorityListLinksDetailAndDeletesUnusedPriority()
+        {
+            string name = "P" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO priority (sys_priority_id, sys_priority_order) VALUES (@n, (SELECT COUNT(*) + 1 FROM priority))", new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibPriority.aspx");
+            Assert.Contains("href=\"PriorityDetail.aspx?sys_priority_id=" + name + "\"", c.Html);
+            c.Post(null, RowButton(c.Html, name, "btnDelPre"));
+            Assert.Contains("Do you wish to delete", c.Html);
+            c.Post(null, "btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Null(Db("SELECT sys_priority_id FROM priority WHERE sys_priority_id=@n", new SqlParameter("@n", name)));
+        }
     }
 }
