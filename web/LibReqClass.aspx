@@ -10,7 +10,14 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <x0:WebDataGrid ID="dgRequestClass" runat="server" />
+        <x0:WebDataGrid ID="dgRequestClass" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_requestclass_id">
+            <Columns>
+                <x0:TemplateDataField Key="sys_requestclass_id"><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_requestclass_id") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_requestclass_id") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:BoundDataField Key="sys_requestclass_desc" DataFieldName="sys_requestclass_desc"><Header Text="Description" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Types"><ItemTemplate><asp:ImageButton ID="btnClassRequestTypes" runat="server" AlternateText="Types" OnClick="btnClassRequestTypes_Click" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_requestclass_id") %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+            <EmptyRowsTemplate><asp:Label ID="LabelNoRecord" runat="server" /></EmptyRowsTemplate>
+        </x0:WebDataGrid>
         <asp:Label ID="Label1" runat="server" />
         <asp:TextBox ID="textClass" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textClass" ErrorMessage="*" />
@@ -41,7 +48,7 @@
         <asp:Panel ID="Panel2" runat="server" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:Label ID="msgPrompt" runat="server" />
-        <asp:ImageButton ID="btnDelete" runat="server" />
+        <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDeleteClass_Clicked" />
         <x1:WebDialogWindow ID="dialogConfirm" runat="server" WindowState="Hidden" />
         <x6:WebDataTree ID="treeRequestTypes" runat="server" />
         <asp:ImageButton ID="btnUpdateReqTypes" runat="server" OnClick="btnUpdateReqTypes_Click" />
@@ -59,8 +66,6 @@
         <asp:Label ID="lbMsg" runat="server" />
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="btnDeleteClass" runat="server" OnClick="btnDeleteClass_Clicked" AlternateText="btnDeleteClass" />
-        <asp:ImageButton ID="btnClassRequestTypes" runat="server" OnClick="btnClassRequestTypes_Click" AlternateText="btnClassRequestTypes" />
         <asp:ImageButton ID="DeleteClass" runat="server" OnClick="DeleteClass_Click" AlternateText="DeleteClass" />
     </form>
 </body>

@@ -179,5 +179,22 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain(">" + name + "<", c.Html);
             Assert.Null(Db("SELECT sys_priority_id FROM priority WHERE sys_priority_id=@n", new SqlParameter("@n", name)));
         }
+
+        [Fact]
+        public void RequestClassIsAddedListedAndRefusedTwice()
+        {
+            string name = "Cls" + DateTime.Now.Ticks % 1000000;
+            // A new class copies its forms from the class the code names "(Default)".
+            if (Db("SELECT sys_requestclass_id FROM requestclass WHERE sys_requestclass_id='(Default)'") == null)
+                Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES ('(Default)', 'Default')");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibReqClass.aspx");
+            var add = new Dictionary<string, string> { { "textCurrClassH", "" }, { "textClass", name }, { "textDesc", "Test class" }, { "chkAnal", "on" }, { "chkEuser", "on" }, { "chkSpawn", "on" } };
+            c.Post(add, "btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            Assert.Equal("Test class", Db("SELECT sys_requestclass_desc FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
+            c.Post(add, "btnUpdate");
+            Assert.Contains("Class '" + name + "' already exists!", c.Html);
+        }
     }
 }
