@@ -196,5 +196,18 @@ namespace HelpDesk.Tests
             c.Post(add, "btnUpdate");
             Assert.Contains("Class '" + name + "' already exists!", c.Html);
         }
+
+        [Fact]
+        public void GroupQueueCountsOpenRequestsOfEachGroup()
+        {
+            string grp = "Grp" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO analgroup (sys_analgroup) VALUES (@g)", new SqlParameter("@g", grp));
+            string req = NewRequest("Queue " + grp);
+            string open = Db("SELECT sys_status_ID FROM status WHERE sys_suspend<>2").ToString();
+            Db("UPDATE request SET sys_assignedtoanalgroup=@g, sys_requeststatus=@s WHERE sys_request_id=@r", new SqlParameter("@g", grp), new SqlParameter("@s", open), new SqlParameter("@r", req));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserGrpQue.aspx");
+            Assert.Matches("<td[^>]*>" + grp + "</td><td[^>]*>1</td><td[^>]*>0</td>", c.Html);
+        }
     }
 }
