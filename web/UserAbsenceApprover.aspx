@@ -6,7 +6,14 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x0:WebDataGrid ID="dgUserList" runat="server" />
+        <x0:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_username">
+            <Columns>
+                <x0:BoundDataField Key="sys_username" DataFieldName="sys_username" />
+                <x0:BoundDataField Key="sys_forename" DataFieldName="sys_forename"><Header Text="Forename" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_surname" DataFieldName="sys_surname"><Header Text="Surname" /></x0:BoundDataField>
+            </Columns>
+            <Behaviors><x0:Sorting /></Behaviors>
+        </x0:WebDataGrid>
         <asp:Label ID="lbTTL" runat="server" />
     </form>
 </body>

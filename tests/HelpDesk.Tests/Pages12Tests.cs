@@ -209,5 +209,18 @@ namespace HelpDesk.Tests
             Opens(c, "UserGrpQue.aspx");
             Assert.Matches("<td[^>]*>" + grp + "</td><td[^>]*>1</td><td[^>]*>0</td>", c.Html);
         }
+
+        [Fact]
+        public void AbsenceApproverIsSetFromTheUserList()
+        {
+            string user = "appr" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_disabled, sys_isapprover) VALUES (@u, 'x', 0, 0)", new SqlParameter("@u", user));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserAbsenceApprover.aspx");
+            string box = Regex.Match(c.Html, "name=\"([^\"]*\\$" + user + ")\"").Groups[1].Value;
+            Assert.NotEqual("", box);
+            c.PostBack(box, "", new Dictionary<string, string> { { box, "on" } });
+            Assert.Equal("1", Db("SELECT sys_isapprover FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)).ToString());
+        }
     }
 }
