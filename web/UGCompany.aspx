@@ -11,7 +11,12 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_company_id">
+            <Columns>
+                <x0:BoundDataField Key="sys_company_id" DataFieldName="sys_company_id" />
+                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" OnClick="btnEditWHPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Setting" OnClick="btnEditSettingPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Contract Period" OnClick="btnEditCPPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Contract Periods" OnClick="btnEditCPListPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
@@ -79,12 +84,8 @@
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:ImageButton ID="btnHoursSave" runat="server" OnClick="btnHoursSave_Click" AlternateText="btnHoursSave" />
-        <asp:ImageButton ID="btnEditWHPre" runat="server" OnClick="btnEditWHPre_Clicked" AlternateText="btnEditWHPre" />
-        <asp:ImageButton ID="btnEditSettingPre" runat="server" OnClick="btnEditSettingPre_Clicked" AlternateText="btnEditSettingPre" />
         <asp:ImageButton ID="btnSettingSave" runat="server" OnClick="btnSettingSave_Click" AlternateText="btnSettingSave" />
-        <asp:ImageButton ID="btnEditCPPre" runat="server" OnClick="btnEditCPPre_Clicked" AlternateText="btnEditCPPre" />
         <asp:ImageButton ID="btnSusDel" runat="server" OnClick="btnSusDel_Click" AlternateText="btnSusDel" />
-        <asp:ImageButton ID="btnEditCPListPre" runat="server" OnClick="btnEditCPListPre_Clicked" AlternateText="btnEditCPListPre" />
         <asp:ImageButton ID="btnCPSave" runat="server" OnClick="btnCPSave_Click" AlternateText="btnCPSave" />
     </form>
 </body>

@@ -222,5 +222,23 @@ namespace HelpDesk.Tests
             c.PostBack(box, "", new Dictionary<string, string> { { box, "on" } });
             Assert.Equal("1", Db("SELECT sys_isapprover FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)).ToString());
         }
+
+        [Fact]
+        public void CompanyWithSiteIsKeptAndEmptyCompanyDeleted()
+        {
+            string com = "Com" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO company (sys_company_id) VALUES (@c)", new SqlParameter("@c", com));
+            // A company's sites are named "company/site".
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, @c)", new SqlParameter("@s", com + "/Main"), new SqlParameter("@c", com));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UGCompany.aspx");
+            Assert.Contains(">" + com + "<", c.Html);
+            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "btnDel");
+            Assert.Contains("has 1 ", c.Html);
+            Db("DELETE FROM site WHERE sys_siteid=@s", new SqlParameter("@s", com + "/Main"));
+            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "btnDel");
+            Assert.DoesNotContain(">" + com + "<", c.Html);
+            Assert.Null(Db("SELECT sys_company_id FROM company WHERE sys_company_id=@c", new SqlParameter("@c", com)));
+        }
     }
 }
