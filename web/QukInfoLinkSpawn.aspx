@@ -6,7 +6,13 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x0:WebDataGrid ID="dgResLnk" runat="server" />
+        <x0:WebDataGrid ID="dgResLnk" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_request_id">
+            <Columns>
+                <x0:TemplateDataField Key="sys_request_id"><Header Text="Id" /></x0:TemplateDataField>
+                <x0:BoundDataField Key="sys_requesttype_id" DataFieldName="sys_requesttype_id" />
+                <x0:BoundDataField Key="sys_problemsummary" DataFieldName="sys_problemsummary"><Header Text="Summary" /></x0:BoundDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <asp:HyperLink ID="hlParent" runat="server" />
         <asp:Label ID="lbParentType" runat="server" />
     </form>

@@ -240,5 +240,18 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain(">" + com + "<", c.Html);
             Assert.Null(Db("SELECT sys_company_id FROM company WHERE sys_company_id=@c", new SqlParameter("@c", com)));
         }
+
+        [Fact]
+        public void SpawnedRequestsListLinksBackToEachRequest()
+        {
+            string parent = NewRequest("Parent " + DateTime.Now.Ticks);
+            string child = NewRequest("Child " + DateTime.Now.Ticks);
+            Db("UPDATE request SET sys_requestparent_id=@p WHERE sys_request_id=@c", new SqlParameter("@p", parent), new SqlParameter("@c", child));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "QukInfoLinkSpawn.aspx?sys_request_id=" + child + "&sys_requestparent_id=" + parent);
+            string html = System.Web.HttpUtility.HtmlDecode(c.Html);
+            Assert.Contains("window.opener.jumptorequest('" + parent + "')", html);
+            Assert.Contains("window.opener.jumptorequest('" + child + "')", html);
+        }
     }
 }
