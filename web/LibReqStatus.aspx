@@ -14,9 +14,24 @@
         <x2:WebDropDown ID="ddForceColor" runat="server" />
         <x2:WebDropDown ID="ddOnStatus" runat="server" />
         <x2:WebDropDown ID="ddchangeStatus" runat="server" />
-        <x0:WebDataGrid ID="dgGrpList" runat="server" />
-        <x0:WebDataGrid ID="dgRequestStatus" runat="server" />
-        <x0:WebDataGrid ID="dgUserList" runat="server" />
+        <x0:WebDataGrid ID="dgGrpList" runat="server" AutoGenerateColumns="false" >
+            <Columns>
+                <x0:BoundDataField Key="Name" DataFieldName="sys_analgroup" />
+            </Columns>
+        </x0:WebDataGrid>
+        <x0:WebDataGrid ID="dgRequestStatus" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_status_ID">
+            <Columns>
+                <x0:TemplateDataField Key="sys_status"><Header Text="Status" /><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_status_ID") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_status") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="sys_suspend"><Header Text="Type" /><ItemTemplate><%# GetStatusName(DataBinder.Eval(Container, "DataItem.sys_suspend")) %></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Access"><ItemTemplate><asp:ImageButton ID="btnAccess" runat="server" AlternateText="Access" OnClick="btnAccess_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_status_ID") %>' /><asp:ImageButton ID="btnDelPre" runat="server" AlternateText="Delete" OnClick="btnDelPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_status_ID") %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+            <EmptyRowsTemplate><asp:Label ID="LabelNoRecord" runat="server" /></EmptyRowsTemplate>
+        </x0:WebDataGrid>
+        <x0:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false" >
+            <Columns>
+                <x0:BoundDataField Key="Name" DataFieldName="sys_username" />
+            </Columns>
+        </x0:WebDataGrid>
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
@@ -31,7 +46,7 @@
         <asp:Label ID="lblNoOfDays" runat="server" />
         <asp:Label ID="lblSolution" runat="server" />
         <asp:Label ID="lblchgstatus" runat="server" />
-        <x1:WebTab ID="tabAccess" runat="server" />
+        <x1:WebTab ID="tabAccess" runat="server"><Tabs><x1:ContentTabItem Text="Users" /><x1:ContentTabItem Text="Groups" /></Tabs></x1:WebTab>
         <asp:TextBox ID="textFieldColor" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:TextBox ID="textStatus" runat="server" />
@@ -44,8 +59,6 @@
         <asp:ImageButton ID="btnClose" runat="server" OnClick="btnClose_Click" AlternateText="btnClose" />
         <asp:ImageButton ID="btnDelClose" runat="server" OnClick="btnDelClose_Click" AlternateText="btnDelClose" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
-        <asp:ImageButton ID="btnAccess" runat="server" OnClick="btnAccess_Clicked" AlternateText="btnAccess" />
-        <asp:ImageButton ID="btnDelPre" runat="server" OnClick="btnDelPre_Clicked" AlternateText="btnDelPre" />
     </form>
 </body>
 </html>

@@ -253,5 +253,24 @@ namespace HelpDesk.Tests
             Assert.Contains("window.opener.jumptorequest('" + parent + "')", html);
             Assert.Contains("window.opener.jumptorequest('" + child + "')", html);
         }
+
+        [Fact]
+        public void RequestStatusIsAddedRefusedTwiceAndDeleted()
+        {
+            string name = "Sts" + DateTime.Now.Ticks % 1000000;
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibReqStatus.aspx");
+            var add = new Dictionary<string, string> { { "textOP", "Add" }, { "textStatus", name }, { "textFieldColor", "#FFFFFF" } };
+            c.Post(add, "btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            string id = Db("SELECT sys_status_ID FROM status WHERE sys_status=@n", new SqlParameter("@n", name)).ToString();
+            c.Post(add, "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textStatus", "" } }, "btnUpdate");
+            Assert.Contains("Status cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textStatusIDH", id } }, "btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Null(Db("SELECT sys_status_ID FROM status WHERE sys_status=@n", new SqlParameter("@n", name)));
+        }
     }
 }
