@@ -126,22 +126,30 @@ namespace HelpDesk.Tests
             Assert.Equal("First comment", Db("SELECT sys_comment FROM comments WHERE sys_request_id=@r", new SqlParameter("@r", copy)));
         }
 
-        [Fact]
-        public void FontSettingsAreSaved()
+        [Theory]
+        [InlineData("SysFont.aspx", "textTTLFontColor", "apptitlefontcolor", "#123456")]
+        [InlineData("FormDesignerSetting.aspx", "textPixels", "appsnappixel", "7")]
+        [InlineData("SysApplication.aspx", "textAppBackColor", "appbackcolor", "#FEFEFE")]
+        public void SettingsPageSavesItsValue(string page, string field, string setting, string value)
         {
+            string levels = Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appcompanylevel'") + "/" + Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='apprpclevel'");
             SiteClient c = SiteClient.Analyst();
-            Opens(c, "SysFont.aspx");
-            string old = c.Fields()["textTTLFontColor"];
+            Opens(c, page);
+            string old = c.Fields()[field];
             try
             {
-                c.Post(new Dictionary<string, string> { { "textTTLFontColor", "#123456" } }, "imgSave");
+                c.Post(new Dictionary<string, string> { { field, value } }, "imgSave");
                 Assert.Contains("Saved.", c.Html);
-                Assert.Equal("#123456", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='apptitlefontcolor'"));
+                Assert.Equal(value, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name=@n", new SqlParameter("@n", setting)));
+                Opens(c, page);
+                Assert.Equal(value, c.Fields()[field]);
             }
             finally
             {
-                c.Post(new Dictionary<string, string> { { "textTTLFontColor", old } }, "imgSave");
+                c.Post(new Dictionary<string, string> { { field, old } }, "imgSave");
             }
+            // The page's other choices are posted back as they were served.
+            Assert.Equal(levels, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appcompanylevel'") + "/" + Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='apprpclevel'"));
         }
 
         [Fact]
