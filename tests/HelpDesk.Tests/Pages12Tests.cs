@@ -306,5 +306,18 @@ namespace HelpDesk.Tests
                 Db("UPDATE [user] SET sys_statsaccess=1 WHERE sys_username='admin'");
             }
         }
+
+        [Fact]
+        public void AnalystInfoIsShownAndSaved()
+        {
+            string user = "info" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_forename, sys_surname, sys_email, sys_disabled) VALUES (@u, 'x', 'Ann', 'Lee', 'ann@localhost', 0)", new SqlParameter("@u", user));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserInfo.aspx?sys_username=" + user);
+            Assert.Equal("ann@localhost", c.Fields()["textsys_field5"]);
+            c.Post(new Dictionary<string, string> { { "textsys_field5", "ann.lee@localhost" } }, "sys_button1");
+            Assert.EndsWith("UGAnalyst.aspx", c.Final.AbsolutePath);
+            Assert.Equal("ann.lee@localhost", Db("SELECT sys_email FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)));
+        }
     }
 }
