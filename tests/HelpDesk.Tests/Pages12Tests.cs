@@ -1,0 +1,323 @@
+// Pages of parts 004-005 on the running site (./run.sh test starts it; HELPDESK_URL overrides):
+// each page opens for the user its links are for, and its jobs store and show their rows.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages12Tests
+    {
+        private static object Db(string sql, params SqlParameter[] ps)
+        {
+            Database.Use();
+            return Database.Scalar(DataCommon.ConnectionString, sql, ps);
+        }
+
+        private static void Opens(SiteClient c, string url)
+        {
+            c.Get(url);
+            Assert.DoesNotContain("Error 500", c.Html);
+            Assert.EndsWith(url.Split('?')[0], c.Final.AbsolutePath, StringComparison.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void UrgencyIsAddedListedRefusedTwiceAndDeleted()
+        {
+            string name = "Urg" + DateTime.Now.Ticks % 100000;
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibUrgency.aspx");
+            c.Post(new Dictionary<string, string> { { "textName", name }, { "textDesc", "Test urgency" }, { "textOP", "Add" } }, "btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            Assert.Equal("Test urgency", Db("SELECT sys_urgency_description FROM urgency WHERE sys_urgency=@n", new SqlParameter("@n", name)));
+
+            c.Post(new Dictionary<string, string> { { "textName", name }, { "textDesc", "again" }, { "textOP", "Add" } }, "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textName", "" }, { "textOP", "Add" } }, "btnUpdate");
+            Assert.Contains("Status cannot be empty", c.Html);
+
+            c.Post(new Dictionary<string, string> { { "textNameH", name } }, "btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Null(Db("SELECT sys_urgency_id FROM urgency WHERE sys_urgency=@n", new SqlParameter("@n", name)));
+        }
+
+        [Fact]
+        public void GlobalWorkingHoursRefuseCloseBeforeOpenAndSave()
+        {
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "SysGlobalWH.aspx");
+            Assert.Contains("value=\"09:00\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "tMonOpen", "18:00" }, { "tMonClose", "08:00" } }, "ImageButton2");
+            Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
+            try
+            {
+                c.Post(new Dictionary<string, string> { { "tMonOpen", "08:30" }, { "tMonClose", "17:00" } }, "ImageButton2");
+                Opens(c, "SysGlobalWH.aspx");
+                Assert.Contains("value=\"08:30\"", c.Html);
+            }
+            finally
+            {
+                c.Post(new Dictionary<string, string> { { "tMonOpen", "09:00" }, { "tMonClose", "17:00" } }, "ImageButton2");
+            }
+        }
+
+        [Fact]
+        public void EndUserPasswordChecksOldAndRepeatThenUpdates()
+        {
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EUserPass.aspx");
+            c.Post(new Dictionary<string, string> { { "textOld", "wrong" }, { "textPass", "enduser" }, { "textRePass", "enduser" } }, "btnSavePass");
+            Assert.Contains("Old Password is not correct.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOld", "enduser" }, { "textPass", "enduser" }, { "textRePass", "other" } }, "btnSavePass");
+            Assert.Contains("Passwords don't match.", c.Html);
+            // The same password again: stored anew, and the sign-in of the other tests still holds.
+            c.Post(new Dictionary<string, string> { { "textOld", "enduser" }, { "textPass", "enduser" }, { "textRePass", "enduser" } }, "btnSavePass");
+            Assert.Contains("Password updated.", c.Html);
+            SiteClient.EndUser();
+        }
+
+        [Theory]
+        [InlineData("SelDept.aspx?element=textDept", "INSERT INTO eclient (sys_eclient_id) VALUES (@n)", "effect_dept('{0}','textDept')")]
+        [InlineData("SelSite.aspx?element=textSite&CtrlID=textSite", "INSERT INTO site (sys_siteid) VALUES (@n)", "effect_site('{0}','textSite')")]
+        [InlineData("SelCabGrp.aspx?element=textCab", "INSERT INTO cab (sys_cab) VALUES (@n)", "effect_cabgroup('{0}','textCab','')")]
+        [InlineData("SelLoggedBy.aspx?element=textBy", null, "effect_loggedby('{{{{user}}}}','textBy')")]
+        public void SelectionPopupListsRowsAndHandsChoiceBack(string url, string insert, string handBack)
+        {
+            string name = "Sel" + DateTime.Now.Ticks % 1000000;
+            if (insert != null) Db(insert, new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, url);
+            Assert.Contains("window.opener." + string.Format(handBack, name) + ";self.close();", System.Web.HttpUtility.HtmlDecode(c.Html));
+        }
+
+        private static string NewRequest(string summary)
+        {
+            Db("INSERT INTO request (sys_requestdate, sys_problemsummary, sys_eusername) VALUES (@d, @s, 'enduser')", new SqlParameter("@d", DateTime.Now), new SqlParameter("@s", summary));
+            return Db("SELECT MAX(sys_request_id) FROM request WHERE sys_problemsummary=@s", new SqlParameter("@s", summary)).ToString();
+        }
+
+        [Fact]
+        public void RequestCallbackNeedsNoteAndIsStored()
+        {
+            string req = NewRequest("Callback " + DateTime.Now.Ticks);
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ReqCallbackInfo.aspx?sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "textNote", "" }, { "textUser", "admin" } }, "imgSave");
+            Assert.Contains("You must specify a callback note.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textNote", "Ring back about the printer" }, { "textUser", "admin" } }, "imgSave");
+            Assert.Equal("Ring back about the printer", Db("SELECT sys_callback_note FROM callback WHERE sys_request_id=@r", new SqlParameter("@r", req)));
+        }
+
+        [Fact]
+        public void RequestCopyMakesNewRequestWithComments()
+        {
+            string summary = "Copy " + DateTime.Now.Ticks;
+            string req = NewRequest(summary);
+            Db("INSERT INTO comments (sys_request_id, sys_commentsubject, sys_comment) VALUES (@r, 'Note', 'First comment')", new SqlParameter("@r", req));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ReqCopy.aspx?sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "chkComm", "on" } }, "imgSave");
+            string copy = Db("SELECT MAX(sys_request_id) FROM request WHERE sys_problemsummary=@s", new SqlParameter("@s", summary)).ToString();
+            Assert.NotEqual(req, copy);
+            Assert.Contains("sys_request_id=" + copy, c.Final.Query);
+            Assert.Equal("First comment", Db("SELECT sys_comment FROM comments WHERE sys_request_id=@r", new SqlParameter("@r", copy)));
+        }
+
+        [Theory]
+        [InlineData("SysFont.aspx", "textTTLFontColor", "apptitlefontcolor", "#123456")]
+        [InlineData("FormDesignerSetting.aspx", "textPixels", "appsnappixel", "7")]
+        [InlineData("SysApplication.aspx", "textAppBackColor", "appbackcolor", "#FEFEFE")]
+        public void SettingsPageSavesItsValue(string page, string field, string setting, string value)
+        {
+            string levels = Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appcompanylevel'") + "/" + Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='apprpclevel'");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, page);
+            string old = c.Fields()[field];
+            try
+            {
+                c.Post(new Dictionary<string, string> { { field, value } }, "imgSave");
+                Assert.Contains("Saved.", c.Html);
+                Assert.Equal(value, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name=@n", new SqlParameter("@n", setting)));
+                Opens(c, page);
+                Assert.Equal(value, c.Fields()[field]);
+            }
+            finally
+            {
+                c.Post(new Dictionary<string, string> { { field, old } }, "imgSave");
+            }
+            // The page's other choices are posted back as they were served.
+            Assert.Equal(levels, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appcompanylevel'") + "/" + Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='apprpclevel'"));
+        }
+
+        [Fact]
+        public void EndUserSurveysListLinksEachToItsInfoPage()
+        {
+            string req = NewRequest("Survey " + DateTime.Now.Ticks);
+            Db("INSERT INTO survey (sys_request_id, sys_surveydate) VALUES (@r, @d)", new SqlParameter("@r", req), new SqlParameter("@d", DateTime.Now));
+            string survey = Db("SELECT MAX(sys_survey_id) FROM survey WHERE sys_request_id=@r", new SqlParameter("@r", req)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EUserSurvey.aspx");
+            Assert.Contains("href=\"EUserSurveyInfo.aspx?sys_survey_id=" + survey + "\"", c.Html);
+        }
+
+        /// <summary>The posted name of a button in the grid row that shows the given text.</summary>
+        private static string RowButton(string html, string rowText, string buttonId)
+        {
+            Match row = Regex.Match(html, "<tr[^>]*>(?:(?!</tr>).)*>" + Regex.Escape(rowText) + "<(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(row.Success, "no row " + rowText);
+            Match b = Regex.Match(row.Value, "name=\"([^\"]*" + buttonId + ")\"");
+            Assert.True(b.Success, "no " + buttonId + " in " + row.Value);
+            return b.Groups[1].Value;
+        }
+
+        [Fact]
+        public void PriorityListLinksDetailAndDeletesUnusedPriority()
+        {
+            string name = "P" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO priority (sys_priority_id, sys_priority_order) VALUES (@n, (SELECT COUNT(*) + 1 FROM priority))", new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibPriority.aspx");
+            Assert.Contains("href=\"PriorityDetail.aspx?sys_priority_id=" + name + "\"", c.Html);
+            c.Post(null, RowButton(c.Html, name, "btnDelPre"));
+            Assert.Contains("Do you wish to delete", c.Html);
+            c.Post(null, "btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Null(Db("SELECT sys_priority_id FROM priority WHERE sys_priority_id=@n", new SqlParameter("@n", name)));
+        }
+
+        [Fact]
+        public void RequestClassIsAddedListedAndRefusedTwice()
+        {
+            string name = "Cls" + DateTime.Now.Ticks % 1000000;
+            // A new class copies its forms from the class the code names "(Default)".
+            if (Db("SELECT sys_requestclass_id FROM requestclass WHERE sys_requestclass_id='(Default)'") == null)
+                Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES ('(Default)', 'Default')");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibReqClass.aspx");
+            var add = new Dictionary<string, string> { { "textCurrClassH", "" }, { "textClass", name }, { "textDesc", "Test class" }, { "chkAnal", "on" }, { "chkEuser", "on" }, { "chkSpawn", "on" } };
+            c.Post(add, "btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            Assert.Equal("Test class", Db("SELECT sys_requestclass_desc FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
+            c.Post(add, "btnUpdate");
+            Assert.Contains("Class '" + name + "' already exists!", c.Html);
+        }
+
+        [Fact]
+        public void GroupQueueCountsOpenRequestsOfEachGroup()
+        {
+            string grp = "Grp" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO analgroup (sys_analgroup) VALUES (@g)", new SqlParameter("@g", grp));
+            string req = NewRequest("Queue " + grp);
+            string open = Db("SELECT sys_status_ID FROM status WHERE sys_suspend<>2").ToString();
+            Db("UPDATE request SET sys_assignedtoanalgroup=@g, sys_requeststatus=@s WHERE sys_request_id=@r", new SqlParameter("@g", grp), new SqlParameter("@s", open), new SqlParameter("@r", req));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserGrpQue.aspx");
+            Assert.Matches("<td[^>]*>" + grp + "</td><td[^>]*>1</td><td[^>]*>0</td>", c.Html);
+        }
+
+        [Fact]
+        public void AbsenceApproverIsSetFromTheUserList()
+        {
+            string user = "appr" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_disabled, sys_isapprover) VALUES (@u, 'x', 0, 0)", new SqlParameter("@u", user));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserAbsenceApprover.aspx");
+            string box = Regex.Match(c.Html, "name=\"([^\"]*\\$" + user + ")\"").Groups[1].Value;
+            Assert.NotEqual("", box);
+            c.PostBack(box, "", new Dictionary<string, string> { { box, "on" } });
+            Assert.Equal("1", Db("SELECT sys_isapprover FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)).ToString());
+        }
+
+        [Fact]
+        public void CompanyWithSiteIsKeptAndEmptyCompanyDeleted()
+        {
+            string com = "Com" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO company (sys_company_id) VALUES (@c)", new SqlParameter("@c", com));
+            // A company's sites are named "company/site".
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, @c)", new SqlParameter("@s", com + "/Main"), new SqlParameter("@c", com));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UGCompany.aspx");
+            Assert.Contains(">" + com + "<", c.Html);
+            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "btnDel");
+            Assert.Contains("has 1 ", c.Html);
+            Db("DELETE FROM site WHERE sys_siteid=@s", new SqlParameter("@s", com + "/Main"));
+            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "btnDel");
+            Assert.DoesNotContain(">" + com + "<", c.Html);
+            Assert.Null(Db("SELECT sys_company_id FROM company WHERE sys_company_id=@c", new SqlParameter("@c", com)));
+        }
+
+        [Fact]
+        public void SpawnedRequestsListLinksBackToEachRequest()
+        {
+            string parent = NewRequest("Parent " + DateTime.Now.Ticks);
+            string child = NewRequest("Child " + DateTime.Now.Ticks);
+            Db("UPDATE request SET sys_requestparent_id=@p WHERE sys_request_id=@c", new SqlParameter("@p", parent), new SqlParameter("@c", child));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "QukInfoLinkSpawn.aspx?sys_request_id=" + child + "&sys_requestparent_id=" + parent);
+            string html = System.Web.HttpUtility.HtmlDecode(c.Html);
+            Assert.Contains("window.opener.jumptorequest('" + parent + "')", html);
+            Assert.Contains("window.opener.jumptorequest('" + child + "')", html);
+        }
+
+        [Fact]
+        public void RequestStatusIsAddedRefusedTwiceAndDeleted()
+        {
+            string name = "Sts" + DateTime.Now.Ticks % 1000000;
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibReqStatus.aspx");
+            var add = new Dictionary<string, string> { { "textOP", "Add" }, { "textStatus", name }, { "textFieldColor", "#FFFFFF" } };
+            c.Post(add, "btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            string id = Db("SELECT sys_status_ID FROM status WHERE sys_status=@n", new SqlParameter("@n", name)).ToString();
+            c.Post(add, "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textStatus", "" } }, "btnUpdate");
+            Assert.Contains("Status cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textStatusIDH", id } }, "btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Null(Db("SELECT sys_status_ID FROM status WHERE sys_status=@n", new SqlParameter("@n", name)));
+        }
+
+        [Fact]
+        public void IncidentStatisticsDrawRowsOfIncidentRequests()
+        {
+            string type = "Inc" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO requesttype (sys_requesttype_id, sys_requesttypeincident) VALUES (@t, 1)", new SqlParameter("@t", type));
+            string req = NewRequest("Outage " + type);
+            Db("UPDATE request SET sys_requesttype_id=@t, sys_asset_id='PC12', sys_requestdate=@o, sys_requestclosedate=@c WHERE sys_request_id=@r",
+                new SqlParameter("@t", type), new SqlParameter("@o", DateTime.Now.AddHours(-3)), new SqlParameter("@c", DateTime.Now.AddHours(-1)), new SqlParameter("@r", req));
+            // The page answers only users whose statistics flag is not 1.
+            Db("UPDATE [user] SET sys_statsaccess=0 WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Opens(c, "StatByIncident.aspx?from=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&to=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
+                Assert.Matches(">\\s*" + type + "\\s*</option>", c.Html);
+                c.Post(null, "imgRun");
+                Assert.Contains(">Duration (Hd)<", c.Html);
+                Assert.Matches("<span id=\"[^\"]*lbReqId[^\"]*\"[^>]*>" + req + "</span>", c.Html);
+                Assert.Contains(">PC12<", c.Html);
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_statsaccess=1 WHERE sys_username='admin'");
+            }
+        }
+
+        [Fact]
+        public void AnalystInfoIsShownAndSaved()
+        {
+            string user = "info" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_forename, sys_surname, sys_email, sys_disabled) VALUES (@u, 'x', 'Ann', 'Lee', 'ann@localhost', 0)", new SqlParameter("@u", user));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserInfo.aspx?sys_username=" + user);
+            Assert.Equal("ann@localhost", c.Fields()["textsys_field5"]);
+            c.Post(new Dictionary<string, string> { { "textsys_field5", "ann.lee@localhost" } }, "sys_button1");
+            Assert.EndsWith("UGAnalyst.aspx", c.Final.AbsolutePath);
+            Assert.Equal("ann.lee@localhost", Db("SELECT sys_email FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)));
+        }
+    }
+}

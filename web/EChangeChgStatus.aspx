@@ -1,0 +1,17 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EChangeChgStatus" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <x2:WebDropDown ID="ddStatus" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgSaveStatus" runat="server" OnClick="imgSaveStatus_Click" AlternateText="imgSaveStatus" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,34 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="UserSolu" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.LayoutControls" TagPrefix="x1" %>
+<%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.NavigationControls" TagPrefix="x6" %>
+<%@ Register Assembly="Telerik.Web.UI" Namespace="Telerik.Web.UI" TagPrefix="x3" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <div id="StyleArea" runat="server"></div>
+    <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <x3:RadEditor ID="edtProblem" runat="server" />
+        <x3:RadEditor ID="edtSolution" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <asp:Label ID="ele_tabsize" runat="server" />
+        <asp:Label ID="lbDelMsg" runat="server" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:Label ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="textKeyWord" runat="server" />
+        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <x6:WebDataTree ID="tree" runat="server" />
+        <asp:TextBox ID="txtArray" runat="server" />
+        <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="sys_button1" />
+        <asp:ImageButton ID="sys_button2" runat="server" OnClick="sys_button2_Click" AlternateText="sys_button2" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" AlternateText="imgDel" />
+        <asp:ImageButton ID="sys_button4" runat="server" OnClick="sys_button4_Click" AlternateText="sys_button4" />
+        <asp:ImageButton ID="imgSearch" runat="server" OnClick="imgSearch_Click" AlternateText="imgSearch" />
+        <asp:ImageButton ID="imgAdd" runat="server" OnClick="imgAdd_Click" AlternateText="imgAdd" />
+        <asp:ImageButton ID="imgRestore" runat="server" OnClick="imgRestore_Click" AlternateText="imgRestore" />
+    </form>
+</body>
+</html>
