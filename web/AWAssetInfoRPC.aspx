@@ -1,14 +1,14 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="AWAssetInfoRPC" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x711:WebDataGrid ID="dgChg" runat="server" />
-        <x711:WebDataGrid ID="dgProblem" runat="server" />
-        <x711:WebDataGrid ID="dgReq" runat="server" />
+        <igg:WebDataGrid ID="dgChg" runat="server" />
+        <igg:WebDataGrid ID="dgProblem" runat="server" />
+        <igg:WebDataGrid ID="dgReq" runat="server" />
         <asp:Label ID="lbCDKey" runat="server" />
         <asp:Label ID="lbDomain" runat="server" />
         <asp:Label ID="lbExtendedName" runat="server" />

@@ -1,16 +1,16 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="AWAssetSrch" %>
-<%@ Register TagPrefix="x395" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x751" Namespace="AjaxControlToolkit" Assembly="Web" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ajax" Namespace="AjaxControlToolkit" Assembly="Web" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x395:WebDatePicker ID="CalendarFrom" runat="server" />
-        <x395:WebDatePicker ID="CalendarTo" runat="server" />
+        <ige:WebDatePicker ID="CalendarFrom" runat="server" />
+        <ige:WebDatePicker ID="CalendarTo" runat="server" />
         <div id="StyleArea" runat="server"></div>
         <asp:CheckBox ID="checkBoxAssetMake" runat="server" />
         <asp:CheckBox ID="checkBoxAssetModel" runat="server" />
@@ -24,11 +24,11 @@
         <asp:CheckBox ID="checkBoxScannedFiles" runat="server" />
         <asp:CheckBox ID="checkBoxSerialNumber" runat="server" />
         <asp:CheckBox ID="checkBoxUserDefined" runat="server" OnCheckedChanged="checkBoxUserDefined_CheckedChanged" AutoPostBack="true" />
-        <x576:WebDropDown ID="ddFilter" runat="server" />
-        <x711:WebDataGrid ID="dgResultData" runat="server" />
+        <igl:WebDropDown ID="ddFilter" runat="server" />
+        <igg:WebDataGrid ID="dgResultData" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:DropDownList ID="drplstUserDefinedFields" runat="server" OnSelectedIndexChanged="drplstUserDefinedFields_SelectedIndexChanged" AutoPostBack="true" />
-        <x751:ResizableControlExtender ID="extSize" runat="server" />
+        <ajax:ResizableControlExtender ID="extSize" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Panel ID="pnlDate" runat="server" />

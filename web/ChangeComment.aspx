@@ -1,14 +1,14 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="ChangeComment" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x290" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igds" Namespace="Infragistics.Web.UI.DataSourceControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x711:WebHierarchicalDataGrid ID="hdgData" runat="server" OnRowIslandsPopulated="hdgData_RowIslandsPopulated" />
-        <x290:WebHierarchicalDataSource ID="hds" runat="server" />
+        <igg:WebHierarchicalDataGrid ID="hdgData" runat="server" OnRowIslandsPopulated="hdgData_RowIslandsPopulated" />
+        <igds:WebHierarchicalDataSource ID="hds" runat="server" />
         <asp:HyperLink ID="hlAdd" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
     </form>

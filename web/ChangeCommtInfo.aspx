@@ -1,18 +1,18 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="ChangeCommtInfo" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x576:WebDropDown ID="ddPublic" runat="server" />
+        <igl:WebDropDown ID="ddPublic" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:HyperLink ID="hlSelEUser" runat="server" />
         <asp:HyperLink ID="hlSelUser" runat="server" />
-        <x695:RadEditor ID="htmlComment" runat="server" />
+        <telerik:RadEditor ID="htmlComment" runat="server" />
         <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" />
         <asp:ImageButton ID="imgSelGrp" runat="server" />
         <asp:ImageButton ID="imgSelUser" runat="server" />
@@ -27,7 +27,7 @@
         <asp:Label ID="lbSelUser" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbUserNotification" runat="server" />
-        <x695:RadListBox ID="rlbUserNotification" runat="server" />
+        <telerik:RadListBox ID="rlbUserNotification" runat="server" />
         <asp:TextBox ID="sys_change_idH" runat="server" />
         <asp:TextBox ID="sys_eusernameH" runat="server" />
         <asp:TextBox ID="sys_userH" runat="server" />

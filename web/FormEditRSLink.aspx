@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_FormEditRSLink" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -39,7 +39,7 @@
         <asp:TextBox ID="textGlobalH" runat="server" />
         <asp:TextBox ID="textImgID" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <x695:RadWindow ID="ExplorerWindow" runat="server" />
+        <telerik:RadWindow ID="ExplorerWindow" runat="server" />
     </form>
 </body>
 </html>

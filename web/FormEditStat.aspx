@@ -1,17 +1,17 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_FormEditStat" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x695:RadColorPicker ID="cpField" runat="server" />
-        <x576:WebDropDown ID="ddFont" runat="server" />
-        <x576:WebDropDown ID="ddFontSize" runat="server" />
-        <x576:WebDropDown ID="ddSite" runat="server" />
-        <x576:WebDropDown ID="ddStatItem" runat="server" />
+        <telerik:RadColorPicker ID="cpField" runat="server" />
+        <igl:WebDropDown ID="ddFont" runat="server" />
+        <igl:WebDropDown ID="ddFontSize" runat="server" />
+        <igl:WebDropDown ID="ddSite" runat="server" />
+        <igl:WebDropDown ID="ddStatItem" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:ImageButton ID="imgBack" runat="server" />
         <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" />

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="InMailInfo" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -10,7 +10,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:Label ID="lbSelReq" runat="server" />
-        <x576:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" />
+        <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" />
         <asp:Label ID="Label1" runat="server" />
         <asp:Label ID="lbFromName" runat="server" />
         <asp:Label ID="lbFromEmail" runat="server" />
@@ -22,7 +22,7 @@
         <asp:Label ID="Label4" runat="server" />
         <asp:Label ID="lbSubject" runat="server" />
         <asp:Label ID="Label6" runat="server" />
-        <x695:RadEditor ID="edtMsg" runat="server" />
+        <telerik:RadEditor ID="edtMsg" runat="server" />
     </form>
 </body>
 </html>

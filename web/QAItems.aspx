@@ -1,12 +1,12 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="QAItems" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
-        <x695:RadListBox ID="RadListBoxDestination" runat="server" />
-        <x695:RadListBox ID="RadListBoxSource" runat="server" />
+        <telerik:RadListBox ID="RadListBoxDestination" runat="server" />
+        <telerik:RadListBox ID="RadListBoxSource" runat="server" />
     </form>
 </body>
 </html>

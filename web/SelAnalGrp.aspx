@@ -1,12 +1,12 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelAnalGrp" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x711:WebDataGrid ID="dg" runat="server" />
+        <igg:WebDataGrid ID="dg" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />
         <asp:HyperLink ID="hlSuggested" runat="server" />
         <asp:Label ID="lbSuggestMsg" runat="server" />

@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelChgReqType" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -7,7 +7,7 @@
     <form id="form1" runat="server">
         <asp:HyperLink ID="hlClear" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <x695:RadTreeView ID="treeChgReqTypes" runat="server" />
+        <telerik:RadTreeView ID="treeChgReqTypes" runat="server" />
     </form>
 </body>
 </html>

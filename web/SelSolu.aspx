@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SelSolu" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -11,8 +11,8 @@
         <asp:ImageButton ID="imgAdd" runat="server" />
         <asp:Label ID="lbSolDesc" runat="server" />
         <asp:PlaceHolder ID="phInfo" runat="server" />
-        <x695:RadEditor ID="radProblemDesc" runat="server" />
-        <x695:RadEditor ID="radSolDesc" runat="server" />
+        <telerik:RadEditor ID="radProblemDesc" runat="server" />
+        <telerik:RadEditor ID="radSolDesc" runat="server" />
         <asp:TextBox ID="textKeyWord" runat="server" />
         <ignav:WebDataTree ID="tree" runat="server" />
     </form>

@@ -1,19 +1,19 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="StatSurveyByDate" %>
-<%@ Register TagPrefix="x376" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
-<%@ Register TagPrefix="x395" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igchart" Namespace="Infragistics.WebUI.UltraWebChart" Assembly="Infragistics.WebUI.UltraWebChart" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x376:UltraChart ID="chartReq" runat="server" />
-        <x576:WebDropDown ID="ddPeriod" runat="server" OnValueChanged="ddPeriod_ValueChanged" />
-        <x695:RadGrid ID="dgResult" runat="server" />
-        <x395:WebDatePicker ID="dpFrom" runat="server" />
-        <x395:WebDatePicker ID="dpTo" runat="server" />
+        <igchart:UltraChart ID="chartReq" runat="server" />
+        <igl:WebDropDown ID="ddPeriod" runat="server" OnValueChanged="ddPeriod_ValueChanged" />
+        <telerik:RadGrid ID="dgResult" runat="server" />
+        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbComp" runat="server" />
         <asp:Label ID="lbDept" runat="server" />
         <asp:Label ID="lbSite" runat="server" />

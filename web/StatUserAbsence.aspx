@@ -1,15 +1,15 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="StatUserAbsence" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
-<%@ Register TagPrefix="x395" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x695:RadGrid ID="dgResult" runat="server" />
-        <x395:WebDatePicker ID="dpFrom" runat="server" />
-        <x395:WebDatePicker ID="dpTo" runat="server" />
+        <telerik:RadGrid ID="dgResult" runat="server" />
+        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbAnalGrp" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />

@@ -1,15 +1,15 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_SysGlobalCP" %>
-<%@ Register TagPrefix="x395" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x395:WebDatePicker ID="dateEnd" runat="server" />
-        <x395:WebDatePicker ID="dateStart" runat="server" />
-        <x711:WebDataGrid ID="dgCPList" runat="server" />
+        <ige:WebDatePicker ID="dateEnd" runat="server" />
+        <ige:WebDatePicker ID="dateStart" runat="server" />
+        <igg:WebDataGrid ID="dgCPList" runat="server" />
         <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbCPMSG" runat="server" />

@@ -1,52 +1,52 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="SysSecurity" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserChgPass" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserCloseReq" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserHelp" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserLogNewReq" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserLogin" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserMtDetl" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserSelfReg" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserSelfSv" runat="server" />
-        <x576:WebDropDown ID="ddAllowEUserSrchReq" runat="server" />
-        <x576:WebDropDown ID="ddAllowInternetHis" runat="server" />
-        <x576:WebDropDown ID="ddAllowReqDateEdit" runat="server" />
-        <x576:WebDropDown ID="ddAllowUserHelp" runat="server" />
-        <x576:WebDropDown ID="ddAllowViewAllReq" runat="server" />
-        <x576:WebDropDown ID="ddAllowViewClsReq" runat="server" />
-        <x576:WebDropDown ID="ddAllowViewOpenReq" runat="server" />
-        <x576:WebDropDown ID="ddAuditFullPromDesc" runat="server" />
-        <x576:WebDropDown ID="ddClsByOwnerOnly" runat="server" />
-        <x576:WebDropDown ID="ddClsWTInComTask" runat="server" />
-        <x576:WebDropDown ID="ddDefCommStatus" runat="server" />
-        <x576:WebDropDown ID="ddEUserAddChange" runat="server" />
-        <x576:WebDropDown ID="ddEUserAllowViewChange" runat="server" />
-        <x576:WebDropDown ID="ddEUserAllowViewProblems" runat="server" />
-        <x576:WebDropDown ID="ddEUserAttch" runat="server" />
-        <x576:WebDropDown ID="ddEUserAttchDel" runat="server" />
-        <x576:WebDropDown ID="ddEUserAttchOvrWrt" runat="server" />
-        <x576:WebDropDown ID="ddEUserCommRdNotify" runat="server" />
-        <x576:WebDropDown ID="ddEUserHideLogoff" runat="server" />
-        <x576:WebDropDown ID="ddEUserHomeScrn" runat="server" />
-        <x576:WebDropDown ID="ddEUserMinPassLen" runat="server" />
-        <x576:WebDropDown ID="ddEUserOwnReq" runat="server" />
-        <x576:WebDropDown ID="ddEUserPageIntvl" runat="server" />
-        <x576:WebDropDown ID="ddEUserdoc" runat="server" />
-        <x576:WebDropDown ID="ddHideUserLogOff" runat="server" />
-        <x576:WebDropDown ID="ddPrvEUserEdtClsReq" runat="server" />
-        <x576:WebDropDown ID="ddPrvEUserEdtOpenReq" runat="server" />
-        <x576:WebDropDown ID="ddPrvUserEdtClsReq" runat="server" />
-        <x576:WebDropDown ID="ddResEUserReqClsss" runat="server" />
-        <x576:WebDropDown ID="ddRqType" runat="server" />
-        <x576:WebDropDown ID="ddUserMinPassLen" runat="server" />
-        <x576:WebDropDown ID="ddeformat" runat="server" />
-        <x576:WebDropDown ID="ddformat" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserChgPass" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserCloseReq" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserHelp" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserLogNewReq" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserLogin" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserMtDetl" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserSelfReg" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserSelfSv" runat="server" />
+        <igl:WebDropDown ID="ddAllowEUserSrchReq" runat="server" />
+        <igl:WebDropDown ID="ddAllowInternetHis" runat="server" />
+        <igl:WebDropDown ID="ddAllowReqDateEdit" runat="server" />
+        <igl:WebDropDown ID="ddAllowUserHelp" runat="server" />
+        <igl:WebDropDown ID="ddAllowViewAllReq" runat="server" />
+        <igl:WebDropDown ID="ddAllowViewClsReq" runat="server" />
+        <igl:WebDropDown ID="ddAllowViewOpenReq" runat="server" />
+        <igl:WebDropDown ID="ddAuditFullPromDesc" runat="server" />
+        <igl:WebDropDown ID="ddClsByOwnerOnly" runat="server" />
+        <igl:WebDropDown ID="ddClsWTInComTask" runat="server" />
+        <igl:WebDropDown ID="ddDefCommStatus" runat="server" />
+        <igl:WebDropDown ID="ddEUserAddChange" runat="server" />
+        <igl:WebDropDown ID="ddEUserAllowViewChange" runat="server" />
+        <igl:WebDropDown ID="ddEUserAllowViewProblems" runat="server" />
+        <igl:WebDropDown ID="ddEUserAttch" runat="server" />
+        <igl:WebDropDown ID="ddEUserAttchDel" runat="server" />
+        <igl:WebDropDown ID="ddEUserAttchOvrWrt" runat="server" />
+        <igl:WebDropDown ID="ddEUserCommRdNotify" runat="server" />
+        <igl:WebDropDown ID="ddEUserHideLogoff" runat="server" />
+        <igl:WebDropDown ID="ddEUserHomeScrn" runat="server" />
+        <igl:WebDropDown ID="ddEUserMinPassLen" runat="server" />
+        <igl:WebDropDown ID="ddEUserOwnReq" runat="server" />
+        <igl:WebDropDown ID="ddEUserPageIntvl" runat="server" />
+        <igl:WebDropDown ID="ddEUserdoc" runat="server" />
+        <igl:WebDropDown ID="ddHideUserLogOff" runat="server" />
+        <igl:WebDropDown ID="ddPrvEUserEdtClsReq" runat="server" />
+        <igl:WebDropDown ID="ddPrvEUserEdtOpenReq" runat="server" />
+        <igl:WebDropDown ID="ddPrvUserEdtClsReq" runat="server" />
+        <igl:WebDropDown ID="ddResEUserReqClsss" runat="server" />
+        <igl:WebDropDown ID="ddRqType" runat="server" />
+        <igl:WebDropDown ID="ddUserMinPassLen" runat="server" />
+        <igl:WebDropDown ID="ddeformat" runat="server" />
+        <igl:WebDropDown ID="ddformat" runat="server" />
         <asp:Label ID="lbAllowEUserChgPass" runat="server" />
         <asp:Label ID="lbAllowEUserCloseReq" runat="server" />
         <asp:Label ID="lbAllowEUserHelp" runat="server" />

@@ -1,12 +1,12 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="UGAnalGrpCpySetting" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x711:WebDataGrid ID="dgUser" runat="server" />
+        <igg:WebDataGrid ID="dgUser" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
     </form>

@@ -1,60 +1,60 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_UGGrpSetting" %>
-<%@ Register TagPrefix="x695" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x695:RadColorPicker ID="cpField" runat="server" />
-        <x576:WebDropDown ID="ddActLV" runat="server" />
-        <x576:WebDropDown ID="ddAllowAnySite" runat="server" />
-        <x576:WebDropDown ID="ddAsnChangeAccess" runat="server" />
-        <x576:WebDropDown ID="ddAsnProblemAccess" runat="server" />
-        <x576:WebDropDown ID="ddAsnReqAccess" runat="server" />
-        <x576:WebDropDown ID="ddAssetAccess" runat="server" />
-        <x576:WebDropDown ID="ddCReqChgDate" runat="server" />
-        <x576:WebDropDown ID="ddChgApproverList" runat="server" />
-        <x576:WebDropDown ID="ddChgAssign" runat="server" />
-        <x576:WebDropDown ID="ddChgLV" runat="server" />
-        <x576:WebDropDown ID="ddChngAccess" runat="server" />
-        <x576:WebDropDown ID="ddComDel" runat="server" />
-        <x576:WebDropDown ID="ddComEdit" runat="server" />
-        <x576:WebDropDown ID="ddComPriCom" runat="server" />
-        <x576:WebDropDown ID="ddComPubPri" runat="server" />
-        <x576:WebDropDown ID="ddDashboardAccess" runat="server" />
-        <x576:WebDropDown ID="ddDefGrp" runat="server" />
-        <x576:WebDropDown ID="ddEUserAccess" runat="server" />
-        <x576:WebDropDown ID="ddEmailAccessSite" runat="server" />
-        <x576:WebDropDown ID="ddHmScn" runat="server" />
-        <x576:WebDropDown ID="ddMailUserGrp" runat="server" />
-        <x576:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
-        <x576:WebDropDown ID="ddNTLMLg" runat="server" />
-        <x576:WebDropDown ID="ddPdUpd" runat="server" />
-        <x576:WebDropDown ID="ddProblemAccess" runat="server" />
-        <x576:WebDropDown ID="ddProblemAssign" runat="server" />
-        <x576:WebDropDown ID="ddProblemLV" runat="server" />
-        <x576:WebDropDown ID="ddRFIntvl" runat="server" />
-        <x576:WebDropDown ID="ddRecurringTask" runat="server" />
-        <x576:WebDropDown ID="ddReportAccess" runat="server" />
-        <x576:WebDropDown ID="ddReqAssign" runat="server" />
-        <x576:WebDropDown ID="ddReqLV" runat="server" />
-        <x576:WebDropDown ID="ddReqOwnership" runat="server" />
-        <x576:WebDropDown ID="ddRsReqClass" runat="server" />
-        <x576:WebDropDown ID="ddSelEUserLV" runat="server" />
-        <x576:WebDropDown ID="ddSetChgApprovalStatus" runat="server" />
-        <x576:WebDropDown ID="ddShowUserOnly" runat="server" />
-        <x576:WebDropDown ID="ddSiteReqAccess" runat="server" />
-        <x576:WebDropDown ID="ddSiteStatAccess" runat="server" />
-        <x576:WebDropDown ID="ddStatAccess" runat="server" />
-        <x576:WebDropDown ID="ddSurveyLV" runat="server" />
-        <x576:WebDropDown ID="ddUseSuspnd" runat="server" />
-        <x576:WebDropDown ID="ddUserCalendar" runat="server" />
-        <x576:WebDropDown ID="ddUserDisbl" runat="server" />
-        <x576:WebDropDown ID="ddUserGrpAccess" runat="server" />
-        <x576:WebDropDown ID="ddUserPriorityAccess" runat="server" />
-        <x576:WebDropDown ID="ddUserWBAccess" runat="server" />
+        <telerik:RadColorPicker ID="cpField" runat="server" />
+        <igl:WebDropDown ID="ddActLV" runat="server" />
+        <igl:WebDropDown ID="ddAllowAnySite" runat="server" />
+        <igl:WebDropDown ID="ddAsnChangeAccess" runat="server" />
+        <igl:WebDropDown ID="ddAsnProblemAccess" runat="server" />
+        <igl:WebDropDown ID="ddAsnReqAccess" runat="server" />
+        <igl:WebDropDown ID="ddAssetAccess" runat="server" />
+        <igl:WebDropDown ID="ddCReqChgDate" runat="server" />
+        <igl:WebDropDown ID="ddChgApproverList" runat="server" />
+        <igl:WebDropDown ID="ddChgAssign" runat="server" />
+        <igl:WebDropDown ID="ddChgLV" runat="server" />
+        <igl:WebDropDown ID="ddChngAccess" runat="server" />
+        <igl:WebDropDown ID="ddComDel" runat="server" />
+        <igl:WebDropDown ID="ddComEdit" runat="server" />
+        <igl:WebDropDown ID="ddComPriCom" runat="server" />
+        <igl:WebDropDown ID="ddComPubPri" runat="server" />
+        <igl:WebDropDown ID="ddDashboardAccess" runat="server" />
+        <igl:WebDropDown ID="ddDefGrp" runat="server" />
+        <igl:WebDropDown ID="ddEUserAccess" runat="server" />
+        <igl:WebDropDown ID="ddEmailAccessSite" runat="server" />
+        <igl:WebDropDown ID="ddHmScn" runat="server" />
+        <igl:WebDropDown ID="ddMailUserGrp" runat="server" />
+        <igl:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
+        <igl:WebDropDown ID="ddNTLMLg" runat="server" />
+        <igl:WebDropDown ID="ddPdUpd" runat="server" />
+        <igl:WebDropDown ID="ddProblemAccess" runat="server" />
+        <igl:WebDropDown ID="ddProblemAssign" runat="server" />
+        <igl:WebDropDown ID="ddProblemLV" runat="server" />
+        <igl:WebDropDown ID="ddRFIntvl" runat="server" />
+        <igl:WebDropDown ID="ddRecurringTask" runat="server" />
+        <igl:WebDropDown ID="ddReportAccess" runat="server" />
+        <igl:WebDropDown ID="ddReqAssign" runat="server" />
+        <igl:WebDropDown ID="ddReqLV" runat="server" />
+        <igl:WebDropDown ID="ddReqOwnership" runat="server" />
+        <igl:WebDropDown ID="ddRsReqClass" runat="server" />
+        <igl:WebDropDown ID="ddSelEUserLV" runat="server" />
+        <igl:WebDropDown ID="ddSetChgApprovalStatus" runat="server" />
+        <igl:WebDropDown ID="ddShowUserOnly" runat="server" />
+        <igl:WebDropDown ID="ddSiteReqAccess" runat="server" />
+        <igl:WebDropDown ID="ddSiteStatAccess" runat="server" />
+        <igl:WebDropDown ID="ddStatAccess" runat="server" />
+        <igl:WebDropDown ID="ddSurveyLV" runat="server" />
+        <igl:WebDropDown ID="ddUseSuspnd" runat="server" />
+        <igl:WebDropDown ID="ddUserCalendar" runat="server" />
+        <igl:WebDropDown ID="ddUserDisbl" runat="server" />
+        <igl:WebDropDown ID="ddUserGrpAccess" runat="server" />
+        <igl:WebDropDown ID="ddUserPriorityAccess" runat="server" />
+        <igl:WebDropDown ID="ddUserWBAccess" runat="server" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:Label ID="lbActLV" runat="server" />
         <asp:Label ID="lbAllowAnySite" runat="server" />

@@ -1,9 +1,9 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_UGSite" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
 <%@ Register Src="CustomPager.ascx" TagName="CustomPager" TagPrefix="uc" %>
-<%@ Register TagPrefix="x386" Namespace="Infragistics.WebUI.WebDataInput" Assembly="Infragistics.WebUI.WebDataInput" %>
-<%@ Register TagPrefix="x395" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igi" Namespace="Infragistics.WebUI.WebDataInput" Assembly="Infragistics.WebUI.WebDataInput" %>
+<%@ Register TagPrefix="ige" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -12,12 +12,12 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbCompany" runat="server" />
-        <x576:WebDropDown ID="ddCom" runat="server" />
+        <igl:WebDropDown ID="ddCom" runat="server" />
         <asp:Label ID="lblsite" runat="server" />
         <asp:TextBox ID="txtsite" runat="server" />
         <asp:ImageButton ID="ImageButton4" runat="server" />
-        <x711:WebDataGrid ID="dgWithCom" runat="server" />
-        <x711:WebDataGrid ID="dgWithoutCom" runat="server" />
+        <igg:WebDataGrid ID="dgWithCom" runat="server" />
+        <igg:WebDataGrid ID="dgWithoutCom" runat="server" />
         <uc:CustomPager ID="pger" runat="server" />
         <asp:Panel ID="PanelPager" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
@@ -26,56 +26,56 @@
         <asp:Label ID="lbMailOver" runat="server" />
         <asp:TextBox ID="textMailOverReq" runat="server" />
         <asp:Label ID="lbMailGrp" runat="server" />
-        <x576:WebDropDown ID="ddMailUserGrp" runat="server" />
+        <igl:WebDropDown ID="ddMailUserGrp" runat="server" />
         <asp:Label ID="lbMailGrpEvery" runat="server" />
-        <x576:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
+        <igl:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
         <asp:ImageButton ID="ImageButton1" runat="server" />
         <ig:WebDialogWindow ID="dialogSetting" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
-        <x386:WebDateTimeEdit ID="tMonOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tMonOpen" runat="server" />
         <asp:Label ID="Label4" runat="server" />
-        <x386:WebDateTimeEdit ID="tMonClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tMonClose" runat="server" />
         <asp:Label ID="Label5" runat="server" />
         <asp:Label ID="Label6" runat="server" />
-        <x386:WebDateTimeEdit ID="tTueOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tTueOpen" runat="server" />
         <asp:Label ID="Label7" runat="server" />
-        <x386:WebDateTimeEdit ID="tTueClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tTueClose" runat="server" />
         <asp:Label ID="Label8" runat="server" />
         <asp:Label ID="Label9" runat="server" />
-        <x386:WebDateTimeEdit ID="tWenOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tWenOpen" runat="server" />
         <asp:Label ID="Label10" runat="server" />
-        <x386:WebDateTimeEdit ID="tWenClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tWenClose" runat="server" />
         <asp:Label ID="Label11" runat="server" />
         <asp:Label ID="Label12" runat="server" />
-        <x386:WebDateTimeEdit ID="tThuOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tThuOpen" runat="server" />
         <asp:Label ID="Label13" runat="server" />
-        <x386:WebDateTimeEdit ID="tThuClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tThuClose" runat="server" />
         <asp:Label ID="Label14" runat="server" />
         <asp:Label ID="Label15" runat="server" />
-        <x386:WebDateTimeEdit ID="tFriOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tFriOpen" runat="server" />
         <asp:Label ID="Label16" runat="server" />
-        <x386:WebDateTimeEdit ID="tFriClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tFriClose" runat="server" />
         <asp:Label ID="Label17" runat="server" />
         <asp:Label ID="Label18" runat="server" />
-        <x386:WebDateTimeEdit ID="tSatOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tSatOpen" runat="server" />
         <asp:Label ID="Label19" runat="server" />
-        <x386:WebDateTimeEdit ID="tSatClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tSatClose" runat="server" />
         <asp:Label ID="Label20" runat="server" />
         <asp:Label ID="Label21" runat="server" />
-        <x386:WebDateTimeEdit ID="tSunOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tSunOpen" runat="server" />
         <asp:Label ID="Label22" runat="server" />
-        <x386:WebDateTimeEdit ID="tSunClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tSunClose" runat="server" />
         <asp:Label ID="lbHoursMsg" runat="server" />
         <asp:ImageButton ID="ImageButton2" runat="server" />
         <ig:WebDialogWindow ID="dialogHours" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <x711:WebDataGrid ID="dgCPList" runat="server" />
+        <igg:WebDataGrid ID="dgCPList" runat="server" />
         <asp:ImageButton ID="btnCPAdd" runat="server" />
         <ig:WebDialogWindow ID="dialogCP" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="Label24" runat="server" />
-        <x395:WebDatePicker ID="dateStart" runat="server" />
+        <ige:WebDatePicker ID="dateStart" runat="server" />
         <asp:Label ID="Label25" runat="server" />
-        <x395:WebDatePicker ID="dateEnd" runat="server" />
+        <ige:WebDatePicker ID="dateEnd" runat="server" />
         <asp:Label ID="lbCPMSG" runat="server" />
         <asp:ImageButton ID="ImageButton3" runat="server" />
         <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="UtlImpEUserADList" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -10,11 +10,11 @@
         <asp:HiddenField ID="hfURL" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:ImageButton ID="btnAddPre" runat="server" />
-        <x711:WebDataGrid ID="dg" runat="server" />
+        <igg:WebDataGrid ID="dg" runat="server" />
         <asp:Label ID="Label6" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:Label ID="Label1" runat="server" />
-        <x576:WebDropDown ID="ddLDAP" runat="server" />
+        <igl:WebDropDown ID="ddLDAP" runat="server" />
         <asp:Label ID="Label60" runat="server" />
         <asp:TextBox ID="textLDAPServer" runat="server" />
         <asp:Label ID="Label4" runat="server" />
@@ -22,9 +22,9 @@
         <asp:Label ID="Label5" runat="server" />
         <asp:TextBox ID="textLDAPPass" runat="server" />
         <asp:Label ID="lbFilterUserEmpEmail" runat="server" />
-        <x576:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
+        <igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
         <asp:Label ID="lbLDAPUserImpIntvl" runat="server" />
-        <x576:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
+        <igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
         <asp:Label ID="lbDefPassImpEUser" runat="server" />
         <asp:TextBox ID="textDefPassImpEUser" runat="server" />
         <asp:Label ID="lbCompany" runat="server" />

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Data.SqlClient;
 
 public class DataDesignDA
 {
@@ -14,12 +15,11 @@ public class DataDesignDA
         DataSet myData;
         myData = new DataSet();
 
-        OleDbConnection myConn;
-        OleDbDataAdapter myCmd;
-        // The SqlClient-style connection string is reused with an OLE DB provider prefix; keys
-        // such as "integrated security=SSPI" must suit both.
-        myConn = new OleDbConnection("Provider=SQLOLEDB;" + DataCommon.ConnectionString);
-        myCmd = new OleDbDataAdapter("select * from [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
+        SqlConnection myConn;
+        SqlDataAdapter myCmd;
+        // Read through SqlClient: Mono has no OLE DB provider.
+        myConn = new SqlConnection(DataCommon.ConnectionString);
+        myCmd = new SqlDataAdapter("select * from [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
 
         try
         {
@@ -119,10 +119,10 @@ public class DataDesignDA
         DataSet myData;
         myData = new DataSet();
 
-        OleDbConnection myConn;
-        OleDbDataAdapter myCmd;
-        myConn = new OleDbConnection("Provider=SQLOLEDB;" + DataCommon.ConnectionString);
-        myCmd = new OleDbDataAdapter("select * from [" + LayUtilDA.QuoteName(strTbl) + "]", myConn);
+        SqlConnection myConn;
+        SqlDataAdapter myCmd;
+        myConn = new SqlConnection(DataCommon.ConnectionString);
+        myCmd = new SqlDataAdapter("select * from [" + LayUtilDA.QuoteName(strTbl) + "]", myConn);
 
         try
         {
@@ -155,10 +155,10 @@ public class DataDesignDA
         DataSet myData;
         myData = new DataSet();
 
-        OleDbConnection myConn;
-        OleDbDataAdapter myCmd;
-        myConn = new OleDbConnection("Provider=SQLOLEDB;" + DataCommon.ConnectionString);
-        myCmd = new OleDbDataAdapter("SELECT * FROM [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
+        SqlConnection myConn;
+        SqlDataAdapter myCmd;
+        myConn = new SqlConnection(DataCommon.ConnectionString);
+        myCmd = new SqlDataAdapter("SELECT * FROM [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
 
         try
         {
