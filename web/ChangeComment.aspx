@@ -7,10 +7,45 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igg:WebHierarchicalDataGrid ID="hdgData" runat="server" OnRowIslandsPopulated="hdgData_RowIslandsPopulated" />
-        <igds:WebHierarchicalDataSource ID="hds" runat="server" />
-        <asp:HyperLink ID="hlAdd" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <asp:HyperLink ID="hlAdd" runat="server" Text="Add" />
+        <igds:WebHierarchicalDataSource ID="hds" runat="server">
+            <DataViews>
+                <igds:DataView ID="Comments" />
+                <igds:DataView ID="Detail" />
+            </DataViews>
+            <DataRelations>
+                <igds:DataRelation ParentDataViewID="Comments" ChildDataViewID="Detail" ParentColumns="sys_comment_id" ChildColumns="sys_comment_id" />
+            </DataRelations>
+        </igds:WebHierarchicalDataSource>
+        <igg:WebHierarchicalDataGrid ID="hdgData" runat="server" AutoGenerateColumns="false" InitialDataBindDepth="0" DataKeyFields="sys_comment_id" OnRowIslandsPopulated="hdgData_RowIslandsPopulated">
+            <Columns>
+                <igg:TemplateDataField Key="Subject">
+                    <Header Text="Subject" />
+                    <ItemTemplate><a href='<%# GetURL(Eval("sys_comment_id")) %>'><%# Eval("sys_commentsubject") %></a></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Author">
+                    <Header Text="Author" />
+                    <ItemTemplate><%# GetAuthor(Eval("sys_comment_user"), Eval("sys_comment_euser")) %></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:BoundDataField DataFieldName="sys_commentdate" Key="sys_commentdate"><Header Text="Date" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Visible">
+                    <Header Text="Visible" />
+                    <ItemTemplate><%# GetVisibleText(Eval("sys_visible_euser")) %></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" CommandArgument='<%# Eval("sys_comment_id") %>' Visible='<%# GetDelete() %>' OnClick="btnDel_Click" /></ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+            <Bands>
+                <igg:Band Key="Detail" DataMember="Detail" AutoGenerateColumns="false">
+                    <Columns>
+                        <igg:BoundDataField DataFieldName="sys_comment" Key="sys_comment"><Header Text="Comment" /></igg:BoundDataField>
+                    </Columns>
+                </igg:Band>
+            </Bands>
+        </igg:WebHierarchicalDataGrid>
     </form>
 </body>
 </html>

@@ -15,6 +15,8 @@
         <asp:TextBox ID="tbIdH" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
     </form>
 </body>
 </html>

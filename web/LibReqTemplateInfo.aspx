@@ -21,6 +21,7 @@
         <asp:TextBox ID="sys_solution_idH" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
         <asp:Literal ID="txtArray" runat="server" />
+        <asp:ImageButton ID="sys_button1" runat="server" AlternateText="sys_button1" OnClick="sys_button1_Click" />
     </form>
 </body>
 </html>

@@ -7,6 +7,7 @@
     <form id="form1" runat="server">
         <telerik:RadListBox ID="RadListBoxDestination" runat="server" />
         <telerik:RadListBox ID="RadListBoxSource" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

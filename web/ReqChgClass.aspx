@@ -18,6 +18,8 @@
         <asp:CheckBox ID="radioClose" runat="server" />
         <asp:CheckBox ID="radioMove" runat="server" />
         <asp:TextBox ID="textReqId" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgCloseReq" runat="server" AlternateText="imgCloseReq" OnClick="imgCloseReq_Click" />
     </form>
 </body>
 </html>

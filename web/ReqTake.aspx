@@ -15,6 +15,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:CheckBox ID="rbnOpenRq" runat="server" />
         <asp:CheckBox ID="rbnlistView" runat="server" />
+        <asp:ImageButton ID="imgTake" runat="server" AlternateText="imgTake" OnClick="imgTake_Click" />
     </form>
 </body>
 </html>

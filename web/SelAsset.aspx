@@ -16,6 +16,8 @@
         <asp:CheckBox ID="radioSite" runat="server" />
         <asp:CheckBox ID="radioUserName" runat="server" />
         <asp:TextBox ID="textKey" runat="server" />
+        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="imgSearch" OnClick="imgSearch_Click" />
+        <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="imgNewSrch" OnClick="imgNewSrch_Click" />
     </form>
 </body>
 </html>

@@ -15,6 +15,8 @@
         <asp:Label ID="lbCPMSG" runat="server" />
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
+        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="btnCPSave" OnClick="btnCPSave_Click" />
+        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="btnSusDel" OnClick="btnSusDel_Click" />
     </form>
 </body>
 </html>

@@ -93,6 +93,8 @@
         <asp:TextBox ID="txtEUserHelpLink" runat="server" />
         <asp:TextBox ID="txtUserHelpLink" runat="server" />
         <ig:WebTab ID="wtSetting" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

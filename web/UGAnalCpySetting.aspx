@@ -9,6 +9,7 @@
         <igg:WebDataGrid ID="dgUser" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>
