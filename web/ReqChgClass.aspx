@@ -15,8 +15,8 @@
         <asp:Label ID="lbReqId" runat="server" />
         <asp:Label ID="lbStatusReqMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:CheckBox ID="radioClose" runat="server" />
-        <asp:CheckBox ID="radioMove" runat="server" />
+        <asp:RadioButton ID="radioClose" runat="server" GroupName="action" Text="Close old" />
+        <asp:RadioButton ID="radioMove" runat="server" GroupName="action" Text="Move" Checked="true" />
         <asp:TextBox ID="textReqId" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
         <asp:ImageButton ID="imgCloseReq" runat="server" AlternateText="imgCloseReq" OnClick="imgCloseReq_Click" />

@@ -13,8 +13,8 @@
         <asp:Label ID="lbInfo" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:CheckBox ID="rbnOpenRq" runat="server" />
-        <asp:CheckBox ID="rbnlistView" runat="server" />
+        <asp:RadioButton ID="rbnOpenRq" runat="server" GroupName="opt" Text="rbnOpenRq" />
+        <asp:RadioButton ID="rbnlistView" runat="server" GroupName="opt" Text="rbnlistView" />
         <asp:ImageButton ID="imgTake" runat="server" AlternateText="imgTake" OnClick="imgTake_Click" />
     </form>
 </body>

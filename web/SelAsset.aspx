@@ -10,11 +10,11 @@
         <asp:Label ID="lbLastAsset" runat="server" />
         <asp:Panel ID="pnlResult" runat="server" />
         <asp:Panel ID="pnlSrch" runat="server" />
-        <asp:CheckBox ID="radioAssetName" runat="server" />
-        <asp:CheckBox ID="radioAssetTagName" runat="server" />
-        <asp:CheckBox ID="radioIPAddr" runat="server" />
-        <asp:CheckBox ID="radioSite" runat="server" />
-        <asp:CheckBox ID="radioUserName" runat="server" />
+        <asp:RadioButton ID="radioAssetName" runat="server" GroupName="opt" Text="radioAssetName" />
+        <asp:RadioButton ID="radioAssetTagName" runat="server" GroupName="opt" Text="radioAssetTagName" />
+        <asp:RadioButton ID="radioIPAddr" runat="server" GroupName="opt" Text="radioIPAddr" />
+        <asp:RadioButton ID="radioSite" runat="server" GroupName="opt" Text="radioSite" />
+        <asp:RadioButton ID="radioUserName" runat="server" GroupName="opt" Text="radioUserName" />
         <asp:TextBox ID="textKey" runat="server" />
         <asp:ImageButton ID="imgSearch" runat="server" AlternateText="imgSearch" OnClick="imgSearch_Click" />
         <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="imgNewSrch" OnClick="imgNewSrch_Click" />

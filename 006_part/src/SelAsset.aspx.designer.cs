@@ -7,10 +7,10 @@ public partial class SelAsset
     protected global::System.Web.UI.WebControls.Label lbLastAsset;
     protected global::System.Web.UI.WebControls.Panel pnlResult;
     protected global::System.Web.UI.WebControls.Panel pnlSrch;
-    protected global::System.Web.UI.WebControls.CheckBox radioAssetName;
-    protected global::System.Web.UI.WebControls.CheckBox radioAssetTagName;
-    protected global::System.Web.UI.WebControls.CheckBox radioIPAddr;
-    protected global::System.Web.UI.WebControls.CheckBox radioSite;
-    protected global::System.Web.UI.WebControls.CheckBox radioUserName;
+    protected global::System.Web.UI.WebControls.RadioButton radioAssetName;
+    protected global::System.Web.UI.WebControls.RadioButton radioAssetTagName;
+    protected global::System.Web.UI.WebControls.RadioButton radioIPAddr;
+    protected global::System.Web.UI.WebControls.RadioButton radioSite;
+    protected global::System.Web.UI.WebControls.RadioButton radioUserName;
     protected global::System.Web.UI.WebControls.TextBox textKey;
 }

@@ -10,7 +10,7 @@ public partial class Analyst_ReqChgClass
     protected global::System.Web.UI.WebControls.Label lbReqId;
     protected global::System.Web.UI.WebControls.Label lbStatusReqMsg;
     protected global::System.Web.UI.WebControls.Label lbTTL;
-    protected global::System.Web.UI.WebControls.CheckBox radioClose;
-    protected global::System.Web.UI.WebControls.CheckBox radioMove;
+    protected global::System.Web.UI.WebControls.RadioButton radioClose;
+    protected global::System.Web.UI.WebControls.RadioButton radioMove;
     protected global::System.Web.UI.WebControls.TextBox textReqId;
 }

@@ -8,6 +8,6 @@ public partial class Analyst_ReqTake
     protected global::System.Web.UI.WebControls.Label lbInfo;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.Label lbTTL;
-    protected global::System.Web.UI.WebControls.CheckBox rbnOpenRq;
-    protected global::System.Web.UI.WebControls.CheckBox rbnlistView;
+    protected global::System.Web.UI.WebControls.RadioButton rbnOpenRq;
+    protected global::System.Web.UI.WebControls.RadioButton rbnlistView;
 }

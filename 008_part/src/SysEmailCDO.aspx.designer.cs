@@ -6,9 +6,9 @@ public partial class SysEmailCDO
     protected global::System.Web.UI.WebControls.HyperLink hlPendingInEMails;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.Label lbPopMsg;
-    protected global::System.Web.UI.WebControls.CheckBox rbCDO;
-    protected global::System.Web.UI.WebControls.CheckBox rbSMTPPop3;
-    protected global::System.Web.UI.WebControls.CheckBox rbWebDAV;
+    protected global::System.Web.UI.WebControls.RadioButton rbCDO;
+    protected global::System.Web.UI.WebControls.RadioButton rbSMTPPop3;
+    protected global::System.Web.UI.WebControls.RadioButton rbWebDAV;
     protected global::System.Web.UI.WebControls.TextBox tbDropFolder;
     protected global::System.Web.UI.WebControls.TextBox tbExchangeURL;
     protected global::System.Web.UI.WebControls.TextBox tbFromAddress;

@@ -1,0 +1,134 @@
+// The pages of parts 006-008 through the running site: the change type and e-mail keyword libraries,
+// taking requests and changes, moving a request to another class, a change's history and the
+// selection pop-ups that hand their choice back to the page that opened them.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages13Tests
+    {
+        static Pages13Tests() { Database.Use(); }
+
+        private static object Db(string sql, params SqlParameter[] p)
+        {
+            return Database.Scalar(DataCommon.ConnectionString, sql, p);
+        }
+
+        private static string NewName(string prefix)
+        {
+            return prefix + new Random().Next(100000, 999999);
+        }
+
+        private static string NewRequest(string reqClass)
+        {
+            return Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), @c); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@c", reqClass)).ToString();
+        }
+
+        [Fact]
+        public void ChangeTypeIsAddedEditedAndDeleted()
+        {
+            string type = NewName("Minor");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgType.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type }, { "textDesc", "small" } }, "btnUpdate");
+            Assert.Contains(">" + type + "</a>", c.Html);
+
+            c.Get("LibChgType.aspx?sys_changetype=" + type);
+            Assert.Equal("Update", c.Fields()["textOP"]);
+            c.Post(new Dictionary<string, string> { { "textDesc", "edited" } }, "btnUpdate");
+            Assert.Equal("edited", Db("SELECT sys_changetype_description FROM changetype WHERE sys_changetype=@t", new SqlParameter("@t", type)));
+
+            c.Post(new Dictionary<string, string> { { "textTypeH", type } }, "btnDel");
+            Assert.DoesNotContain(">" + type + "</a>", c.Html);
+            Assert.Null(Db("SELECT sys_changetype FROM changetype WHERE sys_changetype=@t", new SqlParameter("@t", type)));
+        }
+
+        [Fact]
+        public void ChangeTypeLibraryRefusesEmptyDuplicateAndBadNames()
+        {
+            string type = NewName("Std");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgType.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", "" } }, "btnUpdate");
+            Assert.Contains("Type cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", "Bad~Name" } }, "btnUpdate");
+            Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type } }, "btnUpdate");
+            Assert.Contains("'" + type + "' already exists.", c.Html);
+        }
+
+        [Fact]
+        public void EmailKeywordIsSavedAndEmptyOneRefused()
+        {
+            string word = NewName("urgent");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailKeyWords.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", word }, { "chkCaseSensitive", "on" } }, "btnUpdate");
+            Assert.Contains(">" + word + "</a>", c.Html);
+            Assert.Equal("1", Db("SELECT sys_casesensitive FROM emailkeywords WHERE sys_keyword=@k", new SqlParameter("@k", word)).ToString());
+
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", "" } }, "btnUpdate");
+            Assert.Contains("Cannot be empty", c.Html);
+        }
+
+        [Fact]
+        public void AnalystTakesRequestAndChange()
+        {
+            string reqId = NewRequest("Default");
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('take me'); SELECT SCOPE_IDENTITY()").ToString();
+            SiteClient c = SiteClient.Analyst();
+
+            c.Get("ReqTake.aspx?sys_request_id=" + reqId);
+            c.Post(null, "imgTake");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + reqId, c.Final.PathAndQuery);
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
+
+            c.Get("ChangeTake.aspx?sys_change_id=" + chgId);
+            c.Post(null, "imgTake");
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(chgId))));
+        }
+
+        [Fact]
+        public void RequestMovesToAnotherClass()
+        {
+            string cls = NewName("Hw");
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
+            string reqId = NewRequest("Default");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqChgClass.aspx?sys_request_id=" + reqId);
+            string index = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\"[^>]*>\\s*" + cls).Groups[1].Value;
+            c.Post(new Dictionary<string, string> { { "ddReqClass", index } }, "imgSave");
+            Assert.Equal(cls, Db("SELECT sys_requestclass_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
+        }
+
+        [Fact]
+        public void ChangeHistoryListsTheChangesAuditRows()
+        {
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('audited'); SELECT SCOPE_IDENTITY()").ToString();
+            string to = NewName("Closed");
+            Db("INSERT INTO auditchange (sys_change_id, sys_Timestamp, sys_user, sys_changesummary, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (@id, GETDATE(), 'admin', 'Edited', 'sys_change_status', 'Open', @to)",
+                new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@to", to));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeHistory.aspx?sys_change_id=" + chgId);
+            Assert.Contains("History for Change Id " + chgId, c.Html);
+            Assert.Contains(to, c.Html);
+        }
+
+        [Fact]
+        public void SelectionPopupsHandTheirChoiceBack()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelAnalGrp.aspx");
+            Assert.Contains("window.opener.effect_analgroup(&#39;Support&#39;", c.Html);
+            c.Get("SelProblemStatus.aspx");
+            Assert.Contains("window.opener.effect_problemstatus(&#39;Open&#39;", c.Html);
+            c.Get("SelChgReqType.aspx?element=sys_change_requesttype");
+            Assert.Contains("window.opener.effect_chgreqtype(&#39;&#39;,&#39;sys_change_requesttype&#39;", c.Html);
+        }
+    }
+}
