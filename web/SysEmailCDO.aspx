@@ -10,9 +10,9 @@
         <asp:HyperLink ID="hlPendingInEMails" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbPopMsg" runat="server" />
-        <asp:RadioButton ID="rbCDO" runat="server" GroupName="opt" Text="rbCDO" />
-        <asp:RadioButton ID="rbSMTPPop3" runat="server" GroupName="opt" Text="rbSMTPPop3" />
-        <asp:RadioButton ID="rbWebDAV" runat="server" GroupName="opt" Text="rbWebDAV" />
+        <asp:RadioButton ID="rbCDO" runat="server" GroupName="opt" Text="CDO" />
+        <asp:RadioButton ID="rbSMTPPop3" runat="server" GroupName="opt" Text="SMTP / POP3" />
+        <asp:RadioButton ID="rbWebDAV" runat="server" GroupName="opt" Text="WebDAV" />
         <asp:TextBox ID="tbDropFolder" runat="server" />
         <asp:TextBox ID="tbExchangeURL" runat="server" />
         <asp:TextBox ID="tbFromAddress" runat="server" />

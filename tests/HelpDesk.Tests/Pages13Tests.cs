@@ -130,5 +130,49 @@ namespace HelpDesk.Tests
             c.Get("SelChgReqType.aspx?element=sys_change_requesttype");
             Assert.Contains("window.opener.effect_chgreqtype(&#39;&#39;,&#39;sys_change_requesttype&#39;", c.Html);
         }
+
+        [Fact]
+        public void OutOfOfficeMessageIsAddedEditedAndDeleted()
+        {
+            string text = NewName("Away until ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailOOF.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", "" } }, "btnUpdate");
+            Assert.Contains("Message cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", text } }, "btnUpdate");
+            string id = Db("SELECT sys_oofmsg_id FROM mailoofmsg WHERE sys_oofmsg_text=@t", new SqlParameter("@t", text)).ToString();
+            Assert.Contains(">" + text + "</a>", c.Html);
+
+            c.Post(new Dictionary<string, string> { { "textOP", "Update" }, { "tbIdH", id }, { "textName", text + "!" } }, "btnUpdate");
+            Assert.Contains(">" + text + "!</a>", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbIdH", id } }, "btnDel");
+            Assert.Null(Db("SELECT sys_oofmsg_id FROM mailoofmsg WHERE sys_oofmsg_id=@id", new SqlParameter("@id", int.Parse(id))));
+        }
+
+        [Fact]
+        public void WebDavMailMethodNeedsItsServer()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysEmailCDO.aspx");
+            c.Post(new Dictionary<string, string> { { "opt", "rbWebDAV" }, { "tbExchangeURL", "" } }, "imgSave");
+            Assert.Contains("Exchange Server URL cannot be empty.", c.Html);
+            Assert.NotEqual("webdav", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='inemailmethod'"));
+        }
+
+        [Fact]
+        public void AbsenceShowsInTheCalendarAndItsStatistics()
+        {
+            string note = NewName("Beach");
+            Db("UPDATE [user] SET sys_usecalendar='2', sys_statsaccess=0 WHERE sys_username='admin'");
+            Db("INSERT INTO userunavail (sys_username, sys_userunavailreason_id, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavail_note, sys_status_id) VALUES ('admin', 'Holiday', GETDATE(), DATEADD(day, 1, GETDATE()), @n, 1)",
+                new SqlParameter("@n", note));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserAbsence.aspx");
+            Assert.Contains(note, c.Html);
+            c.Get("StatUserAbsence.aspx");
+            c.Post(null, "imgRun");
+            Assert.Contains("Holiday", c.Html);
+            Assert.Contains("System Administrator", c.Html);
+        }
     }
 }
