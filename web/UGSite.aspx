@@ -16,8 +16,39 @@
         <asp:Label ID="lblsite" runat="server" />
         <asp:TextBox ID="txtsite" runat="server" />
         <asp:ImageButton ID="ImageButton4" runat="server" />
-        <igg:WebDataGrid ID="dgWithCom" runat="server" />
-        <igg:WebDataGrid ID="dgWithoutCom" runat="server" />
+        <igg:WebDataGrid ID="dgWithCom" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField DataFieldName="sys_company_id" Key="sys_company_id"><Header Text="Company" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="sys_siteid">
+                    <Header Text="Site" />
+                    <ItemTemplate><a href='<%# GetSiteUrl(Eval("sys_siteid")) %>'><%# Eval("sys_siteid") %></a></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Edit">
+                    <Header Text="" />
+                    <ItemTemplate>
+                        <asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working hours" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditWHPre_Clicked" />
+                        <asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditSettingPre_Clicked" />
+                        <asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Change periods" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditCPPre_Clicked" />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <igg:WebDataGrid ID="dgWithoutCom" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="sys_siteid">
+                    <Header Text="Site" />
+                    <ItemTemplate><a href='<%# GetSiteUrl(Eval("sys_siteid")) %>'><%# Eval("sys_siteid") %></a></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Edit">
+                    <Header Text="" />
+                    <ItemTemplate>
+                        <asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working hours" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditWHPre_Clicked" />
+                        <asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditSettingPre_Clicked" />
+                        <asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Change periods" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditCPPre_Clicked" />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <uc:CustomPager ID="pger" runat="server" />
         <asp:Panel ID="PanelPager" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />

@@ -174,5 +174,49 @@ namespace HelpDesk.Tests
             Assert.Contains("Holiday", c.Html);
             Assert.Contains("System Administrator", c.Html);
         }
+
+        [Fact]
+        public void SiteSettingIsSaved()
+        {
+            string site = NewName("Branch");
+            Db("INSERT INTO site (sys_siteid) VALUES (@s)", new SqlParameter("@s", site));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGSite.aspx");
+            Assert.Contains("UGSiteInfo.aspx?sys_siteid=" + site, c.Html);
+            int row = c.Html.IndexOf("UGSiteInfo.aspx?sys_siteid=" + site);
+            string edit = System.Text.RegularExpressions.Regex.Match(c.Html.Substring(row), "name=\"([^\"]*btnEditSettingPre)\"").Groups[1].Value;
+            c.Post(null, edit);
+            Assert.Equal(site, c.Fields()["textNameH"]);
+            c.Post(new Dictionary<string, string> { { "textMailOverReq", "7" } }, "btnSettingSave");
+            Assert.Equal("7", Db("SELECT sys_requestsover FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)).ToString());
+        }
+
+        [Fact]
+        public void AttachmentIsDownloaded()
+        {
+            string reqId = NewRequest("Default");
+            string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach", reqId);
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "note.txt"), "attached text");
+                SiteClient c = SiteClient.Analyst();
+                c.Get("GetAttachment.aspx?fn=note.txt&sys_request_id=" + reqId);
+                Assert.Equal("attached text", c.Html);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach"), true);
+            }
+        }
+
+        [Fact]
+        public void EndUserSeesTheSurveyThanks()
+        {
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserSurveyFin.aspx");
+            Assert.Contains("Thank you for completing the", c.Html);
+            Assert.Contains("href=\"EUserHome.aspx\"", c.Html);
+        }
     }
 }
