@@ -7,7 +7,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <igg:WebDataGrid ID="dgUser" runat="server" />
+        <igg:WebDataGrid ID="dgUser" runat="server" AutoGenerateColumns="false"><Columns><igg:BoundDataField DataFieldName="sys_username" Key="sys_username"><Header Text="User" /></igg:BoundDataField></Columns></igg:WebDataGrid>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>

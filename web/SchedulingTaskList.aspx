@@ -7,11 +7,28 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="sys_action_id">
+                    <Header Text="ID" />
+                    <ItemTemplate><a href='<%# GetURL(Eval("sys_action_id")) %>'><%# Eval("sys_action_id") %></a></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:BoundDataField DataFieldName="sys_actiontype_id" Key="sys_actiontype_id"><Header Text="Type" /></igg:BoundDataField>
+                <igg:BoundDataField DataFieldName="actiondesc" Key="actiondesc"><Header Text="Description" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Dependency">
+                    <Header Text="Depends On" />
+                    <ItemTemplate><asp:LinkButton ID="btnDependency" runat="server" CommandArgument='<%# Eval("sys_action_id") %>' Text='<%# GetDependency(Eval("sys_action_id")) %>' OnClick="btnDependencyClick" /></ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <igg:WebDataGrid ID="dgTaskTemplateList" runat="server" />
+        <igg:WebDataGrid ID="dgTaskTemplateList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField DataFieldName="sys_action_id" Key="sys_action_id"><Header Text="ID" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogSelDepend" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:TextBox ID="textIDH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
