@@ -218,5 +218,19 @@ namespace HelpDesk.Tests
             Assert.Contains("Thank you for completing the", c.Html);
             Assert.Contains("href=\"EUserHome.aspx\"", c.Html);
         }
+
+        [Fact]
+        public void TaskTypeIsAddedUnderTheRootOnce()
+        {
+            string type = NewName("Install");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibTaskTypes.aspx?OpType=Add");
+            c.PostBack("treeTaskTypes", "NodeClick:0");
+            c.Post(new Dictionary<string, string> { { "textTypeName", type } }, "btnUpdate");
+            Assert.Contains(type, c.Html);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM actiontype WHERE sys_actiontype_id=@t", new SqlParameter("@t", type))));
+            c.Post(new Dictionary<string, string> { { "textTypeName", type } }, "btnUpdate");
+            Assert.Contains("'" + type + "' already exist", c.Html);
+        }
     }
 }
