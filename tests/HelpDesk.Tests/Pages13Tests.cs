@@ -232,5 +232,18 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textTypeName", type } }, "btnUpdate");
             Assert.Contains("'" + type + "' already exist", c.Html);
         }
+
+        [Fact]
+        public void ChangeCommentIsSaved()
+        {
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('commented'); SELECT SCOPE_IDENTITY()").ToString();
+            string subject = NewName("Note ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeCommtInfo.aspx?inline=&sys_comment_id=&sys_change_id=" + chgId);
+            c.Post(new Dictionary<string, string> { { "textSubject", subject }, { "htmlComment", "the body" } }, "imgSave");
+            Assert.Contains("ChangeComment.aspx?sys_change_id=" + chgId, c.Final.PathAndQuery);
+            Assert.Equal("the body", Db("SELECT sys_comment FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
+                new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)));
+        }
     }
 }
