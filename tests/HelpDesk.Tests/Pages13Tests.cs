@@ -245,5 +245,18 @@ namespace HelpDesk.Tests
             Assert.Equal("the body", Db("SELECT sys_comment FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
                 new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)));
         }
+
+        [Fact]
+        public void IncomingMailIsShownWithItsConversions()
+        {
+            string subject = NewName("Printer broken ");
+            string mailId = Db("INSERT INTO mailin (sys_mail_fromname, sys_mail_fromemail, sys_mail_subject, sys_mail_body, sys_mail_html, sys_mail_date) VALUES ('Ann', 'ann@example.org', @s, 'It jams', 'false', GETDATE()); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", subject)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("InMailInfo.aspx?sys_mail_id=" + mailId);
+            Assert.Contains(subject, c.Html);
+            Assert.Contains("ann@example.org", c.Html);
+            Assert.Contains("It jams", c.Html);
+        }
     }
 }
