@@ -9,14 +9,26 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ige:WebDatePicker ID="dateEnd" runat="server" />
         <ige:WebDatePicker ID="dateStart" runat="server" />
-        <igg:WebDataGrid ID="dgCPList" runat="server" />
+        <input type="button" id="btnAdd" value="Add" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';" />
+        <igg:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:BoundDataField DataFieldName="sys_suspend_begin" Key="sys_suspend_begin"><Header Text="Begin" /></igg:BoundDataField>
+                <igg:BoundDataField DataFieldName="sys_suspend_end" Key="sys_suspend_end"><Header Text="End" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Edit">
+                    <Header Text="" />
+                    <ItemTemplate>
+                        <asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Edit" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnEditCPListPre_Clicked" />
+                        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="Delete" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnSusDel_Click" />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbCPMSG" runat="server" />
         <asp:TextBox ID="textCPSusIdH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="btnCPSave" OnClick="btnCPSave_Click" />
-        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="btnSusDel" OnClick="btnSusDel_Click" />
-    </form>
+        <asp:TextBox ID="textOP" runat="server" style="display:none" />
+        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="Save" OnClick="btnCPSave_Click" />
+            </form>
 </body>
 </html>

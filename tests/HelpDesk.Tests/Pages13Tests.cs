@@ -258,5 +258,20 @@ namespace HelpDesk.Tests
             Assert.Contains("ann@example.org", c.Html);
             Assert.Contains("It jams", c.Html);
         }
+
+        [Fact]
+        public void GlobalClosedPeriodIsAddedAndAReversedOneRefused()
+        {
+            int day = new Random().Next(1, 28);
+            string begin = new DateTime(2031, 3, day).ToString("yyyy-MM-dd"), end = new DateTime(2031, 4, day).ToString("yyyy-MM-dd");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysGlobalCP.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", end }, { "dateEnd", begin } }, "btnCPSave");
+            Assert.Contains("You must sepcify a begin point before the end point.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", begin }, { "dateEnd", end } }, "btnCPSave");
+            Assert.Contains(new DateTime(2031, 4, day).ToShortDateString(), c.Html);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_suspend_begin=@b AND sys_request_id IS NULL AND sys_siteid IS NULL",
+                new SqlParameter("@b", new DateTime(2031, 3, day)))));
+        }
     }
 }
