@@ -5,9 +5,9 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
-        <telerik:RadListBox ID="RadListBoxDestination" runat="server" />
-        <telerik:RadListBox ID="RadListBoxSource" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <telerik:RadListBox ID="RadListBoxSource" runat="server" TransferToID="RadListBoxDestination" Height="300px" />
+        <telerik:RadListBox ID="RadListBoxDestination" runat="server" Height="300px" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

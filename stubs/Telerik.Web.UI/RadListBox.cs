@@ -1,5 +1,6 @@
 // Stands in for Telerik.Web.UI's list box: a plain <select multiple> that posts back. Its items
-// (text, value) are kept in view state; the posted selection marks the selected items.
+// (text, value) are kept in view state; the posted selection marks the selected items. With
+// TransferToID set it shows two buttons that move the selected items to that list box and back.
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Web.UI;
@@ -28,6 +29,11 @@ namespace Telerik.Web.UI
         public RadListBoxItemCollection Items { get { return items; } }
 
         public object DataSource { get; set; }
+
+        /// <summary>ID of the list box the transfer buttons move items to.</summary>
+        public string TransferToID { get; set; }
+
+        private string transfer;
 
         protected override void LoadViewState(object savedState)
         {
@@ -70,14 +76,40 @@ namespace Telerik.Web.UI
             }
         }
 
+        protected override void Render(HtmlTextWriter writer)
+        {
+            base.Render(writer);
+            if (string.IsNullOrEmpty(TransferToID)) return;
+            foreach (string[] b in new[] { new[] { "$to", ">" }, new[] { "$from", "<" } })
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
+                writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + b[0]);
+                writer.AddAttribute(HtmlTextWriterAttribute.Value, b[1]);
+                writer.RenderBeginTag(HtmlTextWriterTag.Input);
+                writer.RenderEndTag();
+            }
+        }
+
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             string[] selected = postCollection.GetValues(postDataKey) ?? new string[0];
             var set = new HashSet<string>(selected);
             foreach (RadListBoxItem item in items) item.Selected = set.Contains(item.Value);
-            return false;
+            transfer = postCollection[UniqueID + "$to"] != null ? "to" : postCollection[UniqueID + "$from"] != null ? "from" : null;
+            return transfer != null;
         }
 
-        public void RaisePostDataChangedEvent() { }
+        public void RaisePostDataChangedEvent()
+        {
+            RadListBox other = NamingContainer == null ? null : NamingContainer.FindControl(TransferToID) as RadListBox;
+            if (other == null) return;
+            RadListBox from = transfer == "to" ? this : other, to = transfer == "to" ? other : this;
+            foreach (RadListBoxItem item in from.Items.FindAll(i => i.Selected))
+            {
+                from.Items.Remove(item);
+                item.Selected = false;
+                to.Items.Add(item);
+            }
+        }
     }
 }

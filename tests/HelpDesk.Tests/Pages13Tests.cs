@@ -273,5 +273,19 @@ namespace HelpDesk.Tests
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_suspend_begin=@b AND sys_request_id IS NULL AND sys_siteid IS NULL",
                 new SqlParameter("@b", new DateTime(2031, 3, day)))));
         }
+
+        [Fact]
+        public void QuickAccessItemIsChosenAndSaved()
+        {
+            int id = new Random().Next(100000, 999999);
+            Db("INSERT INTO qamenulib (sys_menu_order, sys_menu_category, sys_menu_id, sys_menu_text, sys_menu_url) VALUES (1, 'pc', @id, 'My Problems', 'UserProblem.aspx')",
+                new SqlParameter("@id", id));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("QAItems.aspx");
+            c.Post(new Dictionary<string, string> { { "RadListBoxSource", id.ToString() } }, "RadListBoxSource$to");
+            Assert.Contains("value=\"" + id + "\"", c.Html.Substring(c.Html.IndexOf("id=\"RadListBoxDestination\"")));
+            c.Post(null, "imgSave");
+            Assert.Equal(id, Convert.ToInt32(Db("SELECT sys_menu_id FROM userqamenu WHERE sys_username='admin' AND sys_menu_id=@id", new SqlParameter("@id", id))));
+        }
     }
 }
