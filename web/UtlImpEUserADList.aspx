@@ -9,8 +9,16 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:HiddenField ID="hfURL" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnAddPre" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" />
+        <asp:ImageButton ID="btnAddPre" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add'; return false;" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="sys_ldap_name">
+                    <Header Text="Name" />
+                    <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_ldap_id") %>' Text='<%# Eval("sys_ldap_name") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:BoundDataField DataFieldName="sys_ldap_server" Key="sys_ldap_server"><Header Text="Server" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <asp:Label ID="Label6" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:Label ID="Label1" runat="server" />

@@ -262,16 +262,16 @@ namespace HelpDesk.Tests
         [Fact]
         public void GlobalClosedPeriodIsAddedAndAReversedOneRefused()
         {
-            int day = new Random().Next(1, 28);
-            string begin = new DateTime(2031, 3, day).ToString("yyyy-MM-dd"), end = new DateTime(2031, 4, day).ToString("yyyy-MM-dd");
+            DateTime begin = new DateTime(2030, 1, 1).AddDays(new Random().Next(0, 20000)), end = begin.AddDays(2);
+            string countSql = "SELECT COUNT(*) FROM suspend WHERE sys_suspend_begin=@b AND sys_request_id IS NULL AND sys_siteid IS NULL";
+            int before = Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin)));
             SiteClient c = SiteClient.Analyst();
             c.Get("SysGlobalCP.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", end }, { "dateEnd", begin } }, "btnCPSave");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", end.ToString("yyyy-MM-dd") }, { "dateEnd", begin.ToString("yyyy-MM-dd") } }, "btnCPSave");
             Assert.Contains("You must sepcify a begin point before the end point.", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", begin }, { "dateEnd", end } }, "btnCPSave");
-            Assert.Contains(new DateTime(2031, 4, day).ToShortDateString(), c.Html);
-            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_suspend_begin=@b AND sys_request_id IS NULL AND sys_siteid IS NULL",
-                new SqlParameter("@b", new DateTime(2031, 3, day)))));
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", begin.ToString("yyyy-MM-dd") }, { "dateEnd", end.ToString("yyyy-MM-dd") } }, "btnCPSave");
+            Assert.Contains(end.ToShortDateString(), c.Html);
+            Assert.Equal(before + 1, Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin))));
         }
 
         [Fact]
@@ -286,6 +286,20 @@ namespace HelpDesk.Tests
             Assert.Contains("value=\"" + id + "\"", c.Html.Substring(c.Html.IndexOf("id=\"RadListBoxDestination\"")));
             c.Post(null, "imgSave");
             Assert.Equal(id, Convert.ToInt32(Db("SELECT sys_menu_id FROM userqamenu WHERE sys_username='admin' AND sys_menu_id=@id", new SqlParameter("@id", id))));
+        }
+
+        [Fact]
+        public void EndUserDirectoryIsAddedWithItsDefaultMapping()
+        {
+            string name = NewName("Corp");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImpEUserADList.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textLDAPServer", "" } }, "btnUpdate");
+            Assert.Contains("LDAP Server cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", name }, { "textLDAPServer", "LDAP://127.0.0.1/dc=example,dc=org" } }, "btnUpdate");
+            Assert.Contains(">" + name + "</a>", c.Html);
+            object id = Db("SELECT sys_ldap_id FROM directory WHERE sys_ldap_name=@n AND sys_foruser='euser'", new SqlParameter("@n", name));
+            Assert.Equal("samaccountname", Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@id AND sys_euser_attribute='sys_eusername'", new SqlParameter("@id", id)));
         }
     }
 }
