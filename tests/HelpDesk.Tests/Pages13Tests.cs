@@ -301,5 +301,17 @@ namespace HelpDesk.Tests
             object id = Db("SELECT sys_ldap_id FROM directory WHERE sys_ldap_name=@n AND sys_foruser='euser'", new SqlParameter("@n", name));
             Assert.Equal("samaccountname", Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@id AND sys_euser_attribute='sys_eusername'", new SqlParameter("@id", id)));
         }
+
+        [Fact]
+        public void SecuritySettingIsSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysSecurity.aspx");
+            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "1" } }, "imgSave");
+            Assert.Contains("Saved.", c.Html);
+            Assert.Equal("true", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
+            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "0" } }, "imgSave");
+            Assert.Equal("false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
+        }
     }
 }
