@@ -10,9 +10,9 @@
         <asp:HyperLink ID="hlPendingInEMails" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbPopMsg" runat="server" />
-        <asp:CheckBox ID="rbCDO" runat="server" />
-        <asp:CheckBox ID="rbSMTPPop3" runat="server" />
-        <asp:CheckBox ID="rbWebDAV" runat="server" />
+        <asp:RadioButton ID="rbCDO" runat="server" GroupName="opt" Text="CDO" />
+        <asp:RadioButton ID="rbSMTPPop3" runat="server" GroupName="opt" Text="SMTP / POP3" />
+        <asp:RadioButton ID="rbWebDAV" runat="server" GroupName="opt" Text="WebDAV" />
         <asp:TextBox ID="tbDropFolder" runat="server" />
         <asp:TextBox ID="tbExchangeURL" runat="server" />
         <asp:TextBox ID="tbFromAddress" runat="server" />
@@ -20,6 +20,11 @@
         <asp:TextBox ID="tbPassword" runat="server" />
         <asp:TextBox ID="tbToEmail" runat="server" />
         <asp:TextBox ID="tbUserName" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:Button ID="lbTestIncoming" runat="server" Text="lbTestIncoming" OnClick="lbTestIncoming_Click" />
+        <asp:Button ID="lbTestWebDAVIncoming" runat="server" Text="lbTestWebDAVIncoming" OnClick="lbTestWebDAVIncoming_Click" />
+        <asp:ImageButton ID="btnTestSend" runat="server" AlternateText="btnTestSend" OnClick="btnTestSend_Click" />
     </form>
 </body>
 </html>

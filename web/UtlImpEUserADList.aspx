@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="UtlImpEUserADList" %>
-<%@ Register TagPrefix="x711" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
-<%@ Register TagPrefix="x576" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igg" Namespace="Infragistics.Web.UI.GridControls" Assembly="Infragistics.Web.UI" %>
+<%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
@@ -9,12 +9,20 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:HiddenField ID="hfURL" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnAddPre" runat="server" />
-        <x711:WebDataGrid ID="dg" runat="server" />
+        <asp:ImageButton ID="btnAddPre" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add'; return false;" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="sys_ldap_name">
+                    <Header Text="Name" />
+                    <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_ldap_id") %>' Text='<%# Eval("sys_ldap_name") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:BoundDataField DataFieldName="sys_ldap_server" Key="sys_ldap_server"><Header Text="Server" /></igg:BoundDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <asp:Label ID="Label6" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:Label ID="Label1" runat="server" />
-        <x576:WebDropDown ID="ddLDAP" runat="server" />
+        <igl:WebDropDown ID="ddLDAP" runat="server" />
         <asp:Label ID="Label60" runat="server" />
         <asp:TextBox ID="textLDAPServer" runat="server" />
         <asp:Label ID="Label4" runat="server" />
@@ -22,9 +30,9 @@
         <asp:Label ID="Label5" runat="server" />
         <asp:TextBox ID="textLDAPPass" runat="server" />
         <asp:Label ID="lbFilterUserEmpEmail" runat="server" />
-        <x576:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
+        <igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
         <asp:Label ID="lbLDAPUserImpIntvl" runat="server" />
-        <x576:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
+        <igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
         <asp:Label ID="lbDefPassImpEUser" runat="server" />
         <asp:TextBox ID="textDefPassImpEUser" runat="server" />
         <asp:Label ID="lbCompany" runat="server" />

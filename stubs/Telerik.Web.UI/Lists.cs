@@ -101,6 +101,12 @@ namespace Telerik.Web.UI
     {
         private List<RadComboBoxItem> items = new List<RadComboBoxItem>();
         public List<RadComboBoxItem> Items { get { return items; } }
+        public List<RadComboBoxItem> CheckedItems { get { return items.FindAll(i => i.Checked); } }
+        public int SelectedIndex
+        {
+            get { return items.FindIndex(i => i.Selected); }
+            set { for (int i = 0; i < items.Count; i++) items[i].Selected = i == value; }
+        }
 
         public string SelectedValue
         {
@@ -121,10 +127,38 @@ namespace Telerik.Web.UI
             base.LoadViewState(p.First);
             if (p.Second != null) items = new List<RadComboBoxItem>((RadComboBoxItem[])p.Second);
         }
+        /// <summary>With check boxes (or a handler of ItemChecked) each item is a check box; else one is chosen.</summary>
+        public bool CheckBoxes { get; set; }
+        public event EventHandler<RadComboBoxItemEventArgs> ItemChecked;
+        private readonly List<RadComboBoxItem> changed = new List<RadComboBoxItem>();
+        private bool Checking { get { return CheckBoxes || ItemChecked != null; } }
+
         protected override void OnPreRender(EventArgs e) { base.OnPreRender(e); if (Page != null) Page.RegisterRequiresPostBack(this); }
         protected override void Render(HtmlTextWriter w)
         {
             w.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+            if (Checking)
+            {
+                w.RenderBeginTag(HtmlTextWriterTag.Span);
+                w.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+                w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+                w.RenderBeginTag(HtmlTextWriterTag.Input);
+                w.RenderEndTag();
+                for (int i = 0; i < items.Count; i++)
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
+                    w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + "$c");
+                    w.AddAttribute(HtmlTextWriterAttribute.Value, i.ToString());
+                    if (items[i].Checked) w.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
+                    if (ItemChecked != null && Page != null) w.AddAttribute(HtmlTextWriterAttribute.Onclick, Page.ClientScript.GetPostBackEventReference(this, ""));
+                    w.RenderBeginTag(HtmlTextWriterTag.Input);
+                    w.RenderEndTag();
+                    w.WriteEncodedText(items[i].Text ?? "");
+                    w.Write(" ");
+                }
+                w.RenderEndTag();
+                return;
+            }
             w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             w.RenderBeginTag(HtmlTextWriterTag.Select);
             foreach (RadComboBoxItem i in items)
@@ -140,10 +174,18 @@ namespace Telerik.Web.UI
         public bool LoadPostData(string key, NameValueCollection values)
         {
             string v = values[key];
-            if (v != null) SelectedValue = v;
-            return false;
+            if (v == null) return false;
+            if (!Checking) { SelectedValue = v; return false; }
+            HashSet<string> on = new HashSet<string>(values.GetValues(UniqueID + "$c") ?? new string[0]);
+            changed.Clear();
+            for (int i = 0; i < items.Count; i++)
+                if (on.Contains(i.ToString()) != items[i].Checked) { items[i].Checked = !items[i].Checked; changed.Add(items[i]); }
+            return changed.Count > 0;
         }
-        public void RaisePostDataChangedEvent() { }
+        public void RaisePostDataChangedEvent()
+        {
+            if (ItemChecked != null) foreach (RadComboBoxItem i in changed) ItemChecked(this, new RadComboBoxItemEventArgs(i));
+        }
     }
 
     /// <summary>A text input holding a date (yyyy-MM-dd HH:mm).</summary>
@@ -179,6 +221,7 @@ namespace Telerik.Web.UI
     public class RadTimePicker : RadDatePicker
     {
         protected override string Format { get { return "HH:mm"; } }
+        public TimeViewSettings TimeView { get; } = new TimeViewSettings();
     }
 
     public class RadListBoxDroppedEventArgs : EventArgs

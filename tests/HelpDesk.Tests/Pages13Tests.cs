@@ -1,0 +1,317 @@
+// The pages of parts 006-008 through the running site: the change type and e-mail keyword libraries,
+// taking requests and changes, moving a request to another class, a change's history and the
+// selection pop-ups that hand their choice back to the page that opened them.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages13Tests
+    {
+        static Pages13Tests() { Database.Use(); }
+
+        private static object Db(string sql, params SqlParameter[] p)
+        {
+            return Database.Scalar(DataCommon.ConnectionString, sql, p);
+        }
+
+        private static string NewName(string prefix)
+        {
+            return prefix + new Random().Next(100000, 999999);
+        }
+
+        private static string NewRequest(string reqClass)
+        {
+            return Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), @c); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@c", reqClass)).ToString();
+        }
+
+        [Fact]
+        public void ChangeTypeIsAddedEditedAndDeleted()
+        {
+            string type = NewName("Minor");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgType.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type }, { "textDesc", "small" } }, "btnUpdate");
+            Assert.Contains(">" + type + "</a>", c.Html);
+
+            c.Get("LibChgType.aspx?sys_changetype=" + type);
+            Assert.Equal("Update", c.Fields()["textOP"]);
+            c.Post(new Dictionary<string, string> { { "textDesc", "edited" } }, "btnUpdate");
+            Assert.Equal("edited", Db("SELECT sys_changetype_description FROM changetype WHERE sys_changetype=@t", new SqlParameter("@t", type)));
+
+            c.Post(new Dictionary<string, string> { { "textTypeH", type } }, "btnDel");
+            Assert.DoesNotContain(">" + type + "</a>", c.Html);
+            Assert.Null(Db("SELECT sys_changetype FROM changetype WHERE sys_changetype=@t", new SqlParameter("@t", type)));
+        }
+
+        [Fact]
+        public void ChangeTypeLibraryRefusesEmptyDuplicateAndBadNames()
+        {
+            string type = NewName("Std");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgType.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", "" } }, "btnUpdate");
+            Assert.Contains("Type cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", "Bad~Name" } }, "btnUpdate");
+            Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type } }, "btnUpdate");
+            Assert.Contains("'" + type + "' already exists.", c.Html);
+        }
+
+        [Fact]
+        public void EmailKeywordIsSavedAndEmptyOneRefused()
+        {
+            string word = NewName("urgent");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailKeyWords.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", word }, { "chkCaseSensitive", "on" } }, "btnUpdate");
+            Assert.Contains(">" + word + "</a>", c.Html);
+            Assert.Equal("1", Db("SELECT sys_casesensitive FROM emailkeywords WHERE sys_keyword=@k", new SqlParameter("@k", word)).ToString());
+
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", "" } }, "btnUpdate");
+            Assert.Contains("Cannot be empty", c.Html);
+        }
+
+        [Fact]
+        public void AnalystTakesRequestAndChange()
+        {
+            string reqId = NewRequest("Default");
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('take me'); SELECT SCOPE_IDENTITY()").ToString();
+            SiteClient c = SiteClient.Analyst();
+
+            c.Get("ReqTake.aspx?sys_request_id=" + reqId);
+            c.Post(null, "imgTake");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + reqId, c.Final.PathAndQuery);
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
+
+            c.Get("ChangeTake.aspx?sys_change_id=" + chgId);
+            c.Post(null, "imgTake");
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(chgId))));
+        }
+
+        [Fact]
+        public void RequestMovesToAnotherClass()
+        {
+            string cls = NewName("Hw");
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
+            string reqId = NewRequest("Default");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqChgClass.aspx?sys_request_id=" + reqId);
+            string index = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\"[^>]*>\\s*" + cls).Groups[1].Value;
+            c.Post(new Dictionary<string, string> { { "ddReqClass", index } }, "imgSave");
+            Assert.Equal(cls, Db("SELECT sys_requestclass_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
+        }
+
+        [Fact]
+        public void ChangeHistoryListsTheChangesAuditRows()
+        {
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('audited'); SELECT SCOPE_IDENTITY()").ToString();
+            string to = NewName("Closed");
+            Db("INSERT INTO auditchange (sys_change_id, sys_Timestamp, sys_user, sys_changesummary, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (@id, GETDATE(), 'admin', 'Edited', 'sys_change_status', 'Open', @to)",
+                new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@to", to));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeHistory.aspx?sys_change_id=" + chgId);
+            Assert.Contains("History for Change Id " + chgId, c.Html);
+            Assert.Contains(to, c.Html);
+        }
+
+        [Fact]
+        public void SelectionPopupsHandTheirChoiceBack()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelAnalGrp.aspx");
+            Assert.Contains("window.opener.effect_analgroup(&#39;Support&#39;", c.Html);
+            c.Get("SelProblemStatus.aspx");
+            Assert.Contains("window.opener.effect_problemstatus(&#39;Open&#39;", c.Html);
+            c.Get("SelChgReqType.aspx?element=sys_change_requesttype");
+            Assert.Contains("window.opener.effect_chgreqtype(&#39;&#39;,&#39;sys_change_requesttype&#39;", c.Html);
+        }
+
+        [Fact]
+        public void OutOfOfficeMessageIsAddedEditedAndDeleted()
+        {
+            string text = NewName("Away until ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailOOF.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", "" } }, "btnUpdate");
+            Assert.Contains("Message cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", text } }, "btnUpdate");
+            string id = Db("SELECT sys_oofmsg_id FROM mailoofmsg WHERE sys_oofmsg_text=@t", new SqlParameter("@t", text)).ToString();
+            Assert.Contains(">" + text + "</a>", c.Html);
+
+            c.Post(new Dictionary<string, string> { { "textOP", "Update" }, { "tbIdH", id }, { "textName", text + "!" } }, "btnUpdate");
+            Assert.Contains(">" + text + "!</a>", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbIdH", id } }, "btnDel");
+            Assert.Null(Db("SELECT sys_oofmsg_id FROM mailoofmsg WHERE sys_oofmsg_id=@id", new SqlParameter("@id", int.Parse(id))));
+        }
+
+        [Fact]
+        public void WebDavMailMethodNeedsItsServer()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysEmailCDO.aspx");
+            c.Post(new Dictionary<string, string> { { "opt", "rbWebDAV" }, { "tbExchangeURL", "" } }, "imgSave");
+            Assert.Contains("Exchange Server URL cannot be empty.", c.Html);
+            Assert.NotEqual("webdav", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='inemailmethod'"));
+        }
+
+        [Fact]
+        public void AbsenceShowsInTheCalendarAndItsStatistics()
+        {
+            string note = NewName("Beach");
+            Db("UPDATE [user] SET sys_usecalendar='2', sys_statsaccess=0 WHERE sys_username='admin'");
+            Db("INSERT INTO userunavail (sys_username, sys_userunavailreason_id, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavail_note, sys_status_id) VALUES ('admin', 'Holiday', GETDATE(), DATEADD(day, 1, GETDATE()), @n, 1)",
+                new SqlParameter("@n", note));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserAbsence.aspx");
+            Assert.Contains(note, c.Html);
+            c.Get("StatUserAbsence.aspx");
+            c.Post(null, "imgRun");
+            Assert.Contains("Holiday", c.Html);
+            Assert.Contains("System Administrator", c.Html);
+        }
+
+        [Fact]
+        public void SiteSettingIsSaved()
+        {
+            string site = NewName("Branch");
+            Db("INSERT INTO site (sys_siteid) VALUES (@s)", new SqlParameter("@s", site));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGSite.aspx");
+            Assert.Contains("UGSiteInfo.aspx?sys_siteid=" + site, c.Html);
+            int row = c.Html.IndexOf("UGSiteInfo.aspx?sys_siteid=" + site);
+            string edit = System.Text.RegularExpressions.Regex.Match(c.Html.Substring(row), "name=\"([^\"]*btnEditSettingPre)\"").Groups[1].Value;
+            c.Post(null, edit);
+            Assert.Equal(site, c.Fields()["textNameH"]);
+            c.Post(new Dictionary<string, string> { { "textMailOverReq", "7" } }, "btnSettingSave");
+            Assert.Equal("7", Db("SELECT sys_requestsover FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)).ToString());
+        }
+
+        [Fact]
+        public void AttachmentIsDownloaded()
+        {
+            string reqId = NewRequest("Default");
+            string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach", reqId);
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "note.txt"), "attached text");
+                SiteClient c = SiteClient.Analyst();
+                c.Get("GetAttachment.aspx?fn=note.txt&sys_request_id=" + reqId);
+                Assert.Equal("attached text", c.Html);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach"), true);
+            }
+        }
+
+        [Fact]
+        public void EndUserSeesTheSurveyThanks()
+        {
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserSurveyFin.aspx");
+            Assert.Contains("Thank you for completing the", c.Html);
+            Assert.Contains("href=\"EUserHome.aspx\"", c.Html);
+        }
+
+        [Fact]
+        public void TaskTypeIsAddedUnderTheRootOnce()
+        {
+            string type = NewName("Install");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibTaskTypes.aspx?OpType=Add");
+            c.PostBack("treeTaskTypes", "NodeClick:0");
+            c.Post(new Dictionary<string, string> { { "textTypeName", type } }, "btnUpdate");
+            Assert.Contains(type, c.Html);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM actiontype WHERE sys_actiontype_id=@t", new SqlParameter("@t", type))));
+            c.Post(new Dictionary<string, string> { { "textTypeName", type } }, "btnUpdate");
+            Assert.Contains("'" + type + "' already exist", c.Html);
+        }
+
+        [Fact]
+        public void ChangeCommentIsSaved()
+        {
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('commented'); SELECT SCOPE_IDENTITY()").ToString();
+            string subject = NewName("Note ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeCommtInfo.aspx?inline=&sys_comment_id=&sys_change_id=" + chgId);
+            c.Post(new Dictionary<string, string> { { "textSubject", subject }, { "htmlComment", "the body" } }, "imgSave");
+            Assert.Contains("ChangeComment.aspx?sys_change_id=" + chgId, c.Final.PathAndQuery);
+            Assert.Equal("the body", Db("SELECT sys_comment FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
+                new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)));
+        }
+
+        [Fact]
+        public void IncomingMailIsShownWithItsConversions()
+        {
+            string subject = NewName("Printer broken ");
+            string mailId = Db("INSERT INTO mailin (sys_mail_fromname, sys_mail_fromemail, sys_mail_subject, sys_mail_body, sys_mail_html, sys_mail_date) VALUES ('Ann', 'ann@example.org', @s, 'It jams', 'false', GETDATE()); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", subject)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("InMailInfo.aspx?sys_mail_id=" + mailId);
+            Assert.Contains(subject, c.Html);
+            Assert.Contains("ann@example.org", c.Html);
+            Assert.Contains("It jams", c.Html);
+        }
+
+        [Fact]
+        public void GlobalClosedPeriodIsAddedAndAReversedOneRefused()
+        {
+            DateTime begin = new DateTime(2030, 1, 1).AddDays(new Random().Next(0, 20000)), end = begin.AddDays(2);
+            string countSql = "SELECT COUNT(*) FROM suspend WHERE sys_suspend_begin=@b AND sys_request_id IS NULL AND sys_siteid IS NULL";
+            int before = Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin)));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysGlobalCP.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", end.ToString("yyyy-MM-dd") }, { "dateEnd", begin.ToString("yyyy-MM-dd") } }, "btnCPSave");
+            Assert.Contains("You must sepcify a begin point before the end point.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", begin.ToString("yyyy-MM-dd") }, { "dateEnd", end.ToString("yyyy-MM-dd") } }, "btnCPSave");
+            Assert.Contains(end.ToShortDateString(), c.Html);
+            Assert.Equal(before + 1, Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin))));
+        }
+
+        [Fact]
+        public void QuickAccessItemIsChosenAndSaved()
+        {
+            int id = new Random().Next(100000, 999999);
+            Db("INSERT INTO qamenulib (sys_menu_order, sys_menu_category, sys_menu_id, sys_menu_text, sys_menu_url) VALUES (1, 'pc', @id, 'My Problems', 'UserProblem.aspx')",
+                new SqlParameter("@id", id));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("QAItems.aspx");
+            c.Post(new Dictionary<string, string> { { "RadListBoxSource", id.ToString() } }, "RadListBoxSource$to");
+            Assert.Contains("value=\"" + id + "\"", c.Html.Substring(c.Html.IndexOf("id=\"RadListBoxDestination\"")));
+            c.Post(null, "imgSave");
+            Assert.Equal(id, Convert.ToInt32(Db("SELECT sys_menu_id FROM userqamenu WHERE sys_username='admin' AND sys_menu_id=@id", new SqlParameter("@id", id))));
+        }
+
+        [Fact]
+        public void EndUserDirectoryIsAddedWithItsDefaultMapping()
+        {
+            string name = NewName("Corp");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImpEUserADList.aspx");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textLDAPServer", "" } }, "btnUpdate");
+            Assert.Contains("LDAP Server cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", name }, { "textLDAPServer", "LDAP://127.0.0.1/dc=example,dc=org" } }, "btnUpdate");
+            Assert.Contains(">" + name + "</a>", c.Html);
+            object id = Db("SELECT sys_ldap_id FROM directory WHERE sys_ldap_name=@n AND sys_foruser='euser'", new SqlParameter("@n", name));
+            Assert.Equal("samaccountname", Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@id AND sys_euser_attribute='sys_eusername'", new SqlParameter("@id", id)));
+        }
+
+        [Fact]
+        public void SecuritySettingIsSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysSecurity.aspx");
+            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "1" } }, "imgSave");
+            Assert.Contains("Saved.", c.Html);
+            Assert.Equal("true", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
+            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "0" } }, "imgSave");
+            Assert.Equal("false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
+        }
+    }
+}
