@@ -8,29 +8,72 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/btnAddPre.png" AlternateText="btnAddPre" />
-        <igg:WebDataGrid ID="dgChangeStatus" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
-        <asp:Label ID="Label2" runat="server" />
-        <asp:TextBox ID="textStatus" runat="server" />
-        <asp:Label ID="Label4" runat="server" />
-        <igl:WebDropDown ID="ddOnStatus" runat="server" />
-        <asp:Label ID="Label6" runat="server" />
-        <asp:TextBox ID="textFieldColor" runat="server" />
-        <tk:RadColorPicker ID="cpField" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="?" ErrorMessage="*" />
-        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" ImageUrl="Application_Images/16x16/btnUpdate.png" AlternateText="btnUpdate" />
-        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:HyperLink ID="hlChgDef" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" />
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:TextBox ID="textStatusIDH" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:Button ID="btnEditPre" runat="server" Text="btnEditPre" OnClick="btnEditPre_Clicked" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_16px.png" AlternateText="Add" OnClientClick="return addPre();" />
+        <script type="text/javascript">
+            function addPre() {
+                document.getElementById('<%= textOP.ClientID %>').value = 'Add';
+                document.getElementById('<%= textStatus.ClientID %>').value = '';
+                document.getElementById('<%= dialogInfo.ClientID %>').style.display = '';
+                return false;
+            }
+            function delPre(id) {
+                document.getElementById('<%= textStatusIDH.ClientID %>').value = id;
+                document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display = '';
+                return false;
+            }
+            function closeDialog(id) { document.getElementById(id).style.display = 'none'; return false; }
+        </script>
+        <igg:WebDataGrid ID="dgChangeStatus" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_change_status_id">
+            <Columns>
+                <igg:TemplateDataField Key="sys_change_status">
+                    <Header Text="Status" />
+                    <ItemTemplate>
+                        <asp:LinkButton ID="btnEditPre" runat="server" Text='<%# Eval("sys_change_status") %>' CommandArgument='<%# Eval("sys_change_status_id") %>' OnClick="btnEditPre_Clicked" />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="sys_change_suspend">
+                    <Header Text="Behaviour" />
+                    <ItemTemplate><%# GetStatusName(Eval("sys_change_suspend")) %></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="Delete" />
+                    <ItemTemplate>
+                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_16px.png" AlternateText="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_change_status_id") + "\");" %>' />
+                    </ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p>Status <asp:TextBox ID="textStatus" runat="server" />
+                        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textStatus" ErrorMessage="*" EnableClientScript="false" /></p>
+                    <p>Behaviour <igl:WebDropDown ID="ddOnStatus" runat="server" /></p>
+                    <p>Colour <asp:TextBox ID="textFieldColor" runat="server" /> <tk:RadColorPicker ID="cpField" runat="server" /></p>
+                    <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/save_16px.png" AlternateText="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/16x16/close_16px.png" AlternateText="Close" OnClientClick="return closeDialog('dialogInfo');" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p><asp:Label ID="lbDelMSG" runat="server" /> <asp:HyperLink ID="hlChgDef" runat="server" Visible="false" /></p>
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/ok_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/16x16/close_16px.png" AlternateText="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server">
+            <ContentPane>
+                <Template>
+                    <asp:TextBox ID="textStatusIDH" runat="server" />
+                    <asp:TextBox ID="textOP" runat="server" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
     </form>
 </body>
 </html>

@@ -8,7 +8,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" />
         <!-- handler ddCom_ValueChanged(DropDownValueChangedEventArgs) -->
     </form>
 </body>

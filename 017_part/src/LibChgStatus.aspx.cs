@@ -183,7 +183,7 @@ public partial class Admin_LibChgStatus : System.Web.UI.Page
         {
             // The duplicate name check runs before the insert. A name that already exists is shown
             // back HTML-encoded and nothing is written.
-            if (LibChgStatusDA.CheckExist(textStatus.Text))
+            if (LibChgStatusDA.GetStatusIdByName(textStatus.Text) != "")
             {
                 lbMSG.Text = "'" + HttpUtility.HtmlEncode(textStatus.Text) + "' already exists.";
                 return;
@@ -202,7 +202,7 @@ public partial class Admin_LibChgStatus : System.Web.UI.Page
             // A duplicate is only reported when the name actually changed, so saving a row under
             // its own name is allowed.
             if (strCurStatus != strStatus
-                && LibChgStatusDA.CheckExist(textStatus.Text))
+                && LibChgStatusDA.GetStatusIdByName(textStatus.Text) != "")
             {
                 lbMSG.Text = "'" + HttpUtility.HtmlEncode(textStatus.Text) + "' already exists.";
                 return;
