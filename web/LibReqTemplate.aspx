@@ -7,21 +7,77 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbReqClass" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <ig:WebDialogWindow ID="dialogSelReqClass" runat="server" />
-        <igl:WebDropDown ID="ddReqClass" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" />
-        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:TextBox ID="textName" runat="server" />
-        <asp:TextBox ID="textNameH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:ImageButton ID="btnEdit" runat="server" ImageUrl="Application_Images/16x16/btnEdit.png" AlternateText="btnEdit" OnClick="btnEdit_Click" />
-        <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/btnUpdate.png" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <script type="text/javascript">
+            function addPre() { document.getElementById('<%= dialogSelReqClass.ClientID %>').style.display = ''; return false; }
+            function addGo() {
+                var dd = document.getElementById('<%= ddReqClass.ClientID %>');
+                window.location.href = 'LibReqTemplateInfo.aspx?reqclass=' + encodeURIComponent(dd.options[dd.selectedIndex].value);
+                return false;
+            }
+            function delPre(id) {
+                document.getElementById('<%= textNameH.ClientID %>').value = id;
+                document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display = '';
+                return false;
+            }
+            function closeDialog(id) { document.getElementById(id).style.display = 'none'; return false; }
+        </script>
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_16px.png" AlternateText="Add" OnClientClick="return addPre();" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_request_id">
+            <Columns>
+                <igg:TemplateDataField Key="sys_requesttemplate">
+                    <Header Text="Template" />
+                    <ItemTemplate><asp:HyperLink ID="hlTemplate" runat="server" Text='<%# Eval("sys_requesttemplate") %>' NavigateUrl='<%# GetUrl(Eval("sys_request_id"), Eval("sys_requestclass_id")) %>' /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="sys_requestclass_id">
+                    <Header Text="Class" />
+                    <ItemTemplate><asp:Label ID="lbClass" runat="server" Text='<%# Eval("sys_requestclass_id") %>' /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Edit">
+                    <Header Text="Rename" />
+                    <ItemTemplate><asp:ImageButton ID="btnEdit" runat="server" ImageUrl="Application_Images/16x16/edit_16px.png" AlternateText="Rename" CommandArgument='<%# Eval("sys_request_id") %>' OnClick="btnEdit_Click" /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="Delete" />
+                    <ItemTemplate><asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_16px.png" AlternateText="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_request_id") + "\");" %>' /></ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <ig:WebDialogWindow ID="dialogSelReqClass" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p><asp:Label ID="lbReqClass" runat="server" /> <igl:WebDropDown ID="ddReqClass" runat="server" /></p>
+                    <asp:ImageButton ID="btnSelReqClass" runat="server" ImageUrl="Application_Images/16x16/ok_16px.png" AlternateText="OK" OnClientClick="return addGo();" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p>Name <asp:TextBox ID="textName" runat="server" /></p>
+                    <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/save_16px.png" AlternateText="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/16x16/close_16px.png" AlternateText="Close" OnClientClick="return closeDialog('dialogInfo');" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" Modal="true">
+            <ContentPane>
+                <Template>
+                    <p>Do you wish to delete this template?</p>
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/ok_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/16x16/close_16px.png" AlternateText="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server">
+            <ContentPane>
+                <Template>
+                    <asp:TextBox ID="textNameH" runat="server" />
+                    <asp:TextBox ID="textOP" runat="server" />
+                </Template>
+            </ContentPane>
+        </ig:WebDialogWindow>
     </form>
 </body>
 </html>

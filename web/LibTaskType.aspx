@@ -15,7 +15,7 @@
         <asp:Label ID="lbName" runat="server" />
         <asp:TextBox ID="textTypeName" runat="server" />
         <asp:Label ID="lbRootTypeMSG" runat="server" />
-        <tk:RadTreeView ID="treeTaskTypes" runat="server" />
+        <tk:RadTreeView ID="treeTaskTypes" runat="server" OnNodeDrop="treeTaskTypes_NodeDrop" />
         <asp:RadioButton ID="radioSub" runat="server" />
         <asp:RadioButton ID="radioMerge" runat="server" />
         <asp:TextBox ID="textSrcNodeH" runat="server" />
@@ -24,11 +24,10 @@
         <asp:TextBox ID="tbOpH" runat="server" />
         <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
         <asp:Label ID="lbMsg2" runat="server" />
-        <asp:Image ID="imgExpand" runat="server" />
+        <asp:ImageButton ID="imgExpand" runat="server" ImageUrl="Application_Images/16x16/expand_16px.png" OnClick="ExpandTree" />
         <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDelete_Click" ImageUrl="Application_Images/16x16/btnDelete.png" AlternateText="btnDelete" />
         <asp:Label ID="lbPrompt" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
-        <!-- handler treeRequestTypes_SelectionChanged(Infragistics.Web.UI.NavigationControls.DataTreeSelectionEventArgs) -->
         <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/btnUpdate.png" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
         <asp:ImageButton ID="imgDragDrop" runat="server" ImageUrl="Application_Images/16x16/imgDragDrop.png" AlternateText="imgDragDrop" OnClick="imgDragDrop_Click" />
     </form>

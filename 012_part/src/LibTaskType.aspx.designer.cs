@@ -19,7 +19,7 @@ public partial class LibTaskType
     protected global::System.Web.UI.WebControls.TextBox tbOpH;
     protected global::System.Web.UI.WebControls.TextBox tbCurrentTypeIdH;
     protected global::System.Web.UI.WebControls.Label lbMsg2;
-    protected global::System.Web.UI.WebControls.Image imgExpand;
+    protected global::System.Web.UI.WebControls.ImageButton imgExpand;
     protected global::System.Web.UI.WebControls.ImageButton btnDelete;
     protected global::System.Web.UI.WebControls.Label lbPrompt;
     protected global::System.Web.UI.WebControls.Label lbMSG;

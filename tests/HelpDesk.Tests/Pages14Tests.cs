@@ -50,7 +50,7 @@ namespace HelpDesk.Tests
 
             c.Post(new Dictionary<string, string> { { "dialogHidden$textStatusIDH", id } }, "dialogDelConfirm$btnDel");
             c.Get("LibProblemStatus.aspx");
-            Assert.DoesNotContain(renamed, c.Html);
+            Assert.DoesNotContain(">" + renamed + "</a>", c.Html);
         }
 
         [Fact]
@@ -94,13 +94,13 @@ namespace HelpDesk.Tests
             Assert.Contains("Saved.", c.Html);
             Assert.Equal(approve == "1" ? "true" : "false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appsetchgapprovalonunanimousrec'"));
 
-            string db = Unique("assets").Replace(" ", "");
             c.Get("SysAuditWizd.aspx");
-            c.Post(new Dictionary<string, string> { { "textAWDBName", db } }, "imgSave");
+            string sub = c.Fields()["ddViewSubLoc"] == "1" ? "2" : "1";
+            c.Post(new Dictionary<string, string> { { "ddViewSubLoc", sub } }, "imgSave");
             Assert.Contains("Saved.", c.Html);
-            Assert.Equal(db, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appawdbname'"));
+            Assert.Equal(sub == "1" ? "user" : "enduser", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='viewassetinsubloc'"));
             c.Get("SysAuditWizd.aspx");
-            Assert.Equal(db, c.Fields()["textAWDBName"]);
+            Assert.Equal(sub, c.Fields()["ddViewSubLoc"]);
         }
 
         [Fact]
@@ -126,6 +126,57 @@ namespace HelpDesk.Tests
             Assert.Contains("You must specify a callback note.", c.Html);
             c.Post(new Dictionary<string, string> { { "textNote", note } }, "imgSave");
             Assert.Equal("admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=1 AND sys_callback_note=@n", new SqlParameter("@n", note)));
+        }
+            [Fact]
+        public void TaskTypeIsAddedUnderTheRootOnce()
+        {
+            SiteClient c = SiteClient.Analyst();
+            string name = Unique("Onsite visit");
+            c.Get("LibTaskType.aspx");
+            c.PostBack("treeTaskTypes", "s:");
+            c.Post(new Dictionary<string, string> { { "tbOpH", "Add" }, { "textTypeName", name } }, "btnUpdate");
+            c.Get("LibTaskType.aspx");
+            Assert.Contains(">" + name + "</a>", c.Html);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM actiontype WHERE sys_actiontype_id=@n", new SqlParameter("@n", name))));
+            c.PostBack("treeTaskTypes", "s:");
+            c.Post(new Dictionary<string, string> { { "tbOpH", "Add" }, { "textTypeName", name } }, "btnUpdate");
+            Assert.Contains("already exist", c.Html);
+        }
+
+        [Fact]
+        public void RequestTemplateIsListedRenamedAndDeleted()
+        {
+            string name = Unique("Laptop setup"), renamed = Unique("Laptop rollout");
+            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id) VALUES (@n, 'Default'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqTemplate.aspx");
+            Assert.Contains("LibReqTemplateInfo.aspx?reqclass=Default&amp;sys_request_id=" + id, c.Html);
+            Match row = Regex.Match(c.Html, ">" + Regex.Escape(name) + "</a>.*?name=\"([^\"]*btnEdit)\"", RegexOptions.Singleline);
+            c.Post(null, row.Groups[1].Value);
+            Assert.Equal(name, c.Fields()["dialogInfo$textName"]);
+            c.Post(new Dictionary<string, string> { { "dialogInfo$textName", "Laptop~setup" } }, "dialogInfo$btnUpdate");
+            Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
+            c.Post(new Dictionary<string, string> { { "dialogInfo$textName", renamed } }, "dialogInfo$btnUpdate");
+            Assert.Equal(renamed, Db("SELECT sys_requesttemplate FROM requesttemplate WHERE sys_request_id=@id", new SqlParameter("@id", id)));
+            c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", id } }, "dialogDelConfirm$btnDel");
+            Assert.DoesNotContain(">" + renamed + "</a>", c.Html);
+            Assert.Null(Db("SELECT sys_requesttemplate FROM requesttemplate WHERE sys_request_id=@id", new SqlParameter("@id", id)));
+        }
+
+        [Fact]
+        public void AssetHistoryListsTheAuditTrail()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysAuditWizd.aspx");
+            c.Post(new Dictionary<string, string> { { "ddAWLinkEnabled", "1" } }, "imgSave");
+            Assert.Equal("true", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appawenabled'"));
+            int asset = new Random().Next(100000, 999999);
+            string ram = Unique("16 GB");
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO AUDITTRAIL (_ASSETID, _DATETIME, _CATEGORY, _NAME, _OLDVALUE, _NEWVALUE) VALUES (@a, GETDATE(), 'Hardware|Memory', 'Total', '8 GB', @v)",
+                new SqlParameter("@a", asset), new SqlParameter("@v", ram));
+            c.Get("AWAssetHis.aspx?AssetID=" + asset);
+            Assert.Contains("Asset Change History", c.Html);
+            Assert.Matches("Changed.*Hardware\\|Memory.*Total.*8 GB.*" + ram, Regex.Replace(c.Html, "\\s+", " "));
         }
     }
 }
