@@ -178,5 +178,24 @@ namespace HelpDesk.Tests
             Assert.Contains("Asset Change History", c.Html);
             Assert.Matches("Changed.*Hardware\\|Memory.*Total.*8 GB.*" + ram, Regex.Replace(c.Html, "\\s+", " "));
         }
+            [Fact]
+        public void DirectoryFieldMappingIsAddedOnceAndDeleted()
+        {
+            int ldap = new Random().Next(100000, 999999);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportADUserMapping.aspx?sys_ldap_id=" + ldap + "&sys_ldap_name=Local");
+            Assert.Contains("Map Fields for Local", c.Html);
+            string field = Regex.Match(c.Html, "<option value=\"2\">\\s*(\\w+)").Groups[1].Value;
+            var add = new Dictionary<string, string> { { "dialogHidden$textOP", "Add" }, { "dialogInfo$ddFieldName", "2" }, { "dialogInfo$textADAtt", "" } };
+            c.Post(add, "dialogInfo$btnUpdate");
+            Assert.Contains("Active Directory Attribute cannot be empty", c.Html);
+            add["dialogInfo$textADAtt"] = "mail";
+            c.Post(add, "dialogInfo$btnUpdate");
+            Assert.Equal("mail", Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@l AND sys_euser_attribute=@f", new SqlParameter("@l", ldap), new SqlParameter("@f", field)));
+            c.Post(add, "dialogInfo$btnUpdate");
+            Assert.Contains("A mapping for '" + field + "' already exists.", c.Html);
+            c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", field } }, "dialogDelConfirm$btnDel");
+            Assert.Null(Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@l", new SqlParameter("@l", ldap)));
+        }
     }
 }
