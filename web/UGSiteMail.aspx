@@ -8,8 +8,8 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="Label16" runat="server" />
-        <asp:RadioButton ID="radioPOP3" runat="server" OnCheckedChanged="radioPOP3_CheckedChanged" />
-        <asp:RadioButton ID="radioIMAP" runat="server" OnCheckedChanged="radioIMAP_CheckedChanged" />
+        <asp:RadioButton ID="radioPOP3" runat="server" GroupName="inemailmethod" AutoPostBack="true" OnCheckedChanged="radioPOP3_CheckedChanged" />
+        <asp:RadioButton ID="radioIMAP" runat="server" GroupName="inemailmethod" AutoPostBack="true" OnCheckedChanged="radioIMAP_CheckedChanged" />
         <asp:Label ID="Label17" runat="server" />
         <asp:TextBox ID="textPop3Server" runat="server" />
         <asp:Label ID="Label44" runat="server" />

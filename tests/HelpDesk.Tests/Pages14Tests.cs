@@ -197,5 +197,22 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", field } }, "dialogDelConfirm$btnDel");
             Assert.Null(Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@l", new SqlParameter("@l", ldap)));
         }
+            [Fact]
+        public void SiteMailSettingsTestTheMailboxAndAreSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGSiteMail.aspx?sys_siteid=Main");
+            Assert.Contains("Email settings for Site 'Main'", c.Html);
+            var pop = new Dictionary<string, string> { { "textPop3Server", "127.0.0.1" }, { "textPop3Port", "110" }, { "textPop3Account", "helpdesk" }, { "textPop3Pass", "wrong" } };
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Wrong password.", c.Html);
+            pop["textPop3Pass"] = "helpdesk";
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Successfully connected to the email account.", c.Html);
+            string server = Unique("pop").Replace(" ", "") + ".localhost";
+            c.Post(new Dictionary<string, string> { { "textPop3Server", server } }, "imgSave");
+            Assert.EndsWith("UGSite.aspx", c.Final.AbsolutePath);
+            Assert.Equal(server, Db("SELECT inemailpopserver FROM site WHERE sys_siteid='Main'"));
+        }
     }
 }
