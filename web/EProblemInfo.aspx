@@ -7,6 +7,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <style id="StyleArea" runat="server" type="text/css"></style>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:PlaceHolder ID="phDG" runat="server" />
         <asp:TextBox ID="sys_siteidH" runat="server" />
@@ -52,8 +53,6 @@
         <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/16x16/imgLdDefEsc.png" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
         <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/16x16/imgSaveEsc.png" AlternateText="imgSaveEsc" OnClick="imgSaveEsc_Click" />
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
-        <!-- handler ddField_ValueChanged(DropDownValueChangedEventArgs) -->
-        <!-- handler hdgData_RowIslandsPopulated(Infragistics.Web.UI.GridControls.ContainerRowEventArgs) -->
         <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/16x16/btnCompltTask.png" AlternateText="btnCompltTask" OnClick="btnCompltTask_Click" />
     </form>
 </body>

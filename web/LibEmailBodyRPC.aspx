@@ -28,15 +28,6 @@
         <asp:TextBox ID="textEmailH" runat="server" />
         <asp:TextBox ID="textRPCH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
-        <!-- handler ddRstChg_ValueChanged(EventArgs) -->
-        <!-- handler CheckBtn_CheckedChanged(EventArgs) -->
-        <!-- handler ddGroup_ValueChanged(EventArgs) -->
-        <!-- handler ddAnaGroup_ValueChanged(Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs) -->
-        <!-- handler CheckBtn_CheckedChanged(EventArgs) -->
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
     </form>
 </body>
 </html>

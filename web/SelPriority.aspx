@@ -9,7 +9,6 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" />
-        <!-- handler ddCom_ValueChanged(DropDownValueChangedEventArgs) -->
     </form>
 </body>
 </html>

@@ -6,9 +6,19 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" />
-        <asp:UpdatePanel ID="UpdatePanel1" runat="server" />
+        <h3><asp:Label ID="lbTTL" runat="server" Text="Export Tables" /></h3>
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server">
+            <ContentTemplate>
+                <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="name">
+                    <Columns>
+                        <igg:TemplateDataField Key="name">
+                            <Header Text="Table" />
+                            <ItemTemplate><asp:HyperLink ID="hlTbl" runat="server" Text='<%# Eval("name") %>' NavigateUrl='<%# "UtlGetExpFile.aspx?tbl=" + HttpUtility.UrlEncode(Eval("name").ToString()) %>' /></ItemTemplate>
+                        </igg:TemplateDataField>
+                    </Columns>
+                </igg:WebDataGrid>
+            </ContentTemplate>
+        </asp:UpdatePanel>
     </form>
 </body>
 </html>

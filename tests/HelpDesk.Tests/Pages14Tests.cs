@@ -214,5 +214,23 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UGSite.aspx", c.Final.AbsolutePath);
             Assert.Equal(server, Db("SELECT inemailpopserver FROM site WHERE sys_siteid='Main'"));
         }
+            [Fact]
+        public void EndUserSeesTheProblemInfo()
+        {
+            string summary = Unique("Printer queue stalls");
+            string id = Db("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate, sys_eusername) VALUES (@s, 1, GETDATE(), 'enduser'); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", summary)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EProblemInfo.aspx?sys_problem_id=" + id);
+            Assert.DoesNotContain("Couldn't find this Problem", c.Html);
+            Assert.Contains(summary, c.Html);
+        }
+
+        [Fact]
+        public void TableExportListsEachTableWithItsExportLink()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlExportTbl.aspx");
+            Assert.Equal("UtlGetExpFile.aspx?tbl=problemstatus", SiteClient.Link(c.Html, "UtlGetExpFile.aspx?tbl=problemstatus"));
+        }
     }
 }
