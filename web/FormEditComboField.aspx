@@ -44,7 +44,7 @@
         <igg:WebDataGrid ID="dgUserList" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:Label ID="lbInfo" runat="server" />
-        <asp:RadioButton ID="radioMTLayer" runat="server" />
+        <asp:RadioButton ID="radioMTLayer" runat="server" GroupName="layer" Checked="true" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>

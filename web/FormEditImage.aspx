@@ -22,11 +22,11 @@
         <asp:TextBox ID="textHeight" runat="server" />
         <asp:Label ID="Label11" runat="server" />
         <asp:Label ID="Label1" runat="server" />
-        <asp:RadioButton ID="radioMTLayer" runat="server" />
+        <asp:RadioButton ID="radioMTLayer" runat="server" GroupName="layer" Checked="true" />
         <asp:Label ID="Label8" runat="server" />
-        <asp:RadioButton ID="radioBRFront" runat="server" />
+        <asp:RadioButton ID="radioBRFront" runat="server" GroupName="layer" />
         <asp:Label ID="Label7" runat="server" />
-        <asp:RadioButton ID="radioSDBack" runat="server" />
+        <asp:RadioButton ID="radioSDBack" runat="server" GroupName="layer" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
         <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />

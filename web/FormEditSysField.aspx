@@ -31,8 +31,8 @@
         <tk:RadColorPicker ID="cpField" runat="server" />
         <asp:TextBox ID="textPlainWidth" runat="server" />
         <asp:TextBox ID="textPlainHeight" runat="server" />
-        <asp:RadioButton ID="radioHtml" runat="server" OnCheckedChanged="radioHtml_CheckedChanged" />
-        <asp:RadioButton ID="radioPlain" runat="server" OnCheckedChanged="radioPlain_CheckedChanged" />
+        <asp:RadioButton ID="radioHtml" runat="server" GroupName="edittype" OnCheckedChanged="radioHtml_CheckedChanged" />
+        <asp:RadioButton ID="radioPlain" runat="server" GroupName="edittype" OnCheckedChanged="radioPlain_CheckedChanged" />
         <asp:TextBox ID="textHTMLHeight" runat="server" />
         <asp:TextBox ID="textHTMLWidth" runat="server" />
         <asp:TextBox ID="textTabInd" runat="server" />
@@ -54,8 +54,8 @@
         <asp:Label ID="lbHtmlHeightP" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:Label ID="lbInfo" runat="server" />
-        <asp:RadioButton ID="radioSDBack" runat="server" />
-        <asp:RadioButton ID="radioMTLayer" runat="server" />
+        <asp:RadioButton ID="radioSDBack" runat="server" GroupName="layer" />
+        <asp:RadioButton ID="radioMTLayer" runat="server" GroupName="layer" Checked="true" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>

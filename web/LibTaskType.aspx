@@ -16,8 +16,8 @@
         <asp:TextBox ID="textTypeName" runat="server" />
         <asp:Label ID="lbRootTypeMSG" runat="server" />
         <tk:RadTreeView ID="treeTaskTypes" runat="server" OnNodeDrop="treeTaskTypes_NodeDrop" />
-        <asp:RadioButton ID="radioSub" runat="server" />
-        <asp:RadioButton ID="radioMerge" runat="server" />
+        <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" />
+        <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" />
         <asp:TextBox ID="textSrcNodeH" runat="server" />
         <asp:TextBox ID="textDesNodeH" runat="server" />
         <asp:Label ID="lbAddMsg" runat="server" />

@@ -232,5 +232,30 @@ namespace HelpDesk.Tests
             c.Get("UtlExportTbl.aspx");
             Assert.Equal("UtlGetExpFile.aspx?tbl=problemstatus", SiteClient.Link(c.Html, "UtlGetExpFile.aspx?tbl=problemstatus"));
         }
+            private static string ProblemForm()
+        {
+            return (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='problem'");
+        }
+
+        [Fact]
+        public void FormDesignerSavesPositionsAndItsFieldEditorSavesAField()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesigner.aspx?form=problem&reqclass=&brand=");
+            string top = new Random().Next(300, 400).ToString();
+            c.Post(new Dictionary<string, string> { { "ele_sys_field4", top + ",230" } }, "btnSave");
+            Assert.Matches("<sys_field4 [^>]*left=\"230\" top=\"" + top + "\"", ProblemForm());
+
+            string editor = SiteClient.Link(c.Html, "element=sys_field3");
+            Assert.Equal("FormEditSysField.aspx?form=problem&reqclass=&brand=&element=sys_field3", editor);
+            c.Get(editor);
+            Assert.Equal("sys_field3", c.Fields()["textEleH"]);
+            c.Post(new Dictionary<string, string> { { "textCaption", "" } }, "imgSave");
+            Assert.Contains("You must provide value for Caption field", c.Html);
+            string width = new Random().Next(200, 300).ToString();
+            c.Post(new Dictionary<string, string> { { "textCaption", "Status" }, { "textPlainWidth", width } }, "imgSave");
+            Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
+            Assert.Matches("<sys_field3 [^>]*width=\"" + width + "\" caption=\"Status\"[^>]*>sys_problem_status<", ProblemForm());
+        }
     }
 }
