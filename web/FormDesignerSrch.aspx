@@ -1,12 +1,40 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_FormDesignerSrch" %>
+<%@ Import Namespace="System.Xml" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:ImageButton ID="imgGridSwitch4" runat="server" ImageUrl="Application_Images/16x16/imgGridSwitch4.png" AlternateText="imgGridSwitch4" />
-        <asp:ImageButton ID="Snap2Grid" runat="server" ImageUrl="Application_Images/16x16/Snap2Grid.png" AlternateText="Snap2Grid" OnClick="Snap2Grid_Click" />
+        <asp:ImageButton ID="imgGridSwitch4" runat="server" />
+        <%
+            string q = "searchform=" + HttpUtility.UrlEncode(Request["searchform"] ?? "");
+        %>
+        <p>
+            <a href="FormEditPage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Page</a> |
+            <a href="FormEditPrv.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Preview</a>
+        </p>
+        <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
+        <table>
+            <tr><th>Element</th><th>Shows</th><th>Top,Left</th></tr>
+        <% foreach (XmlNode n in xmlForm.DocumentElement.ChildNodes) {
+               XmlElement x = n as XmlElement;
+               if (x == null) continue;
+               string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx" : x.Name.StartsWith("combo") ? "FormEditComboField.aspx" : null; %>
+            <tr>
+                <td><% if (editor != null) { %><a href="<%= editor %>?<%= HttpUtility.HtmlAttributeEncode(q) %>&amp;element=<%= x.Name %>"><%= x.Name %></a><% } else { %><%= x.Name %><% } %></td>
+                <td><%= HttpUtility.HtmlEncode(x.InnerText) %></td>
+                <td><% if (x.GetAttribute("ontab") != "true") { %><input type="text" name="ele_<%= x.Name %>" value="<%= x.GetAttribute("top") + "," + x.GetAttribute("left") %>" /><% } %></td>
+            </tr>
+        <% } %>
+        </table>
+        <input type="hidden" name="ele_tabsize" value="" />
+        <asp:PlaceHolder ID="phHtml0" runat="server" />
+        <asp:PlaceHolder ID="phHtml1" runat="server" />
+        <asp:PlaceHolder ID="phHtml2" runat="server" />
+        <asp:PlaceHolder ID="phHtml3" runat="server" />
+        <asp:PlaceHolder ID="phHtml4" runat="server" />
+        <input type="submit" name="btnSave" value="Save" />
     </form>
 </body>
 </html>

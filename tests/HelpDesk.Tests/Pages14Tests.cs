@@ -257,5 +257,18 @@ namespace HelpDesk.Tests
             Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
             Assert.Matches("<sys_field3 [^>]*width=\"" + width + "\" caption=\"Status\"[^>]*>sys_problem_status<", ProblemForm());
         }
+            [Fact]
+        public void SearchAndQuickInfoDesignersSavePositions()
+        {
+            SiteClient c = SiteClient.Analyst();
+            string left = new Random().Next(300, 400).ToString();
+            c.Get("FormDesignerSrch.aspx?searchform=request");
+            Assert.Equal("FormEditSysField.aspx?searchform=request&element=sys_field1", SiteClient.Link(c.Html, "element=sys_field1"));
+            c.Post(new Dictionary<string, string> { { "ele_sys_field1", "40," + left } }, "btnSave");
+            Assert.Matches("<sys_field1 [^>]*left=\"" + left + "\"", (string)Db("SELECT sys_searchformprofile_xml FROM searchformprofile WHERE sys_searchformprofile_id='request'"));
+            c.Get("FormDesignerQuk.aspx?quickinfo=enduser");
+            c.Post(new Dictionary<string, string> { { "ele_displayfield1", "8," + left } }, "btnSave");
+            Assert.Matches("<displayfield1 top=\"8\" left=\"" + left + "\"", (string)Db("SELECT sys_quickinfoprofile_xml FROM quickinfoprofile WHERE sys_quickinfoprofile_id='enduser'"));
+        }
     }
 }
