@@ -270,5 +270,21 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "ele_displayfield1", "8," + left } }, "btnSave");
             Assert.Matches("<displayfield1 top=\"8\" left=\"" + left + "\"", (string)Db("SELECT sys_quickinfoprofile_xml FROM quickinfoprofile WHERE sys_quickinfoprofile_id='enduser'"));
         }
+            [Fact]
+        public void FlatFileImportLogsAreListedAndDeleted()
+        {
+            int id = new Random().Next(100000, 999999);
+            string dir = System.IO.Path.Combine(Database.Root, "web/Data/Export");
+            System.IO.Directory.CreateDirectory(dir);
+            string log = "FlatFile" + id + "_20261214.log";
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, log), "row 1 imported");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportExternalFlatFileVWLog.aspx?sys_flatfile_id=" + id + "&sys_name=Staff");
+            Assert.Contains("Import 'Staff' Logs", c.Html);
+            Assert.Contains(">" + log + "</a>", c.Html);
+            c.Post(null, Regex.Match(c.Html, "name=\"([^\"]*btnDel)\"").Groups[1].Value);
+            Assert.DoesNotContain(log, c.Html);
+            Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dir, log)));
+        }
     }
 }
