@@ -17,7 +17,7 @@
         <asp:TextBox ID="sys_loggedbyH" runat="server" />
         <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
-        <asp:TextBox ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:TextBox ID="textChgAllowed" runat="server" />
         <asp:TextBox ID="textItemH" runat="server" />
         <asp:TextBox ID="textIdH" runat="server" />

@@ -5,7 +5,8 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <style id="StyleArea" runat="server" type="text/css"></style>
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />

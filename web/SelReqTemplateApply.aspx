@@ -5,7 +5,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:TextBox ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
     </form>
 </body>
 </html>

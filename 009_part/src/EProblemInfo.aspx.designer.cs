@@ -10,7 +10,7 @@ public partial class EProblemInfo
     protected global::System.Web.UI.WebControls.TextBox sys_loggedbyH;
     protected global::System.Web.UI.WebControls.TextBox sys_assignedtoanalgroupH;
     protected global::System.Web.UI.WebControls.TextBox textTabCIdH;
-    protected global::System.Web.UI.WebControls.TextBox txtArray;
+    protected global::System.Web.UI.WebControls.Literal txtArray;
     protected global::System.Web.UI.WebControls.TextBox textChgAllowed;
     protected global::System.Web.UI.WebControls.TextBox textItemH;
     protected global::System.Web.UI.WebControls.TextBox textIdH;

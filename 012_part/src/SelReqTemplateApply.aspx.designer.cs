@@ -1,4 +1,4 @@
 public partial class SelReqTemplateApply
 {
-    protected global::System.Web.UI.WebControls.TextBox txtArray;
+    protected global::System.Web.UI.WebControls.Literal txtArray;
 }

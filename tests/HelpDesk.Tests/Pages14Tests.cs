@@ -286,5 +286,17 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain(log, c.Html);
             Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dir, log)));
         }
+            [Fact]
+        public void AnalystSavesAnEndUsersDetails()
+        {
+            string name = Unique("Customer").Replace(" ", "");
+            Db("INSERT INTO euser (sys_eusername, sys_forename, sys_surname, sys_email, sys_siteid) VALUES (@n, 'Pat', 'Lee', 'pat@localhost', 'Main')", new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("EUserInfoUser.aspx?sys_eusername=" + name);
+            Assert.Equal("Lee", c.Fields()["textsys_field3"]);
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Save\"").Groups[1].Value;
+            c.Post(new Dictionary<string, string> { { "textsys_field3", "Leeson" } }, save);
+            Assert.Equal("Leeson", Db("SELECT sys_surname FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
+        }
     }
 }
