@@ -38,18 +38,6 @@
         <igg:WebDataGrid ID="dgChange" runat="server" />
         <igg:WebDataGrid ID="dgHistory" runat="server" />
         <igg:WebDataGrid ID="dgCallback" runat="server" />
-        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
-        <asp:ImageButton ID="sys_button2" runat="server" ImageUrl="Application_Images/16x16/sys_button2.png" AlternateText="sys_button2" OnClick="sys_button2_Click" />
-        <asp:ImageButton ID="sys_button3" runat="server" ImageUrl="Application_Images/16x16/sys_button3.png" AlternateText="sys_button3" OnClick="sys_button3_Click" />
-        <asp:ImageButton ID="sys_button4" runat="server" ImageUrl="Application_Images/16x16/sys_button4.png" AlternateText="sys_button4" OnClick="sys_button4_Click" />
-        <asp:ImageButton ID="sys_button5" runat="server" ImageUrl="Application_Images/16x16/sys_button5.png" AlternateText="sys_button5" OnClick="sys_button5_Click" />
-        <asp:ImageButton ID="sys_button6" runat="server" ImageUrl="Application_Images/16x16/sys_button6.png" AlternateText="sys_button6" OnClick="sys_button6_Click" />
-        <asp:ImageButton ID="sys_button7" runat="server" ImageUrl="Application_Images/16x16/sys_button7.png" AlternateText="sys_button7" OnClick="sys_button7_Click" />
-        <asp:ImageButton ID="sys_button10" runat="server" ImageUrl="Application_Images/16x16/sys_button10.png" AlternateText="sys_button10" OnClick="sys_button10_Click" />
-        <asp:ImageButton ID="sys_button11" runat="server" ImageUrl="Application_Images/16x16/sys_button11.png" AlternateText="sys_button11" OnClick="sys_button11_Click" />
-        <asp:ImageButton ID="sys_button12" runat="server" ImageUrl="Application_Images/16x16/sys_button12.png" AlternateText="sys_button12" OnClick="sys_button12_Click" />
-        <asp:ImageButton ID="sys_button13" runat="server" ImageUrl="Application_Images/16x16/sys_button13.png" AlternateText="sys_button13" OnClick="sys_button13_Click" />
-        <asp:ImageButton ID="sys_button14" runat="server" ImageUrl="Application_Images/16x16/sys_button14.png" AlternateText="sys_button14" OnClick="sys_button14_Click" />
         <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/16x16/imgLdDefEsc.png" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
         <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/16x16/imgSaveEsc.png" AlternateText="imgSaveEsc" OnClick="imgSaveEsc_Click" />
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />

@@ -13,7 +13,6 @@
         <asp:TextBox ID="sys_eclient_idH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <style id="StyleArea" runat="server" type="text/css"></style>
-        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
     </form>
 </body>
 </html>

@@ -17,8 +17,6 @@
         <asp:TextBox ID="sys_actiontype_idH" runat="server" />
         <asp:TextBox ID="sys_request_idH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
-        <asp:ImageButton ID="sys_button2" runat="server" ImageUrl="Application_Images/16x16/sys_button2.png" AlternateText="sys_button2" OnClick="sys_button2_Click" />
     </form>
 </body>
 </html>

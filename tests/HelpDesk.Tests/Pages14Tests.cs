@@ -298,5 +298,17 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textsys_field3", "Leeson" } }, save);
             Assert.Equal("Leeson", Db("SELECT sys_surname FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
         }
+            [Fact]
+        public void EndUserAnswersASurvey()
+        {
+            string id = Db("INSERT INTO survey (sys_surveydate) VALUES (GETDATE()); SELECT SCOPE_IDENTITY()").ToString();
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserSurveyInfo.aspx?sys_survey_id=" + id);
+            Assert.Contains(">Rating</span>", c.Html);
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Save\"").Groups[1].Value;
+            c.Post(new Dictionary<string, string> { { "ddsys_field1", "4" } }, save);
+            Assert.EndsWith("EUserSurveyFin.aspx", c.Final.AbsolutePath);
+            Assert.Equal(4, Convert.ToInt32(Db("SELECT sys_survey_rating_1 FROM survey WHERE sys_survey_id=@id", new SqlParameter("@id", id))));
+        }
     }
 }
