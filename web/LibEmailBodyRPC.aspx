@@ -8,11 +8,14 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igg:WebDataGrid ID="dgReq" runat="server" />
-        <igg:WebDataGrid ID="dgProblem" runat="server" />
-        <igg:WebDataGrid ID="dgChange" runat="server" />
-        <igg:WebDataGrid ID="dgMisc" runat="server" />
-        <ig:WebTab ID="wtMain" runat="server" />
+        <ig:WebTab ID="wtMain" runat="server">
+            <Tabs>
+                <ig:ContentTabItem Text="Request"><Template><igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+                <ig:ContentTabItem Text="Problem"><Template><igg:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+                <ig:ContentTabItem Text="Change"><Template><igg:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+                <ig:ContentTabItem Text="Misc"><Template><igg:WebDataGrid ID="dgMisc" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+            </Tabs>
+        </ig:WebTab>
         <asp:Label ID="Label1" runat="server" />
         <asp:TextBox ID="textSubject" runat="server" />
         <asp:Label ID="Label2" runat="server" />
