@@ -310,5 +310,18 @@ namespace HelpDesk.Tests
             Assert.EndsWith("EUserSurveyFin.aspx", c.Final.AbsolutePath);
             Assert.Equal(4, Convert.ToInt32(Db("SELECT sys_survey_rating_1 FROM survey WHERE sys_survey_id=@id", new SqlParameter("@id", id))));
         }
+            [Fact]
+        public void ApproverReviewsAnAbsence()
+        {
+            string id = Db("INSERT INTO userunavail (sys_username, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavailreason_id, sys_userunavail_note, sys_status_id, sys_approver) "
+                + "VALUES ('admin', GETDATE(), DATEADD(day, 1, GETDATE()), 'Holiday', @n, 2, 'admin'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", Unique("Away"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserAbsenceReview.aspx?id=" + id);
+            Assert.Contains("Review Absence Request", c.Html);
+            Assert.Equal("2", c.Fields()["cbStatus"]);
+            c.Post(new Dictionary<string, string> { { "cbStatus", "1" } }, "imgSave");
+            Assert.Contains("Saved.", c.Html);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@id", new SqlParameter("@id", id))));
+        }
     }
 }
