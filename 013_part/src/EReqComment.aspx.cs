@@ -47,7 +47,7 @@ public partial class EReqComment : System.Web.UI.Page
         string strAppLockEClosed;
         strAppLockEClosed = SysDA.GetSettingValue("applockenduserclose", Application);
         //Check the request status
-        if (this.ViewState["reqcommtstatus"].ToString() == "Closed" || Session["reqstatus"].ToString() == "Closed")
+        if (this.ViewState["reqcommtstatus"].ToString() == "Closed" || Convert.ToString(Session["reqstatus"]) == "Closed")
         {
             Session["reqstatus"] = "Closed";
             if (strAppLockEClosed == "false")
