@@ -323,6 +323,5 @@ namespace HelpDesk.Tests
             Assert.Contains("Saved.", c.Html);
             Assert.Equal(1, Convert.ToInt32(Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@id", new SqlParameter("@id", id))));
         }
-    
     }
 }
