@@ -323,5 +323,21 @@ namespace HelpDesk.Tests
             Assert.Contains("Saved.", c.Html);
             Assert.Equal(1, Convert.ToInt32(Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@id", new SqlParameter("@id", id))));
         }
+    
+        [Fact]
+        public void EndUserAttachmentIsServedOnlyFromItsFolder()
+        {
+            string user = Unique("attach").Replace(" ", "");
+            string dir = System.IO.Path.Combine(Database.Root, "web/Data/EnduserAttach", user);
+            System.IO.Directory.CreateDirectory(dir);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "notes.txt"), "printer serial 42");
+            SiteClient c = SiteClient.Analyst();
+            System.Net.Http.HttpResponseMessage r = c.Http.GetAsync("GetEuserAttachment.aspx?fn=notes.txt&sys_eusername=" + user).Result;
+            Assert.Equal("printer serial 42", r.Content.ReadAsStringAsync().Result);
+            Assert.Contains("attachment; filename=notes.txt", r.Content.Headers.ContentDisposition.ToString());
+            c.Get("GetEuserAttachment.aspx?fn=" + Uri.EscapeDataString("../../ConfigXML/config.xml") + "&sys_eusername=" + user);
+            Assert.DoesNotContain("<config", c.Html);
+            System.IO.Directory.Delete(dir, true);
+        }
     }
 }
