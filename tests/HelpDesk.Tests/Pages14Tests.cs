@@ -238,7 +238,7 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void FormDesignerSavesPositionsAndItsFieldEditorSavesAField()
+        public void FormDesignerSavesPositionsAFieldAndThePage()
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesigner.aspx?form=problem&reqclass=&brand=");
@@ -256,6 +256,11 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textCaption", "Status" }, { "textPlainWidth", width } }, "imgSave");
             Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
             Assert.Matches("<sys_field3 [^>]*width=\"" + width + "\" caption=\"Status\"[^>]*>sys_problem_status<", ProblemForm());
+
+            c.Get(SiteClient.Link(c.Html, "FormEditPage.aspx"));
+            string colour = "#EEEE" + new Random().Next(16, 255).ToString("X2");
+            c.Post(new Dictionary<string, string> { { "textPageColor", colour } }, "imgSave");
+            Assert.Matches("<problem pagecolor=\"" + colour + "\"", ProblemForm());
         }
             [Fact]
         public void SearchAndQuickInfoDesignersSavePositions()
