@@ -344,5 +344,18 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain("<config", c.Html);
             System.IO.Directory.Delete(dir, true);
         }
+    
+        [Fact]
+        public void FormDesignerAddsAHyperlink()
+        {
+            SiteClient c = SiteClient.Analyst();
+            string caption = Unique("Vendor portal");
+            c.Get("FormDesigner.aspx?form=problem&reqclass=&brand=");
+            c.Get(SiteClient.Link(c.Html, "FormEditHyperLink.aspx"));
+            c.Post(new Dictionary<string, string> { { "textCaption", caption }, { "textURL", "http://127.0.0.1/portal" }, { "textLeft", "10" }, { "textTop", "500" } }, "imgSave");
+            Match link = Regex.Match(ProblemForm(), "<(hyperlink\\d+) [^>]*url=\"http://127.0.0.1/portal\"[^>]*>" + Regex.Escape(caption) + "<");
+            Assert.True(link.Success);
+            Assert.Contains("FormEditHyperLink.aspx?form=problem&amp;reqclass=&amp;brand=&amp;element=" + link.Groups[1].Value, c.Html);
+        }
     }
 }
