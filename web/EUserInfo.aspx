@@ -5,15 +5,14 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <asp:TextBox ID="sys_siteidH" runat="server" />
         <asp:TextBox ID="sys_eclient_idH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:HtmlGenericControl ID="StyleArea" runat="server" />
-        <asp:ImageButton ID="sys_button1" runat="server" ImageUrl="Application_Images/16x16/sys_button1.png" AlternateText="sys_button1" OnClick="sys_button1_Click" />
+        <style id="StyleArea" runat="server" type="text/css"></style>
     </form>
 </body>
 </html>

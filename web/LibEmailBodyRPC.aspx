@@ -8,11 +8,14 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igg:WebDataGrid ID="dgReq" runat="server" />
-        <igg:WebDataGrid ID="dgProblem" runat="server" />
-        <igg:WebDataGrid ID="dgChange" runat="server" />
-        <igg:WebDataGrid ID="dgMisc" runat="server" />
-        <ig:WebTab ID="wtMain" runat="server" />
+        <ig:WebTab ID="wtMain" runat="server">
+            <Tabs>
+                <ig:ContentTabItem Text="Request"><Template><igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+                <ig:ContentTabItem Text="Problem"><Template><igg:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+                <ig:ContentTabItem Text="Change"><Template><igg:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+                <ig:ContentTabItem Text="Misc"><Template><igg:WebDataGrid ID="dgMisc" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
+            </Tabs>
+        </ig:WebTab>
         <asp:Label ID="Label1" runat="server" />
         <asp:TextBox ID="textSubject" runat="server" />
         <asp:Label ID="Label2" runat="server" />
@@ -28,15 +31,6 @@
         <asp:TextBox ID="textEmailH" runat="server" />
         <asp:TextBox ID="textRPCH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
-        <!-- handler ddRstChg_ValueChanged(EventArgs) -->
-        <!-- handler CheckBtn_CheckedChanged(EventArgs) -->
-        <!-- handler ddGroup_ValueChanged(EventArgs) -->
-        <!-- handler ddAnaGroup_ValueChanged(Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs) -->
-        <!-- handler CheckBtn_CheckedChanged(EventArgs) -->
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
-        <asp:ImageButton ID="b1" runat="server" ImageUrl="Application_Images/16x16/b1.png" AlternateText="b1" OnClick="b1_Click" />
     </form>
 </body>
 </html>
