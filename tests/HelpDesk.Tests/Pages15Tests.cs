@@ -1,0 +1,140 @@
+// The pages of parts 014-015 through the running site: the brand and cost-item libraries, the e-mail
+// signature, the appearance settings, the recurring-task schedules, the selection pop-ups and the
+// statistics by date (each opened by the URL its menu or opener links).
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class Pages15Tests
+    {
+        static object Scalar(string sql, params SqlParameter[] p)
+        {
+            Database.Use();
+            return Database.Scalar(DataCommon.ConnectionString, sql, p);
+        }
+
+        static Dictionary<string, string> Values(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        [Fact]
+        public void BrandIsAddedEditedAndDeletedAndADuplicateIsRefused()
+        {
+            string name = "Brand" + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibBrands.aspx");
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "First brand"), "dialogInfo$btnUpdate");
+            Assert.Contains(">" + name + "<", c.Html);
+            Assert.Equal("First brand", Scalar("SELECT sys_brand_desc FROM brand WHERE sys_brand_id=@n", new SqlParameter("@n", name)));
+
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Again"), "dialogInfo$btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name + "x", "dialogInfo$textDesc", ""), "dialogInfo$btnUpdate");
+            Assert.Contains("Brand Description cannot be empty", c.Html);
+
+            // The name links to its edit dialog, which saves a new description.
+            Match edit = Regex.Match(c.Html, "__doPostBack\\(&#39;([^&]*btnEditPre)&#39;[^>]*>" + name + "<");
+            Assert.True(edit.Success, c.Html);
+            c.PostBack(edit.Groups[1].Value);
+            Assert.Equal(name, c.Fields()["dialogInfo$textName"]);
+            c.Post(Values("dialogInfo$textDesc", "Edited brand"), "dialogInfo$btnUpdate");
+            c.Get("LibBrands.aspx");
+            Assert.Contains(">Edited brand<", c.Html);
+
+            c.Post(Values("dialogHidden$textNameH", name), "dialogDelConfirm$btnDel");
+            Assert.DoesNotContain(">" + name + "<", c.Html);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM brand WHERE sys_brand_id=@n", new SqlParameter("@n", name))));
+        }
+
+        [Fact]
+        public void CostItemIsListedWithItsValueAndANonNumericValueIsRefused()
+        {
+            string name = "Disk" + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("CostItem.aspx");
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Spare disk", "dialogInfo$textVal", "12.5"), "dialogInfo$btnUpdate");
+            Assert.Matches(">" + name + "<.*>Spare disk<.*>12.50?<", Regex.Replace(c.Html, "\\s+", " "));
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name + "x", "dialogInfo$textDesc", "d", "dialogInfo$textVal", "cheap"), "dialogInfo$btnUpdate");
+            Assert.Contains("Cost Item Value can only be decimal.", c.Html);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM costitem WHERE sys_costitem=@n", new SqlParameter("@n", name + "x"))));
+        }
+
+        [Fact]
+        public void EmailSignatureIsSavedAndShownOnReload()
+        {
+            string sig = "<p>Regards " + DateTime.Now.Ticks + "</p>";
+            SiteClient c = SiteClient.Analyst();
+            c.Get("EmailSignature.aspx");
+            c.Post(Values("edtSignature", sig), "imgSave");
+            Assert.Contains("Saved.", c.Html);
+            c.Get("EmailSignature.aspx");
+            Assert.Equal(sig, c.Fields()["edtSignature"]);
+        }
+
+        [Fact]
+        public void AppearanceThemeAndFontColourAreSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysAppearance.aspx");
+            var before = c.Fields();
+            try
+            {
+                c.Post(Values("grp", "radioNautilus", "textFontColor", "#000080"), "imgSave");
+                Assert.Contains("Saved.", c.Html);
+                c.Get("SysAppearance.aspx");
+                Assert.Equal("radioNautilus", c.Fields()["grp"]);
+                Assert.Equal("Nautilus", Scalar("SELECT sys_setting_value FROM setting WHERE sys_setting_name='apptheme'"));
+                Assert.Equal("#000080", Scalar("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appdeffontcolor'"));
+            }
+            finally
+            {
+                c.Get("SysAppearance.aspx");
+                c.Post(Values("grp", before["grp"], "textFontColor", before["textFontColor"]), "imgSave");
+            }
+        }
+
+        [Fact]
+        public void ScheduleNameIsAddedToTheRecurringTaskList()
+        {
+            string name = "Weekly check " + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SchedulingTasks.aspx");
+            c.Post(Values("textOPH", "Add", "textName", name), "btnUpdName");
+            Assert.Contains(">" + name + "<", c.Html);
+            Assert.Contains("SchedulingTaskList.aspx?sys_schedule_id=", c.Html);
+        }
+
+        [Fact]
+        public void SelectionPopUpsHandTheirChoiceBackToTheOpenersField()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelChgStatus.aspx?element=textStatus");
+            Assert.Contains("javascript:window.opener.effect_changestatus(&#39;Open&#39;,&#39;textStatus&#39;);self.close();", c.Html);
+            c.Get("SelReqStatus.aspx?element=textStatus");
+            Assert.Contains("javascript:window.opener.effect_reqstatus(&#39;Closed&#39;,&#39;textStatus&#39;);self.close();", c.Html);
+            c.Get("SelCreatedBy.aspx?element=textBy");
+            Assert.Contains("window.opener.effect_createdby(&#39;{{user}}&#39;,&#39;textBy&#39;)", c.Html);
+            c.Get("SelRequestedBy.aspx?element=textBy");
+            Assert.Contains("&#39;{{enduser}}&#39;,&#39;textBy&#39;", c.Html);
+        }
+
+        [Fact]
+        public void StatisticsByDateDrawsItsChart()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatByDate.aspx");
+            Match img = Regex.Match(c.Html, "<img id=\"chartReq_BaseImage\" src=\"([^\"]*)\"");
+            Assert.True(img.Success, c.Html);
+            var r = c.Http.GetAsync(img.Groups[1].Value).Result;
+            Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
+            Assert.True(r.Content.ReadAsByteArrayAsync().Result.Length > 100);
+        }
+    }
+}
