@@ -136,5 +136,27 @@ namespace HelpDesk.Tests
             Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
             Assert.True(r.Content.ReadAsByteArrayAsync().Result.Length > 100);
         }
+
+        [Fact]
+        public void RequestCommentIsSavedAndReadAndALongSubjectIsRefused()
+        {
+            string subject = "Call back " + DateTime.Now.Ticks;
+            int req = Convert.ToInt32(Scalar("INSERT INTO [request] (sys_requestdate, sys_problemsummary, sys_eusername, sys_requestclass_id) VALUES (@d, 'Printer jam', 'enduser', 'Default'); SELECT MAX(sys_request_id) FROM [request]",
+                new SqlParameter("@d", DateTime.Now)));
+            SiteClient c = SiteClient.Analyst();
+            string url = "ReqCommtInfo.aspx?from=req&field=comment&CommentHTML=false&sys_request_id=" + req;
+            c.Get(url);
+            c.Post(Values("textSubject", new string('x', 256), "textComments", "Too long"), "imgSave");
+            Assert.Contains("Subject cannot have more than 255 characters.", c.Html);
+
+            c.Get(url);
+            c.Post(Values("textSubject", subject, "textComments", "Will call the user."), "imgSave");
+            Assert.Contains("ReqInfo.aspx?field=comment&sys_request_id=" + req, c.Final.PathAndQuery);
+            object id = Scalar("SELECT sys_comment_id FROM [comments] WHERE sys_request_id=@r AND sys_commentsubject=@s", new SqlParameter("@r", req), new SqlParameter("@s", subject));
+            Assert.NotNull(id);
+            Assert.Equal("Will call the user.", Scalar("SELECT sys_comment FROM [comments] WHERE sys_comment_id=@i", new SqlParameter("@i", id)));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [commentsviewed] WHERE sys_comment_id=@i AND sys_username='admin'", new SqlParameter("@i", id))));
+            Assert.NotNull(Scalar("SELECT sys_lastcommentdate FROM [request] WHERE sys_request_id=@r", new SqlParameter("@r", req)));
+        }
     }
 }
