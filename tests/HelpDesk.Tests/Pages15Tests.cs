@@ -126,10 +126,25 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void StatisticsByDateDrawsItsChart()
+        public void StatisticsByDateAndByRequestTypeParentCountTheRequestsAndDrawTheirCharts()
         {
+            Scalar("INSERT INTO [request] (sys_requestdate, sys_problemsummary, sys_requesttype_id) VALUES (@d, 'Screen flickers', 'General')", new SqlParameter("@d", DateTime.Now));
             SiteClient c = SiteClient.Analyst();
             c.Get("StatByDate.aspx");
+            c.Post(null, "imgRun");
+            // The last weekly period is this week's: it counts the request opened now, and the sum row follows.
+            Assert.Matches("- [0-9/]+</span></td><td[^>]*><span[^>]*>[1-9]\\d*</span>", c.Html);
+            Assert.Contains("Sum : ", c.Html);
+            AssertChart(c);
+
+            c.Get("StatByReqTypeParent.aspx");
+            c.Post(null, "imgRun");
+            Assert.Matches(">General</span></td><td[^>]*><span[^>]*>[1-9]", c.Html);
+            AssertChart(c);
+        }
+
+        static void AssertChart(SiteClient c)
+        {
             Match img = Regex.Match(c.Html, "<img id=\"chartReq_BaseImage\" src=\"([^\"]*)\"");
             Assert.True(img.Success, c.Html);
             var r = c.Http.GetAsync(img.Groups[1].Value).Result;
