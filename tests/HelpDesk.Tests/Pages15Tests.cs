@@ -173,5 +173,35 @@ namespace HelpDesk.Tests
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [commentsviewed] WHERE sys_comment_id=@i AND sys_username='admin'", new SqlParameter("@i", id))));
             Assert.NotNull(Scalar("SELECT sys_lastcommentdate FROM [request] WHERE sys_request_id=@r", new SqlParameter("@r", req)));
         }
+
+        [Fact]
+        public void SiteAttachmentAndExportFileAreSentAndPathsOutOfTheirFoldersAreRefused()
+        {
+            string site = "Site" + DateTime.Now.Ticks;
+            string attach = System.IO.Path.Combine(Database.Root, "web/Data/SiteAttach", site);
+            string export = System.IO.Path.Combine(Database.Root, "web/Data/Export");
+            System.IO.Directory.CreateDirectory(attach);
+            System.IO.Directory.CreateDirectory(export);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(attach, "floor plan.txt"), "Floor 2, room 7");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(export, site + ".csv"), "sys_request_id\n1\n");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("GetSiteAttachment.aspx?fn=" + Uri.EscapeDataString("floor plan.txt") + "&sys_siteid=" + site);
+                Assert.Equal("Floor 2, room 7", c.Html);
+                c.Get("GetSiteAttachment.aspx?fn=" + Uri.EscapeDataString("../../ConfigXML/config.xml") + "&sys_siteid=" + site);
+                Assert.Equal("", c.Html);
+
+                c.Get("UtlGetExpFile.aspx?fn=" + site + ".csv");
+                Assert.Equal("sys_request_id\n1\n", c.Html);
+                c.Get("UtlGetExpFile.aspx?fn=" + Uri.EscapeDataString("../ConfigXML/config.xml"));
+                Assert.Equal("", c.Html);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(attach, true);
+                System.IO.File.Delete(System.IO.Path.Combine(export, site + ".csv"));
+            }
+        }
     }
 }
