@@ -203,5 +203,34 @@ namespace HelpDesk.Tests
                 System.IO.File.Delete(System.IO.Path.Combine(export, site + ".csv"));
             }
         }
+
+        [Fact]
+        public void FlatFileFieldMappingIsAddedAndAnOrderThatIsNoNumberIsRefused()
+        {
+            string name = "Staff" + DateTime.Now.Ticks;
+            int id = Convert.ToInt32(Scalar("INSERT INTO importexternalflatfile (sys_name) VALUES (@n); SELECT MAX(sys_flatfile_id) FROM importexternalflatfile", new SqlParameter("@n", name)));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportExternalFlatFileMapping.aspx?sys_flatfile_id=" + id + "&sys_name=" + name);
+            Assert.Contains("Map Fields for External Flat File: '" + name + "'", c.Html);
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$tbOrder", "first", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
+            Assert.Contains("Order cannot be empty", c.Html);
+            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$tbOrder", "2", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
+            Assert.Contains(">sys_email<", c.Html);
+            Assert.Equal("sys_email", Scalar("SELECT sys_lsd_field FROM importexternalflatfilemapping WHERE sys_flatfile_id=@i AND sys_order=2", new SqlParameter("@i", id)));
+        }
+
+        [Fact]
+        public void RequestTypeTaskTemplatesAreListedWithTheirLinkAndDeleted()
+        {
+            string type = "Type" + DateTime.Now.Ticks;
+            int id = Convert.ToInt32(Scalar("INSERT INTO requesttypeactions (sys_requesttype_id, sys_actiontype_id, sys_username) VALUES (@t, 'Call back', 'admin'); SELECT MAX(sys_action_id) FROM requesttypeactions", new SqlParameter("@t", type)));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqTypeTaskTemplate.aspx?sys_requesttype_id=" + type);
+            Assert.Contains(">Call back<", c.Html);
+            Assert.Contains("LibReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=" + id + "&amp;sys_requesttype_id=" + type, c.Html);
+            c.Post(Values("dialogHidden$textIDH", id.ToString()), "dialogDelConfirm$btnDel");
+            Assert.DoesNotContain(">Call back<", c.Html);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM requesttypeactions WHERE sys_action_id=@i", new SqlParameter("@i", id))));
+        }
     }
 }
