@@ -232,5 +232,21 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain(">Call back<", c.Html);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM requesttypeactions WHERE sys_action_id=@i", new SqlParameter("@i", id))));
         }
+
+        [Fact]
+        public void EndUserFindsSelfServiceSolutionsByKeyword()
+        {
+            string word = "Toner" + DateTime.Now.Ticks;
+            string id = "S" + DateTime.Now.Ticks;
+            Scalar("INSERT INTO [solution] (sys_solution_id, sys_problemsummary, sys_solutiondesc, sys_requesttype_id, sys_selfservice) VALUES (@id, @w, 'Shake the cartridge.', 'General', 1)",
+                new SqlParameter("@id", id), new SqlParameter("@w", word + " streaks"));
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserSolu.aspx");
+            c.Post(Values("textKeyWord", word), "imgSearch");
+            Assert.Contains("General (1)", c.Html);
+            Assert.Contains(">" + id + "<", c.Html);
+            c.Post(Values("textKeyWord", word + "-none"), "imgSearch");
+            Assert.Contains("General (0)", c.Html);
+        }
     }
 }
