@@ -52,7 +52,8 @@ public partial class EUserProblem : System.Web.UI.Page
     protected void Page_Load(object sender, System.EventArgs e)
     {
         LayUtil.CheckLoginEUser(Session, Response);
-        dateformat = Session["strculture"].ToString();
+        // The end-user sign-in sets no date format of its own; none means the default one.
+        dateformat = Convert.ToString(Session["strculture"]);
         timediff =  System.Convert.ToInt32(Session["UtcTimeset"]);
         strbool = SysDA.GetSettingValue("applocaltime",Application);
         Session["EuserAttach"] = "ProbAttachment";

@@ -37,7 +37,8 @@ public class EUserChange : System.Web.UI.Page
     protected void Page_Load(object sender, System.EventArgs e)
     {
         LayUtil.CheckLoginEUser(Session, Response);
-        dateformat = Session["strculture"].ToString();
+        // The end-user sign-in sets no date format of its own; none means the default one.
+        dateformat = Convert.ToString(Session["strculture"]);
         timediff = Convert.ToInt32(Session["UtcTimeset"]);
         strbool = SysDA.GetSettingValue("applocaltime", Application);
 

@@ -248,5 +248,17 @@ namespace HelpDesk.Tests
             c.Post(Values("textKeyWord", word + "-none"), "imgSearch");
             Assert.Contains("General (0)", c.Html);
         }
+
+        [Fact]
+        public void EndUserProblemListShowsTheirProblemsLinkedToTheirInfoPage()
+        {
+            string summary = "Mail slow " + DateTime.Now.Ticks;
+            int id = Convert.ToInt32(Scalar("INSERT INTO problem (sys_problem_summary, sys_eusername, sys_problem_status, sys_problemdate) VALUES (@s, 'enduser', 1, @d); SELECT MAX(sys_problem_id) FROM problem",
+                new SqlParameter("@s", summary), new SqlParameter("@d", DateTime.Now)));
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserProblem.aspx?user=enduser");
+            Assert.Contains(summary, c.Html);
+            Assert.Contains("href=\"EProblemInfo.aspx?sys_problem_id=" + id + "\"", c.Html);
+        }
     }
 }
