@@ -7,7 +7,6 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <!-- XmlElement node -->
         <iggrid:WebDataGrid ID="dg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:TextBox ID="textColNameH" runat="server" />

@@ -6,8 +6,7 @@
 <body>
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <iggrid:WebDataGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized" />
-        <!-- WebResizingExtender ext -->
+        <iggrid:WebDataGrid ID="dgResult" runat="server" AutoGenerateColumns="false" OnColumnResized="dgResult_ColumnResized" />
         <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="imgGridSwitch4" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         <asp:TextBox ID="textRessetH" runat="server" />
         <asp:TextBox ID="textGlobalH" runat="server" />
@@ -18,6 +17,12 @@
         <asp:TextBox ID="textHeightH" runat="server" />
         <asp:TextBox ID="textWidthH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <%-- The positions the designer's client script posts back: the toolbox's and each element's "top,left". --%>
+        <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") %>,<%= xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
+        <% foreach (System.Xml.XmlNode n in xmlForm.DocumentElement.ChildNodes) { System.Xml.XmlElement x = n as System.Xml.XmlElement; if (x == null) continue; %>
+        <input type="hidden" name="ele_<%= x.Name %>" value="<%= x.GetAttribute("top") %>,<%= x.GetAttribute("left") %>" />
+        <% } %>
+        <input type="submit" name="btnSave" value="Save" />
     </form>
 </body>
 </html>

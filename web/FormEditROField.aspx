@@ -7,7 +7,6 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <!-- DropDownItem item -->
         <telerik:RadColorPicker ID="cpField" runat="server" />
         <igl:WebDropDown ID="ddDispLinkField" runat="server" />
         <igl:WebDropDown ID="ddDispTableName" runat="server" OnValueChanged="ddDispTableName_ValueChanged" />

@@ -9,7 +9,6 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <!-- DataTable _dt -->
         <igchart:UltraChart ID="chartReq" runat="server" />
         <igl:WebDropDown ID="ddTop" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />

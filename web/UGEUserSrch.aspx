@@ -5,10 +5,6 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <!-- XmlDocument xmlForm -->
-        <!-- XmlDocument xmlResSetForm -->
-        <!-- Hashtable htCols -->
-        <!-- Hashtable htColSize -->
         <div id="StyleArea" runat="server"></div>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />

@@ -21,7 +21,6 @@
         <asp:Label ID="lblMsg" runat="server" />
         <ig:WebDialogWindow ID="dialoMsg" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <!-- DirectoryEntry rootEntry -->
         <asp:ImageButton ID="imgViewLog" runat="server" AlternateText="imgViewLog" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgViewLog_Click" />
     </form>
 </body>

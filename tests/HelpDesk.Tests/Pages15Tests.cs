@@ -260,5 +260,30 @@ namespace HelpDesk.Tests
             Assert.Contains(summary, c.Html);
             Assert.Contains("href=\"EProblemInfo.aspx?sys_problem_id=" + id + "\"", c.Html);
         }
+
+        [Fact]
+        public void ResultSetDesignerSavesAColumnWidthAndTheEndUserSearchHandsOnItsQuery()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerResultSet.aspx?resultset=request");
+            Assert.Contains("Date(130px)", c.Html);
+            try
+            {
+                c.Post(Values("textColNameH", "field2", "textColWidthH", "150"), "btnSave");
+                c.Get("FormDesignerResultSet.aspx?resultset=request");
+                Assert.Contains("Date(150px)", c.Html);
+                Assert.Contains("width=\"150\"", (string)Scalar("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"));
+            }
+            finally
+            {
+                c.Post(Values("textColNameH", "field2", "textColWidthH", "130"), "btnSave");
+            }
+
+            c.Get("UGEUserSrch.aspx");
+            Match search = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Search\"");
+            c.Post(Values("textsys_field1", "enduser"), search.Groups[1].Value);
+            Assert.EndsWith("UGEUser.aspx", c.Final.AbsolutePath);
+            Assert.Contains("srch=true", c.Final.Query);
+        }
     }
 }
