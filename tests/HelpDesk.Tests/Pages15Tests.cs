@@ -285,5 +285,22 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UGEUser.aspx", c.Final.AbsolutePath);
             Assert.Contains("srch=true", c.Final.Query);
         }
+
+        [Fact]
+        public void ReadOnlyFieldIsAddedToAFormAndDeleted()
+        {
+            Func<string> form = () => (string)Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditROField.aspx?form=change&reqclass=&element=");
+            c.Post(Values("textLeft", "300", "textTop", "60"), "imgSave");
+            Assert.Contains("FormDesigner.aspx?form=change", c.Final.PathAndQuery);
+            Match added = Regex.Match(form(), "<(readonlyfield\\d+) [^>]*left=\"300\" top=\"60\"[^>]*>sys_\\w+</readonlyfield\\d+>");
+            Assert.True(added.Success, form());
+
+            c.Get("FormEditROField.aspx?form=change&reqclass=&element=" + added.Groups[1].Value);
+            Assert.Equal("300", c.Fields()["textLeft"]);
+            c.Post(null, "imgDel");
+            Assert.DoesNotContain("<" + added.Groups[1].Value + " ", form());
+        }
     }
 }
