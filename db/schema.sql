@@ -898,7 +898,9 @@ CREATE TABLE [requesttypeactions] (
     [sys_change_requesttype_id] nvarchar(255),
     [sys_requesttype_id] nvarchar(255),
     [sys_schedule_id] int,
-    [sys_username] nvarchar(255)
+    [sys_username] nvarchar(255),
+    [sys_actionscheduleddate] datetime,
+    [actiondesc] nvarchar(max)
 )
 GO
 CREATE TABLE [requesttypeactionsdepend] (

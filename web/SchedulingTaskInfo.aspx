@@ -19,8 +19,6 @@
         <asp:TextBox ID="sys_change_idH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <div id="StyleArea" runat="server"></div>
-        <asp:ImageButton ID="sys_button1" runat="server" AlternateText="sys_button1" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="sys_button1_Click" />
-        <asp:ImageButton ID="sys_button2" runat="server" AlternateText="sys_button2" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="sys_button2_Click" />
     </form>
 </body>
 </html>

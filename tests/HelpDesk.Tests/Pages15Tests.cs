@@ -302,5 +302,18 @@ namespace HelpDesk.Tests
             c.Post(null, "imgDel");
             Assert.DoesNotContain("<" + added.Groups[1].Value + " ", form());
         }
+
+        [Fact]
+        public void RecurringTaskIsSavedToItsSchedule()
+        {
+            string desc = "Look at last night " + DateTime.Now.Ticks;
+            int schedule = Convert.ToInt32(Scalar("INSERT INTO [schedule] (sys_schedule_name, sys_schedule_type) VALUES ('Nightly', 'action'); SELECT MAX(sys_schedule_id) FROM [schedule]"));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SchedulingTaskInfo.aspx?sys_schedule_id=" + schedule);
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"(\\w+)\" title=\"Save\"").Groups[1].Value;
+            c.Post(Values("sys_actiontype_idH", "Backup check", "textsys_field2", desc, "sys_usernameH", "admin"), save);
+            Assert.Contains("SchedulingTaskList.aspx?sys_schedule_id=" + schedule, c.Final.PathAndQuery);
+            Assert.Equal("Backup check", Scalar("SELECT sys_actiontype_id FROM requesttypeactions WHERE sys_schedule_id=@s AND actiondesc=@d", new SqlParameter("@s", schedule), new SqlParameter("@d", desc)));
+        }
     }
 }
