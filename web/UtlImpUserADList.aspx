@@ -3,14 +3,62 @@
 <%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript">
+function addServer() {
+    document.getElementById('textOP').value = 'Add';
+    document.getElementById('textIDH').value = '';
+    document.getElementById('dialogInfo').style.display = '';
+}
+function delServer(id) {
+    document.getElementById('textIDH').value = id;
+    document.getElementById('dialogDelConfirm').style.display = '';
+}
+</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <a href="javascript:addServer();">Add</a>
+        <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_ldap_id">
+            <Columns>
+                <iggrid:TemplateDataField Key="Name">
+                    <Header Text="Name" />
+                    <ItemTemplate>
+                        <asp:LinkButton ID="btnEditPre" runat="server" Text='<%# DataBinder.Eval(Container, "DataItem.sys_ldap_name") %>' CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_ldap_id") %>' OnClick="btnEditPre_Clicked" />
+                    </ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:BoundDataField Key="Server" DataFieldName="sys_ldap_server"><Header Text="Server" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="Map">
+                    <Header Text="Mapping" />
+                    <ItemTemplate>
+                        <asp:HyperLink ID="hlMap" runat="server" Text="Mapping" NavigateUrl='<%# ((UtlImpUserADList)Page).GetMapUrl(DataBinder.Eval(Container, "DataItem.sys_ldap_id"), DataBinder.Eval(Container, "DataItem.sys_ldap_name")) %>' />
+                    </ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Filter">
+                    <Header Text="Filter" />
+                    <ItemTemplate>
+                        <asp:HyperLink ID="hlFilter" runat="server" Text="Filter" NavigateUrl='<%# ((UtlImpUserADList)Page).GetFilterUrl(DataBinder.Eval(Container, "DataItem.sys_ldap_id"), DataBinder.Eval(Container, "DataItem.sys_ldap_name")) %>' />
+                    </ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Log">
+                    <Header Text="Log" />
+                    <ItemTemplate>
+                        <asp:HyperLink ID="hlLog" runat="server" Text="Log" NavigateUrl='<%# ((UtlImpUserADList)Page).GetLogUrl(DataBinder.Eval(Container, "DataItem.sys_ldap_id"), DataBinder.Eval(Container, "DataItem.sys_ldap_name")) %>' />
+                    </ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Del">
+                    <Header Text="" />
+                    <ItemTemplate>
+                        <a href="javascript:delServer('<%# DataBinder.Eval(Container, "DataItem.sys_ldap_id") %>');">Delete</a>
+                    </ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
         <igl:WebDropDown ID="ddLDAP" runat="server" />
         <igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
-        <iggrid:WebDataGrid ID="dg" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <ig:WebDialogWindow ID="dialogImpConfirm" runat="server" />
@@ -25,7 +73,6 @@
         <asp:Label ID="lbMSG" runat="server" />
         <asp:Label ID="lbMsg2" runat="server" />
         <asp:Label ID="lbNullPK" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbTotal" runat="server" />
         <asp:Label ID="lbValid" runat="server" />
         <asp:TextBox ID="textDefPassImpEUser" runat="server" />

@@ -334,5 +334,24 @@ namespace HelpDesk.Tests
                 Scalar("UPDATE [user] SET sys_emailaccesssite=NULL WHERE sys_username='admin'");
             }
         }
+
+        [Fact]
+        public void DirectoryServerIsAddedWithItsFieldMappingsAndDeletedAndAnEmptyServerIsRefused()
+        {
+            string name = "Office AD " + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImpUserADList.aspx");
+            c.Post(Values("textOP", "Add", "textName", name, "textLDAPServer", "", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
+            Assert.Contains("LDAP Server cannot be empty", c.Html);
+            c.Post(Values("textOP", "Add", "textName", name, "textLDAPServer", "127.0.0.1", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
+            object id = Scalar("SELECT sys_ldap_id FROM [directory] WHERE sys_ldap_name=@n AND sys_foruser='user'", new SqlParameter("@n", name));
+            Assert.NotNull(id);
+            Assert.Contains("UtlImpADFilter.aspx?type=user&amp;sys_ldap_id=" + id + "&amp;sys_ldap_name=" + name, c.Html);
+            Assert.Equal("mail", Scalar("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@i AND sys_euser_attribute='sys_email'", new SqlParameter("@i", id)));
+
+            c.Post(Values("textIDH", id.ToString()), "btnDel");
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [directory] WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
+        }
     }
 }
