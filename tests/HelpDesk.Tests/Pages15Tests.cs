@@ -349,6 +349,12 @@ namespace HelpDesk.Tests
             Assert.Contains("UtlImpADFilter.aspx?type=user&amp;sys_ldap_id=" + id + "&amp;sys_ldap_name=" + name, c.Html);
             Assert.Equal("mail", Scalar("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@i AND sys_euser_attribute='sys_email'", new SqlParameter("@i", id)));
 
+            // Its filter page names the server; with no directory server listening it says it could not read it.
+            c.Get("UtlImpADFilter.aspx?type=user&sys_ldap_id=" + id + "&sys_ldap_name=" + Uri.EscapeDataString(name));
+            Assert.Contains("Filters for " + name, c.Html);
+            Assert.Contains("Failed to load data from LDAP Server.", c.Html);
+            c.Get("UtlImpUserADList.aspx");
+
             c.Post(Values("textIDH", id.ToString()), "btnDel");
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [directory] WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
