@@ -895,7 +895,8 @@ namespace SqlServerStandIn
             return null;
         }
 
-        static readonly Regex Ident = new Regex(@"^[A-Za-z_#@$][\w#@$ ]*$");
+        // A name may begin with a digit (an alias such as [1AssignCount]); a bare number is an unnamed literal.
+        static readonly Regex Ident = new Regex(@"^(?!\d+$)[\w#@$][\w#@$ ]*$");
 
         long Read(SqliteCommand c, Action<ResultSet, object[]> onRow, Action<ResultSet> onResult)
         {

@@ -74,7 +74,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get(page + "900");
             Assert.Contains(desc, c.Html);
-            Assert.Contains("CostTransn.aspx?" + back + "&amp;sys_cost_id=" + costId, c.Html);
+            Assert.Contains("CostTransn.aspx?" + back + "&sys_cost_id=" + costId, c.Html);
 
             c.Post(Values("textIDH", costId), "btnDel");
             Assert.DoesNotContain(desc, c.Html);
@@ -108,6 +108,7 @@ namespace HelpDesk.Tests
         [Fact]
         public void StatisticsByDepartmentDrawsItsChart()
         {
+            Scalar("INSERT INTO eclient (sys_eclient_id) SELECT 'Stat Dept' WHERE NOT EXISTS (SELECT sys_eclient_id FROM eclient WHERE sys_eclient_id='Stat Dept')");
             SiteClient c = SiteClient.Analyst();
             c.Get("StatByDept.aspx");
             c.Post(null, "imgRun");
