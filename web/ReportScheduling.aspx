@@ -22,7 +22,30 @@
         <asp:CheckBox ID="chkWed" runat="server" />
         <ige:WebDatePicker ID="dateFrom" runat="server" />
         <igl:WebDropDown ID="ddReportList" runat="server" OnValueChanged="ddReportList_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_schedule_id">
+            <Columns>
+                <igg:TemplateDataField Key="sys_schedule_name">
+                    <Header Text="Name" />
+                    <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_schedule_id") %>' Text='<%# HttpUtility.HtmlEncode(Eval("sys_schedule_name")) %>' OnClick="btnEditPre_Click" /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="sys_report_id">
+                    <Header Text="Report" />
+                    <ItemTemplate><%# HttpUtility.HtmlEncode(GetReportInfo(Eval("sys_report_id"))) %></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="sys_schedule_desc">
+                    <Header Text="Schedule" />
+                    <ItemTemplate><asp:LinkButton ID="btnScheduling" runat="server" CommandArgument='<%# Eval("sys_schedule_id") %>' Text='<%# HttpUtility.HtmlEncode(GetSchedule(Eval("sys_schedule_desc"))) %>' OnClick="btnSchedulingClick" /></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Email">
+                    <Header Text="E-mail" />
+                    <ItemTemplate><a href="<%# GetEmailURL(Eval("sys_schedule_id")) %>">Recipients</a></ItemTemplate>
+                </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="#" onclick="document.getElementById('<%# textIDH.ClientID %>').value='<%# Eval("sys_schedule_id") %>';document.getElementById('<%# btnDel.ClientID %>').click();return false;">Delete</a></ItemTemplate>
+                </igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
@@ -38,13 +61,12 @@
         <asp:RadioButton ID="radioWeekly" runat="server" />
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
-        <asp:TextBox ID="textOPH" runat="server" />
+        <asp:TextBox ID="textOPH" runat="server" Text="Add" />
         <ige:WebDateTimeEditor ID="timeDaily" runat="server" />
         <ige:WebDateTimeEditor ID="timeMonthly" runat="server" />
         <ige:WebDateTimeEditor ID="timeWeekly" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
         <asp:ImageButton ID="btnUpdName" runat="server" ImageUrl="Application_Images/16x16/btnUpdName.png" AlternateText="btnUpdName" OnClick="btnUpdName_Click" />
-        <asp:LinkButton ID="btnEditPre" runat="server" Text="btnEditPre" OnClick="btnEditPre_Click" />
         <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="imgSaveSchedule" OnClick="imgSaveSchedule_Click" />
     </form>
 </body>

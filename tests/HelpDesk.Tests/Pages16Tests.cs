@@ -128,5 +128,35 @@ namespace HelpDesk.Tests
             c.Post(Values("txtSeed", "many"), "imgSave");
             Assert.Contains("You must enter a numeric value", c.Html);
         }
+    
+
+        [Fact]
+        public void SurveySettingIsSavedAndShownOnReload()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysSurvey.aspx");
+            c.Post(Values("ddSampleIntvl", "4"), "imgSave");
+            Assert.Contains("Saved.", c.Html);
+            c.Get("SysSurvey.aspx");
+            Assert.Matches("<option value=\"4\" selected=\"selected\">\\s*10 Requests", c.Html);
+        }
+
+        [Fact]
+        public void ReportScheduleNeedsAReportAndIsListed()
+        {
+            string name = "Schedule " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Scalar("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) SELECT 'Open requests', 'request', '<report/>' WHERE NOT EXISTS (SELECT sys_report_id FROM report WHERE sys_report_name='Open requests')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportScheduling.aspx");
+            c.Post(Values("textName", name), "btnUpdName");
+            Assert.Contains("Please select report.", c.Html);
+
+            c.Get("ReportScheduling.aspx");
+            string option = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*Open requests").Groups[1].Value;
+            c.Post(Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
+            c.Get("ReportScheduling.aspx");
+            Assert.Contains(name, c.Html);
+            Assert.NotNull(Scalar("SELECT sys_schedule_id FROM schedule WHERE sys_schedule_name=@n", new SqlParameter("@n", name)));
+        }
     }
 }
