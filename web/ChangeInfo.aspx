@@ -7,7 +7,14 @@
 <%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript">
+    // The save button is disabled once its postback has gone, so a second click cannot save twice.
+    function disablebuttonaftersavee(btn) { setTimeout(function () { btn.disabled = true; }, 0); }
+    // Buttons of a change the analyst may not edit only say so.
+    function CheckAllowed(btn) { alert('You are not allowed to change this Change.'); }
+</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />

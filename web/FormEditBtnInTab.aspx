@@ -15,8 +15,8 @@
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
         <asp:Label ID="lbOnTab" runat="server" />
-        <asp:RadioButton ID="radioHtml" runat="server" />
-        <asp:RadioButton ID="radioPlain" runat="server" />
+        <asp:RadioButton ID="radioHtml" runat="server" GroupName="fmt" Text="HTML" />
+        <asp:RadioButton ID="radioPlain" runat="server" GroupName="fmt" Text="Plain" />
         <asp:TextBox ID="textEleH" runat="server" />
         <asp:TextBox ID="textFormH" runat="server" />
         <asp:TextBox ID="textQukInfoH" runat="server" />

@@ -11,7 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" />
         <asp:HyperLink ID="hlClear" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
     </form>

@@ -7,7 +7,15 @@
 <%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript">
+    // A node opens its page: through the menu frame that holds this page when there is one, else here.
+    function Navto(section, url) {
+        if (url == '') return;
+        if (parent != window && parent.Navto) parent.Navto(section, url); else location.href = url;
+    }
+</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />

@@ -158,5 +158,36 @@ namespace HelpDesk.Tests
             Assert.Contains(name, c.Html);
             Assert.NotNull(Scalar("SELECT sys_schedule_id FROM schedule WHERE sys_schedule_name=@n", new SqlParameter("@n", name)));
         }
+    
+
+        [Fact]
+        public void FormElementEditorSavesIntoTheForm()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditTab.aspx?form=change&reqclass=&brand=&element=label2");
+            Assert.Equal("label2", c.Fields()["textEleH"]);
+            c.Post(Values("textLeft", "64", "textCaption", "Summary caption"), "imgSave");
+            string xml = (string)Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'");
+            Assert.Matches("<label2 [^>]*left=\"64\"[^>]*caption=\"Summary caption\"", xml);
+        }
+
+        [Fact]
+        public void ChangeSelectionHandsTheChosenChangeBack()
+        {
+            string summary = "Pick " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string id = Scalar("INSERT INTO change (sys_change_summary, sys_change_type) VALUES (@s, 'Minor'); SELECT MAX(sys_change_id) FROM change", new SqlParameter("@s", summary)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelChange.aspx?element=sys_field9");
+            Assert.Contains("window.opener.effect_change(&#39;" + id + "&#39;,&#39;sys_field9&#39;);self.close();", c.Html);
+        }
+
+        [Fact]
+        public void AdministrationSiteMapLinksItsPages()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SiteMapAdmin.aspx");
+            Assert.Contains("Navto(&#39;CompanyStructure&#39;,&#39;UGAnalyst.aspx&#39;)", c.Html);
+            Assert.Contains("function Navto(", c.Html);
+        }
     }
 }
