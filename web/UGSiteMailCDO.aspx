@@ -15,15 +15,15 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
-        <asp:RadioButton ID="rbSMTPPop3" runat="server" />
-        <asp:RadioButton ID="rbCDO" runat="server" />
+        <asp:RadioButton ID="rbSMTPPop3" runat="server" GroupName="mailtype" Text="rbSMTPPop3" />
+        <asp:RadioButton ID="rbCDO" runat="server" GroupName="mailtype" Text="rbCDO" />
         <asp:Label ID="Label17" runat="server" />
         <asp:TextBox ID="tbDropFolder" runat="server" />
         <asp:LinkButton ID="lbTestIncoming" runat="server" OnClick="lbTestIncoming_Click" />
         <asp:Label ID="Label43" runat="server" />
         <asp:TextBox ID="tbFromAddress" runat="server" />
         <asp:LinkButton ID="lbTestOutgoing" runat="server" />
-        <asp:RadioButton ID="rbWebDAV" runat="server" />
+        <asp:RadioButton ID="rbWebDAV" runat="server" GroupName="mailtype" Text="rbWebDAV" />
         <asp:Label ID="Label5" runat="server" />
         <asp:TextBox ID="tbExchangeURL" runat="server" />
         <asp:Label ID="Label9" runat="server" />

@@ -189,5 +189,21 @@ namespace HelpDesk.Tests
             Assert.Contains("Navto(&#39;CompanyStructure&#39;,&#39;UGAnalyst.aspx&#39;)", c.Html);
             Assert.Contains("function Navto(", c.Html);
         }
+    
+
+        [Fact]
+        public void SiteMailSettingsAreSavedAndAnEmptyServerRefused()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
+            c.Post(Values("mailtype", "rbWebDAV", "tbExchangeURL", ""), "imgSave");
+            Assert.Contains("Exchange Server URL cannot be empty.", c.Html);
+
+            c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
+            c.Post(Values("mailtype", "rbCDO", "tbDropFolder", "/tmp/pickup", "tbFromAddress", "site@localhost"), "imgSave");
+            c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
+            Assert.Equal("/tmp/pickup", c.Fields()["tbDropFolder"]);
+            Assert.Equal("rbCDO", c.Fields()["mailtype"]);
+        }
     }
 }
