@@ -11,7 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:FileUpload ID="fuMain" runat="server" />

@@ -205,5 +205,34 @@ namespace HelpDesk.Tests
             Assert.Equal("/tmp/pickup", c.Fields()["tbDropFolder"]);
             Assert.Equal("rbCDO", c.Fields()["mailtype"]);
         }
+    
+
+        private static string Upload(SiteClient c, string field, string fileName, string content, string button)
+        {
+            var form = new System.Net.Http.MultipartFormDataContent();
+            foreach (var kv in c.Fields()) form.Add(new System.Net.Http.StringContent(kv.Value), kv.Key);
+            form.Add(new System.Net.Http.StringContent("5"), button + ".x");
+            form.Add(new System.Net.Http.StringContent("5"), button + ".y");
+            form.Add(new System.Net.Http.ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(content)), field, fileName);
+            c.Html = c.Http.PostAsync(c.Final, form).Result.Content.ReadAsStringAsync().Result;
+            return c.Html;
+        }
+
+        [Fact]
+        public void ProblemAttachmentIsUploadedListedAndDeleted()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemAttach.aspx?sys_problem_id=903");
+            Upload(c, "fuMain", "tool.exe", "MZ", "btnUpload");
+            Assert.Contains("You are not permitted to upload illegal file types.", c.Html);
+
+            c.Get("ProblemAttach.aspx?sys_problem_id=903");
+            Upload(c, "fuMain", "notes.txt", "hello", "btnUpload");
+            Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_problem_id=903", c.Html);
+
+            c.Get("ProblemAttach.aspx?sys_problem_id=903");
+            c.Post(Values("textNameH", "notes.txt"), "btnDel");
+            Assert.DoesNotContain("fn=notes.txt", c.Html);
+        }
     }
 }
