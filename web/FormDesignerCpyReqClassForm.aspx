@@ -14,7 +14,9 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="Label1" runat="server" />
         <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <igg:WebDataGrid ID="dgUser" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dgUser" runat="server" AutoGenerateColumns="false">
+            <Columns><igg:BoundDataField Key="sys_requestclass_id" DataFieldName="sys_requestclass_id"><Header Text="Class" /></igg:BoundDataField></Columns>
+        </igg:WebDataGrid>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server" />
