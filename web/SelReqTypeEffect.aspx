@@ -11,6 +11,12 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <script type="text/javascript">
+            // The chosen request type goes back to the field that opened the selection, with the
+            // analyst (and group) it suggests.
+            window.opener.effect_requesttype('<%= HttpUtility.JavaScriptStringEncode(Convert.ToString(ViewState["requesttype_id"])) %>', '<%= HttpUtility.JavaScriptStringEncode(Convert.ToString(ViewState["priority_id"])) %>', '<%= HttpUtility.JavaScriptStringEncode(Convert.ToString(ViewState["element"])) %>', '<%= HttpUtility.JavaScriptStringEncode(strSuggestedUser) %>', '<%= HttpUtility.JavaScriptStringEncode(strSuggestedGrp) %>');
+            self.close();
+        </script>
 
     </form>
 </body>

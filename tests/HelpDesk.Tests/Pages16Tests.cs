@@ -234,5 +234,15 @@ namespace HelpDesk.Tests
             c.Post(Values("textNameH", "notes.txt"), "btnDel");
             Assert.DoesNotContain("fn=notes.txt", c.Html);
         }
+    
+
+        [Fact]
+        public void RequestTypeEffectHandsTypeAndSuggestedAnalystBack()
+        {
+            Scalar("INSERT INTO requesttype (sys_requesttype_id, sys_requesttype_assigntype, sys_requesttype_assignto, sys_priority_id) SELECT 'Network16', '3', 'admin', '1' WHERE NOT EXISTS (SELECT sys_requesttype_id FROM requesttype WHERE sys_requesttype_id='Network16')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelReqTypeEffect.aspx?element=sys_field7&sys_eusername=enduser&siteid=Main&requesttype_id=Network16&priority_id=1&popupsolutions=0");
+            Assert.Contains("window.opener.effect_requesttype('Network16', '1', 'sys_field7', 'admin', ", c.Html);
+        }
     }
 }
