@@ -11,6 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <iframe id="frmAbsence" src="UserAbsence.aspx?<%= HttpUtility.HtmlAttributeEncode(Request.QueryString.ToString()) %>" style="width:100%;height:95vh;border:0;"></iframe>
 
     </form>
 </body>
