@@ -244,5 +244,19 @@ namespace HelpDesk.Tests
             c.Get("SelReqTypeEffect.aspx?element=sys_field7&sys_eusername=enduser&siteid=Main&requesttype_id=Network16&priority_id=1&popupsolutions=0");
             Assert.Contains("window.opener.effect_requesttype('Network16', '1', 'sys_field7', 'admin', ", c.Html);
         }
+    
+
+        [Fact]
+        public void DesignerSavePagesOpenTheElementEditor()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerSave.aspx?form=change&toform=change&reqclass=&brand=&toelementtype=tab&toelement=label2");
+            Assert.EndsWith("FormEditTab.aspx", c.Final.AbsolutePath);
+            Assert.Equal("label2", c.Fields()["textEleH"]);
+
+            c.Get("FormDesignerRSSave.aspx?toelementtype=filter&resultset=change&global=&toelement=field1");
+            Assert.EndsWith("FormEditFilter.aspx", c.Final.AbsolutePath);
+            Assert.Equal("change", c.Fields()["textRessetH"]);
+        }
     }
 }
