@@ -258,5 +258,18 @@ namespace HelpDesk.Tests
             Assert.EndsWith("FormEditFilter.aspx", c.Final.AbsolutePath);
             Assert.Equal("change", c.Fields()["textRessetH"]);
         }
+    
+
+        [Fact]
+        public void EndUserSettingsAreSaved()
+        {
+            Scalar("UPDATE euser SET sys_requestsiteaccess=0 WHERE sys_eusername='enduser'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("EUserSetting.aspx?sys_eusername=enduser");
+            c.Post(Values("chkSiteReq", "on"), "imgSave");
+            Assert.Equal("1", Scalar("SELECT sys_requestsiteaccess FROM euser WHERE sys_eusername='enduser'").ToString());
+            c.Get("EUserSetting.aspx?sys_eusername=enduser");
+            Assert.Equal("on", c.Fields()["chkSiteReq"]);
+        }
     }
 }
