@@ -61,8 +61,8 @@
         <asp:RadioButton ID="rbnAnalassign" runat="server" GroupName="del" AutoPostBack="true" OnCheckedChanged="checked_analystchange" />
         <asp:RadioButton ID="rbnPruge" runat="server" GroupName="del" AutoPostBack="true" OnCheckedChanged="checked_pruge" />
         <asp:TextBox ID="textNameH" runat="server" />
-        <asp:TextBox ID="textPass" runat="server" />
-        <asp:TextBox ID="textRePass" runat="server" />
+        <asp:TextBox ID="textPass" runat="server" TextMode="Password" />
+        <asp:TextBox ID="textRePass" runat="server" TextMode="Password" />
         <ignav:WebDataTree ID="treeRequestTypes" runat="server" />
         <asp:ImageButton ID="btnEditSkillsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSkillsPre.png" AlternateText="btnEditSkillsPre" OnClick="btnEditSkillsPre_Clicked" />
         <asp:ImageButton ID="btnUpdateReqTypes" runat="server" ImageUrl="Application_Images/16x16/btnUpdateReqTypes.png" AlternateText="btnUpdateReqTypes" OnClick="btnUpdateReqTypes_Click" />
