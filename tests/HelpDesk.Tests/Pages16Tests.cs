@@ -279,5 +279,20 @@ namespace HelpDesk.Tests
             c.Get("EUserSetting.aspx?sys_eusername=enduser");
             Assert.Equal("on", c.Fields()["chkSiteReq"]);
         }
+    
+
+        [Fact]
+        public void ReportChartLayoutIsSavedIntoTheReport()
+        {
+            string id = Scalar("INSERT INTO report (sys_report_name, sys_report_group, sys_report_resaccess, sys_report_content) VALUES ('Chart 16', 'request', 'false', @x); SELECT MAX(sys_report_id) FROM report",
+                new SqlParameter("@x", "<report groupbyfield=\"sys_requesttype_id\"><detail chartwidth=\"400\"><field1 heading=\"Type\"/><field2 heading=\"Total\"/></detail></report>")).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutChart.aspx?view=screen&sys_report_id=" + id + "&element=chart");
+            Assert.Equal("400", c.Fields()["textWidth"]);
+            c.Post(Values("textWidth", "555", "textTotalCaption", "Count"), "imgSave");
+            string xml = (string)Scalar("SELECT sys_report_content FROM report WHERE sys_report_id=@id", new SqlParameter("@id", id));
+            Assert.Contains("chartwidth=\"555\"", xml);
+            Assert.Contains("<field2 heading=\"Count\"", xml);
+        }
     }
 }
