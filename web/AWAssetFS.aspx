@@ -11,7 +11,9 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="true" />
+        <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
+            <Columns><igg:BoundDataField Key="_NAME" DataFieldName="_NAME"><Header Text="File" /></igg:BoundDataField></Columns>
+        </igg:WebDataGrid>
         <asp:Label ID="lbTTL" runat="server" />
     </form>
 </body>
