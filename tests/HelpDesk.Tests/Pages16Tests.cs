@@ -294,5 +294,17 @@ namespace HelpDesk.Tests
             Assert.Contains("chartwidth=\"555\"", xml);
             Assert.Contains("<field2 heading=\"Count\"", xml);
         }
+    
+
+        [Fact]
+        public void PurgeRemovesTheChosenRequest()
+        {
+            string id = Scalar("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'Hardware', 'enduser', 1, 'Purge me'); SELECT MAX(sys_request_id) FROM request").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlPurge.aspx");
+            c.Post(Values("purge", "radioReq", "reqopt", "radioReqSpeific", "textReqSpecific", id), "imgSave");
+            Assert.Contains("Purging completed.", c.Html);
+            Assert.Null(Scalar("SELECT sys_request_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id)));
+        }
     }
 }
