@@ -306,5 +306,17 @@ namespace HelpDesk.Tests
             Assert.Contains("Purging completed.", c.Html);
             Assert.Null(Scalar("SELECT sys_request_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id)));
         }
+    
+
+        [Fact]
+        public void ChangeSearchHandsItsQueryToTheChangeList()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SrchChange.aspx");
+            string button = SiteClient.Attr(System.Text.RegularExpressions.Regex.Match(c.Html, "<input[^>]*alt=\"Search\"[^>]*>").Value, "name");
+            c.Post(Values("textsys_field2", "mail"), button);
+            Assert.EndsWith("UserChange.aspx", c.Final.AbsolutePath);
+            Assert.Equal("?searchsql=true", c.Final.Query);
+        }
     }
 }
