@@ -74,7 +74,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get(page + "900");
             Assert.Contains(desc, c.Html);
-            Assert.Contains("CostTransn.aspx?" + back + "&amp;sys_cost_id=" + costId, c.Html);
+            Assert.Contains("CostTransn.aspx?" + back + "&sys_cost_id=" + costId, c.Html);
 
             c.Post(Values("textIDH", costId), "btnDel");
             Assert.DoesNotContain(desc, c.Html);
@@ -103,11 +103,20 @@ namespace HelpDesk.Tests
             c.Post(Values("textNameH", "admin"), "btnDel");
             Assert.Contains("is built-in. It cannot be deleted.", c.Html);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [user] WHERE sys_username='admin'")));
+
+            Scalar("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup) SELECT 'tester16', 'old', 'standard' WHERE NOT EXISTS (SELECT sys_username FROM [user] WHERE sys_username='tester16')");
+            c.Get("UGAnalyst.aspx");
+            c.Post(Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "other16"), "btnSavePass");
+            Assert.Contains("Passwords don't match.", c.Html);
+            c.Get("UGAnalyst.aspx");
+            c.Post(Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "secret16"), "btnSavePass");
+            Assert.NotEqual("old", Scalar("SELECT sys_userpwd FROM [user] WHERE sys_username='tester16'"));
         }
 
         [Fact]
         public void StatisticsByDepartmentDrawsItsChart()
         {
+            Scalar("INSERT INTO eclient (sys_eclient_id) SELECT 'Stat Dept' WHERE NOT EXISTS (SELECT sys_eclient_id FROM eclient WHERE sys_eclient_id='Stat Dept')");
             SiteClient c = SiteClient.Analyst();
             c.Get("StatByDept.aspx");
             c.Post(null, "imgRun");
@@ -126,6 +135,188 @@ namespace HelpDesk.Tests
             c.Get("UtlClearDB.aspx");
             c.Post(Values("txtSeed", "many"), "imgSave");
             Assert.Contains("You must enter a numeric value", c.Html);
+        }
+    
+
+        [Fact]
+        public void SurveySettingIsSavedAndShownOnReload()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysSurvey.aspx");
+            c.Post(Values("ddSampleIntvl", "4"), "imgSave");
+            Assert.Contains("Saved.", c.Html);
+            c.Get("SysSurvey.aspx");
+            Assert.Matches("<option value=\"4\" selected=\"selected\">\\s*10 Requests", c.Html);
+        }
+
+        [Fact]
+        public void ReportScheduleNeedsAReportAndIsListed()
+        {
+            string name = "Schedule " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Scalar("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) SELECT 'Open requests', 'request', '<report/>' WHERE NOT EXISTS (SELECT sys_report_id FROM report WHERE sys_report_name='Open requests')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportScheduling.aspx");
+            c.Post(Values("textName", name), "btnUpdName");
+            Assert.Contains("Please select report.", c.Html);
+
+            c.Get("ReportScheduling.aspx");
+            string option = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*Open requests").Groups[1].Value;
+            c.Post(Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
+            c.Get("ReportScheduling.aspx");
+            Assert.Contains(name, c.Html);
+            Assert.NotNull(Scalar("SELECT sys_schedule_id FROM schedule WHERE sys_schedule_name=@n", new SqlParameter("@n", name)));
+        }
+    
+
+        [Fact]
+        public void FormElementEditorSavesIntoTheForm()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditTab.aspx?form=change&reqclass=&brand=&element=label2");
+            Assert.Equal("label2", c.Fields()["textEleH"]);
+            c.Post(Values("textLeft", "64", "textCaption", "Summary caption"), "imgSave");
+            string xml = (string)Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'");
+            Assert.Matches("<label2 [^>]*left=\"64\"[^>]*caption=\"Summary caption\"", xml);
+        }
+
+        [Fact]
+        public void ChangeSelectionHandsTheChosenChangeBack()
+        {
+            string summary = "Pick " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string id = Scalar("INSERT INTO change (sys_change_summary, sys_change_type) VALUES (@s, 'Minor'); SELECT MAX(sys_change_id) FROM change", new SqlParameter("@s", summary)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelChange.aspx?element=sys_field9");
+            Assert.Contains("window.opener.effect_change(&#39;" + id + "&#39;,&#39;sys_field9&#39;);self.close();", c.Html);
+        }
+
+        [Fact]
+        public void AdministrationSiteMapLinksItsPages()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SiteMapAdmin.aspx");
+            Assert.Contains("Navto(&#39;CompanyStructure&#39;,&#39;UGAnalyst.aspx&#39;)", c.Html);
+            Assert.Contains("function Navto(", c.Html);
+        }
+    
+
+        [Fact]
+        public void SiteMailSettingsAreSavedAndAnEmptyServerRefused()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
+            c.Post(Values("mailtype", "rbWebDAV", "tbExchangeURL", ""), "imgSave");
+            Assert.Contains("Exchange Server URL cannot be empty.", c.Html);
+
+            c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
+            c.Post(Values("mailtype", "rbCDO", "tbDropFolder", "/tmp/pickup", "tbFromAddress", "site@localhost"), "imgSave");
+            c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
+            Assert.Equal("/tmp/pickup", c.Fields()["tbDropFolder"]);
+            Assert.Equal("rbCDO", c.Fields()["mailtype"]);
+        }
+    
+
+        private static string Upload(SiteClient c, string field, string fileName, string content, string button)
+        {
+            var form = new System.Net.Http.MultipartFormDataContent();
+            foreach (var kv in c.Fields()) form.Add(new System.Net.Http.StringContent(kv.Value), kv.Key);
+            form.Add(new System.Net.Http.StringContent("5"), button + ".x");
+            form.Add(new System.Net.Http.StringContent("5"), button + ".y");
+            form.Add(new System.Net.Http.ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(content)), field, fileName);
+            c.Html = c.Http.PostAsync(c.Final, form).Result.Content.ReadAsStringAsync().Result;
+            return c.Html;
+        }
+
+        [Fact]
+        public void ProblemAttachmentIsUploadedListedAndDeleted()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemAttach.aspx?sys_problem_id=903");
+            Upload(c, "fuMain", "tool.exe", "MZ", "btnUpload");
+            Assert.Contains("You are not permitted to upload illegal file types.", c.Html);
+
+            c.Get("ProblemAttach.aspx?sys_problem_id=903");
+            Upload(c, "fuMain", "notes.txt", "hello", "btnUpload");
+            Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_problem_id=903", c.Html);
+
+            c.Get("ProblemAttach.aspx?sys_problem_id=903");
+            c.Post(Values("textNameH", "notes.txt"), "btnDel");
+            Assert.DoesNotContain("fn=notes.txt", c.Html);
+        }
+    
+
+        [Fact]
+        public void RequestTypeEffectHandsTypeAndSuggestedAnalystBack()
+        {
+            Scalar("INSERT INTO requesttype (sys_requesttype_id, sys_requesttype_assigntype, sys_requesttype_assignto, sys_priority_id) SELECT 'Network16', '3', 'admin', '1' WHERE NOT EXISTS (SELECT sys_requesttype_id FROM requesttype WHERE sys_requesttype_id='Network16')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelReqTypeEffect.aspx?element=sys_field7&sys_eusername=enduser&siteid=Main&requesttype_id=Network16&priority_id=1&popupsolutions=0");
+            Assert.Contains("window.opener.effect_requesttype('Network16', '1', 'sys_field7', 'admin', ", c.Html);
+        }
+    
+
+        [Fact]
+        public void DesignerSavePagesOpenTheElementEditor()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerSave.aspx?form=change&toform=change&reqclass=&brand=&toelementtype=tab&toelement=label2");
+            Assert.EndsWith("FormEditTab.aspx", c.Final.AbsolutePath);
+            Assert.Equal("label2", c.Fields()["textEleH"]);
+
+            c.Get("FormDesignerRSSave.aspx?toelementtype=filter&resultset=change&global=&toelement=field1");
+            Assert.EndsWith("FormEditFilter.aspx", c.Final.AbsolutePath);
+            Assert.Equal("change", c.Fields()["textRessetH"]);
+        }
+    
+
+        [Fact]
+        public void EndUserSettingsAreSaved()
+        {
+            Scalar("UPDATE euser SET sys_requestsiteaccess=0 WHERE sys_eusername='enduser'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("EUserSetting.aspx?sys_eusername=enduser");
+            c.Post(Values("chkSiteReq", "on"), "imgSave");
+            Assert.Equal("1", Scalar("SELECT sys_requestsiteaccess FROM euser WHERE sys_eusername='enduser'").ToString());
+            c.Get("EUserSetting.aspx?sys_eusername=enduser");
+            Assert.Equal("on", c.Fields()["chkSiteReq"]);
+        }
+    
+
+        [Fact]
+        public void ReportChartLayoutIsSavedIntoTheReport()
+        {
+            string id = Scalar("INSERT INTO report (sys_report_name, sys_report_group, sys_report_resaccess, sys_report_content) VALUES ('Chart 16', 'request', 'false', @x); SELECT MAX(sys_report_id) FROM report",
+                new SqlParameter("@x", "<report groupbyfield=\"sys_requesttype_id\"><detail chartwidth=\"400\"><field1 heading=\"Type\"/><field2 heading=\"Total\"/></detail></report>")).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutChart.aspx?view=screen&sys_report_id=" + id + "&element=chart");
+            Assert.Equal("400", c.Fields()["textWidth"]);
+            c.Post(Values("textWidth", "555", "textTotalCaption", "Count"), "imgSave");
+            string xml = (string)Scalar("SELECT sys_report_content FROM report WHERE sys_report_id=@id", new SqlParameter("@id", id));
+            Assert.Contains("chartwidth=\"555\"", xml);
+            Assert.Contains("<field2 heading=\"Count\"", xml);
+        }
+    
+
+        [Fact]
+        public void PurgeRemovesTheChosenRequest()
+        {
+            string id = Scalar("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'Hardware', 'enduser', 1, 'Purge me'); SELECT MAX(sys_request_id) FROM request").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlPurge.aspx");
+            c.Post(Values("purge", "radioReq", "reqopt", "radioReqSpeific", "textReqSpecific", id), "imgSave");
+            Assert.Contains("Purging completed.", c.Html);
+            Assert.Null(Scalar("SELECT sys_request_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id)));
+        }
+    
+
+        [Fact]
+        public void ChangeSearchHandsItsQueryToTheChangeList()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SrchChange.aspx");
+            string button = SiteClient.Attr(System.Text.RegularExpressions.Regex.Match(c.Html, "<input[^>]*alt=\"Search\"[^>]*>").Value, "name");
+            c.Post(Values("textsys_field2", "mail"), button);
+            Assert.EndsWith("UserChange.aspx", c.Final.AbsolutePath);
+            Assert.Equal("?searchsql=true", c.Final.Query);
         }
     }
 }
