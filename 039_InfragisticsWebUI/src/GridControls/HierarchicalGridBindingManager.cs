@@ -455,7 +455,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <param name="row">Row.</param>
         protected internal void BindRowChildren(ContainerGridRecord row)
         {
-            object dataSource = _hierarchicalGrid.GetDataSource();
+            object dataSource = _hierarchicalGrid.GetDataSource() ?? _hierarchicalGrid.DataSource;
             if (dataSource == null)
                 return;
             
@@ -476,7 +476,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <param name="rowIsland">RowIsland.</param>
         protected internal void BindRowIsland(ContainerGrid rowIsland)
         {
-            object dataSource = _hierarchicalGrid.GetDataSource();
+            object dataSource = _hierarchicalGrid.GetDataSource() ?? _hierarchicalGrid.DataSource;
             if (dataSource == null)
                 return;
 
@@ -571,7 +571,7 @@ namespace Infragistics.Web.UI.GridControls
                 rootObject = rowIsland.ParentRow;
             }
 
-            object dataSource = rowIsland.MainGrid.GetDataSource();
+            object dataSource = rowIsland.MainGrid.GetDataSource() ?? rowIsland.MainGrid.DataSource;
             if (dataSource == null)
             {
                 return 0;

@@ -979,7 +979,7 @@ namespace Infragistics.Web.UI.GridControls
 
 
                 //retrieve the data source - and do nothing if there is no DataSource or DataMember
-                object dataSource = GetDataSource();
+                object dataSource = GetDataSource() ?? this.DataSource;
 
                 // No data source is not treated as an error. The grid is marked as needing no
                 // binding, so EnsureDataBound does not keep retrying.

@@ -98,8 +98,11 @@ namespace Infragistics.Web.UI.DataSourceControls
 	{
 	}
 
-	/// <summary>A row of the hierarchy: the data item and its place.</summary>
-	public class WebHierarchyData : IHierarchyData
+	/// <summary>
+	/// A row of the hierarchy: the data item and its place. It describes itself by its item's
+	/// properties, so data-binding expressions (Eval) in grid templates read the item's fields.
+	/// </summary>
+	public class WebHierarchyData : IHierarchyData, ICustomTypeDescriptor
 	{
 		private readonly WebHierarchicalDataSource _source;
 		private readonly DataView _view;
@@ -118,6 +121,43 @@ namespace Infragistics.Web.UI.DataSourceControls
 		public string Path { get { return _path; } }
 		public string Type { get { return _view.ID ?? string.Empty; } }
 		public DataView DataView { get { return _view; } }
+
+		System.ComponentModel.AttributeCollection ICustomTypeDescriptor.GetAttributes() { return TypeDescriptor.GetAttributes(_item); }
+		string ICustomTypeDescriptor.GetClassName() { return TypeDescriptor.GetClassName(_item); }
+		string ICustomTypeDescriptor.GetComponentName() { return TypeDescriptor.GetComponentName(_item); }
+		TypeConverter ICustomTypeDescriptor.GetConverter() { return TypeDescriptor.GetConverter(_item); }
+		EventDescriptor ICustomTypeDescriptor.GetDefaultEvent() { return TypeDescriptor.GetDefaultEvent(_item); }
+		PropertyDescriptor ICustomTypeDescriptor.GetDefaultProperty() { return TypeDescriptor.GetDefaultProperty(_item); }
+		object ICustomTypeDescriptor.GetEditor(Type editorBaseType) { return TypeDescriptor.GetEditor(_item, editorBaseType); }
+		EventDescriptorCollection ICustomTypeDescriptor.GetEvents() { return TypeDescriptor.GetEvents(_item); }
+		EventDescriptorCollection ICustomTypeDescriptor.GetEvents(Attribute[] attributes) { return TypeDescriptor.GetEvents(_item, attributes); }
+		PropertyDescriptorCollection ICustomTypeDescriptor.GetProperties() { return ItemProperties(TypeDescriptor.GetProperties(_item)); }
+		PropertyDescriptorCollection ICustomTypeDescriptor.GetProperties(Attribute[] attributes) { return ItemProperties(TypeDescriptor.GetProperties(_item, attributes)); }
+
+		private static PropertyDescriptorCollection ItemProperties(PropertyDescriptorCollection props)
+		{
+			PropertyDescriptor[] list = new PropertyDescriptor[props.Count];
+			for (int i = 0; i < list.Length; i++)
+				list[i] = new ItemPropertyDescriptor(props[i]);
+			return new PropertyDescriptorCollection(list, true);
+		}
+
+		/// <summary>A property of the item, read and written through the row that holds it.</summary>
+		private sealed class ItemPropertyDescriptor : PropertyDescriptor
+		{
+			private readonly PropertyDescriptor _inner;
+			public ItemPropertyDescriptor(PropertyDescriptor inner) : base(inner) { _inner = inner; }
+			private static object Item(object component) { WebHierarchyData d = component as WebHierarchyData; return d == null ? component : d._item; }
+			public override Type ComponentType { get { return typeof(WebHierarchyData); } }
+			public override bool IsReadOnly { get { return _inner.IsReadOnly; } }
+			public override Type PropertyType { get { return _inner.PropertyType; } }
+			public override bool CanResetValue(object component) { return _inner.CanResetValue(Item(component)); }
+			public override object GetValue(object component) { return _inner.GetValue(Item(component)); }
+			public override void ResetValue(object component) { _inner.ResetValue(Item(component)); }
+			public override void SetValue(object component, object value) { _inner.SetValue(Item(component), value); }
+			public override bool ShouldSerializeValue(object component) { return _inner.ShouldSerializeValue(Item(component)); }
+		}
+		object ICustomTypeDescriptor.GetPropertyOwner(PropertyDescriptor pd) { return _item; }
 		public bool HasChildren { get { return _source.ChildRows(_view, _item, _path).GetEnumerator().MoveNext(); } }
 		public IHierarchicalEnumerable GetChildren() { return new WebHierarchicalEnumerable(_source.ChildRows(_view, _item, _path)); }
 		public IHierarchyData GetParent() { return null; }
