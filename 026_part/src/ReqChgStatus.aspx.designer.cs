@@ -9,7 +9,7 @@ public partial class Analyst_ReqChgStatus
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogSurvey;
     protected global::Infragistics.Web.UI.EditorControls.WebDatePicker dpCls;
     protected global::Infragistics.Web.UI.EditorControls.WebDatePicker dpFromDate;
-    protected global::System.Web.UI.WebControls.Label lbChgClsTime;
+    protected global::System.Web.UI.WebControls.LinkButton lbChgClsTime;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.Label lbStatusReqMsg;
     protected global::System.Web.UI.WebControls.Label lbSurveyMsg;
