@@ -118,10 +118,11 @@ public class DataDesignDA
         DataSet myData;
         myData = new DataSet();
 
-        OleDbConnection myConn;
-        OleDbDataAdapter myCmd;
-        myConn = new OleDbConnection("Provider=SQLOLEDB;" + DataCommon.ConnectionString);
-        myCmd = new OleDbDataAdapter("select * from [" + LayUtilDA.QuoteName(strTbl) + "]", myConn);
+        // Read through SqlClient like the rest of the data layer: Mono has no OLE DB provider.
+        System.Data.SqlClient.SqlConnection myConn;
+        System.Data.SqlClient.SqlDataAdapter myCmd;
+        myConn = new System.Data.SqlClient.SqlConnection(DataCommon.ConnectionString);
+        myCmd = new System.Data.SqlClient.SqlDataAdapter("select * from [" + LayUtilDA.QuoteName(strTbl) + "]", myConn);
 
         try
         {
@@ -154,10 +155,11 @@ public class DataDesignDA
         DataSet myData;
         myData = new DataSet();
 
-        OleDbConnection myConn;
-        OleDbDataAdapter myCmd;
-        myConn = new OleDbConnection("Provider=SQLOLEDB;" + DataCommon.ConnectionString);
-        myCmd = new OleDbDataAdapter("SELECT * FROM [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
+        // Read through SqlClient like the rest of the data layer: Mono has no OLE DB provider.
+        System.Data.SqlClient.SqlConnection myConn;
+        System.Data.SqlClient.SqlDataAdapter myCmd;
+        myConn = new System.Data.SqlClient.SqlConnection(DataCommon.ConnectionString);
+        myCmd = new System.Data.SqlClient.SqlDataAdapter("SELECT * FROM [" + LayUtilDA.QuoteName(strTblName) + "]", myConn);
 
         try
         {
