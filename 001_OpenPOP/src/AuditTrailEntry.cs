@@ -3,7 +3,8 @@ using System.Data;
 
 /// <summary>
 /// One row of an asset's audited or user data as the asset pages list it. The row's type column
-/// (a number) says what the entry records; GetTypeDescription gives its text for the grid.
+/// (_TYPE in the asset audit database) says what the entry holds; GetTypeDescription gives its text
+/// for the grid.
 /// </summary>
 public class AuditTrailEntry
 {
@@ -16,21 +17,13 @@ public class AuditTrailEntry
 
     public string GetTypeDescription()
     {
-        string strType = "";
-        foreach (string strCol in new string[] { "Type", "sys_type", "EntryType" })
+        foreach (string strCol in new string[] { "_TYPE", "Type" })
         {
             if (row.Table.Columns.Contains(strCol))
             {
-                strType = row[strCol].ToString();
-                break;
+                return row[strCol].ToString();
             }
         }
-        switch (strType)
-        {
-            case "0": return "Added";
-            case "1": return "Changed";
-            case "2": return "Removed";
-            default: return strType;
-        }
+        return "";
     }
 }
