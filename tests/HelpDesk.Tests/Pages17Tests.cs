@@ -53,7 +53,9 @@ namespace HelpDesk.Tests
         public void ProblemIsCreatedFromTheMenuLinkAndEditedOnReload()
         {
             SiteClient c = SiteClient.Analyst();
-            c.Get("ProblemInfo.aspx");
+            c.Get("AnalystMenu.aspx");
+            c.PostBack("UltraWebToolbar1", "0_0");   // the Dashboard group's menu carries "New Problem"
+            c.Get(SiteClient.Link(c.Html, "ProblemInfo.aspx"));
             c.PostBack("imgbtnsys_button1", "", new Dictionary<string, string> { { "textsys_field1", "Printer jams " + Tag }, { "textsys_field2", "Daily" } });
             string id = Sql("SELECT sys_problem_id FROM problem WHERE sys_problem_summary=@s", "@s", "Printer jams " + Tag).ToString();
 
@@ -126,7 +128,9 @@ namespace HelpDesk.Tests
         public void AnalystPasswordPageChecksTheOldPassword()
         {
             SiteClient c = SiteClient.Analyst();
-            c.Get("AnalPass.aspx");
+            c.Get("AnalystMenu.aspx");
+            c.PostBack("UltraWebToolbar1", "0_5");   // the Settings group's menu
+            c.Get(SiteClient.Link(c.Html, "AnalPass.aspx"));
             c.Post(new Dictionary<string, string> { { "textOldPass", "wrong" }, { "textNewPass", "x1" }, { "textNewPass2", "x1" } }, "imgSave");
             Assert.Contains("You have specified a incorrect old password", c.Html);
             c.Post(new Dictionary<string, string> { { "textOldPass", "admin" }, { "textNewPass", "admin" }, { "textNewPass2", "admin" } }, "imgSave");
