@@ -919,12 +919,28 @@ namespace SqlServerStandIn
                     name = Regex.Replace(name ?? "", @":\d+$", "");
                     if (string.IsNullOrEmpty(d) && !Ident.IsMatch(name)) name = "";
                     int scale; CT? ct = FromDecl(d, out scale);
+                    CT hint;
+                    if (ct == null && rs.Rows.TrueForAll(row => row[i] == null || row[i] is DBNull) && ItemTypes(c.CommandText).TryGetValue(name, out hint)) ct = hint;
                     rs.Cols.Add(new Column { Name = name, Type = ct ?? Infer(rs.Rows, i), Scale = scale });
                 }
                 if (onRow != null) foreach (var row in rs.Rows) onRow(rs, row);
                 if (onResult != null) onResult(rs);
                 return 0;
             }
+        }
+
+        // Select items named by AS whose type SQL Server knows without a row: a date function's result
+        // (DATEADD, GETDATE, GETUTCDATE) is datetime, an integer literal or NULL is int. SQLite gives an
+        // expression no declared type, so a result without values would otherwise say text.
+        static readonly Regex DateItem = new Regex(@"\b(?:dateadd|getdate|getutcdate)\s*\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)\s+AS\s+[""\[]?(\w+)", RegexOptions.IgnoreCase);
+        static readonly Regex IntItem = new Regex(@"[,\s](?:\d+|NULL)\s+AS\s+[""\[]?(\w+)", RegexOptions.IgnoreCase);
+        static Dictionary<string, CT> ItemTypes(string sql)
+        {
+            var map = new Dictionary<string, CT>(StringComparer.OrdinalIgnoreCase);
+            if (sql == null) return map;
+            foreach (Match m in IntItem.Matches(sql)) map[m.Groups[1].Value] = CT.Int;
+            foreach (Match m in DateItem.Matches(sql)) map[m.Groups[1].Value] = CT.DateTime;
+            return map;
         }
 
         // ---- types ----

@@ -263,6 +263,17 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void CalendarReminderIsAddedAndShownOnTheDay()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("CalendarRMD.aspx");
+            c.PostBack("dayView", "add", new Dictionary<string, string> { { "dayView$subj", "Call vendor " + Tag }, { "dayView$time", "10:00" }, { "dayView$dur", "30" } });
+            Assert.Equal("admin", Sql("SELECT ResourceID FROM ActivityResource WHERE ActivityID=(SELECT ActivityID FROM Activity WHERE Subject=@s)", "@s", "Call vendor " + Tag));
+            c.Get("CalendarRMD.aspx");
+            Assert.Contains("Call vendor " + Tag, c.Html);
+        }
+
+        [Fact]
         public void FormDesignerFieldIsSavedAndQuickSaveRedirects()
         {
             SiteClient c = SiteClient.Analyst();
