@@ -274,6 +274,23 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void SiteAttachmentsAreListedAndDeleted()
+        {
+            string dir = System.IO.Path.Combine(Database.Root, "web/Data/SiteAttach/Site" + Tag);
+            System.IO.Directory.CreateDirectory(dir);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "plan.txt"), "plan");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("QukInfoSiteAttach.aspx?sys_sited=Site" + Tag);
+                Assert.Contains("GetSiteAttachment.aspx?fn=plan.txt&amp;sys_siteid=Site" + Tag, c.Html);
+                c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", "plan.txt" } }, "dialogDelConfirm$btnDel");
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dir, "plan.txt")));
+            }
+            finally { System.IO.Directory.Delete(dir, true); }
+        }
+
+        [Fact]
         public void FormDesignerFieldIsSavedAndQuickSaveRedirects()
         {
             SiteClient c = SiteClient.Analyst();
