@@ -101,5 +101,67 @@ namespace HelpDesk.Tests
             var r = c.Http.GetAsync(img.Groups[1].Value).Result;
             Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
         }
+            [Fact]
+        public void SelectionPopupsHandTheChoiceBack()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelReqClass.aspx?element=usr_class");
+            string cls = Db("SELECT sys_requestclass_id FROM requestclass ORDER BY sys_requestclass_id").ToString();
+            Assert.Contains("javascript:window.opener.effect_priority(&#39;" + cls + "&#39;,&#39;usr_class&#39;);self.close();", c.Html);
+            c.Get("SelApprovalStatus.aspx?element=usr_status");
+            Assert.Contains("javascript:window.opener.effect_chgapprovalstatus(&#39;Approved&#39;,&#39;usr_status&#39;);self.close();", c.Html);
+        }
+
+        [Fact]
+        public void RequestTypeAddedUnderTheSelectedNode()
+        {
+            string name = Unique("Type");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqType.aspx");
+            c.PostBack("treeReqTypes", "c:");
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", name), "imgSave");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id=@p0 AND sys_requesttypeparent_id IS NULL", name));
+            c.Get("LibReqType.aspx");
+            Assert.Contains("c:" + name, c.Html);
+
+            c.PostBack("treeReqTypes", "c:");
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", name), "imgSave");
+            Assert.Contains("You already have this", c.Html);
+        }
+
+        [Fact]
+        public void DatabaseAndLicencePagesShowSettingsAndRefuseBadInput()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysDBConn.aspx");
+            Assert.Equal("helpdesk", c.Fields()["textDBName"]);
+            c.Post(V("textBackupPath", ""), "imgBackupDB");
+            Assert.Contains("Backup Path cannot be empty.", c.Html);
+
+            object key = Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='applicencekey'");
+            c.Get("SysLics.aspx");
+            c.Post(V("textCustomerID", "C1", "textLicenceKey", "AAAA-BBBB-CCCC"), "imgSave");
+            Assert.Contains("The Key is not valid.", c.Html);
+            Assert.Equal(key, Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='applicencekey'"));
+        }
+
+        [Fact]
+        public void ProblemCostSavedFromItsTransactionPageAndDeleted()
+        {
+            string summary = Unique("Toner ");
+            int problem = 800000 + new Random().Next(99999);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCost.aspx?sys_problem_id=" + problem);
+            c.Get(SiteClient.Link(c.Html, "CostTransn.aspx"));
+            c.Post(V("textSummary", summary), "imgSave");
+            string id = Db("SELECT sys_cost_id FROM costsummary WHERE sys_problem_id=@p0 AND sys_cost_description=@p1", problem, summary).ToString();
+            c.Get("ProblemCost.aspx?sys_problem_id=" + problem);
+            Assert.Contains("CostTransn.aspx?back=Problem&sys_cost_id=" + id + "&sys_problem_id=" + problem, c.Html);
+
+            c.Post(V("textIDH", id), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM costsummary WHERE sys_cost_id=@p0", id));
+        }
     }
 }
