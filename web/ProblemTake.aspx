@@ -14,6 +14,7 @@
         <asp:Label ID="lbInfo" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgTake" runat="server" AlternateText="Take" OnClick="imgTake_Click" />
     </form>
 </body>
 </html>

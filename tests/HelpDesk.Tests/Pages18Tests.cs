@@ -163,5 +163,52 @@ namespace HelpDesk.Tests
             c.Post(V("textIDH", id), "btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM costsummary WHERE sys_cost_id=@p0", id));
         }
+            private static string NewProblem(string summary)
+        {
+            Db("INSERT INTO problem (sys_problem_summary, sys_problemdate) VALUES (@p0, GETDATE())", summary);
+            return Db("SELECT sys_problem_id FROM problem WHERE sys_problem_summary=@p0", summary).ToString();
+        }
+
+        [Fact]
+        public void ProblemCommentSavedAndMarkedRead()
+        {
+            string problem = NewProblem(Unique("Net down "));
+            string subject = Unique("Cause ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCommtInfo.aspx?from=problem&field=tab1&sys_problem_id=" + problem);
+            Assert.Equal(problem, c.Fields()["sys_problem_idH"]);
+            c.Post(V("textSubject", subject, "htmlComment", "<p>The switch failed</p>"), "imgSave");
+            Assert.Contains("ProblemInfo.aspx?field=tab1&sys_problem_id=" + problem, c.Final.ToString());
+            string id = Db("SELECT sys_comment_id FROM comments WHERE sys_problem_id=@p0 AND sys_commentsubject=@p1 AND sys_comment_user='admin'", problem, subject).ToString();
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM commentsviewed WHERE sys_comment_id=@p0 AND sys_username='admin'", id));
+        }
+
+        [Fact]
+        public void EndUserRequestCommentSaved()
+        {
+            int req = 700000 + new Random().Next(99999);
+            string subject = Unique("Still ");
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqCommtInfo.aspx?from=req&field=tab1&sys_request_id=" + req);
+            Assert.Equal("enduser", c.Fields()["textEUserAuthor"]);
+            c.Post(V("textSubject", subject, "htmlComment", "It jams again"), "imgSave");
+            string id = Db("SELECT sys_comment_id FROM comments WHERE sys_request_id=@p0 AND sys_commentsubject=@p1 AND sys_comment_euser='enduser' AND sys_visible_euser=1", req, subject).ToString();
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM commentsviewedenduser WHERE sys_comment_id=@p0 AND sys_eusername='enduser'", id));
+
+            c.Get("EReqCommtInfo.aspx?sys_comment_id=" + id + "&sys_request_id=" + req);
+            Assert.Equal(subject, c.Fields()["textSubject"]);
+            Assert.Contains("It jams again", c.Html);
+        }
+
+        [Fact]
+        public void AnalystTakesProblemUnderHisGroup()
+        {
+            string problem = NewProblem(Unique("Take "));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemTake.aspx?option=assign&sys_problem_id=" + problem);
+            c.Post(null, "imgTake");
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM problem WHERE sys_problem_id=@p0", problem));
+            Assert.Equal("Support", Db("SELECT sys_assignedtoanalgroup FROM problem WHERE sys_problem_id=@p0", problem));
+        }
     }
 }
