@@ -12,7 +12,7 @@
         <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <asp:ImageButton ID="imgCabGroup" runat="server" OnClick="imgCabGroup_Click" />
-        <asp:ImageButton ID="imgExpand" runat="server" />
+        <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
         <asp:ImageButton ID="imgSelUser" runat="server" />
         <asp:ImageButton ID="imgTaskTemplate" runat="server" OnClick="imgTaskTemplate_Click" />
         <asp:Label ID="lbMsg" runat="server" />
@@ -30,6 +30,11 @@
         <asp:TextBox ID="textSrcNodeH" runat="server" />
         <asp:TextBox ID="textTypeName" runat="server" />
         <telerik:RadTreeView ID="treeChgReqTypes" runat="server" OnNodeDrop="treeChgReqTypes_NodeDrop" OnNodeClick="treeChgReqTypes_NodeClick" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="btnAddClient" runat="server" AlternateText="Add" OnClick="btnAddClient_Click" />
+        <asp:ImageButton ID="imgCancel" runat="server" AlternateText="Cancel" OnClick="imgCancel_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="imgDragDrop" runat="server" AlternateText="Move" OnClick="imgDragDrop_Click" />
     </form>
 </body>
 </html>

@@ -11,7 +11,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:ImageButton ID="btnAddClient" runat="server" OnClick="btnAddClient_Click" />
         <asp:ImageButton ID="btnDeleteClient" runat="server" />
-        <asp:ImageButton ID="imgExpand" runat="server" />
+        <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
         <telerik:RadTreeView ID="treeReqTypes" runat="server" OnNodeDrop="treeReqTypes_NodeDrop" OnNodeClick="treeReqTypes_NodeClick" />
         <asp:Label ID="Label1" runat="server" />
         <asp:TextBox ID="textTypeName" runat="server" />

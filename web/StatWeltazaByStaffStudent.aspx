@@ -13,6 +13,7 @@
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -14,6 +14,7 @@
         <telerik:RadGrid ID="dg" runat="server" />
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>
