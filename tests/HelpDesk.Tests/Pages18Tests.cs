@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -22,6 +23,20 @@ namespace HelpDesk.Tests
         private static int Count(string sql, params object[] values) { return Convert.ToInt32(Db(sql, values)); }
 
         private static string Unique(string prefix) { return prefix + DateTime.Now.Ticks.ToString().Substring(10); }
+
+        /// <summary>Posts the last page's form as multipart with a file in the given file field, clicking an image button.</summary>
+        private static void Upload(SiteClient c, string fileField, string fileName, string content, string button)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (var kv in c.Fields()) form.Add(new StringContent(kv.Value), kv.Key);
+            form.Add(new StringContent("5"), button + ".x");
+            form.Add(new StringContent("5"), button + ".y");
+            form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(content)), fileField, fileName);
+            Match action = Regex.Match(c.Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+            HttpResponseMessage r = c.Http.PostAsync(new Uri(c.Final, System.Web.HttpUtility.HtmlDecode(action.Groups[1].Value)), form).Result;
+            c.Final = r.RequestMessage.RequestUri;
+            c.Html = r.Content.ReadAsStringAsync().Result;
+        }
 
         private static Dictionary<string, string> V(params string[] kv)
         {
@@ -209,6 +224,37 @@ namespace HelpDesk.Tests
             c.Post(null, "imgTake");
             Assert.Equal("admin", Db("SELECT sys_assignedto FROM problem WHERE sys_problem_id=@p0", problem));
             Assert.Equal("Support", Db("SELECT sys_assignedtoanalgroup FROM problem WHERE sys_problem_id=@p0", problem));
+        }
+            [Fact]
+        public void SolutionAttachmentUploadedRefusedAndDeleted()
+        {
+            int solution = 600000 + new Random().Next(99999);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserSolutnAttach.aspx?sys_solution_id=" + solution);
+            Upload(c, "fuMain", "notes.txt", "restart the spooler", "btnUpload");
+            Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_solution_id=" + solution, c.Html);
+            Upload(c, "fuMain", "tool.exe", "MZ", "btnUpload");
+            Assert.Contains("You are not permitted to upload illegal file types.", c.Html);
+
+            c.Post(V("textNameH", "notes.txt"), "btnDel");
+            Assert.DoesNotContain("GetAttachment.aspx?fn=notes.txt", c.Html);
+        }
+
+        [Fact]
+        public void EndUserImportFileUploadedAndOtherTypesRefused()
+        {
+            string file = Unique("users") + ".csv";
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportEUserMenu.aspx");
+            Upload(c, "fuMain", file, "sys_eusername,sys_email\r\nann,ann@localhost\r\n", "btnUpload");
+            Assert.Contains("UtlImportEUserMapping.aspx?filename=" + file, c.Html);
+            Upload(c, "fuMain", "users.doc", "x", "btnUpload");
+            Assert.Contains("You can only upload CSV or TXT files.", c.Html);
+
+            Match del = Regex.Match(c.Html, "<a href=\"UtlImportEUserMapping.aspx\\?filename=" + Regex.Escape(file) + "\">.*?name=\"([^\"]*btnDel)\"", RegexOptions.Singleline);
+            c.Post(null, del.Groups[1].Value);
+            c.Get("UtlImportEUserMenu.aspx");
+            Assert.DoesNotContain(file, c.Html);
         }
     }
 }
