@@ -256,5 +256,65 @@ namespace HelpDesk.Tests
             c.Get("UtlImportEUserMenu.aspx");
             Assert.DoesNotContain(file, c.Html);
         }
+            [Fact]
+        public void AnalystGroupAddedAndDuplicateRefused()
+        {
+            string name = Unique("Grp");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(V("textOP", "Add", "textName", name, "textEsc1", "esc@localhost"), "btnUpdate");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
+            Assert.Contains(name, c.Html);
+            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(V("textNameH", name), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
+        }
+
+        [Fact]
+        public void ChangeRequestTypeAddedUnderTheRoot()
+        {
+            string name = Unique("Chg");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgReqType.aspx");
+            c.PostBack("treeChgReqTypes", "c:");
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", name), "imgSave");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name));
+        }
+
+        [Fact]
+        public void PendingIncomingMailListedAndDeleted()
+        {
+            string subject = Unique("Printer broken ");
+            Db("INSERT INTO mailin (sys_mail_fromemail, sys_mail_subject, sys_mail_date, sys_siteid) VALUES ('ann@localhost', @p0, GETDATE(), '')", subject);
+            string id = Db("SELECT sys_mail_id FROM mailin WHERE sys_mail_subject=@p0", subject).ToString();
+            object access = Db("SELECT sys_emailaccesssite FROM [user] WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_emailaccesssite='1' WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UserEmailPending.aspx");
+                Assert.Contains(subject, c.Html);
+                Assert.Contains("InMailInfo.aspx?sys_mail_id=" + id, c.Html);
+                c.Post(V("textNameH", id), "btnDel");
+                Assert.Equal(0, Count("SELECT COUNT(*) FROM mailin WHERE sys_mail_id=@p0", id));
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_emailaccesssite=@p0 WHERE sys_username='admin'", access);
+            }
+        }
+
+        [Fact]
+        public void FormDesignerLabelAddedToTheForm()
+        {
+            string caption = Unique("Rate us ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditLabel.aspx?form=survey&reqclass=&brand=&element=");
+            c.Post(V("textCaption", caption), "imgSave");
+            Assert.Contains("FormDesigner.aspx?form=survey", c.Final.ToString());
+            Assert.Contains(">" + caption + "</label", (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='survey'"));
+        }
     }
 }
