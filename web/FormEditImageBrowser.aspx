@@ -6,7 +6,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <telerik:RadFileExplorer ID="fileImg" runat="server" />
+        <telerik:RadFileExplorer ID="fileImg" runat="server"><Configuration ViewPaths="~/Application_Images/Custom" SearchPatterns="*.jpg,*.gif,*.png" /></telerik:RadFileExplorer>
     </form>
 </body>
 </html>

@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Web;
@@ -93,14 +94,16 @@ namespace Telerik.Web.UI
     public class FileManagerDialogConfigurationEx
     {
         public string ContentProviderTypeName { get; set; } = "";
-        public string[] ViewPaths { get; set; } = new string[0];
-        public string[] UploadPaths { get; set; } = new string[0];
-        public string[] DeletePaths { get; set; } = new string[0];
-        public string[] SearchPatterns { get; set; } = new[] { "*.*" };
+        [TypeConverter(typeof(StringArrayConverter))] public string[] ViewPaths { get; set; } = new string[0];
+        [TypeConverter(typeof(StringArrayConverter))] public string[] UploadPaths { get; set; } = new string[0];
+        [TypeConverter(typeof(StringArrayConverter))] public string[] DeletePaths { get; set; } = new string[0];
+        [TypeConverter(typeof(StringArrayConverter))] public string[] SearchPatterns { get; set; } = new[] { "*.*" };
     }
 
+    [ParseChildren(true), PersistChildren(false)]
     public partial class RadFileExplorer : IPostBackEventHandler
     {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
         public FileManagerDialogConfigurationEx Configuration { get; } = new FileManagerDialogConfigurationEx();
         public RadGrid Grid { get; } = new RadGrid { ID = "grid", AutoGenerateColumns = false };
         public string OnClientItemSelected { get; set; } = "";
