@@ -307,7 +307,7 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void FormDesignerLabelAddedToTheForm()
+        public void FormDesignerLabelAndButtonSaved()
         {
             string caption = Unique("Rate us ");
             SiteClient c = SiteClient.Analyst();
@@ -315,6 +315,13 @@ namespace HelpDesk.Tests
             c.Post(V("textCaption", caption), "imgSave");
             Assert.Contains("FormDesigner.aspx?form=survey", c.Final.ToString());
             Assert.Contains(">" + caption + "</label", (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='survey'"));
+
+            c.Get("FormEditBtn.aspx?form=survey&reqclass=&brand=&element=sys_button1");
+            c.Post(V("textCaption", "Send " + caption), "imgSave");
+            Assert.Contains(">Send " + caption + "</sys_button1>", (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='survey'"));
+
+            c.Get("FormDesignerSrchSave.aspx?searchform=srchreq&toelementtype=label&toelement=label2");
+            Assert.EndsWith("FormEditLabel.aspx?searchform=srchreq&element=label2", c.Final.PathAndQuery);
         }
     }
 }
