@@ -21,8 +21,8 @@
         <igl:WebDropDown ID="listApprovalStatus" runat="server" />
         <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <asp:Panel ID="pnContent" runat="server" />
-        <asp:RadioButton ID="radioMerge" runat="server" />
-        <asp:RadioButton ID="radioSub" runat="server" />
+        <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" />
+        <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" />
         <asp:TextBox ID="sys_userH" runat="server" />
         <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
         <asp:TextBox ID="textAssignedAnalyst" runat="server" />

@@ -38,8 +38,8 @@
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <asp:RadioButton ID="radioSub" runat="server" />
-        <asp:RadioButton ID="radioMerge" runat="server" />
+        <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" />
+        <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" />
         <asp:ImageButton ID="imgDragDrop" runat="server" OnClick="imgDragDrop_Click" />
         <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
         <asp:TextBox ID="sys_userH" runat="server" />

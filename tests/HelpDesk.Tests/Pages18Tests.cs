@@ -133,16 +133,12 @@ namespace HelpDesk.Tests
             string name = Unique("Type");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibReqType.aspx");
-            c.PostBack("treeReqTypes", "c:");
-            c.Post(null, "btnAddClient");
-            c.Post(V("textTypeName", name), "imgSave");
+            AddRequestType(c, "", name);
             Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id=@p0 AND sys_requesttypeparent_id IS NULL", name));
             c.Get("LibReqType.aspx");
             Assert.Contains("c:" + name, c.Html);
 
-            c.PostBack("treeReqTypes", "c:");
-            c.Post(null, "btnAddClient");
-            c.Post(V("textTypeName", name), "imgSave");
+            AddRequestType(c, "", name);
             Assert.Contains("You already have this", c.Html);
         }
 
@@ -322,6 +318,31 @@ namespace HelpDesk.Tests
 
             c.Get("FormDesignerSrchSave.aspx?searchform=srchreq&toelementtype=label&toelement=label2");
             Assert.EndsWith("FormEditLabel.aspx?searchform=srchreq&element=label2", c.Final.PathAndQuery);
+        }
+            private static void AddRequestType(SiteClient c, string parent, string name)
+        {
+            c.PostBack("treeReqTypes", "c:" + parent);
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", name), "imgSave");
+        }
+
+        [Fact]
+        public void RequestTypeRenamedAndMovedWithItsChildren()
+        {
+            string a = Unique("TA"), b = Unique("TB");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqType.aspx");
+            AddRequestType(c, "", a);
+            AddRequestType(c, "", b);
+            AddRequestType(c, b, "Kid");
+            c.PostBack("treeReqTypes", "c:" + b);
+            c.Post(V("textTypeName", b + "x"), "imgSave");
+            Assert.Equal(b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", b + "x/Kid"));
+
+            c.Post(V("textSrcNodeH", b + "x", "textDesNodeH", a, "dragop", "radioSub"), "imgDragDrop");
+            Assert.Equal(a + "/" + b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
+            Assert.Equal(2, Convert.ToInt32(Db("SELECT sys_requesttype_depth FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid")));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id LIKE @p0", b + "%"));
         }
     }
 }
