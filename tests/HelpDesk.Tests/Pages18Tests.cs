@@ -344,5 +344,19 @@ namespace HelpDesk.Tests
             Assert.Equal(2, Convert.ToInt32(Db("SELECT sys_requesttype_depth FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid")));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id LIKE @p0", b + "%"));
         }
+            [Fact]
+        public void CabGroupMemberChosenFromTheAnalystList()
+        {
+            string name = Unique("CabM");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCabGrp.aspx");
+            c.Post(V("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
+            Match members = Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline);
+            c.Post(null, members.Groups[1].Value);
+            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + name + ")\"");
+            Assert.True(admin.Success, "no member box for admin in: " + c.Html);
+            c.Post(V(admin.Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM usercab WHERE sys_cab=@p0 AND sys_username='admin'", name));
+        }
     }
 }
