@@ -1260,7 +1260,9 @@ GO
 CREATE TABLE [reportlib] (
     [sys_report_group] nvarchar(255),
     [sys_report_id] int NOT NULL PRIMARY KEY,
-    [sys_report_name] nvarchar(255)
+    [sys_report_name] nvarchar(255),
+    [sys_report_content] nvarchar(max),
+    [sys_report_resaccess] nvarchar(255)
 )
 GO
 CREATE TABLE [reportallow] (

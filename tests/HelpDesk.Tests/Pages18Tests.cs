@@ -358,5 +358,20 @@ namespace HelpDesk.Tests
             c.Post(V(admin.Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM usercab WHERE sys_cab=@p0 AND sys_username='admin'", name));
         }
+            [Fact]
+        public void ReportRestoredFromTheLibrary()
+        {
+            int id = 900000 + new Random().Next(99999);
+            string name = Unique("Open by analyst ");
+            Db("INSERT INTO reportlib (sys_report_id, sys_report_name, sys_report_group, sys_report_content, sys_report_resaccess) VALUES (@p0, @p1, 'request', '<report/>', 'false')", id, name);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngRestore.aspx");
+            Match box = Regex.Match(c.Html, "name=\"(dgReport[^\"]*chk" + id + ")\"");
+            Assert.True(box.Success, "no box for the library report in: " + c.Html);
+            c.Post(V(box.Groups[1].Value, "on"));
+            c.Post(null, "imgSave");
+            Assert.Contains("Updated.", c.Html);
+            Assert.Equal(name, Db("SELECT sys_report_name FROM report WHERE sys_report_id=@p0", id));
+        }
     }
 }
