@@ -373,5 +373,20 @@ namespace HelpDesk.Tests
             Assert.Contains("Updated.", c.Html);
             Assert.Equal(name, Db("SELECT sys_report_name FROM report WHERE sys_report_id=@p0", id));
         }
+            [Fact]
+        public void RequestLinkedToProblem()
+        {
+            string problem = NewProblem(Unique("Linked "));
+            string summary = Unique("Link me ");
+            Db("INSERT INTO request (sys_requestdate, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 1, @p0)", summary);
+            string req = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemLink.aspx?sys_problem_id=" + problem);
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + req, c.Html);
+            Match box = Regex.Match(c.Html, "type=\"checkbox\" name=\"(WebTab1\\$tmpl0\\$dgReq[^\"]*\\$" + problem + req + ")\"");
+            Assert.True(box.Success, "no link box for the request in: " + c.Html);
+            c.Post(V(box.Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_problem_id=@p0 AND sys_request_id=@p1", problem, req));
+        }
     }
 }
