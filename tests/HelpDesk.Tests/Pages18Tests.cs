@@ -388,5 +388,22 @@ namespace HelpDesk.Tests
             c.Post(V(box.Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_problem_id=@p0 AND sys_request_id=@p1", problem, req));
         }
+            [Fact]
+        public void OtherStatisticsPagesDrawTheirCharts()
+        {
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'enduser', 1, @p0)", Unique("Stat "));
+            SiteClient c = SiteClient.Analyst();
+            foreach (string page in new[] { "StatByEUser.aspx", "StatReqAgeing.aspx", "StatWeltazaByStaffStudent.aspx", "StatWeltazaOpenRequestByService.aspx" })
+            {
+                c.Get(page);
+                c.Post(null, "imgRun");
+                Match img = Regex.Match(c.Html, "src=\"(ChartImages/[^\"]+)\"");
+                Assert.True(img.Success, page + " drew no chart: " + c.Html);
+                Assert.Equal("image/png", c.Http.GetAsync(img.Groups[1].Value).Result.Content.Headers.ContentType.MediaType);
+            }
+            c.Get("StatByEUser.aspx");
+            c.Post(null, "imgRun");
+            Assert.Contains(">enduser</span>", c.Html);
+        }
     }
 }
