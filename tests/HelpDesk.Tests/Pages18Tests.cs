@@ -405,5 +405,16 @@ namespace HelpDesk.Tests
             c.Post(null, "imgRun");
             Assert.Contains(">enduser</span>", c.Html);
         }
+            [Fact]
+        public void AgeingDetailListsOldRequestsWithTheirLinks()
+        {
+            string summary = Unique("Old one ");
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedto, sys_requeststatus, sys_problemsummary) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', 'admin', 1, @p0)", summary);
+            string id = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatReqAgeingOlder50.aspx?reqclass=");
+            c.Post(null, "imgRun");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+        }
     }
 }
