@@ -6,5 +6,4 @@ namespace Telerik.Web.UI
 {
     public partial class RadTreeView : WebControl { }
     public partial class RadListBox : WebControl { }
-    public partial class RadFileExplorer : WebControl { }
 }

@@ -27,10 +27,6 @@ namespace Telerik.Web.UI
 
     public class EditorModule { public string Name { get; set; } }
 
-    [Flags]
-    public enum EditModes { Design = 1, Html = 2, Preview = 4, All = 7 }
-    public enum EditorToolbarMode { Default, Floating, PageTop, ShowOnFocus, RibbonBar }
-
     public class FileManagerDialogConfiguration
     {
         public int MaxUploadFileSize { get; set; } = 204800;
@@ -39,7 +35,7 @@ namespace Telerik.Web.UI
         public string[] DeletePaths { get; set; } = new string[0];
     }
 
-    public class RadEditor : WebControl, IPostBackDataHandler
+    public partial class RadEditor : WebControl, IPostBackDataHandler
     {
         public RadEditor() : base(HtmlTextWriterTag.Textarea) { }
 
@@ -49,15 +45,23 @@ namespace Telerik.Web.UI
             set { ViewState["Content"] = value; }
         }
 
+        /// <summary>The content as plain text: tags dropped, entities decoded.</summary>
+        public string Text
+        {
+            get { return HttpUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(Content, "<[^>]*>", "")); }
+        }
+
         public string ToolsFile { get; set; } = "";
         /// <summary>Preview alone shows the content read-only.</summary>
-        public EditModes EditModes { get; set; } = EditModes.All;
-        public EditorToolbarMode ToolbarMode { get; set; }
         public string Skin { get; set; } = "";
         public bool EnableResize { get; set; } = true;
         public bool AutoResizeHeight { get; set; }
         public string OnClientLoad { get; set; } = "";
+        public string OnClientCommandExecuting { get; set; } = "";
         public string OnClientModeChange { get; set; } = "";
+        public EditModes EditModes { get; set; } = EditModes.All;
+        public EditorToolbarMode ToolbarMode { get; set; } = EditorToolbarMode.Default;
+
         public EditorStripFormattingOptions StripFormattingOptions { get; set; }
         public EditorFilters ContentFilters { get; set; } = EditorFilters.DefaultFilters;
         public List<EditorModule> Modules { get; } = new List<EditorModule>();

@@ -6,7 +6,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Web;
@@ -94,16 +93,14 @@ namespace Telerik.Web.UI
     public class FileManagerDialogConfigurationEx
     {
         public string ContentProviderTypeName { get; set; } = "";
-        [TypeConverter(typeof(StringArrayConverter))] public string[] ViewPaths { get; set; } = new string[0];
-        [TypeConverter(typeof(StringArrayConverter))] public string[] UploadPaths { get; set; } = new string[0];
-        [TypeConverter(typeof(StringArrayConverter))] public string[] DeletePaths { get; set; } = new string[0];
-        [TypeConverter(typeof(StringArrayConverter))] public string[] SearchPatterns { get; set; } = new[] { "*.*" };
+        public string[] ViewPaths { get; set; } = new string[0];
+        public string[] UploadPaths { get; set; } = new string[0];
+        public string[] DeletePaths { get; set; } = new string[0];
+        public string[] SearchPatterns { get; set; } = new[] { "*.*" };
     }
 
-    [ParseChildren(true), PersistChildren(false)]
-    public partial class RadFileExplorer : IPostBackEventHandler
+    public class RadFileExplorer : WebControl, IPostBackEventHandler
     {
-        [PersistenceMode(PersistenceMode.InnerProperty)]
         public FileManagerDialogConfigurationEx Configuration { get; } = new FileManagerDialogConfigurationEx();
         public RadGrid Grid { get; } = new RadGrid { ID = "grid", AutoGenerateColumns = false };
         public string OnClientItemSelected { get; set; } = "";
@@ -147,10 +144,35 @@ namespace Telerik.Web.UI
             }
             if (Grid.Columns.FindByUniqueNameSafe("Name") == null)
                 Grid.Columns.Insert(0, new GridTemplateColumn { UniqueName = "Name", DataField = "Name", HeaderText = "Name" });
+            foreach (GridColumn c in Grid.Columns)
+            {
+                GridTemplateColumn tc = c as GridTemplateColumn;
+                if (tc != null && tc.ItemTemplate == null && tc.DataField != "") tc.ItemTemplate = new MarkupCell(tc.DataField);
+            }
             Grid.DataSource = dt;
             Grid.DataBind();
         }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
+
+        /// <summary>A cell that writes its value as markup: the name link, and the columns a provider fills
+        /// from a file's attributes (such as a thumbnail's img).</summary>
+        private class MarkupCell : ITemplate
+        {
+            private readonly string field;
+            public MarkupCell(string field) { this.field = field; }
+
+            public void InstantiateIn(Control container)
+            {
+                Literal text = new Literal();
+                text.DataBinding += delegate
+                {
+                    GridItem item = text.NamingContainer as GridItem;
+                    DataRowView row = item == null ? null : item.DataItem as DataRowView;
+                    text.Text = row == null ? "" : Convert.ToString(row[field]);
+                };
+                container.Controls.Add(text);
+            }
+        }
     }
 }

@@ -1,21 +1,152 @@
-// Stands in for Telerik.Web.UI's RadGrid and the column, item and grouping types the statistics and
-// report pages build it from. DataBind draws a plain table from the data source: a header row, one
-// GridDataItem per row (templates are instantiated in it, so a template's control finds its row as
-// its naming container), group heading rows for the first group-by expression, and a footer row with
-// each column's aggregate. Client settings (drag, resize, expand) are kept as plain values.
+// Stands in for Telerik.Web.UI's grid (RadGrid with its table view, template columns, grouping and
+// aggregates), its colour picker and its window, as the statistics and report-layout pages use them.
+// The grid builds a plain table on DataBind: a header row, for the first group-by expression a group
+// header, the group's rows and a group footer, then the footer. Sum aggregates add the column's
+// numeric values; Custom aggregates ask the CustomAggregate event. The colour picker is a text box
+// that posts back its #RRGGBB value; the window is an empty panel; the tool tip sets its target's title.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data;
+using System.Drawing;
 using System.Globalization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public enum GridAggregateFunction { None, Sum, Min, Max, Last, First, Count, Avg, Custom, CountDistinct }
-    public enum GridGroupLoadMode { Client, Server }
+    public enum GridAggregateFunction { None, Sum, Min, Max, Last, First, Count, Avg, CountDistinct, Custom }
+
+    public enum GridGroupLoadMode { Server, Client }
+
     public enum GridSortOrder { None, Ascending, Descending }
+
+    public class GridGroupsChangingEventArgs : EventArgs
+    {
+        public bool Canceled { get; set; }
+        public GridGroupByExpression Expression { get; set; }
+    }
+
+    public delegate void GridGroupsChangingEventHandler(object source, GridGroupsChangingEventArgs e);
+
+    public enum GridItemType { Header, Item, AlternatingItem, GroupHeader, GroupFooter, Footer }
+
+    public class GridItem : TableRow, INamingContainer
+    {
+        public object DataItem { get; set; }
+        public GridItemType ItemType { get; internal set; }
+        public string GroupIndex { get; internal set; } = "";
+        public bool Edit { get; set; }
+    }
+
+    public class GridDataItem : GridItem { }
+
+    public class GridHeaderItem : GridItem { }
+
+    public class GridFooterItem : GridItem { }
+
+    public class GridGroupFooterItem : GridItem { }
+
+    /// <summary>The filter row; cells are found by the column's unique name.</summary>
+    public class GridFilteringItem : GridItem
+    {
+        public TableCell this[string uniqueName]
+        {
+            get
+            {
+                Control c = Parent;
+                while (c != null && !(c is RadGrid)) c = c.Parent;
+                RadGrid grid = c as RadGrid;
+                for (int i = 0; grid != null && i < grid.Columns.Count && i < Cells.Count; i++)
+                    if (grid.Columns[i].UniqueName == uniqueName) return Cells[i];
+                return new TableCell();
+            }
+        }
+    }
+
+    public class GridItemEventArgs : EventArgs
+    {
+        public GridItemEventArgs(GridItem item) { Item = item; }
+        public GridItem Item { get; private set; }
+    }
+
+    public delegate void GridItemEventHandler(object sender, GridItemEventArgs e);
+
+    public class GridGroupHeaderItem : GridItem
+    {
+        internal readonly List<GridItem> Children = new List<GridItem>();
+        public GridItem[] GetChildItems() { return Children.ToArray(); }
+    }
+
+    public class GridColumn
+    {
+        public string UniqueName { get; set; } = "";
+        public string DataField { get; set; } = "";
+        public string HeaderText { get; set; } = "";
+        public string FooterText { get; set; } = "";
+        public string GroupByExpression { get; set; } = "";
+        public bool AllowFiltering { get; set; } = true;
+        public bool Groupable { get; set; } = true;
+        public GridAggregateFunction Aggregate { get; set; }
+        public string FooterAggregateFormatString { get; set; } = "";
+        public string SortExpression { get; set; } = "";
+        public Unit FilterControlWidth { get; set; }
+        public TableItemStyle HeaderStyle { get; } = new TableItemStyle();
+        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
+        public TableItemStyle FooterStyle { get; } = new TableItemStyle();
+    }
+
+    public class GridBoundColumn : GridColumn { }
+
+    public class GridTemplateColumn : GridColumn
+    {
+        public ITemplate ItemTemplate { get; set; }
+    }
+
+    public class GridColumnCollection : List<GridColumn>
+    {
+        public GridColumn FindByUniqueNameSafe(string uniqueName) { return Find(c => c.UniqueName == uniqueName); }
+
+        public GridColumn FindByUniqueName(string uniqueName)
+        {
+            GridColumn col = FindByUniqueNameSafe(uniqueName);
+            if (col == null) throw new Exception("Cannot find a column with UniqueName '" + uniqueName + "'");
+            return col;
+        }
+    }
+
+    public class GridGroupByField
+    {
+        public string FieldName { get; set; } = "";
+        public string HeaderText { get; set; } = "";
+        public string FormatString { get; set; } = "{0}";
+        public GridSortOrder SortOrder { get; set; } = GridSortOrder.Ascending;
+    }
+
+    public class GridGroupByExpression
+    {
+        public List<GridGroupByField> SelectFields { get; } = new List<GridGroupByField>();
+        public List<GridGroupByField> GroupByFields { get; } = new List<GridGroupByField>();
+    }
+
+    public class GridTableView
+    {
+        internal readonly List<GridItem> AllItems = new List<GridItem>();
+        public GridGroupLoadMode GroupLoadMode { get; set; }
+        public bool ShowGroupFooter { get; set; }
+        public List<GridGroupByExpression> GroupByExpressions { get; } = new List<GridGroupByExpression>();
+
+        public List<GridDataItem> Items
+        {
+            get { return AllItems.FindAll(i => i is GridDataItem).ConvertAll(i => (GridDataItem)i); }
+        }
+
+        public GridItem[] GetItems(GridItemType type)
+        {
+            return AllItems.FindAll(i => i.ItemType == type).ToArray();
+        }
+    }
 
     public class GridResizing
     {
@@ -34,161 +165,47 @@ namespace Telerik.Web.UI
 
     public class GridGroupingSettings
     {
-        public bool ShowUnGroupButton { get; set; }
         public bool RetainGroupFootersVisibility { get; set; }
+        public bool ShowUnGroupButton { get; set; }
         public bool CaseSensitive { get; set; } = true;
     }
 
-    public class GridGroupByField
+    public class GridCustomAggregateEventArgs : EventArgs
     {
-        public string FieldName { get; set; } = "";
-        public string FieldAlias { get; set; } = "";
-        public string HeaderText { get; set; } = "";
-        public string FormatString { get; set; } = "{0}";
-        public GridAggregateFunction Aggregate { get; set; }
-        public GridSortOrder SortOrder { get; set; } = GridSortOrder.Ascending;
+        public GridItem Item { get; internal set; }
+        public GridColumn Column { get; internal set; }
+        public object Result { get; set; }
     }
 
-    public class GridGroupByExpression
-    {
-        public List<GridGroupByField> SelectFields { get; } = new List<GridGroupByField>();
-        public List<GridGroupByField> GroupByFields { get; } = new List<GridGroupByField>();
-    }
-
-    public class GridTableView
-    {
-        public GridGroupLoadMode GroupLoadMode { get; set; } = GridGroupLoadMode.Server;
-        public bool ShowGroupFooter { get; set; }
-        public List<GridGroupByExpression> GroupByExpressions { get; } = new List<GridGroupByExpression>();
-    }
-
-    public abstract class GridColumn
-    {
-        public string UniqueName { get; set; } = "";
-        public string DataField { get; set; } = "";
-        public string HeaderText { get; set; } = "";
-        public string SortExpression { get; set; } = "";
-        public string GroupByExpression { get; set; } = "";
-        public string FooterText { get; set; } = "";
-        public string FooterAggregateFormatString { get; set; } = "";
-        public string DataFormatString { get; set; } = "";
-        public Unit FilterControlWidth { get; set; }
-        public bool AllowFiltering { get; set; } = true;
-        public bool Groupable { get; set; } = true;
-        public bool Visible { get; set; } = true;
-        public GridAggregateFunction Aggregate { get; set; }
-        public TableItemStyle HeaderStyle { get; } = new TableItemStyle();
-        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
-        public TableItemStyle FooterStyle { get; } = new TableItemStyle();
-
-        internal abstract void FillCell(TableCell cell, object dataItem);
-    }
-
-    public class GridTemplateColumn : GridColumn
-    {
-        public ITemplate ItemTemplate { get; set; }
-
-        internal override void FillCell(TableCell cell, object dataItem)
-        {
-            if (ItemTemplate != null) ItemTemplate.InstantiateIn(cell);
-            else cell.Text = GridColumnCollection.FormatValue(dataItem, DataField, DataFormatString);
-        }
-    }
-
-    public class GridBoundColumn : GridColumn
-    {
-        internal override void FillCell(TableCell cell, object dataItem)
-        {
-            cell.Text = System.Web.HttpUtility.HtmlEncode(GridColumnCollection.FormatValue(dataItem, DataField, DataFormatString));
-        }
-    }
-
-    public class GridColumnCollection : List<GridColumn>
-    {
-        public GridColumn FindByUniqueNameSafe(string uniqueName)
-        {
-            return Find(c => c.UniqueName == uniqueName);
-        }
-
-        public GridColumn FindByUniqueName(string uniqueName)
-        {
-            GridColumn col = FindByUniqueNameSafe(uniqueName);
-            if (col == null) throw new Exception("Cannot find a column with UniqueName '" + uniqueName + "'");
-            return col;
-        }
-
-        internal static string FormatValue(object dataItem, string field, string format)
-        {
-            DataRowView row = dataItem as DataRowView;
-            if (row == null || field == "" || !row.DataView.Table.Columns.Contains(field)) return "";
-            object val = row[field];
-            if (val == DBNull.Value) return "";
-            return format != "" ? string.Format(format, val) : val.ToString();
-        }
-    }
-
-    public class GridItem : TableRow
-    {
-        public object DataItem { get; internal set; }
-        public int ItemIndex { get; internal set; } = -1;
-    }
-
-    public class GridDataItem : GridItem, INamingContainer
-    {
-        private readonly Dictionary<string, TableCell> cells = new Dictionary<string, TableCell>();
-        internal void SetCell(string uniqueName, TableCell cell) { cells[uniqueName] = cell; }
-        public TableCell this[string uniqueName] { get { return cells[uniqueName]; } }
-    }
-
-    public class GridHeaderItem : GridDataItem { }
-    public class GridFooterItem : GridDataItem { }
-    public class GridFilteringItem : GridDataItem { }
-    public class GridGroupHeaderItem : GridItem { }
-
-    public class GridItemEventArgs : EventArgs
-    {
-        public GridItemEventArgs(GridItem item) { Item = item; }
-        public GridItem Item { get; }
-    }
-    public delegate void GridItemEventHandler(object sender, GridItemEventArgs e);
-
-    public class GridGroupsChangingEventArgs : EventArgs
-    {
-        public bool Canceled { get; set; }
-        public GridGroupByExpression Expression { get; set; }
-    }
-    public delegate void GridGroupsChangingEventHandler(object source, GridGroupsChangingEventArgs e);
+    public delegate void GridCustomAggregateEventHandler(object sender, GridCustomAggregateEventArgs e);
 
     public class RadGrid : WebControl, INamingContainer
     {
+        private Table table;
+
         public RadGrid() : base(HtmlTextWriterTag.Div) { }
 
         public bool AutoGenerateColumns { get; set; } = true;
         public bool AllowSorting { get; set; }
-        public bool AllowFilteringByColumn { get; set; }
-        public bool GroupingEnabled { get; set; }
-        public bool ShowGroupPanel { get; set; }
-        public bool ShowFooter { get; set; }
         public GridLines GridLines { get; set; } = GridLines.Both;
         public string Skin { get; set; } = "";
+        public bool ShowFooter { get; set; }
         public object DataSource { get; set; }
         public GridTableView MasterTableView { get; } = new GridTableView();
         public GridClientSettings ClientSettings { get; } = new GridClientSettings();
         public GridGroupingSettings GroupingSettings { get; } = new GridGroupingSettings();
-        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
-        public TableItemStyle AlternatingItemStyle { get; } = new TableItemStyle();
         public GridColumnCollection Columns { get; } = new GridColumnCollection();
 
+        public event GridCustomAggregateEventHandler CustomAggregate;
         public event GridItemEventHandler ItemCreated;
-        public event GridItemEventHandler ItemDataBound;
         public event GridGroupsChangingEventHandler GroupsChanging;
+        public bool AllowFilteringByColumn { get; set; }
+        public bool GroupingEnabled { get; set; }
+        public bool ShowGroupPanel { get; set; }
+        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
+        public TableItemStyle AlternatingItemStyle { get; } = new TableItemStyle();
 
-        protected virtual void OnGroupsChanging(GridGroupsChangingEventArgs e)
-        {
-            if (GroupsChanging != null) GroupsChanging(this, e);
-        }
-
-        private DataView GetView()
+        private DataView SourceView()
         {
             if (DataSource is DataSet ds) return ds.Tables.Count > 0 ? ds.Tables[0].DefaultView : null;
             if (DataSource is DataTable dt) return dt.DefaultView;
@@ -199,144 +216,218 @@ namespace Telerik.Web.UI
         {
             OnDataBinding(EventArgs.Empty);
             Controls.Clear();
-            DataView view = GetView();
-            List<GridColumn> cols = new List<GridColumn>();
-            foreach (GridColumn c in Columns) if (c.Visible) cols.Add(c);
+            MasterTableView.AllItems.Clear();
+            table = new Table { GridLines = GridLines, CellSpacing = 0 };
+            table.ID = "tbl";
+            Controls.Add(table);
+
+            DataView view = SourceView();
+            List<GridColumn> cols = new List<GridColumn>(Columns);
             if (cols.Count == 0 && AutoGenerateColumns && view != null)
                 foreach (DataColumn dc in view.Table.Columns)
                     cols.Add(new GridBoundColumn { UniqueName = dc.ColumnName, DataField = dc.ColumnName, HeaderText = dc.ColumnName });
 
-            Table table = new Table { GridLines = GridLines, CellPadding = 2, CellSpacing = 0 };
-            table.Font.CopyFrom(Font);
-            table.ForeColor = ForeColor;
-            Controls.Add(table);
-
-            GridHeaderItem header = new GridHeaderItem();
-            foreach (GridColumn c in cols)
+            GridHeaderItem header = new GridHeaderItem { ItemType = GridItemType.Header };
+            foreach (GridColumn col in cols)
             {
-                TableHeaderCell th = new TableHeaderCell { Text = c.HeaderText };
-                th.ApplyStyle(c.HeaderStyle);
+                TableHeaderCell th = new TableHeaderCell { Text = col.HeaderText };
+                th.ApplyStyle(col.HeaderStyle);
                 header.Cells.Add(th);
-                header.SetCell(c.UniqueName, th);
             }
-            AddItem(table, header);
+            table.Rows.Add(header);
+            if (ItemCreated != null) ItemCreated(this, new GridItemEventArgs(header));
+            if (view == null) return;
 
-            if (AllowFilteringByColumn)
+            // The first group-by expression groups the rows, in the order each value first shows.
+            string groupField = null;
+            GridGroupByField select = null;
+            if (MasterTableView.GroupByExpressions.Count > 0 && MasterTableView.GroupByExpressions[0].GroupByFields.Count > 0)
             {
-                GridFilteringItem filter = new GridFilteringItem();
-                foreach (GridColumn c in cols)
+                GridGroupByExpression expr = MasterTableView.GroupByExpressions[0];
+                groupField = expr.GroupByFields[0].FieldName;
+                select = expr.SelectFields.Count > 0 ? expr.SelectFields[0] : expr.GroupByFields[0];
+            }
+            List<string> keys = new List<string>();
+            Dictionary<string, List<DataRowView>> groups = new Dictionary<string, List<DataRowView>>();
+            foreach (DataRowView row in view)
+            {
+                string key = groupField == null ? "" : Convert.ToString(row[groupField]);
+                if (!groups.ContainsKey(key)) { groups[key] = new List<DataRowView>(); keys.Add(key); }
+                groups[key].Add(row);
+            }
+
+            int nGroup = 0;
+            foreach (string key in keys)
+            {
+                GridGroupHeaderItem groupHeader = null;
+                string groupIndex = nGroup.ToString(CultureInfo.InvariantCulture);
+                if (groupField != null)
                 {
-                    TableCell td = new TableCell();
-                    filter.Cells.Add(td);
-                    filter.SetCell(c.UniqueName, td);
+                    groupHeader = new GridGroupHeaderItem { ItemType = GridItemType.GroupHeader, GroupIndex = groupIndex };
+                    string label = string.IsNullOrEmpty(select.HeaderText) ? select.FieldName : select.HeaderText;
+                    TableCell cell = new TableCell { ColumnSpan = Math.Max(cols.Count, 1) };
+                    cell.Text = string.Format(select.FormatString ?? "{0}", System.Web.HttpUtility.HtmlEncode(label + ": " + key));
+                    groupHeader.Cells.Add(cell);
+                    table.Rows.Add(groupHeader);
+                    MasterTableView.AllItems.Add(groupHeader);
                 }
-                AddItem(table, filter);
-            }
-
-            string groupField = "";
-            GridGroupByField groupSelect = null;
-            if (GroupingEnabled || MasterTableView.GroupByExpressions.Count > 0)
-            {
-                foreach (GridGroupByExpression exp in MasterTableView.GroupByExpressions)
+                int n = 0;
+                foreach (DataRowView row in groups[key])
                 {
-                    if (exp.GroupByFields.Count > 0 && view != null && view.Table.Columns.Contains(exp.GroupByFields[0].FieldName))
+                    GridDataItem item = new GridDataItem
                     {
-                        groupField = exp.GroupByFields[0].FieldName;
-                        groupSelect = exp.SelectFields.Count > 0 ? exp.SelectFields[0] : exp.GroupByFields[0];
-                        view = new DataView(view.Table, view.RowFilter, "[" + groupField + "]" + (exp.GroupByFields[0].SortOrder == GridSortOrder.Descending ? " DESC" : ""), view.RowStateFilter);
-                        break;
-                    }
-                }
-            }
-
-            if (view != null)
-            {
-                int i = 0;
-                object lastGroup = null;
-                foreach (DataRowView row in view)
-                {
-                    if (groupField != "" && (i == 0 || !Equals(row[groupField], lastGroup)))
+                        ItemType = n++ % 2 == 0 ? GridItemType.Item : GridItemType.AlternatingItem,
+                        GroupIndex = groupIndex,
+                        DataItem = row
+                    };
+                    foreach (GridColumn col in cols)
                     {
-                        lastGroup = row[groupField];
-                        GridGroupHeaderItem gh = new GridGroupHeaderItem();
-                        TableCell gc = new TableCell { ColumnSpan = Math.Max(1, cols.Count) };
-                        gc.Text = groupSelect.HeaderText + ": " + string.Format(groupSelect.FormatString == "" ? "{0}" : groupSelect.FormatString, System.Web.HttpUtility.HtmlEncode(lastGroup.ToString()));
-                        gh.Cells.Add(gc);
-                        AddItem(table, gh);
+                        TableCell cell = new TableCell();
+                        cell.ApplyStyle(col.ItemStyle);
+                        GridTemplateColumn tc = col as GridTemplateColumn;
+                        if (tc != null && tc.ItemTemplate != null) tc.ItemTemplate.InstantiateIn(cell);
+                        else if (col.DataField != "") cell.Text = System.Web.HttpUtility.HtmlEncode(Convert.ToString(row[col.DataField]));
+                        item.Cells.Add(cell);
                     }
-                    GridDataItem item = new GridDataItem { DataItem = row, ItemIndex = i };
-                    item.ApplyStyle(i % 2 == 1 && !AlternatingItemStyle.IsEmpty ? AlternatingItemStyle : ItemStyle);
-                    foreach (GridColumn c in cols)
-                    {
-                        TableCell td = new TableCell();
-                        td.ApplyStyle(c.ItemStyle);
-                        c.FillCell(td, row);
-                        item.Cells.Add(td);
-                        item.SetCell(c.UniqueName, td);
-                    }
-                    AddItem(table, item);
+                    table.Rows.Add(item);
+                    if (ItemCreated != null) ItemCreated(this, new GridItemEventArgs(item));
                     item.DataBind();
-                    if (ItemDataBound != null) ItemDataBound(this, new GridItemEventArgs(item));
-                    i++;
+                    MasterTableView.AllItems.Add(item);
+                    if (groupHeader != null) groupHeader.Children.Add(item);
                 }
+                if (groupField != null && MasterTableView.ShowGroupFooter)
+                {
+                    GridGroupFooterItem footer = new GridGroupFooterItem { ItemType = GridItemType.GroupFooter, GroupIndex = groupIndex };
+                    AddAggregates(footer, cols, groups[key]);
+                }
+                nGroup++;
             }
-
             if (ShowFooter)
             {
-                GridFooterItem footer = new GridFooterItem();
-                foreach (GridColumn c in cols)
-                {
-                    TableCell td = new TableCell { Text = c.FooterText };
-                    td.ApplyStyle(c.FooterStyle);
-                    if (c.Aggregate != GridAggregateFunction.None && view != null)
-                    {
-                        object agg = Aggregate(view, c);
-                        string fmt = c.FooterAggregateFormatString != "" ? c.FooterAggregateFormatString : c.Aggregate + ": {0}";
-                        td.Text = string.Format(CultureInfo.CurrentCulture, fmt, agg);
-                    }
-                    footer.Cells.Add(td);
-                    footer.SetCell(c.UniqueName, td);
-                }
-                AddItem(table, footer);
+                List<DataRowView> all = new List<DataRowView>();
+                foreach (DataRowView row in view) all.Add(row);
+                AddAggregates(new GridFooterItem { ItemType = GridItemType.Footer }, cols, all);
             }
         }
 
-        private void AddItem(Table table, GridItem item)
+        private void AddAggregates(GridItem footer, List<GridColumn> cols, List<DataRowView> rows)
         {
-            table.Rows.Add(item);
-            if (ItemCreated != null) ItemCreated(this, new GridItemEventArgs(item));
-        }
-
-        private static object Aggregate(DataView view, GridColumn c)
-        {
-            List<object> vals = new List<object>();
-            foreach (DataRowView row in view)
-                if (view.Table.Columns.Contains(c.DataField) && row[c.DataField] != DBNull.Value) vals.Add(row[c.DataField]);
-            if (c.Aggregate == GridAggregateFunction.Count) return vals.Count;
-            if (c.Aggregate == GridAggregateFunction.CountDistinct) { HashSet<string> s = new HashSet<string>(); foreach (object v in vals) s.Add(v.ToString()); return s.Count; }
-            if (vals.Count == 0) return "";
-            if (c.Aggregate == GridAggregateFunction.First) return vals[0];
-            if (c.Aggregate == GridAggregateFunction.Last) return vals[vals.Count - 1];
-            List<decimal> nums = new List<decimal>();
-            foreach (object v in vals) { decimal d; if (decimal.TryParse(v.ToString(), out d)) nums.Add(d); }
-            if (nums.Count == 0) return "";
-            decimal sum = 0, min = nums[0], max = nums[0];
-            foreach (decimal d in nums) { sum += d; if (d < min) min = d; if (d > max) max = d; }
-            switch (c.Aggregate)
+            foreach (GridColumn col in cols)
             {
-                case GridAggregateFunction.Sum: return sum;
-                case GridAggregateFunction.Avg: return sum / nums.Count;
-                case GridAggregateFunction.Min: return min;
-                case GridAggregateFunction.Max: return max;
-                default: return "";
+                TableCell cell = new TableCell();
+                cell.ApplyStyle(col.FooterStyle);
+                footer.Cells.Add(cell);
             }
+            table.Rows.Add(footer);
+            MasterTableView.AllItems.Add(footer);
+            for (int i = 0; i < cols.Count; i++)
+            {
+                GridColumn col = cols[i];
+                object result = null;
+                if (col.Aggregate == GridAggregateFunction.Sum)
+                {
+                    decimal sum = 0;
+                    foreach (DataRowView row in rows)
+                    {
+                        decimal d;
+                        if (decimal.TryParse(Convert.ToString(row[col.DataField]), NumberStyles.Any, CultureInfo.InvariantCulture, out d)) sum += d;
+                    }
+                    result = sum;
+                }
+                else if (col.Aggregate == GridAggregateFunction.Custom && CustomAggregate != null)
+                {
+                    GridCustomAggregateEventArgs e = new GridCustomAggregateEventArgs { Item = footer, Column = col };
+                    CustomAggregate(this, e);
+                    result = e.Result;
+                }
+                if (col.Aggregate != GridAggregateFunction.None)
+                    footer.Cells[i].Controls.AddAt(0, new LiteralControl(System.Web.HttpUtility.HtmlEncode(col.FooterText + Convert.ToString(result))));
+            }
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (table != null) table.RenderControl(writer);
         }
     }
 
-    /// <summary>
-    /// Saves and loads a grid's column order and group-by fields as a string (the form a page keeps in a
-    /// cookie or application value): "col1,col2|group1,group2".
-    /// </summary>
+    public class RadColorPicker : WebControl, IPostBackDataHandler
+    {
+        public RadColorPicker() : base(HtmlTextWriterTag.Input) { }
+
+        public Color SelectedColor
+        {
+            get { object o = ViewState["SelectedColor"]; return o == null ? Color.Empty : (Color)o; }
+            set { ViewState["SelectedColor"] = value; }
+        }
+        public string OnClientColorChange { get; set; } = "";
+        public bool ShowIcon { get; set; }
+        public string Preset { get; set; } = "";
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null) Page.RegisterRequiresPostBack(this);
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            Color c = SelectedColor;
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, c.IsEmpty ? "" : ColorTranslator.ToHtml(Color.FromArgb(c.R, c.G, c.B)));
+            base.AddAttributesToRender(writer);
+        }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string posted = postCollection[postDataKey];
+            if (posted == null) return false;
+            Color c = Color.Empty;
+            try { if (posted.Trim() != "") c = ColorTranslator.FromHtml(posted.Trim()); } catch (Exception) { return false; }
+            if (c.ToArgb() == SelectedColor.ToArgb() && c.IsEmpty == SelectedColor.IsEmpty) return false;
+            SelectedColor = c;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent() { }
+    }
+
+    public class RadWindow : WebControl
+    {
+        public RadWindow() : base(HtmlTextWriterTag.Div) { }
+        public string NavigateUrl { get; set; } = "";
+        public bool VisibleOnPageLoad { get; set; }
+        public bool Modal { get; set; }
+        public string Title { get; set; } = "";
+        public string OnClientClose { get; set; } = "";
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (VisibleOnPageLoad && NavigateUrl != "")
+                writer.Write("<iframe src=\"" + System.Web.HttpUtility.HtmlAttributeEncode(ResolveUrl(NavigateUrl)) + "\" style=\"width:100%;height:100%\"></iframe>");
+        }
+    }
+
+    public enum ToolTipPosition { TopLeft, TopCenter, TopRight, MiddleLeft, Center, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+
+    /// <summary>A tool tip: its text goes into the title of the control it names.</summary>
+    public class RadToolTip : WebControl
+    {
+        public string TargetControlID { get; set; } = "";
+        public ToolTipPosition Position { get; set; }
+        public string Text { get; set; } = "";
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            WebControl target = NamingContainer == null ? null : NamingContainer.FindControl(TargetControlID) as WebControl;
+            if (target != null) target.ToolTip = System.Text.RegularExpressions.Regex.Replace(Text, "<br />", "\n");
+        }
+
+        protected override void Render(HtmlTextWriter writer) { }
+    }
+
     public class GridSettingsPersister
     {
         private readonly RadGrid grid;

@@ -1,22 +1,22 @@
-// Stands in for Telerik.Web.UI's tree view (nodes, click and drop events), list box items, colour
-// picker, window and chart types that the library and change-type pages, the comment pages and the
-// form editor use. The tree draws nested lists whose node links post back a click; its nodes are kept
-// in view state. A drop is posted back as "d:source|destination" (the pages also take it through their
-// own hidden fields).
+// Stands in for Telerik.Web.UI's tree view: nodes, their state-managed node lists (callers clear them as
+// one), click, expand and drop events. The tree draws nested lists; a node's link goes to its NavigateUrl
+// or posts back a click ("c:value"); a server-side node without children offers an expand link ("e:value");
+// a drop is posted back as "d:source|destination". Nodes are kept in view state.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Specialized;
-using System.Drawing;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
+    public enum TreeNodeExpandMode { ClientSide, ServerSide, ServerSideCallBack, WebService }
+
     public class RadTreeNode
     {
         public RadTreeNode() { Nodes = new RadTreeNodeCollection(this); }
+        public RadTreeNode(string text) : this() { Text = text; }
         public RadTreeNode(string text, string value) : this() { Text = text; Value = value; }
 
         public string Text { get; set; } = "";
@@ -24,6 +24,11 @@ namespace Telerik.Web.UI
         public string ToolTip { get; set; } = "";
         public string ImageUrl { get; set; } = "";
         public string NavigateUrl { get; set; } = "";
+        public string Target { get; set; } = "";
+        /// <summary>ServerSide: the node's children are added by the NodeExpand event when it is expanded.</summary>
+        public TreeNodeExpandMode ExpandMode { get; set; }
+        /// <summary>The data row the node was built from; not kept across post-backs.</summary>
+        public object DataItem { get; set; }
         public bool Expanded { get; set; }
         public bool AllowDrag { get; set; } = true;
         public bool AllowDrop { get; set; } = true;
@@ -50,6 +55,9 @@ namespace Telerik.Web.UI
         public int Index { get { return Owner == null ? -1 : Owner.IndexOf(this); } }
         public RadTreeNode Next { get { int i = Index; return (Owner != null && i >= 0 && i + 1 < Owner.Count) ? Owner[i + 1] : null; } }
         public RadTreeNode Prev { get { int i = Index; return (Owner != null && i > 0) ? Owner[i - 1] : null; } }
+
+        /// <summary>Takes the node out of the node list that holds it.</summary>
+        public void Remove() { if (Owner != null) Owner.Remove(this); }
 
         public bool IsAncestorOf(RadTreeNode node)
         {
@@ -84,6 +92,7 @@ namespace Telerik.Web.UI
         public RadTreeNode this[int index] { get { return (RadTreeNode)((IList)this)[index]; } }
         public int IndexOf(RadTreeNode node) { return ((IList)this).IndexOf(node); }
         public RadTreeNode[] ToArray() { RadTreeNode[] a = new RadTreeNode[Count]; CopyTo(a, 0); return a; }
+        public RadTreeNode FindNodeByText(string text) { foreach (RadTreeNode n in this) if (n.Text == text) return n; return null; }
 
         private void Attach(RadTreeNode node)
         {
@@ -125,6 +134,7 @@ namespace Telerik.Web.UI
 
     public class RadTreeNodeDragDropEventArgs : EventArgs
     {
+        public string HtmlElementID { get; set; } = "";
         public RadTreeNode SourceDragNode { get; set; }
         public RadTreeNode DestDragNode { get; set; }
         public List<RadTreeNode> DraggedNodes { get; } = new List<RadTreeNode>();
@@ -141,6 +151,8 @@ namespace Telerik.Web.UI
         public string OnClientNodeClicked { get; set; } = "";
         public string OnClientNodeDropping { get; set; } = "";
 
+        public IList<RadTreeNode> SelectedNodes { get { List<RadTreeNode> l = new List<RadTreeNode>(); if (selected != null) l.Add(selected); return l; } }
+
         public RadTreeNode SelectedNode
         {
             get { return selected; }
@@ -149,6 +161,7 @@ namespace Telerik.Web.UI
 
         public event RadTreeNodeEventHandler NodeClick;
         public event RadTreeNodeDragDropEventHandler NodeDrop;
+        public event RadTreeNodeEventHandler NodeExpand;
 
         private IEnumerable<RadTreeNode> All()
         {
@@ -178,13 +191,13 @@ namespace Telerik.Web.UI
         {
             List<object> kids = new List<object>();
             foreach (RadTreeNode c in n.Nodes) kids.Add(Save(c));
-            return new object[] { n.Text, n.Value, n.Expanded, n.ToolTip, n.ImageUrl, n.NavigateUrl, kids.ToArray() };
+            return new object[] { n.Text, n.Value, n.Expanded, n.ToolTip, n.ImageUrl, n.NavigateUrl, kids.ToArray(), n.Target, n.ExpandMode };
         }
 
         private RadTreeNode Load(object state, RadTreeNodeCollection into, string selValue, ref RadTreeNode sel)
         {
             object[] s = (object[])state;
-            RadTreeNode n = new RadTreeNode((string)s[0], (string)s[1]) { Expanded = (bool)s[2], ToolTip = (string)s[3], ImageUrl = (string)s[4], NavigateUrl = (string)s[5] };
+            RadTreeNode n = new RadTreeNode((string)s[0], (string)s[1]) { Expanded = (bool)s[2], ToolTip = (string)s[3], ImageUrl = (string)s[4], NavigateUrl = (string)s[5], Target = (string)s[7], ExpandMode = (TreeNodeExpandMode)s[8] };
             into.Add(n);
             if (sel == null && selValue != null && n.Value == selValue) sel = n;
             foreach (object k in (object[])s[6]) Load(k, n.Nodes, selValue, ref sel);
@@ -217,6 +230,13 @@ namespace Telerik.Web.UI
                 selected = n;
                 if (NodeClick != null) NodeClick(this, new RadTreeNodeEventArgs(n));
             }
+            else if (eventArgument.StartsWith("e:"))
+            {
+                RadTreeNode n = FindNodeByValue(eventArgument.Substring(2));
+                if (n == null) return;
+                n.Expanded = true;
+                if (NodeExpand != null) NodeExpand(this, new RadTreeNodeEventArgs(n));
+            }
             else if (eventArgument.StartsWith("d:"))
             {
                 string[] p = eventArgument.Substring(2).Split('|');
@@ -240,9 +260,12 @@ namespace Telerik.Web.UI
             foreach (RadTreeNode n in list)
             {
                 writer.Write("<li>");
+                if (n.Nodes.Count == 0 && n.ExpandMode == TreeNodeExpandMode.ServerSide && Page != null)
+                    writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "e:" + n.Value)) + "\">+</a> ");
+                if (n.ImageUrl != "") writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(n.ImageUrl)) + "\" alt=\"\" /> ");
                 string href = n.NavigateUrl != "" ? n.NavigateUrl
                     : (Page != null ? "javascript:" + Page.ClientScript.GetPostBackEventReference(this, "c:" + n.Value) : "#");
-                writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(href) + "\"" + (n.Selected ? " class=\"rtSelected\" style=\"font-weight:bold\"" : "") + ">");
+                writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(href) + "\"" + (n.Target != "" ? " target=\"" + HttpUtility.HtmlAttributeEncode(n.Target) + "\"" : "") + (n.Selected ? " class=\"rtSelected\" style=\"font-weight:bold\"" : "") + ">");
                 writer.Write(HttpUtility.HtmlEncode(n.Text));
                 writer.Write("</a>");
                 if (n.Expanded || n.Level == 0 || n.IsAncestorOf(selected)) RenderNodes(writer, n.Nodes);
@@ -251,151 +274,4 @@ namespace Telerik.Web.UI
             writer.Write("</ul>");
         }
     }
-
-    public class RadListBoxItem
-    {
-        public RadListBoxItem() { }
-        public RadListBoxItem(string text) { Text = text; Value = text; }
-        public RadListBoxItem(string text, string value) { Text = text; Value = value; }
-        public string Text { get; set; } = "";
-        public string Value { get; set; } = "";
-        public bool Selected { get; set; }
-    }
-
-    /// <summary>The list box posts its items back as a hidden field of lines "value\ttext" (a picker adds lines to it).</summary>
-    public partial class RadListBox : IPostBackDataHandler
-    {
-        public List<RadListBoxItem> Items { get; } = new List<RadListBoxItem>();
-        public object DataSource { get; set; }
-        public string DataTextField { get; set; } = "";
-        public string DataValueField { get; set; } = "";
-
-        protected override object SaveViewState()
-        {
-            List<string> s = new List<string>();
-            foreach (RadListBoxItem i in Items) s.Add(i.Value + "\t" + i.Text);
-            return new object[] { base.SaveViewState(), s.ToArray() };
-        }
-
-        protected override void LoadViewState(object savedState)
-        {
-            object[] s = (object[])savedState;
-            base.LoadViewState(s[0]);
-            Items.Clear();
-            foreach (string line in (string[])s[1]) Items.Add(Parse(line));
-        }
-
-        private static RadListBoxItem Parse(string line)
-        {
-            int t = line.IndexOf('\t');
-            return t < 0 ? new RadListBoxItem(line) : new RadListBoxItem(line.Substring(t + 1), line.Substring(0, t));
-        }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            if (Page != null) Page.RegisterRequiresPostBack(this);
-        }
-
-        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
-        {
-            string posted = postCollection[UniqueID + "$items"];
-            if (posted == null) return false;
-            Items.Clear();
-            foreach (string line in posted.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries)) Items.Add(Parse(line.TrimEnd('\r')));
-            return true;
-        }
-
-        public void RaisePostDataChangedEvent() { }
-
-        protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
-
-        protected override void RenderContents(HtmlTextWriter writer)
-        {
-            List<string> lines = new List<string>();
-            writer.Write("<ul>");
-            foreach (RadListBoxItem i in Items)
-            {
-                lines.Add(i.Value + "\t" + i.Text);
-                writer.Write("<li>" + HttpUtility.HtmlEncode(i.Text) + "</li>");
-            }
-            writer.Write("</ul>");
-            writer.Write("<input type=\"hidden\" id=\"" + ClientID + "_items\" name=\"" + UniqueID + "$items\" value=\"" + HttpUtility.HtmlAttributeEncode(string.Join("\n", lines)) + "\" />");
-        }
-    }
-
-    /// <summary>A text box holding the colour as #rrggbb.</summary>
-    public class RadColorPicker : WebControl, IPostBackDataHandler
-    {
-        public RadColorPicker() : base(HtmlTextWriterTag.Input) { }
-
-        public Color SelectedColor
-        {
-            get { object o = ViewState["SelectedColor"]; return o == null ? Color.Empty : (Color)o; }
-            set { ViewState["SelectedColor"] = value; }
-        }
-        public string OnClientColorChange { get; set; } = "";
-        public bool ShowIcon { get; set; }
-        public string Preset { get; set; } = "";
-
-        protected override void AddAttributesToRender(HtmlTextWriter writer)
-        {
-            writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
-            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
-            Color c = SelectedColor;
-            writer.AddAttribute(HtmlTextWriterAttribute.Value, c.IsEmpty ? "" : ColorTranslator.ToHtml(Color.FromArgb(c.R, c.G, c.B)));
-            base.AddAttributesToRender(writer);
-        }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            if (Page != null) Page.RegisterRequiresPostBack(this);
-        }
-
-        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
-        {
-            string v = postCollection[postDataKey];
-            if (string.IsNullOrEmpty(v)) return false;
-            try { SelectedColor = ColorTranslator.FromHtml(v); } catch (Exception) { return false; }
-            return true;
-        }
-
-        public void RaisePostDataChangedEvent() { }
-    }
-
-    /// <summary>A pop-up window: an iframe on the page, shown when VisibleOnPageLoad.</summary>
-    public class RadWindow : WebControl
-    {
-        public RadWindow() : base(HtmlTextWriterTag.Div) { }
-        public string NavigateUrl { get; set; } = "";
-        public bool VisibleOnPageLoad { get; set; }
-        public bool Modal { get; set; }
-        public string Title { get; set; } = "";
-        public string OnClientClose { get; set; } = "";
-
-        protected override void RenderContents(HtmlTextWriter writer)
-        {
-            if (VisibleOnPageLoad && NavigateUrl != "")
-                writer.Write("<iframe src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(NavigateUrl)) + "\" style=\"width:100%;height:100%\"></iframe>");
-        }
-    }
-
-    public class ChartSeries
-    {
-        public string Name { get; set; } = "";
-    }
-
-    /// <summary>The chart type the report page's chart handlers cast their sender to.</summary>
-    public class RadChart : WebControl
-    {
-        public List<ChartSeries> Series { get; } = new List<ChartSeries>();
-        public object DataSource { get; set; }
-    }
 }
-
-// Namespaces the callers import; nothing in them is called.
-namespace Telerik.Web.UI.Upload { internal class Placeholder { } }
-namespace Telerik.Web.UI.Calendar { internal class Placeholder { } }
-namespace Telerik.Web.UI.Editor.Commanding { internal class Placeholder { } }
-namespace Telerik.Examples.Common.Data { internal class Placeholder { } }
