@@ -212,7 +212,7 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void AnalystTakesProblemUnderHisGroup()
+        public void AnalystTakesProblemUnderTheirGroup()
         {
             string problem = NewProblem(Unique("Take "));
             SiteClient c = SiteClient.Analyst();
