@@ -11,7 +11,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:ImageButton ID="btnAddClient" runat="server" OnClick="btnAddClient_Click" />
         <asp:ImageButton ID="btnDeleteClient" runat="server" />
-        <asp:ImageButton ID="imgExpand" runat="server" />
+        <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
         <telerik:RadTreeView ID="treeReqTypes" runat="server" OnNodeDrop="treeReqTypes_NodeDrop" OnNodeClick="treeReqTypes_NodeClick" />
         <asp:Label ID="Label1" runat="server" />
         <asp:TextBox ID="textTypeName" runat="server" />
@@ -38,8 +38,8 @@
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <asp:RadioButton ID="radioSub" runat="server" />
-        <asp:RadioButton ID="radioMerge" runat="server" />
+        <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" />
+        <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" />
         <asp:ImageButton ID="imgDragDrop" runat="server" OnClick="imgDragDrop_Click" />
         <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
         <asp:TextBox ID="sys_userH" runat="server" />

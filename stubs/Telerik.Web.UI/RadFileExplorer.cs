@@ -144,10 +144,35 @@ namespace Telerik.Web.UI
             }
             if (Grid.Columns.FindByUniqueNameSafe("Name") == null)
                 Grid.Columns.Insert(0, new GridTemplateColumn { UniqueName = "Name", DataField = "Name", HeaderText = "Name" });
+            foreach (GridColumn c in Grid.Columns)
+            {
+                GridTemplateColumn tc = c as GridTemplateColumn;
+                if (tc != null && tc.ItemTemplate == null && tc.DataField != "") tc.ItemTemplate = new MarkupCell(tc.DataField);
+            }
             Grid.DataSource = dt;
             Grid.DataBind();
         }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
+
+        /// <summary>A cell that writes its value as markup: the name link, and the columns a provider fills
+        /// from a file's attributes (such as a thumbnail's img).</summary>
+        private class MarkupCell : ITemplate
+        {
+            private readonly string field;
+            public MarkupCell(string field) { this.field = field; }
+
+            public void InstantiateIn(Control container)
+            {
+                Literal text = new Literal();
+                text.DataBinding += delegate
+                {
+                    GridItem item = text.NamingContainer as GridItem;
+                    DataRowView row = item == null ? null : item.DataItem as DataRowView;
+                    text.Text = row == null ? "" : Convert.ToString(row[field]);
+                };
+                container.Controls.Add(text);
+            }
+        }
     }
 }

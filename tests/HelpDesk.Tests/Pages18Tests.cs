@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -22,6 +23,20 @@ namespace HelpDesk.Tests
         private static int Count(string sql, params object[] values) { return Convert.ToInt32(Db(sql, values)); }
 
         private static string Unique(string prefix) { return prefix + DateTime.Now.Ticks.ToString().Substring(10); }
+
+        /// <summary>Posts the last page's form as multipart with a file in the given file field, clicking an image button.</summary>
+        private static void Upload(SiteClient c, string fileField, string fileName, string content, string button)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (var kv in c.Fields()) form.Add(new StringContent(kv.Value), kv.Key);
+            form.Add(new StringContent("5"), button + ".x");
+            form.Add(new StringContent("5"), button + ".y");
+            form.Add(new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(content)), fileField, fileName);
+            Match action = Regex.Match(c.Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+            HttpResponseMessage r = c.Http.PostAsync(new Uri(c.Final, System.Web.HttpUtility.HtmlDecode(action.Groups[1].Value)), form).Result;
+            c.Final = r.RequestMessage.RequestUri;
+            c.Html = r.Content.ReadAsStringAsync().Result;
+        }
 
         private static Dictionary<string, string> V(params string[] kv)
         {
@@ -100,6 +115,306 @@ namespace HelpDesk.Tests
             Assert.Matches("<td[^>]*><span[^>]*>admin</span></td>", c.Html);
             var r = c.Http.GetAsync(img.Groups[1].Value).Result;
             Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
+        }
+            [Fact]
+        public void SelectionPopupsHandTheChoiceBack()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelReqClass.aspx?element=usr_class");
+            string cls = Db("SELECT sys_requestclass_id FROM requestclass ORDER BY sys_requestclass_id").ToString();
+            Assert.Contains("javascript:window.opener.effect_priority(&#39;" + cls + "&#39;,&#39;usr_class&#39;);self.close();", c.Html);
+            c.Get("SelApprovalStatus.aspx?element=usr_status");
+            Assert.Contains("javascript:window.opener.effect_chgapprovalstatus(&#39;Approved&#39;,&#39;usr_status&#39;);self.close();", c.Html);
+        }
+
+        [Fact]
+        public void RequestTypeAddedUnderTheSelectedNode()
+        {
+            string name = Unique("Type");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqType.aspx");
+            AddRequestType(c, "", name);
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id=@p0 AND sys_requesttypeparent_id IS NULL", name));
+            c.Get("LibReqType.aspx");
+            Assert.Contains("c:" + name, c.Html);
+
+            AddRequestType(c, "", name);
+            Assert.Contains("You already have this", c.Html);
+        }
+
+        [Fact]
+        public void DatabaseAndLicencePagesShowSettingsAndRefuseBadInput()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysDBConn.aspx");
+            Assert.Equal("helpdesk", c.Fields()["textDBName"]);
+            c.Post(V("textBackupPath", ""), "imgBackupDB");
+            Assert.Contains("Backup Path cannot be empty.", c.Html);
+
+            object key = Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='applicencekey'");
+            c.Get("SysLics.aspx");
+            c.Post(V("textCustomerID", "C1", "textLicenceKey", "AAAA-BBBB-CCCC"), "imgSave");
+            Assert.Contains("The Key is not valid.", c.Html);
+            Assert.Equal(key, Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='applicencekey'"));
+        }
+
+        [Fact]
+        public void ProblemCostSavedFromItsTransactionPageAndDeleted()
+        {
+            string summary = Unique("Toner ");
+            int problem = 800000 + new Random().Next(99999);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCost.aspx?sys_problem_id=" + problem);
+            c.Get(SiteClient.Link(c.Html, "CostTransn.aspx"));
+            c.Post(V("textSummary", summary), "imgSave");
+            string id = Db("SELECT sys_cost_id FROM costsummary WHERE sys_problem_id=@p0 AND sys_cost_description=@p1", problem, summary).ToString();
+            c.Get("ProblemCost.aspx?sys_problem_id=" + problem);
+            Assert.Contains("CostTransn.aspx?back=Problem&sys_cost_id=" + id + "&sys_problem_id=" + problem, c.Html);
+
+            c.Post(V("textIDH", id), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM costsummary WHERE sys_cost_id=@p0", id));
+        }
+            private static string NewProblem(string summary)
+        {
+            Db("INSERT INTO problem (sys_problem_summary, sys_problemdate) VALUES (@p0, GETDATE())", summary);
+            return Db("SELECT sys_problem_id FROM problem WHERE sys_problem_summary=@p0", summary).ToString();
+        }
+
+        [Fact]
+        public void ProblemCommentSavedAndMarkedRead()
+        {
+            string problem = NewProblem(Unique("Net down "));
+            string subject = Unique("Cause ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCommtInfo.aspx?from=problem&field=tab1&sys_problem_id=" + problem);
+            Assert.Equal(problem, c.Fields()["sys_problem_idH"]);
+            c.Post(V("textSubject", subject, "htmlComment", "<p>The switch failed</p>"), "imgSave");
+            Assert.Contains("ProblemInfo.aspx?field=tab1&sys_problem_id=" + problem, c.Final.ToString());
+            string id = Db("SELECT sys_comment_id FROM comments WHERE sys_problem_id=@p0 AND sys_commentsubject=@p1 AND sys_comment_user='admin'", problem, subject).ToString();
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM commentsviewed WHERE sys_comment_id=@p0 AND sys_username='admin'", id));
+        }
+
+        [Fact]
+        public void EndUserRequestCommentSaved()
+        {
+            int req = 700000 + new Random().Next(99999);
+            string subject = Unique("Still ");
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqCommtInfo.aspx?from=req&field=tab1&sys_request_id=" + req);
+            Assert.Equal("enduser", c.Fields()["textEUserAuthor"]);
+            c.Post(V("textSubject", subject, "htmlComment", "It jams again"), "imgSave");
+            string id = Db("SELECT sys_comment_id FROM comments WHERE sys_request_id=@p0 AND sys_commentsubject=@p1 AND sys_comment_euser='enduser' AND sys_visible_euser=1", req, subject).ToString();
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM commentsviewedenduser WHERE sys_comment_id=@p0 AND sys_eusername='enduser'", id));
+
+            c.Get("EReqCommtInfo.aspx?sys_comment_id=" + id + "&sys_request_id=" + req);
+            Assert.Equal(subject, c.Fields()["textSubject"]);
+            Assert.Contains("It jams again", c.Html);
+        }
+
+        [Fact]
+        public void AnalystTakesProblemUnderTheirGroup()
+        {
+            string problem = NewProblem(Unique("Take "));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemTake.aspx?option=assign&sys_problem_id=" + problem);
+            c.Post(null, "imgTake");
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM problem WHERE sys_problem_id=@p0", problem));
+            Assert.Equal("Support", Db("SELECT sys_assignedtoanalgroup FROM problem WHERE sys_problem_id=@p0", problem));
+        }
+            [Fact]
+        public void SolutionAttachmentUploadedRefusedAndDeleted()
+        {
+            int solution = 600000 + new Random().Next(99999);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserSolutnAttach.aspx?sys_solution_id=" + solution);
+            Upload(c, "fuMain", "notes.txt", "restart the spooler", "btnUpload");
+            Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_solution_id=" + solution, c.Html);
+            Upload(c, "fuMain", "tool.exe", "MZ", "btnUpload");
+            Assert.Contains("You are not permitted to upload illegal file types.", c.Html);
+
+            c.Post(V("textNameH", "notes.txt"), "btnDel");
+            Assert.DoesNotContain("GetAttachment.aspx?fn=notes.txt", c.Html);
+        }
+
+        [Fact]
+        public void EndUserImportFileUploadedAndOtherTypesRefused()
+        {
+            string file = Unique("users") + ".csv";
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportEUserMenu.aspx");
+            Upload(c, "fuMain", file, "sys_eusername,sys_email\r\nann,ann@localhost\r\n", "btnUpload");
+            Assert.Contains("UtlImportEUserMapping.aspx?filename=" + file, c.Html);
+            Upload(c, "fuMain", "users.doc", "x", "btnUpload");
+            Assert.Contains("You can only upload CSV or TXT files.", c.Html);
+
+            Match del = Regex.Match(c.Html, "<a href=\"UtlImportEUserMapping.aspx\\?filename=" + Regex.Escape(file) + "\">.*?name=\"([^\"]*btnDel)\"", RegexOptions.Singleline);
+            c.Post(null, del.Groups[1].Value);
+            c.Get("UtlImportEUserMenu.aspx");
+            Assert.DoesNotContain(file, c.Html);
+        }
+            [Fact]
+        public void AnalystGroupAddedAndDuplicateRefused()
+        {
+            string name = Unique("Grp");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(V("textOP", "Add", "textName", name, "textEsc1", "esc@localhost"), "btnUpdate");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
+            Assert.Contains(name, c.Html);
+            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            Assert.Contains("'" + name + "' already exists.", c.Html);
+            c.Post(V("textNameH", name), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
+        }
+
+        [Fact]
+        public void ChangeRequestTypeAddedUnderTheRoot()
+        {
+            string name = Unique("Chg");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgReqType.aspx");
+            c.PostBack("treeChgReqTypes", "c:");
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", name), "imgSave");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name));
+        }
+
+        [Fact]
+        public void PendingIncomingMailListedAndDeleted()
+        {
+            string subject = Unique("Printer broken ");
+            Db("INSERT INTO mailin (sys_mail_fromemail, sys_mail_subject, sys_mail_date, sys_siteid) VALUES ('ann@localhost', @p0, GETDATE(), '')", subject);
+            string id = Db("SELECT sys_mail_id FROM mailin WHERE sys_mail_subject=@p0", subject).ToString();
+            object access = Db("SELECT sys_emailaccesssite FROM [user] WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_emailaccesssite='1' WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UserEmailPending.aspx");
+                Assert.Contains(subject, c.Html);
+                Assert.Contains("InMailInfo.aspx?sys_mail_id=" + id, c.Html);
+                c.Post(V("textNameH", id), "btnDel");
+                Assert.Equal(0, Count("SELECT COUNT(*) FROM mailin WHERE sys_mail_id=@p0", id));
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_emailaccesssite=@p0 WHERE sys_username='admin'", access);
+            }
+        }
+
+        [Fact]
+        public void FormDesignerLabelAndButtonSaved()
+        {
+            string caption = Unique("Rate us ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditLabel.aspx?form=survey&reqclass=&brand=&element=");
+            c.Post(V("textCaption", caption), "imgSave");
+            Assert.Contains("FormDesigner.aspx?form=survey", c.Final.ToString());
+            Assert.Contains(">" + caption + "</label", (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='survey'"));
+
+            c.Get("FormEditBtn.aspx?form=survey&reqclass=&brand=&element=sys_button1");
+            c.Post(V("textCaption", "Send " + caption), "imgSave");
+            Assert.Contains(">Send " + caption + "</sys_button1>", (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='survey'"));
+
+            c.Get("FormDesignerSrchSave.aspx?searchform=srchreq&toelementtype=label&toelement=label2");
+            Assert.EndsWith("FormEditLabel.aspx?searchform=srchreq&element=label2", c.Final.PathAndQuery);
+        }
+            private static void AddRequestType(SiteClient c, string parent, string name)
+        {
+            c.PostBack("treeReqTypes", "c:" + parent);
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", name), "imgSave");
+        }
+
+        [Fact]
+        public void RequestTypeRenamedAndMovedWithItsChildren()
+        {
+            string a = Unique("TA"), b = Unique("TB");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqType.aspx");
+            AddRequestType(c, "", a);
+            AddRequestType(c, "", b);
+            AddRequestType(c, b, "Kid");
+            c.PostBack("treeReqTypes", "c:" + b);
+            c.Post(V("textTypeName", b + "x"), "imgSave");
+            Assert.Equal(b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", b + "x/Kid"));
+
+            c.Post(V("textSrcNodeH", b + "x", "textDesNodeH", a, "dragop", "radioSub"), "imgDragDrop");
+            Assert.Equal(a + "/" + b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
+            Assert.Equal(2, Convert.ToInt32(Db("SELECT sys_requesttype_depth FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid")));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id LIKE @p0", b + "%"));
+        }
+            [Fact]
+        public void CabGroupMemberChosenFromTheAnalystList()
+        {
+            string name = Unique("CabM");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCabGrp.aspx");
+            c.Post(V("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
+            Match members = Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline);
+            c.Post(null, members.Groups[1].Value);
+            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + name + ")\"");
+            Assert.True(admin.Success, "no member box for admin in: " + c.Html);
+            c.Post(V(admin.Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM usercab WHERE sys_cab=@p0 AND sys_username='admin'", name));
+        }
+            [Fact]
+        public void ReportRestoredFromTheLibrary()
+        {
+            int id = 900000 + new Random().Next(99999);
+            string name = Unique("Open by analyst ");
+            Db("INSERT INTO reportlib (sys_report_id, sys_report_name, sys_report_group, sys_report_content, sys_report_resaccess) VALUES (@p0, @p1, 'request', '<report/>', 'false')", id, name);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngRestore.aspx");
+            Match box = Regex.Match(c.Html, "name=\"(dgReport[^\"]*chk" + id + ")\"");
+            Assert.True(box.Success, "no box for the library report in: " + c.Html);
+            c.Post(V(box.Groups[1].Value, "on"));
+            c.Post(null, "imgSave");
+            Assert.Contains("Updated.", c.Html);
+            Assert.Equal(name, Db("SELECT sys_report_name FROM report WHERE sys_report_id=@p0", id));
+        }
+            [Fact]
+        public void RequestLinkedToProblem()
+        {
+            string problem = NewProblem(Unique("Linked "));
+            string summary = Unique("Link me ");
+            Db("INSERT INTO request (sys_requestdate, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 1, @p0)", summary);
+            string req = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemLink.aspx?sys_problem_id=" + problem);
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + req, c.Html);
+            Match box = Regex.Match(c.Html, "type=\"checkbox\" name=\"(WebTab1\\$tmpl0\\$dgReq[^\"]*\\$" + problem + req + ")\"");
+            Assert.True(box.Success, "no link box for the request in: " + c.Html);
+            c.Post(V(box.Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_problem_id=@p0 AND sys_request_id=@p1", problem, req));
+        }
+            [Fact]
+        public void OtherStatisticsPagesDrawTheirCharts()
+        {
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'enduser', 1, @p0)", Unique("Stat "));
+            SiteClient c = SiteClient.Analyst();
+            foreach (string page in new[] { "StatByEUser.aspx", "StatReqAgeing.aspx", "StatWeltazaByStaffStudent.aspx", "StatWeltazaOpenRequestByService.aspx" })
+            {
+                c.Get(page);
+                c.Post(null, "imgRun");
+                Match img = Regex.Match(c.Html, "src=\"(ChartImages/[^\"]+)\"");
+                Assert.True(img.Success, page + " drew no chart: " + c.Html);
+                Assert.Equal("image/png", c.Http.GetAsync(img.Groups[1].Value).Result.Content.Headers.ContentType.MediaType);
+            }
+            c.Get("StatByEUser.aspx");
+            c.Post(null, "imgRun");
+            Assert.Contains(">enduser</span>", c.Html);
+        }
+            [Fact]
+        public void AgeingDetailListsOldRequestsWithTheirLinks()
+        {
+            string summary = Unique("Old one ");
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedto, sys_requeststatus, sys_problemsummary) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', 'admin', 1, @p0)", summary);
+            string id = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatReqAgeingOlder50.aspx?reqclass=");
+            c.Post(null, "imgRun");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
         }
     }
 }
