@@ -587,7 +587,8 @@ CREATE TABLE [request] (
     [sys_link1] nvarchar(255),
     [sys_link2] nvarchar(255),
     [sys_link3] nvarchar(255),
-    [sys_notes] nvarchar(max)
+    [sys_notes] nvarchar(max),
+    [sys_company_id] nvarchar(255)
 )
 GO
 CREATE TABLE [requestclass] (
@@ -616,7 +617,8 @@ CREATE TABLE [requesttype] (
     [sys_requesttypeparent_id] nvarchar(255),
     [sys_requesttype_assigntype] nvarchar(255),
     [sys_requesttype_depth] int,
-    [sys_donotemail] int
+    [sys_donotemail] int,
+    [sys_requestclass_id] nvarchar(255)
 )
 GO
 CREATE TABLE [requesttypedeny] (
