@@ -236,5 +236,82 @@ namespace HelpDesk.Tests
             c.Get("StatReqActivity.aspx");
             Assert.Contains("Still Open This Month", c.Html);
         }
+
+        [Fact]
+        public void ChangeCallbackIsSavedAndShownForEditing()
+        {
+            string change = "9" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeCallbackInfo.aspx?sys_callback_id=&sys_change_id=" + change + "&sys_username=");
+            c.Post(Values("textNote", "", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
+            Assert.Contains("You must specify a callback note.", c.Html);
+            c.Post(Values("textNote", "call the owner 19", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
+            string id = Sql("SELECT MAX(sys_callback_id) FROM callback WHERE sys_change_id=@p0", int.Parse(change)).ToString();
+            c.Get("ChangeCallbackInfo.aspx?sys_callback_id=" + id + "&sys_change_id=" + change + "&sys_username=");
+            Assert.Contains("call the owner 19", c.Html);
+        }
+
+        [Fact]
+        public void CompanyIsSavedOnceAndNeedsAnId()
+        {
+            string name = "Co" + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCompanyInfo.aspx?sys_company_id=");
+            c.Post(Values("textsys_field1", ""), Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value);
+            Assert.Contains("cannot be empty", c.Html);
+            c.Get("UGCompanyInfo.aspx?sys_company_id=");
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value;
+            c.Post(Values("textsys_field1", name, "textsys_field2", "555-19"), save);
+            Assert.Equal("555-19", Sql("SELECT sys_company_phone FROM company WHERE sys_company_id=@p0", name));
+            c.Get("UGCompanyInfo.aspx?sys_company_id=");
+            c.Post(Values("textsys_field1", name), save);
+            Assert.Contains("You already have this", c.Html);
+            c.Get("UGCompanyInfo.aspx?sys_company_id=" + name);
+            Assert.Contains("value=\"555-19\"", c.Html);
+        }
+
+        [Fact]
+        public void DepartmentsAreListedAndDeleted()
+        {
+            string dept = "Dept" + DateTime.Now.Ticks;
+            Sql("INSERT INTO eclient (sys_eclient_id) VALUES (@p0)", dept);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGDept.aspx");
+            Assert.Contains("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
+            c.Post(Values("textNameH", dept), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM eclient WHERE sys_eclient_id=@p0", dept));
+            Assert.DoesNotContain("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
+        }
+
+        [Fact]
+        public void ChangeAndRequestLinksAreStored()
+        {
+            Sql("INSERT INTO request (sys_requesttype_id, sys_problemsummary, sys_requeststatus) VALUES ('General', 'link me 19', 1)");
+            string req = Sql("SELECT MAX(sys_request_id) FROM request").ToString();
+            string change = "8" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeLink.aspx?sys_change_id=" + change);
+            string box = Regex.Match(c.Html, "name=\"(dgReq\\$[^\"]*\\$" + change + req + ")\"").Groups[1].Value;
+            c.PostBack(box, "", Values(box, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_change_id=@p0 AND sys_request_id=@p1", int.Parse(change), int.Parse(req)));
+            string problem = NewProblem("link problem 19");
+            Sql("UPDATE problem SET sys_problem_status=1 WHERE sys_problem_id=@p0", int.Parse(problem));
+            c.Get("ReqLink.aspx?sys_request_id=" + req);
+            box = Regex.Match(c.Html, "name=\"(dgProblem\\$[^\"]*\\$" + req + "_P" + problem + ")\"").Groups[1].Value;
+            c.PostBack(box, "", Values(box, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_problem_id=@p0 AND sys_request_id=@p1", int.Parse(problem), int.Parse(req)));
+        }
+
+        [Fact]
+        public void EndUserRequestIsSavedAndShownOnReload()
+        {
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqInfo.aspx?reqclass=Default");
+            c.Post(Values("textsys_field16", "laptop broken 19", "ddsys_requesttype_id1", Option(c.Html, "General"), "sys_requesttype_idH", "General"), "imgbtnsys_button1");
+            string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))='laptop broken 19'").ToString();
+            Assert.Equal("General", Sql("SELECT sys_requesttype_id FROM request WHERE sys_request_id=@p0", int.Parse(id)));
+            c.Get("EReqInfo.aspx?sys_request_id=" + id);
+            Assert.Contains("laptop broken 19", c.Html);
+        }
     }
 }
