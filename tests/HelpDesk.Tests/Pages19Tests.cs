@@ -313,5 +313,35 @@ namespace HelpDesk.Tests
             c.Get("EReqInfo.aspx?sys_request_id=" + id);
             Assert.Contains("laptop broken 19", c.Html);
         }
+
+        [Fact]
+        public void AnalystListLayoutIsCopiedToTheDefault()
+        {
+            Sql("UPDATE resultsetprofile SET sys_resultsetprofile_xml='<request/>' WHERE sys_resultsetprofile_id='defaultrequest'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerResultSetCopyToDef.aspx");
+            var v = Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
+            foreach (string dd in new[] { "ddTask", "ddSurvey", "ddSelEUser", "ddProblem", "ddChange" }) v[dd] = "0";
+            c.Post(v, "imgSave");
+            Assert.Contains("Updated.", c.Html);
+            Assert.Equal(Sql("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"),
+                Sql("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultrequest'"));
+        }
+
+        [Fact]
+        public void ReportLayoutImageAndPdfSettingsAreSaved()
+        {
+            Sql("INSERT INTO report (sys_report_name, sys_report_content, sys_report_resaccess) VALUES ('report19', '<report><header></header></report>', 'false')");
+            string id = Sql("SELECT MAX(sys_report_id) FROM report").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutIMG.aspx?view=screen&sys_report_id=" + id + "&global=&element=");
+            c.Post(Values("textImgSrc", "logo19.png", "textLeft", "10", "textTop", "5", "textWidth", "50", "textHeight", "20"), "imgSave");
+            Assert.Contains("<image1 left=\"10\" top=\"5\" width=\"50\" height=\"20\">logo19.png</image1>", (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id)));
+            c.Get("ReportLayoutPdfSetting.aspx?view=pdf&sys_report_id=" + id + "&global=&element=");
+            c.Post(Values("ddlPageOrientation", "Landscape", "textBoxHeaderText", "Head19"), "imgSave");
+            string xml = (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id));
+            Assert.Contains("PageOrientation=\"Landscape\"", xml);
+            Assert.Contains("HeaderText=\"Head19\"", xml);
+        }
     }
 }
