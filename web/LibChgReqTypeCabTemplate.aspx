@@ -7,29 +7,64 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogSelCab" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <h3><asp:Label ID="lbTTL" runat="server" /></h3>
+        <asp:ImageButton ID="btnAddUserPre" runat="server" AlternateText="Add Approver" OnClick="btnAddUserPre_Click" />
+        <asp:ImageButton ID="btnAddCabPre" runat="server" AlternateText="Add CAB Group" OnClick="btnAddCabPre_Click" />
+        <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_changeapproval_id">
+            <Columns>
+                <iggrid:BoundDataField Key="sys_changeapproval_id" DataFieldName="sys_changeapproval_id"><Header Text="ID" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_username" DataFieldName="sys_username"><Header Text="Approver" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_cab" DataFieldName="sys_cab"><Header Text="CAB" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="State">
+                    <Header Text="State" />
+                    <ItemTemplate><asp:LinkButton ID="btnState" runat="server" CommandArgument='<%# Eval("sys_changeapproval_id") %>' Text='<%# GetStateName(Eval("sys_approval_state")) %>' OnClick="btnStateClick" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Dependency">
+                    <Header Text="Depends On" />
+                    <ItemTemplate><asp:LinkButton ID="btnDependency" runat="server" CommandArgument='<%# Eval("sys_changeapproval_id") %>' Text='<%# GetDependency(Eval("sys_changeapproval_id")) %>' OnClick="btnDependencyClick" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="DeletePre">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textIDH.ClientID %>').value='<%# Eval("sys_changeapproval_id") %>';">Delete</a></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <asp:TextBox ID="textIDH" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <iggrid:WebDataGrid ID="dg" runat="server"></iggrid:WebDataGrid>
-        <iggrid:WebDataGrid ID="dgUserList" runat="server"></iggrid:WebDataGrid>
-        <iglist:WebDropDown ID="ddState" runat="server"></iglist:WebDropDown>
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <iggrid:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:TemplateDataField Key="User">
+                    <Header Text="Analyst" />
+                    <ItemTemplate><asp:LinkButton ID="btnAddUser" runat="server" CommandArgument='<%# Eval("sys_username") %>' Text='<%# Eval("sys_username") %>' OnClick="btnAddUser_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
+        <ig:WebDialogWindow ID="dialogSelCab" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <iggrid:WebDataGrid ID="dgCabList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:TemplateDataField Key="Cab">
+                    <Header Text="CAB Group" />
+                    <ItemTemplate><asp:LinkButton ID="btnAddCab" runat="server" CommandArgument='<%# Eval("sys_cab") %>' Text='<%# Eval("sys_cab") %>' OnClick="btnAddCab_Clicked" /></ItemTemplate>
+                </iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
+        <ig:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <iggrid:WebDataGrid ID="dgApprvalDepd" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <iggrid:BoundDataField Key="sys_changeapproval_id" DataFieldName="sys_changeapproval_id"><Header Text="ID" /></iggrid:BoundDataField>
+                <iggrid:BoundDataField Key="sys_username" DataFieldName="sys_username"><Header Text="Approver" /></iggrid:BoundDataField>
+            </Columns>
+        </iggrid:WebDataGrid>
         <ig:WebDialogWindow ID="dialogState" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <p>State: <iglist:WebDropDown ID="ddState" runat="server"></iglist:WebDropDown>
+        <asp:ImageButton ID="btnUpdState" runat="server" AlternateText="Save State" OnClick="btnUpdState_Click" />
+        <asp:Label ID="lbStateMsg" runat="server" /></p>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <asp:Label ID="lbMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iggrid:WebDataGrid ID="dgCabList" runat="server"></iggrid:WebDataGrid>
-        <iggrid:WebDataGrid ID="dgApprvalDepd" runat="server"></iggrid:WebDataGrid>
-        <asp:Label ID="lbStateMsg" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="btnUpdState" runat="server" AlternateText="btnUpdState" OnClick="btnUpdState_Click" />
-        <asp:ImageButton ID="btnAddUserPre" runat="server" AlternateText="btnAddUserPre" OnClick="btnAddUserPre_Click" />
-        <asp:ImageButton ID="btnAddCabPre" runat="server" AlternateText="btnAddCabPre" OnClick="btnAddCabPre_Click" />
-        <asp:Button ID="btnAddUser" runat="server" Text="btnAddUser" OnClick="btnAddUser_Clicked" />
-        <asp:Button ID="btnAddCab" runat="server" Text="btnAddCab" OnClick="btnAddCab_Clicked" />
     </form>
 </body>
 </html>
