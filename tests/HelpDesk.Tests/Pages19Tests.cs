@@ -343,5 +343,43 @@ namespace HelpDesk.Tests
             Assert.Contains("PageOrientation=\"Landscape\"", xml);
             Assert.Contains("HeaderText=\"Head19\"", xml);
         }
+
+        /// <summary>The postback target of the first link button of the given id.</summary>
+        private static string LinkTarget(string html, string id)
+        {
+            Match m = Regex.Match(html, "__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;");
+            Assert.True(m.Success, "no link button " + id);
+            return m.Groups[1].Value;
+        }
+
+        [Fact]
+        public void ChangeApproverIsAddedAndApproves()
+        {
+            Sql("UPDATE [user] SET sys_manageapproverlist=1 WHERE sys_username='admin'");
+            string change = "7" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeApproval.aspx?sys_change_id=" + change);
+            c.Post(null, "btnAddUserPre");
+            c.PostBack(LinkTarget(c.Html, "btnAddUser"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapproval WHERE sys_change_id=@p0 AND sys_username='admin'", int.Parse(change)));
+            c.PostBack(LinkTarget(c.Html, "btnState"));
+            c.Post(Values("ddState", Option(c.Html, "Approved")), "btnUpdState");
+            Assert.Equal(2, Count("SELECT sys_approval_state FROM changeapproval WHERE sys_change_id=@p0", int.Parse(change)));
+        }
+
+        [Fact]
+        public void CabTemplateApproverIsAddedOnce()
+        {
+            string type = "Type" + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgReqTypeCabTemplate.aspx?sys_change_requesttype_id=" + type);
+            c.Post(null, "btnAddUserPre");
+            string add = LinkTarget(c.Html, "btnAddUser");
+            c.PostBack(add);
+            c.Post(null, "btnAddUserPre");
+            c.PostBack(add);
+            Assert.Contains("is already in the approver list.", c.Html);
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapprovaltemplate WHERE sys_change_requesttype_id=@p0", type));
+        }
     }
 }
