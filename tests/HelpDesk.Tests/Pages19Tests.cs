@@ -381,5 +381,22 @@ namespace HelpDesk.Tests
             Assert.Contains("is already in the approver list.", c.Html);
             Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapprovaltemplate WHERE sys_change_requesttype_id=@p0", type));
         }
+
+        [Fact]
+        public void AssetApplicationsAreListedWhenAssetAuditIsOn()
+        {
+            string app = "Editor" + DateTime.Now.Ticks;
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO APPLICATIONS (_NAME, _PUBLISHER, _IGNORED) VALUES (@p0, 'Pub19', 0)", new SqlParameter("@p0", app));
+            string appId = Database.Scalar(AssetDA.ConnectionString, "SELECT MAX(_APPLICATIONID) FROM APPLICATIONS").ToString();
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO APPLICATION_INSTANCES (_ASSETID, _APPLICATIONID, _VERSION) VALUES (919, @p0, '1.9')", new SqlParameter("@p0", int.Parse(appId)));
+            SiteClient c = SiteClient.Analyst();
+            // The request settings page reloads the settings the site holds.
+            Sql("UPDATE [setting] SET sys_setting_value='true' WHERE sys_setting_name='appawenabled'");
+            c.Get("SysReq.aspx");
+            c.Post(null, "imgSave");
+            c.Get("AWAssetAppInfo.aspx?AssetID=919");
+            Assert.Contains(app, c.Html);
+            Assert.Contains("Pub19", c.Html);
+        }
     }
 }
