@@ -217,6 +217,10 @@ namespace HelpDesk.Tests
             Assert.Contains("window.opener.effect_actiontype(&#39;Install" + tag + "&#39;,&#39;act&#39;)", c.Html);
             c.Get("Select_Req.aspx?element=req");
             Assert.Contains("window.opener.effect_request(&#39;&#39;,&#39;req&#39;)", c.Html);
+            c.Get("SelColor.aspx?value=FF0000");
+            Assert.Contains("value=\"#FF0000\"", c.Html);
+            c.Get("Select_MultiUsers.aspx?seltext=admin&selval=admin&element=usr");
+            Assert.Matches("name=\"RadListBoxDestination\"[^>]*>\\s*<option value=\"admin\">", c.Html);
         }
 
         [Fact]
