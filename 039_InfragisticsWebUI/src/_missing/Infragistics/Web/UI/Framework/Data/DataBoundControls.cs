@@ -82,12 +82,13 @@ namespace Infragistics.Web.UI.Framework.Data
 			return GetDataSource();
 		}
 
-		/// <summary>The data source control named by DataSourceID; null when there is none.</summary>
+		/// <summary>The data source control named by DataSourceID, else the DataSource object (the
+		/// hierarchical grid and the explorer bar bind what this returns).</summary>
 		protected internal object GetDataSource()
 		{
 			string id = DataSourceID;
 			if (id.Length == 0)
-				return null;
+				return DataSource;
 			Control c = null;
 			for (Control nc = NamingContainer; nc != null && c == null; nc = nc.NamingContainer)
 			{
