@@ -402,5 +402,23 @@ namespace HelpDesk.Tests
             Assert.Contains(app, c.Html);
             Assert.Contains("Pub19", c.Html);
         }
+
+        [Fact]
+        public void ProblemAndChangeCommentsAreListedAndDeleted()
+        {
+            string problem = NewProblem("comment problem 19");
+            Sql("INSERT INTO comments (sys_problem_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@p0, @p1, 'subject 19', 'printer back 19', 'admin', 1)", int.Parse(problem), DateTime.Now);
+            string id = Sql("SELECT MAX(sys_comment_id) FROM comments").ToString();
+            string change = "6" + (DateTime.Now.Ticks % 100000);
+            Sql("INSERT INTO comments (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@p0, @p1, 'change subject 19', 'rollout 19', 'admin', 1)", int.Parse(change), DateTime.Now);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCommentInline.aspx?sys_problem_id=" + problem);
+            Assert.Contains("printer back 19", c.Html);
+            c.Post(Values("textNameH", id), "btnDel");
+            Assert.DoesNotContain("printer back 19", c.Html);
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM comments WHERE sys_comment_id=@p0", int.Parse(id)));
+            c.Get("ChangeCommentInline.aspx?sys_change_id=" + change);
+            Assert.Contains("rollout 19", c.Html);
+        }
     }
 }
