@@ -62,20 +62,20 @@
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbHoursMsg" runat="server" />
-        <igtxt:WebDateTimeEdit ID="tMonOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tMonClose" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tTueOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tTueClose" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tWenOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tWenClose" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tThuOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tThuClose" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tFriOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tFriClose" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tSatOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tSatClose" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tSunOpen" runat="server"></igtxt:WebDateTimeEdit>
-        <igtxt:WebDateTimeEdit ID="tSunClose" runat="server"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tMonOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tMonClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tTueOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tTueClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tWenOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tWenClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tThuOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tThuClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tFriOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tFriClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSatOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSatClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSunOpen" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
+        <igtxt:WebDateTimeEdit ID="tSunClose" runat="server" EditModeFormat="HH:mm"></igtxt:WebDateTimeEdit>
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:Label ID="lbCPMSG" runat="server" />
