@@ -275,13 +275,20 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void DepartmentsAreListedAndDeleted()
+        public void DepartmentsAreListedGivenWorkingHoursAndDeleted()
         {
             string dept = "Dept" + DateTime.Now.Ticks;
             Sql("INSERT INTO eclient (sys_eclient_id) VALUES (@p0)", dept);
             SiteClient c = SiteClient.Analyst();
             c.Get("UGDept.aspx");
             Assert.Contains("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
+            string hours = Regex.Match(c.Html, "<a href=\"UGDeptInfo.aspx\\?sys_eclient_id=" + dept + "\".*?name=\"([^\"]*btnEditWHPre)\"", RegexOptions.Singleline).Groups[1].Value;
+            c.Post(null, hours);
+            c.Post(Values("tMonOpen", "17:00", "tMonClose", "09:00"), "btnHoursSave");
+            Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
+            c.Post(Values("tMonOpen", "08:00", "tMonClose", "16:30"), "btnHoursSave");
+            Assert.Contains("<open1>08:00</open1><close1>16:30</close1>", (string)Sql("SELECT sys_workinghours_xml FROM eclient WHERE sys_eclient_id=@p0", dept));
+            c.Get("UGDept.aspx");
             c.Post(Values("textNameH", dept), "btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM eclient WHERE sys_eclient_id=@p0", dept));
             Assert.DoesNotContain("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
