@@ -235,8 +235,10 @@ namespace HelpDesk.Tests
             c.Get("StatFirstResolution.aspx");
             Assert.Contains("Resolved on First Contact", c.Html);
             Assert.Contains("Group: Support", c.Html);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_assignedto, sys_requestclosedate, sys_request_hdmins, sys_requeststatus) VALUES ('General', 'admin', @p0, 30, 3)", DateTime.Now);
             c.Get("StatFirstAllResolution.aspx");
             Assert.Contains("Group: Support", c.Html);
+            Assert.Contains("100.00%", c.Html);
             c.Get("StatReqActivity.aspx");
             Assert.Contains("Still Open This Month", c.Html);
         }
