@@ -235,7 +235,8 @@ namespace HelpDesk.Tests
             c.Get("StatFirstResolution.aspx");
             Assert.Contains("Resolved on First Contact", c.Html);
             Assert.Contains("Group: Support", c.Html);
-            Sql("INSERT INTO request (sys_requesttype_id, sys_assignedto, sys_requestclosedate, sys_request_hdmins, sys_requeststatus) VALUES ('General', 'admin', @p0, 30, 3)", DateTime.Now);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_assignedto, sys_requestclosedate, sys_request_hdmins, sys_requeststatus) VALUES ('General', 'admin', @p0, 30, 3)",
+                DateTime.Now.Date.AddDays(5 - (int)DateTime.Now.DayOfWeek).AddHours(12)); // the Friday the page's default range ends on
             c.Get("StatFirstAllResolution.aspx");
             Assert.Contains("Group: Support", c.Html);
             Assert.Contains("100.00%", c.Html);
