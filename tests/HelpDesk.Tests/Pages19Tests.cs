@@ -240,8 +240,12 @@ namespace HelpDesk.Tests
             c.Get("StatFirstAllResolution.aspx");
             Assert.Contains("Group: Support", c.Html);
             Assert.Contains("100.00%", c.Html);
+            string service = "Svc" + DateTime.Now.Ticks;
+            Sql("INSERT INTO listitem (listitem, listitemparent) VALUES (@p0, 'Services')", service);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_requestclass_id, usr_Service, sys_requestdate, sys_requeststatus) VALUES ('General', 'Default', @p0, @p1, 1)", service, DateTime.Now);
             c.Get("StatReqActivity.aspx");
             Assert.Contains("Still Open This Month", c.Html);
+            Assert.Matches(service + "<.*?>1<", c.Html);
         }
 
         [Fact]
