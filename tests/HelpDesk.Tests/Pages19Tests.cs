@@ -215,8 +215,11 @@ namespace HelpDesk.Tests
             Assert.Contains("window.opener.effect_urgency(&#39;Urgent" + tag + "&#39;,&#39;urg&#39;)", c.Html);
             c.Get("SelActionType.aspx?element=act");
             Assert.Contains("window.opener.effect_actiontype(&#39;Install" + tag + "&#39;,&#39;act&#39;)", c.Html);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_requeststatus) VALUES ('General', 1)");
+            string req = Sql("SELECT MAX(sys_request_id) FROM request").ToString();
             c.Get("Select_Req.aspx?element=req");
             Assert.Contains("window.opener.effect_request(&#39;&#39;,&#39;req&#39;)", c.Html);
+            Assert.Contains("window.opener.effect_request(&#39;" + req + "&#39;,&#39;req&#39;)", c.Html);
             c.Get("SelColor.aspx?value=FF0000");
             Assert.Contains("value=\"#FF0000\"", c.Html);
             c.Get("Select_MultiUsers.aspx?seltext=admin&selval=admin&element=usr");
