@@ -587,7 +587,8 @@ CREATE TABLE [request] (
     [sys_link1] nvarchar(255),
     [sys_link2] nvarchar(255),
     [sys_link3] nvarchar(255),
-    [sys_notes] nvarchar(max)
+    [sys_notes] nvarchar(max),
+    [sys_company_id] nvarchar(255)
 )
 GO
 CREATE TABLE [requestclass] (

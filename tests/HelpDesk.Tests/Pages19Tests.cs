@@ -215,8 +215,15 @@ namespace HelpDesk.Tests
             Assert.Contains("window.opener.effect_urgency(&#39;Urgent" + tag + "&#39;,&#39;urg&#39;)", c.Html);
             c.Get("SelActionType.aspx?element=act");
             Assert.Contains("window.opener.effect_actiontype(&#39;Install" + tag + "&#39;,&#39;act&#39;)", c.Html);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_requeststatus) VALUES ('General', 1)");
+            string req = Sql("SELECT MAX(sys_request_id) FROM request").ToString();
             c.Get("Select_Req.aspx?element=req");
             Assert.Contains("window.opener.effect_request(&#39;&#39;,&#39;req&#39;)", c.Html);
+            Assert.Contains("window.opener.effect_request(&#39;" + req + "&#39;,&#39;req&#39;)", c.Html);
+            c.Get("SelColor.aspx?value=FF0000");
+            Assert.Contains("value=\"#FF0000\"", c.Html);
+            c.Get("Select_MultiUsers.aspx?seltext=admin&selval=admin&element=usr");
+            Assert.Matches("name=\"RadListBoxDestination\"[^>]*>\\s*<option value=\"admin\">", c.Html);
         }
 
         [Fact]
@@ -231,10 +238,204 @@ namespace HelpDesk.Tests
             c.Get("StatFirstResolution.aspx");
             Assert.Contains("Resolved on First Contact", c.Html);
             Assert.Contains("Group: Support", c.Html);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_assignedto, sys_requestclosedate, sys_request_hdmins, sys_requeststatus) VALUES ('General', 'admin', @p0, 30, 3)",
+                DateTime.Now.Date.AddDays(5 - (int)DateTime.Now.DayOfWeek).AddHours(12)); // the Friday the page's default range ends on
             c.Get("StatFirstAllResolution.aspx");
             Assert.Contains("Group: Support", c.Html);
+            Assert.Contains("100.00%", c.Html);
+            string service = "Svc" + DateTime.Now.Ticks;
+            Sql("INSERT INTO listitem (listitem, listitemparent) VALUES (@p0, 'Services')", service);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_requestclass_id, usr_Service, sys_requestdate, sys_requeststatus) VALUES ('General', 'Default', @p0, @p1, 1)", service, DateTime.Now);
             c.Get("StatReqActivity.aspx");
             Assert.Contains("Still Open This Month", c.Html);
+            Assert.Matches(service + "<.*?>1<", c.Html);
+        }
+
+        [Fact]
+        public void ChangeCallbackIsSavedAndShownForEditing()
+        {
+            string change = "9" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeCallbackInfo.aspx?sys_callback_id=&sys_change_id=" + change + "&sys_username=");
+            c.Post(Values("textNote", "", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
+            Assert.Contains("You must specify a callback note.", c.Html);
+            c.Post(Values("textNote", "call the owner 19", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
+            string id = Sql("SELECT MAX(sys_callback_id) FROM callback WHERE sys_change_id=@p0", int.Parse(change)).ToString();
+            c.Get("ChangeCallbackInfo.aspx?sys_callback_id=" + id + "&sys_change_id=" + change + "&sys_username=");
+            Assert.Contains("call the owner 19", c.Html);
+        }
+
+        [Fact]
+        public void CompanyIsSavedOnceAndNeedsAnId()
+        {
+            string name = "Co" + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCompanyInfo.aspx?sys_company_id=");
+            c.Post(Values("textsys_field1", ""), Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value);
+            Assert.Contains("cannot be empty", c.Html);
+            c.Get("UGCompanyInfo.aspx?sys_company_id=");
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value;
+            c.Post(Values("textsys_field1", name, "textsys_field2", "555-19"), save);
+            Assert.Equal("555-19", Sql("SELECT sys_company_phone FROM company WHERE sys_company_id=@p0", name));
+            c.Get("UGCompanyInfo.aspx?sys_company_id=");
+            c.Post(Values("textsys_field1", name), save);
+            Assert.Contains("You already have this", c.Html);
+            c.Get("UGCompanyInfo.aspx?sys_company_id=" + name);
+            Assert.Contains("value=\"555-19\"", c.Html);
+        }
+
+        [Fact]
+        public void DepartmentsAreListedGivenWorkingHoursAndDeleted()
+        {
+            string dept = "Dept" + DateTime.Now.Ticks;
+            Sql("INSERT INTO eclient (sys_eclient_id) VALUES (@p0)", dept);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGDept.aspx");
+            Assert.Contains("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
+            string hours = Regex.Match(c.Html, "<a href=\"UGDeptInfo.aspx\\?sys_eclient_id=" + dept + "\".*?name=\"([^\"]*btnEditWHPre)\"", RegexOptions.Singleline).Groups[1].Value;
+            c.Post(null, hours);
+            c.Post(Values("tMonOpen", "17:00", "tMonClose", "09:00"), "btnHoursSave");
+            Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
+            c.Post(Values("tMonOpen", "08:00", "tMonClose", "16:30"), "btnHoursSave");
+            Assert.Contains("<open1>08:00</open1><close1>16:30</close1>", (string)Sql("SELECT sys_workinghours_xml FROM eclient WHERE sys_eclient_id=@p0", dept));
+            c.Get("UGDept.aspx");
+            c.Post(Values("textNameH", dept), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM eclient WHERE sys_eclient_id=@p0", dept));
+            Assert.DoesNotContain("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
+        }
+
+        [Fact]
+        public void ChangeAndRequestLinksAreStored()
+        {
+            Sql("INSERT INTO request (sys_requesttype_id, sys_problemsummary, sys_requeststatus) VALUES ('General', 'link me 19', 1)");
+            string req = Sql("SELECT MAX(sys_request_id) FROM request").ToString();
+            string change = "8" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeLink.aspx?sys_change_id=" + change);
+            string box = Regex.Match(c.Html, "name=\"(dgReq\\$[^\"]*\\$" + change + req + ")\"").Groups[1].Value;
+            c.PostBack(box, "", Values(box, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_change_id=@p0 AND sys_request_id=@p1", int.Parse(change), int.Parse(req)));
+            string problem = NewProblem("link problem 19");
+            Sql("UPDATE problem SET sys_problem_status=1 WHERE sys_problem_id=@p0", int.Parse(problem));
+            c.Get("ReqLink.aspx?sys_request_id=" + req);
+            box = Regex.Match(c.Html, "name=\"(dgProblem\\$[^\"]*\\$" + req + "_P" + problem + ")\"").Groups[1].Value;
+            c.PostBack(box, "", Values(box, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_problem_id=@p0 AND sys_request_id=@p1", int.Parse(problem), int.Parse(req)));
+        }
+
+        [Fact]
+        public void EndUserRequestIsSavedAndShownOnReload()
+        {
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqInfo.aspx?reqclass=Default");
+            c.Post(Values("textsys_field16", "laptop broken 19", "ddsys_requesttype_id1", Option(c.Html, "General"), "sys_requesttype_idH", "General"), "imgbtnsys_button1");
+            string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))='laptop broken 19'").ToString();
+            Assert.Equal("General", Sql("SELECT sys_requesttype_id FROM request WHERE sys_request_id=@p0", int.Parse(id)));
+            c.Get("EReqInfo.aspx?sys_request_id=" + id);
+            Assert.Contains("laptop broken 19", c.Html);
+        }
+
+        [Fact]
+        public void AnalystListLayoutIsCopiedToTheDefault()
+        {
+            Sql("UPDATE resultsetprofile SET sys_resultsetprofile_xml='<request/>' WHERE sys_resultsetprofile_id='defaultrequest'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerResultSetCopyToDef.aspx");
+            var v = Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
+            foreach (string dd in new[] { "ddTask", "ddSurvey", "ddSelEUser", "ddProblem", "ddChange" }) v[dd] = "0";
+            c.Post(v, "imgSave");
+            Assert.Contains("Updated.", c.Html);
+            Assert.Equal(Sql("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"),
+                Sql("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultrequest'"));
+        }
+
+        [Fact]
+        public void ReportLayoutImageAndPdfSettingsAreSaved()
+        {
+            Sql("INSERT INTO report (sys_report_name, sys_report_content, sys_report_resaccess) VALUES ('report19', '<report><header></header></report>', 'false')");
+            string id = Sql("SELECT MAX(sys_report_id) FROM report").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutIMG.aspx?view=screen&sys_report_id=" + id + "&global=&element=");
+            c.Post(Values("textImgSrc", "logo19.png", "textLeft", "10", "textTop", "5", "textWidth", "50", "textHeight", "20"), "imgSave");
+            Assert.Contains("<image1 left=\"10\" top=\"5\" width=\"50\" height=\"20\">logo19.png</image1>", (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id)));
+            c.Get("ReportLayoutPdfSetting.aspx?view=pdf&sys_report_id=" + id + "&global=&element=");
+            c.Post(Values("ddlPageOrientation", "Landscape", "textBoxHeaderText", "Head19"), "imgSave");
+            string xml = (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id));
+            Assert.Contains("PageOrientation=\"Landscape\"", xml);
+            Assert.Contains("HeaderText=\"Head19\"", xml);
+        }
+
+        /// <summary>The postback target of the first link button of the given id.</summary>
+        private static string LinkTarget(string html, string id)
+        {
+            Match m = Regex.Match(html, "__doPostBack\\(&#39;([^&]*\\$" + id + ")&#39;");
+            Assert.True(m.Success, "no link button " + id);
+            return m.Groups[1].Value;
+        }
+
+        [Fact]
+        public void ChangeApproverIsAddedAndApproves()
+        {
+            Sql("UPDATE [user] SET sys_manageapproverlist=1 WHERE sys_username='admin'");
+            string change = "7" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeApproval.aspx?sys_change_id=" + change);
+            c.Post(null, "btnAddUserPre");
+            c.PostBack(LinkTarget(c.Html, "btnAddUser"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapproval WHERE sys_change_id=@p0 AND sys_username='admin'", int.Parse(change)));
+            c.PostBack(LinkTarget(c.Html, "btnState"));
+            c.Post(Values("ddState", Option(c.Html, "Approved")), "btnUpdState");
+            Assert.Equal(2, Count("SELECT sys_approval_state FROM changeapproval WHERE sys_change_id=@p0", int.Parse(change)));
+        }
+
+        [Fact]
+        public void CabTemplateApproverIsAddedOnce()
+        {
+            string type = "Type" + DateTime.Now.Ticks;
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgReqTypeCabTemplate.aspx?sys_change_requesttype_id=" + type);
+            c.Post(null, "btnAddUserPre");
+            string add = LinkTarget(c.Html, "btnAddUser");
+            c.PostBack(add);
+            c.Post(null, "btnAddUserPre");
+            c.PostBack(add);
+            Assert.Contains("is already in the approver list.", c.Html);
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapprovaltemplate WHERE sys_change_requesttype_id=@p0", type));
+        }
+
+        [Fact]
+        public void AssetApplicationsAreListedWhenAssetAuditIsOn()
+        {
+            string app = "Editor" + DateTime.Now.Ticks;
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO APPLICATIONS (_NAME, _PUBLISHER, _IGNORED) VALUES (@p0, 'Pub19', 0)", new SqlParameter("@p0", app));
+            string appId = Database.Scalar(AssetDA.ConnectionString, "SELECT MAX(_APPLICATIONID) FROM APPLICATIONS").ToString();
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO APPLICATION_INSTANCES (_ASSETID, _APPLICATIONID, _VERSION) VALUES (919, @p0, '1.9')", new SqlParameter("@p0", int.Parse(appId)));
+            SiteClient c = SiteClient.Analyst();
+            // The request settings page reloads the settings the site holds.
+            Sql("UPDATE [setting] SET sys_setting_value='true' WHERE sys_setting_name='appawenabled'");
+            c.Get("SysReq.aspx");
+            c.Post(null, "imgSave");
+            c.Get("AWAssetAppInfo.aspx?AssetID=919");
+            Assert.Contains(app, c.Html);
+            Assert.Contains("Pub19", c.Html);
+        }
+
+        [Fact]
+        public void ProblemAndChangeCommentsAreListedAndDeleted()
+        {
+            string problem = NewProblem("comment problem 19");
+            Sql("INSERT INTO comments (sys_problem_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@p0, @p1, 'subject 19', 'printer back 19', 'admin', 1)", int.Parse(problem), DateTime.Now);
+            string id = Sql("SELECT MAX(sys_comment_id) FROM comments").ToString();
+            string change = "6" + (DateTime.Now.Ticks % 100000);
+            Sql("INSERT INTO comments (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@p0, @p1, 'change subject 19', 'rollout 19', 'admin', 1)", int.Parse(change), DateTime.Now);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCommentInline.aspx?sys_problem_id=" + problem);
+            Assert.Contains("printer back 19", c.Html);
+            c.Post(Values("textNameH", id), "btnDel");
+            Assert.DoesNotContain("printer back 19", c.Html);
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM comments WHERE sys_comment_id=@p0", int.Parse(id)));
+            c.Get("ChangeCommentInline.aspx?sys_change_id=" + change);
+            Assert.Contains("rollout 19", c.Html);
         }
     }
 }
