@@ -69,14 +69,40 @@ namespace Telerik.Web.UI
                 w.RenderEndTag();
             }
             w.RenderEndTag();
+            if (string.IsNullOrEmpty(TransferToID)) return;
+            foreach (string[] b in new[] { new[] { "$to", ">" }, new[] { "$from", "<" } })
+            {
+                w.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
+                w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + b[0]);
+                w.AddAttribute(HtmlTextWriterAttribute.Value, b[1]);
+                w.RenderBeginTag(HtmlTextWriterTag.Input);
+                w.RenderEndTag();
+            }
         }
+
+        /// <summary>ID of the list box the transfer buttons (shown when it is set) move the selected items to and back.</summary>
+        public string TransferToID { get; set; }
+        private string transfer;
+
         public bool LoadPostData(string key, NameValueCollection values)
         {
             string[] sel = values.GetValues(key) ?? new string[0];
             foreach (RadListBoxItem i in items) i.Selected = Array.IndexOf(sel, i.Value) >= 0;
-            return false;
+            transfer = values[UniqueID + "$to"] != null ? "to" : values[UniqueID + "$from"] != null ? "from" : null;
+            return transfer != null;
         }
-        public void RaisePostDataChangedEvent() { }
+        public void RaisePostDataChangedEvent()
+        {
+            RadListBox other = NamingContainer == null ? null : NamingContainer.FindControl(TransferToID) as RadListBox;
+            if (other == null) return;
+            RadListBox from = transfer == "to" ? this : other, to = transfer == "to" ? other : this;
+            foreach (RadListBoxItem item in from.Items.FindAll(i => i.Selected))
+            {
+                from.Items.Remove(item);
+                item.Selected = false;
+                to.Items.Add(item);
+            }
+        }
     }
 
     [Serializable]

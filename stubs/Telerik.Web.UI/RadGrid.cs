@@ -340,8 +340,10 @@ namespace Telerik.Web.UI
                     CustomAggregate(this, e);
                     result = e.Result;
                 }
+                // A sum without footer text is labelled as the library labels its aggregates ("Sum : 12").
+                string label = col.FooterText == "" && col.Aggregate == GridAggregateFunction.Sum ? "Sum : " : col.FooterText;
                 if (col.Aggregate != GridAggregateFunction.None)
-                    footer.Cells[i].Controls.AddAt(0, new LiteralControl(System.Web.HttpUtility.HtmlEncode(col.FooterText + Convert.ToString(result))));
+                    footer.Cells[i].Controls.AddAt(0, new LiteralControl(System.Web.HttpUtility.HtmlEncode(label + Convert.ToString(result, CultureInfo.InvariantCulture))));
             }
         }
 

@@ -223,7 +223,7 @@ namespace Telerik.Web.UI
 
         public void RaisePostBackEvent(string eventArgument)
         {
-            if (eventArgument.StartsWith("c:"))
+            if (eventArgument.StartsWith("c:") || eventArgument.StartsWith("s:"))
             {
                 RadTreeNode n = FindNodeByValue(eventArgument.Substring(2));
                 if (n == null) return;

@@ -289,22 +289,14 @@ namespace HelpDesk.Tests
             string req = NewRequest("Outage " + type);
             Db("UPDATE request SET sys_requesttype_id=@t, sys_asset_id='PC12', sys_requestdate=@o, sys_requestclosedate=@c WHERE sys_request_id=@r",
                 new SqlParameter("@t", type), new SqlParameter("@o", DateTime.Now.AddHours(-3)), new SqlParameter("@c", DateTime.Now.AddHours(-1)), new SqlParameter("@r", req));
-            // The page answers only users whose statistics flag is not 1.
-            Db("UPDATE [user] SET sys_statsaccess=0 WHERE sys_username='admin'");
-            try
-            {
-                SiteClient c = SiteClient.Analyst();
-                Opens(c, "StatByIncident.aspx?from=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&to=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
-                Assert.Matches(">\\s*" + type + "\\s*</option>", c.Html);
-                c.Post(null, "imgRun");
-                Assert.Contains(">Duration (Hd)<", c.Html);
-                Assert.Matches("<span id=\"[^\"]*lbReqId[^\"]*\"[^>]*>" + req + "</span>", c.Html);
-                Assert.Contains(">PC12<", c.Html);
-            }
-            finally
-            {
-                Db("UPDATE [user] SET sys_statsaccess=1 WHERE sys_username='admin'");
-            }
+            // The page answers only users whose statistics flag is not 1 (the seeded administrator's is 0).
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "StatByIncident.aspx?from=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&to=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
+            Assert.Matches(">\\s*" + type + "\\s*</option>", c.Html);
+            c.Post(null, "imgRun");
+            Assert.Contains(">Duration (Hd)<", c.Html);
+            Assert.Matches("<span id=\"[^\"]*lbReqId[^\"]*\"[^>]*>" + req + "</span>", c.Html);
+            Assert.Contains(">PC12<", c.Html);
         }
 
         [Fact]

@@ -216,7 +216,8 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.EndUser();
             c.Get("EUserSurveyFin.aspx");
             Assert.Contains("Thank you for completing the", c.Html);
-            Assert.Contains("href=\"EUserHome.aspx\"", c.Html);
+            // The way back is the survey list while the end user has surveys left (other tests may add one), else home.
+            Assert.Matches("href=\"(EUserHome|EUserSurvey)\\.aspx\"", c.Html);
         }
 
         [Fact]

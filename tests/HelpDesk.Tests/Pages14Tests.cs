@@ -253,9 +253,9 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textCaption", "" } }, "imgSave");
             Assert.Contains("You must provide value for Caption field", c.Html);
             string width = new Random().Next(200, 300).ToString();
-            c.Post(new Dictionary<string, string> { { "textCaption", "Status" }, { "textPlainWidth", width } }, "imgSave");
+            c.Post(new Dictionary<string, string> { { "textCaption", "Date" }, { "textPlainWidth", width } }, "imgSave");
             Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
-            Assert.Matches("<sys_field3 [^>]*width=\"" + width + "\" caption=\"Status\"[^>]*>sys_problem_status<", ProblemForm());
+            Assert.Matches("<sys_field3 [^>]*width=\"" + width + "\" caption=\"Date\"[^>]*>sys_problemdate<", ProblemForm());
 
             c.Get(SiteClient.Link(c.Html, "FormEditPage.aspx"));
             string colour = "#EEEE" + new Random().Next(16, 255).ToString("X2");

@@ -320,19 +320,12 @@ namespace HelpDesk.Tests
         public void EmailIconShowsTheNumberOfIncomingMails()
         {
             SiteClient c = SiteClient.Analyst();
-            Scalar("UPDATE [user] SET sys_emailaccesssite=1 WHERE sys_username='admin'");
-            try
-            {
-                Scalar("INSERT INTO [mailin] (sys_mail_subject, sys_mail_fromemail) VALUES ('Printer', 'enduser@localhost')");
-                int n = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mailin] WHERE sys_siteid IS NULL OR sys_siteid=''"));
-                var r = c.Http.GetAsync("GetEmailIcon.aspx").Result;
-                Assert.EndsWith("/Application_Images/Email/" + (n > 50 ? "Email_24Px_51" : "Email_24Px_" + n) + ".png", r.RequestMessage.RequestUri.AbsolutePath);
-                Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
-            }
-            finally
-            {
-                Scalar("UPDATE [user] SET sys_emailaccesssite=NULL WHERE sys_username='admin'");
-            }
+            // The seeded administrator sees the mail without a site (access level 1).
+            Scalar("INSERT INTO [mailin] (sys_mail_subject, sys_mail_fromemail) VALUES ('Printer', 'enduser@localhost')");
+            int n = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mailin] WHERE sys_siteid IS NULL OR sys_siteid=''"));
+            var r = c.Http.GetAsync("GetEmailIcon.aspx").Result;
+            Assert.EndsWith("/Application_Images/Email/" + (n > 50 ? "Email_24Px_51" : "Email_24Px_" + n) + ".png", r.RequestMessage.RequestUri.AbsolutePath);
+            Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
         }
 
         [Fact]

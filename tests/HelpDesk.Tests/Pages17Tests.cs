@@ -198,11 +198,10 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", mail } }, "dialogDelConfirm$btnDel");
             Assert.Null(Sql("SELECT sys_mail_id FROM mail WHERE sys_mail_id=@id", "@id", mail));
 
-            if (Sql("SELECT sys_ldap_id FROM directory WHERE sys_ldap_id=1") == null)
-                Sql("INSERT INTO directory (sys_ldap_name, sys_foruser, sys_ldap_type, sys_ldap_server, sys_auto_imp) VALUES ('', 'user', 'Active Directory', '', '0')");
-            c.Get("UtlImportADUserSetting.aspx?sys_ldap_id=1");
+            string ldap = Sql("INSERT INTO directory (sys_ldap_name, sys_foruser, sys_ldap_type, sys_ldap_server, sys_auto_imp) VALUES ('', 'user', 'Active Directory', '', '0'); SELECT SCOPE_IDENTITY()").ToString();
+            c.Get("UtlImportADUserSetting.aspx?sys_ldap_id=" + ldap);
             c.Post(new Dictionary<string, string> { { "textLDAPServer", "127.0.0.1" }, { "textLDAPBaseDN", "dc=" + Tag } }, "imgSave");
-            Assert.Equal("dc=" + Tag, Sql("SELECT sys_base_dn FROM directory WHERE sys_ldap_id=1"));
+            Assert.Equal("dc=" + Tag, Sql("SELECT sys_base_dn FROM directory WHERE sys_ldap_id=@id", "@id", ldap));
 
             string company = Sql("SELECT TOP 1 sys_company_id FROM company").ToString();
             c.Get("UGCompanyMailCDO.aspx?sys_company_id=" + company);

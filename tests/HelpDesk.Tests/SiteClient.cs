@@ -8,6 +8,9 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
+// The site tests share one database and the service; they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace HelpDesk.Tests
 {
     public class SiteClient
