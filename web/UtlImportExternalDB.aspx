@@ -9,7 +9,15 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x2:WebDropDown ID="ddDBImpIntvl" runat="server" />
-        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_db_id">
+            <Columns>
+                <x0:TemplateDataField Key="sys_name"><Header Text="Name" /><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_db_id") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_name") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:BoundDataField Key="sys_db_server" DataFieldName="sys_db_server"><Header Text="Server" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_lsd_tablename" DataFieldName="sys_lsd_tablename"><Header Text="Table" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_run_order" DataFieldName="sys_run_order"><Header Text="Run Order" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Mapping"><ItemTemplate><asp:HyperLink ID="hlMapping" runat="server" Text="Mapping" NavigateUrl='<%# "UtlImportExternalDBMapping.aspx?sys_db_id=" + DataBinder.Eval(Container, "DataItem.sys_db_id") + "&sys_name=" + HttpUtility.UrlEncode(DataBinder.Eval(Container, "DataItem.sys_name").ToString()) %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden" />
@@ -29,7 +37,7 @@
         <asp:TextBox ID="tbDBServer" runat="server" />
         <asp:TextBox ID="tbLSDTableName" runat="server" />
         <asp:TextBox ID="tbName" runat="server" />
-        <asp:TextBox ID="tbPass" runat="server" />
+        <asp:TextBox ID="tbPass" runat="server" TextMode="Password" />
         <asp:TextBox ID="tbRunOrder" runat="server" />
         <asp:TextBox ID="tbTableName" runat="server" />
         <asp:TextBox ID="tbUser" runat="server" />

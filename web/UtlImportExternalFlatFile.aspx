@@ -10,7 +10,15 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x2:WebDropDown ID="ddAutoImport" runat="server" />
         <x2:WebDropDown ID="ddDelimiter" runat="server" />
-        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_flatfile_id">
+            <Columns>
+                <x0:TemplateDataField Key="sys_name"><Header Text="Name" /><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_flatfile_id") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_name") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:BoundDataField Key="sys_pickupfolder" DataFieldName="sys_pickupfolder"><Header Text="Pickup Folder" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_lsd_tablename" DataFieldName="sys_lsd_tablename"><Header Text="Table" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_run_order" DataFieldName="sys_run_order"><Header Text="Run Order" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Mapping"><ItemTemplate><asp:HyperLink ID="hlMapping" runat="server" Text="Mapping" NavigateUrl='<%# "UtlImportExternalFlatFileMapping.aspx?sys_flatfile_id=" + DataBinder.Eval(Container, "DataItem.sys_flatfile_id") + "&sys_name=" + HttpUtility.UrlEncode(DataBinder.Eval(Container, "DataItem.sys_name").ToString()) %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden" />

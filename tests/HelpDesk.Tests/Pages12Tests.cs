@@ -319,5 +319,24 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UGAnalyst.aspx", c.Final.AbsolutePath);
             Assert.Equal("ann.lee@localhost", Db("SELECT sys_email FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)));
         }
+
+        [Theory]
+        [InlineData("UtlImportExternalFlatFile.aspx", "UtlImportExternalFlatFileMapping.aspx?sys_flatfile_id=", "SELECT sys_flatfile_id FROM importexternalflatfile WHERE sys_name=@n")]
+        [InlineData("UtlImportExternalDB.aspx", "UtlImportExternalDBMapping.aspx?sys_db_id=", "SELECT sys_db_id FROM importexternaldb WHERE sys_name=@n")]
+        public void ImportDefinitionChecksNameAndOrderThenIsListed(string page, string mapping, string find)
+        {
+            string name = "Imp" + DateTime.Now.Ticks % 1000000;
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, page);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", "" } }, "btnUpdate");
+            Assert.Contains("Name cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", name }, { "tbRunOrder", "first" } }, "btnUpdate");
+            Assert.Contains("Run Order should be number.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", name }, { "tbRunOrder", "2" }, { "tbLSDTableName", "euser" } }, "btnUpdate");
+            string id = Db(find, new SqlParameter("@n", name)).ToString();
+            Assert.Contains(mapping + id + "&sys_name=" + name, c.Final.PathAndQuery);
+            Opens(c, page);
+            Assert.Contains(">" + name + "</a>", c.Html);
+        }
     }
 }
