@@ -338,5 +338,24 @@ namespace HelpDesk.Tests
             Opens(c, page);
             Assert.Contains(">" + name + "</a>", c.Html);
         }
+
+        [Fact]
+        public void AnalystHomeSettingsAreSaved()
+        {
+            object old = Db("SELECT sys_autorefresh FROM [user] WHERE sys_username='admin'");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "AnalHomeSetting.aspx");
+            string option = Regex.Match(c.Html, "<option value=\"([^\"]*)\"[^>]*>\\s*30 seconds").Groups[1].Value;
+            try
+            {
+                c.Post(new Dictionary<string, string> { { "ddAutoRefresh", option } }, "imgSave");
+                Assert.Contains("Saved.", c.Html);
+                Assert.Equal("30", Db("SELECT sys_autorefresh FROM [user] WHERE sys_username='admin'").ToString());
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_autorefresh=@v WHERE sys_username='admin'", new SqlParameter("@v", old ?? DBNull.Value));
+            }
+        }
     }
 }
