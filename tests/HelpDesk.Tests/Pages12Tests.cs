@@ -357,5 +357,25 @@ namespace HelpDesk.Tests
                 Db("UPDATE [user] SET sys_autorefresh=@v WHERE sys_username='admin'", new SqlParameter("@v", old ?? DBNull.Value));
             }
         }
+
+        [Fact]
+        public void ChangeAttachmentIsUploadedListedAndDeleted()
+        {
+            Db("INSERT INTO change (sys_change_summary) VALUES (@s)", new SqlParameter("@s", "Attach " + DateTime.Now.Ticks));
+            string chg = Db("SELECT MAX(sys_change_id) FROM change").ToString();
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ChangeAttach.aspx?sys_change_id=" + chg);
+            // The upload posts the form as multipart, the file in fuMain.
+            var form = new System.Net.Http.MultipartFormDataContent();
+            foreach (var f in c.Fields()) form.Add(new System.Net.Http.StringContent(f.Value), f.Key);
+            form.Add(new System.Net.Http.StringContent("1"), "btnUpload.x");
+            form.Add(new System.Net.Http.StringContent("1"), "btnUpload.y");
+            form.Add(new System.Net.Http.ByteArrayContent(System.Text.Encoding.ASCII.GetBytes("log line")), "fuMain", "printer.txt");
+            string html = c.Http.PostAsync(c.Final, form).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains(">printer.txt<", html);
+            Opens(c, "ChangeAttach.aspx?sys_change_id=" + chg);
+            c.Post(new Dictionary<string, string> { { "textNameH", "printer.txt" } }, "btnDel");
+            Assert.DoesNotContain(">printer.txt<", c.Html);
+        }
     }
 }
