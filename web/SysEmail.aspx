@@ -27,17 +27,17 @@
         <asp:RadioButton ID="radioPOP3" runat="server" OnCheckedChanged="radioPOP3_CheckedChanged" AutoPostBack="true" />
         <asp:TextBox ID="tbIMAPAccount" runat="server" />
         <asp:TextBox ID="tbIMAPMailbox" runat="server" />
-        <asp:TextBox ID="tbIMAPPass" runat="server" />
+        <asp:TextBox ID="tbIMAPPass" runat="server" TextMode="Password" />
         <asp:TextBox ID="tbIMAPPort" runat="server" />
         <asp:TextBox ID="tbIMAPServer" runat="server" />
         <asp:TextBox ID="tbToEmail" runat="server" />
         <asp:TextBox ID="textPop3Account" runat="server" />
-        <asp:TextBox ID="textPop3Pass" runat="server" />
+        <asp:TextBox ID="textPop3Pass" runat="server" TextMode="Password" />
         <asp:TextBox ID="textPop3Port" runat="server" />
         <asp:TextBox ID="textPop3Server" runat="server" />
         <asp:TextBox ID="textSMTPDispName" runat="server" />
         <asp:TextBox ID="textSMTPEmail" runat="server" />
-        <asp:TextBox ID="textSMTPPass" runat="server" />
+        <asp:TextBox ID="textSMTPPass" runat="server" TextMode="Password" />
         <asp:TextBox ID="textSMTPPort" runat="server" />
         <asp:TextBox ID="textSMTPRplyEmail" runat="server" />
         <asp:TextBox ID="textSMTPServer" runat="server" />

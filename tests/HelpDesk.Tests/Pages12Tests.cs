@@ -377,5 +377,18 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textNameH", "printer.txt" } }, "btnDel");
             Assert.DoesNotContain(">printer.txt<", c.Html);
         }
+
+        [Fact]
+        public void SolutionTreeListsSolutionsUnderTheirRequestType()
+        {
+            string type = "SolT" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO requesttype (sys_requesttype_id) VALUES (@t)", new SqlParameter("@t", type));
+            string id = type + "Jam";
+            Db("INSERT INTO solution (sys_solution_id, sys_requesttype_id, sys_problemsummary) VALUES (@s, @t, 'Paper jam')", new SqlParameter("@s", id), new SqlParameter("@t", type));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserSolu.aspx");
+            Assert.Contains(type + " (1)", c.Html);
+            Assert.Matches("File\\.gif[^>]*>[^<]*(?:<[^>]*>)?" + id + "<", c.Html);
+        }
     }
 }
