@@ -390,5 +390,24 @@ namespace HelpDesk.Tests
             Assert.Contains(type + " (1)", c.Html);
             Assert.Matches("File\\.gif[^>]*>[^<]*(?:<[^>]*>)?" + id + "<", c.Html);
         }
+
+        [Fact]
+        public void ResultSetFieldHeadingIsSavedToTheAnalystsList()
+        {
+            object old = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Opens(c, "FormEditRSField.aspx?global=&resultset=request&element=field1");
+                Assert.Equal("ID", c.Fields()["textHeading"]);
+                c.Post(new Dictionary<string, string> { { "textHeading", "Ref No" } }, "imgSave");
+                string xml = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'").ToString();
+                Assert.Matches("<field1 [^>]*heading=\"Ref No\"[^>]*>sys_request_id</field1>", xml);
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_request_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", old));
+            }
+        }
     }
 }
