@@ -409,5 +409,24 @@ namespace HelpDesk.Tests
                 Db("UPDATE [user] SET sys_request_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", old));
             }
         }
+
+        [Fact]
+        public void FormFieldLayoutIsSavedToTheForm()
+        {
+            object old = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='site'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Opens(c, "FormEditDispField.aspx?form=site&element=sys_field1");
+                Assert.Equal("250", c.Fields()["textWidth"]);
+                c.Post(new Dictionary<string, string> { { "textWidth", "260" } }, "imgSave");
+                string xml = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='site'").ToString();
+                Assert.Matches("<sys_field1 [^>]*width=\"260\"", xml);
+            }
+            finally
+            {
+                Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='site'", new SqlParameter("@x", old));
+            }
+        }
     }
 }
