@@ -7,9 +7,14 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <x0:WebDataGrid ID="dg" runat="server" />
+        <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="FileName">
+            <Columns>
+                <x0:TemplateDataField Key="FileName"><Header Text="Log File" /><ItemTemplate><asp:HyperLink ID="hlFile" runat="server" Text='<%# DataBinder.Eval(Container, "DataItem.FileName") %>' NavigateUrl='<%# "Data/Export/" + DataBinder.Eval(Container, "DataItem.FileName") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:BoundDataField Key="CreationTime" DataFieldName="CreationTime"><Header Text="Created" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Delete"><ItemTemplate><asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.FileName") %>' /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>
 </html>

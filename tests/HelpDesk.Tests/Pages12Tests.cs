@@ -428,5 +428,19 @@ namespace HelpDesk.Tests
                 Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='site'", new SqlParameter("@x", old));
             }
         }
+
+        [Fact]
+        public void DirectoryImportLogsAreListedAndDeleted()
+        {
+            string name = "AD_EUser9" + DateTime.Now.Ticks + ".txt";
+            string path = Path.Combine(Database.Root, "web/Data/Export", name);
+            File.WriteAllText(path, "Import Begin");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UtlImportADEUserVWLog.aspx?sys_ldap_id=9");
+            Assert.Contains(">" + name + "</a>", c.Html);
+            c.Post(null, RowButton(c.Html, name + "</a>", "btnDel"));
+            Assert.False(File.Exists(path));
+            Assert.DoesNotContain(">" + name + "</a>", c.Html);
+        }
     }
 }
