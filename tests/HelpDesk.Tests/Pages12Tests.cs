@@ -442,5 +442,19 @@ namespace HelpDesk.Tests
             Assert.False(File.Exists(path));
             Assert.DoesNotContain(">" + name + "</a>", c.Html);
         }
+
+        [Fact]
+        public void ChangeTypeTaskTemplatesAreListedAndDeleted()
+        {
+            string type = "ChgT" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO requesttypeactions (sys_change_requesttype_id, sys_actiontype_id) VALUES (@t, 'Check')", new SqlParameter("@t", type));
+            string id = Db("SELECT sys_action_id FROM requesttypeactions WHERE sys_change_requesttype_id=@t", new SqlParameter("@t", type)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibChgReqTypeTaskTemplate.aspx?sys_change_requesttype_id=" + type);
+            Assert.Contains("href=\"LibChgReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=" + id + "&amp;sys_change_requesttype_id=" + type + "\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "textIDH", id } }, "btnDel");
+            Assert.Null(Db("SELECT sys_action_id FROM requesttypeactions WHERE sys_change_requesttype_id=@t", new SqlParameter("@t", type)));
+            Assert.DoesNotContain("sys_action_id=" + id + "&amp;", c.Html);
+        }
     }
 }
