@@ -456,5 +456,17 @@ namespace HelpDesk.Tests
             Assert.Null(Db("SELECT sys_action_id FROM requesttypeactions WHERE sys_change_requesttype_id=@t", new SqlParameter("@t", type)));
             Assert.DoesNotContain("sys_action_id=" + id + "&amp;", c.Html);
         }
+
+        [Fact]
+        public void EndUserAddsChangeComment()
+        {
+            Db("INSERT INTO change (sys_change_summary, sys_eusername) VALUES (@s, 'enduser')", new SqlParameter("@s", "Comment " + DateTime.Now.Ticks));
+            string chg = Db("SELECT MAX(sys_change_id) FROM change").ToString();
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EChgCommtInfo.aspx?sys_change_id=" + chg);
+            c.Post(new Dictionary<string, string> { { "textSubject", "Still slow" }, { "textComments", "The report takes an hour." }, { "htmlComment", "The report takes an hour." } }, "imgSave");
+            Assert.Equal("Still slow", Db("SELECT sys_commentsubject FROM comments WHERE sys_change_id=@c", new SqlParameter("@c", chg)));
+            Assert.Equal("enduser", Db("SELECT sys_comment_euser FROM comments WHERE sys_change_id=@c", new SqlParameter("@c", chg)));
+        }
     }
 }
