@@ -45,6 +45,8 @@
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="imgSave" />
         <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="imgBack" />
         <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="btnTestSend" />
+        <asp:LinkButton ID="lbTestIncoming" runat="server" OnClick="lbTestIncoming_Click" Text="lbTestIncoming" />
+        <asp:LinkButton ID="lbTestIMAP" runat="server" OnClick="lbTestIMAP_Click" Text="lbTestIMAP" />
     </form>
 </body>
 </html>

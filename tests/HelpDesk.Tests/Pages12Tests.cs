@@ -468,5 +468,21 @@ namespace HelpDesk.Tests
             Assert.Equal("Still slow", Db("SELECT sys_commentsubject FROM comments WHERE sys_change_id=@c", new SqlParameter("@c", chg)));
             Assert.Equal("enduser", Db("SELECT sys_comment_euser FROM comments WHERE sys_change_id=@c", new SqlParameter("@c", chg)));
         }
+
+        [Fact]
+        public void MailSettingsTestTheLocalPopAccount()
+        {
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "SysEmail.aspx");
+            var pop = new Dictionary<string, string> { { "textPop3Server", "" }, { "textPop3Port", "110" }, { "textPop3Account", "helpdesk" }, { "textPop3Pass", "helpdesk" } };
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("POP3 Server cannot be empty.", c.Html);
+            pop["textPop3Server"] = "127.0.0.1";
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Successfully connected to the email account.", c.Html);
+            pop["textPop3Pass"] = "wrong";
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Wrong password.", c.Html);
+        }
     }
 }
