@@ -484,5 +484,21 @@ namespace HelpDesk.Tests
             c.PostBack("lbTestIncoming", "", pop);
             Assert.Contains("Wrong password.", c.Html);
         }
+
+        [Fact]
+        public void SiteInfoIsShownAndSaved()
+        {
+            string site = "Site" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, 'Default')", new SqlParameter("@s", site));
+            Db("INSERT INTO company (sys_company_id) VALUES (@c)", new SqlParameter("@c", site + "Co"));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UGSiteInfo.aspx?sys_siteid=" + site);
+            Assert.Equal(site, c.Fields()["textsys_field1"]);
+            Assert.Equal("Default", c.Fields()["textsys_field2"]);
+            // The company comes back from its selection pop-up into the hidden field.
+            c.Post(new Dictionary<string, string> { { "sys_company_idH", site + "Co" } }, "sys_button1");
+            Assert.EndsWith("UGSite.aspx", c.Final.AbsolutePath);
+            Assert.Equal(site + "Co", Db("SELECT sys_company_id FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)));
+        }
     }
 }
