@@ -16,7 +16,7 @@
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbReq" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="sys_usernameH" runat="server" />
+        <asp:TextBox ID="sys_usernameH" runat="server" />
         <asp:TextBox ID="textID" runat="server" />
         <asp:TextBox ID="textNote" runat="server" />
         <asp:TextBox ID="textReqID" runat="server" />

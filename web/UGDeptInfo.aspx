@@ -10,8 +10,8 @@
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="sys_company_idH" runat="server" />
-        <asp:Label ID="sys_eclient_usernameH" runat="server" />
+        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <asp:TextBox ID="sys_eclient_usernameH" runat="server" />
     </form>
 </body>
 </html>

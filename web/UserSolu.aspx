@@ -17,7 +17,7 @@
         <asp:Label ID="lbDelMsg" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="sys_requesttype_idH" runat="server" />
+        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
         <asp:TextBox ID="textKeyWord" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
         <x6:WebDataTree ID="tree" runat="server" />

@@ -8,7 +8,7 @@ public partial class UserSolu
     protected global::System.Web.UI.WebControls.Label lbDelMsg;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.PlaceHolder phCtrls;
-    protected global::System.Web.UI.WebControls.Label sys_requesttype_idH;
+    protected global::System.Web.UI.WebControls.TextBox sys_requesttype_idH;
     protected global::System.Web.UI.WebControls.TextBox textKeyWord;
     protected global::System.Web.UI.WebControls.TextBox textTabCIdH;
     protected global::Infragistics.Web.UI.NavigationControls.WebDataTree tree;

@@ -4,6 +4,6 @@ public partial class UGDeptInfo
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogMsg;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.PlaceHolder phCtrls;
-    protected global::System.Web.UI.WebControls.Label sys_company_idH;
-    protected global::System.Web.UI.WebControls.Label sys_eclient_usernameH;
+    protected global::System.Web.UI.WebControls.TextBox sys_company_idH;
+    protected global::System.Web.UI.WebControls.TextBox sys_eclient_usernameH;
 }

@@ -9,7 +9,7 @@ public partial class Analyst_ReqCallbackInfo
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.Label lbReq;
     protected global::System.Web.UI.WebControls.Label lbTTL;
-    protected global::System.Web.UI.WebControls.Label sys_usernameH;
+    protected global::System.Web.UI.WebControls.TextBox sys_usernameH;
     protected global::System.Web.UI.WebControls.TextBox textID;
     protected global::System.Web.UI.WebControls.TextBox textNote;
     protected global::System.Web.UI.WebControls.TextBox textReqID;
