@@ -500,5 +500,21 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UGSite.aspx", c.Final.AbsolutePath);
             Assert.Equal(site + "Co", Db("SELECT sys_company_id FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)));
         }
+
+        [Fact]
+        public void DepartmentInfoIsShownAndSaved()
+        {
+            string dept = "Dept" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO eclient (sys_eclient_id, sys_company_id) VALUES (@d, 'Default')", new SqlParameter("@d", dept));
+            Db("INSERT INTO company (sys_company_id) VALUES (@c)", new SqlParameter("@c", dept + "Co"));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UGDeptInfo.aspx?sys_eclient_id=" + dept);
+            Assert.Equal(dept, c.Fields()["textsys_field1"]);
+            // The form's save button is built from the form without an ID of its own.
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*alt=\"Save\"").Groups[1].Value;
+            Assert.NotEqual("", save);
+            c.Post(new Dictionary<string, string> { { "sys_company_idH", dept + "Co" } }, save);
+            Assert.Equal(dept + "Co", Db("SELECT sys_company_id FROM eclient WHERE sys_eclient_id=@d", new SqlParameter("@d", dept)));
+        }
     }
 }
