@@ -516,5 +516,17 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "sys_company_idH", dept + "Co" } }, save);
             Assert.Equal(dept + "Co", Db("SELECT sys_company_id FROM eclient WHERE sys_eclient_id=@d", new SqlParameter("@d", dept)));
         }
+
+        [Fact]
+        public void SiteRequestsQuickInfoListsTheSitesRequests()
+        {
+            string site = "QSite" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, 'Default')", new SqlParameter("@s", site));
+            string req = NewRequest("Site printer " + site);
+            Db("UPDATE request SET sys_siteid=@s WHERE sys_request_id=@r", new SqlParameter("@s", site), new SqlParameter("@r", req));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "QukInfoSiteReq.aspx?sys_siteid=" + site);
+            Assert.Contains("Site printer " + site, c.Html);
+        }
     }
 }
