@@ -311,5 +311,214 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UGAnalyst.aspx", c.Final.AbsolutePath);
             Assert.Equal("ann.lee@localhost", Db("SELECT sys_email FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)));
         }
+
+        [Theory]
+        [InlineData("UtlImportExternalFlatFile.aspx", "UtlImportExternalFlatFileMapping.aspx?sys_flatfile_id=", "SELECT sys_flatfile_id FROM importexternalflatfile WHERE sys_name=@n")]
+        [InlineData("UtlImportExternalDB.aspx", "UtlImportExternalDBMapping.aspx?sys_db_id=", "SELECT sys_db_id FROM importexternaldb WHERE sys_name=@n")]
+        public void ImportDefinitionChecksNameAndOrderThenIsListed(string page, string mapping, string find)
+        {
+            string name = "Imp" + DateTime.Now.Ticks % 1000000;
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, page);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", "" } }, "btnUpdate");
+            Assert.Contains("Name cannot be empty", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", name }, { "tbRunOrder", "first" } }, "btnUpdate");
+            Assert.Contains("Run Order should be number.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", name }, { "tbRunOrder", "2" }, { "tbLSDTableName", "euser" } }, "btnUpdate");
+            string id = Db(find, new SqlParameter("@n", name)).ToString();
+            Assert.Contains(mapping + id + "&sys_name=" + name, c.Final.PathAndQuery);
+            Opens(c, page);
+            Assert.Contains(">" + name + "</a>", c.Html);
+        }
+
+        [Fact]
+        public void AnalystHomeSettingsAreSaved()
+        {
+            object old = Db("SELECT sys_autorefresh FROM [user] WHERE sys_username='admin'");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "AnalHomeSetting.aspx");
+            string option = Regex.Match(c.Html, "<option value=\"([^\"]*)\"[^>]*>\\s*30 seconds").Groups[1].Value;
+            try
+            {
+                c.Post(new Dictionary<string, string> { { "ddAutoRefresh", option } }, "imgSave");
+                Assert.Contains("Saved.", c.Html);
+                Assert.Equal("30", Db("SELECT sys_autorefresh FROM [user] WHERE sys_username='admin'").ToString());
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_autorefresh=@v WHERE sys_username='admin'", new SqlParameter("@v", old ?? DBNull.Value));
+            }
+        }
+
+        [Fact]
+        public void ChangeAttachmentIsUploadedListedAndDeleted()
+        {
+            Db("INSERT INTO change (sys_change_summary) VALUES (@s)", new SqlParameter("@s", "Attach " + DateTime.Now.Ticks));
+            string chg = Db("SELECT MAX(sys_change_id) FROM change").ToString();
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ChangeAttach.aspx?sys_change_id=" + chg);
+            // The upload posts the form as multipart, the file in fuMain.
+            var form = new System.Net.Http.MultipartFormDataContent();
+            foreach (var f in c.Fields()) form.Add(new System.Net.Http.StringContent(f.Value), f.Key);
+            form.Add(new System.Net.Http.StringContent("1"), "btnUpload.x");
+            form.Add(new System.Net.Http.StringContent("1"), "btnUpload.y");
+            form.Add(new System.Net.Http.ByteArrayContent(System.Text.Encoding.ASCII.GetBytes("log line")), "fuMain", "printer.txt");
+            string html = c.Http.PostAsync(c.Final, form).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains(">printer.txt<", html);
+            Opens(c, "ChangeAttach.aspx?sys_change_id=" + chg);
+            c.Post(new Dictionary<string, string> { { "textNameH", "printer.txt" } }, "btnDel");
+            Assert.DoesNotContain(">printer.txt<", c.Html);
+        }
+
+        [Fact]
+        public void SolutionTreeListsSolutionsUnderTheirRequestType()
+        {
+            string type = "SolT" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO requesttype (sys_requesttype_id) VALUES (@t)", new SqlParameter("@t", type));
+            string id = type + "Jam";
+            Db("INSERT INTO solution (sys_solution_id, sys_requesttype_id, sys_problemsummary) VALUES (@s, @t, 'Paper jam')", new SqlParameter("@s", id), new SqlParameter("@t", type));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UserSolu.aspx");
+            Assert.Contains(type + " (1)", c.Html);
+            Assert.Matches("File\\.gif[^>]*>[^<]*(?:<[^>]*>)?" + id + "<", c.Html);
+        }
+
+        [Fact]
+        public void ResultSetFieldHeadingIsSavedToTheAnalystsList()
+        {
+            object old = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Opens(c, "FormEditRSField.aspx?global=&resultset=request&element=field1");
+                Assert.Equal("ID", c.Fields()["textHeading"]);
+                c.Post(new Dictionary<string, string> { { "textHeading", "Ref No" } }, "imgSave");
+                string xml = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'").ToString();
+                Assert.Matches("<field1 [^>]*heading=\"Ref No\"[^>]*>sys_request_id</field1>", xml);
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_request_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", old));
+            }
+        }
+
+        [Fact]
+        public void FormFieldLayoutIsSavedToTheForm()
+        {
+            object old = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='site'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Opens(c, "FormEditDispField.aspx?form=site&element=sys_field1");
+                Assert.Equal("250", c.Fields()["textWidth"]);
+                c.Post(new Dictionary<string, string> { { "textWidth", "260" } }, "imgSave");
+                string xml = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='site'").ToString();
+                Assert.Matches("<sys_field1 [^>]*width=\"260\"", xml);
+            }
+            finally
+            {
+                Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='site'", new SqlParameter("@x", old));
+            }
+        }
+
+        [Fact]
+        public void DirectoryImportLogsAreListedAndDeleted()
+        {
+            string name = "AD_EUser9" + DateTime.Now.Ticks + ".txt";
+            string path = Path.Combine(Database.Root, "web/Data/Export", name);
+            File.WriteAllText(path, "Import Begin");
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UtlImportADEUserVWLog.aspx?sys_ldap_id=9");
+            Assert.Contains(">" + name + "</a>", c.Html);
+            c.Post(null, RowButton(c.Html, name + "</a>", "btnDel"));
+            Assert.False(File.Exists(path));
+            Assert.DoesNotContain(">" + name + "</a>", c.Html);
+        }
+
+        [Fact]
+        public void ChangeTypeTaskTemplatesAreListedAndDeleted()
+        {
+            string type = "ChgT" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO requesttypeactions (sys_change_requesttype_id, sys_actiontype_id) VALUES (@t, 'Check')", new SqlParameter("@t", type));
+            string id = Db("SELECT sys_action_id FROM requesttypeactions WHERE sys_change_requesttype_id=@t", new SqlParameter("@t", type)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "LibChgReqTypeTaskTemplate.aspx?sys_change_requesttype_id=" + type);
+            Assert.Contains("href=\"LibChgReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=" + id + "&amp;sys_change_requesttype_id=" + type + "\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "textIDH", id } }, "btnDel");
+            Assert.Null(Db("SELECT sys_action_id FROM requesttypeactions WHERE sys_change_requesttype_id=@t", new SqlParameter("@t", type)));
+            Assert.DoesNotContain("sys_action_id=" + id + "&amp;", c.Html);
+        }
+
+        [Fact]
+        public void EndUserAddsChangeComment()
+        {
+            Db("INSERT INTO change (sys_change_summary, sys_eusername) VALUES (@s, 'enduser')", new SqlParameter("@s", "Comment " + DateTime.Now.Ticks));
+            string chg = Db("SELECT MAX(sys_change_id) FROM change").ToString();
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EChgCommtInfo.aspx?sys_change_id=" + chg);
+            c.Post(new Dictionary<string, string> { { "textSubject", "Still slow" }, { "textComments", "The report takes an hour." }, { "htmlComment", "The report takes an hour." } }, "imgSave");
+            Assert.Equal("Still slow", Db("SELECT sys_commentsubject FROM comments WHERE sys_change_id=@c", new SqlParameter("@c", chg)));
+            Assert.Equal("enduser", Db("SELECT sys_comment_euser FROM comments WHERE sys_change_id=@c", new SqlParameter("@c", chg)));
+        }
+
+        [Fact]
+        public void MailSettingsTestTheLocalPopAccount()
+        {
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "SysEmail.aspx");
+            var pop = new Dictionary<string, string> { { "textPop3Server", "" }, { "textPop3Port", "110" }, { "textPop3Account", "helpdesk" }, { "textPop3Pass", "helpdesk" } };
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("POP3 Server cannot be empty.", c.Html);
+            pop["textPop3Server"] = "127.0.0.1";
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Successfully connected to the email account.", c.Html);
+            pop["textPop3Pass"] = "wrong";
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Wrong password.", c.Html);
+        }
+
+        [Fact]
+        public void SiteInfoIsShownAndSaved()
+        {
+            string site = "Site" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, 'Default')", new SqlParameter("@s", site));
+            Db("INSERT INTO company (sys_company_id) VALUES (@c)", new SqlParameter("@c", site + "Co"));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UGSiteInfo.aspx?sys_siteid=" + site);
+            Assert.Equal(site, c.Fields()["textsys_field1"]);
+            Assert.Equal("Default", c.Fields()["textsys_field2"]);
+            // The company comes back from its selection pop-up into the hidden field.
+            c.Post(new Dictionary<string, string> { { "sys_company_idH", site + "Co" } }, "sys_button1");
+            Assert.EndsWith("UGSite.aspx", c.Final.AbsolutePath);
+            Assert.Equal(site + "Co", Db("SELECT sys_company_id FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)));
+        }
+
+        [Fact]
+        public void DepartmentInfoIsShownAndSaved()
+        {
+            string dept = "Dept" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO eclient (sys_eclient_id, sys_company_id) VALUES (@d, 'Default')", new SqlParameter("@d", dept));
+            Db("INSERT INTO company (sys_company_id) VALUES (@c)", new SqlParameter("@c", dept + "Co"));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "UGDeptInfo.aspx?sys_eclient_id=" + dept);
+            Assert.Equal(dept, c.Fields()["textsys_field1"]);
+            // The form's save button is built from the form without an ID of its own.
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*alt=\"Save\"").Groups[1].Value;
+            Assert.NotEqual("", save);
+            c.Post(new Dictionary<string, string> { { "sys_company_idH", dept + "Co" } }, save);
+            Assert.Equal(dept + "Co", Db("SELECT sys_company_id FROM eclient WHERE sys_eclient_id=@d", new SqlParameter("@d", dept)));
+        }
+
+        [Fact]
+        public void SiteRequestsQuickInfoListsTheSitesRequests()
+        {
+            string site = "QSite" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, 'Default')", new SqlParameter("@s", site));
+            string req = NewRequest("Site printer " + site);
+            Db("UPDATE request SET sys_siteid=@s WHERE sys_request_id=@r", new SqlParameter("@s", site), new SqlParameter("@r", req));
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "QukInfoSiteReq.aspx?sys_siteid=" + site);
+            Assert.Contains("Site printer " + site, c.Html);
+        }
     }
 }
