@@ -391,7 +391,7 @@ namespace HelpDesk.Tests
             [Fact]
         public void OtherStatisticsPagesDrawTheirCharts()
         {
-            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'enduser', 1, @p0)", Unique("Stat "));
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus, sys_problemsummary, sys_siteid) VALUES (GETDATE(), 'enduser', 1, @p0, 'Main')", Unique("Stat "));
             SiteClient c = SiteClient.Analyst();
             foreach (string page in new[] { "StatByEUser.aspx", "StatReqAgeing.aspx", "StatWeltazaByStaffStudent.aspx", "StatWeltazaOpenRequestByService.aspx" })
             {
@@ -409,7 +409,7 @@ namespace HelpDesk.Tests
         public void AgeingDetailListsOldRequestsWithTheirLinks()
         {
             string summary = Unique("Old one ");
-            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedto, sys_requeststatus, sys_problemsummary) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', 'admin', 1, @p0)", summary);
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedto, sys_requeststatus, sys_problemsummary, sys_siteid) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', 'admin', 1, @p0, 'Main')", summary);
             string id = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("StatReqAgeingOlder50.aspx?reqclass=");
