@@ -327,7 +327,7 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void RequestTypeRenamedAndMovedWithItsChildren()
+        public void RequestTypeRenamedMovedAndDeleted()
         {
             string a = Unique("TA"), b = Unique("TB");
             SiteClient c = SiteClient.Analyst();
@@ -343,6 +343,13 @@ namespace HelpDesk.Tests
             Assert.Equal(a + "/" + b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
             Assert.Equal(2, Convert.ToInt32(Db("SELECT sys_requesttype_depth FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid")));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id LIKE @p0", b + "%"));
+
+            c.PostBack("treeReqTypes", "c:" + a);
+            c.Post(null, "btnDel");
+            Assert.Contains("You cannot delete this item until you have deleted all the items children.", c.Html);
+            c.PostBack("treeReqTypes", "c:" + a + "/" + b + "x/Kid");
+            c.Post(null, "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
         }
             [Fact]
         public void CabGroupMemberChosenFromTheAnalystList()
