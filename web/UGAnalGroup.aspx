@@ -64,7 +64,7 @@
         <asp:TextBox ID="textOP" runat="server" ClientIDMode="Static" style="display:none" />
         <asp:TextBox ID="textReqOver" runat="server" />
         <asp:TextBox ID="textRes" runat="server" />
-        <ignav:WebDataTree ID="treeRequestTypes" runat="server" />
+        <ignav:WebDataTree ID="treeRequestTypes" runat="server" CheckBoxMode="TriState" />
     </form>
 </body>
 </html>

@@ -423,5 +423,18 @@ namespace HelpDesk.Tests
             c.Post(null, "imgRun");
             Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
         }
+            [Fact]
+        public void AnalystGroupSkillsSavedFromTheTypeTree()
+        {
+            string type = Unique("Skill");
+            Db("INSERT INTO requesttype (sys_requesttype_id, sys_requesttype_depth) VALUES (@p0, 0)", type);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(null, Regex.Match(c.Html, ">Support</a></td>.*?name=\"([^\"]*btnEditSkillsPre)\"", RegexOptions.Singleline).Groups[1].Value);
+            Match box = Regex.Match(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + type + "\\b");
+            Assert.True(box.Success, "no box for the type in: " + c.Html);
+            c.Post(V("treeRequestTypes$chk", box.Groups[1].Value), "btnUpdateReqTypes");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttypeanalgroup WHERE sys_analgroup='Support' AND sys_requesttype_id=@p0", type));
+        }
     }
 }
