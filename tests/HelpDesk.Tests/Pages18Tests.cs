@@ -436,5 +436,20 @@ namespace HelpDesk.Tests
             c.Post(V("treeRequestTypes$chk", box.Groups[1].Value), "btnUpdateReqTypes");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttypeanalgroup WHERE sys_analgroup='Support' AND sys_requesttype_id=@p0", type));
         }
+            [Fact]
+        public void AnalystGroupMembersAndSitesChosen()
+        {
+            string name = Unique("GrpM");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
+            c.Post(V(Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + name + ")\"").Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM useranalgroup WHERE sys_analgroup=@p0 AND sys_username='admin'", name));
+
+            c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditSitePre)\"", RegexOptions.Singleline).Groups[1].Value);
+            c.Post(V(Regex.Match(c.Html, "name=\"(dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroupsite WHERE sys_analgroup=@p0 AND sys_siteid='Main'", name));
+        }
     }
 }
