@@ -451,5 +451,18 @@ namespace HelpDesk.Tests
             c.Post(V(Regex.Match(c.Html, "name=\"(dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroupsite WHERE sys_analgroup=@p0 AND sys_siteid='Main'", name));
         }
+            [Fact]
+        public void ReportResultSetPositionSaved()
+        {
+            string name = Unique("RS ");
+            Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_resaccess) VALUES (@p0, 'request', '<report><detail left=\"10\" top=\"20\"><field1>request.sys_request_id</field1></detail></report>', 'false')", name);
+            string id = Db("SELECT sys_report_id FROM report WHERE sys_report_name=@p0", name).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutRS.aspx?view=screen&sys_report_id=" + id + "&element=detail");
+            Assert.Equal("10", c.Fields()["textLeft"]);
+            c.Post(V("textLeft", "30"), "imgSave");
+            Assert.Contains("ReportMngLayout.aspx?sys_report_id=" + id, c.Final.ToString());
+            Assert.Contains("<detail left=\"30\" top=\"20\">", (string)Db("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", id));
+        }
     }
 }
