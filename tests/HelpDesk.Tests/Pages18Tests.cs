@@ -327,7 +327,7 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void RequestTypeRenamedAndMovedWithItsChildren()
+        public void RequestTypeRenamedMovedAndDeleted()
         {
             string a = Unique("TA"), b = Unique("TB");
             SiteClient c = SiteClient.Analyst();
@@ -343,6 +343,13 @@ namespace HelpDesk.Tests
             Assert.Equal(a + "/" + b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
             Assert.Equal(2, Convert.ToInt32(Db("SELECT sys_requesttype_depth FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid")));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id LIKE @p0", b + "%"));
+
+            c.PostBack("treeReqTypes", "c:" + a);
+            c.Post(null, "btnDel");
+            Assert.Contains("You cannot delete this item until you have deleted all the items children.", c.Html);
+            c.PostBack("treeReqTypes", "c:" + a + "/" + b + "x/Kid");
+            c.Post(null, "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
         }
             [Fact]
         public void CabGroupMemberChosenFromTheAnalystList()
@@ -391,7 +398,7 @@ namespace HelpDesk.Tests
             [Fact]
         public void OtherStatisticsPagesDrawTheirCharts()
         {
-            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'enduser', 1, @p0)", Unique("Stat "));
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_requeststatus, sys_problemsummary, sys_siteid) VALUES (GETDATE(), 'enduser', 1, @p0, 'Main')", Unique("Stat "));
             SiteClient c = SiteClient.Analyst();
             foreach (string page in new[] { "StatByEUser.aspx", "StatReqAgeing.aspx", "StatWeltazaByStaffStudent.aspx", "StatWeltazaOpenRequestByService.aspx" })
             {
@@ -409,12 +416,53 @@ namespace HelpDesk.Tests
         public void AgeingDetailListsOldRequestsWithTheirLinks()
         {
             string summary = Unique("Old one ");
-            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedto, sys_requeststatus, sys_problemsummary) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', 'admin', 1, @p0)", summary);
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedto, sys_requeststatus, sys_problemsummary, sys_siteid) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', 'admin', 1, @p0, 'Main')", summary);
             string id = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("StatReqAgeingOlder50.aspx?reqclass=");
             c.Post(null, "imgRun");
             Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+        }
+            [Fact]
+        public void AnalystGroupSkillsSavedFromTheTypeTree()
+        {
+            string type = Unique("Skill");
+            Db("INSERT INTO requesttype (sys_requesttype_id, sys_requesttype_depth) VALUES (@p0, 0)", type);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(null, Regex.Match(c.Html, ">Support</a></td>.*?name=\"([^\"]*btnEditSkillsPre)\"", RegexOptions.Singleline).Groups[1].Value);
+            Match box = Regex.Match(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + type + "\\b");
+            Assert.True(box.Success, "no box for the type in: " + c.Html);
+            c.Post(V("treeRequestTypes$chk", box.Groups[1].Value), "btnUpdateReqTypes");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttypeanalgroup WHERE sys_analgroup='Support' AND sys_requesttype_id=@p0", type));
+        }
+            [Fact]
+        public void AnalystGroupMembersAndSitesChosen()
+        {
+            string name = Unique("GrpM");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
+            c.Post(V(Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + name + ")\"").Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM useranalgroup WHERE sys_analgroup=@p0 AND sys_username='admin'", name));
+
+            c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditSitePre)\"", RegexOptions.Singleline).Groups[1].Value);
+            c.Post(V(Regex.Match(c.Html, "name=\"(dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroupsite WHERE sys_analgroup=@p0 AND sys_siteid='Main'", name));
+        }
+            [Fact]
+        public void ReportResultSetPositionSaved()
+        {
+            string name = Unique("RS ");
+            Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_resaccess) VALUES (@p0, 'request', '<report><detail left=\"10\" top=\"20\"><field1>request.sys_request_id</field1></detail></report>', 'false')", name);
+            string id = Db("SELECT sys_report_id FROM report WHERE sys_report_name=@p0", name).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutRS.aspx?view=screen&sys_report_id=" + id + "&element=detail");
+            Assert.Equal("10", c.Fields()["textLeft"]);
+            c.Post(V("textLeft", "30"), "imgSave");
+            Assert.Contains("ReportMngLayout.aspx?sys_report_id=" + id, c.Final.ToString());
+            Assert.Contains("<detail left=\"30\" top=\"20\">", (string)Db("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", id));
         }
     }
 }
