@@ -17,6 +17,24 @@
                } %>
             if (ids[key]) __doPostBack('<%=UltraWebToolbar1.UniqueID%>', ids[key]);
         }
+        // The Reporting menu: the report that the content frame shows (the reports page's report frame, or the
+        // content frame itself) is exported as PDF, XLS or CSV; a new report opens the reports page on its properties.
+        function shownreport() {
+            var w = window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'];
+            var m = null;
+            try { if (w.frames['ReportDetailFrm']) m = /[?&]sys_report_id=(\d+)/i.exec(w.frames['ReportDetailFrm'].location.href); } catch (e) { }
+            if (!m) m = /[?&]sys_report_id=(\d+)/i.exec(w.location.href);
+            return m ? m[1] : null;
+        }
+        function exportreport(type) {
+            var id = shownreport();
+            if (id == null) { alert('Please open a report first.'); return; }
+            if (type == 'PDF') window.open('ReportExpPdf.aspx?sys_report_id=' + id);
+            else window.open('ReportRun.aspx?sys_report_id=' + id + '&export=' + type);
+        }
+        function GotoNewReport(item) {
+            window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'].location.href = 'Reporing.aspx?newreport=true';
+        }
     </script>
 </head>
 <body onload="setClientTime()">

@@ -39,5 +39,38 @@ namespace HelpDesk.Tests
             Assert.Contains("Cora", c.Html);
             Assert.DoesNotContain("sys_eusername=enduser\"", c.Html);
         }
+        [Fact]
+        public void AdministratorCreatesAReportRunsItAndExportsItsRows()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngProperty.aspx?sys_report_id=");
+            c.Post(new Dictionary<string, string> { { "textName", "" } }, "btnSave");
+            Assert.Contains("Please enter the report's name.", c.Html);
+            c.PostBack("ddTable", "", new Dictionary<string, string> { { "ddTable", "euser" } });
+            c.Post(new Dictionary<string, string> { { "textName", "End users" }, { "ddType", "Grid" }, { "lbFields", "euser.sys_eusername" } }, "btnSave");
+            Assert.Contains("Saved.", c.Html);
+            Database.Use();
+            string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_report_id) FROM report WHERE sys_report_name = 'End users'").ToString();
+            Assert.Contains("value=\"End users\"", c.Html);
+            c.Get(SiteClient.Link(c.Html, "ReportRun.aspx"));
+            Assert.Contains("End users", c.Html);
+            Assert.Contains("enduser", c.Html);
+            c.Get("ReportRun.aspx?sys_report_id=" + strId + "&export=CSV");
+            Assert.StartsWith("\"sys_eusername\"", c.Html);
+            Assert.Contains("\"enduser\"", c.Html);
+            byte[] xls = c.Http.GetByteArrayAsync("ReportRun.aspx?sys_report_id=" + strId + "&export=XLS").Result;
+            Assert.Equal(0xD0, xls[0]);
+        }
+
+        [Fact]
+        public void AReportWithoutLayoutIsRefused()
+        {
+            Database.Use();
+            Database.Scalar(DataCommon.ConnectionString, "INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) VALUES ('Bare', 'request', '<report />')");
+            string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_report_id) FROM report").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportRun.aspx?sys_report_id=" + strId);
+            Assert.Contains("The report has no layout.", c.Html);
+        }
     }
 }

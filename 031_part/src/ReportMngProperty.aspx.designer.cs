@@ -1,0 +1,15 @@
+public partial class ReportMngProperty
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.TextBox textName;
+    protected global::System.Web.UI.WebControls.DropDownList ddGroup;
+    protected global::System.Web.UI.WebControls.DropDownList ddType;
+    protected global::System.Web.UI.WebControls.DropDownList ddTable;
+    protected global::System.Web.UI.WebControls.ListBox lbFields;
+    protected global::System.Web.UI.WebControls.DropDownList ddGroupBy;
+    protected global::System.Web.UI.WebControls.Button btnSave;
+    protected global::System.Web.UI.WebControls.Label lbMsg;
+    protected global::System.Web.UI.WebControls.HyperLink hlLayout;
+    protected global::System.Web.UI.WebControls.HyperLink hlUsers;
+    protected global::System.Web.UI.WebControls.HyperLink hlRun;
+}

@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="ReportMngProperty" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<body>
+    <form id="form1" runat="server">
+        <table>
+            <tr><td>Name</td><td><asp:TextBox ID="textName" runat="server" /></td></tr>
+            <tr><td>Group</td><td><asp:DropDownList ID="ddGroup" runat="server" /></td></tr>
+            <tr><td>Type</td><td><asp:DropDownList ID="ddType" runat="server" /></td></tr>
+            <tr><td>Table</td><td><asp:DropDownList ID="ddTable" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddTable_SelectedIndexChanged" /></td></tr>
+            <tr><td>Fields (grid)</td><td><asp:ListBox ID="lbFields" runat="server" SelectionMode="Multiple" Rows="10" /></td></tr>
+            <tr><td>Group by (chart)</td><td><asp:DropDownList ID="ddGroupBy" runat="server" /></td></tr>
+        </table>
+        <asp:Button ID="btnSave" runat="server" Text="Save" OnClick="btnSave_Click" />
+        <asp:Label ID="lbMsg" runat="server" />
+        <p><asp:HyperLink ID="hlRun" runat="server" Text="Run" /> <asp:HyperLink ID="hlLayout" runat="server" Text="Design Layout" /> <asp:HyperLink ID="hlUsers" runat="server" Text="Users" /></p>
+    </form>
+</body>
+</html>
