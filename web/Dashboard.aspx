@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="DashboardLargeSize" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Dashboard" %>
 <%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
 <%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.NavigationControls" TagPrefix="x6" %>
 <%@ Register Assembly="Infragistics.WebUI.UltraWebChart" Namespace="Infragistics.WebUI.UltraWebChart" TagPrefix="x8" %>

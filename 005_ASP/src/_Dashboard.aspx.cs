@@ -34,7 +34,8 @@ public partial class DashboardLargeSize : System.Web.UI.Page
             // apprpclevel is neither "true" nor "false".
             if (SysDA.GetSettingValue("apprpclevel", Application) == "true")
             {
-                if (SysDA.GetSettingValue("applargedashboard", Application) == "false")
+                // Dashboard.aspx is this page (class Dashboard): it does not pass itself on again.
+                if (SysDA.GetSettingValue("applargedashboard", Application) == "false" && !(this is Dashboard))
                 {
                     Server.Transfer("Dashboard.aspx");
                 }
