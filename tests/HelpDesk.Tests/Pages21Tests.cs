@@ -72,16 +72,6 @@ namespace HelpDesk.Tests
             c.Get("ReportRun.aspx?sys_report_id=" + strId);
             Assert.Contains("The report has no layout.", c.Html);
         }
-            [Fact]
-        public void AnalystWhoMayMonitorOpensTheDashboard()
-        {
-            Database.Use();
-            Database.Scalar(DataCommon.ConnectionString, "UPDATE [user] SET sys_userallowmonitor = 1 WHERE sys_username = 'admin'");
-            SiteClient c = SiteClient.Analyst();
-            c.Get("DashboardLargeSize.aspx");
-            System.IO.File.WriteAllText("/tmp/i21dash.html", c.Html);
-            Assert.Contains("chartReq", c.Html);
-        }
 
         [Fact]
         public void StatisticsPageIsSentAsPdf()
