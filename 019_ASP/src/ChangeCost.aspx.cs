@@ -33,7 +33,7 @@ public partial class ChangeCost : System.Web.UI.Page
             return;
         }
 
-        Session["CostkBack"] = "ChangeCost.aspx?sys_change_id=" + ViewState["sys_change_id"].ToString();
+        Session["CostBack"] = "ChangeCost.aspx?sys_change_id=" + ViewState["sys_change_id"].ToString();
         hlCostAdd.NavigateUrl = "CostTransn.aspx?back=Change&sys_change_id=" + ViewState["sys_change_id"].ToString();
         lbTTL.Text = "Cost Summary for Change '" + ViewState["sys_change_id"].ToString() + "'";
 

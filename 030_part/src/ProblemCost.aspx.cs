@@ -38,7 +38,7 @@ public class ProblemCost : System.Web.UI.Page
             return;
         }
 
-        Session["CostkBack"] = "ProblemCost.aspx?sys_problem_id=" + this.ViewState["sys_problem_id"];
+        Session["CostBack"] = "ProblemCost.aspx?sys_problem_id=" + this.ViewState["sys_problem_id"];
 
         lbTTL.Text = "Costs for Problem '" + this.ViewState["sys_problem_id"] + "'";
         hlCostAdd.NavigateUrl = "CostTransn.aspx?back=Problem&sys_problem_id=" + this.ViewState["sys_problem_id"];

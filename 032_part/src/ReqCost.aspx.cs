@@ -34,7 +34,7 @@ public partial class ReqCost : System.Web.UI.Page
             Response.End();
             return;
         }
-        Session["CostkBack"] = "ReqCost.aspx?sys_request_id=" + this.ViewState["sys_request_id"];
+        Session["CostBack"] = "ReqCost.aspx?sys_request_id=" + this.ViewState["sys_request_id"];
         hlCostAdd.NavigateUrl = "CostTransn.aspx?back=Req&sys_request_id=" + this.ViewState["sys_request_id"];
         lbTTL.Text = "Costs Summary for " + Application["apprequestterm"] + " '" + this.ViewState["sys_request_id"] + "'";
 

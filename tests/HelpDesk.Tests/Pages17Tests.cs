@@ -129,7 +129,8 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("AnalystMenu.aspx");
-            c.PostBack("UltraWebToolbar1", "0_5");   // the Settings group's menu
+            // the Settings button's menu (the menu's script names each button's post-back argument)
+            c.PostBack("UltraWebToolbar1", System.Text.RegularExpressions.Regex.Match(c.Html, "ids\\['AnalystSettings'\\] = '([0-9_]+)'").Groups[1].Value);
             c.Get(SiteClient.Link(c.Html, "AnalPass.aspx"));
             c.Post(new Dictionary<string, string> { { "textOldPass", "wrong" }, { "textNewPass", "x1" }, { "textNewPass2", "x1" } }, "imgSave");
             Assert.Contains("You have specified a incorrect old password", c.Html);
