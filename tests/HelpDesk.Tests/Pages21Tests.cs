@@ -39,6 +39,7 @@ namespace HelpDesk.Tests
             Assert.Contains("Cora", c.Html);
             Assert.DoesNotContain("sys_eusername=enduser\"", c.Html);
         }
+
         [Fact]
         public void AdministratorCreatesAReportRunsItAndExportsItsRows()
         {
@@ -79,6 +80,49 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             byte[] pdf = c.Http.GetByteArrayAsync("ReportPagePdf.aspx?page=StatByCom&name=Companies").Result;
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
+        }
+            [Fact]
+        public void AdministratorSavesACompanysMailSettings()
+        {
+            Database.Use();
+            Database.Scalar(DataCommon.ConnectionString, "INSERT INTO company (sys_company_id) VALUES ('MailCo')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCompanyMail.aspx?sys_company_id=MailCo");
+            c.Post(new Dictionary<string, string> { { "outemailsmtpserver", "127.0.0.1" }, { "outemailsmtpport", "twenty" } }, "btnSave");
+            Assert.Contains("The port must be a number.", c.Html);
+            c.Post(new Dictionary<string, string> { { "outemailsmtpserver", "127.0.0.1" }, { "outemailsmtpport", "25" } }, "btnSave");
+            Assert.Contains("Saved.", c.Html);
+            Assert.Equal("25", Database.Scalar(DataCommon.ConnectionString, "SELECT outemailsmtpport FROM company WHERE sys_company_id = 'MailCo'"));
+            c.Get("UGCompanyMail.aspx?sys_company_id=MailCo");
+            Assert.Contains("value=\"127.0.0.1\"", c.Html);
+        }
+
+        [Fact]
+        public void AdministratorAddsAndRemovesAChangeTypesApprover()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgTypeCabTemplate.aspx?sys_changetype=Minor");
+            c.Post(new Dictionary<string, string> { { "ddUser", "admin" } }, "btnAddUser");
+            Assert.Contains("UserInfo.aspx?sys_username=admin\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "ddUser", "admin" } }, "btnAddUser");
+            Assert.Contains("is already in the approver list.", c.Html);
+            Database.Use();
+            string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_changeapproval_id) FROM changeapprovaltemplate WHERE sys_changetype = 'Minor'").ToString();
+            c.Post(new Dictionary<string, string> { { "ddApprover", strId } }, "btnDel");
+            Assert.Equal(0L, System.Convert.ToInt64(Database.Scalar(DataCommon.ConnectionString, "SELECT COUNT(*) FROM changeapprovaltemplate WHERE sys_changetype = 'Minor'")));
+        }
+
+        [Fact]
+        public void AdministratorReadsAndDeletesAnExternalDatabaseImportLog()
+        {
+            string strFile = System.IO.Path.Combine(Database.Root, "web/Data/Export/AD_EUser9001" + System.DateTime.Now.Ticks + ".txt");
+            System.IO.File.WriteAllText(strFile, "Import Begin At: now");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlImportExternalDBVWLog.aspx?sys_db_id=9001&sys_name=Ext");
+            c.Get(SiteClient.Link(c.Html, "file=AD_EUser9001"));
+            Assert.Contains("Import Begin At: now", c.Html);
+            c.Post(new Dictionary<string, string> { { "ddFile", System.IO.Path.GetFileName(strFile) } }, "btnDel");
+            Assert.False(System.IO.File.Exists(strFile));
         }
     }
 }
