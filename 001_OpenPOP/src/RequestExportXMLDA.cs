@@ -16,4 +16,23 @@ public class RequestExportXMLDA
         if (ds == null || ds.Tables.Count <= 0) return null;
         return ds.Tables[0];
     }
+
+    public static bool InsTag(string strTag, string strField)
+    {
+        SqlCommand objCommand = new SqlCommand();
+        objCommand.CommandText = "INSERT INTO [requestexportxml] (sys_xmltagname, sys_datafield) VALUES (@strTag, @strField)";
+        objCommand.CommandType = CommandType.Text;
+        objCommand.Parameters.AddWithValue("@strTag", strTag);
+        objCommand.Parameters.AddWithValue("@strField", strField);
+        return LayUtilDA.RunSqlCmd(objCommand);
+    }
+
+    public static bool DelTag(string strId)
+    {
+        SqlCommand objCommand = new SqlCommand();
+        objCommand.CommandText = "DELETE FROM [requestexportxml] WHERE sys_requestexportxml_id=@strId";
+        objCommand.CommandType = CommandType.Text;
+        objCommand.Parameters.AddWithValue("@strId", strId);
+        return LayUtilDA.RunSqlCmd(objCommand);
+    }
 }

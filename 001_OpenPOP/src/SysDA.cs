@@ -54,6 +54,17 @@ public class SysDA
         cmd.Parameters.Add(param);
         return LayUtilDA.RunSqlCmd(cmd);
     }
+    public static bool InsWB(string strUser, string strSubject, DateTime dtEnd, bool bVisibleEUser)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "INSERT INTO whiteboard (sys_whiteboarduser, sys_whiteboardsubject, sys_whiteboarddate, sys_whiteboarddateend, sys_visible_euser) VALUES (@strUser, @strSubject, GETDATE(), @dtEnd, @nVisible)";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strUser", strUser);
+        cmd.Parameters.AddWithValue("@strSubject", strSubject);
+        cmd.Parameters.AddWithValue("@dtEnd", dtEnd);
+        cmd.Parameters.AddWithValue("@nVisible", bVisibleEUser ? 1 : 0);
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
 
     public static string GetSettingValue(string strSetting, HttpApplicationState app)
     {

@@ -124,5 +124,37 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "ddFile", System.IO.Path.GetFileName(strFile) } }, "btnDel");
             Assert.False(System.IO.File.Exists(strFile));
         }
+            [Fact]
+        public void AdministratorAddsAndRemovesARequestXmlExportTag()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UtlExportReqXMLFormat.aspx");
+            c.Post(new Dictionary<string, string> { { "tbxTag", "1st" } }, "btnAdd");
+            Assert.Contains("is not a valid XML tag name.", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbxTag", "Caller" }, { "ddField", "sys_requestdate" } }, "btnAdd");
+            Assert.Contains("Added Caller.", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbxTag", "Caller" } }, "btnAdd");
+            Assert.Contains("The tag Caller is already in use.", c.Html);
+            Database.Use();
+            string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT sys_requestexportxml_id FROM requestexportxml WHERE sys_xmltagname = 'Caller' AND sys_datafield = 'sys_requestdate'").ToString();
+            c.Post(new Dictionary<string, string> { { "ddTag", strId } }, "btnDel");
+            Assert.Null(Database.Scalar(DataCommon.ConnectionString, "SELECT sys_requestexportxml_id FROM requestexportxml WHERE sys_xmltagname = 'Caller'"));
+        }
+
+        [Fact]
+        public void AnalystAddsAndRemovesAWhiteboardNote()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysWhiteBoard.aspx");
+            c.Post(new Dictionary<string, string> { { "tbxSubject", "Server down at noon" }, { "tbxEnd", "not a date" } }, "btnAdd");
+            Assert.Contains("Please enter a valid date.", c.Html);
+            c.Post(new Dictionary<string, string> { { "tbxSubject", "Server down at noon" }, { "tbxEnd", "2030-01-01" } }, "btnAdd");
+            c.Get("SysWhiteBoard.aspx");
+            Assert.Contains("Server down at noon", c.Html);
+            Database.Use();
+            string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_whiteboard_id) FROM whiteboard WHERE sys_whiteboarduser = 'admin'").ToString();
+            c.Post(new Dictionary<string, string> { { "ddWB", strId } }, "btnDel");
+            Assert.DoesNotContain("Server down at noon", c.Html);
+        }
     }
 }
