@@ -156,5 +156,18 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "ddWB", strId } }, "btnDel");
             Assert.DoesNotContain("Server down at noon", c.Html);
         }
+            [Fact]
+        public void AdministratorSavesTheSolutionFormsTree()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditTree.aspx?form=solution&reqclass=&element=tree");
+            c.Post(new Dictionary<string, string> { { "textwidth", "wide" } }, "btnSave");
+            Assert.Contains("The width must be a number.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textwidth", "240" }, { "textcaption", "Categories" } }, "btnSave");
+            Assert.Contains("FormDesigner.aspx", c.Final.AbsolutePath);
+            c.Get("FormEditTree.aspx?form=solution&reqclass=&element=tree");
+            Assert.Contains("value=\"240\"", c.Html);
+            Assert.Contains("value=\"Categories\"", c.Html);
+        }
     }
 }
