@@ -169,5 +169,17 @@ namespace HelpDesk.Tests
             Assert.Contains("value=\"240\"", c.Html);
             Assert.Contains("value=\"Categories\"", c.Html);
         }
+            [Fact]
+        public void AdministratorSavesTheExchangeOnlineSettingsWithoutSigningIn()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ExchangeOAuth.aspx");
+            c.Post(new Dictionary<string, string> { { "textclientid", "app-1" }, { "textexchangeusername", "helpdesk" } }, "btnSave");
+            Assert.Contains("The mailbox must be an email address.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textclientid", "app-1" }, { "textexchangeusername", "helpdesk@example.test" } }, "btnSave");
+            Assert.Contains("cannot be reached", c.Html);
+            Database.Use();
+            Assert.Equal("app-1", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_setting_value FROM setting WHERE sys_setting_name = 'clientid'"));
+        }
     }
 }
