@@ -181,5 +181,20 @@ namespace HelpDesk.Tests
             Database.Use();
             Assert.Equal("app-1", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_setting_value FROM setting WHERE sys_setting_name = 'clientid'"));
         }
+            [Fact]
+        public void AdministratorEditsAReportsLabel()
+        {
+            Database.Use();
+            Database.Scalar(DataCommon.ConnectionString, "INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) VALUES ('Labelled', 'request', '<report name=\"Labelled\"><header><label1 left=\"5\" top=\"5\">Old title</label1></header><detail /><filter /></report>')");
+            string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_report_id) FROM report").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutLB.aspx?view=screen&sys_report_id=" + strId + "&global=&element=label1");
+            Assert.Contains("value=\"Old title\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "textText", "" } }, "btnSave");
+            Assert.Contains("Please enter the label's text.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textText", "New title" } }, "btnSave");
+            Assert.Contains("ReportMngLayout.aspx", c.Final.AbsolutePath);
+            Assert.Contains(">New title</label1>", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_report_content FROM report WHERE sys_report_id = " + strId).ToString());
+        }
     }
 }
