@@ -61,6 +61,8 @@ namespace HelpDesk.Tests
             Assert.Contains("\"enduser\"", c.Html);
             byte[] xls = c.Http.GetByteArrayAsync("ReportRun.aspx?sys_report_id=" + strId + "&export=XLS").Result;
             Assert.Equal(0xD0, xls[0]);
+            byte[] pdf = c.Http.GetByteArrayAsync("ReportExpPdf.aspx?sys_report_id=" + strId).Result;
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
         }
 
         [Fact]
