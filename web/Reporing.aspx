@@ -5,8 +5,19 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ignav:WebExplorerBar ID="ebMain" runat="server" />
-        <ig:WebSplitter ID="wsMain" runat="server" />
+        <ignav:WebExplorerBar ID="ebMain" runat="server">
+            <Groups>
+                <ignav:ExplorerBarGroup Text="Statistics"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phStat" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Requests"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phRequest" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Problems"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phProblem" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Changes"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phChange" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Tasks"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phTask" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Priority"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phPriority" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Misc"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phMisc" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+                <ignav:ExplorerBarGroup Text="Custom"><Items><ignav:ExplorerBarItem><Template><asp:PlaceHolder ID="phCustom" runat="server" /></Template></ignav:ExplorerBarItem></Items></ignav:ExplorerBarGroup>
+            </Groups>
+        </ignav:WebExplorerBar>
+        <ig:WebSplitter ID="wsMain" runat="server"><Panes><ig:SplitterPane /><ig:SplitterPane /></Panes></ig:WebSplitter>
         <iframe name="ReportDetailFrm" src="<%=strURL%>" style="width: 100%; height: 600px; border: 0;"></iframe>
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />

@@ -44,6 +44,8 @@ namespace HelpDesk.Tests
         public void AdministratorCreatesAReportRunsItAndExportsItsRows()
         {
             SiteClient c = SiteClient.Analyst();
+            c.Get("Reporing.aspx?newreport=true");
+            Assert.Contains("src=\"ReportMngProperty.aspx?sys_report_id=\"", c.Html);
             c.Get("ReportMngProperty.aspx?sys_report_id=");
             c.Post(new Dictionary<string, string> { { "textName", "" } }, "btnSave");
             Assert.Contains("Please enter the report's name.", c.Html);
@@ -53,7 +55,9 @@ namespace HelpDesk.Tests
             Database.Use();
             string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_report_id) FROM report WHERE sys_report_name = 'End users'").ToString();
             Assert.Contains("value=\"End users\"", c.Html);
-            c.Get(SiteClient.Link(c.Html, "ReportRun.aspx"));
+            c.Get("Reporing.aspx");
+            Assert.Contains("href=\"ReportRun.aspx?sys_report_id=" + strId + "\"", c.Html);
+            c.Get("ReportRun.aspx?sys_report_id=" + strId);
             Assert.Contains("End users", c.Html);
             Assert.Contains("enduser", c.Html);
             c.Get("ReportRun.aspx?sys_report_id=" + strId + "&export=CSV");
@@ -87,6 +91,7 @@ namespace HelpDesk.Tests
         public void AdministratorSavesACompanysMailSettings()
         {
             Database.Use();
+            Database.Scalar(DataCommon.ConnectionString, "DELETE FROM company WHERE sys_company_id = 'MailCo'");
             Database.Scalar(DataCommon.ConnectionString, "INSERT INTO company (sys_company_id) VALUES ('MailCo')");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCompanyMail.aspx?sys_company_id=MailCo");

@@ -645,6 +645,10 @@ namespace Infragistics.Web.UI.NavigationControls
                 if (System.Web.HttpContext.Current == null)
 					return base.FullAddress;
 
+                // An item declared in markup has no owning tree yet while its template is made.
+                if (this.Owner == null || !(this.Owner.ControlMain is WebDataTree))
+                    return base.FullAddress;
+
                 // Short callback-relative addresses are used only during a callback with view
                 // state turned off; every other case uses the base address.
                 if (((WebDataTree)this.Owner.ControlMain).IsInsideCallback == false)
