@@ -203,5 +203,15 @@ namespace HelpDesk.Tests
             Assert.Contains("ReportMngLayout.aspx", c.Final.AbsolutePath);
             Assert.Contains(">New title</label1>", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_report_content FROM report WHERE sys_report_id = " + strId).ToString());
         }
+            [Fact]
+        public void AnalystWhoMayMonitorOpensTheDashboard()
+        {
+            Database.Use();
+            Database.Scalar(DataCommon.ConnectionString, "UPDATE [user] SET sys_userallowmonitor = 1 WHERE sys_username = 'admin'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("DashboardLargeSize.aspx");
+            Assert.Contains("All Open Requests", c.Html);
+            Assert.Contains("hlAllOpenReq", c.Html);
+        }
     }
 }
