@@ -94,7 +94,8 @@ public class LayUtil
         log_error = Error,
         Log,
         Err,
-        ProInfo
+        ProInfo,
+        VALIDATION
     }
 
     /// <summary>

@@ -15,6 +15,9 @@ using Telerik.Web.UI;
 using Infragistics.Web.UI.ListControls;
 
 
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+using Infragistics.Web.UI;
+
 public partial class Analyst_ReqInfo : System.Web.UI.Page
 {
     //Add Tabs

@@ -19,6 +19,8 @@ using Infragistics.Web.UI.NavigationControls;
 
 using Telerik.Web.UI;
 
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+
 public partial class Analyst_ReqInfo : System.Web.UI.Page
 {
     public string templateBody = string.Empty;
@@ -26,14 +28,10 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     public string strBackImg = "";
     public string strNewPK = "";
     public bool bAllowChange = true;
-    public string strReqClass = "(Defalut)";
-    public string strReqLinkType = "";
-    private List<SusPeriod> listSus = null;
     private XmlDocument xmlHours = null;
     private Hashtable htOpenHr = null;
     private Hashtable htCloseHr = null;
     public int nReqTypeCtrlCnt = 0;
-    public Hashtable htCtrl = null;           // Controls table
     public Hashtable htCtrlNode = null;
     public StringBuilder sbTxt = null;
     public int nLen = 0;
@@ -42,7 +40,6 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     public bool bShowTab = false;
     public Hashtable htTabNode = null;
-    public Hashtable htTabOrders = null;
     public Hashtable htTabNodeWithInvIndex = null;
     public Hashtable htTabs = null;
     public Hashtable htTabText = null;

@@ -15,6 +15,8 @@ using Infragistics.WebUI;
 
 #endregion
 
+using ImageButton = System.Web.UI.WebControls.ImageButton;
+
 public partial class Analyst_ReqInfo : System.Web.UI.Page
 {
 

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Xml;
 using System.Text;
 using Infragistics.WebUI.UltraWebTab;
-using LogicLayer;
+
 using System.Web.Security;
 
 public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

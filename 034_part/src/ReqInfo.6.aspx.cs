@@ -12,17 +12,11 @@ using Infragistics.Web.UI.LayoutControls;
 
 public partial class Analyst_ReqInfo : System.Web.UI.Page
 {
-    public XmlDocument xmlForm;
-    public Hashtable htTabs;
 
-    public Hashtable htTabText;
-    public Hashtable htTabName;
 
     public Label lbCost;
 
-    public bool bDelComment;
 
-    private HtmlTableCell hdgCommCell;
 
     public WebHierarchicalDataGrid CreateWHDG()
     {
@@ -161,10 +155,6 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         }
     }
 
-    public string templateBody;
-    public string retTemplateBody;
-    public string strCommentHtml;
-    public bool bClosed;
     private void btnAddCommnt_Click(object sender, ImageClickEventArgs e)
     {
         if (SaveReqData())
