@@ -562,6 +562,7 @@ CREATE TABLE [request] (
     [sys_requestcountreopened] int,
     [sys_requestdate] datetime,
     [sys_requestdatereopened] datetime,
+    [sys_chk_requestdate] datetime,
     [sys_requestlinktype] int,
     [sys_requestparent_id] int,
     [sys_requestpriority] nvarchar(255),

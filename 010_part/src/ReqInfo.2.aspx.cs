@@ -596,9 +596,9 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
         // "sys_company_id" counts. In that case no end-user company is added.
         if (sbSQL1.ToString().Contains("sys_company_id"))//fpr company user
         {
-            // The final value comes from the name held in Session["dtRqDate"] and is inserted as a
-            // parameter reference. No parameter with that name is added in this method.
-            sbSQL1.Append(" ,sys_chk_requestdate)" + sbSQL2.ToString() + ",@" + Session["dtRqDate"] + ")");
+            // The final value is the parameter named in Session["dtRqDate"], or the request date
+            // itself when the form has no such field.
+            sbSQL1.Append(" ,sys_chk_requestdate)" + sbSQL2.ToString() + "," + GetChkReqDateParam(Cmd) + ")");
         }
         else
         {
@@ -613,12 +613,12 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
             }
             if (strCompany != "")
             {
-                sbSQL1.Append(" ,sys_chk_requestdate,sys_company_id)" + sbSQL2.ToString() + ",@" + Session["dtRqDate"] + ",@strCompany)");
+                sbSQL1.Append(" ,sys_chk_requestdate,sys_company_id)" + sbSQL2.ToString() + "," + GetChkReqDateParam(Cmd) + ",@strCompany)");
                 Cmd.Parameters.AddWithValue("@strCompany", strCompany);
             }
             else
             {
-                sbSQL1.Append(" ,sys_chk_requestdate)" + sbSQL2.ToString() + ",@" + Session["dtRqDate"] + ")");
+                sbSQL1.Append(" ,sys_chk_requestdate)" + sbSQL2.ToString() + "," + GetChkReqDateParam(Cmd) + ")");
             }
           
         }
@@ -633,6 +633,18 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
     /// Builds the UPDATE for the request whose id is in ViewState. Only columns produced here are
     /// changed, and the rest keep their stored values.
     /// </summary>
+    private string GetChkReqDateParam(SqlCommand cmd)
+    {
+        object objChkDate = Session["dtRqDate"];
+        string strName = "@" + objChkDate;
+        if (cmd.Parameters.Contains(strName))
+        {
+            return strName;
+        }
+        cmd.Parameters.AddWithValue("@sys_chk_requestdate", objChkDate ?? DBNull.Value);
+        return "@sys_chk_requestdate";
+    }
+
     private SqlCommand GetUpdCmd()
     {
         VerifyAssignedTo();
