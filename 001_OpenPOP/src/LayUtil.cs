@@ -94,7 +94,9 @@ public class LayUtil
         log_error = Error,
         Log,
         Err,
-        ProInfo
+        ProInfo,
+        // The name the end user's change page logs its task-template errors under.
+        CONVERT_TEMPLATE
     }
 
     /// <summary>

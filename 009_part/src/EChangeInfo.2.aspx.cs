@@ -12,6 +12,7 @@ using System.Xml;
 using System.Drawing;
 using Telerik.Web.UI;
 using Infragistics.Web.UI.ListControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 public partial class EChangeInfo : System.Web.UI.Page
 {
