@@ -1552,7 +1552,8 @@ namespace Infragistics.Web.UI.GridControls
 					continue;
 				}
 				GridRecordItem cell = row.Items[i];
-				TemplateContainer container = new TemplateContainer();
+				// The cell is the container's Item, so a template can style the cell it fills.
+				TemplateContainer container = new TemplateContainer(cell);
 				container.ID = "r" + row.Index.ToString(CultureInfo.InvariantCulture) + "c" + i.ToString(CultureInfo.InvariantCulture);
 				container.DataItem = row.DataItem;
 				field.ItemTemplate.InstantiateIn(container);
