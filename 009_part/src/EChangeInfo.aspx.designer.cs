@@ -11,10 +11,6 @@
 
 public partial class EChangeInfo {
     
-    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
-    
-    protected global::System.Web.UI.ScriptManager ScriptManager1;
-    
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl StyleArea;
     
     protected global::System.Web.UI.WebControls.Literal txtArray;
