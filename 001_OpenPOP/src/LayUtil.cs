@@ -95,7 +95,9 @@ public class LayUtil
         Log,
         Err,
         ProInfo,
-        VALIDATION
+        VALIDATION,
+        // The name the end user's change page logs its task-template errors under.
+        CONVERT_TEMPLATE
     }
 
     /// <summary>
