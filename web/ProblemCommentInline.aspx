@@ -17,7 +17,21 @@
                 <igds:DataRelation ParentDataViewID="dvMain" ChildDataViewID="dvDetail" ParentColumns="sys_comment_id" ChildColumns="sys_comment_id" />
             </DataRelations>
         </igds:WebHierarchicalDataSource>
-        <iggrid:WebHierarchicalDataGrid ID="hdgData" runat="server" DataKeyFields="sys_comment_id" OnRowIslandsPopulated="hdgData_RowIslandsPopulated"></iggrid:WebHierarchicalDataGrid>
+        <iggrid:WebHierarchicalDataGrid ID="hdgData" runat="server" AutoGenerateColumns="false" AutoGenerateBands="false" DataKeyFields="sys_comment_id" OnRowIslandsPopulated="hdgData_RowIslandsPopulated">
+            <Columns>
+                <iggrid:TemplateDataField Key="Subject"><Header Text="Subject" />
+                    <ItemTemplate><a target="_parent" href='<%# GetURL(Eval("sys_comment_id")) %>'><%# Eval("sys_commentsubject") %></a></ItemTemplate></iggrid:TemplateDataField>
+                <iggrid:BoundDataField Key="Date" DataFieldName="sys_commentdate"><Header Text="Date" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="Author"><Header Text="Author" />
+                    <ItemTemplate><%# GetAuthor(Eval("sys_comment_user"), Eval("sys_comment_euser")) %></ItemTemplate></iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Visible"><Header Text="Visible" />
+                    <ItemTemplate><%# GetVisibleText(Eval("sys_visible_euser")) %></ItemTemplate></iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Comment"><Header Text="Comment" />
+                    <ItemTemplate><%# Eval("sys_comment") %></ItemTemplate></iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Delete"><Header Text="" />
+                    <ItemTemplate><a href="#" onclick="if (confirm('Delete this item?')) { document.getElementById('textNameH').value='<%# Eval("sys_comment_id") %>'; document.getElementById('btnDel').click(); } return false;">Delete</a></ItemTemplate></iggrid:TemplateDataField>
+            </Columns>
+        </iggrid:WebHierarchicalDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />

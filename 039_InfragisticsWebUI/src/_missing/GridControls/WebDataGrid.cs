@@ -1478,6 +1478,15 @@ namespace Infragistics.Web.UI.GridControls
 			_dataItems = items;
 			this.Rows.Clear();
 			this.ClearTemplateContainers();
+			// The rows and their cell containers are built again from the data, so the view state
+			// posted back for the containers of the previous rows is dropped: a page that sets its
+			// empty-rows template only on the first request would otherwise hand one container's
+			// state to another's controls.
+			TemplateContainer holder = this.TemplateHolder as TemplateContainer;
+			if (holder != null)
+				holder.ClearPendingChildViewState();
+			else
+				this.ClearChildViewState();
 			// The empty-rows container always comes before the cell containers, whether or not the page
 			// read it before binding, so the posted-back view state of each container finds its own.
 			TemplateContainer emptyRows = this.EmptyRowsTemplateContainer;

@@ -41,6 +41,13 @@ namespace Infragistics.Web.UI
 			_owner = owner;
 		}
 
+		/// <summary>Drops the view state posted back for child controls not created yet (a grid
+		/// building its rows' cell containers again from the data).</summary>
+		internal void ClearPendingChildViewState()
+		{
+			ClearChildViewState();
+		}
+
 		public TemplateContainer(object owner, object dataItem, int index) : this(owner)
 		{
 			_dataItem = dataItem;
