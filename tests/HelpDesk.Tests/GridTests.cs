@@ -47,6 +47,21 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ChangeCommentIsDeletedFromItsList()
+        {
+            Sql("UPDATE [user] SET sys_comment_delete=1 WHERE sys_username='admin'");
+            string open = Sql("SELECT MIN(sys_change_status_id) FROM changestatus WHERE sys_change_suspend<>2").ToString();
+            string chg = Sql("INSERT INTO change (sys_change_summary, sys_change_status) VALUES (@s, @st); SELECT SCOPE_IDENTITY()", "@s", "delete " + Tag, "@st", int.Parse(open)).ToString();
+            string id = NewComment(chg, "Obsolete " + Tag, 1);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeComment.aspx?sys_change_id=" + chg);
+            string button = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*btnDel)\"").Groups[1].Value;
+            c.Post(null, button);
+            Assert.DoesNotContain("Obsolete " + Tag, c.Html);
+            Assert.Equal(0, Convert.ToInt32(Sql("SELECT COUNT(*) FROM comments WHERE sys_comment_id=@i", "@i", int.Parse(id))));
+        }
+
+        [Fact]
         public void CalendarShowsAScheduledTaskAndACallback()
         {
             string task = Sql("INSERT INTO action (sys_actionscheduleddate, sys_actionstatus, sys_actiontype_id, sys_username, actiondesc, sys_enablereminder, sys_reminderinterval) VALUES (GETDATE(), 0, 'Call', 'admin', @d, 0, 15); SELECT SCOPE_IDENTITY()",
