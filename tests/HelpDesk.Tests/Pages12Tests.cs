@@ -477,12 +477,15 @@ namespace HelpDesk.Tests
             var pop = new Dictionary<string, string> { { "textPop3Server", "" }, { "textPop3Port", "110" }, { "textPop3Account", "helpdesk" }, { "textPop3Pass", "helpdesk" } };
             c.PostBack("lbTestIncoming", "", pop);
             Assert.Contains("POP3 Server cannot be empty.", c.Html);
+            // Nothing listens on port 1: the connect fails.
             pop["textPop3Server"] = "127.0.0.1";
+            pop["textPop3Port"] = "1";
+            c.PostBack("lbTestIncoming", "", pop);
+            Assert.Contains("Pop3 Server was not found.", c.Html);
+            // No wrong password here: a failed login slows every later login from 127.0.0.1 (the service tests read these mailboxes).
+            pop["textPop3Port"] = "110";
             c.PostBack("lbTestIncoming", "", pop);
             Assert.Contains("Successfully connected to the email account.", c.Html);
-            pop["textPop3Pass"] = "wrong";
-            c.PostBack("lbTestIncoming", "", pop);
-            Assert.Contains("Wrong password.", c.Html);
         }
 
         [Fact]
