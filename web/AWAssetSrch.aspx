@@ -40,7 +40,7 @@
         <asp:TextBox ID="textMoveColH" runat="server" />
         <asp:TextBox ID="textTargetIndexH" runat="server" />
         <asp:TextBox ID="textWidthH" runat="server" />
-        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="imgSearch" OnClick="imgSearch_Click" />
+        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
         <asp:Button ID="Button1" runat="server" Text="Button1" OnClick="Button1_Click" />
     </form>
 </body>

@@ -39,7 +39,7 @@
         <asp:TextBox ID="textEUserAuthor" runat="server" />
         <asp:TextBox ID="textResGrp" runat="server" />
         <asp:TextBox ID="textSubject" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

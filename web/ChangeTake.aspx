@@ -13,7 +13,7 @@
         <asp:Label ID="lbInfo" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgTake" runat="server" AlternateText="imgTake" OnClick="imgTake_Click" />
+        <asp:ImageButton ID="imgTake" runat="server" AlternateText="Take" OnClick="imgTake_Click" />
     </form>
 </body>
 </html>

@@ -24,7 +24,7 @@
         <asp:TextBox ID="textRessetH" runat="server" />
         <asp:TextBox ID="textSrchFormH" runat="server" />
         <asp:TextBox ID="textTop" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -19,8 +19,8 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:TextBox ID="textTypeName" runat="server" />
         <ignav:WebDataTree ID="treeTaskTypes" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDeleteClient" runat="server" AlternateText="btnDeleteClient" OnClick="btnDeleteClient_Click" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Update" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="btnDeleteClient" runat="server" AlternateText="DeleteClient" OnClick="btnDeleteClient_Click" />
     </form>
 </body>
 </html>

@@ -18,8 +18,8 @@
         <asp:RadioButton ID="radioClose" runat="server" GroupName="action" Text="Close old" />
         <asp:RadioButton ID="radioMove" runat="server" GroupName="action" Text="Move" Checked="true" />
         <asp:TextBox ID="textReqId" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgCloseReq" runat="server" AlternateText="imgCloseReq" OnClick="imgCloseReq_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgCloseReq" runat="server" AlternateText="CloseReq" OnClick="imgCloseReq_Click" />
     </form>
 </body>
 </html>

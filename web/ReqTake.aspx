@@ -15,7 +15,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:RadioButton ID="rbnOpenRq" runat="server" GroupName="opt" Text="rbnOpenRq" />
         <asp:RadioButton ID="rbnlistView" runat="server" GroupName="opt" Text="rbnlistView" />
-        <asp:ImageButton ID="imgTake" runat="server" AlternateText="imgTake" OnClick="imgTake_Click" />
+        <asp:ImageButton ID="imgTake" runat="server" AlternateText="Take" OnClick="imgTake_Click" />
     </form>
 </body>
 </html>

@@ -16,8 +16,8 @@
         <asp:RadioButton ID="radioSite" runat="server" GroupName="opt" Text="radioSite" />
         <asp:RadioButton ID="radioUserName" runat="server" GroupName="opt" Text="radioUserName" />
         <asp:TextBox ID="textKey" runat="server" />
-        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="imgSearch" OnClick="imgSearch_Click" />
-        <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="imgNewSrch" OnClick="imgNewSrch_Click" />
+        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
+        <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="NewSrch" OnClick="imgNewSrch_Click" />
     </form>
 </body>
 </html>

@@ -15,8 +15,8 @@
         <telerik:RadEditor ID="radSolDesc" runat="server" />
         <asp:TextBox ID="textKeyWord" runat="server" />
         <ignav:WebDataTree ID="tree" runat="server" />
-        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="imgSearch" OnClick="imgSearch_Click" />
-        <asp:ImageButton ID="imgRestore" runat="server" AlternateText="imgRestore" OnClick="imgRestore_Click" />
+        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
+        <asp:ImageButton ID="imgRestore" runat="server" AlternateText="Restore" OnClick="imgRestore_Click" />
     </form>
 </body>
 </html>

@@ -25,7 +25,7 @@
         <asp:TextBox ID="tbComp" runat="server" />
         <asp:TextBox ID="tbDept" runat="server" />
         <asp:TextBox ID="tbSite" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

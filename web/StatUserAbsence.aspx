@@ -19,7 +19,7 @@
         <asp:TextBox ID="tbAnalyst" runat="server" />
         <asp:TextBox ID="tbApprover" runat="server" />
         <asp:TextBox ID="tbStatus" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

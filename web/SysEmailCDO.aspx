@@ -20,11 +20,11 @@
         <asp:TextBox ID="tbPassword" runat="server" />
         <asp:TextBox ID="tbToEmail" runat="server" />
         <asp:TextBox ID="tbUserName" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
         <asp:Button ID="lbTestIncoming" runat="server" Text="lbTestIncoming" OnClick="lbTestIncoming_Click" />
         <asp:Button ID="lbTestWebDAVIncoming" runat="server" Text="lbTestWebDAVIncoming" OnClick="lbTestWebDAVIncoming_Click" />
-        <asp:ImageButton ID="btnTestSend" runat="server" AlternateText="btnTestSend" OnClick="btnTestSend_Click" />
+        <asp:ImageButton ID="btnTestSend" runat="server" AlternateText="TestSend" OnClick="btnTestSend_Click" />
     </form>
 </body>
 </html>

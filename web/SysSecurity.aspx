@@ -93,8 +93,8 @@
         <asp:TextBox ID="txtEUserHelpLink" runat="server" />
         <asp:TextBox ID="txtUserHelpLink" runat="server" />
         <ig:WebTab ID="wtSetting" runat="server"><Tabs><ig:ContentTabItem Text="General" /><ig:ContentTabItem Text="End User" /><ig:ContentTabItem Text="User" /></Tabs></ig:WebTab>
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

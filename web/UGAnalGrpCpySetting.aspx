@@ -9,7 +9,7 @@
         <igg:WebDataGrid ID="dgUser" runat="server" AutoGenerateColumns="false"><Columns><igg:BoundDataField DataFieldName="sys_username" Key="sys_username"><Header Text="User Name" /></igg:BoundDataField><igg:BoundDataField DataFieldName="sys_forename" Key="sys_forename"><Header Text="Name" /></igg:BoundDataField></Columns></igg:WebDataGrid>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -96,8 +96,8 @@
         <asp:TextBox ID="textMailOverReq" runat="server" />
         <asp:TextBox ID="textMsRes" runat="server" />
         <ig:WebTab ID="wtSetting" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

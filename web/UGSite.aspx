@@ -117,10 +117,10 @@
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="btnHoursSave" runat="server" AlternateText="btnHoursSave" OnClick="btnHoursSave_Click" />
-        <asp:ImageButton ID="btnSettingSave" runat="server" AlternateText="btnSettingSave" OnClick="btnSettingSave_Click" />
-        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="btnSusDel" OnClick="btnSusDel_Click" />
-        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="btnCPSave" OnClick="btnCPSave_Click" />
+        <asp:ImageButton ID="btnHoursSave" runat="server" AlternateText="HoursSave" OnClick="btnHoursSave_Click" />
+        <asp:ImageButton ID="btnSettingSave" runat="server" AlternateText="SettingSave" OnClick="btnSettingSave_Click" />
+        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="SusDel" OnClick="btnSusDel_Click" />
+        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="CPSave" OnClick="btnCPSave_Click" />
         <asp:ImageButton ID="imgbtnsearchprv" runat="server" AlternateText="imgbtnsearchprv" OnClick="imgbtnsearchprv_Click" />
     </form>
 </body>

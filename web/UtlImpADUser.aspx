@@ -21,7 +21,7 @@
         <asp:Label ID="lbMsg2" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="imgViewLog" runat="server" AlternateText="imgViewLog" OnClick="imgViewLog_Click" />
+        <asp:ImageButton ID="imgViewLog" runat="server" AlternateText="ViewLog" OnClick="imgViewLog_Click" />
     </form>
 </body>
 </html>

@@ -16,7 +16,7 @@
         <asp:Label ID="lbValid" runat="server" />
         <asp:Label ID="lbldetails" runat="server" />
         <asp:PlaceHolder ID="phMapping" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -182,6 +182,7 @@ namespace HelpDesk.Tests
             Db("INSERT INTO site (sys_siteid) VALUES (@s)", new SqlParameter("@s", site));
             SiteClient c = SiteClient.Analyst();
             c.Get("UGSite.aspx");
+            c.Post(new Dictionary<string, string> { { "txtsite", site } }, "imgbtnsearchprv");
             Assert.Contains("UGSiteInfo.aspx?sys_siteid=" + site, c.Html);
             int row = c.Html.IndexOf("UGSiteInfo.aspx?sys_siteid=" + site);
             string edit = System.Text.RegularExpressions.Regex.Match(c.Html.Substring(row), "name=\"([^\"]*btnEditSettingPre)\"").Groups[1].Value;
