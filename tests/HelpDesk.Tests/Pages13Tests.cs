@@ -314,5 +314,21 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "0" } }, "imgSave");
             Assert.Equal("false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
         }
+
+        [Fact]
+        public void SurveyStatisticsDrawTheirChart()
+        {
+            Db("UPDATE [user] SET sys_statsaccess=0, sys_statsaccesssite='0' WHERE sys_username='admin'");
+            string reqId = NewRequest("Default");
+            Db("INSERT INTO survey (sys_surveydate, sys_request_id, sys_completeddate) VALUES (GETDATE(), @id, GETDATE())", new SqlParameter("@id", int.Parse(reqId)));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatSurveyByDate.aspx");
+            c.Post(null, "imgRun");
+            string chart = System.Text.RegularExpressions.Regex.Match(c.Html, "src=\"(ChartImages/Chart_\\d+\\.png)").Groups[1].Value;
+            Assert.NotEqual("", chart);
+            System.Net.Http.HttpResponseMessage image = c.Http.GetAsync(chart).Result;
+            Assert.True(image.IsSuccessStatusCode);
+            Assert.Equal("image/png", image.Content.Headers.ContentType.MediaType);
+        }
     }
 }

@@ -441,11 +441,11 @@ using System.Web.UI;
             // Without a #SEQNUM token imageName is the plain file name, so every request writes to
             // the same file.
             imageURLResolved1 = fileRelPath + imageName;
-            filePathResolved1 = mappedPath + "\\" + imageName;
+            filePathResolved1 = System.IO.Path.Combine(mappedPath, imageName);
 
             // The second path pair is the same name prefixed with "Base_" in the same folder.
             imageURLResolved2 = fileRelPath + "Base_" + imageName;
-            filePathResolved2 = mappedPath + "\\Base_" + imageName;
+            filePathResolved2 = System.IO.Path.Combine(mappedPath, "Base_" + imageName);
 		}
 				
 		/// <summary>
