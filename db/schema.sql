@@ -642,7 +642,13 @@ CREATE TABLE [requesttemplate] (
     [sys_respondedby] nvarchar(255),
     [sys_siteid] nvarchar(255),
     [sys_solution_id] nvarchar(255),
-    [sys_source] nvarchar(255)
+    [sys_source] nvarchar(255),
+    [sys_requesttype_id] nvarchar(255),
+    [sys_eusername] nvarchar(255),
+    [sys_asset_id] nvarchar(255),
+    [sys_asset_location] nvarchar(255),
+    [sys_requestparent_id] int,
+    [sys_notes] nvarchar(max)
 )
 GO
 CREATE TABLE [status] (

@@ -3565,18 +3565,19 @@ public partial class RequestDA
         return LayUtilDA.GetDSCMD(cmdSQL);
     }
 
-    // The request types under strParent ("" for the top level) that the class does not deny.
+    // The request types under strParent ("" for the top level), each with denycount: how many times
+    // the class denies it (0 = the class may use it).
     public static DataSet GetReqTypeByClassParent(string strReqClass, string strParent)
     {
         SqlCommand cmdSQL = new SqlCommand();
-        string strDeny = " AND sys_requesttype_id NOT IN (SELECT sys_requesttype_id FROM requesttypedeny WHERE sys_requestclass_id=@strClass)";
+        string strSelect = "SELECT requesttype.*, (SELECT COUNT(*) FROM requesttypedeny WHERE requesttypedeny.sys_requesttype_id=requesttype.sys_requesttype_id AND requesttypedeny.sys_requestclass_id=@strClass) AS denycount FROM [requesttype] WHERE ";
         if (strParent == "")
         {
-            cmdSQL.CommandText = "SELECT * FROM [requesttype] WHERE (sys_requesttypeparent_id IS NULL OR sys_requesttypeparent_id='')" + strDeny + " ORDER BY sys_requesttype_id";
+            cmdSQL.CommandText = strSelect + "(sys_requesttypeparent_id IS NULL OR sys_requesttypeparent_id='') ORDER BY sys_requesttype_id";
         }
         else
         {
-            cmdSQL.CommandText = "SELECT * FROM [requesttype] WHERE sys_requesttypeparent_id=@strParent" + strDeny + " ORDER BY sys_requesttype_id";
+            cmdSQL.CommandText = strSelect + "sys_requesttypeparent_id=@strParent ORDER BY sys_requesttype_id";
             cmdSQL.Parameters.AddWithValue("@strParent", strParent);
         }
         cmdSQL.Parameters.AddWithValue("@strClass", strReqClass);

@@ -330,5 +330,16 @@ namespace HelpDesk.Tests
             Assert.True(image.IsSuccessStatusCode);
             Assert.Equal("image/png", image.Content.Headers.ContentType.MediaType);
         }
+
+        [Fact]
+        public void RequestTemplateIsSavedFromTheClassForm()
+        {
+            string notes = NewName("printer notes ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqTemplateInfo.aspx?reqclass=Default&sys_request_id=");
+            c.Post(new Dictionary<string, string> { { "textsys_field16", notes } }, "imgbtnsys_button1");
+            Assert.EndsWith("LibReqTemplate.aspx", c.Final.AbsolutePath);
+            Assert.Equal("Default", Db("SELECT sys_requestclass_id FROM requesttemplate WHERE sys_notes=@n", new SqlParameter("@n", notes)));
+        }
     }
 }
