@@ -163,13 +163,14 @@ namespace HelpDesk.Tests
         public void AbsenceShowsInTheCalendarAndItsStatistics()
         {
             string note = NewName("Beach");
-            Db("UPDATE [user] SET sys_usecalendar='2', sys_statsaccess=0 WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_usecalendar='2', sys_statsaccess=0, sys_userallowreport='1' WHERE sys_username='admin'");
             Db("INSERT INTO userunavail (sys_username, sys_userunavailreason_id, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavail_note, sys_status_id) VALUES ('admin', 'Holiday', GETDATE(), DATEADD(day, 1, GETDATE()), @n, 1)",
                 new SqlParameter("@n", note));
             SiteClient c = SiteClient.Analyst();
             c.Get("UserAbsence.aspx");
             Assert.Contains(note, c.Html);
-            c.Get("StatUserAbsence.aspx");
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatUserAbsence.aspx"));
             c.Post(null, "imgRun");
             Assert.Contains("Holiday", c.Html);
             Assert.Contains("System Administrator", c.Html);
@@ -318,11 +319,12 @@ namespace HelpDesk.Tests
         [Fact]
         public void SurveyStatisticsDrawTheirChart()
         {
-            Db("UPDATE [user] SET sys_statsaccess=0, sys_statsaccesssite='0' WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_statsaccess=0, sys_statsaccesssite='0', sys_userallowreport='1' WHERE sys_username='admin'");
             string reqId = NewRequest("Default");
             Db("INSERT INTO survey (sys_surveydate, sys_request_id, sys_completeddate) VALUES (GETDATE(), @id, GETDATE())", new SqlParameter("@id", int.Parse(reqId)));
             SiteClient c = SiteClient.Analyst();
-            c.Get("StatSurveyByDate.aspx");
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatSurveyByDate.aspx"));
             c.Post(null, "imgRun");
             string chart = System.Text.RegularExpressions.Regex.Match(c.Html, "src=\"(ChartImages/Chart_\\d+\\.png)").Groups[1].Value;
             Assert.NotEqual("", chart);

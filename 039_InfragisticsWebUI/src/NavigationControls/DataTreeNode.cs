@@ -647,7 +647,10 @@ namespace Infragistics.Web.UI.NavigationControls
 
                 // Short callback-relative addresses are used only during a callback with view
                 // state turned off; every other case uses the base address.
-                if (((WebDataTree)this.Owner.ControlMain).IsInsideCallback == false)
+                // Nodes of other navigation controls (the explorer bar's groups and items) have no
+                // tree callbacks and use the base address.
+                WebDataTree tree = this.Owner.ControlMain as WebDataTree;
+                if (tree == null || tree.IsInsideCallback == false)
                     return base.FullAddress;
 
                 if (((WebDataTree)this.Owner.ControlMain).EnableViewStateInternal == true)
