@@ -343,5 +343,18 @@ namespace HelpDesk.Tests
             Assert.EndsWith("LibReqTemplate.aspx", c.Final.AbsolutePath);
             Assert.Equal("Default", Db("SELECT sys_requestclass_id FROM requesttemplate WHERE sys_notes=@n", new SqlParameter("@n", notes)));
         }
+
+        [Fact]
+        public void AnalystsProblemListLinksEachProblem()
+        {
+            string summary = NewName("Mail server down ");
+            string id = Db("INSERT INTO problem (sys_problem_summary, sys_assignedto, sys_problem_status, sys_problemdate) VALUES (@s, 'admin', (SELECT MIN(sys_problem_status_id) FROM problemstatus WHERE sys_problem_suspend<>2), GETDATE()); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", summary)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("AnalystMenu.aspx");
+            c.Get("UserProblem.aspx");
+            Assert.Contains(summary, c.Html);
+            Assert.Contains("ProblemInfo.aspx?sys_problem_id=" + id, c.Html);
+        }
     }
 }
