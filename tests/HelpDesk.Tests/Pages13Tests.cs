@@ -356,5 +356,32 @@ namespace HelpDesk.Tests
             Assert.Contains(summary, c.Html);
             Assert.Contains("ProblemInfo.aspx?sys_problem_id=" + id, c.Html);
         }
+
+        [Fact]
+        public void EndUsersAreImportedThroughTheFieldMapping()
+        {
+            string user = NewName("imp");
+            string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "Import");
+            string file = user + ".csv";
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file), "sys_eusername,sys_email\n" + user + "," + user + "@example.org\n");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UtlImportEUserMapping.aspx?filename=" + file);
+                var map = new Dictionary<string, string>();
+                foreach (string field in new[] { "sys_eusername", "sys_email" })
+                {
+                    string select = System.Text.RegularExpressions.Regex.Match(c.Html, "<select[^>]*name=\"dd" + field + "\"[^>]*>(.*?)</select>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
+                    map["dd" + field] = System.Text.RegularExpressions.Regex.Match(select, "<option value=\"(\\d+)\"[^>]*>\\s*" + field + "\\s*</option>").Groups[1].Value;
+                }
+                c.Post(map, "imgSave");
+                Assert.Equal(user + "@example.org", Db("SELECT sys_email FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));
+            }
+            finally
+            {
+                System.IO.File.Delete(System.IO.Path.Combine(folder, file));
+            }
+        }
     }
 }
