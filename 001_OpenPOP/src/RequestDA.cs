@@ -3820,4 +3820,91 @@ public partial class RequestDA
         cmd.Parameters.AddWithValue("@strType", strType);
         return LayUtilDA.GetDSCMD(cmd);
     }
+
+    // Copies a request into a new one logged now by strUser (optionally with its comments and
+    // actions) and returns the new request's id, or "" when the request is missing. Attachments are
+    // files in the request's folder, not rows, so there is nothing to copy for them here.
+    public static string CopyReq(string strReqId, bool bComments, bool bActions, bool bAttachments, string strUser)
+    {
+        SqlCommand cmdSel = new SqlCommand("SELECT * FROM [request] WHERE sys_request_id=@strReqId");
+        cmdSel.Parameters.AddWithValue("@strReqId", strReqId);
+        DataSet ds = LayUtilDA.GetDSCMD(cmdSel);
+        if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
+            return "";
+
+        DataRow dr = ds.Tables[0].Rows[0];
+        dr["sys_requestdate"] = DateTime.Now;
+        if (ds.Tables[0].Columns.Contains("sys_loggedby"))
+            dr["sys_loggedby"] = strUser;
+        if (!CopyRow("request", "sys_request_id", dr))
+            return "";
+        string strNewId = GetMaxReqId();
+
+        if (bComments)
+            CopyChildRows("comments", "sys_comment_id", strReqId, strNewId);
+        if (bActions)
+            CopyChildRows("action", "sys_action_id", strReqId, strNewId);
+        return strNewId;
+    }
+
+    // Dashboard counts of open requests.
+    public static int GetUserOpenReqCnt(string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT sys_request_id FROM request WHERE sys_assignedto=@strUser AND " + strOpenReqFilter);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return CountCmd(cmdSQL);
+    }
+
+    public static int GetUserOwnedOpenReqCnt(string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT sys_request_id FROM request WHERE sys_ownedby=@strUser AND " + strOpenReqFilter);
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return CountCmd(cmdSQL);
+    }
+
+    // Actions (tasks) assigned to the user and not completed.
+    public static int GetUserOpenActionCnt(string strUser)
+    {
+        SqlCommand cmdSQL = new SqlCommand("SELECT sys_action_id FROM action WHERE sys_username=@strUser AND sys_actioncompleteddate IS NULL");
+        cmdSQL.Parameters.AddWithValue("@strUser", strUser);
+        return CountCmd(cmdSQL);
+    }
+
+    // Open requests whose status suspends them (on hold).
+    public static int GetReqCntByHold()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend=1)");
+    }
+
+    // Open requests past their resolve-by time.
+    public static int GetReqByOutSLACnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_resolve IS NOT NULL AND GetDate() > sys_resolve AND " + strOpenReqFilter);
+    }
+
+    public static int GetReqByLevel1Cnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_escalate1 IS NOT NULL AND GetDate() > sys_escalate1 AND (sys_escalate2 IS NULL OR GetDate() <= sys_escalate2) AND " + strOpenReqFilter);
+    }
+
+    public static int GetReqByLevel2Cnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_escalate2 IS NOT NULL AND GetDate() > sys_escalate2 AND (sys_escalate3 IS NULL OR GetDate() <= sys_escalate3) AND " + strOpenReqFilter);
+    }
+
+    public static int GetReqByLevel3Cnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE sys_escalate3 IS NOT NULL AND GetDate() > sys_escalate3 AND " + strOpenReqFilter);
+    }
+
+    // Requests logged today and closed today.
+    public static int GetTDLogReqCnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE DATEDIFF(day, sys_requestdate, GetDate())=0");
+    }
+
+    public static int GetTDClsReqCnt()
+    {
+        return CountSql("SELECT sys_request_id FROM request WHERE DATEDIFF(day, sys_requestclosedate, GetDate())=0");
+    }
 }

@@ -163,13 +163,14 @@ namespace HelpDesk.Tests
         public void AbsenceShowsInTheCalendarAndItsStatistics()
         {
             string note = NewName("Beach");
-            Db("UPDATE [user] SET sys_usecalendar='2', sys_statsaccess=0 WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_usecalendar='2', sys_statsaccess=0, sys_userallowreport='1' WHERE sys_username='admin'");
             Db("INSERT INTO userunavail (sys_username, sys_userunavailreason_id, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavail_note, sys_status_id) VALUES ('admin', 'Holiday', GETDATE(), DATEADD(day, 1, GETDATE()), @n, 1)",
                 new SqlParameter("@n", note));
             SiteClient c = SiteClient.Analyst();
             c.Get("UserAbsence.aspx");
             Assert.Contains(note, c.Html);
-            c.Get("StatUserAbsence.aspx");
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatUserAbsence.aspx"));
             c.Post(null, "imgRun");
             Assert.Contains("Holiday", c.Html);
             Assert.Contains("System Administrator", c.Html);
@@ -182,6 +183,7 @@ namespace HelpDesk.Tests
             Db("INSERT INTO site (sys_siteid) VALUES (@s)", new SqlParameter("@s", site));
             SiteClient c = SiteClient.Analyst();
             c.Get("UGSite.aspx");
+            c.Post(new Dictionary<string, string> { { "txtsite", site } }, "imgbtnsearchprv");
             Assert.Contains("UGSiteInfo.aspx?sys_siteid=" + site, c.Html);
             int row = c.Html.IndexOf("UGSiteInfo.aspx?sys_siteid=" + site);
             string edit = System.Text.RegularExpressions.Regex.Match(c.Html.Substring(row), "name=\"([^\"]*btnEditSettingPre)\"").Groups[1].Value;
@@ -313,6 +315,74 @@ namespace HelpDesk.Tests
             Assert.Equal("true", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
             c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "0" } }, "imgSave");
             Assert.Equal("false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
+        }
+
+        [Fact]
+        public void SurveyStatisticsDrawTheirChart()
+        {
+            Db("UPDATE [user] SET sys_statsaccess=0, sys_statsaccesssite='0', sys_userallowreport='1' WHERE sys_username='admin'");
+            string reqId = NewRequest("Default");
+            Db("INSERT INTO survey (sys_surveydate, sys_request_id, sys_completeddate) VALUES (GETDATE(), @id, GETDATE())", new SqlParameter("@id", int.Parse(reqId)));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatSurveyByDate.aspx"));
+            c.Post(null, "imgRun");
+            string chart = System.Text.RegularExpressions.Regex.Match(c.Html, "src=\"(ChartImages/Chart_\\d+\\.png)").Groups[1].Value;
+            Assert.NotEqual("", chart);
+            System.Net.Http.HttpResponseMessage image = c.Http.GetAsync(chart).Result;
+            Assert.True(image.IsSuccessStatusCode);
+            Assert.Equal("image/png", image.Content.Headers.ContentType.MediaType);
+        }
+
+        [Fact]
+        public void RequestTemplateIsSavedFromTheClassForm()
+        {
+            string notes = NewName("printer notes ");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqTemplateInfo.aspx?reqclass=Default&sys_request_id=");
+            c.Post(new Dictionary<string, string> { { "textsys_field16", notes } }, "imgbtnsys_button1");
+            Assert.EndsWith("LibReqTemplate.aspx", c.Final.AbsolutePath);
+            Assert.Equal("Default", Db("SELECT sys_requestclass_id FROM requesttemplate WHERE sys_notes=@n", new SqlParameter("@n", notes)));
+        }
+
+        [Fact]
+        public void AnalystsProblemListLinksEachProblem()
+        {
+            string summary = NewName("Mail server down ");
+            string id = Db("INSERT INTO problem (sys_problem_summary, sys_assignedto, sys_problem_status, sys_problemdate) VALUES (@s, 'admin', (SELECT MIN(sys_problem_status_id) FROM problemstatus WHERE sys_problem_suspend<>2), GETDATE()); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", summary)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("AnalystMenu.aspx");
+            c.Get("UserProblem.aspx");
+            Assert.Contains(summary, c.Html);
+            Assert.Contains("ProblemInfo.aspx?sys_problem_id=" + id, c.Html);
+        }
+
+        [Fact]
+        public void EndUsersAreImportedThroughTheFieldMapping()
+        {
+            string user = NewName("imp");
+            string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "Import");
+            string file = user + ".csv";
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file), "sys_eusername,sys_email\n" + user + "," + user + "@example.org\n");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UtlImportEUserMapping.aspx?filename=" + file);
+                var map = new Dictionary<string, string>();
+                foreach (string field in new[] { "sys_eusername", "sys_email" })
+                {
+                    string select = System.Text.RegularExpressions.Regex.Match(c.Html, "<select[^>]*name=\"dd" + field + "\"[^>]*>(.*?)</select>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
+                    map["dd" + field] = System.Text.RegularExpressions.Regex.Match(select, "<option value=\"(\\d+)\"[^>]*>\\s*" + field + "\\s*</option>").Groups[1].Value;
+                }
+                c.Post(map, "imgSave");
+                Assert.Equal(user + "@example.org", Db("SELECT sys_email FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));
+            }
+            finally
+            {
+                System.IO.File.Delete(System.IO.Path.Combine(folder, file));
+            }
         }
     }
 }
