@@ -18,7 +18,7 @@
         <asp:TextBox ID="textUser" runat="server" />
         <asp:TextBox ID="sys_usernameH" runat="server" />
         <asp:CheckBox ID="chkReminder" runat="server" />
-        <asp:TextBox ID="textNote" runat="server" />
+        <asp:TextBox ID="textNote" runat="server" TextMode="MultiLine" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>

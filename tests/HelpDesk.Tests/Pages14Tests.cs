@@ -126,6 +126,12 @@ namespace HelpDesk.Tests
             Assert.Contains("You must specify a callback note.", c.Html);
             c.Post(new Dictionary<string, string> { { "textNote", note } }, "imgSave");
             Assert.Equal("admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=1 AND sys_callback_note=@n", new SqlParameter("@n", note)));
+
+            string id = Db("SELECT sys_callback_id FROM callback WHERE sys_callback_note=@n", new SqlParameter("@n", note)).ToString();
+            c.Get("ProblemCallbackInfo.aspx?sys_callback_id=" + id + "&sys_problem_id=1");
+            Assert.Equal(note, c.Fields()["textNote"].Trim());
+            c.Post(new Dictionary<string, string> { { "textNote", note + " again" } }, "imgSave");
+            Assert.Equal(note + " again", Db("SELECT sys_callback_note FROM callback WHERE sys_callback_id=@id", new SqlParameter("@id", id)));
         }
             [Fact]
         public void TaskTypeIsAddedUnderTheRootOnce()
