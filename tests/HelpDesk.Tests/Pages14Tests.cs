@@ -273,7 +273,8 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             string left = new Random().Next(300, 400).ToString();
-            c.Get("FormDesignerSrch.aspx?searchform=request");
+            c.Get("Home.aspx");
+            Assert.Equal("/FormDesignerSrch.aspx?searchform=request", c.Final.PathAndQuery);
             Assert.Equal("FormEditSysField.aspx?searchform=request&element=sys_field1", SiteClient.Link(c.Html, "element=sys_field1"));
             c.Post(new Dictionary<string, string> { { "ele_sys_field1", "40," + left } }, "btnSave");
             Assert.Matches("<sys_field1 [^>]*left=\"" + left + "\"", (string)Db("SELECT sys_searchformprofile_xml FROM searchformprofile WHERE sys_searchformprofile_id='request'"));
