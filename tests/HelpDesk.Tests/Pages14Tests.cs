@@ -114,6 +114,12 @@ namespace HelpDesk.Tests
             Assert.Contains("window.opener.effect_absencestatus(&#39;Approved&#39;,&#39;1&#39;,&#39;sel&#39;);self.close();", c.Html);
             c.Get("SelImpact.aspx?element=sel");
             Assert.Contains("window.opener.effect_impact(&#39;&#39;,&#39;sel&#39;);self.close();", c.Html);
+
+            string service = Unique("Email");
+            string sid = Db("INSERT INTO itservice (sys_itservice) VALUES (@s); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", service)).ToString();
+            c.Get("SelItService.aspx?seltext=Printing&selval=999999&element=sel");
+            Assert.Matches("id=\"RadListBoxDestination\".*<option value=\"999999\"> ?Printing ?</option>", Regex.Replace(c.Html, "\\s+", " "));
+            Assert.Matches("id=\"RadListBoxSource\".*<option value=\"" + sid + "\"> ?" + service + " ?</option>", Regex.Replace(c.Html, "\\s+", " "));
         }
 
         [Fact]
