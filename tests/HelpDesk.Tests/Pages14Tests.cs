@@ -370,5 +370,32 @@ namespace HelpDesk.Tests
             Assert.True(link.Success);
             Assert.Contains("FormEditHyperLink.aspx?form=problem&amp;reqclass=&amp;brand=&amp;element=" + link.Groups[1].Value, c.Html);
         }
+    
+        /// <summary>A postback like SiteClient.PostBack, encoded here: this page's view state is longer than Mono's form encoder takes.</summary>
+        private static void LongPostBack(SiteClient c, string target, string field, string value)
+        {
+            Dictionary<string, string> fields = c.Fields();
+            fields["__EVENTTARGET"] = target;
+            if (value == null) fields.Remove(field); else fields[field] = value;
+            var body = new System.Text.StringBuilder();
+            foreach (var kv in fields)
+                body.Append(body.Length == 0 ? "" : "&").Append(System.Web.HttpUtility.UrlEncode(kv.Key)).Append('=').Append(System.Web.HttpUtility.UrlEncode(kv.Value));
+            string action = System.Web.HttpUtility.HtmlDecode(Regex.Match(c.Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            var r = c.Http.PostAsync(new Uri(c.Final, action), new System.Net.Http.StringContent(body.ToString(), System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+            c.Final = r.RequestMessage.RequestUri;
+            c.Html = r.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void EmailNotificationSwitchIsSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailBodyRPC.aspx");
+            string box = Regex.Match(c.Html, "name=\"([^\"]*\\$appemailenduserrequestcreated)\"").Groups[1].Value;
+            LongPostBack(c, box, box, "on");
+            Assert.Equal("true", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appemailenduserrequestcreated'"));
+            LongPostBack(c, box, box, null);
+            Assert.Equal("false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appemailenduserrequestcreated'"));
+        }
     }
 }
