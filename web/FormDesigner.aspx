@@ -26,7 +26,9 @@
         <% foreach (XmlNode n in xmlForm.DocumentElement.ChildNodes) {
                XmlElement x = n as XmlElement;
                if (x == null) continue;
-               string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx" : x.Name.StartsWith("combo") ? "FormEditComboField.aspx" : null; %>
+               string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx"
+                   : x.Name.StartsWith("sys_button_inlinecomments") ? "FormEditInline.aspx" : x.Name.StartsWith("sys_button") ? "FormEditBtn.aspx" : x.Name.StartsWith("label") ? "FormEditLabel.aspx"
+                   : x.Name.StartsWith("field") ? "FormEditUsrField.aspx" : x.Name == "tree" ? "FormEditTree.aspx" : x.Name == "tab" ? "FormEditTab.aspx" : null; %>
             <tr>
                 <td><% if (editor != null) { %><a href="<%= editor %>?<%= HttpUtility.HtmlAttributeEncode(q) %>&amp;element=<%= x.Name %>"><%= x.Name %></a><% } else { %><%= x.Name %><% } %></td>
                 <td><%= HttpUtility.HtmlEncode(x.InnerText) %></td>
