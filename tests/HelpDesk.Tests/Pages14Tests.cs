@@ -397,5 +397,15 @@ namespace HelpDesk.Tests
             LongPostBack(c, box, box, null);
             Assert.Equal("false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appemailenduserrequestcreated'"));
         }
+    
+        [Fact]
+        public void AssetQuickInfoShowsTheAssetTree()
+        {
+            string name = Unique("PC").Replace(" ", "-");
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO ASSETS (_NAME, _STOCKSTATUS, _LASTAUDIT) VALUES (@n, 1, GETDATE())", new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("QukInfoAsset.aspx?sys_asset_id=" + name);
+            Assert.Matches("href=\"AWAssetInfo.aspx\\?AssetID=\\d+&amp;sys_asset_id=" + name + "\"[^>]*>" + name + "</a>", c.Html);
+        }
     }
 }
