@@ -1,5 +1,5 @@
-// Stands in for Telerik.Web.UI's tree view, list box and file explorer controls. The data layer only
-// sets their font and colour, so they are plain web controls here.
+// Stands in for Telerik.Web.UI's tree view, list box and file explorer controls: plain web controls; the tree
+// view and list box get their nodes and items in TreeView.cs and Lists.cs.
 using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
