@@ -407,5 +407,16 @@ namespace HelpDesk.Tests
             c.Get("QukInfoAsset.aspx?sys_asset_id=" + name);
             Assert.Matches("href=\"AWAssetInfo.aspx\\?AssetID=\\d+&amp;sys_asset_id=" + name + "\"[^>]*>" + name + "</a>", c.Html);
         }
+    
+        [Fact]
+        public void ResultSetSizeAndPageSizeAreSaved()
+        {
+            string rows = new Random().Next(21, 60).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditRS.aspx?resultset=defaultrequest&global=true");
+            Assert.Equal("defaultrequest", c.Fields()["textRessetH"]);
+            c.Post(new Dictionary<string, string> { { "textPageSize", rows }, { "textWidth", "880" } }, "imgSave");
+            Assert.Matches("<resultset [^>]*width=\"880\"[^>]*maxrows=\"" + rows + "\"", (string)Db("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultrequest'"));
+        }
     }
 }
