@@ -359,7 +359,7 @@ namespace HelpDesk.Tests
         }
     
         [Fact]
-        public void FormDesignerAddsAHyperlink()
+        public void FormDesignerAddsAHyperlinkAndAnImage()
         {
             SiteClient c = SiteClient.Analyst();
             string caption = Unique("Vendor portal");
@@ -369,6 +369,11 @@ namespace HelpDesk.Tests
             Match link = Regex.Match(ProblemForm(), "<(hyperlink\\d+) [^>]*url=\"http://127.0.0.1/portal\"[^>]*>" + Regex.Escape(caption) + "<");
             Assert.True(link.Success);
             Assert.Contains("FormEditHyperLink.aspx?form=problem&amp;reqclass=&amp;brand=&amp;element=" + link.Groups[1].Value, c.Html);
+
+            string top = new Random().Next(600, 700).ToString();
+            c.Get(SiteClient.Link(c.Html, "FormEditImage.aspx"));
+            c.Post(new Dictionary<string, string> { { "textImgSrc", "Application_Images/logo.png" }, { "textLeft", "700" }, { "textTop", top }, { "textWidth", "120" }, { "textHeight", "40" } }, "imgSave");
+            Assert.Matches("<image\\d+ left=\"700\" top=\"" + top + "\" width=\"120\" height=\"40\">Application_Images/logo.png<", ProblemForm());
         }
     
         /// <summary>A postback like SiteClient.PostBack, encoded here: this page's view state is longer than Mono's form encoder takes.</summary>
