@@ -38,10 +38,10 @@
         <igg:WebDataGrid ID="dgChange" runat="server" />
         <igg:WebDataGrid ID="dgHistory" runat="server" />
         <igg:WebDataGrid ID="dgCallback" runat="server" />
-        <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/16x16/imgLdDefEsc.png" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
-        <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/16x16/imgSaveEsc.png" AlternateText="imgSaveEsc" OnClick="imgSaveEsc_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/16x16/btnCompltTask.png" AlternateText="btnCompltTask" OnClick="btnCompltTask_Click" />
+        <asp:ImageButton ID="imgLdDefEsc" runat="server" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
+        <asp:ImageButton ID="imgSaveEsc" runat="server" AlternateText="imgSaveEsc" OnClick="imgSaveEsc_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnCompltTask" runat="server" AlternateText="btnCompltTask" OnClick="btnCompltTask_Click" />
     </form>
 </body>
 </html>

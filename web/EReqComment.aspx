@@ -8,7 +8,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        <asp:HyperLink ID="hlAdd" runat="server" Text="Add" ImageUrl="Application_Images/16x16/add_16px.png" />
+        <asp:HyperLink ID="hlAdd" runat="server" Text="Add" ImageUrl="Application_Images/16x16/add_icon_16px.png" />
         <igds:WebHierarchicalDataSource ID="hds" runat="server">
             <DataViews>
                 <igds:DataView ID="dvComment" />
@@ -31,7 +31,7 @@
                 </igg:TemplateDataField>
                 <igg:TemplateDataField Key="Delete">
                     <Header Text="Delete" />
-                    <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_16px.png" AlternateText="Delete" Visible='<%# GetDelete() %>' CommandArgument='<%# Eval("sys_comment_id") %>' OnClick="btnDel_Click" /></ItemTemplate>
+                    <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" Visible='<%# GetDelete() %>' CommandArgument='<%# Eval("sys_comment_id") %>' OnClick="btnDel_Click" /></ItemTemplate>
                 </igg:TemplateDataField>
             </Columns>
         </igg:WebHierarchicalDataGrid>

@@ -19,7 +19,7 @@
         <asp:Label ID="Label1" runat="server" />
         <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSGAttach" runat="server" />
-        <asp:ImageButton ID="btnUpload" runat="server" ImageUrl="Application_Images/16x16/btnUpload.png" AlternateText="btnUpload" />
+        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="btnUpload" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
     </form>
 </body>

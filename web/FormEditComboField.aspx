@@ -38,14 +38,14 @@
         <asp:Label ID="lbReadOnly" runat="server" />
         <asp:CheckBox ID="chkReadOnly" runat="server" />
         <asp:Label ID="lbEditUser" runat="server" />
-        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="imgDel" />
         <asp:Label ID="lbIgnoreBRNew" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
         <igg:WebDataGrid ID="dgUserList" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:Label ID="lbInfo" runat="server" />
         <asp:RadioButton ID="radioMTLayer" runat="server" GroupName="layer" Checked="true" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

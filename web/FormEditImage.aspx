@@ -28,9 +28,9 @@
         <asp:Label ID="Label7" runat="server" />
         <asp:RadioButton ID="radioSDBack" runat="server" GroupName="layer" />
         <asp:Label ID="lbMSG" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
-        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="imgDel" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" />
         <asp:Label ID="lbInfo" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
         <asp:TextBox ID="textSrchFormH" runat="server" />

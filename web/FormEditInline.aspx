@@ -21,9 +21,9 @@
         <asp:TextBox ID="textSize" runat="server" />
         <asp:TextBox ID="textWidth" runat="server" />
         <asp:TextBox ID="textHeight" runat="server" />
-        <asp:ImageButton ID="imgDel" runat="server" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="imgDel" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -24,7 +24,7 @@
         <tk:RadColorPicker ID="cpTicker" runat="server" />
         <asp:Label ID="lbPBnd" runat="server" />
         <asp:TextBox ID="textBkGnd" runat="server" />
-        <asp:ImageButton ID="imgBkGnd" runat="server" ImageUrl="Application_Images/16x16/imgBkGnd.png" AlternateText="imgBkGnd" />
+        <asp:ImageButton ID="imgBkGnd" runat="server" AlternateText="imgBkGnd" />
         <asp:Label ID="lbTab" runat="server" />
         <asp:CheckBox ID="chkTab" runat="server" />
         <asp:Label ID="lbInLine" runat="server" />
@@ -39,9 +39,9 @@
         <asp:TextBox ID="tbScrollStep" runat="server" />
         <asp:Label ID="lbScrollStepPx" runat="server" />
         <asp:Label ID="lbRefreshPrompt" runat="server" />
-        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="imgDel" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -12,7 +12,7 @@
         <asp:PlaceHolder ID="phHtml4" runat="server" />
         <asp:PlaceHolder ID="phTree" runat="server" />
         <asp:PlaceHolder ID="phTab" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
     </form>
 </body>
 </html>

@@ -25,7 +25,7 @@
         <asp:Label ID="Label4" runat="server" />
         <igl:WebDropDown ID="ddFields" runat="server" />
         <asp:Panel ID="pnlField" runat="server" />
-        <asp:ImageButton ID="btnSaveBody" runat="server" OnClick="btnSaveBody_Click" ImageUrl="Application_Images/16x16/btnSaveBody.png" AlternateText="btnSaveBody" />
+        <asp:ImageButton ID="btnSaveBody" runat="server" OnClick="btnSaveBody_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="btnSaveBody" />
         <ig:WebDialogWindow ID="dialogMailBody" runat="server" />
         <asp:TextBox ID="textReqClassH" runat="server" />
         <asp:TextBox ID="textEmailH" runat="server" />

@@ -24,12 +24,12 @@
         <asp:TextBox ID="tbOpH" runat="server" />
         <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
         <asp:Label ID="lbMsg2" runat="server" />
-        <asp:ImageButton ID="imgExpand" runat="server" ImageUrl="Application_Images/16x16/expand_16px.png" OnClick="ExpandTree" />
-        <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDelete_Click" ImageUrl="Application_Images/16x16/btnDelete.png" AlternateText="btnDelete" />
+        <asp:ImageButton ID="imgExpand" runat="server" OnClick="ExpandTree" />
+        <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDelete_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="btnDelete" />
         <asp:Label ID="lbPrompt" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/16x16/btnUpdate.png" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="imgDragDrop" runat="server" ImageUrl="Application_Images/16x16/imgDragDrop.png" AlternateText="imgDragDrop" OnClick="imgDragDrop_Click" />
+        <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="btnUpdate" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="imgDragDrop" runat="server" AlternateText="imgDragDrop" OnClick="imgDragDrop_Click" />
     </form>
 </body>
 </html>

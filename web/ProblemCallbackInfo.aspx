@@ -20,7 +20,7 @@
         <asp:CheckBox ID="chkReminder" runat="server" />
         <asp:TextBox ID="textNote" runat="server" TextMode="MultiLine" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

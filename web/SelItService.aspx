@@ -8,7 +8,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <tk:RadListBox ID="RadListBoxDestination" runat="server" />
         <tk:RadListBox ID="RadListBoxSource" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

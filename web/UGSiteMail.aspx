@@ -63,15 +63,15 @@
         <asp:HyperLink ID="hlPendingEMails" runat="server" />
         <asp:HyperLink ID="hlPendingInEMails" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" />
         <asp:HyperLink ID="hlCDO" runat="server" />
         <asp:Label ID="lbPopMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <asp:Label ID="Label4" runat="server" />
         <asp:TextBox ID="tbToEmail" runat="server" />
-        <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" ImageUrl="Application_Images/16x16/btnTestSend.png" AlternateText="btnTestSend" />
+        <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="btnTestSend" />
         <ig:WebDialogWindow ID="dialogSendEmail" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

@@ -20,7 +20,7 @@
         <asp:Label ID="Label5" runat="server" />
         <tk:RadComboBox ID="cbStatus" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server" />
     </form>
 </body>
