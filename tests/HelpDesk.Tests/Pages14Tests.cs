@@ -114,6 +114,12 @@ namespace HelpDesk.Tests
             Assert.Contains("window.opener.effect_absencestatus(&#39;Approved&#39;,&#39;1&#39;,&#39;sel&#39;);self.close();", c.Html);
             c.Get("SelImpact.aspx?element=sel");
             Assert.Contains("window.opener.effect_impact(&#39;&#39;,&#39;sel&#39;);self.close();", c.Html);
+
+            string service = Unique("Email");
+            string sid = Db("INSERT INTO itservice (sys_itservice) VALUES (@s); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", service)).ToString();
+            c.Get("SelItService.aspx?seltext=Printing&selval=999999&element=sel");
+            Assert.Matches("id=\"RadListBoxDestination\".*<option value=\"999999\"> ?Printing ?</option>", Regex.Replace(c.Html, "\\s+", " "));
+            Assert.Matches("id=\"RadListBoxSource\".*<option value=\"" + sid + "\"> ?" + service + " ?</option>", Regex.Replace(c.Html, "\\s+", " "));
         }
 
         [Fact]
@@ -126,6 +132,12 @@ namespace HelpDesk.Tests
             Assert.Contains("You must specify a callback note.", c.Html);
             c.Post(new Dictionary<string, string> { { "textNote", note } }, "imgSave");
             Assert.Equal("admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=1 AND sys_callback_note=@n", new SqlParameter("@n", note)));
+
+            string id = Db("SELECT sys_callback_id FROM callback WHERE sys_callback_note=@n", new SqlParameter("@n", note)).ToString();
+            c.Get("ProblemCallbackInfo.aspx?sys_callback_id=" + id + "&sys_problem_id=1");
+            Assert.Equal(note, c.Fields()["textNote"].Trim());
+            c.Post(new Dictionary<string, string> { { "textNote", note + " again" } }, "imgSave");
+            Assert.Equal(note + " again", Db("SELECT sys_callback_note FROM callback WHERE sys_callback_id=@id", new SqlParameter("@id", id)));
         }
             [Fact]
         public void TaskTypeIsAddedUnderTheRootOnce()
@@ -267,7 +279,8 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             string left = new Random().Next(300, 400).ToString();
-            c.Get("FormDesignerSrch.aspx?searchform=request");
+            c.Get("Home.aspx");
+            Assert.Equal("/FormDesignerSrch.aspx?searchform=request", c.Final.PathAndQuery);
             Assert.Equal("FormEditSysField.aspx?searchform=request&element=sys_field1", SiteClient.Link(c.Html, "element=sys_field1"));
             c.Post(new Dictionary<string, string> { { "ele_sys_field1", "40," + left } }, "btnSave");
             Assert.Matches("<sys_field1 [^>]*left=\"" + left + "\"", (string)Db("SELECT sys_searchformprofile_xml FROM searchformprofile WHERE sys_searchformprofile_id='request'"));
@@ -346,7 +359,7 @@ namespace HelpDesk.Tests
         }
     
         [Fact]
-        public void FormDesignerAddsAHyperlink()
+        public void FormDesignerAddsAHyperlinkAndAnImage()
         {
             SiteClient c = SiteClient.Analyst();
             string caption = Unique("Vendor portal");
@@ -356,6 +369,59 @@ namespace HelpDesk.Tests
             Match link = Regex.Match(ProblemForm(), "<(hyperlink\\d+) [^>]*url=\"http://127.0.0.1/portal\"[^>]*>" + Regex.Escape(caption) + "<");
             Assert.True(link.Success);
             Assert.Contains("FormEditHyperLink.aspx?form=problem&amp;reqclass=&amp;brand=&amp;element=" + link.Groups[1].Value, c.Html);
+
+            string top = new Random().Next(600, 700).ToString();
+            c.Get(SiteClient.Link(c.Html, "FormEditImage.aspx"));
+            c.Post(new Dictionary<string, string> { { "textImgSrc", "Application_Images/logo.png" }, { "textLeft", "700" }, { "textTop", top }, { "textWidth", "120" }, { "textHeight", "40" } }, "imgSave");
+            Assert.Matches("<image\\d+ left=\"700\" top=\"" + top + "\" width=\"120\" height=\"40\">Application_Images/logo.png<", ProblemForm());
+        }
+    
+        /// <summary>A postback like SiteClient.PostBack, encoded here: this page's view state is longer than Mono's form encoder takes.</summary>
+        private static void LongPostBack(SiteClient c, string target, string field, string value)
+        {
+            Dictionary<string, string> fields = c.Fields();
+            fields["__EVENTTARGET"] = target;
+            if (value == null) fields.Remove(field); else fields[field] = value;
+            var body = new System.Text.StringBuilder();
+            foreach (var kv in fields)
+                body.Append(body.Length == 0 ? "" : "&").Append(System.Web.HttpUtility.UrlEncode(kv.Key)).Append('=').Append(System.Web.HttpUtility.UrlEncode(kv.Value));
+            string action = System.Web.HttpUtility.HtmlDecode(Regex.Match(c.Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            var r = c.Http.PostAsync(new Uri(c.Final, action), new System.Net.Http.StringContent(body.ToString(), System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+            c.Final = r.RequestMessage.RequestUri;
+            c.Html = r.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void EmailNotificationSwitchIsSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailBodyRPC.aspx");
+            string box = Regex.Match(c.Html, "name=\"([^\"]*\\$appemailenduserrequestcreated)\"").Groups[1].Value;
+            LongPostBack(c, box, box, "on");
+            Assert.Equal("true", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appemailenduserrequestcreated'"));
+            LongPostBack(c, box, box, null);
+            Assert.Equal("false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appemailenduserrequestcreated'"));
+        }
+    
+        [Fact]
+        public void AssetQuickInfoShowsTheAssetTree()
+        {
+            string name = Unique("PC").Replace(" ", "-");
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO ASSETS (_NAME, _STOCKSTATUS, _LASTAUDIT) VALUES (@n, 1, GETDATE())", new SqlParameter("@n", name));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("QukInfoAsset.aspx?sys_asset_id=" + name);
+            Assert.Matches("href=\"AWAssetInfo.aspx\\?AssetID=\\d+&amp;sys_asset_id=" + name + "\"[^>]*>" + name + "</a>", c.Html);
+        }
+    
+        [Fact]
+        public void ResultSetSizeAndPageSizeAreSaved()
+        {
+            string rows = new Random().Next(21, 60).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditRS.aspx?resultset=defaultrequest&global=true");
+            Assert.Equal("defaultrequest", c.Fields()["textRessetH"]);
+            c.Post(new Dictionary<string, string> { { "textPageSize", rows }, { "textWidth", "880" } }, "imgSave");
+            Assert.Matches("<resultset [^>]*width=\"880\"[^>]*maxrows=\"" + rows + "\"", (string)Db("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultrequest'"));
         }
     }
 }
