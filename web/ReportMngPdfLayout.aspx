@@ -17,6 +17,13 @@
         <asp:TextBox ID="textMoveColH" runat="server" />
         <asp:TextBox ID="textTargetIndexH" runat="server" />
         <asp:TextBox ID="textWidthH" runat="server" />
+        <%-- The positions the layout's client script posts back: the toolbox's, each header item's and the grid's "top,left". --%>
+        <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") %>,<%= xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
+        <% if (dgHeader != null) foreach (System.Xml.XmlNode n in dgHeader.ChildNodes) { System.Xml.XmlElement x = n as System.Xml.XmlElement; if (x == null) continue; %>
+        <input type="hidden" name="ele_<%= x.Name %>" value="<%= x.GetAttribute("top") %>,<%= x.GetAttribute("left") %>" />
+        <% } %>
+        <% if (dgNode != null) { %><input type="hidden" name="ele_<%= dgNode.Name %>" value="<%= dgNode.GetAttribute("top") %>,<%= dgNode.GetAttribute("left") %>" /><% } %>
+        <input type="submit" name="btnSave" value="Save" />
         <asp:ImageButton ID="btnUpd" runat="server" AlternateText="btnUpd" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpd_Click" />
     </form>
 </body>

@@ -359,5 +359,20 @@ namespace HelpDesk.Tests
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [directory] WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
         }
+
+        [Fact]
+        public void ReportPdfLayoutSavesAColumnWidth()
+        {
+            int id = Convert.ToInt32(Scalar("INSERT INTO [report] (sys_report_name, sys_report_group, sys_report_content) VALUES ('Open requests', 'request', @x); SELECT MAX(sys_report_id) FROM [report]",
+                new SqlParameter("@x", "<report name=\"Open requests\" group=\"request\" type=\"Grid\" mastertable=\"request\"><header></header><detail>"
+                    + "<field1 heading=\"ID\" width=\"60\">request.sys_request_id</field1><field2 heading=\"Summary\" width=\"200\">request.sys_problemsummary</field2></detail><filter></filter></report>")));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngPdfLayout.aspx?sys_report_id=" + id);
+            Assert.Contains("Summary(200px)", c.Html);
+            c.Post(Values("textColNameH", "2", "textColWidthH", "250"), "btnSave");
+            c.Get("ReportMngPdfLayout.aspx?sys_report_id=" + id);
+            Assert.Contains("Summary(250px)", c.Html);
+            Assert.Contains("width=\"250\">request.sys_problemsummary<", (string)Scalar("SELECT sys_report_pdf_content FROM [report] WHERE sys_report_id=@i", new SqlParameter("@i", id)));
+        }
     }
 }
