@@ -464,5 +464,22 @@ namespace HelpDesk.Tests
             Assert.Contains("ReportMngLayout.aspx?sys_report_id=" + id, c.Final.ToString());
             Assert.Contains("<detail left=\"30\" top=\"20\">", (string)Db("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", id));
         }
+            [Fact]
+        public void ReportPageShowsTheReportRows()
+        {
+            string summary = Unique("Report row ");
+            Db("INSERT INTO request (sys_requestdate, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 1, @p0)", summary);
+            string a = "font-family='Verdana' font-size='12' color='#000000' align='left' headingalign='left'";
+            string xml = ("<report name='Open' type='Grid' mastertable='request' pagecolor='#FFFFFF'><header><label1 top='5' left='5' " + a + ">Open requests</label1></header>"
+                + "<detail left='10' top='60' " + a + "><field1 heading='ID' width='60' " + a + ">request.sys_request_id</field1>"
+                + "<field2 heading='Summary' width='200' " + a + ">request.sys_problemsummary</field2></detail><filter/></report>").Replace('\'', '"');
+            string name = Unique("Report ");
+            Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_pdf_content, sys_report_resaccess) VALUES (@p0, 'request', @p1, @p1, 'false')", name, xml);
+            string id = Db("SELECT sys_report_id FROM report WHERE sys_report_name=@p0", name).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportPdf.aspx?sys_report_id=" + id);
+            Assert.Contains("Open requests", c.Html);
+            Assert.Contains(summary, c.Html);
+        }
     }
 }
