@@ -394,7 +394,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     {
         if (SaveReqData())
         {
-            Response.Redirect("ProblemInfo.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+            Response.Redirect("ProblemInfo.aspx?newfromreq=" + ViewState["sys_request_id"]);
         }
     }
 
@@ -402,7 +402,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     {
         if (SaveReqData())
         {
-            Response.Redirect("ChangeInfo.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+            Response.Redirect("ChangeInfo.aspx?newfromreq=" + ViewState["sys_request_id"]);
         }
     }
 
