@@ -76,7 +76,7 @@ public partial class EUserTask : System.Web.UI.Page
         {			
 			LayUtil.CheckLoginEUser(this.Session,this.Response);
 			
-	    	dateformat = Session["strculture"].ToString();
+	    	dateformat = Convert.ToString(Session["strculture"]);
             timediff = Convert.ToInt32(Session["UtcTimeset"]);
             strbool = SysDA.GetSettingValue("applocaltime", this.Application);
 

@@ -100,6 +100,17 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void EndUserSeesTheTasksOfTheirRequest()
+        {
+            string req = NewRequest("Tasks " + DateTime.Now.Ticks);
+            string task = Db("INSERT INTO [action] (sys_request_id, sys_actionstatus, actiondesc, sys_actiondate) VALUES (@r, 0, 'order toner', @d); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@r", req), new SqlParameter("@d", DateTime.Now)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EUserTask.aspx?sys_request_id=" + req);
+            Assert.Contains("TaskInfo.aspx?sys_action_id=" + task, c.Html);
+        }
+
+        [Fact]
         public void RequestCallbackNeedsNoteAndIsStored()
         {
             string req = NewRequest("Callback " + DateTime.Now.Ticks);
