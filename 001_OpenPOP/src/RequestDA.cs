@@ -3572,21 +3572,6 @@ public partial class RequestDA
     #endregion
 
     #region Members the change-comment, class-change, take and dashboard pages call
-    private const string strOpenReqFilter = "(sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))";
-
-    private static int CountCmd(SqlCommand cmd)
-    {
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        if (ds != null && ds.Tables.Count > 0)
-            return ds.Tables[0].Rows.Count;
-        return 0;
-    }
-
-    private static int CountSql(string strSql)
-    {
-        return CountCmd(new SqlCommand(strSql));
-    }
-
     // Records that the user has read the comment.
     public static bool InsCommentRead(string strCommentId, string strUser)
     {
