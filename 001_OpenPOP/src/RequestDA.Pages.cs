@@ -75,7 +75,7 @@ public partial class RequestDA
     /// <summary>Open tasks assigned to the user: not yet completed.</summary>
     public static int GetUserOpenActionCnt(string strUser)
     {
-        return PagesCount(PagesCmd("SELECT sys_action_id FROM [action] WHERE sys_assignedto=@strUser AND sys_actioncompleteddate IS NULL", "@strUser", strUser));
+        return PagesCount(PagesCmd("SELECT sys_action_id FROM [action] WHERE sys_username=@strUser AND sys_actioncompleteddate IS NULL", "@strUser", strUser));
     }
 
     /// <summary>Requests whose status has sys_suspend equal to 1 (on hold).</summary>

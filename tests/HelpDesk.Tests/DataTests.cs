@@ -85,4 +85,14 @@ public class DataTests
         Assert.Equal("8", memory.Value);
         Assert.Equal("GB", memory.DisplayUnits);
     }
+
+    [Fact]
+    public void Open_tasks_of_an_analyst_are_counted()
+    {
+        string user = "counter" + DateTime.Now.Ticks % 100000;
+        Assert.Equal(0, RequestDA.GetUserOpenActionCnt(user));
+        Database.Scalar(DataCommon.ConnectionString, "INSERT INTO [action] (sys_username, sys_actionstatus, sys_actiondate) VALUES (@u, 0, GETDATE())", new SqlParameter("@u", user));
+        Database.Scalar(DataCommon.ConnectionString, "INSERT INTO [action] (sys_username, sys_actionstatus, sys_actiondate, sys_actioncompleteddate) VALUES (@u, 1, GETDATE(), GETDATE())", new SqlParameter("@u", user));
+        Assert.Equal(1, RequestDA.GetUserOpenActionCnt(user));
+    }
 }
