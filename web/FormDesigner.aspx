@@ -19,6 +19,7 @@
             Add: <a href="FormEditSysField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Field</a>
             <a href="FormEditHyperLink.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Hyperlink</a>
             <a href="FormEditImage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Image</a>
+            <a href="FormEditComboField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Combo Field</a>
         </p>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
         <table>
@@ -28,7 +29,7 @@
                if (x == null) continue;
                string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx"
                    : x.Name.StartsWith("sys_button_inlinecomments") ? "FormEditInline.aspx" : x.Name.StartsWith("sys_button") ? "FormEditBtn.aspx" : x.Name.StartsWith("label") ? "FormEditLabel.aspx"
-                   : x.Name.StartsWith("field") ? "FormEditUsrField.aspx" : x.Name == "tree" ? "FormEditTree.aspx" : x.Name == "tab" ? "FormEditTab.aspx" : null; %>
+                   : x.Name.StartsWith("fieldcombo") ? "FormEditComboField.aspx" : x.Name.StartsWith("readonlyfield") ? "FormEditROField.aspx" : x.Name.StartsWith("field") ? "FormEditUsrField.aspx" : x.Name == "tree" ? "FormEditTree.aspx" : x.Name == "tab" ? "FormEditTab.aspx" : null; %>
             <tr>
                 <td><% if (editor != null) { %><a href="<%= editor %>?<%= HttpUtility.HtmlAttributeEncode(q) %>&amp;element=<%= x.Name %>"><%= x.Name %></a><% } else { %><%= x.Name %><% } %></td>
                 <td><%= HttpUtility.HtmlEncode(x.InnerText) %></td>

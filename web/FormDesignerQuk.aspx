@@ -23,7 +23,8 @@
         <% foreach (XmlNode n in xmlForm.DocumentElement.ChildNodes) {
                XmlElement x = n as XmlElement;
                if (x == null) continue;
-               string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx" : x.Name.StartsWith("combo") ? "FormEditComboField.aspx" : null; %>
+               string editor = x.Name.StartsWith("displayfield") ? "FormEditDispField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx"
+                   : x.Name.StartsWith("label") ? "FormEditLabel.aspx" : x.Name.StartsWith("sys_button") ? "FormEditBtn.aspx" : null; %>
             <tr>
                 <td><% if (editor != null) { %><a href="<%= editor %>?<%= HttpUtility.HtmlAttributeEncode(q) %>&amp;element=<%= x.Name %>"><%= x.Name %></a><% } else { %><%= x.Name %><% } %></td>
                 <td><%= HttpUtility.HtmlEncode(x.InnerText) %></td>

@@ -12,7 +12,8 @@
         %>
         <p>
             <a href="FormEditPage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Page</a> |
-            <a href="FormEditPrv.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Preview</a>
+            <a href="FormEditPrv.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Preview</a> |
+            Add: <a href="FormEditComboField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Combo Field</a>
         </p>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
         <table>
@@ -20,7 +21,9 @@
         <% foreach (XmlNode n in xmlForm.DocumentElement.ChildNodes) {
                XmlElement x = n as XmlElement;
                if (x == null) continue;
-               string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx" : x.Name.StartsWith("combo") ? "FormEditComboField.aspx" : null; %>
+               string editor = x.Name.StartsWith("sys_field") ? "FormEditSysField.aspx" : x.Name.StartsWith("hyperlink") ? "FormEditHyperLink.aspx" : x.Name.StartsWith("image") ? "FormEditImage.aspx"
+                   : x.Name.StartsWith("sys_button_inlinecomments") ? null : x.Name.StartsWith("sys_button") ? "FormEditBtn.aspx" : x.Name.StartsWith("label") ? "FormEditLabel.aspx"
+                   : x.Name.StartsWith("fieldcombo") ? "FormEditComboField.aspx" : x.Name.StartsWith("readonlyfield") ? "FormEditROField.aspx" : x.Name.StartsWith("field") ? "FormEditUsrField.aspx" : null; %>
             <tr>
                 <td><% if (editor != null) { %><a href="<%= editor %>?<%= HttpUtility.HtmlAttributeEncode(q) %>&amp;element=<%= x.Name %>"><%= x.Name %></a><% } else { %><%= x.Name %><% } %></td>
                 <td><%= HttpUtility.HtmlEncode(x.InnerText) %></td>
