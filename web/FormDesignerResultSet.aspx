@@ -6,6 +6,9 @@
 <body>
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <%-- The toolbox's editors, opened through FormDesignerRSSave as the designer's client script would. --%>
+        <% string rs = "resultset=" + HttpUtility.UrlEncode(Request["resultset"] ?? "") + "&global=" + HttpUtility.UrlEncode(Request["global"] ?? ""); %>
+        <p><a href="FormDesignerRSSave.aspx?toelementtype=resultset&amp;<%= HttpUtility.HtmlAttributeEncode(rs) %>&amp;toelement=resultset">Result Set</a></p>
         <iggrid:WebDataGrid ID="dgResult" runat="server" AutoGenerateColumns="false" OnColumnResized="dgResult_ColumnResized" />
         <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="imgGridSwitch4" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         <asp:TextBox ID="textRessetH" runat="server" />
