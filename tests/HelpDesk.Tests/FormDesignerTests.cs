@@ -1,6 +1,7 @@
 // The form designer's jobs that Pages14Tests leaves out, through the running site (./run.sh test starts it at
 // http://127.0.0.1:8080/): the preview, combo fields, the inline comments box and a user's own result set,
-// each opened from the designer's link, saved and read back from the page or the database.
+// each opened from the designer's link, saved and read back from the page (the request page for a combo
+// field's choices) or the database.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -72,6 +73,8 @@ namespace HelpDesk.Tests
                 Assert.Matches("<option value=\"\\d+\" selected=\"selected\">\\s*" + Regex.Escape(list) + "\\s*</option>", c.Html);
                 c.Get("FormEditPrv.aspx?form=userrequest&reqclass=Default&brand=");
                 Assert.Contains("title=\"usr_service\" style=\"width:165px;\"><option></option><option>Email</option><option>Printing</option></select>", c.Html);
+                c.Get("ReqInfo.aspx?reqclass=Default");
+                Assert.Matches("<select id=\"dd" + combo.Groups[1].Value + "\"[^>]*>\\s*<option[^>]*>\\s*</option><option value=\"1\">\\s*Email\\s*</option><option value=\"2\">\\s*Printing\\s*</option>", c.Html);
 
                 c.Get("FormDesigner.aspx?form=userrequest&reqclass=Default");
                 c.Get(SiteClient.Link(c.Html, "element=" + combo.Groups[1].Value));
