@@ -15,7 +15,9 @@
         %>
         <p>
             <a href="FormEditPage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Page</a> |
-            <a href="FormEditPrv.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Preview</a>
+            <a href="FormEditPrv.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Preview</a> |
+            Add: <a href="FormEditHyperLink.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Hyperlink</a>
+            <a href="FormEditImage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Image</a>
         </p>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
         <table>

@@ -13,7 +13,10 @@
         <p>
             <a href="FormEditPage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Page</a> |
             <a href="FormEditPrv.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Preview</a> |
-            Add: <a href="FormEditComboField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Combo Field</a>
+            Add: <a href="FormEditSysField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Field</a>
+            <a href="FormEditHyperLink.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Hyperlink</a>
+            <a href="FormEditImage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Image</a>
+            <a href="FormEditComboField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Combo Field</a>
         </p>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
         <table>
