@@ -23,26 +23,26 @@
                string style = pos(x) + font(x);
                string caption = LayUtil.GetAttribute(x, "caption");
                if (x.Name.StartsWith("label")) { %>
-            <span id="prv_<%= x.Name %>" style="<%= style %>"><%= term(x.InnerText) %></span>
+            <span id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(style) %>"><%= term(x.InnerText) %></span>
         <%     } else if (x.Name.StartsWith("hyperlink")) { %>
-            <a id="prv_<%= x.Name %>" style="<%= style %>" href="<%= HttpUtility.HtmlAttributeEncode(LayUtil.GetAttribute(x, "url")) %>"><%= term(x.InnerText) %></a>
+            <a id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(style) %>" href="<%= HttpUtility.HtmlAttributeEncode(LayUtil.GetAttribute(x, "url")) %>"><%= term(x.InnerText) %></a>
         <%     } else if (x.Name.StartsWith("image")) { %>
-            <img id="prv_<%= x.Name %>" style="<%= pos(x) %>" src="<%= HttpUtility.HtmlAttributeEncode(x.InnerText) %>" width="<%= LayUtil.GetAttribute(x, "width") %>" height="<%= LayUtil.GetAttribute(x, "height") %>" alt="" />
+            <img id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(pos(x)) %>" src="<%= HttpUtility.HtmlAttributeEncode(x.InnerText) %>" width="<%= LayUtil.GetAttribute(x, "width") %>" height="<%= LayUtil.GetAttribute(x, "height") %>" alt="" />
         <%     } else if (x.Name.StartsWith("sys_button")) { %>
-            <span id="prv_<%= x.Name %>" style="<%= style %>"><% if (LayUtil.GetAttribute(x, "image") != "") { %><img src="<%= HttpUtility.HtmlAttributeEncode(LayUtil.GetAttribute(x, "image")) %>" alt="<%= term(LayUtil.GetAttribute(x, "imagealt")) %>" title="<%= term(LayUtil.GetAttribute(x, "imagealt")) %>" /><% } else { %><%= term(x.InnerText) %><% } %></span>
+            <span id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(style) %>"><% if (LayUtil.GetAttribute(x, "image") != "") { %><img src="<%= HttpUtility.HtmlAttributeEncode(LayUtil.GetAttribute(x, "image")) %>" alt="<%= term(LayUtil.GetAttribute(x, "imagealt")) %>" title="<%= term(LayUtil.GetAttribute(x, "imagealt")) %>" /><% } else { %><%= term(x.InnerText) %><% } %></span>
         <%     } else if (x.Name.StartsWith("fieldc")) {
                    // A choice list shows the items of the list named in "values".
                    System.Data.DataSet items = LibComboDA.GetSubItemList(LayUtil.GetAttribute(x, "values")); %>
-            <span id="prv_<%= x.Name %>" style="<%= style %>"><%= term(caption) %> <select title="<%= HttpUtility.HtmlAttributeEncode(x.InnerText) %>" style="<%= width(LayUtil.GetAttribute(x, "width")) %>"><option></option><% foreach (System.Data.DataRow dr in items.Tables[0].Rows) { %><option><%= HttpUtility.HtmlEncode(dr["listitem"].ToString()) %></option><% } %></select></span>
+            <span id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(style) %>"><%= term(caption) %> <select title="<%= HttpUtility.HtmlAttributeEncode(x.InnerText) %>" style="<%= width(LayUtil.GetAttribute(x, "width")) %>"><option></option><% foreach (System.Data.DataRow dr in items.Tables[0].Rows) { %><option><%= HttpUtility.HtmlEncode(dr["listitem"].ToString()) %></option><% } %></select></span>
         <%     } else if (x.Name.StartsWith("sys_field") || x.Name.StartsWith("field") || x.Name.StartsWith("readonlyfield") || x.Name.StartsWith("displayfield")) {
                    string box = "style=\"" + width(LayUtil.GetAttribute(x, "width")) + "\" title=\"" + HttpUtility.HtmlAttributeEncode(x.InnerText) + "\""; %>
-            <span id="prv_<%= x.Name %>" style="<%= style %>"><%= term(caption) %>
+            <span id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(style) %>"><%= term(caption) %>
             <% if (x.Name.StartsWith("displayfield")) { %><%= HttpUtility.HtmlEncode(x.InnerText) %><%
                } else if (IsDataField(x.InnerText)) { %><input type="text" <%= box %> /> - <input type="text" <%= box %> /><%
                } else if (LayUtil.IsNumeric(LayUtil.GetAttribute(x, "height"))) { %><textarea style="<%= width(LayUtil.GetAttribute(x, "width")) %>height:<%= LayUtil.GetAttribute(x, "height") %>px;" title="<%= HttpUtility.HtmlAttributeEncode(x.InnerText) %>"></textarea><%
                } else { %><input type="text" <%= box %> /><% } %></span>
         <%     } else { %>
-            <span id="prv_<%= x.Name %>" style="<%= style %>"><%= term(x.InnerText) %></span>
+            <span id="prv_<%= x.Name %>" style="<%= HttpUtility.HtmlAttributeEncode(style) %>"><%= term(x.InnerText) %></span>
         <%     }
            } %>
             <div style="<%= pos((XmlNode)htmlNodes["0"]) %>"><asp:PlaceHolder ID="phHtml0" runat="server" /></div>
