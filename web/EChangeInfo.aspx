@@ -11,6 +11,7 @@
 </script>
 </head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="StyleArea" runat="server"></div>

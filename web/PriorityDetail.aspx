@@ -6,6 +6,7 @@
     <style type="text/css">body { background-image: url('<%=strBackImg%>'); }</style>
 </head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="StyleArea" runat="server"></div>

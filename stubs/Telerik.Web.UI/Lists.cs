@@ -86,6 +86,19 @@ namespace Telerik.Web.UI
 
         public bool LoadPostData(string key, NameValueCollection values)
         {
+            // A selection pop-up's choice comes back as the field <name>$items ("value<TAB>text"
+            // a line, written by the page's script), which replaces the items.
+            string posted = values[UniqueID + "$items"];
+            if (posted != null)
+            {
+                items = new RadListBoxItemCollection();
+                foreach (string line in posted.Split('\n'))
+                {
+                    if (line == "") continue;
+                    int tab = line.IndexOf('\t');
+                    items.Add(tab < 0 ? new RadListBoxItem(line, line) : new RadListBoxItem(line.Substring(tab + 1), line.Substring(0, tab)));
+                }
+            }
             string[] sel = values.GetValues(key) ?? new string[0];
             foreach (RadListBoxItem i in items) i.Selected = Array.IndexOf(sel, i.Value) >= 0;
             transfer = values[UniqueID + "$to"] != null ? "to" : values[UniqueID + "$from"] != null ? "from" : null;

@@ -1,0 +1,224 @@
+// The selection pop-ups as the pages join them (web/Scripts/SelectPopup.js): a field's link on an
+// info page opens its pop-up, the pop-up's choice is handed back to the field, and the page's save
+// stores it. The page's and the pop-up's script run in node against a small stand-in of their DOM
+// (window.open records the address; document.getElementById gives the page's fields as plain
+// objects); the pages themselves come from the running site through one signed-in session.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.Script.Serialization;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class SelectPopupTests
+    {
+        static SelectPopupTests() { Database.Use(); }
+
+        private static object Db(string sql, params SqlParameter[] p)
+        {
+            return Database.Scalar(DataCommon.ConnectionString, sql, p);
+        }
+
+        private static string Unique(string text)
+        {
+            return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        // Runs a page's script and then code in node. Both contexts get document.getElementById over
+        // their fields; the pop-up's window.opener is the page.
+        private const string Runner = @"
+const vm = require('vm'), fs = require('fs');
+const p = JSON.parse(fs.readFileSync(process.argv[2], 'utf8')), opened = [];
+function ctx(page, extra) {
+  const els = page.els, form = { appendChild: function (e) { els[e.id] = e; } };
+  for (const id in els) {
+    const e = els[id]; e.style = {}; e.form = form;
+    if (e.tagName == 'SELECT') { e.options.add = function (o) { this.push(o); }; e.remove = function (i) { this.options.splice(i, 1); }; }
+  }
+  const g = vm.createContext(Object.assign({ location: { pathname: page.path, href: '' }, self: { close: function () {} },
+    document: { forms: [form], getElementById: function (id) { return Object.prototype.hasOwnProperty.call(els, id) ? els[id] : null; },
+      createElement: function (t) { return { tagName: t.toUpperCase(), style: {} }; } } }, extra));
+  g.window = g;
+  for (const s of page.scripts) { try { vm.runInContext(s, g); } catch (e) { } }
+  return g;
+}
+const opener = ctx(p.opener, { open: function (u) { opened.push(u); return { focus: function () {} }; } });
+const run = p.popup ? ctx(p.popup, { opener: opener }) : opener;
+vm.runInContext(p.code, run);
+const values = {};
+for (const id in p.opener.els) {
+  const e = p.opener.els[id];
+  values[id] = { name: e.name, tagName: e.tagName, value: e.tagName == 'SELECT' ? e.options.map(function (o) { return o.value; }).join('|') : String(e.value) };
+}
+console.log(JSON.stringify({ opened: opened, values: values }));";
+
+        private class Page
+        {
+            public string Path, Html;
+            public Dictionary<string, object> Els = new Dictionary<string, object>();
+            public List<string> Scripts = new List<string>();
+        }
+
+        // The page's fields and its inline scripts, with the scripts it includes from the site.
+        private static Page Read(SiteClient c)
+        {
+            Page p = new Page { Path = c.Final.AbsolutePath, Html = c.Html };
+            foreach (Match m in Regex.Matches(c.Html, "<input[^>]*>", RegexOptions.IgnoreCase))
+            {
+                string id = SiteClient.Attr(m.Value, "id");
+                if (id != null) p.Els[id] = new Dictionary<string, object> { { "tagName", "INPUT" }, { "name", SiteClient.Attr(m.Value, "name") ?? "" }, { "value", SiteClient.Attr(m.Value, "value") ?? "" } };
+            }
+            foreach (Match m in Regex.Matches(c.Html, "<textarea([^>]*)>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+                p.Els[SiteClient.Attr(m.Groups[1].Value, "id")] = new Dictionary<string, object> { { "tagName", "TEXTAREA" }, { "name", SiteClient.Attr(m.Groups[1].Value, "name") }, { "value", HttpUtility.HtmlDecode(m.Groups[2].Value).TrimStart('\n') } };
+            foreach (Match m in Regex.Matches(c.Html, "<select([^>]*)>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            {
+                var options = Regex.Matches(m.Groups[2].Value, "<option([^>]*)>(.*?)</option>", RegexOptions.Singleline).Cast<Match>()
+                    .Select(o => new Dictionary<string, object> { { "value", SiteClient.Attr(o.Groups[1].Value, "value") }, { "text", HttpUtility.HtmlDecode(o.Groups[2].Value) } }).ToList();
+                p.Els[SiteClient.Attr(m.Groups[1].Value, "id")] = new Dictionary<string, object> { { "tagName", "SELECT" }, { "name", SiteClient.Attr(m.Groups[1].Value, "name") }, { "options", options }, { "selectedIndex", -1 } };
+            }
+            foreach (Match m in Regex.Matches(c.Html, "<script([^>]*)>(.*?)</script>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            {
+                string src = SiteClient.Attr(m.Groups[1].Value, "src");
+                if (src == null) p.Scripts.Add(m.Groups[2].Value);
+                else if (src.StartsWith("Scripts/")) p.Scripts.Add(c.Http.GetStringAsync(new Uri(c.Final, src)).Result);
+            }
+            return p;
+        }
+
+        private static Dictionary<string, object> Node(Page opener, Page popup, string code)
+        {
+            var json = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
+            Func<Page, object> page = pg => pg == null ? null : new Dictionary<string, object> { { "path", pg.Path }, { "els", pg.Els }, { "scripts", pg.Scripts } };
+            string file = System.IO.Path.GetTempFileName(), runner = file + ".js";
+            File.WriteAllText(file, json.Serialize(new Dictionary<string, object> { { "opener", page(opener) }, { "popup", page(popup) }, { "code", code } }));
+            File.WriteAllText(runner, Runner);
+            try
+            {
+                Process node = Process.Start(new ProcessStartInfo("node", "\"" + runner + "\" \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+                string output = node.StandardOutput.ReadToEnd(), error = node.StandardError.ReadToEnd();
+                node.WaitForExit();
+                Assert.True(node.ExitCode == 0, error);
+                return json.Deserialize<Dictionary<string, object>>(output);
+            }
+            finally { File.Delete(file); File.Delete(runner); }
+        }
+
+        // A javascript: link as the browser runs it (percent-decoded).
+        private static string Script(string html, string start)
+        {
+            foreach (Match m in Regex.Matches(html, "href=\"javascript:([^\"]*)\""))
+            {
+                string code = Uri.UnescapeDataString(HttpUtility.HtmlDecode(m.Groups[1].Value));
+                if (code.StartsWith(start)) return code;
+            }
+            throw new Xunit.Sdk.XunitException("no link javascript:" + start);
+        }
+
+        /// <summary>Runs the page's link: the address of the pop-up it opens.</summary>
+        private static string Open(Page page, string link)
+        {
+            var opened = (System.Collections.ArrayList)Node(page, null, link)["opened"];
+            Assert.Single(opened);
+            return (string)opened[0];
+        }
+
+        /// <summary>Runs the pop-up's hand-back against the page: the page's fields it changed or added (id → name, value).</summary>
+        private static Dictionary<string, string[]> HandBack(Page page, Page popup, string code)
+        {
+            var changed = new Dictionary<string, string[]>();
+            foreach (var kv in (Dictionary<string, object>)Node(page, popup, code)["values"])
+            {
+                var now = (Dictionary<string, object>)kv.Value;
+                object before;
+                if (page.Els.TryGetValue(kv.Key, out before) && ((Dictionary<string, object>)before).ContainsKey("value") && Equals(((Dictionary<string, object>)before)["value"], now["value"])) continue;
+                changed[kv.Key] = new[] { (string)now["name"], (string)now["value"], (string)now["tagName"] };
+            }
+            return changed;
+        }
+
+        /// <summary>Posts the page back with the handed-back fields and the given values.</summary>
+        private static void Save(SiteClient c, Page page, Dictionary<string, string[]> handedBack, Dictionary<string, string> values, string button)
+        {
+            c.Html = page.Html;
+            c.Final = new Uri(SiteClient.Site, page.Path.TrimStart('/'));
+            var post = new Dictionary<string, string>(values);
+            foreach (string[] f in handedBack.Values)
+                if (f[2] != "SELECT") post[f[0]] = f[1];
+            c.Post(post, button);
+        }
+
+        // The change form with a site field and a services field, as the analyst's own layout.
+        private static void ChangeFormWithSiteAndServices()
+        {
+            string xml = Db("SELECT CAST(sys_formprofile_xml AS NVARCHAR(4000)) FROM formprofile WHERE sys_formprofile_id='change'").ToString();
+            string field = "<{0} font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"80\" left=\"220\" top=\"{1}\" fieldreadonly=\"false\">{2}</{0}>";
+            xml = xml.Replace("</change>", string.Format(field, "sys_field30", 400, "sys_siteid") + string.Format(field, "sys_field31", 440, "sys_itservice") + "</change>");
+            Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'change', 'change', @x)", new SqlParameter("@x", xml));
+        }
+
+        [Fact]
+        public void SiteChosenInThePopupIsSavedWithTheChange()
+        {
+            string summary = Unique("Move the printers");
+            ChangeFormWithSiteAndServices();
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ChangeInfo.aspx?sys_change_id=");
+                Page change = Read(c);
+                string url = Open(change, Script(change.Html, "selectsite("));
+                Assert.StartsWith("SelSite.aspx?element=textsys_field30", url);
+
+                c.Get(url);
+                Page popup = Read(c);
+                var back = HandBack(change, popup, Script(popup.Html, "window.opener.effect_site('Main'"));
+                Assert.Equal("Main", back["textsys_field30"][1]);
+                Assert.Equal("Main", back["sys_siteidH"][1]);
+
+                Save(c, change, back, new Dictionary<string, string> { { "textsys_field1", summary } }, "imgbtnsys_button1");
+                Assert.Equal("Main", Db("SELECT sys_siteid FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary)));
+            }
+            finally
+            {
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
+
+        [Fact]
+        public void ServicesChosenInTheListPopupAreSavedWithTheChange()
+        {
+            string summary = Unique("Patch the mail"), service = Unique("Mail service");
+            string serviceId = Db("INSERT INTO itservice (sys_itservice) VALUES (@n); SELECT MAX(sys_itservice_id) FROM itservice", new SqlParameter("@n", service)).ToString();
+            ChangeFormWithSiteAndServices();
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ChangeInfo.aspx?sys_change_id=");
+                Page change = Read(c);
+                string url = Open(change, Script(change.Html, "selitservice("));
+                Assert.StartsWith("SelItService.aspx?seltext=&selval=&element=lbsys_itservice", url);
+
+                c.Get(url);
+                c.Post(new Dictionary<string, string> { { "RadListBoxSource", serviceId } }, "RadListBoxSource$to");
+                Page popup = Read(c);
+                var back = HandBack(change, popup, "handback()");
+                Assert.Equal(serviceId, back["lbsys_itservice"][1]);
+
+                Save(c, change, back, new Dictionary<string, string> { { "textsys_field1", summary } }, "imgbtnsys_button1");
+                object id = Db("SELECT sys_change_id FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary));
+                Assert.Equal(service, Db("SELECT sys_itservice FROM itserviceitem INNER JOIN itservice ON itserviceitem.sys_itservice_id=itservice.sys_itservice_id WHERE sys_change_id=@id", new SqlParameter("@id", id)));
+            }
+            finally
+            {
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
+    }
+}
