@@ -8,7 +8,7 @@
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:HiddenField ID="hdnSomeField" runat="server" />
         <asp:HiddenField ID="hdexpandallcomments" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />

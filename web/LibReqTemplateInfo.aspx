@@ -21,7 +21,7 @@
         <asp:TextBox ID="sys_siteidH" runat="server" />
         <asp:TextBox ID="sys_solution_idH" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:ImageButton ID="sys_button1" runat="server" AlternateText="sys_button1" OnClick="sys_button1_Click" />
     </form>
 </body>

@@ -10,7 +10,7 @@
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <div id="StyleArea" runat="server"></div>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />

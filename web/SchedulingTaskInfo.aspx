@@ -6,7 +6,7 @@
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />

@@ -21,7 +21,7 @@
         <asp:TextBox ID="sys_assignedtocabgroupH" runat="server" />
         <asp:TextBox ID="sys_change_requesttypeH" runat="server" />
         <asp:TextBox ID="sys_requestedbyH" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
     </form>
 </body>
 </html>

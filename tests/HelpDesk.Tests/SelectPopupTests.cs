@@ -220,5 +220,53 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
                 Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
             }
         }
+
+        [Fact]
+        public void AnalystAndGroupChosenInThePopupsAreSavedWithTheRequest()
+        {
+            string notes = Unique("Laptop swap"), group = Unique("Desk25");
+            Db("INSERT INTO [user] (sys_username, sys_userpwd) SELECT 'picker25', 'x' WHERE NOT EXISTS (SELECT sys_username FROM [user] WHERE sys_username='picker25')");
+            Db("INSERT INTO analgroup (sys_analgroup) VALUES (@g); INSERT INTO useranalgroup (sys_analgroup, sys_username) VALUES (@g, 'picker25')", new SqlParameter("@g", group));
+            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='Default'").ToString();
+            string field = "<{0} font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"\" left=\"184\" top=\"{1}\" fieldreadonly=\"false\">{2}</{0}>";
+            xml = xml.Replace("</request>", string.Format(field, "sys_field40", 400, "sys_assignedto") + string.Format(field, "sys_field41", 440, "sys_assignedtoanalgroup") + "</request>");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', 'Default', @x)", new SqlParameter("@x", xml));
+            // The assign link is for analysts free to assign (sys_requestassign 0); the group list is
+            // every group for an analyst not held to the groups of his sites (sys_analgroupaccesssite 0).
+            object assign = Db("SELECT sys_requestassign FROM [user] WHERE sys_username='admin'"), access = Db("SELECT sys_analgroupaccesssite FROM [user] WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_requestassign=0, sys_analgroupaccesssite=0 WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqInfo.aspx?reqclass=Default");
+                Page request = Read(c);
+
+                c.Get(Open(request, Script(request.Html, "selectuser('textsys_field40'")));
+                Assert.Contains("Select_MultiUsers.aspx", c.Final.AbsolutePath);
+                c.Post(new Dictionary<string, string> { { "RadListBoxSource", "picker25" } }, "RadListBoxSource$to");
+                var user = HandBack(request, Read(c), "handback()");
+                Assert.Equal("picker25", user["sys_assignedtoH"][1]);
+                foreach (var kv in user)
+                    if (request.Els.ContainsKey(kv.Key)) ((Dictionary<string, object>)request.Els[kv.Key])["value"] = kv.Value[1];
+
+                string url = Open(request, Script(request.Html, "selectanalgroup('textsys_field41'"));
+                Assert.StartsWith("SelAnalGrp.aspx?element=textsys_field41&assignedto=picker25", url);
+                c.Get(url);
+                var grp = HandBack(request, Read(c), Script(c.Html, "window.opener.effect_analgroup('" + group + "'"));
+                Assert.Equal(group, grp["textsys_field41"][1]);
+                Assert.Equal(group, grp["sys_assignedtoanalgroupH"][1]);
+
+                foreach (var kv in user) grp[kv.Key] = kv.Value;
+                Save(c, request, grp, new Dictionary<string, string> { { "textsys_field16", notes }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
+                object id = Db("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes));
+                Assert.Equal("picker25", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id)));
+                Assert.Equal(group, Db("SELECT sys_assignedtoanalgroup FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id)));
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_requestassign=@a, sys_analgroupaccesssite=@s WHERE sys_username='admin'", new SqlParameter("@a", assign), new SqlParameter("@s", access));
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='Default'");
+            }
+        }
     }
 }

@@ -161,14 +161,10 @@ function selectdept(element) {
 
 // selectuser(element, 'yes'|'no'|'sys_requesttype_id'[, 'true'|'false'])
 // selectuser(listbox, 'additionaluser', site): the users to notify, several at a time.
-// The users' pop-up is Select_MultiUsers, which takes the field's current users and hands back
-// the chosen ones.
-var sp_userkind = {};
+// The users' pop-up is Select_MultiUsers: a list box starts from its current users, a box from
+// none (its first chosen user is the one handed back).
 function selectuser(element, kind) {
-    sp_userkind[element] = kind == null ? '' : kind;
-    var cur;
-    if (sp_isselect(sp_el(element))) cur = sp_listitems(element);
-    else { var s = sp_value(element); cur = { text: s, value: s }; }
+    var cur = sp_isselect(sp_el(element)) ? sp_listitems(element) : { text: '', value: '' };
     return sp_open('Select_MultiUsers.aspx', sp_q('seltext', cur.text) + sp_q('selval', cur.value) + sp_q('element', element), 'SelUser', 600, 500);
 }
 
