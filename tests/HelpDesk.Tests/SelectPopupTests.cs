@@ -268,5 +268,27 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
                 Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='Default'");
             }
         }
+
+        [Fact]
+        public void PriorityChosenForABusinessRuleCriterionIsStored()
+        {
+            string name = Unique("Rule25");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysBRInfo.aspx?sys_businessrule_id=&sys_businessrule_type=r");
+            string field = Regex.Match(c.Html, "<select id=\"ddField\".*?<option value=\"(\\d+)\">\\s*sys_requestpriority ", RegexOptions.Singleline).Groups[1].Value;
+            c.PostBack("ddField", "", new Dictionary<string, string> { { "ddField", field }, { "textName", name } });
+            Page rule = Read(c);
+            string url = Open(rule, Script(rule.Html, "selectpriority('sel')"));
+            Assert.Equal("SelPriority.aspx?element=sel", url);
+
+            c.Get(url);
+            string priority = Regex.Match(c.Html, "effect_priority\\(&#39;([^&]+)&#39;").Groups[1].Value;
+            var back = HandBack(rule, Read(c), Script(c.Html, "window.opener.effect_priority('" + priority + "'"));
+            Assert.Equal(priority, back["textValueH"][1]);
+
+            string op = Regex.Match(rule.Html, "<select id=\"ddOp\".*?<option value=\"(\\d+)\">\\s*is\\s*<", RegexOptions.Singleline).Groups[1].Value;
+            Save(c, rule, back, new Dictionary<string, string> { { "ddOp", op } }, "imgAddSel");
+            Assert.Equal(priority, Db("SELECT sys_brsel_value FROM businessrulesel INNER JOIN businessrule ON businessrule.sys_businessrule_id=businessrulesel.sys_businessrule_id WHERE sys_businessrule_name=@n AND sys_brsel_field='sys_requestpriority'", new SqlParameter("@n", name)));
+        }
     }
 }
