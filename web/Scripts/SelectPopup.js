@@ -189,8 +189,9 @@ function selectcabgroup(element) {
 }
 
 function selectrequesttype(element) {
-    var sol = sp_fieldid('sys_solution_id'), desc = sp_fieldid('sys_solutiondesc');
-    return sp_open('SelReqType.aspx', sp_q('element', element) + sp_q('reqclass', sp_fieldvalue('sys_requestclass_id'))
+    var sol = sp_fieldid('sys_solution_id'), desc = sp_fieldid('sys_solutiondesc'), rc = sp_fieldvalue('sys_requestclass_id');
+    if (rc == '') rc = sp_pagequery('reqclass');
+    return sp_open('SelReqType.aspx', sp_q('element', element) + sp_q('reqclass', rc)
         + sp_q('sys_eusername', sp_fieldvalue('sys_eusername')) + sp_q('siteid', sp_fieldvalue('sys_siteid'))
         + sp_q('from', sp_from()) + sp_q('solutionelement', sol) + sp_q('solutiondescelement', desc), 'SelReqType', 500, 550);
 }
@@ -276,8 +277,21 @@ function selectsolution(element, descfield) {
     return sp_open('SelSolu.aspx', sp_q('reqtype', sp_fieldvalue('sys_requesttype_id')), 'SelSolu', 750, 550);
 }
 
+// A value of the page's own query string (a new request's reqclass), or ''.
+function sp_pagequery(name) {
+    var q = window.location && window.location.search ? window.location.search.substring(1).split('&') : [];
+    for (var i = 0; i < q.length; i++) {
+        var kv = q[i].split('=');
+        if (decodeURIComponent(kv[0]) == name) return kv.length > 1 ? decodeURIComponent(kv[1].replace(/\+/g, ' ')) : '';
+    }
+    return '';
+}
+
+// The templates of the form's request class.
 function selecttemplate() {
-    return sp_open('SelReqTemplate.aspx', sp_q('reqclass', sp_fieldvalue('sys_requestclass_id')), 'SelReqTemplate', 600, 500);
+    var rc = sp_fieldvalue('sys_requestclass_id');
+    if (rc == '') rc = sp_pagequery('reqclass');
+    return sp_open('SelReqTemplate.aspx', sp_q('reqclass', rc), 'SelReqTemplate', 600, 500);
 }
 
 // selassetaffected(listbox, 'problemNN'|'changeNN'), selitservice(listbox, 'changeNN'|'problemNN')
@@ -391,8 +405,8 @@ function effect_absencestatus(text, value, element) {
 
 // The solution and its description ("LeiZi" stands for a quote in the description).
 function effect_solution(id, element, desc) {
-    var target = element ? element : sp_solutiontarget;
-    sp_set(target, id);
+    var target = element ? element : (sp_solutiontarget != '' ? sp_solutiontarget : sp_fieldid('sys_solution_id'));
+    if (target != '') sp_set(target, id);
     var d = sp_solutiondesctarget != '' ? sp_solutiondesctarget : sp_fieldid('sys_solutiondesc');
     if (d != '' && desc != null) sp_setone(sp_el(d), desc.replace(/LeiZi/g, "'"));
 }
