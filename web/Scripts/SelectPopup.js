@@ -313,8 +313,14 @@ function quickinfosite(element) {
     return sp_open('QukInfoSiteReq.aspx', sp_q('sys_siteid', sp_value(element)), 'QukInfoSite', 750, 550);
 }
 
+// In the assets-affected list an item's text is the asset id (its value is the asset type).
 function quickinfoasset(element) {
-    return sp_open('QukInfoAsset.aspx', sp_q('sys_asset_id', sp_value(element)), 'QukInfoAsset', 700, 550);
+    var e = sp_el(element), id = sp_value(element);
+    if (sp_isselect(e)) {
+        var i = e.selectedIndex >= 0 ? e.selectedIndex : 0;
+        id = e.options.length > i ? e.options[i].text : '';
+    }
+    return sp_open('QukInfoAsset.aspx', sp_q('sys_asset_id', id), 'QukInfoAsset', 700, 550);
 }
 
 // quickinfolinkspawn(element[, reqid]): the request linked in the field and the requests spawned
