@@ -3,6 +3,7 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="StyleArea" runat="server"></div>
@@ -20,7 +21,7 @@
         <asp:TextBox ID="sys_siteidH" runat="server" />
         <asp:TextBox ID="sys_solution_idH" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:ImageButton ID="sys_button1" runat="server" AlternateText="sys_button1" OnClick="sys_button1_Click" />
     </form>
 </body>

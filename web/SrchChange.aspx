@@ -9,6 +9,7 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="StyleArea" runat="server"></div>
@@ -20,7 +21,7 @@
         <asp:TextBox ID="sys_assignedtocabgroupH" runat="server" />
         <asp:TextBox ID="sys_change_requesttypeH" runat="server" />
         <asp:TextBox ID="sys_requestedbyH" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
     </form>
 </body>
 </html>
