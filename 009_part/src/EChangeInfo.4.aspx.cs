@@ -183,7 +183,7 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
 
     /// <summary>
     /// Indexes the form layout by the field each node holds, collects the nodes placed on tabs and
-    /// reads the change table's column types and sizes.
+    /// reads the change table's column types and sizes (FormPageBR).
     /// </summary>
     private void LoadCtrlInfo()
     {
@@ -193,61 +193,14 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
         htChildName = new Hashtable();
         htTabNode = new Hashtable();
         htTabNodeWithInvIndex = new Hashtable();
-
-        int nInvIndex = 0;
-        foreach (XmlElement childNode in xmlForm.DocumentElement.ChildNodes)
+        if (FormPageBR.IndexFormNodes(xmlForm, htCtrl, htCtrlNode, htChildName, htTabNode, htTabNodeWithInvIndex))
         {
-            if ((childNode.Name.Length >= 5 && childNode.Name.Substring(0, 5).ToLower() == "field")
-                || (childNode.Name.Length >= 4 && childNode.Name.Substring(0, 4).ToLower() == "sys_"))
-            {
-                htChildName[childNode.InnerText] = childNode.Name;
-                htCtrl[childNode.InnerText] = "true";
-                htCtrlNode[childNode.InnerText] = childNode;
-            }
-
-            if (LayUtil.GetAttribute(childNode, "ontab") == "true")
-            {
-                bShowTab = true;
-                string tabOrder = LayUtil.GetAttribute(childNode, "ontaborder");
-                if (tabOrder != "")
-                {
-                    if (htTabNode[tabOrder] == null)
-                    {
-                        htTabNode[tabOrder] = childNode;
-                    }
-                    else
-                    {
-                        nInvIndex++;
-                        htTabNodeWithInvIndex[nInvIndex.ToString()] = childNode;
-                    }
-                }
-            }
-        }
-
-        // Nodes that share a tab order take the lowest free order.
-        foreach (string key in htTabNodeWithInvIndex.Keys)
-        {
-            for (int nTab = 0; nTab < 100; nTab++)
-            {
-                if (htTabNode[nTab.ToString()] == null)
-                {
-                    htTabNode[nTab.ToString()] = htTabNodeWithInvIndex[key];
-                    break;
-                }
-            }
+            bShowTab = true;
         }
 
         htCols = new Hashtable();
         htColSize = new Hashtable();
-        DataSet chgColDs = DataDesignDA.GetTblCol("change");
-        if (chgColDs != null && chgColDs.Tables.Count > 0)
-        {
-            foreach (DataRow chgColRow in chgColDs.Tables[0].Rows)
-            {
-                htCols[chgColRow["ColName"].ToString()] = chgColRow["ColType"].ToString();
-                htColSize[chgColRow["ColName"].ToString()] = chgColRow["ColSize"].ToString();
-            }
-        }
+        FormPageBR.LoadColTypes("change", htCols, htColSize);
     }
 
     /// <summary>
@@ -256,42 +209,15 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
     /// </summary>
     private void LoadVal()
     {
-        string tableName = "change";
-        string sSQL = "SELECT [" + tableName + "].* ";
-
-        foreach (XmlElement node in xmlForm.DocumentElement.ChildNodes)
-        {
-            string dspTable = node.GetAttribute("displaytable");
-            string dspKey = node.GetAttribute("displaytablelink");
-            string mstTable = node.GetAttribute("mastertablelink");
-
-            if (dspTable != "" && dspTable != tableName)
-            {
-                string fieldKey = node.InnerText;
-                if (node.InnerText == "sys_forename" || node.InnerText == "sys_surname")
-                {
-                    string strPart = node.InnerText.Substring(4);
-                    if (dspTable == "euser") { fieldKey = "euser_" + strPart; }
-                    else if (dspTable == "user")
-                    {
-                        if (mstTable == "sys_assignedto") { fieldKey = "assignedto_" + strPart; }
-                        else if (mstTable == "sys_requestedby") { fieldKey = "requestedby_" + strPart; }
-                    }
-                }
-                sSQL += ", (SELECT " + node.InnerText + " FROM [" + dspTable + "] WHERE [" + dspTable + "]." + dspKey + "=[" + tableName + "]." + mstTable + ") AS " + fieldKey;
-            }
-        }
-        sSQL += " FROM [" + tableName + "] WHERE sys_change_id=@sys_change_id";
-
+        string sSQL = FormPageBR.ValueSelectSql(xmlForm, "change", true) + " WHERE sys_change_id=@sys_change_id";
         System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(sSQL);
         cmd.Parameters.AddWithValue("@sys_change_id", ViewState["sys_change_id"].ToString());
         dsOldValue = LayUtilDA.GetDSCMD(cmd);
     }
 
     /// <summary>
-    /// One tab per element placed on the tab, in order. The four text fields of a change get
-    /// their editor on the tab ("html" + element name for an HTML editor, else a multi-line
-    /// "text" + element name), which GetUserInput reads back.
+    /// One tab per element placed on the tab, in order, with the editors of the four text fields of
+    /// a change (FormPageBR.AddChangeTabs), which GetUserInput reads back.
     /// </summary>
     private void AddTabs(WebTab tab)
     {
@@ -299,56 +225,8 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
         htTabs = new Hashtable();
         htTabText = new Hashtable();
         htTabName = new Hashtable();
-
-        int added = 0;
-        for (int order = 0; added < htTabNode.Count && order < 255; order++)
-        {
-            XmlElement node = (XmlElement)htTabNode[order.ToString()];
-            if (node == null)
-            {
-                continue;
-            }
-            added++;
-
-            htTabOrders[tab.Tabs.Count.ToString()] = order.ToString();
-            ContentTabItem tabItem = new ContentTabItem();
-            tab.Tabs.Add(tabItem);
-            tabItem.Text = LayUtil.RplTm(Application, node.GetAttribute("caption"));
-            tabItem.ImageAltText = node.Name;
-            htTabs[node.Name] = tabItem;
-            htTabText[node.Name] = tabItem.Text;
-            htTabName[tabItem.Text] = node.Name;
-
-            string strField = node.InnerText;
-            if (strField == "sys_change_description" || strField == "sys_change_impact"
-                || strField == "sys_change_implementation" || strField == "sys_change_rollback")
-            {
-                tabItem.ScrollBars = Infragistics.Web.UI.ContentOverflow.Auto;
-                if (node.GetAttribute("htmleditor") == "true")
-                {
-                    RadEditor re = new RadEditor();
-                    re.ID = "html" + node.Name;
-                    re.Content = GetValue(strField);
-                    re.Width = new Unit("98%");
-                    re.Height = new Unit((int)(double.Parse(strTabHeight) - 40), UnitType.Pixel);
-                    tabItem.Controls.Add(re);
-                }
-                else
-                {
-                    TextBox tb = new TextBox();
-                    tb.ID = "text" + node.Name;
-                    tb.TextMode = TextBoxMode.MultiLine;
-                    tb.Text = GetValue(strField);
-                    tb.Width = new Unit("98%");
-                    tb.Height = new Unit((int)(double.Parse(strTabHeight) - 40), UnitType.Pixel);
-                    if (!bAllowChange || UserReadOnly(node))
-                    {
-                        tb.ReadOnly = true;
-                    }
-                    tabItem.Controls.Add(tb);
-                }
-            }
-        }
+        FormPageBR.AddChangeTabs(tab, htTabNode, htTabOrders, htTabs, htTabText, htTabName, Application, strTabHeight,
+            GetValue, node => !bAllowChange || UserReadOnly(node), null);
     }
 
     /// <summary>

@@ -50,39 +50,10 @@ public partial class ChangeInfo
         return "";
     }
 
-    /// <summary>
-    /// Duration check of the time-spent field: a number in "decimal" display, else "&lt;h&gt;hr &lt;m&gt;m"
-    /// with minutes under 60.
-    /// </summary>
+    /// <summary>Duration check of the time-spent field (SusPeriodBR.CheckDuration).</summary>
     private bool CheckDuration(string strVal)
     {
-        string strDurDisp = SysDA.GetSettingValue("statsdurationdisplay", Application);
-        if (strDurDisp == "decimal")
-        {
-            return strVal == "" || LayUtil.IsNumeric(strVal);
-        }
-        if (strVal == "")
-        {
-            return false;
-        }
-        string[] strValArr = strVal.Split(' ');
-        if (strValArr.Length != 2)
-        {
-            return false;
-        }
-        string strFirst = strValArr[0];
-        string strSecond = strValArr[1];
-        if (strFirst.Length < 3 || strFirst.Substring(strFirst.Length - 2).ToLower() != "hr"
-            || !LayUtil.IsNumeric(strFirst.Substring(0, strFirst.Length - 2)))
-        {
-            return false;
-        }
-        if (strSecond.Length < 2 || strSecond.Substring(strSecond.Length - 1).ToLower() != "m")
-        {
-            return false;
-        }
-        string strMins = strSecond.Substring(0, strSecond.Length - 1);
-        return LayUtil.IsNumeric(strMins) && int.Parse(strMins) < 60;
+        return SusPeriodBR.CheckDuration(strVal, SysDA.GetSettingValue("statsdurationdisplay", Application));
     }
     #endregion
 
@@ -108,50 +79,31 @@ public partial class ChangeInfo
 
     private void SetDDImpact(WebDropDown dd, string strVal)
     {
-        DataSet ds = LibImpactDA.GetItemInfo("");
-
-        DropDownItem item = new DropDownItem("", "");
-        dd.Items.Add(item);
-        if (ds != null && ds.Tables.Count > 0)
-        {
-            foreach (DataRow dr in ds.Tables[0].Rows)
-            {
-                item = new DropDownItem(dr["sys_impact"].ToString(), dr["sys_impact_id"].ToString());
-                dd.Items.Add(item);
-            }
-        }
-        SelectDD(dd, strVal);
+        SetDDList(dd, LibImpactDA.GetItemInfo(""), "", "sys_impact", "sys_impact_id", strVal);
     }
 
     private void SetDDUrgency(WebDropDown dd, string strVal)
     {
-        DataSet ds = LibUrgencyDA.GetItemInfo("");
-
-        DropDownItem item = new DropDownItem("", "");
-        dd.Items.Add(item);
-        if (ds != null && ds.Tables.Count > 0)
-        {
-            foreach (DataRow dr in ds.Tables[0].Rows)
-            {
-                item = new DropDownItem(dr["sys_urgency"].ToString(), dr["sys_urgency_id"].ToString());
-                dd.Items.Add(item);
-            }
-        }
-        SelectDD(dd, strVal);
+        SetDDList(dd, LibUrgencyDA.GetItemInfo(""), "", "sys_urgency", "sys_urgency_id", strVal);
     }
 
     private void SetDDChangeType(WebDropDown dd, string strVal)
     {
-        DataSet ds = LibChgTypeDA.GetList("");
+        SetDDList(dd, LibChgTypeDA.GetList(""), "(None)", "sys_changetype", "sys_changetype_id", strVal);
+    }
 
-        DropDownItem item = new DropDownItem("(None)", "");
-        dd.Items.Add(item);
+    /// <summary>
+    /// Fills a list field with a first entry strEmptyText (value "") and one entry per row (text
+    /// strTextCol, value strValCol), then selects strVal.
+    /// </summary>
+    private void SetDDList(WebDropDown dd, DataSet ds, string strEmptyText, string strTextCol, string strValCol, string strVal)
+    {
+        dd.Items.Add(new DropDownItem(strEmptyText, ""));
         if (ds != null && ds.Tables.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                item = new DropDownItem(dr["sys_changetype"].ToString(), dr["sys_changetype_id"].ToString());
-                dd.Items.Add(item);
+                dd.Items.Add(new DropDownItem(dr[strTextCol].ToString(), dr[strValCol].ToString()));
             }
         }
         SelectDD(dd, strVal);
@@ -231,10 +183,9 @@ public partial class ChangeInfo
     }
 
     /// <summary>
-    /// One tab per element placed on the tab (htTabNode, keyed by order). The four text fields of a
-    /// change get their editor on the tab ("html" + element name for an HTML editor, else a
-    /// multi-line "text" + element name), which GetUserInput reads back; the item's ImageAltText
-    /// names the element.
+    /// One tab per element placed on the tab, in order, with the editors of the four text fields of
+    /// a change (FormPageBR.AddChangeTabs), which GetUserInput reads back; an HTML editor is also
+    /// the page's editor of its field.
     /// </summary>
     private void AddTabs(WebTab tab)
     {
@@ -242,60 +193,14 @@ public partial class ChangeInfo
         htTabs = new Hashtable();
         htTabText = new Hashtable();
         htTabName = new Hashtable();
-
-        int added = 0;
-        for (int order = 0; added < htTabNode.Count && order < 255; order++)
-        {
-            XmlElement node = (XmlElement)(htTabNode[order.ToString()] ?? htTabNode[order]);
-            if (node == null)
+        FormPageBR.AddChangeTabs(tab, htTabNode, htTabOrders, htTabs, htTabText, htTabName, Application, strTabHeight,
+            GetValue, node => !bAllowChange || UserReadOnly(node), (strField, re) =>
             {
-                continue;
-            }
-            added++;
-
-            htTabOrders[tab.Tabs.Count.ToString()] = order.ToString();
-            ContentTabItem tabItem = new ContentTabItem();
-            tab.Tabs.Add(tabItem);
-            tabItem.Text = LayUtil.RplTm(Application, node.GetAttribute("caption"));
-            tabItem.ImageAltText = node.Name;
-            htTabs[node.Name] = tabItem;
-            htTabText[node.Name] = tabItem.Text;
-            htTabName[tabItem.Text] = node.Name;
-
-            string strField = node.InnerText;
-            if (strField == "sys_change_description" || strField == "sys_change_impact"
-                || strField == "sys_change_implementation" || strField == "sys_change_rollback")
-            {
-                tabItem.ScrollBars = Infragistics.Web.UI.ContentOverflow.Auto;
-                if (node.GetAttribute("htmleditor") == "true")
-                {
-                    RadEditor re = new RadEditor();
-                    re.ID = "html" + node.Name;
-                    re.Content = GetValue(strField);
-                    re.Width = new Unit("98%");
-                    re.Height = new Unit((int)(double.Parse(strTabHeight) - 40), UnitType.Pixel);
-                    tabItem.Controls.Add(re);
-                    if (strField == "sys_change_description") edtChange = re;
-                    else if (strField == "sys_change_impact") edtImpact = re;
-                    else if (strField == "sys_change_implementation") edtImplementation = re;
-                    else edtRollback = re;
-                }
-                else
-                {
-                    TextBox tb = new TextBox();
-                    tb.ID = "text" + node.Name;
-                    tb.TextMode = TextBoxMode.MultiLine;
-                    tb.Text = GetValue(strField);
-                    tb.Width = new Unit("98%");
-                    tb.Height = new Unit((int)(double.Parse(strTabHeight) - 40), UnitType.Pixel);
-                    if (!bAllowChange || UserReadOnly(node))
-                    {
-                        tb.ReadOnly = true;
-                    }
-                    tabItem.Controls.Add(tb);
-                }
-            }
-        }
+                if (strField == "sys_change_description") edtChange = re;
+                else if (strField == "sys_change_impact") edtImpact = re;
+                else if (strField == "sys_change_implementation") edtImplementation = re;
+                else edtRollback = re;
+            });
     }
     #endregion
 

@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Xml;
+using Telerik.Web.UI;
+using Infragistics.Web.UI.LayoutControls;
+
+/// <summary>
+/// What the info pages built from a form layout (request, change) do alike with it: index its
+/// nodes, read the column types of its table, select the stored values and build the text tabs.
+/// One copy for the request and change pages; each passes in its own tables.
+/// </summary>
+public static class FormPageBR
+{
+    /// <summary>
+    /// Indexes the layout by the field each node holds (only nodes named "field…" or "sys_…") in
+    /// htChildName, htCtrl and htCtrlNode, and the nodes placed on tabs by "ontaborder" in
+    /// htTabNode; nodes that share an order take the lowest free order ("0" to "99"). True when a
+    /// node is placed on a tab.
+    /// </summary>
+    public static bool IndexFormNodes(XmlDocument xmlForm, Hashtable htCtrl, Hashtable htCtrlNode, Hashtable htChildName,
+        Hashtable htTabNode, Hashtable htTabNodeWithInvIndex)
+    {
+        bool bShowTab = false;
+        int nIndex = 0;
+        foreach (XmlElement x in xmlForm.DocumentElement.ChildNodes)
+        {
+            if (x.Name.Length >= 5 && x.Name.Substring(0, 5).ToLower() == "field"
+                || x.Name.Length >= 4 && x.Name.Substring(0, 4).ToLower() == "sys_")
+            {
+                htChildName[x.InnerText] = x.Name;
+                htCtrl[x.InnerText] = "true";
+                htCtrlNode[x.InnerText] = x;
+            }
+
+            if (LayUtil.GetAttribute(x, "ontab") == "true")
+            {
+                bShowTab = true;
+                string sOrder = LayUtil.GetAttribute(x, "ontaborder");
+                if (sOrder != "")
+                {
+                    if (htTabNode[sOrder] == null)
+                    {
+                        htTabNode[sOrder] = x;
+                    }
+                    else
+                    {
+                        nIndex++;
+                        htTabNodeWithInvIndex[nIndex.ToString()] = x;
+                    }
+                }
+            }
+        }
+
+        foreach (string sInvOrder in htTabNodeWithInvIndex.Keys)
+        {
+            for (int nOrder = 0; nOrder < 100; nOrder++)
+            {
+                if (htTabNode[nOrder.ToString()] == null)
+                {
+                    htTabNode[nOrder.ToString()] = htTabNodeWithInvIndex[sInvOrder];
+                    break;
+                }
+            }
+        }
+        return bShowTab;
+    }
+
+    /// <summary>The type and size of each column of strTable, by column name.</summary>
+    public static void LoadColTypes(string strTable, Hashtable htCols, Hashtable htColSize)
+    {
+        DataSet dsCols = DataDesignDA.GetTblCol(strTable);
+        if (dsCols != null && dsCols.Tables.Count > 0)
+        {
+            foreach (DataRow dr in dsCols.Tables[0].Rows)
+            {
+                htCols[dr["ColName"].ToString()] = dr["ColType"].ToString();
+                htColSize[dr["ColName"].ToString()] = dr["ColSize"].ToString();
+            }
+        }
+    }
+
+    /// <summary>
+    /// "SELECT [strTable].*, … FROM [strTable]": the row plus one sub-select per layout node that
+    /// shows a value from another table, so the stored values and their display texts come back in
+    /// one row. With bNameAlias, sys_forename and sys_surname are named after their table and link
+    /// (euser_…, assignedto_…, requestedby_…), as more than one linked table has them.
+    /// </summary>
+    public static string ValueSelectSql(XmlDocument xmlForm, string strTable, bool bNameAlias)
+    {
+        string sSQL = "SELECT [" + strTable + "].* ";
+        foreach (XmlElement node in xmlForm.DocumentElement.ChildNodes)
+        {
+            string dspTable = node.GetAttribute("displaytable");
+            string dspKey = node.GetAttribute("displaytablelink");
+            string mstTable = node.GetAttribute("mastertablelink");
+            if (dspTable != "" && dspTable != strTable)
+            {
+                string fieldKey = node.InnerText;
+                if (bNameAlias && (node.InnerText == "sys_forename" || node.InnerText == "sys_surname"))
+                {
+                    string strPart = node.InnerText.Substring(4);
+                    if (dspTable == "euser") { fieldKey = "euser_" + strPart; }
+                    else if (dspTable == "user")
+                    {
+                        if (mstTable == "sys_assignedto") { fieldKey = "assignedto_" + strPart; }
+                        else if (mstTable == "sys_requestedby") { fieldKey = "requestedby_" + strPart; }
+                    }
+                }
+                sSQL += ", (SELECT " + node.InnerText + " FROM [" + dspTable + "] WHERE [" + dspTable + "]." + dspKey + "=[" + strTable + "]." + mstTable + ") AS " + fieldKey;
+            }
+        }
+        return sSQL + " FROM [" + strTable + "]";
+    }
+
+    /// <summary>
+    /// One tab per element placed on the tab (htTabNode, keyed by order as a string or an int), in
+    /// order; htTabOrders, htTabs, htTabText and htTabName are filled anew. The four text fields
+    /// of a change get their editor on the tab ("html" + element name for an HTML editor, handed to
+    /// onEditor when given, else a multi-line "text" + element name, read-only where readOnly
+    /// says), holding getValue of the field; the item's ImageAltText names the element.
+    /// </summary>
+    public static void AddChangeTabs(WebTab tab, Hashtable htTabNode, Hashtable htTabOrders, Hashtable htTabs,
+        Hashtable htTabText, Hashtable htTabName, HttpApplicationState app, string strTabHeight,
+        Func<string, string> getValue, Func<XmlElement, bool> readOnly, Action<string, RadEditor> onEditor)
+    {
+        int added = 0;
+        for (int order = 0; added < htTabNode.Count && order < 255; order++)
+        {
+            XmlElement node = (XmlElement)(htTabNode[order.ToString()] ?? htTabNode[order]);
+            if (node == null)
+            {
+                continue;
+            }
+            added++;
+
+            htTabOrders[tab.Tabs.Count.ToString()] = order.ToString();
+            ContentTabItem tabItem = new ContentTabItem();
+            tab.Tabs.Add(tabItem);
+            tabItem.Text = LayUtil.RplTm(app, node.GetAttribute("caption"));
+            tabItem.ImageAltText = node.Name;
+            htTabs[node.Name] = tabItem;
+            htTabText[node.Name] = tabItem.Text;
+            htTabName[tabItem.Text] = node.Name;
+
+            string strField = node.InnerText;
+            if (strField == "sys_change_description" || strField == "sys_change_impact"
+                || strField == "sys_change_implementation" || strField == "sys_change_rollback")
+            {
+                tabItem.ScrollBars = Infragistics.Web.UI.ContentOverflow.Auto;
+                Unit height = new Unit((int)(double.Parse(strTabHeight) - 40), UnitType.Pixel);
+                if (node.GetAttribute("htmleditor") == "true")
+                {
+                    RadEditor re = new RadEditor();
+                    re.ID = "html" + node.Name;
+                    re.Content = getValue(strField);
+                    re.Width = new Unit("98%");
+                    re.Height = height;
+                    tabItem.Controls.Add(re);
+                    if (onEditor != null)
+                    {
+                        onEditor(strField, re);
+                    }
+                }
+                else
+                {
+                    TextBox tb = new TextBox();
+                    tb.ID = "text" + node.Name;
+                    tb.TextMode = TextBoxMode.MultiLine;
+                    tb.Text = getValue(strField);
+                    tb.Width = new Unit("98%");
+                    tb.Height = height;
+                    if (readOnly(node))
+                    {
+                        tb.ReadOnly = true;
+                    }
+                    tabItem.Controls.Add(tb);
+                }
+            }
+        }
+    }
+}
