@@ -15,6 +15,18 @@ using Infragistics.Web.UI.LayoutControls;
 public static class FormPageBR
 {
     /// <summary>
+    /// Copies the named query-string values into ViewState ("" where one is missing), so later
+    /// postbacks still see them although the form posts back to a URL without them.
+    /// </summary>
+    public static void SaveQueryStr(System.Web.UI.StateBag viewState, HttpRequest req, params string[] names)
+    {
+        foreach (string strName in names)
+        {
+            viewState[strName] = LayUtil.GetQueryString(req, strName);
+        }
+    }
+
+    /// <summary>
     /// Indexes the layout by the field each node holds (only nodes named "field…" or "sys_…") in
     /// htChildName, htCtrl and htCtrlNode, and the nodes placed on tabs by "ontaborder" in
     /// htTabNode; nodes that share an order take the lowest free order ("0" to "99"). True when a

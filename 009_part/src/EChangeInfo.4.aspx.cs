@@ -90,18 +90,8 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
     /// <summary>Copies the query-string values into ViewState once, on the first load.</summary>
     private void SaveQueryStr()
     {
-        ViewState["sys_change_id"] = LayUtil.GetQueryString(Request, "sys_change_id");
-
-        ViewState["sys_mail_id"] = LayUtil.GetQueryString(Request, "sys_mail_id");
-        ViewState["field"] = LayUtil.GetQueryString(Request, "field");
-        ViewState["from"] = LayUtil.GetQueryString(Request, "from");
-
-        ViewState["sys_problem_id"] = LayUtil.GetQueryString(Request, "sys_problem_id");
-        ViewState["sys_request_id"] = LayUtil.GetQueryString(Request, "sys_request_id");
-
-        ViewState["newfromreq"] = LayUtil.GetQueryString(Request, "newfromreq");
-        ViewState["newfromproblem"] = LayUtil.GetQueryString(Request, "newfromproblem");
-
+        FormPageBR.SaveQueryStr(ViewState, Request, "sys_change_id", "sys_mail_id", "field", "from",
+            "sys_problem_id", "sys_request_id", "newfromreq", "newfromproblem");
         ViewState["sys_change_requesttype"] = "";
     }
 

@@ -64,16 +64,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     private void SaveQueryStr()
     {
-        ViewState["sys_request_id"] = LayUtil.GetQueryString(Request, "sys_request_id");
-        ViewState["reqclass"] = LayUtil.GetQueryString(Request, "reqclass");
-        ViewState["sys_requestparent_id"] = LayUtil.GetQueryString(Request, "sys_requestparent_id");
-        ViewState["templateid"] = LayUtil.GetQueryString(Request, "templateid");
-        ViewState["field"] = LayUtil.GetQueryString(Request, "field");
-        ViewState["from"] = LayUtil.GetQueryString(Request, "from");
-        ViewState["sys_mail_id"] = LayUtil.GetQueryString(Request, "sys_mail_id");
-        ViewState["sys_problem_id"] = LayUtil.GetQueryString(Request, "sys_problem_id");
-        ViewState["sys_change_id"] = LayUtil.GetQueryString(Request, "sys_change_id");
-        ViewState["inline"] = LayUtil.GetQueryString(Request, "inline");
+        FormPageBR.SaveQueryStr(ViewState, Request, "sys_request_id", "reqclass", "sys_requestparent_id", "templateid",
+            "field", "from", "sys_mail_id", "sys_problem_id", "sys_change_id", "inline");
         ViewState["sys_requesttype_id"] = "";
     }
 
