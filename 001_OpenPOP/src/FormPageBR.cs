@@ -28,13 +28,18 @@ public static class FormPageBR
 
     /// <summary>
     /// Indexes the layout by the field each node holds (only nodes named "field…" or "sys_…") in
-    /// htChildName, htCtrl and htCtrlNode, and the nodes placed on tabs by "ontaborder" in
+    /// new htChildName, htCtrl and htCtrlNode, and the nodes placed on tabs by "ontaborder" in
     /// htTabNode; nodes that share an order take the lowest free order ("0" to "99"). True when a
     /// node is placed on a tab.
     /// </summary>
-    public static bool IndexFormNodes(XmlDocument xmlForm, Hashtable htCtrl, Hashtable htCtrlNode, Hashtable htChildName,
-        Hashtable htTabNode, Hashtable htTabNodeWithInvIndex)
+    public static bool IndexFormNodes(XmlDocument xmlForm, out Hashtable htCtrl, out Hashtable htCtrlNode, out Hashtable htChildName,
+        out Hashtable htTabNode, out Hashtable htTabNodeWithInvIndex)
     {
+        htCtrl = new Hashtable();
+        htCtrlNode = new Hashtable();
+        htChildName = new Hashtable();
+        htTabNode = new Hashtable();
+        htTabNodeWithInvIndex = new Hashtable();
         bool bShowTab = false;
         int nIndex = 0;
         foreach (XmlElement x in xmlForm.DocumentElement.ChildNodes)
@@ -81,8 +86,10 @@ public static class FormPageBR
     }
 
     /// <summary>The type and size of each column of strTable, by column name.</summary>
-    public static void LoadColTypes(string strTable, Hashtable htCols, Hashtable htColSize)
+    public static void LoadColTypes(string strTable, out Hashtable htCols, out Hashtable htColSize)
     {
+        htCols = new Hashtable();
+        htColSize = new Hashtable();
         DataSet dsCols = DataDesignDA.GetTblCol(strTable);
         if (dsCols != null && dsCols.Tables.Count > 0)
         {

@@ -178,19 +178,8 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
     private void LoadCtrlInfo()
     {
         nReqTypeCtrlCnt = 0;
-        htCtrl = new Hashtable();
-        htCtrlNode = new Hashtable();
-        htChildName = new Hashtable();
-        htTabNode = new Hashtable();
-        htTabNodeWithInvIndex = new Hashtable();
-        if (FormPageBR.IndexFormNodes(xmlForm, htCtrl, htCtrlNode, htChildName, htTabNode, htTabNodeWithInvIndex))
-        {
-            bShowTab = true;
-        }
-
-        htCols = new Hashtable();
-        htColSize = new Hashtable();
-        FormPageBR.LoadColTypes("change", htCols, htColSize);
+        bShowTab |= FormPageBR.IndexFormNodes(xmlForm, out htCtrl, out htCtrlNode, out htChildName, out htTabNode, out htTabNodeWithInvIndex);
+        FormPageBR.LoadColTypes("change", out htCols, out htColSize);
     }
 
     /// <summary>

@@ -149,25 +149,14 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     private void LoadCtrlInfo()
     {
         nReqTypeCtrlCnt = 0;
-        htCtrl = new Hashtable();
-        htCtrlNode = new Hashtable();
-        htChildName = new Hashtable();
-        htTabNode = new Hashtable();
-        htTabOrders = new Hashtable();
-        htTabNodeWithInvIndex = new Hashtable();
         foreach (XmlElement x in xmlForm.DocumentElement.ChildNodes)
         {
             if (x.InnerText == "sys_requesttype_id")
                 nReqTypeCtrlCnt++;
         }
-        if (FormPageBR.IndexFormNodes(xmlForm, htCtrl, htCtrlNode, htChildName, htTabNode, htTabNodeWithInvIndex))
-        {
-            bShowTab = true;
-        }
-
-        htCols = new Hashtable();
-        htColSize = new Hashtable();
-        FormPageBR.LoadColTypes("request", htCols, htColSize);
+        htTabOrders = new Hashtable();
+        bShowTab |= FormPageBR.IndexFormNodes(xmlForm, out htCtrl, out htCtrlNode, out htChildName, out htTabNode, out htTabNodeWithInvIndex);
+        FormPageBR.LoadColTypes("request", out htCols, out htColSize);
     }
 
     private void LoadVal()
