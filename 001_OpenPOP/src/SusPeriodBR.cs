@@ -42,7 +42,8 @@ public static class SusPeriodBR
             return false;
         }
         string strMins = strSecond.Substring(0, strSecond.Length - 1);
-        if (!LayUtil.IsNumeric(strMins) || int.Parse(strMins) >= 60)
+        int nMins;
+        if (!int.TryParse(strMins, out nMins) || nMins >= 60)
         {
             return false;
         }
