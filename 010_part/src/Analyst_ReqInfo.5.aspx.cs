@@ -312,8 +312,10 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     }
 
     /// <summary>
-    /// The form's buttons: save, back, and the pages of the request's tasks, attachments,
-    /// comments, callbacks, costs and links, each after saving the request.
+    /// The form's buttons: save, back, and the pages of the request's tasks, history, attachments,
+    /// comments, callbacks, costs and links, each after saving the request. Each goes where the
+    /// button's own link goes for an analyst without change rights (the tab buttons add one item
+    /// through btnAddTask_Click and the like).
     /// </summary>
     protected void sys_button1_Click(object sender, ImageClickEventArgs e)
     {
@@ -330,25 +332,22 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     protected void sys_button3_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddTask_Click(sender, e);
+        GoAfterSave("UserTask.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button5_Click(object sender, ImageClickEventArgs e)
     {
-        if (SaveReqData())
-        {
-            Response.Redirect("ReqHistory.aspx?sys_request_id=" + ViewState["sys_request_id"]);
-        }
+        GoAfterSave("ReqHistory.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button6_Click(object sender, ImageClickEventArgs e)
     {
-        btnAttach_Click(sender, e);
+        GoAfterSave("ReqAttach.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button7_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddCommnt_Click(sender, e);
+        GoAfterSave("ReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button8_Click(object sender, ImageClickEventArgs e)
@@ -377,17 +376,17 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     protected void sys_button12_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddCallback_Click(sender, e);
+        GoAfterSave("ReqCallback.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button13_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddCost_Click(sender, e);
+        GoAfterSave("ReqCost.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button14_Click(object sender, ImageClickEventArgs e)
     {
-        btnLink_Click(sender, e);
+        GoAfterSave("ReqLink.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button15_Click(object sender, ImageClickEventArgs e)
@@ -403,6 +402,22 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         if (SaveReqData())
         {
             Response.Redirect("ChangeInfo.aspx?newfromreq=" + ViewState["sys_request_id"]);
+        }
+    }
+
+    /// <summary>
+    /// Saves the request and goes to the page; where the save opens the priority or task-template
+    /// dialog, the page is the one the dialog goes on to.
+    /// </summary>
+    private void GoAfterSave(string strURL)
+    {
+        if (SaveReqData())
+        {
+            ViewState["PostConfirmURL"] = strURL;
+            if (!PromptPopup())
+            {
+                Response.Redirect(strURL);
+            }
         }
     }
 
