@@ -312,7 +312,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     }
 
     /// <summary>
-    /// The form's buttons: save, back, and the pages of the request's tasks, history, attachments,
+    /// The form's buttons: save, and the pages of the request's status, tasks, history, attachments,
     /// comments, callbacks, costs and links, each after saving the request. Each goes where the
     /// button's own link goes for an analyst without change rights (the tab buttons add one item
     /// through btnAddTask_Click and the like).
@@ -327,7 +327,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     protected void sys_button2_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Redirect(GetListURL());
+        GoAfterSave("ReqChgStatus.aspx?sys_request_id=" + ViewState["sys_request_id"]);
     }
 
     protected void sys_button3_Click(object sender, ImageClickEventArgs e)
@@ -354,6 +354,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     {
         if (SaveReqData())
         {
+            // The spawned request's form takes its parent from the query string (GetUserInput).
+            Session["Spwan"] = "SpwanReq";
             Response.Redirect("ReqInfo.aspx?sys_requestparent_id=" + ViewState["sys_request_id"] + "&reqclass=" + strReqClass);
         }
     }

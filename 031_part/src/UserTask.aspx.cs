@@ -1,5 +1,5 @@
 // The analysts' task list (UserTask.aspx), which the first commit lacks: the menus, the dashboard and the
-// problem pages send users here (user=, sys_problem_id=); the page lists the matching open tasks, newest
+// request, problem and change pages send users here (user=, sys_request_id=, sys_problem_id=, sys_change_id=); the page lists the matching open tasks, newest
 // first, each linking to TaskInfo.aspx.
 using System;
 using System.Data;
@@ -20,6 +20,16 @@ public partial class UserTask : System.Web.UI.Page
         {
             cmd.Parameters.AddWithValue("@strProblem", LayUtil.GetQueryString(Request, "sys_problem_id"));
             strWhere = "sys_problem_id=@strProblem";
+        }
+        else if (LayUtil.GetQueryString(Request, "sys_request_id") != "")
+        {
+            cmd.Parameters.AddWithValue("@strReq", LayUtil.GetQueryString(Request, "sys_request_id"));
+            strWhere = "sys_request_id=@strReq";
+        }
+        else if (LayUtil.GetQueryString(Request, "sys_change_id") != "")
+        {
+            cmd.Parameters.AddWithValue("@strChange", LayUtil.GetQueryString(Request, "sys_change_id"));
+            strWhere = "sys_change_id=@strChange";
         }
         else
         {
