@@ -640,7 +640,8 @@ public partial class EChangeInfo : Page, System.Web.SessionState.IRequiresSessio
     {
         if (SaveChangeData())
         {
-            ViewState["PostConfirmURL"] = "ChangeComment.aspx?sys_change_id=" + this.ViewState["sys_change_id"];
+            // The end user's comment list (the analysts' ChangeComment.aspx refuses end users).
+            ViewState["PostConfirmURL"] = "EChgComment.aspx?sys_change_id=" + this.ViewState["sys_change_id"];
             if (PromptPopup() == false)
             {
                 Response.Redirect(ViewState["PostConfirmURL"].ToString());
