@@ -1,6 +1,6 @@
 // The analyst's request info page (ReqInfo.aspx) through the running site: a request opened from the
-// analyst's request list, a change saved and read back, a new request created from its class, and the
-// checks the save rests on.
+// analyst's request list, a change saved and read back, a new request created from its class, the
+// checks the save rests on, and the form's buttons (each saves and leads to this request's page).
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -32,6 +32,47 @@ namespace HelpDesk.Tests
         private static string Notes(string id)
         {
             return Db("SELECT CAST(sys_notes AS NVARCHAR(255)) FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))).ToString();
+        }
+
+        /// <summary>The form's tool buttons of the given numbers, as the form designer writes them.</summary>
+        private static string Buttons(params int[] numbers)
+        {
+            string xml = "";
+            foreach (int n in numbers)
+                xml += "<sys_button" + n + " top=\"20\" left=\"" + (40 * n) + "\" image=\"Application_Images/24x24/Save_icon_24ds.png\" imagealt=\"Button " + n
+                    + "\" hasitemsimage=\"\" hide=\"false\">Button " + n + "</sys_button" + n + ">";
+            return xml;
+        }
+
+        /// <summary>Admin's own layout of the Default class form (or its spawned form), with these buttons or fields added.</summary>
+        private static void AdminForm(string formtype, string column, string added)
+        {
+            string xml = Db("SELECT CAST(" + column + " AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='Default'").ToString();
+            Db("DELETE FROM userform WHERE username='admin' AND formtype=@t AND formname='Default'", new SqlParameter("@t", formtype));
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', @t, 'Default', @x)",
+                new SqlParameter("@t", formtype), new SqlParameter("@x", xml.Replace("</request>", added + "</request>")));
+        }
+
+        private static void DropAdminForms()
+        {
+            Db("DELETE FROM userform WHERE username='admin' AND formname='Default' AND (formtype='request' OR formtype='spawnrequest')");
+        }
+
+        /// <summary>Turns the spawn and copy buttons on or off on the request settings page.</summary>
+        private static void SpawnAndCopy(bool on)
+        {
+            SiteClient admin = SiteClient.Analyst();
+            admin.Get("SysReq.aspx");
+            admin.Post(new Dictionary<string, string> { { "ddAllowSpawning", on ? "1" : "0" }, { "ddShowCPReqBtn", on ? "1" : "0" } }, "imgSave");
+            Assert.Equal(on ? "true" : "false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appreqallowspawn'"));
+        }
+
+        /// <summary>Opens the request, presses the button and returns where it led.</summary>
+        private static string Press(SiteClient c, string id, int button)
+        {
+            c.Get("ReqInfo.aspx?sys_request_id=" + id);
+            c.Post(null, "imgbtnsys_button" + button);
+            return c.Final.PathAndQuery;
         }
 
         [Fact]
@@ -91,6 +132,94 @@ namespace HelpDesk.Tests
             SiteClient a = SiteClient.Analyst();
             a.Get("ReqInfo.aspx?sys_request_id=999999");
             Assert.Contains("Couldn't find this", a.Html);
+        }
+
+        [Fact]
+        public void ButtonsSaveAndLeadToTheRequestsPages()
+        {
+            string id = NewRequest(Unique("keyboard sticks")), changed = Unique("keys replaced");
+            Db("INSERT INTO action (sys_request_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @d, GETDATE())",
+                new SqlParameter("@id", int.Parse(id)), new SqlParameter("@d", changed + " task"));
+            if (Convert.ToInt32(Db("SELECT COUNT(*) FROM requestclass")) < 2)
+                Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", Unique("Hw")));
+            AdminForm("request", "sys_requestclass_xmluserform", Buttons(3, 5, 6, 7, 10, 11, 12, 13, 14));
+            SpawnAndCopy(true);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                // The class form's own button 2 is the status button.
+                c.Get("ReqInfo.aspx?sys_request_id=" + id);
+                c.Post(new Dictionary<string, string> { { "textsys_field16", changed } }, "imgbtnsys_button2");
+                Assert.EndsWith("ReqChgStatus.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
+                Assert.Equal(changed, Notes(id));
+
+                Assert.EndsWith("UserTask.aspx?sys_request_id=" + id, Press(c, id, 3));
+                Assert.Contains(changed + " task", c.Html);
+                Assert.EndsWith("ReqHistory.aspx?sys_request_id=" + id, Press(c, id, 5));
+                Assert.EndsWith("ReqAttach.aspx?sys_request_id=" + id, Press(c, id, 6));
+                Assert.EndsWith("ReqComment.aspx?CommentHTML=&sys_request_id=" + id, Press(c, id, 7));
+                Assert.EndsWith("ReqCopy.aspx?sys_request_id=" + id, Press(c, id, 10));
+                Assert.EndsWith("ReqChgClass.aspx?sys_request_id=" + id, Press(c, id, 11));
+                Assert.EndsWith("ReqCallback.aspx?sys_request_id=" + id, Press(c, id, 12));
+                Assert.EndsWith("ReqCost.aspx?sys_request_id=" + id, Press(c, id, 13));
+                Assert.EndsWith("ReqLink.aspx?sys_request_id=" + id, Press(c, id, 14));
+            }
+            finally
+            {
+                SpawnAndCopy(false);
+                DropAdminForms();
+            }
+        }
+
+        [Fact]
+        public void SpawnButtonOpensAChildRequestThatKeepsItsParent()
+        {
+            string id = NewRequest(Unique("laptop order")), child = Unique("docking station");
+            AdminForm("request", "sys_requestclass_xmluserform", Buttons(8));
+            AdminForm("spawnrequest", "sys_requestclass_xmluserformspawn",
+                "<sys_field40 font-family=\"Verdana\" font-size=\"11\" color=\"#000000\" width=\"100\" left=\"600\" top=\"104\">sys_requestparent_id</sys_field40>");
+            SpawnAndCopy(true);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Assert.EndsWith("ReqInfo.aspx?sys_requestparent_id=" + id + "&reqclass=Default", Press(c, id, 8));
+                Assert.Equal(id, c.Fields()["textsys_field40"]);
+                c.Post(new Dictionary<string, string> { { "textsys_field16", child }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
+                Assert.Equal(Convert.ToInt64(id), Convert.ToInt64(Db("SELECT sys_requestparent_id FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", child))));
+            }
+            finally
+            {
+                SpawnAndCopy(false);
+                DropAdminForms();
+            }
+        }
+
+        [Fact]
+        public void ProblemAndChangeButtonsCreateRecordsLinkedToTheRequest()
+        {
+            string id = NewRequest(Unique("mail bounces"));
+            AdminForm("request", "sys_requestclass_xmluserform", Buttons(15, 16));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Assert.EndsWith("ProblemInfo.aspx?newfromreq=" + id, Press(c, id, 15));
+                string problem = Unique("relay down");
+                c.Post(new Dictionary<string, string> { { "textsys_field1", problem }, { "textsys_field2", "queue" } }, "imgbtnsys_button1");
+                Assert.EndsWith("ReqInfo.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
+                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM req_problem_change r JOIN problem p ON p.sys_problem_id=r.sys_problem_id WHERE r.sys_request_id=@id AND p.sys_problem_summary=@s",
+                    new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", problem))));
+
+                Assert.EndsWith("ChangeInfo.aspx?newfromreq=" + id, Press(c, id, 16));
+                string change = Unique("new relay");
+                c.Post(new Dictionary<string, string> { { "textsys_field1", change } }, "imgbtnsys_button1");
+                Assert.EndsWith("ReqInfo.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
+                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM req_problem_change r JOIN change c ON c.sys_change_id=r.sys_change_id WHERE r.sys_request_id=@id AND c.sys_change_summary=@s",
+                    new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", change))));
+            }
+            finally
+            {
+                DropAdminForms();
+            }
         }
     }
 }
