@@ -1,0 +1,114 @@
+// The buttons of the change pages through the running site: the analyst's change page (ChangeInfo.aspx)
+// and the end user's (EChangeInfo.aspx) save the change and lead to this change's pages.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Xunit;
+
+namespace HelpDesk.Tests
+{
+    public class ChangeInfoTests
+    {
+        static ChangeInfoTests() { Database.Use(); }
+
+        private static object Db(string sql, params SqlParameter[] p)
+        {
+            return Database.Scalar(DataCommon.ConnectionString, sql, p);
+        }
+
+        private static string Unique(string text)
+        {
+            return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        /// <summary>An open change assigned to admin and requested by enduser (its id).</summary>
+        private static string NewChange(string summary)
+        {
+            return Db("INSERT INTO change (sys_change_summary, sys_change_status, sys_changedate, sys_assignedto, sys_eusername) VALUES (@s, 1, GETDATE(), 'admin', 'enduser'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", summary)).ToString();
+        }
+
+        /// <summary>The user's own layout of the change form, with the form designer's tool buttons of these numbers added.</summary>
+        private static void FormWithButtons(string user, params int[] numbers)
+        {
+            string xml = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString(), added = "";
+            foreach (int n in numbers)
+                added += "<sys_button" + n + " top=\"20\" left=\"" + (40 * n) + "\" image=\"Application_Images/24x24/Save_icon_24ds.png\" imagealt=\"Button " + n
+                    + "\" hasitemsimage=\"\" hide=\"false\">Button " + n + "</sys_button" + n + ">";
+            DropForm(user);
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES (@u, 'change', '', @x)",
+                new SqlParameter("@u", user), new SqlParameter("@x", xml.Replace("</change>", added + "</change>")));
+        }
+
+        private static void DropForm(string user)
+        {
+            Db("DELETE FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user));
+        }
+
+        /// <summary>Opens the page, presses the button and returns where it led.</summary>
+        private static string Press(SiteClient c, string page, int button)
+        {
+            c.Get(page);
+            c.Post(null, "imgbtnsys_button" + button);
+            return c.Final.PathAndQuery;
+        }
+
+        [Fact]
+        public void ButtonsSaveAndLeadToTheChangesPages()
+        {
+            string id = NewChange(Unique("move server")), changed = Unique("move both servers");
+            Db("INSERT INTO action (sys_change_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @d, GETDATE())",
+                new SqlParameter("@id", int.Parse(id)), new SqlParameter("@d", changed + " task"));
+            FormWithButtons("admin", 3, 5, 6, 7, 12, 13, 14, 15);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UserChange.aspx?user=admin");
+                string page = SiteClient.Link(c.Html, "ChangeInfo.aspx?sys_change_id=" + id);
+                c.Get(page);
+                c.Post(new Dictionary<string, string> { { "textsys_field1", changed } }, "imgbtnsys_button3");
+                Assert.EndsWith("UserTask.aspx?sys_change_id=" + id, c.Final.PathAndQuery);
+                Assert.Contains(changed + " task", c.Html);
+                Assert.Equal(changed, Db("SELECT sys_change_summary FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))));
+
+                Assert.EndsWith("ChangeHistory.aspx?sys_change_id=" + id, Press(c, page, 5));
+                Assert.EndsWith("ChangeAttach.aspx?sys_change_id=" + id, Press(c, page, 6));
+                Assert.EndsWith("ChangeComment.aspx?sys_change_id=" + id, Press(c, page, 7));
+                Assert.EndsWith("ChangeCallback.aspx?sys_change_id=" + id, Press(c, page, 12));
+                Assert.EndsWith("ChangeCost.aspx?sys_change_id=" + id, Press(c, page, 13));
+                Assert.EndsWith("ChangeLink.aspx?sys_change_id=" + id, Press(c, page, 14));
+                Assert.EndsWith("ChangeApproval.aspx?sys_change_id=" + id, Press(c, page, 15));
+            }
+            finally
+            {
+                DropForm("admin");
+            }
+        }
+
+        [Fact]
+        public void EndUsersButtonsLeadToThePagesOpenToEndUsers()
+        {
+            string id = NewChange(Unique("new printer"));
+            SiteClient admin = SiteClient.Analyst();
+            admin.Get("SysSecurity.aspx");
+            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "1" } }, "imgSave");
+            FormWithButtons("enduser", 5, 6, 7);
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EUserChange.aspx");
+                string page = SiteClient.Link(c.Html, "EChangeInfo.aspx?sys_change_id=" + id);
+                Assert.EndsWith("EChangeChgStatus.aspx?sys_change_id=" + id, Press(c, page, 2));
+                Assert.EndsWith("ChangeHistory.aspx?sys_change_id=" + id, Press(c, page, 5));
+                Assert.Contains("History for Change Id " + id, c.Html);
+                Assert.EndsWith("ChangeAttach.aspx?sys_change_id=" + id, Press(c, page, 6));
+                // The comment list of the end user, not the analysts' (which sends end users to sign in).
+                Assert.EndsWith("EChgComment.aspx?sys_change_id=" + id, Press(c, page, 7));
+            }
+            finally
+            {
+                DropForm("enduser");
+            }
+        }
+    }
+}
