@@ -221,5 +221,29 @@ namespace HelpDesk.Tests
                 DropAdminForms();
             }
         }
+
+        [Fact]
+        public void ButtonsOnTabsListTheRequestsRowsAndAddToThem()
+        {
+            string id = NewRequest(Unique("scanner offline")), task = Unique("reinstall driver");
+            Db("INSERT INTO action (sys_request_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @d, GETDATE())",
+                new SqlParameter("@id", int.Parse(id)), new SqlParameter("@d", task));
+            string action = Db("SELECT MAX(sys_action_id) FROM action").ToString();
+            AdminForm("request", "sys_requestclass_xmluserform", "<tab top=\"400\" left=\"56\" width=\"700\" height=\"300\">Tab</tab>"
+                + Buttons(3, 5, 14).Replace("hide=\"false\">Button ", "hide=\"false\" ontab=\"true\" ontaborder=\"0\">Button "));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqInfo.aspx?sys_request_id=" + id);
+                Assert.Contains(task, c.Html);
+                Assert.Contains("TaskInfo.aspx?from=req&field=sys_button3&sys_action_id=" + action + "&sys_request_id=" + id, c.Html);
+                c.Post(null, "tabMain$btnAddTask");
+                Assert.EndsWith("TaskInfo.aspx?from=req&field=sys_button3&sys_request_id=" + id, c.Final.PathAndQuery);
+            }
+            finally
+            {
+                DropAdminForms();
+            }
+        }
     }
 }
