@@ -354,7 +354,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     {
         if (SaveReqData())
         {
-            // The spawned request's form takes its parent from the query string (GetUserInput).
+            // With this mark GetUserInput gives the spawned request the parent of its query string.
             Session["Spwan"] = "SpwanReq";
             Response.Redirect("ReqInfo.aspx?sys_requestparent_id=" + ViewState["sys_request_id"] + "&reqclass=" + strReqClass);
         }

@@ -1,6 +1,6 @@
 // The analysts' task list (UserTask.aspx), which the first commit lacks: the menus, the dashboard and the
-// request, problem and change pages send users here (user=, sys_request_id=, sys_problem_id=, sys_change_id=); the page lists the matching open tasks, newest
-// first, each linking to TaskInfo.aspx.
+// request, problem and change pages send users here (user=, sys_request_id=, sys_problem_id=,
+// sys_change_id=); the page lists the matching open tasks, newest first, each linking to TaskInfo.aspx.
 using System;
 using System.Data;
 using System.Data.SqlClient;
