@@ -140,8 +140,9 @@ namespace HelpDesk.Tests
             string id = NewRequest(Unique("keyboard sticks")), changed = Unique("keys replaced");
             Db("INSERT INTO action (sys_request_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @d, GETDATE())",
                 new SqlParameter("@id", int.Parse(id)), new SqlParameter("@d", changed + " task"));
-            if (Convert.ToInt32(Db("SELECT COUNT(*) FROM requestclass")) < 2)
-                Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", Unique("Hw")));
+            // The class button shows when there is another class to move to.
+            string cls = Unique("Hw");
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
             AdminForm("request", "sys_requestclass_xmluserform", Buttons(3, 5, 6, 7, 10, 11, 12, 13, 14));
             SpawnAndCopy(true);
             try
@@ -168,6 +169,7 @@ namespace HelpDesk.Tests
             {
                 SpawnAndCopy(false);
                 DropAdminForms();
+                Db("DELETE FROM requestclass WHERE sys_requestclass_id=@c", new SqlParameter("@c", cls));
             }
         }
 
