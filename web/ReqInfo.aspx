@@ -51,7 +51,7 @@
         <igtab:WebTab ID="tabLink" runat="server" Visible="false"></igtab:WebTab>
         <igds:DataView ID="dvDetail" runat="server"></igds:DataView>
         <asp:PlaceHolder ID="phDG" runat="server">
-            <iggrid:WebDataGrid ID="dgTask" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgTask" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:TemplateDataField Key="Task"><Header Text="Task" />
                         <ItemTemplate><a href='<%# GetTaskUrl(Eval("sys_action_id")) %>'><%# Eval("sys_action_id") %></a></ItemTemplate></iggrid:TemplateDataField>
@@ -61,7 +61,7 @@
                         <ItemTemplate><%# GetTaskStatus(Eval("sys_actionstatus")) %></ItemTemplate></iggrid:TemplateDataField>
                 </Columns>
             </iggrid:WebDataGrid>
-            <iggrid:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:TemplateDataField Key="FileName"><Header Text="File" />
                         <ItemTemplate><asp:HyperLink runat="server" NavigateUrl='<%# GetAttachUrl(Eval("FileName")) %>' Text='<%# Eval("FileName") %>' /></ItemTemplate></iggrid:TemplateDataField>
@@ -70,7 +70,7 @@
                         <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('textItemH').value='attach';document.getElementById('textIdH').value=this.getAttribute('data-file');__doPostBack('btnDel','');" data-file='<%# Eval("FileName") %>'>Delete</a></ItemTemplate></iggrid:TemplateDataField>
                 </Columns>
             </iggrid:WebDataGrid>
-            <iggrid:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:TemplateDataField Key="Callback"><Header Text="Callback" />
                         <ItemTemplate><a href='<%# GetCallbackUrl(Eval("sys_callback_id")) %>'><%# Eval("sys_callback_datetime") %></a></ItemTemplate></iggrid:TemplateDataField>
@@ -79,7 +79,7 @@
                         <ItemTemplate><%# GetCallbackStatus(Eval("sys_enablereminder")) %></ItemTemplate></iggrid:TemplateDataField>
                 </Columns>
             </iggrid:WebDataGrid>
-            <iggrid:WebDataGrid ID="dgCost" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgCost" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:TemplateDataField Key="Date"><Header Text="Date" />
                         <ItemTemplate><a href='<%# GetCostTransactionUrl(Eval("sys_cost_id")) %>'><%# Eval("sys_cost_date") %></a></ItemTemplate></iggrid:TemplateDataField>
@@ -87,7 +87,7 @@
                     <iggrid:BoundDataField Key="Value" DataFieldName="sys_cost_value"><Header Text="Value" /></iggrid:BoundDataField>
                 </Columns>
             </iggrid:WebDataGrid>
-            <iggrid:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:BoundDataField Key="sys_timestamp" DataFieldName="sys_timestamp"><Header Text="Date" /></iggrid:BoundDataField>
                     <iggrid:BoundDataField Key="sys_user" DataFieldName="sys_user"><Header Text="User" /></iggrid:BoundDataField>
@@ -96,14 +96,14 @@
                     <iggrid:TemplateDataField Key="sys_changedto"><Header Text="To" /></iggrid:TemplateDataField>
                 </Columns>
             </iggrid:WebDataGrid>
-            <iggrid:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:TemplateDataField Key="Problem"><Header Text="Problem" />
                         <ItemTemplate><a href='<%# GetProblemUrl(Eval("sys_problem_id")) %>'><%# Eval("sys_problem_id") %></a></ItemTemplate></iggrid:TemplateDataField>
                     <iggrid:BoundDataField Key="Summary" DataFieldName="sys_problem_summary"><Header Text="Summary" /></iggrid:BoundDataField>
                 </Columns>
             </iggrid:WebDataGrid>
-            <iggrid:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false" Visible="false">
+            <iggrid:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <iggrid:TemplateDataField Key="Change"><Header Text="Change" />
                         <ItemTemplate><a href='<%# GetChangeUrl(Eval("sys_change_id")) %>'><%# Eval("sys_change_id") %></a></ItemTemplate></iggrid:TemplateDataField>

@@ -225,20 +225,28 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void ButtonsOnTabsListTheRequestsRowsAndAddToThem()
+        public void ButtonsOnTabsListTheRequestsRowsAndChangeThem()
         {
             string id = NewRequest(Unique("scanner offline")), task = Unique("reinstall driver");
             Db("INSERT INTO action (sys_request_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @d, GETDATE())",
                 new SqlParameter("@id", int.Parse(id)), new SqlParameter("@d", task));
             string action = Db("SELECT MAX(sys_action_id) FROM action").ToString();
+            string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach", id);
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "scan.txt"), "scan");
             AdminForm("request", "sys_requestclass_xmluserform", "<tab top=\"400\" left=\"56\" width=\"700\" height=\"300\">Tab</tab>"
-                + Buttons(3, 5, 14).Replace("hide=\"false\">Button ", "hide=\"false\" ontab=\"true\" ontaborder=\"0\">Button "));
+                + Buttons(3, 5, 6, 14).Replace("hide=\"false\">Button ", "hide=\"false\" ontab=\"true\" ontaborder=\"0\">Button "));
             try
             {
                 SiteClient c = SiteClient.Analyst();
                 c.Get("ReqInfo.aspx?sys_request_id=" + id);
                 Assert.Contains(task, c.Html);
                 Assert.Contains("TaskInfo.aspx?from=req&field=sys_button3&sys_action_id=" + action + "&sys_request_id=" + id, c.Html);
+                // The attachment tab's delete link posts the file's name back to the delete button.
+                Assert.Contains("data-file='scan.txt'", c.Html);
+                c.PostBack("btnDel", "", new Dictionary<string, string> { { "textItemH", "attach" }, { "textIdH", "scan.txt" } });
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(folder, "scan.txt")));
+                Assert.DoesNotContain("data-file='scan.txt'", c.Html);
                 c.Post(null, "tabMain$btnAddTask");
                 Assert.EndsWith("TaskInfo.aspx?from=req&field=sys_button3&sys_request_id=" + id, c.Final.PathAndQuery);
             }
