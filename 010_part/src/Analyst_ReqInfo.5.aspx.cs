@@ -327,27 +327,27 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     protected void sys_button2_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqChgStatus.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqChgStatus.aspx?sys_request_id=");
     }
 
     protected void sys_button3_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("UserTask.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("UserTask.aspx?sys_request_id=");
     }
 
     protected void sys_button5_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqHistory.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqHistory.aspx?sys_request_id=");
     }
 
     protected void sys_button6_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqAttach.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqAttach.aspx?sys_request_id=");
     }
 
     protected void sys_button7_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=");
     }
 
     protected void sys_button8_Click(object sender, ImageClickEventArgs e)
@@ -378,17 +378,17 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     protected void sys_button12_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqCallback.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqCallback.aspx?sys_request_id=");
     }
 
     protected void sys_button13_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqCost.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqCost.aspx?sys_request_id=");
     }
 
     protected void sys_button14_Click(object sender, ImageClickEventArgs e)
     {
-        GoAfterSave("ReqLink.aspx?sys_request_id=" + ViewState["sys_request_id"]);
+        GoAfterSave("ReqLink.aspx?sys_request_id=");
     }
 
     protected void sys_button15_Click(object sender, ImageClickEventArgs e)
@@ -408,13 +408,15 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     }
 
     /// <summary>
-    /// Saves the request and goes to the page; where the save opens the priority or task-template
-    /// dialog, the page is the one the dialog goes on to.
+    /// Saves the request and goes to the page, its address ending in the id the save gave a new
+    /// request; where the save opens the priority or task-template dialog, the page is the one the
+    /// dialog goes on to.
     /// </summary>
     private void GoAfterSave(string strURL)
     {
         if (SaveReqData())
         {
+            strURL += ViewState["sys_request_id"];
             ViewState["PostConfirmURL"] = strURL;
             if (!PromptPopup())
             {

@@ -164,6 +164,13 @@ namespace HelpDesk.Tests
                 Assert.EndsWith("ReqCallback.aspx?sys_request_id=" + id, Press(c, id, 12));
                 Assert.EndsWith("ReqCost.aspx?sys_request_id=" + id, Press(c, id, 13));
                 Assert.EndsWith("ReqLink.aspx?sys_request_id=" + id, Press(c, id, 14));
+
+                // A new request is saved first, and the page opens with the id it was given.
+                string notes = Unique("new by history button");
+                c.Get("ReqInfo.aspx?reqclass=Default");
+                c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button5");
+                string added = Db("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes)).ToString();
+                Assert.EndsWith("ReqHistory.aspx?sys_request_id=" + added, c.Final.PathAndQuery);
             }
             finally
             {
