@@ -237,18 +237,11 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     }
 
     /// <summary>
-    /// The form's buttons: save, back, and the pages of the request's tasks, attachments,
-    /// comments, callbacks, costs and links, each after saving the request.
+    /// The form's buttons: save, and the pages of the request's status, tasks, history, attachments,
+    /// comments, callbacks, costs and links, each after saving the request. Each goes where the
+    /// button's own link goes for an analyst without change rights (the tab buttons add one item
+    /// through btnAddTask_Click and the like).
     /// </summary>
-    /// <summary>Saves the request, then goes to strURL followed by the saved request's id.</summary>
-    private void SaveAndGo(string strURL)
-    {
-        if (SaveReqData())
-        {
-            Response.Redirect(strURL + ViewState["sys_request_id"]);
-        }
-    }
-
     protected void sys_button1_Click(object sender, ImageClickEventArgs e)
     {
         if (SaveReqData())
@@ -259,70 +252,90 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     protected void sys_button2_Click(object sender, ImageClickEventArgs e)
     {
-        Response.Redirect(GetListURL());
+        GoAfterSave("ReqChgStatus.aspx?sys_request_id=");
     }
 
     protected void sys_button3_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddTask_Click(sender, e);
+        GoAfterSave("UserTask.aspx?sys_request_id=");
     }
 
     protected void sys_button5_Click(object sender, ImageClickEventArgs e)
     {
-        SaveAndGo("ReqHistory.aspx?sys_request_id=");
+        GoAfterSave("ReqHistory.aspx?sys_request_id=");
     }
 
     protected void sys_button6_Click(object sender, ImageClickEventArgs e)
     {
-        btnAttach_Click(sender, e);
+        GoAfterSave("ReqAttach.aspx?sys_request_id=");
     }
 
     protected void sys_button7_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddCommnt_Click(sender, e);
+        GoAfterSave("ReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=");
     }
 
     protected void sys_button8_Click(object sender, ImageClickEventArgs e)
     {
         if (SaveReqData())
         {
+            // With this mark GetUserInput gives the spawned request the parent of its query string.
+            Session["Spwan"] = "SpwanReq";
             Response.Redirect("ReqInfo.aspx?sys_requestparent_id=" + ViewState["sys_request_id"] + "&reqclass=" + strReqClass);
         }
     }
 
     protected void sys_button10_Click(object sender, ImageClickEventArgs e)
     {
-        SaveAndGo("ReqCopy.aspx?sys_request_id=");
+        GoAfterSave("ReqCopy.aspx?sys_request_id=");
     }
 
     protected void sys_button11_Click(object sender, ImageClickEventArgs e)
     {
-        SaveAndGo("ReqChgClass.aspx?sys_request_id=");
+        GoAfterSave("ReqChgClass.aspx?sys_request_id=");
     }
 
     protected void sys_button12_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddCallback_Click(sender, e);
+        GoAfterSave("ReqCallback.aspx?sys_request_id=");
     }
 
     protected void sys_button13_Click(object sender, ImageClickEventArgs e)
     {
-        btnAddCost_Click(sender, e);
+        GoAfterSave("ReqCost.aspx?sys_request_id=");
     }
 
     protected void sys_button14_Click(object sender, ImageClickEventArgs e)
     {
-        btnLink_Click(sender, e);
+        GoAfterSave("ReqLink.aspx?sys_request_id=");
     }
 
     protected void sys_button15_Click(object sender, ImageClickEventArgs e)
     {
-        SaveAndGo("ProblemInfo.aspx?newfromreq=");
+        GoAfterSave("ProblemInfo.aspx?newfromreq=");
     }
 
     protected void sys_button16_Click(object sender, ImageClickEventArgs e)
     {
-        SaveAndGo("ChangeInfo.aspx?newfromreq=");
+        GoAfterSave("ChangeInfo.aspx?newfromreq=");
+    }
+
+    /// <summary>
+    /// Saves the request and goes to the page, its address ending in the id the save gave a new
+    /// request; where the save opens the priority or task-template dialog, the page is the one the
+    /// dialog goes on to.
+    /// </summary>
+    private void GoAfterSave(string strURL)
+    {
+        if (SaveReqData())
+        {
+            strURL += ViewState["sys_request_id"];
+            ViewState["PostConfirmURL"] = strURL;
+            if (!PromptPopup())
+            {
+                Response.Redirect(strURL);
+            }
+        }
     }
 
     private void LoadSus(string strReqId, string strPrId, string strSiteId, string strBegin)

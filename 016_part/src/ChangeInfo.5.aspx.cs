@@ -257,7 +257,8 @@ public partial class ChangeInfo
 
     protected void sys_button2_Click(object sender, ImageClickEventArgs e)
     {
-        SaveAndGo("ChangeChgStatus.aspx?sys_change_id=");
+        // Cancel, as the change form labels it: back without saving (no analyst status page exists).
+        Response.Redirect(GetListURL(true));
     }
 
     protected void sys_button3_Click(object sender, ImageClickEventArgs e)
