@@ -1047,7 +1047,8 @@ CREATE TABLE [change] (
     [sys_change_implementation] nvarchar(max),
     [sys_change_review] nvarchar(max),
     [sys_change_rollback] nvarchar(max),
-    [sys_change_timespent] int
+    [sys_change_timespent] int,
+    [usr_service] nvarchar(255)
 )
 GO
 CREATE TABLE [changestatus] (

@@ -7,7 +7,11 @@
 <%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+    <script type="text/javascript">
+        function Navigate(url) { if (url != '') { document.location = url; } else { self.close(); } }
+    </script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />

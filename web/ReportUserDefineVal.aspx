@@ -8,6 +8,7 @@
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
         <asp:Label ID="lbMsg" runat="server" />
     </form>
 </body>

@@ -388,6 +388,10 @@ using Telerik.Web.UI;
                 DateTime dtto = dt.AddMonths(1);
                 DateTime dtto2 = DateTime.Parse(dtto.AddDays(-1).ToShortDateString() + " 23:59:59 PM");
                 DataTable dtblnew = GetDataRow(dt, dtto2);
+                if (dtblnew.Rows.Count == 0)
+                {
+                    continue;
+                }
 
                 dtblnew.Rows[0]["Period"] = dt.Month.ToString() + "/" + dt.Year.ToString();
                 if (dtbl == null)
@@ -408,6 +412,10 @@ using Telerik.Web.UI;
                 }
 
                 dtbl.Rows.Add(drto);
+            }
+            if (dtbl == null)
+            {
+                return;
             }
 
             DataTable newtbl = new DataTable();  // Convert to a chart-friendly format

@@ -898,6 +898,12 @@ namespace SqlServerStandIn
         // A column name (an alias may start with a digit, as [1AssignCount] does); a bare number or an expression is no name.
         static readonly Regex Ident = new Regex(@"^(?=[\w#@$ ]*[A-Za-z_#@$])[\w#@$ ]+$");
 
+        // A name the statement gives with AS in quotes or brackets is an alias whatever it holds ('Opened Week Ending 21/11').
+        static bool IsAlias(string sql, string name)
+        {
+            return name != "" && sql != null && Regex.IsMatch(sql, @"\bAS\s+['""\[]" + Regex.Escape(name) + @"['""\]]", RegexOptions.IgnoreCase);
+        }
+
         long Read(SqliteCommand c, Action<ResultSet, object[]> onRow, Action<ResultSet> onResult)
         {
             using (var r = c.ExecuteReader())
@@ -918,7 +924,7 @@ namespace SqlServerStandIn
                     string name = r.GetName(i);
                     string d = st != IntPtr.Zero ? Marshal.PtrToStringAnsi(sqlite3_column_decltype(st, i)) : null;
                     name = Regex.Replace(name ?? "", @":\d+$", "");
-                    if (string.IsNullOrEmpty(d) && !Ident.IsMatch(name)) name = "";
+                    if (string.IsNullOrEmpty(d) && !Ident.IsMatch(name) && !IsAlias(c.CommandText, name)) name = "";
                     int scale; CT? ct = FromDecl(d, out scale);
                     CT hint;
                     if (ct == null && rs.Rows.TrueForAll(row => row[i] == null || row[i] is DBNull) && ItemTypes(c.CommandText).TryGetValue(name, out hint)) ct = hint;
