@@ -423,5 +423,50 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textPageSize", rows }, { "textWidth", "880" } }, "imgSave");
             Assert.Matches("<resultset [^>]*width=\"880\"[^>]*maxrows=\"" + rows + "\"", (string)Db("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultrequest'"));
         }
+
+        [Fact]
+        public void EndUserSeesTheVisibleCommentsOfTheRequest()
+        {
+            string id = Db("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_requestclass_id) VALUES (GETDATE(), 'General', 'enduser', 1, 'Default'); SELECT MAX(sys_request_id) FROM request").ToString();
+            string shown = Unique("Printer replaced"), hidden = Unique("Internal note");
+            string cid = Db("INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_euser) VALUES (@r, GETDATE(), @s, 1, 'enduser'); "
+                + "INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_user) VALUES (@r, GETDATE(), @h, 0, 'admin'); "
+                + "SELECT sys_comment_id FROM comments WHERE sys_commentsubject=@s", new SqlParameter("@r", id), new SqlParameter("@s", shown), new SqlParameter("@h", hidden)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqComment.aspx?CommentHTML=&sys_request_id=" + id);
+            Assert.Contains(">" + shown + "</a>", c.Html);
+            Assert.Contains("EReqCommtInfo.aspx?inline=&amp;sys_comment_id=" + cid + "&amp;sys_request_id=" + id, c.Html);
+            Assert.DoesNotContain(hidden, c.Html);
+        }
+
+        [Fact]
+        public void ReportAsksForItsFilterValuesAndRunsWithThem()
+        {
+            string layout = "<report><header/><detail><field1 heading=\"ID\">[request].[sys_request_id]</field1></detail><filter><filter1>[request].[{0}]&amp;[request].[{0}]|x&amp;{1}&amp;&amp;&amp;&amp;true&amp;{2}</filter1></filter></report>";
+            string sql = "INSERT INTO report (sys_report_name, sys_report_group, sys_report_resaccess, sys_report_content) VALUES ('Asks 14', 'request', 'false', @x); SELECT MAX(sys_report_id) FROM report";
+            string id = Db(sql, new SqlParameter("@x", string.Format(layout, "sys_requesttype_id", "=", "Which type"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportUserDefineVal.aspx?sys_report_id=" + id);
+            Assert.Contains("Which type =", c.Html);
+            string box = Regex.Match(c.Html, "<input type=\"text\" name=\"([^\"]*)\"").Groups[1].Value;
+            c.Post(new Dictionary<string, string> { { box, "General" } }, "imgRun");
+            Assert.EndsWith("ReportRun.aspx", c.Final.AbsolutePath);
+            Assert.Contains("filterSetting=htUserDefineVal", c.Final.Query);
+
+            id = Db(sql, new SqlParameter("@x", string.Format(layout, "sys_requestdate", "&gt;", "Logged after"))).ToString();
+            c.Get("ReportUserDefineVal.aspx?sys_report_id=" + id);
+            c.Post(null, "imgRun");
+            Assert.Contains("Please input valid date for Logged after", c.Html);
+        }
+
+        [Fact]
+        public void TemplateValuesAreHandedToTheRequestForm()
+        {
+            string type = Unique("Laptop").Replace(" ", "");
+            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id, sys_requesttype_id) VALUES ('Apply 14', 'Default', @t); SELECT SCOPE_IDENTITY()", new SqlParameter("@t", type)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelReqTemplateApply.aspx?templateid=" + id);
+            Assert.Matches("arrCtrlID\\[(\\d+)\\]='sys_requesttype_id';arrVal\\[\\1\\]='" + type + "';", c.Html);
+        }
     }
 }

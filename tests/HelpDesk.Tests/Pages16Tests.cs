@@ -318,5 +318,110 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UserChange.aspx", c.Final.AbsolutePath);
             Assert.Equal("?searchsql=true", c.Final.Query);
         }
+
+        [Fact]
+        public void StatisticsPagesDrawTheirRows()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Scalar("INSERT INTO listitem (listitem, listitemparent) VALUES (@s, 'Services'); INSERT INTO change (sys_change_summary, sys_changedate, usr_service) VALUES ('Activity 16', GETDATE(), @s)",
+                new SqlParameter("@s", "Svc" + tag));
+            Scalar("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_requestclass_id, sys_requestpriority, sys_resolve, sys_requestclosedate, sys_assignedto) "
+                + "VALUES (DATEADD(day, -3, GETDATE()), 'General', 'enduser', 3, 'Default', 'Normal', DATEADD(day, -2, GETDATE()), DATEADD(day, -1, GETDATE()), @a)", new SqlParameter("@a", "late" + tag));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatFlowthrough.aspx"));
+            c.Post(null, "imgRun");
+            Assert.Contains("Requests Closed In Range", c.Html);
+
+            c.Get("StatChgActivity.aspx");
+            Assert.Contains("Svc" + tag, c.Html);
+            c.Get("StatWeltazaSLAMetBreachDetail.aspx");
+            Assert.Contains("late" + tag, c.Html);
+            c.Get("StatWeltazaKPI.aspx");
+            Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(SiteClient.Link(c.Html, "ChartImages/")).Result.StatusCode);
+        }
+
+        [Fact]
+        public void RequestClassFormIsCopiedToTheTickedClass()
+        {
+            string cls = "Copy" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Scalar("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerCpyReqClassForm.aspx");
+            string from = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"\\d+\" selected=\"selected\">\\s*(\\S+)").Groups[1].Value;
+            string box = System.Text.RegularExpressions.Regex.Match(c.Html, "name=\"(dgUser\\$tmpl\\$r\\d+c1\\$" + cls + "userreq)\"").Groups[1].Value;
+            c.PostBack(box, "", Values(box, "on"));
+            c.Post(null, "imgSave");
+            Assert.Contains("Updated.", c.Html);
+            string sql = "SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id=@c";
+            Assert.Equal(Scalar(sql, new SqlParameter("@c", from)), Scalar(sql, new SqlParameter("@c", cls)));
+        }
+
+        [Fact]
+        public void ButtonIsPutOnATabAndTakenOff()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
+            Assert.Equal("Comments", c.Fields()["textCaption"]);
+            c.Post(Values("textImgAlt", "Notes tab", "chkOnTab", "on"), "imgSave");
+            Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
+            string sql = "SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='problem'";
+            Assert.Matches("<sys_button7 [^>]*tabimagetitle=\"Notes tab\" ontab=\"true\" ontaborder=\"\\d+\"", (string)Scalar(sql));
+
+            c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
+            Assert.Equal("on", c.Fields()["chkOnTab"]);
+            c.Post(Values("chkOnTab", null), "imgSave");
+            Assert.Matches("<sys_button7 [^>]*ontab=\"false\"", (string)Scalar(sql));
+        }
+
+        [Fact]
+        public void AssetFolderListsItsFiles()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysAuditWizd.aspx");
+            c.Post(Values("ddAWLinkEnabled", "1"), "imgSave");
+            int folder = new Random().Next(100000, 999999);
+            string file = "setup" + folder + ".log";
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO FS_FILES (_FOLDERID, _ASSETID, _NAME) VALUES (@f, 1, @n)", new SqlParameter("@f", folder), new SqlParameter("@n", file));
+            c.Get("AWAssetFS.aspx?FolderId=" + folder);
+            Assert.Contains(file, c.Html);
+            c.Get("AWAssetFS.aspx?FolderId=" + (folder + 1));
+            Assert.DoesNotContain(file, c.Html);
+        }
+
+        [Fact]
+        public void MarkedEndUsersAreMovedToTheChosenSite()
+        {
+            string user = "mover" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Scalar("UPDATE euser SET sys_action=0; INSERT INTO euser (sys_eusername, sys_siteid, sys_action) VALUES (@u, 'Elsewhere', 1)", new SqlParameter("@u", user));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("EuserAction.aspx");
+            string main = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*Main\\s*<").Groups[1].Value;
+            c.Post(Values("ddSite", main), "imgSave");
+            Assert.Contains("Navigate('');", c.Html);
+            Assert.Equal("Main", Scalar("SELECT sys_siteid FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT sys_action FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user))));
+        }
+
+        [Fact]
+        public void AnalystSeesTheSurveyAnswers()
+        {
+            string id = Scalar("INSERT INTO survey (sys_surveydate, sys_request_id, sys_survey_rating_1) VALUES (GETDATE(), 1, 7); SELECT MAX(sys_survey_id) FROM survey").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SurveyInfo.aspx?sys_survey_id=" + id);
+            Assert.Equal("7", c.Fields()["ddsys_field1"]);
+        }
+
+        [Fact]
+        public void QuickInfoAndAbsenceFramesShowTheirContent()
+        {
+            string user = "qi" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Scalar("INSERT INTO euser (sys_eusername, sys_forename, sys_email, sys_siteid) VALUES (@u, 'Quinn', @m, 'Main')", new SqlParameter("@u", user), new SqlParameter("@m", user + "@localhost"));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("QukInfoEUser.aspx?sys_eusername=" + user);
+            Assert.Contains(user + "@localhost", c.Html);
+            c.Get("UserAbsenceFrm.aspx?sys_username=admin");
+            Assert.Equal("UserAbsence.aspx?sys_username=admin", SiteClient.Link(c.Html, "UserAbsence.aspx"));
+        }
     }
 }
