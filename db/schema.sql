@@ -316,7 +316,8 @@ CREATE TABLE [euser] (
     [sys_cont_enddate] datetime,
     [sys_field1] nvarchar(255),
     [sys_field2] nvarchar(255),
-    [sys_field3] nvarchar(255)
+    [sys_field3] nvarchar(255),
+    [sys_dateformat] nvarchar(255)
 )
 GO
 CREATE TABLE [enduserrequestclass] (

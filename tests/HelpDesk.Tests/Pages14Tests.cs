@@ -468,5 +468,40 @@ namespace HelpDesk.Tests
             c.Get("SelReqTemplateApply.aspx?templateid=" + id);
             Assert.Matches("arrCtrlID\\[(\\d+)\\]='sys_requesttype_id';arrVal\\[\\1\\]='" + type + "';", c.Html);
         }
+
+        [Fact]
+        public void EndUserRegistersAndKeepsTheirDetails()
+        {
+            string name = Unique("self").Replace(" ", "");
+            SiteClient admin = SiteClient.Analyst();
+            admin.Get("SysSecurity.aspx");
+            admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "1" } }, "imgSave");
+            try
+            {
+                SiteClient c = new SiteClient();
+                c.Get("EUserInfo.aspx?form=enduser&brand=");
+                string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Save\"").Groups[1].Value;
+                var form = new Dictionary<string, string> { { "textsys_field1", "" }, { "textsys_field2", "pw14" }, { "textsys_field3", "Sam" } };
+                c.Post(form, save);
+                Assert.Contains("username cannot be empty.", c.Html);
+                form["textsys_field1"] = "enduser";
+                c.Post(form, save);
+                Assert.Contains("You already have this username established.", c.Html);
+                form["textsys_field1"] = name;
+                c.Post(form, save);
+                Assert.EndsWith("LoginEUserTrans.aspx", c.Final.AbsolutePath);
+                Assert.Equal("Sam", Db("SELECT sys_forename FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
+
+                c.Get("EUserInfo.aspx?form=enduser&brand=");
+                Assert.Equal(name, c.Fields()["textsys_field1"]);
+                c.Post(new Dictionary<string, string> { { "textsys_field2", "pw14" }, { "textsys_field4", "Samson" } }, save);
+                Assert.Equal("Samson", Db("SELECT sys_surname FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
+            }
+            finally
+            {
+                admin.Get("SysSecurity.aspx");
+                admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "0" } }, "imgSave");
+            }
+        }
     }
 }

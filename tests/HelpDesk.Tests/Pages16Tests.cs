@@ -358,20 +358,36 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void ButtonIsPutOnATabAndTakenOff()
+        public void ButtonPutOnATabShowsTheCommentsUnderIt()
         {
-            SiteClient c = SiteClient.Analyst();
-            c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
-            Assert.Equal("Comments", c.Fields()["textCaption"]);
-            c.Post(Values("textImgAlt", "Notes tab", "chkOnTab", "on"), "imgSave");
-            Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
             string sql = "SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='problem'";
-            Assert.Matches("<sys_button7 [^>]*tabimagetitle=\"Notes tab\" ontab=\"true\" ontaborder=\"\\d+\"", (string)Scalar(sql));
+            string form = (string)Scalar(sql), subject = "Heading " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string id = Scalar("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate) VALUES ('Tabbed 16', 1, GETDATE()); SELECT MAX(sys_problem_id) FROM problem").ToString();
+            Scalar("INSERT INTO comments (sys_problem_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_user) VALUES (@p, GETDATE(), @s, 1, 'admin')",
+                new SqlParameter("@p", id), new SqlParameter("@s", subject));
+            try
+            {
+                Scalar("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='problem'",
+                    new SqlParameter("@x", form.Replace("</problem>", "<tab top=\"400\" left=\"8\" width=\"800\" height=\"300\" font-sizepx=\"12px\" caption=\"Tabs\" /></problem>")));
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
+                Assert.Equal("Comments", c.Fields()["textCaption"]);
+                c.Post(Values("textImgAlt", "Notes tab", "chkOnTab", "on"), "imgSave");
+                Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
+                Assert.Matches("<sys_button7 [^>]*tabimagetitle=\"Notes tab\" ontab=\"true\" ontaborder=\"\\d+\"", (string)Scalar(sql));
 
-            c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
-            Assert.Equal("on", c.Fields()["chkOnTab"]);
-            c.Post(Values("chkOnTab", null), "imgSave");
-            Assert.Matches("<sys_button7 [^>]*ontab=\"false\"", (string)Scalar(sql));
+                c.Get("ProblemInfo.aspx?sys_problem_id=" + id);
+                Assert.Matches("ProblemCommtInfo.aspx\\?[^\"]*sys_problem_id=" + id + "\">" + subject + "</a>", c.Html);
+
+                c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
+                Assert.Equal("on", c.Fields()["chkOnTab"]);
+                c.Post(Values("chkOnTab", null), "imgSave");
+                Assert.Matches("<sys_button7 [^>]*ontab=\"false\"", (string)Scalar(sql));
+            }
+            finally
+            {
+                Scalar("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='problem'", new SqlParameter("@x", form));
+            }
         }
 
         [Fact]
