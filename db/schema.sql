@@ -1510,6 +1510,9 @@ DELETE FROM mail
 DELETE FROM mailoutattachment
 DELETE FROM mailin
 DELETE FROM mailinhis
+DBCC CHECKIDENT ('request', RESEED, @Seed)
+DBCC CHECKIDENT ('problem', RESEED, @Seed)
+DBCC CHECKIDENT ('change', RESEED, @Seed)
 SELECT '' AS ErrMsg
 GO
 

@@ -321,6 +321,22 @@ namespace SqlServerStandIn
                         try { Exec1("DELETE FROM sqlite_sequence WHERE name = @n", new Dictionary<string, object> { { "@n", tn } }); } catch { }
                         Done(0, 0, false); return;
                     }
+                case "DBCC":
+                    {
+                        // DBCC CHECKIDENT ('table', RESEED, n): the table's next identity is n + 1.
+                        long seed;
+                        if (t.Count > 2 && t[1].Is("CHECKIDENT") && t[2].K == TK.LP)
+                        {
+                            var args = SplitTop(t, 3, Lexer.Match(t, 2));
+                            if (args.Count > 2 && F.ToLong(Eval(args[2]), out seed))
+                            {
+                                var ps = new Dictionary<string, object> { { "@n", F.Str(Eval(args[0])) }, { "@v", seed } };
+                                if (Exec1("UPDATE sqlite_sequence SET seq = @v WHERE name = @n COLLATE NOCASE", ps) == 0)
+                                    Exec1("INSERT INTO sqlite_sequence (name, seq) VALUES (@n, @v)", ps);
+                            }
+                        }
+                        Done(0, 0, false); return;
+                    }
                 case "RAISERROR":
                     {
                         var args = SplitTop(t, t[1].K == TK.LP ? 2 : 1, t[1].K == TK.LP ? Lexer.Match(t, 1) : t.Count);

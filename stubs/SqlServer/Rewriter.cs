@@ -130,7 +130,7 @@ namespace SqlServerStandIn
     class Parser
     {
         List<Tok> t; int p;
-        static readonly HashSet<string> Starters = new HashSet<string> { "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "RETURN", "EXEC", "EXECUTE", "WHILE", "PRINT", "CREATE", "DROP", "ALTER", "TRUNCATE", "USE", "COMMIT", "ROLLBACK", "RAISERROR", "BREAK", "CONTINUE", "GO" };
+        static readonly HashSet<string> Starters = new HashSet<string> { "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "RETURN", "EXEC", "EXECUTE", "WHILE", "PRINT", "CREATE", "DROP", "ALTER", "TRUNCATE", "DBCC", "USE", "COMMIT", "ROLLBACK", "RAISERROR", "BREAK", "CONTINUE", "GO" };
 
         public static List<Node> Parse(List<Tok> toks)
         {
