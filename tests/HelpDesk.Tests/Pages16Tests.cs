@@ -439,5 +439,27 @@ namespace HelpDesk.Tests
             c.Get("UserAbsenceFrm.aspx?sys_username=admin");
             Assert.Equal("UserAbsence.aspx?sys_username=admin", SiteClient.Link(c.Html, "UserAbsence.aspx"));
         }
+
+        [Fact]
+        public void ResultSetFilterIsPlacedAndSized()
+        {
+            string sql = "SELECT sys_change_resultset_xml FROM [user] WHERE sys_username='admin'";
+            string layout = (string)Scalar(sql);
+            try
+            {
+                Scalar("UPDATE [user] SET sys_change_resultset_xml=@x WHERE sys_username='admin'",
+                    new SqlParameter("@x", layout.Replace("</change>", "<filter top=\"8\" left=\"600\" width=\"165\" /></change>")));
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormDesignerRSSave.aspx?toelementtype=filter&resultset=change&global=&toelement=filter");
+                Assert.Equal("600", c.Fields()["textLeft"]);
+                c.Post(Values("textLeft", "77", "textWidth", "150"), "imgSave");
+                Assert.EndsWith("FormDesignerResultSet.aspx", c.Final.AbsolutePath);
+                Assert.Matches("<filter top=\"8\" left=\"77\" width=\"150\"", (string)Scalar(sql));
+            }
+            finally
+            {
+                Scalar("UPDATE [user] SET sys_change_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", layout));
+            }
+        }
     }
 }
