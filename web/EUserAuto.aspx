@@ -13,7 +13,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lblResult" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:HyperLink ID="hlLink" runat="server" />
+        <asp:HyperLink ID="hlLink" runat="server" NavigateUrl="login.aspx">Login</asp:HyperLink>
         <asp:HiddenField ID="hidResult" runat="server" />
     </form>
 </body>

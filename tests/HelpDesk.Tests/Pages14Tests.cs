@@ -243,6 +243,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlExportTbl.aspx");
             Assert.Equal("UtlGetExpFile.aspx?tbl=problemstatus", SiteClient.Link(c.Html, "UtlGetExpFile.aspx?tbl=problemstatus"));
+            System.Net.Http.HttpResponseMessage r = c.Http.GetAsync("UtlGetExpFile.aspx?tbl=problemstatus").Result;
+            Assert.EndsWith(".csv", r.Content.Headers.ContentDisposition.FileName);
+            Assert.StartsWith("\"sys_problem_status\",", r.Content.ReadAsStringAsync().Result);
         }
             private static string ProblemForm()
         {

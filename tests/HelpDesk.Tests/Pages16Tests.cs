@@ -461,5 +461,29 @@ namespace HelpDesk.Tests
                 Scalar("UPDATE [user] SET sys_change_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", layout));
             }
         }
+
+        [Fact]
+        public void AutoSignInTakesTheWindowsUserOrOffersTheSignInPage()
+        {
+            SiteClient c = new SiteClient();
+            c.Get("UserAuto.aspx?form=&brand=&updatesplash=");
+            Assert.Equal("login.aspx", SiteClient.Link(c.Html, "login.aspx"));
+
+            c.Get("EUserAuto.aspx?form=&brand=&updatesplash=");
+            System.Text.RegularExpressions.Match who = System.Text.RegularExpressions.Regex.Match(c.Html, "'([^'<]+)' is not registered");
+            Assert.True(who.Success, "the site's account is taken as a registered end user: " + c.Html);
+            Scalar("INSERT INTO euser (sys_eusername, sys_ntlmlogin, sys_siteid) VALUES (@u, 1, 'Main')", new SqlParameter("@u", who.Groups[1].Value));
+            try
+            {
+                c.Get("EUserAuto.aspx?form=&brand=&updatesplash=");
+                Assert.DoesNotContain("is not registered", c.Html);
+                c.Get("EUserRequest.aspx?status=open");
+                Assert.Contains("Request(s)", c.Html);
+            }
+            finally
+            {
+                Scalar("DELETE FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", who.Groups[1].Value));
+            }
+        }
     }
 }
