@@ -332,6 +332,10 @@ namespace HelpDesk.Tests
             c.Get(SiteClient.Link(c.Html, "StatFlowthrough.aspx"));
             c.Post(null, "imgRun");
             Assert.Contains("Requests Closed In Range", c.Html);
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatByUserGrp.aspx"));
+            c.Post(null, "imgRun");
+            Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(SiteClient.Link(c.Html, "ChartImages/")).Result.StatusCode);
 
             c.Get("StatChgActivity.aspx");
             Assert.Contains("Svc" + tag, c.Html);
