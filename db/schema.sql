@@ -316,7 +316,8 @@ CREATE TABLE [euser] (
     [sys_cont_enddate] datetime,
     [sys_field1] nvarchar(255),
     [sys_field2] nvarchar(255),
-    [sys_field3] nvarchar(255)
+    [sys_field3] nvarchar(255),
+    [sys_dateformat] nvarchar(255)
 )
 GO
 CREATE TABLE [enduserrequestclass] (
@@ -1047,7 +1048,8 @@ CREATE TABLE [change] (
     [sys_change_implementation] nvarchar(max),
     [sys_change_review] nvarchar(max),
     [sys_change_rollback] nvarchar(max),
-    [sys_change_timespent] int
+    [sys_change_timespent] int,
+    [usr_service] nvarchar(255)
 )
 GO
 CREATE TABLE [changestatus] (
@@ -1508,6 +1510,9 @@ DELETE FROM mail
 DELETE FROM mailoutattachment
 DELETE FROM mailin
 DELETE FROM mailinhis
+DBCC CHECKIDENT ('request', RESEED, @Seed)
+DBCC CHECKIDENT ('problem', RESEED, @Seed)
+DBCC CHECKIDENT ('change', RESEED, @Seed)
 SELECT '' AS ErrMsg
 GO
 

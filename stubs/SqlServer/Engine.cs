@@ -321,6 +321,22 @@ namespace SqlServerStandIn
                         try { Exec1("DELETE FROM sqlite_sequence WHERE name = @n", new Dictionary<string, object> { { "@n", tn } }); } catch { }
                         Done(0, 0, false); return;
                     }
+                case "DBCC":
+                    {
+                        // DBCC CHECKIDENT ('table', RESEED, n): the table's next identity is n + 1.
+                        long seed;
+                        if (t.Count > 2 && t[1].Is("CHECKIDENT") && t[2].K == TK.LP)
+                        {
+                            var args = SplitTop(t, 3, Lexer.Match(t, 2));
+                            if (args.Count > 2 && F.ToLong(Eval(args[2]), out seed))
+                            {
+                                var ps = new Dictionary<string, object> { { "@n", F.Str(Eval(args[0])) }, { "@v", seed } };
+                                if (Exec1("UPDATE sqlite_sequence SET seq = @v WHERE name = @n COLLATE NOCASE", ps) == 0)
+                                    Exec1("INSERT INTO sqlite_sequence (name, seq) VALUES (@n, @v)", ps);
+                            }
+                        }
+                        Done(0, 0, false); return;
+                    }
                 case "RAISERROR":
                     {
                         var args = SplitTop(t, t[1].K == TK.LP ? 2 : 1, t[1].K == TK.LP ? Lexer.Match(t, 1) : t.Count);
@@ -898,6 +914,12 @@ namespace SqlServerStandIn
         // A column name (an alias may start with a digit, as [1AssignCount] does); a bare number or an expression is no name.
         static readonly Regex Ident = new Regex(@"^(?=[\w#@$ ]*[A-Za-z_#@$])[\w#@$ ]+$");
 
+        // A name the statement gives with AS in quotes or brackets is an alias whatever it holds ('Opened Week Ending 21/11').
+        static bool IsAlias(string sql, string name)
+        {
+            return name != "" && sql != null && Regex.IsMatch(sql, @"\bAS\s+['""\[]" + Regex.Escape(name) + @"['""\]]", RegexOptions.IgnoreCase);
+        }
+
         long Read(SqliteCommand c, Action<ResultSet, object[]> onRow, Action<ResultSet> onResult)
         {
             using (var r = c.ExecuteReader())
@@ -918,7 +940,7 @@ namespace SqlServerStandIn
                     string name = r.GetName(i);
                     string d = st != IntPtr.Zero ? Marshal.PtrToStringAnsi(sqlite3_column_decltype(st, i)) : null;
                     name = Regex.Replace(name ?? "", @":\d+$", "");
-                    if (string.IsNullOrEmpty(d) && !Ident.IsMatch(name)) name = "";
+                    if (string.IsNullOrEmpty(d) && !Ident.IsMatch(name) && !IsAlias(c.CommandText, name)) name = "";
                     int scale; CT? ct = FromDecl(d, out scale);
                     CT hint;
                     if (ct == null && rs.Rows.TrueForAll(row => row[i] == null || row[i] is DBNull) && ItemTypes(c.CommandText).TryGetValue(name, out hint)) ct = hint;

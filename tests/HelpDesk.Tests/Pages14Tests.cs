@@ -243,6 +243,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlExportTbl.aspx");
             Assert.Equal("UtlGetExpFile.aspx?tbl=problemstatus", SiteClient.Link(c.Html, "UtlGetExpFile.aspx?tbl=problemstatus"));
+            System.Net.Http.HttpResponseMessage r = c.Http.GetAsync("UtlGetExpFile.aspx?tbl=problemstatus").Result;
+            Assert.EndsWith(".csv", r.Content.Headers.ContentDisposition.FileName);
+            Assert.StartsWith("\"sys_problem_status\",", r.Content.ReadAsStringAsync().Result);
         }
             private static string ProblemForm()
         {
@@ -422,6 +425,86 @@ namespace HelpDesk.Tests
             Assert.Equal("defaultrequest", c.Fields()["textRessetH"]);
             c.Post(new Dictionary<string, string> { { "textPageSize", rows }, { "textWidth", "880" } }, "imgSave");
             Assert.Matches("<resultset [^>]*width=\"880\"[^>]*maxrows=\"" + rows + "\"", (string)Db("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultrequest'"));
+        }
+
+        [Fact]
+        public void EndUserSeesTheVisibleCommentsOfTheRequest()
+        {
+            string id = Db("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_requestclass_id) VALUES (GETDATE(), 'General', 'enduser', 1, 'Default'); SELECT MAX(sys_request_id) FROM request").ToString();
+            string shown = Unique("Printer replaced"), hidden = Unique("Internal note");
+            string cid = Db("INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_euser) VALUES (@r, GETDATE(), @s, 1, 'enduser'); "
+                + "INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_user) VALUES (@r, GETDATE(), @h, 0, 'admin'); "
+                + "SELECT sys_comment_id FROM comments WHERE sys_commentsubject=@s", new SqlParameter("@r", id), new SqlParameter("@s", shown), new SqlParameter("@h", hidden)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqComment.aspx?CommentHTML=&sys_request_id=" + id);
+            Assert.Contains(">" + shown + "</a>", c.Html);
+            Assert.Contains("EReqCommtInfo.aspx?inline=&amp;sys_comment_id=" + cid + "&amp;sys_request_id=" + id, c.Html);
+            Assert.DoesNotContain(hidden, c.Html);
+        }
+
+        [Fact]
+        public void ReportAsksForItsFilterValuesAndRunsWithThem()
+        {
+            string layout = "<report><header/><detail><field1 heading=\"ID\">[request].[sys_request_id]</field1></detail><filter><filter1>[request].[{0}]&amp;[request].[{0}]|x&amp;{1}&amp;&amp;&amp;&amp;true&amp;{2}</filter1></filter></report>";
+            string sql = "INSERT INTO report (sys_report_name, sys_report_group, sys_report_resaccess, sys_report_content) VALUES ('Asks 14', 'request', 'false', @x); SELECT MAX(sys_report_id) FROM report";
+            string id = Db(sql, new SqlParameter("@x", string.Format(layout, "sys_requesttype_id", "=", "Which type"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportUserDefineVal.aspx?sys_report_id=" + id);
+            Assert.Contains("Which type =", c.Html);
+            string box = Regex.Match(c.Html, "<input type=\"text\" name=\"([^\"]*)\"").Groups[1].Value;
+            c.Post(new Dictionary<string, string> { { box, "General" } }, "imgRun");
+            Assert.EndsWith("ReportRun.aspx", c.Final.AbsolutePath);
+            Assert.Contains("filterSetting=htUserDefineVal", c.Final.Query);
+
+            id = Db(sql, new SqlParameter("@x", string.Format(layout, "sys_requestdate", "&gt;", "Logged after"))).ToString();
+            c.Get("ReportUserDefineVal.aspx?sys_report_id=" + id);
+            c.Post(null, "imgRun");
+            Assert.Contains("Please input valid date for Logged after", c.Html);
+        }
+
+        [Fact]
+        public void TemplateValuesAreHandedToTheRequestForm()
+        {
+            string type = Unique("Laptop").Replace(" ", "");
+            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id, sys_requesttype_id) VALUES ('Apply 14', 'Default', @t); SELECT SCOPE_IDENTITY()", new SqlParameter("@t", type)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SelReqTemplateApply.aspx?templateid=" + id);
+            Assert.Matches("arrCtrlID\\[(\\d+)\\]='sys_requesttype_id';arrVal\\[\\1\\]='" + type + "';", c.Html);
+        }
+
+        [Fact]
+        public void EndUserRegistersAndKeepsTheirDetails()
+        {
+            string name = Unique("self").Replace(" ", "");
+            SiteClient admin = SiteClient.Analyst();
+            admin.Get("SysSecurity.aspx");
+            admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "1" } }, "imgSave");
+            try
+            {
+                SiteClient c = new SiteClient();
+                c.Get("EUserInfo.aspx?form=enduser&brand=");
+                string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Save\"").Groups[1].Value;
+                var form = new Dictionary<string, string> { { "textsys_field1", "" }, { "textsys_field2", "pw14" }, { "textsys_field3", "Sam" } };
+                c.Post(form, save);
+                Assert.Contains("username cannot be empty.", c.Html);
+                form["textsys_field1"] = "enduser";
+                c.Post(form, save);
+                Assert.Contains("You already have this username established.", c.Html);
+                form["textsys_field1"] = name;
+                c.Post(form, save);
+                Assert.EndsWith("LoginEUserTrans.aspx", c.Final.AbsolutePath);
+                Assert.Equal("Sam", Db("SELECT sys_forename FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
+
+                c.Get("EUserInfo.aspx?form=enduser&brand=");
+                Assert.Equal(name, c.Fields()["textsys_field1"]);
+                c.Post(new Dictionary<string, string> { { "textsys_field2", "pw14" }, { "textsys_field4", "Samson" } }, save);
+                Assert.Equal("Samson", Db("SELECT sys_surname FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
+            }
+            finally
+            {
+                admin.Get("SysSecurity.aspx");
+                admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "0" } }, "imgSave");
+            }
         }
     }
 }
