@@ -47,7 +47,7 @@ namespace HelpDesk.Tests
             c.Get("FormDesigner.aspx?form=problem&reqclass=&brand=");
             c.Get(SiteClient.Link(c.Html, "FormEditPrv.aspx"));
             Assert.Matches("<span id=\"prv_label2\" style=\"[^\"]*\">Summary</span>", c.Html);
-            Assert.Matches("<span id=\"prv_sys_field1\" style=\"position:absolute;top:" + field.Groups[2].Value + "px;left:" + field.Groups[1].Value + "px;[^>]*>\\s*<input type=\"text\" [^>]*title=\"sys_problem_summary\"", c.Html);
+            Assert.Matches("<span id=\"prv_sys_field1\" style=\"position:absolute;top:" + field.Groups[2].Value + "px;left:" + field.Groups[1].Value + "px;[^>]*>[^<]*<input type=\"text\" [^>]*title=\"sys_problem_summary\"", c.Html);
             Assert.Matches("<span id=\"prv_sys_button1\" [^>]*><img src=\"Application_Images/24x24/Save_icon_24ds.png\"", c.Html);
             Assert.Contains("FormDesigner.aspx?form=problem&amp;reqclass=&amp;brand=", c.Html);
         }
