@@ -26,7 +26,7 @@
         <asp:Label ID="lbMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" />
+        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbApprvMsg" runat="server" />
         <asp:ImageButton ID="btnCloseApplyApprvl" runat="server" ImageUrl="Application_Images/16x16/btnCloseApplyApprvl.png" AlternateText="btnCloseApplyApprvl" />
@@ -47,19 +47,80 @@
         <asp:TextBox ID="textIdH" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgCost" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="true" />
-        <ig:WebTab ID="tabLink" runat="server" />
-        <igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="true" />
-        <igg:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="true" />
         <igg:WebHierarchicalDataGrid ID="hdgCommntData" runat="server" />
         <igds:DataView ID="dvMain" runat="server" />
         <igds:DataView ID="dvDetail" runat="server" />
         <igds:WebHierarchicalDataSource ID="hdsCommnt" runat="server" />
-        <igg:WebDataGrid ID="dgTask" runat="server" AutoGenerateColumns="true" />
-        <asp:PlaceHolder ID="phDG" runat="server" />
+        <asp:PlaceHolder ID="phDG" runat="server">
+            <igg:WebDataGrid ID="dgTask" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="Task"><Header Text="Task" />
+                        <ItemTemplate><a href='<%# GetItemUrl("TaskInfo.aspx?from=change&sys_action_id=", "task", Eval("sys_action_id")) %>'><%# Eval("sys_action_id") %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:BoundDataField Key="Date" DataFieldName="sys_actiondate"><Header Text="Date" /></igg:BoundDataField>
+                    <igg:BoundDataField Key="Description" DataFieldName="actiondesc"><Header Text="Description" /></igg:BoundDataField>
+                    <igg:TemplateDataField Key="Status"><Header Text="Status" />
+                        <ItemTemplate><%# Eval("sys_actionstatus").ToString() == "0" ? "Scheduled" : "Complete" %></ItemTemplate></igg:TemplateDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <igg:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:BoundDataField Key="sys_timestamp" DataFieldName="sys_timestamp"><Header Text="Date" /></igg:BoundDataField>
+                    <igg:BoundDataField Key="sys_user" DataFieldName="sys_user"><Header Text="User" /></igg:BoundDataField>
+                    <igg:BoundDataField Key="sys_changedfield" DataFieldName="sys_changedfield"><Header Text="Field" /></igg:BoundDataField>
+                    <igg:TemplateDataField Key="sys_changedfrom"><Header Text="From" /></igg:TemplateDataField>
+                    <igg:TemplateDataField Key="sys_changedto"><Header Text="To" /></igg:TemplateDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="FileName"><Header Text="File" />
+                        <ItemTemplate><a href='<%# GetItemUrl("GetAttachment.aspx?fn=", "attach", Eval("FileName")) %>'><%# HttpUtility.HtmlEncode(Eval("FileName")) %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:BoundDataField Key="AttachDate" DataFieldName="AttachDate"><Header Text="Date" /></igg:BoundDataField>
+                    <igg:TemplateDataField Key="Delete"><Header Text="Delete" />
+                        <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('textItemH').value='attach';document.getElementById('textIdH').value=this.getAttribute('data-file');__doPostBack('btnDel','');" data-file='<%# HttpUtility.HtmlAttributeEncode(Eval("FileName").ToString()) %>'>Delete</a></ItemTemplate></igg:TemplateDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <igg:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="Callback"><Header Text="Callback" />
+                        <ItemTemplate><a href='<%# GetItemUrl("ChangeCallbackInfo.aspx?sys_callback_id=", "callback", Eval("sys_callback_id")) %>'><%# Eval("sys_callback_datetime") %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:BoundDataField Key="Note" DataFieldName="sys_callback_note"><Header Text="Note" /></igg:BoundDataField>
+                    <igg:TemplateDataField Key="Reminder"><Header Text="Reminder" />
+                        <ItemTemplate><%# Eval("sys_enablereminder").ToString().ToLower() == "true" ? "Enabled" : "Disabled" %></ItemTemplate></igg:TemplateDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <igg:WebDataGrid ID="dgCost" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="Date"><Header Text="Date" />
+                        <ItemTemplate><a href='<%# GetItemUrl("CostTransn.aspx?back=Change&sys_cost_id=", "cost", Eval("sys_cost_id")) %>'><%# Eval("sys_cost_date") %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:BoundDataField Key="Description" DataFieldName="sys_cost_description"><Header Text="Description" /></igg:BoundDataField>
+                    <igg:BoundDataField Key="Value" DataFieldName="sys_cost_value"><Header Text="Value" /></igg:BoundDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <ig:WebTab ID="tabLink" runat="server" Visible="false" EnableViewState="false" />
+            <igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="Request"><Header Text="Request" />
+                        <ItemTemplate><a href='<%# GetItemUrl("ReqInfo.aspx?sys_request_id=", "link", Eval("sys_request_id")) %>'><%# Eval("sys_request_id") %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:BoundDataField Key="Summary" DataFieldName="sys_problemsummary"><Header Text="Summary" /></igg:BoundDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <igg:WebDataGrid ID="dgProblem" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="Problem"><Header Text="Problem" />
+                        <ItemTemplate><a href='<%# GetItemUrl("ProblemInfo.aspx?sys_problem_id=", "link", Eval("sys_problem_id")) %>'><%# Eval("sys_problem_id") %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:BoundDataField Key="Summary" DataFieldName="sys_problem_summary"><Header Text="Summary" /></igg:BoundDataField>
+                </Columns>
+            </igg:WebDataGrid>
+            <igg:WebDataGrid ID="dgApproval" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
+                <Columns>
+                    <igg:TemplateDataField Key="Approver"><Header Text="Approver" />
+                        <ItemTemplate><a href='<%# GetItemUrl("ChangeApproval.aspx?sys_changeapproval_id=", "approval", Eval("sys_changeapproval_id")) %>'><%# Eval("sys_username") %><%# Eval("sys_cab") %></a></ItemTemplate></igg:TemplateDataField>
+                    <igg:TemplateDataField Key="State"><Header Text="State" />
+                        <ItemTemplate><%# new[] { "Not Yet Requested", "Requested", "Approved", "Rejected" }[Convert.ToInt32("0" + Eval("sys_approval_state"))] %></ItemTemplate></igg:TemplateDataField>
+                </Columns>
+            </igg:WebDataGrid>
+        </asp:PlaceHolder>
         <asp:Label ID="lbComplt" runat="server" />
         <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/16x16/btnCompltTask.png" AlternateText="btnCompltTask" />
         <ig:WebDialogWindow ID="dialogComComfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>

@@ -9,6 +9,9 @@ using System.Xml;
 using Telerik.Web.UI;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.ListControls;
+using Infragistics.Web.UI.GridControls;
+using System.Web.UI.HtmlControls;
+using ImageButton = System.Web.UI.WebControls.ImageButton;
 
 /// <summary>
 /// The members the other pieces of ChangeInfo call and the first commit lacks, written from their
@@ -17,6 +20,9 @@ using Infragistics.Web.UI.ListControls;
 /// </summary>
 public partial class ChangeInfo
 {
+    /// <summary>The approvals tab's list (web/ChangeInfo.aspx).</summary>
+    protected WebDataGrid dgApproval;
+
     #region values
     /// <summary>
     /// The stored value of a field of the change (first row of dsOldValue); "" for a new change or
@@ -201,6 +207,172 @@ public partial class ChangeInfo
                 else if (strField == "sys_change_implementation") edtImplementation = re;
                 else edtRollback = re;
             });
+
+        // The tabs of buttons placed on the tab list the change's rows of the button's page, under
+        // an "add" button leading to the item page (the tab named by "field" is shown first).
+        foreach (ContentTabItem item in tab.Tabs)
+        {
+            string strName = item.ImageAltText, strField = "field=" + strName + "&sys_change_id=";
+            if (ViewState["field"].ToString() == strName) tab.SelectedIndex = item.Index;
+            if (!strName.StartsWith("sys_button")) continue;
+            item.Text = LayUtil.RplTm(Application, xmlForm.DocumentElement[strName].InnerText);
+            if (strName == "sys_button3") AddListTab(item, "task", dgTask, "TaskInfo.aspx?from=change&" + strField, null);
+            else if (strName == "sys_button5") AddListTab(item, "history", dgHistory, null, null);
+            else if (strName == "sys_button6") AddListTab(item, "attach", dgAttach, "ChangeAttach.aspx?" + strField, "ButtonBack");
+            else if (strName == "sys_button7") AddListTab(item, "comment", null, "ChangeCommtInfo.aspx?from=change&" + strField, null);
+            else if (strName == "sys_button12") AddListTab(item, "callback", dgCallback, "ChangeCallbackInfo.aspx?" + strField, "CallbackBack");
+            else if (strName == "sys_button13") AddListTab(item, "cost", dgCost, "CostTransn.aspx?back=Change&from=change&" + strField, "CostBack");
+            else if (strName == "sys_button14")
+            {
+                tabLink.Tabs.Clear();
+                tabLink.Tabs.Add(new ContentTabItem { Text = Application["apprequestterm"] + "s" });
+                tabLink.Tabs.Add(new ContentTabItem { Text = "Problems" });
+                tabLink.Tabs[0].Controls.Add(dgReq);
+                tabLink.Tabs[1].Controls.Add(dgProblem);
+                dgReq.Visible = dgProblem.Visible = true;
+                AddListTab(item, "link", tabLink, "ChangeLink.aspx?from=change&" + strField, "ButtonBack");
+            }
+            else if (strName == "sys_button15") AddListTab(item, "approval", dgApproval, "ChangeApproval.aspx?" + strField, null);
+        }
+    }
+
+    /// <summary>
+    /// Fills a button's tab (named strKey in htTabs, htTabText and htTabName): a row with the "add"
+    /// button (none where strAddURL is null), then a row with the list control ctl (moved from phDG;
+    /// the comment list control where ctl is null), filled by UpdateList. The button saves the change and goes to strAddURL + its id, leaving
+    /// the way back to this tab in Session[strBackKey]; where the analyst may not edit the change,
+    /// it says so and goes without saving.
+    /// </summary>
+    private void AddListTab(ContentTabItem item, string strKey, Control ctl, string strAddURL, string strBackKey)
+    {
+        htTabs[strKey] = item;
+        htTabText[strKey] = item.Text;
+        htTabName[strKey] = item.ImageAltText;
+        string strBack = "ChangeInfo.aspx?field=" + item.ImageAltText + "&sys_change_id=";
+        if (strBackKey != null) Session[strBackKey] = strBack + ViewState["sys_change_id"];
+
+        HtmlTable tbl = new HtmlTable();
+        tbl.Width = "100%";
+        HtmlTableCell cell = new HtmlTableCell();
+        cell.Align = "right";
+        tbl.Rows.Add(new HtmlTableRow());
+        tbl.Rows[0].Cells.Add(cell);
+        if (strAddURL != null)
+        {
+            ImageButton btnAdd = new ImageButton();
+            btnAdd.ID = "btnAdd" + strKey;
+            btnAdd.ImageUrl = "Application_Images/16x16/add_icon_16px.png";
+            btnAdd.ToolTip = "Add";
+            btnAdd.Style["Cursor"] = "pointer !important";
+            if (bAllowChange)
+            {
+                btnAdd.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
+                btnAdd.Click += (sender, e) =>
+                {
+                    if (!SaveChangeData()) return;
+                    if (strBackKey != null) Session[strBackKey] = strBack + ViewState["sys_change_id"];
+                    Response.Redirect(strAddURL + ViewState["sys_change_id"]);
+                };
+                ScriptManager1.RegisterPostBackControl(btnAdd);
+            }
+            else
+            {
+                btnAdd.OnClientClick = "CheckAllowed(this);document.location='" + strAddURL + ViewState["sys_change_id"] + "'; return false;";
+            }
+            cell.Controls.Add(btnAdd);
+        }
+
+        cell = new HtmlTableCell();
+        cell.Width = "100%";
+        tbl.Rows.Add(new HtmlTableRow());
+        tbl.Rows[1].Cells.Add(cell);
+        if (ctl != null)
+        {
+            phDG.Controls.Remove(ctl);
+            ctl.Visible = true;
+            cell.Controls.Add(ctl);
+        }
+        else
+        {
+            hdgCommCell = cell;
+        }
+        item.Controls.Add(tbl);
+        UpdateList(strKey);
+    }
+
+    /// <summary>Binds the list of the tab strKey to the change's rows and counts them on the tab.</summary>
+    private void UpdateList(string strKey)
+    {
+        string strId = ViewState["sys_change_id"].ToString();
+        DataSet ds;
+        WebDataGrid dg;
+        if (strKey == "task") { ds = ChangeDA.GetChangeTask(strId); dg = dgTask; }
+        else if (strKey == "history")
+        {
+            ds = ChangeDA.GetChangeHistory(strId, "");
+            dg = dgHistory;
+            ((TemplateDataField)dg.Columns["sys_changedfrom"]).ItemTemplate = new GridCell("sys_changedfrom", this);
+            ((TemplateDataField)dg.Columns["sys_changedto"]).ItemTemplate = new GridCell("sys_changedto", this);
+        }
+        else if (strKey == "attach") { ds = ChangeDA.GetChangeAttachment(strId); dg = dgAttach; }
+        else if (strKey == "callback") { ds = ChangeDA.GetChangeCallback(strId); dg = dgCallback; }
+        else if (strKey == "approval") { ds = ChangeDA.GetChangeApproval(strId); dg = dgApproval; }
+        else if (strKey == "cost")
+        {
+            ds = CostDA.GetChangeCost(strId);
+            dg = dgCost;
+            DataSet dsTol = CostDA.GetChangeTotalCost(strId);
+            string strCurrency = SysDA.GetSettingValue("appcostcurrency", Application);
+            lbCost = new Label();
+            lbCost.Font.Bold = true;
+            lbCost.Text = "Total: " + (dsTol != null && dsTol.Tables.Count > 0 && dsTol.Tables[0].Rows.Count > 0
+                ? CostDA.FormatCost(dsTol.Tables[0].Rows[0]["CostTotal"], strCurrency) : strCurrency + "0.00");
+            dg.Parent.Controls.Add(lbCost);
+        }
+        else if (strKey == "link")
+        {
+            dgReq.DataSource = ChangeDA.GetLinkedRequest(strId);
+            dgReq.DataBind();
+            ds = ChangeDA.GetLinkedProblem(strId);
+            dg = dgProblem;
+        }
+        else
+        {
+            // Comments: those of the analyst's groups (or only the analyst's own, as the analyst's
+            // comment privilege says), in the comment list control; deletable by a permitted analyst
+            // while the change is open.
+            ds = GetUserVal("sys_comment_grouppriv") == "0" ? ChangeDA.GetCommentByChangeIdUser(strId, Session["User"].ToString())
+                : ChangeDA.GetCommentByChangeIdWithGrpRes(strId, Session["User"].ToString());
+            DataSet dsOpen = ChangeDA.GetOpenStatus();
+            bClosed = dsOpen == null || dsOpen.Tables.Count == 0
+                || dsOpen.Tables[0].Rows.Cast<DataRow>().All(dr => dr["sys_change_status_id"].ToString() != GetValue("sys_change_status"));
+            bDelComment = GetUserVal("sys_comment_delete") == "1";
+            hdgCommCell.Controls.Clear();
+            hdgCommCell.Controls.Add(LayUtil.LoadControl(this, "ChangeHdgCommt.ascx", strId, htTabName, ds, bClosed, bDelComment));
+            dg = null;
+        }
+        if (dg != null)
+        {
+            dg.DataSource = ds;
+            dg.DataBind();
+        }
+        ((ContentTabItem)htTabs[strKey]).Text = htTabText[strKey] + " (" + (ds == null || ds.Tables.Count == 0 ? 0 : ds.Tables[0].Rows.Count) + ")";
+    }
+
+    /// <summary>The address of a row of a tab's list: strPage + the row's id, the tab and the change.</summary>
+    public string GetItemUrl(string strPage, string strKey, object objId)
+    {
+        return strPage + HttpUtility.UrlEncode(objId.ToString()) + "&field=" + htTabName[strKey] + "&sys_change_id=" + ViewState["sys_change_id"];
+    }
+
+    /// <summary>The attachment list's delete: removes the file named in textIdH and lists the rest.</summary>
+    protected void btnDel_Click(object sender, ImageClickEventArgs e)
+    {
+        if (textItemH.Text == "attach" && htTabs["attach"] != null)
+        {
+            ChangeDA.DelChangeFile(ViewState["sys_change_id"].ToString(), textIdH.Text);
+            UpdateList("attach");
+        }
     }
     #endregion
 

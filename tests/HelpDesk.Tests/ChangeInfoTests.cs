@@ -40,6 +40,17 @@ namespace HelpDesk.Tests
                 new SqlParameter("@u", user), new SqlParameter("@x", xml.Replace("</change>", added + "</change>")));
         }
 
+        /// <summary>The same, with the buttons placed on the form's tab in this order.</summary>
+        private static void FormWithTabs(string user, params int[] numbers)
+        {
+            FormWithButtons(user, numbers);
+            string xml = Db("SELECT formxml FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user)).ToString();
+            for (int i = 0; i < numbers.Length; i++)
+                xml = xml.Replace("hide=\"false\">Button " + numbers[i] + "<", "hide=\"false\" ontab=\"true\" ontaborder=\"" + i + "\">Button " + numbers[i] + "<");
+            Db("UPDATE userform SET formxml=@x WHERE username=@u AND formtype='change'", new SqlParameter("@u", user),
+                new SqlParameter("@x", xml.Replace("</change>", "<tab top=\"400\" left=\"40\" width=\"700\" height=\"300\">Tab</tab></change>")));
+        }
+
         private static void DropForm(string user)
         {
             Db("DELETE FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user));
@@ -82,6 +93,48 @@ namespace HelpDesk.Tests
             finally
             {
                 DropForm("admin");
+            }
+        }
+
+        [Fact]
+        public void ButtonsOnTabsListTheChangesRowsAndChangeThem()
+        {
+            string id = NewChange(Unique("replace switch")), task = Unique("order switch"), subject = Unique("switch ordered"),
+                note = Unique("call vendor"), cost = Unique("switch price");
+            foreach (string sql in new[] {
+                "INSERT INTO action (sys_change_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @task, GETDATE())",
+                "INSERT INTO comments (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@id, GETDATE(), @subject, @subject, 'admin', 1)",
+                "INSERT INTO callback (sys_change_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@id, GETDATE(), @note, 'admin', 0)",
+                "INSERT INTO costsummary (sys_change_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@id, GETDATE(), @cost, 12.5)" })
+                Db(sql, new SqlParameter("@id", int.Parse(id)), new SqlParameter("@task", task), new SqlParameter("@subject", subject),
+                    new SqlParameter("@note", note), new SqlParameter("@cost", cost));
+            string action = Db("SELECT MAX(sys_action_id) FROM action").ToString(), callback = Db("SELECT MAX(sys_callback_id) FROM callback").ToString();
+            string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "ChangeAttach", id);
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "plan.txt"), "plan");
+            FormWithTabs("admin", 3, 6, 7, 12, 13);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UserChange.aspx?user=admin");
+                c.Get(SiteClient.Link(c.Html, "ChangeInfo.aspx?sys_change_id=" + id));
+                foreach (string text in new[] { task, subject, note, cost, "Button 3 (1)", "Button 7 (1)",
+                    "TaskInfo.aspx?from=change&sys_action_id=" + action + "&field=sys_button3&sys_change_id=" + id,
+                    "ChangeCommtInfo.aspx?from=change&field=sys_button7&inline=&sys_comment_id=",
+                    "ChangeCallbackInfo.aspx?sys_callback_id=" + callback + "&field=sys_button12&sys_change_id=" + id,
+                    "GetAttachment.aspx?fn=plan.txt&field=sys_button6&sys_change_id=" + id })
+                    Assert.Contains(text, c.Html);
+                // The attachment tab's delete removes the file; the tab's add button saves and opens a new task of this change.
+                c.PostBack("btnDel", "", new Dictionary<string, string> { { "textItemH", "attach" }, { "textIdH", "plan.txt" } });
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(folder, "plan.txt")));
+                Assert.DoesNotContain("data-file='plan.txt'", c.Html);
+                c.Post(null, "tabMain$btnAddtask");
+                Assert.EndsWith("TaskInfo.aspx?from=change&field=sys_button3&sys_change_id=" + id, c.Final.PathAndQuery);
+            }
+            finally
+            {
+                DropForm("admin");
+                System.IO.Directory.Delete(folder, true);
             }
         }
 
