@@ -1,6 +1,6 @@
 // The analyst's task page (TaskInfo.aspx), which the first commit lacks: the task lists open a task
 // (sys_action_id=); the request and problem pages add one to their record (from=req&sys_request_id=,
-// from=problem&sys_problem_id=, field= the tab to return to); the menu's "Log New Task" opens it empty. A task
+// from=problem&sys_problem_id=, from=change&sys_change_id=, field= the tab to return to); the menu's "Log New Task" opens it empty. A task
 // is saved with its request (or problem), type, analyst and description, and closed with "Complete".
 using System;
 using System.Data;
@@ -25,6 +25,7 @@ public partial class TaskInfo : System.Web.UI.Page
         ddUser.SelectedValue = Session["User"].ToString();
         tbxReqId.Text = LayUtil.GetQueryString(Request, "sys_request_id");
         tbxProblemId.Text = LayUtil.GetQueryString(Request, "sys_problem_id");
+        ViewState["sys_change_id"] = LayUtil.GetQueryString(Request, "sys_change_id");
 
         if (ViewState["sys_action_id"].ToString() != "")
         {
@@ -39,6 +40,7 @@ public partial class TaskInfo : System.Web.UI.Page
             lbId.Text = dr["sys_action_id"].ToString();
             tbxReqId.Text = dr["sys_request_id"].ToString();
             tbxProblemId.Text = dr["sys_problem_id"].ToString();
+            ViewState["sys_change_id"] = dr["sys_change_id"].ToString();
             if (ddType.Items.FindByValue(dr["sys_actiontype_id"].ToString()) != null) ddType.SelectedValue = dr["sys_actiontype_id"].ToString();
             if (ddUser.Items.FindByValue(dr["sys_username"].ToString()) != null) ddUser.SelectedValue = dr["sys_username"].ToString();
             tbxDesc.Text = dr["actiondesc"].ToString();
@@ -56,8 +58,8 @@ public partial class TaskInfo : System.Web.UI.Page
 
     protected void btnSave_Click(object sender, EventArgs e)
     {
-        string strReq = tbxReqId.Text.Trim(), strProblem = tbxProblemId.Text.Trim();
-        if (strReq == "" && strProblem == "")
+        string strReq = tbxReqId.Text.Trim(), strProblem = tbxProblemId.Text.Trim(), strChange = ViewState["sys_change_id"].ToString();
+        if (strReq == "" && strProblem == "" && strChange == "")
         {
             lbMsg.Text = "A " + Application["appactionterm"] + " must belong to a " + Application["apprequestterm"] + " or a problem.";
             return;
@@ -78,12 +80,13 @@ public partial class TaskInfo : System.Web.UI.Page
         cmd.CommandType = CommandType.Text;
         cmd.Parameters.AddWithValue("@sys_request_id", strReq == "" ? (object)DBNull.Value : strReq);
         cmd.Parameters.AddWithValue("@sys_problem_id", strProblem == "" ? (object)DBNull.Value : strProblem);
+        cmd.Parameters.AddWithValue("@sys_change_id", strChange == "" ? (object)DBNull.Value : strChange);
         cmd.Parameters.AddWithValue("@sys_actiontype_id", ddType.SelectedValue);
         cmd.Parameters.AddWithValue("@sys_username", ddUser.SelectedValue);
         cmd.Parameters.AddWithValue("@actiondesc", tbxDesc.Text.Trim());
         if (ViewState["sys_action_id"].ToString() == "")
         {
-            cmd.CommandText = "INSERT INTO [action] (sys_action_createdfrom, sys_request_id, sys_problem_id, sys_actiontype_id, sys_username, actiondesc, sys_actiondate, sys_actionstatus) VALUES ('user', @sys_request_id, @sys_problem_id, @sys_actiontype_id, @sys_username, @actiondesc, GETDATE(), 0); SELECT SCOPE_IDENTITY()";
+            cmd.CommandText = "INSERT INTO [action] (sys_action_createdfrom, sys_request_id, sys_problem_id, sys_change_id, sys_actiontype_id, sys_username, actiondesc, sys_actiondate, sys_actionstatus) VALUES ('user', @sys_request_id, @sys_problem_id, @sys_change_id, @sys_actiontype_id, @sys_username, @actiondesc, GETDATE(), 0); SELECT SCOPE_IDENTITY()";
             DataSet ds = LayUtilDA.GetDSCMD(cmd);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -95,7 +98,7 @@ public partial class TaskInfo : System.Web.UI.Page
         else
         {
             cmd.Parameters.AddWithValue("@sys_action_id", ViewState["sys_action_id"].ToString());
-            cmd.CommandText = "UPDATE [action] SET sys_request_id=@sys_request_id, sys_problem_id=@sys_problem_id, sys_actiontype_id=@sys_actiontype_id, sys_username=@sys_username, actiondesc=@actiondesc WHERE sys_action_id=@sys_action_id";
+            cmd.CommandText = "UPDATE [action] SET sys_request_id=@sys_request_id, sys_problem_id=@sys_problem_id, sys_change_id=@sys_change_id, sys_actiontype_id=@sys_actiontype_id, sys_username=@sys_username, actiondesc=@actiondesc WHERE sys_action_id=@sys_action_id";
             if (!LayUtilDA.RunSqlCmd(cmd))
             {
                 lbMsg.Text = "The " + Application["appactionterm"] + " could not be saved.";
@@ -119,6 +122,8 @@ public partial class TaskInfo : System.Web.UI.Page
             Response.Redirect("ReqInfo.aspx?sys_request_id=" + tbxReqId.Text.Trim() + "&field=" + strField);
         else if (LayUtil.GetQueryString(Request, "from") == "problem")
             Response.Redirect("ProblemInfo.aspx?sys_problem_id=" + tbxProblemId.Text.Trim() + "&field=" + strField);
+        else if (LayUtil.GetQueryString(Request, "from") == "change")
+            Response.Redirect("ChangeInfo.aspx?sys_change_id=" + ViewState["sys_change_id"] + "&field=" + strField);
         else
             Response.Redirect("TaskInfo.aspx?sys_action_id=" + ViewState["sys_action_id"]);
     }

@@ -130,6 +130,11 @@ namespace HelpDesk.Tests
                 Assert.DoesNotContain("data-file='plan.txt'", c.Html);
                 c.Post(null, "tabMain$btnAddtask");
                 Assert.EndsWith("TaskInfo.aspx?from=change&field=sys_button3&sys_change_id=" + id, c.Final.PathAndQuery);
+                string added = Unique("test switch");
+                c.Post(new Dictionary<string, string> { { "tbxDesc", added } }, "btnSave");
+                Assert.EndsWith("ChangeInfo.aspx?sys_change_id=" + id + "&field=sys_button3", c.Final.PathAndQuery);
+                Assert.Contains(added, c.Html);
+                Assert.Contains("Button 3 (2)", c.Html);
             }
             finally
             {
