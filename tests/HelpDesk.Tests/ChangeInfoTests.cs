@@ -105,20 +105,21 @@ namespace HelpDesk.Tests
                 "INSERT INTO action (sys_change_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @task, GETDATE())",
                 "INSERT INTO comments (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@id, GETDATE(), @subject, @subject, 'admin', 1)",
                 "INSERT INTO callback (sys_change_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@id, GETDATE(), @note, 'admin', 0)",
-                "INSERT INTO costsummary (sys_change_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@id, GETDATE(), @cost, 12.5)" })
+                "INSERT INTO costsummary (sys_change_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@id, GETDATE(), @cost, 12.5)",
+                "INSERT INTO auditchange (sys_change_id, sys_timestamp, sys_user, sys_changedfield, sys_changedfrom, sys_changedto) VALUES (@id, GETDATE(), 'admin', 'sys_change_summary', 'switch', @note)" })
                 Db(sql, new SqlParameter("@id", int.Parse(id)), new SqlParameter("@task", task), new SqlParameter("@subject", subject),
                     new SqlParameter("@note", note), new SqlParameter("@cost", cost));
             string action = Db("SELECT MAX(sys_action_id) FROM action").ToString(), callback = Db("SELECT MAX(sys_callback_id) FROM callback").ToString();
             string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "ChangeAttach", id);
             System.IO.Directory.CreateDirectory(folder);
             System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "plan.txt"), "plan");
-            FormWithTabs("admin", 3, 6, 7, 12, 13);
+            FormWithTabs("admin", 3, 5, 6, 7, 12, 13, 14, 15);
             try
             {
                 SiteClient c = SiteClient.Analyst();
                 c.Get("UserChange.aspx?user=admin");
                 c.Get(SiteClient.Link(c.Html, "ChangeInfo.aspx?sys_change_id=" + id));
-                foreach (string text in new[] { task, subject, note, cost, "Button 3 (1)", "Button 7 (1)",
+                foreach (string text in new[] { task, subject, note, cost, "Button 3 (1)", "Button 5 (1)", "Button 7 (1)", "Button 13 (1)",
                     "TaskInfo.aspx?from=change&sys_action_id=" + action + "&field=sys_button3&sys_change_id=" + id,
                     "ChangeCommtInfo.aspx?from=change&field=sys_button7&inline=&sys_comment_id=",
                     "ChangeCallbackInfo.aspx?sys_callback_id=" + callback + "&field=sys_button12&sys_change_id=" + id,
@@ -135,6 +136,8 @@ namespace HelpDesk.Tests
                 Assert.EndsWith("ChangeInfo.aspx?sys_change_id=" + id + "&field=sys_button3", c.Final.PathAndQuery);
                 Assert.Contains(added, c.Html);
                 Assert.Contains("Button 3 (2)", c.Html);
+                c.Get("ChangeInfo.aspx");
+                Assert.Contains("Button 3 (0)", c.Html);
             }
             finally
             {
