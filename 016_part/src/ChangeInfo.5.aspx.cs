@@ -239,9 +239,10 @@ public partial class ChangeInfo
     /// <summary>
     /// Fills a button's tab (named strKey in htTabs, htTabText and htTabName): a row with the "add"
     /// button (none where strAddURL is null), then a row with the list control ctl (moved from phDG;
-    /// the comment list control where ctl is null), filled by UpdateList. The button saves the change and goes to strAddURL + its id, leaving
-    /// the way back to this tab in Session[strBackKey]; where the analyst may not edit the change,
-    /// it says so and goes without saving.
+    /// the comment list control where ctl is null), filled by UpdateList. The button saves the
+    /// change and goes to strAddURL + its id, leaving the way back to this tab in
+    /// Session[strBackKey]; where the analyst may not edit the change, it says so and goes without
+    /// saving.
     /// </summary>
     private void AddListTab(ContentTabItem item, string strKey, Control ctl, string strAddURL, string strBackKey)
     {
