@@ -63,6 +63,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormDesigner.aspx?form=userrequest&reqclass=Default");
                 c.Get(SiteClient.Link(c.Html, "FormEditComboField.aspx"));
+                Assert.Matches("<select id=\"ddCombo\"[^>]*>\\s*<option value=\"-1\" selected=\"selected\">\\s*</option>", c.Html);
                 c.Post(new Dictionary<string, string> { { "ddFieldName", Option(c.Html, "ddFieldName", "usr_service") }, { "ddCombo", Option(c.Html, "ddCombo", list) }, { "textCaption", "Service" }, { "textLeft", "600" }, { "textTop", "200" } }, "imgSave");
                 Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
                 Match combo = Regex.Match(ClassForm(), "<(fieldcombo\\d+) [^>]*caption=\"Service\"[^>]*values=\"" + Regex.Escape(list) + "\"[^>]*>usr_service<");
@@ -95,6 +96,7 @@ namespace HelpDesk.Tests
             c.Get("FormEditComboField.aspx?form=userrequest&reqclass=Default&brand=");
             c.Post(new Dictionary<string, string> { { "textCaption", "" } }, "imgSave");
             Assert.Contains("You must provide value for Caption field", c.Html);
+            Assert.Contains(">Enable</th>", c.Html);
             Assert.Equal(form, ClassForm());
 
             // Every column of the form's table is on it (the problem table has no user-defined ones).

@@ -240,6 +240,31 @@ namespace Infragistics.Web.UI.GridControls
 			}
 		}
 
+		/// <summary>The header caption is saved with the field, so a caption set in code outlives a postback.</summary>
+		protected override object SaveViewState()
+		{
+			object b = base.SaveViewState();
+			object h = _headerCaption == null ? null : ((IStateManager)_headerCaption).SaveViewState();
+			return b == null && h == null ? null : new Pair(b, h);
+		}
+
+		protected override void LoadViewState(object savedState)
+		{
+			Pair p = savedState as Pair;
+			if (p == null)
+				return;
+			base.LoadViewState(p.First);
+			if (p.Second != null)
+				((IStateManager)this.HeaderCaption).LoadViewState(p.Second);
+		}
+
+		public override void SetDirty()
+		{
+			base.SetDirty();
+			if (_headerCaption != null)
+				_headerCaption.SetDirty();
+		}
+
 		/// <summary>Copies the settings of this field onto another one.</summary>
 		public virtual void CopyPropertiesTo(ControlDataField field)
 		{

@@ -170,10 +170,16 @@ namespace Infragistics.Web.UI.ListControls
 				any = dd.Items[i].Selected;
 			if (!any && !dd.EnableMultipleSelection)
 			{
+				// Saving the control state fills an empty editor with the first item's text; the unselected
+				// entry posts no item, so it shows no item's name.
+				string text = dd.CurrentValue ?? dd.NullText ?? string.Empty;
+				for (int i = 0; i < dd.Items.Count; i++)
+					if (dd.Items[i].Text == text)
+						text = string.Empty;
 				writer.AddAttribute(HtmlTextWriterAttribute.Value, "-1");
 				writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
 				writer.RenderBeginTag(HtmlTextWriterTag.Option);
-				writer.WriteEncodedText(dd.CurrentValue ?? dd.NullText ?? string.Empty);
+				writer.WriteEncodedText(text);
 				writer.RenderEndTag();
 			}
 			for (int i = 0; i < dd.Items.Count; i++)
