@@ -739,8 +739,8 @@ GO
 CREATE TABLE [assetsaffected] (
     [sys_problem_id] int,
     [sys_change_id] int,
-    [sys_assettype] nvarchar(255),
-    [sys_asset_id] nvarchar(255)
+    [sys_asset_id] nvarchar(255),
+    [sys_assettype] nvarchar(255)
 )
 GO
 CREATE TABLE [suspend] (

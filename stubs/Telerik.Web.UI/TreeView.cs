@@ -1,7 +1,10 @@
 // Stands in for Telerik.Web.UI's tree view: nodes, their state-managed node lists (callers clear them as
 // one), click, expand and drop events. The tree draws nested lists; a node's link goes to its NavigateUrl
-// or posts back a click ("c:value"); a server-side node without children offers an expand link ("e:value");
-// a drop is posted back as "d:source|destination". Nodes are kept in view state.
+// or posts back a click ("c:value"); a server-side node without children, or a collapsed one with children,
+// offers an expand link ("e:node"); a drop is posted back as "d:source|destination[|HTML element id]". A node
+// in "e:" and "d:" is named by its value or, as the links do, by "#" and its path of indexes ("#0.2"), which
+// holds where values repeat. With drag and drop on and a DropTargetID, each draggable node offers a link that
+// drops it there. Nodes are kept in view state.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -150,6 +153,11 @@ namespace Telerik.Web.UI
         public bool EnableDragAndDrop { get; set; }
         public string OnClientNodeClicked { get; set; } = "";
         public string OnClientNodeDropping { get; set; } = "";
+        /// <summary>
+        /// The control a node can be dropped on (in a browser the library's script finds it under the mouse):
+        /// with EnableDragAndDrop each draggable node offers a link that drops it there.
+        /// </summary>
+        public string DropTargetID { get; set; } = "";
 
         public IList<RadTreeNode> SelectedNodes { get { List<RadTreeNode> l = new List<RadTreeNode>(); if (selected != null) l.Add(selected); return l; } }
 
@@ -176,6 +184,28 @@ namespace Telerik.Web.UI
         {
             foreach (RadTreeNode n in All()) if (n.Value == value) return n;
             return null;
+        }
+
+        /// <summary>A node by "#" and its path of indexes, else by value.</summary>
+        private RadTreeNode FindNode(string reference)
+        {
+            if (!reference.StartsWith("#")) return FindNodeByValue(reference);
+            RadTreeNode n = null;
+            foreach (string i in reference.Substring(1).Split('.'))
+            {
+                int k;
+                RadTreeNodeCollection list = n == null ? Nodes : n.Nodes;
+                if (!int.TryParse(i, out k) || k < 0 || k >= list.Count) return null;
+                n = list[k];
+            }
+            return n;
+        }
+
+        private static string PathOf(RadTreeNode n)
+        {
+            string path = n.Index.ToString();
+            for (RadTreeNode p = n.ParentNode; p != null; p = p.ParentNode) path = p.Index + "." + path;
+            return "#" + path;
         }
 
         public RadTreeNode FindNodeByText(string text)
@@ -232,7 +262,7 @@ namespace Telerik.Web.UI
             }
             else if (eventArgument.StartsWith("e:"))
             {
-                RadTreeNode n = FindNodeByValue(eventArgument.Substring(2));
+                RadTreeNode n = FindNode(eventArgument.Substring(2));
                 if (n == null) return;
                 n.Expanded = true;
                 if (NodeExpand != null) NodeExpand(this, new RadTreeNodeEventArgs(n));
@@ -240,7 +270,7 @@ namespace Telerik.Web.UI
             else if (eventArgument.StartsWith("d:"))
             {
                 string[] p = eventArgument.Substring(2).Split('|');
-                RadTreeNodeDragDropEventArgs e = new RadTreeNodeDragDropEventArgs { SourceDragNode = FindNodeByValue(p[0]), DestDragNode = p.Length > 1 ? FindNodeByValue(p[1]) : null };
+                RadTreeNodeDragDropEventArgs e = new RadTreeNodeDragDropEventArgs { SourceDragNode = FindNode(p[0]), DestDragNode = p.Length > 1 && p[1] != "" ? FindNode(p[1]) : null, HtmlElementID = p.Length > 2 ? p[2] : "" };
                 if (e.SourceDragNode != null) e.DraggedNodes.Add(e.SourceDragNode);
                 if (NodeDrop != null && e.SourceDragNode != null) NodeDrop(this, e);
             }
@@ -256,19 +286,25 @@ namespace Telerik.Web.UI
         private void RenderNodes(HtmlTextWriter writer, RadTreeNodeCollection list)
         {
             if (list.Count == 0) return;
+            Control target = EnableDragAndDrop && DropTargetID != "" && NamingContainer != null ? NamingContainer.FindControl(DropTargetID) : null;
             writer.Write("<ul>");
             foreach (RadTreeNode n in list)
             {
                 writer.Write("<li>");
+                bool open = n.Expanded || n.Level == 0 || n.IsAncestorOf(selected);
                 if (n.Nodes.Count == 0 && n.ExpandMode == TreeNodeExpandMode.ServerSide && Page != null)
                     writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "e:" + n.Value)) + "\">+</a> ");
+                else if (n.Nodes.Count > 0 && !open && Page != null)
+                    writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "e:" + PathOf(n))) + "\">+</a> ");
                 if (n.ImageUrl != "") writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(n.ImageUrl)) + "\" alt=\"\" /> ");
                 string href = n.NavigateUrl != "" ? n.NavigateUrl
                     : (Page != null ? "javascript:" + Page.ClientScript.GetPostBackEventReference(this, "c:" + n.Value) : "#");
                 writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(href) + "\"" + (n.Target != "" ? " target=\"" + HttpUtility.HtmlAttributeEncode(n.Target) + "\"" : "") + (n.Selected ? " class=\"rtSelected\" style=\"font-weight:bold\"" : "") + ">");
                 writer.Write(HttpUtility.HtmlEncode(n.Text));
                 writer.Write("</a>");
-                if (n.Expanded || n.Level == 0 || n.IsAncestorOf(selected)) RenderNodes(writer, n.Nodes);
+                if (target != null && n.AllowDrag && Page != null)
+                    writer.Write(" <a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "d:" + PathOf(n) + "||" + target.ClientID)) + "\" title=\"Drop\">&gt;&gt;</a>");
+                if (open) RenderNodes(writer, n.Nodes);
                 writer.Write("</li>");
             }
             writer.Write("</ul>");

@@ -65,7 +65,8 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             public List<string> Scripts = new List<string>();
         }
 
-        // The page's fields and its inline scripts, with the scripts it includes from the site.
+        // The page's fields and its inline scripts, with the scripts it includes from the site. An option's text is
+        // what a browser gives (white space collapsed).
         private static Page Read(SiteClient c)
         {
             Page p = new Page { Path = c.Final.AbsolutePath, Html = c.Html };
@@ -79,7 +80,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             foreach (Match m in Regex.Matches(c.Html, "<select([^>]*)>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
                 var options = Regex.Matches(m.Groups[2].Value, "<option([^>]*)>(.*?)</option>", RegexOptions.Singleline).Cast<Match>()
-                    .Select(o => new Dictionary<string, object> { { "value", SiteClient.Attr(o.Groups[1].Value, "value") }, { "text", HttpUtility.HtmlDecode(o.Groups[2].Value) } }).ToList();
+                    .Select(o => new Dictionary<string, object> { { "value", SiteClient.Attr(o.Groups[1].Value, "value") }, { "text", Regex.Replace(HttpUtility.HtmlDecode(o.Groups[2].Value), "\\s+", " ").Trim() } }).ToList();
                 p.Els[SiteClient.Attr(m.Groups[1].Value, "id")] = new Dictionary<string, object> { { "tagName", "SELECT" }, { "name", SiteClient.Attr(m.Groups[1].Value, "name") }, { "options", options }, { "selectedIndex", -1 } };
             }
             foreach (Match m in Regex.Matches(c.Html, "<script([^>]*)>(.*?)</script>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
@@ -218,6 +219,46 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             finally
             {
                 Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
+
+        [Fact]
+        public void AssetDroppedInTheTreePopupIsSavedWithTheProblem()
+        {
+            string summary = Unique("Disk fails"), asset = Unique("PC");
+            Database.Scalar(AssetDA.ConnectionString, "INSERT INTO LOCATIONS (_PARENTID, _NAME, _FULLNAME) VALUES (0, @l, @l); INSERT INTO ASSETS (_NAME, _LOCATIONID, _PARENT_ASSETID, _STOCKSTATUS) SELECT @a, MAX(_LOCATIONID), 0, 1 FROM LOCATIONS",
+                new SqlParameter("@l", Unique("Floor")), new SqlParameter("@a", asset));
+            string form = (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='problem'");
+            Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='problem'", new SqlParameter("@x", form.Replace("</problem>",
+                "<sys_field30 font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"80\" left=\"220\" top=\"400\" fieldreadonly=\"false\">sys_assetsaffected</sys_field30></problem>")));
+            // The tree holds every location's assets for an analyst not held to the assets of his sites (sys_assetaccesssite 0).
+            object access = Db("SELECT sys_assetaccesssite FROM [user] WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_assetaccesssite=0 WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ProblemInfo.aspx?sys_problem_id=");
+                Page problem = Read(c);
+                string url = Open(problem, Script(problem.Html, "selassetaffected("));
+                Assert.StartsWith("SelAssetAffected.aspx?seltext=&selval=&element=lbsys_assetsaffected", url);
+
+                // The asset's node is dropped on the chosen list through its drop link.
+                c.Get(url);
+                Match drop = Regex.Match(c.Html, Regex.Escape(asset) + "</a> <a href=\"javascript:__doPostBack\\(&#39;treeAsset&#39;,&#39;([^&]+)&#39;\\)\"");
+                Assert.True(drop.Success, c.Html);
+                c.PostBack("treeAsset", drop.Groups[1].Value);
+                Assert.DoesNotContain(asset + "</a>", c.Html);
+                var back = HandBack(problem, Read(c), "handback()");
+                Assert.Equal("asset", back["lbsys_assetsaffected"][1]);
+
+                Save(c, problem, back, new Dictionary<string, string> { { "textsys_field1", summary } }, "imgbtnsys_button1");
+                object id = Db("SELECT sys_problem_id FROM problem WHERE sys_problem_summary=@s", new SqlParameter("@s", summary));
+                Assert.Equal(asset, Db("SELECT sys_asset_id FROM assetsaffected WHERE sys_problem_id=@id AND sys_assettype='asset'", new SqlParameter("@id", id)));
+            }
+            finally
+            {
+                Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='problem'", new SqlParameter("@x", form));
+                Db("UPDATE [user] SET sys_assetaccesssite=@a WHERE sys_username='admin'", new SqlParameter("@a", access));
             }
         }
 
