@@ -1665,6 +1665,8 @@ public partial class EChangeInfo : System.Web.UI.Page
                     {
                         HyperLink hl = new HyperLink();
                         hl.NavigateUrl = "javascript:selitservice('" + lst.ClientID + "','change" + this.ViewState["sys_change_id"] + "');";
+                        // The services pop-up admits the end user who opens it from here.
+                        Session["EUserChgSelIT"] = "EUserChgSelITService";
                         hl.ImageUrl = "Application_Images/16x16/select_16px.png";
                         hl.ToolTip = "Select Services affected";
                         hl.ID = "hl" + xe1.Name + "selitservice";

@@ -154,14 +154,14 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             c.Post(post, button);
         }
 
-        // The change form with a site field and a services field, as the analyst's own layout.
-        private static void ChangeFormWithSiteAndServices()
+        // The change form with a site field and a services field, as the user's own layout.
+        private static void ChangeFormWithSiteAndServices(string user = "admin")
         {
             string xml = Db("SELECT CAST(sys_formprofile_xml AS NVARCHAR(4000)) FROM formprofile WHERE sys_formprofile_id='change'").ToString();
             string field = "<{0} font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"80\" left=\"220\" top=\"{1}\" fieldreadonly=\"false\">{2}</{0}>";
             xml = xml.Replace("</change>", string.Format(field, "sys_field30", 400, "sys_siteid") + string.Format(field, "sys_field31", 440, "sys_itservice") + "</change>");
-            Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'change', 'change', @x)", new SqlParameter("@x", xml));
+            Db("DELETE FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user));
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES (@u, 'change', 'change', @x)", new SqlParameter("@u", user), new SqlParameter("@x", xml));
         }
 
         [Fact]
@@ -219,6 +219,28 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             finally
             {
                 Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
+
+        [Fact]
+        public void EndUserOpensTheServicesPopupFromHisNewChange()
+        {
+            string service = Unique("Print service");
+            Db("INSERT INTO itservice (sys_itservice) VALUES (@n)", new SqlParameter("@n", service));
+            ChangeFormWithSiteAndServices("enduser");
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EChangeInfo.aspx?sys_change_id=");
+                Page change = Read(c);
+                string url = Open(change, Script(change.Html, "selitservice("));
+                c.Get(url);
+                Assert.EndsWith("SelItService.aspx", c.Final.AbsolutePath);
+                Assert.Contains(service, c.Html);
+            }
+            finally
+            {
+                Db("DELETE FROM userform WHERE username='enduser' AND formtype='change'");
             }
         }
 
