@@ -4,22 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class ChangeInfoTests
     {
         static ChangeInfoTests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
-
-        private static string Unique(string text)
-        {
-            return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
 
         /// <summary>An open change assigned to admin and requested by enduser (its id).</summary>
         private static string NewChange(string summary)

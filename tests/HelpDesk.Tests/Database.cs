@@ -30,6 +30,18 @@ static class Database
         return (HttpApplicationState)Activator.CreateInstance(typeof(HttpApplicationState), true);
     }
 
+    /// <summary>A scalar of the site's database (DataCommon.ConnectionString).</summary>
+    public static object Db(string sql, params SqlParameter[] parameters)
+    {
+        return Scalar(DataCommon.ConnectionString, sql, parameters);
+    }
+
+    /// <summary>The text with a short random tag, so that a test's rows don't clash with earlier runs.</summary>
+    public static string Unique(string text)
+    {
+        return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+    }
+
     public static object Scalar(string connectionString, string sql, params SqlParameter[] parameters)
     {
         using (SqlConnection conn = new SqlConnection(connectionString))

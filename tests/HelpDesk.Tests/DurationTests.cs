@@ -4,17 +4,13 @@ using System;
 using System.Data.SqlClient;
 using System.Globalization;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class DurationTests
     {
         static DurationTests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
 
         private static void Suspend(string id, DateTime begin, object end)
         {

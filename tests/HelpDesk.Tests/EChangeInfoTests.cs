@@ -5,17 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class EChangeInfoTests
     {
         static EChangeInfoTests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
 
         /// <summary>
         /// An open change of the end user "enduser" (its id), with end users allowed to view changes,

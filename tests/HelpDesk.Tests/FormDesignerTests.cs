@@ -7,17 +7,13 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class FormDesignerTests
     {
         static FormDesignerTests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
 
         private static string ClassForm()
         {

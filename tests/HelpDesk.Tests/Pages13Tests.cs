@@ -5,17 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class Pages13Tests
     {
         static Pages13Tests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
 
         private static string NewName(string prefix)
         {

@@ -6,17 +6,13 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class Pages14Tests
     {
         static Pages14Tests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
 
         private static string Unique(string name)
         {

@@ -5,22 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class ReqInfoTests
     {
         static ReqInfoTests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
-
-        private static string Unique(string text)
-        {
-            return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
 
         /// <summary>An open request of the Default class assigned to admin, so that it shows in admin's list.</summary>
         private static string NewRequest(string notes)

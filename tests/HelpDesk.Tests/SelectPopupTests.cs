@@ -13,22 +13,13 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Script.Serialization;
 using Xunit;
+using static Database;
 
 namespace HelpDesk.Tests
 {
     public class SelectPopupTests
     {
         static SelectPopupTests() { Database.Use(); }
-
-        private static object Db(string sql, params SqlParameter[] p)
-        {
-            return Database.Scalar(DataCommon.ConnectionString, sql, p);
-        }
-
-        private static string Unique(string text)
-        {
-            return text + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
 
         // Runs a page's script and then code in node. Both contexts get document.getElementById over
         // their fields; the pop-up's window.opener is the page.
