@@ -336,6 +336,11 @@ namespace HelpDesk.Tests
             c.Get(SiteClient.Link(c.Html, "StatByUserGrp.aspx"));
             c.Post(null, "imgRun");
             Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(SiteClient.Link(c.Html, "ChartImages/")).Result.StatusCode);
+            c.Get("ReportMngFrm.aspx");
+            c.Get(SiteClient.Link(c.Html, "StatByReqType.aspx"));
+            c.Post(null, "imgRun");
+            Assert.Matches(">General</span></td><td[^>]*><span[^>]*>[1-9]", c.Html);
+            Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(SiteClient.Link(c.Html, "ChartImages/")).Result.StatusCode);
 
             c.Get("StatChgActivity.aspx");
             Assert.Contains("Svc" + tag, c.Html);
