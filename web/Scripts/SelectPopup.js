@@ -350,27 +350,30 @@ function jumptorequest(id) {
 
 /* ---------- hand-backs (window.opener.effect_xxx) ---------- */
 
-function effect_site(value, element) { sp_set(element, value); }
-function effect_com(value, element) { sp_set(element, value); }
-function effect_dept(value, element) { sp_set(element, value); }
-function effect_priority(value, element) { sp_set(element, value); }
-function effect_requestclass(value, element) { sp_set(element, value); }
-function effect_urgency(value, element) { sp_set(element, value); }
-function effect_impact(value, element) { sp_set(element, value); }
-function effect_reqitservice(value, element) { sp_set(element, value); }
-function effect_reqstatus(value, element) { sp_set(element, value); }
-function effect_problemstatus(value, element) { sp_set(element, value); }
-function effect_changestatus(value, element) { sp_set(element, value); }
-function effect_chgapprovalstatus(value, element) { sp_set(element, value); }
-function effect_createdby(value, element) { sp_set(element, value); }
-function effect_loggedby(value, element) { sp_set(element, value); }
-function effect_requestedby(value, element) { sp_set(element, value); }
-function effect_awassetlocation(value, element) { sp_set(element, value); }
-function effect_actiontype(value, element) { sp_set(element, value); }
-function effect_linkrequest(value, element) { sp_set(element, value); }
-function effect_change(value, element) { sp_set(element, value); }
-function effect_problem(value, element) { sp_set(element, value); }
-function effect_request(value, element) { sp_set(element, value); }
+// The pop-ups that hand back one value for one field.
+function sp_effect(value, element) { sp_set(element, value); }
+
+var effect_site = sp_effect,
+    effect_com = sp_effect,
+    effect_dept = sp_effect,
+    effect_priority = sp_effect,
+    effect_requestclass = sp_effect,
+    effect_urgency = sp_effect,
+    effect_impact = sp_effect,
+    effect_reqitservice = sp_effect,
+    effect_reqstatus = sp_effect,
+    effect_problemstatus = sp_effect,
+    effect_changestatus = sp_effect,
+    effect_chgapprovalstatus = sp_effect,
+    effect_createdby = sp_effect,
+    effect_loggedby = sp_effect,
+    effect_requestedby = sp_effect,
+    effect_awassetlocation = sp_effect,
+    effect_actiontype = sp_effect,
+    effect_linkrequest = sp_effect,
+    effect_change = sp_effect,
+    effect_problem = sp_effect,
+    effect_request = sp_effect;
 
 // The group, and the assigned user where that user is in the group ('' clears the user).
 function effect_analgroup(group, element, user) {
