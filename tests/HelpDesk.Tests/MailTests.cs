@@ -14,7 +14,7 @@ using Xunit;
 public class MailTests : IDisposable
 {
     const string Box = "helpdesk@localhost", User = "helpdesk", Pass = "helpdesk";
-    static readonly string Conn = "Data Source=127.0.0.1,14330;Initial Catalog=helpdesk;uid=sa;pwd=" + (Environment.GetEnvironmentVariable("DB_PASSWORD") ?? "HelpDesk#1");
+    static readonly string Conn = "Data Source=127.0.0.1," + (Environment.GetEnvironmentVariable("SQL_PORT") ?? "14330") + ";Initial Catalog=helpdesk;uid=sa;pwd=" + (Environment.GetEnvironmentVariable("DB_PASSWORD") ?? "HelpDesk#1");
 
     // The service's code runs in an application domain of its own that reads the service's own
     // settings file (CyleLia.exe.config, copied beside the tests), as it does under mono-service.
