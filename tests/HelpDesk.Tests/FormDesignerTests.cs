@@ -17,12 +17,12 @@ namespace HelpDesk.Tests
 
         private static string ClassForm()
         {
-            return (string)Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='Default'");
+            return (string)Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='(Default)'");
         }
 
         private static void SetClassForm(string xml)
         {
-            Db("UPDATE requestclass SET sys_requestclass_xmluserform=@x WHERE sys_requestclass_id='Default'", new SqlParameter("@x", xml));
+            Db("UPDATE requestclass SET sys_requestclass_xmluserform=@x WHERE sys_requestclass_id='(Default)'", new SqlParameter("@x", xml));
         }
 
         /// <summary>The value of the drop-down's option that shows the given text.</summary>
@@ -57,7 +57,7 @@ namespace HelpDesk.Tests
             try
             {
                 SiteClient c = SiteClient.Analyst();
-                c.Get("FormDesigner.aspx?form=userrequest&reqclass=Default");
+                c.Get("FormDesigner.aspx?form=userrequest&reqclass=(Default)");
                 c.Get(SiteClient.Link(c.Html, "FormEditComboField.aspx"));
                 Assert.Matches("<select id=\"ddCombo\"[^>]*>\\s*<option value=\"-1\" selected=\"selected\">\\s*</option>", c.Html);
                 c.Post(new Dictionary<string, string> { { "ddFieldName", Option(c.Html, "ddFieldName", "usr_service") }, { "ddCombo", Option(c.Html, "ddCombo", list) }, { "textCaption", "Service" }, { "textLeft", "600" }, { "textTop", "200" } }, "imgSave");
@@ -68,12 +68,12 @@ namespace HelpDesk.Tests
                 c.Get(SiteClient.Link(c.Html, "element=" + combo.Groups[1].Value));
                 Assert.EndsWith("FormEditComboField.aspx", c.Final.AbsolutePath);
                 Assert.Matches("<option value=\"\\d+\" selected=\"selected\">\\s*" + Regex.Escape(list) + "\\s*</option>", c.Html);
-                c.Get("FormEditPrv.aspx?form=userrequest&reqclass=Default&brand=");
+                c.Get("FormEditPrv.aspx?form=userrequest&reqclass=(Default)&brand=");
                 Assert.Contains("title=\"usr_service\" style=\"width:165px;\"><option></option><option>Email</option><option>Printing</option></select>", c.Html);
-                c.Get("ReqInfo.aspx?reqclass=Default");
+                c.Get("ReqInfo.aspx?reqclass=(Default)");
                 Assert.Matches("<select id=\"dd" + combo.Groups[1].Value + "\"[^>]*>\\s*<option[^>]*>\\s*</option><option value=\"1\">\\s*Email\\s*</option><option value=\"2\">\\s*Printing\\s*</option>", c.Html);
 
-                c.Get("FormDesigner.aspx?form=userrequest&reqclass=Default");
+                c.Get("FormDesigner.aspx?form=userrequest&reqclass=(Default)");
                 c.Get(SiteClient.Link(c.Html, "element=" + combo.Groups[1].Value));
                 c.Post(null, "imgDel");
                 Assert.DoesNotContain("<" + combo.Groups[1].Value + " ", ClassForm());
@@ -89,7 +89,7 @@ namespace HelpDesk.Tests
         {
             string form = ClassForm();
             SiteClient c = SiteClient.Analyst();
-            c.Get("FormEditComboField.aspx?form=userrequest&reqclass=Default&brand=");
+            c.Get("FormEditComboField.aspx?form=userrequest&reqclass=(Default)&brand=");
             c.Post(new Dictionary<string, string> { { "textCaption", "" } }, "imgSave");
             Assert.Contains("You must provide value for Caption field", c.Html);
             Assert.Contains(">Enable</th>", c.Html);

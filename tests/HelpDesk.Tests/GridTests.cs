@@ -66,7 +66,7 @@ namespace HelpDesk.Tests
         {
             string task = Sql("INSERT INTO action (sys_actionscheduleddate, sys_actionstatus, sys_actiontype_id, sys_username, actiondesc, sys_enablereminder, sys_reminderinterval) VALUES (GETDATE(), 0, 'Call', 'admin', @d, 0, 15); SELECT SCOPE_IDENTITY()",
                 "@d", "Ring back " + Tag).ToString();
-            string req = Sql("INSERT INTO request (sys_requeststatus, sys_problemsummary, sys_eusername, sys_requestdate, sys_requestclass_id) VALUES (1, 'calendar', 'enduser', GETDATE(), 'Default'); SELECT SCOPE_IDENTITY()").ToString();
+            string req = Sql("INSERT INTO request (sys_requeststatus, sys_problemsummary, sys_eusername, sys_requestdate, sys_requestclass_id) VALUES (1, 'calendar', 'enduser', GETDATE(), '(Default)'); SELECT SCOPE_IDENTITY()").ToString();
             Sql("INSERT INTO callback (sys_callback_datetime, sys_username, sys_callback_note, sys_enablereminder, sys_reminderinterval, sys_request_id) VALUES (GETDATE(), 'admin', @n, 0, 15, @r)",
                 "@n", "Check cable " + Tag, "@r", int.Parse(req));
 

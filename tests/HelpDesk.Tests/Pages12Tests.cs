@@ -203,15 +203,15 @@ namespace HelpDesk.Tests
         public void RequestClassIsAddedListedAndRefusedTwice()
         {
             string name = "Cls" + DateTime.Now.Ticks % 1000000;
-            // A new class copies its forms from the class the code names "(Default)".
-            if (Db("SELECT sys_requestclass_id FROM requestclass WHERE sys_requestclass_id='(Default)'") == null)
-                Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES ('(Default)', 'Default')");
+            // A new class copies its forms from the seeded class "(Default)".
             SiteClient c = SiteClient.Analyst();
             Opens(c, "LibReqClass.aspx");
             var add = new Dictionary<string, string> { { "textCurrClassH", "" }, { "textClass", name }, { "textDesc", "Test class" }, { "chkAnal", "on" }, { "chkEuser", "on" }, { "chkSpawn", "on" } };
             c.Post(add, "btnUpdate");
             Assert.Contains(">" + name + "<", c.Html);
             Assert.Equal("Test class", Db("SELECT sys_requestclass_desc FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
+            Assert.Equal(Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='(Default)'"),
+                Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
             c.Post(add, "btnUpdate");
             Assert.Contains("Class '" + name + "' already exists!", c.Html);
         }

@@ -75,7 +75,7 @@ namespace HelpDesk.Tests
         [Fact]
         public void AnalystTakesRequestAndChange()
         {
-            string reqId = NewRequest("Default");
+            string reqId = NewRequest("(Default)");
             string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('take me'); SELECT SCOPE_IDENTITY()").ToString();
             SiteClient c = SiteClient.Analyst();
 
@@ -94,7 +94,7 @@ namespace HelpDesk.Tests
         {
             string cls = NewName("Hw");
             Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
-            string reqId = NewRequest("Default");
+            string reqId = NewRequest("(Default)");
             SiteClient c = SiteClient.Analyst();
             c.Get("ReqChgClass.aspx?sys_request_id=" + reqId);
             string index = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\"[^>]*>\\s*" + cls).Groups[1].Value;
@@ -192,7 +192,7 @@ namespace HelpDesk.Tests
         [Fact]
         public void AttachmentIsDownloaded()
         {
-            string reqId = NewRequest("Default");
+            string reqId = NewRequest("(Default)");
             string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach", reqId);
             System.IO.Directory.CreateDirectory(folder);
             try
@@ -317,7 +317,7 @@ namespace HelpDesk.Tests
         public void SurveyStatisticsDrawTheirChart()
         {
             Db("UPDATE [user] SET sys_statsaccess=0, sys_statsaccesssite='0', sys_userallowreport='1' WHERE sys_username='admin'");
-            string reqId = NewRequest("Default");
+            string reqId = NewRequest("(Default)");
             Db("INSERT INTO survey (sys_surveydate, sys_request_id, sys_completeddate) VALUES (GETDATE(), @id, GETDATE())", new SqlParameter("@id", int.Parse(reqId)));
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportMngFrm.aspx");
@@ -335,10 +335,10 @@ namespace HelpDesk.Tests
         {
             string notes = NewName("printer notes ");
             SiteClient c = SiteClient.Analyst();
-            c.Get("LibReqTemplateInfo.aspx?reqclass=Default&sys_request_id=");
+            c.Get("LibReqTemplateInfo.aspx?reqclass=(Default)&sys_request_id=");
             c.Post(new Dictionary<string, string> { { "textsys_field16", notes } }, "imgbtnsys_button1");
             Assert.EndsWith("LibReqTemplate.aspx", c.Final.AbsolutePath);
-            Assert.Equal("Default", Db("SELECT sys_requestclass_id FROM requesttemplate WHERE sys_notes=@n", new SqlParameter("@n", notes)));
+            Assert.Equal("(Default)", Db("SELECT sys_requestclass_id FROM requesttemplate WHERE sys_notes=@n", new SqlParameter("@n", notes)));
         }
 
         [Fact]

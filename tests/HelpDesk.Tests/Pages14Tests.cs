@@ -155,10 +155,10 @@ namespace HelpDesk.Tests
         public void RequestTemplateIsListedRenamedAndDeleted()
         {
             string name = Unique("Laptop setup"), renamed = Unique("Laptop rollout");
-            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id) VALUES (@n, 'Default'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name)).ToString();
+            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id) VALUES (@n, '(Default)'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name)).ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("LibReqTemplate.aspx");
-            Assert.Contains("LibReqTemplateInfo.aspx?reqclass=Default&amp;sys_request_id=" + id, c.Html);
+            Assert.Contains("LibReqTemplateInfo.aspx?reqclass=(Default)&amp;sys_request_id=" + id, c.Html);
             Match row = Regex.Match(c.Html, ">" + Regex.Escape(name) + "</a>.*?name=\"([^\"]*btnEdit)\"", RegexOptions.Singleline);
             c.Post(null, row.Groups[1].Value);
             Assert.Equal(name, c.Fields()["dialogInfo$textName"]);
@@ -426,7 +426,7 @@ namespace HelpDesk.Tests
         [Fact]
         public void EndUserSeesTheVisibleCommentsOfTheRequest()
         {
-            string id = Db("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_requestclass_id) VALUES (GETDATE(), 'General', 'enduser', 1, 'Default'); SELECT MAX(sys_request_id) FROM request").ToString();
+            string id = Db("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_requestclass_id) VALUES (GETDATE(), 'General', 'enduser', 1, '(Default)'); SELECT MAX(sys_request_id) FROM request").ToString();
             string shown = Unique("Printer replaced"), hidden = Unique("Internal note");
             string cid = Db("INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_euser) VALUES (@r, GETDATE(), @s, 1, 'enduser'); "
                 + "INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_visible_euser, sys_comment_user) VALUES (@r, GETDATE(), @h, 0, 'admin'); "
@@ -462,7 +462,7 @@ namespace HelpDesk.Tests
         public void TemplateValuesAreHandedToTheRequestForm()
         {
             string type = Unique("Laptop").Replace(" ", "");
-            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id, sys_requesttype_id) VALUES ('Apply 14', 'Default', @t); SELECT SCOPE_IDENTITY()", new SqlParameter("@t", type)).ToString();
+            string id = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id, sys_requesttype_id) VALUES ('Apply 14', '(Default)', @t); SELECT SCOPE_IDENTITY()", new SqlParameter("@t", type)).ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("SelReqTemplateApply.aspx?templateid=" + id);
             Assert.Matches("arrCtrlID\\[(\\d+)\\]='sys_requesttype_id';arrVal\\[\\1\\]='" + type + "';", c.Html);

@@ -156,7 +156,7 @@ namespace HelpDesk.Tests
         public void RequestCommentIsSavedAndReadAndALongSubjectIsRefused()
         {
             string subject = "Call back " + DateTime.Now.Ticks;
-            int req = Convert.ToInt32(Scalar("INSERT INTO [request] (sys_requestdate, sys_problemsummary, sys_eusername, sys_requestclass_id) VALUES (@d, 'Printer jam', 'enduser', 'Default'); SELECT MAX(sys_request_id) FROM [request]",
+            int req = Convert.ToInt32(Scalar("INSERT INTO [request] (sys_requestdate, sys_problemsummary, sys_eusername, sys_requestclass_id) VALUES (@d, 'Printer jam', 'enduser', '(Default)'); SELECT MAX(sys_request_id) FROM [request]",
                 new SqlParameter("@d", DateTime.Now)));
             SiteClient c = SiteClient.Analyst();
             string url = "ReqCommtInfo.aspx?from=req&field=comment&CommentHTML=false&sys_request_id=" + req;

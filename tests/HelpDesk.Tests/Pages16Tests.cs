@@ -326,7 +326,7 @@ namespace HelpDesk.Tests
             Scalar("INSERT INTO listitem (listitem, listitemparent) VALUES (@s, 'Services'); INSERT INTO change (sys_change_summary, sys_changedate, usr_service) VALUES ('Activity 16', GETDATE(), @s)",
                 new SqlParameter("@s", "Svc" + tag));
             Scalar("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_requestclass_id, sys_requestpriority, sys_resolve, sys_requestclosedate, sys_assignedto) "
-                + "VALUES (DATEADD(day, -3, GETDATE()), 'General', 'enduser', 3, 'Default', 'Normal', DATEADD(day, -2, GETDATE()), DATEADD(day, -1, GETDATE()), @a)", new SqlParameter("@a", "late" + tag));
+                + "VALUES (DATEADD(day, -3, GETDATE()), 'General', 'enduser', 0, '(Default)', 'Normal', DATEADD(day, -2, GETDATE()), DATEADD(day, -1, GETDATE()), @a)", new SqlParameter("@a", "late" + tag));
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportMngFrm.aspx");
             c.Get(SiteClient.Link(c.Html, "StatFlowthrough.aspx"));

@@ -32,7 +32,7 @@ namespace HelpDesk.Tests
 
         static string NewRequest(string summary)
         {
-            return Sql("INSERT INTO request (sys_requeststatus, sys_problemsummary, sys_eusername, sys_requestdate, sys_requestclass_id) VALUES (1, @s, 'enduser', GETDATE(), 'Default'); SELECT @@IDENTITY", "@s", summary).ToString();
+            return Sql("INSERT INTO request (sys_requeststatus, sys_problemsummary, sys_eusername, sys_requestdate, sys_requestclass_id) VALUES (1, @s, 'enduser', GETDATE(), '(Default)'); SELECT @@IDENTITY", "@s", summary).ToString();
         }
 
         /// <summary>Posts the page's form as multipart, with one file, as its image button's click.</summary>
@@ -119,7 +119,7 @@ namespace HelpDesk.Tests
 
             c.Get("ReqChgStatus.aspx?sys_request_id=" + id);
             Assert.Matches(">\\s*Closed\\s*<", c.Html);
-            c.Post(new Dictionary<string, string> { { "ddStatus", "1" } }, "imgSaveStatus");
+            c.Post(new Dictionary<string, string> { { "ddStatus", Pages19Tests.Option(c.Html, "Closed") } }, "imgSaveStatus");
             Assert.Equal(Sql("SELECT sys_status_ID FROM status WHERE sys_suspend=2").ToString(),
                 Sql("SELECT sys_requeststatus FROM request WHERE sys_request_id=@id", "@id", id).ToString());
         }
@@ -243,7 +243,7 @@ namespace HelpDesk.Tests
         public void SelectionPopUpsHandTheirChoiceBack()
         {
             SiteClient c = SiteClient.Analyst();
-            c.Get("SelReqType.aspx?element=ddsys_requesttype_id1&reqclass=Default&from=problem");
+            c.Get("SelReqType.aspx?element=ddsys_requesttype_id1&reqclass=(Default)&from=problem");
             Assert.Contains("window.opener.effect_requesttype(&#39;General&#39;,&#39;Normal&#39;,&#39;ddsys_requesttype_id1&#39;", c.Html);
 
             Sql("INSERT INTO solution (sys_solution_id, sys_requesttype_id, sys_problemsummary, sys_solutiondesc) VALUES (@id, 'General', 'Reseat the cable', 'Plug it in again')", "@id", "S" + Tag);

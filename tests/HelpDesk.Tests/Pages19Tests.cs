@@ -30,7 +30,7 @@ namespace HelpDesk.Tests
         }
 
         /// <summary>The value a drop-down posts for the option showing the text.</summary>
-        private static string Option(string html, string text)
+        internal static string Option(string html, string text)
         {
             Match m = Regex.Match(html, "<option value=\"([^\"]*)\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
             Assert.True(m.Success, "no option " + text);
@@ -238,14 +238,14 @@ namespace HelpDesk.Tests
             c.Get("StatFirstResolution.aspx");
             Assert.Contains("Resolved on First Contact", c.Html);
             Assert.Contains("Group: Support", c.Html);
-            Sql("INSERT INTO request (sys_requesttype_id, sys_assignedto, sys_requestclosedate, sys_request_hdmins, sys_requeststatus) VALUES ('General', 'admin', @p0, 30, 3)",
+            Sql("INSERT INTO request (sys_requesttype_id, sys_assignedto, sys_requestclosedate, sys_request_hdmins, sys_requeststatus) VALUES ('General', 'admin', @p0, 30, 0)",
                 DateTime.Now.Date.AddDays(5 - (int)DateTime.Now.DayOfWeek).AddHours(12)); // the Friday the page's default range ends on
             c.Get("StatFirstAllResolution.aspx");
             Assert.Contains("Group: Support", c.Html);
             Assert.Contains("100.00%", c.Html);
             string service = "Svc" + DateTime.Now.Ticks;
             Sql("INSERT INTO listitem (listitem, listitemparent) VALUES (@p0, 'Services')", service);
-            Sql("INSERT INTO request (sys_requesttype_id, sys_requestclass_id, usr_Service, sys_requestdate, sys_requeststatus) VALUES ('General', 'Default', @p0, @p1, 1)", service, DateTime.Now);
+            Sql("INSERT INTO request (sys_requesttype_id, sys_requestclass_id, usr_Service, sys_requestdate, sys_requeststatus) VALUES ('General', '(Default)', @p0, @p1, 1)", service, DateTime.Now);
             c.Get("StatReqActivity.aspx");
             Assert.Contains("Still Open This Month", c.Html);
             Assert.Matches(service + "<.*?>1<", c.Html);
@@ -327,7 +327,7 @@ namespace HelpDesk.Tests
         public void EndUserRequestIsSavedAndShownOnReload()
         {
             SiteClient c = SiteClient.EndUser();
-            c.Get("EReqInfo.aspx?reqclass=Default");
+            c.Get("EReqInfo.aspx?reqclass=(Default)");
             c.Post(Values("textsys_field16", "laptop broken 19", "ddsys_requesttype_id1", Option(c.Html, "General"), "sys_requesttype_idH", "General"), "imgbtnsys_button1");
             string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))='laptop broken 19'").ToString();
             Assert.Equal("General", Sql("SELECT sys_requesttype_id FROM request WHERE sys_request_id=@p0", int.Parse(id)));

@@ -13,10 +13,10 @@ namespace HelpDesk.Tests
     {
         static ReqInfoTests() { Database.Use(); }
 
-        /// <summary>An open request of the Default class assigned to admin, so that it shows in admin's list.</summary>
+        /// <summary>An open request of the (Default) class assigned to admin, so that it shows in admin's list.</summary>
         private static string NewRequest(string notes)
         {
-            return Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary, sys_notes, sys_assignedto, sys_eusername) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), 'Default', @n, @n, 'admin', 'enduser'); SELECT SCOPE_IDENTITY()",
+            return Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary, sys_notes, sys_assignedto, sys_eusername) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), '(Default)', @n, @n, 'admin', 'enduser'); SELECT SCOPE_IDENTITY()",
                 new SqlParameter("@n", notes)).ToString();
         }
 
@@ -38,15 +38,15 @@ namespace HelpDesk.Tests
         /// <summary>Admin's own layout of the Default class form (or its spawned form), with these buttons or fields added.</summary>
         private static void AdminForm(string formtype, string column, string added)
         {
-            string xml = Db("SELECT CAST(" + column + " AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='Default'").ToString();
-            Db("DELETE FROM userform WHERE username='admin' AND formtype=@t AND formname='Default'", new SqlParameter("@t", formtype));
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', @t, 'Default', @x)",
+            string xml = Db("SELECT CAST(" + column + " AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
+            Db("DELETE FROM userform WHERE username='admin' AND formtype=@t AND formname='(Default)'", new SqlParameter("@t", formtype));
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', @t, '(Default)', @x)",
                 new SqlParameter("@t", formtype), new SqlParameter("@x", xml.Replace("</request>", added + "</request>")));
         }
 
         private static void DropAdminForms()
         {
-            Db("DELETE FROM userform WHERE username='admin' AND formname='Default' AND (formtype='request' OR formtype='spawnrequest')");
+            Db("DELETE FROM userform WHERE username='admin' AND formname='(Default)' AND (formtype='request' OR formtype='spawnrequest')");
         }
 
         /// <summary>Turns the spawn and copy buttons on or off on the request settings page.</summary>
@@ -89,12 +89,12 @@ namespace HelpDesk.Tests
         {
             string notes = Unique("mouse lost");
             SiteClient c = SiteClient.Analyst();
-            c.Get("ReqInfo.aspx?reqclass=Default");
+            c.Get("ReqInfo.aspx?reqclass=(Default)");
             Assert.Contains("textsys_field16", c.Html);
             c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
             string id = Db("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes)).ToString();
             Assert.NotEqual("", id);
-            Assert.Equal("Default", Db("SELECT sys_requestclass_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))));
+            Assert.Equal("(Default)", Db("SELECT sys_requestclass_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))));
             c.Get("ReqInfo.aspx?sys_request_id=" + id);
             Assert.Equal(notes, c.Fields()["textsys_field16"].Trim());
         }
@@ -103,9 +103,9 @@ namespace HelpDesk.Tests
         public void SaveRefusesAnEmptyRequiredFieldAndMissingRequestsAreReported()
         {
             string id = NewRequest(Unique("screen flickers"));
-            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='Default'").ToString();
+            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
             // The analyst's own layout of the class form, with the notes required.
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', 'Default', @x)",
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)",
                 new SqlParameter("@x", xml.Replace("userreq=\"false\" width=\"500\"", "userreq=\"true\" width=\"500\"")));
             try
             {
@@ -117,7 +117,7 @@ namespace HelpDesk.Tests
             }
             finally
             {
-                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='Default'");
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
             }
 
             SiteClient a = SiteClient.Analyst();
@@ -158,7 +158,7 @@ namespace HelpDesk.Tests
 
                 // A new request is saved first, and the page opens with the id it was given.
                 string notes = Unique("new by history button");
-                c.Get("ReqInfo.aspx?reqclass=Default");
+                c.Get("ReqInfo.aspx?reqclass=(Default)");
                 c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button5");
                 string added = Db("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes)).ToString();
                 Assert.EndsWith("ReqHistory.aspx?sys_request_id=" + added, c.Final.PathAndQuery);
@@ -182,7 +182,7 @@ namespace HelpDesk.Tests
             try
             {
                 SiteClient c = SiteClient.Analyst();
-                Assert.EndsWith("ReqInfo.aspx?sys_requestparent_id=" + id + "&reqclass=Default", Press(c, id, 8));
+                Assert.EndsWith("ReqInfo.aspx?sys_requestparent_id=" + id + "&reqclass=(Default)", Press(c, id, 8));
                 Assert.Equal(id, c.Fields()["textsys_field40"]);
                 c.Post(new Dictionary<string, string> { { "textsys_field16", child }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
                 Assert.Equal(Convert.ToInt64(id), Convert.ToInt64(Db("SELECT sys_requestparent_id FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", child))));
