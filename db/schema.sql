@@ -429,12 +429,12 @@ CREATE TABLE [directory] (
     [sys_ldap_server] nvarchar(255),
     [sys_ldap_user] nvarchar(255),
     [sys_ldap_pass] nvarchar(255),
-    [sys_filter_emptyemail] int,
+    [sys_filter_emptyemail] nvarchar(255),
     [sys_auto_imp] nvarchar(255),
     [sys_def_pass] nvarchar(255),
     [sys_company_id] nvarchar(255),
     [sys_base_dn] nvarchar(255),
-    [sys_firstrun] bit,
+    [sys_firstrun] bit DEFAULT 1,
     [sys_ldap_id] int IDENTITY(1,1) NOT NULL PRIMARY KEY
 )
 GO
@@ -590,7 +590,8 @@ CREATE TABLE [request] (
     [sys_link2] nvarchar(255),
     [sys_link3] nvarchar(255),
     [sys_notes] nvarchar(max),
-    [sys_company_id] nvarchar(255)
+    [sys_company_id] nvarchar(255),
+    [sys_blocksurvey] int
 )
 GO
 CREATE TABLE [requestclass] (
@@ -704,7 +705,12 @@ CREATE TABLE [priority] (
     [sys_autoresolve_assigntogroup] nvarchar(255),
     [sys_autoesc1_assigntogroup] nvarchar(255),
     [sys_autoesc2_assigntogroup] nvarchar(255),
-    [sys_autoesc3_assigntogroup] nvarchar(255)
+    [sys_autoesc3_assigntogroup] nvarchar(255),
+    [sys_respondemail] nvarchar(255),
+    [sys_resolveemail] nvarchar(255),
+    [sys_escalate1email] nvarchar(255),
+    [sys_escalate2email] nvarchar(255),
+    [sys_escalate3email] nvarchar(255)
 )
 GO
 CREATE TABLE [priorityavail] (
@@ -849,7 +855,7 @@ CREATE TABLE [emailkeywords] (
     [sys_requesttype_id] nvarchar(255),
     [sys_requestclass_id] nvarchar(255),
     [sys_casesensitive] int,
-    [sys_request_status] int
+    [sys_request_status] nvarchar(255)
 )
 GO
 

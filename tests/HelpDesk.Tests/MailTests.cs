@@ -53,7 +53,7 @@ public class MailTests : IDisposable
         }
     }
 
-    static object Call(string name, params object[] args) { return Svc.Value.Call(name, args); }
+    internal static object Call(string name, params object[] args) { return Svc.Value.Call(name, args); }
 
     // Each test's mail gets its own subject; its rows are removed afterwards, so the service run by
     // ServiceTests does not meet them.
