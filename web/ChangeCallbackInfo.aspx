@@ -14,7 +14,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:TextBox ID="textID" runat="server" />
         <asp:TextBox ID="textChangeID" runat="server" />
-        <igedit:WebDatePicker ID="dateCallback" runat="server"></igedit:WebDatePicker>
+        <igedit:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm"></igedit:WebDatePicker>
         <asp:TextBox ID="textUser" runat="server" />
         <asp:TextBox ID="sys_usernameH" runat="server" />
         <asp:CheckBox ID="chkReminder" runat="server" />

@@ -35,9 +35,9 @@
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <ige:WebDatePicker ID="dpDate" runat="server" />
-        <ige:WebDatePicker ID="dpLabourFinish" runat="server" />
-        <ige:WebDatePicker ID="dpLabourStart" runat="server" OnValueChanged="dpLabourStart_ValueChanged" />
+        <ige:WebDatePicker ID="dpDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <ige:WebDatePicker ID="dpLabourFinish" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <ige:WebDatePicker ID="dpLabourStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" OnValueChanged="dpLabourStart_ValueChanged" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:Image ID="imgItemCost" runat="server" />
         <asp:Image ID="imgRate" runat="server" />

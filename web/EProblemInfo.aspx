@@ -28,10 +28,10 @@
         <ig:WebDialogWindow ID="dialogEsc" runat="server" />
         <ig:WebDialogWindow ID="dialogComComfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <ige:WebDatePicker ID="dpExpire" runat="server" />
-        <ige:WebDatePicker ID="dpEsc1" runat="server" />
-        <ige:WebDatePicker ID="dpEsc2" runat="server" />
-        <ige:WebDatePicker ID="dpEsc3" runat="server" />
+        <ige:WebDatePicker ID="dpExpire" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <ige:WebDatePicker ID="dpEsc1" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <ige:WebDatePicker ID="dpEsc2" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <ige:WebDatePicker ID="dpEsc3" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <igg:WebDataGrid ID="dgAttach" runat="server" />
         <igg:WebDataGrid ID="dgTask" runat="server" />
         <igg:WebDataGrid ID="dgCost" runat="server" />

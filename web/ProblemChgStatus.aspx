@@ -24,7 +24,7 @@
             <ContentPane><Template>
                 <asp:Label ID="lbSuspension" runat="server" /><br />
                 <asp:Label ID="lbSusFrom" runat="server" Text="Suspend from" Visible="false" />
-                <ige:WebDatePicker ID="dpFromDate" runat="server" Visible="false" />
+                <ige:WebDatePicker ID="dpFromDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" Visible="false" />
                 <asp:ImageButton ID="imgChgStatus" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" OnClick="imgChgStatus_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>

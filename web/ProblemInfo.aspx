@@ -87,10 +87,10 @@
             <Header CaptionText="Escalation" />
             <ContentPane>
                 <Template>
-                    Escalation 1 <ige:WebDateTimeEditor ID="dpEsc1" runat="server" /><br />
-                    Escalation 2 <ige:WebDateTimeEditor ID="dpEsc2" runat="server" /><br />
-                    Escalation 3 <ige:WebDateTimeEditor ID="dpEsc3" runat="server" /><br />
-                    Expire <ige:WebDateTimeEditor ID="dpExpire" runat="server" /><br />
+                    Escalation 1 <ige:WebDateTimeEditor ID="dpEsc1" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+                    Escalation 2 <ige:WebDateTimeEditor ID="dpEsc2" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+                    Escalation 3 <ige:WebDateTimeEditor ID="dpEsc3" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+                    Expire <ige:WebDateTimeEditor ID="dpExpire" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
                     <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Load Default" OnClick="imgLdDefEsc_Click" />
                     <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSaveEsc_Click" />
                 </Template>

@@ -62,9 +62,9 @@
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:TextBox ID="textOPH" runat="server" Text="Add" />
-        <ige:WebDateTimeEditor ID="timeDaily" runat="server" />
-        <ige:WebDateTimeEditor ID="timeMonthly" runat="server" />
-        <ige:WebDateTimeEditor ID="timeWeekly" runat="server" />
+        <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
+        <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />
+        <ige:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" />
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
         <asp:ImageButton ID="btnUpdName" runat="server" ImageUrl="Application_Images/16x16/btnUpdName.png" AlternateText="btnUpdName" OnClick="btnUpdName_Click" />
         <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="imgSaveSchedule" OnClick="imgSaveSchedule_Click" />

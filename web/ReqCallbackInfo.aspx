@@ -9,7 +9,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:CheckBox ID="chkReminder" runat="server" />
-        <x4:WebDatePicker ID="dateCallback" runat="server" />
+        <x4:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <x2:WebDropDown ID="ddIntvl" runat="server" />
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
         <asp:HyperLink ID="hlBack" runat="server" />

@@ -25,7 +25,7 @@
             <ContentPane><Template>
                 <asp:Label ID="lbSuspension" runat="server" /><br />
                 <asp:Label ID="lbSusFrom" runat="server" Text="Suspend from" Visible="false" />
-                <ige:WebDatePicker ID="dpFromDate" runat="server" Visible="false" />
+                <ige:WebDatePicker ID="dpFromDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" Visible="false" />
                 <asp:ImageButton ID="imgChgStatus" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" OnClick="imgChgStatus_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>
@@ -38,7 +38,7 @@
         <ig:WebDialogWindow ID="dialogChgClsDate" runat="server" Modal="true" Width="400px" Height="160px">
             <Header CaptionText="Close Date" />
             <ContentPane><Template>
-                <ige:WebDatePicker ID="dpCls" runat="server" />
+                <ige:WebDatePicker ID="dpCls" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
                 <asp:ImageButton ID="imgChgClsDate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgChgClsDate_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>

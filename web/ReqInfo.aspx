@@ -28,10 +28,10 @@
         <asp:Label ID="lbTaskTemplateMsg" runat="server" />
         <asp:HyperLink ID="hlNoTaskTemplate" runat="server" />
         <ig:WebDialogWindow ID="dialogEsc" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <igedit:WebDatePicker ID="dpEsc1" runat="server" />
-        <igedit:WebDatePicker ID="dpEsc2" runat="server" />
-        <igedit:WebDatePicker ID="dpEsc3" runat="server" />
-        <igedit:WebDatePicker ID="dpExpire" runat="server" />
+        <igedit:WebDatePicker ID="dpEsc1" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <igedit:WebDatePicker ID="dpEsc2" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <igedit:WebDatePicker ID="dpEsc3" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <igedit:WebDatePicker ID="dpExpire" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:ImageButton ID="imgLdDefEsc" runat="server" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
         <ig:WebDialogWindow ID="dialogPriorityChgExplanation" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <asp:Label ID="lbPriorityExplanation" runat="server" />

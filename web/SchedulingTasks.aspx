@@ -75,9 +75,9 @@ function delSchedule(id) {
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:TextBox ID="textOPH" runat="server" />
-        <igedit:WebDateTimeEditor ID="timeDaily" runat="server" />
-        <igedit:WebDateTimeEditor ID="timeMonthly" runat="server" />
-        <igedit:WebDateTimeEditor ID="timeWeekly" runat="server" />
+        <igedit:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
+        <igedit:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />
+        <igedit:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" />
         <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
         <asp:ImageButton ID="btnUpdName" runat="server" AlternateText="btnUpdName" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdName_Click" />
         <asp:ImageButton ID="imgSaveSchedule" runat="server" AlternateText="imgSaveSchedule" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSaveSchedule_Click" />

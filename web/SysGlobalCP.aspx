@@ -7,8 +7,8 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ige:WebDatePicker ID="dateEnd" runat="server" />
-        <ige:WebDatePicker ID="dateStart" runat="server" />
+        <ige:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
+        <ige:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <input type="button" id="btnAdd" value="Add" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';" />
         <igg:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
             <Columns>

@@ -30,39 +30,39 @@
         <x1:WebDialogWindow ID="dialogSetting" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
-        <x7:WebDateTimeEdit ID="tMonOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tMonOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label4" runat="server" />
-        <x7:WebDateTimeEdit ID="tMonClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tMonClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label5" runat="server" />
         <asp:Label ID="Label6" runat="server" />
-        <x7:WebDateTimeEdit ID="tTueOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tTueOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label7" runat="server" />
-        <x7:WebDateTimeEdit ID="tTueClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tTueClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label8" runat="server" />
         <asp:Label ID="Label9" runat="server" />
-        <x7:WebDateTimeEdit ID="tWenOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tWenOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label10" runat="server" />
-        <x7:WebDateTimeEdit ID="tWenClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tWenClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label11" runat="server" />
         <asp:Label ID="Label12" runat="server" />
-        <x7:WebDateTimeEdit ID="tThuOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tThuOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label13" runat="server" />
-        <x7:WebDateTimeEdit ID="tThuClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tThuClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label14" runat="server" />
         <asp:Label ID="Label15" runat="server" />
-        <x7:WebDateTimeEdit ID="tFriOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tFriOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label16" runat="server" />
-        <x7:WebDateTimeEdit ID="tFriClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tFriClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label17" runat="server" />
         <asp:Label ID="Label18" runat="server" />
-        <x7:WebDateTimeEdit ID="tSatOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tSatOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label19" runat="server" />
-        <x7:WebDateTimeEdit ID="tSatClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tSatClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label20" runat="server" />
         <asp:Label ID="Label21" runat="server" />
-        <x7:WebDateTimeEdit ID="tSunOpen" runat="server" />
+        <x7:WebDateTimeEdit ID="tSunOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label22" runat="server" />
-        <x7:WebDateTimeEdit ID="tSunClose" runat="server" />
+        <x7:WebDateTimeEdit ID="tSunClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="lbHoursMsg" runat="server" />
         <asp:ImageButton ID="ImageButton2" runat="server" />
         <x1:WebDialogWindow ID="dialogHours" runat="server" WindowState="Hidden" />
@@ -70,9 +70,9 @@
         <asp:ImageButton ID="btnCPAdd" runat="server" />
         <x1:WebDialogWindow ID="dialogCP" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label24" runat="server" />
-        <x4:WebDatePicker ID="dateStart" runat="server" />
+        <x4:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:Label ID="Label25" runat="server" />
-        <x4:WebDatePicker ID="dateEnd" runat="server" />
+        <x4:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:Label ID="lbCPMSG" runat="server" />
         <asp:ImageButton ID="ImageButton3" runat="server" />
         <x1:WebDialogWindow ID="dialogCPInfo" runat="server" WindowState="Hidden" />

@@ -79,8 +79,8 @@
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:Label ID="lbCPMSG" runat="server" />
-        <igedit:WebDatePicker ID="dateStart" runat="server"></igedit:WebDatePicker>
-        <igedit:WebDatePicker ID="dateEnd" runat="server"></igedit:WebDatePicker>
+        <igedit:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm"></igedit:WebDatePicker>
+        <igedit:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm"></igedit:WebDatePicker>
         <iggrid:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <iggrid:TemplateDataField Key="Edit">

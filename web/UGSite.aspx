@@ -64,39 +64,39 @@
         <ig:WebDialogWindow ID="dialogSetting" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
-        <igi:WebDateTimeEdit ID="tMonOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tMonOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label4" runat="server" />
-        <igi:WebDateTimeEdit ID="tMonClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tMonClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label5" runat="server" />
         <asp:Label ID="Label6" runat="server" />
-        <igi:WebDateTimeEdit ID="tTueOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tTueOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label7" runat="server" />
-        <igi:WebDateTimeEdit ID="tTueClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tTueClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label8" runat="server" />
         <asp:Label ID="Label9" runat="server" />
-        <igi:WebDateTimeEdit ID="tWenOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tWenOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label10" runat="server" />
-        <igi:WebDateTimeEdit ID="tWenClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tWenClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label11" runat="server" />
         <asp:Label ID="Label12" runat="server" />
-        <igi:WebDateTimeEdit ID="tThuOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tThuOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label13" runat="server" />
-        <igi:WebDateTimeEdit ID="tThuClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tThuClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label14" runat="server" />
         <asp:Label ID="Label15" runat="server" />
-        <igi:WebDateTimeEdit ID="tFriOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tFriOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label16" runat="server" />
-        <igi:WebDateTimeEdit ID="tFriClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tFriClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label17" runat="server" />
         <asp:Label ID="Label18" runat="server" />
-        <igi:WebDateTimeEdit ID="tSatOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tSatOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label19" runat="server" />
-        <igi:WebDateTimeEdit ID="tSatClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tSatClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label20" runat="server" />
         <asp:Label ID="Label21" runat="server" />
-        <igi:WebDateTimeEdit ID="tSunOpen" runat="server" />
+        <igi:WebDateTimeEdit ID="tSunOpen" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="Label22" runat="server" />
-        <igi:WebDateTimeEdit ID="tSunClose" runat="server" />
+        <igi:WebDateTimeEdit ID="tSunClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="lbHoursMsg" runat="server" />
         <asp:ImageButton ID="ImageButton2" runat="server" />
         <ig:WebDialogWindow ID="dialogHours" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
@@ -104,9 +104,9 @@
         <asp:ImageButton ID="btnCPAdd" runat="server" />
         <ig:WebDialogWindow ID="dialogCP" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="Label24" runat="server" />
-        <ige:WebDatePicker ID="dateStart" runat="server" />
+        <ige:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:Label ID="Label25" runat="server" />
-        <ige:WebDatePicker ID="dateEnd" runat="server" />
+        <ige:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:Label ID="lbCPMSG" runat="server" />
         <asp:ImageButton ID="ImageButton3" runat="server" />
         <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
