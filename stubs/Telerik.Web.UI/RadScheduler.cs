@@ -1,7 +1,9 @@
 // Stands in for Telerik.Web.UI's scheduler and its time picker: the scheduler is a data-bound control
 // that lists the appointments of its data source (subject, start, end) in a table, raising
-// AppointmentDataBound for each; its views, resources and working hours are kept as settings. The
-// advanced insert/edit form of the original is client script and is not part of the stand-in.
+// AppointmentDataBound for each; its views and working hours are kept as settings. Its insert and edit
+// form is a plain one that posts back (subject, start and end date and time, a list of each resource
+// type, kept in view state); saving it raises AppointmentInsert/AppointmentUpdate and, unless cancelled,
+// writes the appointment through the data source.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +25,7 @@ namespace Telerik.Web.UI
         public Color BackColor { get; set; }
     }
 
-    public class SchedulerFormContainer : Control
+    public class SchedulerFormContainer : Control, INamingContainer
     {
         public SchedulerFormMode Mode { get; set; }
         public Appointment Appointment { get; set; }
@@ -70,6 +72,7 @@ namespace Telerik.Web.UI
         public string KeyField { get; set; }
         public string TextField { get; set; }
         public string ForeignKeyField { get; set; }
+        public string DataSourceID { get; set; }
     }
 
     public class ResourceTypeCollection : List<ResourceType> { }
@@ -88,13 +91,13 @@ namespace Telerik.Web.UI
         public string HeaderDateFormat { get; set; }
     }
 
-    public class RadScheduler : DataBoundControl
+    public class RadScheduler : DataBoundControl, INamingContainer, IPostBackEventHandler
     {
         readonly List<Appointment> appointments = new List<Appointment>();
 
         public RadScheduler()
         {
-            ResourceTypes = new ResourceTypeCollection { new ResourceType() };
+            ResourceTypes = new ResourceTypeCollection();
             DayView = new DayViewSettings();
             WeekView = new WeekViewSettings();
             TimelineView = new TimelineViewSettings();
@@ -130,6 +133,101 @@ namespace Telerik.Web.UI
         {
             base.OnLoad(e);
             RequiresDataBinding = true;
+            if (ViewState["Form"] != null) CreateForm((SchedulerFormMode)ViewState["Form"], null);
+        }
+
+        SchedulerFormContainer form;
+
+        /// <summary>Builds the form (again on each post back while it is open) and raises FormCreated.</summary>
+        void CreateForm(SchedulerFormMode mode, Appointment a)
+        {
+            if (form != null) Controls.Remove(form);
+            form = new SchedulerFormContainer { ID = "Form", Mode = mode, Appointment = a };
+            form.Controls.Add(new LiteralControl("Subject "));
+            form.Controls.Add(new TextBox { ID = "Subject", Text = a != null ? a.Subject : "" });
+            DateTime start = a != null ? a.Start : DateTime.Today, end = a != null ? a.End : DateTime.Today.AddDays(1);
+            form.Controls.Add(new LiteralControl(" Start "));
+            form.Controls.Add(new RadDatePicker { ID = "StartDate", SelectedDate = start });
+            form.Controls.Add(new RadTimePicker { ID = "StartTime", SelectedDate = start });
+            form.Controls.Add(new LiteralControl(" End "));
+            form.Controls.Add(new RadDatePicker { ID = "EndDate", SelectedDate = end });
+            form.Controls.Add(new RadTimePicker { ID = "EndTime", SelectedDate = end });
+            for (int i = 0; i < ResourceTypes.Count; i++)
+            {
+                Triplet r = ViewState["R" + i] as Triplet;
+                if (r == null) continue;
+                RadComboBox cb = new RadComboBox { ID = "Res" + r.First };
+                cb.Items.Add(new RadComboBoxItem("-", ""));
+                string[] keys = (string[])r.Second, texts = (string[])r.Third;
+                string value = a != null ? Convert.ToString(DataBinder.Eval(a.DataItem, ResourceTypes[i].ForeignKeyField)) : null;
+                for (int k = 0; k < keys.Length; k++)
+                    cb.Items.Add(new RadComboBoxItem(texts[k], keys[k]) { Selected = keys[k] == value });
+                form.Controls.Add(new LiteralControl(" " + r.First + " "));
+                form.Controls.Add(cb);
+            }
+            Controls.Add(form);
+            ViewState["Form"] = mode;
+            if (FormCreated != null) FormCreated(this, new SchedulerFormCreatedEventArgs(form));
+        }
+
+        /// <summary>"insert" and "edit:ID" open the form, "save" and "cancel" close it.</summary>
+        public void RaisePostBackEvent(string argument)
+        {
+            if (argument == "insert") CreateForm(SchedulerFormMode.AdvancedInsert, null);
+            else if (argument.StartsWith("edit:"))
+            {
+                EnsureDataBound();
+                Appointment a = appointments.Find(x => Convert.ToString(x.ID) == argument.Substring(5));
+                if (a != null) { ViewState["FormID"] = a.ID; CreateForm(SchedulerFormMode.AdvancedEdit, a); }
+            }
+            else if (argument == "save" && form != null)
+            {
+                Func<string, DateTime> at = n => ((RadDatePicker)form.FindControl(n + "Date")).SelectedDate.GetValueOrDefault().Date + ((RadTimePicker)form.FindControl(n + "Time")).SelectedDate.GetValueOrDefault().TimeOfDay;
+                Appointment a = new Appointment { ID = ViewState["FormID"], Subject = ((TextBox)form.FindControl("Subject")).Text, Start = at("Start"), End = at("End") };
+                var values = new System.Collections.Specialized.OrderedDictionary { { DataSubjectField, a.Subject }, { DataStartField, a.Start }, { DataEndField, a.End } };
+                for (int i = 0; i < ResourceTypes.Count; i++)
+                {
+                    RadComboBox cb = ViewState["R" + i] != null ? (RadComboBox)form.FindControl("Res" + ((Triplet)ViewState["R" + i]).First) : null;
+                    if (cb != null) values[ResourceTypes[i].ForeignKeyField] = cb.SelectedIndex > 0 ? cb.SelectedValue : null;
+                }
+                SchedulerCancelEventArgs args;
+                if (form.Mode == SchedulerFormMode.AdvancedInsert)
+                {
+                    AppointmentInsertEventArgs ins = new AppointmentInsertEventArgs(a);
+                    if (AppointmentInsert != null) AppointmentInsert(this, ins);
+                    if (!ins.Cancel) GetData().Insert(values, delegate { return true; });
+                    args = ins;
+                }
+                else
+                {
+                    AppointmentUpdateEventArgs upd = new AppointmentUpdateEventArgs(a);
+                    if (AppointmentUpdate != null) AppointmentUpdate(this, upd);
+                    if (!upd.Cancel) GetData().Update(new System.Collections.Specialized.OrderedDictionary { { DataKeyField, a.ID } }, values, null, delegate { return true; });
+                    args = upd;
+                }
+                if (!args.Cancel) CloseForm();
+            }
+            else if (argument == "cancel") CloseForm();
+        }
+
+        void CloseForm()
+        {
+            if (form != null) Controls.Remove(form);
+            form = null;
+            ViewState.Remove("Form");
+            ViewState.Remove("FormID");
+            Rebind();
+        }
+
+        /// <summary>The rows of a resource type's data source (a DataSet's first table), or null when it has none.</summary>
+        IEnumerable ResourceData(ResourceType r)
+        {
+            if (r.DataSource is System.Data.DataSet) return ((System.Data.DataSet)r.DataSource).Tables[0].DefaultView;
+            if (r.DataSource is IEnumerable) return (IEnumerable)r.DataSource;
+            IDataSource ds = string.IsNullOrEmpty(r.DataSourceID) ? null : NamingContainer.FindControl(r.DataSourceID) as IDataSource;
+            IEnumerable rows = null;
+            if (ds != null) ds.GetView("").Select(DataSourceSelectArguments.Empty, data => rows = data);
+            return rows;
         }
 
         protected override void PerformDataBinding(IEnumerable data)
@@ -148,12 +246,33 @@ namespace Telerik.Web.UI
                 if (AppointmentCreated != null) AppointmentCreated(this, new AppointmentCreatedEventArgs(a));
                 if (AppointmentDataBound != null) AppointmentDataBound(this, new SchedulerEventArgs(a));
             }
+            // The resources are kept in view state: the page gives their data on its first request only.
+            for (int i = 0; i < ResourceTypes.Count; i++)
+            {
+                IEnumerable rows = ResourceData(ResourceTypes[i]);
+                if (rows == null) continue;
+                List<string> keys = new List<string>(), texts = new List<string>();
+                foreach (object row in rows)
+                {
+                    keys.Add(Convert.ToString(DataBinder.Eval(row, ResourceTypes[i].KeyField)));
+                    texts.Add(Convert.ToString(DataBinder.Eval(row, ResourceTypes[i].TextField)));
+                }
+                ViewState["R" + i] = new Triplet(ResourceTypes[i].Name, keys.ToArray(), texts.ToArray());
+            }
         }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Table; } }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
+            if (AppointmentInsert != null && form == null)
+                writer.Write("<tr><td><a href=\"" + Page.ClientScript.GetPostBackClientHyperlink(this, "insert") + "\">Insert</a></td></tr>");
+            if (form != null)
+            {
+                writer.Write("<tr><td colspan=\"4\">");
+                form.RenderControl(writer);
+                writer.Write(" <a href=\"" + Page.ClientScript.GetPostBackClientHyperlink(this, "save") + "\">Save</a> <a href=\"" + Page.ClientScript.GetPostBackClientHyperlink(this, "cancel") + "\">Cancel</a></td></tr>");
+            }
             foreach (Appointment a in appointments)
             {
                 if (!a.BackColor.IsEmpty) writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, ColorTranslator.ToHtml(a.BackColor));
@@ -164,6 +283,8 @@ namespace Telerik.Web.UI
                     writer.WriteEncodedText(cell ?? "");
                     writer.RenderEndTag();
                 }
+                if (AppointmentUpdate != null)
+                    writer.Write("<td><a href=\"" + Page.ClientScript.GetPostBackClientHyperlink(this, "edit:" + a.ID) + "\">Edit</a></td>");
                 writer.RenderEndTag();
             }
         }
