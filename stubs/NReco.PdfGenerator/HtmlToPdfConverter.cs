@@ -27,7 +27,8 @@ namespace NReco.PdfGenerator
                     File.WriteAllText(coverFile, coverHtml);
                     args += "cover \"" + coverFile + "\" ";
                 }
-                args += "\"" + htmlFilePath + "\" -";
+                // A path built with backslashes (the service's) is made a path of this system: wkhtmltopdf reads it as a URL otherwise.
+                args += "\"" + htmlFilePath.Replace('\\', Path.DirectorySeparatorChar) + "\" -";
                 return Run(args);
             }
             finally
