@@ -29,7 +29,8 @@
         <igg:WebDataGrid ID="dgResultData" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:DropDownList ID="drplstUserDefinedFields" runat="server" OnSelectedIndexChanged="drplstUserDefinedFields_SelectedIndexChanged" AutoPostBack="true" />
-        <ajax:ResizableControlExtender ID="extSize" runat="server" />
+        <%-- The page moves extSize into the result tab; its own holder keeps the later controls at the places their view state is kept by. --%>
+        <asp:PlaceHolder runat="server"><ajax:ResizableControlExtender ID="extSize" runat="server" /></asp:PlaceHolder>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Panel ID="pnlDate" runat="server" />

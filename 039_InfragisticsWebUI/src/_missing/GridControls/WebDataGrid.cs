@@ -1285,7 +1285,9 @@ namespace Infragistics.Web.UI.GridControls
 		protected override void LoadControlState(object savedState)
 		{
 			object[] state = savedState as object[];
-			if (state == null)
+			// Mono gives control state back by the order in which controls asked for it, so a grid that a page adds
+			// in an event handler can be handed another control's state (the date picker calendar's): only the grid's own shape is read.
+			if (state == null || state.Length != 3 || !(state[1] is int))
 			{
 				base.LoadControlState(savedState);
 				return;
