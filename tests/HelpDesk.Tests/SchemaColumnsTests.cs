@@ -21,7 +21,7 @@ namespace HelpDesk.Tests
             string pri = Unique("Late");
             Db("INSERT INTO priority (sys_priority_id) VALUES (@p)", new SqlParameter("@p", pri));
             string id = Db("INSERT INTO request (sys_requestpriority, sys_requeststatus, sys_requestclass_id, sys_requestdate, sys_respond, sys_resolve, sys_escalate1, sys_escalate2, sys_escalate3) " +
-                "VALUES (@p, @s, 'Default', DATEADD(hour, -3, GETDATE()), DATEADD(hour, -2, GETDATE()), DATEADD(hour, -1, GETDATE()), DATEADD(hour, -2, GETDATE()), DATEADD(hour, -2, GETDATE()), DATEADD(hour, -2, GETDATE())); SELECT SCOPE_IDENTITY()",
+                "VALUES (@p, @s, '(Default)', DATEADD(hour, -3, GETDATE()), DATEADD(hour, -2, GETDATE()), DATEADD(hour, -1, GETDATE()), DATEADD(hour, -2, GETDATE()), DATEADD(hour, -2, GETDATE()), DATEADD(hour, -2, GETDATE())); SELECT SCOPE_IDENTITY()",
                 new SqlParameter("@p", pri), new SqlParameter("@s", OpenStatus())).ToString();
             object old = Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appemailescflag'");
             Db("DELETE FROM setting WHERE sys_setting_name='appemailescflag'; INSERT INTO setting (sys_setting_name, sys_setting_value) VALUES ('appemailescflag', 'true')");
@@ -37,6 +37,7 @@ namespace HelpDesk.Tests
                 MailTests.Call("LoadSetting");
             }
             Assert.Equal(5, Convert.ToInt32(Db("SELECT sys_respond_emailed + sys_resolve_emailed + sys_escalate1_emailed + sys_escalate2_emailed + sys_escalate3_emailed FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id))));
+            Db("DELETE FROM request WHERE sys_request_id=@id; DELETE FROM priority WHERE sys_priority_id=@p", new SqlParameter("@id", id), new SqlParameter("@p", pri));
         }
 
         [Fact]
@@ -55,7 +56,7 @@ namespace HelpDesk.Tests
         public void ClosingAProblemClosesItsLinkedRequest()
         {
             string problem = Db("INSERT INTO problem (sys_problem_status, sys_problemdate, sys_problem_summary) VALUES ((SELECT MIN(sys_problem_status_id) FROM problemstatus WHERE sys_problem_suspend=0), GETDATE(), 'switch loops'); SELECT SCOPE_IDENTITY()").ToString();
-            string req = Db("INSERT INTO request (sys_requeststatus, sys_requestclass_id, sys_requestdate) VALUES (@s, 'Default', GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", OpenStatus())).ToString();
+            string req = Db("INSERT INTO request (sys_requeststatus, sys_requestclass_id, sys_requestdate) VALUES (@s, '(Default)', GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", OpenStatus())).ToString();
             Db("INSERT INTO req_problem_change (sys_request_id, sys_problem_id) VALUES (@r, @p)", new SqlParameter("@r", req), new SqlParameter("@p", problem));
             string closed = Db("SELECT MIN(sys_problem_status_id) FROM problemstatus WHERE sys_problem_suspend=2").ToString();
             // A surveyed request closed before another one: the next closure is due a survey (surveyinterval 1).
