@@ -558,7 +558,8 @@ namespace CyleLia
             if (!dir.EndsWith("\\")) dir += "\\";
 
             // The template file is <base dir>\<DataFolder>\emailbodies\<strTemplate>.xml. Its root
-            // holds <subject> and <body> children.
+            // holds <subject> and <body> children. Load reads a path as a URI, where the doubled
+            // separator of "<base dir>\/../" climbs one folder short, so it gets the full path.
             string strTemplatePath = dir + DataCommon.DataFolder + "\\emailbodies\\" + strTemplate+".xml";
 
             LogInfo(LayUtilDA.LogType.Error, "Emailbodies Path", strTemplatePath, DateTime.Now);
@@ -566,7 +567,7 @@ namespace CyleLia
             XmlDocument xmldoc = new XmlDocument();
             try
             {
-                xmldoc.Load(strTemplatePath);
+                xmldoc.Load(Path.GetFullPath(strTemplatePath));
             }
             catch
             {
@@ -734,7 +735,7 @@ namespace CyleLia
             XmlDocument xmldoc = new XmlDocument();
             try
             {
-                xmldoc.Load(strTemplatePath);
+                xmldoc.Load(Path.GetFullPath(strTemplatePath));
             }
             catch
             {
