@@ -10232,7 +10232,7 @@ namespace CyleLia
                         }
                         else if (strChangeCbPrt == "true" && LayUtilDA.IsNumeric(strChangeId))
                         {
-                            LayUtilDA.SendOutEmail(htSetting, "callbackchange_prompt", dr["sys_email"].ToString(), dr["sys_username"].ToString(), "", "change", strChangeId, "", ReqDA.GetChgActionMailCmd(strCallbackId));
+                            LayUtilDA.SendOutEmail(htSetting, "callbackchange_prompt", dr["sys_email"].ToString(), dr["sys_username"].ToString(), "", "change", strChangeId, "", ReqDA.GetChgCallbackMailCmd(strCallbackId));
                         }
                         else if (strPrompt == "true")
                         {
