@@ -129,7 +129,11 @@ namespace HelpDesk.Tests
             }
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
             Uri target = new Uri(Final, HttpUtility.HtmlDecode(action.Groups[1].Value));
-            HttpResponseMessage r = Http.PostAsync(target, new FormUrlEncodedContent(list)).Result;
+            // Encoded here: Mono's FormUrlEncodedContent takes no value longer than 65519 characters (a large view state).
+            var body = new System.Text.StringBuilder();
+            foreach (var kv in list)
+                body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(kv.Key)).Append('=').Append(HttpUtility.UrlEncode(kv.Value));
+            HttpResponseMessage r = Http.PostAsync(target, new StringContent(body.ToString(), System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
             Final = r.RequestMessage.RequestUri;
             Html = r.Content.ReadAsStringAsync().Result;
             return Html;
