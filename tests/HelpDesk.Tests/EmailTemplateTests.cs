@@ -35,7 +35,9 @@ namespace HelpDesk.Tests
                 c.Post(new Dictionary<string, string> { { "textsys_field16", notes } }, "imgbtnsys_button1");
                 Assert.EndsWith("EUserRequest.aspx", c.Final.AbsolutePath);
                 string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@p0", notes).ToString();
-                Assert.Contains("Dear Test User,", (string)Sql("SELECT sys_mail_body FROM [mail] WHERE sys_mail_to='enduser@localhost' AND sys_mail_subject=@p0", "Request " + id + " has been received: "));
+                string subject = "Request " + id + " has been received: ";
+                Assert.Contains("Dear Test User,", (string)Sql("SELECT sys_mail_body FROM [mail] WHERE sys_mail_to='enduser@localhost' AND sys_mail_subject=@p0", subject));
+                Sql("DELETE FROM [mail] WHERE sys_mail_subject=@p0", subject);
             }
             finally
             {
