@@ -359,7 +359,7 @@ namespace CyleLia
             string xmlFile = strBaseDir + DataCommon.DataFolder + "\\ConfigXML\\config_hours.xml";
 
             XmlDocument xmlDom = new XmlDocument();
-            xmlDom.Load(xmlFile);
+            xmlDom.Load(System.IO.Path.GetFullPath(xmlFile));
 
             return xmlDom;
         }
