@@ -652,7 +652,9 @@ CREATE TABLE [requesttemplate] (
     [sys_asset_id] nvarchar(255),
     [sys_asset_location] nvarchar(255),
     [sys_requestparent_id] int,
-    [sys_notes] nvarchar(max)
+    [sys_notes] nvarchar(max),
+    [sys_problemsummary] nvarchar(255),
+    [sys_requestdate] datetime
 )
 GO
 CREATE TABLE [status] (
