@@ -19,32 +19,13 @@ namespace HelpDesk.Tests
                 new SqlParameter("@s", summary)).ToString();
         }
 
-        /// <summary>The user's own layout of the change form, with the form designer's tool buttons of these numbers added.</summary>
-        private static void FormWithButtons(string user, params int[] numbers)
+        /// <summary>Admin's own layout of the change form, with these of its buttons placed on its tab in this order.</summary>
+        private static void FormWithTabs(params int[] numbers)
         {
-            string xml = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString(), added = "";
-            foreach (int n in numbers)
-                added += "<sys_button" + n + " top=\"20\" left=\"" + (40 * n) + "\" image=\"Application_Images/24x24/Save_icon_24ds.png\" imagealt=\"Button " + n
-                    + "\" hasitemsimage=\"\" hide=\"false\">Button " + n + "</sys_button" + n + ">";
-            DropForm(user);
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES (@u, 'change', '', @x)",
-                new SqlParameter("@u", user), new SqlParameter("@x", xml.Replace("</change>", added + "</change>")));
-        }
-
-        /// <summary>The same, with the buttons placed on the form's tab in this order.</summary>
-        private static void FormWithTabs(string user, params int[] numbers)
-        {
-            FormWithButtons(user, numbers);
-            string xml = Db("SELECT formxml FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user)).ToString();
+            string xml = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString();
             for (int i = 0; i < numbers.Length; i++)
-                xml = xml.Replace("hide=\"false\">Button " + numbers[i] + "<", "hide=\"false\" ontab=\"true\" ontaborder=\"" + i + "\">Button " + numbers[i] + "<");
-            Db("UPDATE userform SET formxml=@x WHERE username=@u AND formtype='change'", new SqlParameter("@u", user),
-                new SqlParameter("@x", xml.Replace("</change>", "<tab top=\"400\" left=\"40\" width=\"700\" height=\"300\">Tab</tab></change>")));
-        }
-
-        private static void DropForm(string user)
-        {
-            Db("DELETE FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user));
+                xml = xml.Replace("<sys_button" + numbers[i] + " ", "<sys_button" + numbers[i] + " ontab=\"true\" ontaborder=\"" + i + "\" ");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'change', '', @x)", new SqlParameter("@x", xml));
         }
 
         /// <summary>Opens the page, presses the button and returns where it led.</summary>
@@ -61,30 +42,22 @@ namespace HelpDesk.Tests
             string id = NewChange(Unique("move server")), changed = Unique("move both servers");
             Db("INSERT INTO action (sys_change_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', @d, GETDATE())",
                 new SqlParameter("@id", int.Parse(id)), new SqlParameter("@d", changed + " task"));
-            FormWithButtons("admin", 3, 5, 6, 7, 12, 13, 14, 15);
-            try
-            {
-                SiteClient c = SiteClient.Analyst();
-                c.Get("UserChange.aspx?user=admin");
-                string page = SiteClient.Link(c.Html, "ChangeInfo.aspx?sys_change_id=" + id);
-                c.Get(page);
-                c.Post(new Dictionary<string, string> { { "textsys_field1", changed } }, "imgbtnsys_button3");
-                Assert.EndsWith("UserTask.aspx?sys_change_id=" + id, c.Final.PathAndQuery);
-                Assert.Contains(changed + " task", c.Html);
-                Assert.Equal(changed, Db("SELECT sys_change_summary FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserChange.aspx?user=admin");
+            string page = SiteClient.Link(c.Html, "ChangeInfo.aspx?sys_change_id=" + id);
+            c.Get(page);
+            c.Post(new Dictionary<string, string> { { "textsys_field1", changed } }, "imgbtnsys_button3");
+            Assert.EndsWith("UserTask.aspx?sys_change_id=" + id, c.Final.PathAndQuery);
+            Assert.Contains(changed + " task", c.Html);
+            Assert.Equal(changed, Db("SELECT sys_change_summary FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))));
 
-                Assert.EndsWith("ChangeHistory.aspx?sys_change_id=" + id, Press(c, page, 5));
-                Assert.EndsWith("ChangeAttach.aspx?sys_change_id=" + id, Press(c, page, 6));
-                Assert.EndsWith("ChangeComment.aspx?sys_change_id=" + id, Press(c, page, 7));
-                Assert.EndsWith("ChangeCallback.aspx?sys_change_id=" + id, Press(c, page, 12));
-                Assert.EndsWith("ChangeCost.aspx?sys_change_id=" + id, Press(c, page, 13));
-                Assert.EndsWith("ChangeLink.aspx?sys_change_id=" + id, Press(c, page, 14));
-                Assert.EndsWith("ChangeApproval.aspx?sys_change_id=" + id, Press(c, page, 15));
-            }
-            finally
-            {
-                DropForm("admin");
-            }
+            Assert.EndsWith("ChangeHistory.aspx?sys_change_id=" + id, Press(c, page, 5));
+            Assert.EndsWith("ChangeAttach.aspx?sys_change_id=" + id, Press(c, page, 6));
+            Assert.EndsWith("ChangeComment.aspx?sys_change_id=" + id, Press(c, page, 7));
+            Assert.EndsWith("ChangeCallback.aspx?sys_change_id=" + id, Press(c, page, 12));
+            Assert.EndsWith("ChangeCost.aspx?sys_change_id=" + id, Press(c, page, 13));
+            Assert.EndsWith("ChangeLink.aspx?sys_change_id=" + id, Press(c, page, 14));
+            Assert.EndsWith("ChangeApproval.aspx?sys_change_id=" + id, Press(c, page, 15));
         }
 
         [Fact]
@@ -104,13 +77,13 @@ namespace HelpDesk.Tests
             string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "ChangeAttach", id);
             System.IO.Directory.CreateDirectory(folder);
             System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "plan.txt"), "plan");
-            FormWithTabs("admin", 3, 5, 6, 7, 12, 13, 14, 15);
+            FormWithTabs(3, 5, 6, 7, 12, 13, 14, 15);
             try
             {
                 SiteClient c = SiteClient.Analyst();
                 c.Get("UserChange.aspx?user=admin");
                 c.Get(SiteClient.Link(c.Html, "ChangeInfo.aspx?sys_change_id=" + id));
-                foreach (string text in new[] { task, subject, note, cost, "Button 3 (1)", "Button 5 (1)", "Button 7 (1)", "Button 13 (1)",
+                foreach (string text in new[] { task, subject, note, cost, "Tasks (1)", "History (1)", "Comments (1)", "Costs (1)",
                     "TaskInfo.aspx?from=change&sys_action_id=" + action + "&field=sys_button3&sys_change_id=" + id,
                     "ChangeCommtInfo.aspx?from=change&field=sys_button7&inline=&sys_comment_id=",
                     "ChangeCallbackInfo.aspx?sys_callback_id=" + callback + "&field=sys_button12&sys_change_id=" + id,
@@ -126,13 +99,13 @@ namespace HelpDesk.Tests
                 c.Post(new Dictionary<string, string> { { "tbxDesc", added } }, "btnSave");
                 Assert.EndsWith("ChangeInfo.aspx?sys_change_id=" + id + "&field=sys_button3", c.Final.PathAndQuery);
                 Assert.Contains(added, c.Html);
-                Assert.Contains("Button 3 (2)", c.Html);
+                Assert.Contains("Tasks (2)", c.Html);
                 c.Get("ChangeInfo.aspx");
-                Assert.Contains("Button 3 (0)", c.Html);
+                Assert.Contains("Tasks (0)", c.Html);
             }
             finally
             {
-                DropForm("admin");
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
                 System.IO.Directory.Delete(folder, true);
             }
         }
@@ -144,23 +117,15 @@ namespace HelpDesk.Tests
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysSecurity.aspx");
             admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "1" } }, "imgSave");
-            FormWithButtons("enduser", 5, 6, 7);
-            try
-            {
-                SiteClient c = SiteClient.EndUser();
-                c.Get("EUserChange.aspx");
-                string page = SiteClient.Link(c.Html, "EChangeInfo.aspx?sys_change_id=" + id);
-                Assert.EndsWith("EChangeChgStatus.aspx?sys_change_id=" + id, Press(c, page, 2));
-                Assert.EndsWith("ChangeHistory.aspx?sys_change_id=" + id, Press(c, page, 5));
-                Assert.Contains("History for Change Id " + id, c.Html);
-                Assert.EndsWith("ChangeAttach.aspx?sys_change_id=" + id, Press(c, page, 6));
-                // The comment list of the end user, not the analysts' (which sends end users to sign in).
-                Assert.EndsWith("EChgComment.aspx?sys_change_id=" + id, Press(c, page, 7));
-            }
-            finally
-            {
-                DropForm("enduser");
-            }
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EUserChange.aspx");
+            string page = SiteClient.Link(c.Html, "EChangeInfo.aspx?sys_change_id=" + id);
+            Assert.EndsWith("EChangeChgStatus.aspx?sys_change_id=" + id, Press(c, page, 2));
+            Assert.EndsWith("ChangeHistory.aspx?sys_change_id=" + id, Press(c, page, 5));
+            Assert.Contains("History for Change Id " + id, c.Html);
+            Assert.EndsWith("ChangeAttach.aspx?sys_change_id=" + id, Press(c, page, 6));
+            // The comment list of the end user, not the analysts' (which sends end users to sign in).
+            Assert.EndsWith("EChgComment.aspx?sys_change_id=" + id, Press(c, page, 7));
         }
     }
 }

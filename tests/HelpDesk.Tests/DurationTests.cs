@@ -31,7 +31,7 @@ namespace HelpDesk.Tests
             Suspend(id, wed.AddHours(12), DBNull.Value);
 
             // The analyst's own layout of the request's class, the Default form with the duration field on it.
-            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
+            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(MAX)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
             Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', 'Duration', @x)",
                 new SqlParameter("@x", xml.Replace("</request>", "<sys_field90 font-family=\"Verdana\" font-size=\"11\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"\" left=\"56\" top=\"500\" htmleditor=\"false\" htmleditorheight=\"\" htmleditorwidth=\"\" fieldreadonly=\"false\" closereq=\"false\" IgnoreBRNew=\"false\" IgnoreBRUpd=\"false\">sys_request_hdmins</sys_field90></request>")));
             try

@@ -376,8 +376,6 @@ namespace HelpDesk.Tests
                 new SqlParameter("@p", id), new SqlParameter("@s", subject));
             try
             {
-                Scalar("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='problem'",
-                    new SqlParameter("@x", form.Replace("</problem>", "<tab top=\"400\" left=\"8\" width=\"800\" height=\"300\" font-sizepx=\"12px\" caption=\"Tabs\" /></problem>")));
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
                 Assert.Equal("Comments", c.Fields()["textCaption"]);

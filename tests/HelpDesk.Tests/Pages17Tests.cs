@@ -170,13 +170,15 @@ namespace HelpDesk.Tests
             c.Get("PriorityDetail.aspx?sys_priority_id=Normal");
             string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*alt=\"Save\"").Groups[1].Value;
             string hours = c.Fields()["textsys_field2"];
-            c.Post(new Dictionary<string, string> { { "textsys_field2", "7" } }, save);
+            c.Post(new Dictionary<string, string> { { "textsys_field2", "7" }, { "textsys_field13", "admin" }, { "ddsys_field15", "1" } }, save);
             Assert.Equal("7", Sql("SELECT sys_respondhours FROM priority WHERE sys_priority_id='Normal'").ToString());
+            // The shipped form holds the escalation assignees and their mail flags.
+            Assert.Equal("admin 1", Sql("SELECT sys_autoesc1_assignto + ' ' + CAST(sys_escalate1emailassignee AS NVARCHAR(9)) FROM priority WHERE sys_priority_id='Normal'"));
             c.Get("PriorityDetail.aspx?sys_priority_id=Normal");
             c.Post(new Dictionary<string, string> { { "textsys_field1", "" }, { "textsys_field2", hours } }, save);
             Assert.Contains("Priority name can only consist of Characters and Numbers.", c.Html);
             c.Get("PriorityDetail.aspx?sys_priority_id=Normal");
-            c.Post(new Dictionary<string, string> { { "textsys_field2", hours } }, save);
+            c.Post(new Dictionary<string, string> { { "textsys_field2", hours }, { "textsys_field13", "" }, { "ddsys_field15", "0" } }, save);
         }
 
         [Fact]

@@ -333,6 +333,9 @@ namespace HelpDesk.Tests
             Assert.Equal("General", Sql("SELECT sys_requesttype_id FROM request WHERE sys_request_id=@p0", int.Parse(id)));
             c.Get("EReqInfo.aspx?sys_request_id=" + id);
             Assert.Contains("laptop broken 19", c.Html);
+            // The class's end-user form holds the end user, so the request is in his own list.
+            c.Get("EUserRequest.aspx?status=open");
+            Assert.Contains("EReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
         }
 
         [Fact]

@@ -25,30 +25,6 @@ namespace HelpDesk.Tests
             return Db("SELECT CAST(sys_notes AS NVARCHAR(255)) FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))).ToString();
         }
 
-        /// <summary>The form's tool buttons of the given numbers, as the form designer writes them.</summary>
-        private static string Buttons(params int[] numbers)
-        {
-            string xml = "";
-            foreach (int n in numbers)
-                xml += "<sys_button" + n + " top=\"20\" left=\"" + (40 * n) + "\" image=\"Application_Images/24x24/Save_icon_24ds.png\" imagealt=\"Button " + n
-                    + "\" hasitemsimage=\"\" hide=\"false\">Button " + n + "</sys_button" + n + ">";
-            return xml;
-        }
-
-        /// <summary>Admin's own layout of the Default class form (or its spawned form), with these buttons or fields added.</summary>
-        private static void AdminForm(string formtype, string column, string added)
-        {
-            string xml = Db("SELECT CAST(" + column + " AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
-            Db("DELETE FROM userform WHERE username='admin' AND formtype=@t AND formname='(Default)'", new SqlParameter("@t", formtype));
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', @t, '(Default)', @x)",
-                new SqlParameter("@t", formtype), new SqlParameter("@x", xml.Replace("</request>", added + "</request>")));
-        }
-
-        private static void DropAdminForms()
-        {
-            Db("DELETE FROM userform WHERE username='admin' AND formname='(Default)' AND (formtype='request' OR formtype='spawnrequest')");
-        }
-
         /// <summary>Turns the spawn and copy buttons on or off on the request settings page.</summary>
         private static void SpawnAndCopy(bool on)
         {
@@ -91,10 +67,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReqInfo.aspx?reqclass=(Default)");
             Assert.Contains("textsys_field16", c.Html);
-            c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
+            c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "textsys_field21", "enduser" }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
             string id = Db("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes)).ToString();
             Assert.NotEqual("", id);
             Assert.Equal("(Default)", Db("SELECT sys_requestclass_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))));
+            // The class's form holds the end user, date and priority that the lists show.
+            Assert.Equal("enduser Normal", Db("SELECT sys_eusername + ' ' + sys_requestpriority FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))));
+            Assert.InRange((DateTime)Db("SELECT sys_requestdate FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))), DateTime.Now.AddMinutes(-5), DateTime.Now);
             c.Get("ReqInfo.aspx?sys_request_id=" + id);
             Assert.Equal(notes, c.Fields()["textsys_field16"].Trim());
         }
@@ -103,7 +82,7 @@ namespace HelpDesk.Tests
         public void SaveRefusesAnEmptyRequiredFieldAndMissingRequestsAreReported()
         {
             string id = NewRequest(Unique("screen flickers"));
-            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
+            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(MAX)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
             // The analyst's own layout of the class form, with the notes required.
             Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)",
                 new SqlParameter("@x", xml.Replace("userreq=\"false\" width=\"500\"", "userreq=\"true\" width=\"500\"")));
@@ -134,7 +113,6 @@ namespace HelpDesk.Tests
             // The class button shows when there is another class to move to.
             string cls = Unique("Hw");
             Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
-            AdminForm("request", "sys_requestclass_xmluserform", Buttons(3, 5, 6, 7, 10, 11, 12, 13, 14));
             SpawnAndCopy(true);
             try
             {
@@ -166,7 +144,6 @@ namespace HelpDesk.Tests
             finally
             {
                 SpawnAndCopy(false);
-                DropAdminForms();
                 Db("DELETE FROM requestclass WHERE sys_requestclass_id=@c", new SqlParameter("@c", cls));
             }
         }
@@ -175,22 +152,18 @@ namespace HelpDesk.Tests
         public void SpawnButtonOpensAChildRequestThatKeepsItsParent()
         {
             string id = NewRequest(Unique("laptop order")), child = Unique("docking station");
-            AdminForm("request", "sys_requestclass_xmluserform", Buttons(8));
-            AdminForm("spawnrequest", "sys_requestclass_xmluserformspawn",
-                "<sys_field40 font-family=\"Verdana\" font-size=\"11\" color=\"#000000\" width=\"100\" left=\"600\" top=\"104\">sys_requestparent_id</sys_field40>");
             SpawnAndCopy(true);
             try
             {
                 SiteClient c = SiteClient.Analyst();
                 Assert.EndsWith("ReqInfo.aspx?sys_requestparent_id=" + id + "&reqclass=(Default)", Press(c, id, 8));
-                Assert.Equal(id, c.Fields()["textsys_field40"]);
+                Assert.Equal(id, c.Fields()["textsys_field42"]);
                 c.Post(new Dictionary<string, string> { { "textsys_field16", child }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
                 Assert.Equal(Convert.ToInt64(id), Convert.ToInt64(Db("SELECT sys_requestparent_id FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", child))));
             }
             finally
             {
                 SpawnAndCopy(false);
-                DropAdminForms();
             }
         }
 
@@ -198,28 +171,20 @@ namespace HelpDesk.Tests
         public void ProblemAndChangeButtonsCreateRecordsLinkedToTheRequest()
         {
             string id = NewRequest(Unique("mail bounces"));
-            AdminForm("request", "sys_requestclass_xmluserform", Buttons(15, 16));
-            try
-            {
-                SiteClient c = SiteClient.Analyst();
-                Assert.EndsWith("ProblemInfo.aspx?newfromreq=" + id, Press(c, id, 15));
-                string problem = Unique("relay down");
-                c.Post(new Dictionary<string, string> { { "textsys_field1", problem }, { "textsys_field2", "queue" } }, "imgbtnsys_button1");
-                Assert.EndsWith("ReqInfo.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
-                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM req_problem_change r JOIN problem p ON p.sys_problem_id=r.sys_problem_id WHERE r.sys_request_id=@id AND p.sys_problem_summary=@s",
-                    new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", problem))));
+            SiteClient c = SiteClient.Analyst();
+            Assert.EndsWith("ProblemInfo.aspx?newfromreq=" + id, Press(c, id, 15));
+            string problem = Unique("relay down");
+            c.Post(new Dictionary<string, string> { { "textsys_field1", problem }, { "textsys_field2", "queue" } }, "imgbtnsys_button1");
+            Assert.EndsWith("ReqInfo.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM req_problem_change r JOIN problem p ON p.sys_problem_id=r.sys_problem_id WHERE r.sys_request_id=@id AND p.sys_problem_summary=@s",
+                new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", problem))));
 
-                Assert.EndsWith("ChangeInfo.aspx?newfromreq=" + id, Press(c, id, 16));
-                string change = Unique("new relay");
-                c.Post(new Dictionary<string, string> { { "textsys_field1", change } }, "imgbtnsys_button1");
-                Assert.EndsWith("ReqInfo.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
-                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM req_problem_change r JOIN change c ON c.sys_change_id=r.sys_change_id WHERE r.sys_request_id=@id AND c.sys_change_summary=@s",
-                    new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", change))));
-            }
-            finally
-            {
-                DropAdminForms();
-            }
+            Assert.EndsWith("ChangeInfo.aspx?newfromreq=" + id, Press(c, id, 16));
+            string change = Unique("new relay");
+            c.Post(new Dictionary<string, string> { { "textsys_field1", change } }, "imgbtnsys_button1");
+            Assert.EndsWith("ReqInfo.aspx?sys_request_id=" + id, c.Final.PathAndQuery);
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM req_problem_change r JOIN change c ON c.sys_change_id=r.sys_change_id WHERE r.sys_request_id=@id AND c.sys_change_summary=@s",
+                new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", change))));
         }
 
         [Fact]
@@ -232,8 +197,11 @@ namespace HelpDesk.Tests
             string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "RequestAttach", id);
             System.IO.Directory.CreateDirectory(folder);
             System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "scan.txt"), "scan");
-            AdminForm("request", "sys_requestclass_xmluserform", "<tab top=\"400\" left=\"56\" width=\"700\" height=\"300\">Tab</tab>"
-                + Buttons(3, 5, 6, 14).Replace("hide=\"false\">Button ", "hide=\"false\" ontab=\"true\" ontaborder=\"0\">Button "));
+            // Admin's own layout of the class form, with these of its buttons placed on its tab.
+            string xml = Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
+            foreach (int n in new[] { 3, 5, 6, 14 })
+                xml = xml.Replace("<sys_button" + n + " ", "<sys_button" + n + " ontab=\"true\" ontaborder=\"" + n + "\" ");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)", new SqlParameter("@x", xml));
             try
             {
                 SiteClient c = SiteClient.Analyst();
@@ -250,7 +218,7 @@ namespace HelpDesk.Tests
             }
             finally
             {
-                DropAdminForms();
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
             }
         }
     }

@@ -148,7 +148,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
         // The change form with a site field and a services field, as the user's own layout.
         private static void ChangeFormWithSiteAndServices(string user = "admin")
         {
-            string xml = Db("SELECT CAST(sys_formprofile_xml AS NVARCHAR(4000)) FROM formprofile WHERE sys_formprofile_id='change'").ToString();
+            string xml = Db("SELECT CAST(sys_formprofile_xml AS NVARCHAR(MAX)) FROM formprofile WHERE sys_formprofile_id='change'").ToString();
             string field = "<{0} font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"80\" left=\"220\" top=\"{1}\" fieldreadonly=\"false\">{2}</{0}>";
             xml = xml.Replace("</change>", string.Format(field, "sys_field30", 400, "sys_siteid") + string.Format(field, "sys_field31", 440, "sys_itservice") + "</change>");
             Db("DELETE FROM userform WHERE username=@u AND formtype='change'", new SqlParameter("@u", user));
@@ -281,10 +281,6 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             string notes = Unique("Laptop swap"), group = Unique("Desk25");
             Db("INSERT INTO [user] (sys_username, sys_userpwd) SELECT 'picker25', 'x' WHERE NOT EXISTS (SELECT sys_username FROM [user] WHERE sys_username='picker25')");
             Db("INSERT INTO analgroup (sys_analgroup) VALUES (@g); INSERT INTO useranalgroup (sys_analgroup, sys_username) VALUES (@g, 'picker25')", new SqlParameter("@g", group));
-            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
-            string field = "<{0} font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"\" left=\"184\" top=\"{1}\" fieldreadonly=\"false\">{2}</{0}>";
-            xml = xml.Replace("</request>", string.Format(field, "sys_field40", 400, "sys_assignedto") + string.Format(field, "sys_field41", 440, "sys_assignedtoanalgroup") + "</request>");
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)", new SqlParameter("@x", xml));
             // The assign link is for analysts free to assign (sys_requestassign 0); the group list is
             // every group for an analyst not held to the groups of his sites (sys_analgroupaccesssite 0).
             object assign = Db("SELECT sys_requestassign FROM [user] WHERE sys_username='admin'"), access = Db("SELECT sys_analgroupaccesssite FROM [user] WHERE sys_username='admin'");
@@ -319,7 +315,6 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             finally
             {
                 Db("UPDATE [user] SET sys_requestassign=@a, sys_analgroupaccesssite=@s WHERE sys_username='admin'", new SqlParameter("@a", assign), new SqlParameter("@s", access));
-                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
             }
         }
 
