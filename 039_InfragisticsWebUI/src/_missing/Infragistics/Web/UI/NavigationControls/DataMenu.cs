@@ -109,7 +109,7 @@ namespace Infragistics.Web.UI.NavigationControls
 						if (item.NavigateUrl.Length > 0)
 						{
 							writer.AddAttribute(HtmlTextWriterAttribute.Href, item.ResolvedNavigateUrl);
-							if (item.Target.Length > 0)
+							if (item.Target.Length > 0 && !item.NavigateUrl.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
 								writer.AddAttribute(HtmlTextWriterAttribute.Target, item.Target);
 						}
 						else if (menu.Page != null)
