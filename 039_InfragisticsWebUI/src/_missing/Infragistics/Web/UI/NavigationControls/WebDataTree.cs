@@ -45,7 +45,7 @@ namespace Infragistics.Web.UI.NavigationControls
 			string html = sw.ToString();
 			if (!DesignMode && tree.Page != null)
 			{
-				html = html.Replace("visibility:hidden;\">", "\">");
+				html = new System.Text.RegularExpressions.Regex("visibility:hidden;").Replace(html, string.Empty, 1);
 				html = NodeLink.Replace(html, m => m.Groups[1].Value + "href=\"" + tree.Page.ClientScript.GetPostBackClientHyperlink(tree, "NodeClick:" + m.Groups[2].Value) + "\"");
 				html = Expander.Replace(html, m =>
 				{
