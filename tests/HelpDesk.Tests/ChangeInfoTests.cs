@@ -143,7 +143,7 @@ namespace HelpDesk.Tests
             string id = NewChange(Unique("new printer"));
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysSecurity.aspx");
-            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "1" } }, "imgSave");
+            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "true" } }, "imgSave");
             FormWithButtons("enduser", 5, 6, 7);
             try
             {

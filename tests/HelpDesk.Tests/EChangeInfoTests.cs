@@ -21,7 +21,7 @@ namespace HelpDesk.Tests
         {
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysSecurity.aspx");
-            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "1" } }, "imgSave");
+            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "true" } }, "imgSave");
             Assert.Equal("true", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appenduserallowviewchange'"));
             return Db("INSERT INTO change (sys_change_summary, sys_change_status, sys_changedate, sys_eusername) VALUES (@s, 1, GETDATE(), 'enduser'); SELECT MAX(sys_change_id) FROM change",
                 new SqlParameter("@s", summary)).ToString();

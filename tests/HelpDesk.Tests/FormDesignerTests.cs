@@ -29,7 +29,7 @@ namespace HelpDesk.Tests
         private static string Option(string html, string select, string text)
         {
             Match m = Regex.Match(Regex.Match(html, "<select id=\"" + select + "\".*?</select>", RegexOptions.Singleline).Value,
-                "<option value=\"(\\d+)\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*</option>");
+                "<option value=\"([^\"]*)\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*</option>");
             Assert.True(m.Success, "no option " + text + " in " + select);
             return m.Groups[1].Value;
         }
@@ -59,7 +59,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormDesigner.aspx?form=userrequest&reqclass=Default");
                 c.Get(SiteClient.Link(c.Html, "FormEditComboField.aspx"));
-                Assert.Matches("<select id=\"ddCombo\"[^>]*>\\s*<option value=\"-1\" selected=\"selected\">\\s*</option>", c.Html);
+                Assert.Matches("<select id=\"ddCombo\"[^>]*>\\s*<option value=\"\" selected=\"selected\">\\s*</option>", c.Html);
                 c.Post(new Dictionary<string, string> { { "ddFieldName", Option(c.Html, "ddFieldName", "usr_service") }, { "ddCombo", Option(c.Html, "ddCombo", list) }, { "textCaption", "Service" }, { "textLeft", "600" }, { "textTop", "200" } }, "imgSave");
                 Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
                 Match combo = Regex.Match(ClassForm(), "<(fieldcombo\\d+) [^>]*caption=\"Service\"[^>]*values=\"" + Regex.Escape(list) + "\"[^>]*>usr_service<");
@@ -67,11 +67,11 @@ namespace HelpDesk.Tests
 
                 c.Get(SiteClient.Link(c.Html, "element=" + combo.Groups[1].Value));
                 Assert.EndsWith("FormEditComboField.aspx", c.Final.AbsolutePath);
-                Assert.Matches("<option value=\"\\d+\" selected=\"selected\">\\s*" + Regex.Escape(list) + "\\s*</option>", c.Html);
+                Assert.Matches("<option value=\"[^\"]*\" selected=\"selected\">\\s*" + Regex.Escape(list) + "\\s*</option>", c.Html);
                 c.Get("FormEditPrv.aspx?form=userrequest&reqclass=Default&brand=");
                 Assert.Contains("title=\"usr_service\" style=\"width:165px;\"><option></option><option>Email</option><option>Printing</option></select>", c.Html);
                 c.Get("ReqInfo.aspx?reqclass=Default");
-                Assert.Matches("<select id=\"dd" + combo.Groups[1].Value + "\"[^>]*>\\s*<option[^>]*>\\s*</option><option value=\"1\">\\s*Email\\s*</option><option value=\"2\">\\s*Printing\\s*</option>", c.Html);
+                Assert.Matches("<select id=\"dd" + combo.Groups[1].Value + "\"[^>]*>\\s*<option[^>]*>\\s*</option><option value=\"Email\">\\s*Email\\s*</option><option value=\"Printing\">\\s*Printing\\s*</option>", c.Html);
 
                 c.Get("FormDesigner.aspx?form=userrequest&reqclass=Default");
                 c.Get(SiteClient.Link(c.Html, "element=" + combo.Groups[1].Value));

@@ -97,7 +97,7 @@ namespace HelpDesk.Tests
             string reqId = NewRequest("Default");
             SiteClient c = SiteClient.Analyst();
             c.Get("ReqChgClass.aspx?sys_request_id=" + reqId);
-            string index = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\"[^>]*>\\s*" + cls).Groups[1].Value;
+            string index = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"([^\"]*)\"[^>]*>\\s*" + cls).Groups[1].Value;
             c.Post(new Dictionary<string, string> { { "ddReqClass", index } }, "imgSave");
             Assert.Equal(cls, Db("SELECT sys_requestclass_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
         }
@@ -306,10 +306,10 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysSecurity.aspx");
-            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "1" } }, "imgSave");
+            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "true" } }, "imgSave");
             Assert.Contains("Saved.", c.Html);
             Assert.Equal("true", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
-            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "0" } }, "imgSave");
+            c.Post(new Dictionary<string, string> { { "ddAuditFullPromDesc", "false" } }, "imgSave");
             Assert.Equal("false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='securityauditproblemdescfull'"));
         }
 
@@ -370,7 +370,7 @@ namespace HelpDesk.Tests
                 foreach (string field in new[] { "sys_eusername", "sys_email" })
                 {
                     string select = System.Text.RegularExpressions.Regex.Match(c.Html, "<select[^>]*name=\"dd" + field + "\"[^>]*>(.*?)</select>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
-                    map["dd" + field] = System.Text.RegularExpressions.Regex.Match(select, "<option value=\"(\\d+)\"[^>]*>\\s*" + field + "\\s*</option>").Groups[1].Value;
+                    map["dd" + field] = System.Text.RegularExpressions.Regex.Match(select, "<option value=\"([^\"]*)\"[^>]*>\\s*" + field + "\\s*</option>").Groups[1].Value;
                 }
                 c.Post(map, "imgSave");
                 Assert.Equal(user + "@example.org", Db("SELECT sys_email FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));

@@ -85,16 +85,16 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("SysChg.aspx");
             Assert.Contains("Change Settings", c.Html);
-            string approve = c.Fields()["ddApprove"] == "1" ? "0" : "1";
+            string approve = c.Fields()["ddApprove"] == "true" ? "false" : "true";
             c.Post(new Dictionary<string, string> { { "ddApprove", approve } }, "imgSave");
             Assert.Contains("Saved.", c.Html);
-            Assert.Equal(approve == "1" ? "true" : "false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appsetchgapprovalonunanimousrec'"));
+            Assert.Equal(approve, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appsetchgapprovalonunanimousrec'"));
 
             c.Get("SysAuditWizd.aspx");
-            string sub = c.Fields()["ddViewSubLoc"] == "1" ? "2" : "1";
+            string sub = c.Fields()["ddViewSubLoc"] == "user" ? "enduser" : "user";
             c.Post(new Dictionary<string, string> { { "ddViewSubLoc", sub } }, "imgSave");
             Assert.Contains("Saved.", c.Html);
-            Assert.Equal(sub == "1" ? "user" : "enduser", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='viewassetinsubloc'"));
+            Assert.Equal(sub, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='viewassetinsubloc'"));
             c.Get("SysAuditWizd.aspx");
             Assert.Equal(sub, c.Fields()["ddViewSubLoc"]);
         }
@@ -176,7 +176,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysAuditWizd.aspx");
-            c.Post(new Dictionary<string, string> { { "ddAWLinkEnabled", "1" } }, "imgSave");
+            c.Post(new Dictionary<string, string> { { "ddAWLinkEnabled", "true" } }, "imgSave");
             Assert.Equal("true", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appawenabled'"));
             int asset = new Random().Next(100000, 999999);
             string ram = Unique("16 GB");
@@ -193,8 +193,8 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImportADUserMapping.aspx?sys_ldap_id=" + ldap + "&sys_ldap_name=Local");
             Assert.Contains("Map Fields for Local", c.Html);
-            string field = Regex.Match(c.Html, "<option value=\"2\">\\s*(\\w+)").Groups[1].Value;
-            var add = new Dictionary<string, string> { { "dialogHidden$textOP", "Add" }, { "dialogInfo$ddFieldName", "2" }, { "dialogInfo$textADAtt", "" } };
+            string field = "sys_email";
+            var add = new Dictionary<string, string> { { "dialogHidden$textOP", "Add" }, { "dialogInfo$ddFieldName", field }, { "dialogInfo$textADAtt", "" } };
             c.Post(add, "dialogInfo$btnUpdate");
             Assert.Contains("Active Directory Attribute cannot be empty", c.Html);
             add["dialogInfo$textADAtt"] = "mail";
@@ -474,7 +474,7 @@ namespace HelpDesk.Tests
             string name = Unique("self").Replace(" ", "");
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysSecurity.aspx");
-            admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "1" } }, "imgSave");
+            admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "true" } }, "imgSave");
             try
             {
                 SiteClient c = new SiteClient();
@@ -499,7 +499,7 @@ namespace HelpDesk.Tests
             finally
             {
                 admin.Get("SysSecurity.aspx");
-                admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "0" } }, "imgSave");
+                admin.Post(new Dictionary<string, string> { { "ddAllowEUserMtDetl", "false" } }, "imgSave");
             }
         }
     }

@@ -143,10 +143,10 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysSurvey.aspx");
-            c.Post(Values("ddSampleIntvl", "4"), "imgSave");
+            c.Post(Values("ddSampleIntvl", "10"), "imgSave");
             Assert.Contains("Saved.", c.Html);
             c.Get("SysSurvey.aspx");
-            Assert.Matches("<option value=\"4\" selected=\"selected\">\\s*10 Requests", c.Html);
+            Assert.Matches("<option value=\"10\" selected=\"selected\">\\s*10 Requests", c.Html);
         }
 
         [Fact]
@@ -357,7 +357,7 @@ namespace HelpDesk.Tests
             Scalar("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesignerCpyReqClassForm.aspx");
-            string from = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"\\d+\" selected=\"selected\">\\s*(\\S+)").Groups[1].Value;
+            string from = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"[^\"]*\" selected=\"selected\">\\s*(\\S+)").Groups[1].Value;
             string box = System.Text.RegularExpressions.Regex.Match(c.Html, "name=\"(dgUser\\$tmpl\\$r\\d+c1\\$" + cls + "userreq)\"").Groups[1].Value;
             c.PostBack(box, "", Values(box, "on"));
             c.Post(null, "imgSave");
@@ -404,7 +404,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysAuditWizd.aspx");
-            c.Post(Values("ddAWLinkEnabled", "1"), "imgSave");
+            c.Post(Values("ddAWLinkEnabled", "true"), "imgSave");
             int folder = new Random().Next(100000, 999999);
             string file = "setup" + folder + ".log";
             Database.Scalar(AssetDA.ConnectionString, "INSERT INTO FS_FILES (_FOLDERID, _ASSETID, _NAME) VALUES (@f, 1, @n)", new SqlParameter("@f", folder), new SqlParameter("@n", file));
@@ -421,7 +421,7 @@ namespace HelpDesk.Tests
             Scalar("UPDATE euser SET sys_action=0; INSERT INTO euser (sys_eusername, sys_siteid, sys_action) VALUES (@u, 'Elsewhere', 1)", new SqlParameter("@u", user));
             SiteClient c = SiteClient.Analyst();
             c.Get("EuserAction.aspx");
-            string main = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*Main\\s*<").Groups[1].Value;
+            string main = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"([^\"]*)\">\\s*Main\\s*<").Groups[1].Value;
             c.Post(Values("ddSite", main), "imgSave");
             Assert.Contains("Navigate('');", c.Html);
             Assert.Equal("Main", Scalar("SELECT sys_siteid FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));

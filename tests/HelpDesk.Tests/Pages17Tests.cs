@@ -77,9 +77,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ProblemChgStatus.aspx?sys_problem_id=" + id);
             Assert.Contains("Change Problem Status", c.Html);
-            c.Post(new Dictionary<string, string> { { "ddStatus", "0" } }, "imgSaveStatus");
-            Assert.Equal(Sql("SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend=2").ToString(),
-                Sql("SELECT sys_problem_status FROM problem WHERE sys_problem_id=@id", "@id", id).ToString());
+            string closed = Sql("SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend=2").ToString();
+            c.Post(new Dictionary<string, string> { { "ddStatus", closed } }, "imgSaveStatus");
+            Assert.Equal(closed, Sql("SELECT sys_problem_status FROM problem WHERE sys_problem_id=@id", "@id", id).ToString());
         }
 
         [Fact]
@@ -119,9 +119,9 @@ namespace HelpDesk.Tests
 
             c.Get("ReqChgStatus.aspx?sys_request_id=" + id);
             Assert.Matches(">\\s*Closed\\s*<", c.Html);
-            c.Post(new Dictionary<string, string> { { "ddStatus", "1" } }, "imgSaveStatus");
-            Assert.Equal(Sql("SELECT sys_status_ID FROM status WHERE sys_suspend=2").ToString(),
-                Sql("SELECT sys_requeststatus FROM request WHERE sys_request_id=@id", "@id", id).ToString());
+            string closed = Sql("SELECT sys_status_ID FROM status WHERE sys_suspend=2").ToString();
+            c.Post(new Dictionary<string, string> { { "ddStatus", closed } }, "imgSaveStatus");
+            Assert.Equal(closed, Sql("SELECT sys_requeststatus FROM request WHERE sys_request_id=@id", "@id", id).ToString());
         }
 
         [Fact]

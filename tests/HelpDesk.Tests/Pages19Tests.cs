@@ -342,7 +342,6 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesignerResultSetCopyToDef.aspx");
             var v = Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
-            foreach (string dd in new[] { "ddTask", "ddSurvey", "ddSelEUser", "ddProblem", "ddChange" }) v[dd] = "0";
             c.Post(v, "imgSave");
             Assert.Contains("Updated.", c.Html);
             Assert.Equal(Sql("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"),

@@ -54,7 +54,7 @@ namespace HelpDesk.Tests
         {
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysReq.aspx");
-            admin.Post(new Dictionary<string, string> { { "ddAllowSpawning", on ? "1" : "0" }, { "ddShowCPReqBtn", on ? "1" : "0" } }, "imgSave");
+            admin.Post(new Dictionary<string, string> { { "ddAllowSpawning", on ? "true" : "false" }, { "ddShowCPReqBtn", on ? "true" : "false" } }, "imgSave");
             Assert.Equal(on ? "true" : "false", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appreqallowspawn'"));
         }
 

@@ -329,7 +329,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             string name = Unique("Rule25");
             SiteClient c = SiteClient.Analyst();
             c.Get("SysBRInfo.aspx?sys_businessrule_id=&sys_businessrule_type=r");
-            string field = Regex.Match(c.Html, "<select id=\"ddField\".*?<option value=\"(\\d+)\">\\s*sys_requestpriority ", RegexOptions.Singleline).Groups[1].Value;
+            string field = Regex.Match(c.Html, "<select id=\"ddField\".*?<option value=\"([^\"]*)\">\\s*sys_requestpriority ", RegexOptions.Singleline).Groups[1].Value;
             c.PostBack("ddField", "", new Dictionary<string, string> { { "ddField", field }, { "textName", name } });
             Page rule = Read(c);
             string url = Open(rule, Script(rule.Html, "selectpriority('sel')"));
@@ -340,7 +340,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
             var back = HandBack(rule, Read(c), Script(c.Html, "window.opener.effect_priority('" + priority + "'"));
             Assert.Equal(priority, back["textValueH"][1]);
 
-            string op = Regex.Match(rule.Html, "<select id=\"ddOp\".*?<option value=\"(\\d+)\">\\s*is\\s*<", RegexOptions.Singleline).Groups[1].Value;
+            string op = Regex.Match(rule.Html, "<select id=\"ddOp\".*?<option value=\"([^\"]*)\">\\s*is\\s*<", RegexOptions.Singleline).Groups[1].Value;
             Save(c, rule, back, new Dictionary<string, string> { { "ddOp", op } }, "imgAddSel");
             Assert.Equal(priority, Db("SELECT sys_brsel_value FROM businessrulesel INNER JOIN businessrule ON businessrule.sys_businessrule_id=businessrulesel.sys_businessrule_id WHERE sys_businessrule_name=@n AND sys_brsel_field='sys_requestpriority'", new SqlParameter("@n", name)));
         }

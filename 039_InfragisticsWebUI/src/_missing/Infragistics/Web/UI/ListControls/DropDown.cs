@@ -79,11 +79,12 @@ namespace Infragistics.Web.UI.ListControls
 			}
 			List<int> selected = new List<int>();
 			foreach (string p in posted)
-			{
-				int index;
-				if (int.TryParse(p, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) && index >= 0 && index < dd.Items.Count)
-					selected.Add(index);
-			}
+				for (int i = 0; i < dd.Items.Count; i++)
+					if (dd.Items[i].Value == p)
+					{
+						selected.Add(i);
+						break;
+					}
 			bool same = selected.Count == _oldSelection.Count;
 			for (int i = 0; same && i < selected.Count; i++)
 				same = selected[i] == _oldSelection[i];
@@ -176,7 +177,7 @@ namespace Infragistics.Web.UI.ListControls
 				for (int i = 0; i < dd.Items.Count; i++)
 					if (dd.Items[i].Text == text)
 						text = string.Empty;
-				writer.AddAttribute(HtmlTextWriterAttribute.Value, "-1");
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, string.Empty);
 				writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
 				writer.RenderBeginTag(HtmlTextWriterTag.Option);
 				writer.WriteEncodedText(text);
@@ -187,7 +188,7 @@ namespace Infragistics.Web.UI.ListControls
 				DropDownItem item = dd.Items[i];
 				if (!item.Visible)
 					continue;
-				writer.AddAttribute(HtmlTextWriterAttribute.Value, i.ToString(CultureInfo.InvariantCulture));
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, item.Value);
 				if (item.Selected)
 					writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
 				if (item.Disabled)
