@@ -116,7 +116,7 @@ namespace HelpDesk.Tests
             string id = NewChange(Unique("new printer"));
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysSecurity.aspx");
-            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "1" } }, "imgSave");
+            admin.Post(new Dictionary<string, string> { { "ddEUserAllowViewChange", "true" } }, "imgSave");
             SiteClient c = SiteClient.EndUser();
             c.Get("EUserChange.aspx");
             string page = SiteClient.Link(c.Html, "EChangeInfo.aspx?sys_change_id=" + id);

@@ -30,7 +30,7 @@ namespace HelpDesk.Tests
         }
 
         /// <summary>The value a drop-down posts for the option showing the text.</summary>
-        internal static string Option(string html, string text)
+        private static string Option(string html, string text)
         {
             Match m = Regex.Match(html, "<option value=\"([^\"]*)\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
             Assert.True(m.Success, "no option " + text);
@@ -345,7 +345,6 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesignerResultSetCopyToDef.aspx");
             var v = Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
-            foreach (string dd in new[] { "ddTask", "ddSurvey", "ddSelEUser", "ddProblem", "ddChange" }) v[dd] = "0";
             c.Post(v, "imgSave");
             Assert.Contains("Updated.", c.Html);
             Assert.Equal(Sql("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"),
