@@ -22,27 +22,15 @@ namespace HelpDesk.Tests
         [Fact]
         public void EndUsersNewRequestQueuesItsAcknowledgementFromTheTemplate()
         {
-            // The end user's form names its end user, whom the acknowledgement goes to.
-            string form = (string)Sql("SELECT sys_requestclass_xmlenduserform FROM requestclass WHERE sys_requestclass_id='(Default)'");
-            if (!form.Contains(">sys_eusername<"))
-                Sql("UPDATE requestclass SET sys_requestclass_xmlenduserform=@p0 WHERE sys_requestclass_id='(Default)'",
-                    form.Replace("</request>", Regex.Match(form, "<sys_field16 [^>]*>").Value.Replace("sys_field16", "sys_field30") + "sys_eusername</sys_field30></request>"));
-            try
-            {
-                string notes = Database.Unique("screen flickers");
-                SiteClient c = SiteClient.EndUser();
-                c.Get("EReqInfo.aspx?reqclass=(Default)");
-                c.Post(new Dictionary<string, string> { { "textsys_field16", notes } }, "imgbtnsys_button1");
-                Assert.EndsWith("EUserRequest.aspx", c.Final.AbsolutePath);
-                string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@p0", notes).ToString();
-                string subject = "Request " + id + " has been received: ";
-                Assert.Contains("Dear Test User,", (string)Sql("SELECT sys_mail_body FROM [mail] WHERE sys_mail_to='enduser@localhost' AND sys_mail_subject=@p0", subject));
-                Sql("DELETE FROM [mail] WHERE sys_mail_subject=@p0", subject);
-            }
-            finally
-            {
-                Sql("UPDATE requestclass SET sys_requestclass_xmlenduserform=@p0 WHERE sys_requestclass_id='(Default)'", form);
-            }
+            string notes = Database.Unique("screen flickers");
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqInfo.aspx?reqclass=(Default)");
+            c.Post(new Dictionary<string, string> { { "textsys_field16", notes } }, "imgbtnsys_button1");
+            Assert.EndsWith("EUserRequest.aspx", c.Final.AbsolutePath);
+            string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@p0", notes).ToString();
+            string subject = "Request " + id + " has been received: ";
+            Assert.Contains("Dear Test User,", (string)Sql("SELECT sys_mail_body FROM [mail] WHERE sys_mail_to='enduser@localhost' AND sys_mail_subject=@p0", subject));
+            Sql("DELETE FROM [mail] WHERE sys_mail_subject=@p0", subject);
         }
 
         [Fact]
