@@ -35,6 +35,10 @@
         function GotoNewReport(item) {
             window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'].location.href = 'Reporing.aspx?newreport=true';
         }
+        // The Assets menu's Search Asset entry: the asset search opens in the content frame.
+        function navinternal(item) {
+            window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'].location.href = 'AWAssetSrch.aspx';
+        }
     </script>
 </head>
 <body onload="setClientTime()">

@@ -6,6 +6,10 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked author and group are kept in the boxes that the save reads.
+        var arrCtrlID = ['sys_user', 'sys_usergroup'], arrClientID = ['textAuthor', 'textResGrp'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igl:WebDropDown ID="ddPublic" runat="server" />
@@ -15,8 +19,8 @@
         <asp:HyperLink ID="hlSelUser" runat="server" />
         <telerik:RadEditor ID="htmlComment" runat="server" />
         <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" />
-        <asp:ImageButton ID="imgSelGrp" runat="server" />
-        <asp:ImageButton ID="imgSelUser" runat="server" />
+        <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" />
+        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAuthor');" />
         <asp:Label ID="lbAuthor" runat="server" />
         <asp:Label ID="lbChangeId" runat="server" />
         <asp:Label ID="lbComment" runat="server" />

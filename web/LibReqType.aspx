@@ -6,11 +6,16 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The analyst chosen for the type is kept in sys_userH, which the save reads.
+        var arrCtrlID = ['sys_user'], arrClientID = ['textAssignedAnalyst'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:ImageButton ID="btnAddClient" runat="server" OnClick="btnAddClient_Click" />
-        <asp:ImageButton ID="btnDeleteClient" runat="server" />
+        <asp:ImageButton ID="btnDeleteClient" runat="server" OnClientClick="if (confirm('Delete this item?')) __doPostBack('btnDel', ''); return false;" />
         <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
         <telerik:RadTreeView ID="treeReqTypes" runat="server" OnNodeDrop="treeReqTypes_NodeDrop" OnNodeClick="treeReqTypes_NodeClick" />
         <asp:Label ID="Label1" runat="server" />
@@ -25,7 +30,7 @@
         <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <asp:Label ID="Label5" runat="server" />
         <asp:TextBox ID="textAssignedAnalyst" runat="server" />
-        <asp:ImageButton ID="imgSelUser" runat="server" />
+        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAssignedAnalyst');" />
         <asp:Label ID="Label2" runat="server" />
         <asp:CheckBox ID="chkNotEmail" runat="server" />
         <asp:Label ID="lbSaveMsg" runat="server" />

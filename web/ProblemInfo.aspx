@@ -21,6 +21,7 @@
 </head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript" src="Scripts/PageScript.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="StyleArea" runat="server"></div>

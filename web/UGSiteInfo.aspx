@@ -5,6 +5,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript" src="Scripts/PageScript.js"></script>
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />

@@ -7,6 +7,11 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript" src="Scripts/PageScript.js"></script>
+    <script type="text/javascript">
+        // The solution's Delete button: once the user confirms, the page's delete (imgDel) posts.
+        function ShowDelConfirm(btn) { if (confirm('Delete this item?')) __doPostBack('<%=imgDel.UniqueID%>', ''); }
+    </script>
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />

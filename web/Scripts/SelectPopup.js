@@ -269,6 +269,10 @@ function selectlinkrequest(element, reqid) {
     return sp_open('SelLnkReq.aspx', sp_q('element', element) + sp_q('sys_request_id', reqid), 'SelLnkReq', 700, 500);
 }
 
+function selectproblem(element) {
+    return sp_open('SelProblem.aspx', sp_q('element', element), 'SelProblem', 700, 500);
+}
+
 // selectsolution(element, descfield[, reqid]): the solution pop-up passes no field on to the
 // page that hands the solution back, so the fields are kept here.
 function selectsolution(element, descfield) {

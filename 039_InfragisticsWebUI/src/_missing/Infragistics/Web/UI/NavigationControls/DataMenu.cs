@@ -109,7 +109,8 @@ namespace Infragistics.Web.UI.NavigationControls
 						if (item.NavigateUrl.Length > 0)
 						{
 							writer.AddAttribute(HtmlTextWriterAttribute.Href, item.ResolvedNavigateUrl);
-							if (item.Target.Length > 0)
+							// A script address runs in the menu's page, whatever its target.
+							if (item.Target.Length > 0 && !item.ResolvedNavigateUrl.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
 								writer.AddAttribute(HtmlTextWriterAttribute.Target, item.Target);
 						}
 						else if (menu.Page != null)
