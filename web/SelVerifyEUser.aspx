@@ -3,11 +3,12 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title>
 <script type="text/javascript">
-    // Hands the verified end user's details back to the fields of the form that opened this window.
+    // Hands the verified end user's details back to the fields of the form that opened this window
+    // (the request form shows them in labels).
     function setField(id, value) {
         if (id == "" || !window.opener) return;
         var e = window.opener.document.getElementById(id);
-        if (e) e.value = value;
+        if (e && e.tagName == 'SPAN') e.textContent = value; else if (e) e.value = value;
     }
     function verify() {
         setField('<%=SelVerifyEUser.snctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strsurname)%>');

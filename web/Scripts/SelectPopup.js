@@ -391,9 +391,11 @@ function effect_cabgroup(group, element, color) {
     if (e && e.style) e.style.color = color ? color : '';
 }
 
-// The type, with the priority it sets and the analyst and group it suggests.
+// The type (also into the page's sys_requesttype_idH, which its save reads), with the priority it
+// sets and the analyst and group it suggests.
 function effect_requesttype(type, priority, element, assignto, group) {
     sp_set(element, type);
+    sp_setone(sp_el('sys_requesttype_idH'), type);
     if (priority) sp_setfield('sys_requestpriority', priority);
     if (assignto) sp_setfield('sys_assignedto', assignto);
     if (group) sp_setfield('sys_assignedtoanalgroup', group);
