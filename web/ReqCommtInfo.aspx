@@ -6,6 +6,10 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked author, end user and group are kept in the boxes that the save reads.
+        var arrCtrlID = ['sys_user', 'sys_eusername', 'sys_usergroup'], arrClientID = ['textAuthor', 'textEUserAuthor', 'textResGrp'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igl:WebDropDown ID="ddPublic" runat="server" />
@@ -15,9 +19,9 @@
         <asp:HyperLink ID="hlSelUser" runat="server" />
         <telerik:RadEditor ID="htmlComment" runat="server" />
         <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" AlternateText="imgAddFreeInputEmail" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:ImageButton ID="imgSelEUser" runat="server" AlternateText="imgSelEUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:ImageButton ID="imgSelGrp" runat="server" AlternateText="imgSelGrp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:ImageButton ID="imgSelUser" runat="server" AlternateText="imgSelUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:ImageButton ID="imgSelEUser" runat="server" OnClientClick="return selectenduser('textEUserAuthor');" AlternateText="imgSelEUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" AlternateText="imgSelGrp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAuthor');" AlternateText="imgSelUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         <asp:Label ID="lbAuthor" runat="server" />
         <asp:Label ID="lbComment" runat="server" />
         <asp:Label ID="lbEUserAuthor" runat="server" />

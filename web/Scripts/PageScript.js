@@ -1,7 +1,7 @@
 // The form and list pages' button script that their code names (OnClientClick, onclick, links):
 // the save that disables its button once posted, the buttons of a record that may not be changed,
 // the comment tab's expand-all, an HTML field's tool link, a link from a page in the content frame
-// to another section's page, a list row's delete and a site's or end user's file upload.
+// to another section's page, a list row's delete, a site's or end user's file upload and the end user's login name box.
 
 // The save button: disabled once its postback has gone (the click posts next), so a second click
 // cannot save twice.
@@ -39,3 +39,10 @@ function btnDelPre_Clicked(btn, id) {
 // A site's or end user's Attach button: the file box opens for the file that the page's upload
 // button then sends.
 function FileUp() { document.getElementById('fuMain').click(); }
+
+// An end user's login name box, as it is typed: characters that the project's name check
+// (LayUtil.IsValidName, [a-zA-Z0-9 -{}]) refuses are taken out.
+function ValidataSpecalChar(box) {
+    var v = box.value.replace(/[^a-zA-Z0-9 -{}]/g, '');
+    if (v != box.value) box.value = v;
+}
