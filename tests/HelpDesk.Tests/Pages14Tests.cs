@@ -410,6 +410,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("QukInfoAsset.aspx?sys_asset_id=" + name);
             Assert.Matches("href=\"AWAssetInfo.aspx\\?AssetID=\\d+&amp;sys_asset_id=" + name + "\"[^>]*>" + name + "</a>", c.Html);
+            Assert.Contains("<iframe name=\"AssetInfo\"", c.Html);   // the frame that its nodes open their pages in
         }
     
         [Fact]
