@@ -107,7 +107,7 @@ console.log(JSON.stringify({ log: log, els: p.page.els }));";
         {
             string notes = Unique("Printer jams");
             SiteClient c = SiteClient.Analyst();
-            c.Get("ReqInfo.aspx?reqclass=Default");
+            c.Get("ReqInfo.aspx?reqclass=(Default)");
             Run run = Node(Page(c), null, Handler(c.Html, "onclick", "disablebuttonaftersavee"));
             Assert.Equal(new[] { "post imgbtnsys_button1" }, run.Log.ToArray());
             Assert.Equal(true, run.Of("imgbtnsys_button1", "disabled"));
@@ -133,25 +133,25 @@ console.log(JSON.stringify({ log: log, els: p.page.els }));";
         [Fact]
         public void VerifiedEndUsersNameShowsOnTheRequestForm()
         {
-            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(4000)) FROM requestclass WHERE sys_requestclass_id='Default'").ToString();
+            string xml = Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
             string field = "<{0} font-family=\"Verdana\" font-size=\"12\" color=\"#000000\" userreq=\"false\" width=\"250\" caption=\"\" tabindex=\"\" height=\"\" left=\"184\" top=\"{1}\" fieldreadonly=\"false\" displaytable=\"euser\">{2}</{0}>";
-            xml = xml.Replace("</request>", string.Format(field, "sys_field40", 400, "sys_eusername") + string.Format(field, "readonlyfield1", 440, "sys_surname") + "</request>");
-            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', 'Default', @x)", new SqlParameter("@x", xml));
+            xml = xml.Replace("</request>", string.Format(field, "readonlyfield2", 440, "sys_surname") + "</request>");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)", new SqlParameter("@x", xml));
             try
             {
                 SiteClient c = SiteClient.Analyst();
-                c.Get("ReqInfo.aspx?reqclass=Default");
+                c.Get("ReqInfo.aspx?reqclass=(Default)");
                 var request = Page(c);
-                Run typed = Node(request, null, "document.getElementById('textsys_field40').value = 'enduser';" + Handler(c.Html, "onblur", "verify_enduser"));
+                Run typed = Node(request, null, "document.getElementById('textsys_field21').value = 'enduser';" + Handler(c.Html, "onblur", "verify_enduser"));
                 Assert.Equal(new[] { "open SelVerifyEUser.aspx?sys_eusername=enduser" }, typed.Log.ToArray());
 
                 c.Get("SelVerifyEUser.aspx?sys_eusername=enduser");
                 Run verified = Node(request, Page(c), "verify()");
-                Assert.Equal(Db("SELECT sys_surname FROM euser WHERE sys_eusername='enduser'"), verified.Of("lbreadonlyfield1", "textContent"));
+                Assert.Equal(Db("SELECT sys_surname FROM euser WHERE sys_eusername='enduser'"), verified.Of("lbreadonlyfield2", "textContent"));
             }
             finally
             {
-                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='Default'");
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
             }
         }
 
