@@ -54,7 +54,7 @@
         <asp:TextBox ID="txtClosedby" runat="server" />
         <asp:TextBox ID="txtNoOfDays" runat="server" />
         <asp:TextBox ID="txtSolution" runat="server" />
-        <asp:ImageButton ID="btnAddPre" runat="server" OnClick="btnAddPre_Click" AlternateText="btnAddPre" />
+        <asp:ImageButton ID="btnAddPre" runat="server" OnClick="btnAddPre_Click" OnClientClick="document.getElementById('textOP').value='Add';document.getElementById('textStatus').value='';return false;" AlternateText="btnAddPre" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />
         <asp:ImageButton ID="btnClose" runat="server" OnClick="btnClose_Click" AlternateText="btnClose" />
         <asp:ImageButton ID="btnDelClose" runat="server" OnClick="btnDelClose_Click" AlternateText="btnDelClose" />

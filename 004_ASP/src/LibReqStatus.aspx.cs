@@ -509,6 +509,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
         // its range.
         int iPos = int.Parse(lbTemp.CommandArgument);
         textOP.TabIndex = ((short)(iPos));
+        textStatusIDH.Text = lbTemp.CommandArgument;
 
         dialogDelConfirm.Header.CaptionText = "Please Confirm";
         lbDelMSG.ForeColor = Color.FromName("Black");
