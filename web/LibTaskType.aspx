@@ -25,6 +25,8 @@
         <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
         <asp:Label ID="lbMsg2" runat="server" />
         <asp:ImageButton ID="imgExpand" runat="server" OnClick="ExpandTree" />
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" OnClientClick="document.getElementById('tbOpH').value='Add';document.getElementById('textTypeName').value='';return false;" />
+        <asp:ImageButton ID="btnEditPre" runat="server" ImageUrl="Application_Images/16x16/icons_edit_16px.png" AlternateText="Edit" OnClientClick="document.getElementById('tbOpH').value='Update';var n=document.querySelector('#treeTaskTypes .rtSelected');if(n)document.getElementById('textTypeName').value=n.innerText;return false;" />
         <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDelete_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="btnDelete" />
         <asp:Label ID="lbPrompt" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />

@@ -8,7 +8,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnAddPre" runat="server" />
+        <asp:ImageButton ID="btnAddPre" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add';document.getElementById('textNameH').value='';return false;" />
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_urgency_id">
             <Columns>
                 <x0:BoundDataField Key="sys_urgency" DataFieldName="sys_urgency"><Header Text="Urgency" /></x0:BoundDataField>
