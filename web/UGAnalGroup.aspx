@@ -20,7 +20,7 @@
                 <igg:TemplateDataField Key="skills"><Header Text="Skills" /><ItemTemplate><asp:ImageButton ID="btnEditSkillsPre" runat="server" AlternateText="Skills" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSkillsPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
                 <igg:TemplateDataField Key="analysts"><Header Text="Analysts" /><ItemTemplate><asp:ImageButton ID="btnEditAnalystPre" runat="server" AlternateText="Members" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditAnalystPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
                 <igg:TemplateDataField Key="sites"><Header Text="Sites" /><ItemTemplate><asp:ImageButton ID="btnEditSitePre" runat="server" AlternateText="Sites" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSitePre_Clicked" /></ItemTemplate></igg:TemplateDataField>
-                <igg:TemplateDataField Key="settings"><Header Text="Settings" /><ItemTemplate><asp:ImageButton ID="btnEditSettingsPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSettingsPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="settings"><Header Text="Settings" /><ItemTemplate><asp:ImageButton ID="btnEditSettingsPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_analgroup") %>' OnClick="btnEditSettingsPre_Clicked" OnClientClick='<%# "location.href=\"UGGrpSetting.aspx?type=group&sys_analgroup=" + HttpUtility.UrlEncode(Eval("sys_analgroup").ToString()) + "\";return false;" %>' /></ItemTemplate></igg:TemplateDataField>
                 <igg:TemplateDataField Key="del"><Header Text="" /><ItemTemplate><a href="javascript:document.getElementById('textNameH').value='<%# Eval("sys_analgroup") %>';void(0);">Delete</a></ItemTemplate></igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
@@ -59,6 +59,7 @@
         <asp:TextBox ID="textEsc3" runat="server" />
         <asp:TextBox ID="textName" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" ClientIDMode="Static" style="display:none" />
+        <asp:ImageButton ID="btnAddPre" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add';document.getElementById('textNameH').value='';return false;" />
         <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
         <asp:ImageButton ID="btnUpdateReqTypes" runat="server" AlternateText="Save skills" OnClick="btnUpdateReqTypes_Click" />
         <asp:TextBox ID="textOP" runat="server" ClientIDMode="Static" style="display:none" />
