@@ -26,6 +26,10 @@
                 <igg:BoundDataField Key="sys_surname" DataFieldName="sys_surname"><Header Text="Surname" /></igg:BoundDataField>
                 <igg:BoundDataField Key="sys_reqaccesssite" DataFieldName="sys_reqaccesssite"><Header Text="Site" /></igg:BoundDataField>
                 <igg:BoundDataField Key="sys_usergroup" DataFieldName="sys_usergroup"><Header Text="Role" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Tools">
+                    <Header Text="" />
+                    <ItemTemplate><asp:ImageButton ID="btnEditSkillsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSkillsPre.png" AlternateText="Skills" OnClick="btnEditSkillsPre_Clicked" CommandArgument='<%# Eval("sys_username") %>' /><asp:ImageButton ID="btnEditReqClassPre" runat="server" ImageUrl="Application_Images/16x16/btnEditReqClassPre.png" AlternateText="Classes" OnClick="btnEditReqClassPre_Clicked" CommandArgument='<%# Eval("sys_username") %>' /><asp:ImageButton ID="btnEditSitePre" runat="server" ImageUrl="Application_Images/16x16/btnEditSitePre.png" AlternateText="Sites" OnClick="btnEditSitePre_Clicked" CommandArgument='<%# Eval("sys_username") %>' /><asp:ImageButton ID="btnEditSettingsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSettingsPre.png" AlternateText="Settings" OnClick="btnEditSettingsPre_Clicked" CommandArgument='<%# Eval("sys_username") %>' OnClientClick='<%# "location.href=\"UGGrpSetting.aspx?type=user&sys_analgroup=" + HttpUtility.UrlEncode(Eval("sys_username").ToString()) + "\";return false;" %>' /><a href="#" onclick="document.getElementById('<%# textNameH.ClientID %>').value='<%# Eval("sys_username") %>';return false;">Password</a> <a href='<%# "UGAnalCpySetting.aspx?sys_username=" + HttpUtility.UrlEncode(Eval("sys_username").ToString()) %>'>Copy Settings</a></ItemTemplate>
+                </igg:TemplateDataField>
                 <igg:TemplateDataField Key="Delete">
                     <Header Text="" />
                     <ItemTemplate><a href="#" onclick="document.getElementById('<%# textNameH.ClientID %>').value='<%# Eval("sys_username") %>';document.getElementById('<%# btnDel.ClientID %>').click();return false;">Delete</a></ItemTemplate>
@@ -64,11 +68,7 @@
         <asp:TextBox ID="textPass" runat="server" TextMode="Password" />
         <asp:TextBox ID="textRePass" runat="server" TextMode="Password" />
         <ignav:WebDataTree ID="treeRequestTypes" runat="server" />
-        <asp:ImageButton ID="btnEditSkillsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSkillsPre.png" AlternateText="btnEditSkillsPre" OnClick="btnEditSkillsPre_Clicked" />
         <asp:ImageButton ID="btnUpdateReqTypes" runat="server" ImageUrl="Application_Images/16x16/btnUpdateReqTypes.png" AlternateText="btnUpdateReqTypes" OnClick="btnUpdateReqTypes_Click" />
-        <asp:ImageButton ID="btnEditReqClassPre" runat="server" ImageUrl="Application_Images/16x16/btnEditReqClassPre.png" AlternateText="btnEditReqClassPre" OnClick="btnEditReqClassPre_Clicked" />
-        <asp:ImageButton ID="btnEditSitePre" runat="server" ImageUrl="Application_Images/16x16/btnEditSitePre.png" AlternateText="btnEditSitePre" OnClick="btnEditSitePre_Clicked" />
-        <asp:ImageButton ID="btnEditSettingsPre" runat="server" ImageUrl="Application_Images/16x16/btnEditSettingsPre.png" AlternateText="btnEditSettingsPre" OnClick="btnEditSettingsPre_Clicked" />
         <asp:ImageButton ID="btnSavePass" runat="server" ImageUrl="Application_Images/16x16/btnSavePass.png" AlternateText="btnSavePass" OnClick="btnSavePass_Click" />
     </form>
 </body>
