@@ -24,6 +24,7 @@
         <x1:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <a href="<%= GetURL("") %>">Add</a>
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>

@@ -7,6 +7,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:HyperLink ID="hlAdd" runat="server" NavigateUrl="PriorityDetail.aspx" Text="Add" />
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_priority_id">
             <Columns>
                 <x0:TemplateDataField Key="sys_priority_id"><ItemTemplate><asp:HyperLink ID="hlPriority" runat="server" NavigateUrl='<%# "PriorityDetail.aspx?sys_priority_id=" + HttpUtility.UrlEncode(DataBinder.Eval(Container, "DataItem.sys_priority_id").ToString()) %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") %>' /></ItemTemplate></x0:TemplateDataField>

@@ -11,10 +11,11 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:HyperLink ID="hlAdd" runat="server" NavigateUrl="UGCompanyInfo.aspx" Text="Add" />
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_company_id">
             <Columns>
-                <x0:BoundDataField Key="sys_company_id" DataFieldName="sys_company_id" />
-                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" OnClick="btnEditWHPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Setting" OnClick="btnEditSettingPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Contract Period" OnClick="btnEditCPPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Contract Periods" OnClick="btnEditCPListPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="sys_company_id"><ItemTemplate><a href='<%# GetCompanyUrl(Eval("sys_company_id")) %>'><%# Eval("sys_company_id") %></a></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" OnClick="btnEditWHPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Setting" OnClick="btnEditSettingPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Contract Period" OnClick="btnEditCPPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Contract Periods" OnClick="btnEditCPListPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><a href='<%# "UGCompanyMail.aspx?sys_company_id=" + HttpUtility.UrlEncode(Eval("sys_company_id").ToString()) %>'>Mail</a></ItemTemplate></x0:TemplateDataField>
             </Columns>
         </x0:WebDataGrid>
         <asp:Label ID="lbDelMSG" runat="server" />

@@ -14,6 +14,7 @@
         <ig:WebDialogWindow ID="dialogCPInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHours" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:HyperLink ID="hlAdd" runat="server" NavigateUrl="UGDeptInfo.aspx" Text="Add" />
         <asp:Label ID="lbCompany" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>

@@ -11,6 +11,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
+        <asp:HyperLink ID="hlAdd" runat="server" NavigateUrl="UGSiteInfo.aspx" Text="Add" />
         <asp:Label ID="lbCompany" runat="server" />
         <igl:WebDropDown ID="ddCom" runat="server" />
         <asp:Label ID="lblsite" runat="server" />
@@ -29,6 +30,7 @@
                         <asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working hours" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditWHPre_Clicked" />
                         <asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditSettingPre_Clicked" />
                         <asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Change periods" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditCPPre_Clicked" />
+                        <a href='<%# "UGSiteMail.aspx?sys_siteid=" + HttpUtility.UrlEncode(Eval("sys_siteid").ToString()) %>'>Mail</a>
                     </ItemTemplate>
                 </igg:TemplateDataField>
             </Columns>
@@ -45,6 +47,7 @@
                         <asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working hours" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditWHPre_Clicked" />
                         <asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Settings" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditSettingPre_Clicked" />
                         <asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Change periods" CommandArgument='<%# Eval("sys_siteid") %>' OnClick="btnEditCPPre_Clicked" />
+                        <a href='<%# "UGSiteMail.aspx?sys_siteid=" + HttpUtility.UrlEncode(Eval("sys_siteid").ToString()) %>'>Mail</a>
                     </ItemTemplate>
                 </igg:TemplateDataField>
             </Columns>
