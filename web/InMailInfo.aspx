@@ -10,7 +10,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:Label ID="lbSelReq" runat="server" />
-        <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" />
+        <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <asp:Label ID="Label1" runat="server" />
         <asp:Label ID="lbFromName" runat="server" />
         <asp:Label ID="lbFromEmail" runat="server" />

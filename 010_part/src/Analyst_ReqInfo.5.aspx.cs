@@ -77,6 +77,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
         if (ViewState["sys_request_id"] != null) sReqId = ViewState["sys_request_id"].ToString();
         if (ViewState["reqclass"] != null) strReqClass = ViewState["reqclass"].ToString();
+        Session["requestexportid"] = sReqId; // the form's export link exports the request shown
 
         if (sReqId != "")
         { // edit mode
@@ -162,7 +163,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     private void LoadVal()
     {
         if (xmlForm.DocumentElement == null) return;
-        string sSqlString = FormPageBR.ValueSelectSql(xmlForm, "request", false);
+        string sSqlString = FormPageBR.ValueSelectSql(xmlForm, "request", true);
         if (ViewState["sys_request_id"] == null || ViewState["sys_request_id"].ToString() == "")
         {
             sSqlString += " WHERE sys_request_id = Null";
@@ -179,6 +180,31 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         string result = "";
         if (dsOldValue == null || dsOldValue.Tables.Count <= 0 || dsOldValue.Tables[0].Rows.Count <= 0)
         {
+            if (ViewState["sys_mail_id"].ToString() != "") // new request from mail
+            {
+                if (htMailVal == null)
+                {
+                    LoadMailVal();
+                }
+                if (strField == "sys_problemdesc" && htCtrlNode["sys_problemdesc"] != null)
+                {
+                    XmlElement xmlNode = (XmlElement)htCtrlNode["sys_problemdesc"];
+                    if (xmlNode.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
+                    {
+                        return htMailVal[strField].ToString().Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                    }
+                    if (xmlNode.GetAttribute("htmleditor") != "true" && htMailVal["sys_mail_html"].ToString() == "true")
+                    {
+                        Telerik.Web.UI.RadEditor res = new Telerik.Web.UI.RadEditor();
+                        res.Content = htMailVal[strField].ToString();
+                        return res.Text;
+                    }
+                }
+                if (htMailVal[strField] != null)
+                {
+                    return htMailVal[strField].ToString();
+                }
+            }
             // New request: defaults.
             switch (strField)
             {
