@@ -4,6 +4,20 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
+        <p><asp:DropDownList ID="ddFilter" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddFilter_SelectedIndexChanged">
+            <asp:ListItem Value="" Text="" />
+            <asp:ListItem Value="filter=myassignedopen" Text="My Assigned (Open)" />
+            <asp:ListItem Value="filter=myassignedall" Text="My Assigned (All)" />
+            <asp:ListItem Value="filter=unassigned" Text="Unassigned" />
+            <asp:ListItem Value="filter=allopen" Text="All Open" />
+            <asp:ListItem Value="filter=all" Text="All" />
+            <asp:ListItem Value="status=overdue" Text="Overdue" />
+            <asp:ListItem Value="status=thisweek" Text="Starting This Week" />
+            <asp:ListItem Value="filter=mygroupassginedall" Text="Assigned In My Group (All)" />
+            <asp:ListItem Value="filter=mygroupunassginedall" Text="Unassigned In My Group (All)" />
+            <asp:ListItem Value="filter=mygroupassginedopen" Text="Assigned In My Group (Open)" />
+            <asp:ListItem Value="filter=mygroupunassginedopen" Text="Unassigned In My Group (Open)" />
+        </asp:DropDownList></p>
         <p><asp:Label ID="lbCount" runat="server" /></p>
         <asp:PlaceHolder ID="phList" runat="server" />
     </form>

@@ -15,6 +15,9 @@ public partial class UserChange : System.Web.UI.Page
         LayUtil.CheckLoginUser(Session, Response);
         Session["ChangeList"] = "UserChange.aspx?" + Request.QueryString.ToString();
         Session["ButtonBack"] = Session["ChangeList"];
+        // The filter shown is the one the home page, menu or list passed (filter= or status=).
+        if (!IsPostBack && ddFilter.Items.FindByValue(Request.QueryString.ToString()) != null)
+            ddFilter.Items.FindByValue(Request.QueryString.ToString()).Selected = true;
 
         SqlCommand cmd = GetCmd();
         int nCnt = RowList.Add(phList, "tblChange", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", "Summary", "Assigned To", "Status" }, "sys_change_id", "ChangeInfo.aspx?sys_change_id=",
@@ -26,6 +29,11 @@ public partial class UserChange : System.Web.UI.Page
     private static string ChangeField(string strField, DataRow dr)
     {
         return strField == "sys_change_status" ? LayUtilDA.GetRecFromTbl("changestatus", dr[strField].ToString(), "sys_change_status_id", "sys_change_status") : dr[strField].ToString();
+    }
+
+    protected void ddFilter_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        Response.Redirect("UserChange.aspx?" + ddFilter.SelectedValue);
     }
 
     private string Q(string strKey)

@@ -1,6 +1,7 @@
 public partial class UserChange
 {
     protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.DropDownList ddFilter;
     protected global::System.Web.UI.WebControls.Label lbCount;
     protected global::System.Web.UI.WebControls.PlaceHolder phList;
 }

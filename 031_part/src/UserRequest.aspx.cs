@@ -18,15 +18,28 @@ public partial class UserRequest : System.Web.UI.Page
         LayUtil.CheckLoginUser(Session, Response);
         Session["ReqList"] = "UserRequest.aspx?" + Request.QueryString.ToString();
         Session["ButtonBack"] = Session["ReqList"];
+        // The filter shown is the one the home page, menu or list passed (filter= or status=).
+        if (!IsPostBack && ddFilter.Items.FindByValue(Request.QueryString.ToString()) != null)
+            ddFilter.Items.FindByValue(Request.QueryString.ToString()).Selected = true;
 
         SqlCommand cmd = new SqlCommand();
         cmd.CommandType = CommandType.Text;
         cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
         cmd.CommandText = "SELECT * FROM request WHERE " + GetWhere(cmd) + " ORDER BY sys_request_id DESC";
-        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" }, "sys_request_id", "ReqInfo.aspx?sys_request_id=",
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        int nCnt = RowList.Add(phList, "tblReq", ds, new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" }, "sys_request_id", "ReqInfo.aspx?sys_request_id=",
             new string[] { "sys_requestdate", "sys_eusername", "sys_problemsummary", "sys_assignedto", "sys_requeststatus" }, RowList.RequestField);
+        // An unassigned request offers Take in its Assigned To cell, as the problem list does.
+        for (int i = 0; i < nCnt; i++)
+            if (ds.Tables[0].Rows[i]["sys_assignedto"].ToString() == "")
+                ((Table)phList.Controls[0]).Rows[i + 1].Cells[4].Controls.Add(new HyperLink { Text = "Take", ToolTip = "Take Assignment", NavigateUrl = "ReqTake.aspx?sys_request_id=" + ds.Tables[0].Rows[i]["sys_request_id"] });
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
+    }
+
+    protected void ddFilter_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        Response.Redirect("UserRequest.aspx?" + ddFilter.SelectedValue);
     }
 
     private string Q(string strKey)
