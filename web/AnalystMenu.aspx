@@ -89,7 +89,7 @@
                 <Items>
                     <ignav:DataMenuItem ToolTip="Administration" NavigateUrl="Admin.aspx" Target="_parent" />
                     <ignav:DataMenuItem ToolTip="Settings" NavigateUrl="javascript:Navto('AnalystSettings','AnalHomeSetting.aspx');" />
-                    <ignav:DataMenuItem ToolTip="Incoming Emails" />
+                    <ignav:DataMenuItem ToolTip="Incoming Emails" NavigateUrl="javascript:Navto('Email','UserEmailPending.aspx');" />
                     <ignav:DataMenuItem ToolTip="Help" />
                     <ignav:DataMenuItem ToolTip="Log Off" />
                 </Items>

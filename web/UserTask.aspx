@@ -4,7 +4,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
-        <p><asp:Label ID="lbCount" runat="server" /></p>
+        <p><asp:Label ID="lbCount" runat="server" /> <asp:HyperLink ID="hlNew" runat="server" Text="New Task" Visible="false" /></p>
         <asp:PlaceHolder ID="phList" runat="server" />
     </form>
 </body>

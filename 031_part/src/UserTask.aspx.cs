@@ -25,6 +25,8 @@ public partial class UserTask : System.Web.UI.Page
         {
             cmd.Parameters.AddWithValue("@strReq", LayUtil.GetQueryString(Request, "sys_request_id"));
             strWhere = "sys_request_id=@strReq";
+            hlNew.NavigateUrl = "TaskInfo.aspx?from=req&sys_request_id=" + Server.UrlEncode(LayUtil.GetQueryString(Request, "sys_request_id"));
+            hlNew.Visible = true;
         }
         else if (LayUtil.GetQueryString(Request, "sys_change_id") != "")
         {

@@ -226,7 +226,7 @@ namespace HelpDesk.Tests
             Db("UPDATE request SET sys_assignedtoanalgroup=@g, sys_requeststatus=@s WHERE sys_request_id=@r", new SqlParameter("@g", grp), new SqlParameter("@s", open), new SqlParameter("@r", req));
             SiteClient c = SiteClient.Analyst();
             Opens(c, "UserGrpQue.aspx");
-            Assert.Matches("<td[^>]*>" + grp + "</td><td[^>]*>1</td><td[^>]*>0</td>", c.Html);
+            Assert.Matches("<td[^>]*>" + grp + "</td><td[^>]*><a href=.UserRequest.aspx\\?groupque=true&unassgn=true&analgroup=" + grp + ".>1</a></td><td[^>]*><a [^>]*>0</a></td>", c.Html);
         }
 
         [Fact]
