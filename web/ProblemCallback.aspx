@@ -6,6 +6,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:HyperLink ID="hlNew" runat="server" Text="New Callback" />
         <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_callback_id">
             <Columns>
                 <iggrid:TemplateDataField Key="Edit">

@@ -8,7 +8,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        Field: <iglist:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged"></iglist:WebDropDown>
+        Field: <iglist:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged" AutoPostBackFlags-ValueChanged="On"></iglist:WebDropDown>
         <iggrid:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <iggrid:BoundDataField Key="sys_timestamp" DataFieldName="sys_timestamp"><Header Text="Date" /></iggrid:BoundDataField>

@@ -32,7 +32,7 @@
                         <ItemTemplate><a href='<%# GetTaskUrl(Eval("sys_action_id")) %>'><%# Eval("sys_action_id") %></a></ItemTemplate></igg:TemplateDataField>
                     <igg:BoundDataField Key="Date" DataFieldName="sys_actiondate"><Header Text="Date" /></igg:BoundDataField>
                     <igg:TemplateDataField Key="Status"><Header Text="Status" />
-                        <ItemTemplate><%# GetTaskStatus(Eval("sys_action_complete")) %></ItemTemplate></igg:TemplateDataField>
+                        <ItemTemplate><%# GetTaskStatus(Eval("sys_actionstatus")) %></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
             <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" Visible="false">

@@ -10,8 +10,8 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3>Linked Problems and Changes</h3>
         <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
-        <p>Search: <iglist:WebDropDown ID="ddProbfield" runat="server" OnSelectionChanged="Filter_ValueChanged"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddChgfield" runat="server" OnSelectionChanged="Filter_ValueChanged1"></iglist:WebDropDown>
+        <p>Search: <iglist:WebDropDown ID="ddProbfield" runat="server" OnSelectionChanged="Filter_ValueChanged" AutoPostBackFlags-SelectionChanged="On"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddChgfield" runat="server" OnSelectionChanged="Filter_ValueChanged1" AutoPostBackFlags-SelectionChanged="On"></iglist:WebDropDown>
         <asp:TextBox ID="txtdatafield" runat="server" /> <asp:HyperLink ID="hl" runat="server" Text="Select" />
         <asp:ImageButton ID="imgBtnSrch" runat="server" AlternateText="Search" OnClick="imgBtnSrch_Click" /></p>
         <ig:WebTab ID="WebTab1" runat="server" OnSelectedIndexChanged="igWebTab1_SelectedIndexChanged">

@@ -8,7 +8,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <igl:WebDropDown ID="ddFilter" runat="server" />
+        <igl:WebDropDown ID="ddFilter" runat="server" OnValueChanged="Filter_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <div id="StyleArea" runat="server"></div>
         <asp:TextBox ID="textColNameH" runat="server" />
         <asp:TextBox ID="textColWidthH" runat="server" />

@@ -38,6 +38,11 @@ public partial class ProblemCallback : System.Web.UI.Page
 
         ViewState["sys_problem_id"] =  LayUtil.GetQueryString(Request, "sys_problem_id");
 
+        // A new callback of this problem; its page comes back here, as the request's and change's callbacks do.
+        hlNew.NavigateUrl = "ProblemCallbackInfo.aspx?sys_problem_id=" + ViewState["sys_problem_id"] + "&sys_username=" + ViewState["sys_username"];
+        hlNew.Visible = ViewState["sys_problem_id"].ToString() != "";
+        Session["CallbackBack"] = "ProblemCallback.aspx?" + Request.QueryString.ToString();
+
         dg.Columns[1].Header.Text = "Problem ID";     
         dg.Columns[3].Header.Text = Application["appuserterm"].ToString();
 
