@@ -40,6 +40,7 @@
         <asp:TextBox ID="textEUserAuthor" runat="server" />
         <asp:TextBox ID="textResGrp" runat="server" />
         <asp:TextBox ID="textSubject" runat="server" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>
