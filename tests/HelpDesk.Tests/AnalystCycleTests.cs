@@ -24,7 +24,7 @@ namespace HelpDesk.Tests
 
         /// <summary>
         /// Runs the job with admin's own layout of the (Default) request form, which adds the end user's forename and
-        /// surname, the description and the export link to the class's form.
+        /// surname and the export link to the class's form.
         /// </summary>
         private static void WithRequestForm(Action job)
         {
@@ -32,7 +32,6 @@ namespace HelpDesk.Tests
             string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(MAX)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString().Replace("</request>",
                 "<readonlyfield90 " + font + " width=\"100\" left=\"56\" top=\"280\" displaytable=\"euser\" displaytablelink=\"sys_eusername\" mastertablelink=\"sys_eusername\">sys_forename</readonlyfield90>"
                 + "<readonlyfield91 " + font + " width=\"100\" left=\"184\" top=\"280\" displaytable=\"euser\" displaytablelink=\"sys_eusername\" mastertablelink=\"sys_eusername\">sys_surname</readonlyfield91>"
-                + "<sys_field90 " + font + " userreq=\"false\" width=\"500\" height=\"50\" left=\"56\" top=\"390\" htmleditor=\"false\">sys_problemdesc</sys_field90>"
                 + "<hyperlink90 " + font + " left=\"600\" top=\"344\" url=\"UtlGetExpFile.aspx?requestxmlexport=true\" target=\"_blank\" image=\"\">Export</hyperlink90></request>");
             Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)", new SqlParameter("@x", xml));
             try { job(); }
@@ -61,19 +60,16 @@ namespace HelpDesk.Tests
             string subject = Unique("Monitor dark"), body = Unique("No picture since the move.");
             string mailId = Db("INSERT INTO mailin (sys_mail_fromname, sys_mail_fromemail, sys_mail_subject, sys_mail_body, sys_mail_html, sys_mail_date) SELECT 'End User', sys_email, @s, @b, 'false', GETDATE() FROM euser WHERE sys_eusername='enduser'; SELECT SCOPE_IDENTITY()",
                 new SqlParameter("@s", subject), new SqlParameter("@b", body)).ToString();
-            WithRequestForm(() =>
-            {
-                SiteClient c = SiteClient.Analyst();
-                c.Get("UserEmailPending.aspx");
-                c.Get(SiteClient.Link(c.Html, "InMailInfo.aspx?sys_mail_id=" + mailId));
-                c.PostBack("ddReqClass", "", new Dictionary<string, string> { { "ddReqClass", "ReqInfo.aspx?sys_mail_id=" + mailId + "&reqclass=(Default)" } });
-                Assert.Equal(subject, c.Fields()["textsys_field23"]);
-                Assert.Equal(body, c.Fields()["textsys_field90"].Trim());
-                Assert.Equal("enduser", c.Fields()["textsys_field21"]);
-                c.Post(new Dictionary<string, string> { { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
-                Assert.Equal(body, Db("SELECT CAST(sys_problemdesc AS NVARCHAR(255)) FROM request WHERE sys_problemsummary=@s", new SqlParameter("@s", subject)).ToString().Trim());
-                Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM mailin WHERE sys_mail_id=@id", new SqlParameter("@id", Id(mailId)))));
-            });
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserEmailPending.aspx");
+            c.Get(SiteClient.Link(c.Html, "InMailInfo.aspx?sys_mail_id=" + mailId));
+            c.PostBack("ddReqClass", "", new Dictionary<string, string> { { "ddReqClass", "ReqInfo.aspx?sys_mail_id=" + mailId + "&reqclass=(Default)" } });
+            Assert.Equal(subject, c.Fields()["textsys_field23"]);
+            Assert.Equal(body, c.Fields()["textsys_field43"].Trim());
+            Assert.Equal("enduser", c.Fields()["textsys_field21"]);
+            c.Post(new Dictionary<string, string> { { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
+            Assert.Equal(body, Db("SELECT CAST(sys_problemdesc AS NVARCHAR(255)) FROM request WHERE sys_problemsummary=@s", new SqlParameter("@s", subject)).ToString().Trim());
+            Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM mailin WHERE sys_mail_id=@id", new SqlParameter("@id", Id(mailId)))));
         }
 
         [Fact]
