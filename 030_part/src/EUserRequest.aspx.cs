@@ -1,7 +1,7 @@
 // The end user's request list (EUserRequest.aspx), which the first commit lacks: EUserHome sends the end user
 // here by the setting appenduserhomescreen (status=open, closed or all), and the end user's request page
-// returns here (user=) after a save. The page lists the end user's own requests, newest first, each linking
-// to EReqInfo.aspx.
+// returns here (user=) after a save. The page lists the end user's own requests, newest first, in the columns
+// of the end users' list view, each linking to EReqInfo.aspx.
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -21,8 +21,7 @@ public partial class EUserRequest : System.Web.UI.Page
         string strStatus = LayUtil.GetQueryString(Request, "status");
         string strWhere = strStatus == "closed" ? " AND NOT " + strOpen : (strStatus == "all" ? "" : " AND " + strOpen);
         cmd.CommandText = "SELECT * FROM request WHERE sys_eusername=@strUser" + strWhere + " ORDER BY sys_request_id DESC";
-        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", "Summary", "Status" }, "sys_request_id", "EReqInfo.aspx?sys_request_id=",
-            new string[] { "sys_requestdate", "sys_problemsummary", "sys_requeststatus" }, RowList.RequestField);
+        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), FormXMLUtil.LoadResultSetXML("enduserrequest"), "sys_request_id", "EReqInfo.aspx?sys_request_id=");
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
     }

@@ -2,7 +2,9 @@
 // EUserRequest, UserChange, UserTask, the search pages): a table with a heading row and a row a record, whose
 // first cell links to the record's info page.
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Xml;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -48,6 +50,24 @@ public static class RowList
         }
         ph.Controls.Add(tbl);
         return nCnt;
+    }
+
+    /// <summary>
+    /// Adds the rows of ds with the columns of a designed request result set (its resultset element): the id
+    /// links first, then each other column under its heading; a column with a display table shows that table's
+    /// field for the row's link value.
+    /// </summary>
+    public static int Add(Control ph, string tblId, DataSet ds, XmlDocument xmlForm, string idField, string infoUrl)
+    {
+        List<string> headings = new List<string> { "ID" }, fields = new List<string>();
+        foreach (XmlElement col in xmlForm.GetElementsByTagName("resultset")[0].ChildNodes)
+            if (col.InnerText != idField) { headings.Add(LayUtil.RplTm(System.Web.HttpContext.Current.Application, col.GetAttribute("heading"))); fields.Add(col.Name); }
+        return Add(ph, tblId, ds, headings.ToArray(), idField, infoUrl, fields.ToArray(), (strEle, dr) =>
+        {
+            XmlElement col = (XmlElement)xmlForm.GetElementsByTagName(strEle)[0];
+            string strTbl = col.GetAttribute("displaytable");
+            return strTbl != "" && strTbl != "request" ? LayUtilDA.GetRecFromTbl(strTbl, dr[col.GetAttribute("mastertablelink")].ToString(), col.GetAttribute("displaytablelink"), col.InnerText) : RequestField(col.InnerText, dr);
+        });
     }
 
     /// <summary>A request's field as text; its status as the status's name.</summary>

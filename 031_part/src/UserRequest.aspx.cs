@@ -1,11 +1,13 @@
 // The analysts' request list (UserRequest.aspx), which the first commit lacks: the home page, the menus,
 // the dashboard and the group queue send users here with a filter in the query string; the page lists the
-// matching requests, newest first, each linking to ReqInfo.aspx.
+// matching requests, newest first, in the columns of the analyst's list view (else the default one), each
+// linking to ReqInfo.aspx.
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using System.Xml;
 
 public partial class UserRequest : System.Web.UI.Page
 {
@@ -23,8 +25,9 @@ public partial class UserRequest : System.Web.UI.Page
         cmd.CommandType = CommandType.Text;
         cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
         cmd.CommandText = "SELECT * FROM request WHERE " + GetWhere(cmd) + " ORDER BY sys_request_id DESC";
-        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", Application["appenduserterm"] + "", "Summary", "Assigned To", "Status" }, "sys_request_id", "ReqInfo.aspx?sys_request_id=",
-            new string[] { "sys_requestdate", "sys_eusername", "sys_problemsummary", "sys_assignedto", "sys_requeststatus" }, RowList.RequestField);
+        XmlDocument xmlForm = FormXMLUtil.LoadResultSetXML("sys_request_resultset_xml", Session["User"].ToString());
+        if (xmlForm.DocumentElement == null) xmlForm = FormXMLUtil.LoadResultSetXML("defaultrequest");
+        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), xmlForm, "sys_request_id", "ReqInfo.aspx?sys_request_id=");
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
     }
