@@ -75,12 +75,12 @@ namespace HelpDesk.Tests
             string id = Insert("INSERT INTO request (sys_requestdate, sys_problemsummary) VALUES (GETDATE(), 'keyboard sticky keys')");
             SiteClient c = SiteClient.Analyst();
             c.Get("SrchReq.aspx");
-            c.Post(new Dictionary<string, string> { { "tbxText", "sticky" } }, "btnSearch");
+            c.Post(new Dictionary<string, string> { { "sys_field4", "sticky" } }, "btnSearch");
             Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
-            c.Post(new Dictionary<string, string> { { "tbxText", "no such words" } }, "btnSearch");
+            c.Post(new Dictionary<string, string> { { "sys_field4", "no such words" } }, "btnSearch");
             Assert.DoesNotContain("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
-            c.Post(new Dictionary<string, string> { { "tbxId", "abc" } }, "btnSearch");
-            Assert.Contains("The ID must be a number.", c.Html);
+            c.Post(new Dictionary<string, string> { { "sys_field4", "" }, { "sys_field1", "abc" } }, "btnSearch");
+            Assert.Contains("You must enter a numeric value in the \"sys_request_id\" field.", c.Html);
         }
 
         [Fact]
@@ -132,7 +132,7 @@ namespace HelpDesk.Tests
             string other = Insert("INSERT INTO request (sys_requestdate, sys_eusername, sys_problemsummary) VALUES (GETDATE(), 'someoneelse', 'monitor flickers too')");
             SiteClient c = SiteClient.EndUser();
             c.Get("EUserSrchReq.aspx");
-            c.Post(new Dictionary<string, string> { { "tbxText", "monitor" } }, "btnSearch");
+            c.Post(new Dictionary<string, string> { { "sys_field2", "monitor" } }, "btnSearch");
             Assert.Contains("EReqInfo.aspx?sys_request_id=" + mine + "\"", c.Html);
             Assert.DoesNotContain("sys_request_id=" + other + "\"", c.Html);
         }
