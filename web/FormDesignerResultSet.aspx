@@ -8,7 +8,10 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <%-- The toolbox's editors, opened through FormDesignerRSSave as the designer's client script would. --%>
         <% string rs = "resultset=" + HttpUtility.UrlEncode(Request["resultset"] ?? "") + "&global=" + HttpUtility.UrlEncode(Request["global"] ?? ""); %>
-        <p><a href="FormDesignerRSSave.aspx?toelementtype=resultset&amp;<%= HttpUtility.HtmlAttributeEncode(rs) %>&amp;toelement=resultset">Result Set</a></p>
+        <p><a href="FormDesignerRSSave.aspx?toelementtype=resultset&amp;<%= HttpUtility.HtmlAttributeEncode(rs) %>&amp;toelement=resultset">Result Set</a> |
+            <a href="FormDesignerRSSave.aspx?toelementtype=preview&amp;<%= HttpUtility.HtmlAttributeEncode(rs) %>&amp;toelement=">Preview</a> |
+            <% foreach (System.Xml.XmlNode n in xmlForm.DocumentElement.ChildNodes) if (n.Name.StartsWith("filter")) { %><a href="FormDesignerRSSave.aspx?toelementtype=filter&amp;<%= HttpUtility.HtmlAttributeEncode(rs) %>&amp;toelement=<%= n.Name %>">Filter</a> | <% } %>
+            Add: <a href="FormEditRSField.aspx?<%= HttpUtility.HtmlAttributeEncode(rs) %>&amp;element=">Column</a></p>
         <iggrid:WebDataGrid ID="dgResult" runat="server" AutoGenerateColumns="false" OnColumnResized="dgResult_ColumnResized" />
         <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="imgGridSwitch4" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         <asp:TextBox ID="textRessetH" runat="server" />

@@ -111,7 +111,7 @@ namespace HelpDesk.Tests
             {
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormDesigner.aspx?form=action");
-                c.Get(SiteClient.Link(c.Html, "FormEditInline.aspx"));
+                c.Get(SiteClient.Link(c.Html, "element=sys_button_inlinecomments"));
                 Assert.Equal("400", c.Fields()["textWidth"]);
                 c.Post(new Dictionary<string, string> { { "textLeft", "333" }, { "textTop", "444" }, { "textWidth", "500" }, { "ddFontSize", Option(c.Html, "ddFontSize", "14") } }, "imgSave");
                 Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
