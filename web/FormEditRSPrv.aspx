@@ -8,7 +8,7 @@
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igl:WebDropDown ID="ddFilter" runat="server" />
-        <iggrid:WebDataGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized" />
+        <iggrid:WebDataGrid ID="dgResult" runat="server" AutoGenerateColumns="false" OnColumnResized="dgResult_ColumnResized" />
         <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         <asp:TextBox ID="textColNameH" runat="server" />
         <asp:TextBox ID="textColWidthH" runat="server" />

@@ -47,7 +47,7 @@
         <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="imgDel" />
         <asp:Label ID="lbIgnoreBRNew" runat="server" />
         <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
-        <igg:WebDataGrid ID="dgUserList" runat="server" />
+        <igg:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false" />
         <asp:Label ID="lbHtmlWidth" runat="server" />
         <asp:Label ID="lbHtmlHeight" runat="server" />
         <asp:Label ID="lbHtmlWidthP" runat="server" />
