@@ -8,16 +8,16 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbProblem" runat="server" />
         <asp:Label ID="lbChange" runat="server" />
-        <iglist:WebDropDown ID="ddProblem" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddChange" runat="server"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddProblem" runat="server" DisplayMode="DropDownList"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddChange" runat="server" DisplayMode="DropDownList"></iglist:WebDropDown>
         <asp:Label ID="lbReq" runat="server" />
         <asp:Label ID="lbTask" runat="server" />
         <asp:Label ID="lbSurvey" runat="server" />
         <asp:Label ID="lbSelEUser" runat="server" />
-        <iglist:WebDropDown ID="ddReq" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddTask" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddSurvey" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddSelEUser" runat="server"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddReq" runat="server" DisplayMode="DropDownList"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddTask" runat="server" DisplayMode="DropDownList"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddSurvey" runat="server" DisplayMode="DropDownList"></iglist:WebDropDown>
+        <iglist:WebDropDown ID="ddSelEUser" runat="server" DisplayMode="DropDownList"></iglist:WebDropDown>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
