@@ -233,10 +233,10 @@ public partial class Admin_UtlImportEUserMapping : System.Web.UI.Page
             hl.ForeColor = System.Drawing.ColorTranslator.FromHtml("#0000CC");
             lbldetails.Text = "See Flat Log File: for more details";
             DateTime dt = System.DateTime.Now;
-            // The log name contains only the day, month and year, so every import on the same date
-            // shares one file. For example, March 5 gives flat_log_5_3_2024.txt, with no zero
-            // padding.
-            string strLogName = "flat_log_" + dt.Day.ToString() + "_" + dt.Month.ToString() + "_" + dt.Year.ToString() + ".txt";
+            // The log name contains only the year, month and day, as LayUtil.FlatLogInfo writes it, so
+            // every import on the same date shares one file. For example, March 5 gives
+            // lsd_flat_log_2024_3_5.txt, with no zero padding.
+            string strLogName = "lsd_flat_log_" + dt.Year.ToString() + "_" + dt.Month.ToString() + "_" + dt.Day.ToString() + ".txt";
             hl.NavigateUrl = "~/GetAttachment.aspx?fn=" + Server.UrlEncode(strLogName);
         }
 
