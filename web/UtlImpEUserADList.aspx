@@ -17,6 +17,9 @@
                     <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_ldap_id") %>' Text='<%# Eval("sys_ldap_name") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate>
                 </igg:TemplateDataField>
                 <igg:BoundDataField DataFieldName="sys_ldap_server" Key="sys_ldap_server"><Header Text="Server" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Filter"><Header Text="Filter" /><ItemTemplate><asp:HyperLink ID="hlFilter" runat="server" Text="Filter" NavigateUrl='<%# ((UtlImpEUserADList)Page).GetFilterUrl(Eval("sys_ldap_id"), Eval("sys_ldap_name")) %>' /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="Map"><Header Text="Mapping" /><ItemTemplate><asp:HyperLink ID="hlMap" runat="server" Text="Mapping" NavigateUrl='<%# ((UtlImpEUserADList)Page).GetMapUrl(Eval("sys_ldap_id"), Eval("sys_ldap_name")) %>' /></ItemTemplate></igg:TemplateDataField>
+                <igg:TemplateDataField Key="Log"><Header Text="Log" /><ItemTemplate><asp:HyperLink ID="hlLog" runat="server" Text="Log" NavigateUrl='<%# ((UtlImpEUserADList)Page).GetLogUrl(Eval("sys_ldap_id"), Eval("sys_ldap_name")) %>' /></ItemTemplate></igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
         <asp:Label ID="Label6" runat="server" />

@@ -9,7 +9,7 @@
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
         <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
             <Columns>
-                <iggrid:BoundDataField Key="FileName" DataFieldName="FileName"><Header Text="Log File" /></iggrid:BoundDataField>
+                <iggrid:TemplateDataField Key="FileName"><Header Text="Log File" /><ItemTemplate><asp:HyperLink ID="hlFile" runat="server" Text='<%# Eval("FileName") %>' NavigateUrl='<%# "UtlGetExpFile.aspx?fn=" + HttpUtility.UrlEncode(Eval("FileName").ToString()) %>' /></ItemTemplate></iggrid:TemplateDataField>
                 <iggrid:BoundDataField Key="CreationTime" DataFieldName="CreationTime"><Header Text="Created" /></iggrid:BoundDataField>
                 <iggrid:TemplateDataField Key="Delete">
                     <Header Text="" />

@@ -4,11 +4,26 @@
 <%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript">
+function addItem() {
+    document.getElementById('<%= textOP.ClientID %>').value = 'Add';
+    document.getElementById('<%= textIDH.ClientID %>').value = '';
+    document.getElementById('<%= tbName.ClientID %>').value = '';
+    document.getElementById('<%= tbDBServer.ClientID %>').value = '';
+    document.getElementById('<%= tbDBName.ClientID %>').value = '';
+    document.getElementById('<%= tbTableName.ClientID %>').value = '';
+    document.getElementById('<%= tbUser.ClientID %>').value = '';
+    document.getElementById('<%= tbPass.ClientID %>').value = '';
+    document.getElementById('<%= tbLSDTableName.ClientID %>').value = '';
+    document.getElementById('<%= tbRunOrder.ClientID %>').value = '';
+}
+</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x2:WebDropDown ID="ddDBImpIntvl" runat="server" />
+        <a href="javascript:addItem();">Add</a>
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_db_id">
             <Columns>
                 <x0:TemplateDataField Key="sys_name"><Header Text="Name" /><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_db_id") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_name") %>' /></ItemTemplate></x0:TemplateDataField>
@@ -33,14 +48,15 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbTotal" runat="server" />
         <asp:Label ID="lbValid" runat="server" />
-        <asp:TextBox ID="tbDBName" runat="server" />
-        <asp:TextBox ID="tbDBServer" runat="server" />
-        <asp:TextBox ID="tbLSDTableName" runat="server" />
-        <asp:TextBox ID="tbName" runat="server" />
-        <asp:TextBox ID="tbPass" runat="server" TextMode="Password" />
-        <asp:TextBox ID="tbRunOrder" runat="server" />
-        <asp:TextBox ID="tbTableName" runat="server" />
-        <asp:TextBox ID="tbUser" runat="server" />
+        <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
+        <p>Server <asp:TextBox ID="tbDBServer" runat="server" /></p>
+        <p>Database <asp:TextBox ID="tbDBName" runat="server" /></p>
+        <p>Database Table <asp:TextBox ID="tbTableName" runat="server" /></p>
+        <p>User <asp:TextBox ID="tbUser" runat="server" /></p>
+        <p>Password <asp:TextBox ID="tbPass" runat="server" TextMode="Password" /></p>
+        <p>Table <asp:TextBox ID="tbLSDTableName" runat="server" /></p>
+        <p>Auto Import <x2:WebDropDown ID="ddDBImpIntvl" runat="server" /></p>
+        <p>Run Order <asp:TextBox ID="tbRunOrder" runat="server" /></p>
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />

@@ -4,12 +4,22 @@
 <%@ Register Assembly="Infragistics.Web.UI" Namespace="Infragistics.Web.UI.ListControls" TagPrefix="x2" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript">
+function addItem() {
+    document.getElementById('<%= textOP.ClientID %>').value = 'Add';
+    document.getElementById('<%= textIDH.ClientID %>').value = '';
+    document.getElementById('<%= tbName.ClientID %>').value = '';
+    document.getElementById('<%= tbPickupFolder.ClientID %>').value = '';
+    document.getElementById('<%= tbLSDTableName.ClientID %>').value = '';
+    document.getElementById('<%= tbRunOrder.ClientID %>').value = '';
+}
+</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x2:WebDropDown ID="ddAutoImport" runat="server" />
-        <x2:WebDropDown ID="ddDelimiter" runat="server" />
+        <a href="javascript:addItem();">Add</a>
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_flatfile_id">
             <Columns>
                 <x0:TemplateDataField Key="sys_name"><Header Text="Name" /><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_flatfile_id") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_name") %>' /></ItemTemplate></x0:TemplateDataField>
@@ -31,10 +41,12 @@
         <asp:Label ID="lbSuccess" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbTotal" runat="server" />
-        <asp:TextBox ID="tbLSDTableName" runat="server" />
-        <asp:TextBox ID="tbName" runat="server" />
-        <asp:TextBox ID="tbPickupFolder" runat="server" />
-        <asp:TextBox ID="tbRunOrder" runat="server" />
+        <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
+        <p>Pickup Folder <asp:TextBox ID="tbPickupFolder" runat="server" /></p>
+        <p>Delimiter <x2:WebDropDown ID="ddDelimiter" runat="server" /></p>
+        <p>Table <asp:TextBox ID="tbLSDTableName" runat="server" /></p>
+        <p>Auto Import <x2:WebDropDown ID="ddAutoImport" runat="server" /></p>
+        <p>Run Order <asp:TextBox ID="tbRunOrder" runat="server" /></p>
         <asp:TextBox ID="textIDH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />
