@@ -655,6 +655,7 @@ CREATE TABLE [requesttemplate] (
     [sys_requestparent_id] int,
     [sys_notes] nvarchar(max),
     [sys_problemsummary] nvarchar(255),
+    [sys_problemdesc] nvarchar(max),
     [sys_requestdate] datetime
 )
 GO
