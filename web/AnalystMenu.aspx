@@ -58,7 +58,7 @@
                                     <igtbar:TBarButton Key="Search" Text="Search" />
                                     <igtbar:TBarButton Key="Reporting" Text="Reporting" />
                                     <igtbar:TBarButton Key="Assets" Text="Assets" />
-                                    <igtbar:TBarButton Key="Solutions" Text="Solutions" />
+                                    <igtbar:TBarButton Key="Solutions" Text="Solutions" TargetURL="UserSolu.aspx" TargetFrame="innerContentFrm" AutoPostBack="false" />
                                     <igtbar:TBarButton Key="AnalystSettings" Text="Settings" />
                                 </Buttons>
                             </igtbar:TBButtonGroup>
