@@ -21,7 +21,7 @@
         <asp:TextBox ID="sys_requesttype_idH" runat="server" />
         <asp:TextBox ID="textKeyWord" runat="server" />
         <asp:TextBox ID="textTabCIdH" runat="server" />
-        <x6:WebDataTree ID="tree" runat="server" />
+        <x6:WebDataTree ID="tree" runat="server" OnNodeClick="tree_NodeClick" />
         <asp:TextBox ID="txtArray" runat="server" />
         <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="sys_button1" />
         <asp:ImageButton ID="sys_button2" runat="server" OnClick="sys_button2_Click" AlternateText="sys_button2" />
