@@ -4,7 +4,14 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
-        <asp:DataGrid ID="dgResult" runat="server" />
+        <asp:DataGrid ID="dgResult" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <asp:TemplateColumn HeaderText="Asset">
+                    <ItemTemplate><a href="javascript:window.opener.effect_awasset('<%# GetSafeAssetName(Eval("_NAME")) %>','<%# GetLocName(Eval("FULLLOCATIONNAME")) %>','<%# ViewState["element"] %>');self.close();"><%# Eval("_NAME") %></a></ItemTemplate>
+                </asp:TemplateColumn>
+                <asp:BoundColumn DataField="FULLLOCATIONNAME" HeaderText="Location" />
+            </Columns>
+        </asp:DataGrid>
         <asp:HyperLink ID="hlLastAsset" runat="server" />
         <asp:ImageButton ID="imgClear" runat="server" />
         <asp:Label ID="lbLastAsset" runat="server" />
