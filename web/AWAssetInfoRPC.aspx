@@ -17,13 +17,13 @@
             <Columns>
                 <igg:BoundDataField DataFieldName="sys_problem_id" Key="sys_problem_id"><Header Text="ID" /></igg:BoundDataField>
                 <igg:BoundDataField DataFieldName="sys_problem_summary" Key="sys_problem_summary"><Header Text="Summary" /></igg:BoundDataField>
-                <igg:BoundDataField DataFieldName="sys_problem_type" Key="sys_problem_type"><Header Text="Type" /></igg:BoundDataField>
+                <igg:BoundDataField DataFieldName="sys_requesttype_id" Key="sys_requesttype_id"><Header Text="Type" /></igg:BoundDataField>
             </Columns>
         </igg:WebDataGrid>
         <igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:BoundDataField DataFieldName="sys_request_id" Key="sys_request_id"><Header Text="ID" /></igg:BoundDataField>
-                <igg:BoundDataField DataFieldName="sys_requestdesc" Key="sys_requestdesc"><Header Text="Summary" /></igg:BoundDataField>
+                <igg:BoundDataField DataFieldName="sys_problemsummary" Key="sys_problemsummary"><Header Text="Summary" /></igg:BoundDataField>
                 <igg:BoundDataField DataFieldName="sys_requesttype_id" Key="sys_requesttype_id"><Header Text="Type" /></igg:BoundDataField>
             </Columns>
         </igg:WebDataGrid>
