@@ -67,6 +67,7 @@ public class AnalPass : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
     
     protected void imgSave_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
+        if (!IsValid) return;
         string useraccount = Session["User"].ToString();
 
         DataSet ds = UserDA.GetUserInfo(useraccount);
