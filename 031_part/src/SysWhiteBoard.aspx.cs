@@ -14,8 +14,8 @@ public partial class SysWhiteBoard : System.Web.UI.Page
         {
             lbTTL.Text = "Whiteboard";
             tbxEnd.Text = DateTime.Today.AddDays(7).ToShortDateString();
+            UpdateList();
         }
-        UpdateList();
         LayUtil.SetFont(form1, Application);
     }
 
