@@ -67,6 +67,7 @@ public partial class Admin_UGAbsType : System.Web.UI.Page {
     }
 
     protected void btnUpdate_Click(object sender, ImageClickEventArgs e) {
+        dialogInfo.WindowState = DialogWindowState.Normal;
         if (textName.Text == "") {
             lbMSG.Text = "Name cannot be empty";
             return;
