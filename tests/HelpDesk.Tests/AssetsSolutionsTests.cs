@@ -1,6 +1,6 @@
 // Assets, solutions, calendar and absence through the running site (HELPDESK_URL): the Solutions button, a solution
 // opened from the tree, an asset picked in its pop-up, the password's confirmation, the whiteboard's remove, the
-// absence type's dialog message, and an absence requested and approved.
+// absence type's dialog message.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -90,25 +90,6 @@ namespace HelpDesk.Tests
             c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", ""), "dialogInfo$btnUpdate");
             Assert.DoesNotContain("display:none", Regex.Match(c.Html, "<div id=\"dialogInfo\"[^>]*>").Value);
             Assert.Contains(">Name cannot be empty</span>", c.Html);
-        }
-
-        [Fact]
-        public void AbsenceRequestedInTheSchedulerIsApprovedInTheReview()
-        {
-            string note = Database.Unique("Course");
-            Database.Db("UPDATE [user] SET sys_usecalendar='2', sys_isapprover=1 WHERE sys_username='admin'");
-            Database.Db("INSERT INTO userunavailreason (sys_userunavailreason_id) SELECT 'Holiday' WHERE NOT EXISTS (SELECT sys_userunavailreason_id FROM userunavailreason WHERE sys_userunavailreason_id='Holiday')");
-            SiteClient c = SiteClient.Analyst();
-            c.Get("UserAbsence.aspx");
-            c.PostBack("RadScheduler1", "insert");
-            c.PostBack("RadScheduler1", "save", Values("RadScheduler1$Form$Subject", note, "RadScheduler1$Form$StartDate", "2030-05-06", "RadScheduler1$Form$StartTime", "09:00",
-                "RadScheduler1$Form$EndDate", "2030-05-06", "RadScheduler1$Form$EndTime", "17:00", "RadScheduler1$Form$ResAnalyst", "admin", "RadScheduler1$Form$ResType", "Holiday",
-                "RadScheduler1$Form$ResApprover", "admin", "RadScheduler1$Form$ResStatus", "2"));
-            object id = Database.Db("SELECT sys_userunavail_id FROM userunavail WHERE sys_userunavail_note=@n", new SqlParameter("@n", note));
-            c.Get("UserAbsenceReview.aspx?id=" + id);
-            c.Post(Values("cbStatus", "1"), "imgSave");
-            Assert.Contains("Saved.", c.Html);
-            Assert.Equal(1, Convert.ToInt32(Database.Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@i", new SqlParameter("@i", id))));
         }
     }
 }

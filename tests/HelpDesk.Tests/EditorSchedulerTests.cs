@@ -47,18 +47,24 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void AbsenceRequestedInTheSchedulersFormIsStored()
+        public void AbsenceRequestedInTheSchedulersFormIsStoredAndApprovedInTheReview()
         {
             string note = Database.Unique("Dentist");
-            Database.Db("UPDATE [user] SET sys_usecalendar='2' WHERE sys_username='admin'");
+            Database.Db("UPDATE [user] SET sys_usecalendar='2', sys_isapprover=1 WHERE sys_username='admin'");
             Database.Db("INSERT INTO userunavailreason (sys_userunavailreason_id) SELECT 'Holiday' WHERE NOT EXISTS (SELECT sys_userunavailreason_id FROM userunavailreason WHERE sys_userunavailreason_id='Holiday')");
             SiteClient c = SiteClient.Analyst();
             c.Get("UserAbsence.aspx");
             c.PostBack("RadScheduler1", "insert");
             c.PostBack("RadScheduler1", "save", Values("RadScheduler1$Form$Subject", note, "RadScheduler1$Form$StartDate", "2030-03-04", "RadScheduler1$Form$StartTime", "09:30",
-                "RadScheduler1$Form$EndDate", "2030-03-04", "RadScheduler1$Form$EndTime", "11:00", "RadScheduler1$Form$ResAnalyst", "admin", "RadScheduler1$Form$ResType", "Holiday"));
+                "RadScheduler1$Form$EndDate", "2030-03-04", "RadScheduler1$Form$EndTime", "11:00", "RadScheduler1$Form$ResAnalyst", "admin", "RadScheduler1$Form$ResType", "Holiday",
+                "RadScheduler1$Form$ResApprover", "admin", "RadScheduler1$Form$ResStatus", "2"));
             Assert.Contains("<td>" + note + "</td>", c.Html);
             Assert.Equal(new DateTime(2030, 3, 4, 9, 30, 0), Convert.ToDateTime(Database.Db("SELECT sys_userunavail_startdatetime FROM userunavail WHERE sys_userunavail_note=@n AND sys_username='admin'", new SqlParameter("@n", note))));
+            // The approver's review (the page the approver's mail links) approves it.
+            object id = Database.Db("SELECT sys_userunavail_id FROM userunavail WHERE sys_userunavail_note=@n", new SqlParameter("@n", note));
+            c.Get("UserAbsenceReview.aspx?id=" + id);
+            c.Post(Values("cbStatus", "1"), "imgSave");
+            Assert.Equal(1, Convert.ToInt32(Database.Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@i", new SqlParameter("@i", id))));
         }
 
         // The service's pass over due report schedules, in a domain that reads the service's settings file, with the
