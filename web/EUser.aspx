@@ -1,11 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="System.Web.UI.Page" %>
-<!DOCTYPE html>
-<html>
-<head id="Head1" runat="server">
-    <title><%=Application["apptitle"]%></title>
-</head>
-<frameset rows="60,*" frameborder="0" border="0">
-    <frame name="bannerFrm" src="Banner.aspx?brand=<%=HttpUtility.UrlEncode(LayUtil.GetQueryString(Request, "brand"))%>" scrolling="no" noresize="noresize" />
-    <frame name="mainFrm" src="EUserHome.aspx" />
-</frameset>
-</html>
+<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/EUser.master" Inherits="System.Web.UI.Page" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <iframe name="mainFrm" src="EUserHome.aspx" style="width: 100%; height: 85%; border: 0;"></iframe>
+</asp:Content>
