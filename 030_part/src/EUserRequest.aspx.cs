@@ -14,6 +14,8 @@ public partial class EUserRequest : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginEUser(Session, Response);
+        Session["ReqList"] = "EUserRequest.aspx?" + Request.QueryString.ToString();
+        Session["ButtonBack"] = Session["ReqList"];
 
         SqlCommand cmd = new SqlCommand();
         cmd.CommandType = CommandType.Text;
