@@ -196,7 +196,7 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
 
     /// <summary>
     /// One tab per element placed on the tab, in order, with the editors of the four text fields of
-    /// a change (FormPageBR.AddChangeTabs), which GetUserInput reads back.
+    /// a change (FormPageBR.AddChangeTabs), which GetUserInput reads back, and the comment list.
     /// </summary>
     private void AddTabs(WebTab tab)
     {
@@ -206,6 +206,13 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
         htTabName = new Hashtable();
         FormPageBR.AddChangeTabs(tab, htTabNode, htTabOrders, htTabs, htTabText, htTabName, Application, strTabHeight,
             GetValue, node => !bAllowChange || UserReadOnly(node), null);
+        // The comments button placed on the tab: its tab lists the change's comments the end user sees.
+        if (htTabs["sys_button7"] != null)
+        {
+            htTabName["comment"] = "sys_button7";
+            ((ContentTabItem)htTabs["sys_button7"]).Controls.Add(LayUtil.LoadControl(this, "EChgHdgCommt.ascx", ViewState["sys_change_id"].ToString(), htTabName,
+                ChangeDA.GetEUserCommentByChgId(ViewState["sys_change_id"].ToString()), !bAllowChange, false, ""));
+        }
     }
 
     /// <summary>
