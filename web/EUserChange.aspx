@@ -17,7 +17,7 @@
         <asp:TextBox ID="textHeightH" runat="server" />
         <asp:TextBox ID="textWidthH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <igl:WebDropDown ID="ddFilter" runat="server" />
+        <igl:WebDropDown ID="ddFilter" runat="server" OnValueChanged="Filter_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <div id="StyleArea" runat="server"></div>
     </form>
 </body>

@@ -10,7 +10,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <iggrid:WebDataGrid ID="dg" runat="server" />
         <div id="StyleArea" runat="server"></div>
-        <igl:WebDropDown ID="ddFilter" runat="server" />
+        <igl:WebDropDown ID="ddFilter" runat="server" OnValueChanged="Filter_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:TextBox ID="textColNameH" runat="server" />
         <asp:TextBox ID="textColWidthH" runat="server" />
