@@ -20,7 +20,7 @@
         <asp:Label ID="Label1" runat="server" />
         <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSGAttach" runat="server" />
-        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="btnUpload" />
+        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="btnUpload" OnClick="btnUpload_Click" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
     </form>
 </body>
