@@ -165,8 +165,8 @@ public partial class EUserSolu : Page, IRequiresSessionState
 		tree.EnableConnectorLines = true;
 		tree.EnableExpandImages = true;
 		tree.SelectionType = NodeSelectionTypes.Single;
-		// Each click posts back and raises tree_NodeClick. The handler is attached again on every
-		// LoadTree call.
+		// Each click posts back and raises tree_NodeClick, which the markup wires on every request
+		// (LoadTree runs on the first load and on a search only).
 		tree.AutoPostBackFlags.NodeClick = AutoPostBackFlag.On;
 		tree.NodeClick += tree_NodeClick;
 
