@@ -1402,7 +1402,8 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
 
         foreach (XmlElement child in xmlForm.DocumentElement.ChildNodes)
         {
-            if (child.InnerText == "sys_eusername")
+            // The password box renders empty; the password is changed on EUserPass.
+            if (child.InnerText == "sys_eusername" || child.InnerText == "sys_euserpwd")
             {
                 continue;
             }
