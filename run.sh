@@ -102,6 +102,7 @@ case "${1:-}" in
   test)
     build
     bash "$ROOT/stubs/mailserver-setup.sh"
+    bash "$ROOT/stubs/ldap-setup.sh"
     stop_all
     rm -rf "$RUN/sqldata"   # the tests start from a fresh install
     start_web
