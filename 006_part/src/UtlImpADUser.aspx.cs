@@ -184,12 +184,11 @@ public class UtlImpADUser : System.Web.UI.Page
             rootEntry = new DirectoryEntry(strADServer, strUser, strPass);
         }
         
-        object obj;
         try
         {
             // A failed bind is reported, but loading still continues with the unbound entry.
             // Enumerating its children then throws COMException, which InitCtrl catches.
-            obj = rootEntry.NativeObject;
+            rootEntry.RefreshCache();
         }
         catch (System.Runtime.InteropServices.COMException )
         {
@@ -537,9 +536,9 @@ public class UtlImpADUser : System.Web.UI.Page
             
             try
             {
-                // Touching NativeObject forces the bind, so an unreachable node is logged and
+                // RefreshCache forces the bind, so an unreachable node is logged and
                 // skipped instead of failing later during enumeration.
-                object nativeObject = deNode.NativeObject;
+                deNode.RefreshCache();
             }
             catch (System.Runtime.InteropServices.COMException)
             {
@@ -597,13 +596,13 @@ public class UtlImpADUser : System.Web.UI.Page
         }
         else if (deNode.SchemaClassName.ToLower() == "group")
         {
-            // For a group, the direct members are imported through the ADSI Members call. Each
+            // For a group, the direct members (the DNs of its member attribute) are imported. Each
             // member goes straight to ImportUser, so a nested group is counted and treated as if
             // it were a user.
-            object members = deNode.Invoke("Members", null);
+            object members = deNode.Properties["member"];
             foreach (object member in (IEnumerable)members)
             {
-                DirectoryEntry childEntry = new DirectoryEntry(member);
+                DirectoryEntry childEntry = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
                 ImportUser(childEntry);
             }
         }

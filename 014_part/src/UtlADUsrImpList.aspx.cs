@@ -514,10 +514,10 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		
 		try
 		{
-			// Reading NativeObject forces the bind, so a bad path or bad credentials show up here
+			// RefreshCache forces the bind, so a bad path or bad credentials show up here
 			// as a COMException. The unit is then logged and skipped, and the other units still
 			// run.
-			object nativeObject = deNode.NativeObject;
+			deNode.RefreshCache();
 		}
 		catch (System.Runtime.InteropServices.COMException ex) 
 		{
@@ -573,12 +573,12 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		}
 		else if (deNode.SchemaClassName.ToLower() == "group")
 		{
-			object members = deNode.Invoke("Members", null);
-			// Members come from the ADSI "Members" call. Nested groups are not expanded, and each
-			// member is treated as a user.
+			object members = deNode.Properties["member"];
+			// Members are the DNs of the group's member attribute. Nested groups are not expanded,
+			// and each member is treated as a user.
 			foreach (object member in (IEnumerable)members)
 			{
-				DirectoryEntry dUser = new DirectoryEntry(member);
+				DirectoryEntry dUser = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
 				ImportUser(dUser);
 			}
 		}
@@ -623,10 +623,10 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		}
 		else if (deNode.SchemaClassName.ToLower() == "group")
 		{
-			object members = deNode.Invoke("Members", null);
+			object members = deNode.Properties["member"];
 			foreach (object member in (IEnumerable)members)
 			{
-				DirectoryEntry dUser = new DirectoryEntry(member);
+				DirectoryEntry dUser = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
 				string strUsernameFld = "samAccountName";
 				if(htMapFld["sys_username"] != null && htMapFld["sys_username"].ToString () != "")
 				{

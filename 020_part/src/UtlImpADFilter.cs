@@ -152,7 +152,7 @@ public class UtlImpADFilter : System.Web.UI.Page, System.Web.SessionState.IRequi
             rootEntry = new System.DirectoryServices.DirectoryEntry(LDAPServer, sys_ldap_user, sys_ldap_pass);
         try
         {
-            object nativeObject = rootEntry.NativeObject;
+            rootEntry.RefreshCache();
         }
         catch (System.Runtime.InteropServices.COMException)
         {

@@ -551,7 +551,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
 
         try
         {
-            Object oBj = deNode.NativeObject;
+            deNode.RefreshCache();
         }
         catch (COMException ex)
         {
@@ -581,11 +581,11 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         }
         else if (deNode.SchemaClassName.ToLower() == "group")
         {
-            Object oMembers = deNode.Invoke("Members", null);
+            Object oMembers = deNode.Properties["member"];
 
             foreach (object member in (IEnumerable)oMembers)
             {
-                DirectoryEntry child = new DirectoryEntry(member);
+                DirectoryEntry child = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
                 ImportUser(child);
             }
         }
@@ -626,11 +626,11 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         }
         else if (deNode.SchemaClassName.ToLower() == "group")
         {
-            Object oMembers = deNode.Invoke("Members", null);
+            Object oMembers = deNode.Properties["member"];
 
             foreach (object member in (IEnumerable)oMembers)
             {
-                DirectoryEntry child = new DirectoryEntry(member);
+                DirectoryEntry child = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
 
                 string strLdapUserId = "samAccountName";
 

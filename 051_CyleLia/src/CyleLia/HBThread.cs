@@ -9265,10 +9265,10 @@ namespace CyleLia
 
             try
             {
-                // The DirectoryEntry constructor does not bind. Reading NativeObject forces the
+                // The DirectoryEntry constructor does not bind. RefreshCache forces the
                 // bind, so an unreachable path or rejected credentials surfaces here as a
                 // COMException instead of partway through the walk.
-                Object o=ou.NativeObject;
+                ou.RefreshCache();
             }
             catch (System.Runtime.InteropServices.COMException)
             {
@@ -9288,7 +9288,7 @@ namespace CyleLia
         void ImportNodeUsers(DirectoryEntry deNode)
         {
             // Schema class names are compared in lower case. A user or organizationalPerson is
-            // imported directly. A group is expanded one level through its ADSI Members. Any other
+            // imported directly. A group is expanded one level through its member attribute. Any other
             // object is treated as a container and walked recursively.
             if ((deNode.SchemaClassName.ToLower() == "user")||(deNode.SchemaClassName.ToLower() == "organizationalperson"))
             {
@@ -9296,11 +9296,11 @@ namespace CyleLia
             }
             else if (deNode.SchemaClassName.ToLower() == "group")
             {
-                // Members returns raw ADSI COM objects, so each one is wrapped in a DirectoryEntry
-                // before its properties can be read.
-                foreach (Object member in (IEnumerable)deNode.Invoke("Members", null))
+                // The member attribute holds the members' DNs, so each one is opened as a
+                // DirectoryEntry before its properties can be read.
+                foreach (Object member in (IEnumerable)deNode.Properties["member"])
                 {
-                    DirectoryEntry memberobj = new DirectoryEntry(member);
+                    DirectoryEntry memberobj = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htLdapSetting["sys_ldap_pass"].ToString());
                     ImportUser(memberobj);
                 }
             }
@@ -9344,9 +9344,9 @@ namespace CyleLia
             }
             else if (deNode.SchemaClassName.ToLower() == "group")
             {
-                foreach (Object member in (IEnumerable)deNode.Invoke("Members", null))
+                foreach (Object member in (IEnumerable)deNode.Properties["member"])
                 {
-                    DirectoryEntry memberobj = new DirectoryEntry(member);
+                    DirectoryEntry memberobj = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htLdapSetting["sys_ldap_pass"].ToString());
                     string strUserAttr = "samAccountName";
                     if (htMapFld["sys_username"] != null && htMapFld["sys_username"].ToString() != "")
                         strUserAttr = htMapFld["sys_username"].ToString();
@@ -10978,7 +10978,7 @@ namespace CyleLia
             DirectoryEntry ou = strUserName == "" ? new DirectoryEntry(strPath) : new DirectoryEntry(strPath, strUserName, htLdapSetting["sys_ldap_pass"].ToString());
             try
             {
-                Object o = ou.NativeObject;
+                ou.RefreshCache();
             }
             catch (Exception)
             {
@@ -10995,8 +10995,8 @@ namespace CyleLia
             if (strClass == "user" || strClass == "organizationalperson")
                 entries.Add(deNode);
             else if (strClass == "group")
-                foreach (Object member in (IEnumerable)deNode.Invoke("Members", null))
-                    entries.Add(new DirectoryEntry(member));
+                foreach (Object member in (IEnumerable)deNode.Properties["member"])
+                    entries.Add(new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htLdapSetting["sys_ldap_pass"].ToString()));
             else
             {
                 foreach (DirectoryEntry de in deNode.Children)
