@@ -140,6 +140,7 @@ public partial class UtlImportADUserSetting : System.Web.UI.Page
 
         textCompany.Text = dr["sys_company_id"].ToString();
         textLDAPBaseDN.Text = dr["sys_base_dn"].ToString();
+        ViewState["sys_ldap_name"] = dr["sys_ldap_name"].ToString();
         sys_company_idH.Text = textCompany.Text;
     } //LoadSettingValue()
 
@@ -156,7 +157,7 @@ public partial class UtlImportADUserSetting : System.Web.UI.Page
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 strLDAPPass = ds.Tables[0].Rows[0]["sys_ldap_pass"].ToString();
         }
-        UtlDA.UpdServer(strsys_ldap_id,"", ddLDAP.SelectedValue, textLDAPServer.Text,
+        UtlDA.UpdServer(strsys_ldap_id, Convert.ToString(ViewState["sys_ldap_name"]), ddLDAP.SelectedValue, textLDAPServer.Text,
             ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue,
             textDefPassImpEUser.Text, textLDAPUser.Text, strLDAPPass,
             sys_company_idH.Text, textLDAPBaseDN.Text);
