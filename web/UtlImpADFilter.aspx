@@ -9,7 +9,7 @@
         <asp:Label ID="lbMsg" runat="server" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:ImageButton ID="imgSaveSel" runat="server" AlternateText="imgSaveSel" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSaveSel_Click" />
-        <ignav:WebDataTree ID="treeADUsers" runat="server" />
+        <ignav:WebDataTree ID="treeADUsers" runat="server" CheckBoxMode="TriState" />
         <asp:Label ID="lbOpMsg" runat="server" />
         <asp:Label ID="lbTotal" runat="server" />
         <asp:Label ID="lbValid" runat="server" />

@@ -8,9 +8,9 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbOpMsg" runat="server" />
-        <asp:ImageButton ID="imgSaveSel" runat="server" OnClick="imgSaveSel_Click" />
-        <asp:ImageButton ID="imgImport" runat="server" OnClick="imgImport_Click" />
-        <ignav:WebDataTree ID="treeADUsers" runat="server" />
+        <asp:ImageButton ID="imgSaveSel" runat="server" AlternateText="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSaveSel_Click" />
+        <asp:ImageButton ID="imgImport" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgImport_Click" />
+        <ignav:WebDataTree ID="treeADUsers" runat="server" CheckBoxMode="TriState" />
         <asp:Label ID="lbTotal" runat="server" />
         <asp:Label ID="lbValid" runat="server" />
         <asp:Label ID="lbNullPK" runat="server" />

@@ -418,6 +418,12 @@ namespace Infragistics.Web.UI.NavigationControls
 						changed = true;
 					}
 				}
+				// The library's script shows an unchecked node above a checked or partial one as partial (TriState): so
+				// here, children before their parents.
+				List<DataTreeNode> nodes = NodeList();
+				for (int i = nodes.Count - 1; i >= 0 && CheckBoxMode == CheckBoxMode.TriState; i--)
+					if (nodes[i].CheckState != CheckBoxState.Unchecked && nodes[i].ParentNode != null && nodes[i].ParentNode.CheckState == CheckBoxState.Unchecked)
+						nodes[i].ParentNode.CheckState = CheckBoxState.Partial;
 				if (changed)
 					_oldChecked = old;
 			}
