@@ -3,7 +3,14 @@
 <%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript">
+function impServer(id) {
+    document.getElementById('textIDH').value = id;
+    if (confirm('Import the end users selected in this server\'s filter now?')) document.getElementById('btnImp').click();
+}
+</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
@@ -12,6 +19,7 @@
         <asp:ImageButton ID="btnAddPre" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add'; return false;" />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
             <Columns>
+                <igg:TemplateDataField Key="Imp"><Header Text="" /><ItemTemplate><a href="javascript:impServer('<%# Eval("sys_ldap_id") %>');">Import</a></ItemTemplate></igg:TemplateDataField>
                 <igg:TemplateDataField Key="sys_ldap_name">
                     <Header Text="Name" />
                     <ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" CommandArgument='<%# Eval("sys_ldap_id") %>' Text='<%# Eval("sys_ldap_name") %>' OnClick="btnEditPre_Clicked" /></ItemTemplate>
@@ -19,43 +27,43 @@
                 <igg:BoundDataField DataFieldName="sys_ldap_server" Key="sys_ldap_server"><Header Text="Server" /></igg:BoundDataField>
             </Columns>
         </igg:WebDataGrid>
-        <asp:Label ID="Label6" runat="server" />
+        <br /><asp:Label ID="Label6" runat="server" Text="Name" />
         <asp:TextBox ID="textName" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <br /><asp:Label ID="Label1" runat="server" Text="Directory Type" />
         <igl:WebDropDown ID="ddLDAP" runat="server" />
-        <asp:Label ID="Label60" runat="server" />
+        <br /><asp:Label ID="Label60" runat="server" Text="Server" />
         <asp:TextBox ID="textLDAPServer" runat="server" />
-        <asp:Label ID="Label4" runat="server" />
+        <br /><asp:Label ID="Label4" runat="server" Text="User" />
         <asp:TextBox ID="textLDAPUser" runat="server" />
-        <asp:Label ID="Label5" runat="server" />
+        <br /><asp:Label ID="Label5" runat="server" Text="Password" />
         <asp:TextBox ID="textLDAPPass" runat="server" />
-        <asp:Label ID="lbFilterUserEmpEmail" runat="server" />
+        <br /><asp:Label ID="lbFilterUserEmpEmail" runat="server" />
         <igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
-        <asp:Label ID="lbLDAPUserImpIntvl" runat="server" />
+        <br /><asp:Label ID="lbLDAPUserImpIntvl" runat="server" Text="Automatic Import" />
         <igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
-        <asp:Label ID="lbDefPassImpEUser" runat="server" />
+        <br /><asp:Label ID="lbDefPassImpEUser" runat="server" />
         <asp:TextBox ID="textDefPassImpEUser" runat="server" />
-        <asp:Label ID="lbCompany" runat="server" />
+        <br /><asp:Label ID="lbCompany" runat="server" />
         <asp:TextBox ID="textCompany" runat="server" />
         <asp:ImageButton ID="imgSelCom" runat="server" />
-        <asp:Label ID="Label61" runat="server" />
+        <br /><asp:Label ID="Label61" runat="server" Text="Base DN" />
         <asp:TextBox ID="textNameBaseDN" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
+        <br /><asp:Label ID="lbMSG" runat="server" />
+        <br /><asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdate_Click" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbImpMSG" runat="server" />
-        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" />
+        <asp:ImageButton ID="btnImp" runat="server" AlternateText="Import" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnImp_Click" />
         <ig:WebDialogWindow ID="dialogImpConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbTotal" runat="server" />
-        <asp:Label ID="lbValid" runat="server" />
-        <asp:Label ID="lbNullPK" runat="server" />
-        <asp:Label ID="lbInvalidPK" runat="server" />
-        <asp:Label ID="lbFilterout" runat="server" />
-        <asp:Label ID="lbLicense" runat="server" />
-        <asp:Label ID="lbdisabled" runat="server" />
+        <br /><asp:Label ID="lbTotal" runat="server" />
+        <br /><asp:Label ID="lbValid" runat="server" />
+        <br /><asp:Label ID="lbNullPK" runat="server" />
+        <br /><asp:Label ID="lbInvalidPK" runat="server" />
+        <br /><asp:Label ID="lbFilterout" runat="server" />
+        <br /><asp:Label ID="lbLicense" runat="server" />
+        <br /><asp:Label ID="lbdisabled" runat="server" />
         <ig:WebDialogWindow ID="dialogRes" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbMsg2" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>

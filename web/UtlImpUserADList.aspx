@@ -10,6 +10,10 @@ function addServer() {
     document.getElementById('textIDH').value = '';
     document.getElementById('dialogInfo').style.display = '';
 }
+function impServer(id) {
+    document.getElementById('textIDH').value = id;
+    if (confirm('Import the users selected in this server\'s filter now?')) document.getElementById('btnImp').click();
+}
 function delServer(id) {
     document.getElementById('textIDH').value = id;
     document.getElementById('dialogDelConfirm').style.display = '';
@@ -48,6 +52,12 @@ function delServer(id) {
                         <asp:HyperLink ID="hlLog" runat="server" Text="Log" NavigateUrl='<%# ((UtlImpUserADList)Page).GetLogUrl(DataBinder.Eval(Container, "DataItem.sys_ldap_id"), DataBinder.Eval(Container, "DataItem.sys_ldap_name")) %>' />
                     </ItemTemplate>
                 </iggrid:TemplateDataField>
+                <iggrid:TemplateDataField Key="Imp">
+                    <Header Text="" />
+                    <ItemTemplate>
+                        <a href="javascript:impServer('<%# DataBinder.Eval(Container, "DataItem.sys_ldap_id") %>');">Import</a>
+                    </ItemTemplate>
+                </iggrid:TemplateDataField>
                 <iggrid:TemplateDataField Key="Del">
                     <Header Text="" />
                     <ItemTemplate>
@@ -56,36 +66,36 @@ function delServer(id) {
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" />
-        <igl:WebDropDown ID="ddLDAP" runat="server" />
-        <igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" />
+        <table>
+            <tr><td>Name</td><td><asp:TextBox ID="textName" runat="server" /></td></tr>
+            <tr><td>Directory Type</td><td><igl:WebDropDown ID="ddLDAP" runat="server" /></td></tr>
+            <tr><td>Server</td><td><asp:TextBox ID="textLDAPServer" runat="server" /></td></tr>
+            <tr><td>User</td><td><asp:TextBox ID="textLDAPUser" runat="server" /></td></tr>
+            <tr><td>Password</td><td><asp:TextBox ID="textLDAPPass" runat="server" /></td></tr>
+            <tr><td>Base DN</td><td><asp:TextBox ID="textNameBaseDN" runat="server" /></td></tr>
+            <tr><td><asp:Label ID="lbFilterUserEmpEmail" runat="server" /></td><td><igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" /></td></tr>
+            <tr><td>Automatic Import</td><td><igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" /></td></tr>
+            <tr><td><asp:Label ID="lbDefPassImpEUser" runat="server" /></td><td><asp:TextBox ID="textDefPassImpEUser" runat="server" /></td></tr>
+        </table>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <ig:WebDialogWindow ID="dialogImpConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogRes" runat="server" />
-        <asp:Label ID="lbDefPassImpEUser" runat="server" />
-        <asp:Label ID="lbFilterUserEmpEmail" runat="server" />
-        <asp:Label ID="lbFilterout" runat="server" />
-        <asp:Label ID="lbInvalidPK" runat="server" />
-        <asp:Label ID="lbLicense" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:Label ID="lbMsg2" runat="server" />
-        <asp:Label ID="lbNullPK" runat="server" />
-        <asp:Label ID="lbTotal" runat="server" />
-        <asp:Label ID="lbValid" runat="server" />
-        <asp:TextBox ID="textDefPassImpEUser" runat="server" />
+        <asp:Label ID="lbMSG" runat="server" ForeColor="Red" /><br />
+        <asp:Label ID="lbMsg2" runat="server" /><br />
+        <asp:Label ID="lbTotal" runat="server" /><br />
+        <asp:Label ID="lbValid" runat="server" /><br />
+        <asp:Label ID="lbInvalidPK" runat="server" /><br />
+        <asp:Label ID="lbNullPK" runat="server" /><br />
+        <asp:Label ID="lbFilterout" runat="server" /><br />
+        <asp:Label ID="lbLicense" runat="server" /><br />
         <asp:TextBox ID="textIDH" runat="server" />
-        <asp:TextBox ID="textLDAPPass" runat="server" />
-        <asp:TextBox ID="textLDAPServer" runat="server" />
-        <asp:TextBox ID="textLDAPUser" runat="server" />
-        <asp:TextBox ID="textName" runat="server" />
-        <asp:TextBox ID="textNameBaseDN" runat="server" />
         <asp:TextBox ID="textOP" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="btnUpdate" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="btnImp" runat="server" AlternateText="btnImp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnImp_Click" />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdate_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnImp" runat="server" AlternateText="Import" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnImp_Click" />
     </form>
 </body>
 </html>
