@@ -18,7 +18,8 @@
             if (ids[key]) __doPostBack('<%=UltraWebToolbar1.UniqueID%>', ids[key]);
         }
         // The Reporting menu: the report that the content frame shows (the reports page's report frame, or the
-        // content frame itself) is exported as PDF, XLS or CSV; a new report opens the reports page on its properties.
+        // content frame itself) is exported as PDF, XLS or CSV, a statistics page shown there is posted back
+        // ('Javascript','PDF') for its PDF; a new report opens the reports page on its properties.
         function shownreport() {
             var w = window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'];
             var m = null;
@@ -26,8 +27,14 @@
             if (!m) m = /[?&]sys_report_id=(\d+)/i.exec(w.location.href);
             return m ? m[1] : null;
         }
+        function shownstat() {
+            var w = window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'];
+            try { if (w.frames['ReportDetailFrm']) w = w.frames['ReportDetailFrm']; } catch (e) { }
+            return /stat[^\/]*\.aspx$/i.test(w.location.pathname) ? w : null;
+        }
         function exportreport(type) {
             var id = shownreport();
+            if (id == null && type == 'PDF' && shownstat()) { shownstat().__doPostBack('Javascript', 'PDF'); return; }
             if (id == null) { alert('Please open a report first.'); return; }
             if (type == 'PDF') window.open('ReportExpPdf.aspx?sys_report_id=' + id);
             else window.open('ReportRun.aspx?sys_report_id=' + id + '&export=' + type);

@@ -68,7 +68,7 @@ public partial class StatFirstAllResolution : System.Web.UI.Page
 
 		switch (strEventArg) {
 			case "PDF":
-				Response.Redirect("ReportPagePdf.aspx?page=" + Server.UrlEncode("StatFirstResolution") + "&name=" + Server.UrlEncode(lbTTL.Text) + "&from=" + Server.UrlEncode(dpFrom.Value.ToString()) + "&to=" + Server.UrlEncode(dpTo.Value.ToString()));
+				Response.Redirect("ReportPagePdf.aspx?page=" + Server.UrlEncode("StatFirstAllResolution") + "&name=" + Server.UrlEncode(lbTTL.Text) + "&from=" + Server.UrlEncode(dpFrom.Value.ToString()) + "&to=" + Server.UrlEncode(dpTo.Value.ToString()));
 				break;
 		}
 	}
