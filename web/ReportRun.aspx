@@ -7,9 +7,9 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igchart:UltraChart ID="chartTrend" runat="server" />
-        <igchart:UltraChart ID="chartPie" runat="server" />
-        <igchart:UltraChart ID="chartCol" runat="server" />
+        <igchart:UltraChart ID="chartTrend" runat="server" Visible="False" />
+        <igchart:UltraChart ID="chartPie" runat="server" Visible="False" ChartType="PieChart" />
+        <igchart:UltraChart ID="chartCol" runat="server" Visible="False" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:TextBox ID="textColNameH" runat="server" />
         <asp:TextBox ID="textColWidthH" runat="server" />

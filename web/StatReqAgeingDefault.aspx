@@ -20,6 +20,7 @@
         <asp:TextBox ID="sys_siteidH" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
         <asp:TextBox ID="tbSite" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>
