@@ -169,6 +169,10 @@ public partial class ReportScheduling : System.Web.UI.Page
 
                     // Must schedule
                     dialogSchedule.WindowState = DialogWindowState.Normal;
+                    // The new schedule's editors start daily, every 1, at and from now, as btnSchedulingClick sets them.
+                    radioDaily.Checked = true;
+                    nDaily.Value = nWeekly.Value = nMonthly.Value = 1;
+                    timeDaily.Value = timeWeekly.Value = timeMonthly.Value = dateFrom.Value = DateTime.Now;
                     // To indicate that it is a new report.
                     this.ViewState["newreport"] = "true";
                     // Get the current max scheduel.
