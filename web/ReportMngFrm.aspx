@@ -20,7 +20,7 @@
         <ig:WebSplitter ID="wsMain" runat="server" Width="100%" Height="600px">
             <Panes>
                 <ig:SplitterPane Size="320px"><Template></Template></ig:SplitterPane>
-                <ig:SplitterPane><Template><iframe name="reportFrm" src="<%=strURL%>" style="width: 100%; height: 580px; border: 0;"></iframe></Template></ig:SplitterPane>
+                <ig:SplitterPane><Template><iframe name="ReportDetailFrm" src="<%=strURL%>" style="width: 100%; height: 580px; border: 0;"></iframe></Template></ig:SplitterPane>
             </Panes>
         </ig:WebSplitter>
         <asp:Label ID="lbDelMSG" runat="server" />
