@@ -16,12 +16,12 @@
         <x8:UltraChart ID="chartReq2" runat="server" />
         <x8:UltraChart ID="chartReq3" runat="server" />
         <x8:UltraChart ID="chartReq4" runat="server" />
-        <x2:WebDropDown ID="ddReqClass" runat="server" />
-        <x2:WebDropDown ID="ddReqClass2" runat="server" />
-        <x2:WebDropDown ID="ddReqGrpBy" runat="server" OnValueChanged="ddReqGrpBy_ValueChanged" />
-        <x2:WebDropDown ID="ddReqGrpBy2" runat="server" OnValueChanged="ddReqGrpBy2_ValueChanged" />
-        <x2:WebDropDown ID="ddReqGrpBy3" runat="server" OnValueChanged="ddReqGrpBy3_ValueChanged" />
-        <x2:WebDropDown ID="ddReqGrpBy4" runat="server" OnValueChanged="ddReqGrpBy4_ValueChanged" />
+        <x2:WebDropDown ID="ddReqClass" runat="server" AutoPostBackFlags-ValueChanged="On" />
+        <x2:WebDropDown ID="ddReqClass2" runat="server" AutoPostBackFlags-ValueChanged="On" />
+        <x2:WebDropDown ID="ddReqGrpBy" runat="server" OnValueChanged="ddReqGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <x2:WebDropDown ID="ddReqGrpBy2" runat="server" OnValueChanged="ddReqGrpBy2_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <x2:WebDropDown ID="ddReqGrpBy3" runat="server" OnValueChanged="ddReqGrpBy3_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <x2:WebDropDown ID="ddReqGrpBy4" runat="server" OnValueChanged="ddReqGrpBy4_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <x6:WebExplorerBar ID="ebMain" runat="server">
             <Groups>
                 <x6:ExplorerBarGroup Text="My Work"><Items><x6:ExplorerBarItem><Template><asp:HyperLink ID="hlMyAssgnChg" runat="server" /> <asp:HyperLink ID="hlMyAssgnProblem" runat="server" /> <asp:HyperLink ID="hlMyAssgnReq" runat="server" /> <asp:HyperLink ID="hlMyChgAppr" runat="server" /> <asp:HyperLink ID="hlMyOwnedReq" runat="server" /> <asp:HyperLink ID="hlMyTask" runat="server" /> <asp:Label ID="lbMyAssgnReq" runat="server" /> <asp:Label ID="lbMyOwnedReq" runat="server" /> <asp:Label ID="lbMyTask" runat="server" /><table><tr id="trMyAssignChg" runat="server"><td></td></tr><tr id="trMyAssignProblem" runat="server"><td></td></tr><tr id="trMyChgApp" runat="server"><td></td></tr></table></Template></x6:ExplorerBarItem></Items></x6:ExplorerBarGroup>

@@ -44,8 +44,9 @@ public partial class DashboardRLargeSize : System.Web.UI.Page
                     Server.Transfer("DashboardLargeSize.aspx");
             }
 
-            // Both settings false means the standard-size variant.
-            if (SysDA.GetSettingValue("apprpclevel", Application) == "false" && SysDA.GetSettingValue("applargedashboard", Application) == "false")
+            // Both settings false means the standard-size variant, DashboardR.aspx: this class under that name, which
+            // does not pass itself on again.
+            if (SysDA.GetSettingValue("apprpclevel", Application) == "false" && SysDA.GetSettingValue("applargedashboard", Application) == "false" && !AppRelativeVirtualPath.EndsWith("/DashboardR.aspx", StringComparison.OrdinalIgnoreCase))
                 Server.Transfer("DashboardR.aspx");
 
             // Dropdown items, labels and counts are built only on the first load. On postback the
