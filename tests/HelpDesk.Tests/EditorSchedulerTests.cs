@@ -1,6 +1,7 @@
 // Editors of a time, the scheduler's form, the service's PDF and the asset search's grid, through the running site
-// (HELPDESK_URL): a report schedule keeps its time, an absence requested in the scheduler's form is stored, a due
-// report schedule with PDF is made into a PDF by the service, and the asset search lists its rows.
+// (HELPDESK_URL): a report schedule added is saved with the editors as served and keeps its time, an absence
+// requested in the scheduler's form is stored, a due report schedule with PDF is made into a PDF by the service,
+// and the asset search lists its rows.
 extern alias service;
 using System;
 using System.Collections.Generic;
@@ -39,10 +40,14 @@ namespace HelpDesk.Tests
             string option = Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*" + report).Groups[1].Value;
             c.Post(Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
             string id = c.Fields()["textIDH"];
+            c.Post(null, "imgSaveSchedule");
+            Assert.NotEqual("", Convert.ToString(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))));
+            c.Get("ReportScheduling.aspx");
+            string scheduling = Regex.Match(c.Html.Substring(c.Html.IndexOf(name)), "__doPostBack\\(&#39;([^&]*btnScheduling)&#39;").Groups[1].Value;
+            c.PostBack(scheduling);
             c.Post(Values("radioDaily", "radioDaily", "timeDaily", "2030-01-01T14:30", "nDaily", "1", "dateFrom", "2030-01-01"), "imgSaveSchedule");
             Assert.Equal(new TimeSpan(14, 30, 0), Convert.ToDateTime(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))).TimeOfDay);
-            c.Get("ReportScheduling.aspx");
-            c.PostBack(Regex.Match(c.Html.Substring(c.Html.IndexOf(name)), "__doPostBack\\(&#39;([^&]*btnScheduling)&#39;").Groups[1].Value);
+            c.PostBack(scheduling);
             Assert.Contains("value=\"2030-01-01T14:30\"", Regex.Match(c.Html, "<input[^>]*name=\"timeDaily\"[^>]*>").Value);
         }
 
