@@ -128,6 +128,7 @@ console.log(JSON.stringify({ log: log, els: p.page.els }));";
 
             c.PostBack("btnDel", "", new Dictionary<string, string> { { "textIdH", (string)run.Of("textIdH", "value") } });
             Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM report WHERE sys_report_id=@id", new SqlParameter("@id", id))));
+            Assert.Contains("name=\"ReportDetailFrm\"", c.Html);   // the list's frame, which its links open reports in
         }
 
         [Fact]

@@ -1,5 +1,5 @@
-// Reports, statistics and dashboards through the running site (issue 30): a statistics page's PDF from the
-// Reporting menu's export, a layout element edited from the layout page, a report deleted from the report list,
+// Reports, statistics and dashboards through the running site: a statistics page's PDF from the
+// Reporting menu's export, a layout element edited from the layout page,
 // and the dashboard grouped by site and with problems and changes switched off.
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -46,18 +46,6 @@ namespace HelpDesk.Tests
             Assert.Contains(">New title</label1>", (string)Database.Db("SELECT sys_report_content FROM report WHERE sys_report_id=@i", new SqlParameter("@i", id)));
             c.Post(null, "btnSave");
             Assert.Contains("label1: New title", c.Html);
-        }
-
-        [Fact]
-        public void ReportIsDeletedFromTheList()
-        {
-            string id = NewReport(Database.Unique("Doomed"));
-            SiteClient c = SiteClient.Analyst();
-            c.Get("Reporing.aspx");
-            Assert.Contains("btnDelPre_Clicked(this,&#39;" + id + "&#39;)", c.Html);
-            c.Post(new Dictionary<string, string> { { "textIdH", id } }, "btnDel");
-            Assert.Null(Database.Db("SELECT sys_report_id FROM report WHERE sys_report_id=@i", new SqlParameter("@i", id)));
-            Assert.Contains("name=\"ReportDetailFrm\"", c.Html);
         }
 
         [Fact]
