@@ -18,7 +18,7 @@ public class LdapAuthentication
         {
             using (DirectoryEntry entry = new DirectoryEntry(_path, domain + "\\" + username, pwd))
             {
-                object obj = entry.NativeObject; // forces the bind with these credentials
+                entry.RefreshCache(); // forces the bind with these credentials (Mono does not implement NativeObject)
                 DirectorySearcher search = new DirectorySearcher(entry);
                 search.Filter = "(SAMAccountName=" + username.Replace("\\", "\\5c").Replace("*", "\\2a").Replace("(", "\\28").Replace(")", "\\29") + ")";
                 search.PropertiesToLoad.Add("cn");

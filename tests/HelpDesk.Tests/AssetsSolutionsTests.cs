@@ -13,13 +13,6 @@ namespace HelpDesk.Tests
     {
         public AssetsSolutionsTests() { Database.Use(); }
 
-        static Dictionary<string, string> Values(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         [Fact]
         public void SolutionsButtonOpensTheSolutionPageInTheContentFrame()
         {
@@ -40,7 +33,7 @@ namespace HelpDesk.Tests
                 c.Get("UserSolu.aspx");
                 c.PostBack("tree", Regex.Match(c.Html, "(NodeClick:[0-9.]+)[^>]*>" + id + "<").Groups[1].Value);
                 Assert.Equal(id, c.Fields()["textsys_field1"]);
-                c.Post(Values("textsys_field4", "Pull the sheet out"), "imgbtnsys_button1");
+                c.Post(SiteClient.Values("textsys_field4", "Pull the sheet out"), "imgbtnsys_button1");
                 Assert.Equal("Pull the sheet out", Database.Db("SELECT sys_solutiondesc FROM solution WHERE sys_solution_id=@i", new SqlParameter("@i", id)));
             }
             finally { Database.Db("DELETE FROM solution WHERE sys_solution_id=@i", new SqlParameter("@i", id)); }
@@ -53,7 +46,7 @@ namespace HelpDesk.Tests
             Database.Scalar(AssetDA.ConnectionString, "INSERT INTO ASSETS (_NAME, _PARENT_ASSETID) VALUES (@n, 0)", new SqlParameter("@n", asset));
             SiteClient c = SiteClient.Analyst();
             c.Get("SelAsset.aspx?element=textsys_field90");
-            c.Post(Values("textKey", asset, "opt", "radioAssetName"), "imgSearch");
+            c.Post(SiteClient.Values("textKey", asset, "opt", "radioAssetName"), "imgSearch");
             Assert.Contains("href=\"javascript:window.opener.effect_awasset('" + asset + "','','textsys_field90');self.close();\">" + asset + "</a>", c.Html);
         }
 
@@ -63,7 +56,7 @@ namespace HelpDesk.Tests
             string pwd = (string)Database.Db("SELECT sys_userpwd FROM [user] WHERE sys_username='admin'");
             SiteClient c = SiteClient.Analyst();
             c.Get("AnalPass.aspx");
-            c.Post(Values("textOldPass", pwd, "textNewPass", "new-one", "textNewPass2", "new-two"), "imgSave");
+            c.Post(SiteClient.Values("textOldPass", pwd, "textNewPass", "new-one", "textNewPass2", "new-two"), "imgSave");
             object now = Database.Db("SELECT sys_userpwd FROM [user] WHERE sys_username='admin'");
             Database.Db("UPDATE [user] SET sys_userpwd=@p WHERE sys_username='admin'", new SqlParameter("@p", pwd));
             Assert.Equal(pwd, now);
@@ -76,9 +69,9 @@ namespace HelpDesk.Tests
             string first = Database.Unique("Server down"), second = Database.Unique("Server up");
             SiteClient c = SiteClient.Analyst();
             c.Get("SysWhiteBoard.aspx");
-            c.Post(Values("tbxSubject", first), "btnAdd");
-            c.Post(Values("tbxSubject", second), "btnAdd");
-            c.Post(Values("ddWB", Regex.Match(c.Html, "<option value=\"(\\d+)\">" + second).Groups[1].Value), "btnDel");
+            c.Post(SiteClient.Values("tbxSubject", first), "btnAdd");
+            c.Post(SiteClient.Values("tbxSubject", second), "btnAdd");
+            c.Post(SiteClient.Values("ddWB", Regex.Match(c.Html, "<option value=\"(\\d+)\">" + second).Groups[1].Value), "btnDel");
             Assert.Equal(first, Database.Db("SELECT MIN(sys_whiteboardsubject) FROM whiteboard WHERE sys_whiteboardsubject IN (@a, @b) HAVING COUNT(*)=1", new SqlParameter("@a", first), new SqlParameter("@b", second)));
         }
 
@@ -87,7 +80,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAbsType.aspx");
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", ""), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$textName", ""), "dialogInfo$btnUpdate");
             Assert.DoesNotContain("display:none", Regex.Match(c.Html, "<div id=\"dialogInfo\"[^>]*>").Value);
             Assert.Contains(">Name cannot be empty</span>", c.Html);
         }

@@ -17,13 +17,6 @@ namespace HelpDesk.Tests
     {
         public EditorSchedulerTests() { Database.Use(); }
 
-        static Dictionary<string, string> Values(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         static string NewReport(string name)
         {
             return Database.Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) VALUES (@n, 'request', '<report type=\"Grid\" mastertable=\"request\"><detail><field1>[request].[sys_request_id]|request</field1></detail><filter/></report>'); SELECT MAX(sys_report_id) FROM report",
@@ -38,14 +31,14 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportScheduling.aspx");
             string option = Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*" + report).Groups[1].Value;
-            c.Post(Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
+            c.Post(SiteClient.Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
             string id = c.Fields()["textIDH"];
             c.Post(null, "imgSaveSchedule");
             Assert.NotEqual("", Convert.ToString(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))));
             c.Get("ReportScheduling.aspx");
             string scheduling = Regex.Match(c.Html.Substring(c.Html.IndexOf(name)), "__doPostBack\\(&#39;([^&]*btnScheduling)&#39;").Groups[1].Value;
             c.PostBack(scheduling);
-            c.Post(Values("radioDaily", "radioDaily", "timeDaily", "2030-01-01T14:30", "nDaily", "1", "dateFrom", "2030-01-01"), "imgSaveSchedule");
+            c.Post(SiteClient.Values("radioDaily", "radioDaily", "timeDaily", "2030-01-01T14:30", "nDaily", "1", "dateFrom", "2030-01-01"), "imgSaveSchedule");
             Assert.Equal(new TimeSpan(14, 30, 0), Convert.ToDateTime(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))).TimeOfDay);
             c.PostBack(scheduling);
             Assert.Contains("value=\"2030-01-01T14:30\"", Regex.Match(c.Html, "<input[^>]*name=\"timeDaily\"[^>]*>").Value);
@@ -60,7 +53,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UserAbsence.aspx");
             c.PostBack("RadScheduler1", "insert");
-            c.PostBack("RadScheduler1", "save", Values("RadScheduler1$Form$Subject", note, "RadScheduler1$Form$StartDate", "2030-03-04", "RadScheduler1$Form$StartTime", "09:30",
+            c.PostBack("RadScheduler1", "save", SiteClient.Values("RadScheduler1$Form$Subject", note, "RadScheduler1$Form$StartDate", "2030-03-04", "RadScheduler1$Form$StartTime", "09:30",
                 "RadScheduler1$Form$EndDate", "2030-03-04", "RadScheduler1$Form$EndTime", "11:00", "RadScheduler1$Form$ResAnalyst", "admin", "RadScheduler1$Form$ResType", "Holiday",
                 "RadScheduler1$Form$ResApprover", "admin", "RadScheduler1$Form$ResStatus", "2"));
             Assert.Contains("<td>" + note + "</td>", c.Html);
@@ -68,7 +61,7 @@ namespace HelpDesk.Tests
             // The approver's review (the page the approver's mail links) approves it.
             object id = Database.Db("SELECT sys_userunavail_id FROM userunavail WHERE sys_userunavail_note=@n", new SqlParameter("@n", note));
             c.Get("UserAbsenceReview.aspx?id=" + id);
-            c.Post(Values("cbStatus", "1"), "imgSave");
+            c.Post(SiteClient.Values("cbStatus", "1"), "imgSave");
             Assert.Equal(1, Convert.ToInt32(Database.Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@i", new SqlParameter("@i", id))));
         }
 
@@ -113,7 +106,7 @@ namespace HelpDesk.Tests
             Database.Scalar(AssetDA.ConnectionString, "INSERT INTO ASSETS (_NAME, _PARENT_ASSETID) VALUES (@n, 0)", new SqlParameter("@n", asset));
             SiteClient c = SiteClient.Analyst();
             c.Get("AWAssetSrch.aspx");
-            c.Post(Values("textKey", asset, "checkBoxAssetNames", "on"), "imgSearch");
+            c.Post(SiteClient.Values("textKey", asset, "checkBoxAssetNames", "on"), "imgSearch");
             Assert.Contains(">" + asset + "</a>", c.Html);
             c.Post(null, "imgSearch");
             Assert.Contains(">" + asset + "</a>", c.Html);

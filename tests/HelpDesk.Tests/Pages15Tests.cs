@@ -17,26 +17,19 @@ namespace HelpDesk.Tests
             return Database.Scalar(DataCommon.ConnectionString, sql, p);
         }
 
-        static Dictionary<string, string> Values(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i + 1 < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
         [Fact]
         public void BrandIsAddedEditedAndDeletedAndADuplicateIsRefused()
         {
             string name = "Brand" + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("LibBrands.aspx");
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "First brand"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "First brand"), "dialogInfo$btnUpdate");
             Assert.Contains(">" + name + "<", c.Html);
             Assert.Equal("First brand", Scalar("SELECT sys_brand_desc FROM brand WHERE sys_brand_id=@n", new SqlParameter("@n", name)));
 
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Again"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Again"), "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name + "x", "dialogInfo$textDesc", ""), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name + "x", "dialogInfo$textDesc", ""), "dialogInfo$btnUpdate");
             Assert.Contains("Brand Description cannot be empty", c.Html);
 
             // The name links to its edit dialog, which saves a new description.
@@ -44,11 +37,11 @@ namespace HelpDesk.Tests
             Assert.True(edit.Success, c.Html);
             c.PostBack(edit.Groups[1].Value);
             Assert.Equal(name, c.Fields()["dialogInfo$textName"]);
-            c.Post(Values("dialogInfo$textDesc", "Edited brand"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogInfo$textDesc", "Edited brand"), "dialogInfo$btnUpdate");
             c.Get("LibBrands.aspx");
             Assert.Contains(">Edited brand<", c.Html);
 
-            c.Post(Values("dialogHidden$textNameH", name), "dialogDelConfirm$btnDel");
+            c.Post(SiteClient.Values("dialogHidden$textNameH", name), "dialogDelConfirm$btnDel");
             Assert.DoesNotContain(">" + name + "<", c.Html);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM brand WHERE sys_brand_id=@n", new SqlParameter("@n", name))));
         }
@@ -59,9 +52,9 @@ namespace HelpDesk.Tests
             string name = "Disk" + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("CostItem.aspx");
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Spare disk", "dialogInfo$textVal", "12.5"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Spare disk", "dialogInfo$textVal", "12.5"), "dialogInfo$btnUpdate");
             Assert.Matches(">" + name + "<.*>Spare disk<.*>12.50?<", Regex.Replace(c.Html, "\\s+", " "));
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name + "x", "dialogInfo$textDesc", "d", "dialogInfo$textVal", "cheap"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$textName", name + "x", "dialogInfo$textDesc", "d", "dialogInfo$textVal", "cheap"), "dialogInfo$btnUpdate");
             Assert.Contains("Cost Item Value can only be decimal.", c.Html);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM costitem WHERE sys_costitem=@n", new SqlParameter("@n", name + "x"))));
         }
@@ -72,7 +65,7 @@ namespace HelpDesk.Tests
             string sig = "<p>Regards " + DateTime.Now.Ticks + "</p>";
             SiteClient c = SiteClient.Analyst();
             c.Get("EmailSignature.aspx");
-            c.Post(Values("edtSignature", sig), "imgSave");
+            c.Post(SiteClient.Values("edtSignature", sig), "imgSave");
             Assert.Contains("Saved.", c.Html);
             c.Get("EmailSignature.aspx");
             Assert.Equal(sig, c.Fields()["edtSignature"]);
@@ -86,7 +79,7 @@ namespace HelpDesk.Tests
             var before = c.Fields();
             try
             {
-                c.Post(Values("grp", "radioNautilus", "textFontColor", "#000080"), "imgSave");
+                c.Post(SiteClient.Values("grp", "radioNautilus", "textFontColor", "#000080"), "imgSave");
                 Assert.Contains("Saved.", c.Html);
                 c.Get("SysAppearance.aspx");
                 Assert.Equal("radioNautilus", c.Fields()["grp"]);
@@ -96,7 +89,7 @@ namespace HelpDesk.Tests
             finally
             {
                 c.Get("SysAppearance.aspx");
-                c.Post(Values("grp", before["grp"], "textFontColor", before["textFontColor"]), "imgSave");
+                c.Post(SiteClient.Values("grp", before["grp"], "textFontColor", before["textFontColor"]), "imgSave");
             }
         }
 
@@ -106,7 +99,7 @@ namespace HelpDesk.Tests
             string name = "Weekly check " + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("SchedulingTasks.aspx");
-            c.Post(Values("textOPH", "Add", "textName", name), "btnUpdName");
+            c.Post(SiteClient.Values("textOPH", "Add", "textName", name), "btnUpdName");
             Assert.Contains(">" + name + "<", c.Html);
             Assert.Contains("SchedulingTaskList.aspx?sys_schedule_id=", c.Html);
         }
@@ -161,11 +154,11 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             string url = "ReqCommtInfo.aspx?from=req&field=comment&CommentHTML=false&sys_request_id=" + req;
             c.Get(url);
-            c.Post(Values("textSubject", new string('x', 256), "textComments", "Too long"), "imgSave");
+            c.Post(SiteClient.Values("textSubject", new string('x', 256), "textComments", "Too long"), "imgSave");
             Assert.Contains("Subject cannot have more than 255 characters.", c.Html);
 
             c.Get(url);
-            c.Post(Values("textSubject", subject, "textComments", "Will call the user."), "imgSave");
+            c.Post(SiteClient.Values("textSubject", subject, "textComments", "Will call the user."), "imgSave");
             Assert.Contains("ReqInfo.aspx?field=comment&sys_request_id=" + req, c.Final.PathAndQuery);
             object id = Scalar("SELECT sys_comment_id FROM [comments] WHERE sys_request_id=@r AND sys_commentsubject=@s", new SqlParameter("@r", req), new SqlParameter("@s", subject));
             Assert.NotNull(id);
@@ -212,9 +205,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImportExternalFlatFileMapping.aspx?sys_flatfile_id=" + id + "&sys_name=" + name);
             Assert.Contains("Map Fields for External Flat File: '" + name + "'", c.Html);
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$tbOrder", "first", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$tbOrder", "first", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
             Assert.Contains("Order cannot be empty", c.Html);
-            c.Post(Values("dialogHidden$textOP", "Add", "dialogInfo$tbOrder", "2", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("dialogHidden$textOP", "Add", "dialogInfo$tbOrder", "2", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
             Assert.Contains(">sys_email<", c.Html);
             Assert.Equal("sys_email", Scalar("SELECT sys_lsd_field FROM importexternalflatfilemapping WHERE sys_flatfile_id=@i AND sys_order=2", new SqlParameter("@i", id)));
         }
@@ -228,7 +221,7 @@ namespace HelpDesk.Tests
             c.Get("LibReqTypeTaskTemplate.aspx?sys_requesttype_id=" + type);
             Assert.Contains(">Call back<", c.Html);
             Assert.Contains("LibReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=" + id + "&amp;sys_requesttype_id=" + type, c.Html);
-            c.Post(Values("dialogHidden$textIDH", id.ToString()), "dialogDelConfirm$btnDel");
+            c.Post(SiteClient.Values("dialogHidden$textIDH", id.ToString()), "dialogDelConfirm$btnDel");
             Assert.DoesNotContain(">Call back<", c.Html);
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM requesttypeactions WHERE sys_action_id=@i", new SqlParameter("@i", id))));
         }
@@ -242,10 +235,10 @@ namespace HelpDesk.Tests
                 new SqlParameter("@id", id), new SqlParameter("@w", word + " streaks"));
             SiteClient c = SiteClient.EndUser();
             c.Get("EUserSolu.aspx");
-            c.Post(Values("textKeyWord", word), "imgSearch");
+            c.Post(SiteClient.Values("textKeyWord", word), "imgSearch");
             Assert.Contains("General (1)", c.Html);
             Assert.Contains(">" + id + "<", c.Html);
-            c.Post(Values("textKeyWord", word + "-none"), "imgSearch");
+            c.Post(SiteClient.Values("textKeyWord", word + "-none"), "imgSearch");
             Assert.Contains("General (0)", c.Html);
         }
 
@@ -269,19 +262,19 @@ namespace HelpDesk.Tests
             Assert.Contains("Date(130px)", c.Html);
             try
             {
-                c.Post(Values("textColNameH", "field2", "textColWidthH", "150"), "btnSave");
+                c.Post(SiteClient.Values("textColNameH", "field2", "textColWidthH", "150"), "btnSave");
                 c.Get("FormDesignerResultSet.aspx?resultset=request");
                 Assert.Contains("Date(150px)", c.Html);
                 Assert.Contains("width=\"150\"", (string)Scalar("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"));
             }
             finally
             {
-                c.Post(Values("textColNameH", "field2", "textColWidthH", "130"), "btnSave");
+                c.Post(SiteClient.Values("textColNameH", "field2", "textColWidthH", "130"), "btnSave");
             }
 
             c.Get("UGEUserSrch.aspx");
             Match search = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Search\"");
-            c.Post(Values("textsys_field1", "enduser"), search.Groups[1].Value);
+            c.Post(SiteClient.Values("textsys_field1", "enduser"), search.Groups[1].Value);
             Assert.EndsWith("UGEUser.aspx", c.Final.AbsolutePath);
             Assert.Contains("srch=true", c.Final.Query);
         }
@@ -292,7 +285,7 @@ namespace HelpDesk.Tests
             Func<string> form = () => (string)Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'");
             SiteClient c = SiteClient.Analyst();
             c.Get("FormEditROField.aspx?form=change&reqclass=&element=");
-            c.Post(Values("textLeft", "300", "textTop", "60"), "imgSave");
+            c.Post(SiteClient.Values("textLeft", "300", "textTop", "60"), "imgSave");
             Assert.Contains("FormDesigner.aspx?form=change", c.Final.PathAndQuery);
             Match added = Regex.Match(form(), "<(readonlyfield\\d+) [^>]*left=\"300\" top=\"60\"[^>]*>sys_\\w+</readonlyfield\\d+>");
             Assert.True(added.Success, form());
@@ -311,7 +304,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("SchedulingTaskInfo.aspx?sys_schedule_id=" + schedule);
             string save = Regex.Match(c.Html, "<input type=\"image\" name=\"(\\w+)\" title=\"Save\"").Groups[1].Value;
-            c.Post(Values("sys_actiontype_idH", "Backup check", "textsys_field2", desc, "sys_usernameH", "admin"), save);
+            c.Post(SiteClient.Values("sys_actiontype_idH", "Backup check", "textsys_field2", desc, "sys_usernameH", "admin"), save);
             Assert.Contains("SchedulingTaskList.aspx?sys_schedule_id=" + schedule, c.Final.PathAndQuery);
             Assert.Equal("Backup check", Scalar("SELECT sys_actiontype_id FROM requesttypeactions WHERE sys_schedule_id=@s AND actiondesc=@d", new SqlParameter("@s", schedule), new SqlParameter("@d", desc)));
         }
@@ -334,9 +327,9 @@ namespace HelpDesk.Tests
             string name = "Office AD " + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImpUserADList.aspx");
-            c.Post(Values("textOP", "Add", "textName", name, "textLDAPServer", "", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textLDAPServer", "", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
             Assert.Contains("LDAP Server cannot be empty", c.Html);
-            c.Post(Values("textOP", "Add", "textName", name, "textLDAPServer", "127.0.0.1", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textLDAPServer", "127.0.0.1", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
             object id = Scalar("SELECT sys_ldap_id FROM [directory] WHERE sys_ldap_name=@n AND sys_foruser='user'", new SqlParameter("@n", name));
             Assert.NotNull(id);
             Assert.Contains("UtlImpADFilter.aspx?type=user&amp;sys_ldap_id=" + id + "&amp;sys_ldap_name=" + name, c.Html);
@@ -348,7 +341,7 @@ namespace HelpDesk.Tests
             Assert.Contains("Failed to load data from LDAP Server.", c.Html);
             c.Get("UtlImpUserADList.aspx");
 
-            c.Post(Values("textIDH", id.ToString()), "btnDel");
+            c.Post(SiteClient.Values("textIDH", id.ToString()), "btnDel");
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [directory] WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
         }
@@ -362,7 +355,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportMngPdfLayout.aspx?sys_report_id=" + id);
             Assert.Contains("Summary(200px)", c.Html);
-            c.Post(Values("textColNameH", "2", "textColWidthH", "250"), "btnSave");
+            c.Post(SiteClient.Values("textColNameH", "2", "textColWidthH", "250"), "btnSave");
             c.Get("ReportMngPdfLayout.aspx?sys_report_id=" + id);
             Assert.Contains("Summary(250px)", c.Html);
             Assert.Contains("width=\"250\">request.sys_problemsummary<", (string)Scalar("SELECT sys_report_pdf_content FROM [report] WHERE sys_report_id=@i", new SqlParameter("@i", id)));

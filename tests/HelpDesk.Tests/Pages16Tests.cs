@@ -18,25 +18,18 @@ namespace HelpDesk.Tests
             return Database.Scalar(DataCommon.ConnectionString, sql, parameters);
         }
 
-        private static Dictionary<string, string> Values(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         [Fact]
         public void ChangeIsSavedAndShownOnReload()
         {
             string summary = "Change " + Guid.NewGuid().ToString("N").Substring(0, 8);
             SiteClient c = SiteClient.Analyst();
             c.Get("ChangeInfo.aspx?sys_change_id=");
-            c.Post(Values("textsys_field1", summary, "textsys_field2", "Move the mail server"), "imgbtnsys_button1");
+            c.Post(SiteClient.Values("textsys_field1", summary, "textsys_field2", "Move the mail server"), "imgbtnsys_button1");
             object id = Scalar("SELECT sys_change_id FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary));
             Assert.NotNull(id);
 
             c.Get("ChangeInfo.aspx?sys_change_id=" + id);
-            c.Post(Values("textsys_field1", summary + " edited"), "imgbtnsys_button1");
+            c.Post(SiteClient.Values("textsys_field1", summary + " edited"), "imgbtnsys_button1");
             c.Get("ChangeInfo.aspx?sys_change_id=" + id);
             Assert.Contains(summary + " edited", c.Html);
         }
@@ -48,7 +41,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("SysBRList.aspx?sys_businessrule_type=r");
             c.Get(SiteClient.Link(c.Html, "SysBRInfo.aspx?sys_businessrule_id=&"));
-            c.Post(Values("textName", name, "textDesc", "set by the test"), "imgSave");
+            c.Post(SiteClient.Values("textName", name, "textDesc", "set by the test"), "imgSave");
             Assert.EndsWith("SysBRList.aspx", c.Final.AbsolutePath);
             Assert.Contains(name, c.Html);
 
@@ -58,7 +51,7 @@ namespace HelpDesk.Tests
             Assert.Contains(name, c.Html);
 
             c.Get("SysBRList.aspx?sys_businessrule_type=r");
-            c.Post(Values("textIDH", id), "btnDel");
+            c.Post(SiteClient.Values("textIDH", id), "btnDel");
             Assert.DoesNotContain(name, c.Html);
             Assert.Null(Scalar("SELECT sys_businessrule_id FROM businessrule WHERE sys_businessrule_id=@id", new SqlParameter("@id", id)));
         }
@@ -76,7 +69,7 @@ namespace HelpDesk.Tests
             Assert.Contains(desc, c.Html);
             Assert.Contains("CostTransn.aspx?" + back + "&sys_cost_id=" + costId, c.Html);
 
-            c.Post(Values("textIDH", costId), "btnDel");
+            c.Post(SiteClient.Values("textIDH", costId), "btnDel");
             Assert.DoesNotContain(desc, c.Html);
         }
 
@@ -100,16 +93,16 @@ namespace HelpDesk.Tests
             c.Get("UGAnalyst.aspx");
             Assert.Contains("UserInfo.aspx?sys_username=admin", c.Html);
 
-            c.Post(Values("textNameH", "admin"), "btnDel");
+            c.Post(SiteClient.Values("textNameH", "admin"), "btnDel");
             Assert.Contains("is built-in. It cannot be deleted.", c.Html);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [user] WHERE sys_username='admin'")));
 
             Scalar("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup) SELECT 'tester16', 'old', 'standard' WHERE NOT EXISTS (SELECT sys_username FROM [user] WHERE sys_username='tester16')");
             c.Get("UGAnalyst.aspx");
-            c.Post(Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "other16"), "btnSavePass");
+            c.Post(SiteClient.Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "other16"), "btnSavePass");
             Assert.Contains("Passwords don't match.", c.Html);
             c.Get("UGAnalyst.aspx");
-            c.Post(Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "secret16"), "btnSavePass");
+            c.Post(SiteClient.Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "secret16"), "btnSavePass");
             Assert.NotEqual("old", Scalar("SELECT sys_userpwd FROM [user] WHERE sys_username='tester16'"));
         }
 
@@ -129,11 +122,11 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlPurge.aspx");
-            c.Post(Values("purge", "radioReq", "reqopt", "radioReqBef"), "imgSave");
+            c.Post(SiteClient.Values("purge", "radioReq", "reqopt", "radioReqBef"), "imgSave");
             Assert.Contains("Please select date for Purge", c.Html);
 
             c.Get("UtlClearDB.aspx");
-            c.Post(Values("txtSeed", "many"), "imgSave");
+            c.Post(SiteClient.Values("txtSeed", "many"), "imgSave");
             Assert.Contains("You must enter a numeric value", c.Html);
         }
     
@@ -143,7 +136,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysSurvey.aspx");
-            c.Post(Values("ddSampleIntvl", "10"), "imgSave");
+            c.Post(SiteClient.Values("ddSampleIntvl", "10"), "imgSave");
             Assert.Contains("Saved.", c.Html);
             c.Get("SysSurvey.aspx");
             Assert.Matches("<option value=\"10\" selected=\"selected\">\\s*10 Requests", c.Html);
@@ -156,12 +149,12 @@ namespace HelpDesk.Tests
             Scalar("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) SELECT 'Open requests', 'request', '<report/>' WHERE NOT EXISTS (SELECT sys_report_id FROM report WHERE sys_report_name='Open requests')");
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportScheduling.aspx");
-            c.Post(Values("textName", name), "btnUpdName");
+            c.Post(SiteClient.Values("textName", name), "btnUpdName");
             Assert.Contains("Please select report.", c.Html);
 
             c.Get("ReportScheduling.aspx");
             string option = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*Open requests").Groups[1].Value;
-            c.Post(Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
+            c.Post(SiteClient.Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
             c.Get("ReportScheduling.aspx");
             Assert.Contains(name, c.Html);
             Assert.NotNull(Scalar("SELECT sys_schedule_id FROM schedule WHERE sys_schedule_name=@n", new SqlParameter("@n", name)));
@@ -174,7 +167,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("FormEditTab.aspx?form=change&reqclass=&brand=&element=label2");
             Assert.Equal("label2", c.Fields()["textEleH"]);
-            c.Post(Values("textLeft", "64", "textCaption", "Summary caption"), "imgSave");
+            c.Post(SiteClient.Values("textLeft", "64", "textCaption", "Summary caption"), "imgSave");
             string xml = (string)Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'");
             Assert.Matches("<label2 [^>]*left=\"64\"[^>]*caption=\"Summary caption\"", xml);
         }
@@ -204,11 +197,11 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
-            c.Post(Values("mailtype", "rbWebDAV", "tbExchangeURL", ""), "imgSave");
+            c.Post(SiteClient.Values("mailtype", "rbWebDAV", "tbExchangeURL", ""), "imgSave");
             Assert.Contains("Exchange Server URL cannot be empty.", c.Html);
 
             c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
-            c.Post(Values("mailtype", "rbCDO", "tbDropFolder", "/tmp/pickup", "tbFromAddress", "site@localhost"), "imgSave");
+            c.Post(SiteClient.Values("mailtype", "rbCDO", "tbDropFolder", "/tmp/pickup", "tbFromAddress", "site@localhost"), "imgSave");
             c.Get("UGSiteMailCDO.aspx?sys_siteid=Main");
             Assert.Equal("/tmp/pickup", c.Fields()["tbDropFolder"]);
             Assert.Equal("rbCDO", c.Fields()["mailtype"]);
@@ -239,7 +232,7 @@ namespace HelpDesk.Tests
             Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_problem_id=903", c.Html);
 
             c.Get("ProblemAttach.aspx?sys_problem_id=903");
-            c.Post(Values("textNameH", "notes.txt"), "btnDel");
+            c.Post(SiteClient.Values("textNameH", "notes.txt"), "btnDel");
             Assert.DoesNotContain("fn=notes.txt", c.Html);
         }
     
@@ -274,7 +267,7 @@ namespace HelpDesk.Tests
             Scalar("UPDATE euser SET sys_requestsiteaccess=0 WHERE sys_eusername='enduser'");
             SiteClient c = SiteClient.Analyst();
             c.Get("EUserSetting.aspx?sys_eusername=enduser");
-            c.Post(Values("chkSiteReq", "on"), "imgSave");
+            c.Post(SiteClient.Values("chkSiteReq", "on"), "imgSave");
             Assert.Equal("1", Scalar("SELECT sys_requestsiteaccess FROM euser WHERE sys_eusername='enduser'").ToString());
             c.Get("EUserSetting.aspx?sys_eusername=enduser");
             Assert.Equal("on", c.Fields()["chkSiteReq"]);
@@ -289,7 +282,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportLayoutChart.aspx?view=screen&sys_report_id=" + id + "&element=chart");
             Assert.Equal("400", c.Fields()["textWidth"]);
-            c.Post(Values("textWidth", "555", "textTotalCaption", "Count"), "imgSave");
+            c.Post(SiteClient.Values("textWidth", "555", "textTotalCaption", "Count"), "imgSave");
             string xml = (string)Scalar("SELECT sys_report_content FROM report WHERE sys_report_id=@id", new SqlParameter("@id", id));
             Assert.Contains("chartwidth=\"555\"", xml);
             Assert.Contains("<field2 heading=\"Count\"", xml);
@@ -302,7 +295,7 @@ namespace HelpDesk.Tests
             string id = Scalar("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_eusername, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 'Hardware', 'enduser', 1, 'Purge me'); SELECT MAX(sys_request_id) FROM request").ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlPurge.aspx");
-            c.Post(Values("purge", "radioReq", "reqopt", "radioReqSpeific", "textReqSpecific", id), "imgSave");
+            c.Post(SiteClient.Values("purge", "radioReq", "reqopt", "radioReqSpeific", "textReqSpecific", id), "imgSave");
             Assert.Contains("Purging completed.", c.Html);
             Assert.Null(Scalar("SELECT sys_request_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", id)));
         }
@@ -314,7 +307,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("SrchChange.aspx");
             string button = SiteClient.Attr(System.Text.RegularExpressions.Regex.Match(c.Html, "<input[^>]*alt=\"Search\"[^>]*>").Value, "name");
-            c.Post(Values("textsys_field2", "mail"), button);
+            c.Post(SiteClient.Values("textsys_field2", "mail"), button);
             Assert.EndsWith("UserChange.aspx", c.Final.AbsolutePath);
             Assert.Equal("?searchsql=true", c.Final.Query);
         }
@@ -359,7 +352,7 @@ namespace HelpDesk.Tests
             c.Get("FormDesignerCpyReqClassForm.aspx");
             string from = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"[^\"]*\" selected=\"selected\">\\s*(\\S+)").Groups[1].Value;
             string box = System.Text.RegularExpressions.Regex.Match(c.Html, "name=\"(dgUser\\$tmpl\\$r\\d+c1\\$" + cls + "userreq)\"").Groups[1].Value;
-            c.PostBack(box, "", Values(box, "on"));
+            c.PostBack(box, "", SiteClient.Values(box, "on"));
             c.Post(null, "imgSave");
             Assert.Contains("Updated.", c.Html);
             string sql = "SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id=@c";
@@ -379,7 +372,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
                 Assert.Equal("Comments", c.Fields()["textCaption"]);
-                c.Post(Values("textImgAlt", "Notes tab", "chkOnTab", "on"), "imgSave");
+                c.Post(SiteClient.Values("textImgAlt", "Notes tab", "chkOnTab", "on"), "imgSave");
                 Assert.EndsWith("FormDesigner.aspx", c.Final.AbsolutePath);
                 Assert.Matches("<sys_button7 [^>]*tabimagetitle=\"Notes tab\" ontab=\"true\" ontaborder=\"\\d+\"", (string)Scalar(sql));
 
@@ -388,7 +381,7 @@ namespace HelpDesk.Tests
 
                 c.Get("FormEditBtnInTab.aspx?form=problem&reqclass=&brand=&element=sys_button7");
                 Assert.Equal("on", c.Fields()["chkOnTab"]);
-                c.Post(Values("chkOnTab", null), "imgSave");
+                c.Post(SiteClient.Values("chkOnTab", null), "imgSave");
                 Assert.Matches("<sys_button7 [^>]*ontab=\"false\"", (string)Scalar(sql));
             }
             finally
@@ -402,7 +395,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysAuditWizd.aspx");
-            c.Post(Values("ddAWLinkEnabled", "true"), "imgSave");
+            c.Post(SiteClient.Values("ddAWLinkEnabled", "true"), "imgSave");
             int folder = new Random().Next(100000, 999999);
             string file = "setup" + folder + ".log";
             Database.Scalar(AssetDA.ConnectionString, "INSERT INTO FS_FILES (_FOLDERID, _ASSETID, _NAME) VALUES (@f, 1, @n)", new SqlParameter("@f", folder), new SqlParameter("@n", file));
@@ -420,7 +413,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("EuserAction.aspx");
             string main = System.Text.RegularExpressions.Regex.Match(c.Html, "<option value=\"([^\"]*)\">\\s*Main\\s*<").Groups[1].Value;
-            c.Post(Values("ddSite", main), "imgSave");
+            c.Post(SiteClient.Values("ddSite", main), "imgSave");
             Assert.Contains("Navigate('');", c.Html);
             Assert.Equal("Main", Scalar("SELECT sys_siteid FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT sys_action FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user))));
@@ -459,7 +452,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormDesignerRSSave.aspx?toelementtype=filter&resultset=change&global=&toelement=filter");
                 Assert.Equal("600", c.Fields()["textLeft"]);
-                c.Post(Values("textLeft", "77", "textWidth", "150"), "imgSave");
+                c.Post(SiteClient.Values("textLeft", "77", "textWidth", "150"), "imgSave");
                 Assert.EndsWith("FormDesignerResultSet.aspx", c.Final.AbsolutePath);
                 Assert.Matches("<filter top=\"8\" left=\"77\" width=\"150\"", (string)Scalar(sql));
             }

@@ -37,19 +37,12 @@ namespace HelpDesk.Tests
             return m.Groups[1].Value;
         }
 
-        private static Dictionary<string, string> Values(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         [Fact]
         public void RequestSettingsAreSavedAndShownOnReload()
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysReq.aspx");
-            c.Post(Values("textCurrency", "EUR19"), "imgSave");
+            c.Post(SiteClient.Values("textCurrency", "EUR19"), "imgSave");
             Assert.Equal("EUR19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appcostcurrency'"));
             c.Get("SysReq.aspx");
             Assert.Contains("value=\"EUR19\"", c.Html);
@@ -65,7 +58,7 @@ namespace HelpDesk.Tests
             c.Get("ProblemCallback.aspx?sys_problem_id=" + id);
             Assert.Contains("ring back 19", c.Html);
             Assert.Contains("ProblemCallbackInfo.aspx?sys_callback_id=" + cb, c.Html);
-            c.Post(Values("textNameH", cb), "btnDel");
+            c.Post(SiteClient.Values("textNameH", cb), "btnDel");
             Assert.DoesNotContain("ring back 19", c.Html);
             Assert.Equal(0, Count("SELECT COUNT(*) FROM callback WHERE sys_callback_id=@p0", int.Parse(cb)));
         }
@@ -78,9 +71,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ProblemHistory.aspx?sys_problem_id=" + id);
             Assert.Contains("status 19 changed", c.Html);
-            c.Post(Values("ddField", Option(c.Html, "sys_assignedto")));
+            c.Post(SiteClient.Values("ddField", Option(c.Html, "sys_assignedto")));
             Assert.DoesNotContain("status 19 changed", c.Html);
-            c.Post(Values("ddField", Option(c.Html, "sys_problem_status")));
+            c.Post(SiteClient.Values("ddField", Option(c.Html, "sys_problem_status")));
             Assert.Contains("status 19 changed", c.Html);
         }
 
@@ -89,14 +82,14 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("LibITService.aspx");
-            c.Post(Values("textOP", "Add", "textNameH", "", "textName", "Svc19", "textDesc", "first"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "textName", "Svc19", "textDesc", "first"), "btnUpdate");
             Assert.Contains(">Svc19<", c.Html);
             string edit = Regex.Match(c.Html, "__doPostBack\\(&#39;([^&]*)&#39;[^>]*>Svc19<").Groups[1].Value;
             c.PostBack(edit);
             Assert.Contains("value=\"first\"", c.Html);
-            c.Post(Values("textDesc", "second"), "btnUpdate");
+            c.Post(SiteClient.Values("textDesc", "second"), "btnUpdate");
             Assert.Equal("second", Sql("SELECT sys_itservice_description FROM itservice WHERE sys_itservice='Svc19'"));
-            c.Post(Values("textNameH", "Svc19"), "btnDel");
+            c.Post(SiteClient.Values("textNameH", "Svc19"), "btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Svc19'"));
         }
 
@@ -105,12 +98,12 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("LibITService.aspx");
-            c.Post(Values("textOP", "Add", "textName", "", "textDesc", ""), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textName", "", "textDesc", ""), "btnUpdate");
             Assert.Contains("cannot be empty", c.Html);
-            c.Post(Values("textOP", "Add", "textName", "bad~name"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textName", "bad~name"), "btnUpdate");
             Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
-            c.Post(Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
-            c.Post(Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
             Assert.Contains("&#39;Dup19&#39; already exists.", c.Html.Replace("'", "&#39;"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Dup19'"));
         }
@@ -127,12 +120,12 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysAssignment.aspx");
-            c.Post(Values("ddDefGroupEmailAutoAssign", Option(c.Html, "Support")), "imgSave");
+            c.Post(SiteClient.Values("ddDefGroupEmailAutoAssign", Option(c.Html, "Support")), "imgSave");
             Assert.Equal("Support", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appdefgrpemailautoassign'"));
             c.Get("SysAssignment.aspx");
             Assert.Equal("Support", Selected(c.Html, "ddDefGroupEmailAutoAssign"));
             c.Get("SysProblem.aspx");
-            c.Post(Values("ddDefStatus", Option(c.Html, "Closed")), "imgSave");
+            c.Post(SiteClient.Values("ddDefStatus", Option(c.Html, "Closed")), "imgSave");
             c.Get("SysProblem.aspx");
             Assert.Equal("Closed", Selected(c.Html, "ddDefStatus"));
         }
@@ -142,13 +135,13 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UserAbsenceExchange.aspx");
-            c.Post(Values("tbServerUrl", ""), "btnTest");
+            c.Post(SiteClient.Values("tbServerUrl", ""), "btnTest");
             Assert.Contains("Please specify Exchange Server URL.", c.Html);
-            c.Post(Values("tbServerUrl", "https://127.0.0.1/EWS/Exchange.asmx", "tbUser", "ex19", "tbPassword", "pw19"), "btnSave");
+            c.Post(SiteClient.Values("tbServerUrl", "https://127.0.0.1/EWS/Exchange.asmx", "tbUser", "ex19", "tbPassword", "pw19"), "btnSave");
             Assert.Equal("ex19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appabsenceexchangeuser'"));
             c.Get("UserAbsenceExchange.aspx");
             Assert.Contains("value=\"https://127.0.0.1/EWS/Exchange.asmx\"", c.Html);
-            c.Post(Values("tbTestUser", "enduser@localhost"), "btnTest");
+            c.Post(SiteClient.Values("tbTestUser", "enduser@localhost"), "btnTest");
             Assert.Contains("Failed. Details:", c.Html);
         }
 
@@ -157,11 +150,11 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlExportReqDBInfo.aspx");
-            c.Post(Values("textOP", "Add", "tbLSDField", "", "tbExternalField", "ext19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "tbLSDField", "", "tbExternalField", "ext19"), "btnUpdate");
             Assert.Contains("LSD Field cannot be empty", c.Html);
-            c.Post(Values("textOP", "Add", "tbLSDField", "sys_request_id", "tbExternalField", "ext19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "tbLSDField", "sys_request_id", "tbExternalField", "ext19"), "btnUpdate");
             Assert.Contains(">ext19<", c.Html);
-            c.Post(Values("textDBName", "extdb19"), "btnSave");
+            c.Post(SiteClient.Values("textDBName", "extdb19"), "btnSave");
             Assert.Equal("extdb19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appexportdb'"));
         }
 
@@ -171,13 +164,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImportADEUserMapping.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
             string email = Option(c.Html, "sys_email");
-            c.Post(Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
             Assert.Contains(">mail<", c.Html);
-            c.Post(Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
             Assert.Contains("A mapping for &#39;sys_email&#39; already exists.", c.Html.Replace("'", "&#39;"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=919"));
             c.Get("UtlImportExternalDBMapping.aspx?sys_db_id=919&sys_name=ext19");
-            c.Post(Values("textOP", "Add", "tbField", "emp_mail", "tbLSDField", "sys_email"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "tbField", "emp_mail", "tbLSDField", "sys_email"), "btnUpdate");
             Assert.Contains(">emp_mail<", c.Html);
         }
 
@@ -257,9 +250,9 @@ namespace HelpDesk.Tests
             string change = "9" + (DateTime.Now.Ticks % 100000);
             SiteClient c = SiteClient.Analyst();
             c.Get("ChangeCallbackInfo.aspx?sys_callback_id=&sys_change_id=" + change + "&sys_username=");
-            c.Post(Values("textNote", "", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
+            c.Post(SiteClient.Values("textNote", "", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
             Assert.Contains("You must specify a callback note.", c.Html);
-            c.Post(Values("textNote", "call the owner 19", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
+            c.Post(SiteClient.Values("textNote", "call the owner 19", "textUser", "admin", "sys_usernameH", "admin"), "imgSave");
             string id = Sql("SELECT MAX(sys_callback_id) FROM callback WHERE sys_change_id=@p0", int.Parse(change)).ToString();
             c.Get("ChangeCallbackInfo.aspx?sys_callback_id=" + id + "&sys_change_id=" + change + "&sys_username=");
             Assert.Contains("call the owner 19", c.Html);
@@ -271,14 +264,14 @@ namespace HelpDesk.Tests
             string name = "Co" + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCompanyInfo.aspx?sys_company_id=");
-            c.Post(Values("textsys_field1", ""), Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value);
+            c.Post(SiteClient.Values("textsys_field1", ""), Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value);
             Assert.Contains("cannot be empty", c.Html);
             c.Get("UGCompanyInfo.aspx?sys_company_id=");
             string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\"[^>]*title=\"Save\"").Groups[1].Value;
-            c.Post(Values("textsys_field1", name, "textsys_field2", "555-19"), save);
+            c.Post(SiteClient.Values("textsys_field1", name, "textsys_field2", "555-19"), save);
             Assert.Equal("555-19", Sql("SELECT sys_company_phone FROM company WHERE sys_company_id=@p0", name));
             c.Get("UGCompanyInfo.aspx?sys_company_id=");
-            c.Post(Values("textsys_field1", name), save);
+            c.Post(SiteClient.Values("textsys_field1", name), save);
             Assert.Contains("You already have this", c.Html);
             c.Get("UGCompanyInfo.aspx?sys_company_id=" + name);
             Assert.Contains("value=\"555-19\"", c.Html);
@@ -294,12 +287,12 @@ namespace HelpDesk.Tests
             Assert.Contains("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
             string hours = Regex.Match(c.Html, "<a href=\"UGDeptInfo.aspx\\?sys_eclient_id=" + dept + "\".*?name=\"([^\"]*btnEditWHPre)\"", RegexOptions.Singleline).Groups[1].Value;
             c.Post(null, hours);
-            c.Post(Values("tMonOpen", "17:00", "tMonClose", "09:00"), "btnHoursSave");
+            c.Post(SiteClient.Values("tMonOpen", "17:00", "tMonClose", "09:00"), "btnHoursSave");
             Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
-            c.Post(Values("tMonOpen", "08:00", "tMonClose", "16:30"), "btnHoursSave");
+            c.Post(SiteClient.Values("tMonOpen", "08:00", "tMonClose", "16:30"), "btnHoursSave");
             Assert.Contains("<open1>08:00</open1><close1>16:30</close1>", (string)Sql("SELECT sys_workinghours_xml FROM eclient WHERE sys_eclient_id=@p0", dept));
             c.Get("UGDept.aspx");
-            c.Post(Values("textNameH", dept), "btnDel");
+            c.Post(SiteClient.Values("textNameH", dept), "btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM eclient WHERE sys_eclient_id=@p0", dept));
             Assert.DoesNotContain("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
         }
@@ -313,13 +306,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ChangeLink.aspx?sys_change_id=" + change);
             string box = Regex.Match(c.Html, "name=\"(dgReq\\$[^\"]*\\$" + change + req + ")\"").Groups[1].Value;
-            c.PostBack(box, "", Values(box, "on"));
+            c.PostBack(box, "", SiteClient.Values(box, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_change_id=@p0 AND sys_request_id=@p1", int.Parse(change), int.Parse(req)));
             string problem = NewProblem("link problem 19");
             Sql("UPDATE problem SET sys_problem_status=1 WHERE sys_problem_id=@p0", int.Parse(problem));
             c.Get("ReqLink.aspx?sys_request_id=" + req);
             box = Regex.Match(c.Html, "name=\"(dgProblem\\$[^\"]*\\$" + req + "_P" + problem + ")\"").Groups[1].Value;
-            c.PostBack(box, "", Values(box, "on"));
+            c.PostBack(box, "", SiteClient.Values(box, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_problem_id=@p0 AND sys_request_id=@p1", int.Parse(problem), int.Parse(req)));
         }
 
@@ -328,7 +321,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.EndUser();
             c.Get("EReqInfo.aspx?reqclass=(Default)");
-            c.Post(Values("textsys_field16", "laptop broken 19", "ddsys_requesttype_id1", Option(c.Html, "General"), "sys_requesttype_idH", "General"), "imgbtnsys_button1");
+            c.Post(SiteClient.Values("textsys_field16", "laptop broken 19", "ddsys_requesttype_id1", Option(c.Html, "General"), "sys_requesttype_idH", "General"), "imgbtnsys_button1");
             string id = Sql("SELECT MAX(sys_request_id) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))='laptop broken 19'").ToString();
             Assert.Equal("General", Sql("SELECT sys_requesttype_id FROM request WHERE sys_request_id=@p0", int.Parse(id)));
             c.Get("EReqInfo.aspx?sys_request_id=" + id);
@@ -344,7 +337,7 @@ namespace HelpDesk.Tests
             Sql("UPDATE resultsetprofile SET sys_resultsetprofile_xml='<request/>' WHERE sys_resultsetprofile_id='defaultrequest'");
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesignerResultSetCopyToDef.aspx");
-            var v = Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
+            var v = SiteClient.Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
             c.Post(v, "imgSave");
             Assert.Contains("Updated.", c.Html);
             Assert.Equal(Sql("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"),
@@ -358,10 +351,10 @@ namespace HelpDesk.Tests
             string id = Sql("SELECT MAX(sys_report_id) FROM report").ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportLayoutIMG.aspx?view=screen&sys_report_id=" + id + "&global=&element=");
-            c.Post(Values("textImgSrc", "logo19.png", "textLeft", "10", "textTop", "5", "textWidth", "50", "textHeight", "20"), "imgSave");
+            c.Post(SiteClient.Values("textImgSrc", "logo19.png", "textLeft", "10", "textTop", "5", "textWidth", "50", "textHeight", "20"), "imgSave");
             Assert.Contains("<image1 left=\"10\" top=\"5\" width=\"50\" height=\"20\">logo19.png</image1>", (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id)));
             c.Get("ReportLayoutPdfSetting.aspx?view=pdf&sys_report_id=" + id + "&global=&element=");
-            c.Post(Values("ddlPageOrientation", "Landscape", "textBoxHeaderText", "Head19"), "imgSave");
+            c.Post(SiteClient.Values("ddlPageOrientation", "Landscape", "textBoxHeaderText", "Head19"), "imgSave");
             string xml = (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id));
             Assert.Contains("PageOrientation=\"Landscape\"", xml);
             Assert.Contains("HeaderText=\"Head19\"", xml);
@@ -386,7 +379,7 @@ namespace HelpDesk.Tests
             c.PostBack(LinkTarget(c.Html, "btnAddUser"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapproval WHERE sys_change_id=@p0 AND sys_username='admin'", int.Parse(change)));
             c.PostBack(LinkTarget(c.Html, "btnState"));
-            c.Post(Values("ddState", Option(c.Html, "Approved")), "btnUpdState");
+            c.Post(SiteClient.Values("ddState", Option(c.Html, "Approved")), "btnUpdState");
             Assert.Equal(2, Count("SELECT sys_approval_state FROM changeapproval WHERE sys_change_id=@p0", int.Parse(change)));
         }
 
@@ -433,7 +426,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ProblemCommentInline.aspx?sys_problem_id=" + problem);
             Assert.Contains("printer back 19", c.Html);
-            c.Post(Values("textNameH", id), "btnDel");
+            c.Post(SiteClient.Values("textNameH", id), "btnDel");
             Assert.DoesNotContain("printer back 19", c.Html);
             Assert.Equal(0, Count("SELECT COUNT(*) FROM comments WHERE sys_comment_id=@p0", int.Parse(id)));
             c.Get("ChangeCommentInline.aspx?sys_change_id=" + change);

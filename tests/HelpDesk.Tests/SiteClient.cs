@@ -54,6 +54,14 @@ namespace HelpDesk.Tests
             return c;
         }
 
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> Values(params string[] pairs)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
         public string Get(string url)
         {
             HttpResponseMessage r = Http.GetAsync(url).Result;
