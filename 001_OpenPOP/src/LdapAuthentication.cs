@@ -1,5 +1,6 @@
 // Directory sign-in used by the login pages when apploginauthentication is "ldap": binds to the
-// configured server path as DOMAIN\user with the given password and looks the account up.
+// configured server path as DOMAIN\user with the given password and looks the account up. The directory
+// imports open a group's members through MemberEntry.
 using System;
 using System.DirectoryServices;
 
@@ -29,5 +30,11 @@ public class LdapAuthentication
         {
             return false;
         }
+    }
+
+    /// <summary>A group member (a DN of its member attribute) on the group's server, with the directory's credentials.</summary>
+    public static DirectoryEntry MemberEntry(DirectoryEntry group, object member, string pwd)
+    {
+        return new DirectoryEntry(group.Path.Substring(0, group.Path.LastIndexOf('/') + 1) + member, group.Username, pwd);
     }
 }

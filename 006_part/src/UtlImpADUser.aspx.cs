@@ -602,7 +602,7 @@ public class UtlImpADUser : System.Web.UI.Page
             object members = deNode.Properties["member"];
             foreach (object member in (IEnumerable)members)
             {
-                DirectoryEntry childEntry = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
+                DirectoryEntry childEntry = LdapAuthentication.MemberEntry(deNode, member, htSetting["sys_ldap_pass"].ToString());
                 ImportUser(childEntry);
             }
         }

@@ -578,7 +578,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 			// and each member is treated as a user.
 			foreach (object member in (IEnumerable)members)
 			{
-				DirectoryEntry dUser = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
+				DirectoryEntry dUser = LdapAuthentication.MemberEntry(deNode, member, htSetting["sys_ldap_pass"].ToString());
 				ImportUser(dUser);
 			}
 		}
@@ -626,7 +626,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 			object members = deNode.Properties["member"];
 			foreach (object member in (IEnumerable)members)
 			{
-				DirectoryEntry dUser = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
+				DirectoryEntry dUser = LdapAuthentication.MemberEntry(deNode, member, htSetting["sys_ldap_pass"].ToString());
 				string strUsernameFld = "samAccountName";
 				if(htMapFld["sys_username"] != null && htMapFld["sys_username"].ToString () != "")
 				{

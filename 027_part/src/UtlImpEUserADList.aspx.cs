@@ -585,7 +585,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
 
             foreach (object member in (IEnumerable)oMembers)
             {
-                DirectoryEntry child = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
+                DirectoryEntry child = LdapAuthentication.MemberEntry(deNode, member, htSetting["sys_ldap_pass"].ToString());
                 ImportUser(child);
             }
         }
@@ -630,7 +630,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
 
             foreach (object member in (IEnumerable)oMembers)
             {
-                DirectoryEntry child = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htSetting["sys_ldap_pass"].ToString());
+                DirectoryEntry child = LdapAuthentication.MemberEntry(deNode, member, htSetting["sys_ldap_pass"].ToString());
 
                 string strLdapUserId = "samAccountName";
 

@@ -9285,6 +9285,12 @@ namespace CyleLia
            
         }
 
+        /// <summary>A group member (a DN of its member attribute) on the group's server, with the directory's credentials.</summary>
+        DirectoryEntry MemberEntry(DirectoryEntry deGroup, object member)
+        {
+            return new DirectoryEntry(deGroup.Path.Substring(0, deGroup.Path.LastIndexOf('/') + 1) + member, deGroup.Username, htLdapSetting["sys_ldap_pass"].ToString());
+        }
+
         void ImportNodeUsers(DirectoryEntry deNode)
         {
             // Schema class names are compared in lower case. A user or organizationalPerson is
@@ -9300,7 +9306,7 @@ namespace CyleLia
                 // DirectoryEntry before its properties can be read.
                 foreach (Object member in (IEnumerable)deNode.Properties["member"])
                 {
-                    DirectoryEntry memberobj = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htLdapSetting["sys_ldap_pass"].ToString());
+                    DirectoryEntry memberobj = MemberEntry(deNode, member);
                     ImportUser(memberobj);
                 }
             }
@@ -9346,7 +9352,7 @@ namespace CyleLia
             {
                 foreach (Object member in (IEnumerable)deNode.Properties["member"])
                 {
-                    DirectoryEntry memberobj = new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htLdapSetting["sys_ldap_pass"].ToString());
+                    DirectoryEntry memberobj = MemberEntry(deNode, member);
                     string strUserAttr = "samAccountName";
                     if (htMapFld["sys_username"] != null && htMapFld["sys_username"].ToString() != "")
                         strUserAttr = htMapFld["sys_username"].ToString();
@@ -10996,7 +11002,7 @@ namespace CyleLia
                 entries.Add(deNode);
             else if (strClass == "group")
                 foreach (Object member in (IEnumerable)deNode.Properties["member"])
-                    entries.Add(new DirectoryEntry(deNode.Path.Substring(0, deNode.Path.LastIndexOf('/') + 1) + member, deNode.Username, htLdapSetting["sys_ldap_pass"].ToString()));
+                    entries.Add(MemberEntry(deNode, member));
             else
             {
                 foreach (DirectoryEntry de in deNode.Children)
