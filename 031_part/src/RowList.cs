@@ -70,6 +70,22 @@ public static class RowList
         });
     }
 
+    /// <summary>
+    /// Offers Take (takeUrl + id) at the end of each row of the list that Add built in ph whose record has no
+    /// assignee, as the problem list does.
+    /// </summary>
+    public static void AddTake(Control ph, DataSet ds, string idField, string takeUrl)
+    {
+        Table tbl = (Table)ph.Controls[0];
+        for (int i = 1; i < tbl.Rows.Count; i++)
+            if (ds.Tables[0].Rows[i - 1]["sys_assignedto"].ToString() == "")
+            {
+                TableCell cell = new TableCell();
+                cell.Controls.Add(new HyperLink { Text = "Take", ToolTip = "Take Assignment", NavigateUrl = takeUrl + ds.Tables[0].Rows[i - 1][idField] });
+                tbl.Rows[i].Cells.Add(cell);
+            }
+    }
+
     /// <summary>A request's field as text; its status as the status's name.</summary>
     public static string RequestField(string strField, DataRow dr)
     {

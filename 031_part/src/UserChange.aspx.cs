@@ -1,6 +1,6 @@
 // The analysts' change list (UserChange.aspx), which the first commit lacks: the menus, the home page, the
 // dashboard, the group queue and the change search send users here with a filter in the query string; the
-// page lists the matching changes, newest first, each linking to ChangeInfo.aspx.
+// page lists the matching changes, newest first, each linking to ChangeInfo.aspx; an unassigned one offers Take.
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -19,9 +19,10 @@ public partial class UserChange : System.Web.UI.Page
         if (!IsPostBack && ddFilter.Items.FindByValue(Request.QueryString.ToString()) != null)
             ddFilter.Items.FindByValue(Request.QueryString.ToString()).Selected = true;
 
-        SqlCommand cmd = GetCmd();
-        int nCnt = RowList.Add(phList, "tblChange", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", "Summary", "Assigned To", "Status" }, "sys_change_id", "ChangeInfo.aspx?sys_change_id=",
+        DataSet ds = LayUtilDA.GetDSCMD(GetCmd());
+        int nCnt = RowList.Add(phList, "tblChange", ds, new string[] { "ID", "Date", "Summary", "Assigned To", "Status" }, "sys_change_id", "ChangeInfo.aspx?sys_change_id=",
             new string[] { "sys_changedate", "sys_change_summary", "sys_assignedto", "sys_change_status" }, ChangeField);
+        RowList.AddTake(phList, ds, "sys_change_id", "ChangeTake.aspx?sys_change_id=");
         lbCount.Text = nCnt + " Change(s)";
         LayUtil.SetFont(form1, Application);
     }

@@ -32,14 +32,7 @@ public partial class UserRequest : System.Web.UI.Page
         if (xmlForm.DocumentElement == null) xmlForm = FormXMLUtil.LoadResultSetXML("defaultrequest");
         DataSet ds = LayUtilDA.GetDSCMD(cmd);
         int nCnt = RowList.Add(phList, "tblReq", ds, xmlForm, "sys_request_id", "ReqInfo.aspx?sys_request_id=");
-        // An unassigned request offers Take at the end of its row, as the problem list does.
-        for (int i = 0; i < nCnt; i++)
-            if (ds.Tables[0].Rows[i]["sys_assignedto"].ToString() == "")
-            {
-                TableCell cell = new TableCell();
-                cell.Controls.Add(new HyperLink { Text = "Take", ToolTip = "Take Assignment", NavigateUrl = "ReqTake.aspx?sys_request_id=" + ds.Tables[0].Rows[i]["sys_request_id"] });
-                ((Table)phList.Controls[0]).Rows[i + 1].Cells.Add(cell);
-            }
+        RowList.AddTake(phList, ds, "sys_request_id", "ReqTake.aspx?sys_request_id=");
         lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
     }

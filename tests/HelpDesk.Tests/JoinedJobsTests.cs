@@ -1,0 +1,32 @@
+// Jobs that were not joined (issue 38), each through the page or the service that runs it.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Xunit;
+using static Database;
+
+namespace HelpDesk.Tests
+{
+    public class JoinedJobsTests
+    {
+        static JoinedJobsTests() { Database.Use(); }
+
+        private static string Insert(string sql, string value)
+        {
+            return Db(sql + "; SELECT SCOPE_IDENTITY()", new SqlParameter("@v", value)).ToString();
+        }
+
+        [Fact]
+        public void AnUnassignedChangeIsTakenFromTheChangeList()
+        {
+            string id = Insert("INSERT INTO change (sys_change_summary, sys_change_status, sys_changedate) VALUES (@v, (SELECT MIN(sys_change_status_id) FROM changestatus WHERE sys_change_suspend<>2), GETDATE())", Unique("swap the switch"));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserChange.aspx?filter=unassigned");
+            Assert.Contains("href=\"ChangeTake.aspx?sys_change_id=" + id + "\"", c.Html);
+            c.Get("ChangeTake.aspx?sys_change_id=" + id);
+            c.Post(null, "imgTake");
+            Assert.EndsWith("UserChange.aspx?filter=unassigned", c.Final.PathAndQuery);
+            Assert.Equal("admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))));
+        }
+    }
+}
