@@ -52,6 +52,8 @@ public partial class ReportRun : ReportPdf
                 Response.Redirect("ReportRun.aspx?sys_report_id=" + strId + "&filterSetting=" + strN);
                 return;
             }
+            // A record opened from the report's rows comes back to it (ReportPdf's way back: report=).
+            ViewState["report"] = strId;
         }
         base.Page_Load(sender, e);
         string strExport = LayUtil.GetQueryString(Request, "export").ToUpper();
