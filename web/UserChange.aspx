@@ -17,6 +17,7 @@
             <asp:ListItem Value="filter=mygroupunassginedall" Text="Unassigned In My Group (All)" />
             <asp:ListItem Value="filter=mygroupassginedopen" Text="Assigned In My Group (Open)" />
             <asp:ListItem Value="filter=mygroupunassginedopen" Text="Unassigned In My Group (Open)" />
+            <asp:ListItem Value="filter=mygroupunassginedandmyassignedopen" Text="Unassigned In My Group (Open) &amp; My Assigned (Open)" />
         </asp:DropDownList></p>
         <p><asp:Label ID="lbCount" runat="server" /></p>
         <asp:PlaceHolder ID="phList" runat="server" />

@@ -718,8 +718,7 @@ public class Analyst_AnalystMenu : System.Web.UI.Page
 
 
                     DataMenuItem diUT = WebDataMenu2.Items.Add("View " + Application["appactionterm"] + "s");
-                    // The user name goes into the query string unencoded.
-                    diUT.NavigateUrl = "UserTask.aspx?user=" + Session["User"].ToString();
+                    diUT.NavigateUrl = "UserTaskHome.aspx";
                     diUT.ImageUrl = "~/Application_Images/16x16/tasks_16.png";
                     diUT.Target = InnerFrm;
 

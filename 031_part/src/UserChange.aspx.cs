@@ -94,6 +94,7 @@ public partial class UserChange : System.Web.UI.Page
             case "mygroupunassginedall": return "sys_assignedto IS NULL AND " + strMyGrp;
             case "mygroupassginedopen": return "sys_assignedto IS NOT NULL AND " + strMyGrp + " AND " + strOpen;
             case "mygroupunassginedopen": return "sys_assignedto IS NULL AND " + strMyGrp + " AND " + strOpen;
+            case "mygroupunassginedandmyassignedopen": return "(sys_assignedto=@strUser OR sys_assignedto IS NULL AND " + strMyGrp + ") AND " + strOpen;
             default: return "sys_assignedto=@strUser AND " + strOpen; // myassignedopen
         }
     }

@@ -43,5 +43,24 @@ namespace HelpDesk.Tests
             Assert.EndsWith("ReportRun.aspx?sys_report_id=" + id, c.Final.PathAndQuery);
             Assert.DoesNotContain("The report does not exist.", c.Html);
         }
+
+        [Fact]
+        public void HomeScreenChoosesTheListsThatViewChangesAndViewTasksOpen()
+        {
+            string done = Insert("INSERT INTO action (sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (1, 'admin', @v, GETDATE())", Unique("done"));
+            string open = Insert("INSERT INTO action (sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (0, 'admin', @v, GETDATE())", Unique("open"));
+            SiteClient c = SiteClient.Analyst();
+            try
+            {
+                c.Get("AnalHomeSetting.aspx");
+                c.Post(SiteClient.Values("ddChgHome", "3", "ddActionHome", "2"), "imgSave");
+                c.Get("UserChgHome.aspx");
+                Assert.EndsWith("UserChange.aspx?filter=unassigned", c.Final.PathAndQuery);
+                c.Get("UserTaskHome.aspx");
+                Assert.Contains("TaskInfo.aspx?sys_action_id=" + done + "\"", c.Html);
+                Assert.DoesNotContain("TaskInfo.aspx?sys_action_id=" + open + "\"", c.Html);
+            }
+            finally { Db("UPDATE [user] SET sys_chghome=NULL, sys_actionhome=NULL WHERE sys_username='admin'"); }
+        }
     }
 }
