@@ -126,13 +126,23 @@ public class LSDKey
             return bValid;
         }
         ZBase32Encoder zBase32Encoder = new ZBase32Encoder();
-        string strData2 = strKey.Substring(20, 4);
-        byte[] orgData2=zBase32Encoder.Decode(strData2);
-        ushort nEUser=BitConverter.ToUInt16(orgData2, 0);
+        ushort nEUser, nUser;
+        try
+        {
+            string strData2 = strKey.Substring(20, 4);
+            byte[] orgData2=zBase32Encoder.Decode(strData2);
+            nEUser=BitConverter.ToUInt16(orgData2, 0);
 
-        string strData1 = strKey.Substring(2, 4);
-        byte[] orgData1 = zBase32Encoder.Decode(strData1);
-        ushort nUser = BitConverter.ToUInt16(orgData1, 0);
+            string strData1 = strKey.Substring(2, 4);
+            byte[] orgData1 = zBase32Encoder.Decode(strData1);
+            nUser = BitConverter.ToUInt16(orgData1, 0);
+        }
+        catch (ArgumentException)
+        {
+            // A character outside the key alphabet: no key has it, so the key is not valid.
+            bValid = false;
+            return bValid;
+        }
 
         // A key is valid only if rebuilding it from the decoded counts and this customer id
         // reproduces the supplied key, ignoring letter case and with dashes in the same places.

@@ -62,5 +62,14 @@ namespace HelpDesk.Tests
             }
             finally { Db("UPDATE [user] SET sys_chghome=NULL, sys_actionhome=NULL WHERE sys_username='admin'"); }
         }
+
+        [Fact]
+        public void AKeyWithACharacterOutsideTheKeyAlphabetIsNotValid()
+        {
+            SiteClient c = new SiteClient();
+            c.Get("LicRegKey.aspx");
+            c.Post(SiteClient.Values("textCustomerID", "1001", "textLicenceKey", "LLLLL-LLLLL-LLLLL-LLLLL-LLLLL-LLLLL-LLLL"), "imgSave");
+            Assert.Contains("The Key is not valid.", c.Html);
+        }
     }
 }
