@@ -476,16 +476,12 @@ public partial class SysEmail : System.Web.UI.Page
             return "SMTP Server connection exception. ";
         }
         SMTP.EnableSsl = bSSL;
-        // With a blank user name the client sends the default credentials of the process.
+        // With a blank user name the client sends without credentials, as the service does.
         // Otherwise it uses the typed user and password, and the password may be empty.
         if (strUser != "")
         {
             SMTP.UseDefaultCredentials = false;
             SMTP.Credentials = new System.Net.NetworkCredential(strUser, strPass);
-        }
-        else
-        {
-            SMTP.UseDefaultCredentials = true;
         }
         MailMessage newMail;
         try

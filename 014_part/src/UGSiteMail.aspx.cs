@@ -519,10 +519,6 @@ public partial class UGSiteMail : System.Web.UI.Page
             client.UseDefaultCredentials = false;
             client.Credentials = new System.Net.NetworkCredential(strUser, strPass);
         }
-        else
-        {
-            client.UseDefaultCredentials = true;
-        }
 
 
         //Create Email for Sending

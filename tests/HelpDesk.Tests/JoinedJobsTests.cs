@@ -71,5 +71,14 @@ namespace HelpDesk.Tests
             c.Post(SiteClient.Values("textCustomerID", "1001", "textLicenceKey", "LLLLL-LLLLL-LLLLL-LLLLL-LLLLL-LLLLL-LLLL"), "imgSave");
             Assert.Contains("The Key is not valid.", c.Html);
         }
+
+        [Fact]
+        public void TestSendWithoutAnSmtpUserSendsTheMail()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysEmail.aspx");
+            c.Post(SiteClient.Values("textSMTPServer", "127.0.0.1", "textSMTPPort", "25", "textSMTPUser", "", "textSMTPEmail", "helpdesk@localhost", "tbToEmail", "enduser@localhost"), "btnTestSend");
+            Assert.Contains("Successfully sent out the email.", c.Html);
+        }
     }
 }
