@@ -144,7 +144,7 @@ public class UtlImpADUser : System.Web.UI.Page
             {
                 LoadUserTree();
             }
-             catch (System.Runtime.InteropServices.COMException)
+             catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
             {
                 lbMsg.Text = "Cannot connect to LDAP Server'" + strLdapServer + "'. Please check.";
             }
@@ -187,10 +187,10 @@ public class UtlImpADUser : System.Web.UI.Page
         try
         {
             // A failed bind is reported, but loading still continues with the unbound entry.
-            // Enumerating its children then throws COMException, which InitCtrl catches.
+            // Enumerating its children then throws COMException (under Mono, LdapException), which InitCtrl catches.
             rootEntry.RefreshCache();
         }
-        catch (System.Runtime.InteropServices.COMException )
+        catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
         {
             lbMsg.Text = "Cannot connect to LDAP Server'" + strADServer + "'. Please check.";
         }
@@ -540,7 +540,7 @@ public class UtlImpADUser : System.Web.UI.Page
                 // skipped instead of failing later during enumeration.
                 deNode.RefreshCache();
             }
-            catch (System.Runtime.InteropServices.COMException)
+            catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
             {
                 WriteImportLog("Cannot connect to:" + node.Value);
                 return;

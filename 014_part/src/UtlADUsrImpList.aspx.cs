@@ -515,11 +515,11 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		try
 		{
 			// RefreshCache forces the bind, so a bad path or bad credentials show up here
-			// as a COMException. The unit is then logged and skipped, and the other units still
-			// run.
+			// as a COMException (under Mono, the LDAP library's LdapException). The unit is then
+			// logged and skipped, and the other units still run.
 			deNode.RefreshCache();
 		}
-		catch (System.Runtime.InteropServices.COMException ex) 
+		catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
 		{
 			string strError = ex.ToString();
 			WriteImportLog("Cannot connect to:"+ strPath);

@@ -553,7 +553,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         {
             deNode.RefreshCache();
         }
-        catch (COMException ex)
+        catch (Exception ex) when (ex is COMException || ex is Novell.Directory.Ldap.LdapException)
         {
             string strMessageDetails;
             strMessageDetails = ex.ToString();

@@ -35,7 +35,7 @@ namespace HelpDesk.Tests
         }
 
         // The enabled accounts before an import; afterwards they are enabled again, the imported ones and the directory removed.
-        static List<string> Enabled(string table, string userCol)
+        internal static List<string> Enabled(string table, string userCol)
         {
             var names = new List<string>();
             using (var conn = new SqlConnection(DataCommon.ConnectionString))
@@ -47,7 +47,7 @@ namespace HelpDesk.Tests
             return names;
         }
 
-        static void Restore(string table, string userCol, List<string> enabled, string directory, params string[] imported)
+        internal static void Restore(string table, string userCol, List<string> enabled, string directory, params string[] imported)
         {
             foreach (string u in imported)
                 Sql("DELETE FROM [" + table + "] WHERE " + userCol + "=@n", u);

@@ -80,5 +80,24 @@ namespace HelpDesk.Tests
             c.Post(SiteClient.Values("textSMTPServer", "127.0.0.1", "textSMTPPort", "25", "textSMTPUser", "", "textSMTPEmail", "helpdesk@localhost", "tbToEmail", "enduser@localhost"), "btnTestSend");
             Assert.Contains("Successfully sent out the email.", c.Html);
         }
+
+        [Fact]
+        public void AWrongDirectoryPasswordOnImportIsLoggedAsNoConnection()
+        {
+            List<string> enabled = DirectoryImportTests.Enabled("euser", "sys_eusername");
+            string name = Unique("Wrong password");
+            try
+            {
+                string id = Insert("INSERT INTO directory (sys_ldap_name, sys_foruser, sys_ldap_type, sys_ldap_server, sys_ldap_user, sys_ldap_pass, sys_filter_emptyemail, sys_auto_imp, sys_def_pass) "
+                    + "VALUES (@v, 'euser', 'Active Directory', 'LDAP://127.0.0.1/dc=helpdesk,dc=local', 'cn=admin,dc=helpdesk,dc=local', 'wrong', 'true', '0', 'welcome')", name);
+                Db("INSERT INTO directoryincl VALUES (@id, 'LDAP://127.0.0.1/ou=Customers,dc=helpdesk,dc=local')", new SqlParameter("@id", int.Parse(id)));
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UtlImpEUserADList.aspx");
+                c.Post(SiteClient.Values("textIDH", id), "btnImp");
+                c.Get("UtlImportADEUserVWLog.aspx?sys_ldap_id=" + id);
+                Assert.Contains("Cannot connect to:LDAP://127.0.0.1/ou=Customers", c.Get(SiteClient.Link(c.Html, "AD_EUser" + id)));
+            }
+            finally { DirectoryImportTests.Restore("euser", "sys_eusername", enabled, name); }
+        }
     }
 }

@@ -9267,10 +9267,11 @@ namespace CyleLia
             {
                 // The DirectoryEntry constructor does not bind. RefreshCache forces the
                 // bind, so an unreachable path or rejected credentials surfaces here as a
-                // COMException instead of partway through the walk.
+                // COMException (under Mono, the LDAP library's LdapException) instead of
+                // partway through the walk.
                 ou.RefreshCache();
             }
-            catch (System.Runtime.InteropServices.COMException)
+            catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
             {
                 WriteImportLog("Cannot connect to:"+strPath);
                 return;
