@@ -19,7 +19,7 @@ public partial class EProblemComment : System.Web.UI.Page
         cmd.Parameters.AddWithValue("@sys_problem_id", strProblem);
         cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
         int nCnt = RowList.Add(phList, "tblComment", LayUtilDA.GetDSCMD(cmd), new string[] { "ID", "Date", "Subject", "By" }, "sys_comment_id", strUrl + "&sys_comment_id=",
-            new string[] { "sys_commentdate", "sys_commentsubject", "sys_comment_user" }, null);
+            new string[] { "sys_commentdate", "sys_commentsubject", "sys_comment_user" }, (strField, dr) => strField == "sys_comment_user" && dr[strField].ToString() == "" ? dr["sys_comment_euser"].ToString() : dr[strField].ToString());
         lbCount.Text = nCnt + " " + Application["appcommentterm"] + "(s)";
         hlAdd.NavigateUrl = strUrl;
         LayUtil.SetFont(form1, Application);

@@ -87,6 +87,7 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textSubject", subject }, { "textComments", "on wifi" } }, "imgSave");
             Assert.EndsWith("EProblemComment.aspx", c.Final.AbsolutePath);
             Assert.Contains(subject, c.Html);
+            Assert.Contains("<td>enduser</td>", c.Html);
             Assert.Contains("1 Comment(s)", c.Html);
         }
 
