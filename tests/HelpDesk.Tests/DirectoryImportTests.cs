@@ -105,7 +105,7 @@ namespace HelpDesk.Tests
 
         // The service's classes in a domain of their own whose settings point its data folder (its Export folder takes
         // the step's log) at web/Data from the tests' folder.
-        static MailTests.Service Service()
+        internal static MailTests.Service Service()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory, config = Path.Combine(Path.GetTempPath(), "cylelia-directory.config");
             File.WriteAllText(config, File.ReadAllText(Path.Combine(dir, "CyleLia.exe.config")).Replace("/../../../../web/Data", "/../../../../../web/Data"));

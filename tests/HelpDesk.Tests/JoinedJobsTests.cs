@@ -99,5 +99,26 @@ namespace HelpDesk.Tests
             }
             finally { DirectoryImportTests.Restore("euser", "sys_eusername", enabled, name); }
         }
+
+        [Fact]
+        public void TheRespondPointReassignmentMailNamesTheNewAssignee()
+        {
+            string user = Unique("esc").Replace(" ", ""), email = user + "@localhost";
+            object flag = Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appemailescflag'");
+            Db("DELETE FROM [setting] WHERE sys_setting_name='appemailescflag'; INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES ('appemailescflag', 'true')");
+            Db("INSERT INTO [user] (sys_username, sys_forename, sys_surname, sys_email) VALUES (@u, 'Nora', 'Quinn', @e); INSERT INTO priority (sys_priority_id, sys_autores_assignto, sys_autoesc1_assignto) VALUES (@u, @u, @u)",
+                new SqlParameter("@u", user), new SqlParameter("@e", email));
+            try
+            {
+                Insert("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_requestpriority, sys_respond) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), '(Default)', @v, DATEADD(mi, -5, GETDATE()))", user);
+                DirectoryImportTests.Service().Call("ProcessReqEsc");
+                Assert.Contains("Dear Nora Quinn,", Db("SELECT CAST(sys_mail_body AS NVARCHAR(MAX)) FROM mail WHERE sys_mail_to=@e", new SqlParameter("@e", email)).ToString());
+            }
+            finally
+            {
+                Db("DELETE FROM mail WHERE sys_mail_to=@e; DELETE FROM request WHERE sys_requestpriority=@u; DELETE FROM priority WHERE sys_priority_id=@u; DELETE FROM [user] WHERE sys_username=@u; UPDATE [setting] SET sys_setting_value=@f WHERE sys_setting_name='appemailescflag'",
+                    new SqlParameter("@e", email), new SqlParameter("@u", user), new SqlParameter("@f", flag ?? "false"));
+            }
+        }
     }
 }

@@ -8564,11 +8564,6 @@ namespace CyleLia
                     ReqDA.UpdReqRespdEMailed(requestid);
                     if (dr["sys_autores_assignto"].ToString() != "")
                     {
-                        if (appemailescflag == "true")
-                        {
-                            LayUtilDA.SendOutEmail(htSetting, "req_autoreassign_esc0_user", dr["sys_email"].ToString(),
-                               dr["sys_autores_assignto"].ToString(), "", "request", requestid, classid, sqlCmd);
-                        }
                         // userpub is set to "1" only when the responsemarkwhen setting is exactly
                         // "0". That setting is read again for each row that has an auto-assign
                         // user.
@@ -8581,6 +8576,12 @@ namespace CyleLia
                         // configured. Otherwise the overload that takes only the request id runs.
                         // Exactly one of them runs for each row.
                         ReqDA.UpdReqRespdAssgn(dr["sys_autores_assignto"].ToString(), userpub, requestid);
+                        // Sent once the request is assigned, so the mail names its new assignee.
+                        if (appemailescflag == "true")
+                        {
+                            LayUtilDA.SendOutEmail(htSetting, "req_autoreassign_esc0_user", dr["sys_email"].ToString(),
+                               dr["sys_autores_assignto"].ToString(), "", "request", requestid, classid, sqlCmd);
+                        }
                     }
                     else
                     {
