@@ -35,7 +35,7 @@ namespace HelpDesk.Tests
         }
 
         // The enabled accounts before an import; afterwards they are enabled again, the imported ones and the directory removed.
-        static List<string> Enabled(string table, string userCol)
+        internal static List<string> Enabled(string table, string userCol)
         {
             var names = new List<string>();
             using (var conn = new SqlConnection(DataCommon.ConnectionString))
@@ -47,7 +47,7 @@ namespace HelpDesk.Tests
             return names;
         }
 
-        static void Restore(string table, string userCol, List<string> enabled, string directory, params string[] imported)
+        internal static void Restore(string table, string userCol, List<string> enabled, string directory, params string[] imported)
         {
             foreach (string u in imported)
                 Sql("DELETE FROM [" + table + "] WHERE " + userCol + "=@n", u);
@@ -105,7 +105,7 @@ namespace HelpDesk.Tests
 
         // The service's classes in a domain of their own whose settings point its data folder (its Export folder takes
         // the step's log) at web/Data from the tests' folder.
-        static MailTests.Service Service()
+        internal static MailTests.Service Service()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory, config = Path.Combine(Path.GetTempPath(), "cylelia-directory.config");
             File.WriteAllText(config, File.ReadAllText(Path.Combine(dir, "CyleLia.exe.config")).Replace("/../../../../web/Data", "/../../../../../web/Data"));
