@@ -8475,6 +8475,9 @@ namespace CyleLia
                     //Update flag for emailed
                     ReqDA.UpdReqReslvEMailed(requestid);
 
+                    // This update runs for every row. When no auto-assign user is configured, it
+                    // receives an empty string.
+                    ReqDA.UpdReqAuReslvAssgn(dr["sys_autoresolve_assignto"].ToString(), requestid);
                     // The notice to the auto-assignee goes only to the address in the row's own
                     // sys_email column, and only when an auto-assign user is configured.
                     if (dr["sys_autoresolve_assignto"].ToString() != "")
@@ -8485,9 +8488,6 @@ namespace CyleLia
                                dr["sys_autoresolve_assignto"].ToString(), "", "request", requestid, classid, sqlCmd);
                         }
                     }
-                    // This update runs for every row. When no auto-assign user is configured, it
-                    // receives an empty string.
-                    ReqDA.UpdReqAuReslvAssgn(dr["sys_autoresolve_assignto"].ToString(), requestid);
 
                     if (dr["sys_autoresolve_assigntogroup"].ToString() != "")
                     {
@@ -8666,14 +8666,14 @@ namespace CyleLia
                     //assignto
                     if (dr["sys_autoesc1_assignto"].ToString() != "")
                     {
+                        // The user update has two overloads, and exactly one runs per row, chosen
+                        // by whether sys_autoesc1_assignto is empty.
+                        ReqDA.UpdReqEsc1Assgn(dr["sys_autoesc1_assignto"].ToString(), requestid);
                         if (appemailescflag == "true")
                         {
                             LayUtilDA.SendOutEmail(htSetting, "req_autoreassign_esc1_user", dr["sys_email"].ToString(),
                                dr["sys_autoesc1_assignto"].ToString(), "", "request", requestid, classid, sqlCmd);
                         }
-                        // The user update has two overloads, and exactly one runs per row, chosen
-                        // by whether sys_autoesc1_assignto is empty.
-                        ReqDA.UpdReqEsc1Assgn(dr["sys_autoesc1_assignto"].ToString(), requestid);
                     }
                     else
                     {
@@ -8758,14 +8758,14 @@ namespace CyleLia
                     //assignto
                     if (dr["sys_autoesc2_assignto"].ToString() != "")
                     {
+                        // Exactly one of the two assignment overloads runs, depending on whether
+                        // an auto-assign user is configured.
+                        ReqDA.UpdReqEsc2Assgn(dr["sys_autoesc2_assignto"].ToString(), requestid);
                         if (appemailescflag == "true")
                         {
                             LayUtilDA.SendOutEmail(htSetting, "req_autoreassign_esc2_user", dr["sys_email"].ToString(),
                                 dr["sys_autoesc2_assignto"].ToString(), "", "request", requestid, classid, sqlCmd);
                         }
-                        // Exactly one of the two assignment overloads runs, depending on whether
-                        // an auto-assign user is configured.
-                        ReqDA.UpdReqEsc2Assgn(dr["sys_autoesc2_assignto"].ToString(), requestid);
                     }
                     else
                     {
@@ -8847,14 +8847,14 @@ namespace CyleLia
                     //assignto
                     if (dr["sys_autoesc3_assignto"].ToString() != "")
                     {
+                        // Exactly one of the two assignment overloads runs, depending on whether
+                        // an auto-assign user is configured.
+                        ReqDA.UpdReqEsc3Assgn(dr["sys_autoesc3_assignto"].ToString(), requestid);
                         if (appemailescflag == "true")
                         {
                             LayUtilDA.SendOutEmail(htSetting, "req_autoreassign_esc3_user", dr["sys_email"].ToString(),
                                 dr["sys_autoesc3_assignto"].ToString(), "", "request", requestid, classid, sqlCmd);
                         }
-                        // Exactly one of the two assignment overloads runs, depending on whether
-                        // an auto-assign user is configured.
-                        ReqDA.UpdReqEsc3Assgn(dr["sys_autoesc3_assignto"].ToString(), requestid);
                     }
                     else
                     {
