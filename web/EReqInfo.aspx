@@ -34,13 +34,12 @@
         <asp:TextBox ID="textItemH" runat="server" />
         <asp:TextBox ID="textIdH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iggrid:WebDataGrid ID="dgAttach" runat="server"></iggrid:WebDataGrid>
         <iggrid:WebHierarchicalDataGrid ID="hdgCommntData" runat="server"></iggrid:WebHierarchicalDataGrid>
         <igds:DataView ID="dvMain" runat="server"></igds:DataView>
         <igds:DataView ID="dvDetail" runat="server"></igds:DataView>
         <igds:WebHierarchicalDataSource ID="hdsCommnt" runat="server"></igds:WebHierarchicalDataSource>
         <div id="StyleArea" runat="server"></div>
-        <asp:PlaceHolder ID="phDG" runat="server" />
+        <asp:PlaceHolder ID="phDG" runat="server"><iggrid:WebDataGrid ID="dgAttach" runat="server"></iggrid:WebDataGrid></asp:PlaceHolder>
         <asp:ImageButton ID="sys_button2" runat="server" AlternateText="sys_button2" OnClick="sys_button2_Click" />
         <asp:ImageButton ID="btnOk" runat="server" AlternateText="btnOk" OnClick="btnOk_Click" />
     </form>

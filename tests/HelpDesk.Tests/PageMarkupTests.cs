@@ -1,0 +1,47 @@
+// The pages' markup through the running site: each control where its code looks for it, raising the
+// handler its code has, so that the job it serves runs from the page as a user starts it.
+using System;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+using static Database;
+
+namespace HelpDesk.Tests
+{
+    public class PageMarkupTests
+    {
+        public PageMarkupTests() { Database.Use(); }
+
+        /// <summary>The administrator sets one drop-down of a settings page and saves it; returns its former value.</summary>
+        private static string Set(string page, string field, string value)
+        {
+            SiteClient admin = SiteClient.Analyst();
+            admin.Get(page);
+            string old = admin.Fields()[field];
+            admin.Post(SiteClient.Values(field, value), "imgSave");
+            return old;
+        }
+
+        [Fact]
+        public void EndUserRequestWithAttachmentsOnItsTabIsSaved()
+        {
+            string cls = Database.Unique("Att"), note = Database.Unique("paper jam");
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc, sys_requestclass_xmlenduserform) SELECT @p0, 'x', REPLACE(sys_requestclass_xmlenduserform, '</request>', @p1) FROM requestclass WHERE sys_requestclass_id='(Default)'",
+                new SqlParameter("@p0", cls), new SqlParameter("@p1", "<tab top=\"480\" left=\"56\" width=\"700\" height=\"200\">Tab</tab><sys_button6 ontab=\"true\" ontaborder=\"0\">Attachments</sys_button6></request>"));
+            string old = Set("SysSecurity.aspx", "ddEUserAttch", "true");
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EReqInfo.aspx?reqclass=" + HttpUtility.UrlEncode(cls));
+                Assert.Contains("Attachments (0)", c.Html);
+                c.Post(SiteClient.Values("textsys_field16", note, "ddsys_requesttype_id1", "General", "sys_requesttype_idH", "General"), "imgbtnsys_button1");
+                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@p0", new SqlParameter("@p0", note))));
+            }
+            finally
+            {
+                Set("SysSecurity.aspx", "ddEUserAttch", old);
+            }
+        }
+    }
+}
