@@ -20,10 +20,10 @@
         </x0:WebDataGrid>
         <asp:Label ID="Label1" runat="server" />
         <asp:TextBox ID="textClass" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textClass" ErrorMessage="*" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textClass" ErrorMessage="*" EnableClientScript="false" />
         <asp:Label ID="Label2" runat="server" />
         <asp:TextBox ID="textDesc" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="textDesc" ErrorMessage="*" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="textDesc" ErrorMessage="*" EnableClientScript="false" />
         <asp:Label ID="lblAltEmail" runat="server" />
         <asp:TextBox ID="txtRplEmail" runat="server" />
         <asp:Label ID="lbAdd2NewUser" runat="server" />

@@ -21,7 +21,7 @@
         <asp:TextBox ID="textName" runat="server" />
         <asp:Label ID="Label3" runat="server" />
         <asp:TextBox ID="textDesc" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textName" ErrorMessage="*" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textName" ErrorMessage="*" EnableClientScript="false" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />

@@ -13,6 +13,12 @@ namespace HelpDesk.Tests
     {
         public PageMarkupTests() { Database.Use(); }
 
+        /// <summary>The first group of the pattern's match in the page (a control's posted name).</summary>
+        private static string Name(string html, string pattern)
+        {
+            return Regex.Match(html, pattern, RegexOptions.Singleline).Groups[1].Value;
+        }
+
         /// <summary>The administrator sets one drop-down of a settings page and saves it; returns its former value.</summary>
         private static string Set(string page, string field, string value)
         {
@@ -42,6 +48,21 @@ namespace HelpDesk.Tests
             {
                 Set("SysSecurity.aspx", "ddEUserAttch", old);
             }
+        }
+
+        [Fact]
+        public void UrgencyEditAndRequestClassLinkPostPastTheEmptyNameBox()
+        {
+            string name = Database.Unique("Urg");
+            Db("INSERT INTO urgency (sys_urgency, sys_urgency_description) VALUES (@p0, 'Soon')", new SqlParameter("@p0", name));
+            SiteClient c = SiteClient.Analyst();
+            // A link whose script runs the page's validators first is held back by the empty name box.
+            c.Get("LibUrgency.aspx");
+            c.PostBack(Name(c.Html, ">" + Regex.Escape(name) + "<.*?href=\"javascript:__doPostBack\\(&#39;([^&]*btnEdit)&#39;"));
+            Assert.Equal(name, c.Fields()["textName"]);
+            c.Get("LibReqClass.aspx");
+            c.PostBack(Name(c.Html, "href=\"javascript:__doPostBack\\(&#39;([^&]*btnEditPre)&#39;,&#39;&#39;\\)\"[^>]*>\\(Default\\)<"));
+            Assert.Equal("(Default)", c.Fields()["textClass"]);
         }
     }
 }
