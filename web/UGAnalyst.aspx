@@ -67,7 +67,7 @@
         <asp:TextBox ID="textNameH" runat="server" />
         <asp:TextBox ID="textPass" runat="server" TextMode="Password" />
         <asp:TextBox ID="textRePass" runat="server" TextMode="Password" />
-        <ignav:WebDataTree ID="treeRequestTypes" runat="server" />
+        <ignav:WebDataTree ID="treeRequestTypes" runat="server" CheckBoxMode="TriState" />
         <asp:ImageButton ID="btnUpdateReqTypes" runat="server" ImageUrl="Application_Images/16x16/btnUpdateReqTypes.png" AlternateText="btnUpdateReqTypes" OnClick="btnUpdateReqTypes_Click" />
         <asp:ImageButton ID="btnSavePass" runat="server" ImageUrl="Application_Images/16x16/btnSavePass.png" AlternateText="btnSavePass" OnClick="btnSavePass_Click" />
     </form>

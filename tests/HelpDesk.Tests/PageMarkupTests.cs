@@ -64,5 +64,19 @@ namespace HelpDesk.Tests
             c.PostBack(Name(c.Html, "href=\"javascript:__doPostBack\\(&#39;([^&]*btnEditPre)&#39;,&#39;&#39;\\)\"[^>]*>\\(Default\\)<"));
             Assert.Equal("(Default)", c.Fields()["textClass"]);
         }
+
+        [Fact]
+        public void AnalystSkillsSavedFromTheTypeTree()
+        {
+            string type = Database.Unique("Skill");
+            Db("INSERT INTO requesttype (sys_requesttype_id, sys_requesttype_depth) VALUES (@p0, 0)", new SqlParameter("@p0", type));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalyst.aspx");
+            c.Post(null, Name(c.Html, "sys_username=admin\".*?name=\"([^\"]*btnEditSkillsPre)\""));
+            string box = Name(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + Regex.Escape(type) + "<");
+            c.Post(SiteClient.Values("treeRequestTypes$chk", box), "btnUpdateReqTypes");
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM userrequesttype WHERE sys_username='admin' AND sys_requesttype_id=@p0", new SqlParameter("@p0", type))));
+            Db("DELETE FROM userrequesttype WHERE sys_requesttype_id=@p0", new SqlParameter("@p0", type));
+        }
     }
 }
