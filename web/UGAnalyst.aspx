@@ -41,7 +41,7 @@
         </igg:WebDataGrid>
         <igg:WebDataGrid ID="dgSiteList" runat="server" AutoGenerateColumns="false">
             <Columns>
-                <igg:BoundDataField Key="sys_company_id" DataFieldName="sys_company_id"><Header Text="Company" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="sys_company_id"><Header Text="Company" /><ItemTemplate><%# UserDA.GetComNameFrmSiteId(Eval("sys_siteid")) %></ItemTemplate></igg:TemplateDataField>
                 <igg:BoundDataField Key="sys_siteid" DataFieldName="sys_siteid"><Header Text="Site" /></igg:BoundDataField>
             </Columns>
         </igg:WebDataGrid>

@@ -78,5 +78,27 @@ namespace HelpDesk.Tests
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM userrequesttype WHERE sys_username='admin' AND sys_requesttype_id=@p0", new SqlParameter("@p0", type))));
             Db("DELETE FROM userrequesttype WHERE sys_requesttype_id=@p0", new SqlParameter("@p0", type));
         }
+
+        [Fact]
+        public void AnalystAndGroupSitesShowTheirCompanyWithCompaniesOn()
+        {
+            string company = Database.Unique("Co"), site = company + "/North";
+            Db("INSERT INTO site (sys_siteid, sys_company_id) VALUES (@p0, @p1)", new SqlParameter("@p0", site), new SqlParameter("@p1", company));
+            string old = Set("SysApplication.aspx", "ddCompany", "true");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UGAnalyst.aspx");
+                c.Post(null, Name(c.Html, "sys_username=admin\".*?name=\"([^\"]*btnEditSitePre)\""));
+                Assert.Matches(">" + company + "</td><td[^>]*>" + site + "<", c.Html);
+                c.Get("UGAnalGroup.aspx");
+                c.Post(null, Name(c.Html, ">Support</a></td>.*?name=\"([^\"]*btnEditSitePre)\""));
+                Assert.Matches(">" + company + "</td><td[^>]*>" + site + "<", c.Html);
+            }
+            finally
+            {
+                Set("SysApplication.aspx", "ddCompany", old);
+            }
+        }
     }
 }
