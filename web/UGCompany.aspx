@@ -27,7 +27,7 @@
         <x2:WebDropDown ID="ddMailUserGrp" runat="server" />
         <asp:Label ID="lbMailGrpEvery" runat="server" />
         <x2:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
-        <asp:ImageButton ID="ImageButton1" runat="server" />
+        <asp:ImageButton ID="ImageButton1" runat="server" AlternateText="Save" OnClick="btnSettingSave_Click" />
         <x1:WebDialogWindow ID="dialogSetting" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
@@ -65,7 +65,7 @@
         <asp:Label ID="Label22" runat="server" />
         <x7:WebDateTimeEdit ID="tSunClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="lbHoursMsg" runat="server" />
-        <asp:ImageButton ID="ImageButton2" runat="server" />
+        <asp:ImageButton ID="ImageButton2" runat="server" AlternateText="Save" OnClick="btnHoursSave_Click" />
         <x1:WebDialogWindow ID="dialogHours" runat="server" WindowState="Hidden" />
         <x0:WebDataGrid ID="dgCPList" runat="server" />
         <asp:ImageButton ID="btnCPAdd" runat="server" />
@@ -75,7 +75,7 @@
         <asp:Label ID="Label25" runat="server" />
         <x4:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:Label ID="lbCPMSG" runat="server" />
-        <asp:ImageButton ID="ImageButton3" runat="server" />
+        <asp:ImageButton ID="ImageButton3" runat="server" AlternateText="Save" OnClick="btnCPSave_Click" />
         <x1:WebDialogWindow ID="dialogCPInfo" runat="server" WindowState="Hidden" />
         <asp:TextBox ID="textOP" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" />
@@ -84,10 +84,6 @@
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="btnHoursSave" runat="server" OnClick="btnHoursSave_Click" AlternateText="btnHoursSave" />
-        <asp:ImageButton ID="btnSettingSave" runat="server" OnClick="btnSettingSave_Click" AlternateText="btnSettingSave" />
-        <asp:ImageButton ID="btnSusDel" runat="server" OnClick="btnSusDel_Click" AlternateText="btnSusDel" />
-        <asp:ImageButton ID="btnCPSave" runat="server" OnClick="btnCPSave_Click" AlternateText="btnCPSave" />
     </form>
 </body>
 </html>

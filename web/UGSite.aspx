@@ -16,7 +16,7 @@
         <igl:WebDropDown ID="ddCom" runat="server" />
         <asp:Label ID="lblsite" runat="server" />
         <asp:TextBox ID="txtsite" runat="server" />
-        <asp:ImageButton ID="ImageButton4" runat="server" />
+        <asp:ImageButton ID="ImageButton4" runat="server" AlternateText="Search" OnClick="imgbtnsearchprv_Click" />
         <igg:WebDataGrid ID="dgWithCom" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:BoundDataField DataFieldName="sys_company_id" Key="sys_company_id"><Header Text="Company" /></igg:BoundDataField>
@@ -63,7 +63,7 @@
         <igl:WebDropDown ID="ddMailUserGrp" runat="server" />
         <asp:Label ID="lbMailGrpEvery" runat="server" />
         <igl:WebDropDown ID="ddMailUserGrpIntvl" runat="server" />
-        <asp:ImageButton ID="ImageButton1" runat="server" />
+        <asp:ImageButton ID="ImageButton1" runat="server" AlternateText="Save" OnClick="btnSettingSave_Click" />
         <ig:WebDialogWindow ID="dialogSetting" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label3" runat="server" />
@@ -101,7 +101,7 @@
         <asp:Label ID="Label22" runat="server" />
         <igi:WebDateTimeEdit ID="tSunClose" runat="server" EditModeFormat="HH:mm" DisplayModeFormat="HH:mm" />
         <asp:Label ID="lbHoursMsg" runat="server" />
-        <asp:ImageButton ID="ImageButton2" runat="server" />
+        <asp:ImageButton ID="ImageButton2" runat="server" AlternateText="Save" OnClick="btnHoursSave_Click" />
         <ig:WebDialogWindow ID="dialogHours" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <igg:WebDataGrid ID="dgCPList" runat="server" />
         <asp:ImageButton ID="btnCPAdd" runat="server" />
@@ -111,7 +111,7 @@
         <asp:Label ID="Label25" runat="server" />
         <ige:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <asp:Label ID="lbCPMSG" runat="server" />
-        <asp:ImageButton ID="ImageButton3" runat="server" />
+        <asp:ImageButton ID="ImageButton3" runat="server" AlternateText="Save" OnClick="btnCPSave_Click" />
         <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:TextBox ID="textOP" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" />
@@ -120,11 +120,6 @@
         <asp:TextBox ID="textCPSusIdH" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="btnHoursSave" runat="server" AlternateText="HoursSave" OnClick="btnHoursSave_Click" />
-        <asp:ImageButton ID="btnSettingSave" runat="server" AlternateText="SettingSave" OnClick="btnSettingSave_Click" />
-        <asp:ImageButton ID="btnSusDel" runat="server" AlternateText="SusDel" OnClick="btnSusDel_Click" />
-        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="CPSave" OnClick="btnCPSave_Click" />
-        <asp:ImageButton ID="imgbtnsearchprv" runat="server" AlternateText="imgbtnsearchprv" OnClick="imgbtnsearchprv_Click" />
     </form>
 </body>
 </html>

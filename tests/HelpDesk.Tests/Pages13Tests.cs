@@ -179,13 +179,13 @@ namespace HelpDesk.Tests
             Db("INSERT INTO site (sys_siteid) VALUES (@s)", new SqlParameter("@s", site));
             SiteClient c = SiteClient.Analyst();
             c.Get("UGSite.aspx");
-            c.Post(new Dictionary<string, string> { { "txtsite", site } }, "imgbtnsearchprv");
+            c.Post(new Dictionary<string, string> { { "txtsite", site } }, "ImageButton4");
             Assert.Contains("UGSiteInfo.aspx?sys_siteid=" + site, c.Html);
             int row = c.Html.IndexOf("UGSiteInfo.aspx?sys_siteid=" + site);
             string edit = System.Text.RegularExpressions.Regex.Match(c.Html.Substring(row), "name=\"([^\"]*btnEditSettingPre)\"").Groups[1].Value;
             c.Post(null, edit);
             Assert.Equal(site, c.Fields()["textNameH"]);
-            c.Post(new Dictionary<string, string> { { "textMailOverReq", "7" } }, "btnSettingSave");
+            c.Post(new Dictionary<string, string> { { "textMailOverReq", "7" } }, "ImageButton1");
             Assert.Equal("7", Db("SELECT sys_requestsover FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)).ToString());
         }
 
