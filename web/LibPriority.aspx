@@ -17,15 +17,12 @@
                 <x0:TemplateDataField Key="Delete"><ItemTemplate><asp:ImageButton ID="btnDelPre" runat="server" AlternateText="Delete" OnClick="btnDelPre_Click" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_priority_id") %>' /></ItemTemplate></x0:TemplateDataField>
             </Columns>
         </x0:WebDataGrid>
-        <x0:WebDataGrid ID="dgSiteList" runat="server" />
-        <x0:WebDataGrid ID="dgSiteListWithoutCom" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogDelInfo" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogSelSite" runat="server" WindowState="Hidden" />
-        <asp:Label ID="lbConfirm" runat="server" />
-        <asp:Label ID="lbDelMSG" runat="server" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbConfirm" runat="server" />
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" /></Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogDelInfo" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbDelMSG" runat="server" /></Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogSelSite" runat="server" WindowState="Hidden"><ContentPane><Template><x0:WebDataGrid ID="dgSiteList" runat="server" />
+        <x0:WebDataGrid ID="dgSiteListWithoutCom" runat="server" /></Template></ContentPane></x1:WebDialogWindow>
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
     </form>
 </body>
 </html>

@@ -9,19 +9,18 @@
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <script type="text/javascript" src="Scripts/PageScript.js"></script>
     <script type="text/javascript">
-        // The solution's Delete button: once the user confirms, the page's delete (imgDel) posts.
-        function ShowDelConfirm(btn) { if (confirm('Delete this item?')) __doPostBack('<%=imgDel.UniqueID%>', ''); }
+        // The solution's Delete button opens the delete dialog; its button (imgDel) posts the delete.
+        function ShowDelConfirm(btn) { document.getElementById('<%=dialogDelConfirm.ClientID%>').style.display = ''; }
     </script>
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x3:RadEditor ID="edtProblem" runat="server" />
         <x3:RadEditor ID="edtSolution" runat="server" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbDelMsg" runat="server" />
+        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" AlternateText="Delete" /></Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></x1:WebDialogWindow>
         <asp:Label ID="ele_tabsize" runat="server" />
-        <asp:Label ID="lbDelMsg" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:TextBox ID="sys_requesttype_idH" runat="server" />
         <asp:TextBox ID="textKeyWord" runat="server" />
@@ -30,7 +29,6 @@
         <asp:TextBox ID="txtArray" runat="server" />
         <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="sys_button1" />
         <asp:ImageButton ID="sys_button2" runat="server" OnClick="sys_button2_Click" AlternateText="sys_button2" />
-        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" AlternateText="imgDel" />
         <asp:ImageButton ID="sys_button4" runat="server" OnClick="sys_button4_Click" AlternateText="sys_button4" />
         <asp:ImageButton ID="imgSearch" runat="server" OnClick="imgSearch_Click" AlternateText="imgSearch" />
         <asp:ImageButton ID="imgAdd" runat="server" OnClick="imgAdd_Click" AlternateText="imgAdd" />

@@ -194,7 +194,7 @@ namespace HelpDesk.Tests
             Assert.Contains("href=\"PriorityDetail.aspx?sys_priority_id=" + name + "\"", c.Html);
             c.Post(null, RowButton(c.Html, name, "btnDelPre"));
             Assert.Contains("Do you wish to delete", c.Html);
-            c.Post(null, "btnDel");
+            c.Post(null, "dialogDelConfirm$btnDel");
             Assert.DoesNotContain(">" + name + "<", c.Html);
             Assert.Null(Db("SELECT sys_priority_id FROM priority WHERE sys_priority_id=@n", new SqlParameter("@n", name)));
         }
