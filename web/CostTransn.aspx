@@ -9,8 +9,8 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddCostItems" runat="server" OnSelectionChanged="ddCostItems_SelectionChanged" />
-        <igl:WebDropDown ID="ddLabourUser" runat="server" OnSelectionChanged="ddLabourUser_SelectionChanged" />
+        <igl:WebDropDown ID="ddCostItems" runat="server" OnSelectionChanged="ddCostItems_SelectionChanged" AutoPostBackFlags-SelectionChanged="On" />
+        <igl:WebDropDown ID="ddLabourUser" runat="server" OnSelectionChanged="ddLabourUser_SelectionChanged" AutoPostBackFlags-SelectionChanged="On" />
         <igg:WebDataGrid ID="dgLabour" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:TemplateDataField Key="user"><Header Text="User" /><ItemTemplate><asp:LinkButton ID="btnEditLabourPre" runat="server" Text='<%# Eval("sys_costtransaction") %>' CommandArgument='<%# Eval("sys_costtransaction_id") %>' OnClick="btnEditLabourPre_Clicked" /></ItemTemplate></igg:TemplateDataField>

@@ -9,7 +9,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <telerik:RadColorPicker ID="cpField" runat="server" />
         <igl:WebDropDown ID="ddDispLinkField" runat="server" />
-        <igl:WebDropDown ID="ddDispTableName" runat="server" OnValueChanged="ddDispTableName_ValueChanged" />
+        <igl:WebDropDown ID="ddDispTableName" runat="server" OnValueChanged="ddDispTableName_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igl:WebDropDown ID="ddFieldName" runat="server" />
         <igl:WebDropDown ID="ddFont" runat="server" />
         <igl:WebDropDown ID="ddFontSize" runat="server" />

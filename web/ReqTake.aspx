@@ -13,8 +13,8 @@
         <asp:Label ID="lbInfo" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:RadioButton ID="rbnOpenRq" runat="server" GroupName="opt" Text="rbnOpenRq" />
-        <asp:RadioButton ID="rbnlistView" runat="server" GroupName="opt" Text="rbnlistView" />
+        <asp:RadioButton ID="rbnOpenRq" runat="server" GroupName="opt" Text="Open Request" AutoPostBack="true" OnCheckedChanged="checked_Request" />
+        <asp:RadioButton ID="rbnlistView" runat="server" GroupName="opt" Text="Return to List View" AutoPostBack="true" OnCheckedChanged="checked_OpenList" />
         <asp:ImageButton ID="imgTake" runat="server" AlternateText="Take" OnClick="imgTake_Click" />
     </form>
 </body>

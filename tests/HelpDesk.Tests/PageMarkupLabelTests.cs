@@ -33,5 +33,44 @@ namespace HelpDesk.Tests
             c.Post(null, "dialogDelConfirm$imgDel");
             Assert.Null(Database.Db("SELECT sys_solution_id FROM solution WHERE sys_solution_id=@i", new SqlParameter("@i", id)));
         }
+
+        [Fact]
+        public void ReadOnlyFieldsListFollowsTheChosenTable()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormEditROField.aspx?form=change&reqclass=");
+            Assert.Contains("onchange=\"__doPostBack(&#39;ddDispTableName&#39;", Regex.Match(c.Html, "<select[^>]*name=\"ddDispTableName\"[^>]*>").Value);
+            c.PostBack("ddDispTableName", "", SiteClient.Values("ddDispTableName", "priority"));
+            Assert.Contains("<option value=\"sys_priority_order\"", Regex.Match(c.Html, "<select[^>]*name=\"ddFieldName\".*?</select>", RegexOptions.Singleline).Value);
+        }
+
+        [Fact]
+        public void CostItemsPriceShowsWhenItIsChosen()
+        {
+            string item = Database.Unique("Toner");
+            Database.Db("INSERT INTO costitem (sys_costitem, sys_costitem_description, sys_costitem_value) VALUES (@i, 'Black', 42.5)", new SqlParameter("@i", item));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("CostTransn.aspx?back=Req&sys_request_id=900");
+                Assert.Contains("onchange=\"__doPostBack(&#39;ddCostItems&#39;", Regex.Match(c.Html, "<select[^>]*name=\"ddCostItems\"[^>]*>").Value);
+                c.PostBack("ddCostItems", "", SiteClient.Values("ddCostItems", item));
+                Assert.EndsWith("42.50", c.Fields()["textItemCost"]);
+            }
+            finally { Database.Db("DELETE FROM costitem WHERE sys_costitem=@i", new SqlParameter("@i", item)); }
+        }
+
+        [Fact]
+        public void RequestTakenWithListViewChosenGoesBackToTheList()
+        {
+            string id = Database.Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary, sys_eusername) VALUES (1, GETDATE(), '(Default)', @s, 'enduser'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", Database.Unique("Take me"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqTake.aspx?sys_request_id=" + id);
+            Assert.Contains("__doPostBack", SiteClient.Attr(Regex.Match(c.Html, "<input[^>]*id=\"rbnlistView\"[^>]*>").Value, "onclick") ?? "");
+            c.PostBack("rbnlistView", "", SiteClient.Values("opt", "rbnlistView"));
+            c.Post(null, "imgTake");
+            Assert.EndsWith("/UserRequest.aspx", c.Final.AbsolutePath);
+        }
     }
 }
