@@ -17,6 +17,7 @@
             <a href="FormEditHyperLink.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Hyperlink</a>
             <a href="FormEditImage.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Image</a>
             <a href="FormEditComboField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Combo Field</a>
+            <a href="FormEditLabel.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Label</a>
         </p>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
         <table>

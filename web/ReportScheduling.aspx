@@ -11,15 +11,15 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:CheckBox ID="chkCsv" runat="server" />
-        <asp:CheckBox ID="chkFri" runat="server" />
-        <asp:CheckBox ID="chkMon" runat="server" />
-        <asp:CheckBox ID="chkPdf" runat="server" />
-        <asp:CheckBox ID="chkSat" runat="server" />
-        <asp:CheckBox ID="chkSun" runat="server" />
-        <asp:CheckBox ID="chkThu" runat="server" />
-        <asp:CheckBox ID="chkTue" runat="server" />
-        <asp:CheckBox ID="chkWed" runat="server" />
+        <asp:CheckBox ID="chkCsv" runat="server" Text="Attach CSV" />
+        <asp:CheckBox ID="chkFri" runat="server" Text="Fri" />
+        <asp:CheckBox ID="chkMon" runat="server" Text="Mon" />
+        <asp:CheckBox ID="chkPdf" runat="server" Text="Attach PDF" />
+        <asp:CheckBox ID="chkSat" runat="server" Text="Sat" />
+        <asp:CheckBox ID="chkSun" runat="server" Text="Sun" />
+        <asp:CheckBox ID="chkThu" runat="server" Text="Thu" />
+        <asp:CheckBox ID="chkTue" runat="server" Text="Tue" />
+        <asp:CheckBox ID="chkWed" runat="server" Text="Wed" />
         <ige:WebDatePicker ID="dateFrom" runat="server" />
         <igl:WebDropDown ID="ddReportList" runat="server" OnValueChanged="ddReportList_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_schedule_id">
@@ -56,11 +56,11 @@
         <ige:WebNumericEditor ID="nDaily" runat="server" />
         <ige:WebNumericEditor ID="nMonthly" runat="server" />
         <ige:WebNumericEditor ID="nWeekly" runat="server" />
-        <asp:RadioButton ID="radioDaily" runat="server" />
-        <asp:RadioButton ID="radioMonthly" runat="server" />
-        <asp:RadioButton ID="radioWeekly" runat="server" />
+        <asp:RadioButton ID="radioDaily" runat="server" Text="Daily" />
+        <asp:RadioButton ID="radioMonthly" runat="server" Text="Monthly" />
+        <asp:RadioButton ID="radioWeekly" runat="server" Text="Weekly" />
         <asp:TextBox ID="textIDH" runat="server" />
-        <asp:TextBox ID="textName" runat="server" />
+        Name <asp:TextBox ID="textName" runat="server" />
         <asp:TextBox ID="textOPH" runat="server" Text="Add" />
         <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
         <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />

@@ -17,11 +17,11 @@
         <asp:Label ID="lbLastAsset" runat="server" />
         <asp:Panel ID="pnlResult" runat="server" />
         <asp:Panel ID="pnlSrch" runat="server" />
-        <asp:RadioButton ID="radioAssetName" runat="server" GroupName="opt" Text="radioAssetName" />
-        <asp:RadioButton ID="radioAssetTagName" runat="server" GroupName="opt" Text="radioAssetTagName" />
-        <asp:RadioButton ID="radioIPAddr" runat="server" GroupName="opt" Text="radioIPAddr" />
+        <asp:RadioButton ID="radioAssetName" runat="server" GroupName="opt" Text="Asset Name" />
+        <asp:RadioButton ID="radioAssetTagName" runat="server" GroupName="opt" Text="Asset Tag" />
+        <asp:RadioButton ID="radioIPAddr" runat="server" GroupName="opt" Text="IP Address" />
         <asp:RadioButton ID="radioSite" runat="server" GroupName="opt" Text="radioSite" />
-        <asp:RadioButton ID="radioUserName" runat="server" GroupName="opt" Text="radioUserName" />
+        <asp:RadioButton ID="radioUserName" runat="server" GroupName="opt" Text="User Name" />
         <asp:TextBox ID="textKey" runat="server" />
         <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
         <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="NewSrch" OnClick="imgNewSrch_Click" />

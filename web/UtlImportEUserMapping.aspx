@@ -6,7 +6,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:HyperLink ID="hl" runat="server" />
+        <asp:HyperLink ID="hl" runat="server" Text="Flat Log File" Visible="false" />
         <asp:Label ID="lbInvalidFK" runat="server" />
         <asp:Label ID="lbInvalidPK" runat="server" />
         <asp:Label ID="lbLicense" runat="server" />

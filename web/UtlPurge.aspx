@@ -11,37 +11,37 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbActionBef" runat="server" />
         <ige:WebDatePicker ID="dateActionBef" runat="server" />
-        <ige:WebDatePicker ID="dateDelChgBef" runat="server" />
-        <ige:WebDatePicker ID="dateDelProblemBef" runat="server" />
+        Delete Closed Change before <ige:WebDatePicker ID="dateDelChgBef" runat="server" />
+        Delete Closed Problem before <ige:WebDatePicker ID="dateDelProblemBef" runat="server" />
+        <asp:Label ID="lbDelCloseReqBef" runat="server" />
         <ige:WebDatePicker ID="dateDelReqBef" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:ImageButton ID="imgPurgUnLink" runat="server" ImageUrl="Application_Images/16x16/imgPurgUnLink.png" AlternateText="imgPurgUnLink" OnClick="imgPurgUnLink_Click" />
         <asp:ImageButton ID="imgPurgeAll" runat="server" ImageUrl="Application_Images/16x16/imgPurgeAll.png" AlternateText="imgPurgeAll" OnClick="imgPurgeAll_Click" />
-        <asp:Label ID="lbActionBef" runat="server" />
-        <asp:Label ID="lbDelCloseReqBef" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbReqSpecific" runat="server" />
         <asp:Label ID="lbWMsg" runat="server" />
         <asp:PlaceHolder ID="phProChg" runat="server" />
         <asp:RadioButton ID="radioAction" runat="server" GroupName="purge" />
-        <asp:RadioButton ID="radioActionBef" runat="server" GroupName="actionopt" />
-        <asp:RadioButton ID="radioChg" runat="server" GroupName="purge" />
-        <asp:RadioButton ID="radioChgAllClosed" runat="server" GroupName="chgopt" />
-        <asp:RadioButton ID="radioChgBef" runat="server" GroupName="chgopt" />
-        <asp:RadioButton ID="radioChgSpeific" runat="server" GroupName="chgopt" />
+        <asp:RadioButton ID="radioActionBef" runat="server" GroupName="actionopt" Text="Completed before" />
+        <asp:RadioButton ID="radioChg" runat="server" GroupName="purge" Text="Purge Change" />
+        <asp:RadioButton ID="radioChgAllClosed" runat="server" GroupName="chgopt" Text="All Closed" />
+        <asp:RadioButton ID="radioChgBef" runat="server" GroupName="chgopt" Text="Closed before" />
+        <asp:RadioButton ID="radioChgSpeific" runat="server" GroupName="chgopt" Text="Specific" />
         <asp:RadioButton ID="radioEUser" runat="server" GroupName="purge" />
-        <asp:RadioButton ID="radioProblem" runat="server" GroupName="purge" />
-        <asp:RadioButton ID="radioProblemAllClosed" runat="server" GroupName="problemopt" />
-        <asp:RadioButton ID="radioProblemBef" runat="server" GroupName="problemopt" />
-        <asp:RadioButton ID="radioProblemSpeific" runat="server" GroupName="problemopt" />
+        <asp:RadioButton ID="radioProblem" runat="server" GroupName="purge" Text="Purge Problem" />
+        <asp:RadioButton ID="radioProblemAllClosed" runat="server" GroupName="problemopt" Text="All Closed" />
+        <asp:RadioButton ID="radioProblemBef" runat="server" GroupName="problemopt" Text="Closed before" />
+        <asp:RadioButton ID="radioProblemSpeific" runat="server" GroupName="problemopt" Text="Specific" />
         <asp:RadioButton ID="radioReq" runat="server" GroupName="purge" />
-        <asp:RadioButton ID="radioReqAllClosed" runat="server" GroupName="reqopt" />
-        <asp:RadioButton ID="radioReqBef" runat="server" GroupName="reqopt" />
-        <asp:RadioButton ID="radioReqSpeific" runat="server" GroupName="reqopt" />
+        <asp:RadioButton ID="radioReqAllClosed" runat="server" GroupName="reqopt" Text="All Closed" />
+        <asp:RadioButton ID="radioReqBef" runat="server" GroupName="reqopt" Text="Closed before" />
+        <asp:RadioButton ID="radioReqSpeific" runat="server" GroupName="reqopt" Text="Specific" />
         <asp:RadioButton ID="radioSolution" runat="server" GroupName="purge" />
-        <asp:TextBox ID="textChgSpecific" runat="server" />
-        <asp:TextBox ID="textProblemSpecific" runat="server" />
+        Purge Specific Change <asp:TextBox ID="textChgSpecific" runat="server" />
+        Purge Specific Problem <asp:TextBox ID="textProblemSpecific" runat="server" />
+        <asp:Label ID="lbReqSpecific" runat="server" />
         <asp:TextBox ID="textReqSpecific" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>

@@ -70,6 +70,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("UtlImportEUserMapping.aspx?filename=" + file);
                 c.Post(new Dictionary<string, string> { { "ddsys_eusername", "sys_eusername" }, { "ddsys_email", "sys_email" } }, "imgSave");
+                Assert.Matches("GetAttachment.aspx\\?fn=[^\"]*\"[^>]*>\\w", c.Html);
                 c.Get(SiteClient.Link(c.Html, "GetAttachment.aspx?fn="));
                 Assert.Contains(file + "@example.org\t)  sys_eusername field is empty or null", c.Html);
             }

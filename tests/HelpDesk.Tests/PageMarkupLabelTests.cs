@@ -72,5 +72,31 @@ namespace HelpDesk.Tests
             c.Post(null, "imgTake");
             Assert.EndsWith("/UserRequest.aspx", c.Final.AbsolutePath);
         }
+
+        [Fact]
+        public void SearchFormDesignerAddsALabel()
+        {
+            string caption = Database.Unique("Keyword"), xml = (string)Database.Db("SELECT sys_searchformprofile_xml FROM searchformprofile WHERE sys_searchformprofile_id='request'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormDesignerSrch.aspx?searchform=request");
+                Assert.Contains("<a href=\"FormEditLabel.aspx?searchform=request\">Label</a>", c.Html);
+                c.Get("FormEditLabel.aspx?searchform=request");
+                c.Post(SiteClient.Values("textCaption", caption), "imgSave");
+                Assert.EndsWith("/FormDesignerSrch.aspx", c.Final.AbsolutePath);
+                Assert.Contains(">" + caption + "</label", (string)Database.Db("SELECT sys_searchformprofile_xml FROM searchformprofile WHERE sys_searchformprofile_id='request'"));
+            }
+            finally { Database.Db("UPDATE searchformprofile SET sys_searchformprofile_xml=@x WHERE sys_searchformprofile_id='request'", new SqlParameter("@x", xml)); }
+        }
+
+        [Fact]
+        public void ScheduleOptionsAreLabelled()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportScheduling.aspx");
+            foreach (string id in new[] { "chkPdf", "chkCsv", "chkMon", "chkTue", "chkWed", "chkThu", "chkFri", "chkSat", "chkSun", "radioDaily", "radioWeekly", "radioMonthly" })
+                Assert.Matches("<label for=\"" + id + "\">\\w[^<]*</label>", c.Html);
+        }
     }
 }
