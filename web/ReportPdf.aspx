@@ -11,13 +11,15 @@
         <igchart:UltraChart ID="chartPie" runat="server" Visible="False" ChartType="PieChart" />
         <igchart:UltraChart ID="chartCol" runat="server" Visible="False" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:TextBox ID="textColNameH" runat="server" />
-        <asp:TextBox ID="textColWidthH" runat="server" />
-        <asp:TextBox ID="textMoveColH" runat="server" />
-        <asp:TextBox ID="textTargetIndexH" runat="server" />
-        <asp:TextBox ID="textHeightH" runat="server" />
-        <asp:TextBox ID="textWidthH" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textColNameH" runat="server" />
+            <asp:TextBox ID="textColWidthH" runat="server" />
+            <asp:TextBox ID="textMoveColH" runat="server" />
+            <asp:TextBox ID="textTargetIndexH" runat="server" />
+            <asp:TextBox ID="textHeightH" runat="server" />
+            <asp:TextBox ID="textWidthH" runat="server" />
+        </div>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

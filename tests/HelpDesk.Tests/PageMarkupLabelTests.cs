@@ -98,5 +98,23 @@ namespace HelpDesk.Tests
             foreach (string id in new[] { "chkPdf", "chkCsv", "chkMon", "chkTue", "chkWed", "chkThu", "chkFri", "chkSat", "chkSun", "radioDaily", "radioWeekly", "radioMonthly" })
                 Assert.Matches("<label for=\"" + id + "\">\\w[^<]*</label>", c.Html);
         }
+
+        [Fact]
+        public void ReportPagesKeepTheirHelperBoxesOutOfSight()
+        {
+            string a = "font-family='Verdana' font-size='12' color='#000000' align='left' headingalign='left'";
+            string xml = ("<report type='Grid' mastertable='request' pagecolor='#FFFFFF'><header><label1 top='5' left='5' " + a + ">Helpers</label1></header>"
+                + "<detail left='10' top='60' " + a + "><field1 heading='ID' width='60' " + a + ">request.sys_request_id</field1></detail><filter/></report>").Replace('\'', '"');
+            string id = Database.Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_pdf_content) VALUES (@n, 'request', @x, @x); SELECT MAX(sys_report_id) FROM report",
+                new SqlParameter("@n", Database.Unique("Helpers")), new SqlParameter("@x", xml)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            foreach (string page in new[] { "ReportRun.aspx", "ReportPdf.aspx" })
+            {
+                c.Get(page + "?sys_report_id=" + id);
+                string hidden = Regex.Match(c.Html, "<div style=\"display:none\">\\s*((?:<input[^>]*>\\s*)+)</div>").Groups[1].Value;
+                Assert.Equal(6, Regex.Matches(hidden, "name=\"text(ColName|ColWidth|MoveCol|TargetIndex|Height|Width)H\"").Count);
+                Assert.Matches("<div id=\"dialogHidden\"[^>]*display:none", c.Html);
+            }
+        }
     }
 }
