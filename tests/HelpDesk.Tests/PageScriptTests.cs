@@ -40,8 +40,8 @@ console.log(JSON.stringify({ log: log, els: p.page.els }));";
 
         private static readonly JavaScriptSerializer Json = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
 
-        /// <summary>The page's elements with an id (tag, name, value, text, alt) and its inline and Scripts/ scripts.</summary>
-        private static Dictionary<string, object> Page(SiteClient c)
+        /// <summary>The page's elements with an id (tag, name, value, text, alt, display) and its inline and Scripts/ scripts.</summary>
+        internal static Dictionary<string, object> Page(SiteClient c)
         {
             var els = new Dictionary<string, object>();
             foreach (Match m in Regex.Matches(c.Html, "<(\\w+)(\\s[^>]*)>([^<]*)"))
@@ -61,7 +61,8 @@ console.log(JSON.stringify({ log: log, els: p.page.els }));";
             string attrs = tag.Groups[2].Value, text = HttpUtility.HtmlDecode(tag.Groups[3].Value);
             return new Dictionary<string, object> { { "tagName", tag.Groups[1].Value.ToUpper() }, { "id", SiteClient.Attr(attrs, "id") },
                 { "name", SiteClient.Attr(attrs, "name") ?? "" }, { "alt", SiteClient.Attr(attrs, "alt") ?? "" }, { "textContent", text },
-                { "value", tag.Groups[1].Value == "textarea" ? text : SiteClient.Attr(attrs, "value") ?? "" } };
+                { "value", tag.Groups[1].Value == "textarea" ? text : SiteClient.Attr(attrs, "value") ?? "" },
+                { "style", new Dictionary<string, object> { { "display", Regex.IsMatch(SiteClient.Attr(attrs, "style") ?? "", "display:\\s*none") ? "none" : "" } } } };
         }
 
         /// <summary>The script of the page's first element whose handler (onclick, onblur, href) holds the text, as the
@@ -78,14 +79,14 @@ console.log(JSON.stringify({ log: log, els: p.page.els }));";
             throw new Xunit.Sdk.XunitException("no " + attr + " holding " + holds);
         }
 
-        private class Run
+        internal class Run
         {
             public ArrayList Log;
             public Dictionary<string, object> Els;
             public object Of(string id, string property) { return ((Dictionary<string, object>)Els[id])[property]; }
         }
 
-        private static Run Node(Dictionary<string, object> page, Dictionary<string, object> popup, string code)
+        internal static Run Node(Dictionary<string, object> page, Dictionary<string, object> popup, string code)
         {
             string file = Path.GetTempFileName(), runner = file + ".js";
             File.WriteAllText(file, Json.Serialize(new Dictionary<string, object> { { "page", page }, { "popup", popup }, { "code", code } }));

@@ -113,6 +113,24 @@ namespace Infragistics.Web.UI.LayoutControls
 
         #endregion //IsAppStyling
 
+        /// <summary>
+        /// The pages show and hide the window by its style, so the form's submit writes the state the browser shows
+        /// into the client state field where it differs from the one there; LoadAdditionalClientState reads it back
+        /// with the post, so a window opened in the browser stays open.
+        /// </summary>
+        public override void HandlePreRender()
+        {
+            base.HandlePreRender();
+            if (this.DesignMode || this.Page == null)
+                return;
+            DialogWindowState state = _dialogWindow.WindowState;
+            DialogWindowState shown = state == DialogWindowState.Hidden || state == DialogWindowState.Closed ? DialogWindowState.Normal : state;
+            string id = _dialogWindow.ClientID;
+            this.Page.ClientScript.RegisterOnSubmitStatement(typeof(WebDialogWindow), id, string.Format(CultureInfo.InvariantCulture,
+                "var d=document.getElementById('{0}'),c=document.getElementById('{0}{1}');if(d&&c){{var s=d.style.display=='none'?'{2}':'{3}';if(c.value.split(',')[0]!=s)c.value=s+',{4},,,,,0';}}",
+                id, RendererBase.ClientStateIDSuffix, (int)DialogWindowState.Hidden, (int)shown, (int)state));
+        }
+
         protected override void RaisePostDataChangedEvent()
         {
             string id = null;

@@ -200,7 +200,7 @@ namespace Infragistics.Web.UI.LayoutControls
 
 	/// <summary>
 	/// Renders the dialog window as plain HTML: a box with header and content, hidden (display:none) unless its
-	/// WindowState is Normal, Minimized or Maximized; a modal window also gets a page-covering background.
+	/// WindowState is Normal, Minimized or Maximized; a modal window also gets a page-covering background, which it stands above.
 	/// </summary>
 	public class DialogWindowRenderer : RendererBase
 	{
@@ -243,6 +243,8 @@ namespace Infragistics.Web.UI.LayoutControls
 				if (!dw.Left.IsEmpty) writer.AddStyleAttribute("left", dw.Left.ToString(CultureInfo.InvariantCulture));
 				if (!dw.Top.IsEmpty) writer.AddStyleAttribute("top", dw.Top.ToString(CultureInfo.InvariantCulture));
 			}
+			else if (dw.Modal)
+				writer.AddStyleAttribute("position", "relative");
 			if (dw.Modal || dw.InitialLocation == DialogWindowPosition.Centered)
 				writer.AddStyleAttribute("z-index", "10001");
 			if (dw.BackColor.IsEmpty && dw.CssClass.Length == 0)
