@@ -1,5 +1,5 @@
 // The control library's controls and the site's images through the running site: a dialog opened in the browser keeps
-// its message after the post.
+// its message after the post and a tree branch opens from its expander.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -24,6 +24,20 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "dialogInfo_clientState", (string)run.Of("dialogInfo_clientState", "value") } }, "dialogInfo$btnUpdate");
             Assert.Contains("Status cannot be empty", c.Html);
             Assert.DoesNotMatch("id=\"dialogInfo\"[^>]*display:none", c.Html);
+        }
+
+        [Fact]
+        public void SolutionUnderItsRequestTypeOpensFromTheExpander()
+        {
+            string id = Unique("Reseat the toner");
+            Db("INSERT INTO solution (sys_solution_id, sys_requesttype_id, sys_problemsummary) VALUES (@i, 'General', 'Toner')", new SqlParameter("@i", id));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserSolu.aspx");
+            Match expander = Regex.Match(c.Html, "<a href=\"javascript:__doPostBack\\('tree','(Toggle:[0-9.]+)'\\)\"><img src=\"([^\"]*)\"[^>]*></a>(?:(?!<li ).)*>General \\(");
+            Assert.Matches("igdt_\\w*Plus\\.gif$", expander.Groups[2].Value);
+            Assert.Equal(HttpStatusCode.OK, c.Http.GetAsync(new Uri(c.Final, expander.Groups[2].Value)).Result.StatusCode);
+            c.PostBack("tree", expander.Groups[1].Value);
+            Assert.Matches(">General \\(\\d+\\)</a><ul class=\"igdt_Group\">(?:(?!</ul>).)*>" + id + "<", c.Html);
         }
     }
 }

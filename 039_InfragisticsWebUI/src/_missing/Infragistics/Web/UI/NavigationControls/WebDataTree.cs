@@ -34,8 +34,9 @@ namespace Infragistics.Web.UI.NavigationControls
 		private static readonly System.Text.RegularExpressions.Regex NodeLink = new System.Text.RegularExpressions.Regex(
 			"(<li adr=\"([^\"]*)\"[^>]*>(?:(?!<li ).)*?)href=\"#\" onclick=\"\\{return false;\\}\"",
 			System.Text.RegularExpressions.RegexOptions.Singleline);
+		// A node's expander image comes after its connector-line space images (classes 0 blank and 16 line).
 		private static readonly System.Text.RegularExpressions.Regex Expander = new System.Text.RegularExpressions.Regex(
-			"(<li adr=\"([^\"]*)\"[^>]*>)(<img [^>]*/>)", System.Text.RegularExpressions.RegexOptions.Singleline);
+			"(<li adr=\"([^\"]*)\"[^>]*>(?:<img [^>]*class=\"(?:0|16)\" />)*)(<img [^>]*class=\"\\d+\" />)", System.Text.RegularExpressions.RegexOptions.Singleline);
 
 		protected internal override void RenderContents(HtmlTextWriter writer)
 		{

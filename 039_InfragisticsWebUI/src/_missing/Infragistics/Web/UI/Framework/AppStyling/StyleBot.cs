@@ -178,7 +178,7 @@ namespace Infragistics.Web.UI.Framework.AppStyling
 
 		public string ResolveImageUrl(string url)
 		{
-			return ResolveImageUrl(url, false);
+			return ResolveImageUrl(url, true);
 		}
 
 		private string RoleClass(string roleName)
