@@ -1,5 +1,5 @@
 // The control library's controls and the site's images through the running site: a dialog opened in the browser keeps
-// its message after the post and a tree branch opens from its expander.
+// its message after the post, a tree branch opens from its expander and an icon the code names is served.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -38,6 +38,15 @@ namespace HelpDesk.Tests
             Assert.Equal(HttpStatusCode.OK, c.Http.GetAsync(new Uri(c.Final, expander.Groups[2].Value)).Result.StatusCode);
             c.PostBack("tree", expander.Groups[1].Value);
             Assert.Matches(">General \\(\\d+\\)</a><ul class=\"igdt_Group\">(?:(?!</ul>).)*>" + id + "<", c.Html);
+        }
+
+        [Fact]
+        public void RequestFormsQuickInfoIconIsServed()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqInfo.aspx?reqclass=(Default)");
+            string icon = Regex.Match(c.Html, "<a [^>]*href=\"javascript:quickinfoenduser[^>]*><img [^>]*src=\"([^\"]*Info_16px\\.png)\"").Groups[1].Value;
+            Assert.Equal(HttpStatusCode.OK, c.Http.GetAsync(new Uri(c.Final, icon)).Result.StatusCode);
         }
     }
 }
