@@ -1,5 +1,6 @@
 // The control library's controls and the site's images through the running site: a dialog opened in the browser keeps
-// its message after the post, a tree branch opens from its expander and an icon the code names is served.
+// its message after the post, a tree branch opens from its expander, an icon the code names is served and a grid
+// column draws its header template.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -47,6 +48,14 @@ namespace HelpDesk.Tests
             c.Get("ReqInfo.aspx?reqclass=(Default)");
             string icon = Regex.Match(c.Html, "<a [^>]*href=\"javascript:quickinfoenduser[^>]*><img [^>]*src=\"([^\"]*Info_16px\\.png)\"").Groups[1].Value;
             Assert.Equal(HttpStatusCode.OK, c.Http.GetAsync(new Uri(c.Final, icon)).Result.StatusCode);
+        }
+
+        [Fact]
+        public void CopyListViewsColumnsCarryTheirTickAllBoxes()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("FormDesignerResultSetCopyFrmDef.aspx");
+            Assert.Matches("<th[^>]*><span Coltag=\"ChkAllRequest\"[^>]*><input [^>]*type=\"checkbox\"[^>]*onclick=\"checkAll\\(this,&#39;Request&#39;\\)\"", c.Html);
         }
     }
 }

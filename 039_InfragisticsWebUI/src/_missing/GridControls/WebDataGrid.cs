@@ -1503,6 +1503,7 @@ namespace Infragistics.Web.UI.GridControls
 				return;
 			}
 			this.EnsureFields(items);
+			this.InstantiateHeaderTemplates();
 			this.ApplySortedColumns(items as DataView);
 
 			// The behaviors read counts and records through the data view (Paging.PageCount, summaries),
@@ -1551,6 +1552,23 @@ namespace Infragistics.Web.UI.GridControls
 		internal int TotalRowCount
 		{
 			get { return _totalRowCount < 0 ? this.Rows.Count : _totalRowCount; }
+		}
+
+		/// <summary>Instantiates each template column's header template into its header caption, which the renderer draws.</summary>
+		private void InstantiateHeaderTemplates()
+		{
+			for (int i = 0; i < this.Fields.Count; i++)
+			{
+				TemplateDataField field = this.Fields[i] as TemplateDataField;
+				if (field == null || field.HeaderTemplate == null || field.HeaderCaption.HasTemplate)
+				{
+					continue;
+				}
+				TemplateContainer container = field.HeaderCaption.TemplateContainer;
+				container.ID = "h" + i.ToString(CultureInfo.InvariantCulture);
+				field.HeaderTemplate.InstantiateIn(container);
+				this.TemplateHolder.Controls.Add(container);
+			}
 		}
 
 		private void InstantiateCellTemplates(GridRecord row)
