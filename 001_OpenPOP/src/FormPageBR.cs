@@ -158,7 +158,7 @@ public static class FormPageBR
             htTabOrders[tab.Tabs.Count.ToString()] = order.ToString();
             ContentTabItem tabItem = new ContentTabItem();
             tab.Tabs.Add(tabItem);
-            tabItem.Text = LayUtil.RplTm(app, node.GetAttribute("caption"));
+            tabItem.Text = LayUtil.RplTm(app, node.HasAttribute("caption") ? node.GetAttribute("caption") : node.InnerText);
             tabItem.ImageAltText = node.Name;
             htTabs[node.Name] = tabItem;
             htTabText[node.Name] = tabItem.Text;

@@ -1,6 +1,6 @@
 // The control library's controls and the site's images through the running site: a dialog opened in the browser keeps
-// its message after the post, a tree branch opens from its expander, an icon the code names is served and a grid
-// column draws its header template.
+// its message after the post, a tree branch opens from its expander, an icon the code names is served, a grid column
+// draws its header template and a button on a tab names it.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -56,6 +56,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesignerResultSetCopyFrmDef.aspx");
             Assert.Matches("<th[^>]*><span Coltag=\"ChkAllRequest\"[^>]*><input [^>]*type=\"checkbox\"[^>]*onclick=\"checkAll\\(this,&#39;Request&#39;\\)\"", c.Html);
+        }
+
+        [Fact]
+        public void EndUsersChangeTabIsNamedByItsButton()
+        {
+            string id = Db("INSERT INTO change (sys_change_summary, sys_change_status, sys_changedate, sys_eusername) VALUES ('swap switch', 1, GETDATE(), 'enduser'); SELECT SCOPE_IDENTITY()").ToString();
+            Assert.Matches("<a id=\"tabMain_hdr0\"[^>]*>Comments</a>", EndUserTests.OpenChangeWithCommentsOnTab(id).Html);
         }
     }
 }

@@ -98,16 +98,23 @@ namespace HelpDesk.Tests
             foreach (var note in new Dictionary<string, int> { { shown, 1 }, { hidden, 0 } })
                 Db("INSERT INTO comments (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment_user, sys_visible_euser) VALUES (@id, GETDATE(), @s, 'admin', @v)",
                     new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", note.Key), new SqlParameter("@v", note.Value));
-            // The end user's own layout of the change form, with the comments button placed on its tab.
+            SiteClient c = OpenChangeWithCommentsOnTab(id);
+            Assert.Contains("EChgCommtInfo.aspx?from=change&field=sys_button7&CommentHTML=&inline=&sys_comment_id=", c.Html);
+            Assert.Contains(shown, c.Html);
+            Assert.DoesNotContain(hidden, c.Html);
+        }
+
+        /// <summary>The end user's session on the change page in their own layout of the change form, with the comments
+        /// button placed on its tab (the layout is removed again once the page is read).</summary>
+        internal static SiteClient OpenChangeWithCommentsOnTab(string id)
+        {
             string form = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString().Replace("<sys_button7 ", "<sys_button7 ontab=\"true\" ontaborder=\"0\" ");
             Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('enduser', 'change', '', @x)", new SqlParameter("@x", form));
             try
             {
                 SiteClient c = SiteClient.EndUser();
                 c.Get("EChangeInfo.aspx?sys_change_id=" + id);
-                Assert.Contains("EChgCommtInfo.aspx?from=change&field=sys_button7&CommentHTML=&inline=&sys_comment_id=", c.Html);
-                Assert.Contains(shown, c.Html);
-                Assert.DoesNotContain(hidden, c.Html);
+                return c;
             }
             finally
             {
