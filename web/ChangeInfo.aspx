@@ -20,32 +20,37 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="StyleArea" runat="server"></div>
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:HiddenField ID="hdnSomeField" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbApprvMsg" runat="server" />
-        <asp:ImageButton ID="btnCloseApplyApprvl" runat="server" ImageUrl="Application_Images/16x16/btnCloseApplyApprvl.png" AlternateText="btnCloseApplyApprvl" />
-        <asp:ImageButton ID="btnApplyApprvl" runat="server" ImageUrl="Application_Images/16x16/btnApplyApprvl.png" AlternateText="btnApplyApprvl" />
-        <ig:WebDialogWindow ID="dialogApplyApproval" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:TextBox ID="textChgAllowed" runat="server" />
-        <asp:TextBox ID="sys_asset_idH" runat="server" />
-        <asp:TextBox ID="sys_asset_locationH" runat="server" />
-        <asp:TextBox ID="sys_change_requesttypeH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_requestedbyH" runat="server" />
-        <asp:TextBox ID="sys_eusernameH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
-        <asp:TextBox ID="sys_assignedtocabgroupH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
-        <asp:TextBox ID="ele_tabsize" runat="server" />
-        <asp:TextBox ID="textItemH" runat="server" />
-        <asp:TextBox ID="textIdH" runat="server" />
-        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbDelMSG" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogApplyApproval" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbApprvMsg" runat="server" />
+            <asp:ImageButton ID="btnApplyApprvl" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" />
+            <asp:ImageButton ID="btnCloseApplyApprvl" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="No" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textChgAllowed" runat="server" />
+            <asp:TextBox ID="sys_asset_idH" runat="server" />
+            <asp:TextBox ID="sys_asset_locationH" runat="server" />
+            <asp:TextBox ID="sys_change_requesttypeH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_requestedbyH" runat="server" />
+            <asp:TextBox ID="sys_eusernameH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+            <asp:TextBox ID="sys_assignedtocabgroupH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+            <asp:TextBox ID="ele_tabsize" runat="server" />
+            <asp:TextBox ID="textItemH" runat="server" />
+            <asp:TextBox ID="textIdH" runat="server" />
+            <asp:TextBox ID="textTabCIdH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <igg:WebHierarchicalDataGrid ID="hdgCommntData" runat="server" />
         <igds:DataView ID="dvMain" runat="server" />
@@ -77,7 +82,7 @@
                         <ItemTemplate><a href='<%# GetItemUrl("GetAttachment.aspx?fn=", "attach", Eval("FileName")) %>'><%# HttpUtility.HtmlEncode(Eval("FileName")) %></a></ItemTemplate></igg:TemplateDataField>
                     <igg:BoundDataField Key="AttachDate" DataFieldName="AttachDate"><Header Text="Date" /></igg:BoundDataField>
                     <igg:TemplateDataField Key="Delete"><Header Text="Delete" />
-                        <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('textItemH').value='attach';document.getElementById('textIdH').value=this.getAttribute('data-file');__doPostBack('btnDel','');" data-file='<%# HttpUtility.HtmlAttributeEncode(Eval("FileName").ToString()) %>'>Delete</a></ItemTemplate></igg:TemplateDataField>
+                        <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('textItemH').value='attach';document.getElementById('textIdH').value=this.getAttribute('data-file');__doPostBack('<%# btnDel.UniqueID %>','');" data-file='<%# HttpUtility.HtmlAttributeEncode(Eval("FileName").ToString()) %>'>Delete</a></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
             <igg:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
@@ -121,13 +126,15 @@
                 </Columns>
             </igg:WebDataGrid>
         </asp:PlaceHolder>
-        <asp:Label ID="lbComplt" runat="server" />
-        <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/16x16/btnCompltTask.png" AlternateText="btnCompltTask" />
-        <ig:WebDialogWindow ID="dialogComComfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbTaskTemplateMsg" runat="server" />
-        <asp:HyperLink ID="hlNoTaskTemplate" runat="server" />
-        <asp:ImageButton ID="btnApplyTaskTemplate" runat="server" ImageUrl="Application_Images/16x16/btnApplyTaskTemplate.png" AlternateText="btnApplyTaskTemplate" />
-        <ig:WebDialogWindow ID="dialogTaskTemplate" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogComComfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbComplt" runat="server" />
+            <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/16x16/btnCompltTask.png" AlternateText="btnCompltTask" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogTaskTemplate" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbTaskTemplateMsg" runat="server" />
+            <asp:ImageButton ID="btnApplyTaskTemplate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" />
+            <asp:HyperLink ID="hlNoTaskTemplate" runat="server" Text="No" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server" />
         <asp:Label ID="lbCost" runat="server" />
     </form>

@@ -90,7 +90,7 @@ namespace HelpDesk.Tests
                     "GetAttachment.aspx?fn=plan.txt&field=sys_button6&sys_change_id=" + id })
                     Assert.Contains(text, c.Html);
                 // The attachment tab's delete removes the file; the tab's add button saves and opens a new task of this change.
-                c.PostBack("btnDel", "", new Dictionary<string, string> { { "textItemH", "attach" }, { "textIdH", "plan.txt" } });
+                c.PostBack("dialogDelConfirm$btnDel", "", new Dictionary<string, string> { { "textItemH", "attach" }, { "textIdH", "plan.txt" } });
                 Assert.False(System.IO.File.Exists(System.IO.Path.Combine(folder, "plan.txt")));
                 Assert.DoesNotContain("data-file='plan.txt'", c.Html);
                 c.Post(null, "tabMain$btnAddtask");
