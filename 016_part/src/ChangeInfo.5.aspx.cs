@@ -411,21 +411,51 @@ public partial class ChangeInfo
         return "UserChange.aspx?user=" + HttpUtility.UrlEncode(Session["User"].ToString());
     }
 
-    /// <summary>Saves the change, then goes to strURL (the change id is the saved one).</summary>
+    /// <summary>
+    /// Saves the change, then goes to strURL (the change id is the saved one), or to the list where
+    /// strURL is null; where a template of the change's request type or change type is offered
+    /// first (PromptPopup), the dialog's buttons go there.
+    /// </summary>
     private void SaveAndGo(string strURL)
     {
         if (SaveChangeData())
         {
-            Response.Redirect(strURL + (strURL.EndsWith("=") ? ViewState["sys_change_id"].ToString() : ""));
+            ViewState["PostConfirmURL"] = strURL == null ? GetListURL(false) : strURL + (strURL.EndsWith("=") ? ViewState["sys_change_id"].ToString() : "");
+            if (!PromptPopup())
+            {
+                Response.Redirect(ViewState["PostConfirmURL"].ToString());
+            }
         }
+    }
+
+    /// <summary>The templates offered after a save (ChangeTemplateBR.PromptPopup): true when a dialog opened.</summary>
+    private bool PromptPopup()
+    {
+        return ChangeTemplateBR.PromptPopup(ViewState, Application, GetValue("sys_change_requesttype"), GetUserInputText("sys_change_requesttype"), htChgType[GetValue("sys_change_type")].ToString(),
+            htChgType[GetUserInputDD("sys_change_type")].ToString(), ApplyApprovalTemplate, lbApprvMsg, dialogApplyApproval, lbTaskTemplateMsg, hlNoTaskTemplate, dialogTaskTemplate);
+    }
+
+    /// <summary>The approval-template dialog's Yes: the template replaces the approvals; then on as its No.</summary>
+    protected void btnApplyApprvl_Click(object sender, ImageClickEventArgs e)
+    {
+        ApplyApprovalTemplate(ViewState["TemplateType"].ToString());
+        btnCloseApplyApprvl_Click(sender, e);
+    }
+
+    protected void btnCloseApplyApprvl_Click(object sender, ImageClickEventArgs e)
+    {
+        Response.Redirect(ViewState["PostConfirmURL"].ToString());
+    }
+
+    /// <summary>The task-template dialog's Yes: the request type's tasks replace the change's (ChangeTemplateBR).</summary>
+    protected void btnApplyTaskTemplate_Click(object sender, ImageClickEventArgs e)
+    {
+        if (ChangeTemplateBR.ApplyTaskTemplate(ViewState["sys_change_id"].ToString(), GetUserInputText("sys_change_requesttype"), Application, ShowMsg)) btnCloseApplyApprvl_Click(sender, e);
     }
 
     protected void sys_button1_Click(object sender, ImageClickEventArgs e)
     {
-        if (SaveChangeData())
-        {
-            Response.Redirect(GetListURL(false));
-        }
+        SaveAndGo(null);
     }
 
     protected void sys_button2_Click(object sender, ImageClickEventArgs e)
