@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Web;
+using System.Web.SessionState;
+using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml;
 using Telerik.Web.UI;
@@ -9,8 +11,9 @@ using Infragistics.Web.UI.LayoutControls;
 
 /// <summary>
 /// What the info pages built from a form layout (request, change) do alike with it: index its
-/// nodes, read the column types of its table, select the stored values and build the text tabs.
-/// One copy for the request and change pages; each passes in its own tables.
+/// nodes, read the column types of its table, select the stored values and build the text tabs;
+/// with the problem page, the inline comment section. One copy for these pages; each passes in
+/// its own tables.
 /// </summary>
 public static class FormPageBR
 {
@@ -199,5 +202,26 @@ public static class FormPageBR
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The comment section of a saved record whose form shows comments inline, in place of its
+    /// comments button (node): the record's inline comment list (strList with inline=true and
+    /// strKey=strId) in a frame at the button's place, whose links open in the page. The comment
+    /// pages that it leads to come back to Session["ButtonBack"]: the record's page strPage.
+    /// </summary>
+    public static HtmlGenericControl InlineComments(XmlElement node, string strList, string strPage, string strKey, string strId, HttpSessionState session)
+    {
+        session["ButtonBack"] = strPage + "?" + strKey + "=" + strId;
+        HtmlGenericControl frame = new HtmlGenericControl("iframe");
+        frame.ID = "frm" + node.Name;
+        frame.Attributes["src"] = strList + "?inline=true&" + strKey + "=" + strId;
+        frame.Attributes["onload"] = "var a=this.contentDocument.links;for(var i=0;i<a.length;i++)if(a[i].protocol!='javascript:')a[i].target='_parent';";
+        frame.Style["Top"] = node.GetAttribute("top") + "px";
+        frame.Style["Left"] = node.GetAttribute("left") + "px";
+        frame.Style["Position"] = "absolute";
+        frame.Style["Width"] = "500px";
+        frame.Style["Height"] = "200px";
+        return frame;
     }
 }

@@ -811,14 +811,15 @@ public partial class EChangeInfo : System.Web.UI.Page
                 {
                     nodeComment = node;
                     // With inline comments and a new change (empty id), no comments button is
-                    // built. With inline comments and an existing change, the element is only
-                    // stored in nodeComment.
+                    // built. With inline comments and an existing change, its comment list shows
+                    // in the button's place.
                     if (xmlForm.DocumentElement.GetAttribute("commentsinline") == "true")
                     {
                         if (this.ViewState["sys_change_id"].ToString() == "")
                         {
                             continue;
                         }
+                        ctrl.Controls.Add(FormPageBR.InlineComments(node, "EChgComment.aspx", "EChangeInfo.aspx", "sys_change_id", ViewState["sys_change_id"].ToString(), Session));
                     }
                     else
                     {

@@ -1161,10 +1161,14 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                     strCommentHtml = element.GetAttribute("commenthtmleditor");
                     nodeComment = element;
 
-                    // With comments shown inline, no button is made here.
+                    // With comments shown inline, no button is made here: a saved request shows its
+                    // comment list in the button's place.
                     if (xmlForm.DocumentElement.GetAttribute("commentsinline") == "true")
                     {
-                        // do not display button
+                        if (ViewState["sys_request_id"].ToString() != "")
+                        {
+                            phForm.Controls.Add(FormPageBR.InlineComments(element, "ReqComment.aspx", "ReqInfo.aspx", "sys_request_id", ViewState["sys_request_id"].ToString(), Session));
+                        }
                     }
                     else
                     {

@@ -911,11 +911,13 @@ public partial class ChangeInfo : System.Web.UI.Page
                     //we need the global comments Xml
                     nodeComment = node;
 
-                    // With inline comments on, no comment button is rendered at all.
+                    // With inline comments on, no comment button is rendered: a saved change shows
+                    // its comment list in the button's place.
                     if (xmlForm.DocumentElement.GetAttribute("commentsinline") == "true")
                     {
                         if (this.ViewState["sys_change_id"].ToString() != "")
                         {
+                            form1.Controls.Add(FormPageBR.InlineComments(node, "ChangeComment.aspx", "ChangeInfo.aspx", "sys_change_id", ViewState["sys_change_id"].ToString(), Session));
                         }
                     }
                     else

@@ -931,9 +931,14 @@ public partial class ProblemInfo : System.Web.UI.Page, IRequiresSessionState
                     // The node is kept before the inline check, so nodeComment is set even when no
                     // comment button is drawn.
                     nodeComment = node;
-                    // Comment is now inline
+                    // Comment is now inline: a saved problem shows its comment list in the button's
+                    // place.
                     if (xmlForm.DocumentElement.GetAttribute("commentsinline") == "true")
                     {
+                        if (this.ViewState["sys_problem_id"].ToString() != "")
+                        {
+                            ctrlParent.Controls.Add(FormPageBR.InlineComments(node, "ProblemComment.aspx", "ProblemInfo.aspx", "sys_problem_id", ViewState["sys_problem_id"].ToString(), Session));
+                        }
                         continue;
                     }
 

@@ -810,6 +810,7 @@ public partial class EReqInfo : System.Web.UI.Page
                     {
                         if (ViewState["sys_request_id"].ToString() != "")
                         {
+                            ctlParent.Controls.Add(FormPageBR.InlineComments(node, "EReqComment.aspx", "EReqInfo.aspx", "sys_request_id", ViewState["sys_request_id"].ToString(), Session));
                         }
                     }
                     else

@@ -45,5 +45,34 @@ namespace HelpDesk.Tests
                 Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
             }
         }
+
+        /// <summary>
+        /// With comments inline in the change form, a saved change shows its inline comment list in its
+        /// page where the comments button stood, and the list holds the change's comments.
+        /// </summary>
+        [Fact]
+        public void SavedChangeShowsItsCommentsInline()
+        {
+            string subject = Unique("Racks labelled");
+            string id = Db("INSERT INTO change (sys_change_summary, sys_change_status, sys_changedate) VALUES (@s, 1, GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", subject)).ToString();
+            Db("INSERT INTO comments (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser) VALUES (@id, GETDATE(), @s, @s, 'admin', 1)",
+                new SqlParameter("@id", int.Parse(id)), new SqlParameter("@s", subject));
+            System.Xml.XmlDocument form = new System.Xml.XmlDocument();
+            form.LoadXml(Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString());
+            form.DocumentElement.SetAttribute("commentsinline", "true");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'change', '', @x)", new SqlParameter("@x", form.OuterXml));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ChangeInfo.aspx?sys_change_id=" + id);
+                c.Get(SiteClient.Link(c.Html, "ChangeComment.aspx"));
+                Assert.EndsWith("ChangeComment.aspx?inline=true&sys_change_id=" + id, c.Final.PathAndQuery);
+                Assert.Contains(subject, c.Html);
+            }
+            finally
+            {
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
     }
 }
