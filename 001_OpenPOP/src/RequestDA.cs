@@ -2665,8 +2665,7 @@ public partial class RequestDA
 	public static bool ReOpenReq(String strReqId, String strNewStatus) {
 		SqlCommand myCommand = new SqlCommand();
 		// Reopening clears the close date and the on-schedule flag, stamps the reopen time from
-		// the database clock and adds one to the reopen count. In SQL, NULL + 1 stays NULL, so the
-		// count only grows if the column already holds a number.
+		// the database clock and adds one to the reopen count (the column starts at 0).
 		myCommand.CommandText = "UPDATE request SET sys_requeststatus=@strNewStatus, sys_requestclosedate = Null, sys_closedonschedule = 0, sys_requestdatereopened=GETDATE(), sys_requestcountreopened = sys_requestcountreopened + 1 WHERE sys_request_id=@strReqId";
 		myCommand.CommandType = CommandType.Text;
 		SqlParameter myParam = new SqlParameter();

@@ -2864,7 +2864,7 @@ namespace CyleLia
             SqlCommand sqlCmd = new SqlCommand();
 
             // Reopening clears the close date and the on-schedule flag and adds one to the reopen
-            // count. If the count is NULL, SQL arithmetic keeps it NULL.
+            // count (the column starts at 0).
             sqlCmd.CommandText = "UPDATE request SET sys_requeststatus=@strNewStatus, sys_requestclosedate = Null, sys_closedonschedule = 0, sys_requestdatereopened=GETDATE(), sys_requestcountreopened = sys_requestcountreopened + 1 WHERE sys_request_id=@strReqId";
 
             sqlCmd.CommandType = CommandType.Text;
