@@ -1543,7 +1543,7 @@ SELECT [user].sys_username, useranalgroup.sys_analgroup,
         AND request.sys_requestclosedate BETWEEN @DateFrom AND @DateTo
         AND ISNULL(request.sys_requestcountreopened, 0) = 0
         AND NOT EXISTS (SELECT sys_request_id FROM auditrequest WHERE auditrequest.sys_request_id = request.sys_request_id
-            AND auditrequest.sys_changedfield = 'sys_assignedto' AND ISNULL(auditrequest.sys_changedfrom, '') <> '')) AS FirstResolutionCnt
+            AND auditrequest.sys_changedfield = 'sys_assignedto' AND ISNULL(auditrequest.sys_changedfrom, '') NOT IN ('', '<NULL>'))) AS FirstResolutionCnt
 FROM [user] LEFT JOIN useranalgroup ON useranalgroup.sys_username = [user].sys_username
 ORDER BY [user].sys_username
 GO
