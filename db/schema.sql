@@ -560,7 +560,7 @@ CREATE TABLE [request] (
     [sys_request_lastupdate] datetime,
     [sys_requestclass_id] nvarchar(255),
     [sys_requestclosedate] datetime,
-    [sys_requestcountreopened] int,
+    [sys_requestcountreopened] int DEFAULT 0,
     [sys_requestdate] datetime,
     [sys_requestdatereopened] datetime,
     [sys_chk_requestdate] datetime,
@@ -986,7 +986,7 @@ CREATE TABLE [problem] (
     [sys_problem_id] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [sys_problem_status] int,
     [sys_problem_summary] nvarchar(255),
-    [sys_problemcountreopened] int,
+    [sys_problemcountreopened] int DEFAULT 0,
     [sys_problemdate] datetime,
     [sys_chk_problemdate] datetime,
     [sys_problemdatereopened] datetime,
@@ -1543,7 +1543,7 @@ SELECT [user].sys_username, useranalgroup.sys_analgroup,
         AND request.sys_requestclosedate BETWEEN @DateFrom AND @DateTo
         AND ISNULL(request.sys_requestcountreopened, 0) = 0
         AND NOT EXISTS (SELECT sys_request_id FROM auditrequest WHERE auditrequest.sys_request_id = request.sys_request_id
-            AND auditrequest.sys_changedfield = 'sys_assignedto' AND ISNULL(auditrequest.sys_changedfrom, '') <> '')) AS FirstResolutionCnt
+            AND auditrequest.sys_changedfield = 'sys_assignedto' AND ISNULL(auditrequest.sys_changedfrom, '') NOT IN ('', '<NULL>'))) AS FirstResolutionCnt
 FROM [user] LEFT JOIN useranalgroup ON useranalgroup.sys_username = [user].sys_username
 ORDER BY [user].sys_username
 GO
