@@ -15,7 +15,7 @@
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_company_id">
             <Columns>
                 <x0:TemplateDataField Key="sys_company_id"><ItemTemplate><a href='<%# GetCompanyUrl(Eval("sys_company_id")) %>'><%# Eval("sys_company_id") %></a></ItemTemplate></x0:TemplateDataField>
-                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" OnClick="btnEditWHPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Setting" OnClick="btnEditSettingPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Contract Period" OnClick="btnEditCPPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Contract Periods" OnClick="btnEditCPListPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><a href='<%# "UGCompanyMail.aspx?sys_company_id=" + HttpUtility.UrlEncode(Eval("sys_company_id").ToString()) %>'>Mail</a></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" OnClick="btnEditWHPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Setting" OnClick="btnEditSettingPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Contract Period" OnClick="btnEditCPPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><a href='<%# "UGCompanyMail.aspx?sys_company_id=" + HttpUtility.UrlEncode(Eval("sys_company_id").ToString()) %>'>Mail</a></ItemTemplate></x0:TemplateDataField>
             </Columns>
         </x0:WebDataGrid>
         <asp:Label ID="lbDelMSG" runat="server" />
@@ -67,8 +67,15 @@
         <asp:Label ID="lbHoursMsg" runat="server" />
         <asp:ImageButton ID="ImageButton2" runat="server" AlternateText="Save" OnClick="btnHoursSave_Click" />
         <x1:WebDialogWindow ID="dialogHours" runat="server" WindowState="Hidden" />
-        <x0:WebDataGrid ID="dgCPList" runat="server" />
-        <asp:ImageButton ID="btnCPAdd" runat="server" />
+        <x0:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Edit" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnEditCPListPre_Clicked" /></ItemTemplate></x0:TemplateDataField>
+                <x0:BoundDataField Key="sys_suspend_begin" DataFieldName="sys_suspend_begin"><Header Text="From" /></x0:BoundDataField>
+                <x0:BoundDataField Key="sys_suspend_end" DataFieldName="sys_suspend_end"><Header Text="To" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="Delete"><ItemTemplate><asp:ImageButton ID="btnSusDel" runat="server" AlternateText="Delete Period" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnSusDel_Click" /></ItemTemplate></x0:TemplateDataField>
+            </Columns>
+        </x0:WebDataGrid>
+        <asp:ImageButton ID="btnCPAdd" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add';return false;" />
         <x1:WebDialogWindow ID="dialogCP" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label24" runat="server" />
         <x4:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />

@@ -103,8 +103,15 @@
         <asp:Label ID="lbHoursMsg" runat="server" />
         <asp:ImageButton ID="ImageButton2" runat="server" AlternateText="Save" OnClick="btnHoursSave_Click" />
         <ig:WebDialogWindow ID="dialogHours" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <igg:WebDataGrid ID="dgCPList" runat="server" />
-        <asp:ImageButton ID="btnCPAdd" runat="server" />
+        <igg:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
+            <Columns>
+                <igg:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditCPListPre" runat="server" AlternateText="Edit" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnEditCPListPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
+                <igg:BoundDataField Key="sys_suspend_begin" DataFieldName="sys_suspend_begin"><Header Text="From" /></igg:BoundDataField>
+                <igg:BoundDataField Key="sys_suspend_end" DataFieldName="sys_suspend_end"><Header Text="To" /></igg:BoundDataField>
+                <igg:TemplateDataField Key="Delete"><ItemTemplate><asp:ImageButton ID="btnSusDel" runat="server" AlternateText="Delete Period" CommandArgument='<%# Eval("sys_suspend_id") %>' OnClick="btnSusDel_Click" /></ItemTemplate></igg:TemplateDataField>
+            </Columns>
+        </igg:WebDataGrid>
+        <asp:ImageButton ID="btnCPAdd" runat="server" AlternateText="Add" OnClientClick="document.getElementById('textOP').value='Add';return false;" />
         <ig:WebDialogWindow ID="dialogCP" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="Label24" runat="server" />
         <ige:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />

@@ -33,8 +33,8 @@ namespace HelpDesk.Tests
         public void EndUserRequestWithAttachmentsOnItsTabIsSaved()
         {
             string cls = Database.Unique("Att"), note = Database.Unique("paper jam");
-            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc, sys_requestclass_xmlenduserform) SELECT @p0, 'x', REPLACE(sys_requestclass_xmlenduserform, '</request>', @p1) FROM requestclass WHERE sys_requestclass_id='(Default)'",
-                new SqlParameter("@p0", cls), new SqlParameter("@p1", "<tab top=\"480\" left=\"56\" width=\"700\" height=\"200\">Tab</tab><sys_button6 ontab=\"true\" ontaborder=\"0\">Attachments</sys_button6></request>"));
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc, sys_requestclass_xmlenduserform) SELECT @p0, 'x', REPLACE(sys_requestclass_xmlenduserform, '<sys_button6 ', '<sys_button6 ontab=\"true\" ontaborder=\"0\" ') FROM requestclass WHERE sys_requestclass_id='(Default)'",
+                new SqlParameter("@p0", cls));
             string old = Set("SysSecurity.aspx", "ddEUserAttch", "true");
             try
             {
@@ -114,6 +114,9 @@ namespace HelpDesk.Tests
             c.Post(null, Name(c.Html, ">" + company + "</a>.*?name=\"([^\"]*btnEditCPPre)\""));
             c.Post(SiteClient.Values("textOP", "Add", "dateStart", "2031-05-01", "dateEnd", "2031-05-03"), "ImageButton3");
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_company_id=@p0", new SqlParameter("@p0", company))));
+            // The closed-period list holds each period's own delete button.
+            c.Post(null, Name(c.Html, "name=\"(dgCPList[^\"]*btnSusDel)\""));
+            Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_company_id=@p0", new SqlParameter("@p0", company))));
         }
     }
 }
