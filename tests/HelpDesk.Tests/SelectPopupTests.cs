@@ -319,6 +319,35 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
         }
 
         [Fact]
+        public void CompanyChosenInThePopupIsSavedWithTheNewEndUser()
+        {
+            string company = Unique("Co").Replace(" ", ""), site = company + "/North", name = Unique("eu").Replace(" ", "");
+            Db("INSERT INTO company (sys_company_id) VALUES (@c); INSERT INTO site (sys_siteid, sys_company_id) VALUES (@s, @c)", new SqlParameter("@c", company), new SqlParameter("@s", site));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysApplication.aspx");
+            string level = c.Fields()["ddCompany"];
+            c.Post(SiteClient.Values("ddCompany", "true"), "imgSave");
+            try
+            {
+                c.Get("EUserInfoUser.aspx");
+                Page user = Read(c);
+                string url = Open(user, Script(user.Html, "selectcom("));
+                c.Get(url);
+                var back = HandBack(user, Read(c), Script(c.Html, "window.opener.effect_com('" + company + "'"));
+                Assert.Equal(company, back["sys_company_idH"][1]);
+
+                string save = Regex.Match(user.Html, "<input type=\"image\" name=\"([^\"]+)\"[^>]*title=\"Save\"").Groups[1].Value;
+                Save(c, user, back, new Dictionary<string, string> { { "textsys_field1", name }, { "sys_siteidH", site } }, save);
+                Assert.Equal(company, Db("SELECT sys_company_id FROM euser WHERE sys_eusername=@n AND sys_siteid=@s", new SqlParameter("@n", name), new SqlParameter("@s", site)));
+            }
+            finally
+            {
+                c.Get("SysApplication.aspx");
+                c.Post(SiteClient.Values("ddCompany", level), "imgSave");
+            }
+        }
+
+        [Fact]
         public void PriorityChosenForABusinessRuleCriterionIsStored()
         {
             string name = Unique("Rule25");

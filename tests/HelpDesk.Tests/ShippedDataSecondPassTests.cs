@@ -56,17 +56,6 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
-        public void NewEndUserWithASiteAndItsCompanyIsStored()
-        {
-            string name = Unique("eu").Replace(" ", "");
-            SiteClient c = SiteClient.Analyst();
-            c.Get("EUserInfoUser.aspx");
-            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]+)\"[^>]*title=\"Save\"").Groups[1].Value;
-            c.Post(SiteClient.Values("textsys_field1", name, "textsys_field5", "Main", "sys_siteidH", "Main", "sys_company_idH", "Default"), save);
-            Assert.Equal("Default", Db("SELECT sys_company_id FROM euser WHERE sys_eusername=@n AND sys_siteid='Main'", new SqlParameter("@n", name)));
-        }
-
-        [Fact]
         public void ListViewColumnsAreThoseOfItsTable()
         {
             SiteClient c = SiteClient.Analyst();

@@ -357,8 +357,13 @@ function jumptorequest(id) {
 // The pop-ups that hand back one value for one field.
 function sp_effect(value, element) { sp_set(element, value); }
 
+// A company also goes into the page's company box that its save reads (sys_company_idH).
+function effect_com(value, element) {
+    sp_set(element, value);
+    sp_setone(sp_el('sys_company_idH'), value);
+}
+
 var effect_site = sp_effect,
-    effect_com = sp_effect,
     effect_dept = sp_effect,
     effect_priority = sp_effect,
     effect_requestclass = sp_effect,
