@@ -33,12 +33,13 @@ namespace HelpDesk.Tests
         public void ARequestOpenedFromAReportGoesBackToTheReport()
         {
             string name = Unique("Requests");
-            Insert("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary) VALUES (1, GETDATE(), '(Default)', @v)", Unique("projector"));
+            string req = Insert("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary) VALUES (1, GETDATE(), '(Default)', @v)", Unique("projector"));
             string id = Insert("INSERT INTO report (sys_report_name, sys_report_group, sys_report_resaccess, sys_report_content) VALUES (@v, 'request', 'false', "
                 + "'<report type=\"Grid\" mastertable=\"request\"><header/><detail><field1 heading=\"Link\">request.LNK</field1><field2 heading=\"ID\">request.sys_request_id|request fields</field2></detail><filter/></report>')", name);
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportRun.aspx?sys_report_id=" + id);
-            c.Get(SiteClient.Link(c.Html, "ReqInfo.aspx?sys_request_id="));
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + req + "\"", c.Html);
+            c.Get("ReqInfo.aspx?sys_request_id=" + req);
             c.Get(SiteClient.Link(c.Html, "ReportRun.aspx?report="));
             Assert.EndsWith("ReportRun.aspx?sys_report_id=" + id, c.Final.PathAndQuery);
             Assert.DoesNotContain("The report does not exist.", c.Html);
