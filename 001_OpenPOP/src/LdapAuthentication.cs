@@ -32,6 +32,12 @@ public class LdapAuthentication
         }
     }
 
+    /// <summary>A failed bind: COMException on Windows; under Mono, the LDAP library's LdapException.</summary>
+    public static bool BindFailed(Exception ex)
+    {
+        return ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException;
+    }
+
     /// <summary>A group member (a DN of its member attribute) on the group's server, with the directory's credentials.</summary>
     public static DirectoryEntry MemberEntry(DirectoryEntry group, object member, string pwd)
     {

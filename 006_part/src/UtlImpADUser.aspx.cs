@@ -144,7 +144,7 @@ public class UtlImpADUser : System.Web.UI.Page
             {
                 LoadUserTree();
             }
-             catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
+             catch (Exception ex) when (LdapAuthentication.BindFailed(ex))
             {
                 lbMsg.Text = "Cannot connect to LDAP Server'" + strLdapServer + "'. Please check.";
             }
@@ -190,7 +190,7 @@ public class UtlImpADUser : System.Web.UI.Page
             // Enumerating its children then throws COMException (under Mono, LdapException), which InitCtrl catches.
             rootEntry.RefreshCache();
         }
-        catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
+        catch (Exception ex) when (LdapAuthentication.BindFailed(ex))
         {
             lbMsg.Text = "Cannot connect to LDAP Server'" + strADServer + "'. Please check.";
         }
@@ -540,7 +540,7 @@ public class UtlImpADUser : System.Web.UI.Page
                 // skipped instead of failing later during enumeration.
                 deNode.RefreshCache();
             }
-            catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
+            catch (Exception ex) when (LdapAuthentication.BindFailed(ex))
             {
                 WriteImportLog("Cannot connect to:" + node.Value);
                 return;

@@ -519,7 +519,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 			// logged and skipped, and the other units still run.
 			deNode.RefreshCache();
 		}
-		catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
+		catch (Exception ex) when (LdapAuthentication.BindFailed(ex))
 		{
 			string strError = ex.ToString();
 			WriteImportLog("Cannot connect to:"+ strPath);

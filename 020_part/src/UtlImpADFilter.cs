@@ -154,7 +154,7 @@ public class UtlImpADFilter : System.Web.UI.Page, System.Web.SessionState.IRequi
         {
             rootEntry.RefreshCache();
         }
-        catch (System.Runtime.InteropServices.COMException)
+        catch (Exception ex) when (LdapAuthentication.BindFailed(ex))
         {
             this.lbMsg.Text = ("Cannot connect to LDAP Server'" + LDAPServer + "'. Please check.");
             return;

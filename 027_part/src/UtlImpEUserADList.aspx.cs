@@ -553,7 +553,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         {
             deNode.RefreshCache();
         }
-        catch (Exception ex) when (ex is COMException || ex is Novell.Directory.Ldap.LdapException)
+        catch (Exception ex) when (LdapAuthentication.BindFailed(ex))
         {
             string strMessageDetails;
             strMessageDetails = ex.ToString();

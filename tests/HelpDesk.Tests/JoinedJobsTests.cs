@@ -97,6 +97,7 @@ namespace HelpDesk.Tests
                 c.Post(SiteClient.Values("textIDH", id), "btnImp");
                 c.Get("UtlImportADEUserVWLog.aspx?sys_ldap_id=" + id);
                 Assert.Contains("Cannot connect to:LDAP://127.0.0.1/ou=Customers", c.Get(SiteClient.Link(c.Html, "AD_EUser" + id)));
+                Assert.Contains("Cannot connect to LDAP Server", c.Get("UtlImpADFilter.aspx?type=euser&sys_ldap_id=" + id + "&sys_ldap_name=" + Uri.EscapeDataString(name)));
             }
             finally { DirectoryImportTests.Restore("euser", "sys_eusername", enabled, name); }
         }
