@@ -216,6 +216,7 @@ namespace Telerik.Web.UI
         {
             OnDataBinding(EventArgs.Empty);
             Controls.Clear();
+            ClearChildViewState();
             MasterTableView.AllItems.Clear();
             table = new Table { GridLines = GridLines, CellSpacing = 0 };
             table.ID = "tbl";
@@ -343,8 +344,6 @@ namespace Telerik.Web.UI
                 // A sum without footer text is labelled as the library labels its aggregates ("Sum : 12").
                 string label = col.FooterText == "" && col.Aggregate == GridAggregateFunction.Sum ? "Sum : " : col.FooterText;
                 string text = System.Web.HttpUtility.HtmlEncode(label + Convert.ToString(result, CultureInfo.InvariantCulture));
-                // Text, not a child control, where the cell holds none: a control added after the grid's
-                // rows were rebuilt on a post-back would be handed the view state of another.
                 if (col.Aggregate == GridAggregateFunction.None) continue;
                 if (footer.Cells[i].Controls.Count == 0) footer.Cells[i].Text = text;
                 else footer.Cells[i].Controls.AddAt(0, new LiteralControl(text));
