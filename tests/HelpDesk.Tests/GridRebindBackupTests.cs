@@ -1,5 +1,6 @@
 // Jobs of grids bound again, each through its page: All Requests First Resolution run for a month with requests
-// and then for one without shows no stale percentage.
+// and then for one without shows no stale percentage, and Manage CAB Group's members of a second group are ticked
+// for that group.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -24,6 +25,22 @@ namespace HelpDesk.Tests
             Assert.EndsWith("%", percentage());
             c.Post(SiteClient.Values("dpFrom", "1999-04-01", "dpTo", "1999-04-30"), "imgRun");
             Assert.Equal("", percentage());
+        }
+
+        [Fact]
+        public void CabGroupMembersOfASecondGroupAreTickedForIt()
+        {
+            string first = Unique("CabA").Replace(' ', '_'), second = Unique("CabB").Replace(' ', '_');
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGCabGrp.aspx");
+            foreach (string name in new[] { first, second })
+                c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
+            foreach (string name in new[] { first, second })
+                c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
+            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + second + ")\"");
+            Assert.True(admin.Success, "no member box of " + second + " for admin in: " + c.Html);
+            c.Post(SiteClient.Values(admin.Groups[1].Value, "on"));
+            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM usercab WHERE sys_cab=@c AND sys_username='admin'", new SqlParameter("@c", second))));
         }
     }
 }

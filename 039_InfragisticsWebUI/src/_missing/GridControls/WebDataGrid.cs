@@ -1492,10 +1492,7 @@ namespace Infragistics.Web.UI.GridControls
 			// The empty-rows container always comes before the cell containers, whether or not the page
 			// read it before binding, so the posted-back view state of each container finds its own.
 			TemplateContainer emptyRows = this.EmptyRowsTemplateContainer;
-			if (_requireRecordsClear || !this.HasColumns || this.AutoGenerateColumns)
-			{
-				this.Fields.Clear();
-			}
+			this.Fields.Clear();
 			_requireRecordsClear = false;
 			if (items == null)
 			{
