@@ -337,6 +337,18 @@ namespace SqlServerStandIn
                         }
                         Done(0, 0, false); return;
                     }
+                case "BACKUP":
+                    {
+                        // BACKUP DATABASE name TO DISK = 'file': SQLite writes a copy of that database to the file
+                        // named, whose '\' are separators as on the server's Windows.
+                        string back = db, name = t[2].K == TK.Var ? F.Str(Eval(t.GetRange(2, 1))) : t[2].T;
+                        int eq = t.FindIndex(x => x.K == TK.Op && x.T == "=");
+                        var ps = new Dictionary<string, object> { { "@f", F.Str(Eval(t.GetRange(eq + 1, t.Count - eq - 1))).Replace('\\', '/') } };
+                        if (!name.Equals(db, StringComparison.OrdinalIgnoreCase)) Open(name);
+                        try { Exec1("VACUUM INTO @f", ps); }
+                        finally { if (db != back) Open(back); }
+                        Done(0, 0, false); return;
+                    }
                 case "RAISERROR":
                     {
                         var args = SplitTop(t, t[1].K == TK.LP ? 2 : 1, t[1].K == TK.LP ? Lexer.Match(t, 1) : t.Count);

@@ -1,8 +1,10 @@
-// Jobs of grids bound again, each through its page: All Requests First Resolution run for a month with requests
-// and then for one without shows no stale percentage, and Manage CAB Group's members of a second group are ticked
-// for that group.
+// Jobs of grids bound again and of the database backup, each through its page: All Requests First Resolution run
+// for a month with requests and then for one without shows no stale percentage, Manage CAB Group's members of a
+// second group are ticked for that group, and Application Database Connection's Backup writes the database's copy.
 using System;
 using System.Data.SqlClient;
+using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Database;
@@ -41,6 +43,21 @@ namespace HelpDesk.Tests
             Assert.True(admin.Success, "no member box of " + second + " for admin in: " + c.Html);
             c.Post(SiteClient.Values(admin.Groups[1].Value, "on"));
             Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM usercab WHERE sys_cab=@c AND sys_username='admin'", new SqlParameter("@c", second))));
+        }
+
+        [Fact]
+        public void BackupWritesTheDatabaseCopy()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "hdbackup" + DateTime.Now.Ticks);
+            Directory.CreateDirectory(dir);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysDBConn.aspx");
+            c.Post(SiteClient.Values("textBackupPath", dir), "imgBackupDB");
+            Assert.Contains("Backup Successfully.", c.Html);
+            string copy = File.ReadAllText(Directory.GetFiles(dir, "lsd_*")[0], Encoding.ASCII);
+            Assert.StartsWith("SQLite format 3", copy);
+            Assert.Contains("sys_setting_name", copy);
+            Directory.Delete(dir, true);
         }
     }
 }
