@@ -3,6 +3,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title>
+<script type="text/javascript" src="Scripts/PageScript.js"></script>
 <script type="text/javascript">
     // The save button is disabled once its postback has gone, so a second click cannot save twice.
     function disablebuttonaftersavee(btn) { setTimeout(function () { btn.disabled = true; }, 0); }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Web;
 using System.Web.SessionState;
+using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml;
@@ -223,5 +224,70 @@ public static class FormPageBR
         frame.Style["Width"] = "500px";
         frame.Style["Height"] = "200px";
         return frame;
+    }
+
+    /// <summary>
+    /// The comments tab of the end user's request and change pages (tab): the "add" button
+    /// (btnAddCommnt), which posts back to onAdd where the record may change, else holds the
+    /// comment list's address strListURL where the "applockenduserclose" setting is "false" and
+    /// says the record is closed (chkAllowComnt) where it is not; the expand-all button; and
+    /// under them the cell for the comment list, which is returned.
+    /// </summary>
+    public static HtmlTableCell CommentTab(Control tab, HttpApplicationState app, bool bAllowChange, ImageClickEventHandler onAdd, string strListURL)
+    {
+        HtmlTable html = new HtmlTable();
+        HtmlTableRow htr = new HtmlTableRow();
+        HtmlTableCell hti = new HtmlTableCell();
+        htr.Cells.Add(hti);
+
+        ImageButton Hll = new ImageButton();
+        ImageButton ImageButton1 = new ImageButton();
+
+        Hll.Style["Cursor"] = "pointer !important";
+        ImageButton1.Style["Cursor"] = "pointer !important";
+        ImageButton1.ImageUrl = "Application_Images/16x16/expandall-16.png";
+        ImageButton1.OnClientClick = "javascript:expandall();return false;";
+        ImageButton1.Style["margin-left"] = "8px";
+        ImageButton1.Style["margin-right"] = "8px";
+
+        if (bAllowChange)
+        {
+            Hll.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
+            Hll.Click += onAdd;
+        }
+        else
+        {
+            // Same lock rule as for attachments: only "false" puts the comment page
+            // address on the button.
+            string sValue = SysDA.GetSettingValue("applockenduserclose", app);
+            if (sValue == "false")
+            {
+                Hll.OnClientClick = strListURL;
+            }
+            else
+            {
+                Hll.Attributes.Add("onClick", "chkAllowComnt(this); return false;");
+            }
+        }
+        Hll.ImageUrl = "Application_Images/16x16/add_icon_16px.png";
+        Hll.ToolTip = "Add " + app["appcommentterm"];
+        Hll.ID = "btnAddCommnt";
+        ImageButton1.ID = "btnexpandall";
+
+        hti.Align = "right";
+        hti.Controls.Add(Hll);
+        hti.Controls.Add(ImageButton1);
+        html.Controls.Add(htr);
+
+        htr = new HtmlTableRow();
+        hti = new HtmlTableCell();
+        htr.Cells.Add(hti);
+        html.Controls.Add(htr);
+
+        html.Width = "100%";
+        hti.Width = "100%";
+
+        tab.Controls.Add(html);
+        return hti;
     }
 }

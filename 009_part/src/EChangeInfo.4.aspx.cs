@@ -206,12 +206,23 @@ public partial class EChangeInfo : System.Web.UI.Page, System.Web.SessionState.I
         htTabName = new Hashtable();
         FormPageBR.AddChangeTabs(tab, htTabNode, htTabOrders, htTabs, htTabText, htTabName, Application, strTabHeight,
             GetValue, node => !bAllowChange || UserReadOnly(node), null);
-        // The comments button placed on the tab: its tab lists the change's comments the end user sees.
+        // The comments button placed on the tab: its tab lists the change's comments the end user sees,
+        // under the add button of the end user's request page.
         if (htTabs["sys_button7"] != null)
         {
             htTabName["comment"] = "sys_button7";
-            ((ContentTabItem)htTabs["sys_button7"]).Controls.Add(LayUtil.LoadControl(this, "EChgHdgCommt.ascx", ViewState["sys_change_id"].ToString(), htTabName,
+            FormPageBR.CommentTab((ContentTabItem)htTabs["sys_button7"], Application, bAllowChange, btnAddCommnt_Click,
+                "EChgComment.aspx?sys_change_id=" + ViewState["sys_change_id"]).Controls.Add(LayUtil.LoadControl(this, "EChgHdgCommt.ascx", ViewState["sys_change_id"].ToString(), htTabName,
                 ChangeDA.GetEUserCommentByChgId(ViewState["sys_change_id"].ToString()), !bAllowChange, false, ""));
+        }
+    }
+
+    /// <summary>The comments tab's add button: saves the change, then opens a new comment that comes back to this tab.</summary>
+    private void btnAddCommnt_Click(object sender, ImageClickEventArgs e)
+    {
+        if (SaveChangeData())
+        {
+            Response.Redirect("EChgCommtInfo.aspx?from=change&field=" + htTabName["comment"] + "&sys_change_id=" + ViewState["sys_change_id"]);
         }
     }
 

@@ -313,69 +313,13 @@ public partial class EReqInfo : System.Web.UI.Page
                 }
                 else if (xmlRoot.Name == "sys_button7")
                 {
-                    HtmlTable html = new HtmlTable();
-                    HtmlTableRow htr = new HtmlTableRow();
-                    HtmlTableCell hti = new HtmlTableCell();
                     // Read before the buttons are built, since the comment URLs and the comment
                     // control carry this value.
                     strCommentHtml = LayUtil.GetAttribute(xmlRoot, "commenthtmleditor");
-
-
-                    htr.Cells.Add(hti);
-
-                    ImageButton Hll = new ImageButton();
-                    ImageButton ImageButton1 = new ImageButton();
-
-                    Hll.Style["Cursor"] = "pointer !important";
-                    Hll.ImageUrl = "Application_Images/16x16/add_icon_16px.png";
-                    ImageButton1.Style["Cursor"] = "pointer !important";
-                    ImageButton1.ImageUrl = "Application_Images/16x16/expandall-16.png";
-                    ImageButton1.OnClientClick = "javascript:expandall();return false;";
-                    ImageButton1.Style["margin-left"] = "8px";
-                    ImageButton1.Style["margin-right"] = "8px";
-
-                    if (bAllowChange)
-                    {
-                        Hll.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
-                        Hll.Click += new ImageClickEventHandler(btnAddCommnt_Click);
-                    }
-                    else
-                    {
-                        // Same lock rule as for attachments: only "false" puts the comment page
-                        // address on the button.
-                        string sValue = SysDA.GetSettingValue("applockenduserclose", Application);
-                        if (sValue == "false")
-                        {
-                            Hll.OnClientClick = "EReqComment.aspx?CommentHTML=" + strCommentHtml +
-                            "&sys_request_id=" + this.ViewState["sys_request_id"];
-                        }
-                        else
-                        {
-                            Hll.Attributes.Add("onClick", "chkAllowComnt(this); return false;");
-                        }
-                    }
-                    Hll.ImageUrl = "Application_Images/16x16/add_icon_16px.png";
-                    Hll.ToolTip = "Add " + Application["appcommentterm"];
-                    Hll.ID = "btnAddCommnt";
-                    ImageButton1.ID = "btnexpandall";
-
-                    hti.Align = "right";
-                    hti.Controls.Add(Hll);
-                    hti.Controls.Add(ImageButton1);
-                    html.Controls.Add(htr);
-
-                    htr = new HtmlTableRow();
-                    hti = new HtmlTableCell();
                     // Kept so UpdateCommntList can refill this cell. It must be set before that
                     // call.
-                    hdgCommCell = hti;
-                    htr.Cells.Add(hti);
-                    html.Controls.Add(htr);
-
-                    html.Width = "100%";
-                    hti.Width = "100%";
-
-                    xmlNew.Controls.Add(html);
+                    hdgCommCell = FormPageBR.CommentTab(xmlNew, Application, bAllowChange, btnAddCommnt_Click,
+                        "EReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=" + this.ViewState["sys_request_id"]);
 
                     htTabs["comment"] = xmlNew;
                     htTabText["comment"] = LayUtil.RplTm(Application, xmlRoot.InnerText);

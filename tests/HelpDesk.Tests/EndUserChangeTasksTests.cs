@@ -1,0 +1,45 @@
+// The end user's change page through the running site: a comment added from the change's comments tab.
+using System;
+using System.Data.SqlClient;
+using Xunit;
+using static Database;
+
+namespace HelpDesk.Tests
+{
+    public class EndUserChangeTasksTests
+    {
+        static EndUserChangeTasksTests() { Use(); }
+
+        /// <summary>An open change of the end user "enduser" (its id).</summary>
+        private static string NewChange()
+        {
+            return Db("INSERT INTO change (sys_change_summary, sys_change_status, sys_changedate, sys_eusername) VALUES (@s, 1, GETDATE(), 'enduser'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", Unique("swap switch"))).ToString();
+        }
+
+        /// <summary>Runs the job in the end user's own layout of the change form: the shipped one with this text replaced.</summary>
+        private static void InOwnLayout(string from, string to, Action job)
+        {
+            string form = Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString().Replace(from, to);
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('enduser', 'change', '', @x)", new SqlParameter("@x", form));
+            try { job(); }
+            finally { Db("DELETE FROM userform WHERE username='enduser' AND formtype='change'"); }
+        }
+
+        [Fact]
+        public void CommentIsAddedFromTheChangesCommentsTab()
+        {
+            string id = NewChange(), subject = Unique("after six");
+            InOwnLayout("<sys_button7 ", "<sys_button7 ontab=\"true\" ontaborder=\"0\" ", () =>
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EChangeInfo.aspx?sys_change_id=" + id);
+                c.Post(null, "tabMain$btnAddCommnt");
+                Assert.EndsWith("EChgCommtInfo.aspx?from=change&field=sys_button7&sys_change_id=" + id, c.Final.PathAndQuery);
+                c.Post(SiteClient.Values("textSubject", subject), "imgSave");
+                Assert.EndsWith("EChangeInfo.aspx?field=sys_button7&sys_change_id=" + id, c.Final.PathAndQuery);
+                Assert.Contains(subject, c.Html);
+            });
+        }
+    }
+}
