@@ -520,32 +520,7 @@ public partial class EChangeInfo : System.Web.UI.Page
                 }
                 else if (xe1.Name == "sys_button3")
                 {
-                    string strImgSrc = xe1.GetAttribute("image");
-                    int nCnt = 0;
-                    if (this.ViewState["sys_change_id"].ToString() != "")
-                    {
-                        //check if there are any tasks
-                        nCnt = ChangeDA.GetChangeTaskCnt(this.ViewState["sys_change_id"].ToString());
-                        if (nCnt > 0 && xe1.GetAttribute("hasitemsimage") != "")
-                            strImgSrc = xe1.GetAttribute("hasitemsimage");
-                    }
-                    ImageButton bt1 = new ImageButton();
-                    bt1.ID = "imgbtn" + xe1.Name;
-                    bt1.ImageUrl = strImgSrc;
-                    bt1.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
-                    bt1.Click += new ImageClickEventHandler(sys_button3_Click);
-                    bt1.ToolTip = LayUtil.RplTm(Application, xe1.GetAttribute("imagealt")) + " (" + nCnt.ToString() + " items)";
-                    bt1.AlternateText = LayUtil.RplTm(Application, xe1.GetAttribute("imagealt")) + " (" + nCnt.ToString() + " items)";
-                    bt1.Style["cursor"] = "hand";
-                    bt1.Style["Top"] = xe1.GetAttribute("top") + "px";
-                    bt1.Style["Left"] = xe1.GetAttribute("left") + "px";
-                    bt1.Style["Position"] = "absolute";
-                    ctrlContainer.Controls.Add(bt1);
-                    if (LayUtil.IsNumeric(xe1.GetAttribute("tabindex")))
-                        bt1.TabIndex = Int16.Parse(xe1.GetAttribute("tabindex"));
-
-                    if (xe1.GetAttribute("tabindex") == "1")
-                        bt1.Focus();
+                    AddTaskButton(xe1, ctrlContainer);
                 }
                 else if (xe1.Name == "sys_button4")
                 {
@@ -1895,6 +1870,40 @@ public partial class EChangeInfo : System.Web.UI.Page
         sbTxt.Append(nLen.ToString());
         sbTxt.Append(";");
         txtArray.Text = sbTxt.ToString();
+    }
+
+    /// <summary>
+    /// The Tasks button (sys_button3) of a new or stored change, with its task count; it saves the
+    /// change and opens the end user's task list (sys_button3_Click).
+    /// </summary>
+    private void AddTaskButton(XmlElement xe1, System.Web.UI.Control ctrlContainer)
+    {
+        string strImgSrc = xe1.GetAttribute("image");
+        int nCnt = 0;
+        if (this.ViewState["sys_change_id"].ToString() != "")
+        {
+            //check if there are any tasks
+            nCnt = ChangeDA.GetChangeTaskCnt(this.ViewState["sys_change_id"].ToString());
+            if (nCnt > 0 && xe1.GetAttribute("hasitemsimage") != "")
+                strImgSrc = xe1.GetAttribute("hasitemsimage");
+        }
+        ImageButton bt1 = new ImageButton();
+        bt1.ID = "imgbtn" + xe1.Name;
+        bt1.ImageUrl = strImgSrc;
+        bt1.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
+        bt1.Click += new ImageClickEventHandler(sys_button3_Click);
+        bt1.ToolTip = LayUtil.RplTm(Application, xe1.GetAttribute("imagealt")) + " (" + nCnt.ToString() + " items)";
+        bt1.AlternateText = LayUtil.RplTm(Application, xe1.GetAttribute("imagealt")) + " (" + nCnt.ToString() + " items)";
+        bt1.Style["cursor"] = "hand";
+        bt1.Style["Top"] = xe1.GetAttribute("top") + "px";
+        bt1.Style["Left"] = xe1.GetAttribute("left") + "px";
+        bt1.Style["Position"] = "absolute";
+        ctrlContainer.Controls.Add(bt1);
+        if (LayUtil.IsNumeric(xe1.GetAttribute("tabindex")))
+            bt1.TabIndex = Int16.Parse(xe1.GetAttribute("tabindex"));
+
+        if (xe1.GetAttribute("tabindex") == "1")
+            bt1.Focus();
     }
     #endregion   
 }

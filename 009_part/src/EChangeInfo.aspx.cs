@@ -720,6 +720,7 @@ public partial class EChangeInfo : System.Web.UI.Page
                 }
                 else if (node.Name == "sys_button3")
                 {
+                    AddTaskButton(node, ctrl);
                 }
                 else if (node.Name == "sys_button4")
                 {

@@ -1,4 +1,5 @@
-// The end user's change page through the running site: a comment added from the change's comments tab.
+// The end user's change page through the running site: a comment added from the change's comments tab and the
+// change's Tasks button.
 using System;
 using System.Data.SqlClient;
 using Xunit;
@@ -40,6 +41,28 @@ namespace HelpDesk.Tests
                 Assert.EndsWith("EChangeInfo.aspx?field=sys_button7&sys_change_id=" + id, c.Final.PathAndQuery);
                 Assert.Contains(subject, c.Html);
             });
+        }
+
+        [Fact]
+        public void ChangesTasksButtonListsItsTasks()
+        {
+            string id = NewChange();
+            string task = Db("INSERT INTO action (sys_change_id, sys_actionstatus, sys_username, actiondesc, sys_actiondate) VALUES (@id, 0, 'admin', 'order cable', GETDATE()); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@id", int.Parse(id))).ToString();
+            var security = EndUserTests.Set("SysSecurity.aspx", EndUserTests.On("ddEUserAllowViewChange", "ddEUserAddChange"));
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EUserChange.aspx");
+                c.Get(SiteClient.Link(c.Html, "EChangeInfo.aspx?sys_change_id=" + id));
+                c.Post(null, "imgbtnsys_button3");
+                Assert.EndsWith("EUserTask.aspx?sys_change_id=" + id, c.Final.PathAndQuery);
+                Assert.Contains("sys_action_id=" + task + "&", c.Html);
+            }
+            finally
+            {
+                EndUserTests.Set("SysSecurity.aspx", security);
+            }
         }
     }
 }

@@ -18,7 +18,7 @@ namespace HelpDesk.Tests
         static EndUserTests() { Database.Use(); }
 
         /// <summary>The administrator sets these drop-downs of a settings page and saves it; returns their former values.</summary>
-        private static Dictionary<string, string> Set(string page, Dictionary<string, string> values)
+        internal static Dictionary<string, string> Set(string page, Dictionary<string, string> values)
         {
             SiteClient admin = SiteClient.Analyst();
             admin.Get(page);
@@ -27,7 +27,7 @@ namespace HelpDesk.Tests
             return old;
         }
 
-        private static Dictionary<string, string> On(params string[] names)
+        internal static Dictionary<string, string> On(params string[] names)
         {
             return names.ToDictionary(n => n, n => "true");
         }
