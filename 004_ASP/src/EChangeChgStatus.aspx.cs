@@ -158,8 +158,6 @@ public partial class EChangeChgStatus : System.Web.UI.Page
             return;
         }
 
-        ChangeDA.UpdChangeStatus(strtkid, strNewStatus);
-
         if (!IsStatusOpen(strNewStatus) && IsStatusOpen(strOldStatus))
         {
             //completetime
@@ -199,6 +197,7 @@ public partial class EChangeChgStatus : System.Web.UI.Page
 
             ChangeDA.SetCompleteTime(strtkid, DateTime.Now);
         }
+        ChangeDA.UpdChangeStatus(strtkid, strNewStatus);
 
         // audit
         string strNewInfo = "";

@@ -1,5 +1,5 @@
-// The end user's change page through the running site: a comment added from the change's comments tab and the
-// change's Tasks button.
+// The end user's change page through the running site: a comment added from the change's comments tab, the
+// change's Tasks button and the status page refusing a close that the close check refuses.
 using System;
 using System.Data.SqlClient;
 using Xunit;
@@ -63,6 +63,20 @@ namespace HelpDesk.Tests
             {
                 EndUserTests.Set("SysSecurity.aspx", security);
             }
+        }
+
+        [Fact]
+        public void StatusPageKeepsOpenAChangeItsCloseCheckRefuses()
+        {
+            string id = NewChange();
+            InOwnLayout("closereq=\"false\" IgnoreBRNew=\"false\" IgnoreBRUpd=\"false\">sys_assignedto<", "closereq=\"true\" IgnoreBRNew=\"false\" IgnoreBRUpd=\"false\">sys_assignedto<", () =>
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EChangeChgStatus.aspx?sys_change_id=" + id);
+                c.Post(SiteClient.Values("ddStatus", Db("SELECT MIN(sys_change_status_id) FROM changestatus WHERE sys_change_suspend=2").ToString()), "imgSaveStatus");
+                Assert.Contains("before you close this Change.", c.Html);
+                Assert.Equal("1", Db("SELECT sys_change_status FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))).ToString());
+            });
         }
     }
 }
