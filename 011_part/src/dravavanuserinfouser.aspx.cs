@@ -1726,7 +1726,9 @@ public partial class EUserInfoUser : System.Web.UI.Page
             }
 
         }
-        if (siteCondition && cond || !siteCondition && !cond)
+        // Site and company go together only with companies on; with them off the page takes no
+        // company, and an end user is stored with a site alone.
+        if (siteCondition && cond || !siteCondition && !cond || SysDA.GetSettingValue("appcompanylevel", Application) != "true")
         {
         }
 

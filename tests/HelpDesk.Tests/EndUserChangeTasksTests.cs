@@ -1,7 +1,9 @@
-// The end user's change page through the running site: a comment added from the change's comments tab, the
-// change's Tasks button and the status page refusing a close that the close check refuses.
+// The end user's change page and a new end user through the running site: a comment added from the change's
+// comments tab, the change's Tasks button, the status page refusing a close that the close check refuses, and a
+// new end user with a site stored with companies off.
 using System;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Database;
 
@@ -77,6 +79,17 @@ namespace HelpDesk.Tests
                 Assert.Contains("before you close this Change.", c.Html);
                 Assert.Equal("1", Db("SELECT sys_change_status FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))).ToString());
             });
+        }
+
+        [Fact]
+        public void NewEndUserWithASiteIsStoredWithCompaniesOff()
+        {
+            string name = Unique("eu").Replace(" ", "");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("EUserInfoUser.aspx");
+            string save = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]+)\"[^>]*title=\"Save\"").Groups[1].Value;
+            c.Post(SiteClient.Values("textsys_field1", name, "textsys_field5", "Main", "sys_siteidH", "Main"), save);
+            Assert.Equal("Main", Db("SELECT sys_siteid FROM euser WHERE sys_eusername=@n", new SqlParameter("@n", name)));
         }
     }
 }
