@@ -21,24 +21,26 @@ public partial class UserTask : System.Web.UI.Page
         {
             cmd.Parameters.AddWithValue("@strProblem", LayUtil.GetQueryString(Request, "sys_problem_id"));
             strWhere = "sys_problem_id=@strProblem";
+            hlNew.NavigateUrl = "TaskInfo.aspx?from=problem&sys_problem_id=" + Server.UrlEncode(LayUtil.GetQueryString(Request, "sys_problem_id"));
         }
         else if (LayUtil.GetQueryString(Request, "sys_request_id") != "")
         {
             cmd.Parameters.AddWithValue("@strReq", LayUtil.GetQueryString(Request, "sys_request_id"));
             strWhere = "sys_request_id=@strReq";
             hlNew.NavigateUrl = "TaskInfo.aspx?from=req&sys_request_id=" + Server.UrlEncode(LayUtil.GetQueryString(Request, "sys_request_id"));
-            hlNew.Visible = true;
         }
         else if (LayUtil.GetQueryString(Request, "sys_change_id") != "")
         {
             cmd.Parameters.AddWithValue("@strChange", LayUtil.GetQueryString(Request, "sys_change_id"));
             strWhere = "sys_change_id=@strChange";
+            hlNew.NavigateUrl = "TaskInfo.aspx?from=change&sys_change_id=" + Server.UrlEncode(LayUtil.GetQueryString(Request, "sys_change_id"));
         }
         else
         {
             cmd.Parameters.AddWithValue("@strUser", Request.QueryString["user"] != null ? LayUtil.GetQueryString(Request, "user") : Session["User"].ToString());
             strWhere = "sys_username=@strUser";
         }
+        hlNew.Visible = hlNew.NavigateUrl != "";
         // The task home's filter= (Settings › Home Screen): my, my group's or all tasks; scheduled, completed or both.
         string strFilter = LayUtil.GetQueryString(Request, "filter"), strStatus = "sys_actionstatus=0 AND ";
         if (strFilter != "")
