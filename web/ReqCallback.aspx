@@ -7,6 +7,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:HyperLink ID="hlNew" runat="server" Text="New Callback" />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:TemplateDataField Key="edit"><Header Text="" /><ItemTemplate><a href="<%# GetEditUrl(Eval("sys_callback_id")) %>">Edit</a></ItemTemplate></igg:TemplateDataField>

@@ -35,6 +35,8 @@ public partial class Analyst_ReqCallback : System.Web.UI.Page
 
         dialogDelConfirm.WindowState  = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         dialogHidden.WindowState  = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+        hlNew.NavigateUrl = "ReqCallbackInfo.aspx?sys_request_id=" + ViewState["sys_request_id"] + "&sys_username=" + ViewState["sys_username"];
+        hlNew.Visible = ViewState["sys_request_id"].ToString() != "";
         Session["CallbackBack"] = "ReqCallback.aspx?sys_request_id=" + ViewState["sys_request_id"];
         LayUtil.SetFont(this.form1, Application);
     }

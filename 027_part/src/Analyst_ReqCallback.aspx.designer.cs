@@ -4,5 +4,6 @@ public partial class Analyst_ReqCallback
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogDelConfirm;
     protected global::Infragistics.Web.UI.LayoutControls.WebDialogWindow dialogHidden;
     protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::System.Web.UI.WebControls.HyperLink hlNew;
     protected global::System.Web.UI.WebControls.TextBox textNameH;
 }

@@ -56,7 +56,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReqCallback.aspx?sys_request_id=" + reqId);
             Assert.Contains(note, c.Html);
-            Assert.Contains("ReqCallbackInfo.aspx?sys_callback_id=" + id + "&sys_request_id=" + reqId, SiteClient.Link(c.Html, "ReqCallbackInfo.aspx"));
+            Assert.Contains("ReqCallbackInfo.aspx?sys_callback_id=" + id + "&sys_request_id=" + reqId, SiteClient.Link(c.Html, "ReqCallbackInfo.aspx?sys_callback_id="));
 
             c.Post(V("textNameH", id), "btnDel");
             Assert.DoesNotContain(note, c.Html);
