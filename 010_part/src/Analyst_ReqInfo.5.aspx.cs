@@ -349,12 +349,13 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     /// <summary>
     /// Saves the request and goes to the page, its address ending in the id the save gave a new
     /// request; where the save opens the priority or task-template dialog, the page is the one the
-    /// dialog goes on to.
+    /// dialog goes on to; that page's Back (Session["ButtonBack"]) returns to this request.
     /// </summary>
     private void GoAfterSave(string strURL)
     {
         if (SaveReqData())
         {
+            Session["ButtonBack"] = "ReqInfo.aspx?sys_request_id=" + ViewState["sys_request_id"];
             strURL += ViewState["sys_request_id"];
             ViewState["PostConfirmURL"] = strURL;
             if (!PromptPopup())
