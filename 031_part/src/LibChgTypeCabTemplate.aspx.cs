@@ -22,8 +22,8 @@ public partial class LibChgTypeCabTemplate : System.Web.UI.Page
             ddCab.DataTextField = ddCab.DataValueField = "sys_cab";
             ddCab.DataBind();
             hlBack.NavigateUrl = "LibChgType.aspx";
+            UpdateList();
         }
-        UpdateList();
         LayUtil.SetFont(form1, Application);
     }
 
@@ -46,11 +46,8 @@ public partial class LibChgTypeCabTemplate : System.Web.UI.Page
         string strType = ViewState["sys_changetype"].ToString();
         if (ddUser.SelectedValue == "") return;
         if (LibChgTypeDA.CheckUserInApproval(strType, ddUser.SelectedValue))
-        {
             lbMsg.Text = "This " + Application["appuserterm"] + " is already in the approver list.";
-            return;
-        }
-        if (!LibChgTypeDA.InsChgApprover(strType, ddUser.SelectedValue, ""))
+        else if (!LibChgTypeDA.InsChgApprover(strType, ddUser.SelectedValue, ""))
             lbMsg.Text = "Failed to update database.";
         UpdateList();
     }
