@@ -1023,8 +1023,8 @@ public partial class UGDeptInfo : System.Web.UI.Page
                         }
                     }
                     // Slash is the separator between company and department in the full id, so no
-                    // text field may contain it.
-                    if (strVal.IndexOf('/') > -1)
+                    // text field may contain it; the id is checked as typed, before its company.
+                    if ((child.InnerText == "sys_eclient_id" ? ((TextBox)phCtrls.FindControl("text" + child.Name)).Text : strVal).IndexOf('/') > -1)
                     {
                         ShowMsg("You can't use the / character in a Department name ");
                         return false;
