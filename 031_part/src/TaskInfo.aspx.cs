@@ -2,6 +2,7 @@
 // (sys_action_id=); the request and problem pages add one to their record (from=req&sys_request_id=,
 // from=problem&sys_problem_id=, from=change&sys_change_id=, field= the tab to return to); the menu's "Log New Task" opens it empty. A task
 // is saved with its request (or problem), type, analyst and description, and closed with "Complete".
+// The end user's task list (EUserTask) links here too: an end user sees the task without Save or Complete.
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -11,7 +12,8 @@ public partial class TaskInfo : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        LayUtil.CheckLoginUser(Session, Response);
+        bool bEUser = !IsPostBack && Convert.ToString(Session["Role"]) == "enduser";
+        if (!bEUser) LayUtil.CheckLoginUser(Session, Response);
         if (IsPostBack) return;
 
         ViewState["sys_action_id"] = LayUtil.GetQueryString(Request, "sys_action_id");
@@ -22,7 +24,7 @@ public partial class TaskInfo : System.Web.UI.Page
         DataSet dsUser = UserDA.GetEnableUserList();
         if (dsUser != null && dsUser.Tables.Count > 0)
             foreach (DataRow dr in dsUser.Tables[0].Rows) ddUser.Items.Add(dr["sys_username"].ToString());
-        ddUser.SelectedValue = Session["User"].ToString();
+        if (!bEUser) ddUser.SelectedValue = Session["User"].ToString();
         tbxReqId.Text = LayUtil.GetQueryString(Request, "sys_request_id");
         tbxProblemId.Text = LayUtil.GetQueryString(Request, "sys_problem_id");
         ViewState["sys_change_id"] = LayUtil.GetQueryString(Request, "sys_change_id");
@@ -53,6 +55,7 @@ public partial class TaskInfo : System.Web.UI.Page
             lbStatus.Text = "New";
             btnComplete.Visible = false;
         }
+        if (bEUser) btnSave.Visible = btnComplete.Visible = false;
         LayUtil.SetFont(form1, Application);
     }
 

@@ -60,6 +60,9 @@ namespace HelpDesk.Tests
                 c.Post(null, "imgbtnsys_button3");
                 Assert.EndsWith("EUserTask.aspx?sys_change_id=" + id, c.Final.PathAndQuery);
                 Assert.Contains("sys_action_id=" + task + "&", c.Html);
+                c.Get(SiteClient.Link(c.Html, "TaskInfo.aspx?sys_action_id=" + task));
+                Assert.Contains("order cable", c.Html);
+                Assert.DoesNotContain("btnSave", c.Html);
             }
             finally
             {
