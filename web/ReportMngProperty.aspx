@@ -10,7 +10,10 @@
             <tr><td>Type</td><td><asp:DropDownList ID="ddType" runat="server" /></td></tr>
             <tr><td>Table</td><td><asp:DropDownList ID="ddTable" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddTable_SelectedIndexChanged" /></td></tr>
             <tr><td>Fields (grid)</td><td><asp:ListBox ID="lbFields" runat="server" SelectionMode="Multiple" Rows="10" /></td></tr>
-            <tr><td>Group by (chart)</td><td><asp:DropDownList ID="ddGroupBy" runat="server" /></td></tr>
+            <tr><td>Group by (chart) / date (trend)</td><td><asp:DropDownList ID="ddGroupBy" runat="server" /></td></tr>
+            <tr><td>Time period (trend)</td><td><asp:DropDownList ID="ddTimePeriod" runat="server"><asp:ListItem>Year</asp:ListItem><asp:ListItem>Quarter</asp:ListItem><asp:ListItem Selected="True">Month</asp:ListItem><asp:ListItem>Week</asp:ListItem><asp:ListItem Value="DW">Day of week</asp:ListItem><asp:ListItem>Hour</asp:ListItem></asp:DropDownList></td></tr>
+            <tr><td>Date range (trend)</td><td><asp:DropDownList ID="ddDateRange" runat="server"><asp:ListItem>on / within</asp:ListItem><asp:ListItem>between</asp:ListItem></asp:DropDownList>
+                <asp:TextBox ID="textDateRange1" runat="server" Text="Last Year" /> and <asp:TextBox ID="textDateRange2" runat="server" /> (a date, or Last Year, Last 90 days, Last Month, ...)</td></tr>
         </table>
         <asp:Button ID="btnSave" runat="server" Text="Save" OnClick="btnSave_Click" />
         <asp:Label ID="lbMsg" runat="server" />

@@ -1,8 +1,9 @@
 // A report's properties (ReportMngProperty.aspx), which the first commit lacks: the report list's edit link
 // and the Reporting menu's new report (no sys_report_id) open it, the report users page returns to it. Name,
-// group, type, master table, the grid's fields and the chart's group-by field are saved through
-// ReportingDA.SaveReport, which keeps the report's layout and filters; a new report starts from an empty
-// layout. Links lead on to the report's layout, its users and its run.
+// group, type, master table, the grid's fields, the chart's group-by field (a trend's date field) and a
+// trend's time period and date range are saved through ReportingDA.SaveReport, which keeps the report's
+// layout and filters; a new report starts from an empty layout. Links lead on to the report's layout, its
+// users and its run.
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
@@ -41,7 +42,14 @@ public partial class ReportMngProperty : System.Web.UI.Page
                 ListItem li = lbFields.Items.FindByValue(strField.Split('|')[0]);
                 if (li != null) li.Selected = true;
             }
-            Select(ddGroupBy, aReport.GroupByField);
+            Select(ddGroupBy, aReport.Type == "Trend Chart" ? aReport.TrendField : aReport.GroupByField);
+            if (aReport.Type == "Trend Chart")
+            {
+                Select(ddTimePeriod, aReport.TimePeriod);
+                Select(ddDateRange, aReport.DateRangeType);
+                textDateRange1.Text = aReport.DateRangeValue1;
+                textDateRange2.Text = aReport.DateRangeValue2;
+            }
             lbMsg.Text = LayUtil.GetQueryString(Request, "saved") == "true" ? "Saved." : "";
         }
         ShowLinks();
@@ -100,8 +108,15 @@ public partial class ReportMngProperty : System.Web.UI.Page
         aReport.Group = ddGroup.SelectedValue;
         aReport.Type = ddType.SelectedValue;
         aReport.MasterTableName = ddTable.SelectedValue;
-        aReport.GroupByField = aReport.Type == "Grid" ? "" : ddGroupBy.SelectedValue;
-        if (aReport.Type == "Trend Chart") aReport.TrendField = ddGroupBy.SelectedValue;
+        aReport.GroupByField = aReport.Type == "Grid" || aReport.Type == "Trend Chart" ? "" : ddGroupBy.SelectedValue;
+        if (aReport.Type == "Trend Chart")
+        {
+            aReport.TrendField = ddGroupBy.SelectedValue;
+            aReport.TimePeriod = ddTimePeriod.SelectedValue;
+            aReport.DateRangeType = ddDateRange.SelectedValue;
+            aReport.DateRangeValue1 = textDateRange1.Text.Trim();
+            aReport.DateRangeValue2 = textDateRange2.Text.Trim();
+        }
         aReport.SelectedFields.Clear();
         foreach (ListItem li in lbFields.Items)
         {

@@ -7,6 +7,10 @@ public partial class ReportMngProperty
     protected global::System.Web.UI.WebControls.DropDownList ddTable;
     protected global::System.Web.UI.WebControls.ListBox lbFields;
     protected global::System.Web.UI.WebControls.DropDownList ddGroupBy;
+    protected global::System.Web.UI.WebControls.DropDownList ddTimePeriod;
+    protected global::System.Web.UI.WebControls.DropDownList ddDateRange;
+    protected global::System.Web.UI.WebControls.TextBox textDateRange1;
+    protected global::System.Web.UI.WebControls.TextBox textDateRange2;
     protected global::System.Web.UI.WebControls.Button btnSave;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.HyperLink hlLayout;
