@@ -18,14 +18,15 @@
             if (ids[key]) __doPostBack('<%=UltraWebToolbar1.UniqueID%>', ids[key]);
         }
         // The Reporting menu: the report that the content frame shows (the reports page's report frame, or the
-        // content frame itself) is exported as PDF, XLS or CSV, a statistics page shown there is posted back
-        // ('Javascript','PDF') for its PDF; a new report opens the reports page on its properties.
+        // content frame itself) is exported as PDF, XLS or CSV, with the filter values its run was given
+        // (filterSetting=), a statistics page shown there is posted back ('Javascript','PDF') for its PDF; a new
+        // report opens the reports page on its properties.
         function shownreport() {
             var w = window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'];
             var m = null;
-            try { if (w.frames['ReportDetailFrm']) m = /[?&]sys_report_id=(\d+)/i.exec(w.frames['ReportDetailFrm'].location.href); } catch (e) { }
-            if (!m) m = /[?&]sys_report_id=(\d+)/i.exec(w.location.href);
-            return m ? m[1] : null;
+            try { if (w.frames['ReportDetailFrm']) m = /[?&]sys_report_id=(\d+)(&filterSetting=\w+)?/i.exec(w.frames['ReportDetailFrm'].location.href); } catch (e) { }
+            if (!m) m = /[?&]sys_report_id=(\d+)(&filterSetting=\w+)?/i.exec(w.location.href);
+            return m ? m[1] + (m[2] || '') : null;
         }
         function shownstat() {
             var w = window.frames['<%=Analyst_AnalystMenu.InnerFrm%>'];

@@ -50,6 +50,9 @@ public partial class ReportExpPdf : System.Web.UI.Page
                         }
                     }
                 }
+                // The filter values asked when the report ran (ReportRun keeps them in the session) go to the report page too.
+                string strSetting = LayUtil.GetQueryString(Request, "filterSetting");
+                if (strSetting != "") Application[strSetting] = Session[strSetting];
                 ExportPdf(strId);
             }
         }

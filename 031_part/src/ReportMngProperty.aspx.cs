@@ -1,9 +1,11 @@
 // A report's properties (ReportMngProperty.aspx), which the first commit lacks: the report list's edit link
 // and the Reporting menu's new report (no sys_report_id) open it, the report users page returns to it. Name,
-// group, type, master table, the grid's fields, the chart's group-by field (a trend's date field) and a
-// trend's time period and date range are saved through ReportingDA.SaveReport, which keeps the report's
-// layout and filters; a new report starts from an empty layout. Links lead on to the report's layout, its
-// users and its run.
+// group, type, master table, the grid's fields, the chart's group-by field (a trend's date field), a trend's
+// time period and date range, and the filters are saved through ReportingDA.SaveReport, which keeps the
+// report's layout; a new report starts from an empty layout. A filter is stored as the run reads it
+// (ReportPdf.GenerateFilterStatements, ReportUserDefineVal): and/or & table.field|table fields & operator &
+// value & second value & table fields & asked at run time & its label. Links lead on to the report's
+// layout, its users and its run.
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
@@ -14,6 +16,7 @@ public partial class ReportMngProperty : System.Web.UI.Page
     private static readonly string[] aryGroups = { "request", "problem", "change", "task", "priority", "misc", "custom" };
     private static readonly string[] aryTypes = { "Grid", "Pie Chart", "Column Chart", "Trend Chart" };
     private static readonly string[] aryTables = { "request", "problem", "change", "action", "task", "euser", "user", "company", "site" };
+    private static readonly string[] aryOperators = { "is", "is not", "is empty", "is not empty", "starts with", "ends with", "contains", "does not contain", "on / within", "not on / within", "before", "after", "between", "=", "<>", "<", "<=", ">", ">=" };
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -30,6 +33,7 @@ public partial class ReportMngProperty : System.Web.UI.Page
             foreach (string s in aryGroups) ddGroup.Items.Add(s);
             foreach (string s in aryTypes) ddType.Items.Add(s);
             foreach (string s in aryTables) ddTable.Items.Add(s);
+            foreach (string s in aryOperators) ddOperator.Items.Add(s);
 
             Report aReport = strId != "" ? new Report(ReportingDA.LoadReportXml(strId)) : new Report();
             textName.Text = aReport.Name;
@@ -50,6 +54,7 @@ public partial class ReportMngProperty : System.Web.UI.Page
                 textDateRange1.Text = aReport.DateRangeValue1;
                 textDateRange2.Text = aReport.DateRangeValue2;
             }
+            foreach (string strFilter in aReport.FilterFields) lbFilters.Items.Add(new ListItem(FilterText(strFilter), strFilter));
             lbMsg.Text = LayUtil.GetQueryString(Request, "saved") == "true" ? "Saved." : "";
         }
         ShowLinks();
@@ -70,7 +75,27 @@ public partial class ReportMngProperty : System.Web.UI.Page
             string strCol = dr["COLUMN_NAME"].ToString();
             lbFields.Items.Add(new ListItem(strCol, ddTable.SelectedValue + "." + strCol));
             ddGroupBy.Items.Add(strCol);
+            ddFilterField.Items.Add(strCol);
         }
+    }
+
+    private static string FilterText(string strFilter)
+    {
+        string[] ary = strFilter.Split('&');
+        return ary[0] + " " + ary[1].Split('|')[0] + " " + ary[2] + " " + (ary.Length > 7 && ary[6] == "true" ? "(asked: " + ary[7] + ")" : ary[3] + " " + ary[4]);
+    }
+
+    protected void btnAddFilter_Click(object sender, EventArgs e)
+    {
+        string strTables = ddTable.SelectedValue + " fields";
+        string strFilter = ddAndOr.SelectedValue + "&" + ddTable.SelectedValue + "." + ddFilterField.SelectedValue + "|" + strTables + "&" + ddOperator.SelectedValue + "&"
+            + textFilterVal1.Text.Trim() + "&" + textFilterVal2.Text.Trim() + "&" + strTables + "&" + (cbAsk.Checked ? "true" : "false") + "&" + textAskLabel.Text.Trim();
+        lbFilters.Items.Add(new ListItem(FilterText(strFilter), strFilter));
+    }
+
+    protected void btnDelFilter_Click(object sender, EventArgs e)
+    {
+        if (lbFilters.SelectedItem != null) lbFilters.Items.Remove(lbFilters.SelectedItem);
     }
 
     private void ShowLinks()
@@ -117,6 +142,8 @@ public partial class ReportMngProperty : System.Web.UI.Page
             aReport.DateRangeValue1 = textDateRange1.Text.Trim();
             aReport.DateRangeValue2 = textDateRange2.Text.Trim();
         }
+        aReport.FilterFields.Clear();
+        foreach (ListItem li in lbFilters.Items) aReport.FilterFields.Add(li.Value);
         aReport.SelectedFields.Clear();
         foreach (ListItem li in lbFields.Items)
         {

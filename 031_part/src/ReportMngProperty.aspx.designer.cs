@@ -11,6 +11,16 @@ public partial class ReportMngProperty
     protected global::System.Web.UI.WebControls.DropDownList ddDateRange;
     protected global::System.Web.UI.WebControls.TextBox textDateRange1;
     protected global::System.Web.UI.WebControls.TextBox textDateRange2;
+    protected global::System.Web.UI.WebControls.ListBox lbFilters;
+    protected global::System.Web.UI.WebControls.Button btnDelFilter;
+    protected global::System.Web.UI.WebControls.DropDownList ddAndOr;
+    protected global::System.Web.UI.WebControls.DropDownList ddFilterField;
+    protected global::System.Web.UI.WebControls.DropDownList ddOperator;
+    protected global::System.Web.UI.WebControls.TextBox textFilterVal1;
+    protected global::System.Web.UI.WebControls.TextBox textFilterVal2;
+    protected global::System.Web.UI.WebControls.CheckBox cbAsk;
+    protected global::System.Web.UI.WebControls.TextBox textAskLabel;
+    protected global::System.Web.UI.WebControls.Button btnAddFilter;
     protected global::System.Web.UI.WebControls.Button btnSave;
     protected global::System.Web.UI.WebControls.Label lbMsg;
     protected global::System.Web.UI.WebControls.HyperLink hlLayout;

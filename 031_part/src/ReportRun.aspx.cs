@@ -1,8 +1,10 @@
 // Running a saved report (ReportRun.aspx), which the first commit lacks: the report list, the filter-value page
 // and the report's way back from a record list open it with sys_report_id= (report=: the same), uservalue=true
-// after the filter-value page (its values in Session["htUserDefineVal"]). It draws the report as the PDF page
-// does (ReportPdf), refusing a report the user may not see or that has no layout; export=XLS|CSV (the
-// Reporting menu's export) sends the report's rows as a file.
+// after the filter-value page (its values in Session["htUserDefineVal"]). A report with a filter asked at run
+// time goes first to the filter-value page (ReportUserDefineVal), which comes back with uservalue=true; the run
+// then names its values with filterSetting=, kept in the session so that the run's exports read them too. It
+// draws the report as the PDF page does (ReportPdf), refusing a report the user may not see or that has no
+// layout; export=XLS|CSV (the Reporting menu's export) sends the report's rows as a file.
 using System;
 using System.Collections;
 using System.Data;
@@ -45,16 +47,24 @@ public partial class ReportRun : ReportPdf
             }
             if (LayUtil.GetQueryString(Request, "uservalue") == "true" && Session["htUserDefineVal"] is Hashtable)
             {
-                // The report page reads the filter values from the application under the name filterSetting= gives.
+                // The values stay in the session under the name filterSetting= gives.
                 string strN = "htUserDefineVal" + Guid.NewGuid().ToString("N");
-                Application[strN] = Session["htUserDefineVal"];
+                Session[strN] = Session["htUserDefineVal"];
                 Session.Remove("htUserDefineVal");
                 Response.Redirect("ReportRun.aspx?sys_report_id=" + strId + "&filterSetting=" + strN);
+                return;
+            }
+            if (LayUtil.GetQueryString(Request, "filterSetting") == "" && new Report(xml).FilterFields.Exists(f => f.Split('&').Length > 7 && f.Split('&')[6] == "true"))
+            {
+                Response.Redirect("ReportUserDefineVal.aspx?sys_report_id=" + strId);
                 return;
             }
             // A record opened from the report's rows comes back to it (ReportPdf's way back: report=).
             ViewState["report"] = strId;
         }
+        // The report page reads (and drops) the filter values from the application: each request of the run hands them over.
+        string strSetting = LayUtil.GetQueryString(Request, "filterSetting");
+        if (strSetting != "") Application[strSetting] = Session[strSetting];
         base.Page_Load(sender, e);
         string strExport = LayUtil.GetQueryString(Request, "export").ToUpper();
         if (!IsPostBack && (strExport == "XLS" || strExport == "CSV"))

@@ -1,5 +1,6 @@
 // Reports made and run as a user does (issue 45): a trend chart made on the properties page runs by its time
-// period and date range and exports its counts.
+// period and date range and exports its counts; a filter asked at run time, added on the properties page, sends
+// the run to the filter-value page first, and the run and its export keep the value given.
 using System;
 using System.Data.SqlClient;
 using System.Globalization;
@@ -11,8 +12,6 @@ namespace HelpDesk.Tests
 {
     public class ReportFiltersTrendTests
     {
-        static ReportFiltersTrendTests() { Use(); }
-
         private static string ReportId(SiteClient c)
         {
             Assert.Contains("Saved.", c.Html);
@@ -31,6 +30,25 @@ namespace HelpDesk.Tests
             string[] csv = c.Get("ReportRun.aspx?sys_report_id=" + id + "&export=CSV").Split('\n');
             int month = Array.IndexOf(csv[0].Trim().Split(','), "\"" + DateTime.Now.ToString("MMM yy", CultureInfo.InvariantCulture) + "\"");
             Assert.NotEqual("\"0\"", csv[1].Trim().Split(',')[month]);
+        }
+
+        [Fact]
+        public void FilterAskedAtRunTimeIsAskedAndItsValueKeptByTheExport()
+        {
+            string type = Unique("Scanner").Replace(" ", "");
+            string req = Db("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_requeststatus, sys_requestclass_id) VALUES (GETDATE(), @t, 1, '(Default)'); SELECT SCOPE_IDENTITY()", new SqlParameter("@t", type)).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngProperty.aspx?sys_report_id=");
+            c.Post(SiteClient.Values("ddFilterField", "sys_requesttype_id", "ddOperator", "is", "cbAsk", "on", "textAskLabel", "Which type"), "btnAddFilter");
+            c.Post(SiteClient.Values("textName", Unique("Asks"), "lbFields", "request.sys_requesttype_id"), "btnSave");
+            string id = ReportId(c);
+            c.Get("ReportRun.aspx?sys_report_id=" + id);
+            Assert.Contains("Which type is", c.Html);
+            c.Post(SiteClient.Values(Regex.Match(c.Html, "<input type=\"text\" name=\"([^\"]*)\"").Groups[1].Value, type), "imgRun");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + req, c.Html);
+            string[] csv = c.Get(c.Final.PathAndQuery + "&export=CSV").Trim().Split('\n');
+            Assert.Equal(2, csv.Length);
+            Assert.Contains(type, csv[1]);
         }
     }
 }
