@@ -884,6 +884,9 @@ public class Analyst_AnalystMenu : System.Web.UI.Page
                     diEC.ImageUrl = "~/Application_Images/16x16/export_csv.png";
                     diEC.Target = InnerFrm;
 
+                    // The button also opens the report list (the reports this analyst may run) in the content
+                    // frame, as the Solutions button opens its page.
+                    ScriptManager.RegisterStartupScript(UpdatePanel2, GetType(), "Reporting", "window.open('Reporing.aspx', '" + InnerFrm + "');", true);
                     break;
                 }
             case "FormDesign":

@@ -1,6 +1,7 @@
 // Reports made and run as a user does (issue 45): a trend chart made on the properties page runs by its time
 // period and date range and exports its counts; a filter asked at run time, added on the properties page, sends
-// the run to the filter-value page first, and the run and its export keep the value given.
+// the run to the filter-value page first, and the run and its export keep the value given; an analyst who is
+// not an administrator opens the report list from the Reporting button.
 using System;
 using System.Data.SqlClient;
 using System.Globalization;
@@ -49,6 +50,19 @@ namespace HelpDesk.Tests
             string[] csv = c.Get(c.Final.PathAndQuery + "&export=CSV").Trim().Split('\n');
             Assert.Equal(2, csv.Length);
             Assert.Contains(type, csv[1]);
+        }
+
+        [Fact]
+        public void AnalystWhoIsNotAdministratorOpensTheReportListFromReporting()
+        {
+            string user = Unique("rep").Replace(" ", "");
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup, sys_disabled, sys_userallowreport, sys_userallowproblem, sys_userallowchg) VALUES (@u, 'pw45', 'standard', 0, '1', 1, 1)", new SqlParameter("@u", user));
+            SiteClient c = new SiteClient();
+            c.SignIn("LoginUser.aspx?form=&brand=", user, "pw45");
+            c.Get("AnalystMenu.aspx");
+            c.PostBack("UltraWebToolbar1", Regex.Match(c.Html, "&#39;UltraWebToolbar1&#39;,&#39;(\\d+_\\d+)&#39;\\);\"[^>]*>Reporting<").Groups[1].Value);
+            Assert.Contains("window.open('Reporing.aspx', 'innerContentFrm');", c.Html);
+            Assert.Contains("href=\"ReportRun.aspx?sys_report_id=", c.Get("Reporing.aspx"));
         }
     }
 }
