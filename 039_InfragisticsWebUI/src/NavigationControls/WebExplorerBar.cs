@@ -1527,11 +1527,11 @@ namespace Infragistics.Web.UI.NavigationControls
 			hLink.CssClass = StyleBot.GetStyleClassString((int)ExplorerBarStyles.GroupItem);
 			hLink.DataBinding += delegate(object sender, EventArgs e)
 			{
-				// With no NavigateUrl the link points to "#" and its onclick returns false, so a
-				// click only expands or selects and does not navigate.
+				// With no NavigateUrl the link points to "#" and its onclick does not navigate: it
+				// shows or hides the group's items (the list after the header) in the browser.
 				hLink.NavigateUrl = (string.IsNullOrEmpty(node.Item.NavigateUrl)) ? "#" : node.Item.NavigateUrl;
 				if (string.IsNullOrEmpty(node.Item.NavigateUrl))
-					hLink.Attributes.Add("onclick", "{return false;}");
+					hLink.Attributes.Add("onclick", "var u=this.parentNode.nextElementSibling;if(u)u.style.display=u.style.display=='none'?'':'none';return false;");
 				hLink.Target = node.Item.Target;
 			};
 
