@@ -207,8 +207,9 @@ public static class FormPageBR
     /// <summary>
     /// The comment section of a saved record whose form shows comments inline, in place of its
     /// comments button (node): the record's inline comment list (strList with inline=true and
-    /// strKey=strId) in a frame at the button's place, whose links open in the page. The comment
-    /// pages that it leads to come back to Session["ButtonBack"]: the record's page strPage.
+    /// strKey=strId) in a frame below the form's lowest element (its top plus its height, where it
+    /// has one), so that it covers none of the form's controls; its links open in the page. The
+    /// comment pages that it leads to come back to Session["ButtonBack"]: the record's page strPage.
     /// </summary>
     public static HtmlGenericControl InlineComments(XmlElement node, string strList, string strPage, string strKey, string strId, HttpSessionState session)
     {
@@ -217,8 +218,22 @@ public static class FormPageBR
         frame.ID = "frm" + node.Name;
         frame.Attributes["src"] = strList + "?inline=true&" + strKey + "=" + strId;
         frame.Attributes["onload"] = "var a=this.contentDocument.links;for(var i=0;i<a.length;i++)if(a[i].protocol!='javascript:')a[i].target='_parent';";
-        frame.Style["Top"] = node.GetAttribute("top") + "px";
-        frame.Style["Left"] = node.GetAttribute("left") + "px";
+        XmlElement lowest = node;
+        double bottom = 0;
+        foreach (XmlNode n in node.ParentNode.ChildNodes)
+        {
+            XmlElement e = n as XmlElement;
+            if (e == null || !LayUtil.IsNumeric(e.GetAttribute("top")))
+                continue;
+            double b = double.Parse(e.GetAttribute("top")) + (LayUtil.IsNumeric(e.GetAttribute("height")) ? double.Parse(e.GetAttribute("height")) : 0);
+            if (b >= bottom)
+            {
+                bottom = b;
+                lowest = e;
+            }
+        }
+        frame.Style["Top"] = (bottom + 40) + "px";
+        frame.Style["Left"] = lowest.GetAttribute("left") + "px";
         frame.Style["Position"] = "absolute";
         frame.Style["Width"] = "500px";
         frame.Style["Height"] = "200px";

@@ -1,4 +1,5 @@
-// The control library's explorer bar through its page: a report group of Manage Reports opens from its header.
+// The control library's explorer bar and the inline comment frame through their pages: a report group of Manage
+// Reports opens from its header, and the inline comment frame of a saved request lies below the form's controls.
 using System;
 using System.Data.SqlClient;
 using System.Net;
@@ -24,6 +25,31 @@ namespace HelpDesk.Tests
             Assert.True(group.Success, "the report is not in a group under its header");
             Assert.Matches("^var u=this\\.parentNode\\.nextElementSibling;if\\(u\\)u\\.style\\.display=u\\.style\\.display=='none'\\?'':'none';", HttpUtility.HtmlDecode(group.Groups[2].Value));
             Assert.Equal(HttpStatusCode.OK, c.Http.GetAsync(new Uri(c.Final, group.Groups[1].Value)).Result.StatusCode);
+        }
+
+        [Fact]
+        public void InlineCommentFrameLiesBelowTheRequestForm()
+        {
+            string id = Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_requesttype_id, sys_problemsummary, sys_eusername) VALUES (1, GETDATE(), '(Default)', 'General', @s, 'enduser'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@s", Unique("Paper jam"))).ToString();
+            string xml = Db("SELECT CAST(sys_requestclass_xmluserform AS NVARCHAR(MAX)) FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)",
+                new SqlParameter("@x", Regex.Replace(xml, " commentsinline=\"\\w*\"", "").Replace("<request ", "<request commentsinline=\"true\" ")));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqInfo.aspx?sys_request_id=" + id);
+                int top = int.Parse(Regex.Match(c.Html, "<iframe [^>]*ReqComment\\.aspx\\?inline=true[^>]*style=\"Top:(\\d+)px;").Groups[1].Value);
+                foreach (Match m in Regex.Matches(c.Html, "<(?!iframe)\\w+ [^>]*style=\"([^\"]*Top:(\\d+)px[^\"]*)\"", RegexOptions.IgnoreCase))
+                {
+                    Match height = Regex.Match(m.Groups[1].Value, "height:(\\d+)px", RegexOptions.IgnoreCase);
+                    Assert.True(int.Parse(m.Groups[2].Value) + (height.Success ? int.Parse(height.Groups[1].Value) : 0) < top, m.Value);
+                }
+            }
+            finally
+            {
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
+            }
         }
     }
 }
