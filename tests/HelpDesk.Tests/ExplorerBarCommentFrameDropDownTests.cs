@@ -1,5 +1,6 @@
-// The control library's explorer bar and the inline comment frame through their pages: a report group of Manage
-// Reports opens from its header, and the inline comment frame of a saved request lies below the form's controls.
+// The control library's explorer bar, the inline comment frame and the drop-down through their pages: a report
+// group of Manage Reports opens from its header, the inline comment frame of a saved request lies below the
+// form's controls, and the email settings' group list posts its choice and is saved.
 using System;
 using System.Data.SqlClient;
 using System.Net;
@@ -50,6 +51,21 @@ namespace HelpDesk.Tests
             {
                 Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
             }
+        }
+
+        [Fact]
+        public void EmailSettingsGroupListPostsAndIsSaved()
+        {
+            string grp = Unique("Desk");
+            Db("INSERT INTO analgroup (sys_analgroup) VALUES (@g)", new SqlParameter("@g", grp));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibEmailBodyRPC.aspx");
+            Match list = Regex.Match(c.Html, "<select [^>]*name=\"([^\"]*ddAnalysGRPtList)\"[^>]*onchange=\"[^\"]*__doPostBack\\((?:'|&#39;)([^'&]+)");
+            Assert.True(list.Success, "the group list does not post");
+            c.PostBack(list.Groups[2].Value, "", SiteClient.Values(list.Groups[1].Value, grp));
+            Assert.Equal(grp, Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appemailnewrequsergroup'"));
+            c.PostBack(list.Groups[2].Value, "", SiteClient.Values(list.Groups[1].Value, ""));
+            Assert.Equal("", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appemailnewrequsergroup'"));
         }
     }
 }

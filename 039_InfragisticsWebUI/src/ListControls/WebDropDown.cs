@@ -283,15 +283,15 @@ namespace Infragistics.Web.UI.ListControls
         }
 
         /// <summary>
-        /// Enables postback when the current value of the editor changes.
+        /// Enables postback when the current value of the editor changes: the same as AutoPostBackFlags.ValueChanged.
         /// </summary>
         [LocalizedDescription("LD_DD_P_AutoPostBack")]
         [Obsolete("The AutoPostBack property has been deprecated. Please use AutoPostBackFlags for ValueChanged or SelectionChanged instead.")]
         [DefaultValue(false)]
         public bool AutoPostBack
         {
-            get { return RunBot.GetValue("DA1", false); }
-            set { RunBot.SetValue("DA1", value); }
+            get { return AutoPostBackFlags.ValueChanged != AutoPostBackFlag.Off; }
+            set { AutoPostBackFlags.ValueChanged = value ? AutoPostBackFlag.On : AutoPostBackFlag.Off; }
         }
 
         /// <summary>
