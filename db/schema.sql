@@ -873,7 +873,7 @@ CREATE TABLE [action] (
     [sys_actiondate] datetime,
     [sys_actionpriority] nvarchar(255),
     [sys_actionscheduleddate] datetime,
-    [sys_actionstatus] int,
+    [sys_actionstatus] int DEFAULT 0,
     [sys_actiontype_id] nvarchar(255),
     [sys_change_id] int,
     [sys_enablereminder] bit,

@@ -1,0 +1,30 @@
+// Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
+// made from a request type's template is open.
+using System;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+using static Database;
+
+namespace HelpDesk.Tests
+{
+    public class ShippedDataThirdPassTests
+    {
+        static ShippedDataThirdPassTests() { Use(); }
+
+        [Fact]
+        public void TaskFromARequestTypesTemplateIsOpen()
+        {
+            string type = Unique("Cabling");
+            Db("INSERT INTO requesttype (sys_requesttype_id) VALUES (@t)", new SqlParameter("@t", type));
+            Db("INSERT INTO requesttypeactions (sys_requesttype_id, sys_actiontype_id, actiondesc) VALUES (@t, 'Cabling', @t)", new SqlParameter("@t", type));
+            SiteClient c = SiteClient.EndUser();
+            c.Get("EReqInfo.aspx?reqclass=(Default)");
+            c.Post(SiteClient.Values("textsys_field16", type, "ddsys_requesttype_id1", type, "sys_requesttype_idH", type), "imgbtnsys_button1");
+            string id = Db("SELECT MAX(sys_request_id) FROM request WHERE sys_requesttype_id=@t", new SqlParameter("@t", type)).ToString();
+            SiteClient a = SiteClient.Analyst();
+            a.Get("UserTask.aspx?sys_request_id=" + id);
+            Assert.Contains(type, a.Html);
+        }
+    }
+}
