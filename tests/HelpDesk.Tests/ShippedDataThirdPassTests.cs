@@ -1,5 +1,5 @@
 // Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
-// made from a request type's template is open.
+// made from a request type's template is open and a solution is deleted from its form.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -25,6 +25,19 @@ namespace HelpDesk.Tests
             SiteClient a = SiteClient.Analyst();
             a.Get("UserTask.aspx?sys_request_id=" + id);
             Assert.Contains(type, a.Html);
+        }
+
+        [Fact]
+        public void SolutionIsDeletedFromItsForm()
+        {
+            string id = Unique("Fan noise");
+            Db("INSERT INTO solution (sys_solution_id, sys_solutiondesc, sys_requesttype_id) VALUES (@i, 'Clean the fan', '')", new SqlParameter("@i", id));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserSolu.aspx");
+            c.PostBack("tree", Regex.Match(c.Html, "(NodeClick:[0-9.]+)[^>]*>" + id + "<").Groups[1].Value);
+            Assert.Contains("onclick=\"ShowDelConfirm(this);return false;\"", c.Html);
+            c.Post(null, "dialogDelConfirm$imgDel");
+            Assert.Null(Db("SELECT sys_solution_id FROM solution WHERE sys_solution_id=@i", new SqlParameter("@i", id)));
         }
     }
 }
