@@ -32,7 +32,7 @@ INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautoass
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautoassigncontraintosite', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautoassignenduserrequest', N'Off')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautoassignrequest', N'Off')
-INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateassignedto', N'')
+INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateassignedto', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateassignedtochg', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateassignedtoproblem', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateassignedtospec', N'')

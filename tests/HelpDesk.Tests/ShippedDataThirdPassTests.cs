@@ -1,5 +1,6 @@
 // Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
-// made from a request type's template is open and a solution is deleted from its form.
+// made from a request type's template is open, a solution is deleted from its form, and the request settings' auto-
+// assign choice.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -38,6 +39,16 @@ namespace HelpDesk.Tests
             Assert.Contains("onclick=\"ShowDelConfirm(this);return false;\"", c.Html);
             c.Post(null, "dialogDelConfirm$imgDel");
             Assert.Null(Db("SELECT sys_solution_id FROM solution WHERE sys_solution_id=@i", new SqlParameter("@i", id)));
+        }
+
+        [Fact]
+        public void RequestSettingsShowAutoAssignOffAndKeepIt()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysReq.aspx");
+            Assert.Equal("false", c.Fields()["ddAssgnDef"]);
+            c.Post(null, "imgSave");
+            Assert.Equal("false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appautopopulateassignedto'"));
         }
     }
 }
