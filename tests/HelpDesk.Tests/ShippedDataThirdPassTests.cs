@@ -1,6 +1,6 @@
 // Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
-// made from a request type's template is open, a solution is deleted from its form, and the request settings' auto-
-// assign choice.
+// made from a request type's template is open, a solution is deleted from its form, the request settings' auto-assign
+// choice, and the administrator's Dashboard button.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -49,6 +49,14 @@ namespace HelpDesk.Tests
             Assert.Equal("false", c.Fields()["ddAssgnDef"]);
             c.Post(null, "imgSave");
             Assert.Equal("false", Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appautopopulateassignedto'"));
+        }
+
+        [Fact]
+        public void AdministratorsToolbarHoldsTheDashboard()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("AnalystMenu.aspx");
+            Assert.Contains("ids['Dashboard']", c.Html);
         }
     }
 }
