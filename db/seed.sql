@@ -165,7 +165,7 @@ INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appemailus
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appemailuserassignactionsignature', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appemailuserenduserchangecomment', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appemailuserendusercomment', N'false')
-INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appenableexportreqexternaldb', N'false')
+INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appenableexportreqexternaldb', N'true')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appenableimportflatfile', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appenduserallowaddchange', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appenduserallowadddoc', N'false')

@@ -1,6 +1,6 @@
 // Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
 // made from a request type's template is open, a solution is deleted from its form, the request settings' auto-assign
-// choice, and the administrator's Dashboard button.
+// choice, the administrator's Dashboard button, and the Utilities menu's request export to a database.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -57,6 +57,16 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("AnalystMenu.aspx");
             Assert.Contains("ids['Dashboard']", c.Html);
+        }
+
+        [Fact]
+        public void UtilitiesMenuOpensTheRequestExportToADatabase()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("AnalystMenu.aspx");
+            c.PostBack("UltraWebToolbar1", Regex.Match(c.Html, "ids\\['Utilities'\\] = '([0-9_]+)'").Groups[1].Value);
+            c.Get(SiteClient.Link(c.Html, "UtlExportReqDBInfo.aspx"));
+            Assert.Contains("name=\"tbExternalField\"", c.Html);
         }
     }
 }
