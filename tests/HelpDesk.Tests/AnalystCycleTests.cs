@@ -83,7 +83,7 @@ namespace HelpDesk.Tests
             Assert.EndsWith("UserRequest.aspx?filter=unassigned", c.Final.PathAndQuery);
             c.Get(SiteClient.Link(c.Html, "ReqTake.aspx?sys_request_id=" + id));
             c.Post(null, "imgTake");
-            Assert.Equal("admin", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", Id(id))));
+            Assert.Equal("Admin", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", Id(id))));
         }
 
         [Fact]

@@ -45,7 +45,7 @@ public class DataTests
     public void Analyst_is_found_by_name()
     {
         DataSet ds = UserDA.GetUserInfo("admin");
-        Assert.Equal("admin", ds.Tables[0].Rows[0]["sys_username"]);
+        Assert.Equal("Admin", ds.Tables[0].Rows[0]["sys_username"]);
         Assert.Empty(UserDA.GetUserInfo("nobody").Tables[0].Rows);
     }
 

@@ -54,8 +54,8 @@ namespace HelpDesk.Tests
             c.Get("UserAbsence.aspx");
             c.PostBack("RadScheduler1", "insert");
             c.PostBack("RadScheduler1", "save", SiteClient.Values("RadScheduler1$Form$Subject", note, "RadScheduler1$Form$StartDate", "2030-03-04", "RadScheduler1$Form$StartTime", "09:30",
-                "RadScheduler1$Form$EndDate", "2030-03-04", "RadScheduler1$Form$EndTime", "11:00", "RadScheduler1$Form$ResAnalyst", "admin", "RadScheduler1$Form$ResType", "Holiday",
-                "RadScheduler1$Form$ResApprover", "admin", "RadScheduler1$Form$ResStatus", "2"));
+                "RadScheduler1$Form$EndDate", "2030-03-04", "RadScheduler1$Form$EndTime", "11:00", "RadScheduler1$Form$ResAnalyst", "Admin", "RadScheduler1$Form$ResType", "Holiday",
+                "RadScheduler1$Form$ResApprover", "Admin", "RadScheduler1$Form$ResStatus", "2"));
             Assert.Contains("<td>" + note + "</td>", c.Html);
             Assert.Equal(new DateTime(2030, 3, 4, 9, 30, 0), Convert.ToDateTime(Database.Db("SELECT sys_userunavail_startdatetime FROM userunavail WHERE sys_userunavail_note=@n AND sys_username='admin'", new SqlParameter("@n", note))));
             // The approver's review (the page the approver's mail links) approves it.

@@ -92,7 +92,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("FormDesignerResultSetCopyToDef.aspx");
                 Assert.Matches("<select id=\"ddReq\"[^>]*>\\s*<option value=\"\" selected=\"selected\">\\s*\\(Do Not Copy\\)", c.Html);
-                c.Post(new Dictionary<string, string> { { "ddSurvey", "admin" } }, "imgSave");
+                c.Post(new Dictionary<string, string> { { "ddSurvey", "Admin" } }, "imgSave");
                 Assert.Contains("Updated.", c.Html);
                 Assert.Contains(heading, (string)Db("SELECT sys_resultsetprofile_xml FROM resultsetprofile WHERE sys_resultsetprofile_id='defaultsurvey'"));
             }
@@ -128,7 +128,7 @@ namespace HelpDesk.Tests
             Assert.EndsWith("FormEditRSPrv.aspx", c.Final.AbsolutePath);
             Assert.DoesNotContain("sys_userpwd", c.Html);
             c.Get("FormEditSysField.aspx?form=userrequest&reqclass=(Default)&brand=&element=sys_field1");
-            Assert.Contains(">admin<", c.Html);
+            Assert.Contains(">Admin<", c.Html);
             Assert.DoesNotContain("sys_userpwd", c.Html);
         }
     }

@@ -26,7 +26,7 @@ namespace HelpDesk.Tests
             c.Get("ChangeTake.aspx?sys_change_id=" + id);
             c.Post(null, "imgTake");
             Assert.EndsWith("UserChange.aspx?filter=unassigned", c.Final.PathAndQuery);
-            Assert.Equal("admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))));
+            Assert.Equal("Admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(id))));
         }
 
         [Fact]

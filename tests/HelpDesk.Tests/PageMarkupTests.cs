@@ -72,7 +72,7 @@ namespace HelpDesk.Tests
             Db("INSERT INTO requesttype (sys_requesttype_id, sys_requesttype_depth) VALUES (@p0, 0)", new SqlParameter("@p0", type));
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalyst.aspx");
-            c.Post(null, Name(c.Html, "sys_username=admin\".*?name=\"([^\"]*btnEditSkillsPre)\""));
+            c.Post(null, Name(c.Html, "sys_username=Admin\".*?name=\"([^\"]*btnEditSkillsPre)\""));
             string box = Name(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + Regex.Escape(type) + "<");
             c.Post(SiteClient.Values("treeRequestTypes$chk", box), "btnUpdateReqTypes");
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM userrequesttype WHERE sys_username='admin' AND sys_requesttype_id=@p0", new SqlParameter("@p0", type))));
@@ -89,7 +89,7 @@ namespace HelpDesk.Tests
             {
                 SiteClient c = SiteClient.Analyst();
                 c.Get("UGAnalyst.aspx");
-                c.Post(null, Name(c.Html, "sys_username=admin\".*?name=\"([^\"]*btnEditSitePre)\""));
+                c.Post(null, Name(c.Html, "sys_username=Admin\".*?name=\"([^\"]*btnEditSitePre)\""));
                 Assert.Matches(">" + company + "</td><td[^>]*>" + site + "<", c.Html);
                 c.Get("UGAnalGroup.aspx");
                 c.Post(null, Name(c.Html, ">Support</a></td>.*?name=\"([^\"]*btnEditSitePre)\""));

@@ -82,11 +82,11 @@ namespace HelpDesk.Tests
             c.Get("ReqTake.aspx?sys_request_id=" + reqId);
             c.Post(null, "imgTake");
             Assert.Contains("ReqInfo.aspx?sys_request_id=" + reqId, c.Final.PathAndQuery);
-            Assert.Equal("admin", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
+            Assert.Equal("Admin", Db("SELECT sys_assignedto FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(reqId))));
 
             c.Get("ChangeTake.aspx?sys_change_id=" + chgId);
             c.Post(null, "imgTake");
-            Assert.Equal("admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(chgId))));
+            Assert.Equal("Admin", Db("SELECT sys_assignedto FROM change WHERE sys_change_id=@id", new SqlParameter("@id", int.Parse(chgId))));
         }
 
         [Fact]

@@ -127,7 +127,7 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textNote", "" } }, "imgSave");
             Assert.Contains("You must specify a callback note.", c.Html);
             c.Post(new Dictionary<string, string> { { "textNote", note } }, "imgSave");
-            Assert.Equal("admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=1 AND sys_callback_note=@n", new SqlParameter("@n", note)));
+            Assert.Equal("Admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=1 AND sys_callback_note=@n", new SqlParameter("@n", note)));
 
             string id = Db("SELECT sys_callback_id FROM callback WHERE sys_callback_note=@n", new SqlParameter("@n", note)).ToString();
             c.Get("ProblemCallbackInfo.aspx?sys_callback_id=" + id + "&sys_problem_id=1");
@@ -331,7 +331,7 @@ namespace HelpDesk.Tests
         public void ApproverReviewsAnAbsence()
         {
             string id = Db("INSERT INTO userunavail (sys_username, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavailreason_id, sys_userunavail_note, sys_status_id, sys_approver) "
-                + "VALUES ('admin', GETDATE(), DATEADD(day, 1, GETDATE()), 'Holiday', @n, 2, 'admin'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", Unique("Away"))).ToString();
+                + "VALUES ('Admin', GETDATE(), DATEADD(day, 1, GETDATE()), 'Holiday', @n, 2, 'Admin'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", Unique("Away"))).ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("UserAbsenceReview.aspx?id=" + id);
             Assert.Contains("Review Absence Request", c.Html);

@@ -91,7 +91,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalyst.aspx");
-            Assert.Contains("UserInfo.aspx?sys_username=admin", c.Html);
+            Assert.Contains("UserInfo.aspx?sys_username=Admin", c.Html);
 
             c.Post(SiteClient.Values("textNameH", "admin"), "btnDel");
             Assert.Contains("is built-in. It cannot be deleted.", c.Html);

@@ -233,12 +233,14 @@ namespace HelpDesk.Tests
             c.Get("ReportEmail.aspx?sys_schedule_id=" + schedule);
             Assert.Equal("Weekly " + Tag, c.Fields()["textSubject"]);
 
+            // The administrator is always permitted (that box is ticked and fixed); another analyst is ticked.
+            Sql("INSERT INTO [user] (sys_username, sys_usergroup) VALUES (@n, 'standard')", "@n", "rep" + Tag);
             c.Get("ReportUsers.aspx?sys_report_id=" + report);
-            string box = Regex.Match(c.Html, "name=\"([^\"]*\\$admin)\"").Groups[1].Value;
+            string box = Regex.Match(c.Html, "name=\"([^\"]*\\$rep" + Tag + ")\"").Groups[1].Value;
             c.PostBack(box, "", new Dictionary<string, string> { { box, "on" } });
             c.Post(new Dictionary<string, string> { { "chkRestAccess", "on" } }, "btnSave");
             Assert.Equal("true", Sql("SELECT sys_report_resaccess FROM report WHERE sys_report_id=@id", "@id", report));
-            Assert.Equal("admin", Sql("SELECT sys_username FROM reportallow WHERE sys_report_id=@id", "@id", report));
+            Assert.Equal("rep" + Tag, Sql("SELECT sys_username FROM reportallow WHERE sys_report_id=@id", "@id", report));
         }
 
         [Fact]
@@ -270,7 +272,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("CalendarRMD.aspx");
             c.PostBack("dayView", "add", new Dictionary<string, string> { { "dayView$subj", "Call vendor " + Tag }, { "dayView$time", "10:00" }, { "dayView$dur", "30" } });
-            Assert.Equal("admin", Sql("SELECT ResourceID FROM ActivityResource WHERE ActivityID=(SELECT ActivityID FROM Activity WHERE Subject=@s)", "@s", "Call vendor " + Tag));
+            Assert.Equal("Admin", Sql("SELECT ResourceID FROM ActivityResource WHERE ActivityID=(SELECT ActivityID FROM Activity WHERE Subject=@s)", "@s", "Call vendor " + Tag));
             c.Get("CalendarRMD.aspx");
             Assert.Contains("Call vendor " + Tag, c.Html);
         }

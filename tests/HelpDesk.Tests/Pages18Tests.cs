@@ -112,7 +112,7 @@ namespace HelpDesk.Tests
             c.Post(null, "imgRun");
             Match img = Regex.Match(c.Html, "src=\"(ChartImages/[^\"]+)\"");
             Assert.True(img.Success, "no chart in: " + c.Html);
-            Assert.Matches("<td[^>]*><span[^>]*>admin</span></td>", c.Html);
+            Assert.Matches("<td[^>]*><span[^>]*>Admin</span></td>", c.Html);
             var r = c.Http.GetAsync(img.Groups[1].Value).Result;
             Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
         }
@@ -218,7 +218,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ProblemTake.aspx?option=assign&sys_problem_id=" + problem);
             c.Post(null, "imgTake");
-            Assert.Equal("admin", Db("SELECT sys_assignedto FROM problem WHERE sys_problem_id=@p0", problem));
+            Assert.Equal("Admin", Db("SELECT sys_assignedto FROM problem WHERE sys_problem_id=@p0", problem));
             Assert.Equal("Support", Db("SELECT sys_assignedtoanalgroup FROM problem WHERE sys_problem_id=@p0", problem));
         }
             [Fact]
@@ -360,7 +360,7 @@ namespace HelpDesk.Tests
             c.Post(V("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
             Match members = Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline);
             c.Post(null, members.Groups[1].Value);
-            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + name + ")\"");
+            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + name + ")\"");
             Assert.True(admin.Success, "no member box for admin in: " + c.Html);
             c.Post(V(admin.Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM usercab WHERE sys_cab=@p0 AND sys_username='admin'", name));
@@ -444,7 +444,7 @@ namespace HelpDesk.Tests
             c.Get("UGAnalGroup.aspx");
             c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
             c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            c.Post(V(Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + name + ")\"").Groups[1].Value, "on"));
+            c.Post(V(Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + name + ")\"").Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM useranalgroup WHERE sys_analgroup=@p0 AND sys_username='admin'", name));
 
             c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditSitePre)\"", RegexOptions.Singleline).Groups[1].Value);

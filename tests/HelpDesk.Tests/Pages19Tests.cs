@@ -337,7 +337,7 @@ namespace HelpDesk.Tests
             Sql("UPDATE resultsetprofile SET sys_resultsetprofile_xml='<request/>' WHERE sys_resultsetprofile_id='defaultrequest'");
             SiteClient c = SiteClient.Analyst();
             c.Get("FormDesignerResultSetCopyToDef.aspx");
-            var v = SiteClient.Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "admin"));
+            var v = SiteClient.Values("ddReq", Option(Regex.Match(c.Html, "name=\"ddReq\".*?</select>", RegexOptions.Singleline).Value, "Admin"));
             c.Post(v, "imgSave");
             Assert.Contains("Updated.", c.Html);
             Assert.Equal(Sql("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'"),

@@ -109,9 +109,9 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("LibChgTypeCabTemplate.aspx?sys_changetype=Minor");
-            c.Post(new Dictionary<string, string> { { "ddUser", "admin" } }, "btnAddUser");
-            Assert.Contains("UserInfo.aspx?sys_username=admin\"", c.Html);
-            c.Post(new Dictionary<string, string> { { "ddUser", "admin" } }, "btnAddUser");
+            c.Post(new Dictionary<string, string> { { "ddUser", "Admin" } }, "btnAddUser");
+            Assert.Contains("UserInfo.aspx?sys_username=Admin\"", c.Html);
+            c.Post(new Dictionary<string, string> { { "ddUser", "Admin" } }, "btnAddUser");
             Assert.Contains("is already in the approver list.", c.Html);
             Database.Use();
             string strId = Database.Scalar(DataCommon.ConnectionString, "SELECT MAX(sys_changeapproval_id) FROM changeapprovaltemplate WHERE sys_changetype = 'Minor'").ToString();

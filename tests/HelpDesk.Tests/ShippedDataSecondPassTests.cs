@@ -90,7 +90,7 @@ namespace HelpDesk.Tests
         public void RequestLoggedWithItsAnalystIsResolvedOnFirstContact()
         {
             SiteClient c = SiteClient.Analyst();
-            Func<int> resolved = () => int.Parse(Regex.Match(c.Get("StatFirstAllResolution.aspx"), ">admin</span>.*?_lbFirstResolutionCnt\">(\\d+)<").Groups[1].Value);
+            Func<int> resolved = () => int.Parse(Regex.Match(c.Get("StatFirstAllResolution.aspx"), ">Admin</span>.*?_lbFirstResolutionCnt\">(\\d+)<").Groups[1].Value);
             int before = resolved();
             string id = Db("INSERT INTO request (sys_requeststatus, sys_assignedto, sys_requestdate, sys_requestclosedate) VALUES (0, 'admin', GETDATE(), @d); SELECT SCOPE_IDENTITY()",
                 new SqlParameter("@d", DateTime.Now.Date.AddDays(5 - (int)DateTime.Now.DayOfWeek).AddHours(12))).ToString(); // the Friday the page's default range ends on

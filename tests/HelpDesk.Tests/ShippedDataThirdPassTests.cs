@@ -1,6 +1,7 @@
 // Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
 // made from a request type's template is open, a solution is deleted from its form, the request settings' auto-assign
-// choice, the administrator's Dashboard button, and the Utilities menu's request export to a database.
+// choice, the administrator's Dashboard button, the Utilities menu's request export to a database, and the
+// administrator's place in a restricted report's users.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -67,6 +68,16 @@ namespace HelpDesk.Tests
             c.PostBack("UltraWebToolbar1", Regex.Match(c.Html, "ids\\['Utilities'\\] = '([0-9_]+)'").Groups[1].Value);
             c.Get(SiteClient.Link(c.Html, "UtlExportReqDBInfo.aspx"));
             Assert.Contains("name=\"tbExternalField\"", c.Html);
+        }
+
+        [Fact]
+        public void AdministratorIsAPermittedUserOfARestrictedReport()
+        {
+            string id = Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_resaccess) VALUES (@n, 'request', '<report/>', 'true'); SELECT MAX(sys_report_id) FROM report",
+                new SqlParameter("@n", Unique("Restricted"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportUsers.aspx?sys_report_id=" + id);
+            Assert.Matches("name=\"[^\"]*\\$Admin\" disabled=\"disabled\" checked=\"checked\"", c.Html);
         }
     }
 }
