@@ -217,7 +217,7 @@ CREATE TABLE [user] (
     [sys_field2] nvarchar(255),
     [sys_field3] nvarchar(255),
     [sys_statsgroupaccess] nvarchar(255),
-    [sys_requestcost_rate] decimal(18,2),
+    [sys_requestcost_rate] decimal(18,2) DEFAULT 0,
     [sys_respondemail] nvarchar(255)
 )
 GO

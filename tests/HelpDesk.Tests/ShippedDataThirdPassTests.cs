@@ -1,7 +1,7 @@
 // Jobs that read the shipped schema, forms and settings (db/schema.sql, db/seed.sql), each through its page: a task
 // made from a request type's template is open, a solution is deleted from its form, the request settings' auto-assign
-// choice, the administrator's Dashboard button, the Utilities menu's request export to a database, and the
-// administrator's place in a restricted report's users.
+// choice, the administrator's Dashboard button, the Utilities menu's request export to a database, the administrator's
+// place in a restricted report's users, and an analyst's hourly rate as the labour cost.
 using System;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -78,6 +78,19 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportUsers.aspx?sys_report_id=" + id);
             Assert.Matches("name=\"[^\"]*\\$Admin\" disabled=\"disabled\" checked=\"checked\"", c.Html);
+        }
+
+        [Fact]
+        public void AnalystsHourlyRateIsTheLabourCost()
+        {
+            string user = "rate" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_forename, sys_surname, sys_email, sys_disabled) VALUES (@u, 'x', 'Ann', 'Lee', 'ann@localhost', 0)", new SqlParameter("@u", user));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserInfo.aspx?sys_username=" + user);
+            c.Post(SiteClient.Values("textsys_field6", "25"), "sys_button1");
+            c.Get("CostTransn.aspx?back=Req&sys_request_id=900");
+            c.PostBack("ddLabourUser", "", SiteClient.Values("ddLabourUser", user));
+            Assert.EndsWith("25.00", c.Fields()["textLabourCost"]);
         }
     }
 }
