@@ -217,7 +217,7 @@ CREATE TABLE [user] (
     [sys_field2] nvarchar(255),
     [sys_field3] nvarchar(255),
     [sys_statsgroupaccess] nvarchar(255),
-    [sys_requestcost_rate] decimal(18,2),
+    [sys_requestcost_rate] decimal(18,2) DEFAULT 0,
     [sys_respondemail] nvarchar(255)
 )
 GO
@@ -873,7 +873,7 @@ CREATE TABLE [action] (
     [sys_actiondate] datetime,
     [sys_actionpriority] nvarchar(255),
     [sys_actionscheduleddate] datetime,
-    [sys_actionstatus] int,
+    [sys_actionstatus] int DEFAULT 0,
     [sys_actiontype_id] nvarchar(255),
     [sys_change_id] int,
     [sys_enablereminder] bit,
