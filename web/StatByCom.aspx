@@ -7,6 +7,8 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_siteid'], arrClientID = ['tbGrp', 'tbSite'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
@@ -18,15 +20,19 @@
         <igedit:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbAnalGrp" runat="server" />
         <asp:TextBox ID="tbGrp" runat="server" />
+        <a href="javascript:selectanalgroup('tbGrp');">Select <%=Application["appuserterm"]%> Group</a>
         <asp:Label ID="lbSite" runat="server" />
         <asp:TextBox ID="tbSite" runat="server" />
+        <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
         <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
         <telerik:RadGrid ID="dgResult" runat="server" />
         <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" />
         <igchart:UltraChart ID="chartReq" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>

@@ -7,6 +7,8 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_company_id', 'sys_siteid'], arrClientID = ['tbComp', 'tbSite'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
@@ -17,11 +19,14 @@
         <asp:Label ID="lbComp" runat="server" />
         <asp:Label ID="lbSite" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:PlaceHolder ID="phComp" runat="server" />
-        <asp:TextBox ID="sys_company_idH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_company_idH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+        </div>
         <asp:TextBox ID="tbComp" runat="server" />
+        <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
         <asp:TextBox ID="tbSite" runat="server" />
+        <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
         <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>

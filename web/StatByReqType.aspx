@@ -9,6 +9,8 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_siteid'], arrClientID = ['tbSite'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
@@ -19,10 +21,13 @@
         <asp:Label ID="lbReqType" runat="server" />
         <asp:Label ID="lbSite" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+        </div>
         <asp:TextBox ID="tbReqType" runat="server" />
         <asp:TextBox ID="tbSite" runat="server" />
+        <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
         <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/16x16/imgRun.png" AlternateText="imgRun" OnClick="imgRun_Click" />
     </form>
 </body>

@@ -7,6 +7,8 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_siteid'], arrClientID = ['tbSite'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
@@ -17,9 +19,12 @@
         <asp:Label ID="lbSite" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lblReqTypeDepth" runat="server" />
-        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+        </div>
         <asp:TextBox ID="tbSite" runat="server" />
+        <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
         <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>

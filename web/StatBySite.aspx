@@ -7,6 +7,8 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_eclient_id'], arrClientID = ['tbGrp', 'tbComp', 'tbDept'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <iglist:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged"></iglist:WebDropDown>
@@ -16,16 +18,20 @@
         <asp:Label ID="lbAnalGrp" runat="server" />
         <asp:Label ID="lbComp" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
-        <asp:PlaceHolder ID="phComp" runat="server" />
+        <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
         <asp:Label ID="lbDept" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+            <asp:TextBox ID="sys_company_idH" runat="server" />
+            <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        </div>
         <asp:TextBox ID="tbGrp" runat="server" />
-        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
-        <asp:TextBox ID="sys_company_idH" runat="server" />
+        <a href="javascript:selectanalgroup('tbGrp');">Select <%=Application["appuserterm"]%> Group</a>
         <asp:TextBox ID="tbDept" runat="server" />
-        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <a href="javascript:selectdept('tbDept');">Select <%=Application["appeclientterm"]%></a>
         <igchart:UltraChart ID="chartReq" runat="server"></igchart:UltraChart>
         <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
         <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />

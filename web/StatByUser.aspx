@@ -8,6 +8,8 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_eclient_id', 'sys_siteid'], arrClientID = ['tbGrp', 'tbComp', 'tbDept', 'tbSite'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
@@ -15,23 +17,28 @@
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbAnalGrp" runat="server" />
         <asp:TextBox ID="tbGrp" runat="server" />
+        <a href="javascript:selectanalgroup('tbGrp');">Select <%=Application["appuserterm"]%> Group</a>
         <asp:Label ID="Label2" runat="server" />
         <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbDept" runat="server" />
         <asp:TextBox ID="tbDept" runat="server" />
+        <a href="javascript:selectdept('tbDept');">Select <%=Application["appeclientterm"]%></a>
         <asp:Label ID="lbSite" runat="server" />
         <asp:TextBox ID="tbSite" runat="server" />
+        <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
         <asp:Label ID="lbComp" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
-        <asp:PlaceHolder ID="phComp" runat="server" />
+        <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
         <asp:ImageButton ID="imgRun" runat="server" OnClick="imgRun_Click" />
         <telerik:RadGrid ID="dgResult" runat="server" />
         <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igchart:UltraChart ID="chartReq" runat="server" />
-        <asp:TextBox ID="sys_eclient_idH" runat="server" />
-        <asp:TextBox ID="sys_company_idH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_eclient_idH" runat="server" />
+            <asp:TextBox ID="sys_company_idH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>

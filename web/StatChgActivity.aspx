@@ -37,9 +37,11 @@
         <asp:TextBox ID="tbBand7" runat="server" />
         <asp:Label ID="Label15" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_company_idH" runat="server" />
-        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_company_idH" runat="server" />
+            <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server" />
     </form>

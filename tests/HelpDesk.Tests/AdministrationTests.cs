@@ -36,7 +36,7 @@ namespace HelpDesk.Tests
             return SiteClient.Attr(m.Value, "onclick") ?? "";
         }
 
-        private static string Name(string html, string pattern)
+        internal static string Name(string html, string pattern)
         {
             Match m = Regex.Match(html, pattern, RegexOptions.Singleline);
             Assert.True(m.Success, "nothing matches " + pattern);

@@ -20,7 +20,7 @@ namespace HelpDesk.Tests
         }
 
         /// <summary>The administrator sets one drop-down of a settings page and saves it; returns its former value.</summary>
-        private static string Set(string page, string field, string value)
+        internal static string Set(string page, string field, string value)
         {
             SiteClient admin = SiteClient.Analyst();
             admin.Get(page);

@@ -49,7 +49,7 @@ for (const id in p.opener.els) {
 }
 console.log(JSON.stringify({ opened: opened, values: values }));";
 
-        private class Page
+        internal class Page
         {
             public string Path, Html;
             public Dictionary<string, object> Els = new Dictionary<string, object>();
@@ -58,7 +58,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
 
         // The page's fields and its inline scripts, with the scripts it includes from the site. An option's text is
         // what a browser gives (white space collapsed).
-        private static Page Read(SiteClient c)
+        internal static Page Read(SiteClient c)
         {
             Page p = new Page { Path = c.Final.AbsolutePath, Html = c.Html };
             foreach (Match m in Regex.Matches(c.Html, "<input[^>]*>", RegexOptions.IgnoreCase))
@@ -102,7 +102,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
         }
 
         // A javascript: link as the browser runs it (percent-decoded).
-        private static string Script(string html, string start)
+        internal static string Script(string html, string start)
         {
             foreach (Match m in Regex.Matches(html, "href=\"javascript:([^\"]*)\""))
             {
@@ -113,7 +113,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
         }
 
         /// <summary>Runs the page's link: the address of the pop-up it opens.</summary>
-        private static string Open(Page page, string link)
+        internal static string Open(Page page, string link)
         {
             var opened = (System.Collections.ArrayList)Node(page, null, link)["opened"];
             Assert.Single(opened);
@@ -121,7 +121,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
         }
 
         /// <summary>Runs the pop-up's hand-back against the page: the page's fields it changed or added (id → name, value).</summary>
-        private static Dictionary<string, string[]> HandBack(Page page, Page popup, string code)
+        internal static Dictionary<string, string[]> HandBack(Page page, Page popup, string code)
         {
             var changed = new Dictionary<string, string[]>();
             foreach (var kv in (Dictionary<string, object>)Node(page, popup, code)["values"])
@@ -135,7 +135,7 @@ console.log(JSON.stringify({ opened: opened, values: values }));";
         }
 
         /// <summary>Posts the page back with the handed-back fields and the given values.</summary>
-        private static void Save(SiteClient c, Page page, Dictionary<string, string[]> handedBack, Dictionary<string, string> values, string button)
+        internal static void Save(SiteClient c, Page page, Dictionary<string, string[]> handedBack, Dictionary<string, string> values, string button)
         {
             c.Html = page.Html;
             c.Final = new Uri(SiteClient.Site, page.Path.TrimStart('/'));

@@ -1,0 +1,64 @@
+// Page markup, second pass (issue 43), through the running site: the statistics pages' filter boxes take
+// their pop-up's choice into the hidden box the run filters by.
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+using static Database;
+
+namespace HelpDesk.Tests
+{
+    public class PageMarkupSecondPassTests
+    {
+        static PageMarkupSecondPassTests() { Use(); }
+
+        [Fact]
+        public void StatisticsFiltersTakeTheirPopupsChoice()
+        {
+            // The box, its opener and hand-back, and the hidden box the statistics filter by.
+            var kinds = new Dictionary<char, string[]> {
+                { 'G', new[] { "tbGrp", "selectanalgroup", "effect_analgroup", "sys_assignedtoanalgroupH" } },
+                { 'C', new[] { "tbComp", "selectcom", "effect_com", "sys_company_idH" } },
+                { 'D', new[] { "tbDept", "selectdept", "effect_dept", "sys_eclient_idH" } },
+                { 'S', new[] { "tbSite", "selectsite", "effect_site", "sys_siteidH" } } };
+            var pages = new Dictionary<string, string> {
+                { "StatByCom", "GS" }, { "StatByDate", "CS" }, { "StatByDept", "GCS" }, { "StatByEUser", "CS" }, { "StatByReqType", "S" },
+                { "StatByReqTypeParent", "S" }, { "StatBySite", "GCD" }, { "StatByUser", "GDSC" }, { "StatByUserGrp", "DSC" }, { "StatChgActivity", "" },
+                { "StatFirstAllResolution", "CGDS" }, { "StatFirstResolution", "CGDS" }, { "StatReqAgeing", "CS" }, { "StatReqAgeingDefault", "CS" },
+                { "StatReqAgeingOlder50", "GDSC" }, { "StatSurveyByDate", "CDS" } };
+            string group = Unique("Desk"), open = Db("SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2").ToString();
+            Db("INSERT INTO analgroup (sys_analgroup) VALUES (@g); INSERT INTO analgroupsite (sys_analgroup, sys_siteid) VALUES (@g, 'Main')", new SqlParameter("@g", group));
+            foreach (string g in new[] { group, null })
+                Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_siteid, sys_assignedtoanalgroup) VALUES (@s, GETDATE(), 'Main', @g)",
+                    new SqlParameter("@s", open), new SqlParameter("@g", (object)g ?? System.DBNull.Value));
+            string company = PageMarkupTests.Set("SysApplication.aspx", "ddCompany", "true");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                foreach (var page in pages)
+                {
+                    c.Get(page.Key + ".aspx");
+                    var stat = SelectPopupTests.Read(c);
+                    foreach (Match twin in Regex.Matches(c.Html, "<input[^>]*id=\"(sys_\\w+H)\""))
+                        Assert.Matches(new Regex("<div style=\"display:none\">(?:(?!</div>).)*id=\"" + twin.Groups[1].Value + "\"", RegexOptions.Singleline), c.Html);
+                    foreach (char k in page.Value)
+                    {
+                        string[] kind = kinds[k];
+                        Assert.Contains("element=" + kind[0], SelectPopupTests.Open(stat, SelectPopupTests.Script(c.Html, kind[1] + "('" + kind[0] + "')")));
+                        var back = SelectPopupTests.HandBack(stat, null, kind[2] + "('Picked', '" + kind[0] + "', '')");
+                        Assert.True(back.ContainsKey(kind[3]) && back[kind[3]][1] == "Picked", page.Key + ": " + kind[3]);
+                    }
+                }
+                // The group chosen in the group pop-up limits the statistics by site to that group's requests.
+                Dictionary<string, string> none = new Dictionary<string, string>();
+                c.Get("StatBySite.aspx");
+                var site = SelectPopupTests.Read(c);
+                c.Get(SelectPopupTests.Open(site, SelectPopupTests.Script(c.Html, "selectanalgroup('tbGrp')")));
+                var popup = SelectPopupTests.Read(c);
+                SelectPopupTests.Save(c, site, SelectPopupTests.HandBack(site, popup, SelectPopupTests.Script(c.Html, "window.opener.effect_analgroup('" + group + "'")), none, "imgRun");
+                Assert.Equal("1", AdministrationTests.Name(c.Html, "_lbsys_siteid\">Main</span></td><td[^>]*><span[^>]*_lbCountOfOpen\">(\\d+)<"));
+            }
+            finally { PageMarkupTests.Set("SysApplication.aspx", "ddCompany", company); }
+        }
+    }
+}
