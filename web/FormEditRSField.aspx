@@ -12,7 +12,7 @@
         <asp:Label ID="Label12" runat="server" />
         <asp:Label ID="lbTableName" runat="server" />
         <asp:Label ID="Label13" runat="server" />
-        <x2:WebDropDown ID="ddDispTableName" runat="server" OnValueChanged="ddDispTableName_ValueChanged" />
+        <x2:WebDropDown ID="ddDispTableName" runat="server" OnValueChanged="ddDispTableName_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <asp:Label ID="Label9" runat="server" />
         <x2:WebDropDown ID="ddDispFieldName" runat="server" />
         <asp:Label ID="lbMasTable" runat="server" />

@@ -1,5 +1,6 @@
 // Page markup, second pass (issue 43), through the running site: the statistics pages' filter boxes take
-// their pop-up's choice into the hidden box the run filters by.
+// their pop-up's choice into the hidden box the run filters by and the list view column editor lists the
+// chosen table's fields and adds one of them.
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -59,6 +60,23 @@ namespace HelpDesk.Tests
                 Assert.Equal("1", AdministrationTests.Name(c.Html, "_lbsys_siteid\">Main</span></td><td[^>]*><span[^>]*_lbCountOfOpen\">(\\d+)<"));
             }
             finally { PageMarkupTests.Set("SysApplication.aspx", "ddCompany", company); }
+        }
+
+        [Fact]
+        public void ListViewColumnIsAddedFromTheEndUsersTable()
+        {
+            object xml = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormEditRSField.aspx?global=&resultset=request&element=");
+                Assert.Contains("onchange=\"__doPostBack(&#39;ddDispTableName&#39;", AdministrationTests.Name(c.Html, "(<select[^>]*name=\"ddDispTableName\"[^>]*>)"));
+                c.PostBack("ddDispTableName", "", SiteClient.Values("ddDispTableName", "euser"));
+                Assert.Contains("<option value=\"sys_forename\"", AdministrationTests.Name(c.Html, "(<select[^>]*name=\"ddDispFieldName\".*?</select>)"));
+                c.Post(SiteClient.Values("ddDispFieldName", "sys_forename", "textHeading", "First name"), "imgSave");
+                Assert.Matches("<field\\d+ [^>]*displaytable=\"euser\"[^>]*>sys_forename</field\\d+>", Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'").ToString());
+            }
+            finally { Db("UPDATE [user] SET sys_request_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", xml)); }
         }
     }
 }
