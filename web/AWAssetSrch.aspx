@@ -13,18 +13,18 @@
         <ige:WebDatePicker ID="CalendarFrom" runat="server" />
         <ige:WebDatePicker ID="CalendarTo" runat="server" />
         <div id="StyleArea" runat="server"></div>
-        <asp:CheckBox ID="checkBoxAssetMake" runat="server" />
-        <asp:CheckBox ID="checkBoxAssetModel" runat="server" />
-        <asp:CheckBox ID="checkBoxAssetNames" runat="server" />
-        <asp:CheckBox ID="checkBoxAssetTag" runat="server" />
-        <asp:CheckBox ID="checkBoxHardware" runat="server" />
-        <asp:CheckBox ID="checkBoxIPAddress" runat="server" />
-        <asp:CheckBox ID="checkBoxInstalledApplications" runat="server" />
-        <asp:CheckBox ID="checkBoxInternet" runat="server" />
-        <asp:CheckBox ID="checkBoxMACAddress" runat="server" />
-        <asp:CheckBox ID="checkBoxScannedFiles" runat="server" />
-        <asp:CheckBox ID="checkBoxSerialNumber" runat="server" />
-        <asp:CheckBox ID="checkBoxUserDefined" runat="server" OnCheckedChanged="checkBoxUserDefined_CheckedChanged" AutoPostBack="true" />
+        <asp:CheckBox ID="checkBoxAssetMake" runat="server" Text="Asset Make" />
+        <asp:CheckBox ID="checkBoxAssetModel" runat="server" Text="Asset Model" />
+        <asp:CheckBox ID="checkBoxAssetNames" runat="server" Text="Asset Name" />
+        <asp:CheckBox ID="checkBoxAssetTag" runat="server" Text="Asset Tag" />
+        <asp:CheckBox ID="checkBoxHardware" runat="server" Text="Hardware Items" />
+        <asp:CheckBox ID="checkBoxIPAddress" runat="server" Text="IP Address" />
+        <asp:CheckBox ID="checkBoxInstalledApplications" runat="server" Text="Installed Applications" />
+        <asp:CheckBox ID="checkBoxInternet" runat="server" Text="Internet History / Cookies" />
+        <asp:CheckBox ID="checkBoxMACAddress" runat="server" Text="MAC Address" />
+        <asp:CheckBox ID="checkBoxScannedFiles" runat="server" Text="Scanned Files" />
+        <asp:CheckBox ID="checkBoxSerialNumber" runat="server" Text="Serial Number" />
+        <asp:CheckBox ID="checkBoxUserDefined" runat="server" Text="User Defined Field" OnCheckedChanged="checkBoxUserDefined_CheckedChanged" AutoPostBack="true" />
         <igl:WebDropDown ID="ddFilter" runat="server" />
         <igg:WebDataGrid ID="dgResultData" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
@@ -35,15 +35,17 @@
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Panel ID="pnlDate" runat="server" />
         <asp:Panel ID="pnlUserDefinedFields" runat="server" />
-        <asp:TextBox ID="textColNameH" runat="server" />
-        <asp:TextBox ID="textColWidthH" runat="server" />
-        <asp:TextBox ID="textHeightH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textColNameH" runat="server" />
+            <asp:TextBox ID="textColWidthH" runat="server" />
+            <asp:TextBox ID="textHeightH" runat="server" />
+            <asp:TextBox ID="textMoveColH" runat="server" />
+            <asp:TextBox ID="textTargetIndexH" runat="server" />
+            <asp:TextBox ID="textWidthH" runat="server" />
+            <asp:Button ID="Button1" runat="server" Text="Button1" OnClick="Button1_Click" />
+        </div>
         <asp:TextBox ID="textKey" runat="server" />
-        <asp:TextBox ID="textMoveColH" runat="server" />
-        <asp:TextBox ID="textTargetIndexH" runat="server" />
-        <asp:TextBox ID="textWidthH" runat="server" />
         <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
-        <asp:Button ID="Button1" runat="server" Text="Button1" OnClick="Button1_Click" />
     </form>
 </body>
 </html>

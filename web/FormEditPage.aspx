@@ -22,12 +22,12 @@
         <asp:Label ID="lbColorTicker" runat="server" />
         <asp:TextBox ID="textTickerColor" runat="server" />
         <tk:RadColorPicker ID="cpTicker" runat="server" />
-        <asp:Label ID="lbPBnd" runat="server" />
+        <asp:Label ID="lbPBnd" runat="server" Text="Background Image" />
         <asp:TextBox ID="textBkGnd" runat="server" />
         <asp:ImageButton ID="imgBkGnd" runat="server" AlternateText="imgBkGnd" />
-        <asp:Label ID="lbTab" runat="server" />
+        <asp:Label ID="lbTab" runat="server" Text="Tab" />
         <asp:CheckBox ID="chkTab" runat="server" />
-        <asp:Label ID="lbInLine" runat="server" />
+        <asp:Label ID="lbInLine" runat="server" Text="Comments In Line" />
         <asp:CheckBox ID="chkComm" runat="server" />
         <asp:Label ID="lbLeftMargin" runat="server" />
         <asp:TextBox ID="tbLeftMargin" runat="server" />

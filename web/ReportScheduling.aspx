@@ -20,7 +20,7 @@
         <asp:CheckBox ID="chkThu" runat="server" Text="Thu" />
         <asp:CheckBox ID="chkTue" runat="server" Text="Tue" />
         <asp:CheckBox ID="chkWed" runat="server" Text="Wed" />
-        <ige:WebDatePicker ID="dateFrom" runat="server" />
+        Starting <ige:WebDatePicker ID="dateFrom" runat="server" />
         <igl:WebDropDown ID="ddReportList" runat="server" OnValueChanged="ddReportList_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_schedule_id">
             <Columns>
@@ -53,18 +53,18 @@
         <ig:WebDialogWindow ID="dialogScheduleName" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <ige:WebNumericEditor ID="nDaily" runat="server" />
-        <ige:WebNumericEditor ID="nMonthly" runat="server" />
-        <ige:WebNumericEditor ID="nWeekly" runat="server" />
+        Every <ige:WebNumericEditor ID="nDaily" runat="server" /> days
+        On day <ige:WebNumericEditor ID="nMonthly" runat="server" /> of every month
+        Every <ige:WebNumericEditor ID="nWeekly" runat="server" /> weeks
         <asp:RadioButton ID="radioDaily" runat="server" Text="Daily" />
         <asp:RadioButton ID="radioMonthly" runat="server" Text="Monthly" />
         <asp:RadioButton ID="radioWeekly" runat="server" Text="Weekly" />
         <asp:TextBox ID="textIDH" runat="server" />
         Name <asp:TextBox ID="textName" runat="server" />
         <asp:TextBox ID="textOPH" runat="server" Text="Add" />
-        <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
-        <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />
-        <ige:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" />
+        Daily at <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
+        Monthly at <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />
+        Weekly at <ige:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" />
         <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
         <asp:ImageButton ID="btnUpdName" runat="server" ImageUrl="Application_Images/16x16/btnUpdName.png" AlternateText="btnUpdName" OnClick="btnUpdName_Click" />
         <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="imgSaveSchedule" OnClick="imgSaveSchedule_Click" />

@@ -6,9 +6,9 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="Copy Comments" />
         <asp:CheckBox ID="chkComm" runat="server" />
-        <asp:Label ID="Label2" runat="server" />
+        <asp:Label ID="Label2" runat="server" Text="Copy Attachments" />
         <asp:CheckBox ID="chkAttch" runat="server" />
         <asp:Label ID="lbCpAction" runat="server" />
         <asp:CheckBox ID="chkAction" runat="server" />

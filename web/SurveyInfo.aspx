@@ -15,7 +15,7 @@
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Literal ID="txtArray" runat="server" />
+        <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
     </form>
 </body>
 </html>

@@ -8,23 +8,23 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <iglist:WebDropDown ID="ddOwnByDef" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddAssgnDef" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefStatus" runat="server"></iglist:WebDropDown>
+        Default Owned By <iglist:WebDropDown ID="ddOwnByDef" runat="server"></iglist:WebDropDown>
+        Default Assigned To <iglist:WebDropDown ID="ddAssgnDef" runat="server"></iglist:WebDropDown>
+        Default Status <iglist:WebDropDown ID="ddDefStatus" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbDefPriority" runat="server" />
         <iglist:WebDropDown ID="ddDefPriority" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefUrgency" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefImpact" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefITServices" runat="server"></iglist:WebDropDown>
+        Default Urgency <iglist:WebDropDown ID="ddDefUrgency" runat="server"></iglist:WebDropDown>
+        Default Impact <iglist:WebDropDown ID="ddDefImpact" runat="server"></iglist:WebDropDown>
+        Default IT Service <iglist:WebDropDown ID="ddDefITServices" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbDefReqClass" runat="server" />
         <iglist:WebDropDown ID="ddDefReqClass" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddAllowSpawning" runat="server"></iglist:WebDropDown>
+        Allow Spawning <iglist:WebDropDown ID="ddAllowSpawning" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbEUserAutoRefresh" runat="server" />
         <iglist:WebDropDown ID="ddAutoRefresh" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddStatDurDisp" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddPopupSlt" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddSpawnClosure" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddShowCPReqBtn" runat="server"></iglist:WebDropDown>
+        Statistics Duration Display <iglist:WebDropDown ID="ddStatDurDisp" runat="server"></iglist:WebDropDown>
+        Popup Solutions When Selected <iglist:WebDropDown ID="ddPopupSlt" runat="server"></iglist:WebDropDown>
+        Closing a Request with Spawned Requests <iglist:WebDropDown ID="ddSpawnClosure" runat="server"></iglist:WebDropDown>
+        Show Copy Request Button <iglist:WebDropDown ID="ddShowCPReqBtn" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbReqRespns" runat="server" />
         <iglist:WebDropDown ID="ddReqRespns" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbEnableReqClassTb" runat="server" />
@@ -36,14 +36,14 @@
         <asp:Label ID="lbEsc2ReqColor" runat="server" />
         <asp:Label ID="lbEsc3ReqColor" runat="server" />
         <asp:Label ID="lbExpReqColor" runat="server" />
-        <iglist:WebDropDown ID="ddColorRow" runat="server"></iglist:WebDropDown>
+        Color Whole Row <iglist:WebDropDown ID="ddColorRow" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbDispComSeperately" runat="server" />
         <iglist:WebDropDown ID="ddDispComSeperately" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lblClose" runat="server" />
         <iglist:WebDropDown ID="ddCloseReqStatus" runat="server"></iglist:WebDropDown>
-        <asp:TextBox ID="textOwnBySpf" runat="server" />
+        Specified Owned By <asp:TextBox ID="textOwnBySpf" runat="server" />
         <asp:TextBox ID="sys_ownedbyH" runat="server" />
-        <asp:TextBox ID="textAssgnSpf" runat="server" />
+        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" />
         <asp:TextBox ID="sys_assignedtoH" runat="server" />
         <asp:TextBox ID="textResMissColor" runat="server" />
         <telerik:RadColorPicker ID="cpResMiss" runat="server"></telerik:RadColorPicker>
@@ -55,7 +55,7 @@
         <telerik:RadColorPicker ID="cpEsc3" runat="server"></telerik:RadColorPicker>
         <asp:TextBox ID="textExpReqColor" runat="server" />
         <telerik:RadColorPicker ID="cpExp" runat="server"></telerik:RadColorPicker>
-        <asp:TextBox ID="textCurrency" runat="server" />
+        Currency <asp:TextBox ID="textCurrency" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
         <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />

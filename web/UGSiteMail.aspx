@@ -64,7 +64,7 @@
         <asp:HyperLink ID="hlPendingInEMails" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" />
-        <asp:HyperLink ID="hlCDO" runat="server" />
+        <asp:HyperLink ID="hlCDO" runat="server" Text="Alternative email settings" />
         <asp:Label ID="lbPopMsg" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" />
         <asp:Label ID="Label4" runat="server" />

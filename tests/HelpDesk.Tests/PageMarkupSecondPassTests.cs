@@ -1,6 +1,6 @@
 // Page markup, second pass (issue 43), through the running site: the statistics pages' filter boxes take
-// their pop-up's choice into the hidden box the run filters by and the list view column editor lists the
-// chosen table's fields and adds one of them.
+// their pop-up's choice into the hidden box the run filters by, the list view column editor lists the chosen
+// table's fields and adds one of them and boxes say what they are.
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
@@ -77,6 +77,30 @@ namespace HelpDesk.Tests
                 Assert.Matches("<field\\d+ [^>]*displaytable=\"euser\"[^>]*>sys_forename</field\\d+>", Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'").ToString());
             }
             finally { Db("UPDATE [user] SET sys_request_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", xml)); }
+        }
+
+        [Fact]
+        public void BoxesSayWhatTheyAre()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("AWAssetSrch.aspx");
+            Assert.Equal(12, Regex.Matches(c.Html, "<input id=\"(checkBox\\w+)\" type=\"checkbox\" name=\"\\1\"[^>]*><label for=\"\\1\">\\w[^<]+</label>").Count);
+            Assert.Matches(new Regex("<div style=\"display:none\">(?:(?!</div>).)*id=\"textWidthH\"(?:(?!</div>).)*id=\"Button1\"", RegexOptions.Singleline), c.Html);
+            c.Get("FormEditPage.aspx?form=userrequest&reqclass=(Default)");
+            Assert.Matches("id=\"lbInLine\"[^>]*>Comments In Line</span>\\s*<span[^>]*><input id=\"chkComm\"", c.Html);
+            c.Get("ReqCopy.aspx?sys_request_id=1");
+            Assert.Matches(">Copy Comments</span>\\s*<span[^>]*><input id=\"chkComm\"[^>]*></span>\\s*<span[^>]*>Copy Attachments</span>\\s*<span[^>]*><input id=\"chkAttch\"", c.Html);
+            c.Get("SysReq.aspx");
+            Assert.Matches("Default Owned By <select[^>]*name=\"ddOwnByDef\"", c.Html);
+            Assert.Matches("Show Copy Request Button <select[^>]*name=\"ddShowCPReqBtn\"", c.Html);
+            c.Get("ReportScheduling.aspx");
+            Assert.Matches("Every <input[^>]*name=\"nWeekly\"[^>]*> weeks", c.Html);
+            Assert.Matches("Starting <input[^>]*name=\"dateFrom\"", c.Html);
+            c.Get("UGSiteMail.aspx?sys_siteid=Main");
+            Assert.Matches("href=\"UGSiteMailCDO.aspx\\?sys_siteid=Main\"[^>]*>Alternative email settings</a>", c.Html);
+            string survey = Db("INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), 1); SELECT MAX(sys_survey_id) FROM survey").ToString();
+            c.Get("SurveyInfo.aspx?sys_survey_id=" + survey);
+            Assert.Matches("<script type=\"text/javascript\">[^<]*var ctrlno=\\d+;</script>", c.Html);
         }
     }
 }
