@@ -1,8 +1,10 @@
 // Page markup, second pass (issue 43), through the running site: the statistics pages' filter boxes take
 // their pop-up's choice into the hidden box the run filters by, the list view column editor lists the chosen
-// table's fields and adds one of them and boxes say what they are.
+// table's fields and adds one of them, boxes say what they are and a change's, a problem's and an end user's
+// attachment is deleted from its confirm dialog.
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Database;
@@ -101,6 +103,34 @@ namespace HelpDesk.Tests
             string survey = Db("INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), 1); SELECT MAX(sys_survey_id) FROM survey").ToString();
             c.Get("SurveyInfo.aspx?sys_survey_id=" + survey);
             Assert.Matches("<script type=\"text/javascript\">[^<]*var ctrlno=\\d+;</script>", c.Html);
+        }
+
+        [Fact]
+        public void ChangeProblemAndEndUserAttachmentsAreDeletedAfterTheConfirm()
+        {
+            string change = Db("INSERT INTO change (sys_change_summary) VALUES ('Attach'); SELECT MAX(sys_change_id) FROM change").ToString();
+            string user = Unique("att").Replace(" ", "");
+            var pages = new Dictionary<string, string> {
+                { "ChangeAttach.aspx?sys_change_id=" + change, "ChangeAttach/" + change }, { "ProblemAttach.aspx?sys_problem_id=904", "ProblemAttach/904" },
+                { "QukInfoEuserAttach.aspx?sys_eusername=" + user, "EnduserAttach/" + user } };
+            SiteClient c = SiteClient.Analyst();
+            foreach (var page in pages)
+            {
+                string dir = Path.Combine(Root, "web/Data", page.Value), file = Path.Combine(dir, "it's old.txt");
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(file, "old");
+                try
+                {
+                    c.Get(page.Key);
+                    // The row's Delete puts the file's name into the box its script names and opens the confirm dialog.
+                    string name = Regex.Unescape(AdministrationTests.Name(c.Html, "href=\"javascript:DelFile\\('([^\"]*)'\\)\">Delete</a>"));
+                    string box = AdministrationTests.Name(c.Html, "getElementById\\('(\\w+)'\\).value = name;");
+                    Assert.Matches(new Regex("<div id=\"dialogDelConfirm\"[^>]*display:none[^>]*>.*name=\"dialogDelConfirm\\$btnDel\"", RegexOptions.Singleline), c.Html);
+                    c.Post(SiteClient.Values(AdministrationTests.Name(c.Html, "name=\"([^\"]*)\" id=\"" + box + "\""), name), "dialogDelConfirm$btnDel");
+                    Assert.False(File.Exists(file), page.Key);
+                }
+                finally { Directory.Delete(dir, true); }
+            }
         }
     }
 }

@@ -377,7 +377,7 @@ namespace HelpDesk.Tests
             string html = c.Http.PostAsync(c.Final, form).Result.Content.ReadAsStringAsync().Result;
             Assert.Contains(">printer.txt<", html);
             Opens(c, "ChangeAttach.aspx?sys_change_id=" + chg);
-            c.Post(new Dictionary<string, string> { { "textNameH", "printer.txt" } }, "btnDel");
+            c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", "printer.txt" } }, "dialogDelConfirm$btnDel");
             Assert.DoesNotContain(">printer.txt<", c.Html);
         }
 

@@ -232,7 +232,7 @@ namespace HelpDesk.Tests
             Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_problem_id=903", c.Html);
 
             c.Get("ProblemAttach.aspx?sys_problem_id=903");
-            c.Post(SiteClient.Values("textNameH", "notes.txt"), "btnDel");
+            c.Post(SiteClient.Values("textNameH", "notes.txt"), "dialogDelConfirm$btnDel");
             Assert.DoesNotContain("fn=notes.txt", c.Html);
         }
     
