@@ -96,6 +96,7 @@
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
+        <input type="button" value="Add" onclick="document.getElementById('textOP').value='Add';" />
         <asp:ImageButton ID="btnHoursSave" runat="server" AlternateText="btnHoursSave" OnClick="btnHoursSave_Click" />
         <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="btnCPSave" OnClick="btnCPSave_Click" />
     </form>

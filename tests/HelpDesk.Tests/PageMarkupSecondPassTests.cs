@@ -1,7 +1,7 @@
 // Page markup, second pass (issue 43), through the running site: the statistics pages' filter boxes take
 // their pop-up's choice into the hidden box the run filters by, the list view column editor lists the chosen
-// table's fields and adds one of them, boxes say what they are and a change's, a problem's and an end user's
-// attachment is deleted from its confirm dialog.
+// table's fields and adds one of them, boxes say what they are, a change's, a problem's and an end user's
+// attachment is deleted from its confirm dialog and a closed period is added on a department.
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
@@ -131,6 +131,19 @@ namespace HelpDesk.Tests
                 }
                 finally { Directory.Delete(dir, true); }
             }
+        }
+
+        [Fact]
+        public void ClosedPeriodIsAddedOnADepartment()
+        {
+            string dept = Unique("Dept");
+            Db("INSERT INTO eclient (sys_eclient_id) VALUES (@d)", new SqlParameter("@d", dept));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGDept.aspx");
+            c.Post(null, AdministrationTests.Name(c.Html, ">" + Regex.Escape(dept) + "</a>.*?name=\"([^\"]*btnEditCPPre)\""));
+            string op = AdministrationTests.Name(c.Html, "<input type=\"button\" value=\"Add\" onclick=\"document.getElementById\\('(\\w+)'\\).value='Add';\"");
+            c.Post(SiteClient.Values(AdministrationTests.Name(c.Html, "name=\"([^\"]*)\" id=\"" + op + "\""), "Add", "dateStart", "2031-05-01", "dateEnd", "2031-05-03"), "btnCPSave");
+            Assert.Equal(1, System.Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_eclient_id=@d", new SqlParameter("@d", dept))));
         }
     }
 }
