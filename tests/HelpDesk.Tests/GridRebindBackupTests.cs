@@ -18,10 +18,10 @@ namespace HelpDesk.Tests
         [Fact]
         public void FirstResolutionRunForAnEmptyMonthShowsNoStalePercentage()
         {
-            Db("INSERT INTO request (sys_requeststatus, sys_assignedto, sys_requestdate, sys_requestclosedate) VALUES (0, 'admin', @d, @d)",
+            Db("INSERT INTO request (sys_requeststatus, sys_assignedto, sys_requestdate, sys_requestclosedate) VALUES (0, 'Admin', @d, @d)",
                 new SqlParameter("@d", new DateTime(1999, 3, 15, 12, 0, 0)));
             SiteClient c = SiteClient.Analyst();
-            Func<string> percentage = () => Regex.Match(c.Html, ">admin</span>.*?_lbPercentage\">([^<]*)<").Groups[1].Value;
+            Func<string> percentage = () => Regex.Match(c.Html, ">Admin</span>.*?_lbPercentage\">([^<]*)<").Groups[1].Value;
             c.Get("StatFirstAllResolution.aspx");
             c.Post(SiteClient.Values("dpFrom", "1999-03-01", "dpTo", "1999-03-31"), "imgRun");
             Assert.EndsWith("%", percentage());
@@ -39,7 +39,7 @@ namespace HelpDesk.Tests
                 c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
             foreach (string name in new[] { first, second })
                 c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$admin" + second + ")\"");
+            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + second + ")\"");
             Assert.True(admin.Success, "no member box of " + second + " for admin in: " + c.Html);
             c.Post(SiteClient.Values(admin.Groups[1].Value, "on"));
             Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM usercab WHERE sys_cab=@c AND sys_username='admin'", new SqlParameter("@c", second))));
