@@ -56,7 +56,7 @@ namespace HelpDesk.Tests
         public void AnalystWhoIsNotAdministratorOpensTheReportListFromReporting()
         {
             string user = Unique("rep").Replace(" ", "");
-            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup, sys_disabled, sys_userallowreport, sys_userallowproblem, sys_userallowchg) VALUES (@u, 'pw45', 'standard', 0, '1', 1, 1)", new SqlParameter("@u", user));
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup, sys_disabled, sys_userallowreport) VALUES (@u, 'pw45', 'standard', 0, '1')", new SqlParameter("@u", user));
             SiteClient c = new SiteClient();
             c.SignIn("LoginUser.aspx?form=&brand=", user, "pw45");
             c.Get("AnalystMenu.aspx");
