@@ -309,17 +309,17 @@ public partial class StatSurveyByDate : System.Web.UI.Page
         {
             if (sys_siteidH.Text != "")
             {
-                strAccess.Append(" AND sys_siteid = @sys_siteid");
+                strAccess.Append(" AND request.sys_siteid = @sys_siteid");
                 cmd.Parameters.AddWithValue("@sys_siteid", sys_siteidH.Text);
             }
         }
         else
         {
-            strAccess.Append(" AND sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username = @sys_username)");
+            strAccess.Append(" AND request.sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username = @sys_username)");
             cmd.Parameters.AddWithValue("@sys_username", Session["User"].ToString());
             if (sys_siteidH.Text != "")
             {
-                strAccess.Append(" AND sys_siteid = @sys_siteid");
+                strAccess.Append(" AND request.sys_siteid = @sys_siteid");
                 cmd.Parameters.AddWithValue("@sys_siteid", sys_siteidH.Text);
             }
         }

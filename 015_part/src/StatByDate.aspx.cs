@@ -279,17 +279,17 @@ public partial class StatByDate : System.Web.UI.Page
         {
             if (sys_siteidH.Text != "")
             {
-                sbWhere.Append(" AND sys_siteid = @sys_siteid");
+                sbWhere.Append(" AND request.sys_siteid = @sys_siteid");
                 cmd.Parameters.AddWithValue("@sys_siteid", sys_siteidH.Text);
             }
         }
         else
         {
-            sbWhere.Append(" AND sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username = @sys_username)");
+            sbWhere.Append(" AND request.sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username = @sys_username)");
             cmd.Parameters.AddWithValue("@sys_username", Session["User"].ToString());
             if (sys_siteidH.Text != "")
             {
-                sbWhere.Append(" AND sys_siteid = @sys_siteid");
+                sbWhere.Append(" AND request.sys_siteid = @sys_siteid");
                 cmd.Parameters.AddWithValue("@sys_siteid", sys_siteidH.Text);
             }
         }

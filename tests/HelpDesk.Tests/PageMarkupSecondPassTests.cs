@@ -65,6 +65,23 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void StatisticsByDateAndSurveysCountTheChosenSiteOnly()
+        {
+            string site = Unique("Annex"), open = Db("SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2").ToString();
+            Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_siteid, sys_eusername) VALUES (@s, GETDATE(), @site, 'enduser'); INSERT INTO survey (sys_request_id, sys_surveydate) VALUES (SCOPE_IDENTITY(), GETDATE())",
+                new SqlParameter("@s", open), new SqlParameter("@site", site));
+            SiteClient c = SiteClient.Analyst();
+            foreach (string page in new[] { "StatByDate.aspx|_lbOpenedInRange", "StatSurveyByDate.aspx|_lbCountOpened" })
+            {
+                c.Get(page.Split('|')[0]);
+                c.Post(SiteClient.Values("sys_siteidH", site), "imgRun");
+                MatchCollection counts = Regex.Matches(c.Html, page.Split('|')[1] + "\">(\\d+)<");
+                Assert.True(counts.Count > 0, page + ": " + c.Html);
+                Assert.Equal("1", counts[counts.Count - 1].Groups[1].Value);
+            }
+        }
+
+        [Fact]
         public void ListViewColumnIsAddedFromTheEndUsersTable()
         {
             object xml = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'");
