@@ -141,6 +141,26 @@ public class ControlTests
     }
 
     [Fact]
+    public void WebDataGridBoundAgainHoldsOneHeaderTemplate() { InSite(WebDataGridRebindPage); }
+
+    static int WithId(Control c, string id)
+    {
+        int n = c.ID == id ? 1 : 0;
+        foreach (Control k in c.Controls) n += WithId(k, id);
+        return n;
+    }
+
+    static void WebDataGridRebindPage()
+    {
+        var grid = new Infragistics.Web.UI.GridControls.WebDataGrid { ID = "dg", AutoGenerateColumns = false };
+        var all = new Infragistics.Web.UI.GridControls.TemplateDataField { Key = "Pick" };
+        all.HeaderTemplate = new CompiledTemplateBuilder(c => c.Controls.Add(new CheckBox { ID = "cbAll" }));
+        grid.Columns.Add(all);
+        Run(pb => { for (int i = 0; i < 2; i++) { grid.DataSource = Sites(); grid.DataBind(); } }, null, grid);
+        Assert.Equal(1, WithId(grid, "cbAll"));
+    }
+
+    [Fact]
     public void WebDropDownRendersItemsAndPostBackSetsSelectedValue() { InSite(WebDropDownPage); }
 
     static void WebDropDownPage()

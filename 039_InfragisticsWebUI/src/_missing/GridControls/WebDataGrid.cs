@@ -1589,14 +1589,17 @@ namespace Infragistics.Web.UI.GridControls
 			}
 		}
 
-		/// <summary>Removes the cell template containers of the rows bound before.</summary>
+		/// <summary>
+		/// Removes the cell template containers of the rows bound before, and the header template
+		/// containers of the fields bound before (both callers drop those fields; a bind makes them anew).
+		/// </summary>
 		private void ClearTemplateContainers()
 		{
 			Control holder = this.TemplateHolder;
 			List<Control> remove = new List<Control>();
 			foreach (Control c in holder.Controls)
 			{
-				if (c is TemplateContainer && c != _emptyRowsTemplateContainer && c != _errorTemplateContainer && c.ID != null && c.ID.StartsWith("r", StringComparison.Ordinal))
+				if (c is TemplateContainer && c != _emptyRowsTemplateContainer && c != _errorTemplateContainer && c.ID != null && (c.ID.StartsWith("r", StringComparison.Ordinal) || c.ID.StartsWith("h", StringComparison.Ordinal)))
 				{
 					remove.Add(c);
 				}
