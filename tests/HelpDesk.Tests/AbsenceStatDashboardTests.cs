@@ -1,5 +1,6 @@
-// Page markup, last pass (issue 49, item 1), through the running site: the analyst absence statistics take
-// the analyst, approver and status from their pop-ups into the hidden boxes the run filters by.
+// Page markup, last pass (issue 49, items 1-2), through the running site: the analyst absence statistics take
+// the analyst, approver and status from their pop-ups into the hidden boxes the run filters by; the dashboard
+// shows each count beside its own caption.
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;
@@ -36,6 +37,26 @@ namespace HelpDesk.Tests
             Save(c, stat, analyst, new Dictionary<string, string>(), "imgRun");
             Assert.Contains(mine, c.Html);
             Assert.DoesNotContain(other, c.Html);
+        }
+
+        [Fact]
+        public void DashboardCountsStandBesideTheirCaptions()
+        {
+            Db("UPDATE [user] SET sys_userallowmonitor='1' WHERE sys_username='admin'");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("Dashboard.aspx");
+            var captions = new Dictionary<string, string> {
+                { "hlMyAssgnReq", "My Assigned Requests" }, { "hlMyOwnedReq", "My Owned Requests" }, { "hlMyTask", "My Tasks" },
+                { "hlMyAssgnProblem", "My Assigned Problems" }, { "hlMyAssgnChg", "My Assigned Changes" }, { "hlMyChgAppr", "My Change Approvals" },
+                { "hlAllOpenReq", "All Open Requests" }, { "hlUnAssgnReq", "Unassigned Requests" }, { "hlMissResp", "Missed Response Requests" },
+                { "hlOnHoldReq", "Requests on Hold" }, { "hlOutSLA", "Requests Outside SLA" }, { "hlReqL3", "Requests at Level 3" },
+                { "hlReqL2", "Requests at Level 2" }, { "hlReqL1", "Requests at Level 1" },
+                { "hlAllOpenProblem", "All Open Problems" }, { "hlOnHoldProblem", "Problems on Hold" }, { "hlOutSLAProblem", "Problems Outside SLA" },
+                { "hlProblemL3", "Problems at Level 3" }, { "hlProblemL2", "Problems at Level 2" }, { "hlProblemL1", "Problems at Level 1" },
+                { "hlAllOpenChg", "All Open Changes" }, { "hlChgThisWk", "Changes Starting This Week" }, { "hlChgOD", "Overdue Changes" },
+                { "hlTDLogReq", "Requests Logged Today" }, { "hlTDClsReq", "Requests Closed Today" }, { "hlAvrReq", "Average Daily Requests past 30 days" } };
+            foreach (var link in captions)
+                Assert.Matches("_" + link.Key + "_0\"[^>]*>[^<]*</a> (?:<span[^>]*>)?" + link.Value + "\\s*<", c.Html);
         }
     }
 }
