@@ -27,11 +27,10 @@
         <asp:CheckBox ID="checkBoxUserDefined" runat="server" Text="User Defined Field" OnCheckedChanged="checkBoxUserDefined_CheckedChanged" AutoPostBack="true" />
         <igl:WebDropDown ID="ddFilter" runat="server" />
         <igg:WebDataGrid ID="dgResultData" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
         <asp:DropDownList ID="drplstUserDefinedFields" runat="server" OnSelectedIndexChanged="drplstUserDefinedFields_SelectedIndexChanged" AutoPostBack="true" />
         <%-- The page moves extSize into the result tab; its own holder keeps the later controls at the places their view state is kept by. --%>
         <asp:PlaceHolder runat="server"><ajax:ResizableControlExtender ID="extSize" runat="server" /></asp:PlaceHolder>
-        <asp:Label ID="lbMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Panel ID="pnlDate" runat="server" />
         <asp:Panel ID="pnlUserDefinedFields" runat="server" />

@@ -38,7 +38,7 @@
         <ige:WebDatePicker ID="dpDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <ige:WebDatePicker ID="dpLabourFinish" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
         <ige:WebDatePicker ID="dpLabourStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" OnValueChanged="dpLabourStart_ValueChanged" />
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" Text="Back" />
         <asp:Image ID="imgItemCost" runat="server" />
         <asp:Image ID="imgRate" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />

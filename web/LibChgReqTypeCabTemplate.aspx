@@ -25,12 +25,11 @@
                 </iggrid:TemplateDataField>
                 <iggrid:TemplateDataField Key="DeletePre">
                     <Header Text="" />
-                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textIDH.ClientID %>').value='<%# Eval("sys_changeapproval_id") %>';">Delete</a></ItemTemplate>
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textIDH.ClientID %>').value='<%# Eval("sys_changeapproval_id") %>';document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display='';">Delete</a></ItemTemplate>
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
         <asp:TextBox ID="textIDH" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <iggrid:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
             <Columns>
@@ -62,7 +61,10 @@
         <asp:Label ID="lbStateMsg" runat="server" /></p>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            Are you sure you want to delete this approver?
+            <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Delete_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <asp:TextBox ID="textOP" runat="server" />
     </form>

@@ -13,20 +13,21 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
-        <asp:Label ID="lbGrpByField" runat="server" />
-        <asp:TextBox ID="textBrandH" runat="server" />
-        <asp:TextBox ID="textEleH" runat="server" />
-        <asp:TextBox ID="textFormH" runat="server" />
-        <asp:TextBox ID="textGlobalH" runat="server" />
-        <asp:TextBox ID="textGrpbyCaption" runat="server" />
-        <asp:TextBox ID="textHeight" runat="server" />
-        <asp:TextBox ID="textLeft" runat="server" />
-        <asp:TextBox ID="textQukInfoH" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textRessetH" runat="server" />
-        <asp:TextBox ID="textTop" runat="server" />
-        <asp:TextBox ID="textTotalCaption" runat="server" />
-        <asp:TextBox ID="textWidth" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textBrandH" runat="server" />
+            <asp:TextBox ID="textEleH" runat="server" />
+            <asp:TextBox ID="textFormH" runat="server" />
+            <asp:TextBox ID="textGlobalH" runat="server" />
+            <asp:TextBox ID="textQukInfoH" runat="server" />
+            <asp:TextBox ID="textReqClassH" runat="server" />
+            <asp:TextBox ID="textRessetH" runat="server" />
+        </div>
+        <asp:Label ID="lbGrpByField" runat="server" /> <asp:TextBox ID="textGrpbyCaption" runat="server" />
+        Total Caption <asp:TextBox ID="textTotalCaption" runat="server" />
+        Width <asp:TextBox ID="textWidth" runat="server" />
+        Height <asp:TextBox ID="textHeight" runat="server" />
+        Top <asp:TextBox ID="textTop" runat="server" />
+        Left <asp:TextBox ID="textLeft" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
     </form>
 </body>
