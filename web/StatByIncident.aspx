@@ -14,7 +14,7 @@
         <x4:WebDatePicker ID="dpFrom" runat="server" />
         <x4:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" OnClick="imgRun_Click" AlternateText="imgRun" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" AlternateText="imgRun" />
     </form>
 </body>
 </html>

@@ -28,7 +28,7 @@
         <asp:TextBox ID="tbReqType" runat="server" />
         <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/16x16/imgRun.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

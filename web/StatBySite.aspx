@@ -34,7 +34,7 @@
         <a href="javascript:selectdept('tbDept');">Select <%=Application["appeclientterm"]%></a>
         <igchart:UltraChart ID="chartReq" runat="server"></igchart:UltraChart>
         <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -29,7 +29,7 @@
         <asp:Label ID="lbComp" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:ImageButton ID="imgRun" runat="server" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
         <telerik:RadGrid ID="dgResult" runat="server" />
         <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igchart:UltraChart ID="chartReq" runat="server" />

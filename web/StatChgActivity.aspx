@@ -14,7 +14,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="Label1" runat="server" />
         <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/16x16/imgRun.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
         <asp:Label ID="Label2" runat="server" />
         <asp:TextBox ID="tbBand1" runat="server" />
         <asp:Label ID="Label3" runat="server" />

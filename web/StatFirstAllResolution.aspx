@@ -35,7 +35,7 @@
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
         <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -13,7 +13,7 @@
         <iglist:WebDropDown ID="ddReqClass" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbReqClass" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

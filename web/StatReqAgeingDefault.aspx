@@ -25,7 +25,7 @@
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
         <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -31,7 +31,7 @@
         <a href="javascript:selectdept('tbDept');">Select <%=Application["appeclientterm"]%></a>
         <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -13,7 +13,7 @@
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Run" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

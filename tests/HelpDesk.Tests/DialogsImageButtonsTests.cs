@@ -1,7 +1,8 @@
-// Page markup, last pass (issue 49, item 3), through the running site: the cost page's way back and the
-// chart layout's boxes say what they are, a CAB template row is deleted from its confirm dialog and the asset
-// search's message shows in its dialog.
+// Page markup, last pass (issue 49, items 3 and 4), through the running site: the cost page's way back and the
+// chart layout's boxes say what they are, a CAB template row is deleted from its confirm dialog, the asset search's
+// message shows in its dialog, and the statistics pages' Run and Copy Request's Save name images that ship.
 using System.Data.SqlClient;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Database;
@@ -53,6 +54,29 @@ namespace HelpDesk.Tests
             c.Post(SiteClient.Values("textKey", ""), "imgSearch");
             Assert.DoesNotMatch("<div id=\"dialogMsg\"[^>]*display:none", c.Html);
             Assert.Matches(new Regex("<div id=\"dialogMsg\"[^>]*>(?:(?!<div id=).)*<span id=\"dialogMsg_lbMsg\"[^>]*>Please input the text to search\\.</span>", RegexOptions.Singleline), c.Html);
+        }
+
+        [Fact]
+        public void StatisticsRunAndCopySaveButtonsNameShippedImages()
+        {
+            SiteClient c = SiteClient.Analyst();
+            string company = PageMarkupTests.Set("SysApplication.aspx", "ddCompany", "true");
+            try
+            {
+                foreach (string file in Directory.GetFiles(Path.Combine(Root, "web"), "Stat*.aspx"))
+                {
+                    string page = Path.GetFileName(file);
+                    // The absence statistics' Run is mended with that page's other jobs; the LW page has no form.
+                    if (page == "StatUserAbsence.aspx" || page == "StatFirstResolutionLW.aspx") continue;
+                    c.Get(page);
+                    string src = SiteClient.Attr(AdministrationTests.Name(c.Html, "(<input type=\"image\" name=\"imgRun\"[^>]*>)"), "src");
+                    Assert.True(!string.IsNullOrEmpty(src) && File.Exists(Path.Combine(Root, "web", src)), page + ": " + src);
+                }
+            }
+            finally { PageMarkupTests.Set("SysApplication.aspx", "ddCompany", company); }
+            c.Get("ReqCopy.aspx?sys_request_id=1");
+            string save = SiteClient.Attr(AdministrationTests.Name(c.Html, "(<input type=\"image\" name=\"imgSave\"[^>]*>)"), "src");
+            Assert.True(!string.IsNullOrEmpty(save) && File.Exists(Path.Combine(Root, "web", save)), "ReqCopy: " + save);
         }
     }
 }
