@@ -305,7 +305,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     {
         if (SaveReqData())
         {
-            // With this mark GetUserInput gives the spawned request the parent of its query string.
+            // With this mark GetUserInput gives the spawned request the parent of its query string on its first save.
             Session["Spwan"] = "SpwanReq";
             Response.Redirect("ReqInfo.aspx?sys_requestparent_id=" + ViewState["sys_request_id"] + "&reqclass=" + strReqClass);
         }

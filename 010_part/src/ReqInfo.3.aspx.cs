@@ -435,6 +435,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
             if (bReqFlag)
             {
                 cmd = GetInsCmd();
+                Session.Remove("Spwan"); // the spawn mark serves the spawned request's first save only
                 flag = LayUtilDA.RunSqlCmd(cmd);
                 HistFlag = true;
             }

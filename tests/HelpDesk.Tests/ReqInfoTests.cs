@@ -14,7 +14,7 @@ namespace HelpDesk.Tests
         static ReqInfoTests() { Database.Use(); }
 
         /// <summary>An open request of the (Default) class assigned to admin, so that it shows in admin's list.</summary>
-        private static string NewRequest(string notes)
+        internal static string NewRequest(string notes)
         {
             return Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary, sys_notes, sys_assignedto, sys_eusername) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), '(Default)', @n, @n, 'admin', 'enduser'); SELECT SCOPE_IDENTITY()",
                 new SqlParameter("@n", notes)).ToString();
@@ -26,7 +26,7 @@ namespace HelpDesk.Tests
         }
 
         /// <summary>Turns the spawn and copy buttons on or off on the request settings page.</summary>
-        private static void SpawnAndCopy(bool on)
+        internal static void SpawnAndCopy(bool on)
         {
             SiteClient admin = SiteClient.Analyst();
             admin.Get("SysReq.aspx");

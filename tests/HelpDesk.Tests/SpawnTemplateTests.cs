@@ -1,0 +1,37 @@
+// The analyst's request page (ReqInfo.aspx) after its first save (issue 48): a spawned request keeps
+// its parent when it is opened and saved again.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Xunit;
+using static Database;
+
+namespace HelpDesk.Tests
+{
+    public class SpawnTemplateTests
+    {
+        static SpawnTemplateTests() { Database.Use(); }
+
+        [Fact]
+        public void ASpawnedRequestKeepsItsParentWhenSavedAgain()
+        {
+            string id = ReqInfoTests.NewRequest(Unique("office move")), notes = Unique("new desk");
+            ReqInfoTests.SpawnAndCopy(true);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqInfo.aspx?sys_request_id=" + id);
+                c.Post(null, "imgbtnsys_button8");
+                c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
+                object child = Db("SELECT sys_request_id FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes));
+                c.Get("ReqInfo.aspx?sys_request_id=" + child);
+                c.Post(null, "imgbtnsys_button1");
+                Assert.Equal(Convert.ToInt64(id), Convert.ToInt64(Db("SELECT sys_requestparent_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", child))));
+            }
+            finally
+            {
+                ReqInfoTests.SpawnAndCopy(false);
+            }
+        }
+    }
+}
