@@ -1306,7 +1306,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
                     if (bAllowChange == true)
                     {
-                        btn.OnClientClick = "selecttemplate();return false;";
+                        btn.OnClientClick = "selecttemplate('" + System.Web.HttpUtility.JavaScriptStringEncode(strReqClass) + "');return false;";
                     }
                     else
                     {

@@ -1,8 +1,11 @@
 // The analyst's request page (ReqInfo.aspx) after its first save (issue 48): a spawned request keeps
-// its parent when it is opened and saved again.
+// its parent when it is opened and saved again, and a saved request's Templates button opens the
+// template pop-up of the request's class (the button's script runs in node as in SelectPopupTests).
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using System.Web;
 using Xunit;
 using static Database;
 
@@ -32,6 +35,22 @@ namespace HelpDesk.Tests
             {
                 ReqInfoTests.SpawnAndCopy(false);
             }
+        }
+
+        [Fact]
+        public void ASavedRequestsTemplatesButtonListsTheTemplatesOfItsClass()
+        {
+            string id = ReqInfoTests.NewRequest(Unique("new starter"));
+            string template = Db("INSERT INTO requesttemplate (sys_requesttemplate, sys_requestclass_id, sys_requesttype_id) VALUES (@n, '(Default)', 'General'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@n", Unique("Starter kit"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqInfo.aspx?sys_request_id=" + id);
+            SelectPopupTests.Page request = SelectPopupTests.Read(c);
+            string onclick = HttpUtility.HtmlDecode(Regex.Match(c.Html, "onclick=\"(selecttemplate\\([^\"]*\\));return false;\"").Groups[1].Value);
+            string url = SelectPopupTests.Open(request, onclick);
+            Assert.Equal("SelReqTemplate.aspx?reqclass=(Default)", url);
+            c.Get(url);
+            Assert.Contains("SelReqTemplateApply.aspx?templateid=" + template + "\"", c.Html);
         }
     }
 }

@@ -291,9 +291,9 @@ function sp_pagequery(name) {
     return '';
 }
 
-// The templates of the form's request class.
-function selecttemplate() {
-    var rc = sp_fieldvalue('sys_requestclass_id');
+// The templates of the request class the page gives, else of the form's.
+function selecttemplate(reqclass) {
+    var rc = reqclass || sp_fieldvalue('sys_requestclass_id');
     if (rc == '') rc = sp_pagequery('reqclass');
     return sp_open('SelReqTemplate.aspx', sp_q('reqclass', rc), 'SelReqTemplate', 600, 500);
 }
