@@ -70,6 +70,7 @@ public partial class ReportMngProperty : System.Web.UI.Page
     {
         lbFields.Items.Clear();
         ddGroupBy.Items.Clear();
+        ddFilterField.Items.Clear();
         foreach (DataRow dr in ReportingDA.GetColumnNamesByTable(ddTable.SelectedValue).Rows)
         {
             string strCol = dr["COLUMN_NAME"].ToString();
@@ -87,6 +88,8 @@ public partial class ReportMngProperty : System.Web.UI.Page
 
     protected void btnAddFilter_Click(object sender, EventArgs e)
     {
+        lbMsg.Text = (textFilterVal1.Text + textFilterVal2.Text + textAskLabel.Text).Contains("&") ? "Please enter the filter's values and label without &." : "";
+        if (lbMsg.Text != "") return;
         string strTables = ddTable.SelectedValue + " fields";
         string strFilter = ddAndOr.SelectedValue + "&" + ddTable.SelectedValue + "." + ddFilterField.SelectedValue + "|" + strTables + "&" + ddOperator.SelectedValue + "&"
             + textFilterVal1.Text.Trim() + "&" + textFilterVal2.Text.Trim() + "&" + strTables + "&" + (cbAsk.Checked ? "true" : "false") + "&" + textAskLabel.Text.Trim();
