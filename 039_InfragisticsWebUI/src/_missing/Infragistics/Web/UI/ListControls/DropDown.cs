@@ -97,7 +97,7 @@ namespace Infragistics.Web.UI.ListControls
 				List<string> texts = new List<string>();
 				foreach (int i in selected)
 					texts.Add(dd.Items[i].Text);
-				dd.CurrentValue = string.Join(", ", texts.ToArray());
+				dd.CurrentValue = string.Join(dd.MultiSelectValueDelimiter, texts.ToArray());
 			}
 			else
 				dd.SelectedItemIndex = selected.Count == 0 ? -1 : selected[0];
