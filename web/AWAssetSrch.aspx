@@ -10,8 +10,8 @@
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ige:WebDatePicker ID="CalendarFrom" runat="server" />
-        <ige:WebDatePicker ID="CalendarTo" runat="server" />
+        From <ige:WebDatePicker ID="CalendarFrom" runat="server" />
+        To <ige:WebDatePicker ID="CalendarTo" runat="server" />
         <div id="StyleArea" runat="server"></div>
         <asp:CheckBox ID="checkBoxAssetMake" runat="server" Text="Asset Make" />
         <asp:CheckBox ID="checkBoxAssetModel" runat="server" Text="Asset Model" />
@@ -25,10 +25,10 @@
         <asp:CheckBox ID="checkBoxScannedFiles" runat="server" Text="Scanned Files" />
         <asp:CheckBox ID="checkBoxSerialNumber" runat="server" Text="Serial Number" />
         <asp:CheckBox ID="checkBoxUserDefined" runat="server" Text="User Defined Field" OnCheckedChanged="checkBoxUserDefined_CheckedChanged" AutoPostBack="true" />
-        <igl:WebDropDown ID="ddFilter" runat="server" />
+        Filter <igl:WebDropDown ID="ddFilter" runat="server" />
         <igg:WebDataGrid ID="dgResultData" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
-        <asp:DropDownList ID="drplstUserDefinedFields" runat="server" OnSelectedIndexChanged="drplstUserDefinedFields_SelectedIndexChanged" AutoPostBack="true" />
+        User Defined Field <asp:DropDownList ID="drplstUserDefinedFields" runat="server" OnSelectedIndexChanged="drplstUserDefinedFields_SelectedIndexChanged" AutoPostBack="true" />
         <%-- The page moves extSize into the result tab; its own holder keeps the later controls at the places their view state is kept by. --%>
         <asp:PlaceHolder runat="server"><ajax:ResizableControlExtender ID="extSize" runat="server" /></asp:PlaceHolder>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
@@ -43,7 +43,7 @@
             <asp:TextBox ID="textWidthH" runat="server" />
             <asp:Button ID="Button1" runat="server" Text="Button1" OnClick="Button1_Click" />
         </div>
-        <asp:TextBox ID="textKey" runat="server" />
+        Text to search <asp:TextBox ID="textKey" runat="server" />
         <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
     </form>
 </body>

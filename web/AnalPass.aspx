@@ -17,7 +17,7 @@
                     <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="textNewPass2" ControlToCompare="textNewPass" ErrorMessage="The passwords do not match." /></td></tr>
         </table>
         <asp:Label ID="lbMsg" runat="server" ForeColor="Red" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

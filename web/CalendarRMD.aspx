@@ -9,7 +9,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3>Reminders</h3>
-        <igl:WebDropDown ID="ddUser" runat="server" Width="200px" OnValueChanged="ddUser_ValueChanged" />
+        <%=Application["appuserterm"]%>: <igl:WebDropDown ID="ddUser" runat="server" Width="200px" OnValueChanged="ddUser_ValueChanged" />
         <igsch:WebScheduleInfo ID="sdlMain" runat="server"
             OnActivityAdding="sdlMain_ActivityAdding" OnActivityAdded="sdlMain_ActivityAdded"
             OnActivityUpdating="sdlMain_ActivityUpdating" OnActivityUpdated="sdlMain_ActivityUpdated"

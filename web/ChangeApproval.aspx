@@ -30,9 +30,12 @@
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <asp:TextBox ID="textIDH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOP" runat="server" />
+        </div>
         <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"><ContentPane><Template>
         <iggrid:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <iggrid:TemplateDataField Key="User">
@@ -41,7 +44,8 @@
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogSelCab" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelCab" runat="server" WindowState="Hidden"><ContentPane><Template>
         <iggrid:WebDataGrid ID="dgCabList" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <iggrid:TemplateDataField Key="Cab">
@@ -50,26 +54,28 @@
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"><ContentPane><Template>
         <iggrid:WebDataGrid ID="dgApprvalDepd" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <iggrid:BoundDataField Key="sys_changeapproval_id" DataFieldName="sys_changeapproval_id"><Header Text="ID" /></iggrid:BoundDataField>
                 <iggrid:BoundDataField Key="sys_username" DataFieldName="sys_username"><Header Text="Approver" /></iggrid:BoundDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
         <p>Comment: <asp:TextBox ID="textCommt" runat="server" TextMode="MultiLine" />
         <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save Comment" OnClick="btnUpdate_Click" />
         <asp:Label ID="lbInfoMsg" runat="server" /></p>
-        <ig:WebDialogWindow ID="dialogState" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogState" runat="server" WindowState="Hidden"><ContentPane><Template>
         <p>State: <iglist:WebDropDown ID="ddState" runat="server"></iglist:WebDropDown>
         <asp:ImageButton ID="btnUpdState" runat="server" AlternateText="Save State" OnClick="btnUpdState_Click" />
         <asp:Label ID="lbStateMsg" runat="server" /></p>
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:TextBox ID="textOP" runat="server" />
     </form>
 </body>
 </html>

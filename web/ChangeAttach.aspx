@@ -27,13 +27,13 @@
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden">
             <ContentPane><Template>
                 <asp:Label ID="lbDelMSG" runat="server" Text="Delete this attachment?" />
-                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" />
+                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" ToolTip="Delete" OnClick="btnDel_Click" />
             </Template></ContentPane>
         </x1:WebDialogWindow>
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="File" />
         <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
-        <asp:ImageButton ID="btnUpload" runat="server" OnClick="btnUpload_Click" />
+        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="Upload" OnClick="btnUpload_Click" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden">
             <ContentPane><Template><asp:TextBox ID="textNameH" runat="server" /></Template></ContentPane>

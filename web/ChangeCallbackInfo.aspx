@@ -7,20 +7,17 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbChangeID" runat="server" />
-        <iglist:WebDropDown ID="ddIntvl" runat="server"></iglist:WebDropDown>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
         <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:TextBox ID="textID" runat="server" />
-        <asp:TextBox ID="textChangeID" runat="server" />
-        <igedit:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm"></igedit:WebDatePicker>
-        <asp:TextBox ID="textUser" runat="server" />
-        <asp:TextBox ID="sys_usernameH" runat="server" />
-        <asp:CheckBox ID="chkReminder" runat="server" />
-        <asp:TextBox ID="textNote" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:Label ID="lbTTL" runat="server" /><br />
+        Callback ID <asp:TextBox ID="textID" runat="server" /><br />
+        <asp:Label ID="lbChangeID" runat="server" /> <asp:TextBox ID="textChangeID" runat="server" /><br />
+        Callback Date <igedit:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm"></igedit:WebDatePicker><br />
+        User to remind <asp:TextBox ID="textUser" runat="server" /><br />
+        <div style="display:none"><asp:TextBox ID="sys_usernameH" runat="server" /></div>
+        <asp:CheckBox ID="chkReminder" runat="server" Text="Reminder" /> <iglist:WebDropDown ID="ddIntvl" runat="server"></iglist:WebDropDown><br />
+        Note <asp:TextBox ID="textNote" runat="server" /><br />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -379,7 +379,7 @@ namespace HelpDesk.Tests
             c.PostBack(LinkTarget(c.Html, "btnAddUser"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM changeapproval WHERE sys_change_id=@p0 AND sys_username='admin'", int.Parse(change)));
             c.PostBack(LinkTarget(c.Html, "btnState"));
-            c.Post(SiteClient.Values("ddState", Option(c.Html, "Approved")), "btnUpdState");
+            c.Post(SiteClient.Values("dialogState$ddState", Option(c.Html, "Approved")), "dialogState$btnUpdState");
             Assert.Equal(2, Count("SELECT sys_approval_state FROM changeapproval WHERE sys_change_id=@p0", int.Parse(change)));
         }
 
