@@ -30,8 +30,8 @@
         <asp:HyperLink ID="hlCostAdd" runat="server" Text="Add" />
         <asp:Label ID="lbCostTotal" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:TextBox ID="textIDH" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
+        <div style="display:none"><asp:TextBox ID="textIDH" runat="server" /></div>
+        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="Delete" OnClick="btnDel_Click" />
     </form>
 </body>
 </html>

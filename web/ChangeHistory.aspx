@@ -9,7 +9,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:HyperLink ID="EPrev" runat="server" />
         <asp:HyperLink ID="Prev" runat="server" />
-        <igl:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        Field <igl:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igg:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:BoundDataField DataFieldName="sys_timestamp" Key="sys_timestamp"><Header Text="Date" /></igg:BoundDataField>

@@ -9,8 +9,15 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddCostItems" runat="server" OnSelectionChanged="ddCostItems_SelectionChanged" AutoPostBackFlags-SelectionChanged="On" />
-        <igl:WebDropDown ID="ddLabourUser" runat="server" OnSelectionChanged="ddLabourUser_SelectionChanged" AutoPostBackFlags-SelectionChanged="On" />
+        <asp:HyperLink ID="hlBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" Text="Back" />
+        <asp:Label ID="lbTTL" runat="server" /><br />
+        Date <ige:WebDatePicker ID="dpDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+        Summary <asp:TextBox ID="textSummary" runat="server" /> <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" /> <asp:Label ID="lbSummary" runat="server" /><br />
+        <asp:Label ID="lbTotal" runat="server" /><br />
+        <asp:Label ID="lbUser" runat="server" /> <igl:WebDropDown ID="ddLabourUser" runat="server" OnSelectionChanged="ddLabourUser_SelectionChanged" AutoPostBackFlags-SelectionChanged="On" /><br />
+        Labour Description <asp:TextBox ID="textLabourDesc" runat="server" /><br />
+        Start <ige:WebDatePicker ID="dpLabourStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" OnValueChanged="dpLabourStart_ValueChanged" /> Finish <ige:WebDatePicker ID="dpLabourFinish" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+        Rate <asp:TextBox ID="textLabourCost" runat="server" /> <asp:Image ID="imgRate" runat="server" /> Labour Total <asp:TextBox ID="textLabourTotal" runat="server" /> <asp:ImageButton ID="btnAddLabour" runat="server" AlternateText="Add labour" OnClick="btnAddLabour_Clicked" />
         <igg:WebDataGrid ID="dgLabour" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:TemplateDataField Key="user"><Header Text="User" /><ItemTemplate><asp:LinkButton ID="btnEditLabourPre" runat="server" Text='<%# Eval("sys_costtransaction") %>' CommandArgument='<%# Eval("sys_costtransaction_id") %>' OnClick="btnEditLabourPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
@@ -22,6 +29,9 @@
                 <igg:TemplateDataField Key="del"><Header Text="" /><ItemTemplate><a href="javascript:document.getElementById('textIDH').value='<%# Eval("sys_costtransaction_id") %>';document.getElementById('btnDel').click();">Delete</a></ItemTemplate></igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
+        Item <igl:WebDropDown ID="ddCostItems" runat="server" OnSelectionChanged="ddCostItems_SelectionChanged" AutoPostBackFlags-SelectionChanged="On" /><br />
+        Item Description <asp:TextBox ID="textItemDesc" runat="server" /><br />
+        Cost <asp:TextBox ID="textItemCost" runat="server" /> <asp:Image ID="imgItemCost" runat="server" /> Quantity <asp:TextBox ID="textItemQty" runat="server" OnTextChanged="textItemQty_TextChanged" AutoPostBack="true" /> Item Total <asp:TextBox ID="textItemTotal" runat="server" /> <asp:ImageButton ID="btnAddItem" runat="server" AlternateText="Add item" OnClick="btnAddItem_Clicked" />
         <igg:WebDataGrid ID="dgItem" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:TemplateDataField Key="item"><Header Text="Item" /><ItemTemplate><asp:LinkButton ID="btnEditItemPre" runat="server" Text='<%# Eval("sys_costtransaction") %>' CommandArgument='<%# Eval("sys_costtransaction_id") %>' OnClick="btnEditItemPre_Clicked" /></ItemTemplate></igg:TemplateDataField>
@@ -34,31 +44,9 @@
         </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <ige:WebDatePicker ID="dpDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <ige:WebDatePicker ID="dpLabourFinish" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <ige:WebDatePicker ID="dpLabourStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" OnValueChanged="dpLabourStart_ValueChanged" />
-        <asp:HyperLink ID="hlBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" Text="Back" />
-        <asp:Image ID="imgItemCost" runat="server" />
-        <asp:Image ID="imgRate" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbSummary" runat="server" />
-        <asp:Label ID="lbTotal" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="lbUser" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
         <asp:TextBox ID="textIDH" runat="server" ClientIDMode="Static" style="display:none" />
         <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
-        <asp:ImageButton ID="btnAddLabour" runat="server" AlternateText="Add labour" OnClick="btnAddLabour_Clicked" />
-        <asp:ImageButton ID="btnAddItem" runat="server" AlternateText="Add item" OnClick="btnAddItem_Clicked" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
-        <asp:TextBox ID="textItemCost" runat="server" />
-        <asp:TextBox ID="textItemDesc" runat="server" />
-        <asp:TextBox ID="textItemQty" runat="server" OnTextChanged="textItemQty_TextChanged" AutoPostBack="true" />
-        <asp:TextBox ID="textItemTotal" runat="server" />
-        <asp:TextBox ID="textLabourCost" runat="server" />
-        <asp:TextBox ID="textLabourDesc" runat="server" />
-        <asp:TextBox ID="textLabourTotal" runat="server" />
-        <asp:TextBox ID="textSummary" runat="server" />
     </form>
 </body>
 </html>

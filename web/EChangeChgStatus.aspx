@@ -7,11 +7,10 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x2:WebDropDown ID="ddStatus" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgSaveStatus" runat="server" OnClick="imgSaveStatus_Click" AlternateText="imgSaveStatus" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></x1:WebDialogWindow>
+        <asp:Label ID="lbTTL" runat="server" /><br />
+        Status <x2:WebDropDown ID="ddStatus" runat="server" /><br />
+        <asp:ImageButton ID="imgSaveStatus" runat="server" OnClick="imgSaveStatus_Click" AlternateText="Save" />
     </form>
 </body>
 </html>

@@ -23,12 +23,12 @@
         </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogApplyApproval" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:Label ID="lbApprvMsg" runat="server" />
-            <asp:ImageButton ID="btnApplyApprvl" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" OnClick="btnApplyApprvl_Click" />
-            <asp:ImageButton ID="btnCloseApplyApprvl" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="No" OnClick="btnCloseApplyApprvl_Click" />
+            <asp:ImageButton ID="btnApplyApprvl" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" ToolTip="Yes" OnClick="btnApplyApprvl_Click" />
+            <asp:ImageButton ID="btnCloseApplyApprvl" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="No" ToolTip="No" OnClick="btnCloseApplyApprvl_Click" />
         </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogTaskTemplate" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:Label ID="lbTaskTemplateMsg" runat="server" />
-            <asp:ImageButton ID="btnApplyTaskTemplate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" OnClick="btnApplyTaskTemplate_Click" />
+            <asp:ImageButton ID="btnApplyTaskTemplate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" ToolTip="Yes" OnClick="btnApplyTaskTemplate_Click" />
             <asp:HyperLink ID="hlNoTaskTemplate" runat="server" Text="No" />
         </Template></ContentPane></ig:WebDialogWindow>
         <div style="display:none">

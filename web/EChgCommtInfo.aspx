@@ -8,23 +8,18 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:HiddenField ID="hdnSomeField" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="lbChgId" runat="server" />
-        <asp:TextBox ID="textChgId" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
-        <asp:TextBox ID="textDate" runat="server" />
-        <asp:Label ID="Label3" runat="server" />
-        <asp:TextBox ID="textSubject" runat="server" />
-        <asp:Label ID="lbComment" runat="server" />
-        <x3:RadEditor ID="htmlComment" runat="server" />
-        <asp:TextBox ID="textComments" runat="server" />
-        <asp:Label ID="lbEUserAuthor" runat="server" />
-        <asp:TextBox ID="textEUserAuthor" runat="server" />
-        <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
-        <asp:TextBox ID="sys_eusernameH" runat="server" />
-        <asp:TextBox ID="sys_userH" runat="server" />
-        <asp:TextBox ID="sys_usergroupH" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" /><br />
+        <asp:Label ID="lbChgId" runat="server" /> <asp:TextBox ID="textChgId" runat="server" /><br />
+        <asp:Label ID="Label1" runat="server" Text="Date" /> <asp:TextBox ID="textDate" runat="server" /><br />
+        <asp:Label ID="Label3" runat="server" Text="Subject" /> <asp:TextBox ID="textSubject" runat="server" /><br />
+        <asp:Label ID="lbComment" runat="server" /> <asp:TextBox ID="textComments" runat="server" /> <x3:RadEditor ID="htmlComment" runat="server" /><br />
+        <asp:Label ID="lbEUserAuthor" runat="server" /> <asp:TextBox ID="textEUserAuthor" runat="server" /><br />
+        <asp:HyperLink ID="hlBack" runat="server" /> <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_eusernameH" runat="server" />
+            <asp:TextBox ID="sys_userH" runat="server" />
+            <asp:TextBox ID="sys_usergroupH" runat="server" />
+        </div>
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>

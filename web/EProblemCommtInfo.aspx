@@ -10,7 +10,7 @@
         <table>
             <tr><td><asp:Label ID="lbProblemId" runat="server" /></td>
                 <td><asp:TextBox ID="textProblemId" runat="server" ReadOnly="true" />
-                    <asp:ImageButton ID="imgSelProblemId" runat="server" ImageUrl="Application_Images/16x16/select_16px.png" AlternateText="Select" OnClientClick="return false;" /></td></tr>
+                    <asp:ImageButton ID="imgSelProblemId" runat="server" ImageUrl="Application_Images/16x16/select_16px.png" AlternateText="Select problem" ToolTip="Select problem" OnClientClick="return false;" /></td></tr>
             <tr><td>Date</td><td><asp:TextBox ID="textDate" runat="server" ReadOnly="true" /></td></tr>
             <tr><td>Subject</td><td><asp:TextBox ID="textSubject" runat="server" Width="400px" /></td></tr>
             <tr><td><asp:Label ID="lbComment" runat="server" /></td>
@@ -19,7 +19,7 @@
             <tr><td><asp:Label ID="lbAuthor" runat="server" /></td><td><asp:TextBox ID="textAuthor" runat="server" ReadOnly="true" /></td></tr>
         </table>
         <asp:HyperLink ID="hlBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" Text="Back" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
         <div style="display:none">
             <asp:TextBox ID="sys_problem_idH" runat="server" />
             <asp:TextBox ID="sys_userH" runat="server" />
