@@ -13,26 +13,31 @@
         <asp:HiddenField ID="hdnSomeField" runat="server" />
         <asp:HiddenField ID="hdexpandallcomments" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lblRqMsg" runat="server" />
-        <asp:ImageButton ID="ImageButton1" runat="server" />
-        <ig:WebDialogWindow ID="dialogRqMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:TextBox ID="textChgAllowed" runat="server" />
-        <asp:TextBox ID="sys_eusernameH" runat="server" />
-        <asp:TextBox ID="sys_asset_idH" runat="server" />
-        <asp:TextBox ID="sys_asset_locationH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_solution_idH" runat="server" />
-        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
-        <asp:TextBox ID="sys_requestparent_idH" runat="server" />
-        <asp:TextBox ID="sys_ownedbyH" runat="server" />
-        <asp:TextBox ID="ele_tabsize" runat="server" />
-        <asp:TextBox ID="textItemH" runat="server" />
-        <asp:TextBox ID="textIdH" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+            <asp:ImageButton ID="btnOk" runat="server" AlternateText="OK" OnClick="btnOk_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogRqMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lblRqMsg" runat="server" />
+            <asp:ImageButton ID="ImageButton1" runat="server" AlternateText="OK" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textChgAllowed" runat="server" />
+            <asp:TextBox ID="sys_eusernameH" runat="server" />
+            <asp:TextBox ID="sys_asset_idH" runat="server" />
+            <asp:TextBox ID="sys_asset_locationH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_solution_idH" runat="server" />
+            <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+            <asp:TextBox ID="sys_requestparent_idH" runat="server" />
+            <asp:TextBox ID="sys_ownedbyH" runat="server" />
+            <asp:TextBox ID="ele_tabsize" runat="server" />
+            <asp:TextBox ID="textItemH" runat="server" />
+            <asp:TextBox ID="textIdH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <iggrid:WebHierarchicalDataGrid ID="hdgCommntData" runat="server"></iggrid:WebHierarchicalDataGrid>
         <igds:DataView ID="dvMain" runat="server"></igds:DataView>
@@ -40,8 +45,7 @@
         <igds:WebHierarchicalDataSource ID="hdsCommnt" runat="server"></igds:WebHierarchicalDataSource>
         <div id="StyleArea" runat="server"></div>
         <asp:PlaceHolder ID="phDG" runat="server"><iggrid:WebDataGrid ID="dgAttach" runat="server"></iggrid:WebDataGrid></asp:PlaceHolder>
-        <asp:ImageButton ID="sys_button2" runat="server" AlternateText="sys_button2" OnClick="sys_button2_Click" />
-        <asp:ImageButton ID="btnOk" runat="server" AlternateText="btnOk" OnClick="btnOk_Click" />
+        <asp:ImageButton ID="sys_button2" runat="server" AlternateText="Cancel" OnClick="sys_button2_Click" />
     </form>
 </body>
 </html>

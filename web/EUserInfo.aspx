@@ -8,10 +8,11 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_eclient_idH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <style id="StyleArea" runat="server" type="text/css"></style>
     </form>

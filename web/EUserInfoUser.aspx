@@ -11,17 +11,18 @@
         <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_eclient_idH" runat="server" />
-        <asp:TextBox ID="sys_company_idH" runat="server" />
-        <asp:TextBox ID="sys_eusername_idH" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_eclient_idH" runat="server" />
+            <asp:TextBox ID="sys_company_idH" runat="server" />
+            <asp:TextBox ID="sys_eusername_idH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="File" />
         <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSGAttach" runat="server" />
-        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="btnUpload" OnClick="btnUpload_Click" />
+        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="Upload" OnClick="btnUpload_Click" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
     </form>
 </body>

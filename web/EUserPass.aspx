@@ -12,7 +12,7 @@
         <asp:Label ID="Label3" runat="server" Text="Confirm Password" />
         <asp:TextBox ID="textRePass" runat="server" TextMode="Password" />
         <asp:Label ID="lbPassMsg" runat="server" />
-        <asp:ImageButton ID="btnSavePass" runat="server" OnClick="btnSavePass_Click" />
+        <asp:ImageButton ID="btnSavePass" runat="server" AlternateText="Save" OnClick="btnSavePass_Click" />
     </form>
 </body>
 </html>

@@ -21,20 +21,19 @@
         <asp:CheckBox ID="chkComReq" runat="server" />
         <asp:CheckBox ID="chkAllReq" runat="server" />
         <asp:CheckBox ID="chkrestrictAddChg" runat="server" />
-        <asp:Label ID="Label2" runat="server" />
+        <asp:Label ID="Label2" runat="server" Text="Copy" />
         <asp:CheckBox ID="chkReqClass" runat="server" />
         <asp:CheckBox ID="chkReqAccess" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="To" />
         <igl:WebDropDown ID="ddCopyTo" runat="server" />
-        <asp:ImageButton ID="btnCopyPre" runat="server" ImageUrl="Application_Images/16x16/btnCopyPre.png" AlternateText="btnCopyPre" />
+        <asp:ImageButton ID="btnCopyPre" runat="server" ImageUrl="Application_Images/16x16/btnCopyPre.png" AlternateText="Copy" />
         <ig:WebTab ID="wtSetting" runat="server"><Tabs><ig:ContentTabItem Text="Class"></ig:ContentTabItem></Tabs></ig:WebTab>
         <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:Label ID="lbCopyMSG" runat="server" />
-        <asp:ImageButton ID="btnCopy" runat="server" ImageUrl="Application_Images/16x16/btnCopy.png" AlternateText="btnCopy" OnClick="btnCopy_Click" />
+        <asp:ImageButton ID="btnCopy" runat="server" ImageUrl="Application_Images/16x16/btnCopy.png" AlternateText="Confirm copy" OnClick="btnCopy_Click" />
         <ig:WebDialogWindow ID="dialogCopyConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>
 </html>

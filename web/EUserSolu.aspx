@@ -13,11 +13,11 @@
         <iggrid:WebDataGrid ID="dgAttach" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:PlaceHolder ID="phDG" runat="server" />
-        <asp:TextBox ID="textKeyWord" runat="server" />
+        Keyword <asp:TextBox ID="textKeyWord" runat="server" />
         <ignav:WebDataTree ID="tree" runat="server" OnNodeClick="tree_NodeClick" />
-        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="imgSearch" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSearch_Click" />
-        <asp:ImageButton ID="imgAdd" runat="server" AlternateText="imgAdd" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgAdd_Click" />
-        <asp:ImageButton ID="imgRestore" runat="server" AlternateText="imgRestore" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRestore_Click" />
+        <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" ToolTip="Search" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSearch_Click" />
+        <asp:ImageButton ID="imgAdd" runat="server" AlternateText="Add" ToolTip="Add" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgAdd_Click" />
+        <asp:ImageButton ID="imgRestore" runat="server" AlternateText="Restore" ToolTip="Restore" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRestore_Click" />
     </form>
 </body>
 </html>

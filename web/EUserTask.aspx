@@ -10,15 +10,17 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
-        <asp:TextBox ID="textColNameH" runat="server" />
-        <asp:TextBox ID="textColWidthH" runat="server" />
-        <asp:TextBox ID="textMoveColH" runat="server" />
-        <asp:TextBox ID="textTargetIndexH" runat="server" />
-        <asp:TextBox ID="textNameH" runat="server" />
-        <asp:TextBox ID="textHeightH" runat="server" />
-        <asp:TextBox ID="textWidthH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textColNameH" runat="server" />
+            <asp:TextBox ID="textColWidthH" runat="server" />
+            <asp:TextBox ID="textMoveColH" runat="server" />
+            <asp:TextBox ID="textTargetIndexH" runat="server" />
+            <asp:TextBox ID="textNameH" runat="server" />
+            <asp:TextBox ID="textHeightH" runat="server" />
+            <asp:TextBox ID="textWidthH" runat="server" />
+        </div>
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>

@@ -8,7 +8,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <telerik:RadEditor ID="edtSignature" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -15,16 +15,12 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddComp" runat="server" OnValueChanged="ddComp_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <igl:WebDropDown ID="ddSite" runat="server" />
-        <asp:Label ID="lblComp" runat="server" />
-        <asp:Label ID="lblSite" runat="server" />
-        <asp:Label ID="lblexComp" runat="server" />
-        <asp:Label ID="lblexCompRs" runat="server" />
-        <asp:Label ID="lblexSite" runat="server" />
-        <asp:Label ID="lblexSiteRs" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgCancel" runat="server" ImageUrl="Application_Images/16x16/imgCancel.png" AlternateText="imgCancel" OnClick="imgCancel_Click" />
+        <asp:Label ID="lblexComp" runat="server" Text="Current Company" /> <asp:Label ID="lblexCompRs" runat="server" /><br />
+        <asp:Label ID="lblexSite" runat="server" Text="Current Site" /> <asp:Label ID="lblexSiteRs" runat="server" /><br />
+        <asp:Label ID="lblComp" runat="server" Text="Company" /> <igl:WebDropDown ID="ddComp" runat="server" OnValueChanged="ddComp_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lblSite" runat="server" Text="Site" /> <igl:WebDropDown ID="ddSite" runat="server" /><br />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgCancel" runat="server" ImageUrl="Application_Images/16x16/imgCancel.png" AlternateText="Cancel" OnClick="imgCancel_Click" />
     </form>
 </body>
 </html>
