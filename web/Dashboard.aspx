@@ -16,12 +16,10 @@
         <x8:UltraChart ID="chartReq2" runat="server" />
         <x8:UltraChart ID="chartReq3" runat="server" />
         <x8:UltraChart ID="chartReq4" runat="server" />
-        <x2:WebDropDown ID="ddReqClass" runat="server" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqClass2" runat="server" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy" runat="server" OnValueChanged="ddReqGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy2" runat="server" OnValueChanged="ddReqGrpBy2_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy3" runat="server" OnValueChanged="ddReqGrpBy3_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy4" runat="server" OnValueChanged="ddReqGrpBy4_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <asp:Label ID="lbReqClass" runat="server" /> <x2:WebDropDown ID="ddReqClass" runat="server" AutoPostBackFlags-ValueChanged="On" /> <asp:Label ID="lbReqGrpBy" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy" runat="server" OnValueChanged="ddReqGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lbReqClass2" runat="server" /> <x2:WebDropDown ID="ddReqClass2" runat="server" AutoPostBackFlags-ValueChanged="On" /> <asp:Label ID="lbReqGrpBy2" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy2" runat="server" OnValueChanged="ddReqGrpBy2_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lbReqGrpBy3" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy3" runat="server" OnValueChanged="ddReqGrpBy3_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lbReqGrpBy4" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy4" runat="server" OnValueChanged="ddReqGrpBy4_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
         <x6:WebExplorerBar ID="ebMain" runat="server">
             <Groups>
                 <x6:ExplorerBarGroup Text="My Work"><Items><x6:ExplorerBarItem><Template><asp:HyperLink ID="hlMyAssgnReq" runat="server" /> <asp:Label ID="lbMyAssgnReq" runat="server" /> <asp:HyperLink ID="hlMyOwnedReq" runat="server" /> <asp:Label ID="lbMyOwnedReq" runat="server" /> <asp:HyperLink ID="hlMyTask" runat="server" /> <asp:Label ID="lbMyTask" runat="server" /><table><tr id="trMyAssignProblem" runat="server"><td><asp:HyperLink ID="hlMyAssgnProblem" runat="server" /> My Assigned Problems</td></tr><tr id="trMyAssignChg" runat="server"><td><asp:HyperLink ID="hlMyAssgnChg" runat="server" /> My Assigned Changes</td></tr><tr id="trMyChgApp" runat="server"><td><asp:HyperLink ID="hlMyChgAppr" runat="server" /> My Change Approvals</td></tr></table></Template></x6:ExplorerBarItem></Items></x6:ExplorerBarGroup>
@@ -31,12 +29,6 @@
                 <x6:ExplorerBarGroup Text="Today"><Items><x6:ExplorerBarItem><Template><asp:HyperLink ID="hlTDLogReq" runat="server" /> <asp:Label ID="lbTDLogReq" runat="server" /> <asp:HyperLink ID="hlTDClsReq" runat="server" /> <asp:Label ID="lbTDClsReq" runat="server" /> <asp:HyperLink ID="hlAvrReq" runat="server" /> <asp:Label ID="lbAvrReq" runat="server" /></Template></x6:ExplorerBarItem></Items></x6:ExplorerBarGroup>
             </Groups>
         </x6:WebExplorerBar>
-        <asp:Label ID="lbReqClass" runat="server" />
-        <asp:Label ID="lbReqClass2" runat="server" />
-        <asp:Label ID="lbReqGrpBy" runat="server" />
-        <asp:Label ID="lbReqGrpBy2" runat="server" />
-        <asp:Label ID="lbReqGrpBy3" runat="server" />
-        <asp:Label ID="lbReqGrpBy4" runat="server" />
     </form>
 </body>
 </html>

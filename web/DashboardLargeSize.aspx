@@ -16,19 +16,11 @@
         <x8:UltraChart ID="chartReq2" runat="server" />
         <x8:UltraChart ID="chartReq3" runat="server" />
         <x8:UltraChart ID="chartReq4" runat="server" />
-        <x2:WebDropDown ID="ddReqClass" runat="server" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqClass2" runat="server" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy" runat="server" OnValueChanged="ddReqGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy2" runat="server" OnValueChanged="ddReqGrpBy2_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy3" runat="server" OnValueChanged="ddReqGrpBy3_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <x2:WebDropDown ID="ddReqGrpBy4" runat="server" OnValueChanged="ddReqGrpBy4_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <asp:Label ID="lbReqClass" runat="server" /> <x2:WebDropDown ID="ddReqClass" runat="server" AutoPostBackFlags-ValueChanged="On" /> <asp:Label ID="lbReqGrpBy" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy" runat="server" OnValueChanged="ddReqGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lbReqClass2" runat="server" /> <x2:WebDropDown ID="ddReqClass2" runat="server" AutoPostBackFlags-ValueChanged="On" /> <asp:Label ID="lbReqGrpBy2" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy2" runat="server" OnValueChanged="ddReqGrpBy2_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lbReqGrpBy3" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy3" runat="server" OnValueChanged="ddReqGrpBy3_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="lbReqGrpBy4" runat="server" /> <x2:WebDropDown ID="ddReqGrpBy4" runat="server" OnValueChanged="ddReqGrpBy4_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
         <x6:WebExplorerBar ID="ebMain" runat="server" />
-        <asp:Label ID="lbReqClass" runat="server" />
-        <asp:Label ID="lbReqClass2" runat="server" />
-        <asp:Label ID="lbReqGrpBy" runat="server" />
-        <asp:Label ID="lbReqGrpBy2" runat="server" />
-        <asp:Label ID="lbReqGrpBy3" runat="server" />
-        <asp:Label ID="lbReqGrpBy4" runat="server" />
     </form>
 </body>
 </html>
