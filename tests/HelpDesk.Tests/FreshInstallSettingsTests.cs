@@ -1,5 +1,7 @@
 // A fresh install acts as its settings pages show (db/schema.sql, db/seed.sql): the shipped administrator, whose
-// suspend right is unset and shown as "Yes (Retrospective)", puts a request On Hold through the status page.
+// suspend right is unset and shown as "Yes (Retrospective)", puts a request On Hold through the status page; Request
+// Settings shows the shipped spawn closure and duration display as chosen values, and its spawn closure ("Only after
+// children are closed") refuses to close a parent whose spawned child is open.
 using System.Data.SqlClient;
 using Xunit;
 using static Database;
@@ -35,6 +37,27 @@ namespace HelpDesk.Tests
             Assert.DoesNotContain("You do not have rights to do this.", c.Html);
             c.Post(null, "dialogReqSuspension$imgChgStatus");
             Assert.Equal(hold, Status(id));
+        }
+
+        [Fact]
+        public void RequestSettingsShowTheShippedSpawnClosureAndDurationDisplay()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysReq.aspx");
+            Assert.Matches("name=\"ddSpawnClosure\"[^>]*>\\s*<option value=\"\" selected=\"selected\">\\s*Allow \\(Only after children are closed\\)", c.Html);
+            Assert.Matches("name=\"ddStatDurDisp\"[^>]*>\\s*<option value=\"hrsmins\" selected=\"selected\">", c.Html);
+        }
+
+        [Fact]
+        public void ParentWithAnOpenSpawnedChildIsNotClosed()
+        {
+            string parent = ReqInfoTests.NewRequest(Unique("office move")), open = Status(parent);
+            Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_requestparent_id, sys_requestlinktype) VALUES (@s, GETDATE(), '(Default)', @p, 1)",
+                new SqlParameter("@s", int.Parse(open)), new SqlParameter("@p", int.Parse(parent)));
+            SiteClient c = StatusPage(parent);
+            c.Post(SiteClient.Values("ddStatus", Db("SELECT sys_status_ID FROM status WHERE sys_suspend=2").ToString()), "imgSaveStatus");
+            Assert.Contains("as it contains spawned Requests that are not yet closed.", c.Html);
+            Assert.Equal(open, Status(parent));
         }
     }
 }
