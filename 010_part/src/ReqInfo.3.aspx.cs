@@ -802,6 +802,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     /// </summary>
     private bool SaveReqData()
     {
+        if (Convert.ToString(ViewState["sys_requestparent_id"]) == "") Session.Remove("Spwan"); // the spawn mark counts only on the spawned form, whose address names the parent
         CheckBusinessRule();
         if (!CheckInput())
         {

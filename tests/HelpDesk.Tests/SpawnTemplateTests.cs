@@ -1,6 +1,7 @@
 // The analyst's request page (ReqInfo.aspx) after its first save (issue 48): a spawned request keeps
-// its parent when it is opened and saved again, and a saved request's Templates button opens the
-// template pop-up of the request's class (the button's script runs in node as in SelectPopupTests).
+// its parent when it is opened and saved again, also after a spawned form left unsaved (issue 53), and
+// a saved request's Templates button opens the template pop-up of the request's class (the button's
+// script runs in node as in SelectPopupTests).
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -30,6 +31,28 @@ namespace HelpDesk.Tests
                 c.Get("ReqInfo.aspx?sys_request_id=" + child);
                 c.Post(null, "imgbtnsys_button1");
                 Assert.Equal(Convert.ToInt64(id), Convert.ToInt64(Db("SELECT sys_requestparent_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", child))));
+            }
+            finally
+            {
+                ReqInfoTests.SpawnAndCopy(false);
+            }
+        }
+
+        [Fact]
+        public void AnExistingChildKeepsItsParentAfterASpawnLeftUnsaved()
+        {
+            string id = ReqInfoTests.NewRequest(Unique("server room")), child = ReqInfoTests.NewRequest(Unique("rack rails"));
+            Db("UPDATE request SET sys_requestparent_id=@p, sys_requestlinktype=1, sys_requesttype_id='General' WHERE sys_request_id=@c", new SqlParameter("@p", int.Parse(id)), new SqlParameter("@c", int.Parse(child)));
+            ReqInfoTests.SpawnAndCopy(true);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqInfo.aspx?sys_request_id=" + id);
+                c.Post(null, "imgbtnsys_button8");
+                Assert.EndsWith("ReqInfo.aspx?sys_requestparent_id=" + id + "&reqclass=(Default)", c.Final.PathAndQuery);
+                c.Get("ReqInfo.aspx?sys_request_id=" + child);
+                c.Post(null, "imgbtnsys_button1");
+                Assert.Equal(Convert.ToInt64(id), Convert.ToInt64(Db("SELECT sys_requestparent_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(child)))));
             }
             finally
             {
