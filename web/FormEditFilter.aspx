@@ -11,23 +11,25 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddFont" runat="server" />
-        <igl:WebDropDown ID="ddFontSize" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
-        <asp:ImageButton ID="imgDel" runat="server" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" OnClick="imgDel_Click" />
-        <asp:TextBox ID="textBrandH" runat="server" />
-        <asp:TextBox ID="textEleH" runat="server" />
-        <asp:TextBox ID="textFormH" runat="server" />
-        <asp:TextBox ID="textGlobalH" runat="server" />
-        <asp:TextBox ID="textLeft" runat="server" />
-        <asp:TextBox ID="textQukInfoH" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textRessetH" runat="server" />
-        <asp:TextBox ID="textSrchFormH" runat="server" />
-        <asp:TextBox ID="textTop" runat="server" />
-        <asp:TextBox ID="textWidth" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="textBrandH" runat="server" />
+            <asp:TextBox ID="textEleH" runat="server" />
+            <asp:TextBox ID="textFormH" runat="server" />
+            <asp:TextBox ID="textGlobalH" runat="server" />
+            <asp:TextBox ID="textQukInfoH" runat="server" />
+            <asp:TextBox ID="textReqClassH" runat="server" />
+            <asp:TextBox ID="textRessetH" runat="server" />
+            <asp:TextBox ID="textSrchFormH" runat="server" />
+        </div>
+        Left <asp:TextBox ID="textLeft" runat="server" /><br />
+        Top <asp:TextBox ID="textTop" runat="server" /><br />
+        Width <asp:TextBox ID="textWidth" runat="server" /><br />
+        Font <igl:WebDropDown ID="ddFont" runat="server" /><br />
+        Font Size <igl:WebDropDown ID="ddFontSize" runat="server" /><br />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="Back" />
+        <asp:ImageButton ID="imgDel" runat="server" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="Delete" OnClick="imgDel_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

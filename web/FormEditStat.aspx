@@ -7,23 +7,25 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <telerik:RadColorPicker ID="cpField" runat="server" />
-        <igl:WebDropDown ID="ddFont" runat="server" />
-        <igl:WebDropDown ID="ddFontSize" runat="server" />
-        <igl:WebDropDown ID="ddSite" runat="server" />
-        <igl:WebDropDown ID="ddStatItem" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:ImageButton ID="imgBack" runat="server" />
-        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" />
-        <asp:TextBox ID="textEleH" runat="server" />
-        <asp:TextBox ID="textFieldColor" runat="server" />
-        <asp:TextBox ID="textFormH" runat="server" />
-        <asp:TextBox ID="textLeft" runat="server" />
-        <asp:TextBox ID="textQukInfoH" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textRessetH" runat="server" />
-        <asp:TextBox ID="textSrchFormH" runat="server" />
-        <asp:TextBox ID="textTop" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textEleH" runat="server" />
+            <asp:TextBox ID="textFormH" runat="server" />
+            <asp:TextBox ID="textQukInfoH" runat="server" />
+            <asp:TextBox ID="textReqClassH" runat="server" />
+            <asp:TextBox ID="textRessetH" runat="server" />
+            <asp:TextBox ID="textSrchFormH" runat="server" />
+        </div>
+        Statistic <igl:WebDropDown ID="ddStatItem" runat="server" /><br />
+        Site <igl:WebDropDown ID="ddSite" runat="server" /><br />
+        Left <asp:TextBox ID="textLeft" runat="server" /><br />
+        Top <asp:TextBox ID="textTop" runat="server" /><br />
+        Font <igl:WebDropDown ID="ddFont" runat="server" /><br />
+        Font Size <igl:WebDropDown ID="ddFontSize" runat="server" /><br />
+        Color <asp:TextBox ID="textFieldColor" runat="server" />
+        <telerik:RadColorPicker ID="cpField" runat="server" /><br />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" />
+        <asp:ImageButton ID="imgDel" runat="server" AlternateText="Delete" OnClick="imgDel_Click" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>

@@ -11,23 +11,25 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddFont" runat="server" />
-        <igl:WebDropDown ID="ddFontSize" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
-        <asp:ImageButton ID="imgDel" runat="server" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="imgDel" />
-        <asp:TextBox ID="textCaption" runat="server" />
-        <asp:TextBox ID="textEleH" runat="server" />
-        <asp:TextBox ID="textFormH" runat="server" />
-        <asp:TextBox ID="textHeight" runat="server" />
-        <asp:TextBox ID="textInd" runat="server" />
-        <asp:TextBox ID="textLeft" runat="server" />
-        <asp:TextBox ID="textQukInfoH" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textRessetH" runat="server" />
-        <asp:TextBox ID="textSrchFormH" runat="server" />
-        <asp:TextBox ID="textTop" runat="server" />
-        <asp:TextBox ID="textWidth" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="textEleH" runat="server" />
+            <asp:TextBox ID="textFormH" runat="server" />
+            <asp:TextBox ID="textQukInfoH" runat="server" />
+            <asp:TextBox ID="textReqClassH" runat="server" />
+            <asp:TextBox ID="textRessetH" runat="server" />
+            <asp:TextBox ID="textSrchFormH" runat="server" />
+        </div>
+        Caption <asp:TextBox ID="textCaption" runat="server" /><br />
+        Left <asp:TextBox ID="textLeft" runat="server" /><br />
+        Top <asp:TextBox ID="textTop" runat="server" /><br />
+        Width <asp:TextBox ID="textWidth" runat="server" /><br />
+        Height <asp:TextBox ID="textHeight" runat="server" /><br />
+        Font <igl:WebDropDown ID="ddFont" runat="server" /><br />
+        Font Size <igl:WebDropDown ID="ddFontSize" runat="server" /><br />
+        Tab Index <asp:TextBox ID="textInd" runat="server" /><br />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="Back" />
+        <asp:ImageButton ID="imgDel" runat="server" ImageUrl="Application_Images/16x16/imgDel.png" AlternateText="Delete" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>
