@@ -12,13 +12,13 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="Copy From" />
         <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igg:WebDataGrid ID="dgUser" runat="server" AutoGenerateColumns="false">
             <Columns><igg:BoundDataField Key="sys_requestclass_id" DataFieldName="sys_requestclass_id"><Header Text="Class" /></igg:BoundDataField></Columns>
         </igg:WebDataGrid>
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server" />
     </form>
 </body>

@@ -6,10 +6,10 @@
 <body>
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:ImageButton ID="imgGridSwitch1" runat="server" />
-        <asp:ImageButton ID="imgGridSwitch2" runat="server" />
-        <asp:ImageButton ID="imgGridSwitch3" runat="server" />
-        <asp:ImageButton ID="imgGridSwitch4" runat="server" />
+        <asp:ImageButton ID="imgGridSwitch1" runat="server" AlternateText="Snap to Grid" />
+        <asp:ImageButton ID="imgGridSwitch2" runat="server" AlternateText="Snap to Grid" />
+        <asp:ImageButton ID="imgGridSwitch3" runat="server" AlternateText="Snap to Grid" />
+        <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="Snap to Grid" />
         <%
             string q = "quickinfo=" + HttpUtility.UrlEncode(Request["quickinfo"] ?? "");
         %>

@@ -7,41 +7,43 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" />
-        <asp:TextBox ID="textSrchFormH" runat="server" />
-        <asp:TextBox ID="textFormH" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textEleH" runat="server" />
-        <asp:TextBox ID="textQukInfoH" runat="server" />
-        <asp:TextBox ID="textRessetH" runat="server" />
-        <asp:TextBox ID="textBrandH" runat="server" />
-        <asp:TextBox ID="textPageColor" runat="server" />
-        <tk:RadColorPicker ID="cpPage" runat="server" />
-        <asp:Label ID="lbColorTitle" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textSrchFormH" runat="server" />
+            <asp:TextBox ID="textFormH" runat="server" />
+            <asp:TextBox ID="textReqClassH" runat="server" />
+            <asp:TextBox ID="textEleH" runat="server" />
+            <asp:TextBox ID="textQukInfoH" runat="server" />
+            <asp:TextBox ID="textRessetH" runat="server" />
+            <asp:TextBox ID="textBrandH" runat="server" />
+        </div>
+        Page Color <asp:TextBox ID="textPageColor" runat="server" />
+        <tk:RadColorPicker ID="cpPage" runat="server" /><br />
+        <asp:Label ID="lbColorTitle" runat="server" Text="Title Color" />
         <asp:TextBox ID="textTitleColor" runat="server" />
-        <tk:RadColorPicker ID="cpTitle" runat="server" />
-        <asp:Label ID="lbColorTicker" runat="server" />
+        <tk:RadColorPicker ID="cpTitle" runat="server" /><br />
+        <asp:Label ID="lbColorTicker" runat="server" Text="Ticker Color" />
         <asp:TextBox ID="textTickerColor" runat="server" />
-        <tk:RadColorPicker ID="cpTicker" runat="server" />
+        <tk:RadColorPicker ID="cpTicker" runat="server" /><br />
         <asp:Label ID="lbPBnd" runat="server" Text="Background Image" />
         <asp:TextBox ID="textBkGnd" runat="server" />
-        <asp:ImageButton ID="imgBkGnd" runat="server" AlternateText="imgBkGnd" />
+        <asp:ImageButton ID="imgBkGnd" runat="server" AlternateText="Select Image" /><br />
         <asp:Label ID="lbTab" runat="server" Text="Tab" />
-        <asp:CheckBox ID="chkTab" runat="server" />
+        <asp:CheckBox ID="chkTab" runat="server" /><br />
         <asp:Label ID="lbInLine" runat="server" Text="Comments In Line" />
-        <asp:CheckBox ID="chkComm" runat="server" />
-        <asp:Label ID="lbLeftMargin" runat="server" />
+        <asp:CheckBox ID="chkComm" runat="server" /><br />
+        <asp:Label ID="lbLeftMargin" runat="server" Text="Left Margin" />
         <asp:TextBox ID="tbLeftMargin" runat="server" />
-        <asp:Label ID="lbLeftMarginPx" runat="server" />
-        <asp:Label ID="lbScrollDelay" runat="server" />
+        <asp:Label ID="lbLeftMarginPx" runat="server" Text="px" /><br />
+        <asp:Label ID="lbScrollDelay" runat="server" Text="Scroll Delay" />
         <asp:TextBox ID="tbScrollDelay" runat="server" />
-        <asp:Label ID="lbScrollDelayMS" runat="server" />
-        <asp:Label ID="lbScrollStep" runat="server" />
+        <asp:Label ID="lbScrollDelayMS" runat="server" Text="ms" /><br />
+        <asp:Label ID="lbScrollStep" runat="server" Text="Scroll Step" />
         <asp:TextBox ID="tbScrollStep" runat="server" />
-        <asp:Label ID="lbScrollStepPx" runat="server" />
+        <asp:Label ID="lbScrollStepPx" runat="server" Text="px" /><br />
         <asp:Label ID="lbRefreshPrompt" runat="server" />
-        <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="imgDel" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgDel" runat="server" AlternateText="Delete" ToolTip="Delete" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" ToolTip="Back" ImageUrl="Application_Images/24x24/back_icon_24px.png" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -6,7 +6,7 @@
 <body style="background-color:<%= HttpUtility.HtmlAttributeEncode(LayUtil.GetAttribute(xmlForm.DocumentElement, "pagecolor")) %>;<%= string.IsNullOrEmpty(strBackImg) ? "" : "background-image:url(" + HttpUtility.HtmlAttributeEncode(strBackImg) + ");" %>">
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" ToolTip="Back" />
         <%
             // Where an element sits and how its text looks, from its attributes.
             Func<XmlNode, string> pos = n => n == null ? "" : "position:absolute;top:" + LayUtil.GetAttribute(n, "top") + "px;left:" + LayUtil.GetAttribute(n, "left") + "px;";

@@ -7,15 +7,17 @@
 <body>
     <form id="aspnetForm" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddFilter" runat="server" />
+        Filter <igl:WebDropDown ID="ddFilter" runat="server" />
         <iggrid:WebDataGrid ID="dgResult" runat="server" AutoGenerateColumns="false" OnColumnResized="dgResult_ColumnResized" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:TextBox ID="textColNameH" runat="server" />
-        <asp:TextBox ID="textColWidthH" runat="server" />
-        <asp:TextBox ID="textGlobalH" runat="server" />
-        <asp:TextBox ID="textMoveColH" runat="server" />
-        <asp:TextBox ID="textRessetH" runat="server" />
-        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" ToolTip="Back" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
+        <div style="display:none">
+            <asp:TextBox ID="textColNameH" runat="server" />
+            <asp:TextBox ID="textColWidthH" runat="server" />
+            <asp:TextBox ID="textGlobalH" runat="server" />
+            <asp:TextBox ID="textMoveColH" runat="server" />
+            <asp:TextBox ID="textRessetH" runat="server" />
+            <asp:TextBox ID="textTargetIndexH" runat="server" />
+        </div>
     </form>
 </body>
 </html>
