@@ -8,17 +8,18 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:TextBox ID="textChgAllowed" runat="server" />
-        <asp:TextBox ID="sys_eusernameH" runat="server" />
-        <asp:TextBox ID="sys_asset_locationH" runat="server" />
-        <asp:TextBox ID="sys_usernameH" runat="server" />
-        <asp:TextBox ID="sys_actiontype_idH" runat="server" />
-        <asp:TextBox ID="sys_request_idH" runat="server" />
-        <asp:TextBox ID="sys_problem_idH" runat="server" />
-        <asp:TextBox ID="sys_change_idH" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textChgAllowed" runat="server" />
+            <asp:TextBox ID="sys_eusernameH" runat="server" />
+            <asp:TextBox ID="sys_asset_locationH" runat="server" />
+            <asp:TextBox ID="sys_usernameH" runat="server" />
+            <asp:TextBox ID="sys_actiontype_idH" runat="server" />
+            <asp:TextBox ID="sys_request_idH" runat="server" />
+            <asp:TextBox ID="sys_problem_idH" runat="server" />
+            <asp:TextBox ID="sys_change_idH" runat="server" />
+        </div>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <div id="StyleArea" runat="server"></div>
     </form>
 </body>

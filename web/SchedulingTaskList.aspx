@@ -22,15 +22,18 @@
             </Columns>
         </igg:WebDataGrid>
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <igg:WebDataGrid ID="dgTaskTemplateList" runat="server" AutoGenerateColumns="false">
-            <Columns>
-                <igg:BoundDataField DataFieldName="sys_action_id" Key="sys_action_id"><Header Text="ID" /></igg:BoundDataField>
-            </Columns>
-        </igg:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogSelDepend" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:TextBox ID="textIDH" runat="server" />
+        <ig:WebDialogWindow ID="dialogSelDepend" runat="server"><ContentPane><Template>
+            <igg:WebDataGrid ID="dgTaskTemplateList" runat="server" AutoGenerateColumns="false">
+                <Columns>
+                    <igg:BoundDataField DataFieldName="sys_action_id" Key="sys_action_id"><Header Text="ID" /></igg:BoundDataField>
+                </Columns>
+            </igg:WebDataGrid>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>

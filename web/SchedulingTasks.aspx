@@ -19,14 +19,6 @@ function delSchedule(id) {
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:CheckBox ID="chkFri" runat="server" />
-        <asp:CheckBox ID="chkMon" runat="server" />
-        <asp:CheckBox ID="chkSat" runat="server" />
-        <asp:CheckBox ID="chkSun" runat="server" />
-        <asp:CheckBox ID="chkThu" runat="server" />
-        <asp:CheckBox ID="chkTue" runat="server" />
-        <asp:CheckBox ID="chkWed" runat="server" />
-        <igedit:WebDatePicker ID="dateFrom" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
         <a href="javascript:addSchedule();">Add</a>
         <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_schedule_id">
@@ -59,28 +51,40 @@ function delSchedule(id) {
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbDelMSG" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" ToolTip="Delete" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogSchedule" runat="server" />
-        <ig:WebDialogWindow ID="dialogScheduleName" runat="server" />
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <igedit:WebNumericEditor ID="nDaily" runat="server" />
-        <igedit:WebNumericEditor ID="nMonthly" runat="server" />
-        <igedit:WebNumericEditor ID="nWeekly" runat="server" />
-        <asp:RadioButton ID="radioDaily" runat="server" GroupName="grp" />
-        <asp:RadioButton ID="radioMonthly" runat="server" GroupName="grp" />
-        <asp:RadioButton ID="radioWeekly" runat="server" GroupName="grp" />
-        <asp:TextBox ID="textIDH" runat="server" />
-        <asp:TextBox ID="textName" runat="server" />
-        <asp:TextBox ID="textOPH" runat="server" />
-        <igedit:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
-        <igedit:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />
-        <igedit:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="btnUpdName" runat="server" AlternateText="btnUpdName" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdName_Click" />
-        <asp:ImageButton ID="imgSaveSchedule" runat="server" AlternateText="imgSaveSchedule" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSaveSchedule_Click" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSchedule" runat="server"><ContentPane><Template>
+            Starting <igedit:WebDatePicker ID="dateFrom" runat="server" /><br />
+            <asp:RadioButton ID="radioDaily" runat="server" GroupName="grp" Text="Daily" />
+            Every <igedit:WebNumericEditor ID="nDaily" runat="server" /> days
+            at <igedit:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" /><br />
+            <asp:RadioButton ID="radioWeekly" runat="server" GroupName="grp" Text="Weekly" />
+            Every <igedit:WebNumericEditor ID="nWeekly" runat="server" /> weeks
+            at <igedit:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" /> on
+            <asp:CheckBox ID="chkMon" runat="server" Text="Mon" />
+            <asp:CheckBox ID="chkTue" runat="server" Text="Tue" />
+            <asp:CheckBox ID="chkWed" runat="server" Text="Wed" />
+            <asp:CheckBox ID="chkThu" runat="server" Text="Thu" />
+            <asp:CheckBox ID="chkFri" runat="server" Text="Fri" />
+            <asp:CheckBox ID="chkSat" runat="server" Text="Sat" />
+            <asp:CheckBox ID="chkSun" runat="server" Text="Sun" /><br />
+            <asp:RadioButton ID="radioMonthly" runat="server" GroupName="grp" Text="Monthly" />
+            On day <igedit:WebNumericEditor ID="nMonthly" runat="server" /> of every month
+            at <igedit:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" /><br />
+            <asp:ImageButton ID="imgSaveSchedule" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSaveSchedule_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogScheduleName" runat="server"><ContentPane><Template>
+            Name <asp:TextBox ID="textName" runat="server" ClientIDMode="Static" />
+            <asp:ImageButton ID="btnUpdName" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdName_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOPH" runat="server" />
+        </div>
     </form>
 </body>
 </html>

@@ -99,7 +99,8 @@ namespace HelpDesk.Tests
             string name = "Weekly check " + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("SchedulingTasks.aspx");
-            c.Post(SiteClient.Values("textOPH", "Add", "textName", name), "btnUpdName");
+            // The name box and its Save stand in the name dialog.
+            c.Post(SiteClient.Values("textOPH", "Add", "dialogScheduleName$textName", name), "dialogScheduleName$btnUpdName");
             Assert.Contains(">" + name + "<", c.Html);
             Assert.Contains("SchedulingTaskList.aspx?sys_schedule_id=", c.Html);
         }
