@@ -13,7 +13,7 @@
             </Columns>
         </asp:DataGrid>
         <asp:HyperLink ID="hlLastAsset" runat="server" />
-        <asp:ImageButton ID="imgClear" runat="server" />
+        <asp:ImageButton ID="imgClear" runat="server" AlternateText="Clear" />
         <asp:Label ID="lbLastAsset" runat="server" />
         <asp:Panel ID="pnlResult" runat="server" />
         <asp:Panel ID="pnlSrch" runat="server" />
@@ -22,9 +22,9 @@
         <asp:RadioButton ID="radioIPAddr" runat="server" GroupName="opt" Text="IP Address" />
         <asp:RadioButton ID="radioSite" runat="server" GroupName="opt" Text="radioSite" />
         <asp:RadioButton ID="radioUserName" runat="server" GroupName="opt" Text="User Name" />
-        <asp:TextBox ID="textKey" runat="server" />
+        <br />Search <asp:TextBox ID="textKey" runat="server" />
         <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
-        <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="NewSrch" OnClick="imgNewSrch_Click" />
+        <asp:ImageButton ID="imgNewSrch" runat="server" AlternateText="New Search" OnClick="imgNewSrch_Click" />
     </form>
 </body>
 </html>

@@ -8,7 +8,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <tk:RadListBox ID="RadListBoxDestination" runat="server" />
         <tk:RadListBox ID="RadListBoxSource" runat="server" TransferToID="RadListBoxDestination" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" OnClientClick="return handback();" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" OnClientClick="return handback();" />
     </form>
     <script type="text/javascript">
         // Hands the chosen items (the right-hand list) back to the field of the page that opened this

@@ -7,17 +7,16 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:ImageButton ID="ImgAdd" runat="server" OnClick="ImgAdd_Click" />
+        <asp:ImageButton ID="ImgAdd" runat="server" OnClick="ImgAdd_Click" AlternateText="Add" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <x2:WebDropDown ID="ddCom" runat="server" OnValueChanged="ddCom_ValueChanged" />
+        <asp:Label ID="lbCompany" runat="server" /> <x2:WebDropDown ID="ddCom" runat="server" OnValueChanged="ddCom_ValueChanged" />
         <x0:WebDataGrid ID="dg" runat="server" />
         <asp:HyperLink ID="hlClear" runat="server" />
-        <asp:Label ID="lbCompany" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <asp:Label ID="lblsearch" runat="server" />
-        <asp:Label ID="lblsite" runat="server" />
+        <asp:Label ID="lblsite" runat="server"><%=Application["appsiteterm"]%></asp:Label>
         <asp:TextBox ID="txtsite" runat="server" />
-        <asp:ImageButton ID="imgbtnsearchprv" runat="server" OnClick="imgbtnsearchprv_Click" AlternateText="imgbtnsearchprv" />
+        <asp:ImageButton ID="imgbtnsearchprv" runat="server" OnClick="imgbtnsearchprv_Click" AlternateText="Search" />
     </form>
 </body>
 </html>

@@ -13,7 +13,7 @@
         <asp:PlaceHolder ID="phInfo" runat="server" />
         <telerik:RadEditor ID="radProblemDesc" runat="server" />
         <telerik:RadEditor ID="radSolDesc" runat="server" />
-        <asp:TextBox ID="textKeyWord" runat="server" />
+        Keyword <asp:TextBox ID="textKeyWord" runat="server" />
         <ignav:WebDataTree ID="tree" runat="server" OnNodeClick="tree_NodeClick" />
         <asp:ImageButton ID="imgSearch" runat="server" AlternateText="Search" OnClick="imgSearch_Click" />
         <asp:ImageButton ID="imgRestore" runat="server" AlternateText="Restore" OnClick="imgRestore_Click" />

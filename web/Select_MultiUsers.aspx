@@ -9,7 +9,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <telerik:RadListBox ID="RadListBoxDestination" runat="server"></telerik:RadListBox>
         <telerik:RadListBox ID="RadListBoxSource" runat="server" TransferToID="RadListBoxDestination"></telerik:RadListBox>
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" OnClientClick="return handback();" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" OnClientClick="return handback();" />
     </form>
     <script type="text/javascript">
         // Hands the chosen items (the right-hand list) back to the field of the page that opened this
