@@ -12,22 +12,20 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
-        <igl:WebDropDown ID="ddPeriod" runat="server" OnValueChanged="ddPeriod_ValueChanged" />
+        Period <igl:WebDropDown ID="ddPeriod" runat="server" OnValueChanged="ddPeriod_ValueChanged" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <igedit:WebDatePicker ID="dpFrom" runat="server" />
-        <igedit:WebDatePicker ID="dpTo" runat="server" />
-        <asp:Label ID="lbComp" runat="server" />
-        <asp:Label ID="lbSite" runat="server" />
+        From <igedit:WebDatePicker ID="dpFrom" runat="server" />
+        To <igedit:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_company_idH" runat="server" />
             <asp:TextBox ID="sys_siteidH" runat="server" />
         </div>
-        <asp:TextBox ID="tbComp" runat="server" />
+        <asp:Label ID="lbComp" runat="server" /> <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:Label ID="lbSite" runat="server" /> <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="imgRun" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -14,14 +14,10 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
-        <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        Group By <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <ige:WebDatePicker ID="dpTo" runat="server" />
-        <asp:Label ID="lbAnalGrp" runat="server" />
-        <asp:Label ID="lbAnalyst" runat="server" />
-        <asp:Label ID="lbComp" runat="server" />
-        <asp:Label ID="lbSite" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
+        To <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_assignedtoH" runat="server" />
@@ -29,14 +25,14 @@
             <asp:TextBox ID="sys_company_idH" runat="server" />
             <asp:TextBox ID="sys_siteidH" runat="server" />
         </div>
-        <asp:TextBox ID="tbAnalyst" runat="server" />
-        <asp:TextBox ID="tbComp" runat="server" />
+        <asp:Label ID="lbAnalyst" runat="server" /> <asp:TextBox ID="tbAnalyst" runat="server" />
+        <asp:Label ID="lbComp" runat="server" /> <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:TextBox ID="tbGrp" runat="server" />
+        <asp:Label ID="lbAnalGrp" runat="server" /> <asp:TextBox ID="tbGrp" runat="server" />
         <a href="javascript:selectanalgroup('tbGrp');">Select <%=Application["appuserterm"]%> Group</a>
-        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:Label ID="lbSite" runat="server" /> <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

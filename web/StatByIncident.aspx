@@ -8,13 +8,13 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x2:WebDropDown ID="ddAsset" runat="server" />
-        <x2:WebDropDown ID="ddIncident" runat="server" />
+        Asset <x2:WebDropDown ID="ddAsset" runat="server" />
+        Incident <x2:WebDropDown ID="ddIncident" runat="server" />
         <x3:RadGrid ID="dgResult" runat="server" />
-        <x4:WebDatePicker ID="dpFrom" runat="server" />
-        <x4:WebDatePicker ID="dpTo" runat="server" />
+        From <x4:WebDatePicker ID="dpFrom" runat="server" />
+        To <x4:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" AlternateText="imgRun" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -14,21 +14,19 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
-        <igl:WebDropDown ID="ddTop" runat="server" />
+        Top <igl:WebDropDown ID="ddTop" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <ige:WebDatePicker ID="dpTo" runat="server" />
-        <asp:Label ID="lbReqType" runat="server" />
-        <asp:Label ID="lbSite" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
+        To <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_requesttype_idH" runat="server" />
             <asp:TextBox ID="sys_siteidH" runat="server" />
         </div>
-        <asp:TextBox ID="tbReqType" runat="server" />
-        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:Label ID="lbReqType" runat="server" /> <asp:TextBox ID="tbReqType" runat="server" />
+        <asp:Label ID="lbSite" runat="server" /> <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

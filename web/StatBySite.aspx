@@ -11,15 +11,13 @@
     <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_eclient_id'], arrClientID = ['tbGrp', 'tbComp', 'tbDept'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <iglist:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged"></iglist:WebDropDown>
+        Group By <iglist:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged"></iglist:WebDropDown>
         <asp:Label ID="lbTTL" runat="server" />
-        <igedit:WebDatePicker ID="dpFrom" runat="server"></igedit:WebDatePicker>
-        <igedit:WebDatePicker ID="dpTo" runat="server"></igedit:WebDatePicker>
-        <asp:Label ID="lbAnalGrp" runat="server" />
+        From <igedit:WebDatePicker ID="dpFrom" runat="server"></igedit:WebDatePicker>
+        To <igedit:WebDatePicker ID="dpTo" runat="server"></igedit:WebDatePicker>
         <asp:Label ID="lbComp" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:Label ID="lbDept" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
         <div style="display:none">
@@ -28,13 +26,13 @@
             <asp:TextBox ID="sys_company_idH" runat="server" />
             <asp:TextBox ID="sys_eclient_idH" runat="server" />
         </div>
-        <asp:TextBox ID="tbGrp" runat="server" />
+        <asp:Label ID="lbAnalGrp" runat="server" /> <asp:TextBox ID="tbGrp" runat="server" />
         <a href="javascript:selectanalgroup('tbGrp');">Select <%=Application["appuserterm"]%> Group</a>
-        <asp:TextBox ID="tbDept" runat="server" />
+        <asp:Label ID="lbDept" runat="server" /> <asp:TextBox ID="tbDept" runat="server" />
         <a href="javascript:selectdept('tbDept');">Select <%=Application["appeclientterm"]%></a>
         <igchart:UltraChart ID="chartReq" runat="server"></igchart:UltraChart>
         <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

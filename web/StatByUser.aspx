@@ -13,12 +13,12 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="From" />
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbAnalGrp" runat="server" />
         <asp:TextBox ID="tbGrp" runat="server" />
         <a href="javascript:selectanalgroup('tbGrp');">Select <%=Application["appuserterm"]%> Group</a>
-        <asp:Label ID="Label2" runat="server" />
+        <asp:Label ID="Label2" runat="server" Text="To" />
         <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbDept" runat="server" />
         <asp:TextBox ID="tbDept" runat="server" />
@@ -29,9 +29,9 @@
         <asp:Label ID="lbComp" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        Group By <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igchart:UltraChart ID="chartReq" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_eclient_idH" runat="server" />
@@ -39,7 +39,7 @@
             <asp:TextBox ID="sys_siteidH" runat="server" />
             <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
         </div>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>
 </body>

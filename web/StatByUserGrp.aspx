@@ -14,11 +14,11 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="From" />
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
-        <asp:Label ID="Label2" runat="server" />
+        <asp:Label ID="Label2" runat="server" Text="To" />
         <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbDept" runat="server" />
         <asp:TextBox ID="tbDept" runat="server" />
@@ -29,9 +29,9 @@
         <asp:Label ID="lbComp" runat="server" />
         <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        Group By <igl:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igchart:UltraChart ID="chartReq" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_eclient_idH" runat="server" />

@@ -12,28 +12,28 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="Label1" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="To" />
         <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
-        <asp:Label ID="Label2" runat="server" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
+        <asp:Label ID="Label2" runat="server" Text="Band 1" />
         <asp:TextBox ID="tbBand1" runat="server" />
         <asp:Label ID="Label3" runat="server" />
-        <asp:Label ID="Label4" runat="server" />
+        <asp:Label ID="Label4" runat="server" Text="Band 2" />
         <asp:TextBox ID="tbBand2" runat="server" />
         <asp:Label ID="Label5" runat="server" />
-        <asp:Label ID="Label6" runat="server" />
+        <asp:Label ID="Label6" runat="server" Text="Band 3" />
         <asp:TextBox ID="tbBand3" runat="server" />
         <asp:Label ID="Label7" runat="server" />
-        <asp:Label ID="Label8" runat="server" />
+        <asp:Label ID="Label8" runat="server" Text="Band 4" />
         <asp:TextBox ID="tbBand4" runat="server" />
         <asp:Label ID="Label9" runat="server" />
-        <asp:Label ID="Label10" runat="server" />
+        <asp:Label ID="Label10" runat="server" Text="Band 5" />
         <asp:TextBox ID="tbBand5" runat="server" />
         <asp:Label ID="Label11" runat="server" />
-        <asp:Label ID="Label12" runat="server" />
+        <asp:Label ID="Label12" runat="server" Text="Band 6" />
         <asp:TextBox ID="tbBand6" runat="server" />
         <asp:Label ID="Label13" runat="server" />
-        <asp:Label ID="Label14" runat="server" />
+        <asp:Label ID="Label14" runat="server" Text="Band 7" />
         <asp:TextBox ID="tbBand7" runat="server" />
         <asp:Label ID="Label15" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />

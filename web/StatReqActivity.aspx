@@ -9,11 +9,10 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <igedit:WebDatePicker ID="dpFrom" runat="server"></igedit:WebDatePicker>
-        <iglist:WebDropDown ID="ddReqClass" runat="server"></iglist:WebDropDown>
-        <asp:Label ID="lbReqClass" runat="server" />
+        From <igedit:WebDatePicker ID="dpFrom" runat="server"></igedit:WebDatePicker>
+        <asp:Label ID="lbReqClass" runat="server" /> <iglist:WebDropDown ID="ddReqClass" runat="server"></iglist:WebDropDown>
         <telerik:RadGrid ID="dgResult" runat="server" OnColumnResized="dgResult_ColumnResized"></telerik:RadGrid>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -9,23 +9,21 @@
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
     <script type="text/javascript">var arrCtrlID = ['sys_company_id', 'sys_siteid'], arrClientID = ['tbComp', 'tbSite'];</script>
     <form id="form1" runat="server">
-        <asp:TextBox ID="tbBand1" runat="server" Text="0" Width="40px" /> <asp:TextBox ID="tbBand2" runat="server" Text="5" Width="40px" /> <asp:TextBox ID="tbBand3" runat="server" Text="10" Width="40px" /> <asp:TextBox ID="tbBand4" runat="server" Text="20" Width="40px" /> <asp:TextBox ID="tbBand5" runat="server" Text="30" Width="40px" /> <asp:TextBox ID="tbBand6" runat="server" Text="50" Width="40px" /> <asp:TextBox ID="tbBand7" runat="server" Text="100" Width="40px" /> 
+        Bands (days) <asp:TextBox ID="tbBand1" runat="server" Text="0" Width="40px" /> <asp:TextBox ID="tbBand2" runat="server" Text="5" Width="40px" /> <asp:TextBox ID="tbBand3" runat="server" Text="10" Width="40px" /> <asp:TextBox ID="tbBand4" runat="server" Text="20" Width="40px" /> <asp:TextBox ID="tbBand5" runat="server" Text="30" Width="40px" /> <asp:TextBox ID="tbBand6" runat="server" Text="50" Width="40px" /> <asp:TextBox ID="tbBand7" runat="server" Text="100" Width="40px" /> 
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <asp:Label ID="lbComp" runat="server" />
-        <asp:Label ID="lbSite" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_company_idH" runat="server" />
             <asp:TextBox ID="sys_siteidH" runat="server" />
         </div>
-        <asp:TextBox ID="tbComp" runat="server" />
+        <asp:Label ID="lbComp" runat="server" /> <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
-        <asp:TextBox ID="tbSite" runat="server" />
+        <asp:Label ID="lbSite" runat="server" /> <asp:TextBox ID="tbSite" runat="server" />
         <a href="javascript:selectsite('tbSite');">Select <%=Application["appsiteterm"]%></a>
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Run" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

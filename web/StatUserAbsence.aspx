@@ -10,8 +10,8 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <ige:WebDatePicker ID="dpTo" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
+        To <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbAnalGrp" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
@@ -22,7 +22,7 @@
         <asp:Label runat="server" Text="Status" />
         <asp:TextBox ID="tbStatus" runat="server" />
         <a href="javascript:sp_open('SelAbsenceStatus.aspx', sp_q('element', 'tbStatus'), 'SelAbsenceStatus', 500, 500);">Select Status</a>
-        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
         <telerik:RadGrid ID="dgResult" runat="server" />
         <div style="display:none">
             <asp:TextBox ID="sys_approverH" runat="server" />

@@ -14,9 +14,9 @@
         <igchart:UltraChart ID="chartTrend" runat="server" />
         <telerik:RadGrid ID="dgActivity" runat="server" />
         <telerik:RadGrid ID="dgPriority" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

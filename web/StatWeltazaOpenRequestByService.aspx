@@ -10,11 +10,11 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
-        <igl:WebDropDown ID="ddReqClass" runat="server" />
+        <%=Application["apprequestterm"]%> Class <igl:WebDropDown ID="ddReqClass" runat="server" />
         <telerik:RadGrid ID="dg" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Run" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>

@@ -13,11 +13,11 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <telerik:RadGrid ID="dgBreach" runat="server" />
         <telerik:RadGrid ID="dgResult" runat="server" />
-        <ige:WebDatePicker ID="dpFrom" runat="server" />
-        <ige:WebDatePicker ID="dpTo" runat="server" />
+        From <ige:WebDatePicker ID="dpFrom" runat="server" />
+        To <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbBreach" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgRun" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgRun" OnClick="imgRun_Click" />
+        <asp:ImageButton ID="imgRun" runat="server" AlternateText="Run" ToolTip="Run" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgRun_Click" />
     </form>
 </body>
 </html>
