@@ -38,9 +38,9 @@
         <asp:Label ID="lblDashboard" runat="server" />
         <x2:WebDropDown ID="ddDashboard" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <x3:RadWindow ID="ExplorerWindow" runat="server" />
-        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="Back" />
     </form>
 </body>
 </html>

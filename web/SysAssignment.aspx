@@ -15,8 +15,8 @@
         <asp:Label ID="lbConsSug2Skill" runat="server" />
         <iglist:WebDropDown ID="ddConsSug2Skill" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

@@ -7,23 +7,25 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <igl:WebDropDown ID="ddRequestedByDef" runat="server" />
-        <igl:WebDropDown ID="ddAssgnDef" runat="server" />
-        <igl:WebDropDown ID="ddDefStatus" runat="server" />
-        <igl:WebDropDown ID="ddDefUrgency" runat="server" />
-        <igl:WebDropDown ID="ddDefImpact" runat="server" />
-        <igl:WebDropDown ID="ddApprove" runat="server" />
-        <igl:WebDropDown ID="ddReject" runat="server" />
-        <igl:WebDropDown ID="ddStopWF" runat="server" />
-        <igl:WebDropDown ID="ddConfirmApprovalTemp" runat="server" />
-        <igl:WebDropDown ID="ddCabTemplatePriority" runat="server" />
-        <asp:TextBox ID="textRequestedBySpf" runat="server" />
-        <asp:TextBox ID="sys_requestedbyH" runat="server" />
-        <asp:TextBox ID="textAssgnSpf" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        Default Requested By <igl:WebDropDown ID="ddRequestedByDef" runat="server" /><br />
+        Default Assigned To <igl:WebDropDown ID="ddAssgnDef" runat="server" /><br />
+        Default Status <igl:WebDropDown ID="ddDefStatus" runat="server" /><br />
+        Default Urgency <igl:WebDropDown ID="ddDefUrgency" runat="server" /><br />
+        Default Impact <igl:WebDropDown ID="ddDefImpact" runat="server" /><br />
+        Set Approved On Unanimous Recommendation <igl:WebDropDown ID="ddApprove" runat="server" /><br />
+        Set Rejected On First Rejection <igl:WebDropDown ID="ddReject" runat="server" /><br />
+        Stop Approval On First Rejection <igl:WebDropDown ID="ddStopWF" runat="server" /><br />
+        Need Confirmation For Approval Template <igl:WebDropDown ID="ddConfirmApprovalTemp" runat="server" /><br />
+        CAB Template Priority <igl:WebDropDown ID="ddCabTemplatePriority" runat="server" /><br />
+        Specified Requested By <asp:TextBox ID="textRequestedBySpf" runat="server" /><br />
+        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /><br />
+        <div style="display:none">
+            <asp:TextBox ID="sys_requestedbyH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        </div>
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" ToolTip="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

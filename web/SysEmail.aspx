@@ -42,9 +42,9 @@
         Reply E-mail Address <asp:TextBox ID="textSMTPRplyEmail" runat="server" />
         SMTP Server <asp:TextBox ID="textSMTPServer" runat="server" />
         SMTP User <asp:TextBox ID="textSMTPUser" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="imgSave" />
-        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="imgBack" />
-        <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="btnTestSend" />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="Save" />
+        <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="Back" />
+        <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="Test Send" />
         <asp:LinkButton ID="lbTestIncoming" runat="server" OnClick="lbTestIncoming_Click" Text="Test POP3" />
         <asp:LinkButton ID="lbTestIMAP" runat="server" OnClick="lbTestIMAP_Click" Text="Test IMAP" />
     </form>

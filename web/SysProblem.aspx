@@ -7,20 +7,22 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <iglist:WebDropDown ID="ddLoggedByDef" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddAssgnDef" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefStatus" runat="server"></iglist:WebDropDown>
+        Default Logged By <iglist:WebDropDown ID="ddLoggedByDef" runat="server"></iglist:WebDropDown><br />
+        Default Assigned To <iglist:WebDropDown ID="ddAssgnDef" runat="server"></iglist:WebDropDown><br />
+        Default Status <iglist:WebDropDown ID="ddDefStatus" runat="server"></iglist:WebDropDown><br />
         <asp:Label ID="lbDefPriority" runat="server" />
-        <iglist:WebDropDown ID="ddDefPriority" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefUrgency" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddDefImpact" runat="server"></iglist:WebDropDown>
-        <asp:TextBox ID="textLoggedBySpf" runat="server" />
-        <asp:TextBox ID="sys_loggedbyH" runat="server" />
-        <asp:TextBox ID="textAssgnSpf" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        <iglist:WebDropDown ID="ddDefPriority" runat="server"></iglist:WebDropDown><br />
+        Default Urgency <iglist:WebDropDown ID="ddDefUrgency" runat="server"></iglist:WebDropDown><br />
+        Default Impact <iglist:WebDropDown ID="ddDefImpact" runat="server"></iglist:WebDropDown><br />
+        Specified Logged By <asp:TextBox ID="textLoggedBySpf" runat="server" /><br />
+        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /><br />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_loggedbyH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        </div>
     </form>
 </body>
 </html>

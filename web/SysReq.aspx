@@ -31,34 +31,31 @@
         <iglist:WebDropDown ID="ddEnableReqClassTb" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbPriorityPopup" runat="server" />
         <iglist:WebDropDown ID="ddPriorityPopup" runat="server"></iglist:WebDropDown>
-        <asp:Label ID="lbResMissColor" runat="server" />
-        <asp:Label ID="lbEsc1ReqColor" runat="server" />
-        <asp:Label ID="lbEsc2ReqColor" runat="server" />
-        <asp:Label ID="lbEsc3ReqColor" runat="server" />
-        <asp:Label ID="lbExpReqColor" runat="server" />
         Color Whole Row <iglist:WebDropDown ID="ddColorRow" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbDispComSeperately" runat="server" />
         <iglist:WebDropDown ID="ddDispComSeperately" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lblClose" runat="server" />
         <iglist:WebDropDown ID="ddCloseReqStatus" runat="server"></iglist:WebDropDown>
         Specified Owned By <asp:TextBox ID="textOwnBySpf" runat="server" />
-        <asp:TextBox ID="sys_ownedbyH" runat="server" />
         Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
-        <asp:TextBox ID="textResMissColor" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_ownedbyH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+        </div>
+        <asp:Label ID="lbResMissColor" runat="server" /> <asp:TextBox ID="textResMissColor" runat="server" />
         <telerik:RadColorPicker ID="cpResMiss" runat="server"></telerik:RadColorPicker>
-        <asp:TextBox ID="textEsc1ReqColor" runat="server" />
+        <asp:Label ID="lbEsc1ReqColor" runat="server" /> <asp:TextBox ID="textEsc1ReqColor" runat="server" />
         <telerik:RadColorPicker ID="cpEsc1" runat="server"></telerik:RadColorPicker>
-        <asp:TextBox ID="textEsc2ReqColor" runat="server" />
+        <asp:Label ID="lbEsc2ReqColor" runat="server" /> <asp:TextBox ID="textEsc2ReqColor" runat="server" />
         <telerik:RadColorPicker ID="cpEsc2" runat="server"></telerik:RadColorPicker>
-        <asp:TextBox ID="textEsc3ReqColor" runat="server" />
+        <asp:Label ID="lbEsc3ReqColor" runat="server" /> <asp:TextBox ID="textEsc3ReqColor" runat="server" />
         <telerik:RadColorPicker ID="cpEsc3" runat="server"></telerik:RadColorPicker>
-        <asp:TextBox ID="textExpReqColor" runat="server" />
+        <asp:Label ID="lbExpReqColor" runat="server" /> <asp:TextBox ID="textExpReqColor" runat="server" />
         <telerik:RadColorPicker ID="cpExp" runat="server"></telerik:RadColorPicker>
         Currency <asp:TextBox ID="textCurrency" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

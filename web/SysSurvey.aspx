@@ -11,18 +11,15 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddEnableEUserSurvey" runat="server" />
-        <igl:WebDropDown ID="ddRateIncrement" runat="server" />
-        <igl:WebDropDown ID="ddRateIncrementOutof" runat="server" />
-        <igl:WebDropDown ID="ddSampleIntvl" runat="server" />
-        <igl:WebDropDown ID="ddShowImComSurveyWH" runat="server" />
-        <asp:Label ID="lbEnableEUserSurvey" runat="server" />
+        <asp:Label ID="lbEnableEUserSurvey" runat="server" /> <igl:WebDropDown ID="ddEnableEUserSurvey" runat="server" /><br />
+        Rate Increment <igl:WebDropDown ID="ddRateIncrement" runat="server" /><br />
+        Rate Out Of <igl:WebDropDown ID="ddRateIncrementOutof" runat="server" /><br />
+        <asp:Label ID="lbSampleIntvl" runat="server" /> <igl:WebDropDown ID="ddSampleIntvl" runat="server" /><br />
+        <asp:Label ID="lbShowImComSurveyWH" runat="server" /> <igl:WebDropDown ID="ddShowImComSurveyWH" runat="server" /><br />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbSampleIntvl" runat="server" />
-        <asp:Label ID="lbShowImComSurveyWH" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="Back" OnClick="imgBack_Click" />
     </form>
 </body>
 </html>

@@ -26,8 +26,8 @@
             <tr><td>Self Service</td><td><asp:TextBox ID="tbSelfServiceTerm" runat="server" /></td></tr>
         </table>
         <asp:Label ID="lbMsg" runat="server" ForeColor="Red" /><br />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" OnClick="imgBack_Click" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ToolTip="Back" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>
