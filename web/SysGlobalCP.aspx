@@ -7,9 +7,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ige:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <ige:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <input type="button" id="btnAdd" value="Add" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';" />
+        <input type="button" id="btnAdd" value="Add" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';document.getElementById('<%=dialogCPInfo.ClientID%>').style.display='';" />
         <igg:WebDataGrid ID="dgCPList" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:BoundDataField DataFieldName="sys_suspend_begin" Key="sys_suspend_begin"><Header Text="Begin" /></igg:BoundDataField>
@@ -23,12 +21,17 @@
                 </igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogCPInfo" runat="server"><ContentPane><Template>
+            Begin <ige:WebDatePicker ID="dateStart" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+            End <ige:WebDatePicker ID="dateEnd" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+            <asp:Label ID="lbCPMSG" runat="server" />
+            <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="Save" OnClick="btnCPSave_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbCPMSG" runat="server" />
-        <asp:TextBox ID="textCPSusIdH" runat="server" />
         <asp:TextBox ID="textOP" runat="server" style="display:none" />
-        <asp:ImageButton ID="btnCPSave" runat="server" AlternateText="Save" OnClick="btnCPSave_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="textCPSusIdH" runat="server" />
+        </div>
             </form>
 </body>
 </html>

@@ -34,7 +34,7 @@
         </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" Modal="true" Width="400px" Height="160px">
             <ContentPane><Template>Delete this e-mail?
-                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" /></Template></ContentPane>
+                <asp:ImageButton ID="btnDel" runat="server" ToolTip="Delete" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" /></Template></ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" Modal="true" Width="400px" Height="160px">
             <Header CaptionText="Message" />

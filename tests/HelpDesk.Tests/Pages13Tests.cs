@@ -266,9 +266,10 @@ namespace HelpDesk.Tests
             int before = Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin)));
             SiteClient c = SiteClient.Analyst();
             c.Get("SysGlobalCP.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", end.ToString("yyyy-MM-dd") }, { "dateEnd", begin.ToString("yyyy-MM-dd") } }, "btnCPSave");
+            // The period's dates and Save stand in the closed-period dialog.
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogCPInfo$dateStart", end.ToString("yyyy-MM-dd") }, { "dialogCPInfo$dateEnd", begin.ToString("yyyy-MM-dd") } }, "dialogCPInfo$btnCPSave");
             Assert.Contains("You must sepcify a begin point before the end point.", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dateStart", begin.ToString("yyyy-MM-dd") }, { "dateEnd", end.ToString("yyyy-MM-dd") } }, "btnCPSave");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogCPInfo$dateStart", begin.ToString("yyyy-MM-dd") }, { "dialogCPInfo$dateEnd", end.ToString("yyyy-MM-dd") } }, "dialogCPInfo$btnCPSave");
             Assert.Contains(end.ToShortDateString(), c.Html);
             Assert.Equal(before + 1, Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin))));
         }
