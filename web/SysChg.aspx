@@ -2,7 +2,10 @@
 <%@ Register TagPrefix="igl" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_requestedby', 'sys_assignedto'], arrClientID = ['textRequestedBySpf', 'textAssgnSpf'];</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
@@ -17,8 +20,8 @@
         Stop Approval On First Rejection <igl:WebDropDown ID="ddStopWF" runat="server" /><br />
         Need Confirmation For Approval Template <igl:WebDropDown ID="ddConfirmApprovalTemp" runat="server" /><br />
         CAB Template Priority <igl:WebDropDown ID="ddCabTemplatePriority" runat="server" /><br />
-        Specified Requested By <asp:TextBox ID="textRequestedBySpf" runat="server" /><br />
-        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /><br />
+        Specified Requested By <asp:TextBox ID="textRequestedBySpf" runat="server" /> <a href="javascript:selectrequestedby('textRequestedBySpf');">Select Requested By</a><br />
+        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /> <a href="javascript:selectuser('textAssgnSpf');">Select <%=Application["appuserterm"]%></a><br />
         <div style="display:none">
             <asp:TextBox ID="sys_requestedbyH" runat="server" />
             <asp:TextBox ID="sys_assignedtoH" runat="server" />

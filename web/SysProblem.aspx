@@ -2,7 +2,10 @@
 <%@ Register TagPrefix="iglist" Namespace="Infragistics.Web.UI.ListControls" Assembly="Infragistics.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_loggedby', 'sys_assignedto'], arrClientID = ['textLoggedBySpf', 'textAssgnSpf'];</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
@@ -14,8 +17,8 @@
         <iglist:WebDropDown ID="ddDefPriority" runat="server"></iglist:WebDropDown><br />
         Default Urgency <iglist:WebDropDown ID="ddDefUrgency" runat="server"></iglist:WebDropDown><br />
         Default Impact <iglist:WebDropDown ID="ddDefImpact" runat="server"></iglist:WebDropDown><br />
-        Specified Logged By <asp:TextBox ID="textLoggedBySpf" runat="server" /><br />
-        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /><br />
+        Specified Logged By <asp:TextBox ID="textLoggedBySpf" runat="server" /> <a href="javascript:selectloggedby('textLoggedBySpf');">Select Logged By</a><br />
+        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /> <a href="javascript:selectuser('textAssgnSpf');">Select <%=Application["appuserterm"]%></a><br />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />

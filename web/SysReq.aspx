@@ -3,7 +3,10 @@
 <%@ Register TagPrefix="telerik" Namespace="Telerik.Web.UI" Assembly="Telerik.Web.UI" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title><%=Application["apptitle"]%></title></head>
+<head runat="server"><title><%=Application["apptitle"]%></title>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">var arrCtrlID = ['sys_ownedby', 'sys_assignedto'], arrClientID = ['textOwnBySpf', 'textAssgnSpf'];</script>
+</head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
@@ -36,8 +39,8 @@
         <iglist:WebDropDown ID="ddDispComSeperately" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lblClose" runat="server" />
         <iglist:WebDropDown ID="ddCloseReqStatus" runat="server"></iglist:WebDropDown>
-        Specified Owned By <asp:TextBox ID="textOwnBySpf" runat="server" />
-        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" />
+        Specified Owned By <asp:TextBox ID="textOwnBySpf" runat="server" /> <a href="javascript:selectuser('textOwnBySpf');">Select <%=Application["appuserterm"]%></a>
+        Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /> <a href="javascript:selectuser('textAssgnSpf');">Select <%=Application["appuserterm"]%></a>
         <div style="display:none">
             <asp:TextBox ID="sys_ownedbyH" runat="server" />
             <asp:TextBox ID="sys_assignedtoH" runat="server" />

@@ -1,7 +1,9 @@
 // Page markup a user can read, pages S (issue 57), through the running site: the administrator's General
 // Settings › Default Closed Periods keeps its period dialog hidden until a period's Edit opens it, and the dialog
-// holds the Begin and End pickers, each after its caption, with the period's dates and its Save.
+// holds the Begin and End pickers, each after its caption, with the period's dates and its Save; Request Settings'
+// specified assignee, kept in a hidden box, is chosen through the users' pop-up beside its box and saved.
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -35,6 +37,23 @@ namespace HelpDesk.Tests
             c.Post(null, edit.Groups[1].Value);
             Assert.Matches(new Regex(string.Format(dialog, "(?!display:none)", "value=\"" + begin.ToString("yyyy-MM-ddTHH:mm") + "\"",
                 "value=\"" + end.ToString("yyyy-MM-ddTHH:mm") + "\""), RegexOptions.Singleline), c.Html);
+        }
+
+        [Fact]
+        public void RequestSettingsSpecifiedAssigneeIsChosenInTheUsersPopupAndSaved()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysReq.aspx");
+            var page = SelectPopupTests.Read(c);
+            c.Get(SelectPopupTests.Open(page, SelectPopupTests.Script(c.Html, "selectuser('textAssgnSpf')")));
+            var chosen = SelectPopupTests.HandBack(page, SelectPopupTests.Read(c), "document.getElementById('RadListBoxDestination').options.add({ text: 'Admin', value: 'Admin' }); handback();");
+            Assert.Equal("Admin", chosen["sys_assignedtoH"][1]);
+            try
+            {
+                SelectPopupTests.Save(c, page, chosen, new Dictionary<string, string>(), "imgSave");
+                Assert.Equal("Admin", Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appautopopulateassignedtospec'"));
+            }
+            finally { PageMarkupTests.Set("SysReq.aspx", "sys_assignedtoH", ""); }
         }
     }
 }
