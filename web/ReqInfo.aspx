@@ -14,42 +14,50 @@
         <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
         <div id="StyleArea" runat="server"></div>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogTemplate" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogEuserConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogComComfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogAttachInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbAttachMsg" runat="server" />
-        <asp:FileUpload ID="fuMain" runat="server" />
-        <asp:ImageButton ID="btnUpload" runat="server" AlternateText="btnUpload" OnClick="btnUpload_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="btnDel" OnClick="btnDel_Click" />
-        <ig:WebDialogWindow ID="dialogTaskTemplate" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbTaskTemplateMsg" runat="server" />
-        <asp:HyperLink ID="hlNoTaskTemplate" runat="server" />
-        <ig:WebDialogWindow ID="dialogEsc" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <igedit:WebDatePicker ID="dpEsc1" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <igedit:WebDatePicker ID="dpEsc2" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <igedit:WebDatePicker ID="dpEsc3" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <igedit:WebDatePicker ID="dpExpire" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <asp:ImageButton ID="imgLdDefEsc" runat="server" AlternateText="imgLdDefEsc" OnClick="imgLdDefEsc_Click" />
-        <ig:WebDialogWindow ID="dialogPriorityChgExplanation" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbPriorityExplanation" runat="server" />
-        <asp:Label ID="lbExplanationMsg" runat="server" />
-        <asp:TextBox ID="sys_eusernameH" runat="server" />
-        <asp:TextBox ID="sys_siteidH" runat="server" />
-        <asp:TextBox ID="sys_company_idH" runat="server" />
-        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
-        <asp:TextBox ID="sys_solution_idH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoH" runat="server" />
-        <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
-        <asp:TextBox ID="sys_requestparent_idH" runat="server" />
-        <asp:TextBox ID="sys_ownedbyH" runat="server" />
-        <asp:TextBox ID="ele_tabsize" runat="server" />
-        <asp:TextBox ID="textItemH" runat="server" />
-        <asp:TextBox ID="textIdH" runat="server" />
-        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <ig:WebDialogWindow ID="dialogAttachInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbAttachMsg" runat="server" />
+            <asp:FileUpload ID="fuMain" runat="server" />
+            <asp:ImageButton ID="btnUpload" runat="server" AlternateText="Upload" OnClick="btnUpload_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogTaskTemplate" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbTaskTemplateMsg" runat="server" />
+            <asp:HyperLink ID="hlNoTaskTemplate" runat="server" Text="No" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogEsc" runat="server" WindowState="Hidden"><ContentPane><Template>
+            Escalation 1 <igedit:WebDatePicker ID="dpEsc1" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+            Escalation 2 <igedit:WebDatePicker ID="dpEsc2" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+            Escalation 3 <igedit:WebDatePicker ID="dpEsc3" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+            Expire <igedit:WebDatePicker ID="dpExpire" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+            <asp:ImageButton ID="imgLdDefEsc" runat="server" AlternateText="Load Default" OnClick="imgLdDefEsc_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogPriorityChgExplanation" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbPriorityExplanation" runat="server" />
+            <asp:Label ID="lbExplanationMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="sys_eusernameH" runat="server" />
+            <asp:TextBox ID="sys_siteidH" runat="server" />
+            <asp:TextBox ID="sys_company_idH" runat="server" />
+            <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+            <asp:TextBox ID="sys_solution_idH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoH" runat="server" />
+            <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />
+            <asp:TextBox ID="sys_requestparent_idH" runat="server" />
+            <asp:TextBox ID="sys_ownedbyH" runat="server" />
+            <asp:TextBox ID="ele_tabsize" runat="server" />
+            <asp:TextBox ID="textItemH" runat="server" />
+            <asp:TextBox ID="textIdH" runat="server" />
+            <asp:TextBox ID="textTabCIdH" runat="server" />
+            <%-- Posted by name from a list row's delete (page script and the attachment tab), so it stands outside the dialogs. --%>
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        </div>
         <igtab:WebTab ID="tabLink" runat="server" Visible="false"></igtab:WebTab>
         <igds:DataView ID="dvDetail" runat="server"></igds:DataView>
         <asp:PlaceHolder ID="phDG" runat="server">
