@@ -8,20 +8,20 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:CheckBox ID="chkReminder" runat="server" />
-        <x4:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <x2:WebDropDown ID="ddIntvl" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
-        <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbReq" runat="server" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:TextBox ID="sys_usernameH" runat="server" />
-        <asp:TextBox ID="textID" runat="server" />
-        <asp:TextBox ID="textNote" runat="server" />
-        <asp:TextBox ID="textReqID" runat="server" />
-        <asp:TextBox ID="textUser" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="imgSave" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" /><br />
+        ID <asp:TextBox ID="textID" runat="server" /><br />
+        <asp:Label ID="lbReq" runat="server" /> <asp:TextBox ID="textReqID" runat="server" /><br />
+        Date <x4:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+        User <asp:TextBox ID="textUser" runat="server" /><br />
+        Note <asp:TextBox ID="textNote" runat="server" /><br />
+        <asp:CheckBox ID="chkReminder" runat="server" Text="Reminder" />
+        Interval <x2:WebDropDown ID="ddIntvl" runat="server" /><br />
+        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="Save" />
+        <div style="display:none"><asp:TextBox ID="sys_usernameH" runat="server" /></div>
     </form>
 </body>
 </html>

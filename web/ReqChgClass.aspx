@@ -6,20 +6,20 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddReqClass" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogReqStatus" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbMsg" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" /><br />
+        <asp:Label ID="lbReqId" runat="server" /> <asp:TextBox ID="textReqId" runat="server" /><br />
+        <asp:Label ID="lbReqClass" runat="server" /> <igl:WebDropDown ID="ddReqClass" runat="server" /><br />
         <asp:Label ID="lbOldReqPrompt" runat="server" />
-        <asp:Label ID="lbReqClass" runat="server" />
-        <asp:Label ID="lbReqId" runat="server" />
-        <asp:Label ID="lbStatusReqMsg" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
         <asp:RadioButton ID="radioClose" runat="server" GroupName="action" Text="Close old" />
-        <asp:RadioButton ID="radioMove" runat="server" GroupName="action" Text="Move" Checked="true" />
-        <asp:TextBox ID="textReqId" runat="server" />
+        <asp:RadioButton ID="radioMove" runat="server" GroupName="action" Text="Move" Checked="true" /><br />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
-        <asp:ImageButton ID="imgCloseReq" runat="server" AlternateText="CloseReq" OnClick="imgCloseReq_Click" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogReqStatus" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbStatusReqMsg" runat="server" />
+            <asp:ImageButton ID="imgCloseReq" runat="server" AlternateText="Yes" OnClick="imgCloseReq_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>
 </html>

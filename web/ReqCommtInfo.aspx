@@ -12,41 +12,35 @@
     </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddPublic" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:HyperLink ID="hlSelEUser" runat="server" />
-        <asp:HyperLink ID="hlSelUser" runat="server" />
-        <telerik:RadEditor ID="htmlComment" runat="server" />
-        <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" AlternateText="imgAddFreeInputEmail" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:ImageButton ID="imgSelEUser" runat="server" OnClientClick="return selectenduser('textEUserAuthor');" AlternateText="imgSelEUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" AlternateText="imgSelGrp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAuthor');" AlternateText="imgSelUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
-        <asp:Label ID="lbAuthor" runat="server" />
-        <asp:Label ID="lbComment" runat="server" />
-        <asp:Label ID="lbEUserAuthor" runat="server" />
-        <asp:Label ID="lbFreeInputEmail" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbReqId" runat="server" />
-        <asp:Label ID="lbResGrp" runat="server" />
-        <asp:Label ID="lbSelEUser" runat="server" />
-        <asp:Label ID="lbSelUser" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="lbUserNotification" runat="server" />
-        <telerik:RadListBox ID="rlbUserNotification" runat="server" />
-        <asp:TextBox ID="sys_eusernameH" runat="server" />
-        <asp:TextBox ID="sys_request_idH" runat="server" />
-        <asp:TextBox ID="sys_userH" runat="server" />
-        <asp:TextBox ID="sys_usergroupH" runat="server" />
-        <asp:TextBox ID="tbFreeInputEmail" runat="server" />
-        <asp:TextBox ID="textAuthor" runat="server" />
-        <asp:TextBox ID="textComments" runat="server" />
-        <asp:TextBox ID="textDate" runat="server" />
-        <asp:TextBox ID="textEUserAuthor" runat="server" />
-        <asp:TextBox ID="textReqId" runat="server" />
-        <asp:TextBox ID="textResGrp" runat="server" />
-        <asp:TextBox ID="textSubject" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="imgSave" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" /><br />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <asp:Label ID="lbReqId" runat="server" /> <asp:TextBox ID="textReqId" runat="server" /><br />
+        Date <asp:TextBox ID="textDate" runat="server" /><br />
+        Subject <asp:TextBox ID="textSubject" runat="server" /><br />
+        <asp:Label ID="lbComment" runat="server" /> <asp:TextBox ID="textComments" runat="server" />
+        <telerik:RadEditor ID="htmlComment" runat="server" /><br />
+        <asp:Label ID="lbAuthor" runat="server" /> <asp:TextBox ID="textAuthor" runat="server" />
+        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAuthor');" AlternateText="imgSelUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" /><br />
+        <asp:Label ID="lbEUserAuthor" runat="server" /> <asp:TextBox ID="textEUserAuthor" runat="server" />
+        <asp:ImageButton ID="imgSelEUser" runat="server" OnClientClick="return selectenduser('textEUserAuthor');" AlternateText="imgSelEUser" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" /><br />
+        <asp:Label ID="lbResGrp" runat="server" /> <asp:TextBox ID="textResGrp" runat="server" />
+        <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" AlternateText="imgSelGrp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" /><br />
+        Private/Public <igl:WebDropDown ID="ddPublic" runat="server" /><br />
+        <asp:Label ID="lbUserNotification" runat="server" Text="Notify" /> <telerik:RadListBox ID="rlbUserNotification" runat="server" />
+        <asp:Label ID="lbSelUser" runat="server" /> <asp:HyperLink ID="hlSelUser" runat="server" />
+        <asp:Label ID="lbSelEUser" runat="server" /> <asp:HyperLink ID="hlSelEUser" runat="server" /><br />
+        <asp:Label ID="lbFreeInputEmail" runat="server" Text="Email" /> <asp:TextBox ID="tbFreeInputEmail" runat="server" />
+        <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" AlternateText="Add" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" /><br />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_eusernameH" runat="server" />
+            <asp:TextBox ID="sys_request_idH" runat="server" />
+            <asp:TextBox ID="sys_userH" runat="server" />
+            <asp:TextBox ID="sys_usergroupH" runat="server" />
+        </div>
     </form>
 </body>
 </html>

@@ -12,7 +12,7 @@
         <asp:CheckBox ID="chkAttch" runat="server" />
         <asp:Label ID="lbCpAction" runat="server" />
         <asp:CheckBox ID="chkAction" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -11,7 +11,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        Field <igl:WebDropDown ID="ddField" runat="server" OnValueChanged="ddField_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <igg:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false">
             <Columns>
                 <igg:BoundDataField Key="sys_Timestamp" DataFieldName="sys_Timestamp"><Header Text="Date" /></igg:BoundDataField>

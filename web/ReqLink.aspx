@@ -12,7 +12,7 @@
         <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <p>Search: <iglist:WebDropDown ID="ddProbfield" runat="server" OnSelectionChanged="Filter_ValueChanged" AutoPostBackFlags-SelectionChanged="On"></iglist:WebDropDown>
         <iglist:WebDropDown ID="ddChgfield" runat="server" OnSelectionChanged="Filter_ValueChanged1" AutoPostBackFlags-SelectionChanged="On"></iglist:WebDropDown>
-        <asp:TextBox ID="txtdatafield" runat="server" /> <asp:HyperLink ID="hl" runat="server" Text="Select" />
+        Value <asp:TextBox ID="txtdatafield" runat="server" /> <asp:HyperLink ID="hl" runat="server" Text="Select" />
         <asp:ImageButton ID="imgBtnSrch" runat="server" AlternateText="Search" OnClick="imgBtnSrch_Click" /></p>
         <ig:WebTab ID="WebTab1" runat="server" OnSelectedIndexChanged="igWebTab1_SelectedIndexChanged">
             <Tabs>

@@ -114,7 +114,7 @@ namespace HelpDesk.Tests
             Assert.Contains("GetAttachment.aspx?fn=notes.txt&amp;sys_request_id=" + id, c.Html);
             Upload(c, "dialogInfo$fuMain", "tool.exe", "MZ", "dialogInfo$btnUpload");
             Assert.Contains("You are not permitted to upload illegal file types.", c.Html);
-            c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", "notes.txt" } }, "dialogDelConfirm$btnDel");
+            c.Post(new Dictionary<string, string> { { "textNameH", "notes.txt" } }, "dialogDelConfirm$btnDel");
             Assert.DoesNotContain("fn=notes.txt", c.Html);
 
             c.Get("ReqChgStatus.aspx?sys_request_id=" + id);
