@@ -34,10 +34,10 @@
             </Template></ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:FileUpload ID="fuMain" runat="server" />
+        File <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSG" runat="server" />
         <div style="display:none"><asp:TextBox ID="textNameH" runat="server" /></div>
-        <asp:ImageButton ID="btnUpload" runat="server" ImageUrl="Application_Images/16x16/btnUpload.png" AlternateText="btnUpload" OnClick="btnUpload_Click" />
+        <asp:ImageButton ID="btnUpload" runat="server" ImageUrl="Application_Images/16x16/btnUpload.png" AlternateText="Upload" OnClick="btnUpload_Click" />
     </form>
 </body>
 </html>

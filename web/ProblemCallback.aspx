@@ -29,7 +29,7 @@
         </iggrid:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:TextBox ID="textNameH" runat="server" />
+        <div style="display:none"><asp:TextBox ID="textNameH" runat="server" /></div>
         <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
     </form>
 </body>

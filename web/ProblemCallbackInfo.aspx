@@ -7,20 +7,20 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:Label ID="lbProblemID" runat="server" />
-        <igl:WebDropDown ID="ddIntvl" runat="server" />
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:TextBox ID="textID" runat="server" />
-        <asp:TextBox ID="textProblemID" runat="server" />
-        <ige:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" />
-        <asp:TextBox ID="textUser" runat="server" />
-        <asp:TextBox ID="sys_usernameH" runat="server" />
-        <asp:CheckBox ID="chkReminder" runat="server" />
-        <asp:TextBox ID="textNote" runat="server" TextMode="MultiLine" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" /><br />
+        ID <asp:TextBox ID="textID" runat="server" /><br />
+        <asp:Label ID="lbProblemID" runat="server" /> <asp:TextBox ID="textProblemID" runat="server" /><br />
+        Date <ige:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
+        User <asp:TextBox ID="textUser" runat="server" /><br />
+        Note <asp:TextBox ID="textNote" runat="server" TextMode="MultiLine" /><br />
+        <asp:CheckBox ID="chkReminder" runat="server" Text="Reminder" />
+        Interval <igl:WebDropDown ID="ddIntvl" runat="server" /><br />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
+        <div style="display:none"><asp:TextBox ID="sys_usernameH" runat="server" /></div>
     </form>
 </body>
 </html>

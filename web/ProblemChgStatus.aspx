@@ -9,7 +9,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
         Status <igl:WebDropDown ID="ddStatus" runat="server" Width="250px" />
-        <asp:ImageButton ID="imgSaveStatus" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSaveStatus_Click" />
+        <asp:ImageButton ID="imgSaveStatus" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSaveStatus_Click" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" Modal="true" Width="400px" Height="160px">
             <Header CaptionText="Message" />
             <ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane>
@@ -17,7 +17,7 @@
         <ig:WebDialogWindow ID="dialogProblemStatus" runat="server" Modal="true" Width="400px" Height="160px">
             <ContentPane><Template>
                 <asp:Label ID="lbStatusProblemMsg" runat="server" />
-                <asp:ImageButton ID="imgCloseProblem" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" OnClick="imgCloseProblem_Click" />
+                <asp:ImageButton ID="imgCloseProblem" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" ToolTip="Yes" OnClick="imgCloseProblem_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogProblemSuspension" runat="server" Modal="true" Width="400px" Height="200px">
@@ -25,14 +25,14 @@
                 <asp:Label ID="lbSuspension" runat="server" /><br />
                 <asp:Label ID="lbSusFrom" runat="server" Text="Suspend from" Visible="false" />
                 <ige:WebDatePicker ID="dpFromDate" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" Visible="false" />
-                <asp:ImageButton ID="imgChgStatus" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" OnClick="imgChgStatus_Click" />
+                <asp:ImageButton ID="imgChgStatus" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Yes" ToolTip="Yes" OnClick="imgChgStatus_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogClsReq" runat="server" Modal="true" Width="400px" Height="200px">
             <ContentPane><Template>
                 <asp:Label ID="lbLinkedReq" runat="server" />
                 <igl:WebDropDown ID="ddLinkedReq" runat="server" Width="200px" />
-                <asp:ImageButton ID="imgClsLnkReq" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgClsLnkReq_Click" />
+                <asp:ImageButton ID="imgClsLnkReq" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgClsLnkReq_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>
     </form>

@@ -28,7 +28,7 @@
                 <igg:TemplateDataField Key="Visible"><Header Text="Visible" />
                     <ItemTemplate><%# GetVisibleText(Eval("sys_visible_euser")) %></ItemTemplate></igg:TemplateDataField>
                 <igg:TemplateDataField Key="Delete"><Header Text="Delete" />
-                    <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" Visible='<%# GetDelete() %>' CommandArgument='<%# Eval("sys_comment_id") %>' OnClick="btnDel_Click" /></ItemTemplate></igg:TemplateDataField>
+                    <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" Visible='<%# GetDelete() %>' CommandArgument='<%# Eval("sys_comment_id") %>' OnClick="btnDel_Click" /></ItemTemplate></igg:TemplateDataField>
             </Columns>
             <Bands>
                 <igg:Band Key="Detail" DataMember="dvDetail" AutoGenerateColumns="false" DataKeyFields="sys_comment_id">

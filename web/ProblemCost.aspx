@@ -18,11 +18,13 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:Label ID="lbCostTotal" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
         <asp:Label ID="lbDelMSG" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <asp:TextBox ID="textIDH" runat="server" ClientIDMode="Static" style="display:none" />
-        <asp:TextBox ID="textOP" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" ClientIDMode="Static" style="display:none" />
+            <asp:TextBox ID="textOP" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
+        </div>
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlCostAdd" runat="server" Text="Add" />
     </form>

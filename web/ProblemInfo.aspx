@@ -92,18 +92,18 @@
                     Escalation 2 <ige:WebDateTimeEditor ID="dpEsc2" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
                     Escalation 3 <ige:WebDateTimeEditor ID="dpEsc3" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
                     Expire <ige:WebDateTimeEditor ID="dpExpire" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
-                    <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Load Default" OnClick="imgLdDefEsc_Click" />
-                    <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSaveEsc_Click" />
+                    <asp:ImageButton ID="imgLdDefEsc" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Load Default" ToolTip="Load Default" OnClick="imgLdDefEsc_Click" />
+                    <asp:ImageButton ID="imgSaveEsc" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSaveEsc_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogComComfirm" runat="server" Modal="true" Width="400px" Height="160px">
             <ContentPane><Template>Complete this task?
-                <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Complete" OnClick="btnCompltTask_Click" /></Template></ContentPane>
+                <asp:ImageButton ID="btnCompltTask" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Complete" ToolTip="Complete" OnClick="btnCompltTask_Click" /></Template></ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" Modal="true" Width="400px" Height="160px">
             <ContentPane><Template>Delete this item?
-                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" /></Template></ContentPane>
+                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" ToolTip="Delete" OnClick="btnDel_Click" /></Template></ContentPane>
         </ig:WebDialogWindow>
         <div style="display:none">
             <asp:TextBox ID="sys_requesttype_idH" runat="server" />

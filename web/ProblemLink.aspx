@@ -12,9 +12,9 @@
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
         <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <p>
-            <igl:WebDropDown ID="ddReqfield" runat="server" OnSelectionChanged="Filter_ValueChanged" AutoPostBackFlags-SelectionChanged="On" />
+            Search: <igl:WebDropDown ID="ddReqfield" runat="server" OnSelectionChanged="Filter_ValueChanged" AutoPostBackFlags-SelectionChanged="On" />
             <igl:WebDropDown ID="ddChgfield" runat="server" Visible="false" OnSelectionChanged="Filter_ValueChanged1" AutoPostBackFlags-SelectionChanged="On" />
-            <asp:TextBox ID="txtdatafield" runat="server" />
+            Value <asp:TextBox ID="txtdatafield" runat="server" />
             <asp:HyperLink ID="hl" runat="server" Text="Select" Visible="false" />
             <asp:ImageButton ID="imgBtnSrch" runat="server" AlternateText="Search" OnClick="imgBtnSrch_Click" />
         </p>

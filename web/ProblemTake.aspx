@@ -7,14 +7,14 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddGrp" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:HyperLink ID="hlBack" runat="server" />
-        <asp:Label ID="lbGrp" runat="server" />
-        <asp:Label ID="lbInfo" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" /><br />
+        <asp:Label ID="lbInfo" runat="server" /><br />
+        <asp:Label ID="lbGrp" runat="server" /> <igl:WebDropDown ID="ddGrp" runat="server" /><br />
         <asp:ImageButton ID="imgTake" runat="server" AlternateText="Take" OnClick="imgTake_Click" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>
 </html>
