@@ -29,12 +29,11 @@
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server">
             <ContentPane><Template>
                 <asp:Label ID="lbDelMSG" runat="server" Text="Delete this attachment?" />
-                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" />
+                <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" ToolTip="Delete" OnClick="btnDel_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden">
-            <ContentPane><Template><asp:TextBox ID="textNameH" runat="server" /></Template></ContentPane>
-        </ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <div style="display:none"><asp:TextBox ID="textNameH" runat="server" /></div>
     </form>
 </body>
 </html>

@@ -8,10 +8,12 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:TextBox ID="textColNameH" runat="server" />
-        <asp:TextBox ID="textColWidthH" runat="server" />
-        <asp:TextBox ID="textMoveColH" runat="server" />
-        <asp:TextBox ID="textTargetIndexH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textColNameH" runat="server" />
+            <asp:TextBox ID="textColWidthH" runat="server" />
+            <asp:TextBox ID="textMoveColH" runat="server" />
+            <asp:TextBox ID="textTargetIndexH" runat="server" />
+        </div>
     </form>
 </body>
 </html>

@@ -25,10 +25,13 @@
             </Panes>
         </ig:WebSplitter>
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:TextBox ID="textIdH" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <%-- A report row's delete posts these by name (page script), so they stand outside the dialogs. --%>
+        <div style="display:none">
+            <asp:TextBox ID="textIdH" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        </div>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>
 </html>

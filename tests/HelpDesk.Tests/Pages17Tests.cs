@@ -288,7 +288,7 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("QukInfoSiteAttach.aspx?sys_sited=Site" + Tag);
                 Assert.Contains("GetSiteAttachment.aspx?fn=plan.txt&amp;sys_siteid=Site" + Tag, c.Html);
-                c.Post(new Dictionary<string, string> { { "dialogHidden$textNameH", "plan.txt" } }, "dialogDelConfirm$btnDel");
+                c.Post(new Dictionary<string, string> { { "textNameH", "plan.txt" } }, "dialogDelConfirm$btnDel");
                 Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dir, "plan.txt")));
             }
             finally { System.IO.Directory.Delete(dir, true); }
