@@ -13,7 +13,7 @@
             <tr><td>Body</td><td><telerik:RadEditor ID="htmlBody" runat="server" Width="500px" Height="200px" /></td></tr>
         </table>
         <asp:Label ID="lbEmailMsg" runat="server" ForeColor="Red" /><br />
-        <asp:ImageButton ID="btnSaveBody" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnSaveBody_Click" />
+        <asp:ImageButton ID="btnSaveBody" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnSaveBody_Click" />
     </form>
 </body>
 </html>

@@ -12,7 +12,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="imgBack" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/16x16/imgBack.png" AlternateText="Back" />
         <div style="display:none">
             <asp:TextBox ID="textBrandH" runat="server" />
             <asp:TextBox ID="textEleH" runat="server" />
@@ -28,7 +28,7 @@
         Height <asp:TextBox ID="textHeight" runat="server" />
         Top <asp:TextBox ID="textTop" runat="server" />
         Left <asp:TextBox ID="textLeft" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -11,8 +11,8 @@
             <tr><td>Page Color</td><td><asp:TextBox ID="textPageColor" runat="server" /> <telerik:RadColorPicker ID="cpPage" runat="server" /></td></tr>
             <tr><td>Background Image</td><td><asp:TextBox ID="textBkGnd" runat="server" /></td></tr>
         </table>
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" ToolTip="Back" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
         <ig:WebDialogWindow ID="dialogInfo" runat="server" Modal="true" Width="400px" Height="160px">
             <ContentPane><Template></Template></ContentPane>
         </ig:WebDialogWindow>

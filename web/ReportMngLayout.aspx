@@ -17,15 +17,17 @@
         <% if (dgNode != null && (gReport.Type == "Grid" || gReport.ShowSummaryGrid)) { %><a href="<%= HttpUtility.HtmlAttributeEncode(lnk + "resultset&toelement=" + dgNode.Name) %>">Result Set</a><% } %>
         <% if (dgNode != null && gReport.Type != "Grid") { %><a href="<%= HttpUtility.HtmlAttributeEncode(lnk + "chart&toelement=" + dgNode.Name) %>">Chart</a><% } %>
         <a href="<%= HttpUtility.HtmlAttributeEncode(lnk + "pdfsettings&toelement=pdf") %>">PDF Settings</a> <a href="<%= HttpUtility.HtmlAttributeEncode(lnk + "viewpdf&toelement=") %>" target="_blank">View PDF</a></p>
-        <asp:ImageButton ID="imgGridSwitch4" runat="server" />
+        <asp:ImageButton ID="imgGridSwitch4" runat="server" AlternateText="Snap to Grid" />
         <x8:UltraChart ID="radChartResults" runat="server" />
         <x3:RadGrid ID="radGridResults" runat="server" />
-        <asp:TextBox ID="textColNameH" runat="server" />
-        <asp:TextBox ID="textColWidthH" runat="server" />
-        <asp:TextBox ID="textHeightH" runat="server" />
-        <asp:TextBox ID="textMoveColH" runat="server" />
-        <asp:TextBox ID="textTargetIndexH" runat="server" />
-        <asp:TextBox ID="textWidthH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textColNameH" runat="server" />
+            <asp:TextBox ID="textColWidthH" runat="server" />
+            <asp:TextBox ID="textHeightH" runat="server" />
+            <asp:TextBox ID="textMoveColH" runat="server" />
+            <asp:TextBox ID="textTargetIndexH" runat="server" />
+            <asp:TextBox ID="textWidthH" runat="server" />
+        </div>
         <%-- The positions the layout's client script posts back: the toolbox's, each header item's, the grid's and the chart's "top,left". --%>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") %>,<%= xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />
         <% if (dgHeader != null) foreach (System.Xml.XmlNode n in dgHeader.ChildNodes) { System.Xml.XmlElement x = n as System.Xml.XmlElement; if (x == null) continue; %>

@@ -16,9 +16,9 @@
                 <asp:TextBox ID="textDateRange1" runat="server" Text="Last Year" /> and <asp:TextBox ID="textDateRange2" runat="server" /> (a date, or Last Year, Last 90 days, Last Month, ...)</td></tr>
             <tr><td>Filters</td><td><asp:ListBox ID="lbFilters" runat="server" Rows="4" /> <asp:Button ID="btnDelFilter" runat="server" Text="Remove" OnClick="btnDelFilter_Click" /></td></tr>
             <tr><td>New filter</td><td><asp:DropDownList ID="ddAndOr" runat="server"><asp:ListItem>AND</asp:ListItem><asp:ListItem>OR</asp:ListItem></asp:DropDownList>
-                <asp:DropDownList ID="ddFilterField" runat="server" /> <asp:DropDownList ID="ddOperator" runat="server" />
-                <asp:TextBox ID="textFilterVal1" runat="server" /> <asp:TextBox ID="textFilterVal2" runat="server" />
-                <asp:CheckBox ID="cbAsk" runat="server" Text="Ask at run time as" /> <asp:TextBox ID="textAskLabel" runat="server" />
+                Field <asp:DropDownList ID="ddFilterField" runat="server" /> Operator <asp:DropDownList ID="ddOperator" runat="server" />
+                Value <asp:TextBox ID="textFilterVal1" runat="server" /> and <asp:TextBox ID="textFilterVal2" runat="server" />
+                <asp:CheckBox ID="cbAsk" runat="server" Text="Ask at run time as" /> Label <asp:TextBox ID="textAskLabel" runat="server" />
                 <asp:Button ID="btnAddFilter" runat="server" Text="Add" OnClick="btnAddFilter_Click" /></td></tr>
         </table>
         <asp:Button ID="btnSave" runat="server" Text="Save" OnClick="btnSave_Click" />

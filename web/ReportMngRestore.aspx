@@ -9,7 +9,7 @@
         <asp:Label ID="lbTTL" runat="server" />
         <igg:WebDataGrid ID="dgReport" runat="server" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Restore" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

@@ -11,17 +11,12 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:CheckBox ID="chkCsv" runat="server" Text="Attach CSV" />
-        <asp:CheckBox ID="chkFri" runat="server" Text="Fri" />
-        <asp:CheckBox ID="chkMon" runat="server" Text="Mon" />
+        Name <asp:TextBox ID="textName" runat="server" />
+        Report <igl:WebDropDown ID="ddReportList" runat="server" OnValueChanged="ddReportList_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <asp:CheckBox ID="chkPdf" runat="server" Text="Attach PDF" />
-        <asp:CheckBox ID="chkSat" runat="server" Text="Sat" />
-        <asp:CheckBox ID="chkSun" runat="server" Text="Sun" />
-        <asp:CheckBox ID="chkThu" runat="server" Text="Thu" />
-        <asp:CheckBox ID="chkTue" runat="server" Text="Tue" />
-        <asp:CheckBox ID="chkWed" runat="server" Text="Wed" />
-        Starting <ige:WebDatePicker ID="dateFrom" runat="server" />
-        <igl:WebDropDown ID="ddReportList" runat="server" OnValueChanged="ddReportList_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+        <asp:CheckBox ID="chkCsv" runat="server" Text="Attach CSV" />
+        <asp:ImageButton ID="btnUpdName" runat="server" ImageUrl="Application_Images/16x16/btnUpdName.png" AlternateText="Save" OnClick="btnUpdName_Click" />
+        <asp:Label ID="lbMsg" runat="server" /><br />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_schedule_id">
             <Columns>
                 <igg:TemplateDataField Key="sys_schedule_name">
@@ -46,28 +41,36 @@
                 </igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
+        <asp:Label ID="lbDelMSG" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogSchedule" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSchedule" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:RadioButton ID="radioDaily" runat="server" Text="Daily" />
+            Every <ige:WebNumericEditor ID="nDaily" runat="server" /> days
+            Daily at <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" /><br />
+            <asp:RadioButton ID="radioWeekly" runat="server" Text="Weekly" />
+            Every <ige:WebNumericEditor ID="nWeekly" runat="server" /> weeks
+            <asp:CheckBox ID="chkMon" runat="server" Text="Mon" />
+            <asp:CheckBox ID="chkTue" runat="server" Text="Tue" />
+            <asp:CheckBox ID="chkWed" runat="server" Text="Wed" />
+            <asp:CheckBox ID="chkThu" runat="server" Text="Thu" />
+            <asp:CheckBox ID="chkFri" runat="server" Text="Fri" />
+            <asp:CheckBox ID="chkSat" runat="server" Text="Sat" />
+            <asp:CheckBox ID="chkSun" runat="server" Text="Sun" />
+            Weekly at <ige:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" /><br />
+            <asp:RadioButton ID="radioMonthly" runat="server" Text="Monthly" />
+            On day <ige:WebNumericEditor ID="nMonthly" runat="server" /> of every month
+            Monthly at <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" /><br />
+            Starting <ige:WebDatePicker ID="dateFrom" runat="server" /><br />
+            <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="Save" OnClick="imgSaveSchedule_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogScheduleName" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        Every <ige:WebNumericEditor ID="nDaily" runat="server" /> days
-        On day <ige:WebNumericEditor ID="nMonthly" runat="server" /> of every month
-        Every <ige:WebNumericEditor ID="nWeekly" runat="server" /> weeks
-        <asp:RadioButton ID="radioDaily" runat="server" Text="Daily" />
-        <asp:RadioButton ID="radioMonthly" runat="server" Text="Monthly" />
-        <asp:RadioButton ID="radioWeekly" runat="server" Text="Weekly" />
-        <asp:TextBox ID="textIDH" runat="server" />
-        Name <asp:TextBox ID="textName" runat="server" />
-        <asp:TextBox ID="textOPH" runat="server" Text="Add" />
-        Daily at <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" />
-        Monthly at <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" />
-        Weekly at <ige:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" />
-        <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="btnDel" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="btnUpdName" runat="server" ImageUrl="Application_Images/16x16/btnUpdName.png" AlternateText="btnUpdName" OnClick="btnUpdName_Click" />
-        <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="imgSaveSchedule" OnClick="imgSaveSchedule_Click" />
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOPH" runat="server" Text="Add" />
+            <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/btnDel.png" AlternateText="Delete" OnClick="btnDel_Click" />
+        </div>
     </form>
 </body>
 </html>

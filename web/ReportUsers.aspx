@@ -15,7 +15,7 @@
         </igg:WebDataGrid>
         <asp:Label ID="lbMsg" runat="server" ForeColor="Red" /><br />
         <asp:HyperLink ID="hlBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" Text="Back" />
-        <asp:ImageButton ID="btnSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnSave_Click" />
+        <asp:ImageButton ID="btnSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnSave_Click" />
     </form>
 </body>
 </html>

@@ -33,15 +33,15 @@ namespace HelpDesk.Tests
             string option = Regex.Match(c.Html, "<option value=\"(\\d+)\">\\s*" + report).Groups[1].Value;
             c.Post(SiteClient.Values("textName", name, "textOPH", "Add", "ddReportList", option), "btnUpdName");
             string id = c.Fields()["textIDH"];
-            c.Post(null, "imgSaveSchedule");
+            c.Post(null, "dialogSchedule$imgSaveSchedule");
             Assert.NotEqual("", Convert.ToString(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))));
             c.Get("ReportScheduling.aspx");
             string scheduling = Regex.Match(c.Html.Substring(c.Html.IndexOf(name)), "__doPostBack\\(&#39;([^&]*btnScheduling)&#39;").Groups[1].Value;
             c.PostBack(scheduling);
-            c.Post(SiteClient.Values("radioDaily", "radioDaily", "timeDaily", "2030-01-01T14:30", "nDaily", "1", "dateFrom", "2030-01-01"), "imgSaveSchedule");
+            c.Post(SiteClient.Values("dialogSchedule$radioDaily", "radioDaily", "dialogSchedule$timeDaily", "2030-01-01T14:30", "dialogSchedule$nDaily", "1", "dialogSchedule$dateFrom", "2030-01-01"), "dialogSchedule$imgSaveSchedule");
             Assert.Equal(new TimeSpan(14, 30, 0), Convert.ToDateTime(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))).TimeOfDay);
             c.PostBack(scheduling);
-            Assert.Contains("value=\"2030-01-01T14:30\"", Regex.Match(c.Html, "<input[^>]*name=\"timeDaily\"[^>]*>").Value);
+            Assert.Contains("value=\"2030-01-01T14:30\"", Regex.Match(c.Html, "<input[^>]*name=\"dialogSchedule\\$timeDaily\"[^>]*>").Value);
         }
 
         [Fact]

@@ -95,7 +95,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportScheduling.aspx");
-            foreach (string id in new[] { "chkPdf", "chkCsv", "chkMon", "chkTue", "chkWed", "chkThu", "chkFri", "chkSat", "chkSun", "radioDaily", "radioWeekly", "radioMonthly" })
+            foreach (string id in new[] { "chkPdf", "chkCsv", "dialogSchedule_chkMon", "dialogSchedule_chkTue", "dialogSchedule_chkWed", "dialogSchedule_chkThu", "dialogSchedule_chkFri", "dialogSchedule_chkSat", "dialogSchedule_chkSun", "dialogSchedule_radioDaily", "dialogSchedule_radioWeekly", "dialogSchedule_radioMonthly" })
                 Assert.Matches("<label for=\"" + id + "\">\\w[^<]*</label>", c.Html);
         }
 

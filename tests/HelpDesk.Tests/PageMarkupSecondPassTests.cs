@@ -113,8 +113,8 @@ namespace HelpDesk.Tests
             Assert.Matches("Default Owned By <select[^>]*name=\"ddOwnByDef\"", c.Html);
             Assert.Matches("Show Copy Request Button <select[^>]*name=\"ddShowCPReqBtn\"", c.Html);
             c.Get("ReportScheduling.aspx");
-            Assert.Matches("Every <input[^>]*name=\"nWeekly\"[^>]*> weeks", c.Html);
-            Assert.Matches("Starting <input[^>]*name=\"dateFrom\"", c.Html);
+            Assert.Matches("Every <input[^>]*name=\"dialogSchedule\\$nWeekly\"[^>]*> weeks", c.Html);
+            Assert.Matches("Starting <input[^>]*name=\"dialogSchedule\\$dateFrom\"", c.Html);
             c.Get("UGSiteMail.aspx?sys_siteid=Main");
             Assert.Matches("href=\"UGSiteMailCDO.aspx\\?sys_siteid=Main\"[^>]*>Alternative email settings</a>", c.Html);
             string survey = Db("INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), 1); SELECT MAX(sys_survey_id) FROM survey").ToString();
