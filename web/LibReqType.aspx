@@ -14,44 +14,41 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnAddClient" runat="server" OnClick="btnAddClient_Click" />
-        <asp:ImageButton ID="btnDeleteClient" runat="server" OnClientClick="if (confirm('Delete this item?')) __doPostBack('btnDel', ''); return false;" />
+        <asp:ImageButton ID="btnAddClient" runat="server" AlternateText="Add" OnClick="btnAddClient_Click" />
+        <asp:ImageButton ID="btnDeleteClient" runat="server" AlternateText="Delete" OnClientClick="if (confirm('Delete this item?')) __doPostBack('btnDel', ''); return false;" />
         <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
         <telerik:RadTreeView ID="treeReqTypes" runat="server" OnNodeDrop="treeReqTypes_NodeDrop" OnNodeClick="treeReqTypes_NodeClick" />
-        <asp:Label ID="Label1" runat="server" />
-        <asp:TextBox ID="textTypeName" runat="server" />
-        <asp:Label ID="Label3" runat="server" />
-        <asp:CheckBox ID="chkIncident" runat="server" />
-        <asp:Label ID="lblRqCls" runat="server" />
-        <igl:WebDropDown ID="ddRqCls" runat="server" />
-        <asp:Label ID="lbDefPriority" runat="server" />
-        <igl:WebDropDown ID="listPriority" runat="server" />
-        <asp:Label ID="Label4" runat="server" />
-        <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <asp:Label ID="Label5" runat="server" />
-        <asp:TextBox ID="textAssignedAnalyst" runat="server" />
-        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAssignedAnalyst');" />
-        <asp:Label ID="Label2" runat="server" />
-        <asp:CheckBox ID="chkNotEmail" runat="server" />
+        <asp:Label ID="Label1" runat="server" Text="Type Name" /> <asp:TextBox ID="textTypeName" runat="server" /><br />
+        <asp:Label ID="Label3" runat="server" Text="Incident" /> <asp:CheckBox ID="chkIncident" runat="server" /><br />
+        <asp:Label ID="lblRqCls" runat="server"><%=Application["apprequestterm"]%> Class</asp:Label> <igl:WebDropDown ID="ddRqCls" runat="server" /><br />
+        <asp:Label ID="lbDefPriority" runat="server" /> <igl:WebDropDown ID="listPriority" runat="server" /><br />
+        <asp:Label ID="Label4" runat="server" Text="Auto Assign" /> <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="Label5" runat="server">Assigned <%=Application["appuserterm"]%></asp:Label> <asp:TextBox ID="textAssignedAnalyst" runat="server" />
+        <asp:ImageButton ID="imgSelUser" runat="server" AlternateText="Select analyst" OnClientClick="return selectuser('textAssignedAnalyst');" /><br />
+        <asp:Label ID="Label2" runat="server" Text="Do Not Email" /> <asp:CheckBox ID="chkNotEmail" runat="server" /><br />
         <asp:Label ID="lbSaveMsg" runat="server" />
-        <asp:ImageButton ID="imgCancel" runat="server" OnClick="imgCancel_Click" />
+        <asp:ImageButton ID="imgCancel" runat="server" AlternateText="Cancel" OnClick="imgCancel_Click" />
         <asp:ImageButton ID="imgTaskTemplate" runat="server" OnClick="imgTaskTemplate_Click" />
-        <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:Panel ID="pnContent" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" />
-        <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" />
-        <asp:ImageButton ID="imgDragDrop" runat="server" OnClick="imgDragDrop_Click" />
-        <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
-        <asp:TextBox ID="sys_userH" runat="server" />
-        <asp:TextBox ID="textSrcNodeH" runat="server" />
-        <asp:TextBox ID="textDesNodeH" runat="server" />
-        <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogDragDrop" runat="server"><ContentPane><Template>
+            <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" /><br />
+            <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" /><br />
+            <asp:ImageButton ID="imgDragDrop" runat="server" AlternateText="Move" OnClick="imgDragDrop_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="sys_userH" runat="server" />
+            <asp:TextBox ID="textSrcNodeH" runat="server" />
+            <asp:TextBox ID="textDesNodeH" runat="server" />
+            <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
+        </div>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>
