@@ -8,33 +8,37 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <ig:WebDialogWindow ID="dialogDragDrop" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <asp:ImageButton ID="imgCabGroup" runat="server" OnClick="imgCabGroup_Click" />
-        <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
-        <asp:ImageButton ID="imgSelUser" runat="server" />
-        <asp:ImageButton ID="imgTaskTemplate" runat="server" OnClick="imgTaskTemplate_Click" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbSaveMsg" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <igl:WebDropDown ID="listApprovalStatus" runat="server" />
-        <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <asp:Panel ID="pnContent" runat="server" />
-        <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" />
-        <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" />
-        <asp:TextBox ID="sys_userH" runat="server" />
-        <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
-        <asp:TextBox ID="textAssignedAnalyst" runat="server" />
-        <asp:TextBox ID="textDesNodeH" runat="server" />
-        <asp:TextBox ID="textSrcNodeH" runat="server" />
-        <asp:TextBox ID="textTypeName" runat="server" />
-        <telerik:RadTreeView ID="treeChgReqTypes" runat="server" OnNodeDrop="treeChgReqTypes_NodeDrop" OnNodeClick="treeChgReqTypes_NodeClick" />
-        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:ImageButton ID="btnAddClient" runat="server" AlternateText="Add" OnClick="btnAddClient_Click" />
+        <asp:ImageButton ID="imgExpand" runat="server" AlternateText="Expand" OnClick="ExpandTree" />
+        <telerik:RadTreeView ID="treeChgReqTypes" runat="server" OnNodeDrop="treeChgReqTypes_NodeDrop" OnNodeClick="treeChgReqTypes_NodeClick" />
+        Type Name <asp:TextBox ID="textTypeName" runat="server" /><br />
+        Approval Status <igl:WebDropDown ID="listApprovalStatus" runat="server" /><br />
+        Auto Assign <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        Assigned To <asp:TextBox ID="textAssignedAnalyst" runat="server" />
+        <asp:ImageButton ID="imgSelUser" runat="server" AlternateText="Select analyst" /><br />
+        <asp:Label ID="lbSaveMsg" runat="server" />
         <asp:ImageButton ID="imgCancel" runat="server" AlternateText="Cancel" OnClick="imgCancel_Click" />
+        <asp:ImageButton ID="imgCabGroup" runat="server" OnClick="imgCabGroup_Click" />
+        <asp:ImageButton ID="imgTaskTemplate" runat="server" OnClick="imgTaskTemplate_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="imgDragDrop" runat="server" AlternateText="Move" OnClick="imgDragDrop_Click" />
+        <asp:Panel ID="pnContent" runat="server" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <ig:WebDialogWindow ID="dialogDragDrop" runat="server"><ContentPane><Template>
+            <asp:RadioButton ID="radioSub" runat="server" GroupName="dragop" Text="Move under" Checked="true" /><br />
+            <asp:RadioButton ID="radioMerge" runat="server" GroupName="dragop" Text="Merge into" /><br />
+            <asp:ImageButton ID="imgDragDrop" runat="server" AlternateText="Move" OnClick="imgDragDrop_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="sys_userH" runat="server" />
+            <asp:TextBox ID="tbCurrentTypeIdH" runat="server" />
+            <asp:TextBox ID="textDesNodeH" runat="server" />
+            <asp:TextBox ID="textSrcNodeH" runat="server" />
+        </div>
     </form>
 </body>
 </html>
