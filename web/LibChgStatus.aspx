@@ -10,7 +10,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" OnClientClick="return addPre();" />
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" ToolTip="Add" OnClientClick="return addPre();" />
         <script type="text/javascript">
             function addPre() {
                 document.getElementById('<%= textOP.ClientID %>').value = 'Add';
@@ -40,7 +40,7 @@
                 <igg:TemplateDataField Key="Delete">
                     <Header Text="Delete" />
                     <ItemTemplate>
-                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_change_status_id") + "\");" %>' />
+                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_change_status_id") + "\");" %>' />
                     </ItemTemplate>
                 </igg:TemplateDataField>
             </Columns>
@@ -53,8 +53,8 @@
                     <p>Behaviour <igl:WebDropDown ID="ddOnStatus" runat="server" /></p>
                     <p>Colour <asp:TextBox ID="textFieldColor" runat="server" /> <tk:RadColorPicker ID="cpField" runat="server" /></p>
                     <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
-                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnUpdate_Click" />
-                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" OnClientClick="return closeDialog('dialogInfo');" />
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" ToolTip="Close" OnClientClick="return closeDialog('dialogInfo');" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -62,8 +62,8 @@
             <ContentPane>
                 <Template>
                     <p><asp:Label ID="lbDelMSG" runat="server" /> <asp:HyperLink ID="hlChgDef" runat="server" Visible="false" /></p>
-                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
-                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" ToolTip="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" ToolTip="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>

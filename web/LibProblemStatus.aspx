@@ -10,7 +10,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" OnClick="btnAddPre_Click" OnClientClick="return addPre();" />
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" ToolTip="Add" OnClick="btnAddPre_Click" OnClientClick="return addPre();" />
         <script type="text/javascript">
             function addPre() {
                 document.getElementById('<%= textOP.ClientID %>').value = 'Add';
@@ -35,7 +35,7 @@
                 <igg:TemplateDataField Key="Delete">
                     <Header Text="Delete" />
                     <ItemTemplate>
-                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" CommandArgument='<%# Eval("sys_problem_status_id") %>' OnClick="btnDelPre_Clicked"
+                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" CommandArgument='<%# Eval("sys_problem_status_id") %>' OnClick="btnDelPre_Clicked"
                             OnClientClick='<%# "delPre(\"" + Eval("sys_problem_status_id") + "\");" %>' />
                     </ItemTemplate>
                 </igg:TemplateDataField>
@@ -57,8 +57,8 @@
                     </p>
                     <p>Colour <asp:TextBox ID="textFieldColor" runat="server" /> <tk:RadColorPicker ID="cpField" runat="server" /></p>
                     <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
-                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnUpdate_Click" />
-                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" OnClick="btnClose_Click" />
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" ToolTip="Close" OnClick="btnClose_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -66,8 +66,8 @@
             <ContentPane>
                 <Template>
                     <p><asp:Label ID="lbDelMSG" runat="server" /> <asp:HyperLink ID="hlChgDef" runat="server" Visible="false" /></p>
-                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
-                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" OnClick="btnDelClose_Click" />
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" ToolTip="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" ToolTip="No" OnClick="btnDelClose_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
