@@ -50,11 +50,11 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("LibReqStatus.aspx");
             Assert.Contains("getElementById('textOP').value='Add'", Click(c.Html, "btnAddPre"));
-            c.Post(V("textOP", "Add", "textStatus", name), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textStatus", name), "dialogInfo$btnUpdate");
             Assert.NotNull(Db("SELECT sys_status_ID FROM status WHERE sys_status=@p0", name));
             // Closed (0) was the one edited last; the row's delete chooses the new one.
             c.Post(V("textStatusIDH", "0"), Name(c.Html, ">" + name + "<.*?name=\"([^\"]*btnDelPre)\""));
-            c.Post(null, "btnDel");
+            c.Post(null, "dialogDelConfirm$btnDel");
             Assert.Null(Db("SELECT sys_status_ID FROM status WHERE sys_status=@p0", name));
         }
 

@@ -279,15 +279,15 @@ namespace HelpDesk.Tests
             string name = "Sts" + DateTime.Now.Ticks % 1000000;
             SiteClient c = SiteClient.Analyst();
             Opens(c, "LibReqStatus.aspx");
-            var add = new Dictionary<string, string> { { "textOP", "Add" }, { "textStatus", name }, { "textFieldColor", "#FFFFFF" } };
-            c.Post(add, "btnUpdate");
+            var add = new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textStatus", name }, { "dialogInfo$textFieldColor", "#FFFFFF" } };
+            c.Post(add, "dialogInfo$btnUpdate");
             Assert.Contains(">" + name + "<", c.Html);
             string id = Db("SELECT sys_status_ID FROM status WHERE sys_status=@n", new SqlParameter("@n", name)).ToString();
-            c.Post(add, "btnUpdate");
+            c.Post(add, "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textStatus", "" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textStatus", "" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Status cannot be empty", c.Html);
-            c.Post(new Dictionary<string, string> { { "textStatusIDH", id } }, "btnDel");
+            c.Post(new Dictionary<string, string> { { "textStatusIDH", id } }, "dialogDelConfirm$btnDel");
             Assert.DoesNotContain(">" + name + "<", c.Html);
             Assert.Null(Db("SELECT sys_status_ID FROM status WHERE sys_status=@n", new SqlParameter("@n", name)));
         }
