@@ -65,7 +65,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("LibUrgency.aspx");
             Assert.Contains("getElementById('textOP').value='Add'", Click(c.Html, "btnAddPre"));
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "Soon"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Soon"), "dialogInfo$btnUpdate");
             Assert.Equal("Soon", Db("SELECT sys_urgency_description FROM urgency WHERE sys_urgency=@p0", name));
         }
 

@@ -59,7 +59,7 @@ namespace HelpDesk.Tests
             // A link whose script runs the page's validators first is held back by the empty name box.
             c.Get("LibUrgency.aspx");
             c.PostBack(Name(c.Html, ">" + Regex.Escape(name) + "<.*?href=\"javascript:__doPostBack\\(&#39;([^&]*btnEdit)&#39;"));
-            Assert.Equal(name, c.Fields()["textName"]);
+            Assert.Equal(name, c.Fields()["dialogInfo$textName"]);
             c.Get("LibReqClass.aspx");
             c.PostBack(Name(c.Html, "href=\"javascript:__doPostBack\\(&#39;([^&]*btnEditPre)&#39;,&#39;&#39;\\)\"[^>]*>\\(Default\\)<"));
             Assert.Equal("(Default)", c.Fields()["textClass"]);

@@ -89,16 +89,16 @@ namespace HelpDesk.Tests
             string name = Unique("Imp");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibImpact.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "Whole floor"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Whole floor"), "dialogInfo$btnUpdate");
             Assert.Contains(name, c.Html);
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "again"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "again"), "dialogInfo$btnUpdate");
             Assert.Contains("already exists.", c.Html);
-            c.Post(V("textOP", "Add", "textName", "Imp|1", "textDesc", "x"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", "Imp|1", "dialogInfo$textDesc", "x"), "dialogInfo$btnUpdate");
             Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
 
-            c.Post(V("textOP", "Update", "textNameH", name, "textName", name, "textDesc", "One desk"), "btnUpdate");
+            c.Post(V("textOP", "Update", "textNameH", name, "dialogInfo$textName", name, "dialogInfo$textDesc", "One desk"), "dialogInfo$btnUpdate");
             Assert.Equal("One desk", Db("SELECT sys_impact_description FROM impact WHERE sys_impact=@p0", name));
-            c.Post(V("textNameH", name), "btnDel");
+            c.Post(V("textNameH", name), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM impact WHERE sys_impact=@p0", name));
         }
 
@@ -339,7 +339,7 @@ namespace HelpDesk.Tests
             c.Post(V("textTypeName", b + "x"), "imgSave");
             Assert.Equal(b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", b + "x/Kid"));
 
-            c.Post(V("textSrcNodeH", b + "x", "textDesNodeH", a, "dragop", "radioSub"), "imgDragDrop");
+            c.Post(V("textSrcNodeH", b + "x", "textDesNodeH", a, "dialogDragDrop$dragop", "radioSub"), "dialogDragDrop$imgDragDrop");
             Assert.Equal(a + "/" + b + "x", Db("SELECT sys_requesttypeparent_id FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid"));
             Assert.Equal(2, Convert.ToInt32(Db("SELECT sys_requesttype_depth FROM requesttype WHERE sys_requesttype_id=@p0", a + "/" + b + "x/Kid")));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM requesttype WHERE sys_requesttype_id LIKE @p0", b + "%"));

@@ -82,14 +82,14 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("LibITService.aspx");
-            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "textName", "Svc19", "textDesc", "first"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "dialogInfo$textName", "Svc19", "dialogInfo$textDesc", "first"), "dialogInfo$btnUpdate");
             Assert.Contains(">Svc19<", c.Html);
             string edit = Regex.Match(c.Html, "__doPostBack\\(&#39;([^&]*)&#39;[^>]*>Svc19<").Groups[1].Value;
             c.PostBack(edit);
             Assert.Contains("value=\"first\"", c.Html);
-            c.Post(SiteClient.Values("textDesc", "second"), "btnUpdate");
+            c.Post(SiteClient.Values("dialogInfo$textDesc", "second"), "dialogInfo$btnUpdate");
             Assert.Equal("second", Sql("SELECT sys_itservice_description FROM itservice WHERE sys_itservice='Svc19'"));
-            c.Post(SiteClient.Values("textNameH", "Svc19"), "btnDel");
+            c.Post(SiteClient.Values("textNameH", "Svc19"), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Svc19'"));
         }
 
@@ -98,12 +98,12 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("LibITService.aspx");
-            c.Post(SiteClient.Values("textOP", "Add", "textName", "", "textDesc", ""), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$textName", "", "dialogInfo$textDesc", ""), "dialogInfo$btnUpdate");
             Assert.Contains("cannot be empty", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "textName", "bad~name"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$textName", "bad~name"), "dialogInfo$btnUpdate");
             Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
-            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "textName", "Dup19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "dialogInfo$textName", "Dup19"), "dialogInfo$btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "textNameH", "", "dialogInfo$textName", "Dup19"), "dialogInfo$btnUpdate");
             Assert.Contains("&#39;Dup19&#39; already exists.", c.Html.Replace("'", "&#39;"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM itservice WHERE sys_itservice='Dup19'"));
         }
