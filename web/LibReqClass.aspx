@@ -18,55 +18,49 @@
             </Columns>
             <EmptyRowsTemplate><asp:Label ID="LabelNoRecord" runat="server" /></EmptyRowsTemplate>
         </x0:WebDataGrid>
-        <asp:Label ID="Label1" runat="server" />
-        <asp:TextBox ID="textClass" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textClass" ErrorMessage="*" EnableClientScript="false" />
-        <asp:Label ID="Label2" runat="server" />
-        <asp:TextBox ID="textDesc" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="textDesc" ErrorMessage="*" EnableClientScript="false" />
-        <asp:Label ID="lblAltEmail" runat="server" />
-        <asp:TextBox ID="txtRplEmail" runat="server" />
-        <asp:Label ID="lbAdd2NewUser" runat="server" />
-        <asp:CheckBox ID="chkNewUser" runat="server" />
-        <asp:Label ID="lbAdd2NewEndUser" runat="server" />
-        <asp:CheckBox ID="chkNewEndUser" runat="server" />
-        <asp:Label ID="lbClose" runat="server" />
-        <asp:CheckBox ID="chkComplete" runat="server" />
-        <asp:Label ID="lbFrmGen" runat="server" />
-        <asp:CheckBox ID="chkFrmGen" runat="server" />
-        <asp:Label ID="lblOnlyFrm" runat="server" />
-        <asp:CheckBox ID="chkOnlyFrm" runat="server" />
+        <asp:Label ID="Label1" runat="server"><%=Application["apprequestterm"]%> Class</asp:Label> <asp:TextBox ID="textClass" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="textClass" ErrorMessage="*" EnableClientScript="false" /><br />
+        <asp:Label ID="Label2" runat="server" Text="Description" /> <asp:TextBox ID="textDesc" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="textDesc" ErrorMessage="*" EnableClientScript="false" /><br />
+        <asp:Label ID="lblAltEmail" runat="server" Text="Alternative Email" /> <asp:TextBox ID="txtRplEmail" runat="server" /><br />
+        <asp:Label ID="lbAdd2NewUser" runat="server" /> <asp:CheckBox ID="chkNewUser" runat="server" /><br />
+        <asp:Label ID="lbAdd2NewEndUser" runat="server" /> <asp:CheckBox ID="chkNewEndUser" runat="server" /><br />
+        <asp:Label ID="lbClose" runat="server" /> <asp:CheckBox ID="chkComplete" runat="server" /><br />
+        <asp:Label ID="lbFrmGen" runat="server" /> <asp:CheckBox ID="chkFrmGen" runat="server" /><br />
+        <asp:Label ID="lblOnlyFrm" runat="server" /> <asp:CheckBox ID="chkOnlyFrm" runat="server" /><br />
         <asp:Label ID="lbErrorMsg" runat="server" />
-        <asp:Label ID="lblCForms" runat="server" />
-        <asp:Label ID="lblAnal" runat="server" />
-        <asp:CheckBox ID="chkAnal" runat="server" />
-        <asp:Label ID="lblEuser" runat="server" />
-        <asp:CheckBox ID="chkEuser" runat="server" />
-        <asp:Label ID="lblSpawn" runat="server" />
-        <asp:CheckBox ID="chkSpawn" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" />
+        <asp:Label ID="lblCForms" runat="server" /><br />
+        <asp:Label ID="lblAnal" runat="server" /> <asp:CheckBox ID="chkAnal" runat="server" />
+        <asp:Label ID="lblEuser" runat="server" /> <asp:CheckBox ID="chkEuser" runat="server" />
+        <asp:Label ID="lblSpawn" runat="server" /> <asp:CheckBox ID="chkSpawn" runat="server" /><br />
+        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
         <asp:Panel ID="Panel2" runat="server" />
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
         <asp:Label ID="msgPrompt" runat="server" />
-        <asp:ImageButton ID="btnDelete" runat="server" OnClick="btnDeleteClass_Clicked" />
+        <asp:ImageButton ID="btnDelete" runat="server" AlternateText="Delete" OnClick="btnDeleteClass_Clicked" />
         <x1:WebDialogWindow ID="dialogConfirm" runat="server" WindowState="Hidden" />
-        <x6:WebDataTree ID="treeRequestTypes" runat="server" />
-        <asp:ImageButton ID="btnUpdateReqTypes" runat="server" OnClick="btnUpdateReqTypes_Click" />
-        <x1:WebDialogWindow ID="dialogRequestTypes" runat="server" WindowState="Hidden" />
-        <asp:Label ID="lbBeforeDel" runat="server" />
-        <asp:Label ID="lbBeforeDel2" runat="server" />
-        <x2:WebDropDown ID="listRequestClass" runat="server" />
-        <asp:ImageButton ID="btnReplaceDelete" runat="server" OnClick="btnReplaceDelete_Click" />
-        <x1:WebDialogWindow ID="dialogReqSelClass" runat="server" WindowState="Hidden" />
-        <asp:Label ID="Label3" runat="server" />
-        <asp:Panel ID="Panel1" runat="server" />
-        <x1:WebDialogWindow ID="dialogDefNot" runat="server" WindowState="Hidden" />
-        <asp:TextBox ID="textCurrClassH" runat="server" />
+        <x1:WebDialogWindow ID="dialogRequestTypes" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <x6:WebDataTree ID="treeRequestTypes" runat="server" />
+            <asp:ImageButton ID="btnUpdateReqTypes" runat="server" AlternateText="Save" OnClick="btnUpdateReqTypes_Click" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogReqSelClass" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbBeforeDel" runat="server" /><br />
+            <asp:Label ID="lbBeforeDel2" runat="server" /> <x2:WebDropDown ID="listRequestClass" runat="server" />
+            <asp:ImageButton ID="btnReplaceDelete" runat="server" AlternateText="Replace and Delete" OnClick="btnReplaceDelete_Click" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogDefNot" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="Label3" runat="server" Text="The default class cannot be deleted." />
+            <asp:Panel ID="Panel1" runat="server" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textCurrClassH" runat="server" />
+        </div>
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="DeleteClass" runat="server" OnClick="DeleteClass_Click" AlternateText="DeleteClass" />
+        <asp:ImageButton ID="DeleteClass" runat="server" OnClick="DeleteClass_Click" AlternateText="Delete Class" />
     </form>
 </body>
 </html>
