@@ -45,7 +45,7 @@
                 <Template>
                     Name <asp:TextBox ID="textName" runat="server" /><br />
                     <asp:Label ID="lbMSG" runat="server" ForeColor="Red" /><br />
-                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnUpdate_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -53,7 +53,7 @@
             <ContentPane>
                 <Template>
                     Delete this list?
-                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" ToolTip="Delete" OnClick="btnDel_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -68,7 +68,7 @@
                             <igg:TemplateDataField Key="subDelete">
                                 <Header Text="Delete" />
                                 <ItemTemplate>
-                                    <asp:ImageButton ID="btnDelSub" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" CommandArgument='<%# Eval("listitem_id") %>' OnClick="btnDelSub_Clicked" />
+                                    <asp:ImageButton ID="btnDelSub" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" CommandArgument='<%# Eval("listitem_id") %>' OnClick="btnDelSub_Clicked" />
                                 </ItemTemplate>
                             </igg:TemplateDataField>
                         </Columns>
@@ -82,7 +82,7 @@
                 <Template>
                     Item <asp:TextBox ID="textSubName" runat="server" /><br />
                     <asp:Label ID="lbSubMSG" runat="server" ForeColor="Red" /><br />
-                    <asp:ImageButton ID="btnAddSub" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnAddSub_Click" />
+                    <asp:ImageButton ID="btnAddSub" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnAddSub_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
