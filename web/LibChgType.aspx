@@ -9,6 +9,7 @@ function addType() {
     document.getElementById('<%=textTypeH.ClientID%>').value = '';
     document.getElementById('<%=textType.ClientID%>').value = '';
     document.getElementById('<%=textDesc.ClientID%>').value = '';
+    document.getElementById('<%=dialogInfo.ClientID%>').style.display = '';
 }
 function delType(type) {
     document.getElementById('<%=textTypeH.ClientID%>').value = type;
@@ -30,15 +31,16 @@ function delType(type) {
                 <igg:BoundDataField DataFieldName="sys_changetype_description" Key="sys_changetype_description"><Header Text="Description" /></igg:BoundDataField>
             </Columns>
         </igg:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template>
+            <p>Type <asp:TextBox ID="textType" runat="server" /> Description <asp:TextBox ID="textDesc" runat="server" />
+            <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
+            <asp:ImageButton ID="btnCabGroup" runat="server" AlternateText="Approval template" OnClick="btnCabGroup_Click" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" /></p>
+            <p><asp:Label ID="lbMSG" runat="server" /> <asp:Label ID="lbDelMSG" runat="server" /></p>
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <p>Type <asp:TextBox ID="textType" runat="server" /> Description <asp:TextBox ID="textDesc" runat="server" />
         <asp:TextBox ID="textOP" runat="server" style="display:none" /><asp:TextBox ID="textTypeH" runat="server" style="display:none" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnCabGroup" runat="server" AlternateText="Approval template" OnClick="btnCabGroup_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" /></p>
-        <p><asp:Label ID="lbMSG" runat="server" /> <asp:Label ID="lbDelMSG" runat="server" /></p>
     </form>
 </body>
 </html>

@@ -10,6 +10,7 @@ function addKeyword() {
     document.getElementById('<%=textNameH.ClientID%>').value = '';
     document.getElementById('<%=textName.ClientID%>').value = '';
     document.getElementById('<%=textReqType.ClientID%>').value = '';
+    document.getElementById('<%=dialogInfo.ClientID%>').style.display = '';
 }
 </script>
 </head>
@@ -35,23 +36,25 @@ function addKeyword() {
                 <igg:BoundDataField DataFieldName="sys_request_status" Key="sys_request_status"><Header Text="Status" /></igg:BoundDataField>
             </Columns>
         </igg:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template>
+            <p>Keyword <asp:TextBox ID="textName" runat="server" /> <asp:Label ID="lbName" runat="server" />
+            <asp:CheckBox ID="chkCaseSensitive" runat="server" Text="Case sensitive" /></p>
+            <p><asp:Label ID="lbReqType2" runat="server" /> <asp:TextBox ID="textReqType" runat="server" /> <asp:Label ID="lbReqType" runat="server" />
+            <asp:ImageButton ID="btnSelRequestTypePre" runat="server" AlternateText="Select" OnClick="btnSelRequestTypePre_Click" />
+            <asp:ImageButton ID="btnClearRequestTypePre" runat="server" AlternateText="Clear" OnClick="btnClearRequestTypePre_Click" /></p>
+            <p><asp:Label ID="lbReqClass" runat="server" /> <igl:WebDropDown ID="ddReqClass" runat="server" />
+            <asp:Label ID="lbReqStatus" runat="server" /> <igl:WebDropDown ID="ddReqStatus" runat="server" /></p>
+            <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+            <p><asp:Label ID="lbMSG" runat="server" /></p>
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogRequestTypes" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <p>Keyword <asp:TextBox ID="textName" runat="server" /> <asp:Label ID="lbName" runat="server" />
-        <asp:CheckBox ID="chkCaseSensitive" runat="server" Text="Case sensitive" /></p>
-        <p><asp:Label ID="lbReqType2" runat="server" /> <asp:TextBox ID="textReqType" runat="server" /> <asp:Label ID="lbReqType" runat="server" />
-        <asp:ImageButton ID="btnSelRequestTypePre" runat="server" AlternateText="Select" OnClick="btnSelRequestTypePre_Click" />
-        <asp:ImageButton ID="btnClearRequestTypePre" runat="server" AlternateText="Clear" OnClick="btnClearRequestTypePre_Click" /></p>
-        <ignav:WebDataTree ID="treeRequestTypes" runat="server" OnNodeClick="treeRequestTypes_NodeClick" />
-        <asp:ImageButton ID="btnSelRequestType" runat="server" AlternateText="OK" OnClick="btnSelRequestType_Click" />
-        <p><asp:Label ID="lbReqClass" runat="server" /> <igl:WebDropDown ID="ddReqClass" runat="server" />
-        <asp:Label ID="lbReqStatus" runat="server" /> <igl:WebDropDown ID="ddReqStatus" runat="server" /></p>
+        <ig:WebDialogWindow ID="dialogRequestTypes" runat="server"><ContentPane><Template>
+            <ignav:WebDataTree ID="treeRequestTypes" runat="server" OnNodeClick="treeRequestTypes_NodeClick" />
+            <asp:ImageButton ID="btnSelRequestType" runat="server" AlternateText="OK" OnClick="btnSelRequestType_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:TextBox ID="textOP" runat="server" style="display:none" /><asp:TextBox ID="textNameH" runat="server" style="display:none" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <p><asp:Label ID="lbMSG" runat="server" /></p>
     </form>
 </body>
 </html>

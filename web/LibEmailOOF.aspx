@@ -8,6 +8,7 @@ function addMsg() {
     document.getElementById('<%=textOP.ClientID%>').value = 'Add';
     document.getElementById('<%=tbIdH.ClientID%>').value = '';
     document.getElementById('<%=textName.ClientID%>').value = '';
+    document.getElementById('<%=dialogInfo.ClientID%>').style.display = '';
 }
 </script>
 </head>
@@ -30,13 +31,14 @@ function addMsg() {
         </igg:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:Label ID="lbMSG" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMSG" runat="server" />
+            <p>Message <asp:TextBox ID="textName" runat="server" /> <asp:CheckBox ID="chkCaseSensitive" runat="server" Text="Case sensitive" /></p>
+            <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:TextBox ID="tbIdH" runat="server" style="display:none" />
-        <p>Message <asp:TextBox ID="textName" runat="server" /> <asp:CheckBox ID="chkCaseSensitive" runat="server" Text="Case sensitive" /></p>
         <asp:TextBox ID="textOP" runat="server" style="display:none" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
     </form>
 </body>
 </html>

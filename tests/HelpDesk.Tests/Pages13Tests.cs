@@ -30,15 +30,15 @@ namespace HelpDesk.Tests
             string type = NewName("Minor");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibChgType.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type }, { "textDesc", "small" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textType", type }, { "dialogInfo$textDesc", "small" } }, "dialogInfo$btnUpdate");
             Assert.Contains(">" + type + "</a>", c.Html);
 
             c.Get("LibChgType.aspx?sys_changetype=" + type);
             Assert.Equal("Update", c.Fields()["textOP"]);
-            c.Post(new Dictionary<string, string> { { "textDesc", "edited" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "dialogInfo$textDesc", "edited" } }, "dialogInfo$btnUpdate");
             Assert.Equal("edited", Db("SELECT sys_changetype_description FROM changetype WHERE sys_changetype=@t", new SqlParameter("@t", type)));
 
-            c.Post(new Dictionary<string, string> { { "textTypeH", type } }, "btnDel");
+            c.Post(new Dictionary<string, string> { { "textTypeH", type } }, "dialogInfo$btnDel");
             Assert.DoesNotContain(">" + type + "</a>", c.Html);
             Assert.Null(Db("SELECT sys_changetype FROM changetype WHERE sys_changetype=@t", new SqlParameter("@t", type)));
         }
@@ -49,12 +49,12 @@ namespace HelpDesk.Tests
             string type = NewName("Std");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibChgType.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", "" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textType", "" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Type cannot be empty", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", "Bad~Name" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textType", "Bad~Name" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Name can only consist of Characters and Numbers.", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type } }, "btnUpdate");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textType", type } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textType", type } }, "dialogInfo$btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textType", type } }, "dialogInfo$btnUpdate");
             Assert.Contains("'" + type + "' already exists.", c.Html);
         }
 
@@ -64,11 +64,11 @@ namespace HelpDesk.Tests
             string word = NewName("urgent");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibEmailKeyWords.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", word }, { "chkCaseSensitive", "on" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", word }, { "dialogInfo$chkCaseSensitive", "on" } }, "dialogInfo$btnUpdate");
             Assert.Contains(">" + word + "</a>", c.Html);
             Assert.Equal("1", Db("SELECT sys_casesensitive FROM emailkeywords WHERE sys_keyword=@k", new SqlParameter("@k", word)).ToString());
 
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", "" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", "" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Cannot be empty", c.Html);
         }
 
@@ -133,15 +133,15 @@ namespace HelpDesk.Tests
             string text = NewName("Away until ");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibEmailOOF.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", "" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", "" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Message cannot be empty", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", text } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", text } }, "dialogInfo$btnUpdate");
             string id = Db("SELECT sys_oofmsg_id FROM mailoofmsg WHERE sys_oofmsg_text=@t", new SqlParameter("@t", text)).ToString();
             Assert.Contains(">" + text + "</a>", c.Html);
 
-            c.Post(new Dictionary<string, string> { { "textOP", "Update" }, { "tbIdH", id }, { "textName", text + "!" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Update" }, { "tbIdH", id }, { "dialogInfo$textName", text + "!" } }, "dialogInfo$btnUpdate");
             Assert.Contains(">" + text + "!</a>", c.Html);
-            c.Post(new Dictionary<string, string> { { "tbIdH", id } }, "btnDel");
+            c.Post(new Dictionary<string, string> { { "tbIdH", id } }, "dialogInfo$btnDel");
             Assert.Null(Db("SELECT sys_oofmsg_id FROM mailoofmsg WHERE sys_oofmsg_id=@id", new SqlParameter("@id", int.Parse(id))));
         }
 
