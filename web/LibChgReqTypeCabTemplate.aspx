@@ -29,44 +29,51 @@
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <asp:TextBox ID="textIDH" runat="server" />
-        <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iggrid:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
-            <Columns>
-                <iggrid:TemplateDataField Key="User">
-                    <Header Text="Analyst" />
-                    <ItemTemplate><asp:LinkButton ID="btnAddUser" runat="server" CommandArgument='<%# Eval("sys_username") %>' Text='<%# Eval("sys_username") %>' OnClick="btnAddUser_Clicked" /></ItemTemplate>
-                </iggrid:TemplateDataField>
-            </Columns>
-        </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogSelCab" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iggrid:WebDataGrid ID="dgCabList" runat="server" AutoGenerateColumns="false">
-            <Columns>
-                <iggrid:TemplateDataField Key="Cab">
-                    <Header Text="CAB Group" />
-                    <ItemTemplate><asp:LinkButton ID="btnAddCab" runat="server" CommandArgument='<%# Eval("sys_cab") %>' Text='<%# Eval("sys_cab") %>' OnClick="btnAddCab_Clicked" /></ItemTemplate>
-                </iggrid:TemplateDataField>
-            </Columns>
-        </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iggrid:WebDataGrid ID="dgApprvalDepd" runat="server" AutoGenerateColumns="false">
-            <Columns>
-                <iggrid:BoundDataField Key="sys_changeapproval_id" DataFieldName="sys_changeapproval_id"><Header Text="ID" /></iggrid:BoundDataField>
-                <iggrid:BoundDataField Key="sys_username" DataFieldName="sys_username"><Header Text="Approver" /></iggrid:BoundDataField>
-            </Columns>
-        </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogState" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <p>State: <iglist:WebDropDown ID="ddState" runat="server"></iglist:WebDropDown>
-        <asp:ImageButton ID="btnUpdState" runat="server" AlternateText="Save State" OnClick="btnUpdState_Click" />
-        <asp:Label ID="lbStateMsg" runat="server" /></p>
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:Label ID="lbMsg" runat="server" />
+        <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <iggrid:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
+                <Columns>
+                    <iggrid:TemplateDataField Key="User">
+                        <Header Text="Analyst" />
+                        <ItemTemplate><asp:LinkButton ID="btnAddUser" runat="server" CommandArgument='<%# Eval("sys_username") %>' Text='<%# Eval("sys_username") %>' OnClick="btnAddUser_Clicked" /></ItemTemplate>
+                    </iggrid:TemplateDataField>
+                </Columns>
+            </iggrid:WebDataGrid>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelCab" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <iggrid:WebDataGrid ID="dgCabList" runat="server" AutoGenerateColumns="false">
+                <Columns>
+                    <iggrid:TemplateDataField Key="Cab">
+                        <Header Text="CAB Group" />
+                        <ItemTemplate><asp:LinkButton ID="btnAddCab" runat="server" CommandArgument='<%# Eval("sys_cab") %>' Text='<%# Eval("sys_cab") %>' OnClick="btnAddCab_Clicked" /></ItemTemplate>
+                    </iggrid:TemplateDataField>
+                </Columns>
+            </iggrid:WebDataGrid>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <iggrid:WebDataGrid ID="dgApprvalDepd" runat="server" AutoGenerateColumns="false">
+                <Columns>
+                    <iggrid:BoundDataField Key="sys_changeapproval_id" DataFieldName="sys_changeapproval_id"><Header Text="ID" /></iggrid:BoundDataField>
+                    <iggrid:BoundDataField Key="sys_username" DataFieldName="sys_username"><Header Text="Approver" /></iggrid:BoundDataField>
+                </Columns>
+            </iggrid:WebDataGrid>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogState" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <p>State: <iglist:WebDropDown ID="ddState" runat="server"></iglist:WebDropDown>
+            <asp:ImageButton ID="btnUpdState" runat="server" AlternateText="Save State" OnClick="btnUpdState_Click" />
+            <asp:Label ID="lbStateMsg" runat="server" /></p>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
             Are you sure you want to delete this approver?
-            <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Delete_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" />
+            <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Delete_icon_24ds.png" AlternateText="Delete" ToolTip="Delete" OnClick="btnDel_Click" />
         </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <asp:TextBox ID="textOP" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOP" runat="server" />
+        </div>
     </form>
 </body>
 </html>
