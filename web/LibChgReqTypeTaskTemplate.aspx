@@ -14,19 +14,22 @@
                 <x0:TemplateDataField Key="Depend"><Header Text="Depends On" /><ItemTemplate><asp:LinkButton ID="btnDepend" runat="server" OnClick="btnDependencyClick" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_action_id") %>' Text='<%# GetDependency(DataBinder.Eval(Container, "DataItem.sys_action_id")) %>' /></ItemTemplate></x0:TemplateDataField>
             </Columns>
         </x0:WebDataGrid>
-        <x0:WebDataGrid ID="dgTaskTemplateList" runat="server" AutoGenerateColumns="false" >
-            <Columns>
-                <x0:BoundDataField Key="sys_action_id" DataFieldName="sys_action_id" />
-            </Columns>
-        </x0:WebDataGrid>
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogSelDepend" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <x0:WebDataGrid ID="dgTaskTemplateList" runat="server" AutoGenerateColumns="false" >
+                <Columns>
+                    <x0:BoundDataField Key="sys_action_id" DataFieldName="sys_action_id" />
+                </Columns>
+            </x0:WebDataGrid>
+        </Template></ContentPane></x1:WebDialogWindow>
         <asp:Label ID="lbDelMSG" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
         <a href="<%= GetURL("") %>">Add</a>
-        <asp:TextBox ID="textIDH" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+        </div>
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" />
     </form>
 </body>
 </html>
