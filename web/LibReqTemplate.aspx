@@ -22,7 +22,7 @@
             function closeDialog(id) { document.getElementById(id).style.display = 'none'; return false; }
         </script>
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" OnClientClick="return addPre();" />
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" ToolTip="Add" OnClientClick="return addPre();" />
         <igg:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_request_id">
             <Columns>
                 <igg:TemplateDataField Key="sys_requesttemplate">
@@ -35,11 +35,11 @@
                 </igg:TemplateDataField>
                 <igg:TemplateDataField Key="Edit">
                     <Header Text="Rename" />
-                    <ItemTemplate><asp:ImageButton ID="btnEdit" runat="server" ImageUrl="Application_Images/16x16/icons_edit_16px.png" AlternateText="Rename" CommandArgument='<%# Eval("sys_request_id") %>' OnClick="btnEdit_Click" /></ItemTemplate>
+                    <ItemTemplate><asp:ImageButton ID="btnEdit" runat="server" ImageUrl="Application_Images/16x16/icons_edit_16px.png" AlternateText="Rename" ToolTip="Rename" CommandArgument='<%# Eval("sys_request_id") %>' OnClick="btnEdit_Click" /></ItemTemplate>
                 </igg:TemplateDataField>
                 <igg:TemplateDataField Key="Delete">
                     <Header Text="Delete" />
-                    <ItemTemplate><asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_request_id") + "\");" %>' /></ItemTemplate>
+                    <ItemTemplate><asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_request_id") + "\");" %>' /></ItemTemplate>
                 </igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
@@ -47,7 +47,7 @@
             <ContentPane>
                 <Template>
                     <p><asp:Label ID="lbReqClass" runat="server" /> <igl:WebDropDown ID="ddReqClass" runat="server" /></p>
-                    <asp:ImageButton ID="btnSelReqClass" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="OK" OnClientClick="return addGo();" />
+                    <asp:ImageButton ID="btnSelReqClass" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="OK" ToolTip="OK" OnClientClick="return addGo();" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -56,8 +56,8 @@
                 <Template>
                     <p>Name <asp:TextBox ID="textName" runat="server" /></p>
                     <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
-                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnUpdate_Click" />
-                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" OnClientClick="return closeDialog('dialogInfo');" />
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" ToolTip="Close" OnClientClick="return closeDialog('dialogInfo');" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -65,8 +65,8 @@
             <ContentPane>
                 <Template>
                     <p>Do you wish to delete this template?</p>
-                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
-                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" ToolTip="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" ToolTip="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
