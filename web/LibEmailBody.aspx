@@ -8,22 +8,25 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <igl:WebDropDown ID="ddReqestChgMu" runat="server" />
-        <igl:WebDropDown ID="ddReqestOwnerChgMu" runat="server" />
-        <igl:WebDropDown ID="ddAnalysGRPt" runat="server" />
-        <asp:Label ID="label" runat="server" />
-        <igl:WebDropDown ID="ddFields" runat="server" />
-        <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
         <iggrid:WebDataGrid ID="dgMisc" runat="server" />
         <iggrid:WebDataGrid ID="dgReq" runat="server" />
-        <ig:WebDialogWindow ID="dialogMailBody" runat="server" />
-        <telerik:RadEditor ID="htmlBody" runat="server" />
-        <asp:Panel ID="pnlField" runat="server" />
-        <asp:TextBox ID="textEmailH" runat="server" />
-        <asp:TextBox ID="textRPCH" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textSubject" runat="server" />
-        <asp:ImageButton ID="btnSaveBody" runat="server" AlternateText="btnSaveBody" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnSaveBody_Click" />
+        <ig:WebDialogWindow ID="dialogMailBody" runat="server"><ContentPane><Template>
+            Subject <asp:TextBox ID="textSubject" runat="server" /><br />
+            <asp:Panel ID="pnlField" runat="server">
+                Table <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
+                <asp:Label ID="label" runat="server" Text="Field" /> <igl:WebDropDown ID="ddFields" runat="server" />
+            </asp:Panel>
+            Body <telerik:RadEditor ID="htmlBody" runat="server" />
+            <asp:ImageButton ID="btnSaveBody" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnSaveBody_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <igl:WebDropDown ID="ddReqestChgMu" runat="server" />
+            <igl:WebDropDown ID="ddReqestOwnerChgMu" runat="server" />
+            <igl:WebDropDown ID="ddAnalysGRPt" runat="server" />
+            <asp:TextBox ID="textEmailH" runat="server" />
+            <asp:TextBox ID="textRPCH" runat="server" />
+            <asp:TextBox ID="textReqClassH" runat="server" />
+        </div>
     </form>
 </body>
 </html>

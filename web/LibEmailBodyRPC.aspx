@@ -16,21 +16,21 @@
                 <ig:ContentTabItem Text="Misc"><Template><igg:WebDataGrid ID="dgMisc" runat="server" AutoGenerateColumns="false" /></Template></ig:ContentTabItem>
             </Tabs>
         </ig:WebTab>
-        <asp:Label ID="Label1" runat="server" />
-        <asp:TextBox ID="textSubject" runat="server" />
-        <asp:Label ID="Label2" runat="server" />
-        <tk:RadEditor ID="htmlBody" runat="server" />
-        <asp:Label ID="Label3" runat="server" />
-        <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
-        <asp:Label ID="Label4" runat="server" />
-        <igl:WebDropDown ID="ddFields" runat="server" />
-        <asp:Panel ID="pnlField" runat="server" />
-        <asp:ImageButton ID="btnSaveBody" runat="server" OnClick="btnSaveBody_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="btnSaveBody" />
-        <ig:WebDialogWindow ID="dialogMailBody" runat="server" />
-        <asp:TextBox ID="textReqClassH" runat="server" />
-        <asp:TextBox ID="textEmailH" runat="server" />
-        <asp:TextBox ID="textRPCH" runat="server" />
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogMailBody" runat="server"><ContentPane><Template>
+            <asp:Label ID="Label1" runat="server" Text="Subject" /> <asp:TextBox ID="textSubject" runat="server" /><br />
+            <asp:Panel ID="pnlField" runat="server">
+                <asp:Label ID="Label3" runat="server" Text="Table" /> <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
+                <asp:Label ID="Label4" runat="server" Text="Field" /> <igl:WebDropDown ID="ddFields" runat="server" />
+            </asp:Panel>
+            <asp:Label ID="Label2" runat="server" Text="Body" /> <tk:RadEditor ID="htmlBody" runat="server" />
+            <asp:ImageButton ID="btnSaveBody" runat="server" OnClick="btnSaveBody_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textReqClassH" runat="server" />
+            <asp:TextBox ID="textEmailH" runat="server" />
+            <asp:TextBox ID="textRPCH" runat="server" />
+        </div>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

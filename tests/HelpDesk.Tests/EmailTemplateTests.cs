@@ -42,8 +42,8 @@ namespace HelpDesk.Tests
                 SiteClient c = SiteClient.Analyst();
                 c.Get("LibEmailBody.aspx");
                 c.Post(null, Regex.Match(c.Html, "name=\"([^\"]*)\" ReqClass=\"\\(Default\\)\" MailType=\"request\" Title=\"Request is closed \\(Notify End User\\)\"").Groups[1].Value);
-                Assert.Equal("{{request}} {{sys_request_id}} closed: {{sys_problemsummary}}", c.Fields()["textSubject"]);
-                c.Post(new Dictionary<string, string> { { "textSubject", "Closed: {{sys_request_id}}" }, { "htmlBody", "<p>Done, {{sys_euser_forename}}.</p>" } }, "btnSaveBody");
+                Assert.Equal("{{request}} {{sys_request_id}} closed: {{sys_problemsummary}}", c.Fields()["dialogMailBody$textSubject"]);
+                c.Post(new Dictionary<string, string> { { "dialogMailBody$textSubject", "Closed: {{sys_request_id}}" }, { "dialogMailBody$htmlBody", "<p>Done, {{sys_euser_forename}}.</p>" } }, "dialogMailBody$btnSaveBody");
                 string xml = File.ReadAllText(file);
                 Assert.Contains("<subject>Closed: {{sys_request_id}}</subject>", xml);
                 Assert.Contains("<body>&lt;p&gt;Done, {{sys_euser_forename}}.&lt;/p&gt;</body>", xml);
