@@ -10,18 +10,18 @@
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlBack" runat="server" />
         <asp:Label ID="lbSelReq" runat="server" />
-        <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
-        <asp:Label ID="Label1" runat="server" />
+        <igl:WebDropDown ID="ddReqClass" runat="server" OnValueChanged="ddReqClass_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
+        <asp:Label ID="Label1" runat="server" Text="From" />
         <asp:Label ID="lbFromName" runat="server" />
         <asp:Label ID="lbFromEmail" runat="server" />
         <asp:Label ID="lbEUser" runat="server" />
         <asp:Label ID="lbNoEUser" runat="server" />
-        <asp:HyperLink ID="hlHBEUser" runat="server" />
-        <asp:Label ID="Label2" runat="server" />
-        <asp:Label ID="lbDate" runat="server" />
-        <asp:Label ID="Label4" runat="server" />
-        <asp:Label ID="lbSubject" runat="server" />
-        <asp:Label ID="Label6" runat="server" />
+        <asp:HyperLink ID="hlHBEUser" runat="server" /><br />
+        <asp:Label ID="Label2" runat="server" Text="Date" />
+        <asp:Label ID="lbDate" runat="server" /><br />
+        <asp:Label ID="Label4" runat="server" Text="Subject" />
+        <asp:Label ID="lbSubject" runat="server" /><br />
+        <asp:Label ID="Label6" runat="server" Text="Message" />
         <telerik:RadEditor ID="edtMsg" runat="server" />
     </form>
 </body>
