@@ -30,13 +30,13 @@ namespace HelpDesk.Tests
             string name = "Urg" + DateTime.Now.Ticks % 100000;
             SiteClient c = SiteClient.Analyst();
             Opens(c, "LibUrgency.aspx");
-            c.Post(new Dictionary<string, string> { { "textName", name }, { "textDesc", "Test urgency" }, { "textOP", "Add" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "dialogInfo$textName", name }, { "dialogInfo$textDesc", "Test urgency" }, { "textOP", "Add" } }, "dialogInfo$btnUpdate");
             Assert.Contains(">" + name + "<", c.Html);
             Assert.Equal("Test urgency", Db("SELECT sys_urgency_description FROM urgency WHERE sys_urgency=@n", new SqlParameter("@n", name)));
 
-            c.Post(new Dictionary<string, string> { { "textName", name }, { "textDesc", "again" }, { "textOP", "Add" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "dialogInfo$textName", name }, { "dialogInfo$textDesc", "again" }, { "textOP", "Add" } }, "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(new Dictionary<string, string> { { "textName", "" }, { "textOP", "Add" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "dialogInfo$textName", "" }, { "textOP", "Add" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Status cannot be empty", c.Html);
 
             c.Post(new Dictionary<string, string> { { "textNameH", name } }, "btnDel");

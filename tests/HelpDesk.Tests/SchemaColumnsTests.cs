@@ -46,7 +46,7 @@ namespace HelpDesk.Tests
             string word = Unique("outage").Replace(" ", "");
             SiteClient c = SiteClient.Analyst();
             c.Get("LibEmailKeyWords.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", word }, { "ddReqStatus", OpenStatus() } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", word }, { "dialogInfo$ddReqStatus", OpenStatus() } }, "dialogInfo$btnUpdate");
             c.Get("LibEmailKeyWords.aspx");
             Assert.Contains(">" + word + "</a>", c.Html);
             Assert.Contains(">Open<", c.Html);
