@@ -158,8 +158,8 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGDept.aspx");
             c.Post(null, AdministrationTests.Name(c.Html, ">" + Regex.Escape(dept) + "</a>.*?name=\"([^\"]*btnEditCPPre)\""));
-            string op = AdministrationTests.Name(c.Html, "<input type=\"button\" value=\"Add\" onclick=\"document.getElementById\\('(\\w+)'\\).value='Add';\"");
-            c.Post(SiteClient.Values(AdministrationTests.Name(c.Html, "name=\"([^\"]*)\" id=\"" + op + "\""), "Add", "dateStart", "2031-05-01", "dateEnd", "2031-05-03"), "btnCPSave");
+            string op = AdministrationTests.Name(c.Html, "<input type=\"button\" value=\"Add\" onclick=\"document.getElementById\\('(\\w+)'\\).value='Add';document.getElementById\\('dialogCPInfo'\\).style.display='';\"");
+            c.Post(SiteClient.Values(AdministrationTests.Name(c.Html, "name=\"([^\"]*)\" id=\"" + op + "\""), "Add", "dialogCPInfo$dateStart", "2031-05-01", "dialogCPInfo$dateEnd", "2031-05-03"), "dialogCPInfo$btnCPSave");
             Assert.Equal(1, System.Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_eclient_id=@d", new SqlParameter("@d", dept))));
         }
     }

@@ -109,13 +109,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCompany.aspx");
             c.Post(null, Name(c.Html, ">" + company + "</a>.*?name=\"([^\"]*btnEditWHPre)\""));
-            c.Post(SiteClient.Values("tMonOpen", "07:15", "tMonClose", "15:45"), "ImageButton2");
+            c.Post(SiteClient.Values("dialogHours$tMonOpen", "07:15", "dialogHours$tMonClose", "15:45"), "dialogHours$ImageButton2");
             Assert.Contains("<open1>07:15</open1><close1>15:45</close1>", (string)Db("SELECT sys_workinghours_xml FROM company WHERE sys_company_id=@p0", new SqlParameter("@p0", company)));
             c.Post(null, Name(c.Html, ">" + company + "</a>.*?name=\"([^\"]*btnEditCPPre)\""));
-            c.Post(SiteClient.Values("textOP", "Add", "dateStart", "2031-05-01", "dateEnd", "2031-05-03"), "ImageButton3");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogCPInfo$dateStart", "2031-05-01", "dialogCPInfo$dateEnd", "2031-05-03"), "dialogCPInfo$ImageButton3");
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_company_id=@p0", new SqlParameter("@p0", company))));
             // The closed-period list holds each period's own delete button.
-            c.Post(null, Name(c.Html, "name=\"(dgCPList[^\"]*btnSusDel)\""));
+            c.Post(null, Name(c.Html, "name=\"(dialogCP\\$dgCPList[^\"]*btnSusDel)\""));
             Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM suspend WHERE sys_company_id=@p0", new SqlParameter("@p0", company))));
         }
     }

@@ -185,7 +185,7 @@ namespace HelpDesk.Tests
             string edit = System.Text.RegularExpressions.Regex.Match(c.Html.Substring(row), "name=\"([^\"]*btnEditSettingPre)\"").Groups[1].Value;
             c.Post(null, edit);
             Assert.Equal(site, c.Fields()["textNameH"]);
-            c.Post(new Dictionary<string, string> { { "textMailOverReq", "7" } }, "ImageButton1");
+            c.Post(new Dictionary<string, string> { { "dialogSetting$textMailOverReq", "7" } }, "dialogSetting$ImageButton1");
             Assert.Equal("7", Db("SELECT sys_requestsover FROM site WHERE sys_siteid=@s", new SqlParameter("@s", site)).ToString());
         }
 

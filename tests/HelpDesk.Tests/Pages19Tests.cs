@@ -287,12 +287,12 @@ namespace HelpDesk.Tests
             Assert.Contains("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
             string hours = Regex.Match(c.Html, "<a href=\"UGDeptInfo.aspx\\?sys_eclient_id=" + dept + "\".*?name=\"([^\"]*btnEditWHPre)\"", RegexOptions.Singleline).Groups[1].Value;
             c.Post(null, hours);
-            c.Post(SiteClient.Values("tMonOpen", "17:00", "tMonClose", "09:00"), "btnHoursSave");
+            c.Post(SiteClient.Values("dialogHours$tMonOpen", "17:00", "dialogHours$tMonClose", "09:00"), "dialogHours$btnHoursSave");
             Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
-            c.Post(SiteClient.Values("tMonOpen", "08:00", "tMonClose", "16:30"), "btnHoursSave");
+            c.Post(SiteClient.Values("dialogHours$tMonOpen", "08:00", "dialogHours$tMonClose", "16:30"), "dialogHours$btnHoursSave");
             Assert.Contains("<open1>08:00</open1><close1>16:30</close1>", (string)Sql("SELECT sys_workinghours_xml FROM eclient WHERE sys_eclient_id=@p0", dept));
             c.Get("UGDept.aspx");
-            c.Post(SiteClient.Values("textNameH", dept), "btnDel");
+            c.Post(SiteClient.Values("textNameH", dept), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM eclient WHERE sys_eclient_id=@p0", dept));
             Assert.DoesNotContain("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
         }
