@@ -26,13 +26,13 @@
             Email Account <asp:TextBox ID="tbFromEmailWebDAV" runat="server" />
             <asp:LinkButton ID="lbTestWebDAVIncoming" runat="server" Text="Test Incoming" OnClick="lbTestWebDAVIncoming_Click" /></p>
         <asp:Label ID="lbMsg" runat="server" ForeColor="Red" /><br />
-        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" OnClick="imgBack_Click" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" ImageUrl="Application_Images/24x24/back_icon_24px.png" AlternateText="Back" ToolTip="Back" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="imgSave_Click" />
         <ig:WebDialogWindow ID="dialogSendEmail" runat="server" Modal="true" Width="400px" Height="160px">
             <Header CaptionText="Send Test E-mail" />
             <ContentPane><Template>
                 Send to <asp:TextBox ID="tbToEmail" runat="server" />
-                <asp:ImageButton ID="btnTestSend" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Send" OnClick="btnTestSend_Click" />
+                <asp:ImageButton ID="btnTestSend" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Send" ToolTip="Send" OnClick="btnTestSend_Click" />
             </Template></ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" Modal="true" Width="400px" Height="160px">
