@@ -48,7 +48,7 @@
                     Color <asp:TextBox ID="textFieldColor" runat="server" />
                     <telerik:RadColorPicker ID="cpField" runat="server" /><br />
                     <asp:Label ID="lbMSG" runat="server" ForeColor="Red" /><br />
-                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnUpdate_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -56,15 +56,17 @@
             <ContentPane>
                 <Template>
                     <asp:Label ID="lbDelMSG" runat="server" Text="Delete this absence type?" />
-                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Delete" ToolTip="Delete" OnClick="btnDel_Click" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server">
             <ContentPane>
                 <Template>
-                    <asp:TextBox ID="textOP" runat="server" />
-                    <asp:TextBox ID="textNameH" runat="server" />
+                    <div style="display:none">
+                        <asp:TextBox ID="textOP" runat="server" />
+                        <asp:TextBox ID="textNameH" runat="server" />
+                    </div>
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>

@@ -6,8 +6,9 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <div id="StyleArea" runat="server"></div>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>

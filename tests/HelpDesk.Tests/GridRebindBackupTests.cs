@@ -36,10 +36,10 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCabGrp.aspx");
             foreach (string name in new[] { first, second })
-                c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
+                c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "members"), "dialogInfo$btnUpdate");
             foreach (string name in new[] { first, second })
                 c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + second + ")\"");
+            Match admin = Regex.Match(c.Html, "name=\"(dialogSelUser\\$dgUserList[^\"]*\\$Admin" + second + ")\"");
             Assert.True(admin.Success, "no member box of " + second + " for admin in: " + c.Html);
             c.Post(SiteClient.Values(admin.Groups[1].Value, "on"));
             Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM usercab WHERE sys_cab=@c AND sys_username='admin'", new SqlParameter("@c", second))));

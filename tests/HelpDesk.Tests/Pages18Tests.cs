@@ -69,17 +69,17 @@ namespace HelpDesk.Tests
             string name = Unique("Cab");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCabGrp.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "Approvers"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Approvers"), "dialogInfo$btnUpdate");
             Assert.Equal("Approvers", Db("SELECT sys_cab_description FROM [cab] WHERE sys_cab=@p0", name));
             c.Get("UGCabGrp.aspx");
             Assert.Contains(name, c.Html);
 
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "again"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "again"), "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(V("textOP", "Add", "textName", "", "textDesc", "x"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", "", "dialogInfo$textDesc", "x"), "dialogInfo$btnUpdate");
             Assert.Contains("Group Name cannot be empty", c.Html);
 
-            c.Post(V("textNameH", name), "btnDel");
+            c.Post(V("textNameH", name), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM [cab] WHERE sys_cab=@p0", name));
         }
 
@@ -357,10 +357,10 @@ namespace HelpDesk.Tests
             string name = Unique("CabM");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCabGrp.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "members"), "dialogInfo$btnUpdate");
             Match members = Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline);
             c.Post(null, members.Groups[1].Value);
-            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + name + ")\"");
+            Match admin = Regex.Match(c.Html, "name=\"(dialogSelUser\\$dgUserList[^\"]*\\$Admin" + name + ")\"");
             Assert.True(admin.Success, "no member box for admin in: " + c.Html);
             c.Post(V(admin.Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM usercab WHERE sys_cab=@p0 AND sys_username='admin'", name));
