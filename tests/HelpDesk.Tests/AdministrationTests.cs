@@ -91,7 +91,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
             Assert.Contains("getElementById('textOP').value='Add'", Click(c.Html, "btnAddPre"));
-            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name), "dialogInfo$btnUpdate");
             string settings = "UGGrpSetting.aspx?type=group&sys_analgroup=" + HttpUtility.UrlEncode(name);
             Assert.Contains(settings, HttpUtility.HtmlDecode(c.Html));
             c.Get(settings);

@@ -73,8 +73,8 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalyst.aspx");
             c.Post(null, Name(c.Html, "sys_username=Admin\".*?name=\"([^\"]*btnEditSkillsPre)\""));
-            string box = Name(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + Regex.Escape(type) + "<");
-            c.Post(SiteClient.Values("treeRequestTypes$chk", box), "btnUpdateReqTypes");
+            string box = Name(c.Html, "name=\"dialogRequestTypes\\$treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + Regex.Escape(type) + "<");
+            c.Post(SiteClient.Values("dialogRequestTypes$treeRequestTypes$chk", box), "dialogRequestTypes$btnUpdateReqTypes");
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM userrequesttype WHERE sys_username='admin' AND sys_requesttype_id=@p0", new SqlParameter("@p0", type))));
             Db("DELETE FROM userrequesttype WHERE sys_requesttype_id=@p0", new SqlParameter("@p0", type));
         }

@@ -93,16 +93,16 @@ namespace HelpDesk.Tests
             c.Get("UGAnalyst.aspx");
             Assert.Contains("UserInfo.aspx?sys_username=Admin", c.Html);
 
-            c.Post(SiteClient.Values("textNameH", "admin"), "btnDel");
+            c.Post(SiteClient.Values("textNameH", "admin"), "dialogDelConfirm$btnDel");
             Assert.Contains("is built-in. It cannot be deleted.", c.Html);
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [user] WHERE sys_username='admin'")));
 
             Scalar("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup) SELECT 'tester16', 'old', 'standard' WHERE NOT EXISTS (SELECT sys_username FROM [user] WHERE sys_username='tester16')");
             c.Get("UGAnalyst.aspx");
-            c.Post(SiteClient.Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "other16"), "btnSavePass");
+            c.Post(SiteClient.Values("textNameH", "tester16", "dialogSetPass$textPass", "secret16", "dialogSetPass$textRePass", "other16"), "dialogSetPass$btnSavePass");
             Assert.Contains("Passwords don't match.", c.Html);
             c.Get("UGAnalyst.aspx");
-            c.Post(SiteClient.Values("textNameH", "tester16", "textPass", "secret16", "textRePass", "secret16"), "btnSavePass");
+            c.Post(SiteClient.Values("textNameH", "tester16", "dialogSetPass$textPass", "secret16", "dialogSetPass$textRePass", "secret16"), "dialogSetPass$btnSavePass");
             Assert.NotEqual("old", Scalar("SELECT sys_userpwd FROM [user] WHERE sys_username='tester16'"));
         }
 

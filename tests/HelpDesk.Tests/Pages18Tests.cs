@@ -258,12 +258,12 @@ namespace HelpDesk.Tests
             string name = Unique("Grp");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textEsc1", "esc@localhost"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textEsc1", "esc@localhost"), "dialogInfo$btnUpdate");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
             Assert.Contains(name, c.Html);
-            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name), "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(V("textNameH", name), "btnDel");
+            c.Post(V("textNameH", name), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
         }
 
@@ -431,9 +431,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
             c.Post(null, Regex.Match(c.Html, ">Support</a></td>.*?name=\"([^\"]*btnEditSkillsPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            Match box = Regex.Match(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + type + "\\b");
+            Match box = Regex.Match(c.Html, "name=\"dialogRequestTypes\\$treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + type + "\\b");
             Assert.True(box.Success, "no box for the type in: " + c.Html);
-            c.Post(V("treeRequestTypes$chk", box.Groups[1].Value), "btnUpdateReqTypes");
+            c.Post(V("dialogRequestTypes$treeRequestTypes$chk", box.Groups[1].Value), "dialogRequestTypes$btnUpdateReqTypes");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttypeanalgroup WHERE sys_analgroup='Support' AND sys_requesttype_id=@p0", type));
         }
             [Fact]
@@ -442,13 +442,13 @@ namespace HelpDesk.Tests
             string name = Unique("GrpM");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
-            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name), "dialogInfo$btnUpdate");
             c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            c.Post(V(Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + name + ")\"").Groups[1].Value, "on"));
+            c.Post(V(Regex.Match(c.Html, "name=\"(dialogSelUser\\$dgUserList[^\"]*\\$Admin" + name + ")\"").Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM useranalgroup WHERE sys_analgroup=@p0 AND sys_username='admin'", name));
 
             c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditSitePre)\"", RegexOptions.Singleline).Groups[1].Value);
-            c.Post(V(Regex.Match(c.Html, "name=\"(dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
+            c.Post(V(Regex.Match(c.Html, "name=\"(dialogSelSite\\$dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroupsite WHERE sys_analgroup=@p0 AND sys_siteid='Main'", name));
         }
             [Fact]
