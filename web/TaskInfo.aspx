@@ -4,14 +4,12 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
-        <table>
-            <tr><td>ID</td><td><asp:Label ID="lbId" runat="server" /> <asp:Label ID="lbStatus" runat="server" /></td></tr>
-            <tr><td><%=Application["apprequestterm"]%> ID</td><td><asp:TextBox ID="tbxReqId" runat="server" /></td></tr>
-            <tr><td>Problem ID</td><td><asp:TextBox ID="tbxProblemId" runat="server" /></td></tr>
-            <tr><td>Type</td><td><asp:DropDownList ID="ddType" runat="server" /></td></tr>
-            <tr><td>Assigned To</td><td><asp:DropDownList ID="ddUser" runat="server" /></td></tr>
-            <tr><td>Description</td><td><asp:TextBox ID="tbxDesc" runat="server" TextMode="MultiLine" Rows="6" Columns="60" /></td></tr>
-        </table>
+        ID <asp:Label ID="lbId" runat="server" /> <asp:Label ID="lbStatus" runat="server" /><br />
+        <%=Application["apprequestterm"]%> ID <asp:TextBox ID="tbxReqId" runat="server" /><br />
+        Problem ID <asp:TextBox ID="tbxProblemId" runat="server" /><br />
+        Type <asp:DropDownList ID="ddType" runat="server" /><br />
+        Assigned To <asp:DropDownList ID="ddUser" runat="server" /><br />
+        Description <asp:TextBox ID="tbxDesc" runat="server" TextMode="MultiLine" Rows="6" Columns="60" /><br />
         <asp:Button ID="btnSave" runat="server" Text="Save" OnClick="btnSave_Click" />
         <asp:Button ID="btnComplete" runat="server" Text="Complete" OnClick="btnComplete_Click" />
         <p><asp:Label ID="lbMsg" runat="server" ForeColor="Red" /></p>

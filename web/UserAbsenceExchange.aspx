@@ -6,17 +6,17 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:TextBox ID="tbPassword" runat="server" />
+        Password <asp:TextBox ID="tbPassword" runat="server" /><br />
         <ig:WebDialogWindow ID="dialogTestUser" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <iglist:WebDropDown ID="ddExchangeVersion" runat="server"></iglist:WebDropDown>
-        <asp:TextBox ID="tbServerUrl" runat="server" />
-        <asp:TextBox ID="tbUser" runat="server" />
-        <asp:CheckBox ID="chkUseEmail" runat="server" />
-        <asp:Label ID="lbMsg" runat="server" />
-        <asp:TextBox ID="tbTestUser" runat="server" />
-        <asp:ImageButton ID="btnSave" runat="server" AlternateText="btnSave" OnClick="btnSave_Click" />
-        <asp:ImageButton ID="imgBack" runat="server" AlternateText="imgBack" OnClick="imgBack_Click" />
-        <asp:ImageButton ID="btnTest" runat="server" AlternateText="btnTest" OnClick="btnTest_Click" />
+        Exchange Version <iglist:WebDropDown ID="ddExchangeVersion" runat="server"></iglist:WebDropDown><br />
+        Exchange Server URL <asp:TextBox ID="tbServerUrl" runat="server" /><br />
+        User Name <asp:TextBox ID="tbUser" runat="server" /><br />
+        <asp:CheckBox ID="chkUseEmail" runat="server" Text="Use Email Address" /><br />
+        <asp:Label ID="lbMsg" runat="server" /><br />
+        Test User Email <asp:TextBox ID="tbTestUser" runat="server" /><br />
+        <asp:ImageButton ID="btnSave" runat="server" AlternateText="Save" OnClick="btnSave_Click" />
+        <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
+        <asp:ImageButton ID="btnTest" runat="server" AlternateText="Test" OnClick="btnTest_Click" />
     </form>
 </body>
 </html>

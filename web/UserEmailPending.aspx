@@ -11,10 +11,12 @@
         <asp:Label ID="lbMailMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" />
+        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:TextBox ID="textNameH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="textOP" runat="server" />
+            <asp:TextBox ID="textNameH" runat="server" />
+        </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
     </form>

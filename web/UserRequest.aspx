@@ -4,7 +4,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <form id="form1" runat="server">
-        <p><asp:DropDownList ID="ddFilter" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddFilter_SelectedIndexChanged">
+        <p>Filter <asp:DropDownList ID="ddFilter" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddFilter_SelectedIndexChanged">
             <asp:ListItem Value="" Text="" />
             <asp:ListItem Value="filter=myassignedopen" Text="My Assigned (Open)" />
             <asp:ListItem Value="filter=myownedopen" Text="My Owned (Open)" />

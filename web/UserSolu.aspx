@@ -22,17 +22,19 @@
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></x1:WebDialogWindow>
         <asp:Label ID="ele_tabsize" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:TextBox ID="sys_requesttype_idH" runat="server" />
-        <asp:TextBox ID="textKeyWord" runat="server" />
-        <asp:TextBox ID="textTabCIdH" runat="server" />
+        <div style="display:none">
+            <asp:TextBox ID="sys_requesttype_idH" runat="server" />
+            <asp:TextBox ID="textTabCIdH" runat="server" />
+            <asp:TextBox ID="txtArray" runat="server" />
+        </div>
+        Keyword <asp:TextBox ID="textKeyWord" runat="server" />
         <x6:WebDataTree ID="tree" runat="server" OnNodeClick="tree_NodeClick" />
-        <asp:TextBox ID="txtArray" runat="server" />
-        <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="sys_button1" />
-        <asp:ImageButton ID="sys_button2" runat="server" OnClick="sys_button2_Click" AlternateText="sys_button2" />
-        <asp:ImageButton ID="sys_button4" runat="server" OnClick="sys_button4_Click" AlternateText="sys_button4" />
-        <asp:ImageButton ID="imgSearch" runat="server" OnClick="imgSearch_Click" AlternateText="imgSearch" />
-        <asp:ImageButton ID="imgAdd" runat="server" OnClick="imgAdd_Click" AlternateText="imgAdd" />
-        <asp:ImageButton ID="imgRestore" runat="server" OnClick="imgRestore_Click" AlternateText="imgRestore" />
+        <asp:ImageButton ID="sys_button1" runat="server" OnClick="sys_button1_Click" AlternateText="Save" />
+        <asp:ImageButton ID="sys_button2" runat="server" OnClick="sys_button2_Click" AlternateText="Cancel" />
+        <asp:ImageButton ID="sys_button4" runat="server" OnClick="sys_button4_Click" AlternateText="Back" />
+        <asp:ImageButton ID="imgSearch" runat="server" OnClick="imgSearch_Click" AlternateText="Search" />
+        <asp:ImageButton ID="imgAdd" runat="server" OnClick="imgAdd_Click" AlternateText="Add" />
+        <asp:ImageButton ID="imgRestore" runat="server" OnClick="imgRestore_Click" AlternateText="Restore" />
     </form>
 </body>
 </html>
