@@ -11,13 +11,13 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Clear Database" OnClick="imgSave_Click" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbSeed" runat="server" Text="Reset ID" />
         <asp:Label ID="lbWarning1" runat="server" Text="Clearing down the database restores the system back to a fresh install." />
         <asp:Label ID="lbWarning2" runat="server" />
         <asp:Label ID="lbWarning3" runat="server" />
         <asp:Label ID="lbWarning4" runat="server" />
+        <asp:Label ID="lbSeed" runat="server" Text="Reset ID" />
         <asp:TextBox ID="txtSeed" runat="server" />
     </form>
 </body>

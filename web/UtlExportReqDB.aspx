@@ -13,7 +13,7 @@
                     <Header CaptionText="Confirm" />
                     <ContentPane><Template>
                         <asp:Label ID="lbMSG" runat="server" />
-                        <asp:ImageButton ID="btnExport" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Export" OnClick="btnExport_Click" />
+                        <asp:ImageButton ID="btnExport" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Export" ToolTip="Export" OnClick="btnExport_Click" />
                     </Template></ContentPane>
                 </ig:WebDialogWindow>
             </ContentTemplate>

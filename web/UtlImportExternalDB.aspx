@@ -17,12 +17,14 @@ function addItem() {
     document.getElementById('<%= tbPass.ClientID %>').value = '';
     document.getElementById('<%= tbLSDTableName.ClientID %>').value = '';
     document.getElementById('<%= tbRunOrder.ClientID %>').value = '';
+    document.getElementById('<%= dialogInfo.ClientID %>').style.display = '';
 }
 </script>
 </head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
         <a href="javascript:addItem();">Add</a>
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_db_id">
             <Columns>
@@ -36,32 +38,36 @@ function addItem() {
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogRes" runat="server" WindowState="Hidden" />
-        <asp:Label ID="lbFilterout" runat="server" />
-        <asp:Label ID="lbInvalidPK" runat="server" />
-        <asp:Label ID="lbLicense" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:Label ID="lbMsg2" runat="server" />
-        <asp:Label ID="lbNullPK" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="lbTotal" runat="server" />
-        <asp:Label ID="lbValid" runat="server" />
-        <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
-        <p>Server <asp:TextBox ID="tbDBServer" runat="server" /></p>
-        <p>Database <asp:TextBox ID="tbDBName" runat="server" /></p>
-        <p>Database Table <asp:TextBox ID="tbTableName" runat="server" /></p>
-        <p>User <asp:TextBox ID="tbUser" runat="server" /></p>
-        <p>Password <asp:TextBox ID="tbPass" runat="server" TextMode="Password" /></p>
-        <p>Table <asp:TextBox ID="tbLSDTableName" runat="server" /></p>
-        <p>Auto Import <x2:WebDropDown ID="ddDBImpIntvl" runat="server" /></p>
-        <p>Run Order <asp:TextBox ID="tbRunOrder" runat="server" /></p>
-        <asp:TextBox ID="textIDH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
-        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="btnImp" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
+            <p>Server <asp:TextBox ID="tbDBServer" runat="server" /></p>
+            <p>Database <asp:TextBox ID="tbDBName" runat="server" /></p>
+            <p>Database Table <asp:TextBox ID="tbTableName" runat="server" /></p>
+            <p>User <asp:TextBox ID="tbUser" runat="server" /></p>
+            <p>Password <asp:TextBox ID="tbPass" runat="server" TextMode="Password" /></p>
+            <p>Table <asp:TextBox ID="tbLSDTableName" runat="server" /></p>
+            <p>Auto Import <x2:WebDropDown ID="ddDBImpIntvl" runat="server" /></p>
+            <p>Run Order <asp:TextBox ID="tbRunOrder" runat="server" /></p>
+            <asp:Label ID="lbMSG" runat="server" /><br />
+            <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="Save" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg2" runat="server" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogRes" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbTotal" runat="server" /><br />
+            <asp:Label ID="lbValid" runat="server" /><br />
+            <asp:Label ID="lbNullPK" runat="server" /><br />
+            <asp:Label ID="lbInvalidPK" runat="server" /><br />
+            <asp:Label ID="lbLicense" runat="server" /><br />
+            <asp:Label ID="lbFilterout" runat="server" /><br />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOP" runat="server" />
+        </div>
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" />
+        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="Import" />
     </form>
 </body>
 </html>

@@ -7,7 +7,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        <a href="javascript:void(0)" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';document.getElementById('<%=tbIdH.ClientID%>').value='';">Add</a>
+        <a href="javascript:void(0)" onclick="document.getElementById('<%=textOP.ClientID%>').value='Add';document.getElementById('<%=tbIdH.ClientID%>').value='';document.getElementById('<%=dialogInfo.ClientID%>').style.display='';">Add</a>
         <iggrid:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_mapping_id">
             <Columns>
                 <iggrid:TemplateDataField Key="Field">
@@ -17,19 +17,23 @@
                 <iggrid:BoundDataField Key="sys_lsd_field" DataFieldName="sys_lsd_field"><Header Text="Table Field" /></iggrid:BoundDataField>
                 <iggrid:TemplateDataField Key="Delete">
                     <Header Text="" />
-                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= tbIdH.ClientID %>').value='<%# Eval("sys_mapping_id") %>';">Delete</a></ItemTemplate>
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= tbIdH.ClientID %>').value='<%# Eval("sys_mapping_id") %>';document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display='';">Delete</a></ItemTemplate>
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
         <p>External Field: <asp:TextBox ID="tbField" runat="server" /> Table Field: <asp:TextBox ID="tbLSDField" runat="server" />
         <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" OnClick="btnUpdate_Click" />
         <asp:Label ID="lbMSG" runat="server" /></p>
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
         <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <asp:TextBox ID="tbIdH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="tbIdH" runat="server" />
+            <asp:TextBox ID="textOP" runat="server" />
+        </div>
     </form>
 </body>
 </html>

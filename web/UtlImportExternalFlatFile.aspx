@@ -13,12 +13,14 @@ function addItem() {
     document.getElementById('<%= tbPickupFolder.ClientID %>').value = '';
     document.getElementById('<%= tbLSDTableName.ClientID %>').value = '';
     document.getElementById('<%= tbRunOrder.ClientID %>').value = '';
+    document.getElementById('<%= dialogInfo.ClientID %>').style.display = '';
 }
 </script>
 </head>
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:Label ID="lbTTL" runat="server" />
         <a href="javascript:addItem();">Add</a>
         <x0:WebDataGrid ID="dg" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_flatfile_id">
             <Columns>
@@ -32,26 +34,30 @@ function addItem() {
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogRes" runat="server" WindowState="Hidden" />
-        <asp:Label ID="lbFail" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" />
-        <asp:Label ID="lbMsg2" runat="server" />
-        <asp:Label ID="lbSuccess" runat="server" />
-        <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="lbTotal" runat="server" />
-        <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
-        <p>Pickup Folder <asp:TextBox ID="tbPickupFolder" runat="server" /></p>
-        <p>Delimiter <x2:WebDropDown ID="ddDelimiter" runat="server" /></p>
-        <p>Table <asp:TextBox ID="tbLSDTableName" runat="server" /></p>
-        <p>Auto Import <x2:WebDropDown ID="ddAutoImport" runat="server" /></p>
-        <p>Run Order <asp:TextBox ID="tbRunOrder" runat="server" /></p>
-        <asp:TextBox ID="textIDH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="btnUpdate" />
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="btnDel" />
-        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="btnImp" />
+        <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
+            <p>Pickup Folder <asp:TextBox ID="tbPickupFolder" runat="server" /></p>
+            <p>Delimiter <x2:WebDropDown ID="ddDelimiter" runat="server" /></p>
+            <p>Table <asp:TextBox ID="tbLSDTableName" runat="server" /></p>
+            <p>Auto Import <x2:WebDropDown ID="ddAutoImport" runat="server" /></p>
+            <p>Run Order <asp:TextBox ID="tbRunOrder" runat="server" /></p>
+            <asp:Label ID="lbMSG" runat="server" /><br />
+            <asp:ImageButton ID="btnUpdate" runat="server" OnClick="btnUpdate_Click" AlternateText="Save" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbMsg2" runat="server" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogRes" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbTotal" runat="server" /><br />
+            <asp:Label ID="lbSuccess" runat="server" /><br />
+            <asp:Label ID="lbFail" runat="server" /><br />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOP" runat="server" />
+        </div>
+        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" />
+        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="Import" />
     </form>
 </body>
 </html>

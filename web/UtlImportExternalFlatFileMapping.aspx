@@ -62,8 +62,10 @@ function delItem(id) {
         <ig:WebDialogWindow ID="dialogHidden" runat="server">
             <ContentPane>
                 <Template>
-                    <asp:TextBox ID="tbIdH" runat="server" />
-                    <asp:TextBox ID="textOP" runat="server" />
+                    <div style="display:none">
+                        <asp:TextBox ID="tbIdH" runat="server" />
+                        <asp:TextBox ID="textOP" runat="server" />
+                    </div>
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>

@@ -21,7 +21,7 @@
                         </igg:TemplateDataField>
                         <igg:TemplateDataField Key="Delete">
                             <Header Text="Delete" />
-                            <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" CommandArgument='<%# Eval("FileName") %>' OnClick="btnDel_Click" /></ItemTemplate>
+                            <ItemTemplate><asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" CommandArgument='<%# Eval("FileName") %>' OnClick="btnDel_Click" /></ItemTemplate>
                         </igg:TemplateDataField>
                     </Columns>
                 </igg:WebDataGrid>

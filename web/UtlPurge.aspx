@@ -17,11 +17,12 @@
         Delete Closed Problem before <ige:WebDatePicker ID="dateDelProblemBef" runat="server" />
         <asp:Label ID="lbDelCloseReqBef" runat="server" />
         <ige:WebDatePicker ID="dateDelReqBef" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:ImageButton ID="imgPurgUnLink" runat="server" ImageUrl="Application_Images/16x16/imgPurgUnLink.png" AlternateText="imgPurgUnLink" OnClick="imgPurgUnLink_Click" />
-        <asp:ImageButton ID="imgPurgeAll" runat="server" ImageUrl="Application_Images/16x16/imgPurgeAll.png" AlternateText="imgPurgeAll" OnClick="imgPurgeAll_Click" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbWMsg" runat="server" /><br />
+            <asp:ImageButton ID="imgPurgUnLink" runat="server" ImageUrl="Application_Images/16x16/imgPurgUnLink.png" AlternateText="Purge Unlinked" OnClick="imgPurgUnLink_Click" />
+            <asp:ImageButton ID="imgPurgeAll" runat="server" ImageUrl="Application_Images/16x16/imgPurgeAll.png" AlternateText="Purge All" OnClick="imgPurgeAll_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbWMsg" runat="server" />
         <asp:PlaceHolder ID="phProChg" runat="server" />
         <asp:RadioButton ID="radioAction" runat="server" GroupName="purge" />
         <asp:RadioButton ID="radioActionBef" runat="server" GroupName="actionopt" Text="Completed before" />
@@ -43,7 +44,7 @@
         Purge Specific Problem <asp:TextBox ID="textProblemSpecific" runat="server" />
         <asp:Label ID="lbReqSpecific" runat="server" />
         <asp:TextBox ID="textReqSpecific" runat="server" />
-        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="imgSave" OnClick="imgSave_Click" />
+        <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Purge" OnClick="imgSave_Click" />
     </form>
 </body>
 </html>

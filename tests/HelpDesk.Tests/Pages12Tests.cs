@@ -331,11 +331,11 @@ namespace HelpDesk.Tests
             string name = "Imp" + DateTime.Now.Ticks % 1000000;
             SiteClient c = SiteClient.Analyst();
             Opens(c, page);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", "" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$tbName", "" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Name cannot be empty", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", name }, { "tbRunOrder", "first" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$tbName", name }, { "dialogInfo$tbRunOrder", "first" } }, "dialogInfo$btnUpdate");
             Assert.Contains("Run Order should be number.", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "tbName", name }, { "tbRunOrder", "2" }, { "tbLSDTableName", "euser" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$tbName", name }, { "dialogInfo$tbRunOrder", "2" }, { "dialogInfo$tbLSDTableName", "euser" } }, "dialogInfo$btnUpdate");
             string id = Db(find, new SqlParameter("@n", name)).ToString();
             Assert.Contains(mapping + id + "&sys_name=" + name, c.Final.PathAndQuery);
             Opens(c, page);

@@ -150,9 +150,9 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlExportReqDBInfo.aspx");
-            c.Post(SiteClient.Values("textOP", "Add", "tbLSDField", "", "tbExternalField", "ext19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$tbLSDField", "", "dialogInfo$tbExternalField", "ext19"), "dialogInfo$btnUpdate");
             Assert.Contains("LSD Field cannot be empty", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "tbLSDField", "sys_request_id", "tbExternalField", "ext19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$tbLSDField", "sys_request_id", "dialogInfo$tbExternalField", "ext19"), "dialogInfo$btnUpdate");
             Assert.Contains(">ext19<", c.Html);
             c.Post(SiteClient.Values("textDBName", "extdb19"), "btnSave");
             Assert.Equal("extdb19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appexportdb'"));
@@ -164,13 +164,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImportADEUserMapping.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
             string email = Option(c.Html, "sys_email");
-            c.Post(SiteClient.Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$ddFieldName", email, "dialogInfo$textADAtt", "mail"), "dialogInfo$btnUpdate");
             Assert.Contains(">mail<", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$ddFieldName", email, "dialogInfo$textADAtt", "mail"), "dialogInfo$btnUpdate");
             Assert.Contains("A mapping for &#39;sys_email&#39; already exists.", c.Html.Replace("'", "&#39;"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=919"));
             c.Get("UtlImportExternalDBMapping.aspx?sys_db_id=919&sys_name=ext19");
-            c.Post(SiteClient.Values("textOP", "Add", "tbField", "emp_mail", "tbLSDField", "sys_email"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$tbField", "emp_mail", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
             Assert.Contains(">emp_mail<", c.Html);
         }
 

@@ -67,7 +67,7 @@ namespace HelpDesk.Tests
             c.Get("AnalystMenu.aspx");
             c.PostBack("UltraWebToolbar1", Regex.Match(c.Html, "ids\\['Utilities'\\] = '([0-9_]+)'").Groups[1].Value);
             c.Get(SiteClient.Link(c.Html, "UtlExportReqDBInfo.aspx"));
-            Assert.Contains("name=\"tbExternalField\"", c.Html);
+            Assert.Contains("name=\"dialogInfo$tbExternalField\"", c.Html);
         }
 
         [Fact]
