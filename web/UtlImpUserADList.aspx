@@ -66,36 +66,41 @@ function delServer(id) {
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
-        <table>
-            <tr><td>Name</td><td><asp:TextBox ID="textName" runat="server" /></td></tr>
-            <tr><td>Directory Type</td><td><igl:WebDropDown ID="ddLDAP" runat="server" /></td></tr>
-            <tr><td>Server</td><td><asp:TextBox ID="textLDAPServer" runat="server" /></td></tr>
-            <tr><td>User</td><td><asp:TextBox ID="textLDAPUser" runat="server" /></td></tr>
-            <tr><td>Password</td><td><asp:TextBox ID="textLDAPPass" runat="server" /></td></tr>
-            <tr><td>Base DN</td><td><asp:TextBox ID="textNameBaseDN" runat="server" /></td></tr>
-            <tr><td><asp:Label ID="lbFilterUserEmpEmail" runat="server" /></td><td><igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" /></td></tr>
-            <tr><td>Automatic Import</td><td><igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" /></td></tr>
-            <tr><td><asp:Label ID="lbDefPassImpEUser" runat="server" /></td><td><asp:TextBox ID="textDefPassImpEUser" runat="server" /></td></tr>
-        </table>
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template>
+            Name <asp:TextBox ID="textName" runat="server" /><br />
+            Directory Type <igl:WebDropDown ID="ddLDAP" runat="server" /><br />
+            Server <asp:TextBox ID="textLDAPServer" runat="server" /><br />
+            User <asp:TextBox ID="textLDAPUser" runat="server" /><br />
+            Password <asp:TextBox ID="textLDAPPass" runat="server" /><br />
+            Base DN <asp:TextBox ID="textNameBaseDN" runat="server" /><br />
+            <asp:Label ID="lbFilterUserEmpEmail" runat="server" /> <igl:WebDropDown ID="ddFilterUserEmpEmail" runat="server" /><br />
+            Automatic Import <igl:WebDropDown ID="ddLDAPUserImpIntvl" runat="server" /><br />
+            <asp:Label ID="lbDefPassImpEUser" runat="server" /> <asp:TextBox ID="textDefPassImpEUser" runat="server" /><br />
+            <asp:Label ID="lbMSG" runat="server" ForeColor="Red" /><br />
+            <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdate_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template>
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" ToolTip="Delete" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
-        <ig:WebDialogWindow ID="dialogImpConfirm" runat="server" />
-        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" />
-        <ig:WebDialogWindow ID="dialogRes" runat="server" />
-        <asp:Label ID="lbMSG" runat="server" ForeColor="Red" /><br />
-        <asp:Label ID="lbMsg2" runat="server" /><br />
-        <asp:Label ID="lbTotal" runat="server" /><br />
-        <asp:Label ID="lbValid" runat="server" /><br />
-        <asp:Label ID="lbInvalidPK" runat="server" /><br />
-        <asp:Label ID="lbNullPK" runat="server" /><br />
-        <asp:Label ID="lbFilterout" runat="server" /><br />
-        <asp:Label ID="lbLicense" runat="server" /><br />
-        <asp:TextBox ID="textIDH" runat="server" />
-        <asp:TextBox ID="textOP" runat="server" />
-        <asp:ImageButton ID="btnUpdate" runat="server" AlternateText="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnUpdate_Click" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnDel_Click" />
-        <asp:ImageButton ID="btnImp" runat="server" AlternateText="Import" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnImp_Click" />
+        <ig:WebDialogWindow ID="dialogImpConfirm" runat="server"><ContentPane><Template>
+            <asp:ImageButton ID="btnImp" runat="server" ClientIDMode="Static" AlternateText="Import" ToolTip="Import" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnImp_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbMsg2" runat="server" />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogRes" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbTotal" runat="server" /><br />
+            <asp:Label ID="lbValid" runat="server" /><br />
+            <asp:Label ID="lbInvalidPK" runat="server" /><br />
+            <asp:Label ID="lbNullPK" runat="server" /><br />
+            <asp:Label ID="lbFilterout" runat="server" /><br />
+            <asp:Label ID="lbLicense" runat="server" /><br />
+        </Template></ContentPane></ig:WebDialogWindow>
+        <div style="display:none">
+            <asp:TextBox ID="textIDH" runat="server" />
+            <asp:TextBox ID="textOP" runat="server" />
+        </div>
     </form>
 </body>
 </html>

@@ -8,7 +8,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <h3><asp:Label ID="lbTTL" runat="server" /></h3>
-        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" OnClientClick="return addPre();" />
+        <asp:ImageButton ID="btnAddPre" runat="server" ImageUrl="Application_Images/16x16/add_icon_16px.png" AlternateText="Add" ToolTip="Add" OnClientClick="return addPre();" />
         <script type="text/javascript">
             function addPre() {
                 document.getElementById('<%= textOP.ClientID %>').value = 'Add';
@@ -38,7 +38,7 @@
                 <igg:TemplateDataField Key="Delete">
                     <Header Text="Delete" />
                     <ItemTemplate>
-                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_euser_attribute") + "\");" %>' />
+                        <asp:ImageButton ID="btnDelPre" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Delete" ToolTip="Delete" OnClientClick='<%# "return delPre(\"" + Eval("sys_euser_attribute") + "\");" %>' />
                     </ItemTemplate>
                 </igg:TemplateDataField>
             </Columns>
@@ -49,8 +49,8 @@
                     <p><asp:Label ID="lbUserField" runat="server" /> <igl:WebDropDown ID="ddFieldName" runat="server" /></p>
                     <p>Active Directory Attribute <asp:TextBox ID="textADAtt" runat="server" /></p>
                     <p><asp:Label ID="lbMSG" runat="server" ForeColor="Red" /></p>
-                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" OnClick="btnUpdate_Click" />
-                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" OnClientClick="return closeDialog('dialogInfo');" />
+                    <asp:ImageButton ID="btnUpdate" runat="server" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" OnClick="btnUpdate_Click" />
+                    <asp:ImageButton ID="btnClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="Close" ToolTip="Close" OnClientClick="return closeDialog('dialogInfo');" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
@@ -58,16 +58,18 @@
             <ContentPane>
                 <Template>
                     <p>Do you wish to delete this mapping?</p>
-                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" OnClick="btnDel_Click" />
-                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
+                    <asp:ImageButton ID="btnDel" runat="server" ImageUrl="Application_Images/16x16/delete_icon_16px.png" AlternateText="Yes" ToolTip="Yes" OnClick="btnDel_Click" />
+                    <asp:ImageButton ID="btnDelClose" runat="server" ImageUrl="Application_Images/24x24/cancel_icon_24ds.png" AlternateText="No" ToolTip="No" OnClientClick="return closeDialog('dialogDelConfirm');" />
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server">
             <ContentPane>
                 <Template>
-                    <asp:TextBox ID="textNameH" runat="server" />
-                    <asp:TextBox ID="textOP" runat="server" />
+                    <div style="display:none">
+                        <asp:TextBox ID="textNameH" runat="server" />
+                        <asp:TextBox ID="textOP" runat="server" />
+                    </div>
                 </Template>
             </ContentPane>
         </ig:WebDialogWindow>

@@ -5,16 +5,17 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <asp:HyperLink ID="hl" runat="server" Text="Flat Log File" Visible="false" />
-        <asp:Label ID="lbInvalidFK" runat="server" />
-        <asp:Label ID="lbInvalidPK" runat="server" />
-        <asp:Label ID="lbLicense" runat="server" />
-        <asp:Label ID="lbNullPK" runat="server" />
+        <ig:WebDialogWindow ID="dialogInfo" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbTotal" runat="server" /><br />
+            <asp:Label ID="lbValid" runat="server" /><br />
+            <asp:Label ID="lbNullPK" runat="server" /><br />
+            <asp:Label ID="lbInvalidPK" runat="server" /><br />
+            <asp:Label ID="lbInvalidFK" runat="server" /><br />
+            <asp:Label ID="lbLicense" runat="server" /><br />
+            <asp:Label ID="lbldetails" runat="server" /><br />
+            <asp:HyperLink ID="hl" runat="server" Text="Flat Log File" Visible="false" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:Label ID="lbTotal" runat="server" />
-        <asp:Label ID="lbValid" runat="server" />
-        <asp:Label ID="lbldetails" runat="server" />
         <asp:PlaceHolder ID="phMapping" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>

@@ -24,14 +24,14 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get(list);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", name }, { "textLDAPServer", Server } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", name }, { "dialogInfo$textLDAPServer", Server } }, "dialogInfo$btnUpdate");
             string id = Sql("SELECT sys_ldap_id FROM directory WHERE sys_ldap_name=@n", name).ToString();
             c.Get("UtlImpADFilter.aspx?type=" + type + "&sys_ldap_id=" + id + "&sys_ldap_name=" + Uri.EscapeDataString(name));
             string box = Regex.Match(c.Html, "value=\"([0-9.]+)\"[^>]*><img[^>]*><a[^>]*>" + node + "</a>").Groups[1].Value;
             c.Post(new Dictionary<string, string> { { "treeADUsers$chk", box } }, "imgSaveSel");
             Assert.Contains("Saved.", c.Html);
             c.Get(list);
-            return c.Post(new Dictionary<string, string> { { "textIDH", id } }, "btnImp");
+            return c.Post(new Dictionary<string, string> { { "textIDH", id } }, "dialogImpConfirm$btnImp");
         }
 
         // The enabled accounts before an import; afterwards they are enabled again, the imported ones and the directory removed.

@@ -94,7 +94,7 @@ namespace HelpDesk.Tests
                 Db("INSERT INTO directoryincl VALUES (@id, 'LDAP://127.0.0.1/ou=Customers,dc=helpdesk,dc=local')", new SqlParameter("@id", int.Parse(id)));
                 SiteClient c = SiteClient.Analyst();
                 c.Get("UtlImpEUserADList.aspx");
-                c.Post(SiteClient.Values("textIDH", id), "btnImp");
+                c.Post(SiteClient.Values("textIDH", id), "dialogImpConfirm$btnImp");
                 c.Get("UtlImportADEUserVWLog.aspx?sys_ldap_id=" + id);
                 Assert.Contains("Cannot connect to:LDAP://127.0.0.1/ou=Customers", c.Get(SiteClient.Link(c.Html, "AD_EUser" + id)));
                 Assert.Contains("Cannot connect to LDAP Server", c.Get("UtlImpADFilter.aspx?type=euser&sys_ldap_id=" + id + "&sys_ldap_name=" + Uri.EscapeDataString(name)));

@@ -293,9 +293,9 @@ namespace HelpDesk.Tests
             string name = NewName("Corp");
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImpEUserADList.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textLDAPServer", "" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textLDAPServer", "" } }, "dialogInfo$btnUpdate");
             Assert.Contains("LDAP Server cannot be empty", c.Html);
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", name }, { "textLDAPServer", "LDAP://127.0.0.1/dc=example,dc=org" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", name }, { "dialogInfo$textLDAPServer", "LDAP://127.0.0.1/dc=example,dc=org" } }, "dialogInfo$btnUpdate");
             Assert.Contains(">" + name + "</a>", c.Html);
             object id = Db("SELECT sys_ldap_id FROM directory WHERE sys_ldap_name=@n AND sys_foruser='euser'", new SqlParameter("@n", name));
             Assert.Equal("samaccountname", Db("SELECT sys_ad_attribute FROM directorymapping WHERE sys_ldap_id=@id AND sys_euser_attribute='sys_eusername'", new SqlParameter("@id", id)));

@@ -327,9 +327,9 @@ namespace HelpDesk.Tests
             string name = "Office AD " + DateTime.Now.Ticks;
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImpUserADList.aspx");
-            c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textLDAPServer", "", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textLDAPServer", "", "dialogInfo$textNameBaseDN", "dc=example,dc=org"), "dialogInfo$btnUpdate");
             Assert.Contains("LDAP Server cannot be empty", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "textName", name, "textLDAPServer", "127.0.0.1", "textNameBaseDN", "dc=example,dc=org"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textLDAPServer", "127.0.0.1", "dialogInfo$textNameBaseDN", "dc=example,dc=org"), "dialogInfo$btnUpdate");
             object id = Scalar("SELECT sys_ldap_id FROM [directory] WHERE sys_ldap_name=@n AND sys_foruser='user'", new SqlParameter("@n", name));
             Assert.NotNull(id);
             Assert.Contains("UtlImpADFilter.aspx?type=user&amp;sys_ldap_id=" + id + "&amp;sys_ldap_name=" + name, c.Html);
@@ -341,7 +341,7 @@ namespace HelpDesk.Tests
             Assert.Contains("Failed to load data from LDAP Server.", c.Html);
             c.Get("UtlImpUserADList.aspx");
 
-            c.Post(SiteClient.Values("textIDH", id.ToString()), "btnDel");
+            c.Post(SiteClient.Values("textIDH", id.ToString()), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [directory] WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=@i", new SqlParameter("@i", id))));
         }

@@ -79,7 +79,7 @@ namespace HelpDesk.Tests
             string name = Unique("Branch").Replace(" ", "");
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImpEUserADList.aspx");
-            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "textName", name }, { "textLDAPServer", "LDAP://127.0.0.1/dc=example,dc=org" } }, "btnUpdate");
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", name }, { "dialogInfo$textLDAPServer", "LDAP://127.0.0.1/dc=example,dc=org" } }, "dialogInfo$btnUpdate");
             Assert.Contains(">" + name + "</a>", c.Html);
             Assert.True(Convert.ToBoolean(Db("SELECT sys_firstrun FROM directory WHERE sys_ldap_name=@n", new SqlParameter("@n", name)).ToString()));
         }
