@@ -20,11 +20,11 @@
                 <telerik:ResourceType Name="Status" DataSourceID="StatusDataSource" KeyField="sys_status_id" TextField="sys_status_name" ForeignKeyField="sys_status_id" />
             </ResourceTypes>
         </telerik:RadScheduler>
-        <telerik:RadComboBox ID="cbAnalGrp" runat="server" OnItemChecked="cbAnalGrp_ItemChecked" />
-        <telerik:RadComboBox ID="cbApprover" runat="server" OnItemChecked="cbApprover_ItemChecked" />
-        <telerik:RadComboBox ID="cbStatus" runat="server" OnItemChecked="cbStatus_ItemChecked" />
-        <telerik:RadComboBox ID="cbType" runat="server" OnItemChecked="cbType_ItemChecked" />
         <asp:Label ID="lbAnalGrp" runat="server" />
+        <telerik:RadComboBox ID="cbAnalGrp" runat="server" OnItemChecked="cbAnalGrp_ItemChecked" />
+        Approver <telerik:RadComboBox ID="cbApprover" runat="server" OnItemChecked="cbApprover_ItemChecked" />
+        Status <telerik:RadComboBox ID="cbStatus" runat="server" OnItemChecked="cbStatus_ItemChecked" />
+        Type <telerik:RadComboBox ID="cbType" runat="server" OnItemChecked="cbType_ItemChecked" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:Label ID="lbUserName" runat="server" />
         <asp:TextBox ID="tbUserName" runat="server" />
