@@ -69,17 +69,17 @@ namespace HelpDesk.Tests
             string name = Unique("Cab");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCabGrp.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "Approvers"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "Approvers"), "dialogInfo$btnUpdate");
             Assert.Equal("Approvers", Db("SELECT sys_cab_description FROM [cab] WHERE sys_cab=@p0", name));
             c.Get("UGCabGrp.aspx");
             Assert.Contains(name, c.Html);
 
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "again"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "again"), "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(V("textOP", "Add", "textName", "", "textDesc", "x"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", "", "dialogInfo$textDesc", "x"), "dialogInfo$btnUpdate");
             Assert.Contains("Group Name cannot be empty", c.Html);
 
-            c.Post(V("textNameH", name), "btnDel");
+            c.Post(V("textNameH", name), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM [cab] WHERE sys_cab=@p0", name));
         }
 
@@ -258,12 +258,12 @@ namespace HelpDesk.Tests
             string name = Unique("Grp");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textEsc1", "esc@localhost"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textEsc1", "esc@localhost"), "dialogInfo$btnUpdate");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
             Assert.Contains(name, c.Html);
-            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name), "dialogInfo$btnUpdate");
             Assert.Contains("'" + name + "' already exists.", c.Html);
-            c.Post(V("textNameH", name), "btnDel");
+            c.Post(V("textNameH", name), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM analgroup WHERE sys_analgroup=@p0", name));
         }
 
@@ -357,10 +357,10 @@ namespace HelpDesk.Tests
             string name = Unique("CabM");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGCabGrp.aspx");
-            c.Post(V("textOP", "Add", "textName", name, "textDesc", "members"), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name, "dialogInfo$textDesc", "members"), "dialogInfo$btnUpdate");
             Match members = Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline);
             c.Post(null, members.Groups[1].Value);
-            Match admin = Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + name + ")\"");
+            Match admin = Regex.Match(c.Html, "name=\"(dialogSelUser\\$dgUserList[^\"]*\\$Admin" + name + ")\"");
             Assert.True(admin.Success, "no member box for admin in: " + c.Html);
             c.Post(V(admin.Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM usercab WHERE sys_cab=@p0 AND sys_username='admin'", name));
@@ -431,9 +431,9 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
             c.Post(null, Regex.Match(c.Html, ">Support</a></td>.*?name=\"([^\"]*btnEditSkillsPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            Match box = Regex.Match(c.Html, "name=\"treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + type + "\\b");
+            Match box = Regex.Match(c.Html, "name=\"dialogRequestTypes\\$treeRequestTypes\\$chk\" value=\"([\\d.]+)\" />\\s*(?:<[^>]+>\\s*)*" + type + "\\b");
             Assert.True(box.Success, "no box for the type in: " + c.Html);
-            c.Post(V("treeRequestTypes$chk", box.Groups[1].Value), "btnUpdateReqTypes");
+            c.Post(V("dialogRequestTypes$treeRequestTypes$chk", box.Groups[1].Value), "dialogRequestTypes$btnUpdateReqTypes");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM requesttypeanalgroup WHERE sys_analgroup='Support' AND sys_requesttype_id=@p0", type));
         }
             [Fact]
@@ -442,13 +442,13 @@ namespace HelpDesk.Tests
             string name = Unique("GrpM");
             SiteClient c = SiteClient.Analyst();
             c.Get("UGAnalGroup.aspx");
-            c.Post(V("textOP", "Add", "textName", name), "btnUpdate");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name), "dialogInfo$btnUpdate");
             c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditAnalystPre)\"", RegexOptions.Singleline).Groups[1].Value);
-            c.Post(V(Regex.Match(c.Html, "name=\"(dgUserList[^\"]*\\$Admin" + name + ")\"").Groups[1].Value, "on"));
+            c.Post(V(Regex.Match(c.Html, "name=\"(dialogSelUser\\$dgUserList[^\"]*\\$Admin" + name + ")\"").Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM useranalgroup WHERE sys_analgroup=@p0 AND sys_username='admin'", name));
 
             c.Post(null, Regex.Match(c.Html, ">" + name + "</a></td>.*?name=\"([^\"]*btnEditSitePre)\"", RegexOptions.Singleline).Groups[1].Value);
-            c.Post(V(Regex.Match(c.Html, "name=\"(dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
+            c.Post(V(Regex.Match(c.Html, "name=\"(dialogSelSite\\$dgSite[^\"]*\\$Main" + name + ")\"").Groups[1].Value, "on"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM analgroupsite WHERE sys_analgroup=@p0 AND sys_siteid='Main'", name));
         }
             [Fact]

@@ -150,9 +150,9 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlExportReqDBInfo.aspx");
-            c.Post(SiteClient.Values("textOP", "Add", "tbLSDField", "", "tbExternalField", "ext19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$tbLSDField", "", "dialogInfo$tbExternalField", "ext19"), "dialogInfo$btnUpdate");
             Assert.Contains("LSD Field cannot be empty", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "tbLSDField", "sys_request_id", "tbExternalField", "ext19"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$tbLSDField", "sys_request_id", "dialogInfo$tbExternalField", "ext19"), "dialogInfo$btnUpdate");
             Assert.Contains(">ext19<", c.Html);
             c.Post(SiteClient.Values("textDBName", "extdb19"), "btnSave");
             Assert.Equal("extdb19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appexportdb'"));
@@ -164,13 +164,13 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("UtlImportADEUserMapping.aspx?sys_ldap_id=919&sys_ldap_name=dir19");
             string email = Option(c.Html, "sys_email");
-            c.Post(SiteClient.Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$ddFieldName", email, "dialogInfo$textADAtt", "mail"), "dialogInfo$btnUpdate");
             Assert.Contains(">mail<", c.Html);
-            c.Post(SiteClient.Values("textOP", "Add", "ddFieldName", email, "textADAtt", "mail"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$ddFieldName", email, "dialogInfo$textADAtt", "mail"), "dialogInfo$btnUpdate");
             Assert.Contains("A mapping for &#39;sys_email&#39; already exists.", c.Html.Replace("'", "&#39;"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM directorymapping WHERE sys_ldap_id=919"));
             c.Get("UtlImportExternalDBMapping.aspx?sys_db_id=919&sys_name=ext19");
-            c.Post(SiteClient.Values("textOP", "Add", "tbField", "emp_mail", "tbLSDField", "sys_email"), "btnUpdate");
+            c.Post(SiteClient.Values("textOP", "Add", "dialogInfo$tbField", "emp_mail", "dialogInfo$tbLSDField", "sys_email"), "dialogInfo$btnUpdate");
             Assert.Contains(">emp_mail<", c.Html);
         }
 
@@ -287,12 +287,12 @@ namespace HelpDesk.Tests
             Assert.Contains("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
             string hours = Regex.Match(c.Html, "<a href=\"UGDeptInfo.aspx\\?sys_eclient_id=" + dept + "\".*?name=\"([^\"]*btnEditWHPre)\"", RegexOptions.Singleline).Groups[1].Value;
             c.Post(null, hours);
-            c.Post(SiteClient.Values("tMonOpen", "17:00", "tMonClose", "09:00"), "btnHoursSave");
+            c.Post(SiteClient.Values("dialogHours$tMonOpen", "17:00", "dialogHours$tMonClose", "09:00"), "dialogHours$btnHoursSave");
             Assert.Contains("You must specify an open time before the specifed close time for Monday.", c.Html);
-            c.Post(SiteClient.Values("tMonOpen", "08:00", "tMonClose", "16:30"), "btnHoursSave");
+            c.Post(SiteClient.Values("dialogHours$tMonOpen", "08:00", "dialogHours$tMonClose", "16:30"), "dialogHours$btnHoursSave");
             Assert.Contains("<open1>08:00</open1><close1>16:30</close1>", (string)Sql("SELECT sys_workinghours_xml FROM eclient WHERE sys_eclient_id=@p0", dept));
             c.Get("UGDept.aspx");
-            c.Post(SiteClient.Values("textNameH", dept), "btnDel");
+            c.Post(SiteClient.Values("textNameH", dept), "dialogDelConfirm$btnDel");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM eclient WHERE sys_eclient_id=@p0", dept));
             Assert.DoesNotContain("UGDeptInfo.aspx?sys_eclient_id=" + dept, c.Html);
         }
