@@ -8,7 +8,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <asp:Label ID="lbTTL" runat="server" /><br />
         Callback ID <asp:TextBox ID="textID" runat="server" /><br />
         <asp:Label ID="lbChangeID" runat="server" /> <asp:TextBox ID="textChangeID" runat="server" /><br />

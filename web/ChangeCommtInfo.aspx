@@ -22,10 +22,10 @@
         Visible <igl:WebDropDown ID="ddPublic" runat="server" /><br />
         <asp:Label ID="lbComment" runat="server" /> <telerik:RadEditor ID="htmlComment" runat="server" /><br />
         <asp:Label ID="lbUserNotification" runat="server" Text="Notify" /> <telerik:RadListBox ID="rlbUserNotification" runat="server" />
-        <asp:Label ID="lbSelUser" runat="server" /> <asp:HyperLink ID="hlSelUser" runat="server" />
-        <asp:Label ID="lbSelEUser" runat="server" /> <asp:HyperLink ID="hlSelEUser" runat="server" /><br />
+        <asp:Label ID="lbSelUser" runat="server" /> <asp:HyperLink ID="hlSelUser" runat="server" Text="Select users to notify" />
+        <asp:Label ID="lbSelEUser" runat="server" /> <asp:HyperLink ID="hlSelEUser" runat="server" Text="Select end users to notify" /><br />
         <asp:Label ID="lbFreeInputEmail" runat="server" Text="Email address" /> <asp:TextBox ID="tbFreeInputEmail" runat="server" /> <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" AlternateText="Add" /><br />
-        <asp:HyperLink ID="hlBack" runat="server" /> <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" /> <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <div style="display:none">
             <asp:TextBox ID="sys_change_idH" runat="server" />
             <asp:TextBox ID="sys_eusernameH" runat="server" />

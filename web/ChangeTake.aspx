@@ -7,7 +7,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <asp:Label ID="lbTTL" runat="server" /><br />
         <asp:Label ID="lbInfo" runat="server" /><br />
         <asp:Label ID="lbGrp" runat="server" /> <igl:WebDropDown ID="ddGrp" runat="server" /><br />

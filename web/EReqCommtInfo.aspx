@@ -12,7 +12,7 @@
         Subject <asp:TextBox ID="textSubject" runat="server" /><br />
         <asp:Label ID="lbComment" runat="server" /> <asp:TextBox ID="textComments" runat="server" /> <telerik:RadEditor ID="htmlComment" runat="server" /><br />
         <asp:Label ID="lbEUserAuthor" runat="server" /> <asp:TextBox ID="textEUserAuthor" runat="server" /><br />
-        <asp:HyperLink ID="hlBack" runat="server" /> <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" /> <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <div style="display:none">
             <asp:TextBox ID="sys_eusernameH" runat="server" />
             <asp:TextBox ID="sys_usergroupH" runat="server" />

@@ -9,7 +9,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <style id="StyleArea" runat="server" type="text/css"></style>
         <script type="text/javascript"><asp:Literal ID="txtArray" runat="server" /></script>
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
         <div style="display:none">

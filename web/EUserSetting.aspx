@@ -28,7 +28,7 @@
         <igl:WebDropDown ID="ddCopyTo" runat="server" />
         <asp:ImageButton ID="btnCopyPre" runat="server" ImageUrl="Application_Images/16x16/btnCopyPre.png" AlternateText="Copy" />
         <ig:WebTab ID="wtSetting" runat="server"><Tabs><ig:ContentTabItem Text="Class"></ig:ContentTabItem></Tabs></ig:WebTab>
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <asp:ImageButton ID="imgSave" runat="server" ImageUrl="Application_Images/16x16/imgSave.png" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:Label ID="lbCopyMSG" runat="server" />
         <asp:ImageButton ID="btnCopy" runat="server" ImageUrl="Application_Images/16x16/btnCopy.png" AlternateText="Confirm copy" OnClick="btnCopy_Click" />

@@ -5,7 +5,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
     </form>
 </body>
 </html>

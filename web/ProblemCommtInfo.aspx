@@ -33,11 +33,11 @@
         <asp:TextBox ID="textResGrp" runat="server" />
         <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" /><br />
         <asp:Label ID="lbSelUser" runat="server" />
-        <asp:HyperLink ID="hlSelUser" runat="server" />
+        <asp:HyperLink ID="hlSelUser" runat="server" Text="Select users to notify" />
         <asp:Label ID="Label2" runat="server" />
         <asp:Label ID="Label5" runat="server" />
         <asp:Label ID="lbSelEUser" runat="server" />
-        <asp:HyperLink ID="hlSelEUser" runat="server" />
+        <asp:HyperLink ID="hlSelEUser" runat="server" Text="Select end users to notify" />
         <asp:Label ID="Label4" runat="server" />
         <asp:Label ID="Label6" runat="server" /><br />
         <asp:Label ID="lbFreeInputEmail" runat="server" Text="Email" />

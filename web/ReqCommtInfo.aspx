@@ -30,8 +30,8 @@
         <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" AlternateText="imgSelGrp" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" /><br />
         Private/Public <igl:WebDropDown ID="ddPublic" runat="server" /><br />
         <asp:Label ID="lbUserNotification" runat="server" Text="Notify" /> <telerik:RadListBox ID="rlbUserNotification" runat="server" />
-        <asp:Label ID="lbSelUser" runat="server" /> <asp:HyperLink ID="hlSelUser" runat="server" />
-        <asp:Label ID="lbSelEUser" runat="server" /> <asp:HyperLink ID="hlSelEUser" runat="server" /><br />
+        <asp:Label ID="lbSelUser" runat="server" /> <asp:HyperLink ID="hlSelUser" runat="server" Text="Select users to notify" />
+        <asp:Label ID="lbSelEUser" runat="server" /> <asp:HyperLink ID="hlSelEUser" runat="server" Text="Select end users to notify" /><br />
         <asp:Label ID="lbFreeInputEmail" runat="server" Text="Email" /> <asp:TextBox ID="tbFreeInputEmail" runat="server" />
         <asp:ImageButton ID="imgAddFreeInputEmail" runat="server" AlternateText="Add" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" /><br />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="imgSave_Click" />

@@ -73,7 +73,7 @@
                 <div>Resolved <asp:TextBox ID="textMsRes" runat="server" /></div>
             </Template></ig:ContentTabItem>
         </Tabs></ig:WebTab>
-        <asp:HyperLink ID="hlBack" runat="server" />
+        <asp:HyperLink ID="hlBack" runat="server" Text="Back" />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
         <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" OnClick="imgBack_Click" />
