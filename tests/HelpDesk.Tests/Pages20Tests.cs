@@ -59,13 +59,17 @@ namespace HelpDesk.Tests
         [Fact]
         public void AnalystListsOpenTasksOfUserAndProblem()
         {
-            string mine = Insert("INSERT INTO [action] (sys_username, sys_actionstatus, sys_problem_id, actiondesc, sys_actiondate) VALUES ('admin', 0, 7, 'patch server', GETDATE())");
+            string problem = Insert("INSERT INTO problem (sys_problem_status, sys_problemdate, sys_problem_summary) VALUES (1, GETDATE(), 'server unpatched')");
+            string other = Insert("INSERT INTO problem (sys_problem_status, sys_problemdate, sys_problem_summary) VALUES (1, GETDATE(), 'fan noise')");
+            string mine = Insert("INSERT INTO [action] (sys_username, sys_actionstatus, sys_problem_id, actiondesc, sys_actiondate) VALUES ('admin', 0, @p, 'patch server', GETDATE())", "@p", problem);
             string done = Insert("INSERT INTO [action] (sys_username, sys_actionstatus, actiondesc, sys_actiondate) VALUES ('admin', 1, 'finished', GETDATE())");
             SiteClient c = SiteClient.Analyst();
             c.Get("UserTask.aspx?");
             Assert.Contains("TaskInfo.aspx?sys_action_id=" + mine + "\"", c.Html);
             Assert.DoesNotContain("TaskInfo.aspx?sys_action_id=" + done + "\"", c.Html);
-            c.Get("UserTask.aspx?sys_problem_id=8");
+            c.Get("UserTask.aspx?sys_problem_id=" + problem);
+            Assert.Contains("TaskInfo.aspx?sys_action_id=" + mine + "\"", c.Html);
+            c.Get("UserTask.aspx?sys_problem_id=" + other);
             Assert.DoesNotContain("TaskInfo.aspx?sys_action_id=" + mine + "\"", c.Html);
         }
 
