@@ -33,6 +33,8 @@ start_db() {
     local fresh=""
     # A database folder counts only once db/ was loaded into it completely.
     [ -f "$RUN/sqldata/.loaded" ] || { fresh=1; rm -rf "$RUN/sqldata"; }
+    # A fresh database numbers its directories and flat files from 1 again: the import logs named by the old ids go.
+    [ -z "$fresh" ] || rm -f "$ROOT"/web/Data/Export/AD_*.txt "$ROOT"/web/Data/Export/FlatFile*.txt
     mkdir -p "$RUN/sqldata"
     nohup mono "$ROOT/stubs/SqlServer/bin/Debug/net48/SqlServer.exe" "$SQL_PORT" "$RUN/sqldata" "$DB_PASSWORD" \
       > "$RUN/sqlserver.log" 2>&1 &
