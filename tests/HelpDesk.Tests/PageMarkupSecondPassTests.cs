@@ -117,7 +117,7 @@ namespace HelpDesk.Tests
             Assert.Matches("Starting <input[^>]*name=\"dateFrom\"", c.Html);
             c.Get("UGSiteMail.aspx?sys_siteid=Main");
             Assert.Matches("href=\"UGSiteMailCDO.aspx\\?sys_siteid=Main\"[^>]*>Alternative email settings</a>", c.Html);
-            string survey = Db("INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), 1); SELECT MAX(sys_survey_id) FROM survey").ToString();
+            string survey = Db("INSERT INTO request (sys_requestdate) VALUES (GETDATE()); INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), SCOPE_IDENTITY()); SELECT SCOPE_IDENTITY()").ToString();
             c.Get("SurveyInfo.aspx?sys_survey_id=" + survey);
             Assert.Matches("<script type=\"text/javascript\">[^<]*var ctrlno=\\d+;</script>", c.Html);
         }

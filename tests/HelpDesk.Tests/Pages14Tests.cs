@@ -121,16 +121,17 @@ namespace HelpDesk.Tests
         [Fact]
         public void ProblemCallbackIsSavedAndNeedsANote()
         {
+            string problem = Db("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate) VALUES ('vendor to call', 1, GETDATE()); SELECT SCOPE_IDENTITY()").ToString();
             SiteClient c = SiteClient.Analyst();
             string note = Unique("Call the vendor back");
-            c.Get("ProblemCallbackInfo.aspx?from=problem&field=&sys_problem_id=1");
+            c.Get("ProblemCallbackInfo.aspx?from=problem&field=&sys_problem_id=" + problem);
             c.Post(new Dictionary<string, string> { { "textNote", "" } }, "imgSave");
             Assert.Contains("You must specify a callback note.", c.Html);
             c.Post(new Dictionary<string, string> { { "textNote", note } }, "imgSave");
-            Assert.Equal("Admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=1 AND sys_callback_note=@n", new SqlParameter("@n", note)));
+            Assert.Equal("Admin", Db("SELECT sys_username FROM callback WHERE sys_problem_id=@p AND sys_callback_note=@n", new SqlParameter("@p", int.Parse(problem)), new SqlParameter("@n", note)));
 
             string id = Db("SELECT sys_callback_id FROM callback WHERE sys_callback_note=@n", new SqlParameter("@n", note)).ToString();
-            c.Get("ProblemCallbackInfo.aspx?sys_callback_id=" + id + "&sys_problem_id=1");
+            c.Get("ProblemCallbackInfo.aspx?sys_callback_id=" + id + "&sys_problem_id=" + problem);
             Assert.Equal(note, c.Fields()["textNote"].Trim());
             c.Post(new Dictionary<string, string> { { "textNote", note + " again" } }, "imgSave");
             Assert.Equal(note + " again", Db("SELECT sys_callback_note FROM callback WHERE sys_callback_id=@id", new SqlParameter("@id", id)));

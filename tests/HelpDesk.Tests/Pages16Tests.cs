@@ -422,7 +422,7 @@ namespace HelpDesk.Tests
         [Fact]
         public void AnalystSeesTheSurveyAnswers()
         {
-            string id = Scalar("INSERT INTO survey (sys_surveydate, sys_request_id, sys_survey_rating_1) VALUES (GETDATE(), 1, 7); SELECT MAX(sys_survey_id) FROM survey").ToString();
+            string id = Scalar("INSERT INTO request (sys_requestdate, sys_problemsummary) VALUES (GETDATE(), 'surveyed'); INSERT INTO survey (sys_surveydate, sys_request_id, sys_survey_rating_1) VALUES (GETDATE(), SCOPE_IDENTITY(), 7); SELECT SCOPE_IDENTITY()").ToString();
             SiteClient c = SiteClient.Analyst();
             c.Get("SurveyInfo.aspx?sys_survey_id=" + id);
             Assert.Equal("7", c.Fields()["ddsys_field1"]);
