@@ -107,7 +107,7 @@ namespace HelpDesk.Tests
         // the step's log) at web/Data from the tests' folder.
         internal static MailTests.Service Service()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory, config = Path.Combine(Path.GetTempPath(), "cylelia-directory.config");
+            string dir = AppDomain.CurrentDomain.BaseDirectory, config = Path.Combine(dir, "cylelia-directory.config");
             File.WriteAllText(config, File.ReadAllText(Path.Combine(dir, "CyleLia.exe.config")).Replace("/../../../../web/Data", "/../../../../../web/Data"));
             var d = AppDomain.CreateDomain("CyleLiaDirectory", null, new AppDomainSetup { ApplicationBase = dir, ConfigurationFile = config });
             var s = (MailTests.Service)d.CreateInstanceAndUnwrap(typeof(MailTests.Service).Assembly.FullName, typeof(MailTests.Service).FullName);
