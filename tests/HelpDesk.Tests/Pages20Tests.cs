@@ -180,17 +180,18 @@ namespace HelpDesk.Tests
         [Fact]
         public void AdministratorAddsATaskToARequestTypesTemplate()
         {
-            Insert("INSERT INTO actiontype (sys_actiontype_id) VALUES ('Cabling')");
+            string task = Database.Unique("Cabling").Replace(" ", ""), type = Database.Unique("Network").Replace(" ", ""), change = Database.Unique("Upgrade").Replace(" ", "");
+            Insert("INSERT INTO actiontype (sys_actiontype_id) VALUES (@t)", "@t", task);
             SiteClient c = SiteClient.Analyst();
-            c.Get("LibReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=&sys_requesttype_id=Network");
+            c.Get("LibReqTypeTaskTemplateTaskInfo.aspx?sys_action_id=&sys_requesttype_id=" + type);
             c.Post(null, "btnSave");
             Assert.Contains("You must select a task type.", c.Html);
-            c.Post(new Dictionary<string, string> { { "ddType", "Cabling" }, { "tbxPriority", "High" } }, "btnSave");
-            Assert.Contains("LibReqTypeTaskTemplate.aspx?sys_requesttype_id=Network", c.Final.PathAndQuery);
-            Assert.Equal("High", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actionpriority FROM requesttypeactions WHERE sys_requesttype_id='Network' AND sys_actiontype_id='Cabling'"));
-            c.Get("LibChgReqTypeTaskTemplateTaskInfo.aspx?sys_change_requesttype_id=Upgrade");
-            c.Post(new Dictionary<string, string> { { "ddType", "Cabling" } }, "btnSave");
-            Assert.Equal("Cabling", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actiontype_id FROM requesttypeactions WHERE sys_change_requesttype_id='Upgrade'"));
+            c.Post(new Dictionary<string, string> { { "ddType", task }, { "tbxPriority", "High" } }, "btnSave");
+            Assert.Contains("LibReqTypeTaskTemplate.aspx?sys_requesttype_id=" + type, c.Final.PathAndQuery);
+            Assert.Equal("High", Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actionpriority FROM requesttypeactions WHERE sys_requesttype_id=@r AND sys_actiontype_id=@t", new SqlParameter("@r", type), new SqlParameter("@t", task)));
+            c.Get("LibChgReqTypeTaskTemplateTaskInfo.aspx?sys_change_requesttype_id=" + change);
+            c.Post(new Dictionary<string, string> { { "ddType", task } }, "btnSave");
+            Assert.Equal(task, Database.Scalar(DataCommon.ConnectionString, "SELECT sys_actiontype_id FROM requesttypeactions WHERE sys_change_requesttype_id=@c", new SqlParameter("@c", change)));
         }
 
         [Fact]

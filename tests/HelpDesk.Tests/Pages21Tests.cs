@@ -30,13 +30,15 @@ namespace HelpDesk.Tests
         public void AdministratorListsEndUsersByCompany()
         {
             Database.Use();
-            Database.Scalar(DataCommon.ConnectionString, "INSERT INTO euser (sys_eusername, sys_forename, sys_company_id) VALUES ('colleague', 'Cora', '77')");
+            string colleague = Database.Unique("colleague").Replace(" ", "");
+            Database.Scalar(DataCommon.ConnectionString, "INSERT INTO euser (sys_eusername, sys_forename, sys_company_id) VALUES (@u, 'Cora', '77')", new SqlParameter("@u", colleague));
             SiteClient c = SiteClient.Analyst();
             c.Get("UGEUser.aspx");
             Assert.Contains("EUserInfoUser.aspx?sys_eusername=enduser\"", c.Html);
-            Assert.Contains("EUserInfoUser.aspx?sys_eusername=colleague\"", c.Html);
+            Assert.Contains("EUserInfoUser.aspx?sys_eusername=" + colleague + "\"", c.Html);
             c.Get("UGEUser.aspx?com=77&dept=0");
             Assert.Contains("Cora", c.Html);
+            Assert.Contains("EUserInfoUser.aspx?sys_eusername=" + colleague + "\"", c.Html);
             Assert.DoesNotContain("sys_eusername=enduser\"", c.Html);
         }
 
