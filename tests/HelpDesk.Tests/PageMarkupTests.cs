@@ -62,7 +62,7 @@ namespace HelpDesk.Tests
             Assert.Equal(name, c.Fields()["dialogInfo$textName"]);
             c.Get("LibReqClass.aspx");
             c.PostBack(Name(c.Html, "href=\"javascript:__doPostBack\\(&#39;([^&]*btnEditPre)&#39;,&#39;&#39;\\)\"[^>]*>\\(Default\\)<"));
-            Assert.Equal("(Default)", c.Fields()["textClass"]);
+            Assert.Equal("(Default)", c.Fields()["dialogInfo$textClass"]);
         }
 
         [Fact]

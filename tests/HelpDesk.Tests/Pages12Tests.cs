@@ -206,13 +206,13 @@ namespace HelpDesk.Tests
             // A new class copies its forms from the seeded class "(Default)".
             SiteClient c = SiteClient.Analyst();
             Opens(c, "LibReqClass.aspx");
-            var add = new Dictionary<string, string> { { "textCurrClassH", "" }, { "textClass", name }, { "textDesc", "Test class" }, { "chkAnal", "on" }, { "chkEuser", "on" }, { "chkSpawn", "on" } };
-            c.Post(add, "btnUpdate");
+            var add = new Dictionary<string, string> { { "textCurrClassH", "" }, { "dialogInfo$textClass", name }, { "dialogInfo$textDesc", "Test class" }, { "dialogInfo$chkAnal", "on" }, { "dialogInfo$chkEuser", "on" }, { "dialogInfo$chkSpawn", "on" } };
+            c.Post(add, "dialogInfo$btnUpdate");
             Assert.Contains(">" + name + "<", c.Html);
             Assert.Equal("Test class", Db("SELECT sys_requestclass_desc FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
             Assert.Equal(Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='(Default)'"),
                 Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
-            c.Post(add, "btnUpdate");
+            c.Post(add, "dialogInfo$btnUpdate");
             Assert.Contains("Class '" + name + "' already exists!", c.Html);
         }
 
