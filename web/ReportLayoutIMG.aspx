@@ -23,8 +23,8 @@
         Height <asp:TextBox ID="textHeight" runat="server" /><br />
         <asp:ImageButton ID="imgDel" runat="server" AlternateText="Delete" OnClick="imgDel_Click" />
         <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" />
-        <asp:RadioButton ID="radioSDBack" runat="server" Text="Send to back" />
-        <asp:RadioButton ID="radioMTLayer" runat="server" Text="Move to another layer" />
+        <asp:RadioButton ID="radioSDBack" runat="server" GroupName="layer" Text="Send to back" />
+        <asp:RadioButton ID="radioMTLayer" runat="server" GroupName="layer" Text="Move to another layer" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
     </form>
 </body>

@@ -46,10 +46,10 @@
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogSchedule" runat="server" WindowState="Hidden"><ContentPane><Template>
-            <asp:RadioButton ID="radioDaily" runat="server" Text="Daily" />
+            <asp:RadioButton ID="radioDaily" runat="server" GroupName="grp" Text="Daily" />
             Every <ige:WebNumericEditor ID="nDaily" runat="server" /> days
             Daily at <ige:WebDateTimeEditor ID="timeDaily" runat="server" EditModeFormat="HH:mm" /><br />
-            <asp:RadioButton ID="radioWeekly" runat="server" Text="Weekly" />
+            <asp:RadioButton ID="radioWeekly" runat="server" GroupName="grp" Text="Weekly" />
             Every <ige:WebNumericEditor ID="nWeekly" runat="server" /> weeks
             <asp:CheckBox ID="chkMon" runat="server" Text="Mon" />
             <asp:CheckBox ID="chkTue" runat="server" Text="Tue" />
@@ -59,7 +59,7 @@
             <asp:CheckBox ID="chkSat" runat="server" Text="Sat" />
             <asp:CheckBox ID="chkSun" runat="server" Text="Sun" />
             Weekly at <ige:WebDateTimeEditor ID="timeWeekly" runat="server" EditModeFormat="HH:mm" /><br />
-            <asp:RadioButton ID="radioMonthly" runat="server" Text="Monthly" />
+            <asp:RadioButton ID="radioMonthly" runat="server" GroupName="grp" Text="Monthly" />
             On day <ige:WebNumericEditor ID="nMonthly" runat="server" /> of every month
             Monthly at <ige:WebDateTimeEditor ID="timeMonthly" runat="server" EditModeFormat="HH:mm" /><br />
             Starting <ige:WebDatePicker ID="dateFrom" runat="server" /><br />

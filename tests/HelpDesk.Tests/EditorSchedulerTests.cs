@@ -38,7 +38,7 @@ namespace HelpDesk.Tests
             c.Get("ReportScheduling.aspx");
             string scheduling = Regex.Match(c.Html.Substring(c.Html.IndexOf(name)), "__doPostBack\\(&#39;([^&]*btnScheduling)&#39;").Groups[1].Value;
             c.PostBack(scheduling);
-            c.Post(SiteClient.Values("dialogSchedule$radioDaily", "radioDaily", "dialogSchedule$timeDaily", "2030-01-01T14:30", "dialogSchedule$nDaily", "1", "dialogSchedule$dateFrom", "2030-01-01"), "dialogSchedule$imgSaveSchedule");
+            c.Post(SiteClient.Values("dialogSchedule$grp", "radioDaily", "dialogSchedule$timeDaily", "2030-01-01T14:30", "dialogSchedule$nDaily", "1", "dialogSchedule$dateFrom", "2030-01-01"), "dialogSchedule$imgSaveSchedule");
             Assert.Equal(new TimeSpan(14, 30, 0), Convert.ToDateTime(Database.Db("SELECT sys_schedule_time FROM schedule WHERE sys_schedule_id=@i", new SqlParameter("@i", id))).TimeOfDay);
             c.PostBack(scheduling);
             Assert.Contains("value=\"2030-01-01T14:30\"", Regex.Match(c.Html, "<input[^>]*name=\"dialogSchedule\\$timeDaily\"[^>]*>").Value);
