@@ -6,6 +6,14 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript">
+    // The chosen field goes into the body where the cursor stands, as {{field}}, the form the mail code replaces with the field's value.
+    function insertField(dd) {
+        var body = document.getElementById('<%= htmlBody.ClientID %>');
+        var field = '{{' + dd.value + '}}';
+        body.value = body.value.substring(0, body.selectionStart) + field + body.value.substring(body.selectionEnd);
+    }
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <iggrid:WebDataGrid ID="dgMisc" runat="server" />
@@ -13,8 +21,8 @@
         <ig:WebDialogWindow ID="dialogMailBody" runat="server"><ContentPane><Template>
             Subject <asp:TextBox ID="textSubject" runat="server" /><br />
             <asp:Panel ID="pnlField" runat="server">
-                Table <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
-                <asp:Label ID="label" runat="server" Text="Field" /> <igl:WebDropDown ID="ddFields" runat="server" />
+                Table <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+                <asp:Label ID="label" runat="server" Text="Field" /> <igl:WebDropDown ID="ddFields" runat="server" onchange="insertField(this);" />
             </asp:Panel>
             Body <telerik:RadEditor ID="htmlBody" runat="server" />
             <asp:ImageButton ID="btnSaveBody" runat="server" AlternateText="Save" ToolTip="Save" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnSaveBody_Click" />

@@ -6,6 +6,14 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript">
+    // The chosen field goes into the body where the cursor stands, as {{field}}, the form the mail code replaces with the field's value.
+    function insertField(dd) {
+        var body = document.getElementById('<%= htmlBody.ClientID %>');
+        var field = '{{' + dd.value + '}}';
+        body.value = body.value.substring(0, body.selectionStart) + field + body.value.substring(body.selectionEnd);
+    }
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebTab ID="wtMain" runat="server">
@@ -19,8 +27,8 @@
         <ig:WebDialogWindow ID="dialogMailBody" runat="server"><ContentPane><Template>
             <asp:Label ID="Label1" runat="server" Text="Subject" /> <asp:TextBox ID="textSubject" runat="server" /><br />
             <asp:Panel ID="pnlField" runat="server">
-                <asp:Label ID="Label3" runat="server" Text="Table" /> <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" />
-                <asp:Label ID="Label4" runat="server" Text="Field" /> <igl:WebDropDown ID="ddFields" runat="server" />
+                <asp:Label ID="Label3" runat="server" Text="Table" /> <igl:WebDropDown ID="ddTables" runat="server" OnValueChanged="ddTables_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
+                <asp:Label ID="Label4" runat="server" Text="Field" /> <igl:WebDropDown ID="ddFields" runat="server" onchange="insertField(this);" />
             </asp:Panel>
             <asp:Label ID="Label2" runat="server" Text="Body" /> <tk:RadEditor ID="htmlBody" runat="server" />
             <asp:ImageButton ID="btnSaveBody" runat="server" OnClick="btnSaveBody_Click" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" AlternateText="Save" ToolTip="Save" />
