@@ -16,11 +16,15 @@
         <x2:WebDropDown ID="ddImpEmailComm" runat="server" />
         <asp:Label ID="lbImpEmailReq" runat="server" />
         <x2:WebDropDown ID="ddImpEmailReq" runat="server" />
-        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogSendEmail" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbPopMsg" runat="server" />
+        </Template></ContentPane></x1:WebDialogWindow>
+        <x1:WebDialogWindow ID="dialogSendEmail" runat="server" WindowState="Hidden"><ContentPane><Template>
+            Send Test E-mail To <asp:TextBox ID="tbToEmail" runat="server" />
+            <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="Test Send" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <asp:HyperLink ID="hlPendingInEMails" runat="server" Text="Pending Incoming E-mails" />
         <asp:Label ID="lbMsg" runat="server" />
-        <asp:Label ID="lbPopMsg" runat="server" />
         <asp:Panel ID="pnlIMAP" runat="server" />
         <asp:Panel ID="pnlPOP3" runat="server" />
         <asp:RadioButton ID="radioIMAP" runat="server" Text="IMAP" OnCheckedChanged="radioIMAP_CheckedChanged" AutoPostBack="true" />
@@ -30,7 +34,6 @@
         IMAP Password <asp:TextBox ID="tbIMAPPass" runat="server" TextMode="Password" />
         IMAP Port <asp:TextBox ID="tbIMAPPort" runat="server" />
         IMAP Server <asp:TextBox ID="tbIMAPServer" runat="server" />
-        Send Test E-mail To <asp:TextBox ID="tbToEmail" runat="server" />
         POP3 Account <asp:TextBox ID="textPop3Account" runat="server" />
         POP3 Password <asp:TextBox ID="textPop3Pass" runat="server" TextMode="Password" />
         POP3 Port <asp:TextBox ID="textPop3Port" runat="server" />
@@ -44,7 +47,7 @@
         SMTP User <asp:TextBox ID="textSMTPUser" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" OnClick="imgSave_Click" AlternateText="Save" />
         <asp:ImageButton ID="imgBack" runat="server" OnClick="imgBack_Click" AlternateText="Back" />
-        <asp:ImageButton ID="btnTestSend" runat="server" OnClick="btnTestSend_Click" AlternateText="Test Send" />
+        <a href="#" onclick="document.getElementById('dialogSendEmail').style.display='';return false;">Test Send</a>
         <asp:LinkButton ID="lbTestIncoming" runat="server" OnClick="lbTestIncoming_Click" Text="Test POP3" />
         <asp:LinkButton ID="lbTestIMAP" runat="server" OnClick="lbTestIMAP_Click" Text="Test IMAP" />
     </form>

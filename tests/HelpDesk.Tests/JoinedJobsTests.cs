@@ -78,7 +78,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             c.Get("SysEmail.aspx");
-            c.Post(SiteClient.Values("textSMTPServer", "127.0.0.1", "textSMTPPort", "25", "textSMTPUser", "", "textSMTPEmail", "helpdesk@localhost", "tbToEmail", "enduser@localhost"), "btnTestSend");
+            c.Post(SiteClient.Values("textSMTPServer", "127.0.0.1", "textSMTPPort", "25", "textSMTPUser", "", "textSMTPEmail", "helpdesk@localhost", "dialogSendEmail$tbToEmail", "enduser@localhost"), "dialogSendEmail$btnTestSend");
             Assert.Contains("Successfully sent out the email.", c.Html);
         }
 
