@@ -44,7 +44,7 @@
         <asp:Label ID="lbDelMSG" runat="server" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><%= lbMsg.Text %></Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogSchedule" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:RadioButton ID="radioDaily" runat="server" GroupName="grp" Text="Daily" />
             Every <ige:WebNumericEditor ID="nDaily" runat="server" /> days
@@ -65,7 +65,10 @@
             Starting <ige:WebDatePicker ID="dateFrom" runat="server" /><br />
             <asp:ImageButton ID="imgSaveSchedule" runat="server" ImageUrl="Application_Images/16x16/imgSaveSchedule.png" AlternateText="Save" OnClick="imgSaveSchedule_Click" />
         </Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialogScheduleName" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogScheduleName" runat="server" WindowState="Hidden"><ContentPane><Template>
+            Name <%= HttpUtility.HtmlEncode(textName.Text) %><br />
+            <%= lbMsg.Text %>
+        </Template></ContentPane></ig:WebDialogWindow>
         <div style="display:none">
             <asp:TextBox ID="textIDH" runat="server" />
             <asp:TextBox ID="textOPH" runat="server" Text="Add" />
