@@ -16,11 +16,13 @@
             <Columns>
                 <x0:TemplateDataField Key="sys_company_id"><ItemTemplate><a href='<%# GetCompanyUrl(Eval("sys_company_id")) %>'><%# Eval("sys_company_id") %></a></ItemTemplate></x0:TemplateDataField>
                 <x0:TemplateDataField Key="Edit"><ItemTemplate><asp:ImageButton ID="btnEditWHPre" runat="server" AlternateText="Working Hours" OnClick="btnEditWHPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditSettingPre" runat="server" AlternateText="Setting" OnClick="btnEditSettingPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><asp:ImageButton ID="btnEditCPPre" runat="server" AlternateText="Closed Periods" OnClick="btnEditCPPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_company_id") %>' /><a href='<%# "UGCompanyMail.aspx?sys_company_id=" + HttpUtility.UrlEncode(Eval("sys_company_id").ToString()) %>'>Mail</a></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Delete"><Header Text="" /><ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_company_id") %>';document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display='';">Delete</a></ItemTemplate></x0:TemplateDataField>
             </Columns>
         </x0:WebDataGrid>
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbDelMSG" runat="server" /><br />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <x1:WebDialogWindow ID="dialogSetting" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:Label ID="lbMailOver" runat="server" /> <asp:TextBox ID="textMailOverReq" runat="server" /><br />
             <asp:Label ID="lbMailGrp" runat="server" /> <x2:WebDropDown ID="ddMailUserGrp" runat="server" /><br />

@@ -33,6 +33,10 @@
                         <a href='<%# "UGSiteMail.aspx?sys_siteid=" + HttpUtility.UrlEncode(Eval("sys_siteid").ToString()) %>'>Mail</a>
                     </ItemTemplate>
                 </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_siteid") %>';document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display='';">Delete</a></ItemTemplate>
+                </igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
         <igg:WebDataGrid ID="dgWithoutCom" runat="server" AutoGenerateColumns="false">
@@ -50,13 +54,18 @@
                         <a href='<%# "UGSiteMail.aspx?sys_siteid=" + HttpUtility.UrlEncode(Eval("sys_siteid").ToString()) %>'>Mail</a>
                     </ItemTemplate>
                 </igg:TemplateDataField>
+                <igg:TemplateDataField Key="Delete">
+                    <Header Text="" />
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_siteid") %>';document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display='';">Delete</a></ItemTemplate>
+                </igg:TemplateDataField>
             </Columns>
         </igg:WebDataGrid>
         <uc:CustomPager ID="pger" runat="server" />
         <asp:Panel ID="PanelPager" runat="server" />
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogDelConfirm" runat="server"><ContentPane><Template>
+            <asp:Label ID="lbDelMSG" runat="server" /><br />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogSetting" runat="server"><ContentPane><Template>
                     <asp:Label ID="lbMailOver" runat="server" /> <asp:TextBox ID="textMailOverReq" runat="server" /><br />
                     <asp:Label ID="lbMailGrp" runat="server" /> <igl:WebDropDown ID="ddMailUserGrp" runat="server" /><br />

@@ -252,10 +252,10 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             Opens(c, "UGCompany.aspx");
             Assert.Contains(">" + com + "<", c.Html);
-            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "btnDel");
+            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "dialogDelConfirm$btnDel");
             Assert.Contains("has 1 ", c.Html);
             Db("DELETE FROM site WHERE sys_siteid=@s", new SqlParameter("@s", com + "/Main"));
-            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "btnDel");
+            c.Post(new Dictionary<string, string> { { "textNameH", com } }, "dialogDelConfirm$btnDel");
             Assert.DoesNotContain(">" + com + "<", c.Html);
             Assert.Null(Db("SELECT sys_company_id FROM company WHERE sys_company_id=@c", new SqlParameter("@c", com)));
         }
