@@ -8,7 +8,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
-    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_siteid'], arrClientID = ['tbGrp', 'tbSite'];</script>
+    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_siteid', 'sys_assignedto'], arrClientID = ['tbGrp', 'tbSite', 'tbAnalyst'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
@@ -16,6 +16,7 @@
         <igedit:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
+        <a href="javascript:selectuser('tbAnalyst');">Select <%=Application["appuserterm"]%></a>
         <asp:Label ID="Label2" runat="server" Text="To" />
         <igedit:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbAnalGrp" runat="server" />

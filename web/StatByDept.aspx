@@ -10,7 +10,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
-    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_siteid'], arrClientID = ['tbGrp', 'tbComp', 'tbSite'];</script>
+    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_siteid', 'sys_assignedto'], arrClientID = ['tbGrp', 'tbComp', 'tbSite', 'tbAnalyst'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igchart:UltraChart ID="chartReq" runat="server" />
@@ -25,7 +25,7 @@
             <asp:TextBox ID="sys_company_idH" runat="server" />
             <asp:TextBox ID="sys_siteidH" runat="server" />
         </div>
-        <asp:Label ID="lbAnalyst" runat="server" /> <asp:TextBox ID="tbAnalyst" runat="server" />
+        <asp:Label ID="lbAnalyst" runat="server" /> <asp:TextBox ID="tbAnalyst" runat="server" /> <a href="javascript:selectuser('tbAnalyst');">Select <%=Application["appuserterm"]%></a>
         <asp:Label ID="lbComp" runat="server" /> <asp:TextBox ID="tbComp" runat="server" />
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
         <asp:Label ID="lbAnalGrp" runat="server" /> <asp:TextBox ID="tbGrp" runat="server" />

@@ -8,7 +8,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
-    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_eclient_id'], arrClientID = ['tbGrp', 'tbComp', 'tbDept'];</script>
+    <script type="text/javascript">var arrCtrlID = ['sys_assignedtoanalgroup', 'sys_company_id', 'sys_eclient_id', 'sys_assignedto'], arrClientID = ['tbGrp', 'tbComp', 'tbDept', 'tbAnalyst'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         Group By <iglist:WebDropDown ID="ddGrpBy" runat="server" OnValueChanged="ddGrpBy_ValueChanged"></iglist:WebDropDown>
@@ -20,6 +20,7 @@
         <asp:PlaceHolder ID="phComp" runat="server"><a href="javascript:selectcom('tbComp');">Select <%=Application["appcompanyterm"]%></a></asp:PlaceHolder>
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
+        <a href="javascript:selectuser('tbAnalyst');">Select <%=Application["appuserterm"]%></a>
         <div style="display:none">
             <asp:TextBox ID="sys_assignedtoH" runat="server" />
             <asp:TextBox ID="sys_assignedtoanalgroupH" runat="server" />

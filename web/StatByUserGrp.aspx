@@ -10,7 +10,7 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
-    <script type="text/javascript">var arrCtrlID = ['sys_company_id', 'sys_eclient_id', 'sys_siteid'], arrClientID = ['tbComp', 'tbDept', 'tbSite'];</script>
+    <script type="text/javascript">var arrCtrlID = ['sys_company_id', 'sys_eclient_id', 'sys_siteid', 'sys_assignedto'], arrClientID = ['tbComp', 'tbDept', 'tbSite', 'tbAnalyst'];</script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
@@ -18,6 +18,7 @@
         <ige:WebDatePicker ID="dpFrom" runat="server" />
         <asp:Label ID="lbAnalyst" runat="server" />
         <asp:TextBox ID="tbAnalyst" runat="server" />
+        <a href="javascript:selectuser('tbAnalyst');">Select <%=Application["appuserterm"]%></a>
         <asp:Label ID="Label2" runat="server" Text="To" />
         <ige:WebDatePicker ID="dpTo" runat="server" />
         <asp:Label ID="lbDept" runat="server" />
