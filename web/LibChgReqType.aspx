@@ -6,6 +6,11 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The analyst chosen for the type is kept in sys_userH, which the save reads.
+        var arrCtrlID = ['sys_user'], arrClientID = ['textAssignedAnalyst'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
@@ -16,7 +21,7 @@
         Approval Status <igl:WebDropDown ID="listApprovalStatus" runat="server" /><br />
         Auto Assign <igl:WebDropDown ID="listAutoPop" runat="server" OnValueChanged="listAutoPop_ValueChanged" AutoPostBackFlags-ValueChanged="On" /><br />
         Assigned To <asp:TextBox ID="textAssignedAnalyst" runat="server" />
-        <asp:ImageButton ID="imgSelUser" runat="server" AlternateText="Select analyst" /><br />
+        <asp:ImageButton ID="imgSelUser" runat="server" AlternateText="Select analyst" OnClientClick="return selectuser('textAssignedAnalyst');" /><br />
         <asp:Label ID="lbSaveMsg" runat="server" />
         <asp:ImageButton ID="imgCancel" runat="server" AlternateText="Cancel" OnClick="imgCancel_Click" />
         <asp:ImageButton ID="imgCabGroup" runat="server" OnClick="imgCabGroup_Click" />
