@@ -19,6 +19,14 @@ function addItem() {
     document.getElementById('<%= tbRunOrder.ClientID %>').value = '';
     document.getElementById('<%= dialogInfo.ClientID %>').style.display = '';
 }
+function impItem(id) {
+    document.getElementById('<%= textIDH.ClientID %>').value = id;
+    document.getElementById('<%= dialogImpConfirm.ClientID %>').style.display = '';
+}
+function delItem(id) {
+    document.getElementById('<%= textIDH.ClientID %>').value = id;
+    document.getElementById('<%= dialogDelConfirm.ClientID %>').style.display = '';
+}
 </script>
 </head>
 <body>
@@ -33,11 +41,18 @@ function addItem() {
                 <x0:BoundDataField Key="sys_lsd_tablename" DataFieldName="sys_lsd_tablename"><Header Text="Table" /></x0:BoundDataField>
                 <x0:BoundDataField Key="sys_run_order" DataFieldName="sys_run_order"><Header Text="Run Order" /></x0:BoundDataField>
                 <x0:TemplateDataField Key="Mapping"><ItemTemplate><asp:HyperLink ID="hlMapping" runat="server" Text="Mapping" NavigateUrl='<%# "UtlImportExternalDBMapping.aspx?sys_db_id=" + DataBinder.Eval(Container, "DataItem.sys_db_id") + "&sys_name=" + HttpUtility.UrlEncode(DataBinder.Eval(Container, "DataItem.sys_name").ToString()) %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Log"><Header Text="Log" /><ItemTemplate><asp:HyperLink ID="hlLog" runat="server" Text="Log" NavigateUrl='<%# ((UtlImportExternalDB)Page).GetLogUrl(DataBinder.Eval(Container, "DataItem.sys_db_id"), DataBinder.Eval(Container, "DataItem.sys_name")) %>' /></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Imp"><Header Text="" /><ItemTemplate><a href="javascript:impItem('<%# DataBinder.Eval(Container, "DataItem.sys_db_id") %>');">Import</a></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="Del"><Header Text="" /><ItemTemplate><a href="javascript:delItem('<%# DataBinder.Eval(Container, "DataItem.sys_db_id") %>');">Delete</a></ItemTemplate></x0:TemplateDataField>
             </Columns>
         </x0:WebDataGrid>
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
-        <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="Import" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
             <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
             <p>Server <asp:TextBox ID="tbDBServer" runat="server" /></p>
@@ -66,8 +81,6 @@ function addItem() {
             <asp:TextBox ID="textIDH" runat="server" />
             <asp:TextBox ID="textOP" runat="server" />
         </div>
-        <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" />
-        <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="Import" />
     </form>
 </body>
 </html>
