@@ -1449,8 +1449,9 @@ public class Analyst_AnalystMenu : System.Web.UI.Page
                     diMR.NavigateUrl = "Reporing.aspx";
                     diMR.Target = InnerFrm;
 
-                    // Added without a link.
-                    WebDataMenu2.Items.Add("Schedule Reports");
+                    DataMenuItem diSR = WebDataMenu2.Items.Add("Schedule Reports");
+                    diSR.NavigateUrl = "ReportScheduling.aspx";
+                    diSR.Target = InnerFrm;
                     break;
                 }
 
