@@ -15,7 +15,6 @@
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:Label ID="lbMsg" runat="server" />
-            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
             <asp:ImageButton ID="btnOk" runat="server" AlternateText="OK" OnClick="btnOk_Click" />
         </Template></ContentPane></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogRqMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
@@ -37,6 +36,7 @@
             <asp:TextBox ID="ele_tabsize" runat="server" />
             <asp:TextBox ID="textItemH" runat="server" />
             <asp:TextBox ID="textIdH" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         </div>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <iggrid:WebDataGrid ID="dgAttach" runat="server"></iggrid:WebDataGrid>
