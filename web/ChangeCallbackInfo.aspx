@@ -5,6 +5,11 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked user is kept in the box that the save reads.
+        var arrCtrlID = ['sys_username'], arrClientID = ['textUser'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
@@ -13,7 +18,7 @@
         Callback ID <asp:TextBox ID="textID" runat="server" /><br />
         <asp:Label ID="lbChangeID" runat="server" /> <asp:TextBox ID="textChangeID" runat="server" /><br />
         Callback Date <igedit:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm"></igedit:WebDatePicker><br />
-        User to remind <asp:TextBox ID="textUser" runat="server" /><br />
+        User to remind <asp:TextBox ID="textUser" runat="server" /> <a href="javascript:selectuser('textUser');">Select <%=Application["appuserterm"]%></a><br />
         <div style="display:none"><asp:TextBox ID="sys_usernameH" runat="server" /></div>
         <asp:CheckBox ID="chkReminder" runat="server" Text="Reminder" /> <iglist:WebDropDown ID="ddIntvl" runat="server"></iglist:WebDropDown><br />
         Note <asp:TextBox ID="textNote" runat="server" /><br />

@@ -5,6 +5,11 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked user is kept in the box that the save reads.
+        var arrCtrlID = ['sys_username'], arrClientID = ['textUser'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template>
@@ -15,7 +20,7 @@
         ID <asp:TextBox ID="textID" runat="server" /><br />
         <asp:Label ID="lbProblemID" runat="server" /> <asp:TextBox ID="textProblemID" runat="server" /><br />
         Date <ige:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
-        User <asp:TextBox ID="textUser" runat="server" /><br />
+        User <asp:TextBox ID="textUser" runat="server" /> <a href="javascript:selectuser('textUser');">Select <%=Application["appuserterm"]%></a><br />
         Note <asp:TextBox ID="textNote" runat="server" TextMode="MultiLine" /><br />
         <asp:CheckBox ID="chkReminder" runat="server" Text="Reminder" />
         Interval <igl:WebDropDown ID="ddIntvl" runat="server" /><br />

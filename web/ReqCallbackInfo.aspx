@@ -6,6 +6,11 @@
 <html>
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
+    <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked user is kept in the box that the save reads.
+        var arrCtrlID = ['sys_username'], arrClientID = ['textUser'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
@@ -16,7 +21,7 @@
         ID <asp:TextBox ID="textID" runat="server" /><br />
         <asp:Label ID="lbReq" runat="server" /> <asp:TextBox ID="textReqID" runat="server" /><br />
         Date <x4:WebDatePicker ID="dateCallback" runat="server" EditModeFormat="yyyy-MM-dd HH:mm" /><br />
-        User <asp:TextBox ID="textUser" runat="server" /><br />
+        User <asp:TextBox ID="textUser" runat="server" /> <a href="javascript:selectuser('textUser');">Select <%=Application["appuserterm"]%></a><br />
         Note <asp:TextBox ID="textNote" runat="server" /><br />
         <asp:CheckBox ID="chkReminder" runat="server" Text="Reminder" />
         Interval <x2:WebDropDown ID="ddIntvl" runat="server" /><br />
