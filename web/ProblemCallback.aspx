@@ -23,14 +23,14 @@
                 <iggrid:BoundDataField Key="sys_callback_note" DataFieldName="sys_callback_note"><Header Text="Note" /></iggrid:BoundDataField>
                 <iggrid:TemplateDataField Key="Delete">
                     <Header Text="" />
-                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_callback_id") %>';">Delete</a></ItemTemplate>
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textNameH.ClientID %>').value='<%# Eval("sys_callback_id") %>';document.getElementById('<%= btnDel.ClientID %>').click();">Delete</a></ItemTemplate>
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
         <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"></ig:WebDialogWindow>
-        <div style="display:none"><asp:TextBox ID="textNameH" runat="server" /></div>
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        <div style="display:none"><asp:TextBox ID="textNameH" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" /></div>
     </form>
 </body>
 </html>
