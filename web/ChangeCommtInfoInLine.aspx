@@ -6,14 +6,18 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked author and group are kept in the boxes that the save reads.
+        var arrCtrlID = ['sys_user', 'sys_usergroup'], arrClientID = ['textAuthor', 'textResGrp'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" /><br />
         <asp:Label ID="lbChangeId" runat="server" /> <asp:TextBox ID="textChangeId" runat="server" /><br />
         Date <asp:TextBox ID="textDate" runat="server" /><br />
         Subject <asp:TextBox ID="textSubject" runat="server" /><br />
-        <asp:Label ID="lbAuthor" runat="server" /> <asp:TextBox ID="textAuthor" runat="server" /> <asp:ImageButton ID="imgSelUser" runat="server" /><br />
-        <asp:Label ID="lbResGrp" runat="server" /> <asp:TextBox ID="textResGrp" runat="server" /> <asp:ImageButton ID="imgSelGrp" runat="server" /><br />
+        <asp:Label ID="lbAuthor" runat="server" /> <asp:TextBox ID="textAuthor" runat="server" /> <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAuthor');" /><br />
+        <asp:Label ID="lbResGrp" runat="server" /> <asp:TextBox ID="textResGrp" runat="server" /> <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" /><br />
         <asp:Label ID="lbEUserAuthor" runat="server" /> <asp:TextBox ID="textEUserAuthor" runat="server" /><br />
         Visible <x576:WebDropDown ID="ddPublic" runat="server" /><br />
         <asp:Label ID="lbComment" runat="server" /> <x695:RadEditor ID="htmlComment" runat="server" /><br />

@@ -6,6 +6,10 @@
 <head runat="server"><title><%=Application["apptitle"]%></title></head>
 <body>
     <script type="text/javascript" src="Scripts/SelectPopup.js"></script>
+    <script type="text/javascript">
+        // The picked problem, author and group are kept in the boxes that the save reads.
+        var arrCtrlID = ['sys_problem_id', 'sys_user', 'sys_usergroup'], arrClientID = ['textProblemId', 'textAuthor', 'textResGrp'];
+    </script>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
@@ -13,7 +17,7 @@
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" /><br />
         <asp:Label ID="lbProblemId" runat="server" />
         <asp:TextBox ID="textProblemId" runat="server" />
-        <asp:ImageButton ID="imgSelProblemId" runat="server" AlternateText="Select Problem" /><br />
+        <asp:ImageButton ID="imgSelProblemId" runat="server" AlternateText="Select Problem" OnClientClick="return selectproblem('textProblemId');" /><br />
         <asp:Label ID="Label1" runat="server" Text="Date" />
         <asp:TextBox ID="textDate" runat="server" /><br />
         <asp:Label ID="Label3" runat="server" Text="Subject" />
@@ -22,12 +26,12 @@
         <telerik:RadEditor ID="htmlComment" runat="server" /><br />
         <asp:Label ID="lbAuthor" runat="server" />
         <asp:TextBox ID="textAuthor" runat="server" />
-        <asp:ImageButton ID="imgSelUser" runat="server" /><br />
+        <asp:ImageButton ID="imgSelUser" runat="server" OnClientClick="return selectuser('textAuthor');" /><br />
         <asp:Label ID="lbUserNotification" runat="server" Text="Notify" />
         <telerik:RadListBox ID="rlbUserNotification" runat="server" /><br />
         <asp:Label ID="lbResGrp" runat="server" />
         <asp:TextBox ID="textResGrp" runat="server" />
-        <asp:ImageButton ID="imgSelGrp" runat="server" /><br />
+        <asp:ImageButton ID="imgSelGrp" runat="server" OnClientClick="return selectanalgroup('textResGrp');" /><br />
         <asp:Label ID="lbSelUser" runat="server" />
         <asp:HyperLink ID="hlSelUser" runat="server" Text="Select users to notify" />
         <asp:Label ID="Label2" runat="server" />
