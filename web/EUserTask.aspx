@@ -9,9 +9,10 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
-        <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
-        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden" />
+        <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
+            <asp:Label ID="lbDelMSG" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
+        </Template></ContentPane></x1:WebDialogWindow>
         <div style="display:none">
             <asp:TextBox ID="textColNameH" runat="server" />
             <asp:TextBox ID="textColWidthH" runat="server" />
