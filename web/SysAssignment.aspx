@@ -6,8 +6,8 @@
 <body>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <iglist:WebDropDown ID="ddDefGroupEmailAutoAssign" runat="server"></iglist:WebDropDown>
-        <iglist:WebDropDown ID="ddAutoSuggAssgn" runat="server"></iglist:WebDropDown>
+        Default Group for Email Auto Assign <iglist:WebDropDown ID="ddDefGroupEmailAutoAssign" runat="server"></iglist:WebDropDown><br />
+        Auto Assign/Suggest <%=Application["apprequestterm"]%> <iglist:WebDropDown ID="ddAutoSuggAssgn" runat="server"></iglist:WebDropDown><br />
         <asp:Label ID="lbAutoAssgnEUserReq" runat="server" />
         <iglist:WebDropDown ID="ddAutoAssgnEUserReq" runat="server"></iglist:WebDropDown>
         <asp:Label ID="lbConsSug2Site" runat="server" />
