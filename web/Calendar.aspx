@@ -9,7 +9,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <igsch:WebCalendarView ID="WebCalendarView1" runat="server" WebScheduleInfoID="sdlMain" />
-        <%=Application["appuserterm"]%>: <igl:WebDropDown ID="ddUser" runat="server" OnValueChanged="ddUser_ValueChanged" />
+        <% if (ddUser.Visible) { %><%=Application["appuserterm"]%>: <igl:WebDropDown ID="ddUser" runat="server" OnValueChanged="ddUser_ValueChanged" /><% } %>
         <igsch:WebDayView ID="sdlDay" runat="server" WebScheduleInfoID="sdlMain" />
         <igsch:WebWeekView ID="sdlWeek" runat="server" WebScheduleInfoID="sdlMain" />
         <igsch:WebMonthView ID="sdlMonth" runat="server" WebScheduleInfoID="sdlMain" />
