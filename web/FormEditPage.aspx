@@ -31,15 +31,15 @@
         <asp:CheckBox ID="chkTab" runat="server" /><br />
         <asp:Label ID="lbInLine" runat="server" Text="Comments In Line" />
         <asp:CheckBox ID="chkComm" runat="server" /><br />
-        <asp:Label ID="lbLeftMargin" runat="server" Text="Left Margin" />
-        <asp:TextBox ID="tbLeftMargin" runat="server" />
-        <asp:Label ID="lbLeftMarginPx" runat="server" Text="px" /><br />
-        <asp:Label ID="lbScrollDelay" runat="server" Text="Scroll Delay" />
-        <asp:TextBox ID="tbScrollDelay" runat="server" />
-        <asp:Label ID="lbScrollDelayMS" runat="server" Text="ms" /><br />
-        <asp:Label ID="lbScrollStep" runat="server" Text="Scroll Step" />
-        <asp:TextBox ID="tbScrollStep" runat="server" />
-        <asp:Label ID="lbScrollStepPx" runat="server" Text="px" /><br />
+        <asp:Label ID="lbLeftMargin" runat="server" Visible="false" Text="Left Margin" />
+        <asp:TextBox ID="tbLeftMargin" runat="server" Visible="false" />
+        <asp:Label ID="lbLeftMarginPx" runat="server" Visible="false" Text="px" /><br />
+        <asp:Label ID="lbScrollDelay" runat="server" Visible="false" Text="Scroll Delay" />
+        <asp:TextBox ID="tbScrollDelay" runat="server" Visible="false" />
+        <asp:Label ID="lbScrollDelayMS" runat="server" Visible="false" Text="ms" /><br />
+        <asp:Label ID="lbScrollStep" runat="server" Visible="false" Text="Scroll Step" />
+        <asp:TextBox ID="tbScrollStep" runat="server" Visible="false" />
+        <asp:Label ID="lbScrollStepPx" runat="server" Visible="false" Text="px" /><br />
         <asp:Label ID="lbRefreshPrompt" runat="server" />
         <asp:ImageButton ID="imgDel" runat="server" AlternateText="Delete" ToolTip="Delete" OnClick="imgDel_Click" ImageUrl="Application_Images/16x16/delete_icon_16px.png" />
         <asp:ImageButton ID="imgBack" runat="server" AlternateText="Back" ToolTip="Back" ImageUrl="Application_Images/24x24/back_icon_24px.png" />
