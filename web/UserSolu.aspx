@@ -15,14 +15,14 @@
     <div id="StyleArea" runat="server"></div>
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <x3:RadEditor ID="edtProblem" runat="server" />
-        <x3:RadEditor ID="edtSolution" runat="server" />
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbDelMsg" runat="server" />
         <asp:ImageButton ID="imgDel" runat="server" OnClick="imgDel_Click" AlternateText="Delete" /></Template></ContentPane></x1:WebDialogWindow>
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></x1:WebDialogWindow>
         <asp:Label ID="ele_tabsize" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <div style="display:none">
+            <x3:RadEditor ID="edtProblem" runat="server" />
+            <x3:RadEditor ID="edtSolution" runat="server" />
             <asp:TextBox ID="sys_requesttype_idH" runat="server" />
             <asp:TextBox ID="textTabCIdH" runat="server" />
             <asp:TextBox ID="txtArray" runat="server" />
