@@ -46,7 +46,7 @@
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
         <asp:TextBox ID="textIDH" runat="server" ClientIDMode="Static" style="display:none" />
-        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
+        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none;" />
     </form>
 </body>
 </html>

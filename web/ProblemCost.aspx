@@ -23,7 +23,7 @@
         <div style="display:none">
             <asp:TextBox ID="textIDH" runat="server" ClientIDMode="Static" style="display:none" />
             <asp:TextBox ID="textOP" runat="server" />
-            <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
+            <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none;" />
         </div>
         <asp:Label ID="lbTTL" runat="server" />
         <asp:HyperLink ID="hlCostAdd" runat="server" Text="Add" />

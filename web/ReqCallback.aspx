@@ -22,7 +22,7 @@
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <ig:WebDialogWindow ID="dialogHidden" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" ClientIDMode="Static" style="display:none" />
-        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" OnClick="btnDel_Click" AlternateText="Delete" style="display:none" />
+        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" OnClick="btnDel_Click" AlternateText="Delete" style="display:none;" />
     </form>
 </body>
 </html>

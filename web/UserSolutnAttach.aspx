@@ -17,7 +17,7 @@
         <asp:FileUpload ID="fuMain" runat="server" /> <asp:ImageButton ID="btnUpload" runat="server" AlternateText="Upload" OnClick="btnUpload_Click" />
         <asp:Label ID="lbMSG" runat="server" />
         <asp:TextBox ID="textNameH" runat="server" ClientIDMode="Static" style="display:none" />
-        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none" />
+        <asp:ImageButton ID="btnDel" runat="server" ClientIDMode="Static" AlternateText="Delete" OnClick="btnDel_Click" style="display:none;" />
     </form>
 </body>
 </html>
