@@ -18,7 +18,7 @@
             <asp:TextBox ID="textHeightH" runat="server" />
             <asp:TextBox ID="textWidthH" runat="server" />
         </div>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         Filter <igl:WebDropDown ID="ddFilter" runat="server" OnValueChanged="Filter_ValueChanged" AutoPostBackFlags-ValueChanged="On" />
         <div id="StyleArea" runat="server"></div>
     </form>

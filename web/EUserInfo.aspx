@@ -13,7 +13,7 @@
             <asp:TextBox ID="sys_siteidH" runat="server" />
             <asp:TextBox ID="sys_eclient_idH" runat="server" />
         </div>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <style id="StyleArea" runat="server" type="text/css"></style>
     </form>
 </body>

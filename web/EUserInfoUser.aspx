@@ -18,7 +18,7 @@
             <asp:TextBox ID="sys_company_idH" runat="server" />
             <asp:TextBox ID="sys_eusername_idH" runat="server" />
         </div>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <asp:Label ID="Label1" runat="server" Text="File" />
         <asp:FileUpload ID="fuMain" runat="server" />
         <asp:Label ID="lbMSGAttach" runat="server" />

@@ -17,7 +17,7 @@
             <asp:TextBox ID="sys_actiontype_idH" runat="server" />
             <asp:TextBox ID="sys_request_idH" runat="server" />
         </div>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server" />
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
     </form>
 </body>
 </html>

@@ -18,7 +18,7 @@
             <asp:TextBox ID="textHeightH" runat="server" />
             <asp:TextBox ID="textWidthH" runat="server" />
         </div>
-        <ig:WebDialogWindow ID="dialogHidden" runat="server"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden"><ContentPane><Template></Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>
 </html>
