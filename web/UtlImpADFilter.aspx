@@ -19,7 +19,7 @@
             <asp:Label ID="lbFilterout" runat="server" /><br />
             <asp:Label ID="lbLicense" runat="server" />
         </Template></ContentPane></ig:WebDialogWindow>
-        <ig:WebDialogWindow ID="dialoMsg" runat="server"><ContentPane><Template>
+        <ig:WebDialogWindow ID="dialoMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:Label ID="lblMsg" runat="server" />
         </Template></ContentPane></ig:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
