@@ -30,8 +30,8 @@
         <asp:TextBox ID="tbPass" runat="server" />
         <asp:Label ID="lbInfo" runat="server" />
         <asp:ImageButton ID="btnImpAWDB" runat="server" AlternateText="Import database" ToolTip="Import database" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" OnClick="btnImpAWDB_Click" />
-        <ig:WebDialogWindow ID="dialogInfo" runat="server" />
-        <ig:WebDialogWindow ID="dialogMsg" runat="server"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
+        <ig:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden" />
+        <ig:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template><asp:Label ID="lbMsg" runat="server" /></Template></ContentPane></ig:WebDialogWindow>
     </form>
 </body>
 </html>
