@@ -42,7 +42,6 @@ INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopop
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateeusertospecproblem', N'')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateloggedbyproblem', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateloggedbyspecproblem', N'')
-INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateloggededbyspecproblem', N'')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateownedby', N'false')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulateownedbyspec', N'')
 INSERT INTO [setting] (sys_setting_name, sys_setting_value) VALUES (N'appautopopulaterequestedbychg', N'false')

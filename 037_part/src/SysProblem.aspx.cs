@@ -106,7 +106,7 @@ public partial class SysProblem : System.Web.UI.Page
   private void LoadSettingValue()
   {
     ddLoggedByDef.SelectedValue = SysDA.GetSettingValue("appautopopulateloggedbyproblem",Application);
-    textLoggedBySpf.Text = SysDA.GetSettingValue("appautopopulateloggededbyspecproblem",Application);
+    textLoggedBySpf.Text = SysDA.GetSettingValue("appautopopulateloggedbyspecproblem",Application);
     sys_loggedbyH.Text = textLoggedBySpf.Text;
     ddAssgnDef.SelectedValue = SysDA.GetSettingValue("appautopopulateassignedtoproblem",Application);
     textAssgnSpf.Text = SysDA.GetSettingValue("appautopopulateassignedtospecproblem",Application);
@@ -139,7 +139,7 @@ public partial class SysProblem : System.Web.UI.Page
   private bool SaveSetting()
   {
     SysDA.SaveSettingValue("appautopopulateloggedbyproblem", ddLoggedByDef.SelectedValue, Application);
-    SysDA.SaveSettingValue("appautopopulateloggededbyspecproblem", sys_loggedbyH.Text, Application);
+    SysDA.SaveSettingValue("appautopopulateloggedbyspecproblem", sys_loggedbyH.Text, Application);
     SysDA.SaveSettingValue("appautopopulateassignedtoproblem", ddAssgnDef.SelectedValue, Application);
     SysDA.SaveSettingValue("appautopopulateassignedtospecproblem", sys_assignedtoH.Text, Application);
 
