@@ -23,8 +23,7 @@
             <a href="FormEditLabel.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Label</a>
             <a href="FormEditUsrField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">User Field</a>
             <a href="FormEditROField.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Read-only Field</a>
-            <a href="FormEditTab.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Tab</a>
-            <a href="FormEditInline.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Inline</a> |
+            <a href="FormEditTab.aspx?<%= HttpUtility.HtmlAttributeEncode(q) %>">Tab</a> |
             <a href="FormEditImageBrowser.aspx">Images</a>
         </p>
         <input type="hidden" name="ele_toolbox" value="<%= xmlForm.DocumentElement.GetAttribute("toolboxtop") + "," + xmlForm.DocumentElement.GetAttribute("toolboxleft") %>" />

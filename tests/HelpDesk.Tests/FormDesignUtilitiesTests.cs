@@ -108,7 +108,7 @@ namespace HelpDesk.Tests
         {
             SiteClient c = SiteClient.Analyst();
             var editors = new Dictionary<string, string> { { "FormEditLabel", "FormEditLabel" }, { "FormEditUsrField", "FormEditUsrField" }, { "FormEditROField", "FormEditROField" },
-                { "FormEditTab", "FormEditTab" }, { "FormEditInline", "FormEditInline" }, { "FormEditImageBrowser", "FormEditImageBrowser" },
+                { "FormEditTab", "FormEditTab" }, { "FormEditImageBrowser", "FormEditImageBrowser" },
                 { "FormEditRSField.aspx?resultset=problem", "FormEditRSField" }, { "toelementtype=filter", "FormEditFilter" } };
             foreach (var e in editors)
             {
