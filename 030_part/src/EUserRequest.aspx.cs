@@ -23,8 +23,12 @@ public partial class EUserRequest : System.Web.UI.Page
         string strStatus = LayUtil.GetQueryString(Request, "status");
         string strWhere = strStatus == "closed" ? " AND NOT " + strOpen : (strStatus == "all" ? "" : " AND " + strOpen);
         cmd.CommandText = "SELECT * FROM request WHERE sys_eusername=@strUser" + strWhere + " ORDER BY sys_request_id DESC";
-        int nCnt = RowList.Add(phList, "tblReq", LayUtilDA.GetDSCMD(cmd), FormXMLUtil.LoadResultSetXML("enduserrequest"), "sys_request_id", "EReqInfo.aspx?sys_request_id=");
-        lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        var xmlForm = FormXMLUtil.LoadResultSetXML("enduserrequest");
+        CustomPager pger = RowList.Pager(this, ds, xmlForm, "RequestListPage");
+        RowList.Add(phList, "tblReq", ds, xmlForm, "sys_request_id", "EReqInfo.aspx?sys_request_id=");
+        phList.Controls.Add(pger);
+        lbCount.Text = pger.ItemCount + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
     }
 }

@@ -86,6 +86,30 @@ public static class RowList
             }
     }
 
+    /// <summary>
+    /// Pages the rows of ds as the problem list does: a CustomPager whose page size is the list view's maxrows
+    /// (else the default) until the pager's own size is chosen; the page and size are kept in the session under
+    /// strKey. Keeps in ds only the rows of the current page and returns the pager, to stand below the list.
+    /// </summary>
+    public static CustomPager Pager(Page page, DataSet ds, XmlDocument xmlForm, string strKey)
+    {
+        CustomPager pger = (CustomPager)page.LoadControl("~/CustomPager.ascx");
+        pger.ID = "pger";
+        pger.OnPageChange += (s, e) => { page.Session[strKey] = e.CommandArgument; page.Response.Redirect(page.Request.RawUrl); };
+        pger.OnPageSizeChange += (n, a) => { page.Session[strKey + "Size"] = n; page.Response.Redirect(page.Request.RawUrl); };
+        string strSize = (page.Session[strKey + "Size"] ?? LayUtil.GetAttribute(xmlForm.GetElementsByTagName("resultset")[0], "maxrows")).ToString();
+        pger.PageSize = LayUtil.IsNumeric(strSize) ? int.Parse(strSize) : LayUtil.ResSetDefPageSize;
+        pger.GenerateFirstLastSection = pger.GeneratePagerInfoSection = pger.GenerateGoToSection = true;
+        DataRowCollection rows = ds.Tables[0].Rows;
+        pger.ItemCount = rows.Count;
+        pger.CurrentIndex = Math.Max(1, Math.Min(Convert.ToInt32(page.Session[strKey] ?? 1), pger.NumbersofPages));
+        pger.MinRowNumber = (pger.CurrentIndex - 1) * pger.PageSize + 1;
+        pger.MaxRowNumber = Math.Min(pger.CurrentIndex * pger.PageSize, rows.Count);
+        for (int i = rows.Count - 1; i >= 0; i--)
+            if (i < pger.MinRowNumber - 1 || i >= pger.MaxRowNumber) rows.RemoveAt(i);
+        return pger;
+    }
+
     /// <summary>A request's field as text; its status as the status's name.</summary>
     public static string RequestField(string strField, DataRow dr)
     {

@@ -31,14 +31,17 @@ public partial class UserRequest : System.Web.UI.Page
         XmlDocument xmlForm = FormXMLUtil.LoadResultSetXML("sys_request_resultset_xml", Session["User"].ToString());
         if (xmlForm.DocumentElement == null) xmlForm = FormXMLUtil.LoadResultSetXML("defaultrequest");
         DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        int nCnt = RowList.Add(phList, "tblReq", ds, xmlForm, "sys_request_id", "ReqInfo.aspx?sys_request_id=");
+        CustomPager pger = RowList.Pager(this, ds, xmlForm, "RequestListPage");
+        RowList.Add(phList, "tblReq", ds, xmlForm, "sys_request_id", "ReqInfo.aspx?sys_request_id=");
         RowList.AddTake(phList, ds, "sys_request_id", "ReqTake.aspx?sys_request_id=");
-        lbCount.Text = nCnt + " " + Application["apprequestterm"] + "(s)";
+        phList.Controls.Add(pger);
+        lbCount.Text = pger.ItemCount + " " + Application["apprequestterm"] + "(s)";
         LayUtil.SetFont(form1, Application);
     }
 
     protected void ddFilter_SelectedIndexChanged(object sender, EventArgs e)
     {
+        Session["RequestListPage"] = null;
         Response.Redirect("UserRequest.aspx?" + ddFilter.SelectedValue);
     }
 
