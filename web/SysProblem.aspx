@@ -17,7 +17,7 @@
         <iglist:WebDropDown ID="ddDefPriority" runat="server"></iglist:WebDropDown><br />
         Default Urgency <iglist:WebDropDown ID="ddDefUrgency" runat="server"></iglist:WebDropDown><br />
         Default Impact <iglist:WebDropDown ID="ddDefImpact" runat="server"></iglist:WebDropDown><br />
-        Specified Logged By <asp:TextBox ID="textLoggedBySpf" runat="server" /> <a href="javascript:selectloggedby('textLoggedBySpf');">Select Logged By</a><br />
+        Specified Logged By <asp:TextBox ID="textLoggedBySpf" runat="server" /> <a href="javascript:selectuser('textLoggedBySpf');">Select Logged By</a><br />
         Specified Assigned To <asp:TextBox ID="textAssgnSpf" runat="server" /> <a href="javascript:selectuser('textAssgnSpf');">Select <%=Application["appuserterm"]%></a><br />
         <asp:Label ID="lbMsg" runat="server" />
         <asp:ImageButton ID="imgSave" runat="server" AlternateText="Save" OnClick="imgSave_Click" />
