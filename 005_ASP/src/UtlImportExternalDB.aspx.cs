@@ -306,10 +306,9 @@ public partial class UtlImportExternalDB : System.Web.UI.Page
         } else {
             entry = new DirectoryEntry(strPath, UserName, Password);
         }
-        object obj;
         try {
-            obj = entry.NativeObject;
-        } catch (System.Runtime.InteropServices.COMException) {
+            entry.RefreshCache();
+        } catch (Exception ex) when (LdapAuthentication.BindFailed(ex)) {
             WriteImportLog("Cannot connect to:" + strPath);
             return;
         }
@@ -322,9 +321,9 @@ public partial class UtlImportExternalDB : System.Web.UI.Page
             ImportUser(deNode);
         } else {
             if (deNode.SchemaClassName.ToLower() == "group") {
-                object sets = deNode.Invoke("Members", null);
+                object sets = deNode.Properties["member"];
                 foreach (object member in (System.Collections.IEnumerable)sets) {
-                    DirectoryEntry x = new DirectoryEntry(member);
+                    DirectoryEntry x = LdapAuthentication.MemberEntry(deNode, member, htSetting["sys_ldap_pass"].ToString());
                     ImportUser(x);
                 }
             } else {
