@@ -43,11 +43,13 @@ function delItem(id) {
             </Columns>
         </x0:WebDataGrid>
         <x1:WebDialogWindow ID="dialogDelConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
-            <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" />
+            Delete this external flat file?
+            <asp:ImageButton ID="btnDel" runat="server" OnClick="btnDel_Click" AlternateText="Delete" ToolTip="Delete" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         </Template></ContentPane></x1:WebDialogWindow>
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogImpConfirm" runat="server" WindowState="Hidden"><ContentPane><Template>
-            <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="Import" />
+            Import the files of this Pickup Folder now?
+            <asp:ImageButton ID="btnImp" runat="server" OnClick="btnImp_Click" AlternateText="Import" ToolTip="Import" ImageUrl="Application_Images/24x24/Save_icon_24ds.png" />
         </Template></ContentPane></x1:WebDialogWindow>
         <x1:WebDialogWindow ID="dialogInfo" runat="server" WindowState="Hidden"><ContentPane><Template>
             <p>Name <asp:TextBox ID="tbName" runat="server" /></p>
