@@ -11,6 +11,7 @@ public partial class UGEUser : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginAdmin(Session, Response);
+        Session["EUserInfoBack"] = "UGEUser.aspx?" + Request.QueryString.ToString();
         DataSet ds;
         if (LayUtil.GetQueryString(Request, "srch") == "true" && Session["SrchEUser"] is DataSet)
             ds = (DataSet)Session["SrchEUser"];
