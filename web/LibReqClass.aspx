@@ -10,7 +10,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbTTL" runat="server" />
-        <asp:ImageButton ID="btnAddPre" runat="server" OnClientClick="document.getElementById('textCurrClassH').value='';document.getElementById('textClass').value='';document.getElementById('textDesc').value='';document.getElementById('txtRplEmail').value='';document.getElementById('dialogInfo').style.display='';return false;" AlternateText="Add" />
+        <asp:ImageButton ID="btnAddPre" runat="server" OnClientClick="document.getElementById('textCurrClassH').value='';document.getElementById('textClass').value='';document.getElementById('textDesc').value='';document.getElementById('txtRplEmail').value='';document.getElementById('lbErrorMsg').innerHTML='';document.getElementById('dialogInfo').style.display='';return false;" AlternateText="Add" />
         <x0:WebDataGrid ID="dgRequestClass" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_requestclass_id">
             <Columns>
                 <x0:TemplateDataField Key="sys_requestclass_id"><ItemTemplate><asp:LinkButton ID="btnEditPre" runat="server" OnClick="btnEditPre_Clicked" CommandArgument='<%# DataBinder.Eval(Container, "DataItem.sys_requestclass_id") %>' Text='<%# DataBinder.Eval(Container, "DataItem.sys_requestclass_id") %>' /></ItemTemplate></x0:TemplateDataField>
@@ -31,7 +31,7 @@
             <asp:Label ID="lbClose" runat="server" /> <asp:CheckBox ID="chkComplete" runat="server" /><br />
             <asp:Label ID="lbFrmGen" runat="server" /> <asp:CheckBox ID="chkFrmGen" runat="server" /><br />
             <asp:Label ID="lblOnlyFrm" runat="server" /> <asp:CheckBox ID="chkOnlyFrm" runat="server" /><br />
-            <asp:Label ID="lbErrorMsg" runat="server" /><br />
+            <asp:Label ID="lbErrorMsg" runat="server" ClientIDMode="Static" EnableViewState="false" /><br />
             <asp:Label ID="lblCForms" runat="server" /><br />
             <asp:Label ID="lblAnal" runat="server" /> <asp:CheckBox ID="chkAnal" runat="server" />
             <asp:Label ID="lblEuser" runat="server" /> <asp:CheckBox ID="chkEuser" runat="server" />
@@ -58,13 +58,13 @@
         </Template></ContentPane></x1:WebDialogWindow>
         <div style="display:none">
             <asp:TextBox ID="textCurrClassH" runat="server" />
+            <asp:ImageButton ID="DeleteClass" runat="server" OnClick="DeleteClass_Click" AlternateText="Delete Class" />
         </div>
         <x1:WebDialogWindow ID="dialogHidden" runat="server" WindowState="Hidden" />
         <x1:WebDialogWindow ID="dialogMsg" runat="server" WindowState="Hidden"><ContentPane><Template>
             <asp:Label ID="lbMsg" runat="server" />
         </Template></ContentPane></x1:WebDialogWindow>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:ImageButton ID="DeleteClass" runat="server" OnClick="DeleteClass_Click" AlternateText="Delete Class" />
     </form>
 </body>
 </html>

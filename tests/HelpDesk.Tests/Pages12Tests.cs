@@ -214,6 +214,10 @@ namespace HelpDesk.Tests
                 Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id=@n", new SqlParameter("@n", name)));
             c.Post(add, "dialogInfo$btnUpdate");
             Assert.Contains("Class '" + name + "' already exists!", c.Html);
+            // The refusal is not shown again when a class is opened next.
+            c.PostBack(Regex.Match(c.Html, "__doPostBack\\(&#39;([^&]*btnEditPre)&#39;,&#39;&#39;\\)\"[^>]*>" + name + "<").Groups[1].Value);
+            Assert.Equal(name, c.Fields()["dialogInfo$textClass"]);
+            Assert.DoesNotContain("already exists!", c.Html);
         }
 
         [Fact]
