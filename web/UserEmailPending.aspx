@@ -11,9 +11,9 @@
         <asp:Label ID="lbMailMsg" runat="server" />
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:Label ID="lbDelMSG" runat="server" />
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogDelConfirm" runat="server" />
         <div style="display:none">
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
             <asp:TextBox ID="textOP" runat="server" />
             <asp:TextBox ID="textNameH" runat="server" />
         </div>
