@@ -26,15 +26,15 @@
                 <iggrid:TemplateDataField Key="sys_approval_commment"><Header Text="Comment" /></iggrid:TemplateDataField>
                 <iggrid:TemplateDataField Key="DeletePre">
                     <Header Text="" />
-                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textIDH.ClientID %>').value='<%# Eval("sys_changeapproval_id") %>';">Delete</a></ItemTemplate>
+                    <ItemTemplate><a href="javascript:void(0)" onclick="document.getElementById('<%= textIDH.ClientID %>').value='<%# Eval("sys_changeapproval_id") %>';document.getElementById('<%= btnDel.ClientID %>').click();">Delete</a></ItemTemplate>
                 </iggrid:TemplateDataField>
             </Columns>
         </iggrid:WebDataGrid>
         <div style="display:none">
             <asp:TextBox ID="textIDH" runat="server" />
             <asp:TextBox ID="textOP" runat="server" />
+            <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         </div>
-        <asp:ImageButton ID="btnDel" runat="server" AlternateText="Delete" OnClick="btnDel_Click" />
         <ig:WebDialogWindow ID="dialogSelUser" runat="server" WindowState="Hidden"><ContentPane><Template>
         <iggrid:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false">
             <Columns>
