@@ -1723,7 +1723,7 @@ namespace Infragistics.Web.UI.GridControls
 								}
 							}
 							sorting.SortedColumns.Clear();
-							sorting.SortedColumns.Add(field.Key, direction);
+							sorting.SortedColumns.Add(new SortedColumnInfo(field.OwnerCollection, field.IDPair, direction));
 							this.ApplySort(field, direction == Infragistics.Web.UI.SortDirection.Descending);
 							ColumnSortedHandler handler = this.GridEvents[EventColumnSortedID] as ColumnSortedHandler;
 							if (handler != null)
