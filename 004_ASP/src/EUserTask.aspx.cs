@@ -283,7 +283,7 @@ public partial class EUserTask : System.Web.UI.Page
 			ctrlRoot.Controls.Add(dgResult);            
 			//data
             dgResult.DataSource = GetData();
-            if (Session["EuserChgTask"] == "EuserChangeTask")
+            if (ViewState["sys_change_id"].ToString() != "")
             {
                 DataSet dsUser = UserDA.GetEUserInfo((string)Session["User"].ToString());
                 DataRow drUser = null;
