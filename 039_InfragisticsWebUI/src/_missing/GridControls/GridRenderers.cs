@@ -219,7 +219,9 @@ namespace Infragistics.Web.UI.GridControls
 				}
 				else if (sortable && field != null)
 				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Href, "javascript:" + grid.Page.ClientScript.GetPostBackEventReference(grid, "sort:" + field.Key));
+					SortedColumnInfo sorted = sorting.SortedColumns[field.Key];
+					bool ascending = sorted != null && sorted.SortDirection == Infragistics.Web.UI.SortDirection.Ascending;
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, "javascript:" + grid.Page.ClientScript.GetPostBackEventReference(grid, "sort:" + field.Key + (ascending ? ":desc" : "")));
 					writer.RenderBeginTag(HtmlTextWriterTag.A);
 					writer.Write(HttpUtility.HtmlEncode(text));
 					writer.RenderEndTag();

@@ -1711,10 +1711,14 @@ namespace Infragistics.Web.UI.GridControls
 				case "sort":
 					{
 						Sorting sorting = this.Behaviors.GetBehaviorByType(typeof(Sorting)) as Sorting;
-						ControlDataField field = this.Fields.FromKey(value as string) ?? this.Columns.FromKey(value as string);
+						// The header of a column drawn sorted ascending posts "key:desc", so a grid rebuilt on each request sorts both ways.
+						string key = value as string;
+						bool descending = key != null && key.EndsWith(":desc");
+						key = descending ? key.Substring(0, key.Length - 5) : key;
+						ControlDataField field = this.Fields.FromKey(key) ?? this.Columns.FromKey(key);
 						if (sorting != null && field != null)
 						{
-							Infragistics.Web.UI.SortDirection direction = Infragistics.Web.UI.SortDirection.Ascending;
+							Infragistics.Web.UI.SortDirection direction = descending ? Infragistics.Web.UI.SortDirection.Descending : Infragistics.Web.UI.SortDirection.Ascending;
 							foreach (SortedColumnInfo info in sorting.SortedColumns)
 							{
 								if (info.ColumnKey == field.Key && info.SortDirection == Infragistics.Web.UI.SortDirection.Ascending)
