@@ -8,9 +8,9 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <x0:WebDataGrid ID="dgUserList" runat="server" AutoGenerateColumns="false" DataKeyFields="sys_username">
             <Columns>
-                <x0:BoundDataField Key="sys_username" DataFieldName="sys_username" />
-                <x0:BoundDataField Key="sys_forename" DataFieldName="sys_forename"><Header Text="Forename" /></x0:BoundDataField>
-                <x0:BoundDataField Key="sys_surname" DataFieldName="sys_surname"><Header Text="Surname" /></x0:BoundDataField>
+                <x0:TemplateDataField Key="sys_username"><ItemTemplate><%# Eval("sys_username") %></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="sys_forename"><Header Text="Forename" /><ItemTemplate><%# Eval("sys_forename") %></ItemTemplate></x0:TemplateDataField>
+                <x0:TemplateDataField Key="sys_surname"><Header Text="Surname" /><ItemTemplate><%# Eval("sys_surname") %></ItemTemplate></x0:TemplateDataField>
             </Columns>
             <Behaviors><x0:Sorting /></Behaviors>
         </x0:WebDataGrid>
