@@ -1,6 +1,7 @@
 #!/bin/sh
 # Loads the schema and the fresh-install rows into new databases through the SQL Server stand-in:
-# db/schema.sql + db/seed.sql into the main database, db/assetaudit.sql into the asset-audit database.
+# db/schema.sql + db/seed.sql into the main database; into the asset-audit database, the tables and procedures
+# of web/Data/SampleData/AuditWizardSample.sql (the file the Assets page imports), without its sample rows.
 # Catalog names and port come from the data folder's ConfigXML/config.xml (appdb, appawdbname, appodbc);
 # DB_HOST, DB_PORT, DB_USER, DB_PASSWORD (default HelpDesk#1), DB_MAIN, DB_AUDIT and CONFIG_XML override them.
 # The stand-in must be running. Usage: db/load.sh [main|audit|all]
@@ -37,5 +38,8 @@ if [ "$WHAT" = all ] || [ "$WHAT" = main ]; then
     run "$DB_MAIN" "$DIR/seed.sql"
 fi
 if [ "$WHAT" = all ] || [ "$WHAT" = audit ]; then
-    run "$DB_AUDIT" "$DIR/assetaudit.sql"
+    AUDIT_SQL=$(mktemp)
+    sed '/^-- ===== Sample rows =====/,$d' "$ROOT/web/Data/SampleData/AuditWizardSample.sql" > "$AUDIT_SQL"
+    run "$DB_AUDIT" "$AUDIT_SQL"
+    rm -f "$AUDIT_SQL"
 fi

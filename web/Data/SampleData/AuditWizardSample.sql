@@ -1,6 +1,7 @@
--- Asset-audit database (the second database AssetDA reads): tables and the hb_* procedures it calls.
--- Column names are those AssetDA's SQL and its callers read (_ASSETID, _NAME, FULLLOCATIONNAME, ...).
--- Load with db/load.sh. Batches are separated by GO lines.
+-- Asset-audit database (the second database AssetDA reads): tables and the hb_* procedures it calls,
+-- then a few sample assets. Column names are those AssetDA's SQL and its callers read (_ASSETID, _NAME,
+-- FULLLOCATIONNAME, ...). The Assets page (AWAssets.aspx) imports the whole file into a new database;
+-- db/load.sh loads what stands above the sample rows. Batches are separated by GO lines.
 
 -- ===== Tables =====
 CREATE TABLE [LOCATIONS] (
@@ -443,4 +444,17 @@ CREATE PROCEDURE hb_fs_fileinfolder
     @nFolderId int
 AS
 SELECT _FILEID, _FOLDERID, _ASSETID, _NAME FROM FS_FILES WHERE _FOLDERID = @nFolderId ORDER BY _NAME
+GO
+
+-- ===== Sample rows =====
+INSERT INTO [LOCATIONS] (_PARENTID, _NAME, _FULLNAME) VALUES (0, N'Main', N'Main')
+INSERT INTO [ASSET_TYPES] (_NAME, _ICON, _AUDITABLE) VALUES (N'Computer', N'computer.png', 1)
+INSERT INTO [ASSET_TYPES] (_NAME, _ICON, _AUDITABLE) VALUES (N'Printer', N'printer.png', 0)
+INSERT INTO [ASSETS] (_NAME, _ASSETTYPEID, _LOCATIONID, _PARENT_ASSETID, _ASSETTAG, _IPADDRESS, _MACADDRESS, _MAKE, _MODEL, _SERIAL_NUMBER, _STOCKSTATUS, _LASTAUDIT) VALUES (N'PC-001', 1, 1, 0, N'TAG-001', N'192.168.1.11', N'00-1A-2B-3C-4D-01', N'Dell', N'OptiPlex 7010', N'SN-PC-001', 1, '2024-01-15 09:30:00')
+INSERT INTO [ASSETS] (_NAME, _ASSETTYPEID, _LOCATIONID, _PARENT_ASSETID, _ASSETTAG, _IPADDRESS, _MACADDRESS, _MAKE, _MODEL, _SERIAL_NUMBER, _STOCKSTATUS, _LASTAUDIT) VALUES (N'PC-002', 1, 1, 0, N'TAG-002', N'192.168.1.12', N'00-1A-2B-3C-4D-02', N'HP', N'EliteDesk 800', N'SN-PC-002', 1, '2024-01-15 09:45:00')
+INSERT INTO [ASSETS] (_NAME, _ASSETTYPEID, _LOCATIONID, _PARENT_ASSETID, _ASSETTAG, _IPADDRESS, _MAKE, _MODEL, _SERIAL_NUMBER, _STOCKSTATUS) VALUES (N'PRN-001', 2, 1, 0, N'TAG-003', N'192.168.1.50', N'Brother', N'HL-L2350DW', N'SN-PRN-001', 1)
+INSERT INTO [OPERATING_SYSTEMS] (_ASSETID, _NAME, _VERSION) VALUES (1, N'Windows 10 Pro', N'10.0.19045')
+INSERT INTO [OPERATING_SYSTEMS] (_ASSETID, _NAME, _VERSION) VALUES (2, N'Windows 11 Pro', N'10.0.22631')
+INSERT INTO [AUDITEDITEMS] (_ASSETID, _CATEGORY, _NAME, _VALUE) VALUES (1, N'Hardware|Memory', N'Total', N'8 GB')
+INSERT INTO [AUDITEDITEMS] (_ASSETID, _CATEGORY, _NAME, _VALUE) VALUES (2, N'Hardware|Memory', N'Total', N'16 GB')
 GO
