@@ -189,6 +189,10 @@ public class UserEmailPending : System.Web.UI.Page, System.Web.SessionState.IReq
         grid.EnableDataViewState = false;
         grid.AutoGenerateColumns = false;
         grid.InitializeRow += new InitializeRowEventHandler(dg_InitializeRow);
+        if (bInTab) {
+            grid.Behaviors.CreateBehavior<Sorting>();
+            grid.Behaviors.Sorting.ColumnSorted += new ColumnSortedHandler(dgResult_ColSorted);
+        }
         grid.EmptyRowsTemplate = new MyEmptyRowsTemplate("No Incoming Emails");
         grid.Font.Name = Application["appfont"].ToString();
         grid.Font.Size = new FontUnit(Application["appdeffontpx"].ToString() + "px");

@@ -1,5 +1,5 @@
 // Jobs that read the shipped forms, list layouts, settings and procedures (db/seed.sql, db/schema.sql,
-// db/assetaudit.sql), each through its page: the end user's request buttons, the end user's solution text,
+// web/Data/SampleData/AuditWizardSample.sql), each through its page: the end user's request buttons, the end user's solution text,
 // the analyst's request form, a new end user with a site, a list view's columns, the specified-analyst
 // boxes, a reopening counted, a request resolved on first contact and the asset search by audited data.
 using System;
