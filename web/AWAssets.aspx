@@ -7,7 +7,7 @@
     <form id="form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Label ID="lbNoSite" runat="server" />
-        <telerik:RadTreeView ID="treeAsset" runat="server" />
+        <telerik:RadTreeView ID="treeAsset" runat="server" OnNodeExpand="treeAsset_NodeExpanded" />
         <iframe name="AssetInfo" style="width:100%;height:500px;border:0"></iframe>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:Label ID="Label2" runat="server" />

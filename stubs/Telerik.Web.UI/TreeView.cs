@@ -28,7 +28,7 @@ namespace Telerik.Web.UI
         public string ImageUrl { get; set; } = "";
         public string NavigateUrl { get; set; } = "";
         public string Target { get; set; } = "";
-        /// <summary>ServerSide: the node's children are added by the NodeExpand event when it is expanded.</summary>
+        /// <summary>ServerSide and ServerSideCallBack: the node's children are added by the NodeExpand event when it is expanded.</summary>
         public TreeNodeExpandMode ExpandMode { get; set; }
         /// <summary>The data row the node was built from; not kept across post-backs.</summary>
         public object DataItem { get; set; }
@@ -292,7 +292,7 @@ namespace Telerik.Web.UI
             {
                 writer.Write("<li>");
                 bool open = n.Expanded || n.Level == 0 || n.IsAncestorOf(selected);
-                if (n.Nodes.Count == 0 && n.ExpandMode == TreeNodeExpandMode.ServerSide && Page != null)
+                if (n.Nodes.Count == 0 && (n.ExpandMode == TreeNodeExpandMode.ServerSide || n.ExpandMode == TreeNodeExpandMode.ServerSideCallBack) && Page != null)
                     writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "e:" + n.Value)) + "\">+</a> ");
                 else if (n.Nodes.Count > 0 && !open && Page != null)
                     writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode("javascript:" + Page.ClientScript.GetPostBackEventReference(this, "e:" + PathOf(n))) + "\">+</a> ");
