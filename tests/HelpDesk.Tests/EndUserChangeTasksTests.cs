@@ -60,6 +60,11 @@ namespace HelpDesk.Tests
                 c.Post(null, "imgbtnsys_button3");
                 Assert.EndsWith("EUserTask.aspx?sys_change_id=" + id, c.Final.PathAndQuery);
                 Assert.Contains("sys_action_id=" + task + "&", c.Html);
+                // A header click sorts the list by that column and keeps the change's tasks.
+                Match sort = Regex.Match(c.Html, "__doPostBack\\((?:'|&#39;)([^'&]+)(?:'|&#39;),(?:'|&#39;)(sort:[^'&]+)(?:'|&#39;)\\)");
+                Assert.True(sort.Success);
+                c.PostBack(sort.Groups[1].Value, sort.Groups[2].Value);
+                Assert.Contains("sys_action_id=" + task + "&", c.Html);
                 c.Get(SiteClient.Link(c.Html, "TaskInfo.aspx?sys_action_id=" + task));
                 Assert.Contains("order cable", c.Html);
                 Assert.DoesNotContain("btnSave", c.Html);
