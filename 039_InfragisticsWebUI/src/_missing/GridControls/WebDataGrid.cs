@@ -1711,7 +1711,8 @@ namespace Infragistics.Web.UI.GridControls
 				case "sort":
 					{
 						Sorting sorting = this.Behaviors.GetBehaviorByType(typeof(Sorting)) as Sorting;
-						// The header of a column drawn sorted ascending posts "key:desc", so a grid rebuilt on each request sorts both ways.
+						// The header posts the direction it wants: "key:desc" where the column is drawn sorted ascending, else "key",
+						// so a grid rebuilt on each request sorts both ways as one that keeps its view state does.
 						string key = value as string;
 						bool descending = key != null && key.EndsWith(":desc");
 						key = descending ? key.Substring(0, key.Length - 5) : key;
@@ -1719,13 +1720,6 @@ namespace Infragistics.Web.UI.GridControls
 						if (sorting != null && field != null)
 						{
 							Infragistics.Web.UI.SortDirection direction = descending ? Infragistics.Web.UI.SortDirection.Descending : Infragistics.Web.UI.SortDirection.Ascending;
-							foreach (SortedColumnInfo info in sorting.SortedColumns)
-							{
-								if (info.ColumnKey == field.Key && info.SortDirection == Infragistics.Web.UI.SortDirection.Ascending)
-								{
-									direction = Infragistics.Web.UI.SortDirection.Descending;
-								}
-							}
 							sorting.SortedColumns.Clear();
 							sorting.SortedColumns.Add(new SortedColumnInfo(field.OwnerCollection, field.IDPair, direction));
 							this.ApplySort(field, direction == Infragistics.Web.UI.SortDirection.Descending);
