@@ -71,9 +71,9 @@ public class AppDA
         xmlDoc.Load( strConfigPath );
 
         //settings node
-        foreach( XmlElement ele in xmlDoc.DocumentElement.ChildNodes )
+        foreach( XmlNode ele in xmlDoc.DocumentElement.ChildNodes )
         {
-            if( ele.Name.Substring( 0, 3 ).ToLower() != "app" )
+            if( ele.NodeType != XmlNodeType.Element || ele.Name.Substring( 0, 3 ).ToLower() != "app" )
                 continue;
 
             app[ele.Name] = ele.InnerText;
