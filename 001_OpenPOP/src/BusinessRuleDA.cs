@@ -173,9 +173,8 @@ public class BusinessRuleDA
     }
 
     /// <summary>
-    /// Same update as UpdateCrStatus, except that the date is sent as DateTime.Now.ToString(). SQL
-    /// Server then converts that text using its own date settings, so the text format of the
-    /// current culture matters here.
+    /// Same update as UpdateCrStatus. The date is sent as a DateTime value, so SQL Server does not
+    /// convert it from text and the current culture does not matter here.
     /// </summary>
     public static bool UpdateStatus(string strReqId, string strStatus)
     {
@@ -192,7 +191,7 @@ public class BusinessRuleDA
         objParam = new SqlClient.SqlParameter();
         objParam.ParameterName = "@date";
         objParam.Direction = ParameterDirection.Input;
-        objParam.Value =DateTime.Now.ToString();
+        objParam.Value =DateTime.Now;
         objCmd.Parameters.Add(objParam);
 
         objParam = new SqlClient.SqlParameter();
