@@ -133,7 +133,7 @@ public class CalendarDA
     {
         // Each activity appears once per row in ActivityResource, so an activity shared by several
         // resources is returned several times, each time with a different ResourceKey.
-        DataSet ds = LayUtilDA.GetDSSQL("SELECT RTRIM(convert(char,Activity.ActivityID)) AS ID, StartDateTimeUtc,Duration,Subject,Location,ActivityDescription,ReminderInterval,Status,ShowTimeAs,Importance ,RTRIM(convert(char,VarianceID)),'' AS RecurrencePattern,RecurrenceID,ActivityResource.ResourceID AS ResourceKey, AllDayEvent, EnableReminder FROM Activity, ActivityResource WHERE Activity.ActivityID=ActivityResource.ActivityID");
+        DataSet ds = LayUtilDA.GetDSSQL("SELECT RTRIM(convert(char,Activity.ActivityID)) AS ID, StartDateTimeUtc,Duration,Subject,Location,ActivityDescription,ReminderInterval,Status,ShowTimeAs,Importance ,RTRIM(convert(char,VarianceID)) AS VarianceID,'' AS RecurrencePattern,RecurrenceID,ActivityResource.ResourceID AS ResourceKey, AllDayEvent, EnableReminder FROM Activity, ActivityResource WHERE Activity.ActivityID=ActivityResource.ActivityID");
         return ds;
     }
 
