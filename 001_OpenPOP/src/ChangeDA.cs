@@ -1308,7 +1308,10 @@ public class ChangeDA
 
                 // Files with these extensions are never copied. The check uses the lower-cased
                 // extension without its dot, so "Setup.EXE" is skipped too.
-                if ((strExtend == "dll") || (strExtend == "hta") || (strExtend == "exe") || (strExtend == "vbs") || (strExtend == "asp") || (strExtend == "aspx") || (strExtend == "js"))
+                if ((strExtend == "dll") || (strExtend == "hta") || (strExtend == "exe") || (strExtend == "vbs") || (strExtend == "asp") || (strExtend == "aspx") || (strExtend == "js")
+                    || (strExtend == "ashx") || (strExtend == "asmx") || (strExtend == "asa") || (strExtend == "cer") || (strExtend == "cdx") || (strExtend == "ascx")
+                    || (strExtend == "master") || (strExtend == "axd") || (strExtend == "svc") || (strExtend == "soap") || (strExtend == "rem") || (strExtend == "config")
+                    || (strExtend == "cshtml") || (strExtend == "vbhtml") || (strExtend == "shtml") || (strExtend == "shtm") || (strExtend == "stm") || (strExtend == "asax"))
                     continue; // 危险文件不备份
 
                 // Swaps the mail folder prefix for the change folder. For example,
