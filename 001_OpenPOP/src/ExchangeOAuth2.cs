@@ -37,7 +37,7 @@ public class ExchangeOAuth2
             // client credentials grant with the Exchange Online scope.
             string parameters = string.Format("client_id={0}&client_secret={1}&scope=" +
                 "https://outlook.office365.com/.default&grant_type=client_credentials",
-                clientID, clientSecret);
+                clientID, Uri.EscapeDataString(clientSecret));
 
             string tokenUri = string.Format("https://login.microsoftonline.com/{0}/oauth2/v2.0/token",
                 tenantID);
