@@ -2,8 +2,8 @@ namespace Forms
 {
 
 	/// <summary>
-	/// Typed list of mcRow items. Items live in the private rows list, and the indexer and Count
-	/// read only that list.
+	/// Typed list of mcRow items. Items live in the base class's inner list (rows), so the indexer,
+	/// Count and the inherited enumerator all read the same list.
 	/// </summary>
 	public class mcRows : System.Collections.CollectionBase
 	{
@@ -43,7 +43,7 @@ namespace Forms
 
 		}
 
-		private System.Collections.ArrayList rows = new System.Collections.ArrayList();
+		private System.Collections.ArrayList rows { get { return this.InnerList; } }
 						
 	}
 
