@@ -1393,7 +1393,7 @@ public class LayUtil
 
     public static bool IsValidName(String strName)
     {
-        return Regex.IsMatch(strName, "^[a-zA-Z0-9 -{}]{1,}$");
+        return Regex.IsMatch(strName, "^[a-zA-Z0-9 \\-{}]{1,}$");
 
     }
     /// <summary>
@@ -1488,10 +1488,10 @@ public class LayUtil
             Independentsoft.Webdav.Exchange.ContentClass.Appointment appointment = new Independentsoft.Webdav.Exchange.ContentClass.Appointment();
             appointment.Subject = strSubject;
             appointment.Body = strSubject;
-            // Local times are turned into GMT by subtracting the zone's base offset. The same
-            // shift applies all year, for example 10:00 at +02:00 is sent as 08:00 GMT.
-            appointment.StartDate = dtStart.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
-            appointment.EndDate = dtEnd.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
+            // Local times are turned into GMT by subtracting the offset in effect at each time,
+            // daylight saving included, for example 10:00 at +02:00 is sent as 08:00 GMT.
+            appointment.StartDate = dtStart.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtStart));
+            appointment.EndDate = dtEnd.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtEnd));
             appointment.TimeZoneID = TimeZoneID.GMT;
             appointment.IsRecurring = false;
 
@@ -1531,10 +1531,10 @@ public class LayUtil
             //// Set properties on the meeting object to create the meeting.
             meeting.Subject = strSubject;
             meeting.Body = strSubject;
-            // Times are shifted by the base UTC offset and marked as UTC, the same conversion used
-            // for WebDAV.
-            meeting.Start = dtStart.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
-            meeting.End = dtEnd.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
+            // Times are shifted by the UTC offset in effect at each time, daylight saving
+            // included, and marked as UTC.
+            meeting.Start = dtStart.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtStart));
+            meeting.End = dtEnd.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtEnd));
             meeting.StartTimeZone = TimeZoneInfo.Utc;
            
 
@@ -1587,8 +1587,8 @@ public class LayUtil
             Independentsoft.Webdav.Exchange.ContentClass.Appointment appointment = resource.GetAppointment (strItemId);
             appointment.Subject = strSubject;
             appointment.Body = strSubject;
-            appointment.StartDate = dtStart.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
-            appointment.EndDate = dtEnd.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
+            appointment.StartDate = dtStart.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtStart));
+            appointment.EndDate = dtEnd.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtEnd));
             appointment.TimeZoneID = TimeZoneID.GMT;
 
             resource.SaveItem(appointment);
@@ -1617,8 +1617,8 @@ public class LayUtil
             // Set properties on the meeting object to create the meeting.
             meeting.Subject = strSubject;
             meeting.Body = strSubject;
-            meeting.Start = dtStart.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
-            meeting.End = dtEnd.Subtract(TimeZoneInfo.Local.BaseUtcOffset);
+            meeting.Start = dtStart.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtStart));
+            meeting.End = dtEnd.Subtract(TimeZoneInfo.Local.GetUtcOffset(dtEnd));
             meeting.StartTimeZone = TimeZoneInfo.Local;
             // AlwaysOverwrite applies these values even when the item changed on the server since
             // it was bound.
