@@ -238,17 +238,18 @@ public class LibChgReqTypeDA
     {
         SqlCommand sqlcom = new SqlCommand();
 
-        // The old id with "%" appended picks up the node and every descendant path. Ordering by
+        // The old id itself and every id starting with the old id plus a slash pick up the node
+        // and every descendant path. Ordering by
         // depth puts the renamed node first and every parent ahead of its children, which the
         // parent derivation below relies on.
-        sqlcom.CommandText = "SELECT * FROM changerequesttype WHERE sys_change_requesttype_id LIKE @sys_change_requesttype_id ORDER BY sys_change_requesttype_depth";
+        sqlcom.CommandText = "SELECT * FROM changerequesttype WHERE (sys_change_requesttype_id=@sys_change_requesttype_id OR LEFT(sys_change_requesttype_id, LEN(@sys_change_requesttype_id) + 1)=@sys_change_requesttype_id + '/') ORDER BY sys_change_requesttype_depth";
         sqlcom.CommandType = CommandType.Text;
        
         SqlParameter parms = new SqlParameter();
         parms.ParameterName = "@sys_change_requesttype_id";
         parms.Direction = ParameterDirection.Input;
-        // For old id "A/B" the pattern is "A/B%", which matches "A/B" and "A/B/D".
-        parms.Value = strOldType + "%";
+        // For old id "A/B" this matches "A/B" and "A/B/D", but not "A/BC".
+        parms.Value = strOldType;
 
         sqlcom.Parameters.Add(parms);
 
@@ -596,13 +597,13 @@ public class LibChgReqTypeDA
         // The same depth-ordered prefix query as in UpdReqTypeName. The path and parent derivation
         // below follow the same rules, e.g. moving "A/B" to "X/B" turns "A/B/D" into "X/B/D" with
         // parent "X/B".
-        sqlcom.CommandText = "SELECT * FROM changerequesttype WHERE sys_change_requesttype_id LIKE @sys_change_requesttype_id ORDER BY sys_change_requesttype_depth";
+        sqlcom.CommandText = "SELECT * FROM changerequesttype WHERE (sys_change_requesttype_id=@sys_change_requesttype_id OR LEFT(sys_change_requesttype_id, LEN(@sys_change_requesttype_id) + 1)=@sys_change_requesttype_id + '/') ORDER BY sys_change_requesttype_depth";
         sqlcom.CommandType = CommandType.Text;
 
         SqlParameter parms = new SqlParameter();
         parms.ParameterName = "@sys_change_requesttype_id";
         parms.Direction = ParameterDirection.Input;
-        parms.Value = strOldType + "%";
+        parms.Value = strOldType;
         sqlcom.Parameters.Add(parms);
 
         DataSet ds = LayUtilDA.GetDSCMD(sqlcom);
@@ -830,13 +831,13 @@ public class LibChgReqTypeDA
    
         // The same depth-ordered prefix query, so target parents are handled before their
         // children.
-        sqlcom.CommandText = "SELECT * FROM changerequesttype WHERE sys_change_requesttype_id LIKE @sys_change_requesttype_id ORDER BY sys_change_requesttype_depth";
+        sqlcom.CommandText = "SELECT * FROM changerequesttype WHERE (sys_change_requesttype_id=@sys_change_requesttype_id OR LEFT(sys_change_requesttype_id, LEN(@sys_change_requesttype_id) + 1)=@sys_change_requesttype_id + '/') ORDER BY sys_change_requesttype_depth";
         sqlcom.CommandType = CommandType.Text;
 
         SqlParameter parms = new SqlParameter();
         parms.ParameterName = "@sys_change_requesttype_id";
         parms.Direction = ParameterDirection.Input;
-        parms.Value = strOldType + "%";
+        parms.Value = strOldType;
         sqlcom.Parameters.Add(parms);
 
         DataSet ds = LayUtilDA.GetDSCMD(sqlcom);
