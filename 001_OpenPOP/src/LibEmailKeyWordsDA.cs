@@ -192,7 +192,7 @@ public class LibEmailKeyWordsDA
         myCommand.Parameters.Add(myParm);
 
         myCommand.Parameters.AddWithValue("@sys_casesensitive", strCaseSensitive);
-        myCommand.Parameters.AddWithValue("@sys_request_status", strReqStatus);    
+        myCommand.Parameters.AddWithValue("@sys_request_status", strReqStatus == "-1" ? (object)System.DBNull.Value : strReqStatus);
 
         return LayUtilDA.RunSqlCmd(myCommand);
     }
