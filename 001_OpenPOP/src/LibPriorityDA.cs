@@ -102,12 +102,26 @@ public class LibPriorityDA
     /// Moves every reference from strOldId to strNewId across request, requesttemplate,
     /// priorityavail, requesttype, problem, action, actiontemplate and requesttypeactions. The
     /// priority row itself is not touched here. For example, renaming High to Urgent rewrites all
-    /// eight tables, but the priority table still lists High until the caller changes it. Each
-    /// update runs as its own command, and only the requesttypeactions result is returned; the
-    /// earlier seven results are discarded.
+    /// eight tables, but the priority table still lists High until the caller changes it. The
+    /// updates share one transaction; the first one that fails rolls them all back and false is
+    /// returned.
     /// </summary>
     public static bool UpdateDependant(string strOldId, string strNewId)
     {
+        SqlConnection conn = new SqlConnection(DataCommon.ConnectionString);
+        SqlTransaction tran;
+        try
+        {
+            conn.Open();
+            tran = conn.BeginTransaction();
+        }
+        catch (Exception e)
+        {
+            conn.Close();
+            LayUtil.LogInfo(LayUtil.LogType.Error, "LibPriorityDA::UpdateDependant", e.Message, DateTime.Now);
+            return false;
+        }
+
         SqlCommand myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE request SET sys_requestpriority=@strNewId WHERE sys_requestpriority=@strOldId";
         myCommand.CommandType = CommandType.Text;
@@ -121,7 +135,8 @@ public class LibPriorityDA
         myParm.Direction = ParameterDirection.Input;
         myParm.Value = strNewId;
         myCommand.Parameters.Add(myParm);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE requesttemplate SET sys_requestpriority=@strNewId WHERE sys_requestpriority=@strOldId";
@@ -136,7 +151,8 @@ public class LibPriorityDA
         myParm.Direction = ParameterDirection.Input;
         myParm.Value = strNewId;
         myCommand.Parameters.Add(myParm);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE priorityavail SET sys_priority_id=@strNewId WHERE sys_priority_id=@strOldId";
@@ -151,7 +167,8 @@ public class LibPriorityDA
         myParm.Direction = ParameterDirection.Input;
         myParm.Value = strNewId;
         myCommand.Parameters.Add(myParm);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE requesttype SET sys_priority_id=@strNewId WHERE sys_priority_id=@strOldId";
@@ -166,7 +183,8 @@ public class LibPriorityDA
         myParm.Direction = ParameterDirection.Input;
         myParm.Value = strNewId;
         myCommand.Parameters.Add(myParm);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE problem SET sys_priority=@strNewId WHERE sys_priority=@strOldId";
@@ -175,28 +193,48 @@ public class LibPriorityDA
         // passed in.
         myCommand.Parameters.AddWithValue("@strOldId", strOldId);
         myCommand.Parameters.AddWithValue("@strNewId", strNewId);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE action SET sys_actionpriority=@strNewId WHERE sys_actionpriority=@strOldId";
         myCommand.CommandType = CommandType.Text;
         myCommand.Parameters.AddWithValue("@strOldId", strOldId);
         myCommand.Parameters.AddWithValue("@strNewId", strNewId);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE actiontemplate SET sys_actionpriority=@strNewId WHERE sys_actionpriority=@strOldId";
         myCommand.CommandType = CommandType.Text;
         myCommand.Parameters.AddWithValue("@strOldId", strOldId);
         myCommand.Parameters.AddWithValue("@strNewId", strNewId);
-        LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
 
         myCommand = new SqlCommand();
         myCommand.CommandText = "UPDATE requesttypeactions SET sys_actionpriority=@strNewId WHERE sys_actionpriority=@strOldId";
         myCommand.CommandType = CommandType.Text;
         myCommand.Parameters.AddWithValue("@strOldId", strOldId);
         myCommand.Parameters.AddWithValue("@strNewId", strNewId);
-        return LayUtilDA.RunSqlCmd(myCommand);
+        if (!RunInTran(myCommand, tran))
+            return false;
+        tran.Commit();
+        conn.Close();
+        return true;
+    }
+
+    // Runs cmd in tran; when it fails, tran is rolled back and its connection closed.
+    private static bool RunInTran(SqlCommand cmd, SqlTransaction tran)
+    {
+        SqlConnection conn = tran.Connection;
+        cmd.Transaction = tran;
+        if (LayUtilDA.RunSqlCmd(cmd, conn))
+            return true;
+        // The server may have ended the transaction itself on the error.
+        try { tran.Rollback(); } catch (Exception) { }
+        conn.Close();
+        return false;
     }
     #endregion
 

@@ -1175,7 +1175,9 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                 objCmd = GetInsCmd();
                 bRes = LayUtilDA.RunSqlCmd(objCmd);
 
-                LibPriorityDA.UpdateDependant(strPKOld, strNewPK);
+                // The old row stays while the references could not be moved to the new one.
+                if (!LibPriorityDA.UpdateDependant(strPKOld, strNewPK))
+                    return false;
                 LibPriorityDA.DelPriority(strPKOld);
 
                 return bRes;
