@@ -4,6 +4,7 @@ using System.Data;
 using System.Web.Hosting;
 using System.Xml;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// Static data access for request classes. Each method builds its own command and runs it through
@@ -358,7 +359,7 @@ public class LibReqClassDA
     public static void UpdateClassChangeClass(string strOldClass, string strNewClass, string strDesc, int nNewUser, int nComplete)
     {
         SqlCommand sqlComm = new SqlCommand();
-        sqlComm.CommandText = "UPDATE [requestclass] SET [sys_requestclass_id]=@strNewClass, [sys_requestclass_desc]=@strDesc, [sys_requestclass_neweuser]=@nNewUser,[sys_requestclass_closeontaskscomplete]=@nComplete WHERE [sys_requestclass_id]=@strOldClass";
+        sqlComm.CommandText = "UPDATE [requestclass] SET [sys_requestclass_id]=@strNewClass, [sys_requestclass_desc]=@strDesc, [sys_requestclass_newuser]=@nNewUser,[sys_requestclass_closeontaskscomplete]=@nComplete WHERE [sys_requestclass_id]=@strOldClass";
         sqlComm.CommandType = CommandType.Text;
         SqlParameter param1 = new SqlParameter();
         param1.ParameterName = "@strOldClass";
@@ -650,7 +651,7 @@ public class LibReqClassDA
             if (fileH.Extension.Equals(".xml"))
             {
                 xmlX.Load(fileH.FullName);
-                foreach (XmlElement xNode in xmlX.DocumentElement.ChildNodes)
+                foreach (XmlElement xNode in xmlX.DocumentElement.ChildNodes.Cast<XmlNode>().ToList())
                 {
                     if (xNode.GetAttribute("reqclass") == strClass)
                         xmlX.DocumentElement.RemoveChild(xNode);
