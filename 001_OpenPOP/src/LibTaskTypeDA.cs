@@ -134,7 +134,7 @@ public class LibTaskTypeDA
     /// categories and tasks are repointed at it. The old row is deleted only after the child
     /// categories and tasks no longer name it. The method stops at the first step that returns
     /// false. Steps already run are not undone, so a failure can leave both names in place.
-    /// Templates and request-type links are not repointed here, unlike in DragDropMerge.
+    /// Templates and request-type links are repointed before the delete, as in DragDropMerge.
     /// </summary>
     public static bool UpdateTaskType(string strOldType, string strNewType, string strParentType)
     {
@@ -144,6 +144,9 @@ public class LibTaskTypeDA
         if (!UpdateTaskChild(strOldType, strNewType)) { return false; }
         //更新任务
         if (!UpdateTask(strOldType, strNewType)) { return false; }
+        //更新任务模板及需求类型关联表
+        if (!UpdateTypeRefs("actiontemplate", strOldType, strNewType)) { return false; }
+        if (!UpdateTypeRefs("requesttypeactions", strOldType, strNewType)) { return false; }
         //删除旧值
         if (!DeleteTaskType(strOldType)) { return false; }
 
@@ -170,6 +173,18 @@ public class LibTaskTypeDA
         parameter2.Value = strOldType;
         cmd.Parameters.Add(parameter2);
 
+        return LayUtilDA.RunSqlCmd(cmd);
+    }
+    /// <summary>
+    /// Repoints rows of the given table from the old category id to the new one.
+    /// </summary>
+    private static bool UpdateTypeRefs(string strTable, string strOldType, string strNewType)
+    {
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandText = "UPDATE " + strTable + " SET sys_actiontype_id=@strNewType WHERE sys_actiontype_id=@strOldType";
+        cmd.CommandType = CommandType.Text;
+        cmd.Parameters.AddWithValue("@strNewType", strNewType);
+        cmd.Parameters.AddWithValue("@strOldType", strOldType);
         return LayUtilDA.RunSqlCmd(cmd);
     }
     /// <summary>
