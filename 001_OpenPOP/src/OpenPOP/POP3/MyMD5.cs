@@ -12,7 +12,7 @@ namespace OpenPOP.POP3
 			System.Security.Cryptography.MD5 md5Hasher = new System.Security.Cryptography.MD5CryptoServiceProvider();
 
 			//Compute retruns a byteArray
-			byte[] data = md5Hasher.ComputeHash(System.Text.Encoding.Default.GetBytes(input),0,input.Length);
+			byte[] data = md5Hasher.ComputeHash(System.Text.Encoding.Default.GetBytes(input));
 
 			// Each digest byte becomes the char with the same code, so 0xA1 gives U+00A1. The
 			// result is 16 chars of raw digest, not hex text.
@@ -30,7 +30,7 @@ namespace OpenPOP.POP3
 			System.Security.Cryptography.DESCryptoServiceProvider md5Hasher2 = new System.Security.Cryptography.DESCryptoServiceProvider();
 
 			//Compute retruns a byteArray
-			byte[] data = md5Hasher.ComputeHash(System.Text.Encoding.Default.GetBytes(input),0,input.Length);
+			byte[] data = md5Hasher.ComputeHash(System.Text.Encoding.Default.GetBytes(input));
 			string hashhex = "";
 
 			for(int i =0 ; i < data.Length; i++)
