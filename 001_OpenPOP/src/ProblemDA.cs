@@ -780,7 +780,7 @@ public class ProblemDA
     public static DataSet GetCommentByProblemIdWithGrpRes(string strId, string strUser)
     {
         SqlCommand cmd = new SqlCommand();
-        cmd.CommandText = "SELECT comments.*, (SELECT sys_username FROM commentsviewed WHERE comments.sys_comment_id = commentsviewed.sys_comment_id AND commentsviewed.sys_username=@strUser) AS [readby] FROM comments WHERE (sys_analgroup IS NULL OR sys_analgroup IN (SELECT sys_analgroup FROM useranalgroup WHERE sys_username=@strUser)) AND sys_problem_id=@strId ORDER BY sys_commentdate desc";
+        cmd.CommandText = "SELECT comments.*, (SELECT top 1 sys_username FROM commentsviewed WHERE comments.sys_comment_id = commentsviewed.sys_comment_id AND commentsviewed.sys_username=@strUser) AS [readby] FROM comments WHERE (sys_analgroup IS NULL OR sys_analgroup IN (SELECT sys_analgroup FROM useranalgroup WHERE sys_username=@strUser)) AND sys_problem_id=@strId ORDER BY sys_commentdate desc";
         cmd.CommandType = System.Data.CommandType.Text;
         SqlParameter objParam = new SqlParameter();
         objParam.ParameterName = "@strId";
