@@ -115,7 +115,7 @@ public class ReportingDA
     public static System.Data.DataTable GetNoneGroupedTrendDataWithYear(string tableName, string trendField, string timePeriod,
                                                                           string strTables, string filterExp, System.Data.SqlClient.SqlCommand cmd)
     {
-        var aSqlString = string.Format("SELECT (RIGHT(DATEPART(YEAR, {1}),2) +'/' + CONVERT(varchar,DATEPART({2}, {1}))) as TimePeriod, COUNT(*) as Count FROM [{0}] {3} {4} GROUP BY (RIGHT(DATEPART(YEAR, {1}),2) +'/' + CONVERT(varchar,DATEPART({2}, {1}))) ORDER BY TimePeriod",
+        var aSqlString = string.Format("SELECT (RIGHT(DATEPART(YEAR, {1}),2) +'/' + CONVERT(varchar,DATEPART({2}, {1}))) as TimePeriod, COUNT(*) as Count FROM [{0}] {3} {4} GROUP BY (RIGHT(DATEPART(YEAR, {1}),2) +'/' + CONVERT(varchar,DATEPART({2}, {1}))) ORDER BY MIN({1})",
                  tableName,
                  trendField,
                  timePeriod,
@@ -130,7 +130,7 @@ public class ReportingDA
     public static System.Data.DataTable GetGroupedTrendDataWithYear(string tableName, string groupBy, string trendField,
                                                                       string timePeriod, string strTable, string filterExp, System.Data.SqlClient.SqlCommand cmd)
     {
-        var aSqlString = string.Format("SELECT (RIGHT(DATEPART(YEAR, {2}),2) +'/' + CONVERT(varchar,DATEPART({3}, {2}))) as TimePeriod, ISNULL({1},'None') as Value, COUNT(*) as Count FROM [{0}] {4} {5} GROUP BY {1}, (RIGHT(DATEPART(YEAR, {2}),2) +'/' + CONVERT(varchar,DATEPART({3}, {2}))) ORDER BY TimePeriod, {1}",
+        var aSqlString = string.Format("SELECT (RIGHT(DATEPART(YEAR, {2}),2) +'/' + CONVERT(varchar,DATEPART({3}, {2}))) as TimePeriod, ISNULL({1},'None') as Value, COUNT(*) as Count FROM [{0}] {4} {5} GROUP BY {1}, (RIGHT(DATEPART(YEAR, {2}),2) +'/' + CONVERT(varchar,DATEPART({3}, {2}))) ORDER BY MIN(DATEPART(YEAR, {2})), MIN(DATEPART({3}, {2})), {1}",
                 tableName,
                 groupBy,
                 trendField,
@@ -146,7 +146,7 @@ public class ReportingDA
     public static System.Data.DataTable GetNoneGroupedTrendData(string tableName, string trendField, string timePeriod,
                                                                           string strTables, string filterExp)
     {
-        var aSqlString = string.Format("SELECT CONVERT(varchar,DATEPART({2}, {1})) as TimePeriod, COUNT(*) as Count FROM [{0}] {3} {4} GROUP BY DATEPART({2}, {1}) ORDER BY TimePeriod", 
+        var aSqlString = string.Format("SELECT CONVERT(varchar,DATEPART({2}, {1})) as TimePeriod, COUNT(*) as Count FROM [{0}] {3} {4} GROUP BY DATEPART({2}, {1}) ORDER BY DATEPART({2}, {1})", 
             tableName, 
             trendField,
             timePeriod, 
@@ -159,7 +159,7 @@ public class ReportingDA
     public static System.Data.DataTable GetGroupedTrendData(string tableName, string groupBy, string trendField,
                                                                       string timePeriod, string strTable, string filterExp)
     {
-        var aSqlString = string.Format("SELECT CONVERT(varchar,DATEPART({3}, {2})) as TimePeriod, ISNULL({1},'None') as Value, COUNT(*) as Count FROM [{0}] {4} {5} GROUP BY {1}, DATEPART({3}, {2}) ORDER BY TimePeriod, {1}",
+        var aSqlString = string.Format("SELECT CONVERT(varchar,DATEPART({3}, {2})) as TimePeriod, ISNULL({1},'None') as Value, COUNT(*) as Count FROM [{0}] {4} {5} GROUP BY {1}, DATEPART({3}, {2}) ORDER BY DATEPART({3}, {2}), {1}",
                 tableName,
                 groupBy,
                 trendField,
@@ -481,7 +481,7 @@ public class ReportingDA
         }
 
         System.Xml.XmlNode xheader = xml.GetElementsByTagName("header").Item(0);
-        foreach (System.Xml.XmlElement xElement in xheader.ChildNodes)
+        foreach (System.Xml.XmlElement xElement in System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<System.Xml.XmlElement>(xheader.ChildNodes)))
         {
             if (xElement.Name == "label1")
             {
