@@ -1040,15 +1040,15 @@ public partial class RequestDA
         DateTime dtNow = dtStart;
 		DateTime dtEnd  = dtStart;
 		TimeSpan span;
-		// The loop ends only when ts drops to zero or below. If a pass counts no minutes outside
+		// The loop ends once less than a whole minute is owed. If a pass counts no minutes outside
 		// an open-ended suspension, ts never shrinks, so the DTInLastNull check below is what
 		// stops the loop.
-		while (ts.TotalMinutes>0)
+		while (ts.TotalMinutes>=1)
 		{
             dtEnd = dtNow + ts;
-		    // The cast to int drops any fraction of a minute from each pass. A timespan that is
-		    // not a whole number of minutes can leave a small remainder, which costs one more
-		    // pass.
+		    // The cast to int drops any fraction of a minute from each pass. A remainder of less
+		    // than a minute, which such a pass can never count, ends the loop instead of repeating
+		    // it.
 		    span = new TimeSpan(0,(int)GetReqDuration(dtNow, dtEnd, list),0);
             ts = ts - span;
 		    dtNow = dtEnd;

@@ -390,12 +390,13 @@ namespace CyleLia
             // minutes that stretch really held. Suspended minutes are not counted, so the loop
             // repeats until the owed span is used up. With no suspensions the first pass uses the
             // whole span and ends the loop: from 09:00 with 60 minutes gives 10:00.
-            while (ts.TotalMinutes > 0)
+            while (ts.TotalMinutes >= 1)
             {
                 dtRes = dtTmp + ts;//SLA end
 
                 // The (int) cast drops any seconds in each pass, so spans are settled in whole
-                // minutes only.
+                // minutes only. A remainder of less than a minute, which such a pass can never
+                // count, ends the loop instead of repeating it.
                 TimeSpan tsTmp = new TimeSpan(0, (int)GetReqDuration(dtTmp, dtRes, list), 0);
                 ts -= tsTmp;
 
