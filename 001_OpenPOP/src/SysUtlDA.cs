@@ -1313,7 +1313,7 @@ public class SysUtlDA
     public static bool DelSolution()
     {
         SqlCommand myCommand = new SqlCommand();
-        myCommand.CommandText = "DELETE FROM [solution] WHERE sys_solution_id NOT IN (SELECT sys_solution_id FROM request)";
+        myCommand.CommandText = "DELETE FROM [solution] WHERE sys_solution_id NOT IN (SELECT sys_solution_id FROM request WHERE sys_solution_id IS NOT NULL)";
         myCommand.CommandType = CommandType.Text;
         return LayUtilDA.RunSqlCmd(myCommand);
     }
