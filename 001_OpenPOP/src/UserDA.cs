@@ -591,9 +591,9 @@ public partial class UserDA
     public static DataSet GetUserInGrpFullInfo(String strGrp)
     {
         SqlCommand sqlCommand = new SqlCommand();
-        // sys_disabled <> 1 is not true for NULL, so users whose flag is NULL are left out here.
+        // Users whose flag is NULL are kept here, as sys_disabled <> 1 alone is not true for NULL.
         // The enabled-user queries above count those same users as enabled.
-        sqlCommand.CommandText = "SELECT * FROM [user], useranalgroup WHERE [user].sys_username=useranalgroup.sys_username AND [user].sys_disabled <> 1 AND [sys_analgroup]=@sys_analgroup";
+        sqlCommand.CommandText = "SELECT * FROM [user], useranalgroup WHERE [user].sys_username=useranalgroup.sys_username AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1) AND [sys_analgroup]=@sys_analgroup";
         sqlCommand.CommandType = CommandType.Text;
         SqlParameter grp = new SqlParameter();
         grp.ParameterName = "@sys_analgroup";
@@ -750,6 +750,11 @@ public partial class UserDA
             gtComId.Direction = ParameterDirection.Input;
             gtComId.Value = strSiteInputval + "%";
             sqlCommand.Parameters.Add(gtComId);
+        }
+        else
+        {
+            sqlCommand.CommandText = "SELECT sys_siteid FROM site ORDER BY sys_siteid";
+            sqlCommand.CommandType = CommandType.Text;
         }
         return (LayUtilDA.GetDSCMD(sqlCommand));
     }
