@@ -14,7 +14,7 @@ namespace jalteNex.MIMEParser
 			int count=0;
 			int i;
 
-			if (s.Length > 1)
+			if (s.Length > 0)
 			{
                 for(i=0;i<s.Length;i++)
                 {
@@ -46,7 +46,7 @@ namespace jalteNex.MIMEParser
 			} 
 			else 
 			{
-				inputbytes[count] = 32;
+				return inputbytes;
 			}
                
 			byte[] final=new byte[count];
@@ -97,7 +97,8 @@ namespace jalteNex.MIMEParser
                     return st.ToString();
                 }
 
-                int endpos = s.IndexOf("?=", pos + 2);
+                int textpos = s.IndexOf('?', s.IndexOf('?', pos + 2) + 1);
+                int endpos = s.IndexOf("?=", textpos < pos + 2 ? pos + 2 : textpos + 1);
                 if (endpos == -1)
                 {
                     // If an encoded word has no closing "?=", the input is returned unchanged.
