@@ -197,13 +197,13 @@ namespace ASP {
                 string headerTitleFont = node.GetAttribute("HeaderTitleFont");
                 if ("" != headerTitleFont) {
                     ret.Append("--header-font-name ");
-                    ret.Append(String.Format(" {0} ", headerTitleFont));
+                    ret.Append(String.Format(" \"{0}\" ", headerTitleFont));
                 }
                 else {
                     ret.Append("--header-font-name ");
                     // With no font set, the application-wide "appfont" is used. That Application
                     // entry must exist, or ToString throws.
-                    ret.Append(String.Format(" {0} ", this.Application["appfont"].ToString()));
+                    ret.Append(String.Format(" \"{0}\" ", this.Application["appfont"].ToString()));
                 }
                 string headerTitleFontSize = node.GetAttribute("HeaderTitleFontSize");
                 if (LayUtil.IsNumeric(headerTitleFontSize)) {
@@ -243,11 +243,11 @@ namespace ASP {
                 string footerTextFont = node.GetAttribute("FooterTextFont");
                 if ("" != footerTextFont) {
                     ret.Append("--footer-font-name ");
-                    ret.Append(String.Format(" {0} ", footerTextFont));
+                    ret.Append(String.Format(" \"{0}\" ", footerTextFont));
                 }
                 else {
                     ret.Append("--footer-font-name ");
-                    ret.Append(String.Format(" {0} ", this.Application["appfont"].ToString()));
+                    ret.Append(String.Format(" \"{0}\" ", this.Application["appfont"].ToString()));
                 }
                 string footerTextFontSize = node.GetAttribute("FooterTextFontSize");
                 if (LayUtil.IsNumeric(footerTextFontSize)) {
