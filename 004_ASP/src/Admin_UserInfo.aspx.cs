@@ -966,9 +966,9 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                                 return false;
                             }
                             
-                            int iVal=int.Parse(strVal);
+                            int iVal;
                             
-                            if(iVal>32767 || iVal <-32768)
+                            if(!int.TryParse(strVal,out iVal) || iVal>32767 || iVal <-32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \""+strCaption+"\" field.");
                                 return false;
@@ -1339,7 +1339,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
             
             if(this.ViewState["sys_username"].ToString()!="")
             {
-                dd.SelectedValue=strList;
+                dd.SelectedValue="";
             }
         }
     }
