@@ -92,8 +92,8 @@ public partial class AnalHomeSetting : System.Web.UI.Page
         string roleuser = Convert.ToString(Session["Role"]);
         // Convert.ToInt32 throws if these columns hold text that is not a number; a DBNull value
         // converts to 0, which hides the problem and change options for non-administrators.
-        int allowproblem = Convert.ToInt32(UserSet.Tables[0].Rows[0]["sys_userallowproblem"]);
-        int allowchg = Convert.ToInt32(UserSet.Tables[0].Rows[0]["sys_userallowchg"]);
+        int allowproblem = UserSet.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(UserSet.Tables[0].Rows[0]["sys_userallowproblem"]);
+        int allowchg = UserSet.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(UserSet.Tables[0].Rows[0]["sys_userallowchg"]);
 
         Infragistics.Web.UI.ListControls.DropDownItem item = null;
         item = new Infragistics.Web.UI.ListControls.DropDownItem("Never", "0");
