@@ -42,9 +42,9 @@ public partial class EUserTask : System.Web.UI.Page
         public XmlNode dgNode;
         private Hashtable htReqClass;
         private Hashtable htReqType;
-        public static string dateformat;
-        public static int timediff;
-        public static string strbool;
+        public string dateformat;
+        public int timediff;
+        public string strbool;
     	private WebDataGrid dgMain;
         
         protected new System.Web.Profile.DefaultProfile Profile
@@ -317,7 +317,7 @@ public partial class EUserTask : System.Web.UI.Page
 				{
 					dgResult.Behaviors.Paging.PageIndex = intPgId;
 				}
-				else
+				else if(dgResult.Behaviors.Paging.PageCount > 0)
 				{
 					dgResult.Behaviors.Paging.PageIndex = dgResult.Behaviors.Paging.PageCount - 1;
 				}			
@@ -963,15 +963,15 @@ public partial class EUserTask : System.Web.UI.Page
                         dateHyperLink1.NavigateUrl = "TaskInfo.aspx?sys_action_id=" + ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_action_id"].ToString()
                             + "&sys_request_id=" + ParentPage.ViewState["sys_request_id"] + "&sys_problem_id=" + ParentPage.ViewState["sys_problem_id"] + "&sys_change_id=" + ParentPage.ViewState["sys_change_id"];
                         dateHyperLink1.Text = LayUtil.RplTm(ParentPage.Application, ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)[node.InnerText].ToString());
-                        if (strbool == "true")
+                        if (ParentPage.strbool == "true")
                         {
                             if (node.InnerText == "sys_actiondate" || node.InnerText == "sys_actionscheduleddate" || node.InnerText == "sys_action_notifybeforedue" || node.InnerText == "sys_action_notifybeforedue_done"
                                 || node.InnerText == "sys_resolve" || node.InnerText == "sys_escalate1" || node.InnerText == "sys_escalate2" || node.InnerText == "sys_escalate3")
                             {
                                 if (dateHyperLink1.Text != "")
                                 {
-                                    DateTime dcTime = Convert.ToDateTime(dateHyperLink1.Text).AddMinutes(timediff);
-                                    dateHyperLink1.Text = dcTime.ToString(dateformat);
+                                    DateTime dcTime = Convert.ToDateTime(dateHyperLink1.Text).AddMinutes(ParentPage.timediff);
+                                    dateHyperLink1.Text = dcTime.ToString(ParentPage.dateformat);
                                 }
                             }
                         }
