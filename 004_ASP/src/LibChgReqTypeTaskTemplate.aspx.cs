@@ -61,7 +61,7 @@ public partial class LibChgReqTypeTaskTemplate : System.Web.UI.Page
             Response.End(); return;
         }
 
-        lbTTL.Text = "Manage '" + ViewState["sys_change_requesttype_id"] + "' " + Application["appactionterm"] + " Templates";
+        lbTTL.Text = "Manage '" + Server.HtmlEncode(ViewState["sys_change_requesttype_id"].ToString()) + "' " + Application["appactionterm"] + " Templates";
 
         dialogSelDepend.Header.CaptionText = "Select Depend " + Application["appactionterm"];
 
