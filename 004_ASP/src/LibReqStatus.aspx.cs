@@ -199,13 +199,13 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
 
         // sys_changestatus holds five dash-separated parts: days-label-code-closedby-solution,
         // e.g. "5-Open Date-1-admin-Resolved". The second part is not read here. Fewer than five
-        // parts throws, and a dash inside the closed-by or solution text shifts the later parts.
+        // parts throws, and a dash inside the closed-by text shifts part of it into the solution.
         if (dr["sys_changestatus"].ToString() != "" && dr["sys_changestatus"].ToString() != "NULL")
         {
             string changestatus = dr["sys_changestatus"].ToString();
             if (changestatus.Contains('-'))
             {
-                string[] ary = changestatus.Split('-');
+                string[] ary = changestatus.Split(new char[] { '-' }, 5);
                 ddchangeStatus.SelectedValue = ary[2];
                 txtNoOfDays.Text = ary[0];
                 txtClosedby.Text = ary[3];
