@@ -199,6 +199,11 @@ public partial class Analyst_ReqCallbackInfo : System.Web.UI.Page
             ShowMsg("You must specify a user to remind.");
             return false;
         }
+        if (dateCallback.Value == null)
+        {
+            ShowMsg("You must specify a callback date.");
+            return false;
+        }
 
         return true;
     }
