@@ -47,13 +47,15 @@ public partial class QukInfoSiteReq : System.Web.UI.Page
     {
         xmlForm = new XmlDocument();           
         String sXMLDoc;
-        // When no stored design is found, xmlForm stays without a document element, and
-        // CheckColsChange and LoadCtrl then dereference a null DocumentElement.
+        // When no stored design is found, xmlForm stays without a document element, and no
+        // controls are built.
         sXMLDoc = FormDesignerDA.LoadQukInfoFormXML("siteqilistview");
         if (sXMLDoc != "")
         {
             xmlForm.LoadXml(sXMLDoc);
         }
+        if (xmlForm.DocumentElement == null)
+            return;
         CheckColsChange();
         LoadCtrl();
 
@@ -138,9 +140,9 @@ public partial class QukInfoSiteReq : System.Web.UI.Page
                 }
             }
 
-            // The layout is saved under a different form name from the one MyInit loads,
+            // The layout is saved under the same form name that MyInit loads,
             // "siteqilistview".
-            FormDesignerDA.SaveQukInfoFormXML("enduserqilistview", xmlForm.InnerXml);
+            FormDesignerDA.SaveQukInfoFormXML("siteqilistview", xmlForm.InnerXml);
         }
     }
 
