@@ -203,12 +203,12 @@ public partial class StatByIncident : System.Web.UI.Page
         StringBuilder sql = new StringBuilder();
         // Selects incident-type requests whose open/close span touches the range: open before and
         // closed inside, open before and closed after, opened inside and closed after, or opened
-        // and closed inside. Rows with a null close date match none of these branches, since
-        // comparisons with NULL are never true.
+        // and closed inside, or opened before To and still open with a null close date.
         sql.Append("SELECT request.*, requesttype.sys_requesttypeincident FROM requesttype INNER JOIN request ON requesttype.sys_requesttype_id = request.sys_requesttype_id WHERE ((sys_requestdate <= @DateFrom AND sys_requestclosedate > @DateFrom AND sys_requestclosedate < @DateTo) OR " +
                    " (sys_requestdate <= @DateFrom AND sys_requestclosedate >= @DateTo) " +
                    " OR (sys_requestdate >= @DateFrom AND sys_requestdate < @DateTo AND sys_requestclosedate > @DateTo) OR " +
-                   " (sys_requestdate >= @DateFrom AND sys_requestdate < @DateTo AND sys_requestclosedate <= @DateTo)) AND requesttype.sys_requesttypeincident = 1 ");
+                   " (sys_requestdate >= @DateFrom AND sys_requestdate < @DateTo AND sys_requestclosedate <= @DateTo) OR " +
+                   " (sys_requestdate < @DateTo AND sys_requestclosedate IS NULL)) AND requesttype.sys_requesttypeincident = 1 ");
 
         // The picker values are cut to their date part and rebuilt as text, so From always starts
         // at midnight and To at 23:59:59 of the chosen day. Parsing goes through the current
@@ -540,6 +540,9 @@ public partial class StatByIncident : System.Web.UI.Page
             xmlHours.LoadXml(strXmlHour);
         }
 
+        this.htOpenHr = null;
+        this.htCloseHr = null;
+
         //load all non working hours and suspension
         listSus = new List<SusPeriod>();
         DateTime dtBegin = DateTime.Parse(strBegin);
@@ -797,8 +800,8 @@ public partial class StatByIncident : System.Web.UI.Page
     }
 
     /// <summary>
-    /// Fills both tables once from xmlHours on first use. They are not reset when LoadSus loads
-    /// another site's XML, so later rows keep the hours read first.
+    /// Fills both tables from xmlHours on first use. LoadSus resets them after loading another
+    /// site's XML, so they are refilled with that XML's hours.
     /// </summary>
     private void PrePareHrHash()
     {
