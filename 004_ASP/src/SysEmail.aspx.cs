@@ -375,7 +375,7 @@ public partial class SysEmail : System.Web.UI.Page
             if (bSSL) strResp = imap.ConnectSsl(strServer, nPort, new ActiveUp.Net.Security.SslHandShake(strServer, System.Security.Authentication.SslProtocols.Tls12));
             else strResp = imap.Connect(strServer, nPort);
             LayUtil.LogInfo(LayUtil.LogType.Info, "IMAP EMAILNEW server Response : ", strResp, DateTime.Now);
-            if (strResp.ToLower().StartsWith("ok")) return "Cannot connect to IMAP server.";
+            if (!strResp.ToLower().StartsWith("ok") && !strResp.ToLower().StartsWith("* ok")) return "Cannot connect to IMAP server.";
         }
         catch (Exception Exc)
         {
