@@ -65,6 +65,8 @@ public partial class UserSolu : System.Web.UI.Page, System.Web.SessionState.IReq
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             ViewState["reqtype"] = LayUtil.GetQueryString(Request, "reqtype");
             ViewState["new"] = LayUtil.GetQueryString(Request, "new");
+            ViewState["reqclass"] = LayUtil.GetQueryString(Request, "reqclass");
+            ViewState["reqlinktype"] = LayUtil.GetQueryString(Request, "reqlinktype");
             lbDelMsg.Text = "Do you wish to delete this " + Application["appsolutionterm"] + "?";
 
             LoadTree();
