@@ -116,13 +116,14 @@ public class Admin_UtlImportADEUserVWLog : System.Web.UI.Page, System.Web.Sessio
 
         DataRow row;
         string sys_ldap_id = ViewState["sys_ldap_id"].ToString();
-        // Only files whose names begin with this prefix are listed; for id 12 the prefix is
+        // Only files named this prefix, one tick count and ".txt" (as the imports name their logs)
+        // are listed, so the logs of id 12 are not listed for id 1; for id 12 the prefix is
         // "AD_EUser12".
         string strStartsWith = "AD_EUser" + sys_ldap_id;
         DirectoryInfo ddir = new DirectoryInfo(System.Web.Hosting.HostingEnvironment.MapPath(DataCommon.ExportFolder));
         foreach (var fi in ddir.GetFiles())
         {
-            if (fi.Name.StartsWith(strStartsWith))
+            if (fi.Name.StartsWith(strStartsWith) && fi.Name.Length == strStartsWith.Length + DateTime.Now.Ticks.ToString().Length + ".txt".Length)
             {
                 row = tableFL.NewRow();
 
