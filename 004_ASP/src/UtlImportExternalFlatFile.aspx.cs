@@ -488,7 +488,7 @@ public partial class UtlImportExternalFlatFile : System.Web.UI.Page
             SqlCommand cmdIns = new SqlCommand();
             cmdIns.CommandType = CommandType.Text;
             bool bFirstItem = true;
-            for (int i = 0; i < astrItems.Length; i++)
+            for (int i = 0; i < astrItems.Length && i < dtMapping.Rows.Count; i++)
             {
                 string strItemValue = astrItems[i];
 
@@ -497,7 +497,7 @@ public partial class UtlImportExternalFlatFile : System.Web.UI.Page
                 if (strItemValue != "")
                 {
                     // Field i of the line is mapped by row i of dtMapping, so the mapping rows
-                    // must come back in column order and be no fewer than the fields on a line.
+                    // must come back in column order; fields beyond the mapping rows are ignored.
                     string strLSDField = dtMapping.Rows[i]["sys_lsd_field"].ToString();
 
                     // Password columns are never written by this import, either on insert or on
@@ -519,11 +519,11 @@ public partial class UtlImportExternalFlatFile : System.Web.UI.Page
                     strInsVal += "@" + strLSDField;
 
                     // The site id value is built from the field after it and itself, joined by
-                    // "/"; for example fields "A" and "B" at i and i+1 give "B/A". The length
-                    // check does not cover i being the last field.
+                    // "/"; for example fields "A" and "B" at i and i+1 give "B/A". When i is the
+                    // last field, its own value is used.
                     if (strLSDField != "" && strLSDField == "sys_siteid")
                     {
-                        if (astrItems.Length >= 2)
+                        if (astrItems.Length > i + 1)
                         {
                             strItemValue = astrItems[i + 1] + "/" + astrItems[i];
                         }
@@ -564,7 +564,7 @@ public partial class UtlImportExternalFlatFile : System.Web.UI.Page
         SqlCommand cmdUpd = new SqlCommand();
         cmdUpd.CommandType = CommandType.Text;
         bool bFirst = true;
-        for (int i = 0; i < astrItems.Length; i++)
+        for (int i = 0; i < astrItems.Length && i < dtMapping.Rows.Count; i++)
         {
             string strItemValue = astrItems[i];
 
