@@ -132,7 +132,7 @@ namespace ASP {
             string strFN;
             strFN = System.Text.RegularExpressions.Regex.Replace(this.fuMain.FileName, @"[^0-9a-zA-Z-.]+", "", System.Text.RegularExpressions.RegexOptions.Compiled);
             string strExtension;
-            strExtension = LayUtil.GetFileExt(strFN);
+            strExtension = LayUtil.GetFileExt(strFN).ToLower();
             if ((((((((strExtension == "dll") 
                         || (strExtension == "hta")) 
                         || (strExtension == "exe")) 
