@@ -245,7 +245,7 @@ namespace ASP
                 {
                     AssetObj obj;
                     obj = new AssetObj(dr);
-                    if ((htItem[obj._name]) != null)
+                    if ((htItem != null) && (htItem[obj._name]) != null)
                     {
                         continue;
                     }
@@ -271,7 +271,7 @@ namespace ASP
                             }
                             if ((pNode.ParentNode.ParentNode == null))
                             {
-                                strSiteName = pNode.Text + ("/" + dr["_NAME"].ToString());
+                                strSiteName = pNode.ParentNode.Text + ("/" + pNode.Text);
                                 if ((htUserSite[strSiteName] == null))
                                 {
                                     continue;
