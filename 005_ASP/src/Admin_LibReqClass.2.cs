@@ -191,6 +191,7 @@ public partial class Admin_LibReqClass : System.Web.UI.Page, System.Web.SessionS
         {
             textClass.ReadOnly = true;
         }
+        else textClass.ReadOnly = false;
 
         textDesc.Text = ds.Tables[0].Rows[0]["sys_requestclass_desc"].ToString();
         txtRplEmail.Text = ds.Tables[0].Rows[0]["sys_replyemail"].ToString();
