@@ -294,9 +294,9 @@ public partial class Admin_LibPriority : System.Web.UI.Page
         {
             string strPriorityid = e.CommandArgument.ToString();
             // CommandArgument is expected as "<id>_<order>", for example "High_2" gives id "High"
-            // and order 2. An id containing '_' would be split at the wrong place.
-            string strOrigPriorityid = strPriorityid.Split('_')[0];
-            int iOrigOrder = Convert.ToInt32(strPriorityid.Split('_')[1]);
+            // and order 2. The split is made at the last '_', so the id may itself contain '_'.
+            string strOrigPriorityid = strPriorityid.Substring(0, strPriorityid.LastIndexOf('_'));
+            int iOrigOrder = Convert.ToInt32(strPriorityid.Substring(strPriorityid.LastIndexOf('_') + 1));
             LibPriorityDA.UpdatePriorityOrder(strOrigPriorityid, iOrigOrder, e.CommandName);
             UpdateList();
         }
