@@ -183,9 +183,8 @@ public partial class SelCabGrp : System.Web.UI.Page
             }
             lbSuggestMsg.Text = "Suggested " + Application["appuserterm"] + " Group:";
             hlSuggested.Visible = true;
-            // This link calls effect_analgroup, while the grid and clear links call
-            // effect_cabgroup.
-            hlSuggested.NavigateUrl = "javascript:window.opener.effect_analgroup('" + JsArg(sugGrp) + "','" + JsArg(this.ViewState["element"].ToString()) + "','" + JsArg(sugUser) + "');self.close();";
+            // This link calls effect_cabgroup, as the grid and clear links do.
+            hlSuggested.NavigateUrl = "javascript:window.opener.effect_cabgroup('" + JsArg(sugGrp) + "','" + JsArg(this.ViewState["element"].ToString()) + "','" + JsArg(sugUser) + "');self.close();";
             hlSuggested.Text = sugGrp;
         }
         else
