@@ -13,11 +13,10 @@ public partial class SelSite : System.Web.UI.Page
 {
     private string strcompanyID = "";
     /// <summary>
-    /// Static, so one value is shared by every request and every user of the app domain.
-    /// NameTemplate writes it while rows bind, and Page_Load copies it into Session["CtrID"], so a
-    /// concurrent request can overwrite it before it is read.
+    /// Per request. NameTemplate writes it while rows bind, and Page_Load copies it into
+    /// Session["CtrID"].
     /// </summary>
-    private static string strpgelement="";  
+    private string strpgelement="";  
     public DataSet ds;
 
     protected void Page_Load(object sender, EventArgs e)
@@ -34,8 +33,9 @@ public partial class SelSite : System.Web.UI.Page
             UpdateList(txtsite.Text, strcompanyID);
         }
         // Runs on every load, postbacks included. On the first load the grid was bound just above,
-        // so this copies the element value the templates stored during binding.
-        Session["CtrID"] = strpgelement;
+        // so this copies the element value the templates stored during binding, when one was stored.
+        if (strpgelement != "")
+            Session["CtrID"] = strpgelement;
         string sSQL = "select * from [user]";
         DataSet dSet = LayUtilDA.GetDSSQL(sSQL);
         // ImgAdd is only made visible when the session user matches a sys_username row in [user].
@@ -331,9 +331,9 @@ public partial class SelSite : System.Web.UI.Page
                             if (strsiteid == "" & companyid == "")
                             {
                                 // Assigning a value that no item has may leave SelectedItem null,
-                                // and the next line reads SelectedItem.Value.
+                                // so "1" is then passed directly.
                                 ddCom.SelectedValue = "1";
-                                ds = UserDA.GetComSites(ddCom.SelectedItem.Value);
+                                ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
                             }
 
                             if (strsiteid != "" || companyid != "")
@@ -388,9 +388,9 @@ public partial class SelSite : System.Web.UI.Page
 
             if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
             {
-                // When any criterion is given, the list is filtered by that criterion alone and
-                // the user's reqaccesssite restriction is not applied.
-                if (strsiteid != "" || companyid != "")
+                // When any criterion is given and the user is not limited by reqaccesssite, the
+                // list is filtered by that criterion alone.
+                if (sys_reqaccesssite != "1" && (strsiteid != "" || companyid != ""))
                 {
                     ds = UserDA.GetCompAndSitesByInputval(strsiteid, companyid);
                 }
@@ -507,7 +507,7 @@ public partial class SelSite : System.Web.UI.Page
                             if (strsiteid == "" & companyid == "")
                             {
                                 ddCom.SelectedValue = "1";
-                                ds = UserDA.GetComSites(ddCom.SelectedItem.Value);
+                                ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
                             }
 
                             if (strsiteid != "" || companyid != "")
@@ -666,7 +666,7 @@ public partial class SelSite : System.Web.UI.Page
                 }
                 // Unlike the SiteOnly branch, this always records "element", even when the link
                 // itself targets CtrlID.
-                strpgelement = pPage.ViewState["element"].ToString();
+                pPage.strpgelement = pPage.ViewState["element"].ToString();
                 hl.Text = cmpname;
                 // The control ID is prefixed with the mode, so the Company and Site links for the
                 // same row keep distinct IDs.
@@ -682,12 +682,12 @@ public partial class SelSite : System.Web.UI.Page
                 if (pPage.ViewState["Cancel"].ToString() == "true" || pPage.ViewState["SaveSite"].ToString() == "true")
                 {
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + jsSid + "','" + JsArg(pPage.ViewState["CtrlID"]) + "');self.close();";
-                    strpgelement = pPage.ViewState["CtrlID"].ToString();
+                    pPage.strpgelement = pPage.ViewState["CtrlID"].ToString();
                 }
                 else
                 {
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + jsSid + "','" + JsArg(pPage.ViewState["element"].ToString()) + "');self.close();";
-                    strpgelement = pPage.ViewState["element"].ToString();
+                    pPage.strpgelement = pPage.ViewState["element"].ToString();
                 }
                 hl.Text = siteonly;
                 hl.ID = "SiteOnly" + sid;
@@ -708,7 +708,7 @@ public partial class SelSite : System.Web.UI.Page
                 {
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + jsSid + "','" + JsArg(pPage.ViewState["element"].ToString()) + "');self.close();";
                 }
-                strpgelement = pPage.ViewState["element"].ToString();
+                pPage.strpgelement = pPage.ViewState["element"].ToString();
                 hl.Text = sitename;
                 hl.ID = "Site" + sid;
                 container.Controls.Add(hl);
