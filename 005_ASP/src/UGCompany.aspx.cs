@@ -867,6 +867,11 @@ public class Admin_UGCompany : System.Web.UI.Page, System.Web.SessionState.IRequ
     protected void btnCPSave_Click(object sender, ImageClickEventArgs e)
     {
         // check start and end first
+        if (!(dateStart.Value is DateTime) || !(dateEnd.Value is DateTime))
+        {
+            lbCPMSG.Text = "You must specify both a begin point and an end point.";
+            return;
+        }
         DateTime begin = (DateTime)dateStart.Value;
         DateTime end = (DateTime)dateEnd.Value;
         if (DateTime.Compare(begin, end) > 0)
