@@ -935,9 +935,9 @@ public partial class UGDeptInfo : System.Web.UI.Page
             string strVal = GetUserInput(child);
             string strCaption = !string.IsNullOrEmpty(child.GetAttribute("caption")) ? child.GetAttribute("caption") : child.InnerText;
 
-            // Only an element whose text is "eclient" gets the id checks: the id must resolve to a
+            // Only an element whose text is "sys_eclient_id" gets the id checks: the id must resolve to a
             // department name and, when it differs from the one loaded, must not exist already.
-            if (child.InnerText == "eclient")
+            if (child.InnerText == "sys_eclient_id")
             {
                 if(UserDA.GetDeptNameFrmDeptId(strVal)=="")
                 {
