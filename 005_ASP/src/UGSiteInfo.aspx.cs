@@ -1179,10 +1179,15 @@ public partial class UGSiteInfo : System.Web.UI.Page
     {
         string fn = fuMain.FileName;
 
-        string strExt = LayUtil.GetFileExt(fn);
+        string strExt = (LayUtil.GetFileExt(fn) ?? "").Trim().ToLowerInvariant();
 
         if (strExt == "dll" || strExt == "hta" || strExt == "exe" ||
-            strExt == "vbs" || strExt == "asp" || strExt == "aspx" || strExt == "js")
+            strExt == "vbs" || strExt == "asp" || strExt == "aspx" || strExt == "js" ||
+            strExt == "config" || strExt == "asax" || strExt == "ascx" || strExt == "ashx" ||
+            strExt == "asmx" || strExt == "axd" || strExt == "cshtml" || strExt == "vbhtml" ||
+            strExt == "svc" || strExt == "master" || strExt == "cdx" || strExt == "xamlx" ||
+            strExt == "shtml" || strExt == "shtm" || strExt == "stm" || strExt == "cer" ||
+            strExt == "asa" || strExt == "rem" || strExt == "soap")
         {
             lbMSGAttach.Text = "You are not permitted to upload illegal file types.";
 
