@@ -393,7 +393,7 @@ public partial class UtlImportExternalDB : System.Web.UI.Page
 
     private void ImportUser(System.DirectoryServices.DirectoryEntry entry) {
         nTotal = nTotal + 1;
-        string strUid = entry.Properties["samAccountName"].Value.ToString();
+        string strUid = Convert.ToString(entry.Properties["samAccountName"].Value);
 
         if (!LicenseDA.AddNewEUser(Application)) {
             WriteImportLog("User: '" + entry.Path + "' couldn't be Created From Active Directory Because "+Application["appenduserterm"]+" Limit Is Reached");
