@@ -220,7 +220,7 @@ public class AWAssetAuditedData : System.Web.UI.Page
 
             Label lbl = new Label();
 
-            lbl.Text = ((DataRowView)(tc.DataItem))[strField].ToString();
+            lbl.Text = HttpUtility.HtmlEncode(((DataRowView)(tc.DataItem))[strField].ToString());
             lbl.ID = "label" + strField;
             LayUtil.SetFont(lbl, application);
             container.Controls.Add(lbl);
