@@ -115,13 +115,13 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
                 {
                     int iTimeSet = 0;
                     string sTimeSet = Convert.ToString(Session["UtcTimeset"]);
-                    if (sTimeSet != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null)
+                    if (sTimeSet != "+0" && sTimeSet != "")
                     {
                         iTimeSet = Convert.ToInt32(Session["UtcTimeset"]);
                     }
                     if (dr["sys_commentdate"].ToString() != "")
                     {
-                        DateTime myTimeset = Convert.ToDateTime(dr["sys_commentdate"]).AddMinutes(Convert.ToInt32(Session["UtcTimeset"]));
+                        DateTime myTimeset = Convert.ToDateTime(dr["sys_commentdate"]).AddMinutes(iTimeSet);
                         string curCulDateTimeStr = myTimeset.ToString(Session["strculture"].ToString());
                         textDate.Text = curCulDateTimeStr;
                     }
@@ -226,7 +226,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
                         DataSet dsEUser = UserDA.GetUserInfoByEmail(drMailIn["sys_mail_fromemail"].ToString());
                         if (dsEUser != null && dsEUser.Tables.Count > 0 && dsEUser.Tables[0].Rows.Count > 0)
                         {
-                            textAuthor.Text = dsImport.Tables[0].Rows[0]["sys_username"].ToString();
+                            textAuthor.Text = dsEUser.Tables[0].Rows[0]["sys_username"].ToString();
                             sys_userH.Text = textAuthor.Text;
                         }
                     }
@@ -369,6 +369,17 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
 
         if (LayUtil.IsNumeric(commentId))
         {
+            DataSet dsEditUser = UserDA.GetUserInfo(Session["User"].ToString());
+            DataSet dsOldComment = RequestDA.GetCommentById(commentId);
+            if (dsEditUser != null && dsEditUser.Tables.Count > 0 && dsEditUser.Tables[0].Rows.Count > 0 && dsEditUser.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
+                && dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            {
+                System.Data.DataRow drOld = dsOldComment.Tables[0].Rows[0];
+                textSubject.Text = drOld["sys_commentsubject"].ToString();
+                htmlComment.Content = drOld["sys_comment"].ToString();
+                sys_userH.Text = drOld["sys_comment_user"].ToString();
+                sys_usergroupH.Text = drOld["sys_analgroup"].ToString();
+            }
             ChangeDA.UpdCommentAdditionalNotify(commentId, sys_change_idH.Text, DateTime.Now, textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, strNotifyEmail);
         }
         else
@@ -434,7 +445,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
         #endregion
 
         #region//notify additional user
-        string changeId = ViewState["sys_change_id"].ToString();
+        string changeId = sys_change_idH.Text;
         foreach (RadListBoxItem item in rlbUserNotification.Items)
         {
             string itemValue = item.Value;
@@ -483,7 +494,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
                         LayUtil.SendOutEmail(Application, "commentchange_add_notify_additional_enduser", itemEmail, "", "", "change", changeId, "", ChangeDA.GetChgCommentsMailCmd4AddtionalEndUser(commentId, itemEmail), siteSupport);
                     }
                 }
-                else
+                else if (itemType != "u")
                 {
                     if (SysDA.GetSettingValue("appemailchangeadditionalexternalusercomment", Application) == "true")
                     {
