@@ -47,7 +47,7 @@ public partial class ChangeHistory : System.Web.UI.Page
             Response.End();
             return;
         }		
-        lbTTL.Text = "History for Change Id " + ViewState["sys_change_id"].ToString();
+        lbTTL.Text = "History for Change Id " + HttpUtility.HtmlEncode(ViewState["sys_change_id"].ToString());
 
         dgHistory.Columns[1].Header.Text = Application["appuserterm"].ToString();
 
