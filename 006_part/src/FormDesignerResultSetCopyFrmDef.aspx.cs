@@ -88,7 +88,7 @@ public partial class FormDesignerResultSetCopyFrmDef : System.Web.UI.Page
 
     /// <summary>
     /// Checkbox IDs are the user name plus the column key, matching CheckTemplate.InstantiateIn;
-    /// only checked boxes are recorded here.
+    /// each box's checked state is recorded here.
     /// </summary>
     private void GetAllChekedCheckBox()
     {
@@ -100,7 +100,7 @@ public partial class FormDesignerResultSetCopyFrmDef : System.Web.UI.Page
                 // The cell index is taken as the column index, and a column that is not a
                 // ControlDataField makes the cast throw.
                 CheckBox chkbox = gItem.FindControl(username + ((ControlDataField)dgUser.Columns[gItem.Index]).Key) as CheckBox;
-                if (chkbox != null && chkbox.Checked)
+                if (chkbox != null)
                 {
                     (new CheckTemplate(((ControlDataField)dgUser.Columns[gItem.Index]).Key, this)).SetValues(chkbox);
                 }
