@@ -60,9 +60,12 @@ public class QAItems : System.Web.UI.Page
         // This works as a set of request class ids the user may see; only non-null lookups matter,
         // the "true" value is never read.
         Hashtable hsReqClass = new Hashtable();
-        foreach (DataRow drReqClass in dsReqClass.Tables[0].Rows)
+        if (dsReqClass != null && dsReqClass.Tables.Count > 0)
         {
-            hsReqClass[drReqClass["sys_requestclass_id"].ToString()] = "true";
+            foreach (DataRow drReqClass in dsReqClass.Tables[0].Rows)
+            {
+                hsReqClass[drReqClass["sys_requestclass_id"].ToString()] = "true";
+            }
         }
 
         DataSet dsTemplate = LibReqTemplateDA.GetTemplateList();
