@@ -171,7 +171,7 @@ public partial class ReportLayoutField : System.Web.UI.Page
         {
             chkFilter.Checked = true;
         }
-        imgBack.PostBackUrl = "ReportMnglayout.aspx?sys_report_id=" + ViewState["sys_report_id"].ToString();
+        imgBack.PostBackUrl = (ViewState["view"].ToString() == "screen" ? "ReportMnglayout.aspx" : "ReportMngPdfLayout.aspx") + "?sys_report_id=" + ViewState["sys_report_id"].ToString();
 
         ddAlign.Items.Clear();
         option = new DropDownItem("Center", "center");
@@ -222,8 +222,8 @@ public partial class ReportLayoutField : System.Web.UI.Page
 
     private void UpdateField()
     {
-        // Unlike InitCtrl, only the first detail section is edited because of the break below, so
-        // a column found only in a later detail section is not updated.
+        // As in InitCtrl, every detail section is searched, so a column found in a later detail
+        // section is updated too.
         if (textEleH.Text == "") return;
         foreach (XmlNode objNode in xmlForm.DocumentElement.ChildNodes)
         {
@@ -256,7 +256,6 @@ public partial class ReportLayoutField : System.Web.UI.Page
                         }
                     }
                 }
-                break;
             }
         }
     }
