@@ -188,11 +188,13 @@ public class ReportMngFrm : System.Web.UI.Page
                 int iChgAllow = Convert.ToInt32(udsUser.Tables[0].Rows[0]["sys_userallowchg"]);
                 if (Convert.ToString(dr["sys_report_group"]) == "problem" && iProblemAllow <= 0 && strRole != "Administrator")
                 {
-                    ebMain.Groups[2].Visible = false;
+                    if (blnResAccess)
+                        ebMain.Groups[intProblem].Visible = false;
 
                 } else if (Convert.ToString(dr["sys_report_group"]) == "change" && iChgAllow <= 0 && strRole != "Administrator")
                 {
-                    ebMain.Groups[3].Visible = false;
+                    if (blnResAccess)
+                        ebMain.Groups[intChange].Visible = false;
                 }
 
                 else
@@ -338,7 +340,8 @@ public class ReportMngFrm : System.Web.UI.Page
 
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
-
+        if (Session["Role"].ToString() != "administrator")
+            return;
         if (ReportingDA.DelReport(textIdH.Text))
         {
             ReportingDA.ClearReportAllow(textIdH.Text);
