@@ -310,8 +310,8 @@ public partial class SelAsset : System.Web.UI.Page
     }
     public string GetLocName(object objLoc)
     {
-        // Backslashes are doubled so the location survives as a string literal in page script.
-        return objLoc.ToString().Replace("\\", "\\\\");
+        // The location is encoded so it survives as a string literal in page script, with double quotes as \u0022.
+        return JsString(objLoc).Replace("\\\"", "\\u0022");
     }
     public string GetSafeAssetName(object objAsset)
     {
