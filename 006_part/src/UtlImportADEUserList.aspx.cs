@@ -35,6 +35,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
     private int nEUsername;
     private int nError;
     private int timeOut;
+    private bool bNodeBindFailed;
     #region member 
     private List<UsersDTO> UsersList = new List<UsersDTO>();
     #endregion member
@@ -190,7 +191,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
         textDefPassImpEUser.Text = dr["sys_def_pass"].ToString();
 
         textLDAPUser.Text = dr["sys_ldap_user"].ToString();
-        textLDAPPass.Attributes.Add("Value", dr["sys_ldap_pass"].ToString());
+        textLDAPPass.Attributes.Remove("Value");
         textCompany.Text = dr["sys_company_id"].ToString();
         sys_company_idH.Text = textCompany.Text;
         textNameBaseDN.Text = dr["sys_base_dn"].ToString();    
@@ -230,7 +231,14 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
         }
         else if (strOp == "Update")
         {
-            UtlDA.UpdServer(strId, textName.Text, ddLDAP.SelectedValue, textLDAPServer.Text, ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue, textDefPassImpEUser.Text, textLDAPUser.Text, textLDAPPass.Text, sys_company_idH.Text, textNameBaseDN.Text);
+            string strPass = textLDAPPass.Text;
+            if (strPass == "")
+            {
+                DataSet dsOld = UtlDA.GetLDAPInfo(strId);
+                if (dsOld != null && dsOld.Tables.Count > 0 && dsOld.Tables[0].Rows.Count > 0)
+                    strPass = dsOld.Tables[0].Rows[0]["sys_ldap_pass"].ToString();
+            }
+            UtlDA.UpdServer(strId, textName.Text, ddLDAP.SelectedValue, textLDAPServer.Text, ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue, textDefPassImpEUser.Text, textLDAPUser.Text, strPass, sys_company_idH.Text, textNameBaseDN.Text);
         }
         dialogInfo.WindowState = DialogWindowState.Hidden;
 
@@ -404,6 +412,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
         WriteImportLog("");
 
         DataSet dset = EUserDA.GetEUserADSel(strId);
+        bNodeBindFailed = false;
 
         if (dset != null && dset.Tables.Count > 0)
         {
@@ -414,10 +423,9 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
             {
                 ImportNode(dr["sys_userou_id"].ToString(), true);
             }
-            // Matching is case-insensitive: both sides are lowercased. A node that cannot be bound
-            // is skipped with only a log line, so its users are absent from htADEUser and get
-            // disabled here.
-            if (dsEUser != null && dsEUser.Tables.Count > 0)
+            // Matching is case-insensitive: both sides are lowercased. If any node cannot be bound,
+            // nothing is disabled in this run.
+            if (!bNodeBindFailed && dsEUser != null && dsEUser.Tables.Count > 0)
             {
                 foreach (DataRow dr in dsEUser.Tables[0].Rows)
                 {
@@ -447,7 +455,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
         // This block only counts and logs; the disabling itself already happened in the first loop
         // above. It runs only when no user was refused for licence limits, so nForceDisableUser
         // stays 0 whenever nLicUser is positive, even though users were disabled.
-        if (nLicUser <= 0)
+        if (nLicUser <= 0 && !bNodeBindFailed)
         {
             if (dsEUser != null && dsEUser.Tables.Count > 0)
             {
@@ -570,6 +578,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
         {
             string r = excep.ToString();
             WriteImportLog("Cannot connect to:" + strPath);
+            if (isdisable) bNodeBindFailed = true;
             return;
         }
         if (!isdisable) ImportNodeUsers(dsRoot);
@@ -1041,20 +1050,19 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
             {
                 foreach (DataRow dr in dsMapping.Tables[0].Rows)
                 {
-                    // The column separator is appended before the password check, while the value
-                    // separator is not, so the column and value lists are kept aligned only
-                    // through these separate appends.
-                    strSql += ", ";
-                    if (!isFirst)
-                    {
-                        strSql1 += ", ";
-                    }
-
+                    // Both separators are appended after the password check, so a skipped
+                    // password column adds neither.
                     strFld = dr["sys_euser_attribute"].ToString();
                     strVal = GetFldVal(entry, strFld);
 
                     if (strFld == "sys_euserpwd")
                         continue;
+
+                    strSql += ", ";
+                    if (!isFirst)
+                    {
+                        strSql1 += ", ";
+                    }
 
                     if (strFld == "sys_eusername") strVal = strUserName;
 
