@@ -338,10 +338,13 @@ public partial class AWAssetSrch : System.Web.UI.Page
                 break;
 
             case "userfield":
+                int nFieldType = ViewState["UserDefFieldType"] != null ? (int)ViewState["UserDefFieldType"] : 0;
+                int nUserDefId = ViewState["UserDefId"] != null ? (int)ViewState["UserDefId"] : 0;
+                string strFieldName = ViewState["UserDefFieldName"] != null ? ViewState["UserDefFieldName"].ToString() : string.Empty;
                 // Field type 5 is the one for which drplstUserDefinedFields_SelectedIndexChanged
                 // shows the date panel, and it is searched by the From and To date range instead
                 // of the text key.
-                if (m_iFieldType == 5)
+                if (nFieldType == 5)
                 {
                     // Convert.ToDateTime throws if a calendar value cannot be read as a date.
                     // Dates are sent as yyyy-MM-dd, for example 2024-03-05.
@@ -349,17 +352,16 @@ public partial class AWAssetSrch : System.Web.UI.Page
                     DateTime dTo = Convert.ToDateTime(CalendarTo.Value);
                     string strFrom = dFrom.ToString("yyyy-MM-dd");
                     string strTo = dTo.ToString("yyyy-MM-dd");
-                    ds = AssetDA.GetAssetByDateUserDataField(strFrom, strTo, m_nUserDefId);
+                    ds = AssetDA.GetAssetByDateUserDataField(strFrom, strTo, nUserDefId);
                     
                 }
                 else
                 {
-                    ds = AssetDA.GetAssetByUserDataField(aSearchText, m_nUserDefId);
+                    ds = AssetDA.GetAssetByUserDataField(aSearchText, nUserDefId);
                 }
-                // The title shown for a user defined match is the field name kept in the static
-                // m_strFieldName. Because it is static, the value is shared by every user of the
-                // application and holds whatever the latest selection set.
-                strTile = m_strFieldName;
+                // The title shown for a user defined match is the field name kept in this page's
+                // view state when the field was chosen, so it belongs to the current user only.
+                strTile = strFieldName;
                 strItemVal = "ItemValue";
                 break;
 
@@ -497,8 +499,8 @@ public partial class AWAssetSrch : System.Web.UI.Page
         }
     }
     /// <summary>
-    /// Saves the chosen field's id, name and type in the static members that PopulateAsset reads
-    /// later, and shows the date panel only for type 5.
+    /// Saves the chosen field's id, name and type in the static members and in view state, which
+    /// PopulateAsset reads later, and shows the date panel only for type 5.
     /// </summary>
     protected void drplstUserDefinedFields_SelectedIndexChanged(object sender, EventArgs e)
     {
@@ -509,13 +511,16 @@ public partial class AWAssetSrch : System.Web.UI.Page
         {
            int userDefId = Convert.ToInt32(drplstUserDefinedFields.SelectedItem.Value.ToString());
            m_nUserDefId = userDefId;
+           ViewState["UserDefId"] = userDefId;
             m_strFieldName = drplstUserDefinedFields.SelectedItem.Text.ToString();
+            ViewState["UserDefFieldName"] = m_strFieldName;
             DataSet ds = AssetDA.GetFieldTypeByUserDefinedId(userDefId);
             if (ds != null)
             {
                 // Only the first row's _TYPE is read, and a DataSet with no rows throws here.
                 int nType = Convert.ToInt32(ds.Tables[0].Rows[0]["_TYPE"].ToString());
                 m_iFieldType = nType;
+                ViewState["UserDefFieldType"] = nType;
                 if (nType == 5)
                 {
                     pnlDate.Visible = true;
@@ -657,9 +662,8 @@ public partial class AWAssetSrch : System.Web.UI.Page
         }
         if (bChange)
         {
-            // The layout is saved under the "problem" form name while MyInit loads it from the
-            // "asset" profile.
-            FormDesignerDA.SaveUserRessetForm("problem", Session["User"].ToString(), xmlForm.InnerXml);
+            // The layout is saved under the "asset" form name, the same name MyInit loads it from.
+            FormDesignerDA.SaveUserRessetForm("asset", Session["User"].ToString(), xmlForm.InnerXml);
         }
     }
 
@@ -1183,8 +1187,8 @@ public partial class AWAssetSrch : System.Web.UI.Page
 
     /// <summary>
     /// Builds the results grid and its pager inside a borderless tab for one result element. The
-    /// search is run again here, so the grid always shows current data that the site rules in
-    /// UpdateList have not filtered.
+    /// search is run again here, so the grid always shows current data, filtered by the same site
+    /// rules as UpdateList.
     /// </summary>
     private void GenDGControl(XmlElement child, Control ctrlRoot)
     {
@@ -1231,6 +1235,7 @@ public partial class AWAssetSrch : System.Web.UI.Page
 
         // FindAsset gives null when no category returned a table, and Rows.Count then throws.
         DataTable dtProblem = FindAsset();
+        ApplySiteFilter(dtProblem);
 
         int nCount = dtProblem.Rows.Count;
         all_pager.ItemCount = (double)nCount;
@@ -1290,6 +1295,37 @@ public partial class AWAssetSrch : System.Web.UI.Page
         extSize.OnClientResize = "myResizeFnc";
         extSize.OnClientResizing = "myResizeFnc";
         rtb.Controls.Add(extSize);
+    }
+
+    private void ApplySiteFilter(DataTable dtData)
+    {
+        DataSet ds;
+        Hashtable htSiteList = new Hashtable();
+        if (Session["Role"].ToString() == "enduser")
+        {
+            ds = UserDA.GetEUserInfo(Session["User"].ToString());
+            if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
+                return;
+            string siteid = ds.Tables[0].Rows[0]["sys_siteid"].ToString();
+            if (siteid == "")
+                return;
+            htSiteList[siteid] = "true";
+        }
+        else
+        {
+            ds = UserDA.GetUserInfoAndSite(Session["User"].ToString());
+            if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
+                return;
+            if (ds.Tables[0].Rows[0]["sys_assetaccesssite"].ToString() != "1")
+                return;
+            foreach (DataRow dr in ds.Tables[0].Rows)
+                htSiteList[dr["sys_siteid"].ToString()] = "true";
+        }
+        for (int nRow = dtData.Rows.Count - 1; nRow >= 0; nRow--)
+        {
+            if (htSiteList[GetSiteFrmLoc(dtData.Rows[nRow]["FULLLOCATIONNAME"].ToString())] == null)
+                dtData.Rows.RemoveAt(nRow);
+        }
     }
 
     private void SetPageBack()
