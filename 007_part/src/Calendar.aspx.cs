@@ -222,6 +222,7 @@ public class Calendar : System.Web.UI.Page
         }
 
         LoadData();
+        LoadAct();
     }
 
     protected void sdlMain_VarianceAdding(object sender, CancelableActivityEventArgs e)
