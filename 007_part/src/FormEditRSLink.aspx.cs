@@ -137,6 +137,7 @@ public partial class Admin_FormEditRSLink : System.Web.UI.Page
         }
         if (textEleH.Text != "")
         {
+            bool bFound = false;
             foreach (XmlElement xnMy in xmlForm.DocumentElement.ChildNodes)
             {
                 if (xnMy.Name.Substring(0, 6).ToLower() == "result")
@@ -161,13 +162,14 @@ public partial class Admin_FormEditRSLink : System.Web.UI.Page
                             {
                                 LayUtil.SetAttribute(xTabRef, "width", textWidth.Text);
                             }
-                            // Only the first child starting with "result" is ever searched,
-                            // because the outer break leaves after it whether or not the element
-                            // matched.
+                            // Result sections are searched in order until the element is found;
+                            // the outer break then leaves after the first matching section.
+                            bFound = true;
                             break;
                         }
                     }
-                    break;
+                    if (bFound)
+                        break;
                 }
             }
         }
