@@ -265,9 +265,9 @@ public partial class Admin_LibPriority : System.Web.UI.Page
         {
             string strValue = e.CommandArgument.ToString();
             // CommandArgument is "name_order"; for example "High_2" gives name "High" and order 2.
-            // A name with an underscore would be split at its first underscore.
-            string strName = strValue.Split('_')[0];
-            int iSortOrder = System.Convert.ToInt32(strValue.Split('_')[1]);
+            // The split is made at the last underscore, so a name may itself contain underscores.
+            string strName = strValue.Substring(0, strValue.LastIndexOf('_'));
+            int iSortOrder = System.Convert.ToInt32(strValue.Substring(strValue.LastIndexOf('_') + 1));
 
             LibPriorityDA.UpdatePriorityOrder(strName, iSortOrder, e.CommandName);
             UpdateList();
