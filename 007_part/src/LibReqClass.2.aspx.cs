@@ -210,6 +210,7 @@ public partial class Admin_LibReqClass:System.Web.UI.Page
     	
     	
     	textClass.Text = strClass;
+		textClass.ReadOnly = false;
 		// The default class cannot be renamed; its name box is made read-only.
 		if (strClass == "(Default)")
 		{
