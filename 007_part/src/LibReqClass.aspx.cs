@@ -216,10 +216,7 @@ public partial class Admin_LibReqClass:System.Web.UI.Page
     	
     	textClass.Text = strClass;
 		// The default class keeps its name; its text box becomes read-only.
-		if (strClass == "(Default)")
-		{
-			textClass.ReadOnly = true;
-		}
+		textClass.ReadOnly = (strClass == "(Default)");
 		textDesc.Text = DS.Tables[0].Rows[0]["sys_requestclass_desc"].ToString();
 		txtRplEmail.Text = DS.Tables[0].Rows[0]["sys_replyemail"].ToString();
     	
