@@ -192,6 +192,7 @@ public partial class Analyst_ReqChgClass : System.Web.UI.Page
                         // warning
                         strWarnMsg = "This " + Application["apprequestterm"] + " contains incomplete tasks. Do you wish to close anyway?";
                         lbStatusReqMsg.Text = strWarnMsg;
+                        ViewState["sys_request_id"] = strReqId;
                         dialogReqStatus.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
                         // The copy and close wait for imgCloseReq_Click, which runs when the user
                         // confirms in the status dialog.
@@ -407,7 +408,7 @@ public partial class Analyst_ReqChgClass : System.Web.UI.Page
                             string strUserEmail = drUser["sys_email"].ToString();
                             if (strUserEmail != "")
                             {
-                                LayUtil.SendOutEmail(Application, "req_close_usergroup", strUserEmail, drUser["sys_username"].ToString(), "", "request", strReqId, dr["sys_requestclass_id"].ToString(), RequestDA.GetReqMailCmd(strReqId));
+                                LayUtil.SendOutEmail(Application, "req_close_usergroup", strUserEmail, drUser["sys_username"].ToString(), "", "request", dr["sys_request_id"].ToString(), dr["sys_requestclass_id"].ToString(), RequestDA.GetReqMailCmd(dr["sys_request_id"].ToString()));
                             }
                         }
                     }
@@ -946,6 +947,26 @@ public partial class Analyst_ReqChgClass : System.Web.UI.Page
             return;
         }
         DataRow drReq = dsReqInfo.Tables[0].Rows[0];
+        if (drReq["sys_requeststatus"].ToString() == "0")
+        {
+            ShowMsg("You cannot change a closed " + Application["apprequestterm"] + ".");
+            return;
+        }
+        if (drReq["sys_requestclass_id"].ToString() == ddReqClass.SelectedValue)
+        {
+            ShowMsg("The " + Application["apprequestterm"] + " is already at the specified " + Application["apprequestterm"] + " Class.");
+            return;
+        }
+        if (SysDA.GetSettingValue("appclosebyowner", Application) == "true" && drReq["sys_ownedby"].ToString() != Session["User"].ToString())
+        {
+            ShowMsg("Sorry, " + Application["apprequestterm"] + "s can only be closed by the owner.");
+            return;
+        }
+        if (SysDA.GetSettingValue("requestspawnclose", Application) == "" && drReq["spawncount"].ToString() != "0")
+        {
+            ShowMsg("You cannot close this " + Application["apprequestterm"] + " as it contains spawned " + Application["apprequestterm"] + "s that are not yet closed.");
+            return;
+        }
 
         string strNewReqId = RequestDA.CopyReq(strReqId, true, true, true, Session["User"].ToString());
         RequestDA.SetReqClass(strNewReqId, ddReqClass.SelectedValue, drReq["sys_requesttype_id"].ToString());
