@@ -35,7 +35,7 @@ public class SelReqItService : System.Web.UI.Page
         lbTTL.Text = "Select Impact";
         ViewState["element"] = LayUtil.GetQueryString(Request, "element");
         hlClear.NavigateUrl = "javascript:window.opener.effect_reqitservice('','" + 
-            ViewState["element"].ToString() + "');self.close();";
+            Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
     }
@@ -95,8 +95,8 @@ public class SelReqItService : System.Web.UI.Page
             string itservice = ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_itservice"].ToString();
 
             HyperLink hl = new HyperLink();
-            hl.NavigateUrl = "javascript:window.opener.effect_reqitservice('" + itservice 
-                + "','" + pPage.ViewState["element"].ToString() + "');self.close();";
+            hl.NavigateUrl = "javascript:window.opener.effect_reqitservice('" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(itservice)) 
+                + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
             hl.Text = itservice;
 
             container.Controls.Add(hl);
