@@ -52,9 +52,9 @@ public class UserProblem : System.Web.UI.Page
 	private Hashtable htImpact;
 	private Hashtable htUrgency;
 	private SqlCommand cmdData;
-    public static string dateformat;
-    public static int timediff;
-    public static string strbool;
+    public string dateformat;
+    public int timediff;
+    public string strbool;
 
     #region Properties from ASPX page
     protected global::System.Web.Profile.DefaultProfile Profile
@@ -107,6 +107,7 @@ public class UserProblem : System.Web.UI.Page
 
 			ViewState["groupque"] = LayUtil.GetQueryString(Request, "groupque");
 			ViewState["unassgn"] = LayUtil.GetQueryString(Request, "unassgn");
+			ViewState["assigned"] = LayUtil.GetQueryString(Request, "assigned");
 
 			SetPageBack();
 			WebDropDown ddFilter = this.ddFilter as WebDropDown;
@@ -518,7 +519,7 @@ public class UserProblem : System.Web.UI.Page
 		string strOpen = " (sys_problem_status=0 OR sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend=2))";
 		bool bNeedAnd = true;
 
-		if (ViewState["searchsql"] != null && ViewState["searchsql"].ToString() != "")
+		if (ViewState["searchsql"] != null && ViewState["searchsql"].ToString() != "" && Session["ProblemSrchCmd"] != null)
 		{
 			if (Session["ProblemSrchCmd"] != null)
 			{
@@ -627,7 +628,7 @@ public class UserProblem : System.Web.UI.Page
 					//status dash
 					if (ViewState["status"].ToString() == "hold")
 					{
-						strWhere = strTable + " WHERE sys_problem_status in (SELECT sys_status_ID FROM [status] WHERE [sys_suspend]=1)";
+						strWhere = strTable + " WHERE sys_problem_status in (SELECT sys_problem_status_id FROM [problemstatus] WHERE [sys_problem_suspend]=1)";
 					}
 					else
 					{
@@ -2230,15 +2231,15 @@ public class UserProblem : System.Web.UI.Page
                     HyperLink hll = new HyperLink();
                     hll.NavigateUrl = "ProblemInfo.aspx?sys_problem_id=" + ((DataRowView)(((TemplateContainer)container).DataItem))["sys_problem_id"].ToString();
                     hll.Text = LayUtil.RplTm(ParentPage.Application, ((DataRowView)(((TemplateContainer)container).DataItem))[node.InnerText].ToString());
-                    if (UserProblem.strbool == "true")
+                    if (ParentPage.strbool == "true")
                     {
                         if (node.InnerText == "sys_problemdate" || node.InnerText == "sys_problem_closedate" || node.InnerText == "sys_resolve" ||
                             node.InnerText == "sys_escalate1" || node.InnerText == "sys_escalate2" || node.InnerText == "sys_escalate3" ||
                             node.InnerText == "sys_respond" || node.InnerText == "sys_closedonschedule" || node.InnerText == "sys_problemdatereopened") {
                             if (hll.Text != "")
                             {
-                                DateTime dt = Convert.ToDateTime(hll.Text).AddMinutes(timediff);
-                                hll.Text = dt.ToString(dateformat);
+                                DateTime dt = Convert.ToDateTime(hll.Text).AddMinutes(ParentPage.timediff);
+                                hll.Text = dt.ToString(ParentPage.dateformat);
                             }
 
                         }
