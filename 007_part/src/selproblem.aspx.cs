@@ -29,7 +29,7 @@ public partial class SelProblem : System.Web.UI.Page
 
     private void InitCtrl()
     {
-        ViewState["element"] = LayUtil.GetQueryString(Request, "element");
+        ViewState["element"] = HttpUtility.JavaScriptStringEncode(LayUtil.GetQueryString(Request, "element")).Replace("%", "\\u0025");
         lbTTL.Text = "Select Problem";
         hlClear.NavigateUrl = "javascript:window.opener.effect_problem('','"
             + ViewState["element"].ToString()
