@@ -103,7 +103,7 @@ public partial class FormDesignerResultSetCopyFrmDef : System.Web.UI.Page
                 // The checkbox ID is username plus column key, the same form
                 // CheckTemplate.InstantiateIn assigns.
                 CheckBox chk = dui.FindControl(strUid + dgUser.Columns[dui.Index].Key) as CheckBox;
-                if (chk != null && chk.Checked)
+                if (chk != null)
                 {
                     // A throwaway template carries the column key so SetValues can pick the
                     // ViewState table for this column.
