@@ -110,6 +110,7 @@ public partial class Admin_LibEmailKeyWords : System.Web.UI.Page
         {
             dItem = new Infragistics.Web.UI.ListControls.DropDownItem("System Default: " + Application["appdefaultreqclass"].ToString(), "def");
         }
+        ddReqClass.Items.Add(dItem);
 
         //add empty option for no change
         dItem = new Infragistics.Web.UI.ListControls.DropDownItem("No Change", "");
@@ -283,6 +284,8 @@ public partial class Admin_LibEmailKeyWords : System.Web.UI.Page
         string strName = textName.Text;
         string strCaseSensitive = "0";
         if (chkCaseSensitive.Checked) strCaseSensitive = "1";
+        // The system default class is stored empty, which the mail service reads as the default.
+        string strReqClass = ddReqClass.SelectedValue == "def" ? "" : ddReqClass.SelectedValue;
         
         if (strOP == "Add")
         {
@@ -292,7 +295,7 @@ public partial class Admin_LibEmailKeyWords : System.Web.UI.Page
                 return;
             }
 
-            LibEmailKeyWordsDA.InsertItem(textName.Text,  textReqType.Text, ddReqClass.SelectedValue, strCaseSensitive, ddReqStatus.SelectedValue);
+            LibEmailKeyWordsDA.InsertItem(textName.Text,  textReqType.Text, strReqClass, strCaseSensitive, ddReqStatus.SelectedValue);
         }
         else if (strOP == "Update")
         {
@@ -303,7 +306,7 @@ public partial class Admin_LibEmailKeyWords : System.Web.UI.Page
                 return;
             }
 
-            LibEmailKeyWordsDA.UpdateItem(strNameH, textName.Text, textReqType.Text, ddReqClass.SelectedValue, strCaseSensitive, ddReqStatus.SelectedValue);
+            LibEmailKeyWordsDA.UpdateItem(strNameH, textName.Text, textReqType.Text, strReqClass, strCaseSensitive, ddReqStatus.SelectedValue);
         }
         
         // Keeps the hidden original name in step with the saved name, so a following delete or
