@@ -597,9 +597,9 @@ public partial class LibReqTemplateInfo : System.Web.UI.Page
                             else
                                 theTXT.TextMode = TextBoxMode.SingleLine;
                             // Decimal values are shown with two places. Example: "3.14159" becomes
-                            // "3.14". The float parse can round very long values.
+                            // "3.14".
                             if (strFieldType == "Decimal" && LayUtil.IsNumeric(strPK))
-                                strPK = String.Format("{0:F2}", float.Parse(strPK));
+                                strPK = String.Format("{0:F2}", decimal.Parse(strPK));
                             theTXT.Text = strPK;
                             string strSize = htColSize[child.InnerText].ToString();
                             if (LayUtil.IsNumeric(strSize))
@@ -2691,7 +2691,7 @@ public partial class LibReqTemplateInfo : System.Web.UI.Page
                     {
                         if (child.InnerText == "sys_request_timespent")//else num column on which user can input time value as hour:minute
 						{
-							if (strValue != "")
+							if (strValue != "" && !SusPeriodBR.CheckDuration(strValue, SysDA.GetSettingValue("statsdurationdisplay", Application)))
 							{
                                 ShowMsg("You must enter a valid duration (format specified in settings) in the " + child.GetAttribute("caption") + " box.");
 								return false;
@@ -2704,9 +2704,13 @@ public partial class LibReqTemplateInfo : System.Web.UI.Page
                                 ShowMsg("You must enter a numeric value in the " + child.GetAttribute("caption") + " box.");
                                 return false;
                             }
-                            // IsNumeric passed just above, but int.Parse still throws on a value
-                            // too large for int or on a decimal string.
-                            int numVal = int.Parse(strValue);
+                            // A value too large for int or a decimal string is rejected here.
+                            int numVal;
+                            if (!int.TryParse(strValue, out numVal))
+                            {
+                                ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the " + child.GetAttribute("caption") + " box.");
+                                return false;
+                            }
                             // Integers are limited to ±10,000,000. Example: 10000001 is rejected.
                             if (numVal > 10000000 || numVal < -10000000)
                             {
