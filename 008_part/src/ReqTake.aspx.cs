@@ -186,8 +186,10 @@ public partial class Analyst_ReqTake : System.Web.UI.Page
             if (strEndUsername != "")
             {
                 DataSet dseu = UserDA.GetEUserInfo(strEndUsername);
-                // Assumes the end-user lookup returns at least one row when a username is present.
-                string strEmailTo = dseu.Tables[0].Rows[0]["sys_email"].ToString();
+                // No email is sent when the end-user lookup returns no row.
+                string strEmailTo = "";
+                if (dseu != null && dseu.Tables.Count > 0 && dseu.Tables[0].Rows.Count > 0)
+                    strEmailTo = dseu.Tables[0].Rows[0]["sys_email"].ToString();
                 if (strEmailTo != "")
                 {
                     LayUtil.SendOutEmail(Application, "req_assign_enduser", strEmailTo, "", strEndUsername, "request",
