@@ -39,6 +39,8 @@ public partial class SelSolu : System.Web.UI.Page
         if (!IsPostBack)
         {
             lbSolDesc.Text = Application["appsolutionterm"] + " Desc:";
+            ViewState["reqclass"] = LayUtil.GetQueryString(Request, "reqclass");
+            ViewState["reqlinktype"] = LayUtil.GetQueryString(Request, "reqlinktype");
             hlClear.NavigateUrl = "SelReqTypeEffectSoluBack.aspx?reqclass=" + ViewState["reqclass"] + "&reqlinktype=" + ViewState["reqlinktype"] + "&sys_solution_id=";
             hlClear.Text = "Clear";
             // reqtype must be in ViewState before LoadTree, because LoadSubTree compares each node
