@@ -115,7 +115,7 @@ public partial class StatUserAbsence : System.Web.UI.Page
 		cmd.CommandType=CommandType.Text;
 
 		StringBuilder sbSQLWhere=new StringBuilder();
-		sbSQLWhere.Append(" ((sys_userunavail_startdatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_enddatetime BETWEEN @DateFrom AND @DateTo)) ");
+		sbSQLWhere.Append(" ((sys_userunavail_startdatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_enddatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_startdatetime < @DateFrom AND sys_userunavail_enddatetime > @DateTo)) ");
 		DateTime dtFrom=DateTime.Parse(((DateTime)dpFrom.Value).ToShortDateString()+" 00:00:00");
 		DateTime dtTo=DateTime.Parse(((DateTime)dpTo.Value).ToShortDateString()+" 23:59:59");
 		cmd.Parameters.AddWithValue("@DateFrom",dtFrom);
