@@ -84,7 +84,12 @@ public partial class Admin_SysGlobalCP : System.Web.UI.Page
     protected void btnCPSave_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
 
-        // The casts throw if either date is empty.
+        // Both dates must be given before they are read.
+        if (dateStart.Value == null || dateEnd.Value == null)
+        {
+            this.lbCPMSG.Text = "You must specify both a begin point and an end point.";
+            return;
+        }
         DateTime sSUS = (DateTime)dateStart.Value;
         DateTime eSUS = (DateTime)dateEnd.Value;
 
