@@ -446,7 +446,7 @@ public partial class Admin_UtlImportEUserMapping : System.Web.UI.Page
             LayUtilDA.FlatRunSqlCmd(strUpdate);
 
             // Update password if on the end user packet is presented
-            if (index != -1)
+            if (index != -1 && index < strValues.Length && strValues[index] != "")
                 UserDA.UpdEndUserPass(strPK, strLCPack);
 
             return 2;
@@ -463,7 +463,7 @@ public partial class Admin_UtlImportEUserMapping : System.Web.UI.Page
             LayUtilDA.FlatRunSqlCmd(strInsert);
 
             // Update password if on the end user packet is presented
-            if (index != -1)
+            if (index != -1 && index < strValues.Length && strValues[index] != "")
                 UserDA.UpdEndUserPass(strPK, strLCPack);
 
             return 0;
