@@ -571,7 +571,7 @@ public partial class EChangeInfo : System.Web.UI.Page
                         // "12.50". Values that are not numeric are shown as stored.
                         if (strType == "Decimal" && LayUtil.IsNumeric(myValue))
                         {
-                            myValue = string.Format("{0:F2}", float.Parse(myValue));
+                            myValue = string.Format("{0:F2}", decimal.Parse(myValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands));
                         }
                         txt.Text = myValue;
                         
