@@ -82,7 +82,7 @@ public partial class EChangeInfo : System.Web.UI.Page
                     // RadEditor.Text.
                     if (xeTmp.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
                     {
-                        return htMailVal[strField].ToString().Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                        return HttpUtility.HtmlEncode(htMailVal[strField].ToString()).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     }
                     else if (xeTmp.GetAttribute("htmleditor") != "true" && htMailVal["sys_mail_html"].ToString() == "true")
                     {
