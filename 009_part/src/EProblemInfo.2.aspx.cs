@@ -1923,7 +1923,7 @@ public partial class EProblemInfo : System.Web.UI.Page
 
                     if (UserReadOnly(node))
                     {
-                        ddl1.Enabled = true;
+                        ddl1.Enabled = false;
                     }
                     if (node.GetAttribute("tabindex") == "1")
                     {
@@ -1991,7 +1991,7 @@ public partial class EProblemInfo : System.Web.UI.Page
 
                     if (UserReadOnly(node))
                     {
-                        ddl1.Enabled = true;
+                        ddl1.Enabled = false;
                     }
                     if (node.GetAttribute("tabindex") == "1")
                     {
@@ -2055,7 +2055,7 @@ public partial class EProblemInfo : System.Web.UI.Page
                     nLen++;
                     if (UserReadOnly(node))
                     {
-                        ddl1.Enabled = true;
+                        ddl1.Enabled = false;
                     }
                     if (node.GetAttribute("tabindex") == "1")
                     {
