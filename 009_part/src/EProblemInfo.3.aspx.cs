@@ -19,9 +19,9 @@ public partial class EProblemInfo : System.Web.UI.Page
 {
   private bool UserReadOnly(XmlElement node)
   {
-    bool bResult = true;
+    bool bResult = false;
     
-    // bResult starts true and the loop only sets true again, so the result is always true.
+    // bResult starts false and is set true only when the current user is listed.
     if (node.GetAttribute("fieldreadonly") == "true")
     {
       
@@ -394,9 +394,8 @@ public partial class EProblemInfo : System.Web.UI.Page
                 strData = dtTemp.Text;
               }         
               
-              // An empty picker leaves strData as "", which Convert.ToDateTime rejects. That path
-              // depends on the field having a value.
-              if (SysDA.GetSettingValue("applocaltime", Application) == "true")
+              // An empty picker leaves strData as "", and it is then left unconverted.
+              if (SysDA.GetSettingValue("applocaltime", Application) == "true" && strData != "")
               {
                 DateTime dtDate = System.Convert.ToDateTime(strData);
                 dtDate = dtDate.AddMinutes(-intUTC);
@@ -801,9 +800,8 @@ public partial class EProblemInfo : System.Web.UI.Page
       string strSite = GetUserInputText("sys_siteid");
       
       // The request date is shifted by the session's UtcTimeset minutes, so deadlines start from
-      // the same base as the stored problem date. If strReqDate is empty, Convert.ToDateTime
-      // throws here, before the empty check further down.
-      if (SysDA.GetSettingValue("applocaltime", Application) == "true")
+      // the same base as the stored problem date. An empty strReqDate is left as it is.
+      if (SysDA.GetSettingValue("applocaltime", Application) == "true" && strReqDate != "")
       {
         DateTime dtReqDate = System.Convert.ToDateTime(strReqDate);
         int intUTC = System.Convert.ToInt32(Session["UtcTimeset"]);
