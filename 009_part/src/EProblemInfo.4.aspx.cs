@@ -410,8 +410,8 @@ public partial class EProblemInfo : System.Web.UI.Page
 
     /// <summary>
     /// Inserts a new problem or updates the current one, then rewrites its service and asset links
-    /// and links a source request when there is one. A failed insert or update still runs those
-    /// later steps.
+    /// and links a source request when there is one. A failed insert or update skips the service
+    /// and asset links and the request link.
     /// </summary>
     private bool SaveData()
     {
@@ -444,8 +444,9 @@ public partial class EProblemInfo : System.Web.UI.Page
                     tmpaddignto = r["sys_assignedto"].ToString();
 
                     // Both Session values must already exist. Before the first insert in a session
-                    // they are null, and this comparison throws.
-                    if (tmpprbdate == Session["chkPrbdate"].ToString() && tmpaddignto == Session["assignedto"].ToString())
+                    // they are null, and no row is treated as a match.
+                    if (Session["chkPrbdate"] != null && Session["assignedto"] != null
+                        && tmpprbdate == Session["chkPrbdate"].ToString() && tmpaddignto == Session["assignedto"].ToString())
                     {
                         flag1 = false;
                         break;
@@ -489,14 +490,17 @@ public partial class EProblemInfo : System.Web.UI.Page
             ShowMsg("Failed to Save data.");
         }
 
-        SaveItService();
-        SaveAssets();
+        if (ret)
+        {
+            SaveItService();
+            SaveAssets();
+        }
 
         // A numeric newfromreq means the problem was opened from a request. The newest problem id
         // is used for the link, so on an edit it may not be this record. The link is removed first
         // so the pair is not stored twice.
         String sys_mail_id = this.ViewState["newfromreq"].ToString();
-        if (LayUtil.IsNumeric(sys_mail_id))
+        if (ret && LayUtil.IsNumeric(sys_mail_id))
         {
             String problem_id = ProblemDA.GetMaxProblemId();
             String req_id = this.ViewState["newfromreq"].ToString();
