@@ -131,7 +131,7 @@ public partial class EProblemInfo : System.Web.UI.Page {
             int intBiasTime;
             foreach (DataRow dr in ds.Tables[0].Rows) {
                 intBiasTime = 0;
-                if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"].ToString() != "" && Session["UtcTimeset"] != null) {
+                if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != null && Session["UtcTimeset"].ToString() != "") {
                     intBiasTime = Convert.ToInt32(Session["UtcTimeset"]);
                 }
                 dr["sys_cost_date"] = Convert.ToDateTime(dr["sys_cost_date"]).AddMinutes(intBiasTime);
