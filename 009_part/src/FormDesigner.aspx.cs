@@ -171,16 +171,16 @@ public class Admin_FormDesigner : System.Web.UI.Page
 
                             // Reads fixed offsets after the match of "sys_button2 top=" (16
                             // characters): four characters from offset 16 hold the top value with
-                            // its quote, and four from offset 28 hold the left value, so this only
-                            // parses values up to four characters wide laid out in exactly that
-                            // attribute order. Quotes and backslashes are stripped before the
+                            // its quote, so the top value is parsed only up to four characters
+                            // wide; the left value is read from its own attribute up to the
+                            // closing quote. Quotes and backslashes are stripped before the
                             // number is used.
                             string temp = xmlFormContent.Substring(bLoc, 22);
                             vtop2 = temp.Substring(16, 4);
                             vtop2 = vtop2.Replace("\\", "").Replace("\"", "");
                             vtop2 = vtop2.Trim();
-                            temp = xmlFormContent.Substring(bLoc, 32);
-                            vleft2 = temp.Substring(28, 4);
+                            int lLoc = xmlFormContent.IndexOf("left=\"", bLoc) + 6;
+                            vleft2 = xmlFormContent.Substring(lLoc, xmlFormContent.IndexOf("\"", lLoc) - lLoc);
                             vleft2 = vleft2.Replace("\\", "").Replace("\"", "");
                             vleft2 = vleft2.Trim(); 
                             // The new Document button is placed 145 pixels right of button 2 on
@@ -217,6 +217,8 @@ public class Admin_FormDesigner : System.Web.UI.Page
                 
                 int idPrioField = xmlFormContent.IndexOf("<field1 ");
                 int idPrioEndField = xmlFormContent.IndexOf("</field1>");
+                if (idPrioEndField == -1)
+                    idPrioEndField = idPrioField;
                 string sBefore = xmlFormContent.Substring(0, idPrioField);
                 string sMain = "";
                 string sEnd = "";
