@@ -229,7 +229,7 @@ public class Admin_FormEditImage : System.Web.UI.Page, System.Web.SessionState.I
         {
             // Send to back puts the element before the first child. If that child's InnerXml is
             // empty, the element is appended to the end instead.
-            if (xmlForm.DocumentElement.FirstChild.InnerXml != "")
+            if (xmlForm.DocumentElement.FirstChild != null && xmlForm.DocumentElement.FirstChild.InnerXml != "")
                 xmlForm.DocumentElement.InsertBefore(XE, xmlForm.DocumentElement.FirstChild);
             else //nothing in first layer, only insert to second.
                 xmlForm.DocumentElement.AppendChild(XE);
