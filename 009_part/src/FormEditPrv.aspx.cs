@@ -224,10 +224,6 @@ public partial class Admin_FormEditPrv : System.Web.UI.Page
             this.tab.Font.Name = LayUtil.GetAttribute(this.tabNode, "font-family");
             // An empty font-size gives "px", which FontUnit cannot parse.
             this.tab.Font.Size = new FontUnit(LayUtil.GetAttribute(this.tabNode, "font-size") + "px");
-            if (LayUtil.GetAttribute(this.tabNode, "tabindex") == "1")
-            {
-                this.tab.Focus();
-            }
 
             this.tab.ID = "tab";
             this.tab.EnableOverlappingTabs = true;
@@ -243,6 +239,11 @@ public partial class Admin_FormEditPrv : System.Web.UI.Page
             {
                 p.Controls.Add(this.tab);
                 p.Controls.Add(wr);
+                // Focus needs the tab on the page, with its ID.
+                if (LayUtil.GetAttribute(this.tabNode, "tabindex") == "1")
+                {
+                    this.tab.Focus();
+                }
             }
         }
     }
