@@ -301,14 +301,14 @@ public partial class EChangeInfo : System.Web.UI.Page
                 WebDatePicker dtDate = (WebDatePicker)frm.FindControl("datepicker" + child.Name);       
                 if (dtDate != null)
                 {
-                    // An empty id in ViewState marks a new record. Existing records are converted
-                    // to UTC only when the applocaltime setting is "true"; for a new record only
-                    // sys_changedate is read, and it is always moved back by the session's
-                    // UtcTimeset minutes. For example, 10:00 with an offset of 60 gives 09:00.
+                    // An empty id in ViewState marks a new record. Existing records, and dates other
+                    // than sys_changedate on a new record, are converted to UTC only when the
+                    // applocaltime setting is "true"; on a new record sys_changedate is always moved
+                    // back by the session's UtcTimeset minutes. For example, 10:00 with an offset of 60 gives 09:00.
                     string strPrm="";
                     strPrm=ViewState["sys_change_id"].ToString();
                     int UtcSetting=Convert.ToInt32(Session["UtcTimeset"]);  
-                    if (strPrm!="")
+                    if (strPrm!="" || child.InnerText!="sys_changedate")
                     {
                         if (dtDate.Text!="")
                         {
@@ -680,12 +680,13 @@ public partial class EChangeInfo : System.Web.UI.Page
         {
             cm = GetUpdCmd();
         }
-        // A failed save shows a message, but the service and asset lists and the source links are
-        // still written below and the original result is returned.
+        // A failed save shows a message and returns at once, so the service and asset lists and
+        // the source links are written only after a successful save.
         bool ret = LayUtilDA.RunSqlCmd(cm);
         if (!ret)
         {
             ShowMsg("Failed to Save data.");
+            return false;
         }
 
         SaveItService();
