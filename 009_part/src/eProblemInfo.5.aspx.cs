@@ -153,7 +153,7 @@ public partial class EProblemInfo : Page
         string strPriorityVal = dr["sys_priority_id"].ToString();
         if (strPriorityVal != "")
         {
-            WebDropDown d = (WebDropDown)ct.FindControl("ddsys_priority_id");
+            WebDropDown d = (WebDropDown)ct.FindControl("dd" + htChildName["sys_priority"]);
             if (d != null)
                 d.SelectedValue = strPriorityVal;
         }
@@ -504,7 +504,7 @@ public partial class EProblemInfo : Page
                 // The mail body is converted to suit the description control. Plain text becomes
                 // HTML line breaks for an HTML editor, and HTML is reduced to text for a plain
                 // control.
-                if (strField == "sys_problem_description" && htCtrlNode["sys_problem_description"] != null)
+                if (strField == "sys_problem_description" && htCtrlNode["sys_problem_description"] != null && htMailVal[strField] != null)
                 {
                     XmlElement xe = (XmlElement)htCtrlNode["sys_problem_description"];
                     if (xe.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
@@ -686,7 +686,7 @@ public partial class EProblemInfo : Page
                     if (MyArray.Length == 2)   
                     {
                         string strHr = MyArray.ElementAt(0);
-                        if (strHr.Substring(strHr.Length - 2).ToLower() == "hr")
+                        if (strHr.ToLower().EndsWith("hr", StringComparison.Ordinal))
                         {
                             if (!LayUtil.IsNumeric(strHr.Substring(0, strHr.Length - 2)))
                             {
@@ -699,7 +699,7 @@ public partial class EProblemInfo : Page
                         }
 
                         string strMin = MyArray.ElementAt(1);
-                        if (strMin.Substring(strMin.Length - 1).ToLower() == "m")
+                        if (strMin.ToLower().EndsWith("m", StringComparison.Ordinal))
                         {
                             string strMinVal = strMin.Substring(0, strMin.Length - 1);
                             if (LayUtil.IsNumeric(strMinVal))
