@@ -137,13 +137,16 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
                 sb.Append(")");
                 sbv.Append(")");
-                cmd.CommandText = sb.Append(sbv.ToString()).ToString();
+                cmd.CommandText = sb.Append(sbv.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                SqlParameter newIdParam = new SqlParameter("@sys_inserted_action_id", SqlDbType.BigInt);
+                newIdParam.Direction = ParameterDirection.Output;
+                cmd.Parameters.Add(newIdParam);
 
                 if (LayUtilDA.RunSqlCmd(cmd))
                 {
-                    // The new id is taken as the highest action id, so it is read straight after
-                    // this insert and before any other insert.
-                    string newActionId = RequestDA.GetMaxActionId();
+                    // The new id is the identity value produced by this insert, returned in the
+                    // same command.
+                    string newActionId = Convert.ToString(newIdParam.Value);
                     // Maps template action id to new action id. The dependency pass below needs
                     // this map.
                     htTemplate.Add(dr["sys_action_id"].ToString(), newActionId);
