@@ -159,10 +159,10 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                                 txtbox1.Height = new Unit((tab.Height.Value - 32).ToString() + "px");
                                 txtbox1.Style["overflow"] = "auto";
                                 txtbox1.Style["position"] = "relative";
-                                // On every key release, removes the characters matched by [<,>].
+                                // On every key release, removes the characters matched by [<>].
                                 // Text loaded from strContent is not filtered until a key is
                                 // pressed.
-                                txtbox1.Attributes.Add("onkeyup", "javascript:this.value=this.value.replace(/[<,>]/g,'');");
+                                txtbox1.Attributes.Add("onkeyup", "javascript:this.value=this.value.replace(/[<>]/g,'');");
                                 
 
                                 txtbox1.Text = strContent;
