@@ -761,7 +761,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 }
                 else if (strField == "sys_visible_euser")
                 {
-                    hlComment.Text = ParentPage.GetCommntVisibleText(drv["sys_comment_euser"].ToString());
+                    hlComment.Text = ParentPage.GetCommntVisibleText(drv["sys_visible_euser"].ToString());
                 }
                 else
                 {
@@ -777,6 +777,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 btnDelete.OnClientClick = "btnDelPre_Clicked(this,'comment');return false;";
                 btnDelete.ToolTip = "Delete";
                 btnDelete.AlternateText = drv["sys_comment_id"].ToString();
+                container.Controls.Add(btnDelete);
             }
         }
     }
