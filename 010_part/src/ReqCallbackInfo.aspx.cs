@@ -207,6 +207,11 @@ public partial class Analyst_ReqCallbackInfo : System.Web.UI.Page
             ShowMsg("You must specify a user to remind.");
             return false;
         }
+        else if (!(dateCallback.Value is DateTime))
+        {
+            ShowMsg("You must specify a callback date.");
+            return false;
+        }
         return true;
     }
 
