@@ -387,7 +387,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
                     }
                 }
             }
-            else
+            else if (htCtrl["sys_requestpriority"] != null)
             {
                 strPriority = GetUserInputDD("sys_requestpriority");
             }
@@ -662,6 +662,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
         // As in the insert, only the first sys_requesttype_id element is used.
         bool bReqTypeFirst = true;
 
+        Session["UpdatedEuser"] = "";
+
         sbSQL.Append("UPDATE [request] SET sys_request_lastupdate=@sys_requst_lastupdate ");
 
         Cmd.Parameters.AddWithValue("@sys_requst_lastupdate", DateTime.Now);
@@ -682,9 +684,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
             }
 
             string strValue = GetUserInput(node);
-            // UpdatedEuser is reset on every element, so it keeps the end-user name only when
-            // sys_eusername is the last form element. The company step near the end reads it.
-            Session["UpdatedEuser"] = "";
+            // UpdatedEuser is cleared before the loop and keeps the end-user name. The company step
+            // near the end reads it.
             if (node.InnerText == "sys_eusername")
             {
                 Session["UpdatedEuser"] = strValue;
@@ -769,8 +770,12 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
             //check if user is not changing request type or priority from view but sending values from btn from MAA
             if (htBRVal["sys_requesttype_id"] != null)
             {
-                // This assigns the business-rule request type id to strPriority.
-                strPriority = htBRVal["sys_requesttype_id"].ToString();
+                // The priority comes from the business-rule request type.
+                DataSet ds = LibReqTypeDA.GetReqTypeInfo(htBRVal["sys_requesttype_id"].ToString());
+                if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
+                {
+                    strPriority = ds.Tables[0].Rows[0]["sys_priority_id"].ToString();
+                }
             }
             else
             {
@@ -1034,7 +1039,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
         {
             string strCompany = "";
             // Session["UpdatedEuser"] must be set before this point, or ToString on null throws.
-            // The loop sets it for every form element, so an empty form XML leaves it unset.
+            // It is cleared before the loop, so it is always set here.
             if (Session["UpdatedEuser"].ToString() != "" && Session["UpdatedEuser"].ToString() != null)
             {
                 DataSet ds = UserDA.GetEUserInfo(Session["UpdatedEuser"].ToString());
