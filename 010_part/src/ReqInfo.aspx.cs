@@ -301,7 +301,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 			if (child.Name.Length >= 6 && child.Name.Substring(0, 6).ToLower() == "fieldc")
 			{
 				wdd = (WebDropDown)phLocal.FindControl("dd" + child.Name);
-				if (wdd != null)
+				if (wdd != null && wdd.SelectedItem != null)
 				{
 					sVal = wdd.SelectedItem.Value;
 				}
@@ -422,7 +422,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 			else if (child.InnerText == "sys_impact" || child.InnerText == "sys_urgency" || child.InnerText == "sys_itservice" || child.InnerText == "sys_blocksurvey")
 			{
 				wdd = (WebDropDown)phLocal.FindControl("dd" + child.Name);
-				if (wdd != null)
+				if (wdd != null && wdd.SelectedItem != null)
 				{
 					sVal = wdd.SelectedItem.Value;
 				}
@@ -568,10 +568,15 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
             			}
                         else 
             			{    
-                            // The value is checked as numeric before int.Parse runs. Text that
+                            // The value is checked as numeric before it is parsed. Text that
                             // passes IsNumeric but falls outside the Int32 range, or has a decimal
-                            // part, makes the parse fail rather than show the message.
-                            int iVal = int.Parse(sVal);
+                            // part, shows the numeric message.
+                            int iVal;
+                            if (!int.TryParse(sVal, out iVal))
+                            {
+                                ShowMsg("You must enter a numeric value in the " + sCap + " box.");
+                                return false;
+                            }
 
                             if (iVal > 10000000 || iVal < -10000000)
                             {
