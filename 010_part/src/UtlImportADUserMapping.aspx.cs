@@ -32,7 +32,7 @@ public partial class UtlImportADUserMapping : System.Web.UI.Page
             return;
         }
 
-        lbTTL.Text = "Import " + Application["appuserterm"] + ": Map Fields for " + ViewState["sys_ldap_name"];
+        lbTTL.Text = "Import " + Application["appuserterm"] + ": Map Fields for " + HttpUtility.HtmlEncode(Convert.ToString(ViewState["sys_ldap_name"]));
 
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         dialogInfo.Header.CaptionText = "Edit Field Mapping";
