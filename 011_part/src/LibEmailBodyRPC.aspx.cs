@@ -808,9 +808,9 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
             {
                 if (textRPCH.Text != "request")
                 {
-                    xe.InnerText = htmlBody.Text;
+                    xe.InnerText = htmlBody.Content;
                 }
-                if (xe.GetAttribute("reqclass") == strReqclass)
+                else if (xe.GetAttribute("reqclass") == strReqclass)
                 {
                     // The body uses Content, the same property b1_Click fills, so the editor's
                     // HTML round-trips. Whitespace-only content counts as empty.
@@ -1207,7 +1207,7 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
                     // dropped from the list ends up "False".
                     foreach (string strOld in strOldArray)
                     {
-                        string strOLD = strOld;
+                        string strOLD = strOld.Trim();
                         if (strOLD != "(None)")
                         {
                             SysDA.SaveStatusValue(strOLD, "False");
@@ -1215,10 +1215,10 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
                         }
                     }
                     // An item of the split text may keep a leading space, for example " Closed"
-                    // from "Open, Closed". This loop passes such items on unchanged.
+                    // from "Open, Closed". This loop trims such items before storing them.
                     foreach (string newItem in strNewArray)
                     {
-                        string strNI = newItem;
+                        string strNI = newItem.Trim();
 
                         if (strNI != "(None)")
                         {
@@ -1248,7 +1248,7 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
                 {
                     foreach (string strOld in strOldArray)
                     {
-                        string strOLD = strOld;
+                        string strOLD = strOld.Trim();
                         if (strOLD != "(None)")
                         {
                             SysDA.SaveStatusOwnerValue(strOLD, "False");
@@ -1257,7 +1257,7 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
                     }
                     foreach (string newItem in strNewArray)
                     {
-                        string strNI = newItem;
+                        string strNI = newItem.Trim();
 
                         if (strNI != "(None)")
                         {
