@@ -75,6 +75,11 @@ public partial class UserAbsenceReview : System.Web.UI.Page
         }
 
         DataRow dr = dt.Rows[0];
+        if (dr["sys_approver"].ToString() != Session["User"].ToString())
+        {
+            lbTTL.Text = "Sorry, you are not the right Approver for this request.";
+            return;
+        }
         UserDA.UpdateAbsence(id, dr["sys_userunavail_note"].ToString(),
                     (DateTime)dr["sys_userunavail_startdatetime"],
                     (DateTime)dr["sys_userunavail_enddatetime"],
