@@ -1575,7 +1575,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
                 {
                     if (strTmp != "")
                     {
-                        if (!LayUtil.IsNumeric(strTmp))
+                        if (!LayUtil.IsNumeric(strTmp) || !int.TryParse(strTmp, out intTmp))
                         {
                             ShowMsg("You must enter a numeric value in the \"" + child.GetAttribute("caption") + "\" field.");
                             return false;
@@ -1790,9 +1790,9 @@ public partial class EUserInfoUser : System.Web.UI.Page
         if (dscheck.Tables[0].Rows.Count > 0)
         {
         }
-        else
+        else if (Convert.ToString(System.Web.HttpContext.Current.Session["siteID"]) != "")
         {
-            InsertSite();
+            LayUtilDA.RunSqlCmd(InsertSite());
         }
         bool bFirst = true;
         strSQL = "UPDATE [euser] SET ";
@@ -1863,7 +1863,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
 
         string strResult = "";
 
-        string str = System.Web.HttpContext.Current.Session["siteID"].ToString();
+        string str = System.Web.HttpContext.Current.Session["siteID"].ToString().Replace("''", "'");
         string[] Sitearray;
         string CompId;
         char[] delimiterchars = { '/' };
@@ -1876,7 +1876,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
         objParam = new SqlParameter();
         objParam.ParameterName = "@sys_siteid";
         objParam.Direction = ParameterDirection.Input;
-        objParam.Value = System.Web.HttpContext.Current.Session["siteID"].ToString();
+        objParam.Value = str;
         objCmd.Parameters.Add(objParam);
 
         objParam = new SqlParameter();
@@ -1917,6 +1917,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
 
                 if (showmessage == true)
                 {
+                    this.ViewState["sys_eusername"] = strOldPK;
                     ShowMsg("You can not create a user with company and no site.");
                     return false;
                 }
@@ -1924,6 +1925,10 @@ public partial class EUserInfoUser : System.Web.UI.Page
                 {
 
                     bool success = LayUtilDA.RunSqlCmd(objCmd);
+                    if (!success)
+                    {
+                        this.ViewState["sys_eusername"] = strOldPK;
+                    }
                     if (success)
                     {
                         // Add default requestclasses
@@ -2118,8 +2123,11 @@ public partial class EUserInfoUser : System.Web.UI.Page
     {
 
         string fileName = fuMain.FileName;
-        string fileExt = LayUtil.GetFileExt(fileName);
-        if (fileExt == "dll" || fileExt == "hta" || fileExt == "exe" || fileExt == "vbs" || fileExt == "asp" || fileExt == "aspx" || fileExt == "js")
+        string fileExt = (LayUtil.GetFileExt(fileName) ?? "").ToLowerInvariant();
+        if (fileExt == "dll" || fileExt == "hta" || fileExt == "exe" || fileExt == "vbs" || fileExt == "asp" || fileExt == "aspx" || fileExt == "js"
+            || fileExt == "ashx" || fileExt == "asmx" || fileExt == "ascx" || fileExt == "asax" || fileExt == "axd" || fileExt == "svc"
+            || fileExt == "config" || fileExt == "cshtml" || fileExt == "vbhtml" || fileExt == "master" || fileExt == "asa"
+            || fileExt == "cer" || fileExt == "cdx" || fileExt == "rem" || fileExt == "soap" || fileExt == "shtml" || fileExt == "shtm" || fileExt == "stm")
         {
             lbMSGAttach.Text = "You are not permitted to upload illegal file types.";
         }
