@@ -741,9 +741,9 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page
         // calls to GetEmptyOnTabOrder return the same value.
         if (textFormH.Text == "userrequest" || textFormH.Text == "userspawnedrequest" || textFormH.Text == "enduserrequest")
         {
-            // These checks use the drop-down value even when bAdd is false, so in recreate mode
-            // they depend on what the hidden drop-down still holds.
-            if (ddFieldName.SelectedValue == "sys_problemdesc" || ddFieldName.SelectedValue == "sys_solutiondesc")
+            // These checks use the column name already set on the new element, taken from the
+            // drop-down or, in recreate mode, from the label.
+            if (eleField.InnerText == "sys_problemdesc" || eleField.InnerText == "sys_solutiondesc")
             {
                 LayUtil.SetAttribute(eleField, "ontab", "true");
                 LayUtil.SetAttribute(eleField, "ontaborder", GetEmptyOnTabOrder());
@@ -751,7 +751,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page
         }
         if (textFormH.Text == "userrequest" || textFormH.Text == "userspawnedrequest" || textFormH.Text == "enduserrequest")
         {
-            if (ddFieldName.SelectedValue == "sys_problemdesc" || ddFieldName.SelectedValue == "sys_solutiondesc")
+            if (eleField.InnerText == "sys_problemdesc" || eleField.InnerText == "sys_solutiondesc")
             {
                 if (chkOnTab.Checked)
                 {
@@ -774,7 +774,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page
             {
                 LayUtil.SetAttribute(eleField, "closereq", "false");
             }
-            if (ddFieldName.SelectedValue == "sys_problem_description" || ddFieldName.SelectedValue == "sys_problem_cause" || ddFieldName.SelectedValue == "sys_problem_solution")
+            if (eleField.InnerText == "sys_problem_description" || eleField.InnerText == "sys_problem_cause" || eleField.InnerText == "sys_problem_solution")
             {
                 if (chkOnTab.Checked)
                 {
@@ -797,7 +797,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page
             {
                 LayUtil.SetAttribute(eleField, "closereq", "false");
             }
-            if (ddFieldName.SelectedValue == "sys_change_description" || ddFieldName.SelectedValue == "sys_change_impact" || ddFieldName.SelectedValue == "sys_change_implementation" || ddFieldName.SelectedValue == "sys_change_rollback")
+            if (eleField.InnerText == "sys_change_description" || eleField.InnerText == "sys_change_impact" || eleField.InnerText == "sys_change_implementation" || eleField.InnerText == "sys_change_rollback")
             {
                 if (chkOnTab.Checked)
                 {
@@ -812,7 +812,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page
         }
         else if (textFormH.Text == "solution" || textFormH.Text == "endusersolution")
         {
-            if (ddFieldName.SelectedValue == "sys_problemdesc" || ddFieldName.SelectedValue == "sys_solutiondesc")
+            if (eleField.InnerText == "sys_problemdesc" || eleField.InnerText == "sys_solutiondesc")
             {
                 if (chkOnTab.Checked)
                 {
