@@ -158,13 +158,14 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
         // sys_changestatus holds five dash-separated parts:
         // days-itemtext-selectedvalue-closedby-solution, e.g. "30-Open Date-1-admin-Done" gives
         // days 30, rule value 1, closed-by "admin", solution "Done". Index 2 carries the rule
-        // value; a dash typed inside days, closed-by or solution text shifts the parts.
+        // value; a dash typed inside days or closed-by text shifts the parts, while the solution
+        // keeps any dashes it contains.
         if (theRow["sys_changestatus"].ToString() != "" && theRow["sys_changestatus"].ToString() != "NULL")
         {
             string ds1 = theRow["sys_changestatus"].ToString();
             if (ds1.Contains('-'))
             {
-                string[] changestatus = ds1.Split('-');
+                string[] changestatus = ds1.Split(new char[] { '-' }, 5);
                 ddchangeStatus.SelectedValue = changestatus[2];
                 txtNoOfDays.Text = changestatus[0];
                 txtClosedby.Text = changestatus[3];
@@ -446,9 +447,10 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
         ImageButton thisButton = (ImageButton)sender;
         int strStatusId = int.Parse(thisButton.CommandArgument);
 
-        // The id given to the delete prompt is kept in textOP.TabIndex, cast to short, whereas
-        // btnDel_Click reads textStatusIDH.
+        // The id given to the delete prompt is kept in textOP.TabIndex, cast to short, and in
+        // textStatusIDH, which btnDel_Click reads.
         this.textOP.TabIndex = (short)strStatusId;
+        this.textStatusIDH.Text = strStatusId.ToString();
         dialogDelConfirm.Header.CaptionText = "Please Confirm";
         lbDelMSG.ForeColor = System.Drawing.Color.FromName("Black");
         lbDelMSG.Text = "Do you wish to delete this " + Application["apprequestterm"] + " status";
