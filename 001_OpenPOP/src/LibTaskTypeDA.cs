@@ -299,7 +299,8 @@ public class LibTaskTypeDA
         SqlParameter parameter2 = new SqlParameter();
         parameter2.ParameterName = "@strNewType";
         parameter2.Direction = ParameterDirection.Input;
-        parameter2.Value = strNewType;
+        // An empty new parent makes the category top level, which is stored as NULL.
+        parameter2.Value = strNewType == "" ? (object)DBNull.Value : strNewType;
         cmd.Parameters.Add(parameter2);
 
         return LayUtilDA.RunSqlCmd(cmd);

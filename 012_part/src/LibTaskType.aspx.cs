@@ -12,6 +12,7 @@ public partial class LibTaskType : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginAdmin(Session, Response);
+        btnDelete.Visible = true;
         if (!IsPostBack)
         {
             InitMyCtrl();
@@ -171,6 +172,7 @@ public partial class LibTaskType : System.Web.UI.Page
         if (LibTaskTypeBR.UpdateTaskType(seNode.Text, textTypeName.Text, pId))
         {
             seNode.Text = textTypeName.Text;
+            seNode.Value = textTypeName.Text;
             dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
             // The hidden current-id field follows the rename so later client actions use the new
             // id.
@@ -225,7 +227,7 @@ public partial class LibTaskType : System.Web.UI.Page
                 return;
             }
 
-            desName = dNode.Text;
+            desName = dNode.Value;
             srcValue = srcNode.Value;
 
             if (LibTaskTypeDA.DragDropSub(desName, srcValue))
@@ -262,9 +264,8 @@ public partial class LibTaskType : System.Web.UI.Page
             }
             else
             {
-                // Merge passes the destination's Value to the data layer, while the sub-category
-                // branch passes its Text; both equal the id for loaded nodes, but a renamed node
-                // keeps its old Value.
+                // Merge passes the destination's Value to the data layer, as the sub-category
+                // branch does; the Value equals the id and follows a rename.
                 desName = dNode.Value;
                 srcValue = srcNode.Value;
 
