@@ -55,6 +55,7 @@ public partial class SelReqTemplateApply : System.Web.UI.Page
 
         int i = 0;
         string strValue;
+        if (xmlForm != null && xmlForm.DocumentElement != null)
         foreach (XmlElement xmlele in xmlForm.DocumentElement.ChildNodes)
         {
             strValue = GetValueWithTemplate(xmlele.InnerText);
@@ -87,7 +88,7 @@ public partial class SelReqTemplateApply : System.Web.UI.Page
                     myStr.Append("arrVal[");
                     myStr.Append(i.ToString());
                     myStr.Append("]='");
-                    myStr.Append(strValue);
+                    myStr.Append(strValue.Replace("'", "LeiZi").Replace("\r", "RRRRRR").Replace("\n", "NNNNNN"));
                     myStr.Append("';");
                     i++;
                 }
