@@ -1290,6 +1290,12 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
                 }
                 else if (type == "DateTime")
                 {
+                    DateTime dtVal;
+                    if (val != "" && !DateTime.TryParse(val, out dtVal))
+                    {
+                        ShowMsg("You must enter a valid date in the \"" + fieldName + "\" field.");
+                        return false;
+                    }
                 }
                 else if (type == "Text")
                 {
