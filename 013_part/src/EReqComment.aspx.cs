@@ -207,7 +207,7 @@ public partial class EReqComment : System.Web.UI.Page
                 strReqClass  = ds.Tables[0].Rows[0]["sys_requestclass_id"].ToString();
             }
             
-            if (htOpen[ds.Tables[0].Rows[0]["sys_requeststatus"].ToString()] == null && Application["applockuserclose"].ToString() == "true")
+            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0 || (htOpen[ds.Tables[0].Rows[0]["sys_requeststatus"].ToString()] == null && Application["applockuserclose"].ToString() == "true"))
             {
             }
             else
