@@ -247,7 +247,7 @@ public partial class LibProblemStatus : System.Web.UI.Page
     {
         ImageButton btnSender = (ImageButton)sender;
         int id = Int32.Parse(btnSender.CommandArgument);
-        textOP.TabIndex = (Int16)id;
+        textStatusIDH.Text = id.ToString();
         dialogDelConfirm.Header.CaptionText = "Please Confirm";
         lbDelMSG.ForeColor = System.Drawing.Color.FromName("Black");
         lbDelMSG.Text = "Do you wish to delete this Problem status?";
