@@ -30,6 +30,11 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
                 Response.End();
                 return;
             }
+            if (Session["User"] == null)
+            {
+                Response.Redirect("Trn2Login.aspx");
+                return;
+            }
             if (Session["User"].ToString() != "Admin")
             {
                 DataRow dr;
@@ -157,8 +162,16 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
                         tr.Controls.Add(td);
 
                         td = new HtmlTableCell();
-                        dp = new RadDatePicker();
-                        td.Controls.Add(dp);
+                        if (strFieldType == "DateTime")
+                        {
+                            dp = new RadDatePicker();
+                            td.Controls.Add(dp);
+                        }
+                        else
+                        {
+                            tb = new TextBox();
+                            td.Controls.Add(tb);
+                        }
                         tr.Controls.Add(td);
                     }
 
@@ -240,7 +253,11 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
                     }
                     ht["filter" + i.ToString()] = strValue;
 
-                    if (strOperator == "between")
+                    if (strOperator == "between" && strFieldType != "DateTime")
+                    {
+                        ht["filter" + i.ToString() + "_2"] = ((TextBox)tr.Cells[3].Controls[0]).Text;
+                    }
+                    else if (strOperator == "between")
                     {
                         RadDatePicker dp;
                         dp = (RadDatePicker)tr.Cells[3].Controls[0];
