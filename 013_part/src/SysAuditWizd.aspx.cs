@@ -71,7 +71,7 @@ public partial class SysAuditWizd : System.Web.UI.Page
         textAWDBPath.Text = SysDA.GetSettingValue("appawdbpath", Application);
         textAWDBName.Text = SysDA.GetSettingValue("appawdbname", Application);
         textAWDBUser.Text = SysDA.GetSettingValue("appawsqluser", Application);
-        textAWDBPass.Attributes.Add("Value", SysDA.GetSettingValue("appawsqlpwd", Application));
+        textAWDBPass.Attributes.Remove("Value");
         ddAWGetLastAsset.SelectedValue = SysDA.GetSettingValue("appawlastreqasset", Application);
         ddAWAutoLoc.SelectedValue = SysDA.GetSettingValue("appawautolocation", Application);
         ddViewSubLoc.SelectedValue = SysDA.GetSettingValue("viewassetinsubloc", Application);
@@ -98,7 +98,10 @@ public partial class SysAuditWizd : System.Web.UI.Page
         SysDA.SaveSettingValue("appawdbpath", textAWDBPath.Text, Application);
         SysDA.SaveSettingValue("appawdbname", textAWDBName.Text, Application);
         SysDA.SaveSettingValue("appawsqluser", textAWDBUser.Text, Application);
-        SysDA.SaveSettingValue("appawsqlpwd", textAWDBPass.Text, Application);
+        if (textAWDBPass.Text != "")
+        {
+            SysDA.SaveSettingValue("appawsqlpwd", textAWDBPass.Text, Application);
+        }
         SysDA.SaveSettingValue("appawlastreqasset", ddAWGetLastAsset.SelectedValue, Application);
         SysDA.SaveSettingValue("appawautolocation", ddAWAutoLoc.SelectedValue, Application);
         SysDA.SaveSettingValue("viewassetinsubloc", ddViewSubLoc.SelectedValue, Application);
