@@ -96,7 +96,7 @@ public partial class AWAssets : System.Web.UI.Page
             // load server, user, pass
             tbDBServer.Text = Application["appodbc"].ToString();
             tbUser.Text = Application["appdbuid"].ToString();
-            tbPass.Attributes.Add("Value", SysDA.GetSettingValue("appdbpwd", Application));
+            // the stored password is applied on import when the password box is left blank
 
             if (Session["Role"].ToString() == "administrator")
             {
@@ -165,7 +165,7 @@ public partial class AWAssets : System.Web.UI.Page
                     htKey[strRan] = "Domain" + row["_LOCATIONID"].ToString(); ;
                     node.ImageUrl = "~/Application_Images/AWIcons/location_16.png";
                 }
-                node.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + row["_LocationID"];
+                node.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + (AssetDA.bDomain ? row["_DOMAINID"] : row["_LocationID"]);
                 node.Target = "AssetInfo";
 
                 NodeInfo info = new NodeInfo();
@@ -303,7 +303,7 @@ public partial class AWAssets : System.Web.UI.Page
                     htKey[strRan] = "Domain" + row["_LOCATIONID"].ToString(); ;
                     node.ImageUrl = "~/Application_Images/AWIcons/location_16.png";
                 }
-                node.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + row["_LocationID"];
+                node.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + (AssetDA.bDomain ? row["_DOMAINID"] : row["_LocationID"]);
                 node.Target = "AssetInfo";
 
                 NodeInfo info = new NodeInfo();
@@ -360,7 +360,7 @@ public partial class AWAssets : System.Web.UI.Page
                         {
                             if (pNode.ParentNode.ParentNode == null)
                             {
-                                strSite = pNode.Text + "/" + row["_NAME"].ToString();
+                                strSite = pNode.ParentNode.Text + "/" + pNode.Text;
                                 if (htUserSite[strSite] == null)
                                     continue;
                             }
@@ -618,9 +618,9 @@ public partial class AWAssets : System.Web.UI.Page
     private void CreateAssetMainNode(RadTreeNode pNode, AssetObj obj)
     {
         RadTreeNode node = new RadTreeNode();
-        node.Text = obj._name;
+        node.Text = HttpUtility.HtmlEncode(obj._name);
         string strRan = node.Text + DateTime.Now.Ticks.ToString();
-        htKey[strRan] = node.Text + "|" + obj._assetID;
+        htKey[strRan] = obj._name + "|" + obj._assetID;
 
         node.Value = node.Text + "|" + obj._assetID;
         node.ExpandMode = TreeNodeExpandMode.ServerSideCallBack;
@@ -691,7 +691,7 @@ public partial class AWAssets : System.Web.UI.Page
 
         RadTreeNode node = new RadTreeNode();
         node.Text = strText;
-        string strRan = node.Text + DateTime.Now.Ticks.ToString();
+        string strRan = node.Text + Guid.NewGuid().ToString();
         htKey[strRan] = htKey[pNode.Value] + "|" + node.Text;
 
         node.ImageUrl = "~/Application_Images/AWIcons/" + strIcon;
@@ -727,7 +727,7 @@ public partial class AWAssets : System.Web.UI.Page
 
         RadTreeNode node = new RadTreeNode();
         node.Text = strText;
-        string strRan = node.Text + DateTime.Now.Ticks.ToString();
+        string strRan = node.Text + Guid.NewGuid().ToString();
         htKey[strRan] = htKey[pNode.Value] + "|" + node.Text;
 
         node.ImageUrl = "~/Application_Images/AWIcons/" + strIcon;
@@ -800,6 +800,9 @@ public partial class AWAssets : System.Web.UI.Page
     }
     protected void btnImpAWDB_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
+        if (Session["Role"].ToString() != "administrator")
+            return;
+
         string strServer = tbDBServer.Text;
         if (strServer == "")
         {
@@ -813,6 +816,8 @@ public partial class AWAssets : System.Web.UI.Page
 
         string strUser = tbUser.Text;
         string strPass = tbPass.Text;
+        if (strPass == "" && strUser == Application["appdbuid"].ToString())
+            strPass = SysDA.GetSettingValue("appdbpwd", Application);
 
         StringBuilder sbConn = new StringBuilder();
         sbConn.Append("Data Source=");
@@ -853,7 +858,7 @@ public partial class AWAssets : System.Web.UI.Page
             sbConn.Append(";uid=");
             sbConn.Append(tbUser.Text);
             sbConn.Append(";pwd=");
-            sbConn.Append(tbPass.Text);
+            sbConn.Append(strPass);
         }
 
         strConDB = sbConn.ToString();
@@ -870,7 +875,7 @@ public partial class AWAssets : System.Web.UI.Page
         SysDA.SaveSettingValue("appawdbpath", tbDBServer.Text, Application);
         SysDA.SaveSettingValue("appawdbname", strDB, Application);
         SysDA.SaveSettingValue("appawsqluser", tbUser.Text, Application);
-        SysDA.SaveSettingValue("appawsqlpwd", tbPass.Text, Application);
+        SysDA.SaveSettingValue("appawsqlpwd", strPass, Application);
 
         AssetDA.ConnectionString = sbConn.ToString();
 
