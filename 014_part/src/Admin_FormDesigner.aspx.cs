@@ -234,20 +234,20 @@ public partial class Admin_FormDesigner : System.Web.UI.Page
         // For the action form, any empty htmleditorheight or htmleditorwidth inside field1 is set
         // to 175 or 600. The text is split into the part before field1, field1 itself, and
         // everything from "</field1>" on, so nothing outside field1 is touched. The row is
-        // rewritten whenever field1 exists, even if nothing changed.
+        // rewritten whenever field1 has a closing tag, even if nothing changed.
         if (this.ViewState["form"].ToString() == "action")
         {
             String xml = xmlForm.InnerXml;
             if (xml.Contains("actiondesc"))
             {
-                if (xml.Contains("<field1 "))
+                if (xml.Contains("<field1 ") && xml.Contains("</field1>"))
                 {
                     int intStartIndex = xml.IndexOf("<field1 ");
                     int intEndIndex = xml.IndexOf("</field1>");
                     String beginxml = xml.Substring(0, intStartIndex);
                     String midxml = "";
                     String endxml = "";
-                    // If "</field1>" is missing or comes before the start tag, midxml stays empty
+                    // If "</field1>" comes before the start tag, midxml stays empty
                     // and that element's text is dropped from the rebuilt string.
                     int intTempLength = intEndIndex - intStartIndex;
                     if (intTempLength > 0)
