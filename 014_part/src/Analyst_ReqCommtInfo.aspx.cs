@@ -16,8 +16,8 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 {
     public static int m_iIPhone = 0;
     public static string dtID = "";
-    public static string templateBody = string.Empty;
-    public static string rettemplateBody = string.Empty;
+    public string templateBody = string.Empty;
+    public string rettemplateBody = string.Empty;
     public static int i = 0;
     private bool IsiPhone()
     {
@@ -148,13 +148,13 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
                 if (SysDA.GetSettingValue("applocaltime", Application) == "true")
                 {
                     int localbool = 0;
-                    if ((Convert.ToString(Session["UtcTimeset"]) != "+0") && (Session["UtcTimeset"] != "") && (Session["UtcTimeset"] != null))
+                    if ((Convert.ToString(Session["UtcTimeset"]) != "+0") && (Convert.ToString(Session["UtcTimeset"]) != "") && (Session["UtcTimeset"] != null))
                     {
                         localbool = Convert.ToInt32(Session["UtcTimeset"]);
                     }
                     if (drComment["sys_commentdate"].ToString() != "")
                     {
-                        DateTime dt = Convert.ToDateTime(drComment["sys_commentdate"]).AddMinutes(Convert.ToInt32(Session["UtcTimeset"]));
+                        DateTime dt = Convert.ToDateTime(drComment["sys_commentdate"]).AddMinutes(localbool);
                         string ss1 = dt.ToString(Session["strculture"].ToString());
                         textDate.Text = ss1;
                     }
@@ -434,6 +434,21 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 
         if (LayUtil.IsNumeric(strCommentId))
         {
+            // Without the edit right the stored subject, text and authors are kept; visibility and
+            // notifications are still saved.
+            DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
+            DataSet dsOldComment = RequestDA.GetCommentById(strCommentId);
+            if (dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
+                && dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            {
+                DataRow drOld = dsOldComment.Tables[0].Rows[0];
+                textSubject.Text = drOld["sys_commentsubject"].ToString();
+                textComments.Text = drOld["sys_comment"].ToString();
+                htmlComment.Content = drOld["sys_comment"].ToString();
+                sys_userH.Text = drOld["sys_comment_user"].ToString();
+                sys_eusernameH.Text = drOld["sys_comment_euser"].ToString();
+                sys_usergroupH.Text = drOld["sys_analgroup"].ToString();
+            }
             //update comment
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
