@@ -27,9 +27,9 @@ public partial class EUserProblem : System.Web.UI.Page
 {
     public XmlDocument xmlForm;
 	public XmlNode dgNode = null;
-    public static string dateformat;
-    public static int timediff; 
-    public static string strbool;
+    public string dateformat;
+    public int timediff; 
+    public string strbool;
     private Hashtable htReqType = null;
     private Hashtable htOpenStatus = null;
     private Hashtable htProblemColor = null;
@@ -81,6 +81,7 @@ public partial class EUserProblem : System.Web.UI.Page
             ViewState["filter"] = LayUtil.GetQueryString(Request, "filter");
             ViewState["groupque"] = LayUtil.GetQueryString(Request, "groupque");
             ViewState["unassgn"] = LayUtil.GetQueryString(Request, "unassgn");
+            ViewState["assigned"] = LayUtil.GetQueryString(Request, "assigned");
             SetPageBack(); 
           
             WebDropDown ddFilter1 = ddFilter;
@@ -644,7 +645,7 @@ public partial class EUserProblem : System.Web.UI.Page
                 {
                     if(ViewState["status"].ToString()=="hold")
                      {
-                         strDataSql = strDataCmdText + " WHERE sys_problem_status in (SELECT sys_status_ID FROM [status] WHERE [sys_suspend]=1)";
+                         strDataSql = strDataCmdText + " WHERE sys_problem_status in (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend=1)";
                      }
                      else
                      {
@@ -1740,16 +1741,16 @@ public partial class EUserProblem : System.Web.UI.Page
                 {
                     HyperLink hl = new HyperLink();
                     hl.NavigateUrl = "EProblemInfo.aspx?sys_problem_id=" + ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_problem_id"].ToString();
-                    hl.Text = LayUtil.RplTm(ParentPage.Application, ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)[node.InnerText].ToString());
+                    hl.Text = HttpUtility.HtmlEncode(LayUtil.RplTm(ParentPage.Application, ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)[node.InnerText].ToString()));
 
-                    if (EUserProblem.strbool == "true")
+                    if (ParentPage.strbool == "true")
                     {
                         if (node.InnerText == "sys_problemdate" || node.InnerText == "sys_problem_closedate" || node.InnerText == "sys_resolve" || node.InnerText == "sys_escalate1" || node.InnerText == "sys_escalate2" || node.InnerText == "sys_escalate3" || node.InnerText == "sys_respond" || node.InnerText == "sys_closedonschedule" || node.InnerText == "sys_problemdatereopened")
                         {
                             if (hl.Text != "")
                             {
-                                DateTime todo = Convert.ToDateTime(hl.Text).AddMinutes(EUserProblem.timediff);
-                                hl.Text = todo.ToString(EUserProblem.dateformat);
+                                DateTime todo = Convert.ToDateTime(HttpUtility.HtmlDecode(hl.Text)).AddMinutes(ParentPage.timediff);
+                                hl.Text = HttpUtility.HtmlEncode(todo.ToString(ParentPage.dateformat));
                             }
                         }
 
