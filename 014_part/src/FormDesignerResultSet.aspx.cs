@@ -276,7 +276,7 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
     #region [ Prepare XML / Save ]    
     private bool SaveXML()
     {
-        return FormDesignerDA.SaveUserRessetForm(textRessetH.Text, Session["User"].ToString(), xmlForm.InnerXml);
+        return FormDesignerDA.SaveUserRessetForm(LayUtil.GetQueryString(Request, "resultset"), Session["User"].ToString(), xmlForm.InnerXml);
     }
 
     /// <summary>
@@ -450,7 +450,7 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
                 mylink.ImageUrl = strImg;
                 mylink.PostBackUrl = "FormEditRSLink.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global")
                 + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset")
-                + "&element=" + node.Name + "&fieldelement" + strField;
+                + "&element=" + node.Name + "&fieldelement=" + strField;
                 
                 mylink.ID = "MyLink";
                 container.Controls.Add(mylink);
@@ -461,7 +461,7 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
                 link.Text = strField;
                 link.PostBackUrl = "FormEditRSField.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global")
                 + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset")
-                + "&element=" + node.Name + "&fieldelement" + strField;
+                + "&element=" + node.Name + "&fieldelement=" + strField;
                 link.ID = "MyImg";
                 link.Font.Name = LayUtil.GetAttribute(node, "font-family");
                 // The font size comes straight from the node's font-size attribute.
