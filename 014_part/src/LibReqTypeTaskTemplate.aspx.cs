@@ -70,7 +70,7 @@ public partial class LibReqTypeTaskTemplate : System.Web.UI.Page
             Response.End();
         }
 
-        lbTTL.Text = "Manage '" + ViewState["sys_requesttype_id"] + "' " + Application["appactionterm"] + " Templates";
+        lbTTL.Text = "Manage '" + Server.HtmlEncode(ViewState["sys_requesttype_id"].ToString()) + "' " + Application["appactionterm"] + " Templates";
         dialogSelDepend.Header.CaptionText = "Select Depend " + Application["appactionterm"];
        
         dialogSelDepend.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
