@@ -48,7 +48,7 @@ public partial class SelRequestedBy : System.Web.UI.Page
         // Clearing calls the opener with an empty value and then closes the popup. The element id
         // is JavaScript-encoded because it is inserted inside single quotes.
         hlClear.NavigateUrl = "javascript:window.opener.effect_requestedby('','"
-            + HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString()) + "');self.close();";
+            + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
     }
