@@ -114,8 +114,8 @@ public class StatUserAbsence : System.Web.UI.Page
         String sys_analgroup = LayUtil.GetQueryString(Request, "group");
         if (sys_analgroup != "")
         {
-            tbAnalyst.Text = sys_analgroup;
-            sys_usernameH.Text = sys_analgroup;
+            tbGrp.Text = sys_analgroup;
+            sys_analgroupH.Text = sys_analgroup;
         }
 
         String sys_approver = LayUtil.GetQueryString(Request, "approver");
@@ -147,7 +147,7 @@ public class StatUserAbsence : System.Web.UI.Page
         cmdSrc.CommandType = CommandType.Text;
 
         StringBuilder strBuilder = new StringBuilder();
-        strBuilder.Append(" ((sys_userunavail_startdatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_enddatetime BETWEEN @DateFrom AND @DateTo)) ");
+        strBuilder.Append(" (sys_userunavail_startdatetime <= @DateTo AND sys_userunavail_enddatetime >= @DateFrom) ");
         DateTime dtmFrom = DateTime.Parse(((DateTime)dpFrom.Value).ToShortDateString() + " 00:00:00");
         DateTime dtmTo = DateTime.Parse(((DateTime)dpTo.Value).ToShortDateString() + " 23:59:59");
         cmdSrc.Parameters.AddWithValue("@DateFrom", dtmFrom);
@@ -157,6 +157,11 @@ public class StatUserAbsence : System.Web.UI.Page
         {
             strBuilder.Append(" AND userunavail.sys_username = @sys_username");
             cmdSrc.Parameters.AddWithValue("@sys_username", sys_usernameH.Text);
+        }
+        if (sys_analgroupH.Text != "")
+        {
+            strBuilder.Append(" AND useranalgroupdef.sys_analgroup = @sys_analgroup");
+            cmdSrc.Parameters.AddWithValue("@sys_analgroup", sys_analgroupH.Text);
         }
         if (sys_approverH.Text != "")
         {
