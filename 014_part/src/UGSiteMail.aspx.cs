@@ -398,7 +398,7 @@ public partial class UGSiteMail : System.Web.UI.Page
                 strResultConnect = imapClient.Connect(strServer, nPort);
             }
 
-            if (strResultConnect.ToLower().StartsWith("ok"))
+            if (!strResultConnect.ToLower().StartsWith("ok") && !strResultConnect.ToLower().StartsWith("* ok"))
                 return "Cannot connect to IMAP server.";
         }
         catch (Exception)

@@ -146,7 +146,6 @@ public partial class UGSiteMailCDO : System.Web.UI.Page
             rbWebDAV.Checked = true;
             tbExchangeURL.Text = dr["inemailwebdavexchangeurl"].ToString();
             tbUserName.Text = dr["inemailwebdavusername"].ToString();
-            tbPassword.Text = dr["inemailwebdavpassword"].ToString();
             tbFromEmailWebDAV.Text = dr["inemailwebdavemail"].ToString();
 
             // Keeps the stored password visible to the browser after the first render, for the
