@@ -50,6 +50,8 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 
     private DataTable dtReqClass2NewUser = null;
 
+	private bool bPresenceFailed = false;
+
 	#endregion
 
 	#region EVENT HANDLER
@@ -192,7 +194,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		textDefPassImpEUser.Text = dr["sys_def_pass"].ToString();
 	
 		textLDAPUser.Text = dr["sys_ldap_user"].ToString();
-		textLDAPPass.Attributes.Add("Value",dr["sys_ldap_pass"].ToString());
+		textLDAPPass.Attributes.Remove("Value");
 		textNameBaseDN.Text = dr["sys_base_dn"].ToString();
 
 		textOP.Text = "Update";
@@ -241,6 +243,16 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		// Mod
 		else if(strOP == "Update")
 		{
+			// an empty password box keeps the stored password
+			string strPass = textLDAPPass.Text;
+			if(strPass == "")
+			{
+				DataSet dsOld = UtlDA.GetLDAPInfo(strId);
+				if(dsOld != null && dsOld.Tables.Count > 0 && dsOld.Tables[0].Rows.Count > 0)
+				{
+					strPass = dsOld.Tables[0].Rows[0]["sys_ldap_pass"].ToString();
+				}
+			}
 			UtlDA.UpdServer (
 				strId,
 				textName.Text,
@@ -250,7 +262,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 				ddLDAPUserImpIntvl.SelectedValue,
 				textDefPassImpEUser.Text,
 				textLDAPUser.Text,
-				textLDAPPass.Text,
+				strPass,
 				"",
 				textNameBaseDN.Text);
 		}
@@ -309,6 +321,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 			// for AD import log
 			htSetting["sys_ldap_id"] = dr["sys_ldap_id"].ToString();
 			htSetting["sys_ldap_name"] = dr["sys_ldap_name"].ToString();
+			htSetting["sys_company_id"] = ds.Tables[0].Columns.Contains("sys_company_id") ? dr["sys_company_id"].ToString() : "";
             if (ds.Tables[0].Columns.Contains("sys_firstrun"))
             {
                 htSetting["sys_firstrun"] = dr["sys_firstrun"].ToString();
@@ -364,7 +377,8 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		// Two passes over the same selected units: the first only records who is present in the
 		// directory, so the disable step sees the full set before any create or update runs.
 		DataSet ds1 = UserDA.GetUserADSel(strId);
-		if(ds1 != null && ds1.Tables.Count >0)
+		bPresenceFailed = false;
+		if(ds1 != null && ds1.Tables.Count >0 && ds1.Tables[0].Rows.Count > 0)
 		{
 			//to retrieve users in each directory and then disable it.
 			foreach(DataRow dr in ds1.Tables[0].Rows)
@@ -372,7 +386,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 				ImportNode(dr["sys_userou_id"].ToString(), true);
 			}
 
-			if(dsUser != null && dsUser.Tables.Count >0)
+			if(dsUser != null && dsUser.Tables.Count >0 && !bPresenceFailed)
 			{
 				// disable users not in AD
 				foreach(DataRow dr in dsUser.Tables[0].Rows)
@@ -523,6 +537,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 		{
 			string strError = ex.ToString();
 			WriteImportLog("Cannot connect to:"+ strPath);
+			if(isdisable) bPresenceFailed = true;
 			return;
 		}
 		if(!isdisable)
@@ -906,8 +921,8 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 				sqlUpd.CommandText = strQuary;
 				sqlUpd.CommandType = CommandType.Text;
 
-				// update user credentials
-				if(LayUtilDA.RunSqlCmd(sqlUpd))
+				// update user credentials; with no mapped column there is nothing to write
+				if(bInsFirst || LayUtilDA.RunSqlCmd(sqlUpd))
 				{
 					nUpdUser++;
 					WriteImportLog(Application["appuserterm"] + ": '" + strUsername + "' Updated From Active Directory ");
