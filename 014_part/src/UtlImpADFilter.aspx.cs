@@ -66,7 +66,7 @@ public class UtlImpADFilter : System.Web.UI.Page
     private void InitCtrl()
     {
         ViewState["sys_ldap_id"] = LayUtil.GetQueryString(Request, "sys_ldap_id");
-        ViewState["sys_ldap_name"] = LayUtil.GetQueryString(Request, "sys_ldap_name");
+        ViewState["sys_ldap_name"] = HttpUtility.HtmlEncode(Convert.ToString(LayUtil.GetQueryString(Request, "sys_ldap_name")));
 
         if (LayUtil.GetQueryString(Request, "type") == "user")
         {
