@@ -1445,7 +1445,7 @@ public class SchedulingTaskInfo : System.Web.UI.Page
                     }
                     else
                     {
-                        dd.SelectedValue = strField;
+                        dd.SelectedValue = strField == "1" ? "true" : (strField == "0" ? "false" : strField.ToLower());
                     }
                     ctrlContainer.Controls.Add(dd);
 
@@ -2013,7 +2013,13 @@ public class SchedulingTaskInfo : System.Web.UI.Page
                                 return false;
                             }
 
-                            int nVal = int.Parse(strVal);
+                            int nVal;
+                            if (!int.TryParse(strVal, out nVal))
+                            {
+                                ShowMsg("You must enter a whole number between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
+
+                                return false;
+                            }
                             // Integer fields are limited to the range -10,000,000 to 10,000,000,
                             // inclusive at both ends.
                             if (nVal > 10000000 || nVal < -10000000)
@@ -2401,7 +2407,7 @@ public class SchedulingTaskInfo : System.Web.UI.Page
                     bFound = true;
                 }
             }
-            dd.SelectedValue = "";
+            dd.SelectedValue = bFound ? strVal : "";
         }
 
         // A stored priority that is no longer in the priority list is added as an extra item, so
