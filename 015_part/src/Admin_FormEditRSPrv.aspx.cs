@@ -41,7 +41,7 @@ public partial class Admin_FormEditRSPrv : System.Web.UI.Page
 
 
         textRessetH.Text = LayUtil.GetQueryString(Request, "resultset");
-        textGlobalH.Text = LayUtil.GetQueryString(Request, "resultset");
+        textGlobalH.Text = LayUtil.GetQueryString(Request, "global");
 
         textColNameH.Text = "";
         textColWidthH.Text = "";
@@ -52,7 +52,7 @@ public partial class Admin_FormEditRSPrv : System.Web.UI.Page
 
 
 
-        // Back link carries the result set name as both the global and resultset parameters.
+        // Back link carries the global and resultset parameters back to the designer.
         imgBack.PostBackUrl = "FormDesignerResultSet.aspx?global=" + textGlobalH.Text + "&resultset=" + textRessetH.Text;
 
     }
