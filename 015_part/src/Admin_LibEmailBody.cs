@@ -1418,11 +1418,11 @@ public partial class Admin_LibEmailBody : System.Web.UI.Page
             }
             else if (nodeProcess.Name == "body")
             {
-                // The misc path writes htmlBody.Text, while the request-class path below writes
-                // htmlBody.Content. The reqclass test that follows runs for both paths.
+                // The misc path and the request-class path below both write htmlBody.Content. The
+                // reqclass test that follows runs for both paths.
                 if (textRPCH.Text != "request")
                 {
-                    nodeProcess.InnerText = htmlBody.Text;
+                    nodeProcess.InnerText = htmlBody.Content;
                 }
 
                 if (nodeProcess.GetAttribute("reqclass") == strReqClass2)
