@@ -190,7 +190,11 @@ public class ChangeAttach : System.Web.UI.Page
         string strExt = (LayUtil.GetFileExt(strFileName) ?? "").ToLower();
         // The extension is checked after sanitising, so the blocked-type test sees the same name
         // that gets saved.
-        if (strExt == "dll" || strExt == "hta" || strExt == "exe" || strExt == "vbs" || strExt == "asp" || strExt == "aspx" || strExt == "js")
+        if (strExt == "dll" || strExt == "hta" || strExt == "exe" || strExt == "vbs" || strExt == "asp" || strExt == "aspx" || strExt == "js"
+            || strExt == "asa" || strExt == "asax" || strExt == "ascx" || strExt == "ashx" || strExt == "asmx" || strExt == "axd"
+            || strExt == "cer" || strExt == "config" || strExt == "cshtml" || strExt == "vbhtml" || strExt == "svc" || strExt == "soap"
+            || strExt == "rem" || strExt == "xamlx" || strExt == "shtml" || strExt == "shtm" || strExt == "stm"
+            || strExt == "cdx" || strExt == "master")
         {
             lbMSG.Text = @"You are not permitted to upload illegal file types.";
             return;
