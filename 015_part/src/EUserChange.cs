@@ -65,6 +65,7 @@ public class EUserChange : System.Web.UI.Page
             ViewState["user"] = LayUtil.GetQueryString(Request, "user");
             ViewState["searchsql"] = LayUtil.GetQueryString(Request, "searchsql");
             ViewState["analgroup"] = LayUtil.GetQueryString(Request, "analgroup");
+            ViewState["assigned"] = LayUtil.GetQueryString(Request, "assigned");
             
             ViewState["dashborad"] = LayUtil.GetQueryString(Request, "dashborad");
 
@@ -368,7 +369,7 @@ public class EUserChange : System.Web.UI.Page
         //completed status are: status 0 OR suspendclass 2(completed)
         String strNotOpenCls = " (sys_change_status=0 OR sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend=2))";
 
-        if (this.ViewState["searchsql"] != null && this.ViewState["searchsql"].ToString() != "")
+        if (this.ViewState["searchsql"] != null && this.ViewState["searchsql"].ToString() != "" && Session["ChangeSrchCmd"] != null)
         {
             if (Session["ChangeSrchCmd"] != null)
             {
@@ -902,8 +903,8 @@ public class EUserChange : System.Web.UI.Page
                 {
                     HyperLink p = new HyperLink();
                     p.NavigateUrl = "EChangeInfo.aspx?sys_change_id=" + ((System.Data.DataRowView)((TemplateContainer)container).DataItem)["sys_change_id"].ToString();
-                    p.Text = LayUtil.RplTm(ParentPage.Application, ((System.Data.DataRowView)((TemplateContainer)container).DataItem)[node.InnerText].ToString());
-                    if (strbool == "true")
+                    p.Text = HttpUtility.HtmlEncode(LayUtil.RplTm(ParentPage.Application, ((System.Data.DataRowView)((TemplateContainer)container).DataItem)[node.InnerText].ToString()));
+                    if (ParentPage.strbool == "true")
                     {
                         if (node.InnerText == "sys_changedate" || node.InnerText == "sys_startdate" || node.InnerText == "sys_finishdate" || node.InnerText == "sys_completedate")
                         {
@@ -912,8 +913,8 @@ public class EUserChange : System.Web.UI.Page
                                 // Stored dates are shifted by the session's minute offset and then
                                 // formatted with the session's culture format string. Empty dates
                                 // are left blank.
-                                DateTime dtDate = Convert.ToDateTime(p.Text).AddMinutes(timediff);
-                                p.Text = dtDate.ToString(dateformat);
+                                DateTime dtDate = Convert.ToDateTime(HttpUtility.HtmlDecode(p.Text)).AddMinutes(ParentPage.timediff);
+                                p.Text = HttpUtility.HtmlEncode(dtDate.ToString(ParentPage.dateformat));
                             }
                         }
                     }
@@ -2118,9 +2119,9 @@ public class EUserChange : System.Web.UI.Page
     private Hashtable htChgType;
     private SqlCommand cmdData;
     
-    public static string dateformat;
-    public static int timediff;
-    public static string strbool;
+    public string dateformat;
+    public int timediff;
+    public string strbool;
 
     private void SetColor(DataSet ds)
     {
