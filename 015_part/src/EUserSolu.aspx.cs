@@ -1348,7 +1348,7 @@ public partial class EUserSolu : Page, IRequiresSessionState
 	private void UpdateAttachList()
 	{
 		dgAttach.ClearDataSource();
-        string strSolutionID = ViewState["sys_solution_id"].ToString();
+        string strSolutionID = Convert.ToString(ViewState["sys_solution_id"]);
         if (!string.IsNullOrEmpty(strSolutionID))
             dgAttach.DataSource = SolutionDA.GetSolutionAttachment(strSolutionID);
         else
