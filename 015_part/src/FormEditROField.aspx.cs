@@ -844,7 +844,7 @@ public partial class Admin_FormEditROField : System.Web.UI.Page
                 item = new Infragistics.Web.UI.ListControls.DropDownItem("sys_autores_assignto", "sys_autores_assignto");
                 ddMasLinkField.Items.Add(item);
                 ddMasLinkField.SelectedValue = "sys_autoresolve_assignto";
-                string strRef = "sys_analgroup";
+                string strRef = "sys_username";
                 item = new Infragistics.Web.UI.ListControls.DropDownItem(strRef, strRef);
                 ddDispLinkField.Items.Add(item);
                 ddDispLinkField.SelectedValue = strRef;
