@@ -844,12 +844,12 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
             }
             else if (((XmlElement)node).Name == "body")
             {
-                // On non-request templates the body is first set from htmlBody.Text. The reqclass
+                // On non-request templates the body is first set from htmlBody.Content. The reqclass
                 // check below still runs for them, and a body without the attribute matches "" and
                 // is then set again from htmlBody.Content.
                 if (textRPCH.Text != "request")
                 {
-                    ((XmlElement)node).InnerText = htmlBody.Text;
+                    ((XmlElement)node).InnerText = htmlBody.Content;
                 }
                 string strNodeReqClass = ((XmlElement)node).GetAttribute("reqclass");
                 if (((XmlElement)node).GetAttribute("reqclass") == strMailType)
