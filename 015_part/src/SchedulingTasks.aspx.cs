@@ -648,7 +648,7 @@ public partial class SchedulingTasks : System.Web.UI.Page
                 // Moves the start date onto the chosen day of its own month. For example, a start
                 // of the 20th with day 5 gives dist -15, landing on the 5th of that month before
                 // the loop steps forward a month at a time.
-                int dist = v - dtFrom.Day;
+                int dist = Math.Min(v, DateTime.DaysInMonth(dtFrom.Year, dtFrom.Month)) - dtFrom.Day;
                 DateTime dtCd = dtFrom.AddDays(dist);
                 DateTime dt3 = dtCd.Date;
                 DateTime dt4 = DateTime.Parse(rs["sys_schedule_time"].ToString());
@@ -658,11 +658,13 @@ public partial class SchedulingTasks : System.Web.UI.Page
                 {
                     dtNow = dtTime;
                 }
-                // AddMonths clamps to the last day of a shorter month, so day 31 stepped from
-                // January becomes the 28th or 29th and stays there for later months.
+                // Each step moves to the next month and takes the chosen day, or the last day of a
+                // shorter month, so day 31 returns to the 31st in longer months.
+                DateTime dtMonth = dtFrom.Date.AddDays(1 - dtFrom.Day);
                 while (DateTime.Compare(dtNext, dtNow) < 0)
                 {
-                    dtNext = dtNext.AddMonths(1);
+                    dtMonth = dtMonth.AddMonths(1);
+                    dtNext = dtMonth.AddDays(Math.Min(v, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dt4.TimeOfDay);
                 }
 
                 return dtNext.ToString();
