@@ -294,14 +294,14 @@ public class SelAssetAffected : System.Web.UI.Page
                         else
                         {
                             // With companies on, no assets are listed directly under a company
-                            // root. Assets under a site are checked against "Site/AssetName".
+                            // root. Assets under a site are checked against "Company/Site".
                             if (pNode.ParentNode == null)
                             {
                                 continue;
                             }
                             else if (pNode.ParentNode.ParentNode == null)
                             {
-                                String strLocation = pNode.Text + @"/" + dr["_NAME"].ToString();
+                                String strLocation = pNode.ParentNode.Text + @"/" + pNode.Text;
                                 if (htUserSite[strLocation] == null)
                                 {
                                     continue;
@@ -438,6 +438,14 @@ public class SelAssetAffected : System.Web.UI.Page
                 if (LayUtil.IsNumeric(sourceItem.Value))
                 {
                     Init();
+                    if (htItem == null)
+                    {
+                        htItem = new Hashtable();
+                        foreach (RadListBoxItem listItem in RadListBoxDestination.Items)
+                        {
+                            htItem[listItem.Text] = "true";
+                        }
+                    }
                     LoadGrpAsset(node);
                 }
 
