@@ -364,9 +364,9 @@ public partial class StatByDate : System.Web.UI.Page
         sbSQL.Append(") AS [24Mins] ");
 
 
-        // The outer FROM returns one row per request row, each holding the same values, so the
-        // callers use only Rows[0]. An empty request table gives no rows.
-        sbSQL.Append("FROM [request] ");
+        // The outer FROM is a single-row source, so the query always returns exactly one row,
+        // which the callers read as Rows[0].
+        sbSQL.Append("FROM (SELECT 1 AS OneRow) AS SingleRow ");
         cmd.Parameters.AddWithValue("@DateFrom", dtFrom);
         cmd.Parameters.AddWithValue("@DateTo", dtTo);
         cmd.CommandText = sbSQL.ToString();
@@ -503,6 +503,11 @@ public partial class StatByDate : System.Web.UI.Page
         chartReq.Height = new Unit("600px");
 
         DataTable dtChart = new DataTable();
+
+        if (dtData == null)
+        {
+            return;
+        }
 
         // Removing the third-last column twice drops the two duration columns from dtData.
         // Duration averages are not counts, so they stay out of the chart. This changes dtData
