@@ -818,7 +818,16 @@ public partial class UGEUserSrch : System.Web.UI.Page
             DataSet dsUser = UserDA.GetUserInfo(Session["User"].ToString());
             if (dsUser != null && dsUser.Tables.Count > 0 && dsUser.Tables[0].Rows.Count > 0 && dsUser.Tables[0].Rows[0]["sys_euseraccesssite"].ToString() == "1")
             {
-                strSql += " AND euser.sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@sys_username)";
+                string strSiteCond = " AND euser.sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@sys_username)";
+                int iOrderBy = strSql.IndexOf("ORDER BY");
+                if (iOrderBy != -1)
+                {
+                    strSql = strSql.Insert(iOrderBy, strSiteCond.Substring(1) + " ");
+                }
+                else
+                {
+                    strSql += strSiteCond;
+                }
                 param = new SqlParameter();
                 param.ParameterName = "@sys_username";
                 param.Direction = ParameterDirection.Input;
