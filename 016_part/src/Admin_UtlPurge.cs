@@ -248,7 +248,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                     imgPurgUnLink.Visible = true;
                     ShowMsg(dsReq.Tables[0].Rows.Count - dsReqWithOutLink.Tables[0].Rows.Count + " of " + dsReq.Tables[0].Rows.Count + " " + Application["apprequestterm"] + "s are linked to Problem or Changes. Do you still wish to purge these " + Application["apprequestterm"] + "s?");
                     // This return skips the remaining categories and the completion message for
-                    // this submit.
+                    // this submit; the confirmation handlers purge those categories.
                     return;
                 }
 
@@ -498,6 +498,24 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
         dialogMsg.InitialLocation = Infragistics.Web.UI.LayoutControls.DialogWindowPosition.Centered;
     }
 
+    private void PurgeOtherItems()
+    {
+        if (radioAction.Checked)
+        {
+            if (radioActionBef.Checked)
+                SysUtlDA.DelActionBef((DateTime)dateActionBef.Value);
+            else
+                SysUtlDA.DelAction();
+        }
+        if (radioSolution.Checked)
+            SysUtlDA.DelSolution();
+        if (radioEUser.Checked)
+        {
+            SysUtlDA.DelEUser();
+            SysUtlDA.DelEuser1();
+        }
+    }
+
     #endregion
 
     #region purgeAll
@@ -563,9 +581,9 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                     PurgeProblem(textProblemSpecific.Text);
                 }
             }
-            // A plain if here, unlike the else-if in PurgeData. In practice only one of Problem or
-            // Change reached this dialog.
-            if (radioChg.Checked)
+            // An else-if, matching PurgeData, so Change is purged only when Problem is not
+            // checked.
+            else if (radioChg.Checked)
             {
                 if (radioChgBef.Checked)
                 {
@@ -591,6 +609,8 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                 }
             }
         }
+
+        PurgeOtherItems();
 
         // Set unconditionally; the results of the Purge methods are not checked.
         lbMsg.Text = "Purging completed.";
@@ -650,7 +670,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                     }
                 }
             }
-            if (radioChg.Checked)
+            else if (radioChg.Checked)
             {
                 if (radioChgBef.Checked)
                 {
@@ -672,6 +692,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                 }
             }
         }
+        PurgeOtherItems();
         lbMsg.Text = "Purging completed.";
     }
     #endregion
