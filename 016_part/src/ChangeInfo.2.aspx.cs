@@ -605,7 +605,7 @@ public partial class ChangeInfo : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(nodeValue))
                             {
-                                nodeValue = String.Format("{0:F2}", float.Parse(nodeValue));
+                                nodeValue = String.Format("{0:F2}", decimal.Parse(nodeValue));
                             }
                         }
                         txt1.Text = nodeValue;
@@ -2248,7 +2248,7 @@ public partial class ChangeInfo : System.Web.UI.Page
                         if (!UserReadOnly(node))
                         {
                             HyperLink hl1 = new HyperLink();
-                            hl1.NavigateUrl = "javascript:selassetaffected('" + cbl1.ClientID + "','problem" + this.ViewState["sys_problem_id"] + "');";
+                            hl1.NavigateUrl = "javascript:selassetaffected('" + cbl1.ClientID + "','change" + this.ViewState["sys_change_id"] + "');";
                             hl1.ImageUrl = "Application_Images/16x16/select_16px.png";
                             hl1.ToolTip = @"Select Assets affected";
                             hl1.ID = "hl" + node.Name + "selassets";
