@@ -546,11 +546,9 @@ public partial class ChangeInfo : System.Web.UI.Page
                                 strCaption + "\" field.");
                             return false;
                         }
-                        // IsNumeric is trusted to have screened the value before Int32.Parse,
-                        // which throws on non-integer text. The range limit is ±10,000,000
-                        // inclusive.
-                        iValue = Int32.Parse(strNewValue);
-                        if (iValue > 10000000 || iValue < -10000000)
+                        // Values that are not whole numbers in Int32 range fail TryParse and get
+                        // the range message. The range limit is ±10,000,000 inclusive.
+                        if (!Int32.TryParse(strNewValue, out iValue) || iValue > 10000000 || iValue < -10000000)
                         {
                             ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" +
                                 strCaption + "\" field.");
@@ -746,9 +744,10 @@ public partial class ChangeInfo : System.Web.UI.Page
             }
         }
 
-        // sys_chk_changedate is always the last column. Its value reference is built from the
-        // session's "dtchgDate" entry.
-        strSql += ",[sys_chk_changedate])" + strParam + ",@" + Session["dtchgDate"] + ")";
+        // sys_chk_changedate is always the last column. It takes the change date's own parameter,
+        // named after the element that the session's "dtchgDate" entry holds, or NULL when the
+        // form has no change date.
+        strSql += ",[sys_chk_changedate])" + strParam + "," + (cmd.Parameters.Contains("@" + Session["dtchgDate"]) ? "@" + Session["dtchgDate"] : "NULL") + ")";
 
         cmd.CommandText = strSql;
 
