@@ -133,13 +133,16 @@ public partial class ChangeInfo : System.Web.UI.Page, System.Web.SessionState.IR
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 string strChgAppTempId = dr["sys_changeapproval_id"].ToString();
+                if (htChgAppTemp[strChgAppTempId] == null) continue;
                 string strChgAppId = htChgAppTemp[strChgAppTempId].ToString();
                 DataSet dsDepend = LibChgReqTypeDA.GetDependedApprvl(strChgAppTempId);
                 if (dsDepend != null && dsDepend.Tables.Count > 0 && dsDepend.Tables[0].Rows.Count > 0)
                 {
                     foreach (DataRow drDep in dsDepend.Tables[0].Rows)
                     {
-                        ChangeDA.AddDepend2Id(strChgAppId, htChgAppTemp[drDep["sys_changeapprovaldependson_id"].ToString()].ToString());
+                        object objDepId = htChgAppTemp[drDep["sys_changeapprovaldependson_id"].ToString()];
+                        if (objDepId == null) continue;
+                        ChangeDA.AddDepend2Id(strChgAppId, objDepId.ToString());
                     }
                 }
             }
