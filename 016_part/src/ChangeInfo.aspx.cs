@@ -218,7 +218,7 @@ public partial class ChangeInfo : System.Web.UI.Page, System.Web.SessionState.IR
 
         xmlForm = new XmlDocument();
         // An empty layout string leaves xmlForm without a DocumentElement. LoadVal checks for that
-        // and returns, but LoadCtrlInfo reads DocumentElement.ChildNodes directly.
+        // and returns, and LoadCtrlInfo skips the layout nodes.
         if (xmlDoc != "") { xmlForm.LoadXml(xmlDoc); }
 
         // change status lookup
@@ -280,6 +280,7 @@ public partial class ChangeInfo : System.Web.UI.Page, System.Web.SessionState.IR
         int nInvIndex = 0;
         String tabOrder;
 
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement childNode in xmlForm.DocumentElement.ChildNodes)
         {
             if ((childNode.Name.Length >= 5 && childNode.Name.Substring(0, 5).ToLower() == "field")
