@@ -212,7 +212,7 @@ public partial class EuserAction : System.Web.UI.Page
 
             foreach (DataRow dr in ds1.Tables[0].Rows)
             {
-                if (ddComp.SelectedItem.ToString().Equals(dr["sys_company_id"].ToString()))
+                if (ddComp.SelectedItem != null && ddComp.SelectedItem.ToString().Equals(dr["sys_company_id"].ToString()))
                 {
                     stf = true;
                     break;
@@ -241,7 +241,7 @@ public partial class EuserAction : System.Web.UI.Page
     {
        if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
         {
-            if (ddComp.SelectedItem.ToString() != "" && ddSite.SelectedItem.ToString() != "")
+            if (ddComp.SelectedItem != null && ddSite.SelectedItem != null && ddComp.SelectedItem.ToString() != "" && ddSite.SelectedItem.ToString() != "")
             {
                 UserDA.UpdateSite(ddComp.SelectedItem.ToString(), ddSite.SelectedItem.ToString());
 
@@ -253,7 +253,7 @@ public partial class EuserAction : System.Web.UI.Page
         }
         else
         {
-            if (ddSite.SelectedItem.ToString() != "")
+            if (ddSite.SelectedItem != null && ddSite.SelectedItem.ToString() != "")
             {
                 UserDA.UpdateSite(ddSite.SelectedItem.ToString());
 
