@@ -152,9 +152,9 @@ public partial class FormEditFilter : System.Web.UI.Page, System.Web.SessionStat
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         UpdateField();
-        SaveXML();        
         //Pass QueryString when save succefull
-        NavigateBack();
+        if (SaveXML())
+            NavigateBack();
                 
     }
 
