@@ -184,7 +184,7 @@ public partial class QukInfoEUser : System.Web.UI.Page
                 }
                 else if (item.Name.Length >= 12 && item.Name.Substring(0, 12).ToLower() == "displayfield")
                 {
-                    strVal = strVal.Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                    strVal = HttpUtility.HtmlEncode(strVal).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     Label lb = new Label();
 
                     lb.Text = strVal;
