@@ -85,10 +85,23 @@ public partial class ReqCost : System.Web.UI.Page, System.Web.SessionState.IRequ
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
         string strCostId = textIDH.Text;
-        CostDA.DelCostTransactions(strCostId);
-        CostDA.DelCost(strCostId);
+        if (IsReqCost(strCostId))
+        {
+            CostDA.DelCostTransactions(strCostId);
+            CostDA.DelCost(strCostId);
+        }
         dialogDelConfirm.WindowState = DialogWindowState.Hidden;
         UpdatePage();
+    }
+
+    private bool IsReqCost(string strCostId)
+    {
+        if (ds == null || ds.Tables.Count <= 0 || !ds.Tables[0].Columns.Contains("sys_cost_id")) return false;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            if (dr["sys_cost_id"].ToString() == strCostId) return true;
+        }
+        return false;
     }
 
     public string GetTransactionUrl(object objVal)
