@@ -72,11 +72,9 @@ public partial class SysEmailCDO : System.Web.UI.Page
 
         this.tbExchangeURL.Text = SysDA.GetSettingValue("inemailwebdavexchangeurl", Application);
         this.tbUserName.Text = SysDA.GetSettingValue("inemailwebdavusername", Application);
-        this.tbPassword.Text = SysDA.GetSettingValue("inemailwebdavpassword", Application);
         this.tbFromEmailWebDAV.Text = SysDA.GetSettingValue("inemailwebdavemail", Application);
-        // The password is also written into the Value attribute because a password box would
-        // otherwise render empty.
-        this.tbPassword.Attributes.Add("Value", SysDA.GetSettingValue("inemailwebdavpassword", Application));
+        // The stored password is not written into the page; the password box renders empty and
+        // leaving it empty keeps the stored password.
     }
 
 
@@ -139,7 +137,10 @@ public partial class SysEmailCDO : System.Web.UI.Page
         SysDA.SaveSettingValue("inemailwebdavexchangeurl", this.tbExchangeURL.Text.Trim(), Application);
         SysDA.SaveSettingValue("inemailwebdavusername", this.tbUserName.Text.Trim(), Application);
         // The password is trimmed before saving, so leading or trailing spaces in it are lost.
-        SysDA.SaveSettingValue("inemailwebdavpassword", this.tbPassword.Text.Trim(), Application);
+        if (this.tbPassword.Text.Trim() != "")
+        {
+            SysDA.SaveSettingValue("inemailwebdavpassword", this.tbPassword.Text.Trim(), Application);
+        }
         SysDA.SaveSettingValue("inemailwebdavemail", this.tbFromEmailWebDAV.Text.Trim(), Application);
 
         lbMsg.Text = "Saved.";
@@ -208,7 +209,12 @@ public partial class SysEmailCDO : System.Web.UI.Page
 
         if (strExchangeServer != "" && strWebAccount != "")
         {
-            TestWebDAVReceiveEmail(strExchangeServer, tbUserName.Text.Trim(), tbPassword.Text.Trim(), strWebAccount);
+            string strPass = tbPassword.Text.Trim();
+            if (strPass == "")
+            {
+                strPass = GetSettingVal("inemailwebdavpassword");
+            }
+            TestWebDAVReceiveEmail(strExchangeServer, tbUserName.Text.Trim(), strPass, strWebAccount);
         }
     }
 
