@@ -667,10 +667,17 @@ public partial class Admin_UGAnalyst : System.Web.UI.Page
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
+                if (string.Equals(dr["sys_username"].ToString(), textNameH.Text, StringComparison.OrdinalIgnoreCase))
+                {
+                    continue;
+                }
                 ddi = new Infragistics.Web.UI.ListControls.DropDownItem(dr["sys_username"].ToString(), dr["sys_username"].ToString());
                 ddAnalyst.Items.Add(ddi);
             }
-            ddAnalyst.SelectedValue = "0";
+            if (ddAnalyst.Items.Count > 0)
+            {
+                ddAnalyst.SelectedItemIndex = 0;
+            }
         }
     }
 
