@@ -28,6 +28,8 @@ public partial class Admin_UtlClearDB : System.Web.UI.Page
     }
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
+        if ((Session["User"] == null) || (Session["User"].ToString().ToLower() != "admin"))
+            return;
         int SeedValue;
         if (!int.TryParse(txtSeed.Text, out SeedValue) || SeedValue > 9000000)
         {
