@@ -62,7 +62,7 @@ public class EUserSetting : System.Web.UI.Page, System.Web.SessionState.IRequire
             // On postback the class set comes back from session, not from the database. The
             // checkbox handlers change this same Hashtable object, so edits persist across
             // postbacks without writing it back to session.
-            htUserClass = (Hashtable)Session["EUserReqClass"];
+            htUserClass = (Hashtable)Session["EUserReqClass" + ViewState["sys_eusername"].ToString()];
         }
         // The grid and its checkbox template are rebuilt on every request, postbacks included. The
         // dynamic checkboxes must exist again before postback events are raised, or their
@@ -167,9 +167,9 @@ public class EUserSetting : System.Web.UI.Page, System.Web.SessionState.IRequire
 
         hlBack.NavigateUrl = "UGEUser.aspx";
 
-        // The session entry is keyed only by "EUserReqClass", so the grid and the save read
-        // whatever set was stored here last.
-        Session["EUserReqClass"] = htUserClass;
+        // The session entry is keyed by "EUserReqClass" plus the user name, so the grid and the
+        // save read the set stored for this user.
+        Session["EUserReqClass" + ViewState["sys_eusername"].ToString()] = htUserClass;
         LayUtil.SetFont(form1, Application);
     }
     private void UpdReqClassList(string strName)
