@@ -359,11 +359,11 @@ public partial class FormEditBtnInTab : System.Web.UI.Page
                 }
                 else if (this.textFormH.Text == "change")
                 {
-                    // This list contains 15 but not 14, while InitCtrl shows the checkbox for
-                    // both; the unchecked box is then never written for button 14 here.
+                    // This list contains both 14 and 15, matching the buttons for which InitCtrl
+                    // shows the checkbox on this form.
                     if ((this.textEleH.Text == "sys_button3") || (this.textEleH.Text == "sys_button5")
                         || (this.textEleH.Text == "sys_button6") || (this.textEleH.Text == "sys_button7")
-                        || (this.textEleH.Text == "sys_button12") || (this.textEleH.Text == "sys_button13") || (this.textEleH.Text == "sys_button15"))
+                        || (this.textEleH.Text == "sys_button12") || (this.textEleH.Text == "sys_button13") || (this.textEleH.Text == "sys_button14") || (this.textEleH.Text == "sys_button15"))
                     {
                         if (chkOnTab.Checked == true)
                         {
