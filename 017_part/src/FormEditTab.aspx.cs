@@ -138,8 +138,10 @@ public partial class FormEditTab : System.Web.UI.Page
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         UpdateTree();
-        SaveXML();
-        NavigateBack();
+        if (SaveXML())
+        {
+            NavigateBack();
+        }
     }
     /// <summary>
     /// Only the first child whose name matches is updated, because of the break at the end of the
