@@ -281,10 +281,10 @@ public partial class LibProblemStatus : System.Web.UI.Page
     protected void btnDelPre_Clicked(object sender, ImageClickEventArgs e)
     {
         ImageButton btn = (ImageButton)sender;
-        // Parse throws if the argument is not an integer. Casting to short keeps only the low 16
-        // bits of a larger id.
+        // Parse throws if the argument is not an integer. The parsed id is kept as text for the
+        // delete handler.
         int id = Int32.Parse(btn.CommandArgument);
-        textOP.TabIndex = (short)id;
+        textStatusIDH.Text = id.ToString();
         dialogDelConfirm.Header.CaptionText = "Please Confirm";
         // The prompt is reset to black each time the dialog opens, because the same label also
         // shows delete refusals.
