@@ -12,8 +12,8 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 	public static int m_iIPhone = 0;
 
 	public static string dtID = "";
-	public static string templateBody = string.Empty;
-	public static string rettemplateBody = string.Empty;
+	public string templateBody = string.Empty;
+	public string rettemplateBody = string.Empty;
 	public static int i= 0;
 
 	private bool IsiPhone()
@@ -230,7 +230,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 						string[] items = s.Split(',');
 						foreach (var item in items)
 						{
-							rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(item));
+							rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(item, item == "" ? "" : "E" + item));
 						}
 					}
 				}
