@@ -141,7 +141,7 @@ using Telerik.Web.UI;
             AddColumn(strField, strHeader, "120px", HorizontalAlign.Center, true, dgActivity);
 
             cmd.Parameters.AddWithValue("@DateThisMonthFrom", dtThisMonthFrom);
-            cmd.Parameters.AddWithValue("@DateNow", dtPoint);
+            cmd.Parameters.AddWithValue("@DateNow", DateTime.Parse(dtPoint.ToShortDateString() + " 23:59:59"));
             sb.Append("FROM [requestclass]");
             cmd.CommandText = sb.ToString();
             dgActivity.Visible = true;
@@ -189,7 +189,7 @@ using Telerik.Web.UI;
                 " AND sys_requestpriority=[priority].sys_priority_id) AS CntBreach FROM [priority]";
             cmd.CommandText = strSQL;
             cmd.Parameters.AddWithValue("@DateFrom", dtThisMonthFrom);
-            cmd.Parameters.AddWithValue("@DateTo", dtPoint);
+            cmd.Parameters.AddWithValue("@DateTo", DateTime.Parse(dtPoint.ToShortDateString() + " 23:59:59"));
             DataTable dtbl = LayUtilDA.GetDTCMD(cmd);
 
             DataColumn myDataColumn;
