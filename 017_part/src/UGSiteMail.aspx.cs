@@ -148,9 +148,8 @@ public partial class UGSiteMailCDO : System.Web.UI.Page
             tbUserName.Text = dr["inemailwebdavusername"].ToString();
             tbFromEmailWebDAV.Text = dr["inemailwebdavemail"].ToString();
 
-            // Keeps the stored password visible to the browser after the first render, for the
-            // same reason as on postback.
-            tbPassword.Attributes.Add("Value", dr["inemailwebdavpassword"].ToString());
+            // The stored password is not sent to the browser. An empty field keeps the stored
+            // password when saving or testing.
         }
         else
         {
@@ -181,7 +180,7 @@ public partial class UGSiteMailCDO : System.Web.UI.Page
         }
         else if (rbWebDAV.Checked)
         {
-            // WebDAV needs a URL, a user name and an email account. An empty password is accepted.
+            // WebDAV needs a URL, a user name and an email account. An empty password field keeps the stored password.
             if (tbExchangeURL.Text.Trim() == "") { ShowMsg("Exchange Server URL cannot be empty."); return false; }
             if (tbUserName.Text.Trim() == "") { ShowMsg("User Name cannot be empty."); return false; }
             if (tbFromEmailWebDAV.Text.Trim() == "") { ShowMsg("Email Account cannot be empty."); return false; }
@@ -189,7 +188,7 @@ public partial class UGSiteMailCDO : System.Web.UI.Page
                 "webdav",
                 tbExchangeURL.Text.Trim(),
                 tbUserName.Text.Trim(),
-                tbPassword.Text.Trim(),
+                GetWebDAVPassword(),
                 tbFromEmailWebDAV.Text.Trim());
         }
         else
@@ -202,6 +201,16 @@ public partial class UGSiteMailCDO : System.Web.UI.Page
 
         lbMsg.Text = "Saved.";
         return true;
+    }
+    private String GetWebDAVPassword()
+    {
+        String strPass = tbPassword.Text.Trim();
+        if (strPass != "") { return strPass; }
+        DataSet ds = UserDA.GetSitesById(ViewState["sys_siteid"].ToString());
+        if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0) { return ""; }
+        DataRow dr = ds.Tables[0].Rows[0];
+        if (dr["inemailmethod"].ToString() != "webdav") { return ""; }
+        return dr["inemailwebdavpassword"].ToString();
     }
     private void NavigateBack()
     {
@@ -308,7 +317,7 @@ public partial class UGSiteMailCDO : System.Web.UI.Page
         // If the URL or the email is empty, the test does nothing and shows no message.
         if (strUrl != "" && strFromEmail != "")
         {
-            TestWebDAVReceiveEmail(strUrl, tbUserName.Text.Trim(), tbPassword.Text.Trim(), strFromEmail);
+            TestWebDAVReceiveEmail(strUrl, tbUserName.Text.Trim(), GetWebDAVPassword(), strFromEmail);
         }
     }
 
