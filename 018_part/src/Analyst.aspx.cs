@@ -18,8 +18,7 @@ public partial class Analyst_Analyst : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginUser(Session, Response);
-        // The setting is read only on the first request, so on a postback this stays at its
-        // default of true.
+        // The setting is read only on the first request and kept in view state for postbacks.
         if (!IsPostBack)
         { 
 			string sUseCalendarChar = "0";
@@ -43,6 +42,9 @@ public partial class Analyst_Analyst : System.Web.UI.Page
 			}
 			else
 			{ bRunCalendar = false; }
+			ViewState["bRunCalendar"] = bRunCalendar;
         }
+        else if (ViewState["bRunCalendar"] != null)
+        { bRunCalendar = (bool)ViewState["bRunCalendar"]; }
     }
 }
