@@ -469,21 +469,12 @@ namespace HelpDesk.Tests
             c.Get("UserAuto.aspx?form=&brand=&updatesplash=");
             Assert.Equal("login.aspx", SiteClient.Link(c.Html, "login.aspx"));
 
+            // With no signed-in Windows user the end user's page signs nobody in (not the site's own account).
             c.Get("EUserAuto.aspx?form=&brand=&updatesplash=");
-            System.Text.RegularExpressions.Match who = System.Text.RegularExpressions.Regex.Match(c.Html, "'([^'<]+)' is not registered");
-            Assert.True(who.Success, "the site's account is taken as a registered end user: " + c.Html);
-            Scalar("INSERT INTO euser (sys_eusername, sys_ntlmlogin, sys_siteid) VALUES (@u, 1, 'Main')", new SqlParameter("@u", who.Groups[1].Value));
-            try
-            {
-                c.Get("EUserAuto.aspx?form=&brand=&updatesplash=");
-                Assert.DoesNotContain("is not registered", c.Html);
-                c.Get("EUserRequest.aspx?status=open");
-                Assert.Contains("Request(s)", c.Html);
-            }
-            finally
-            {
-                Scalar("DELETE FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", who.Groups[1].Value));
-            }
+            Assert.DoesNotContain("is not registered", c.Html);
+            Assert.Equal("login.aspx", SiteClient.Link(c.Html, "login.aspx"));
+            c.Get("EUserRequest.aspx?status=open");
+            Assert.DoesNotContain("Request(s)", c.Html);
         }
     }
 }

@@ -52,23 +52,10 @@ namespace ASP {
             string s = "strUser : {0} -- 1:{1} -- 2:{2} -- 3:{3} -- 4:{4}";
             string ss = string.Format(s, strUser, strUser1, strUser2, strUser3, strUser4);
             LayUtil.LogInfo(LayUtil.LogType.Log, "Getting Logged In User Info A ", ss, System.DateTime.Now);
+            // Without a signed-in Windows user nobody is signed in; the process account is no
+            // stand-in for the visitor.
             if ((strUser == "")) {
-                if ((strUser1 != "")) {
-                    strUser = strUser1;
-                    LayUtil.LogInfo(LayUtil.LogType.Log, "Found User 1", strUser, System.DateTime.Now);
-                }
-                if ((strUser2 != "")) {
-                    strUser = strUser2;
-                    LayUtil.LogInfo(LayUtil.LogType.Log, "Found User 2", strUser, System.DateTime.Now);
-                }
-            }
-            if ((strUser == "")) {
-                if ((strUser2 != "")) {
-                    strUser = strUser2;
-                }
-                else {
-                    return;
-                }
+                return;
             }
             strUser = strUser.Substring((strUser.LastIndexOf("\\") + 1));
             this.hlLink.Text = ("\'" 
