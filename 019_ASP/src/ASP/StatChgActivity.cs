@@ -271,7 +271,7 @@ namespace ASP {
             sb.Append(" AND usr_Service=listitem.listitem");
             sb.Append(") AS \'" 
                         + (strField + "\' "));
-            scmd.Parameters.AddWithValue("@DateThisMonth", _dtNow);
+            scmd.Parameters.AddWithValue("@DateThisMonth", this.dtEndofWeekLast);
             this.AddColumn(strField, strField, "120px", System.Web.UI.WebControls.HorizontalAlign.Center, true, this.dgResult);
             sb.Append("FROM [listitem] WHERE listitemparent=\'Services\' ");
             scmd.CommandText = sb.ToString();
