@@ -273,7 +273,7 @@ using ImageButton = System.Web.UI.WebControls.ImageButton;
                     if (strImg == "") strImg = GetDefImg(strField);
                     ImageButton myLink = new ImageButton();
                     myLink.ImageUrl = strImg;
-                    myLink.PostBackUrl = "FormEditRSLink.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global") + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset") + "&element=" + node.Name + "&fieldelement" + strField;
+                    myLink.PostBackUrl = "FormEditRSLink.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global") + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset") + "&element=" + node.Name + "&fieldelement=" + strField;
                     // This fixed ID repeats in every row, which works because each cell is its own
                     // naming container.
                     myLink.ID = "MyLink";
@@ -282,7 +282,7 @@ using ImageButton = System.Web.UI.WebControls.ImageButton;
                 }
                 LinkButton myImg = new LinkButton();
                 myImg.Text = strField ;
-                myImg.PostBackUrl = "FormEditRSField.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global") + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset") + "&element=" + node.Name + "&fieldelement" + strField;
+                myImg.PostBackUrl = "FormEditRSField.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global") + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset") + "&element=" + node.Name + "&fieldelement=" + strField;
                 myImg.ID = "MyImg";
                 myImg.Font.Name = LayUtil.GetAttribute(node, "font-family");
                 // The node's font-size attribute must parse as a FontUnit.
@@ -387,6 +387,7 @@ using ImageButton = System.Web.UI.WebControls.ImageButton;
                 }
             if (strHeight != "")
                 {
+                    LayUtil.SetAttribute((XmlElement)xmlForm.DocumentElement.GetElementsByTagName("resultset")[0], "height", strHeight);
                     textHeightH.Text = "";
                 }
             // The result node is only searched when a column was resized or moved.
