@@ -77,10 +77,24 @@ public partial class ChangeCost : System.Web.UI.Page
     protected void btnDel_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
         string id = textIDH.Text;
+        if (!LayUtil.IsNumeric(id) || !IsChangeCost(id))
+        {
+            UpdatePage();
+            return;
+        }
         CostDA.DelCostTransactions(id);
         CostDA.DelCost(id);
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         UpdatePage();
+    }
+    private bool IsChangeCost(string id)
+    {
+        if (ds == null || ds.Tables.Count <= 0) return false;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            if (dr["sys_cost_id"].ToString() == id) return true;
+        }
+        return false;
     }
     public string GetTransactionUrl(Object objVal)
     {
