@@ -315,6 +315,7 @@ public partial class StatByUserGrp : System.Web.UI.Page
         else
         {
             sbSql.Append("where analgroup.sys_analgroup NOT IN (select sys_name from [analdefsetting] where sys_disabled=1) ");
+            tFlgWhere = true;
         }
         
         // With site-limited access, only groups linked to one of the user's analsite sites are
