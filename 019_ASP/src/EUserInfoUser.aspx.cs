@@ -401,7 +401,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
               }
               if(html=="Decimal" && LayUtil.IsNumeric(strVal))
               {
-                strVal = string.Format("{0:F2}",float.Parse(strVal));
+                strVal = string.Format("{0:F2}",decimal.Parse(strVal));
               }
 
 
@@ -1413,8 +1413,8 @@ public partial class EUserInfoUser : System.Web.UI.Page
       DataSet ds;
       string strapiSitesSql = "Select *from [site] where sys_siteid='" + Session["siteID"] + "'";
       ds = LayUtilDA.GetDSSQL(strapiSitesSql);
-      if(ds.Tables[0].Rows.Count <= 0)
-        InsertSite();
+      if(ds.Tables[0].Rows.Count <= 0 && Convert.ToString(Session["siteID"]) != "")
+        LayUtilDA.RunSqlCmd(InsertSite());
 
 
       bool firstrow = true;
@@ -1425,6 +1425,8 @@ public partial class EUserInfoUser : System.Web.UI.Page
         if(i.InnerText == "sys_eusername")
           continue;
         string strVal = this.GetUserInput(i);
+        if(i.InnerText == "sys_euserpwd" && strVal == "")
+          continue;
         if((i.Name.Length>=9 && i.Name.Substring(0,9)=="sys_field")||(i.Name.Length>=5 && i.Name.Substring(0,5)=="field"))
         {
           if(!firstrow)
@@ -1497,6 +1499,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
         
         if(showmessage)
         {
+          this.ViewState["sys_eusername"] = strOldPK;
           this.ShowMsg("You can not create a user with company and no site.");
           return false;
         }
@@ -1505,6 +1508,8 @@ public partial class EUserInfoUser : System.Web.UI.Page
         {
           UserDA.AddReqClass2NewEndUser(ViewState["sys_eusername"].ToString());
         }
+        else
+          this.ViewState["sys_eusername"] = strOldPK;
         return bresult;
       }
       else
@@ -1643,8 +1648,9 @@ public partial class EUserInfoUser : System.Web.UI.Page
     {
       string strFile = this.fuMain.FileName;
 
-      string strExt = LayUtil.GetFileExt(strFile);
-      if(strExt=="dll" || strExt=="hta" || strExt=="exe" ||strExt=="vbs" ||strExt=="asp" ||strExt=="aspx" ||strExt=="js")
+      string strExt = (LayUtil.GetFileExt(strFile) ?? "").Trim().TrimEnd('.').ToLowerInvariant();
+      string[] arrBlockedExt = { "dll", "hta", "exe", "vbs", "asp", "aspx", "js", "ashx", "asmx", "asax", "ascx", "axd", "config", "cshtml", "vbhtml", "shtml", "shtm", "stm", "cer", "cdx", "asa", "svc", "soap", "rem", "master", "xamlx" };
+      if(arrBlockedExt.Contains(strExt))
       {
         this.lbMSGAttach.Text = "You are not permitted to upload illegal file types.";
         return;
@@ -1719,7 +1725,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
           }
         }
         if(this.ViewState["sys_eusername"].ToString()!="")
-          dd.SelectedValue = strList;
+          dd.SelectedValue = "";
       }
     }
     public string GetValue(String strField)
