@@ -1259,7 +1259,7 @@ public class ChangeDA
     {
         SqlCommand oCmdSelect = new SqlCommand();
         // Only enabled members of the group are returned.
-        oCmdSelect.CommandText = "SELECT [user].sys_username, [user].sys_email FROM [user] INNER JOIN ([cab] INNER JOIN usercab ON [cab].[sys_cab] = usercab.[sys_cab]) ON [user].sys_username = usercab.sys_username WHERE [cab].[sys_cab]=@strGrpId AND [user].sys_disabled <> 1";
+        oCmdSelect.CommandText = "SELECT [user].sys_username, [user].sys_email FROM [user] INNER JOIN ([cab] INNER JOIN usercab ON [cab].[sys_cab] = usercab.[sys_cab]) ON [user].sys_username = usercab.sys_username WHERE [cab].[sys_cab]=@strGrpId AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1)";
         oCmdSelect.CommandType = CommandType.Text;
         SqlParameter oPrm1 = new SqlParameter();
         oPrm1.ParameterName = "@strGrpId";

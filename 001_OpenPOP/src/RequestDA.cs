@@ -1760,7 +1760,7 @@ public partial class RequestDA
         // Absence counts the user's unavailability entries of status type 1 that cover the
         // database server's current time. Users with group email blocked, and disabled users, are
         // left out.
-        cmdSQL.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND [user].sys_disabled <> 1 AND useranalgroup.sys_analgroup=@strGrpId";
+        cmdSQL.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1) AND useranalgroup.sys_analgroup=@strGrpId";
         cmdSQL.CommandType = CommandType.Text;
 
         SqlParameter pm = new SqlParameter();

@@ -7305,7 +7305,7 @@ sys_problemhome=@strProblemHome,sys_chghome=@strChgHome,sys_dateformat=@strdtfor
         // absent members. Users who block group mail or are disabled are left out.
         cmd.CommandText = @"SELECT useranalgroup.sys_analgroup, [user].sys_username, [user].sys_email,(SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence]
 FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username
-WHERE sys_blockgroupemail = 0 AND [user].sys_disabled <>1 AND useranalgroup.sys_analgroup=@strGrp";
+WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_disabled <>1) AND useranalgroup.sys_analgroup=@strGrp";
         cmd.CommandType = CommandType.Text;
         SqlParameter prm;
         prm = new SqlParameter();

@@ -190,9 +190,8 @@ namespace CyleLia
 		public static DataSet GetUserInGrpFullInfo(string strGrp)
 		{
 			SqlCommand cmdl = new SqlCommand();
-            // Rows where sys_disabled is NULL are excluded as well, because comparing NULL with <>
-            // 1 is never true.
-            cmdl.CommandText = "SELECT * FROM [user], useranalgroup WHERE [user].sys_username=useranalgroup.sys_username AND [user].sys_disabled <> 1 AND [sys_analgroup]=@sys_analgroup";
+            // Users whose flag is NULL are kept here, as sys_disabled <> 1 alone is not true for NULL.
+            cmdl.CommandText = "SELECT * FROM [user], useranalgroup WHERE [user].sys_username=useranalgroup.sys_username AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1) AND [sys_analgroup]=@sys_analgroup";
 			cmdl.CommandType = CommandType.Text;
 
 			SqlParameter param = new SqlParameter();
