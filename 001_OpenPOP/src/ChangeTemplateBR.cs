@@ -320,13 +320,16 @@ public static class ChangeTemplateBR
                 }
                 buildResult.Append(")");
                 buildValue.Append(")");
-                cmdNew.CommandText = buildResult.Append(buildValue.ToString()).ToString();
+                cmdNew.CommandText = buildResult.Append(buildValue.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                SqlParameter newIdParam = new SqlParameter("@sys_inserted_action_id", SqlDbType.BigInt);
+                newIdParam.Direction = ParameterDirection.Output;
+                cmdNew.Parameters.Add(newIdParam);
 
                 if (LayUtilDA.RunSqlCmd(cmdNew) == true)
                 {
-                    // The new id is taken as the highest action id right after the insert. This
-                    // matches the inserted row only if no other insert lands in between.
-                    string newId = RequestDA.GetMaxActionId();
+                    // The new id is the identity value produced by this insert, returned in the
+                    // same command.
+                    string newId = Convert.ToString(newIdParam.Value);
                     // A failed insert adds no entry here. The second pass then reads a null from
                     // htActionId for that template id, and ToString throws.
                     htActionId.Add(dr["sys_action_id"].ToString(), newId);

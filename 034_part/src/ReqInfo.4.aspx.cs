@@ -123,13 +123,16 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 sb1.Append(")");
                 sb2.Append(")");
 
-                sqlCmd.CommandText = sb1.Append(sb2.ToString()).ToString();
+                sqlCmd.CommandText = sb1.Append(sb2.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                SqlParameter newIdParam = new SqlParameter("@sys_inserted_action_id", SqlDbType.BigInt);
+                newIdParam.Direction = ParameterDirection.Output;
+                sqlCmd.Parameters.Add(newIdParam);
 
                 if (LayUtilDA.RunSqlCmd(sqlCmd))
                 {
-                    // The copy's id is taken as the highest action id, read right after the
-                    // insert.
-                    string strA_Id = RequestDA.GetMaxActionId();
+                    // The copy's id is the identity value of this insert, returned in the same
+                    // command.
+                    string strA_Id = Convert.ToString(newIdParam.Value);
 
                     htActionIds.Add(action["sys_action_id"].ToString(), strA_Id);
                 }

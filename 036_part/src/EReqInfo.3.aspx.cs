@@ -735,13 +735,16 @@ public partial class EReqInfo : System.Web.UI.Page
                 str1.Append(")");
                 str2.Append(")");
 
-                sql.CommandText = str1.Append(str2.ToString()).ToString();
+                sql.CommandText = str1.Append(str2.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                SqlParameter newIdParam = new SqlParameter("@sys_inserted_action_id", SqlDbType.BigInt);
+                newIdParam.Direction = ParameterDirection.Output;
+                sql.Parameters.Add(newIdParam);
 
                 //run sql command
                 if (LayUtilDA.RunSqlCmd(sql))
                 {
                     //save action ID for action dependence
-                    string strNewActionID = RequestDA.GetMaxActionId();
+                    string strNewActionID = Convert.ToString(newIdParam.Value);
                     htAction.Add(rowTask["sys_action_id"].ToString(), strNewActionID);
                 }
             }

@@ -459,11 +459,14 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                 cmdText.Append(")");
                 cmdValue.Append(")");
 
-                cmd.CommandText = cmdText.Append(cmdValue.ToString()).ToString();
+                cmd.CommandText = cmdText.Append(cmdValue.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                SqlParameter newIdParam = new SqlParameter("@sys_inserted_action_id", SqlDbType.BigInt);
+                newIdParam.Direction = ParameterDirection.Output;
+                cmd.Parameters.Add(newIdParam);
                 if (LayUtilDA.RunSqlCmd(cmd))
                 {
-                    // The newest action id is taken as the task just inserted.
-                    string strNewTaskId = RequestDA.GetMaxActionId();
+                    // The id of the task just inserted comes back from the same command.
+                    string strNewTaskId = Convert.ToString(newIdParam.Value);
                     htActions.Add(dr["sys_action_id"].ToString(), strNewTaskId);
                 }
             }

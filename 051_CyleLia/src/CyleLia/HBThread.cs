@@ -11244,9 +11244,11 @@ namespace CyleLia
                             sb2.Append(",@" + colName);
                             sqlCmd.Parameters.AddWithValue("@" + colName, action[colName]);
                         }
-                        sqlCmd.CommandText = sb1.Append(")").Append(sb2.ToString()).Append(")").ToString();
+                        sqlCmd.CommandText = sb1.Append(")").Append(sb2.ToString()).Append(")").ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                        SqlParameter newIdParam = sqlCmd.Parameters.Add("@sys_inserted_action_id", SqlDbType.BigInt);
+                        newIdParam.Direction = ParameterDirection.Output;
                         if (LayUtilDA.RunSqlCmd(sqlCmd))
-                            htActionIds[action["sys_action_id"].ToString()] = TaskDA.GetMaxActionId();
+                            htActionIds[action["sys_action_id"].ToString()] = Convert.ToString(newIdParam.Value);
                     }
                     foreach (DataRow action in dsTasks.Tables[0].Rows)
                     {
