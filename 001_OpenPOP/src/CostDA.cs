@@ -867,10 +867,9 @@ public class CostDA
             return strCurrency +  "0.00";
         }
 
-        // Both float.Parse and the F2 format follow the current thread culture. The decimal
-        // separator in the input and in the output therefore depends on the request culture. float
-        // keeps only about seven significant digits, so large amounts can lose their cents.
-        return strCurrency + string.Format("{0:F2}", float.Parse(strReturn));
+        // Both decimal.Parse and the F2 format follow the current thread culture. The decimal
+        // separator in the input and in the output therefore depends on the request culture.
+        return strCurrency + string.Format("{0:F2}", decimal.Parse(strReturn));
     }
 
 }

@@ -385,7 +385,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
    
                         if (strFieldType=="Decimal" && LayUtil.IsNumeric(strVal))
                         {
-                            strVal=String.Format("{0:F2}",float.Parse(strVal));
+                            strVal=String.Format("{0:F2}",decimal.Parse(strVal));
                         }                         
 			            tb.Text=strVal;  
 			            
@@ -775,7 +775,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                     
                     if (child.InnerText== "sys_requestcost_rate" && LayUtil.IsNumeric(strVal))
                     {
-                        tb.Text=String.Format("{0:F2}",float.Parse(strVal));
+                        tb.Text=String.Format("{0:F2}",decimal.Parse(strVal));
                     }                      
                     if (LayUtil.IsNumeric(child.GetAttribute("tabindex")) )
                     {
@@ -1081,7 +1081,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                     {
                         if(LayUtil.IsNumeric(strVal ))
                         {
-                            para.Value = Single.Parse(strVal);
+                            para.Value = decimal.Parse(strVal);
                         }
                         else
                         {
@@ -1241,7 +1241,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                     {
                         if(LayUtil.IsNumeric(strVal ))
                         {
-                            para.Value = Single.Parse(strVal);
+                            para.Value = decimal.Parse(strVal);
                         }
                         else
                         {

@@ -627,7 +627,7 @@ public partial class EUserTask : System.Web.UI.Page
 
 								if(strDataType == "Decimal" && LayUtil.IsNumeric(strVal))
 								{
-									strVal = string.Format("{0:F2}",float.Parse(strVal));
+									strVal = string.Format("{0:F2}",decimal.Parse(strVal));
 								}
 								tmoTmp.Text = strVal;
 

@@ -755,7 +755,7 @@ public partial class QukInfoSiteReq : System.Web.UI.Page
                         }
                         if (strFieldType == "Decimal" && LayUtil.IsNumeric(strFieldVal))
                         {
-                            strFieldVal = String.Format("{0:F2}", float.Parse(strFieldVal));
+                            strFieldVal = String.Format("{0:F2}", decimal.Parse(strFieldVal));
                         }
                         ctrlText.Text = strFieldVal;
                         ctrlRoot.Controls.Add(ctrlText);

@@ -415,7 +415,7 @@ public partial class UGDeptInfo : System.Web.UI.Page
                             if (LayUtil.IsNumeric(strVal))
                             {
                                 // Decimals are shown with two places: "12.5" becomes "12.50".
-                                strVal = String.Format("{0:F2}", float.Parse(strVal));
+                                strVal = String.Format("{0:F2}", decimal.Parse(strVal));
                             }
                         }
 

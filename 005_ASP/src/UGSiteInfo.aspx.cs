@@ -382,7 +382,7 @@ public partial class UGSiteInfo : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(strVal))
                             {
-                                strVal = string.Format("{0:F2}", float.Parse(strVal));
+                                strVal = string.Format("{0:F2}", decimal.Parse(strVal));
                             }
                         }
                         tb.Text = strVal;

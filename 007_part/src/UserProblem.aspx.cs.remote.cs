@@ -1742,7 +1742,7 @@ public class UserProblem : System.Web.UI.Page
 
 							if (strFieldType == "Decimal" && LayUtil.IsNumeric(strValue))
 							{
-								strValue = String.Format("{0:F2}", float.Parse(strValue));
+								strValue = String.Format("{0:F2}", decimal.Parse(strValue));
 							}
 
 							txt.Text = strValue;

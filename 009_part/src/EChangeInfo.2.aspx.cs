@@ -405,7 +405,7 @@ public partial class EChangeInfo : System.Web.UI.Page
 
                         //decimal formatting
                         if (strDBType == "Decimal" && LayUtil.IsNumeric(strValue))
-                            strValue = string.Format("{0:F2}", float.Parse(strValue));
+                            strValue = string.Format("{0:F2}", decimal.Parse(strValue));
 
                         txtCtrl.Text = strValue;
 

@@ -562,11 +562,10 @@ public partial class EProblemInfo : System.Web.UI.Page
                                 txt1.Height = new Unit(strHe + "px");
                             }
                             // Decimal columns are shown with two decimals: "3.5" becomes "3.50",
-                            // and "12" becomes "12.00". The value passes through float, so very
-                            // long decimals can lose precision.
+                            // and "12" becomes "12.00".
                             if ((sDbColType == "Decimal") && (LayUtil.IsNumeric(strValue)))
                             {
-                                strValue = String.Format("{0:F2}", float.Parse(strValue));
+                                strValue = String.Format("{0:F2}", decimal.Parse(strValue));
                             }
                             txt1.Text = strValue;
                            

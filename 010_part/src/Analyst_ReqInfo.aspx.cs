@@ -774,12 +774,11 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                         // formatted data
                         if (sqltype == "Decimal")
                         {
-                            // Decimal values are shown with exactly two decimals, after going
-                            // through float. Example: "12.5" is shown as "12.50". A value that is
-                            // not numeric is shown as it is.
+                            // Decimal values are shown with exactly two decimals. Example: "12.5"
+                            // is shown as "12.50". A value that is not numeric is shown as it is.
                             if (LayUtil.IsNumeric(strElValue))
                             {
-                                strElValue = string.Format("{0:F2}", float.Parse(strElValue));
+                                strElValue = string.Format("{0:F2}", decimal.Parse(strElValue));
                             }
                         }
 

@@ -552,7 +552,7 @@ public partial class EUserSurveyInfo : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(strValue))
                             {
-                                strValue = String.Format("{0:F2}", float.Parse(strValue));
+                                strValue = String.Format("{0:F2}", decimal.Parse(strValue));
                             }
                         }
 

@@ -466,7 +466,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
                     {
                         if (LayUtil.IsNumeric(strTmp))
                         {
-                            strTmp = String.Format("{0:F2}", float.Parse(strTmp));
+                            strTmp = String.Format("{0:F2}", decimal.Parse(strTmp));
                         }
                     }
 

@@ -407,7 +407,7 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
                         {
                             if (LayUtil.IsNumeric(val))
                             {
-                                val = string.Format("{0:F2}", float.Parse(val));
+                                val = string.Format("{0:F2}", decimal.Parse(val));
                             }
                         }
                         tb.Text = val;

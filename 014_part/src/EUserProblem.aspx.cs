@@ -1339,7 +1339,7 @@ public partial class EUserProblem : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(strData))
                             {
-                                strData = string.Format("{0:F2}", float.Parse(strData));
+                                strData = string.Format("{0:F2}", decimal.Parse(strData));
                             }
                         }
 

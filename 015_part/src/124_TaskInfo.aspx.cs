@@ -566,7 +566,7 @@ public class SchedulingTaskInfo : System.Web.UI.Page
                         // is shown as "3.14".
                         if (strFieldType == "Decimal" && LayUtil.IsNumeric(strField))
                         {
-                            strField = String.Format("{0:F2}", float.Parse(strField));
+                            strField = String.Format("{0:F2}", decimal.Parse(strField));
                         }
 
                         tb.Text = strField;

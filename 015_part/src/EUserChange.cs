@@ -1499,7 +1499,7 @@ public class EUserChange : System.Web.UI.Page
                             {
                                 // Decimal values are shown with two places. For example, 3.5
                                 // becomes "3.50".
-                                strData = string.Format("{0:F2}", float.Parse(strData));
+                                strData = string.Format("{0:F2}", decimal.Parse(strData));
                             }
 
                             tb.Text = strData;

@@ -757,7 +757,7 @@ public partial class EUserSolu : Page, IRequiresSessionState
 								// "3.50".
 								if ((strType == "Decimal") && LayUtil.IsNumeric(strValue))
 								{
-									strValue = string.Format("{0:F2}", float.Parse(strValue));
+									strValue = string.Format("{0:F2}", decimal.Parse(strValue));
 								}
 								text.Text = strValue;
 								parentNode.Controls.Add(text);

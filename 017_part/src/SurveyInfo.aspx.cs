@@ -454,7 +454,7 @@ public partial class Analyst_SurveyInfo : System.Web.UI.Page
                         // becomes "3.50".
                         if (fieldtype == "Decimal" && LayUtil.IsNumeric(strVal))
                         {
-                            strVal = string.Format("{0:F2}", float.Parse(strVal));
+                            strVal = string.Format("{0:F2}", decimal.Parse(strVal));
                         }
 
                         mytext.Text = strVal;

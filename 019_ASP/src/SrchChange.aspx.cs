@@ -475,7 +475,7 @@ public partial class SrchChange : System.Web.UI.Page, IRequiresSessionState {
                                 LayUtil.IsNumeric(strValue)) {
                                 // F2 rounds to two decimal places; for example "7.5" shows as
                                 // "7.50".
-                                strValue = String.Format("{0:F2}", float.Parse(strValue));
+                                strValue = String.Format("{0:F2}", decimal.Parse(strValue));
                             }
 
                             tb.Text = strValue;

@@ -380,7 +380,7 @@ public partial class LoginUser : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(strDefVal))
                             {
-                                strDefVal = String.Format("{0:F2}", float.Parse(strDefVal));
+                                strDefVal = String.Format("{0:F2}", decimal.Parse(strDefVal));
                             }
                         }
 

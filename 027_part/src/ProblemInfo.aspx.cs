@@ -594,7 +594,7 @@ public partial class ProblemInfo : System.Web.UI.Page, IRequiresSessionState
                         {
                             if (LayUtil.IsNumeric(strValue))
                             {
-                                strValue = String.Format("{0:F2}", float.Parse(strValue));
+                                strValue = String.Format("{0:F2}", decimal.Parse(strValue));
                             }
                         }
                         tbxForm.Text = strValue;

@@ -320,7 +320,7 @@ public partial class LoginEUser : System.Web.UI.Page, System.Web.SessionState.IR
                                     txtT.Height = new System.Web.UI.WebControls.Unit(((int.Parse(strHeight)) * 16).ToString() + "px");
                                 }
                                 if (strType == "Decimal" && LayUtil.IsNumeric(strData)){
-                                    strData = String.Format("{0:F2}", float.Parse(strData));
+                                    strData = String.Format("{0:F2}", decimal.Parse(strData));
                                 }
                                 txtT.Text = strData;
                                 ctrl.Controls.Add(txtT);

@@ -987,9 +987,9 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
                     {
                        if (LayUtil.IsNumeric(strV))
                        {
-                          // Decimal values show two places through float, so "3.456" shows as
+                          // Decimal values show two places, so "3.456" shows as
                           // "3.46".
-                          strV = string.Format("{0:F2}", float.Parse(strV));
+                          strV = string.Format("{0:F2}", decimal.Parse(strV));
                        }
                     }
                     txtBox.Text = strV;

@@ -366,7 +366,7 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(val))
                             {
-                                val = string.Format("{0:F2}", float.Parse(val));
+                                val = string.Format("{0:F2}", decimal.Parse(val));
                             }
                         }
                         txtBox.Text = val;

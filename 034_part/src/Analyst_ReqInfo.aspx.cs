@@ -565,7 +565,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                             // "3.00". Non-numeric text is shown as stored.
                             if (strType == "Decimal" && LayUtil.IsNumeric(strVal))
                             {
-                                strVal = string.Format("{0:F2}", float.Parse(strVal));
+                                strVal = string.Format("{0:F2}", decimal.Parse(strVal));
                             }
                             textb1.Text = strVal;
                             phCtrls.Controls.Add(textb1);

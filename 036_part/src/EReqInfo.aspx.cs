@@ -545,10 +545,9 @@ public partial class EReqInfo : System.Web.UI.Page
                         if (strFieldType == "Decimal")
                         {
                             // Decimal values show two places, for example "3.14159" becomes
-                            // "3.14". The parse goes through float, so large or very precise
-                            // values can lose digits.
+                            // "3.14".
                             if (LayUtil.IsNumeric(strCtrlValue))
-                                strCtrlValue = string.Format("{0:F2}", float.Parse(strCtrlValue));
+                                strCtrlValue = string.Format("{0:F2}", decimal.Parse(strCtrlValue));
                         }
 
                         t.Text = strCtrlValue;

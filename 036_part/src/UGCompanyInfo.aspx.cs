@@ -456,7 +456,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                             {
                                 // Decimal values are shown with two decimals, so 12.5 displays as
                                 // 12.50.
-                                strVal = String.Format("{0:F2}", float.Parse(strVal));
+                                strVal = String.Format("{0:F2}", decimal.Parse(strVal));
                             }
                         }
                         tb.Text = strVal;

@@ -171,7 +171,7 @@ public partial class CostTransn : System.Web.UI.Page
         string strTotal = ds.Tables[0].Rows[0]["CostTotal"].ToString();
         if (LayUtil.IsNumeric(strTotal))
         {
-            strTotal = string.Format("{0:F2}", float.Parse(strTotal));
+            strTotal = string.Format("{0:F2}", decimal.Parse(strTotal));
             CostDA.UpdCostTotal(strId, strTotal);
 
             lbTotal.Text = "Total: " + strCurrency + strTotal;
@@ -223,7 +223,7 @@ public partial class CostTransn : System.Web.UI.Page
 
         if (LayUtil.IsNumeric(strValue))
         {
-            textLabourCost.Text = string.Format("{0:F2}", float.Parse(strValue));
+            textLabourCost.Text = string.Format("{0:F2}", decimal.Parse(strValue));
         }
         else
         {
@@ -277,7 +277,7 @@ public partial class CostTransn : System.Web.UI.Page
 
         if (LayUtil.IsNumeric(strValue))
         {
-            textItemCost.Text = string.Format("{0:F2}", float.Parse(strValue));
+            textItemCost.Text = string.Format("{0:F2}", decimal.Parse(strValue));
         }
         else
         {

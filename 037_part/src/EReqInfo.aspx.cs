@@ -521,10 +521,10 @@ public partial class EReqInfo : System.Web.UI.Page
                             }
 
                             // Decimal values are shown with two places, for example "12.5" becomes
-                            // "12.50". float.Parse uses the current culture.
+                            // "12.50". decimal.Parse uses the current culture.
                             if (sType == "Decimal" && LayUtil.IsNumeric(val))
                             {
-                                val = String.Format("{0:F2}", float.Parse(val));
+                                val = String.Format("{0:F2}", decimal.Parse(val));
                             }
 
                             tb.Text = val;
