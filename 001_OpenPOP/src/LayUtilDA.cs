@@ -671,12 +671,11 @@ public class LayUtilDA
         xd.Load(strXmlPath);
         Hashtable ht;
         ht = new Hashtable();
-        // The loop casts every child node to XmlElement, so a comment or text node at this level
-        // throws InvalidCastException.
-        foreach (XmlElement ele in xd.DocumentElement.ChildNodes)
+        // Comments and other non-element nodes at this level are skipped.
+        foreach (XmlNode ele in xd.DocumentElement.ChildNodes)
         {
             // Substring(0, 3) throws for an element name shorter than three characters.
-            if (ele.Name.Substring(0, 3).ToLower() == "app" && ht[ele.Name] == null)
+            if (ele.NodeType == XmlNodeType.Element && ele.Name.Substring(0, 3).ToLower() == "app" && ht[ele.Name] == null)
             {
                 ht[ele.Name] = ele.InnerText;
             }

@@ -185,9 +185,9 @@ public class SysDA
         doc.XmlResolver = null;
         doc.Load(strPath);
         //Loop through all the elements that have an app prefix
-        foreach (XmlElement root in doc.DocumentElement.ChildNodes)
+        foreach (XmlNode root in doc.DocumentElement.ChildNodes)
         {
-            if (root.Name.Substring(0, 3).ToLower() == "app")
+            if (root.NodeType == XmlNodeType.Element && root.Name.Substring(0, 3).ToLower() == "app")
             {
                 //Load this element with the application value
                 root.InnerText = app[root.Name].ToString();

@@ -36,13 +36,12 @@ namespace CyleLia
 
 			Hashtable htbItems = new Hashtable( );
 
-			// Assumes every child of the root is an element; a comment or text node there would
-			// fail the cast in this loop.
-			foreach( XmlElement oEle in oXmlDoc.DocumentElement.ChildNodes )
+			// Comments and other non-element nodes under the root are skipped.
+			foreach( XmlNode oEle in oXmlDoc.DocumentElement.ChildNodes )
 			{
 				// Substring(0, 3) throws for element names shorter than three characters. The
 				// first occurrence of a name wins, and later duplicates are ignored.
-				if( oEle.Name.Substring(0, 3).ToLower() == "app" &&
+				if( oEle.NodeType == XmlNodeType.Element && oEle.Name.Substring(0, 3).ToLower() == "app" &&
 					htbItems[ oEle.Name ]== null )
 				{
 					htbItems[ oEle.Name ]= oEle.InnerText;
