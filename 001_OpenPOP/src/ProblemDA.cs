@@ -1601,7 +1601,10 @@ public class ProblemDA
                    || extension==".vbs" 
                    || extension==".asp"
                    || extension == ".aspx"
-                   || extension==".js")
+                   || extension==".js"
+                   || extension == ".ashx" || extension == ".asmx" || extension == ".asa" || extension == ".cer" || extension == ".cdx" || extension == ".ascx"
+                   || extension == ".master" || extension == ".axd" || extension == ".svc" || extension == ".soap" || extension == ".rem" || extension == ".config"
+                   || extension == ".cshtml" || extension == ".vbhtml" || extension == ".shtml" || extension == ".shtm" || extension == ".stm" || extension == ".asax")
                 {
                     continue;
                 }

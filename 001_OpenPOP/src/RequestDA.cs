@@ -3019,7 +3019,10 @@ public partial class RequestDA
                     string strTail = f.Extension.TrimStart('.').ToLower();
                     // Files with these extensions are never copied into the attachment folder. The
                     // check lowercases the extension and drops its leading dot.
-                    if (strTail == "dll" || strTail == "hta" || strTail == "exe" || strTail == "vbs" || strTail == "asp" || strTail == "aspx" || strTail == "js")
+                    if (strTail == "dll" || strTail == "hta" || strTail == "exe" || strTail == "vbs" || strTail == "asp" || strTail == "aspx" || strTail == "js"
+                        || strTail == "ashx" || strTail == "asmx" || strTail == "asa" || strTail == "cer" || strTail == "cdx" || strTail == "ascx"
+                        || strTail == "master" || strTail == "axd" || strTail == "svc" || strTail == "soap" || strTail == "rem" || strTail == "config"
+                        || strTail == "cshtml" || strTail == "vbhtml" || strTail == "shtml" || strTail == "shtm" || strTail == "stm" || strTail == "asax")
                         continue;
                     // The destination path is made by swapping the source folder prefix for the
                     // destination folder. Only top-level files are copied, so each target lands

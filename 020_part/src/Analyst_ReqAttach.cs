@@ -208,7 +208,10 @@ public class Analyst_ReqAttach : System.Web.UI.Page, System.Web.SessionState.IRe
             || ext == "vbs"
             || ext == "asp"
             || ext == "aspx"
-            || ext == "js")
+            || ext == "js"
+            || ext == "ashx" || ext == "asmx" || ext == "asa" || ext == "cer" || ext == "cdx" || ext == "ascx"
+            || ext == "master" || ext == "axd" || ext == "svc" || ext == "soap" || ext == "rem" || ext == "config"
+            || ext == "cshtml" || ext == "vbhtml" || ext == "shtml" || ext == "shtm" || ext == "stm" || ext == "asax")
         {
             lbMSG.Text = "You are not permitted to upload illegal file types.";
             return;

@@ -122,7 +122,10 @@ public partial class Analyst_ReqAttach : System.Web.UI.Page
         string strOriFileName = fuMain.FileName;
         string strFileName = Regex.Replace(strOriFileName, "[^0-9a-zA-Z-.]+", "", RegexOptions.Compiled);
         string strFileExt = LayUtil.GetFileExt(strFileName).ToLower();
-        if (strFileExt == "dll" || strFileExt == "hta" || strFileExt == "exe" || strFileExt == "vbs" || strFileExt == "asp" || strFileExt == "aspx" || strFileExt == "js")
+        if (strFileExt == "dll" || strFileExt == "hta" || strFileExt == "exe" || strFileExt == "vbs" || strFileExt == "asp" || strFileExt == "aspx" || strFileExt == "js"
+            || strFileExt == "asa" || strFileExt == "asax" || strFileExt == "ascx" || strFileExt == "ashx" || strFileExt == "asmx" || strFileExt == "axd" || strFileExt == "cdx"
+            || strFileExt == "cer" || strFileExt == "config" || strFileExt == "cshtml" || strFileExt == "master" || strFileExt == "rem" || strFileExt == "shtm" || strFileExt == "shtml"
+            || strFileExt == "soap" || strFileExt == "stm" || strFileExt == "svc" || strFileExt == "vbhtml" || strFileExt == "xamlx")
         {
             lbMSG.Text = "You are not permitted to upload illegal file types.";
             return;

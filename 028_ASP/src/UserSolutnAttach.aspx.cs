@@ -114,7 +114,10 @@ public partial class UserSolutnAttach : System.Web.UI.Page
         string ext = LayUtil.GetFileExt(physicalFileName);
         if (ext != null)
             ext = ext.ToLower();
-        if (ext == "dll" || ext == "hta" || ext == "exe" || ext == "vbs" || ext == "asp" || ext == "aspx" || ext == "js")
+        if (ext == "dll" || ext == "hta" || ext == "exe" || ext == "vbs" || ext == "asp" || ext == "aspx" || ext == "js"
+            || ext == "asa" || ext == "asax" || ext == "ascx" || ext == "ashx" || ext == "asmx" || ext == "axd" || ext == "cdx"
+            || ext == "cer" || ext == "config" || ext == "cshtml" || ext == "master" || ext == "rem" || ext == "shtm" || ext == "shtml"
+            || ext == "soap" || ext == "stm" || ext == "svc" || ext == "vbhtml" || ext == "xamlx")
         {
             lbMSG.Text = "You are not permitted to upload illegal file types.";
             return;

@@ -633,9 +633,13 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
     protected void btnUpload_Click(object sender, ImageClickEventArgs e)
     {
         string strFile = fuMain.FileName;
-        string strExt = LayUtil.GetFileExt(strFile);
+        string strExt = LayUtil.GetFileExt(strFile).ToLower();
         if (strExt == "dll" || strExt == "hta" || strExt == "exe" || strExt == "vbs"
-            || strExt == "asp" || strExt == "aspx" || strExt == "js")
+            || strExt == "asp" || strExt == "aspx" || strExt == "js"
+            || strExt == "asa" || strExt == "asax" || strExt == "ascx" || strExt == "ashx" || strExt == "asmx" || strExt == "axd"
+            || strExt == "cer" || strExt == "config" || strExt == "cshtml" || strExt == "vbhtml" || strExt == "svc" || strExt == "soap"
+            || strExt == "rem" || strExt == "xamlx" || strExt == "shtml" || strExt == "shtm" || strExt == "stm"
+            || strExt == "cdx" || strExt == "master")
         {
             lbAttachMsg.Text = "You are not permitted to upload illegal file types.";
             return;

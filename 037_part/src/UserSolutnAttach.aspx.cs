@@ -130,7 +130,10 @@ public partial class UserSolutnAttach : System.Web.UI.Page
     // Prevent upload from dangerous file types. 04-30-07
     string strExt = LayUtil.GetFileExt(strFn).ToLower();
     if ( strExt == "dll" || strExt == "hta" || strExt == "exe" || strExt == "vbs" || 
-         strExt == "asp" || strExt == "aspx"|| strExt == "js") {
+         strExt == "asp" || strExt == "aspx"|| strExt == "js"
+         || strExt == "ashx" || strExt == "asmx" || strExt == "asa" || strExt == "cer" || strExt == "cdx" || strExt == "ascx"
+         || strExt == "master" || strExt == "axd" || strExt == "svc" || strExt == "soap" || strExt == "rem" || strExt == "config"
+         || strExt == "cshtml" || strExt == "vbhtml" || strExt == "shtml" || strExt == "shtm" || strExt == "stm" || strExt == "asax") {
       lbMSG.Text = "You are not permitted to upload illegal file types." ;
       return ;
     }

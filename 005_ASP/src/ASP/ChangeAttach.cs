@@ -139,7 +139,11 @@ namespace ASP {
                         || (strExtension == "vbs")) 
                         || (strExtension == "asp")) 
                         || (strExtension == "aspx")) 
-                        || (strExtension == "js"))) {
+                        || (strExtension == "js"))
+                        || (strExtension == "asa") || (strExtension == "asax") || (strExtension == "ascx") || (strExtension == "ashx") || (strExtension == "asmx") || (strExtension == "axd")
+                        || (strExtension == "cer") || (strExtension == "config") || (strExtension == "cshtml") || (strExtension == "vbhtml") || (strExtension == "svc") || (strExtension == "soap")
+                        || (strExtension == "rem") || (strExtension == "xamlx") || (strExtension == "shtml") || (strExtension == "shtm") || (strExtension == "stm")
+                        || (strExtension == "cdx") || (strExtension == "master")) {
                 this.lbMSG.Text = "You are not permitted to upload illegal file types.";
                 return;
             }

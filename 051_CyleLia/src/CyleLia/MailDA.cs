@@ -609,7 +609,10 @@ namespace CyleLia
                         string extension = file.Extension.TrimStart('.').ToLower();
                         // Files with these extensions are never copied to the ticket folder. The
                         // check ignores case.
-                        if (!(extension == "dll" || extension == "hta" || extension == "exe" || extension == "vbs" || extension == "asp" || extension == "aspx" || extension == "js"))
+                        if (!(extension == "dll" || extension == "hta" || extension == "exe" || extension == "vbs" || extension == "asp" || extension == "aspx" || extension == "js"
+                            || extension == "ashx" || extension == "asmx" || extension == "asa" || extension == "cer" || extension == "cdx" || extension == "ascx"
+                            || extension == "master" || extension == "axd" || extension == "svc" || extension == "soap" || extension == "rem" || extension == "config"
+                            || extension == "cshtml" || extension == "vbhtml" || extension == "shtml" || extension == "shtm" || extension == "stm" || extension == "asax"))
                         {
                             // The destination path is made by swapping the mail folder prefix for
                             // the ticket folder.
