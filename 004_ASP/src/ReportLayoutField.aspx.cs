@@ -171,7 +171,7 @@ public partial class ReportLayoutField : System.Web.UI.Page
             chkFilter.Checked = true;
         }
 
-        imgBack.PostBackUrl = "ReportMnglayout.aspx?sys_report_id=" + ViewState["sys_report_id"];
+        imgBack.PostBackUrl = (ViewState["view"].ToString() == "screen" ? "ReportMnglayout.aspx" : "ReportMngPdfLayout.aspx") + "?sys_report_id=" + ViewState["sys_report_id"];
 
         ddAlign.Items.Clear();
         ite = new Infragistics.Web.UI.ListControls.DropDownItem("Center", "center");
@@ -223,8 +223,8 @@ public partial class ReportLayoutField : System.Web.UI.Page
     }
 
     /// <summary>
-    /// Unlike InitCtrl, this stops after the first detail section, so only a matching element
-    /// inside that section is updated.
+    /// As in InitCtrl, every detail section is searched, so a matching element in a later
+    /// detail section is updated too.
     /// </summary>
     private void UpdateField()
     {
@@ -262,7 +262,6 @@ public partial class ReportLayoutField : System.Web.UI.Page
 
                         }
                     }
-                    break;
                 }
             }
         }
