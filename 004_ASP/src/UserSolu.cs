@@ -1627,8 +1627,8 @@ public partial class UserSolu : System.Web.UI.Page, System.Web.SessionState.IReq
                                 return false;
                             }
 
-                            int nTxtVal = int.Parse(strInput);
-                            if (nTxtVal > 32767 || nTxtVal < -32768)
+                            int nTxtVal;
+                            if (!int.TryParse(strInput, out nTxtVal) || nTxtVal > 32767 || nTxtVal < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strFldCaption + "\" field.");
                                 return false;

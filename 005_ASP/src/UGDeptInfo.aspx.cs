@@ -982,10 +982,10 @@ public partial class UGDeptInfo : System.Web.UI.Page
                                 return false;
                             }
 
-                            int nValue = Int32.Parse(strVal);
+                            int nValue;
                             // Integer columns are limited to the 16-bit range, -32768 to 32767:
                             // 40000 is rejected.
-                            if (nValue > 32767 || nValue < -32768)
+                            if (!Int32.TryParse(strVal, out nValue) || nValue > 32767 || nValue < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strCaption + "\" field.");
                                 return false;

@@ -918,8 +918,8 @@ public partial class UGSiteInfo : System.Web.UI.Page
                                 ShowMsg("You must enter a numeric value in the \"" + strHead + "\" field.");
                                 return false;
                             }
-                            Int32 iVal = Int32.Parse(strVal);
-                            if (iVal > 32767 || iVal < -32768)
+                            Int32 iVal;
+                            if (!Int32.TryParse(strVal, out iVal) || iVal > 32767 || iVal < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strHead + "\" field.");
                                 return false;

@@ -486,6 +486,7 @@ public partial class EProblemInfo : System.Web.UI.Page
             {
               if (strData != "" && child.InnerText != "sys_problem_id")
               {
+                int nData;
                 if (!LayUtil.IsNumeric(strData)) 
                 {
                   ShowMsg("You must enter a numeric value in the \"" + strCaption + "\" field.");
@@ -493,7 +494,7 @@ public partial class EProblemInfo : System.Web.UI.Page
                   bResult = false;
                   break;
                 }
-                else if (int.Parse(strData) > 10000000 || int.Parse(strData) < -10000000)
+                else if (!int.TryParse(strData, out nData) || nData > 10000000 || nData < -10000000)
                 {
                   ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
                   

@@ -404,11 +404,11 @@ public partial class EChangeInfo : System.Web.UI.Page
                                return false;
                            }
 
-                           int iValue = int.Parse(strTmp);
+                           int iValue;
 
                            // Integers must be between -10,000,000 and 10,000,000; for example
                            // 10000001 is rejected.
-                           if (iValue > 10000000 || iValue < -10000000)
+                           if (!int.TryParse(strTmp, out iValue) || iValue > 10000000 || iValue < -10000000)
                            {
                                ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
                                return false;

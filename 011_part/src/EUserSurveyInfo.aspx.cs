@@ -1312,8 +1312,8 @@ public partial class EUserSurveyInfo : System.Web.UI.Page
                             ShowMsg("You must enter a numeric value in the \"" + strNm + "\" field.");
                             return false;
                         }
-                        int iCheck = Int32.Parse(strInput);
-                        if (iCheck > 10000000 || iCheck < -10000000)
+                        int iCheck;
+                        if (!Int32.TryParse(strInput, out iCheck) || iCheck > 10000000 || iCheck < -10000000)
                         {
                             ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strNm + "\" field.");
                             return false;

@@ -1268,8 +1268,8 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
                         }
                         else
                         {
-                            int intVal = int.Parse(val);
-                            if (intVal > 10000000 || intVal < -10000000)
+                            int intVal;
+                            if (!int.TryParse(val, out intVal) || intVal > 10000000 || intVal < -10000000)
                             {
                                 ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + fieldName + "\" field.");
                                 return false;

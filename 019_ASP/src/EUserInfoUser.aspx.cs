@@ -1244,8 +1244,8 @@ public partial class EUserInfoUser : System.Web.UI.Page
                 }
                 else
                 {
-                  int intVal = int.Parse(strVal);
-                  if(intVal > 10000000 || intVal < -10000000)
+                  int intVal;
+                  if(!int.TryParse(strVal, out intVal) || intVal > 10000000 || intVal < -10000000)
                   {
                     this.ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + child.GetAttribute("caption") + "\" field.");
                     return false;

@@ -503,10 +503,10 @@ public partial class ProblemInfo : System.Web.UI.Page
                             }
                             else
                             {
-                                int nValue = Int32.Parse(strValue);
+                                int nValue;
                                 // The allowed range is -10,000,000 to 10,000,000, both ends
-                                // included.
-                                if (nValue > 10000000 || nValue < -10000000)
+                                // included; a value that is not a whole Int32 gets the same message.
+                                if (!Int32.TryParse(strValue, out nValue) || nValue > 10000000 || nValue < -10000000)
                                 {
                                     ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
                                     return false;

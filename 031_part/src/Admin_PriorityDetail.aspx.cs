@@ -925,8 +925,8 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                            + strFldName + "\" field.");
                                 return false;
                             }
-                            Int32 intVal = Int32.Parse(val);
-                            if ((intVal > Int16.MaxValue) || (intVal < Int16.MinValue))
+                            Int32 intVal;
+                            if (!Int32.TryParse(val, out intVal) || (intVal > Int16.MaxValue) || (intVal < Int16.MinValue))
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \""
                                     + strFldName + "\" field.");

@@ -1541,8 +1541,8 @@ public partial class UserSolu : System.Web.UI.Page
                             ShowMsg("You must enter a numeric value in the \"" + strCaption + "\" field.");
                             return false;
                         }
-                        int nVal = int.Parse(strInput);
-                        if (nVal > 32767 || nVal < -32768)
+                        int nVal;
+                        if (!int.TryParse(strInput, out nVal) || nVal > 32767 || nVal < -32768)
                         {
                             ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strCaption + "\" field.");
                             return false;

@@ -521,7 +521,12 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page {
 							
 						
 								// Check Large Numeric Value 
-                                int nInput = System.Convert.ToInt32(strVal);
+                                int nInput;
+                                if ((!int.TryParse(strVal, out nInput))) {
+                                    this.ShowMsg(("You must enter a numeric value in the " 
+                                                + (strCaption + " box.")));
+                                    return false;
+                                }
 								// Limits are inclusive: 10000000 is accepted and 10000001 is
 								// rejected.
 								if (nInput > 10000000 || nInput < -10000000) {

@@ -886,10 +886,9 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                                 ShowMsg("You must enter a numeric value in the \"" + strCaption + "\" field.");
                                 return false;
                             }
-                            Int32 iVal = Int32.Parse(strVal);
-                            // Integer columns are limited to the 16-bit range -32768..32767. A
-                            // number outside Int32 would already fail on parsing.
-                            if (iVal > 32767 || iVal < -32768)
+                            Int32 iVal;
+                            // Integer columns are limited to the 16-bit range -32768..32767.
+                            if (!Int32.TryParse(strVal, out iVal) || iVal > 32767 || iVal < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strCaption + "\" field.");
                                 return false;

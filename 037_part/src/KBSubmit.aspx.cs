@@ -488,14 +488,12 @@ public partial class EReqInfo : System.Web.UI.Page, IRequiresSessionState
                                 }
 
 
-                                // int.Parse runs after LayUtil.IsNumeric, so it depends on
-                                // IsNumeric rejecting anything int.Parse cannot read, such as
-                                // "1.5" or digits beyond the Int32 range; otherwise this line
-                                // throws instead of showing a message.
-                                int i = int.Parse(userInput);
-                                // Both bounds are inclusive, so 10000000 and -10000000 pass while
-                                // 10000001 is rejected.
-                                if (i > 10000000 || i < -10000000)
+                                // A value int.TryParse cannot read, such as "1.5" or digits beyond
+                                // the Int32 range, gets the range message. Both bounds are
+                                // inclusive, so 10000000 and -10000000 pass while 10000001 is
+                                // rejected.
+                                int i;
+                                if (!int.TryParse(userInput, out i) || i > 10000000 || i < -10000000)
                                 {
                                     ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
                                     return false;
