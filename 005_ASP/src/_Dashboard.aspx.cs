@@ -100,8 +100,8 @@ public partial class DashboardLargeSize : System.Web.UI.Page
         string sysrole = System.Convert.ToString(Session["Role"]);
         // These columns must hold numbers. Convert.ToInt32 throws on non-numeric text, and DBNull
         // becomes 0, which hides problem or change sections below.
-        int uProb = System.Convert.ToInt32(ds.Tables[0].Rows[0]["sys_userallowproblem"]);
-        int uChg = System.Convert.ToInt32(ds.Tables[0].Rows[0]["sys_userallowchg"]);
+        int uProb = ds.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : System.Convert.ToInt32(ds.Tables[0].Rows[0]["sys_userallowproblem"]);
+        int uChg = ds.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : System.Convert.ToInt32(ds.Tables[0].Rows[0]["sys_userallowchg"]);
 
         lbReqGrpBy.Text = "Open " + Application["apprequestterm"] + "s by:";
         lbReqGrpBy2.Text = "Open " + Application["apprequestterm"] + "s by:";

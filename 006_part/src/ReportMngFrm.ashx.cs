@@ -184,8 +184,8 @@ public class ReportMngFrm : System.Web.UI.Page
                     if (!ReportingDA.UserAllowed(dr["sys_report_id"].ToString(), Session["User"].ToString()))
                         continue;
                 string strRole = Convert.ToString(Session["Role"]);
-                int iProblemAllow = Convert.ToInt32(udsUser.Tables[0].Rows[0]["sys_userallowproblem"]);
-                int iChgAllow = Convert.ToInt32(udsUser.Tables[0].Rows[0]["sys_userallowchg"]);
+                int iProblemAllow = udsUser.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(udsUser.Tables[0].Rows[0]["sys_userallowproblem"]);
+                int iChgAllow = udsUser.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(udsUser.Tables[0].Rows[0]["sys_userallowchg"]);
                 if (Convert.ToString(dr["sys_report_group"]) == "problem" && iProblemAllow <= 0 && strRole != "Administrator")
                 {
                     if (blnResAccess)

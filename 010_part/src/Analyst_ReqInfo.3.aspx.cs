@@ -667,8 +667,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                             if (dssLoggedIn != null && dssLoggedIn.Tables.Count > 0 && dssLoggedIn.Tables[0].Rows.Count > 0)
                             {
                                 strUserRole = Convert.ToString(Session["Role"]);
-                                nProblemAllowed = Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowproblem"]);
-                                nChangeAllowed = Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowchg"]);
+                                nProblemAllowed = dssLoggedIn.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowproblem"]);
+                                nChangeAllowed = dssLoggedIn.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowchg"]);
                             }
 
                             row1 = new HtmlTableRow();

@@ -53,8 +53,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         // Both flags are read once, before the loop, so the link buttons sys_button15 and
         // sys_button16 do not query per element. A value of 0 or less hides that button unless the
         // session role is "Administrator".
-        int allowreqtask = Convert.ToInt32(dsUser.Tables[0].Rows[0]["sys_userallowproblem"]);
-        int allowreqchg = Convert.ToInt32(dsUser.Tables[0].Rows[0]["sys_userallowchg"]);
+        int allowreqtask = dsUser.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(dsUser.Tables[0].Rows[0]["sys_userallowproblem"]);
+        int allowreqchg = dsUser.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(dsUser.Tables[0].Rows[0]["sys_userallowchg"]);
 
         StringBuilder sb2 = new StringBuilder("<style type=\"text/css\">");
         // Counter used to build unique IDs for request-type drop-downs. It starts at 1, and its

@@ -70,8 +70,8 @@ public partial class QAItems : System.Web.UI.Page
 
         DataSet ds = LibReqTemplateDA.GetTemplateList();
         string role = Convert.ToString(Session["Role"]);
-        int uallowproblem = Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowproblem"]);
-        int uallowchg = Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowchg"]);
+        int uallowproblem = dsuser.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowproblem"]);
+        int uallowchg = dsuser.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowchg"]);
 
         // Keys of items already in the destination, menu id plus value for per-class and
         // per-template items, so the source list skips them.

@@ -34,9 +34,9 @@ public partial class ReqLink : System.Web.UI.Page
             if (myds4 != null && myds4.Tables.Count > 0 && myds4.Tables[0].Rows.Count > 0)
             {
                 string strRole = Convert.ToString(Session["Role"]);
-                int bAllowProblem = Convert.ToInt32(myds4.Tables[0].Rows[0]["sys_userallowproblem"]);
+                int bAllowProblem = myds4.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(myds4.Tables[0].Rows[0]["sys_userallowproblem"]);
 
-                int bAllowchg = Convert.ToInt32(myds4.Tables[0].Rows[0]["sys_userallowchg"]);
+                int bAllowchg = myds4.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(myds4.Tables[0].Rows[0]["sys_userallowchg"]);
                 // Ends the page only when the user has neither right and is not an Administrator;
                 // the role test is repeated but has the same effect.
                 if (bAllowProblem <= 0 && strRole != "Administrator" && bAllowchg <= 0 && strRole != "Administrator")
