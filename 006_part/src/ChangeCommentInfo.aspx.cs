@@ -144,7 +144,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
                         string[] emailArray = Convert.ToString(drcomment["sys_additionalEmail"]).Split(',');
                         foreach (string email in emailArray)
                         {
-                            rlbUserNotification.Items.Add(new RadListBoxItem(email));
+                            rlbUserNotification.Items.Add(new RadListBoxItem(email, email == "" ? "" : "E" + email));
                         }
                     }
                 }

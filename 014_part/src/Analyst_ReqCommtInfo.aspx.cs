@@ -210,7 +210,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
                         string[] splitTO = strTO.Split(',');
                         foreach (string abc in splitTO)
                         {
-                            rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(abc));
+                            rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(abc, abc == "" ? "" : "E" + abc));
                         }
                     }
                 }

@@ -116,7 +116,7 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 
 						foreach (string sAdditionalEmail in arrAdditionalEmail)
 						{
-							rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(sAdditionalEmail));
+							rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(sAdditionalEmail, sAdditionalEmail == "" ? "" : "E" + sAdditionalEmail));
 						}
 					}
 				}

@@ -185,7 +185,7 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 
                         foreach (string notif in onNotif)
                         {
-                            rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(notif));
+                            rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(notif, notif == "" ? "" : "E" + notif));
                         }
                     }
                 }

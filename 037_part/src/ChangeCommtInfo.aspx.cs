@@ -134,7 +134,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
                         string[] strArray = sys_username.Split(',');
                         foreach (string str in strArray)
                         {
-                            rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(str));
+                            rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(str, str == "" ? "" : "E" + str));
                         }
                     }
                 }
