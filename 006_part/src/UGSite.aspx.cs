@@ -197,7 +197,7 @@ public partial class Admin_UGSite : System.Web.UI.Page
                 {
                     dgWithCom.Behaviors.Paging.PageIndex = pageindex;
                 }
-                else
+                else if (dgWithCom.Behaviors.Paging.PageCount > 0)
                 {
                     dgWithCom.Behaviors.Paging.PageIndex = dgWithCom.Behaviors.Paging.PageCount - 1;
                 }
@@ -237,7 +237,7 @@ public partial class Admin_UGSite : System.Web.UI.Page
                 {
                     dgWithoutCom.Behaviors.Paging.PageIndex = pageindex;
                 }
-                else
+                else if (dgWithoutCom.Behaviors.Paging.PageCount > 0)
                 {
                     dgWithoutCom.Behaviors.Paging.PageIndex = dgWithoutCom.Behaviors.Paging.PageCount - 1;
                 }
@@ -354,7 +354,7 @@ public partial class Admin_UGSite : System.Web.UI.Page
             {
                 dgWithCom.Behaviors.Paging.PageIndex = nPageIndex;
             }
-            else
+            else if (dgWithCom.Behaviors.Paging.PageCount > 0)
             {
                 dgWithCom.Behaviors.Paging.PageIndex = dgWithCom.Behaviors.Paging.PageCount - 1;
             }

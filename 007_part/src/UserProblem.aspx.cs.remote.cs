@@ -1203,7 +1203,7 @@ public class UserProblem : System.Web.UI.Page
 			{
 				dg.Behaviors.Paging.PageIndex = nPageIndex;
 			}
-			else
+			else if (dg.Behaviors.Paging.PageCount > 0)
 			{
 				dg.Behaviors.Paging.PageIndex = dg.Behaviors.Paging.PageCount - 1;
 			}

@@ -2128,7 +2128,7 @@ public partial class EUserProblem : System.Web.UI.Page
             {
                 dg.Behaviors.Paging.PageIndex = nPageIndex;
             }
-            else
+            else if (dg.Behaviors.Paging.PageCount > 0)
             {
                 dg.Behaviors.Paging.PageIndex = dg.Behaviors.Paging.PageCount - 1;
             }

@@ -1872,10 +1872,8 @@ public class EUserChange : System.Web.UI.Page
             {
                 dg.Behaviors.Paging.PageIndex = nPageIndex;
             }
-            else
+            else if (dg.Behaviors.Paging.PageCount > 0)
             {
-                // With zero pages this sets -1. The early return on zero items happens only after
-                // this point.
                 dg.Behaviors.Paging.PageIndex = dg.Behaviors.Paging.PageCount - 1;
             }
 

@@ -1363,7 +1363,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         {
             dgTicket.Behaviors.Paging.PageIndex = pageIndex;
         }
-        else
+        else if (dgTicket.Behaviors.Paging.PageCount > 0)
         {
             dgTicket.Behaviors.Paging.PageIndex = dgTicket.Behaviors.Paging.PageCount - 1;
         }
@@ -1819,7 +1819,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
             {
                dg.Behaviors.Paging.PageIndex = nPageIndex;
             }
-            else
+            else if (dg.Behaviors.Paging.PageCount > 0)
             {
                dg.Behaviors.Paging.PageIndex = dg.Behaviors.Paging.PageCount - 1;
             }
