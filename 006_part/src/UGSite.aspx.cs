@@ -1276,7 +1276,12 @@ public partial class Admin_UGSite : System.Web.UI.Page
 
     protected void btnCPSave_Click(object sender, ImageClickEventArgs e)
     {
-        // The casts assume both pickers hold a date. An empty picker has no DateTime to unbox.
+        // The casts need both pickers to hold a date; an empty picker gets a message.
+        if (!(dateStart.Value is DateTime) || !(dateEnd.Value is DateTime))
+        {
+            lbCPMSG.Text = "You must specify both a begin point and an end point.";
+            return;
+        }
         DateTime start = (DateTime)dateStart.Value;
         DateTime end = (DateTime)dateEnd.Value;
 

@@ -659,7 +659,12 @@ public partial class Admin_UGDept : System.Web.UI.Page
 
   protected void btnCPSave_Click(object sender, ImageClickEventArgs e)
   {
-    // These unboxing casts throw if either date control has no value.
+    // The unboxing casts need both date controls to hold a value; an empty one gets a message.
+    if (!(dateStart.Value is DateTime) || !(dateEnd.Value is DateTime))
+    {
+      lbCPMSG.Text = "You must specify both a begin point and an end point.";
+      return;
+    }
     DateTime sTime = (DateTime)dateStart.Value;
     DateTime eTime = (DateTime)dateEnd.Value;
 
