@@ -679,9 +679,8 @@ public class UtlImpADUser : System.Web.UI.Page
     {
         nTotal++;
 
-        // This value is read before any check and is not used afterwards. A missing samAccountName
-        // would throw here, before the license check.
-        string strUsername = entry.Properties["samAccountName"].Value.ToString();
+        // This value is read before any check and is not used afterwards.
+        string strUsername = Convert.ToString(entry.Properties["samAccountName"].Value);
         // The license check runs before the empty-email filter and the blank-username check. Users
         // later filtered out or skipped still go through it, and updates to existing users are
         // also subject to it.

@@ -9382,7 +9382,7 @@ namespace CyleLia
 
         void ImportUser(DirectoryEntry entry)
         {
-            string entryName = entry.Properties["samAccountName"].Value.ToString();
+            string entryName = Convert.ToString(entry.Properties["samAccountName"].Value);
 
             // The licence check runs before the email and user-name filters. An entry that fails
             // it is only logged and counted in nLicUser.
