@@ -793,7 +793,8 @@ public class UtlImpADUser : System.Web.UI.Page
                 }
                 strSQL += " WHERE sys_username='" + strUserId.Replace("'", "''") + "'";
 
-                if (UserDA.UpdUserInfo(strSQL))
+                // With only the username and password mapped there is no column to set.
+                if (bFirstFld || UserDA.UpdUserInfo(strSQL))
                 {
                     nUpdUser++;
                     WriteImportLog( (string)Application["appuserterm"] + ": '" + strUserId + "' Updated From Active Directory ");

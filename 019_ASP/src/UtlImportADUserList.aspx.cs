@@ -890,7 +890,8 @@ public partial class UtlImpUserADList : System.Web.UI.Page
                 cmdUpd.Parameters.Add(updPara);
             }
 
-            if (LayUtilDA.RunSqlCmd(cmdUpd))
+            // With only the username and password mapped there is no column to set.
+            if (bFirst || LayUtilDA.RunSqlCmd(cmdUpd))
             {
                 nUpdUser++;
                 WriteImportLog(Application["appuserterm"] + ": '" + strUserName + "' Updated From Active Directory ");

@@ -960,7 +960,8 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
 
 
             strSQL = strSQL + " WHERE sys_eusername='" + strUserName.Replace("'", "''") + "'";
-            if (LayUtilDA.RunSqlCmd(strSQL))
+            // With only the username and password mapped there is no column to set.
+            if (IsEmpty || LayUtilDA.RunSqlCmd(strSQL))
             {
                 ++nUpdUser;
 

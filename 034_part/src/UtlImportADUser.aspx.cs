@@ -768,7 +768,8 @@ public partial class UtlImpADUser : System.Web.UI.Page
                 }
             }
             strSql += " WHERE sys_username='" + strUserName.Replace("'", "''") + "'";
-            if (UserDA.UpdUserInfo(strSql))
+            // With only the username and password mapped there is no column to set.
+            if (bFldIns || UserDA.UpdUserInfo(strSql))
             {
                 nUpdUser ++;
                 WriteImportLog(Application["appuserterm"] + ": '" + strUserName + "' Updated From Active Directory ");

@@ -9507,7 +9507,8 @@ namespace CyleLia
                 oUpdCmd.Parameters.AddWithValue("@sys_username_val", strUsername);
                 oUpdCmd.CommandText = strUpdSql;
 
-                if (LayUtilDA.RunSqlCmd(oUpdCmd))
+                // With only the user name and password mapped there is no column to set.
+                if (bFirst || LayUtilDA.RunSqlCmd(oUpdCmd))
                 {
                     nUpdUser += 1;
                     WriteImportLog(GetSettingVal("appuserterm") + ": '" + strUsername + "' Updated From Active Directory ");
