@@ -171,9 +171,7 @@ public partial class StatSurveyByDate : System.Web.UI.Page
                 current = DateTime.Parse(current.ToShortDateString() + " 12:00:00 AM");
                 DateTime dtMax = DateTime.Parse(current.ToShortDateString() + " 23:59:59 PM");
 
-                // GetDataRow returns null when the query gives no rows; the next line would then
-                // throw. The outer SELECT reads FROM [request], so an empty request table gives no
-                // rows and ends here.
+                // GetDataRow returns the query's single row.
                 dt = GetDataRow(current, dtMax);
                 dt.Rows[0]["Period"] = current.ToShortDateString();
 
@@ -405,9 +403,9 @@ public partial class StatSurveyByDate : System.Web.UI.Page
         strSQL.Append("(SELECT avg(sys_survey_rating_20) FROM survey INNER JOIN [request] ON [survey].sys_request_id = [request].sys_request_id LEFT JOIN euser ON euser.sys_eusername = request.sys_eusername WHERE sys_surveydate BETWEEN @DateFrom AND @DateTo");
         strSQL.Append(strAccessSQL);
         strSQL.Append(") AS avg20 ");
-        // The subqueries do not depend on the outer row, so FROM [request] gives the same values
-        // on every row; only Rows[0] is used.
-        strSQL.Append("FROM [request] ");
+        // The outer FROM is a single-row source, so the query always returns exactly one row,
+        // which the callers read as Rows[0].
+        strSQL.Append("FROM (SELECT 1 AS OneRow) AS SingleRow ");
         cmd.Parameters.AddWithValue("@DateFrom", dtFrom);
         cmd.Parameters.AddWithValue("@DateTo", dtTo);
 
@@ -554,6 +552,11 @@ public partial class StatSurveyByDate : System.Web.UI.Page
         chartReq.Width = new Unit("900px");
         chartReq.Height = new Unit("600px");
         DataTable dtChart = new DataTable();
+
+        if (dtData == null)
+        {
+            return;
+        }
 
         // Drops CountOpened and CountClosed (positions 1 and 2 after Period) so the chart holds
         // only rating averages. This mutates dtData, so it must run after UpdateList has bound the

@@ -323,9 +323,9 @@ using Infragistics.UltraChart.Data.Processing;
             sbOpen.Append(" AND sys_requestclosedate BETWEEN @DateFrom AND @DateTo");
             sbOpen.Append(strSite);
             sbOpen.Append(") AS [24Mins] ");
-            // The outer FROM adds a row per request, so the output has as many rows as the request
-            // table; only row 0 is read by the caller.
-            sbOpen.Append(" FROM [request] ");
+            // The outer FROM is a single-row source, so the query always returns exactly one row,
+            // which the caller reads as row 0.
+            sbOpen.Append(" FROM (SELECT 1 AS OneRow) AS SingleRow ");
 
             cmd.Parameters.AddWithValue("@DateFrom", dtFrom);
             cmd.Parameters.AddWithValue("@DateTo", dtTo);
