@@ -84,8 +84,7 @@ public partial class StatUserAbsence : System.Web.UI.Page
 		string strGroup=LayUtil.GetQueryString(Request,"group");
 		if(strGroup!="")
 		{
-			tbAnalyst.Text=strGroup;
-			sys_usernameH.Text=strGroup;
+			ViewState["group"]=strGroup;
 		}
 		string strApprover=LayUtil.GetQueryString(Request,"approver");
 		if(strApprover!="")
@@ -126,6 +125,12 @@ public partial class StatUserAbsence : System.Web.UI.Page
 		{
 			sbSQLWhere.Append(" AND userunavail.sys_username = @sys_username");
 			cmd.Parameters.AddWithValue("@sys_username",sys_usernameH.Text);
+		}
+		//group
+		if(Convert.ToString(ViewState["group"])!="")
+		{
+			sbSQLWhere.Append(" AND useranalgroupdef.sys_analgroup = @sys_analgroup");
+			cmd.Parameters.AddWithValue("@sys_analgroup",ViewState["group"].ToString());
 		}
 		//approver
 		if(sys_approverH.Text!="")
