@@ -83,11 +83,9 @@ public partial class SysEmailCDO : System.Web.UI.Page
         // webdav
         tbExchangeURL.Text = SysDA.GetSettingValue("inemailwebdavexchangeurl", Application);
         tbUserName.Text = SysDA.GetSettingValue("inemailwebdavusername", Application);
-        tbPassword.Text = SysDA.GetSettingValue("inemailwebdavpassword", Application);
         tbFromEmailWebDAV.Text = SysDA.GetSettingValue("inemailwebdavemail", Application);
-        // The password box only shows a value through its Value attribute; setting Text alone
-        // leaves it blank when rendered.
-        tbPassword.Attributes.Add("Value", SysDA.GetSettingValue("inemailwebdavpassword", Application));
+        // The stored password is not written into the page; the password box renders empty and
+        // leaving it empty keeps the stored password.
     }
 
     protected void imgSave_Click(object sender, System.Web.UI.ImageClickEventArgs e)
@@ -156,7 +154,8 @@ public partial class SysEmailCDO : System.Web.UI.Page
         SysDA.SaveSettingValue("inemailwebdavexchangeurl", tbExchangeURL.Text.Trim(), Application);
         SysDA.SaveSettingValue("inemailwebdavusername", tbUserName.Text.Trim(), Application);
         // The password is trimmed on save, so leading or trailing spaces in it are lost.
-        SysDA.SaveSettingValue("inemailwebdavpassword", tbPassword.Text.Trim(), Application);
+        if (tbPassword.Text.Trim() != "")
+            SysDA.SaveSettingValue("inemailwebdavpassword", tbPassword.Text.Trim(), Application);
         SysDA.SaveSettingValue("inemailwebdavemail", tbFromEmailWebDAV.Text.Trim(), Application);
 
         this.lbMsg.Text = "Saved.";
@@ -213,7 +212,10 @@ public partial class SysEmailCDO : System.Web.UI.Page
         // If either field is blank nothing happens and no message is shown.
         if (strExchangeURL != "" && strEmailAccount != "")
         {
-            this.TestWebDAVReceiveEmail(strExchangeURL, tbUserName.Text.Trim(), tbPassword.Text.Trim(), strEmailAccount);
+            string strPass = tbPassword.Text.Trim();
+            if (strPass == "")
+                strPass = GetSettingVal("inemailwebdavpassword");
+            this.TestWebDAVReceiveEmail(strExchangeURL, tbUserName.Text.Trim(), strPass, strEmailAccount);
         }
     }
 

@@ -81,12 +81,9 @@ public partial class UGCompanyMailCDO : System.Web.UI.Page
             rbWebDAV.Checked = true;
             this.tbExchangeURL.Text = dr["inemailwebdavexchangeurl"].ToString();
             this.tbUserName.Text = dr["inemailwebdavusername"].ToString();
-            // The password is written twice, to Text and to the Value attribute, because a
-            // password TextBox ignores Text when it renders.
-            this.tbPassword.Text = dr["inemailwebdavpassword"].ToString();
+            // The stored password is not sent to the browser. An empty field keeps the stored
+            // password when saving or testing.
             this.tbFromEmailWebDAV.Text = dr["inemailwebdavemail"].ToString();
-
-            this.tbPassword.Attributes.Add("Value", dr["inemailwebdavpassword"].ToString());
         }
         else
         {
@@ -133,9 +130,9 @@ public partial class UGCompanyMailCDO : System.Web.UI.Page
                 ShowMsg("Email Account cannot be empty.");
                 return false;
             }
-            // The password is trimmed before saving, so leading or trailing spaces are lost. It
-            // may also be empty.
-            UserDA.SaveCompanyMailWebDAV(this.ViewState["sys_company_id"].ToString(), "webdav", this.tbExchangeURL.Text.Trim(), this.tbUserName.Text.Trim(), this.tbPassword.Text.Trim(), this.tbFromEmailWebDAV.Text.Trim());
+            // The password is trimmed before saving, so leading or trailing spaces are lost. An
+            // empty field keeps the stored password.
+            UserDA.SaveCompanyMailWebDAV(this.ViewState["sys_company_id"].ToString(), "webdav", this.tbExchangeURL.Text.Trim(), this.tbUserName.Text.Trim(), GetWebDAVPassword(), this.tbFromEmailWebDAV.Text.Trim());
         }
         else
         {
@@ -143,6 +140,16 @@ public partial class UGCompanyMailCDO : System.Web.UI.Page
         }
         this.lbMsg.Text = "Saved.";
         return true;
+    }
+
+    private string GetWebDAVPassword()
+    {
+        string strPass = this.tbPassword.Text.Trim();
+        if (strPass != "") return strPass;
+        DataSet ds = UserDA.GetCompanyInfo(this.ViewState["sys_company_id"].ToString());
+        if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return "";
+        if (ds.Tables[0].Rows[0]["inemailmethod"].ToString() != "webdav") return "";
+        return ds.Tables[0].Rows[0]["inemailwebdavpassword"].ToString();
     }
 
     private void NavigateBack()
@@ -260,7 +267,7 @@ public partial class UGCompanyMailCDO : System.Web.UI.Page
         // If the URL or email is blank, the click does nothing and no message is shown.
         if (strExchgURL != "" && strEmail != "")
         {
-            TestWebDAVReceiveEmail(strExchgURL, this.tbUserName.Text.Trim(), this.tbPassword.Text.Trim(), strEmail);
+            TestWebDAVReceiveEmail(strExchgURL, this.tbUserName.Text.Trim(), GetWebDAVPassword(), strEmail);
         }
     }
 

@@ -124,9 +124,7 @@ public class UGSiteMailCDO : System.Web.UI.Page
             rbWebDAV.Checked = true;
             tbExchangeURL.Text = rwSite["inemailwebdavexchangeurl"].ToString();
             tbUserName.Text = rwSite["inemailwebdavusername"].ToString();
-            tbPassword.Text = rwSite["inemailwebdavpassword"].ToString();
             tbFromEmailWebDAV.Text = rwSite["inemailwebdavemail"].ToString();
-            tbPassword.Attributes.Add("Value", rwSite["inemailwebdavpassword"].ToString());
         }
         else
         {
@@ -165,7 +163,7 @@ public class UGSiteMailCDO : System.Web.UI.Page
                 ShowMsg("Email Account cannot be empty."); 
                 return false; 
             }
-            UserDA.SaveSiteMailWebDAV(ViewState["sys_siteid"].ToString(), "webdav", tbExchangeURL.Text.Trim(), tbUserName.Text.Trim(), tbPassword.Text.Trim(), tbFromEmailWebDAV.Text.Trim());
+            UserDA.SaveSiteMailWebDAV(ViewState["sys_siteid"].ToString(), "webdav", tbExchangeURL.Text.Trim(), tbUserName.Text.Trim(), GetWebDAVPassword(), tbFromEmailWebDAV.Text.Trim());
         }
         else
         {
@@ -175,6 +173,17 @@ public class UGSiteMailCDO : System.Web.UI.Page
         lbMsg.Text = "Saved."; 
 
         return true;
+    }
+
+    private string GetWebDAVPassword()
+    {
+        // An empty password field keeps the stored password, which is not sent to the browser.
+        string strPass = tbPassword.Text.Trim();
+        if (strPass != "") return strPass;
+        DataSet ds = UserDA.GetSitesById(ViewState["sys_siteid"].ToString());
+        if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0) return "";
+        if (ds.Tables[0].Rows[0]["inemailmethod"].ToString() != "webdav") return "";
+        return ds.Tables[0].Rows[0]["inemailwebdavpassword"].ToString();
     }
 
     private void NavigateBack()
@@ -301,7 +310,7 @@ public class UGSiteMailCDO : System.Web.UI.Page
         string strEmail = tbFromEmailWebDAV.Text.Trim();
         if (strUrl != "" && strEmail != "")
         {
-            TestWebDAVReceiveEmail(strUrl, tbUserName.Text.Trim(), tbPassword.Text.Trim(), strEmail);
+            TestWebDAVReceiveEmail(strUrl, tbUserName.Text.Trim(), GetWebDAVPassword(), strEmail);
         }
     }
 
