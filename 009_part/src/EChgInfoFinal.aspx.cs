@@ -74,7 +74,7 @@ public partial class EChangeInfo : System.Web.UI.Page
                 {
                     LoadMailVal();
                 }
-                if (strField == "sys_change_description" && htCtrlNode[strField] != null)
+                if (strField == "sys_change_description" && htCtrlNode[strField] != null && htMailVal[strField] != null)
                 {
                     XmlElement xeTmp = (XmlElement)htCtrlNode[strField];
                     // Plain-text mail going into an HTML editor has its line breaks turned into

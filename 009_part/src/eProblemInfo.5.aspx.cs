@@ -508,7 +508,7 @@ public partial class EProblemInfo : Page
                 {
                     XmlElement xe = (XmlElement)htCtrlNode["sys_problem_description"];
                     if (xe.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
-                        return htMailVal[strField].ToString().Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                        return HttpUtility.HtmlEncode(htMailVal[strField].ToString()).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     else if (xe.GetAttribute("htmleditor") != "true" && htMailVal["sys_mail_html"].ToString() == "true")
                     {
                         RadEditor radEditor = new RadEditor();

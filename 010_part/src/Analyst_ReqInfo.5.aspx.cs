@@ -186,12 +186,12 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 {
                     LoadMailVal();
                 }
-                if (strField == "sys_problemdesc" && htCtrlNode["sys_problemdesc"] != null)
+                if (strField == "sys_problemdesc" && htCtrlNode["sys_problemdesc"] != null && htMailVal[strField] != null)
                 {
                     XmlElement xmlNode = (XmlElement)htCtrlNode["sys_problemdesc"];
                     if (xmlNode.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
                     {
-                        return htMailVal[strField].ToString().Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                        return HttpUtility.HtmlEncode(htMailVal[strField].ToString()).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     }
                     if (xmlNode.GetAttribute("htmleditor") != "true" && htMailVal["sys_mail_html"].ToString() == "true")
                     {

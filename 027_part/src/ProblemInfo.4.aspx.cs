@@ -565,14 +565,14 @@ public partial class ProblemInfo : Page
                 {
                     LoadMailVal();
                 }
-                if (strField == "sys_problem_description" && htCtrlNode["sys_problem_description"] != null)
+                if (strField == "sys_problem_description" && htCtrlNode["sys_problem_description"] != null && htMailVal[strField] != null)
                 {
                     XmlElement xmlNode = (XmlElement)htCtrlNode["sys_problem_description"];
                     if (xmlNode.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
                     {
                         // Plain-text mail shown in an HTML editor. "\r\n" must be replaced first,
                         // or each CRLF would turn into two breaks.
-                        return htMailVal[strField].ToString().Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                        return HttpUtility.HtmlEncode(htMailVal[strField].ToString()).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     }
                     // HTML mail shown in a plain field. The markup goes through a RadEditor, and
                     // its Text is returned so only the text remains.
