@@ -335,7 +335,7 @@ public partial class UGSiteMail : System.Web.UI.Page, System.Web.SessionState.IR
             {
                 strConnect = imapClient.Connect(strServer, nPort);
             }
-            if (strConnect.ToLower().StartsWith("ok"))
+            if (!strConnect.ToLower().StartsWith("ok") && !strConnect.ToLower().StartsWith("* ok"))
             {
                 return "Cannot connect to IMAP server.";
             }
