@@ -231,8 +231,7 @@ public partial class ProblemCallbackInfo : Page
     }
 
     /// <summary>
-    /// Only the note and user are checked; the date and interval are taken as the controls supply
-    /// them.
+    /// The note, user and date are checked; the interval is taken as the control supplies it.
     /// </summary>
     private bool CheckInput()
     {
@@ -245,6 +244,12 @@ public partial class ProblemCallbackInfo : Page
         if (textUser.Text == "")
         {
             ShowMsg("You must specify a user to remind.");
+            return false;
+        }
+
+        if (!(dateCallback.Value is DateTime))
+        {
+            ShowMsg("You must specify a callback date.");
             return false;
         }
 

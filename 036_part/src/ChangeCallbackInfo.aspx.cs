@@ -186,6 +186,12 @@ public partial class ChangeCallbackInfo : System.Web.UI.Page
 			return false;
 		}
 
+		if (!(dateCallback.Value is DateTime))
+		{
+			ShowMsg("You must specify a callback date.");
+			return false;
+		}
+
         return true;
     }
 
