@@ -1804,6 +1804,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
             if (child.InnerText == "sys_eusername") continue;
 
             strTmp = GetUserInput(child);
+            if (child.InnerText == "sys_euserpwd" && strTmp == "") continue;
 
             if (child.Name.Length >= 9 && child.Name.Substring(0, 9) == "sys_field"
                 || child.Name.Length >= 5 && child.Name.Substring(0, 5) == "field")
@@ -2197,7 +2198,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
                 }
                 if (this.ViewState["sys_eusername"].ToString() != "")
                 {
-                    dd.SelectedValue = strList;
+                    dd.SelectedValue = "";
                 }
             }
         }
