@@ -168,11 +168,12 @@ public partial class Admin_FormDesigner : System.Web.UI.Page
                     String top = "400";
                     String left = "400";
                     // The new button is placed 145px to the right of sys_button2 at the same top,
-                    // falling back to 400,400. The fixed offsets assume the attribute text begins
-                    // exactly `sys_button2 top="NNN" left="NNN"`. Example: in `sys_button2
-                    // top="120" left="300"`, index 16 gives `"120` and index 28 gives `300"`.
-                    // After the quotes and backslashes are stripped, top is 120 and left is 300 +
-                    // 145 = 445. Convert.ToInt32 throws if the cut text is not a number.
+                    // falling back to 400,400. The top is read at a fixed offset, four characters
+                    // from index 16, and the left from its own attribute up to the closing quote.
+                    // Example: in `sys_button2 top="120" left="300"`, index 16 gives `"120` and the
+                    // left attribute gives `300`. After the quotes and backslashes are stripped, top
+                    // is 120 and left is 300 + 145 = 445. Convert.ToInt32 throws if the text is not a
+                    // number.
                     if (xml.Contains("sys_button2 top="))
                     {
                         int intStartIndex = xml.IndexOf("sys_button2 top=");
@@ -181,8 +182,8 @@ public partial class Admin_FormDesigner : System.Web.UI.Page
                         top = top.Replace("\\", "").Replace("\"", "");
                         top = top.Trim();
 
-                        subxml = xml.Substring(intStartIndex, 32);
-                        left = subxml.Substring(28, 4);
+                        int intLeftIndex = xml.IndexOf("left=\"", intStartIndex) + 6;
+                        left = xml.Substring(intLeftIndex, xml.IndexOf("\"", intLeftIndex) - intLeftIndex);
                         left = left.Replace("\\", "").Replace("\"", "");
                         left = left.Trim();
                         int l = Convert.ToInt32(left) + 145;
@@ -216,8 +217,8 @@ public partial class Admin_FormDesigner : System.Web.UI.Page
                         top = top.Replace("\\", "").Replace("\"", "");
                         top = top.Trim();
 
-                        subxml = xml.Substring(intStartIndex, 32);
-                        left = subxml.Substring(28, 4);
+                        int intLeftIndex = xml.IndexOf("left=\"", intStartIndex) + 6;
+                        left = xml.Substring(intLeftIndex, xml.IndexOf("\"", intLeftIndex) - intLeftIndex);
                         left = left.Replace("\\", "").Replace("\"", "");
                         left = left.Trim();
                         int l = Convert.ToInt32(left) + 145;
