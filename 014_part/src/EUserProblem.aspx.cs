@@ -542,7 +542,7 @@ public partial class EUserProblem : System.Web.UI.Page
 
         bool bShowRes = true;
 
-        if (ViewState["searchsql"] != null && ViewState["searchsql"].ToString() != "")
+        if (ViewState["searchsql"] != null && ViewState["searchsql"].ToString() != "" && Session["ProblemSrchCmd"] != null)
         {
             if (Session["ProblemSrchCmd"] != null)
             {
