@@ -349,9 +349,11 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
             textWidthH.Text = "";
         }
 
-        // The height value is discarded. Only the width is written to the XML.
         if (strResultHeight != "")
         {
+            LayUtil.SetAttribute(
+                  (XmlElement)xmlForm.DocumentElement.GetElementsByTagName("resultset")[0],
+                "height", strResultHeight);
             textHeightH.Text = "";
         }
 
