@@ -145,7 +145,7 @@ public partial class SelRequestedBy : System.Web.UI.Page
             // The value is inserted without encoding. It is always one of the two fixed tokens set
             // in UpdateList.
             link.NavigateUrl = "javascript:window.opener.effect_requestedby('" + strRequestedByVal + "','"
-                 + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();"; ;
+                 + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();"; ;
             link.Text = strRequestedBy;
             container.Controls.Add(link);
         }

@@ -33,7 +33,7 @@ public partial class SelChgStatus : System.Web.UI.Page
         // after a postback.
         ViewState["element"] = LayUtil.GetQueryString(Request, "element");
 
-        hlClear.NavigateUrl = "javascript:window.opener.effect_changestatus('','" + HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString()) + "');self.close();";
+        hlClear.NavigateUrl = "javascript:window.opener.effect_changestatus('','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
 
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
@@ -97,7 +97,7 @@ public partial class SelChgStatus : System.Web.UI.Page
             HyperLink hl = new HyperLink();
             // Both the status and the target element name are JavaScript-string-encoded because
             // they are spliced inside single quotes in a javascript: URL.
-            hl.NavigateUrl = "javascript:window.opener.effect_changestatus('" + HttpUtility.JavaScriptStringEncode(str) + "','" + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();";
+            hl.NavigateUrl = "javascript:window.opener.effect_changestatus('" + HttpUtility.JavaScriptStringEncode(str) + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
             hl.Text = str;
             container.Controls.Add(hl);
         }

@@ -42,7 +42,7 @@ public partial class SelCreatedBy : System.Web.UI.Page
 
         // The id is JavaScript-encoded because it comes from the query string and goes into a
         // script literal. An empty value tells the opener to clear the field.
-        hlClear.NavigateUrl = "javascript:window.opener.effect_createdby('','" + HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString()) + "');self.close();";
+        hlClear.NavigateUrl = "javascript:window.opener.effect_createdby('','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
     }
@@ -142,7 +142,7 @@ public partial class SelCreatedBy : System.Web.UI.Page
 
             HyperLink hl = new HyperLink();
             // The token, not the shown name, goes back to the opener.
-            hl.NavigateUrl = "javascript:window.opener.effect_createdby('" + HttpUtility.JavaScriptStringEncode(pNameVal) + "','" + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();";
+            hl.NavigateUrl = "javascript:window.opener.effect_createdby('" + HttpUtility.JavaScriptStringEncode(pNameVal) + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
             hl.Text = pName;
             container.Controls.Add(hl);
 

@@ -39,7 +39,7 @@ public partial class SelReqStatus : System.Web.UI.Page
         ViewState["element"] = LayUtil.GetQueryString(Request, "element");
 
         // Clear passes an empty status to the opener.
-        hlClear.NavigateUrl = "javascript:window.opener.effect_reqstatus('','" + HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString()) + "');self.close();";
+        hlClear.NavigateUrl = "javascript:window.opener.effect_reqstatus('','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
     }
@@ -102,7 +102,7 @@ public partial class SelReqStatus : System.Web.UI.Page
             String pID = ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_status"].ToString();
 
             HyperLink hl = new HyperLink();
-            hl.NavigateUrl = "javascript:window.opener.effect_reqstatus('" + HttpUtility.JavaScriptStringEncode(pID) + "','" + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();";
+            hl.NavigateUrl = "javascript:window.opener.effect_reqstatus('" + HttpUtility.JavaScriptStringEncode(pID) + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
             hl.Text = pID;
             container.Controls.Add(hl);
 

@@ -29,7 +29,7 @@ public partial class SelCreatedBy : System.Web.UI.Page
         lbTTL.Text = "Select";
         this.ViewState["element"] = LayUtil.GetQueryString(Request, "element");
 
-        hlClear.NavigateUrl = "javascript:window.opener.effect_createdby('','" + HttpUtility.JavaScriptStringEncode(this.ViewState["element"].ToString()) + "');self.close();";
+        hlClear.NavigateUrl = "javascript:window.opener.effect_createdby('','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(this.ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
     }
@@ -101,7 +101,7 @@ public partial class SelCreatedBy : System.Web.UI.Page
             string strNameVal = ((System.Data.DataRowView)((Infragistics.Web.UI.TemplateContainer)(container)).DataItem)["CreatedByNameVal"].ToString();
 
             HyperLink hlName = new HyperLink();
-            hlName.NavigateUrl = "javascript:window.opener.effect_createdby('" + strNameVal + "','" + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();";
+            hlName.NavigateUrl = "javascript:window.opener.effect_createdby('" + strNameVal + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
             hlName.Text = strName;
             container.Controls.Add(hlName);
         }

@@ -40,7 +40,7 @@ public partial class SelAbsenceStatus : System.Web.UI.Page {
         // All three arguments are JavaScript-string encoded because they are placed inside single
         // quotes in a script URL. The clear link sends empty name and id values back to the opener
         // window.
-        hlClear.NavigateUrl = "javascript:window.opener.effect_absencestatus('','','" + HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString()) + "');self.close();";
+        hlClear.NavigateUrl = "javascript:window.opener.effect_absencestatus('','','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
 
@@ -82,7 +82,7 @@ public partial class SelAbsenceStatus : System.Web.UI.Page {
             string id = ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_status_id"].ToString();
              
             HyperLink link = new HyperLink();
-            link.NavigateUrl = "javascript:window.opener.effect_absencestatus('" + HttpUtility.JavaScriptStringEncode(value) + "','" + HttpUtility.JavaScriptStringEncode(id) + "','" + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();";
+            link.NavigateUrl = "javascript:window.opener.effect_absencestatus('" + HttpUtility.JavaScriptStringEncode(value) + "','" + HttpUtility.JavaScriptStringEncode(id) + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
             link.Text = value;
 
             container.Controls.Add(link);

@@ -24,7 +24,7 @@ public partial class SelLnkReq : System.Web.UI.Page
         ViewState["element"] = LayUtil.GetQueryString(Request, "element");
 
         lbTTL.Text =  "Link To " + Application["apprequestterm"];
-        hlDLnk.NavigateUrl = "javascript:window.opener.effect_linkrequest('','" + ViewState["element"] + "');self.close()";
+        hlDLnk.NavigateUrl = "javascript:window.opener.effect_linkrequest('','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close()";
 
         lbLnkReq.Text = "Linked To " + Application["apprequestterm"] + "s";
         dgResLnk.Columns[1].Header.Text = Application["apprequesttypeterm"].ToString();
@@ -101,7 +101,7 @@ public partial class SelLnkReq : System.Web.UI.Page
 
         public void InstantiateIn(Control container) {
             HyperLink hlb = new HyperLink();
-            hlb.NavigateUrl = "javascript:window.opener.effect_linkrequest('" + ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_request_id"].ToString() + "','" + pPage.ViewState["element"] + "');self.close()";
+            hlb.NavigateUrl = "javascript:window.opener.effect_linkrequest('" + ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_request_id"].ToString() + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close()";
             hlb.Text = ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)["sys_request_id"].ToString();
             container.Controls.Add(hlb);
         }
