@@ -51,6 +51,7 @@ public partial class ChangeInfo : System.Web.UI.Page
         // which is closed and placed into StyleArea after the loop.
         System.Text.StringBuilder sbCss = new System.Text.StringBuilder("<style type=\"text/css\">");
 
+        if (xmlForm.DocumentElement != null)
         foreach (System.Xml.XmlElement node in xmlForm.DocumentElement.ChildNodes)
         {
             // The value is looked up for every element, including tabs, labels and buttons,

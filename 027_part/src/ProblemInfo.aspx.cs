@@ -54,6 +54,7 @@ public partial class ProblemInfo : System.Web.UI.Page, IRequiresSessionState
         // Elements are handled in document order, which fixes both the order of controls in the
         // placeholder and their positions in the script arrays. When several elements carry
         // tabindex 1, each calls Focus and the last one processed keeps it.
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement node in xmlForm.DocumentElement.ChildNodes)
         {
             // Fetched once per element from the field named by the inner text. Branches that need

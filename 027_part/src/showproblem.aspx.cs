@@ -243,6 +243,7 @@ public partial class ProblemInfo : System.Web.UI.Page
 
         int nInvIndex = 0;
 
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement ctrlNode in xmlForm.DocumentElement.ChildNodes)
         {
             // Counted for every element bound to the request type, whatever its name.
