@@ -912,10 +912,12 @@ public partial class ChangeInfo : System.Web.UI.Page
             HistFlag = true;
         }
 
-        // IT services, assets and request/problem links below still run after a failed save.
+        // A failed save returns at once, so the IT services, assets and request/problem links
+        // below are written only after a successful save.
         if (!bReturn)
         {
             ShowMsg("Failed to Save data.");
+            return false;
         }
 
         SaveItService();

@@ -376,7 +376,10 @@ public partial class ProblemInfo : System.Web.UI.Page
             HistFlag = true;
         }
         if (!bIsOK)
+        {
             ShowMsg("Failed to Save data.");
+            return false;
+        }
 
         // These run after the record is written, because for a new record they read its id from
         // GetMaxProblemId.
