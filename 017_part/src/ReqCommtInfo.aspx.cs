@@ -161,15 +161,16 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 				//Date time
 				if (SysDA.GetSettingValue("applocaltime", Application) == "true")
 				{
+					int utcTimeset = 0;
 					if ((Convert.ToString(Session["UtcTimeset"]) != "+0") &&
-					(Session["UtcTimeset"] != "") && (Session["UtcTimeset"] != null))
+					(Convert.ToString(Session["UtcTimeset"]) != "") && (Session["UtcTimeset"] != null))
 					{
-						int utcTimeset = Convert.ToInt32(Session["UtcTimeset"]);
+						utcTimeset = Convert.ToInt32(Session["UtcTimeset"]);
 					}
 
 					if (row["sys_commentdate"].ToString() != "")
 					{
-						DateTime dtNow = Convert.ToDateTime(row["sys_commentdate"]).AddMinutes(Convert.ToInt32(Session["UtcTimeset"]));
+						DateTime dtNow = Convert.ToDateTime(row["sys_commentdate"]).AddMinutes(utcTimeset);
 						String dateNow = dtNow.ToString(Session["strculture"].ToString());
 						textDate.Text = dateNow;
 					}

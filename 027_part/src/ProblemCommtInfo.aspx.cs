@@ -88,11 +88,12 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 				DataRow drComment = dsComment.Tables[0].Rows[0];
 				if (SysDA.GetSettingValue("applocaltime", Application) == "true")
 				{
-					if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null)
-						Convert.ToInt32(Session["UtcTimeset"]);
+					int iTimeSet = 0;
+					if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Convert.ToString(Session["UtcTimeset"]) != "")
+						iTimeSet = Convert.ToInt32(Session["UtcTimeset"]);
 					if (drComment["sys_commentdate"].ToString() != "")
 					{
-                        DateTime LocalTime = Convert.ToDateTime(drComment["sys_commentdate"]).AddMinutes(Convert.ToInt32(Session["UtcTimeset"]));
+                        DateTime LocalTime = Convert.ToDateTime(drComment["sys_commentdate"]).AddMinutes(iTimeSet);
                         string strLocalTime = LocalTime.ToString(Session["strculture"].ToString());
 						textDate.Text = strLocalTime;
 					}
