@@ -476,6 +476,21 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 
 		if (LayUtil.IsNumeric(strCommentId))
 		{
+			// Without the edit right the stored subject, text and authors are kept; visibility and
+			// notifications are still saved.
+			DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
+			DataSet dsOldComment = RequestDA.GetCommentById(strCommentId);
+			if (dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
+				&& dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+			{
+				DataRow drOld = dsOldComment.Tables[0].Rows[0];
+				textSubject.Text = drOld["sys_commentsubject"].ToString();
+				textComments.Text = drOld["sys_comment"].ToString();
+				htmlComment.Content = drOld["sys_comment"].ToString();
+				sys_userH.Text = drOld["sys_comment_user"].ToString();
+				sys_eusernameH.Text = drOld["sys_comment_euser"].ToString();
+				sys_usergroupH.Text = drOld["sys_analgroup"].ToString();
+			}
 			if (this.ViewState["CommentHTML"].ToString() == "false")
 			{
 				RequestDA.UpdCommentAdtNotify(strCommentId, sys_request_idH.Text

@@ -336,7 +336,19 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 
         if (LayUtil.IsNumeric(strId))
         {
-            
+            // Without the edit right the stored subject, text and authors are kept; the
+            // notifications are still saved.
+            System.Data.DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
+            System.Data.DataSet dsOldComment = RequestDA.GetCommentById(strId);
+            if (dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
+                && dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            {
+                System.Data.DataRow drOld = dsOldComment.Tables[0].Rows[0];
+                textSubject.Text = drOld["sys_commentsubject"].ToString();
+                htmlComment.Content = drOld["sys_comment"].ToString();
+                sys_userH.Text = drOld["sys_comment_user"].ToString();
+                sys_usergroupH.Text = drOld["sys_analgroup"].ToString();
+            }
             ProblemDA.UpdComment(strId, sys_problem_idH.Text, System.DateTime.Now, textSubject.Text, htmlComment.Content, sys_userH.Text, sys_usergroupH.Text, strNotification);
         }
         else
