@@ -561,7 +561,7 @@ public partial class ReportScheduling : System.Web.UI.Page
             // Moves the start date to the chosen day number within its own month. For example, a
             // start on the 20th with day 5 gives the 5th of that month, which is 15 days earlier.
             // Day 25 gives the 25th, 5 days later.
-            int diff = nDay - dtFrom.Day;
+            int diff = Math.Min(nDay, DateTime.DaysInMonth(dtFrom.Year, dtFrom.Month)) - dtFrom.Day;
             DateTime dtDay = dtFrom.AddDays(diff);
             DateTime dtRun = dtDay.Date.Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
             DateTime dtNow = DateTime.Now;
@@ -571,11 +571,13 @@ public partial class ReportScheduling : System.Web.UI.Page
             {
                 dtNow = dtSchedule;
             }
-            // Adds whole months until the run is not before now or the start. AddMonths keeps the
-            // day number where the month allows it.
+            // Steps a month at a time until the run is not before now or the start, each time on
+            // the chosen day or the last day of a shorter month.
+            DateTime dtMonth = dtFrom.Date.AddDays(1 - dtFrom.Day);
             while (DateTime.Compare(dtRun, dtNow) < 0)
             {
-                dtRun = dtRun.AddMonths(1);
+                dtMonth = dtMonth.AddMonths(1);
+                dtRun = dtMonth.AddDays(Math.Min(nDay, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
             }
             return dtRun.ToString();
         }

@@ -672,8 +672,8 @@ public partial class ReportScheduling : System.Web.UI.Page
                 DateTime dtSchedule = dtFrom.Date.Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
                 // Moves the start date to the chosen day number in the same month. Example: from
                 // the 20th with day 5 gives -15 days, so the 5th. A day past the month's end
-                // spills into the next month through AddDays.
-                int iEveryday = iEvery - dtFrom.Day;
+                // gives the month's last day.
+                int iEveryday = Math.Min(iEvery, DateTime.DaysInMonth(dtFrom.Year, dtFrom.Month)) - dtFrom.Day;
                 DateTime dtAdd = dtFrom.AddDays(iEveryday);
                 DateTime dtSot = dtAdd.Date.Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
                 DateTime dtTarget = System.DateTime.Now;
@@ -681,12 +681,14 @@ public partial class ReportScheduling : System.Web.UI.Page
                 {
                     dtTarget = dtSchedule;
                 }
-                // Adds whole months until the run is not before the target. AddMonths clamps to
-                // the month's last day, so after a short month a day like 31 stays at the clamped
-                // day.
+                // Steps a month at a time until the run is not before the target, each time on the
+                // chosen day or the last day of a shorter month, so a day like 31 comes back after a
+                // short month.
+                DateTime dtMonth = dtFrom.Date.AddDays(1 - dtFrom.Day);
                 while (System.DateTime.Compare(dtSot, dtTarget) < 0)
                 {
-                    dtSot = dtSot.AddMonths(1);
+                    dtMonth = dtMonth.AddMonths(1);
+                    dtSot = dtMonth.AddDays(Math.Min(iEvery, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
                 }
                 return dtSot.ToString();
             }

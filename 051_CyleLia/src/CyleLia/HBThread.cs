@@ -11349,9 +11349,14 @@ namespace CyleLia
             else if (strMode == "monthly")
             {
                 if (!int.TryParse(rs["sys_schedule_monthly_day"].ToString(), out v)) v = 1;
-                DateTime dtNext = dtFrom.AddDays(v - dtFrom.Day).Date.Add(dtTime.TimeOfDay);
+                // The chosen day, or the last day of a shorter month, in each month from the start's.
+                DateTime dtMonth = dtFrom.Date.AddDays(1 - dtFrom.Day);
+                DateTime dtNext = dtMonth.AddDays(Math.Min(v, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dtTime.TimeOfDay);
                 while (dtNext < dtNow)
-                    dtNext = dtNext.AddMonths(1);
+                {
+                    dtMonth = dtMonth.AddMonths(1);
+                    dtNext = dtMonth.AddDays(Math.Min(v, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dtTime.TimeOfDay);
+                }
                 return dtNext.ToString();
             }
             return "";
