@@ -24,7 +24,7 @@ using Infragistics.UltraChart.Core.Primitives;
 public partial class SelSite : System.Web.UI.Page
 {
     string strcompanyID = "";
-    private static string strpgelement = "";
+    private string strpgelement = "";
 
     public DataSet ds;
 
@@ -46,7 +46,8 @@ public partial class SelSite : System.Web.UI.Page
             UpdateList(txtsite.Text, strcompanyID);
         }
 
-        Session["CtrID"] = strpgelement;
+        if (strpgelement != "")
+            Session["CtrID"] = strpgelement;
 
         string strsql = "select * from [user]";
         DataSet dsrole = LayUtilDA.GetDSSQL(strsql);
@@ -311,7 +312,7 @@ public partial class SelSite : System.Web.UI.Page
                                 if (strsiteid == "" & companyid == "")
                                 {
                                     ddCom.SelectedValue = "1";
-                                    ds = UserDA.GetComSites(ddCom.SelectedItem.Value);
+                                    ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
                                 }
 
 
@@ -370,7 +371,7 @@ public partial class SelSite : System.Web.UI.Page
 
                 if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                 {
-                        if (strsiteid != "" || companyid != "")
+                        if (strCom != "1" && (strsiteid != "" || companyid != ""))
                         {
                             ds = UserDA.GetCompAndSitesByInputval(strsiteid, companyid);
                         }
@@ -494,7 +495,7 @@ public partial class SelSite : System.Web.UI.Page
                                 if (strsiteid == "" & companyid == "")
                                 {
                                     ddCom.SelectedValue = "1";
-                                    ds = UserDA.GetComSites(ddCom.SelectedItem.Value);
+                                    ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
 
                                 }
 
@@ -676,7 +677,7 @@ public partial class SelSite : System.Web.UI.Page
 
 
 
-                strpgelement = pPage.ViewState["element"].ToString();
+                pPage.strpgelement = pPage.ViewState["element"].ToString();
 
 
                 hl.Text = strrr;
@@ -699,12 +700,12 @@ public partial class SelSite : System.Web.UI.Page
                 if (pPage.ViewState["Cancel"].ToString() == "true" || pPage.ViewState["SaveSite"].ToString() == "true")
                 {
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
-                    strpgelement = pPage.ViewState["CtrlID"].ToString();
+                    pPage.strpgelement = pPage.ViewState["CtrlID"].ToString();
                 }
                 else
                 {
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
-                    strpgelement = pPage.ViewState["element"].ToString();
+                    pPage.strpgelement = pPage.ViewState["element"].ToString();
                 }
 
 
@@ -738,7 +739,7 @@ public partial class SelSite : System.Web.UI.Page
 
 
 
-                strpgelement = pPage.ViewState["element"].ToString();
+                pPage.strpgelement = pPage.ViewState["element"].ToString();
 
                 hl.Text = strrr;
                 hl.ID = "Site" + strsiteid;
