@@ -34,6 +34,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
     FileStream fsFile;
     StreamWriter swFile;
     bool IsFirstRun;
+    bool bPresenceFailed;
     int timeOut;
     private DataTable dtReqClass2NewUser;
 
@@ -334,6 +335,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
             // two inserts and updates. Disabling must sit between them, because it needs the
             // complete htADUser set.
             DataSet dsAD = UserDA.GetUserADSel(strId);
+            bPresenceFailed = false;
 
             if (dsAD != null && dsAD.Tables.Count > 0)
             {
@@ -342,7 +344,9 @@ public partial class UtlImpUserADList : System.Web.UI.Page
                     ImportNode(dr["sys_userou_id"].ToString(), true);
                 }
 
-                if (dsUsers != null && dsUsers.Tables.Count > 0)
+                // A path that could not be bound left its users out of htADUser; nobody is
+                // disabled then.
+                if (dsUsers != null && dsUsers.Tables.Count > 0 && !bPresenceFailed)
                 {
                     // dsUsers was read before this run, so only accounts that already existed can
                     // be disabled. The "admin" account is never disabled, in any letter case.
@@ -497,6 +501,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
         {
             string strErr = ex.ToString();
             WriteImportLog("Cannot connect to:" + strPath);
+            if (isdisable) bPresenceFailed = true;
             return;
         }
 

@@ -35,6 +35,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
     private FileStream fsFile;
     private StreamWriter swFile;
     private bool IsFirstRun = false;
+    private bool bPresenceFailed = false;
     private int timeOut;
     private DataTable dtReqClass2NewEUser;
 
@@ -398,6 +399,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         DataRow RowUserOU;
 
         dsUserOU = EUserDA.GetEUserADSel(strId);
+        bPresenceFailed = false;
 
         if (dsUserOU != null && dsUserOU.Tables.Count > 0)
         {
@@ -409,7 +411,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
                 ImportNode(RowUserOU["sys_userou_id"].ToString(), true);
             }
 
-            if (ds != null && ds.Tables.Count > 0)
+            if (ds != null && ds.Tables.Count > 0 && !bPresenceFailed)
             {
                 for (int i = 0; i <= ds.Tables[0].Rows.Count - 1; i++)
                 {
@@ -559,6 +561,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
             strMessageDetails = ex.ToString();
 
             WriteImportLog("Cannot connect to:" + strPath);
+            if (isdisable) bPresenceFailed = true;
 
             return;
         }

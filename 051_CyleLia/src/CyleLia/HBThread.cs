@@ -91,6 +91,7 @@ namespace CyleLia
 		private Hashtable htMapFld = null;
 		private Hashtable htADUser = null;
 		private Hashtable htADEUser = null;
+		private bool bPresenceFailed = false;
 		private DataSet dsMapping = null;
 
 
@@ -9275,6 +9276,7 @@ namespace CyleLia
             catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
             {
                 WriteImportLog("Cannot connect to:"+strPath);
+                if (isdisable) bPresenceFailed = true;
                 return;
             }
  
@@ -10843,12 +10845,14 @@ namespace CyleLia
                 WriteImportLog("Begun By: Background Process");
                 WriteImportLog("");
                 DataSet dsSel = UtlDA.GetEUserADSel(strId);
+                bPresenceFailed = false;
                 if (dsSel != null && dsSel.Tables.Count > 0)
                 {
                     foreach (DataRow dr in dsSel.Tables[0].Rows)
                         ImportNode(dr["sys_userou_id"].ToString(), true);
-                    // Nothing read from the directory (unreachable) disables nobody.
-                    if (htADUser.Count > 0 && dsUser != null && dsUser.Tables.Count > 0)
+                    // Nothing read from the directory (unreachable) disables nobody, nor does a
+                    // unit that could not be bound.
+                    if (htADUser.Count > 0 && !bPresenceFailed && dsUser != null && dsUser.Tables.Count > 0)
                     {
                         foreach (DataRow dr in dsUser.Tables[0].Rows)
                         {
@@ -10941,11 +10945,12 @@ namespace CyleLia
                 WriteImportLog("Begun By: Background Process");
                 WriteImportLog("");
                 DataSet dsSel = UtlDA.GetEUserADSel(strId);
+                bPresenceFailed = false;
                 if (dsSel != null && dsSel.Tables.Count > 0)
                 {
                     foreach (DataRow dr in dsSel.Tables[0].Rows)
                         ImportEUserNode(dr["sys_userou_id"].ToString(), true);
-                    if (htADEUser.Count > 0 && dsEUser != null && dsEUser.Tables.Count > 0)
+                    if (htADEUser.Count > 0 && !bPresenceFailed && dsEUser != null && dsEUser.Tables.Count > 0)
                     {
                         foreach (DataRow dr in dsEUser.Tables[0].Rows)
                         {
@@ -10992,6 +10997,7 @@ namespace CyleLia
             catch (Exception)
             {
                 WriteImportLog("Cannot connect to:" + strPath);
+                if (bDisablePass) bPresenceFailed = true;
                 return;
             }
             WalkEUserNode(ou, bDisablePass);
