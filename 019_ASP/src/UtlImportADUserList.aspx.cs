@@ -169,10 +169,9 @@ public partial class UtlImpUserADList : System.Web.UI.Page
         ddLDAPUserImpIntvl.SelectedValue = dr["sys_auto_imp"].ToString();
         textDefPassImpEUser.Text = dr["sys_def_pass"].ToString();
         textLDAPUser.Text = dr["sys_ldap_user"].ToString();
-        // A password TextBox does not render its Text back to the browser. Setting the Value
-        // attribute keeps the stored password in the field, so saving the dialog does not blank
-        // it.
-        textLDAPPass.Attributes.Add("Value", dr["sys_ldap_pass"].ToString());
+        // The stored password is not written into the page. An empty password box keeps it when
+        // the dialog is saved.
+        textLDAPPass.Attributes.Remove("Value");
         textNameBaseDN.Text = dr["sys_base_dn"].ToString();
         textOP.Text = "Update";
 
@@ -211,7 +210,16 @@ public partial class UtlImpUserADList : System.Web.UI.Page
         }
         else if (strOP == "Update")
         {
-            UtlDA.UpdServer(strId, textName.Text, ddLDAP.SelectedValue, textLDAPServer.Text, ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue, textDefPassImpEUser.Text, textLDAPUser.Text, textLDAPPass.Text, "", textNameBaseDN.Text);
+            string strPass = textLDAPPass.Text;
+            if (strPass == "")
+            {
+                DataSet dsOld = UtlDA.GetLDAPInfo(strId);
+                if (dsOld != null && dsOld.Tables.Count > 0 && dsOld.Tables[0].Rows.Count > 0)
+                {
+                    strPass = dsOld.Tables[0].Rows[0]["sys_ldap_pass"].ToString();
+                }
+            }
+            UtlDA.UpdServer(strId, textName.Text, ddLDAP.SelectedValue, textLDAPServer.Text, ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue, textDefPassImpEUser.Text, textLDAPUser.Text, strPass, "", textNameBaseDN.Text);
         }
 
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
@@ -269,6 +277,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
             htSetting["sys_def_pass"] = dr["sys_def_pass"].ToString();
             htSetting["sys_ldap_id"] = dr["sys_ldap_id"].ToString();
             htSetting["sys_ldap_name"] = dr["sys_ldap_name"].ToString();
+            htSetting["sys_company_id"] = dr["sys_company_id"].ToString();
 
             // sys_firstrun is read only when the column exists. Otherwise IsFirstRun keeps its
             // default of false, and btnImp_Click does not reset the flag.
@@ -337,7 +346,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
             DataSet dsAD = UserDA.GetUserADSel(strId);
             bPresenceFailed = false;
 
-            if (dsAD != null && dsAD.Tables.Count > 0)
+            if (dsAD != null && dsAD.Tables.Count > 0 && dsAD.Tables[0].Rows.Count > 0)
             {
                 foreach (DataRow dr in dsAD.Tables[0].Rows)
                 {

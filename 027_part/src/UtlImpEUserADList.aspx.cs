@@ -175,7 +175,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         ddLDAPUserImpIntvl.SelectedValue = row["sys_auto_imp"].ToString();
         textDefPassImpEUser.Text = row["sys_def_pass"].ToString();
         textLDAPUser.Text = row["sys_ldap_user"].ToString();
-        textLDAPPass.Attributes.Add("Value", row["sys_ldap_pass"].ToString());
+        textLDAPPass.Attributes.Remove("Value");
 
         textCompany.Text = row["sys_company_id"].ToString();
         sys_company_idH.Text = textCompany.Text;
@@ -215,7 +215,14 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         }
         else if (strOP == "Update")
         {
-            UtlDA.UpdServer(strId, textName.Text, ddLDAP.SelectedValue, textLDAPServer.Text, ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue, textDefPassImpEUser.Text, textLDAPUser.Text, textLDAPPass.Text, sys_company_idH.Text, textNameBaseDN.Text);
+            string strPass = textLDAPPass.Text;
+            if (strPass == "")
+            {
+                DataSet dsOld = UtlDA.GetLDAPInfo(strId);
+                if (dsOld != null && dsOld.Tables.Count > 0 && dsOld.Tables[0].Rows.Count > 0)
+                    strPass = dsOld.Tables[0].Rows[0]["sys_ldap_pass"].ToString();
+            }
+            UtlDA.UpdServer(strId, textName.Text, ddLDAP.SelectedValue, textLDAPServer.Text, ddFilterUserEmpEmail.SelectedValue, ddLDAPUserImpIntvl.SelectedValue, textDefPassImpEUser.Text, textLDAPUser.Text, strPass, sys_company_idH.Text, textNameBaseDN.Text);
         }
 
 
@@ -401,7 +408,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
         dsUserOU = EUserDA.GetEUserADSel(strId);
         bPresenceFailed = false;
 
-        if (dsUserOU != null && dsUserOU.Tables.Count > 0)
+        if (dsUserOU != null && dsUserOU.Tables.Count > 0 && dsUserOU.Tables[0].Rows.Count > 0)
         {
             for (int i = 0; i <= dsUserOU.Tables[0].Rows.Count - 1; i++)
             {
