@@ -194,7 +194,7 @@ public partial class AWAssets : System.Web.UI.Page
                         treeNode.ImageUrl = "~/Application_Images/AWIcons/location_16.png";
                     }
 
-                    treeNode.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + row["_LocationID"];
+                    treeNode.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + (AssetDA.bDomain ? row["_DOMAINID"] : row["_LocationID"]);
                     treeNode.Target = "AssetInfo";
 
                     nodeInfo = new NodeInfo();
@@ -350,7 +350,7 @@ public partial class AWAssets : System.Web.UI.Page
                         treeNode.ImageUrl = "~/Application_Images/AWIcons/location_16.png";
                     }
 
-                    treeNode.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + row["_LocationID"];
+                    treeNode.NavigateUrl = "AWGrpInfo.aspx?AssetGroup=" + (AssetDA.bDomain ? row["_DOMAINID"] : row["_LocationID"]);
                     treeNode.Target = "AssetInfo";
 
                     nodeInfo = new NodeInfo();
@@ -413,7 +413,7 @@ public partial class AWAssets : System.Web.UI.Page
                             }
                             if (bCom && pNode.ParentNode != null && pNode.ParentNode.ParentNode == null)
                             {
-                                strCom = pNode.Text + "/" + row["_NAME"].ToString();
+                                strCom = pNode.ParentNode.Text + "/" + pNode.Text;
                                 if (htUserSite[strCom] == null)
                                 {
                                     continue;
@@ -763,7 +763,7 @@ public partial class AWAssets : System.Web.UI.Page
         RadTreeNode treeNode = new RadTreeNode();
         treeNode.Text = strText;
 
-        string key = treeNode.Text + DateTime.Now.Ticks.ToString();
+        string key = treeNode.Text + Guid.NewGuid().ToString();
 
         htKey[key] = htKey[pNode.Value] + "|" + treeNode.Text;
 
@@ -817,7 +817,7 @@ public partial class AWAssets : System.Web.UI.Page
         RadTreeNode treeNode = new RadTreeNode();
         treeNode.Text = strText;
 
-        string key = treeNode.Text + DateTime.Now.Ticks.ToString();
+        string key = treeNode.Text + Guid.NewGuid().ToString();
 
         htKey[key] = htKey[pNode.Value] + "|" + treeNode.Text;
 
@@ -906,6 +906,11 @@ public partial class AWAssets : System.Web.UI.Page
 
     protected void btnImpAWDB_Click(object sender, ImageClickEventArgs e)
     {
+        if (Session["Role"].ToString() != "administrator")
+        {
+            return;
+        }
+
         string cn = tbDBServer.Text;
 
         if (cn == "")
