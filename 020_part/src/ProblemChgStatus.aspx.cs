@@ -237,10 +237,8 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
                             foreach (DataRow drGrpUser in dsGrpUser.Tables[0].Rows) {
                                 string strGrpUserTo = drGrpUser["sys_email"].ToString();
                                 if (strGrpUserTo != "") {
-                                    // Group e-mails name strReqId, not the row being closed, so
-                                    // every child's group is told about the parent request.
                                     LayUtil.SendOutEmail(Application, "req_close_usergroup", strGrpUserTo, drGrpUser["sys_username"].ToString(), "", 
-                                        "request", strReqId, dr["sys_requestclass_id"].ToString(), RequestDA.GetReqMailCmd(strReqId));
+                                        "request", dr["sys_request_id"].ToString(), dr["sys_requestclass_id"].ToString(), RequestDA.GetReqMailCmd(dr["sys_request_id"].ToString()));
                                 }
                             }
                         }

@@ -319,7 +319,7 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
                                 String strEmail = dr2["sys_email"].ToString();
                                 if (strEmail != "")
                                 {
-                                    LayUtil.SendOutEmail(Application, "req_close_usergroup", strEmail, dr2["sys_username"].ToString(), "", "request", strReqId, dr["sys_requestclass_id"].ToString(), RequestDA.GetReqMailCmd(strReqId));
+                                    LayUtil.SendOutEmail(Application, "req_close_usergroup", strEmail, dr2["sys_username"].ToString(), "", "request", dr["sys_request_id"].ToString(), dr["sys_requestclass_id"].ToString(), RequestDA.GetReqMailCmd(dr["sys_request_id"].ToString()));
                                 }
                             }
                         }
