@@ -91,8 +91,6 @@ public partial class SysAuditWizd : System.Web.UI.Page
         textAWDBPath.Text = SysDA.GetSettingValue("appawdbpath", Application);
         textAWDBName.Text = SysDA.GetSettingValue("appawdbname", Application);
         textAWDBUser.Text = SysDA.GetSettingValue("appawsqluser", Application);
-        // The stored value goes into the Value attribute so the box shows it on first load.
-        textAWDBPass.Attributes.Add("Value", SysDA.GetSettingValue("appawsqlpwd", Application));
         ddAWGetLastAsset.SelectedValue = SysDA.GetSettingValue("appawlastreqasset", Application);
         ddAWAutoLoc.SelectedValue = SysDA.GetSettingValue("appawautolocation", Application);
         ddViewSubLoc.SelectedValue = SysDA.GetSettingValue("viewassetinsubloc", Application);
@@ -127,7 +125,10 @@ public partial class SysAuditWizd : System.Web.UI.Page
         SysDA.SaveSettingValue("appawdbpath", textAWDBPath.Text, Application);
         SysDA.SaveSettingValue("appawdbname", textAWDBName.Text, Application);
         SysDA.SaveSettingValue("appawsqluser", textAWDBUser.Text, Application);
-        SysDA.SaveSettingValue("appawsqlpwd", textAWDBPass.Text, Application);
+        if (textAWDBPass.Text != "")
+        {
+            SysDA.SaveSettingValue("appawsqlpwd", textAWDBPass.Text, Application);
+        }
         SysDA.SaveSettingValue("appawlastreqasset", ddAWGetLastAsset.SelectedValue, Application);
         SysDA.SaveSettingValue("appawautolocation", ddAWAutoLoc.SelectedValue, Application);
         SysDA.SaveSettingValue("viewassetinsubloc", ddViewSubLoc.SelectedValue, Application);
