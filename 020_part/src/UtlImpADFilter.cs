@@ -75,7 +75,7 @@ public class UtlImpADFilter : System.Web.UI.Page, System.Web.SessionState.IRequi
     private void InitCtrl()
     {
         this.ViewState["sys_ldap_id"] = LayUtil.GetQueryString(Request, "sys_ldap_id");
-        this.ViewState["sys_ldap_name"] = LayUtil.GetQueryString(Request, "sys_ldap_name");
+        this.ViewState["sys_ldap_name"] = System.Web.HttpUtility.HtmlEncode(LayUtil.GetQueryString(Request, "sys_ldap_name"));
         if (LayUtil.GetQueryString(Request, "type") == "user")
         {
             this.hlBack.NavigateUrl = "UtlImpUserADList.aspx";
