@@ -461,6 +461,26 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
         PurgeData();
     }
 
+    // The link dialog stopped PurgeData before these categories, so the confirmation handlers
+    // purge them.
+    private void PurgeOtherItems()
+    {
+        if (radioAction.Checked)
+        {
+            if (radioActionBef.Checked)
+                SysUtlDA.DelActionBef((DateTime)(dateActionBef.Value));
+            else
+                SysUtlDA.DelAction();
+        }
+        if (radioSolution.Checked)
+            SysUtlDA.DelSolution();
+        if (radioEUser.Checked)
+        {
+            SysUtlDA.DelEUser();
+            SysUtlDA.DelEuser1();
+        }
+    }
+
     /// <summary>
     /// The dialog opens centred and does not follow scrolling. InitCtrl hides it again on first
     /// load.
@@ -529,9 +549,9 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                     PurgeProblem(textProblemSpecific.Text);
                 }
             }
-            // This is a separate if rather than else-if, matching the way the radio buttons are
-            // laid out.
-            if (radioChg.Checked)
+            // An else-if, matching PurgeData, so Change is purged only when Problem is not
+            // checked.
+            else if (radioChg.Checked)
             {
                 if (radioChgBef.Checked)
                 {
@@ -555,6 +575,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                 }
             }
         }
+        PurgeOtherItems();
         lbMsg.Text = "Purging completed.";
     }
     /// <summary>
@@ -606,7 +627,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                     }
                 }
             }
-            if (radioChg.Checked)
+            else if (radioChg.Checked)
             {
                 if (radioChgBef.Checked)
                 {
@@ -626,6 +647,7 @@ public partial class Admin_UtlPurge : System.Web.UI.Page
                 }
             }
         }
+        PurgeOtherItems();
         // The message is set unconditionally once the loops finish.
         lbMsg.Text = "Purging completed.";
     }
