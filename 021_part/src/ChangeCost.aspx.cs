@@ -74,10 +74,20 @@ public partial class ChangeCost : System.Web.UI.Page {
 
     protected void btnDel_Click(object sender, ImageClickEventArgs e) {
         string sid = textIDH.Text;
-        CostDA.DelCostTransactions(sid);
-        CostDA.DelCost(sid);
+        if (IsChangeCost(sid)) {
+            CostDA.DelCostTransactions(sid);
+            CostDA.DelCost(sid);
+        }
         dialogDelConfirm.WindowState = DialogWindowState.Hidden;
         UpdatePage();
+    }
+
+    private bool IsChangeCost(string sid) {
+        if (ds == null || ds.Tables.Count <= 0) return false;
+        foreach (DataRow dr in ds.Tables[0].Rows) {
+            if (dr["sys_cost_id"].ToString() == sid) return true;
+        }
+        return false;
     }
 
     public string GetTransactionUrl(Object objVal) {

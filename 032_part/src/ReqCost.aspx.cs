@@ -92,14 +92,27 @@ public partial class ReqCost : System.Web.UI.Page
     {
         string strID = this.textIDH.Text;
 
-        //Delete all cost transactions
-        CostDA.DelCostTransactions(strID);
+        if (IsReqCost(strID))
+        {
+            //Delete all cost transactions
+            CostDA.DelCostTransactions(strID);
 
-        //Delete cost
-        CostDA.DelCost(strID);
+            //Delete cost
+            CostDA.DelCost(strID);
+        }
 
         this.dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         UpdatePage();
+    }
+
+    private bool IsReqCost(string strID)
+    {
+        if (ds == null || ds.Tables.Count <= 0) return false;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            if (dr["sys_cost_id"].ToString() == strID) return true;
+        }
+        return false;
     }
 
     public string GetTransactionUrl(object objVal)

@@ -105,11 +105,24 @@ public partial class ProblemCost : System.Web.UI.Page
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
         string strId = textIDH.Text;
-        CostDA.DelCostTransactions(strId);
-        CostDA.DelCost(strId);
+        if (IsProblemCost(strId))
+        {
+            CostDA.DelCostTransactions(strId);
+            CostDA.DelCost(strId);
+        }
 
         dialogDelConfirm.WindowState = DialogWindowState.Hidden;
         UpdatePage();
+    }
+
+    private bool IsProblemCost(string strId)
+    {
+        if (ds == null || ds.Tables.Count <= 0) return false;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            if (dr["sys_cost_id"].ToString() == strId) return true;
+        }
+        return false;
     }
 
     public string GetTransactionUrl(object objVal)
