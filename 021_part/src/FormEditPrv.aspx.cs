@@ -257,8 +257,6 @@ public class Admin_FormEditPrv : System.Web.UI.Page
             // Font size is read as pixels; an empty attribute gives "px" and FontUnit may reject
             // it.
             tab.Font.Size  = new FontUnit(LayUtil.GetAttribute(tabNode, "font-size") + "px");
-            if( LayUtil.GetAttribute(tabNode, "tabindex") == "1")
-                tab.Focus();
 
             // The ID must stay "tab" because the resizing extender below finds its target by this
             // ID.
@@ -277,6 +275,9 @@ public class Admin_FormEditPrv : System.Web.UI.Page
             {
                 ph.Controls.Add(tab);
                 ph.Controls.Add(ext);
+                // Focus needs the tab on the page, with its ID.
+                if( LayUtil.GetAttribute(tabNode, "tabindex") == "1")
+                    tab.Focus();
             }
         }
     }
