@@ -13,7 +13,7 @@ public partial class Analyst_Analyst : System.Web.UI.Page
     {
         // Checked first because Session["User"] is read below and must be set.
         LayUtil.CheckLoginUser(Session, Response);
-        // On postbacks the setting is not read again, so bRunCalendar keeps its initial true.
+        // On postbacks the setting is not read again; bRunCalendar comes back from view state.
         if (!IsPostBack)
         {
             string bUseCalendar = "0";
@@ -33,6 +33,11 @@ public partial class Analyst_Analyst : System.Web.UI.Page
             {
                 bRunCalendar = false;
             }
+            ViewState["bRunCalendar"] = bRunCalendar;
+        }
+        else if (ViewState["bRunCalendar"] != null)
+        {
+            bRunCalendar = (bool)ViewState["bRunCalendar"];
         }
     }
 }
