@@ -1721,13 +1721,13 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page, IRequiresSessi
             }
         }
         // For request forms this first writes ontab="true" with a fresh order whenever the
-        // drop-down column is a description. The block below then overwrites "ontab" from the
+        // bound column is a description. The block below then overwrites "ontab" from the
         // checkbox. If the box is unchecked, the "ontaborder" written here stays on the element.
         if (textFormH.Text == "userrequest" || textFormH.Text == "userspawnedrequest" || textFormH.Text == "enduserrequest")
         {
-            // These checks read ddFieldName even when AddField is called from UpdateField with
-            // bAdd false, so they look at the drop-down rather than the bound column.
-            if ((ddFieldName.SelectedValue == "sys_problemdesc") || (ddFieldName.SelectedValue == "sys_solutiondesc"))
+            // These checks read the column already set on the new element, from the drop-down or,
+            // when UpdateField recreates the field, from the label.
+            if ((newField.InnerText == "sys_problemdesc") || (newField.InnerText == "sys_solutiondesc"))
             {
                 LayUtil.SetAttribute(newField, "ontab", "true");
                 LayUtil.SetAttribute(newField, "ontaborder", GetEmptyOnTabOrder());
@@ -1736,7 +1736,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page, IRequiresSessi
 
         if (textFormH.Text == "userrequest" || textFormH.Text == "userspawnedrequest" || textFormH.Text == "enduserrequest")
         {
-            if ((ddFieldName.SelectedValue == "sys_problemdesc") || (ddFieldName.SelectedValue == "sys_solutiondesc"))
+            if ((newField.InnerText == "sys_problemdesc") || (newField.InnerText == "sys_solutiondesc"))
             {
                 if (this.chkOnTab.Checked == true)
                 {
@@ -1759,7 +1759,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page, IRequiresSessi
             {
                 LayUtil.SetAttribute(newField, "closereq", "false");
             }
-            if ((ddFieldName.SelectedValue == "sys_problem_description") || (ddFieldName.SelectedValue == "sys_problem_cause") || ( ddFieldName.SelectedValue == "sys_problem_solution") )
+            if ((newField.InnerText == "sys_problem_description") || (newField.InnerText == "sys_problem_cause") || ( newField.InnerText == "sys_problem_solution") )
             {
                 if (this.chkOnTab.Checked == true)
                 {
@@ -1783,7 +1783,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page, IRequiresSessi
                 LayUtil.SetAttribute(newField, "closereq", "false");
             }
 
-            if ((ddFieldName.SelectedValue == "sys_change_description") || (ddFieldName.SelectedValue == "sys_change_impact") || (ddFieldName.SelectedValue == "sys_change_implementation") || (ddFieldName.SelectedValue == "sys_change_rollback"))
+            if ((newField.InnerText == "sys_change_description") || (newField.InnerText == "sys_change_impact") || (newField.InnerText == "sys_change_implementation") || (newField.InnerText == "sys_change_rollback"))
             {
                 if (this.chkOnTab.Checked == true)
                 {
@@ -1798,7 +1798,7 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page, IRequiresSessi
         }
         else if (textFormH.Text == "solution" || textFormH.Text == "endusersolution")
         {
-            if ((ddFieldName.SelectedValue == "sys_problemdesc") || (ddFieldName.SelectedValue == "sys_solutiondesc"))
+            if ((newField.InnerText == "sys_problemdesc") || (newField.InnerText == "sys_solutiondesc"))
             {
                 if (this.chkOnTab.Checked == true)
                 {
