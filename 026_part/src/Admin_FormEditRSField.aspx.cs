@@ -714,9 +714,6 @@ public class Admin_FormEditRSField : System.Web.UI.Page, System.Web.SessionState
                         LayUtil.SetAttribute(nodeSub, "headingalign", ddHeaderAlign.SelectedValue);
                     }
                 }
-                // Only the first result section is searched for the element to update, which
-                // differs from how AddField and delete treat the sections.
-                break;// exit loop
             }
         }
     }
