@@ -166,8 +166,7 @@ public partial class FormEditBtnInTab : System.Web.UI.Page
             else if (textFormH.Text == "change")
             {
                 // On the change form sys_button15 can also be shown on a tab. UpdateField's change
-                // branch lists sys_button15 but not sys_button14, so a sys_button14 checkbox shown
-                // here is not saved.
+                // branch lists the same buttons, so the checkbox shown here is saved.
                 if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button14" || textEleH.Text == "sys_button15")
                 {
                     lbOnTab.Visible = true;
@@ -309,7 +308,7 @@ public partial class FormEditBtnInTab : System.Web.UI.Page
                 }
                 else if (textFormH.Text == "change")
                 {
-                    if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button15")
+                    if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button14" || textEleH.Text == "sys_button15")
                     {
                         if (chkOnTab.Checked)
                         {
