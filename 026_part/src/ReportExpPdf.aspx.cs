@@ -275,12 +275,12 @@ public partial class ReportExpPdf : System.Web.UI.Page
                 if (strUserSetting != "")
                 {
                     sb.Append("--header-font-name ");
-                    sb.Append(string.Format(" {0} ", strUserSetting));
+                    sb.Append(string.Format(" \"{0}\" ", strUserSetting));
                 }
                 else
                 {
                     sb.Append("--header-font-name ");
-                    sb.Append(string.Format(" {0} ", Application["appfont"].ToString()));
+                    sb.Append(string.Format(" \"{0}\" ", Application["appfont"].ToString()));
                 }
 
                 //ａｔｔｒ．pdf_ヘッダーフォントサイズ
@@ -342,12 +342,12 @@ public partial class ReportExpPdf : System.Web.UI.Page
                 if (strUserSetting != "")
                 {
                     sb.Append("--footer-font-name ");
-                    sb.Append(string.Format(" {0} ", strUserSetting));
+                    sb.Append(string.Format(" \"{0}\" ", strUserSetting));
                 }
                 else
                 {
                     sb.Append("--footer-font-name ");
-                    sb.Append(string.Format(" {0} ", Application["appfont"].ToString()));
+                    sb.Append(string.Format(" \"{0}\" ", Application["appfont"].ToString()));
                 }
 
                 //フッター文字サイズ
