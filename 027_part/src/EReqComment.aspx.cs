@@ -189,11 +189,11 @@ public partial class EReqComment : System.Web.UI.Page
         if (strReqId != "")
         {
             DataSet dsreq = RequestDA.GetReqById(strReqId);
-            if (dsreq != null || dsreq.Tables.Count > 0 || dsreq.Tables[0].Rows.Count > 0)
+            if (dsreq != null && dsreq.Tables.Count > 0 && dsreq.Tables[0].Rows.Count > 0)
             {
                 strReqClassId = dsreq.Tables[0].Rows[0]["sys_requestclass_id"].ToString();
             }
-            if (htOpenReqStatus[dsreq.Tables[0].Rows[0]["sys_requeststatus"].ToString()] != null || (Application["applockuserclose"].ToString() != "true"))
+            if (dsreq != null && dsreq.Tables.Count > 0 && dsreq.Tables[0].Rows.Count > 0 && (htOpenReqStatus[dsreq.Tables[0].Rows[0]["sys_requeststatus"].ToString()] != null || (Application["applockuserclose"].ToString() != "true")))
             {
                 strLinkType = dsreq.Tables[0].Rows[0]["sys_requestlinktype"].ToString();
             }
