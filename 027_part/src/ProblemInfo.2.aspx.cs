@@ -923,10 +923,9 @@ public partial class ProblemInfo : System.Web.UI.Page
             }
         }
 
-        // The last value is a parameter whose name comes from Session["dtPrbDateID"], and this
-        // method never adds a parameter by that name to cmd. Whoever executes the command must add
-        // one built from the same session value.
-        strFields = strFields + " ,[sys_chk_problemdate])" + strValues + " ,@" + Session["dtPrbDateID"] + ")";
+        // The last value is the problem date's own parameter, named after the element that
+        // Session["dtPrbDateID"] holds, or NULL when the form has no problem date.
+        strFields = strFields + " ,[sys_chk_problemdate])" + strValues + " ," + (cmd.Parameters.Contains("@" + Session["dtPrbDateID"]) ? "@" + Session["dtPrbDateID"] : "NULL") + ")";
 
         cmd.CommandText = strFields;
         return cmd;
