@@ -191,7 +191,7 @@ public partial class ProblemInfo : Page
         // unchanged.
         if (strPriId != "")
         {
-            WebDropDown ddPri = (WebDropDown)contForm.FindControl("ddsys_priority_id");
+            WebDropDown ddPri = (WebDropDown)contForm.FindControl("dd" + htChildName["sys_priority"]);
             if (ddPri != null)
             {
                 ddPri.SelectedValue = strPriId;

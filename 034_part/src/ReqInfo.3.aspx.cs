@@ -157,7 +157,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 string strPriId = dtRow["sys_priority_id"].ToString();
                 if (strPriId != "")
                 {
-                    WebDropDown dd = (WebDropDown)ctrl.FindControl("ddsys_priority_id");
+                    WebDropDown dd = (WebDropDown)ctrl.FindControl("dd" + htChildName["sys_requestpriority"]);
                     if (dd != null)
                     {
                         dd.SelectedValue = strPriId;

@@ -162,7 +162,7 @@ public partial class EReqInfo : System.Web.UI.Page
                     string strReqTypePri = dr["sys_priority_id"].ToString();
                     if (strReqTypePri != "")
                     {
-                        WebDropDown wddPriority = (WebDropDown)ctrl.FindControl("ddsys_priority_id");
+                        WebDropDown wddPriority = (WebDropDown)ctrl.FindControl("dd" + htChildName["sys_requestpriority"]);
                         if (wddPriority != null)
                         {
                             wddPriority.SelectedValue = strReqTypePri;

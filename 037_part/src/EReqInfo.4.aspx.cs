@@ -114,7 +114,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                 string strPriorityId = drReqType["sys_priority_id"].ToString(); //request type priority
                 if (strPriorityId != "")
                 {
-                    WebDropDown ddsys_priority_id = (WebDropDown)ctl.FindControl("ddsys_priority_id");
+                    WebDropDown ddsys_priority_id = (WebDropDown)ctl.FindControl("dd" + htChildName["sys_requestpriority"]);
                     if (ddsys_priority_id != null)
                     {
                         ddsys_priority_id.SelectedValue = strPriorityId;
