@@ -774,7 +774,7 @@ public partial class ProblemInfo : Page
                     if (strValArr.Length == 2)
                     {
                         string strFirst = strValArr.ElementAtOrDefault(0);
-                        if (strFirst.Substring(strFirst.Length - 2).ToLower() == "hr")
+                        if (strFirst.ToLower().EndsWith("hr", StringComparison.Ordinal))
                         {
                             if (!LayUtil.IsNumeric(strFirst.Substring(0, strFirst.Length - 2)))
                             {
@@ -787,7 +787,7 @@ public partial class ProblemInfo : Page
                         }
 
                         string strSecond = strValArr.ElementAtOrDefault(1);
-                        if (strSecond.Substring(strSecond.Length - 1).ToLower() == "m")
+                        if (strSecond.ToLower().EndsWith("m", StringComparison.Ordinal))
                         {
                             string strMins=strSecond.Substring(0, strSecond.Length - 1);
                             if (LayUtil.IsNumeric(strMins))

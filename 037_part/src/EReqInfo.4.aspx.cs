@@ -719,9 +719,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                     if (strArry.Length == 2)
                     {
                         string firstTime = strArry.ElementAt(0);
-                        // Substring(Length - 2) throws on a one-character part such as "5 10m".
-                        // The caller sees an exception rather than false.
-                        if (firstTime.Substring(firstTime.Length - 2).ToLower() == "hr")
+                        if (firstTime.ToLower().EndsWith("hr", StringComparison.Ordinal))
                         {
                             if (!LayUtil.IsNumeric(firstTime.Substring(0, firstTime.Length - 2)))
                             {
@@ -734,7 +732,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                         }
 
                         string secondTime = strArry.ElementAt(1);
-                        if (secondTime.Substring(secondTime.Length - 1).ToLower() == "m")
+                        if (secondTime.ToLower().EndsWith("m", StringComparison.Ordinal))
                         {
                             string minutes = secondTime.Substring(0, secondTime.Length - 1);
                             if (LayUtil.IsNumeric(minutes))
