@@ -63,9 +63,12 @@ public partial class QAItems : System.Web.UI.Page
         // longer allowed.
         Hashtable rctb = new Hashtable();
 
-        foreach (DataRow dr in dsrc.Tables[0].Rows)
+        if (dsrc != null && dsrc.Tables.Count > 0)
         {
-            rctb[dr["sys_requestclass_id"].ToString()] = "true";
+            foreach (DataRow dr in dsrc.Tables[0].Rows)
+            {
+                rctb[dr["sys_requestclass_id"].ToString()] = "true";
+            }
         }
 
         DataSet ds = LibReqTemplateDA.GetTemplateList();
