@@ -893,7 +893,7 @@ using System.Xml;
                     item = new Infragistics.Web.UI.ListControls.DropDownItem("sys_autores_assignto", "sys_autores_assignto");
                     ddMasLinkField.Items.Add(item);
                     ddMasLinkField.SelectedValue = "sys_autoresolve_assignto";
-                    string strDispItem = "sys_analgroup";
+                    string strDispItem = "sys_username";
                     item = new Infragistics.Web.UI.ListControls.DropDownItem(strDispItem, strDispItem);
                     ddDispLinkField.Items.Add(item);
                     ddDispLinkField.SelectedValue = strDispItem;
