@@ -45,7 +45,7 @@ public class Admin_FormEditRSPrv : System.Web.UI.Page
     private void InitCtrl()
     {
         textRessetH.Text = LayUtil.GetQueryString(Request, "resultset");
-        textGlobalH.Text = LayUtil.GetQueryString(Request, "resultset"); 
+        textGlobalH.Text = LayUtil.GetQueryString(Request, "global"); 
         textColNameH.Text = ""; 
         textColWidthH.Text = ""; 
         textMoveColH.Text = ""; 
