@@ -167,7 +167,7 @@ public partial class StatChgActivity : System.Web.UI.Page
         strSQL.Append(" AND (sys_completedate IS NULL OR sys_completedate>@DateThisMonth)");
         strSQL.Append(" AND usr_Service=listitem.listitem");
         strSQL.Append(") AS '" + strHdr + "' ");
-        sqlCmd.Parameters.AddWithValue("@DateThisMonth", dtTemp);
+        sqlCmd.Parameters.AddWithValue("@DateThisMonth", dtEndofWeekLast);
 
         AddColumn(strHdr, strHdr, "120px", HorizontalAlign.Center, true, dgResult);
 

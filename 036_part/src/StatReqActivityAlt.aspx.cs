@@ -253,7 +253,7 @@ public partial class StatReqActivity : System.Web.UI.Page
             strCommand.Append(strClassFilter);
             strCommand.Append(") AS '" + strField + "' ");
 
-            myCommand.Parameters.AddWithValue("@DateThisMonth", curDateFrom);
+            myCommand.Parameters.AddWithValue("@DateThisMonth", dtEndofWeekLast);
 
             AddColumn(strField, strHeading, "120px", HorizontalAlign.Center, true, dgResult);
 
