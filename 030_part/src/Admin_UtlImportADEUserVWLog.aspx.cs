@@ -88,7 +88,7 @@ public class Admin_UtlImportADEUserVWLog : System.Web.UI.Page
         foreach (FileInfo file in d.GetFiles())
         {
             f = file;
-            if (f.Name.StartsWith(condition))
+            if (f.Name.StartsWith(condition) && f.Name.Length == condition.Length + DateTime.Now.Ticks.ToString().Length + ".txt".Length)
             {
                 r = t0.NewRow();
                 r["FileName"] = f.Name;

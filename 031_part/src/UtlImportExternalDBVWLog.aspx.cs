@@ -37,7 +37,9 @@ public partial class UtlImportExternalDBVWLog : System.Web.UI.Page
 
     private bool IsLog(string strFile)
     {
-        return strFile != "" && Path.GetFileName(strFile) == strFile && strFile.StartsWith("AD_EUser" + ViewState["sys_db_id"]) && File.Exists(Folder() + strFile);
+        // The prefix is followed by one tick count, so the logs of id 12 are not those of id 1.
+        string strPrefix = "AD_EUser" + ViewState["sys_db_id"];
+        return strFile != "" && Path.GetFileName(strFile) == strFile && strFile.StartsWith(strPrefix) && strFile.Length == strPrefix.Length + DateTime.Now.Ticks.ToString().Length + ".txt".Length && File.Exists(Folder() + strFile);
     }
 
     private void UpdateList()
@@ -46,6 +48,7 @@ public partial class UtlImportExternalDBVWLog : System.Web.UI.Page
         tb.Columns.Add("FileName");
         tb.Columns.Add("CreationTime");
         FileInfo[] files = new DirectoryInfo(Folder()).GetFiles("AD_EUser" + ViewState["sys_db_id"] + "*.txt");
+        files = Array.FindAll(files, fi => IsLog(fi.Name));
         Array.Sort(files, (a, b) => b.CreationTime.CompareTo(a.CreationTime));
         ddFile.Items.Clear();
         foreach (FileInfo fi in files)

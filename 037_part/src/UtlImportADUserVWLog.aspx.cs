@@ -84,7 +84,7 @@ public partial class UtlImportADUserVWLog : System.Web.UI.Page
     FileInfo[] fis = di.GetFiles();
     foreach (FileInfo fi in fis)
     {
-      if (fi.Name.StartsWith(strPref))
+      if (fi.Name.StartsWith(strPref) && fi.Name.Length == strPref.Length + DateTime.Now.Ticks.ToString().Length + ".txt".Length)
       {
         dr = dt.NewRow();
         dr["FileName"] = fi.Name;
