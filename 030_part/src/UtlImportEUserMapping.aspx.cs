@@ -481,7 +481,7 @@ public partial class Admin_UtlImportEUserMapping : System.Web.UI.Page
             LayUtilDA.FlatRunSqlCmd(updateRow);
 
             // Update Pwd, if its given
-            if (iPkPos != -1)
+            if (iPkPos != -1 && iPkPos < strAllCol.Length && strAllCol[iPkPos] != "")
             {
                 UserDA.UpdEndUserPass(strUname, strPk);
             }
@@ -498,7 +498,7 @@ public partial class Admin_UtlImportEUserMapping : System.Web.UI.Page
             LayUtilDA.FlatRunSqlCmd(insertRow);
 
             // Update Pwd, if its given
-            if (iPkPos != -1)
+            if (iPkPos != -1 && iPkPos < strAllCol.Length && strAllCol[iPkPos] != "")
             {
                 UserDA.UpdEndUserPass(strUname, strPk);
             }
