@@ -42,7 +42,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
     /// <summary>
     /// These three are static, so each holds one value per application domain that outlives the
     /// request and is shared by every session. drplstUserDefinedFields_SelectedIndexChanged sets
-    /// them and PopulateAsset reads them.
+    /// them and, for PopulateAsset, the same values in view state.
     /// </summary>
     public static int m_iFieldType = 0;
     public static int m_nUserDefId = 0;
@@ -363,11 +363,13 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
                 break;
 
             case "userfield":
+                int nFieldType = ViewState["UserDefFieldType"] != null ? (int)ViewState["UserDefFieldType"] : 0;
+                int nUserDefId = ViewState["UserDefId"] != null ? (int)ViewState["UserDefId"] : 0;
                 // Type 5 fields search by the range in CalendarFrom and CalendarTo instead of the
                 // typed text. Both ends are sent as year-month-day strings.
-                if (m_iFieldType != 5)
+                if (nFieldType != 5)
                 {
-                    dsMatches = AssetDA.GetAssetByUserDataField(aSearchText, m_nUserDefId);
+                    dsMatches = AssetDA.GetAssetByUserDataField(aSearchText, nUserDefId);
                 }    
                 else
                 {
@@ -378,9 +380,9 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
                     string strFrmDate = dtFromDate.ToString("yyyy-MM-dd");
                     string strToDate = dtToDate.ToString("yyyy-MM-dd");
                    
-                    dsMatches = AssetDA.GetAssetByDateUserDataField(strFrmDate, strToDate, m_nUserDefId);
+                    dsMatches = AssetDA.GetAssetByDateUserDataField(strFrmDate, strToDate, nUserDefId);
                 }
-                strSearchBy = m_strFieldName;
+                strSearchBy = ViewState["UserDefFieldName"] != null ? ViewState["UserDefFieldName"].ToString() : string.Empty;
                 strIdentifier = "ItemValue";
                 break;
             case "hardware":
@@ -509,13 +511,16 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         {
             int nUserDefid = Convert.ToInt32(drplstUserDefinedFields.SelectedItem.Value.ToString());
             m_nUserDefId = nUserDefid;
+            ViewState["UserDefId"] = nUserDefid;
             m_strFieldName = drplstUserDefinedFields.SelectedItem.Text.ToString();
+            ViewState["UserDefFieldName"] = m_strFieldName;
             DataSet dsFindFldTypId = AssetDA.GetFieldTypeByUserDefinedId(nUserDefid);
             if (dsFindFldTypId != null)
             {
                 // Only the first row is read, so an empty result table throws here.
                 int nFieldType = Convert.ToInt32(dsFindFldTypId.Tables[0].Rows[0]["_TYPE"].ToString());
                 m_iFieldType = nFieldType;
+                ViewState["UserDefFieldType"] = nFieldType;
                 if (nFieldType == 5)
                 {
                     //Display calendar controls.
@@ -672,11 +677,11 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
             }
         }
 
-        // The edited layout is saved for the current user. A column width change counts only
-        // because it comes with a column name.
+        // The edited layout is saved as the asset layout that MyInit loads. A column width change
+        // counts only because it comes with a column name.
         if (bChanged)
         {
-            FormDesignerDA.SaveUserRessetForm("problem", Session["User"].ToString(), xmlForm.InnerXml);
+            FormDesignerDA.SaveUserRessetForm("asset", Session["User"].ToString(), xmlForm.InnerXml);
         }
     }
 
@@ -1273,7 +1278,8 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
 
     /// <summary>
     /// Builds the result grid and its pager inside a tab and adds them to ctrlRoot. The search runs
-    /// again here through FindAsset. Nothing is built when the user record is missing.
+    /// again here through FindAsset, filtered by the same site rules as UpdateList. Nothing is
+    /// built when the user record is missing.
     /// </summary>
     private void GenDGControl(XmlElement child, Control ctrlRoot)
     {
@@ -1335,6 +1341,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         pger.GenerateGoToSection = true;
 
         DataTable SourceData = FindAsset();
+        ApplySiteFilter(SourceData);
         // FindAsset returns null when no checked category returns a table, so at least one must
         // return a table before Rows.Count is read here.
         int nCount = SourceData.Rows.Count;
@@ -1411,6 +1418,36 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         this.extSize.OnClientResizing = "myResizeFnc";
         pg.Controls.Add(this.extSize);
         //******End of create Extender******
+    }
+
+    private void ApplySiteFilter(DataTable source)
+    {
+        Hashtable htUserSite = new Hashtable();
+        if (Session["Role"].ToString() == "enduser")
+        {
+            DataSet enduserInfo = UserDA.GetEUserInfo(Session["User"].ToString());
+            if (enduserInfo == null || enduserInfo.Tables.Count <= 0 || enduserInfo.Tables[0].Rows.Count <= 0)
+                return;
+            String strSiteID = enduserInfo.Tables[0].Rows[0]["sys_siteid"].ToString();
+            if (strSiteID == "")
+                return;
+            htUserSite[strSiteID] = "true";
+        }
+        else
+        {
+            DataSet userInfo = UserDA.GetUserInfoAndSite(Session["User"].ToString());
+            if (userInfo == null || userInfo.Tables.Count <= 0 || userInfo.Tables[0].Rows.Count <= 0)
+                return;
+            if (userInfo.Tables[0].Rows[0]["sys_assetaccesssite"].ToString() != "1")
+                return;
+            foreach (DataRow dr in userInfo.Tables[0].Rows)
+                htUserSite[dr["sys_siteid"].ToString()] = "true";
+        }
+        for (int i = source.Rows.Count - 1; i >= 0; i--)
+        {
+            if (htUserSite[GetSiteFrmLoc(source.Rows[i]["FULLLOCATIONNAME"].ToString())] == null)
+                source.Rows.RemoveAt(i);
+        }
     }
 
     void SetPageBack()
