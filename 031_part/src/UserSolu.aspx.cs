@@ -75,6 +75,8 @@ public partial class UserSolu : System.Web.UI.Page
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;   
             this.ViewState["reqtype"] = LayUtil.GetQueryString(Request, "reqtype");  
             this.ViewState["new"] = LayUtil.GetQueryString(Request, "new");  
+            this.ViewState["reqclass"] = LayUtil.GetQueryString(Request, "reqclass");
+            this.ViewState["reqlinktype"] = LayUtil.GetQueryString(Request, "reqlinktype");
             lbDelMsg.Text = "Do you wish to delete this " + Application["appsolutionterm"] + "?";  
 
             LoadTree();
