@@ -65,7 +65,7 @@ public partial class LibReqTypeTaskTemplate : System.Web.UI.Page
             return;
         }
 
-        lbTTL.Text = "Manage '" + this.ViewState["sys_requesttype_id"] + "' " + Application["appactionterm"] + " Templates";
+        lbTTL.Text = "Manage '" + Server.HtmlEncode(this.ViewState["sys_requesttype_id"].ToString()) + "' " + Application["appactionterm"] + " Templates";
 
         dialogSelDepend.Header.CaptionText = "Select Depend " + Application["appactionterm"];
 
