@@ -19,6 +19,7 @@ public partial class LibTaskType : System.Web.UI.Page
         // Runs before any control setup so a non-admin session is handled before the page touches
         // the tree.
         LayUtil.CheckLoginAdmin(Session, Response);
+        this.btnDelete.Visible = true;
         // On postbacks the tree and dialog states come back from view state, so reloading here
         // would discard pending selections and drag results.
         if (!IsPostBack)
@@ -170,6 +171,7 @@ public partial class LibTaskType : System.Web.UI.Page
         if (LibTaskTypeBR.UpdateTaskType(currentNode.Text, this.textTypeName.Text,strParentId))
         {
             currentNode.Text = this.textTypeName.Text;
+            currentNode.Value = this.textTypeName.Text;
             dialogInfo.WindowState = DialogWindowState.Hidden;
             this.tbCurrentTypeIdH.Text = this.textTypeName.Text;
         }
@@ -208,9 +210,8 @@ public partial class LibTaskType : System.Web.UI.Page
                 return;
             }
 
-            // The destination id comes from Text, so dropping onto the root sends the display term
-            // rather than the empty value.
-            string destTypeId = dNode.Text;
+            // The destination id comes from Value, so dropping onto the root sends the empty id.
+            string destTypeId = dNode.Value;
             string sourceTypeId = sNode.Value;
 
             if (LibTaskTypeDA.DragDropSub(destTypeId, sourceTypeId) == true)
