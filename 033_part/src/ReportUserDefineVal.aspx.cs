@@ -39,6 +39,12 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
                 return;
             }
 
+            if (Session["User"] == null)
+            {
+                Response.Redirect("Trn2Login.aspx");
+                return;
+            }
+
             // Admin skips the per-report access check; other users are checked only when the
             // report is marked restricted.
             if (Session["User"].ToString() != "Admin")
@@ -185,9 +191,8 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
 
                     ctrlRow.Controls.Add(ctrlCell);
 
-                    // A "between" filter adds a "to" label in cell 2 and a second picker in cell
-                    // 3, which imgRun_Click reads. The second value is always a date picker,
-                    // whatever the field type.
+                    // A "between" filter adds a "to" label in cell 2 and a second control in cell
+                    // 3, which imgRun_Click reads: a date picker or a text box, as in cell 1.
                     if (strCri == "between")
                     {
                         HtmlTableCell ctrlCell2 = new HtmlTableCell();
@@ -200,8 +205,16 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
 
                         HtmlTableCell ctrlCell3 = new HtmlTableCell();
 
-                        RadDatePicker dtVal2 = new RadDatePicker();
-                        ctrlCell3.Controls.Add(dtVal2);
+                        if (strValType == "DateTime")
+                        {
+                            RadDatePicker dtVal2 = new RadDatePicker();
+                            ctrlCell3.Controls.Add(dtVal2);
+                        }
+                        else
+                        {
+                            TextBox tbVal2 = new TextBox();
+                            ctrlCell3.Controls.Add(tbVal2);
+                        }
 
                         ctrlRow.Controls.Add(ctrlCell3);
                     }
@@ -306,7 +319,11 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
 
                     string strCri = strArray[2];
 
-                    if (strCri == "between")
+                    if (strCri == "between" && strValType != "DateTime")
+                    {
+                        ht["filter" + i.ToString() + "_2"] = ((TextBox)row.Cells[3].Controls[0]).Text;
+                    }
+                    else if (strCri == "between")
                     {
                         string strVal2;
 
