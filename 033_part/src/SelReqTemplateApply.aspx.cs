@@ -69,6 +69,7 @@ public partial class SelReqTemplateApply : System.Web.UI.Page
         // Each child element names a form control in its inner text; elements whose names start
         // with neither "sys_field" nor "field" are skipped, and sys_request_id is never written
         // out.
+        if (xmlForm != null && xmlForm.DocumentElement != null)
         foreach (XmlElement node in xmlForm.DocumentElement.ChildNodes)
         {
             string sFieldValue = GetValueWithTemplate(node.InnerText);
