@@ -258,10 +258,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page {
                         && (child.Name.Substring(0, 6).ToLower() == "fieldc"))) {
                 // Coded Value
                 WebDropDown dd = ((WebDropDown)(plc.FindControl(("dd" + child.Name))));
-                if ((dd != null)) {
-                    // SelectedItem is read without a null check here, unlike the
-                    // sys_requestpriority branch, so a coded dropdown with no selection raises an
-                    // exception.
+                if (((dd != null) && (dd.SelectedItem != null))) {
                     strVal = dd.SelectedItem.Value;
                 }
             }
@@ -371,9 +368,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page {
 									|| (child.InnerText == "sys_blocksurvey"))) {
 							// Coded Value
                             WebDropDown dd = ((WebDropDown)(plc.FindControl(("dd" + child.Name))));
-							if ((dd != null)) {
-								// As with custom coded fields, a missing selection raises an
-								// exception here.
+							if (((dd != null) && (dd.SelectedItem != null))) {
 								strVal = dd.SelectedItem.Value;
 							}
 						}

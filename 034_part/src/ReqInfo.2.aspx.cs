@@ -50,6 +50,9 @@ public partial class Analyst_ReqInfo: System.Web.UI.Page, System.Web.SessionStat
         sb.Append("UPDATE [request] SET sys_request_lastupdate=@sys_requst_lastupdate ");
         cmd.Parameters.AddWithValue("@sys_requst_lastupdate", DateTime.Now);
         htColsOrg["sys_request_lastupdate"] = "true";
+        // Cleared once before the loop; the end-user node leaves its value behind for the
+        // company block at the end.
+        Session["UpdatedEuser"] = string.Empty;
 
         // Each form node holds the column name in its text and the parameter name in its element
         // name. The two can differ, so the SQL uses the text and the parameter uses the name.
@@ -73,9 +76,6 @@ public partial class Analyst_ReqInfo: System.Web.UI.Page, System.Web.SessionStat
 
             string strValue = GetUserInput(node);
 
-            // Cleared for every node so that only the end-user node leaves a value behind. The
-            // company block at the end reads it to find the company.
-            Session["UpdatedEuser"] = string.Empty;
             if (node.InnerText == "sys_eusername")
             {
                 Session["UpdatedEuser"] = strValue;
@@ -171,7 +171,11 @@ public partial class Analyst_ReqInfo: System.Web.UI.Page, System.Web.SessionStat
             {
                 if (htBRVal["sys_requesttype_id"] != null)
                 {
-                    strPriority = htBRVal["sys_requesttype_id"].ToString();
+                    dsReqType = LibReqTypeDA.GetReqTypeInfo(htBRVal["sys_requesttype_id"].ToString());
+                    if (dsReqType != null && dsReqType.Tables.Count > 0 && dsReqType.Tables[0].Rows.Count > 0)
+                    {
+                        strPriority = dsReqType.Tables[0].Rows[0]["sys_priority_id"].ToString();
+                    }
                 }
                 else
                 {

@@ -198,9 +198,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
             txtTemp.Style["overflow"] = "auto";
             txtTemp.Style["position"] = "relative";
 
-            // Strips '<', ',' and '>' as the user types. Note the character class also removes
-            // commas.
-            txtTemp.Attributes.Add("onkeyup", "javascript:this.value=this.value.replace(/[<,>]/g,'');");
+            // Strips '<' and '>' as the user types.
+            txtTemp.Attributes.Add("onkeyup", "javascript:this.value=this.value.replace(/[<>]/g,'');");
 
             txtTemp.Text = strContent;
 
