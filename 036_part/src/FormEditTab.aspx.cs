@@ -120,11 +120,11 @@ public partial class FormEditTab : System.Web.UI.Page
     
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
-        // The tree is updated first, then saved, then the page redirects; Response.Redirect ends
-        // the request, so nothing may follow it.
+        // The tree is updated first, then saved, then the page redirects only if the save
+        // succeeded; Response.Redirect ends the request, so nothing may follow it.
         UpdateTree(); 
-        SaveXML();
-        NavigateBack();
+        if (SaveXML())
+            NavigateBack();
     }
 
     private void UpdateTree()
