@@ -19,7 +19,7 @@ public partial class EUserSetting : System.Web.UI.Page
 {
     /// <summary>
     /// Class ids the end user may see, keyed by class id with the value "true". Built on first
-    /// load, kept in Session["EUserReqClass"] so checkbox changes survive postbacks until Save
+    /// load, kept in Session["EUserReqClass" + user name] so checkbox changes survive postbacks until Save
     /// writes them out.
     /// </summary>
     Hashtable htUserClass = null;
@@ -35,7 +35,7 @@ public partial class EUserSetting : System.Web.UI.Page
             // On postback the table comes back from session, not from the database, so unsaved
             // ticks are kept. The session entry must already exist, or the template and save code
             // hit a null table.
-            htUserClass = (Hashtable)Session["EUserReqClass"];
+            htUserClass = (Hashtable)Session["EUserReqClass" + ViewState["sys_eusername"].ToString()];
         }
         // Runs on every request so the template checkboxes are rebuilt before postback events
         // fire; without this their CheckedChanged handlers would never run.
@@ -138,9 +138,9 @@ public partial class EUserSetting : System.Web.UI.Page
             dialogCopyConfirm.WindowState = DialogWindowState.Hidden;
             dialogMsg.WindowState = DialogWindowState.Hidden;
             hlBack.NavigateUrl = "UGEUser.aspx";
-            // Stored once per first load; opening the page again for another user replaces the
-            // table.
-            Session["EUserReqClass"] = htUserClass;
+            // Stored once per first load, under this user's name; opening the page again for the
+            // same user replaces the table.
+            Session["EUserReqClass" + ViewState["sys_eusername"].ToString()] = htUserClass;
 
             LayUtil.SetFont(form1, Application);
         }
