@@ -11,7 +11,7 @@ using System.Web.Services;
 public partial class EReqCommtInfo : System.Web.UI.Page
 {
     public static string dtID = "";
-    public static string HTMLBody = string.Empty;
+    public string HTMLBody = string.Empty;
 
     protected void Page_Load(object sender, EventArgs e)
     {
