@@ -32,7 +32,7 @@ public partial class UtlImportADUserVWLog : System.Web.UI.Page
       Response.End();
       return;
     }
-    lbTTL.Text = "Import " + Application["appuserterm"] + ": Logs for " + ViewState["sys_ldap_name"];
+    lbTTL.Text = "Import " + Application["appuserterm"] + ": Logs for " + HttpUtility.HtmlEncode(Convert.ToString(ViewState["sys_ldap_name"]));
   }
 
   // =========================================================================
