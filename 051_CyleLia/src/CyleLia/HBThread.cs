@@ -3765,9 +3765,9 @@ namespace CyleLia
                 string tenantId = tenant;
                 // The .default scope on outlook.office365.com asks for the application permissions
                 // already granted to this app, which is what an IMAP login with XOAUTH2 needs.
-                // clientId and clientSecret are not URL-encoded, so a secret holding '&', '+' or
-                // '=' changes the form fields.
-                string postString = string.Format(@"client_id={0}&client_secret={1}&scope=https://outlook.office365.com/.default&grant_type=client_credentials", clientId, clientSecret);
+                // clientSecret is URL-encoded, so a secret holding '&', '+' or '=' reaches the
+                // server as it is.
+                string postString = string.Format(@"client_id={0}&client_secret={1}&scope=https://outlook.office365.com/.default&grant_type=client_credentials", clientId, Uri.EscapeDataString(clientSecret));
                 // The tenant id goes into the path, so the token is issued by that tenant's
                 // authority and not by a common endpoint.
                 string uri = string.Format("https://login.microsoftonline.com/{0}/oauth2/v2.0/token", tenantId);
