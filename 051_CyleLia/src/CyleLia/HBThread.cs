@@ -10030,15 +10030,14 @@ namespace CyleLia
                 SqlCommand oInsCmd = new SqlCommand();
                 oInsCmd.CommandType = CommandType.Text;
                 bool bFirst=true;
-                for (int i = 0; i < strFlds.Length; i++)
+                for (int i = 0; i < strFlds.Length && i < dtMapping.Rows.Count; i++)
                 {
                     string strVal = strFlds[i];
                     // On insert, empty fields are left out so column defaults apply. On update,
                     // empty fields are set to NULL.
                     if (strVal == "")
                         continue;
-                    // Field i maps to mapping row i. A line with more fields than mapping rows
-                    // fails on that lookup.
+                    // Field i maps to mapping row i. Fields beyond the mapping rows are ignored.
                     string strLsdField= dtMapping.Rows[i]["sys_lsd_field"].ToString();
                     // Password columns are never taken from flat files, on insert or update.
                     if (strLsdField == "sys_euserpwd" || strLsdField == "sys_userpwd")
@@ -10084,7 +10083,7 @@ namespace CyleLia
                 SqlCommand oUpCmd = new SqlCommand();
                 oUpCmd.CommandType = CommandType.Text;
                 bool bFirst=true;
-                for (int i = 0; i < strFlds.Length; i++)
+                for (int i = 0; i < strFlds.Length && i < dtMapping.Rows.Count; i++)
                 {
                     string strVal = strFlds[i];
                     string strLsdField = dtMapping.Rows[i]["sys_lsd_field"].ToString().ToLower();
