@@ -2296,8 +2296,8 @@ namespace CyleLia
         {
 
             SqlCommand sqlCmd = new SqlCommand();
-            // Same update as UpdateCrStatus, but the date is sent as a string in the current
-            // culture and converted by the server.
+            // Same update as UpdateCrStatus. The date is sent as a DateTime value, so the server
+            // does not convert it from text and the current culture does not matter.
             sqlCmd.CommandText = "UPDATE request SET sys_requeststatus=@strStatus, sys_changestatus_date=@date WHERE sys_request_ID=@strReqId";
             sqlCmd.CommandType = CommandType.Text;
 
@@ -2312,7 +2312,7 @@ namespace CyleLia
             param = new SqlParameter();
             param.ParameterName = "@date";
             param.Direction = ParameterDirection.Input;
-            param.Value = DateTime.Now.ToString();
+            param.Value = DateTime.Now;
             sqlCmd.Parameters.Add(param);
 
             param = new SqlParameter();
