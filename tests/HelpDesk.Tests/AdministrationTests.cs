@@ -85,6 +85,20 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void TaskTypeRenameCarriesItsTemplates()
+        {
+            string name = Database.Unique("Visit"), renamed = Database.Unique("Call");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibTaskType.aspx");
+            c.PostBack("treeTaskTypes", "c:");
+            c.Post(V("tbOpH", "Add", "textTypeName", name), "btnUpdate");
+            string id = Db("INSERT INTO actiontemplate (sys_actiontype_id) VALUES (@p0); SELECT SCOPE_IDENTITY()", name).ToString();
+            c.PostBack("treeTaskTypes", "c:" + name);
+            c.Post(V("tbOpH", "Update", "textTypeName", renamed), "btnUpdate");
+            Assert.Equal(renamed, Db("SELECT sys_actiontype_id FROM actiontemplate WHERE sys_action_id=@p0", int.Parse(id)));
+        }
+
+        [Fact]
         public void GroupIsAddedAndItsSettingsSaved()
         {
             string name = Database.Unique("Grp");

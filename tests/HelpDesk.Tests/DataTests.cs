@@ -95,4 +95,17 @@ public class DataTests
         Database.Scalar(DataCommon.ConnectionString, "INSERT INTO [action] (sys_username, sys_actionstatus, sys_actiondate, sys_actioncompleteddate) VALUES (@u, 1, GETDATE(), GETDATE())", new SqlParameter("@u", user));
         Assert.Equal(1, RequestDA.GetUserOpenActionCnt(user));
     }
+
+    [Fact]
+    public void Due_time_is_found_for_an_allowance_with_seconds()
+    {
+        DateTime start = new DateTime(2024, 1, 8, 9, 0, 0);
+        string due = null;
+        Assert.True(System.Threading.Tasks.Task.Run(() => due = RequestDA.GetDurationTime(start.ToString(), TimeSpan.FromSeconds(90), new System.Collections.Generic.List<SusPeriod>())).Wait(TimeSpan.FromSeconds(10)), "no due time within 10 s");
+        Assert.Equal(start.AddSeconds(90), DateTime.Parse(due));
+
+        System.Collections.Generic.List<SusPeriod> suspended = new System.Collections.Generic.List<SusPeriod> { new SusPeriod { dtStart = start.AddSeconds(630), dtEnd = start.AddMinutes(20), bEndNull = false } };
+        Assert.True(System.Threading.Tasks.Task.Run(() => due = RequestDA.GetDurationTime(start.ToString(), TimeSpan.FromMinutes(60), suspended)).Wait(TimeSpan.FromSeconds(10)), "no due time within 10 s");
+        Assert.True(DateTime.Parse(due) >= start.AddMinutes(69.5), due);
+    }
 }

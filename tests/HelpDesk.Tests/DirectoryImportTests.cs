@@ -73,6 +73,27 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void AnImportWithNoUnitTickedDisablesNobody()
+        {
+            List<string> enabled = Enabled("user", "sys_username");
+            string name = Database.Unique("Unfiltered directory"), tech = Database.Unique("tech").Replace(" ", "");
+            Sql("INSERT INTO [user] (sys_username, sys_userpwd, sys_disabled) VALUES (@n, 'x', 0)", tech);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("UtlImpUserADList.aspx");
+                c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogInfo$textName", name }, { "dialogInfo$textLDAPServer", Server } }, "dialogInfo$btnUpdate");
+                string id = Sql("SELECT sys_ldap_id FROM directory WHERE sys_ldap_name=@n", name).ToString();
+                c.Get("UtlImpUserADList.aspx");
+                c.Post(new Dictionary<string, string> { { "textIDH", id } }, "dialogImpConfirm$btnImp");
+                List<string> after = Enabled("user", "sys_username");
+                Assert.Contains(tech, after);
+                foreach (string u in enabled) Assert.Contains(u, after);
+            }
+            finally { Restore("user", "sys_username", enabled, name, tech); }
+        }
+
+        [Fact]
         public void EndUsersOfADirectoryUnitAreImportedFromTheirPages()
         {
             List<string> enabled = Enabled("euser", "sys_eusername");

@@ -49,6 +49,26 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void EndUserFormGetsItsDocumentButtonBesideCancel()
+        {
+            string xml = (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='enduser'");
+            // The shipped layout has no Document button; the designer adds it on opening, 145 px right of Cancel.
+            Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='enduser'", new SqlParameter("@x", Regex.Replace(xml, "<sys_button3 [^>]*>[^<]*</sys_button3>", "")));
+            try
+            {
+                Match cancel = Regex.Match(xml, "<sys_button2 top=\"(\\d+)\" left=\"(\\d+)\"");
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormDesigner.aspx?form=enduser");
+                Assert.Contains("<sys_button3 top=\"" + cancel.Groups[1].Value + "\" left=\"" + (int.Parse(cancel.Groups[2].Value) + 145) + "\"",
+                    (string)Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='enduser'"));
+            }
+            finally
+            {
+                Db("UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='enduser'", new SqlParameter("@x", xml));
+            }
+        }
+
+        [Fact]
         public void ComboFieldIsAddedFromTheDesignerWithItsChoices()
         {
             string list = "Services " + Guid.NewGuid().ToString("N").Substring(0, 6);

@@ -123,6 +123,17 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void RequestCallbackNeedsADate()
+        {
+            string req = NewRequest("Callback date " + DateTime.Now.Ticks);
+            SiteClient c = SiteClient.Analyst();
+            Opens(c, "ReqCallbackInfo.aspx?sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "textNote", "Ring back about the printer" }, { "textUser", "admin" }, { "dateCallback", "" } }, "imgSave");
+            Assert.Contains("You must specify a callback date.", c.Html);
+            Assert.Null(Db("SELECT sys_callback_id FROM callback WHERE sys_request_id=@r", new SqlParameter("@r", req)));
+        }
+
+        [Fact]
         public void RequestCopyMakesNewRequestWithComments()
         {
             string summary = "Copy " + DateTime.Now.Ticks;
@@ -189,7 +200,21 @@ namespace HelpDesk.Tests
         {
             string name = "P" + DateTime.Now.Ticks % 1000000;
             Db("INSERT INTO priority (sys_priority_id, sys_priority_order) VALUES (@n, (SELECT COUNT(*) + 1 FROM priority))", new SqlParameter("@n", name));
+            // A priority whose id holds '_' moves up and back down by its arrows.
+            string under = "P_" + DateTime.Now.Ticks % 1000000;
+            Db("INSERT INTO priority (sys_priority_id, sys_priority_order) VALUES (@n, (SELECT COUNT(*) + 1 FROM priority))", new SqlParameter("@n", under));
+            string order = "SELECT sys_priority_order FROM priority WHERE sys_priority_id=@n";
+            int last = Convert.ToInt32(Db(order, new SqlParameter("@n", under)));
             SiteClient c = SiteClient.Analyst();
+            try
+            {
+                Opens(c, "LibPriority.aspx");
+                c.Post(null, RowButton(c.Html, under, "btnPriorityUp"));
+                Assert.Equal(last - 1, Convert.ToInt32(Db(order, new SqlParameter("@n", under))));
+                c.Post(null, RowButton(c.Html, under, "btnPriorityDown"));
+                Assert.Equal(last, Convert.ToInt32(Db(order, new SqlParameter("@n", under))));
+            }
+            finally { Db("DELETE FROM priority WHERE sys_priority_id=@n", new SqlParameter("@n", under)); }
             Opens(c, "LibPriority.aspx");
             Assert.Contains("href=\"PriorityDetail.aspx?sys_priority_id=" + name + "\"", c.Html);
             c.Post(null, RowButton(c.Html, name, "btnDelPre"));
@@ -304,6 +329,10 @@ namespace HelpDesk.Tests
             string req = NewRequest("Outage " + type);
             Db("UPDATE request SET sys_requesttype_id=@t, sys_asset_id='PC12', sys_requestdate=@o, sys_requestclosedate=@c WHERE sys_request_id=@r",
                 new SqlParameter("@t", type), new SqlParameter("@o", DateTime.Now.AddHours(-3)), new SqlParameter("@c", DateTime.Now.AddHours(-1)), new SqlParameter("@r", req));
+            // An incident still open (no close date) counts too.
+            string open = NewRequest("Outage still open " + type);
+            Db("UPDATE request SET sys_requesttype_id=@t, sys_asset_id='PC12', sys_requestdate=@o WHERE sys_request_id=@r",
+                new SqlParameter("@t", type), new SqlParameter("@o", DateTime.Now.AddHours(-2)), new SqlParameter("@r", open));
             // The page answers only users whose statistics flag is not 1 (the seeded administrator's is 0).
             SiteClient c = SiteClient.Analyst();
             Opens(c, "StatByIncident.aspx?from=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&to=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"));
@@ -311,6 +340,7 @@ namespace HelpDesk.Tests
             c.Post(null, "imgRun");
             Assert.Contains(">Duration (Hd)<", c.Html);
             Assert.Matches("<span id=\"[^\"]*lbReqId[^\"]*\"[^>]*>" + req + "</span>", c.Html);
+            Assert.Matches("<span id=\"[^\"]*lbReqId[^\"]*\"[^>]*>" + open + "</span>", c.Html);
             Assert.Contains(">PC12<", c.Html);
         }
 
@@ -537,6 +567,21 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             Opens(c, "QukInfoSiteReq.aspx?sys_siteid=" + site);
             Assert.Contains("Site printer " + site, c.Html);
+            // A column resized here is kept in this list's layout, and the end users' list keeps its own.
+            string find = "SELECT sys_quickinfoprofile_xml FROM quickinfoprofile WHERE sys_quickinfoprofile_id=@p";
+            object layout = Db(find, new SqlParameter("@p", "siteqilistview")), euserLayout = Db(find, new SqlParameter("@p", "enduserqilistview"));
+            try
+            {
+                c.Post(new Dictionary<string, string> { { "textColNameH", "sys_problemsummary" }, { "textColWidthH", "300px" } });
+                Assert.Matches("width=\"300\"[^>]*>sys_problemsummary<", Db(find, new SqlParameter("@p", "siteqilistview")).ToString());
+                Assert.Equal(euserLayout, Db(find, new SqlParameter("@p", "enduserqilistview")));
+            }
+            finally
+            {
+                string restore = "UPDATE quickinfoprofile SET sys_quickinfoprofile_xml=@x WHERE sys_quickinfoprofile_id=@p";
+                Db(restore, new SqlParameter("@x", layout), new SqlParameter("@p", "siteqilistview"));
+                Db(restore, new SqlParameter("@x", euserLayout), new SqlParameter("@p", "enduserqilistview"));
+            }
         }
     }
 }

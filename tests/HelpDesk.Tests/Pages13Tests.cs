@@ -243,6 +243,41 @@ namespace HelpDesk.Tests
             Assert.Contains("ChangeComment.aspx?sys_change_id=" + chgId, c.Final.PathAndQuery);
             Assert.Equal("the body", Db("SELECT sys_comment FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
                 new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)));
+
+            // Without the right to edit comments the stored text stays; the comment's visibility is still saved.
+            string id = Db("SELECT sys_comment_id FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
+                new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)).ToString();
+            object edit = Db("SELECT sys_comment_edit FROM [user] WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_comment_edit=0 WHERE sys_username='admin'");
+            try
+            {
+                c.Get("ChangeCommtInfo.aspx?inline=&sys_comment_id=" + id + "&sys_change_id=" + chgId);
+                c.Post(new Dictionary<string, string> { { "htmlComment", "rewritten body" }, { "ddPublic", "0" } }, "imgSave");
+                Assert.Equal("the body", Db("SELECT sys_comment FROM comments WHERE sys_comment_id=@c", new SqlParameter("@c", int.Parse(id))));
+                Assert.Equal("0", Db("SELECT sys_visible_euser FROM comments WHERE sys_comment_id=@c", new SqlParameter("@c", int.Parse(id))).ToString());
+            }
+            finally { Db("UPDATE [user] SET sys_comment_edit=@e WHERE sys_username='admin'", new SqlParameter("@e", edit)); }
+        }
+
+        [Fact]
+        public void ChangeCommentFromMailIsWrittenByTheAnalystWhoSentIt()
+        {
+            string user = NewName("mailer");
+            string email = user + "@example.org";
+            Db("INSERT INTO [user] (sys_username, sys_userpwd, sys_email, sys_usergroup) VALUES (@u, 'x', @e, 'standard')", new SqlParameter("@u", user), new SqlParameter("@e", email));
+            try
+            {
+                string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('mailed'); SELECT SCOPE_IDENTITY()").ToString();
+                string subject = "Change " + chgId + " " + NewName("done ");
+                string mailId = Db("INSERT INTO mailin (sys_mail_fromname, sys_mail_fromemail, sys_mail_subject, sys_mail_body, sys_mail_html, sys_mail_date) VALUES ('Mailer', @f, @s, 'Swapped', 'false', GETDATE()); SELECT SCOPE_IDENTITY()",
+                    new SqlParameter("@f", email), new SqlParameter("@s", subject)).ToString();
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ChangeCommtInfo.aspx?sys_mail_id=" + mailId);
+                c.Post(null, "imgSave");
+                Assert.Equal(user, Db("SELECT sys_comment_user FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
+                    new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)));
+            }
+            finally { Db("DELETE FROM [user] WHERE sys_username=@u", new SqlParameter("@u", user)); }
         }
 
         [Fact]
@@ -269,6 +304,8 @@ namespace HelpDesk.Tests
             // The period's dates and Save stand in the closed-period dialog.
             c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogCPInfo$dateStart", end.ToString("yyyy-MM-dd") }, { "dialogCPInfo$dateEnd", begin.ToString("yyyy-MM-dd") } }, "dialogCPInfo$btnCPSave");
             Assert.Contains("You must sepcify a begin point before the end point.", c.Html);
+            c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogCPInfo$dateStart", "" }, { "dialogCPInfo$dateEnd", end.ToString("yyyy-MM-dd") } }, "dialogCPInfo$btnCPSave");
+            Assert.Contains("You must specify both a begin point and an end point.", c.Html);
             c.Post(new Dictionary<string, string> { { "textOP", "Add" }, { "dialogCPInfo$dateStart", begin.ToString("yyyy-MM-dd") }, { "dialogCPInfo$dateEnd", end.ToString("yyyy-MM-dd") } }, "dialogCPInfo$btnCPSave");
             Assert.Contains(end.ToShortDateString(), c.Html);
             Assert.Equal(before + 1, Convert.ToInt32(Db(countSql, new SqlParameter("@b", begin))));
@@ -356,25 +393,50 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ProblemsOnHoldAreListedFromTheDashboard()
+        {
+            string held = NewName("Waiting on the vendor ");
+            string closed = NewName("Fixed long ago ");
+            string status = Db("INSERT INTO problemstatus (sys_problem_status, sys_problem_suspend) VALUES (@s, 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", NewName("On Hold "))).ToString();
+            try
+            {
+                Db("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate) VALUES (@s, @st, GETDATE())", new SqlParameter("@s", held), new SqlParameter("@st", int.Parse(status)));
+                Db("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate) VALUES (@s, (SELECT MIN(sys_problem_status_id) FROM problemstatus WHERE sys_problem_suspend=2), GETDATE())", new SqlParameter("@s", closed));
+                SiteClient c = SiteClient.Analyst();
+                c.Get("AnalystMenu.aspx");
+                c.Get("UserProblem.aspx?dashborad=true&status=hold");
+                Assert.Contains(held, c.Html);
+                Assert.DoesNotContain(closed, c.Html);
+            }
+            finally
+            {
+                Db("DELETE FROM problem WHERE sys_problem_summary=@s", new SqlParameter("@s", held));
+                Db("DELETE FROM problemstatus WHERE sys_problem_status_id=@st", new SqlParameter("@st", int.Parse(status)));
+            }
+        }
+
+        [Fact]
         public void EndUsersAreImportedThroughTheFieldMapping()
         {
             string user = NewName("imp");
             string folder = System.IO.Path.Combine(Database.Root, "web", "Data", "Import");
             string file = user + ".csv";
             System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file), "sys_eusername,sys_email\n" + user + "," + user + "@example.org\n");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file), "sys_eusername,sys_email,sys_euserpwd\n" + user + "," + user + "@example.org,\n");
             try
             {
                 SiteClient c = SiteClient.Analyst();
                 c.Get("UtlImportEUserMapping.aspx?filename=" + file);
                 var map = new Dictionary<string, string>();
-                foreach (string field in new[] { "sys_eusername", "sys_email" })
+                foreach (string field in new[] { "sys_eusername", "sys_email", "sys_euserpwd" })
                 {
                     string select = System.Text.RegularExpressions.Regex.Match(c.Html, "<select[^>]*name=\"dd" + field + "\"[^>]*>(.*?)</select>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
                     map["dd" + field] = System.Text.RegularExpressions.Regex.Match(select, "<option value=\"([^\"]*)\"[^>]*>\\s*" + field + "\\s*</option>").Groups[1].Value;
                 }
                 c.Post(map, "imgSave");
                 Assert.Equal(user + "@example.org", Db("SELECT sys_email FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));
+                // The empty password cell leaves the password unset; it is not stored as the text "NULL".
+                Assert.Equal(DBNull.Value, Db("SELECT sys_euserpwd FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", user)));
             }
             finally
             {

@@ -91,10 +91,14 @@ namespace HelpDesk.Tests
             Assert.Equal(approve, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appsetchgapprovalonunanimousrec'"));
 
             c.Get("SysAuditWizd.aspx");
+            // The asset database's password is not written into the page, and a save with its box empty keeps it.
+            string pwd = Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appawsqlpwd'").ToString();
+            Assert.DoesNotContain("value=\"" + pwd + "\"", c.Html, StringComparison.OrdinalIgnoreCase);
             string sub = c.Fields()["ddViewSubLoc"] == "user" ? "enduser" : "user";
             c.Post(new Dictionary<string, string> { { "ddViewSubLoc", sub } }, "imgSave");
             Assert.Contains("Saved.", c.Html);
             Assert.Equal(sub, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='viewassetinsubloc'"));
+            Assert.Equal(pwd, Db("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appawsqlpwd'"));
             c.Get("SysAuditWizd.aspx");
             Assert.Equal(sub, c.Fields()["ddViewSubLoc"]);
         }
@@ -150,6 +154,21 @@ namespace HelpDesk.Tests
             c.PostBack("treeTaskTypes", "s:");
             c.Post(new Dictionary<string, string> { { "tbOpH", "Add" }, { "textTypeName", name } }, "btnUpdate");
             Assert.Contains("already exist", c.Html);
+        }
+
+        [Fact]
+        public void TaskTypeDroppedOnTheRootStaysInTheTree()
+        {
+            string parent = Unique("Hardware"), child = Unique("Printer");
+            Db("INSERT INTO actiontype (sys_actiontype_id) VALUES (@p)", new SqlParameter("@p", parent));
+            Db("INSERT INTO actiontype (sys_actiontype_id, sys_actiontypeparent_id) VALUES (@c, @p)", new SqlParameter("@c", child), new SqlParameter("@p", parent));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibTaskType.aspx");
+            c.PostBack("treeTaskTypes", "d:" + child + "|#0");
+            c.Post(new Dictionary<string, string> { { "dialogDragDrop$dragop", "radioSub" } }, "dialogDragDrop$imgDragDrop");
+            Assert.Equal(DBNull.Value, Db("SELECT sys_actiontypeparent_id FROM actiontype WHERE sys_actiontype_id=@c", new SqlParameter("@c", child)));
+            c.Get("LibTaskType.aspx");
+            Assert.Contains(">" + child + "</a>", c.Html);
         }
 
         [Fact]

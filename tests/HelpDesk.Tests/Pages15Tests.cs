@@ -130,6 +130,10 @@ namespace HelpDesk.Tests
             Assert.Matches("- [0-9/]+</span></td><td[^>]*><span[^>]*>[1-9]\\d*</span>", c.Html);
             Assert.Contains("Sum : ", c.Html);
             AssertChart(c);
+            // A to date before the from date gives no period: the page comes back without a report.
+            c.Post(SiteClient.Values("dpFrom", DateTime.Today.ToString("yyyy-MM-dd"), "dpTo", DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd")), "imgRun");
+            Assert.Equal("Weekly", c.Fields()["ddPeriod"]);
+            Assert.DoesNotContain("Sum : ", c.Html);
 
             c.Get("StatByReqTypeParent.aspx");
             c.Post(null, "imgRun");
@@ -166,6 +170,29 @@ namespace HelpDesk.Tests
             Assert.Equal("Will call the user.", Scalar("SELECT sys_comment FROM [comments] WHERE sys_comment_id=@i", new SqlParameter("@i", id)));
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [commentsviewed] WHERE sys_comment_id=@i AND sys_username='admin'", new SqlParameter("@i", id))));
             Assert.NotNull(Scalar("SELECT sys_lastcommentdate FROM [request] WHERE sys_request_id=@r", new SqlParameter("@r", req)));
+        }
+
+        [Fact]
+        public void RequestCommentKeepsItsNotificationAddressesWhenEdited()
+        {
+            int req = Convert.ToInt32(Scalar("INSERT INTO [request] (sys_requestdate, sys_problemsummary, sys_eusername, sys_requestclass_id) VALUES (@d, 'Toner low', 'enduser', '(Default)'); SELECT MAX(sys_request_id) FROM [request]",
+                new SqlParameter("@d", DateTime.Now)));
+            object id = Scalar("INSERT INTO [comments] (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_visible_euser, sys_additionalEmail) VALUES (@r, @d, 'Toner ordered', 'Ordered.', 'admin', 1, 'ellen@localhost,bob@localhost,'); SELECT MAX(sys_comment_id) FROM [comments]",
+                new SqlParameter("@r", req), new SqlParameter("@d", DateTime.Now));
+            object edit = Scalar("SELECT sys_comment_edit FROM [user] WHERE sys_username='admin'");
+            Scalar("UPDATE [user] SET sys_comment_edit=1 WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqCommtInfo.aspx?from=req&field=comment&CommentHTML=false&sys_comment_id=" + id + "&sys_request_id=" + req);
+                c.Post(SiteClient.Values("textComments", "Ordered two."), "imgSave");
+                Assert.Equal("Ordered two.", Scalar("SELECT sys_comment FROM [comments] WHERE sys_comment_id=@i", new SqlParameter("@i", id)));
+                Assert.Equal("ellen@localhost,bob@localhost,", Scalar("SELECT sys_additionalEmail FROM [comments] WHERE sys_comment_id=@i", new SqlParameter("@i", id)));
+            }
+            finally
+            {
+                Scalar("UPDATE [user] SET sys_comment_edit=@e WHERE sys_username='admin'", new SqlParameter("@e", edit));
+            }
         }
 
         [Fact]

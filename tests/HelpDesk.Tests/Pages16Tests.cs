@@ -35,6 +35,32 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void NewChangeKeepsItsDateAsCheckDateAndIsSavedOnALayoutWithoutTheDate()
+        {
+            string summary = "Change " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeInfo.aspx?sys_change_id=");
+            c.Post(SiteClient.Values("textsys_field1", summary), "imgbtnsys_button1");
+            object date = Scalar("SELECT sys_changedate FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary));
+            Assert.NotNull(date);
+            Assert.Equal(date, Scalar("SELECT sys_chk_changedate FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary)));
+
+            string xml = Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString();
+            xml = System.Text.RegularExpressions.Regex.Replace(xml, "<(sys_field[0-9]+)[^>]*>sys_changedate</\\1>", "");
+            Scalar("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'change', '', @x)", new SqlParameter("@x", xml));
+            try
+            {
+                c.Get("ChangeInfo.aspx?sys_change_id=");
+                c.Post(SiteClient.Values("textsys_field1", summary + " undated"), "imgbtnsys_button1");
+                Assert.NotNull(Scalar("SELECT sys_change_id FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary + " undated")));
+            }
+            finally
+            {
+                Scalar("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
+
+        [Fact]
         public void BusinessRuleIsListedLinkedAndDeleted()
         {
             string name = "Rule " + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -341,6 +367,18 @@ namespace HelpDesk.Tests
             Assert.Contains("late" + tag, c.Html);
             c.Get("StatWeltazaKPI.aspx");
             Assert.Equal(System.Net.HttpStatusCode.OK, c.Http.GetAsync(SiteClient.Link(c.Html, "ChartImages/")).Result.StatusCode);
+        }
+
+        [Fact]
+        public void KeyPerformanceIndicatorsCountTodaysRequests()
+        {
+            string cls = "KPI" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Scalar("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c); INSERT INTO request (sys_requestdate, sys_problemsummary, sys_eusername, sys_requestclass_id) VALUES (GETDATE(), 'Opened today', 'enduser', @c)",
+                new SqlParameter("@c", cls));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatWeltazaKPI.aspx");
+            // Open at the end of last month, opened and closed during the month, currently open.
+            Assert.Matches(">" + cls + "</span></td><td[^>]*><span[^>]*>0</span></td><td[^>]*><span[^>]*>1</span></td><td[^>]*><span[^>]*>0</span></td><td[^>]*><span[^>]*>1</span>", c.Html);
         }
 
         [Fact]

@@ -280,6 +280,28 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ChangeRequestTypeRenamedBesideALongerSibling()
+        {
+            string name = Unique("Chg");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibChgReqType.aspx");
+            foreach (string type in new[] { name, name + "x" })
+            {
+                c.PostBack("treeChgReqTypes", "c:");
+                c.Post(null, "btnAddClient");
+                c.Post(V("textTypeName", type), "imgSave");
+            }
+            c.PostBack("treeChgReqTypes", "c:" + name);
+            c.Post(null, "btnAddClient");
+            c.Post(V("textTypeName", "Kid"), "imgSave");
+
+            c.PostBack("treeChgReqTypes", "c:" + name);
+            c.Post(V("textTypeName", name + "z"), "imgSave");
+            Assert.Equal(name + "z", Db("SELECT sys_change_requesttypeparent_id FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name + "z/Kid"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0 AND sys_change_requesttypeparent_id IS NULL", name + "x"));
+        }
+
+        [Fact]
         public void PendingIncomingMailListedAndDeleted()
         {
             string subject = Unique("Printer broken ");

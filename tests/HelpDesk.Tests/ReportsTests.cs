@@ -49,6 +49,18 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ColumnOfTheShownDetailSectionIsEditedFromTheLayoutPage()
+        {
+            string id = Database.Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content) VALUES (@n, 'request', '<report type=\"Grid\" mastertable=\"request\"><header /><detail><field1 heading=\"ID\">request.sys_request_id|request fields</field1></detail><detail2><field2 heading=\"Date\">request.sys_requestdate|request fields</field2></detail2><filter /></report>'); SELECT MAX(sys_report_id) FROM report",
+                new SqlParameter("@n", Database.Unique("Sections"))).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngLayout.aspx?sys_report_id=" + id);
+            c.Get(SiteClient.Link(c.Html, "ReportLayoutField.aspx?view=screen&amp;sys_report_id=" + id + "&amp;element=field2"));
+            c.Post(new Dictionary<string, string> { { "textHeading", "Logged on" } }, "imgSave");
+            Assert.Contains("heading=\"Logged on\"", (string)Database.Db("SELECT sys_report_content FROM report WHERE sys_report_id=@i", new SqlParameter("@i", id)));
+        }
+
+        [Fact]
         public void DashboardIsGroupedBySite()
         {
             Database.Db("UPDATE [user] SET sys_userallowmonitor='1' WHERE sys_username='admin'");

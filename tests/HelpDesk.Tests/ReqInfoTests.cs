@@ -61,6 +61,16 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void SavedRequestTakesItsEndUsersCompany()
+        {
+            string id = NewRequest(Unique("monitor flickers"));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqInfo.aspx?sys_request_id=" + id);
+            c.Post(null, "imgbtnsys_button1");
+            Assert.Equal(Db("SELECT sys_company_id FROM euser WHERE sys_eusername='enduser'"), Db("SELECT sys_company_id FROM request WHERE sys_request_id=@id", new SqlParameter("@id", int.Parse(id))));
+        }
+
+        [Fact]
         public void NewRequestIsCreatedFromItsClass()
         {
             string notes = Unique("mouse lost");
