@@ -1259,7 +1259,7 @@ public class ChangeDA
     {
         SqlCommand oCmdSelect = new SqlCommand();
         // Only enabled members of the group are returned.
-        oCmdSelect.CommandText = "SELECT [user].sys_username, [user].sys_email FROM [user] INNER JOIN ([cab] INNER JOIN usercab ON [cab].[sys_cab] = usercab.[sys_cab]) ON [user].sys_username = usercab.sys_username WHERE [cab].[sys_cab]=@strGrpId AND [user].sys_disabled <> 1";
+        oCmdSelect.CommandText = "SELECT [user].sys_username, [user].sys_email FROM [user] INNER JOIN ([cab] INNER JOIN usercab ON [cab].[sys_cab] = usercab.[sys_cab]) ON [user].sys_username = usercab.sys_username WHERE [cab].[sys_cab]=@strGrpId AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1)";
         oCmdSelect.CommandType = CommandType.Text;
         SqlParameter oPrm1 = new SqlParameter();
         oPrm1.ParameterName = "@strGrpId";
@@ -1308,7 +1308,10 @@ public class ChangeDA
 
                 // Files with these extensions are never copied. The check uses the lower-cased
                 // extension without its dot, so "Setup.EXE" is skipped too.
-                if ((strExtend == "dll") || (strExtend == "hta") || (strExtend == "exe") || (strExtend == "vbs") || (strExtend == "asp") || (strExtend == "aspx") || (strExtend == "js"))
+                if ((strExtend == "dll") || (strExtend == "hta") || (strExtend == "exe") || (strExtend == "vbs") || (strExtend == "asp") || (strExtend == "aspx") || (strExtend == "js")
+                    || (strExtend == "ashx") || (strExtend == "asmx") || (strExtend == "asa") || (strExtend == "cer") || (strExtend == "cdx") || (strExtend == "ascx")
+                    || (strExtend == "master") || (strExtend == "axd") || (strExtend == "svc") || (strExtend == "soap") || (strExtend == "rem") || (strExtend == "config")
+                    || (strExtend == "cshtml") || (strExtend == "vbhtml") || (strExtend == "shtml") || (strExtend == "shtm") || (strExtend == "stm") || (strExtend == "asax"))
                     continue; // 危险文件不备份
 
                 // Swaps the mail folder prefix for the change folder. For example,

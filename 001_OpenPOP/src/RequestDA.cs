@@ -1040,15 +1040,15 @@ public partial class RequestDA
         DateTime dtNow = dtStart;
 		DateTime dtEnd  = dtStart;
 		TimeSpan span;
-		// The loop ends only when ts drops to zero or below. If a pass counts no minutes outside
+		// The loop ends once less than a whole minute is owed. If a pass counts no minutes outside
 		// an open-ended suspension, ts never shrinks, so the DTInLastNull check below is what
 		// stops the loop.
-		while (ts.TotalMinutes>0)
+		while (ts.TotalMinutes>=1)
 		{
             dtEnd = dtNow + ts;
-		    // The cast to int drops any fraction of a minute from each pass. A timespan that is
-		    // not a whole number of minutes can leave a small remainder, which costs one more
-		    // pass.
+		    // The cast to int drops any fraction of a minute from each pass. A remainder of less
+		    // than a minute, which such a pass can never count, ends the loop instead of repeating
+		    // it.
 		    span = new TimeSpan(0,(int)GetReqDuration(dtNow, dtEnd, list),0);
             ts = ts - span;
 		    dtNow = dtEnd;
@@ -1760,7 +1760,7 @@ public partial class RequestDA
         // Absence counts the user's unavailability entries of status type 1 that cover the
         // database server's current time. Users with group email blocked, and disabled users, are
         // left out.
-        cmdSQL.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND [user].sys_disabled <> 1 AND useranalgroup.sys_analgroup=@strGrpId";
+        cmdSQL.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1) AND useranalgroup.sys_analgroup=@strGrpId";
         cmdSQL.CommandType = CommandType.Text;
 
         SqlParameter pm = new SqlParameter();
@@ -3019,7 +3019,10 @@ public partial class RequestDA
                     string strTail = f.Extension.TrimStart('.').ToLower();
                     // Files with these extensions are never copied into the attachment folder. The
                     // check lowercases the extension and drops its leading dot.
-                    if (strTail == "dll" || strTail == "hta" || strTail == "exe" || strTail == "vbs" || strTail == "asp" || strTail == "aspx" || strTail == "js")
+                    if (strTail == "dll" || strTail == "hta" || strTail == "exe" || strTail == "vbs" || strTail == "asp" || strTail == "aspx" || strTail == "js"
+                        || strTail == "ashx" || strTail == "asmx" || strTail == "asa" || strTail == "cer" || strTail == "cdx" || strTail == "ascx"
+                        || strTail == "master" || strTail == "axd" || strTail == "svc" || strTail == "soap" || strTail == "rem" || strTail == "config"
+                        || strTail == "cshtml" || strTail == "vbhtml" || strTail == "shtml" || strTail == "shtm" || strTail == "stm" || strTail == "asax")
                         continue;
                     // The destination path is made by swapping the source folder prefix for the
                     // destination folder. Only top-level files are copied, so each target lands

@@ -591,9 +591,9 @@ public partial class UserDA
     public static DataSet GetUserInGrpFullInfo(String strGrp)
     {
         SqlCommand sqlCommand = new SqlCommand();
-        // sys_disabled <> 1 is not true for NULL, so users whose flag is NULL are left out here.
+        // Users whose flag is NULL are kept here, as sys_disabled <> 1 alone is not true for NULL.
         // The enabled-user queries above count those same users as enabled.
-        sqlCommand.CommandText = "SELECT * FROM [user], useranalgroup WHERE [user].sys_username=useranalgroup.sys_username AND [user].sys_disabled <> 1 AND [sys_analgroup]=@sys_analgroup";
+        sqlCommand.CommandText = "SELECT * FROM [user], useranalgroup WHERE [user].sys_username=useranalgroup.sys_username AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1) AND [sys_analgroup]=@sys_analgroup";
         sqlCommand.CommandType = CommandType.Text;
         SqlParameter grp = new SqlParameter();
         grp.ParameterName = "@sys_analgroup";
@@ -750,6 +750,11 @@ public partial class UserDA
             gtComId.Direction = ParameterDirection.Input;
             gtComId.Value = strSiteInputval + "%";
             sqlCommand.Parameters.Add(gtComId);
+        }
+        else
+        {
+            sqlCommand.CommandText = "SELECT sys_siteid FROM site ORDER BY sys_siteid";
+            sqlCommand.CommandType = CommandType.Text;
         }
         return (LayUtilDA.GetDSCMD(sqlCommand));
     }
@@ -7300,7 +7305,7 @@ sys_problemhome=@strProblemHome,sys_chghome=@strChgHome,sys_dateformat=@strdtfor
         // absent members. Users who block group mail or are disabled are left out.
         cmd.CommandText = @"SELECT useranalgroup.sys_analgroup, [user].sys_username, [user].sys_email,(SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence]
 FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username
-WHERE sys_blockgroupemail = 0 AND [user].sys_disabled <>1 AND useranalgroup.sys_analgroup=@strGrp";
+WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_disabled <>1) AND useranalgroup.sys_analgroup=@strGrp";
         cmd.CommandType = CommandType.Text;
         SqlParameter prm;
         prm = new SqlParameter();

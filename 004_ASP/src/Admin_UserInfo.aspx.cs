@@ -385,7 +385,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
    
                         if (strFieldType=="Decimal" && LayUtil.IsNumeric(strVal))
                         {
-                            strVal=String.Format("{0:F2}",float.Parse(strVal));
+                            strVal=String.Format("{0:F2}",decimal.Parse(strVal));
                         }                         
 			            tb.Text=strVal;  
 			            
@@ -775,7 +775,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                     
                     if (child.InnerText== "sys_requestcost_rate" && LayUtil.IsNumeric(strVal))
                     {
-                        tb.Text=String.Format("{0:F2}",float.Parse(strVal));
+                        tb.Text=String.Format("{0:F2}",decimal.Parse(strVal));
                     }                      
                     if (LayUtil.IsNumeric(child.GetAttribute("tabindex")) )
                     {
@@ -966,9 +966,9 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                                 return false;
                             }
                             
-                            int iVal=int.Parse(strVal);
+                            int iVal;
                             
-                            if(iVal>32767 || iVal <-32768)
+                            if(!int.TryParse(strVal,out iVal) || iVal>32767 || iVal <-32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \""+strCaption+"\" field.");
                                 return false;
@@ -1081,7 +1081,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                     {
                         if(LayUtil.IsNumeric(strVal ))
                         {
-                            para.Value = Single.Parse(strVal);
+                            para.Value = decimal.Parse(strVal);
                         }
                         else
                         {
@@ -1241,7 +1241,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
                     {
                         if(LayUtil.IsNumeric(strVal ))
                         {
-                            para.Value = Single.Parse(strVal);
+                            para.Value = decimal.Parse(strVal);
                         }
                         else
                         {
@@ -1339,7 +1339,7 @@ public partial class Admin_UserInfo : System.Web.UI.Page
             
             if(this.ViewState["sys_username"].ToString()!="")
             {
-                dd.SelectedValue=strList;
+                dd.SelectedValue="";
             }
         }
     }

@@ -65,6 +65,8 @@ public partial class UserSolu : System.Web.UI.Page, System.Web.SessionState.IReq
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             ViewState["reqtype"] = LayUtil.GetQueryString(Request, "reqtype");
             ViewState["new"] = LayUtil.GetQueryString(Request, "new");
+            ViewState["reqclass"] = LayUtil.GetQueryString(Request, "reqclass");
+            ViewState["reqlinktype"] = LayUtil.GetQueryString(Request, "reqlinktype");
             lbDelMsg.Text = "Do you wish to delete this " + Application["appsolutionterm"] + "?";
 
             LoadTree();
@@ -1625,8 +1627,8 @@ public partial class UserSolu : System.Web.UI.Page, System.Web.SessionState.IReq
                                 return false;
                             }
 
-                            int nTxtVal = int.Parse(strInput);
-                            if (nTxtVal > 32767 || nTxtVal < -32768)
+                            int nTxtVal;
+                            if (!int.TryParse(strInput, out nTxtVal) || nTxtVal > 32767 || nTxtVal < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strFldCaption + "\" field.");
                                 return false;

@@ -415,7 +415,7 @@ public partial class UGDeptInfo : System.Web.UI.Page
                             if (LayUtil.IsNumeric(strVal))
                             {
                                 // Decimals are shown with two places: "12.5" becomes "12.50".
-                                strVal = String.Format("{0:F2}", float.Parse(strVal));
+                                strVal = String.Format("{0:F2}", decimal.Parse(strVal));
                             }
                         }
 
@@ -935,9 +935,9 @@ public partial class UGDeptInfo : System.Web.UI.Page
             string strVal = GetUserInput(child);
             string strCaption = !string.IsNullOrEmpty(child.GetAttribute("caption")) ? child.GetAttribute("caption") : child.InnerText;
 
-            // Only an element whose text is "eclient" gets the id checks: the id must resolve to a
+            // Only an element whose text is "sys_eclient_id" gets the id checks: the id must resolve to a
             // department name and, when it differs from the one loaded, must not exist already.
-            if (child.InnerText == "eclient")
+            if (child.InnerText == "sys_eclient_id")
             {
                 if(UserDA.GetDeptNameFrmDeptId(strVal)=="")
                 {
@@ -982,10 +982,10 @@ public partial class UGDeptInfo : System.Web.UI.Page
                                 return false;
                             }
 
-                            int nValue = Int32.Parse(strVal);
+                            int nValue;
                             // Integer columns are limited to the 16-bit range, -32768 to 32767:
                             // 40000 is rejected.
-                            if (nValue > 32767 || nValue < -32768)
+                            if (!Int32.TryParse(strVal, out nValue) || nValue > 32767 || nValue < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strCaption + "\" field.");
                                 return false;

@@ -382,7 +382,7 @@ public partial class UGSiteInfo : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(strVal))
                             {
-                                strVal = string.Format("{0:F2}", float.Parse(strVal));
+                                strVal = string.Format("{0:F2}", decimal.Parse(strVal));
                             }
                         }
                         tb.Text = strVal;
@@ -918,8 +918,8 @@ public partial class UGSiteInfo : System.Web.UI.Page
                                 ShowMsg("You must enter a numeric value in the \"" + strHead + "\" field.");
                                 return false;
                             }
-                            Int32 iVal = Int32.Parse(strVal);
-                            if (iVal > 32767 || iVal < -32768)
+                            Int32 iVal;
+                            if (!Int32.TryParse(strVal, out iVal) || iVal > 32767 || iVal < -32768)
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \"" + strHead + "\" field.");
                                 return false;
@@ -1179,10 +1179,15 @@ public partial class UGSiteInfo : System.Web.UI.Page
     {
         string fn = fuMain.FileName;
 
-        string strExt = LayUtil.GetFileExt(fn);
+        string strExt = (LayUtil.GetFileExt(fn) ?? "").Trim().ToLowerInvariant();
 
         if (strExt == "dll" || strExt == "hta" || strExt == "exe" ||
-            strExt == "vbs" || strExt == "asp" || strExt == "aspx" || strExt == "js")
+            strExt == "vbs" || strExt == "asp" || strExt == "aspx" || strExt == "js" ||
+            strExt == "config" || strExt == "asax" || strExt == "ascx" || strExt == "ashx" ||
+            strExt == "asmx" || strExt == "axd" || strExt == "cshtml" || strExt == "vbhtml" ||
+            strExt == "svc" || strExt == "master" || strExt == "cdx" || strExt == "xamlx" ||
+            strExt == "shtml" || strExt == "shtm" || strExt == "stm" || strExt == "cer" ||
+            strExt == "asa" || strExt == "rem" || strExt == "soap")
         {
             lbMSGAttach.Text = "You are not permitted to upload illegal file types.";
 

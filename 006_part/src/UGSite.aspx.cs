@@ -197,7 +197,7 @@ public partial class Admin_UGSite : System.Web.UI.Page
                 {
                     dgWithCom.Behaviors.Paging.PageIndex = pageindex;
                 }
-                else
+                else if (dgWithCom.Behaviors.Paging.PageCount > 0)
                 {
                     dgWithCom.Behaviors.Paging.PageIndex = dgWithCom.Behaviors.Paging.PageCount - 1;
                 }
@@ -237,7 +237,7 @@ public partial class Admin_UGSite : System.Web.UI.Page
                 {
                     dgWithoutCom.Behaviors.Paging.PageIndex = pageindex;
                 }
-                else
+                else if (dgWithoutCom.Behaviors.Paging.PageCount > 0)
                 {
                     dgWithoutCom.Behaviors.Paging.PageIndex = dgWithoutCom.Behaviors.Paging.PageCount - 1;
                 }
@@ -354,7 +354,7 @@ public partial class Admin_UGSite : System.Web.UI.Page
             {
                 dgWithCom.Behaviors.Paging.PageIndex = nPageIndex;
             }
-            else
+            else if (dgWithCom.Behaviors.Paging.PageCount > 0)
             {
                 dgWithCom.Behaviors.Paging.PageIndex = dgWithCom.Behaviors.Paging.PageCount - 1;
             }
@@ -1276,7 +1276,12 @@ public partial class Admin_UGSite : System.Web.UI.Page
 
     protected void btnCPSave_Click(object sender, ImageClickEventArgs e)
     {
-        // The casts assume both pickers hold a date. An empty picker has no DateTime to unbox.
+        // The casts need both pickers to hold a date; an empty picker gets a message.
+        if (!(dateStart.Value is DateTime) || !(dateEnd.Value is DateTime))
+        {
+            lbCPMSG.Text = "You must specify both a begin point and an end point.";
+            return;
+        }
         DateTime start = (DateTime)dateStart.Value;
         DateTime end = (DateTime)dateEnd.Value;
 

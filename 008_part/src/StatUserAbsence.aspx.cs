@@ -84,8 +84,7 @@ public partial class StatUserAbsence : System.Web.UI.Page
 		string strGroup=LayUtil.GetQueryString(Request,"group");
 		if(strGroup!="")
 		{
-			tbAnalyst.Text=strGroup;
-			sys_usernameH.Text=strGroup;
+			ViewState["group"]=strGroup;
 		}
 		string strApprover=LayUtil.GetQueryString(Request,"approver");
 		if(strApprover!="")
@@ -115,7 +114,7 @@ public partial class StatUserAbsence : System.Web.UI.Page
 		cmd.CommandType=CommandType.Text;
 
 		StringBuilder sbSQLWhere=new StringBuilder();
-		sbSQLWhere.Append(" ((sys_userunavail_startdatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_enddatetime BETWEEN @DateFrom AND @DateTo)) ");
+		sbSQLWhere.Append(" ((sys_userunavail_startdatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_enddatetime BETWEEN @DateFrom AND @DateTo) OR (sys_userunavail_startdatetime < @DateFrom AND sys_userunavail_enddatetime > @DateTo)) ");
 		DateTime dtFrom=DateTime.Parse(((DateTime)dpFrom.Value).ToShortDateString()+" 00:00:00");
 		DateTime dtTo=DateTime.Parse(((DateTime)dpTo.Value).ToShortDateString()+" 23:59:59");
 		cmd.Parameters.AddWithValue("@DateFrom",dtFrom);
@@ -126,6 +125,12 @@ public partial class StatUserAbsence : System.Web.UI.Page
 		{
 			sbSQLWhere.Append(" AND userunavail.sys_username = @sys_username");
 			cmd.Parameters.AddWithValue("@sys_username",sys_usernameH.Text);
+		}
+		//group
+		if(Convert.ToString(ViewState["group"])!="")
+		{
+			sbSQLWhere.Append(" AND useranalgroupdef.sys_analgroup = @sys_analgroup");
+			cmd.Parameters.AddWithValue("@sys_analgroup",ViewState["group"].ToString());
 		}
 		//approver
 		if(sys_approverH.Text!="")

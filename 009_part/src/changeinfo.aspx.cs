@@ -301,14 +301,14 @@ public partial class EChangeInfo : System.Web.UI.Page
                 WebDatePicker dtDate = (WebDatePicker)frm.FindControl("datepicker" + child.Name);       
                 if (dtDate != null)
                 {
-                    // An empty id in ViewState marks a new record. Existing records are converted
-                    // to UTC only when the applocaltime setting is "true"; for a new record only
-                    // sys_changedate is read, and it is always moved back by the session's
-                    // UtcTimeset minutes. For example, 10:00 with an offset of 60 gives 09:00.
+                    // An empty id in ViewState marks a new record. Existing records, and dates other
+                    // than sys_changedate on a new record, are converted to UTC only when the
+                    // applocaltime setting is "true"; on a new record sys_changedate is always moved
+                    // back by the session's UtcTimeset minutes. For example, 10:00 with an offset of 60 gives 09:00.
                     string strPrm="";
                     strPrm=ViewState["sys_change_id"].ToString();
                     int UtcSetting=Convert.ToInt32(Session["UtcTimeset"]);  
-                    if (strPrm!="")
+                    if (strPrm!="" || child.InnerText!="sys_changedate")
                     {
                         if (dtDate.Text!="")
                         {
@@ -404,11 +404,11 @@ public partial class EChangeInfo : System.Web.UI.Page
                                return false;
                            }
 
-                           int iValue = int.Parse(strTmp);
+                           int iValue;
 
                            // Integers must be between -10,000,000 and 10,000,000; for example
                            // 10000001 is rejected.
-                           if (iValue > 10000000 || iValue < -10000000)
+                           if (!int.TryParse(strTmp, out iValue) || iValue > 10000000 || iValue < -10000000)
                            {
                                ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
                                return false;
@@ -680,12 +680,13 @@ public partial class EChangeInfo : System.Web.UI.Page
         {
             cm = GetUpdCmd();
         }
-        // A failed save shows a message, but the service and asset lists and the source links are
-        // still written below and the original result is returned.
+        // A failed save shows a message and returns at once, so the service and asset lists and
+        // the source links are written only after a successful save.
         bool ret = LayUtilDA.RunSqlCmd(cm);
         if (!ret)
         {
             ShowMsg("Failed to Save data.");
+            return false;
         }
 
         SaveItService();

@@ -159,10 +159,10 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                                 txtbox1.Height = new Unit((tab.Height.Value - 32).ToString() + "px");
                                 txtbox1.Style["overflow"] = "auto";
                                 txtbox1.Style["position"] = "relative";
-                                // On every key release, removes the characters matched by [<,>].
+                                // On every key release, removes the characters matched by [<>].
                                 // Text loaded from strContent is not filtered until a key is
                                 // pressed.
-                                txtbox1.Attributes.Add("onkeyup", "javascript:this.value=this.value.replace(/[<,>]/g,'');");
+                                txtbox1.Attributes.Add("onkeyup", "javascript:this.value=this.value.replace(/[<>]/g,'');");
                                 
 
                                 txtbox1.Text = strContent;
@@ -667,8 +667,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                             if (dssLoggedIn != null && dssLoggedIn.Tables.Count > 0 && dssLoggedIn.Tables[0].Rows.Count > 0)
                             {
                                 strUserRole = Convert.ToString(Session["Role"]);
-                                nProblemAllowed = Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowproblem"]);
-                                nChangeAllowed = Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowchg"]);
+                                nProblemAllowed = dssLoggedIn.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowproblem"]);
+                                nChangeAllowed = dssLoggedIn.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(dssLoggedIn.Tables[0].Rows[0]["sys_userallowchg"]);
                             }
 
                             row1 = new HtmlTableRow();

@@ -407,7 +407,7 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
                         {
                             if (LayUtil.IsNumeric(val))
                             {
-                                val = string.Format("{0:F2}", float.Parse(val));
+                                val = string.Format("{0:F2}", decimal.Parse(val));
                             }
                         }
                         tb.Text = val;
@@ -1268,8 +1268,8 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
                         }
                         else
                         {
-                            int intVal = int.Parse(val);
-                            if (intVal > 10000000 || intVal < -10000000)
+                            int intVal;
+                            if (!int.TryParse(val, out intVal) || intVal > 10000000 || intVal < -10000000)
                             {
                                 ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + fieldName + "\" field.");
                                 return false;
@@ -1290,6 +1290,12 @@ public partial class EUserInfo : System.Web.UI.Page, System.Web.SessionState.IRe
                 }
                 else if (type == "DateTime")
                 {
+                    DateTime dtVal;
+                    if (val != "" && !DateTime.TryParse(val, out dtVal))
+                    {
+                        ShowMsg("You must enter a valid date in the \"" + fieldName + "\" field.");
+                        return false;
+                    }
                 }
                 else if (type == "Text")
                 {

@@ -276,7 +276,7 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
     #region [ Prepare XML / Save ]    
     private bool SaveXML()
     {
-        return FormDesignerDA.SaveUserRessetForm(textRessetH.Text, Session["User"].ToString(), xmlForm.InnerXml);
+        return FormDesignerDA.SaveUserRessetForm(LayUtil.GetQueryString(Request, "resultset"), Session["User"].ToString(), xmlForm.InnerXml);
     }
 
     /// <summary>
@@ -349,9 +349,11 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
             textWidthH.Text = "";
         }
 
-        // The height value is discarded. Only the width is written to the XML.
         if (strResultHeight != "")
         {
+            LayUtil.SetAttribute(
+                  (XmlElement)xmlForm.DocumentElement.GetElementsByTagName("resultset")[0],
+                "height", strResultHeight);
             textHeightH.Text = "";
         }
 
@@ -450,7 +452,7 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
                 mylink.ImageUrl = strImg;
                 mylink.PostBackUrl = "FormEditRSLink.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global")
                 + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset")
-                + "&element=" + node.Name + "&fieldelement" + strField;
+                + "&element=" + node.Name + "&fieldelement=" + strField;
                 
                 mylink.ID = "MyLink";
                 container.Controls.Add(mylink);
@@ -461,7 +463,7 @@ public partial class Admin_FormDesignerResultSet : System.Web.UI.Page
                 link.Text = strField;
                 link.PostBackUrl = "FormEditRSField.aspx?global=" + LayUtil.GetQueryString(ParentPage.Request, "global")
                 + "&resultset=" + LayUtil.GetQueryString(ParentPage.Request, "resultset")
-                + "&element=" + node.Name + "&fieldelement" + strField;
+                + "&element=" + node.Name + "&fieldelement=" + strField;
                 link.ID = "MyImg";
                 link.Font.Name = LayUtil.GetAttribute(node, "font-family");
                 // The font size comes straight from the node's font-size attribute.

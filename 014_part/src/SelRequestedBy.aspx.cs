@@ -48,7 +48,7 @@ public partial class SelRequestedBy : System.Web.UI.Page
         // Clearing calls the opener with an empty value and then closes the popup. The element id
         // is JavaScript-encoded because it is inserted inside single quotes.
         hlClear.NavigateUrl = "javascript:window.opener.effect_requestedby('','"
-            + HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString()) + "');self.close();";
+            + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(ViewState["element"].ToString())) + "');self.close();";
         hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
         hlClear.Text = "Clear";
     }
@@ -145,7 +145,7 @@ public partial class SelRequestedBy : System.Web.UI.Page
             // The value is inserted without encoding. It is always one of the two fixed tokens set
             // in UpdateList.
             link.NavigateUrl = "javascript:window.opener.effect_requestedby('" + strRequestedByVal + "','"
-                 + HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString()) + "');self.close();"; ;
+                 + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();"; ;
             link.Text = strRequestedBy;
             container.Controls.Add(link);
         }

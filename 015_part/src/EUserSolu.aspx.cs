@@ -757,7 +757,7 @@ public partial class EUserSolu : Page, IRequiresSessionState
 								// "3.50".
 								if ((strType == "Decimal") && LayUtil.IsNumeric(strValue))
 								{
-									strValue = string.Format("{0:F2}", float.Parse(strValue));
+									strValue = string.Format("{0:F2}", decimal.Parse(strValue));
 								}
 								text.Text = strValue;
 								parentNode.Controls.Add(text);
@@ -1348,7 +1348,7 @@ public partial class EUserSolu : Page, IRequiresSessionState
 	private void UpdateAttachList()
 	{
 		dgAttach.ClearDataSource();
-        string strSolutionID = ViewState["sys_solution_id"].ToString();
+        string strSolutionID = Convert.ToString(ViewState["sys_solution_id"]);
         if (!string.IsNullOrEmpty(strSolutionID))
             dgAttach.DataSource = SolutionDA.GetSolutionAttachment(strSolutionID);
         else

@@ -12,8 +12,8 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 	public static int m_iIPhone = 0;
 
 	public static string dtID = "";
-	public static string templateBody = string.Empty;
-	public static string rettemplateBody = string.Empty;
+	public string templateBody = string.Empty;
+	public string rettemplateBody = string.Empty;
 	public static int i= 0;
 
 	private bool IsiPhone()
@@ -161,15 +161,16 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 				//Date time
 				if (SysDA.GetSettingValue("applocaltime", Application) == "true")
 				{
+					int utcTimeset = 0;
 					if ((Convert.ToString(Session["UtcTimeset"]) != "+0") &&
-					(Session["UtcTimeset"] != "") && (Session["UtcTimeset"] != null))
+					(Convert.ToString(Session["UtcTimeset"]) != "") && (Session["UtcTimeset"] != null))
 					{
-						int utcTimeset = Convert.ToInt32(Session["UtcTimeset"]);
+						utcTimeset = Convert.ToInt32(Session["UtcTimeset"]);
 					}
 
 					if (row["sys_commentdate"].ToString() != "")
 					{
-						DateTime dtNow = Convert.ToDateTime(row["sys_commentdate"]).AddMinutes(Convert.ToInt32(Session["UtcTimeset"]));
+						DateTime dtNow = Convert.ToDateTime(row["sys_commentdate"]).AddMinutes(utcTimeset);
 						String dateNow = dtNow.ToString(Session["strculture"].ToString());
 						textDate.Text = dateNow;
 					}
@@ -230,7 +231,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 						string[] items = s.Split(',');
 						foreach (var item in items)
 						{
-							rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(item));
+							rlbUserNotification.Items.Add(new Telerik.Web.UI.RadListBoxItem(item, item == "" ? "" : "E" + item));
 						}
 					}
 				}
@@ -475,6 +476,21 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 
 		if (LayUtil.IsNumeric(strCommentId))
 		{
+			// Without the edit right the stored subject, text and authors are kept; visibility and
+			// notifications are still saved.
+			DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
+			DataSet dsOldComment = RequestDA.GetCommentById(strCommentId);
+			if (dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
+				&& dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+			{
+				DataRow drOld = dsOldComment.Tables[0].Rows[0];
+				textSubject.Text = drOld["sys_commentsubject"].ToString();
+				textComments.Text = drOld["sys_comment"].ToString();
+				htmlComment.Content = drOld["sys_comment"].ToString();
+				sys_userH.Text = drOld["sys_comment_user"].ToString();
+				sys_eusernameH.Text = drOld["sys_comment_euser"].ToString();
+				sys_usergroupH.Text = drOld["sys_analgroup"].ToString();
+			}
 			if (this.ViewState["CommentHTML"].ToString() == "false")
 			{
 				RequestDA.UpdCommentAdtNotify(strCommentId, sys_request_idH.Text

@@ -503,10 +503,10 @@ public partial class ProblemInfo : System.Web.UI.Page
                             }
                             else
                             {
-                                int nValue = Int32.Parse(strValue);
+                                int nValue;
                                 // The allowed range is -10,000,000 to 10,000,000, both ends
-                                // included.
-                                if (nValue > 10000000 || nValue < -10000000)
+                                // included; a value that is not a whole Int32 gets the same message.
+                                if (!Int32.TryParse(strValue, out nValue) || nValue > 10000000 || nValue < -10000000)
                                 {
                                     ShowMsg("You must enter a numeric value between -10,000,000 and 10,000,000 in the \"" + strCaption + "\" field.");
                                     return false;
@@ -923,10 +923,9 @@ public partial class ProblemInfo : System.Web.UI.Page
             }
         }
 
-        // The last value is a parameter whose name comes from Session["dtPrbDateID"], and this
-        // method never adds a parameter by that name to cmd. Whoever executes the command must add
-        // one built from the same session value.
-        strFields = strFields + " ,[sys_chk_problemdate])" + strValues + " ,@" + Session["dtPrbDateID"] + ")";
+        // The last value is the problem date's own parameter, named after the element that
+        // Session["dtPrbDateID"] holds, or NULL when the form has no problem date.
+        strFields = strFields + " ,[sys_chk_problemdate])" + strValues + " ," + (cmd.Parameters.Contains("@" + Session["dtPrbDateID"]) ? "@" + Session["dtPrbDateID"] : "NULL") + ")";
 
         cmd.CommandText = strFields;
         return cmd;

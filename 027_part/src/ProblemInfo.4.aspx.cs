@@ -191,7 +191,7 @@ public partial class ProblemInfo : Page
         // unchanged.
         if (strPriId != "")
         {
-            WebDropDown ddPri = (WebDropDown)contForm.FindControl("ddsys_priority_id");
+            WebDropDown ddPri = (WebDropDown)contForm.FindControl("dd" + htChildName["sys_priority"]);
             if (ddPri != null)
             {
                 ddPri.SelectedValue = strPriId;
@@ -565,14 +565,14 @@ public partial class ProblemInfo : Page
                 {
                     LoadMailVal();
                 }
-                if (strField == "sys_problem_description" && htCtrlNode["sys_problem_description"] != null)
+                if (strField == "sys_problem_description" && htCtrlNode["sys_problem_description"] != null && htMailVal[strField] != null)
                 {
                     XmlElement xmlNode = (XmlElement)htCtrlNode["sys_problem_description"];
                     if (xmlNode.GetAttribute("htmleditor") == "true" && htMailVal["sys_mail_html"].ToString() != "true")
                     {
                         // Plain-text mail shown in an HTML editor. "\r\n" must be replaced first,
                         // or each CRLF would turn into two breaks.
-                        return htMailVal[strField].ToString().Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                        return HttpUtility.HtmlEncode(htMailVal[strField].ToString()).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     }
                     // HTML mail shown in a plain field. The markup goes through a RadEditor, and
                     // its Text is returned so only the text remains.
@@ -774,7 +774,7 @@ public partial class ProblemInfo : Page
                     if (strValArr.Length == 2)
                     {
                         string strFirst = strValArr.ElementAtOrDefault(0);
-                        if (strFirst.Substring(strFirst.Length - 2).ToLower() == "hr")
+                        if (strFirst.ToLower().EndsWith("hr", StringComparison.Ordinal))
                         {
                             if (!LayUtil.IsNumeric(strFirst.Substring(0, strFirst.Length - 2)))
                             {
@@ -787,7 +787,7 @@ public partial class ProblemInfo : Page
                         }
 
                         string strSecond = strValArr.ElementAtOrDefault(1);
-                        if (strSecond.Substring(strSecond.Length - 1).ToLower() == "m")
+                        if (strSecond.ToLower().EndsWith("m", StringComparison.Ordinal))
                         {
                             string strMins=strSecond.Substring(0, strSecond.Length - 1);
                             if (LayUtil.IsNumeric(strMins))

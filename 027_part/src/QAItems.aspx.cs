@@ -63,15 +63,18 @@ public partial class QAItems : System.Web.UI.Page
         // longer allowed.
         Hashtable rctb = new Hashtable();
 
-        foreach (DataRow dr in dsrc.Tables[0].Rows)
+        if (dsrc != null && dsrc.Tables.Count > 0)
         {
-            rctb[dr["sys_requestclass_id"].ToString()] = "true";
+            foreach (DataRow dr in dsrc.Tables[0].Rows)
+            {
+                rctb[dr["sys_requestclass_id"].ToString()] = "true";
+            }
         }
 
         DataSet ds = LibReqTemplateDA.GetTemplateList();
         string role = Convert.ToString(Session["Role"]);
-        int uallowproblem = Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowproblem"]);
-        int uallowchg = Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowchg"]);
+        int uallowproblem = dsuser.Tables[0].Rows[0].IsNull("sys_userallowproblem") ? 0 : Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowproblem"]);
+        int uallowchg = dsuser.Tables[0].Rows[0].IsNull("sys_userallowchg") ? 0 : Convert.ToInt32(dsuser.Tables[0].Rows[0]["sys_userallowchg"]);
 
         // Keys of items already in the destination, menu id plus value for per-class and
         // per-template items, so the source list skips them.

@@ -366,7 +366,7 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                         {
                             if (LayUtil.IsNumeric(val))
                             {
-                                val = string.Format("{0:F2}", float.Parse(val));
+                                val = string.Format("{0:F2}", decimal.Parse(val));
                             }
                         }
                         txtBox.Text = val;
@@ -925,8 +925,8 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                            + strFldName + "\" field.");
                                 return false;
                             }
-                            Int32 intVal = Int32.Parse(val);
-                            if ((intVal > Int16.MaxValue) || (intVal < Int16.MinValue))
+                            Int32 intVal;
+                            if (!Int32.TryParse(val, out intVal) || (intVal > Int16.MaxValue) || (intVal < Int16.MinValue))
                             {
                                 ShowMsg("You must enter a numeric value between -32,768 and 32,767 in the \""
                                     + strFldName + "\" field.");
@@ -1175,7 +1175,9 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
                 objCmd = GetInsCmd();
                 bRes = LayUtilDA.RunSqlCmd(objCmd);
 
-                LibPriorityDA.UpdateDependant(strPKOld, strNewPK);
+                // The old row stays while the references could not be moved to the new one.
+                if (!LibPriorityDA.UpdateDependant(strPKOld, strNewPK))
+                    return false;
                 LibPriorityDA.DelPriority(strPKOld);
 
                 return bRes;

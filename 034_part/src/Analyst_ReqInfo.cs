@@ -258,10 +258,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page {
                         && (child.Name.Substring(0, 6).ToLower() == "fieldc"))) {
                 // Coded Value
                 WebDropDown dd = ((WebDropDown)(plc.FindControl(("dd" + child.Name))));
-                if ((dd != null)) {
-                    // SelectedItem is read without a null check here, unlike the
-                    // sys_requestpriority branch, so a coded dropdown with no selection raises an
-                    // exception.
+                if (((dd != null) && (dd.SelectedItem != null))) {
                     strVal = dd.SelectedItem.Value;
                 }
             }
@@ -371,9 +368,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page {
 									|| (child.InnerText == "sys_blocksurvey"))) {
 							// Coded Value
                             WebDropDown dd = ((WebDropDown)(plc.FindControl(("dd" + child.Name))));
-							if ((dd != null)) {
-								// As with custom coded fields, a missing selection raises an
-								// exception here.
+							if (((dd != null) && (dd.SelectedItem != null))) {
 								strVal = dd.SelectedItem.Value;
 							}
 						}
@@ -521,7 +516,12 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page {
 							
 						
 								// Check Large Numeric Value 
-                                int nInput = System.Convert.ToInt32(strVal);
+                                int nInput;
+                                if ((!int.TryParse(strVal, out nInput))) {
+                                    this.ShowMsg(("You must enter a numeric value in the " 
+                                                + (strCaption + " box.")));
+                                    return false;
+                                }
 								// Limits are inclusive: 10000000 is accepted and 10000001 is
 								// rejected.
 								if (nInput > 10000000 || nInput < -10000000) {

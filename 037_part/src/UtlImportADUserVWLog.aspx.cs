@@ -32,7 +32,7 @@ public partial class UtlImportADUserVWLog : System.Web.UI.Page
       Response.End();
       return;
     }
-    lbTTL.Text = "Import " + Application["appuserterm"] + ": Logs for " + ViewState["sys_ldap_name"];
+    lbTTL.Text = "Import " + Application["appuserterm"] + ": Logs for " + HttpUtility.HtmlEncode(Convert.ToString(ViewState["sys_ldap_name"]));
   }
 
   // =========================================================================
@@ -84,7 +84,7 @@ public partial class UtlImportADUserVWLog : System.Web.UI.Page
     FileInfo[] fis = di.GetFiles();
     foreach (FileInfo fi in fis)
     {
-      if (fi.Name.StartsWith(strPref))
+      if (fi.Name.StartsWith(strPref) && fi.Name.Length == strPref.Length + DateTime.Now.Ticks.ToString().Length + ".txt".Length)
       {
         dr = dt.NewRow();
         dr["FileName"] = fi.Name;

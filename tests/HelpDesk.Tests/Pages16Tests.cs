@@ -35,6 +35,32 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void NewChangeKeepsItsDateAsCheckDateAndIsSavedOnALayoutWithoutTheDate()
+        {
+            string summary = "Change " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeInfo.aspx?sys_change_id=");
+            c.Post(SiteClient.Values("textsys_field1", summary), "imgbtnsys_button1");
+            object date = Scalar("SELECT sys_changedate FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary));
+            Assert.NotNull(date);
+            Assert.Equal(date, Scalar("SELECT sys_chk_changedate FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary)));
+
+            string xml = Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'").ToString();
+            xml = System.Text.RegularExpressions.Regex.Replace(xml, "<(sys_field[0-9]+)[^>]*>sys_changedate</\\1>", "");
+            Scalar("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'change', '', @x)", new SqlParameter("@x", xml));
+            try
+            {
+                c.Get("ChangeInfo.aspx?sys_change_id=");
+                c.Post(SiteClient.Values("textsys_field1", summary + " undated"), "imgbtnsys_button1");
+                Assert.NotNull(Scalar("SELECT sys_change_id FROM change WHERE sys_change_summary=@s", new SqlParameter("@s", summary + " undated")));
+            }
+            finally
+            {
+                Scalar("DELETE FROM userform WHERE username='admin' AND formtype='change'");
+            }
+        }
+
+        [Fact]
         public void BusinessRuleIsListedLinkedAndDeleted()
         {
             string name = "Rule " + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -344,6 +370,18 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void KeyPerformanceIndicatorsCountTodaysRequests()
+        {
+            string cls = "KPI" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Scalar("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c); INSERT INTO request (sys_requestdate, sys_problemsummary, sys_eusername, sys_requestclass_id) VALUES (GETDATE(), 'Opened today', 'enduser', @c)",
+                new SqlParameter("@c", cls));
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatWeltazaKPI.aspx");
+            // Open at the end of last month, opened and closed during the month, currently open.
+            Assert.Matches(">" + cls + "</span></td><td[^>]*><span[^>]*>0</span></td><td[^>]*><span[^>]*>1</span></td><td[^>]*><span[^>]*>0</span></td><td[^>]*><span[^>]*>1</span>", c.Html);
+        }
+
+        [Fact]
         public void RequestClassFormIsCopiedToTheTickedClass()
         {
             string cls = "Copy" + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -469,21 +507,12 @@ namespace HelpDesk.Tests
             c.Get("UserAuto.aspx?form=&brand=&updatesplash=");
             Assert.Equal("login.aspx", SiteClient.Link(c.Html, "login.aspx"));
 
+            // With no signed-in Windows user the end user's page signs nobody in (not the site's own account).
             c.Get("EUserAuto.aspx?form=&brand=&updatesplash=");
-            System.Text.RegularExpressions.Match who = System.Text.RegularExpressions.Regex.Match(c.Html, "'([^'<]+)' is not registered");
-            Assert.True(who.Success, "the site's account is taken as a registered end user: " + c.Html);
-            Scalar("INSERT INTO euser (sys_eusername, sys_ntlmlogin, sys_siteid) VALUES (@u, 1, 'Main')", new SqlParameter("@u", who.Groups[1].Value));
-            try
-            {
-                c.Get("EUserAuto.aspx?form=&brand=&updatesplash=");
-                Assert.DoesNotContain("is not registered", c.Html);
-                c.Get("EUserRequest.aspx?status=open");
-                Assert.Contains("Request(s)", c.Html);
-            }
-            finally
-            {
-                Scalar("DELETE FROM euser WHERE sys_eusername=@u", new SqlParameter("@u", who.Groups[1].Value));
-            }
+            Assert.DoesNotContain("is not registered", c.Html);
+            Assert.Equal("login.aspx", SiteClient.Link(c.Html, "login.aspx"));
+            c.Get("EUserRequest.aspx?status=open");
+            Assert.DoesNotContain("Request(s)", c.Html);
         }
     }
 }

@@ -132,14 +132,18 @@ namespace ASP {
             string strFN;
             strFN = System.Text.RegularExpressions.Regex.Replace(this.fuMain.FileName, @"[^0-9a-zA-Z-.]+", "", System.Text.RegularExpressions.RegexOptions.Compiled);
             string strExtension;
-            strExtension = LayUtil.GetFileExt(strFN);
+            strExtension = LayUtil.GetFileExt(strFN).ToLower();
             if ((((((((strExtension == "dll") 
                         || (strExtension == "hta")) 
                         || (strExtension == "exe")) 
                         || (strExtension == "vbs")) 
                         || (strExtension == "asp")) 
                         || (strExtension == "aspx")) 
-                        || (strExtension == "js"))) {
+                        || (strExtension == "js"))
+                        || (strExtension == "asa") || (strExtension == "asax") || (strExtension == "ascx") || (strExtension == "ashx") || (strExtension == "asmx") || (strExtension == "axd")
+                        || (strExtension == "cer") || (strExtension == "config") || (strExtension == "cshtml") || (strExtension == "vbhtml") || (strExtension == "svc") || (strExtension == "soap")
+                        || (strExtension == "rem") || (strExtension == "xamlx") || (strExtension == "shtml") || (strExtension == "shtm") || (strExtension == "stm")
+                        || (strExtension == "cdx") || (strExtension == "master")) {
                 this.lbMSG.Text = "You are not permitted to upload illegal file types.";
                 return;
             }

@@ -91,6 +91,7 @@ namespace CyleLia
 		private Hashtable htMapFld = null;
 		private Hashtable htADUser = null;
 		private Hashtable htADEUser = null;
+		private bool bPresenceFailed = false;
 		private DataSet dsMapping = null;
 
 
@@ -3764,9 +3765,9 @@ namespace CyleLia
                 string tenantId = tenant;
                 // The .default scope on outlook.office365.com asks for the application permissions
                 // already granted to this app, which is what an IMAP login with XOAUTH2 needs.
-                // clientId and clientSecret are not URL-encoded, so a secret holding '&', '+' or
-                // '=' changes the form fields.
-                string postString = string.Format(@"client_id={0}&client_secret={1}&scope=https://outlook.office365.com/.default&grant_type=client_credentials", clientId, clientSecret);
+                // clientSecret is URL-encoded, so a secret holding '&', '+' or '=' reaches the
+                // server as it is.
+                string postString = string.Format(@"client_id={0}&client_secret={1}&scope=https://outlook.office365.com/.default&grant_type=client_credentials", clientId, Uri.EscapeDataString(clientSecret));
                 // The tenant id goes into the path, so the token is issued by that tenant's
                 // authority and not by a common endpoint.
                 string uri = string.Format("https://login.microsoftonline.com/{0}/oauth2/v2.0/token", tenantId);
@@ -9275,6 +9276,7 @@ namespace CyleLia
             catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException || ex is Novell.Directory.Ldap.LdapException)
             {
                 WriteImportLog("Cannot connect to:"+strPath);
+                if (isdisable) bPresenceFailed = true;
                 return;
             }
  
@@ -9382,7 +9384,7 @@ namespace CyleLia
 
         void ImportUser(DirectoryEntry entry)
         {
-            string entryName = entry.Properties["samAccountName"].Value.ToString();
+            string entryName = Convert.ToString(entry.Properties["samAccountName"].Value);
 
             // The licence check runs before the email and user-name filters. An entry that fails
             // it is only logged and counted in nLicUser.
@@ -9507,7 +9509,8 @@ namespace CyleLia
                 oUpdCmd.Parameters.AddWithValue("@sys_username_val", strUsername);
                 oUpdCmd.CommandText = strUpdSql;
 
-                if (LayUtilDA.RunSqlCmd(oUpdCmd))
+                // With only the user name and password mapped there is no column to set.
+                if (bFirst || LayUtilDA.RunSqlCmd(oUpdCmd))
                 {
                     nUpdUser += 1;
                     WriteImportLog(GetSettingVal("appuserterm") + ": '" + strUsername + "' Updated From Active Directory ");
@@ -10027,15 +10030,14 @@ namespace CyleLia
                 SqlCommand oInsCmd = new SqlCommand();
                 oInsCmd.CommandType = CommandType.Text;
                 bool bFirst=true;
-                for (int i = 0; i < strFlds.Length; i++)
+                for (int i = 0; i < strFlds.Length && i < dtMapping.Rows.Count; i++)
                 {
                     string strVal = strFlds[i];
                     // On insert, empty fields are left out so column defaults apply. On update,
                     // empty fields are set to NULL.
                     if (strVal == "")
                         continue;
-                    // Field i maps to mapping row i. A line with more fields than mapping rows
-                    // fails on that lookup.
+                    // Field i maps to mapping row i. Fields beyond the mapping rows are ignored.
                     string strLsdField= dtMapping.Rows[i]["sys_lsd_field"].ToString();
                     // Password columns are never taken from flat files, on insert or update.
                     if (strLsdField == "sys_euserpwd" || strLsdField == "sys_userpwd")
@@ -10081,7 +10083,7 @@ namespace CyleLia
                 SqlCommand oUpCmd = new SqlCommand();
                 oUpCmd.CommandType = CommandType.Text;
                 bool bFirst=true;
-                for (int i = 0; i < strFlds.Length; i++)
+                for (int i = 0; i < strFlds.Length && i < dtMapping.Rows.Count; i++)
                 {
                     string strVal = strFlds[i];
                     string strLsdField = dtMapping.Rows[i]["sys_lsd_field"].ToString().ToLower();
@@ -10842,12 +10844,14 @@ namespace CyleLia
                 WriteImportLog("Begun By: Background Process");
                 WriteImportLog("");
                 DataSet dsSel = UtlDA.GetEUserADSel(strId);
+                bPresenceFailed = false;
                 if (dsSel != null && dsSel.Tables.Count > 0)
                 {
                     foreach (DataRow dr in dsSel.Tables[0].Rows)
                         ImportNode(dr["sys_userou_id"].ToString(), true);
-                    // Nothing read from the directory (unreachable) disables nobody.
-                    if (htADUser.Count > 0 && dsUser != null && dsUser.Tables.Count > 0)
+                    // Nothing read from the directory (unreachable) disables nobody, nor does a
+                    // unit that could not be bound.
+                    if (htADUser.Count > 0 && !bPresenceFailed && dsUser != null && dsUser.Tables.Count > 0)
                     {
                         foreach (DataRow dr in dsUser.Tables[0].Rows)
                         {
@@ -10940,11 +10944,12 @@ namespace CyleLia
                 WriteImportLog("Begun By: Background Process");
                 WriteImportLog("");
                 DataSet dsSel = UtlDA.GetEUserADSel(strId);
+                bPresenceFailed = false;
                 if (dsSel != null && dsSel.Tables.Count > 0)
                 {
                     foreach (DataRow dr in dsSel.Tables[0].Rows)
                         ImportEUserNode(dr["sys_userou_id"].ToString(), true);
-                    if (htADEUser.Count > 0 && dsEUser != null && dsEUser.Tables.Count > 0)
+                    if (htADEUser.Count > 0 && !bPresenceFailed && dsEUser != null && dsEUser.Tables.Count > 0)
                     {
                         foreach (DataRow dr in dsEUser.Tables[0].Rows)
                         {
@@ -10991,6 +10996,7 @@ namespace CyleLia
             catch (Exception)
             {
                 WriteImportLog("Cannot connect to:" + strPath);
+                if (bDisablePass) bPresenceFailed = true;
                 return;
             }
             WalkEUserNode(ou, bDisablePass);
@@ -11244,9 +11250,11 @@ namespace CyleLia
                             sb2.Append(",@" + colName);
                             sqlCmd.Parameters.AddWithValue("@" + colName, action[colName]);
                         }
-                        sqlCmd.CommandText = sb1.Append(")").Append(sb2.ToString()).Append(")").ToString();
+                        sqlCmd.CommandText = sb1.Append(")").Append(sb2.ToString()).Append(")").ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                        SqlParameter newIdParam = sqlCmd.Parameters.Add("@sys_inserted_action_id", SqlDbType.BigInt);
+                        newIdParam.Direction = ParameterDirection.Output;
                         if (LayUtilDA.RunSqlCmd(sqlCmd))
-                            htActionIds[action["sys_action_id"].ToString()] = TaskDA.GetMaxActionId();
+                            htActionIds[action["sys_action_id"].ToString()] = Convert.ToString(newIdParam.Value);
                     }
                     foreach (DataRow action in dsTasks.Tables[0].Rows)
                     {
@@ -11346,9 +11354,14 @@ namespace CyleLia
             else if (strMode == "monthly")
             {
                 if (!int.TryParse(rs["sys_schedule_monthly_day"].ToString(), out v)) v = 1;
-                DateTime dtNext = dtFrom.AddDays(v - dtFrom.Day).Date.Add(dtTime.TimeOfDay);
+                // The chosen day, or the last day of a shorter month, in each month from the start's.
+                DateTime dtMonth = dtFrom.Date.AddDays(1 - dtFrom.Day);
+                DateTime dtNext = dtMonth.AddDays(Math.Min(v, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dtTime.TimeOfDay);
                 while (dtNext < dtNow)
-                    dtNext = dtNext.AddMonths(1);
+                {
+                    dtMonth = dtMonth.AddMonths(1);
+                    dtNext = dtMonth.AddDays(Math.Min(v, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dtTime.TimeOfDay);
+                }
                 return dtNext.ToString();
             }
             return "";

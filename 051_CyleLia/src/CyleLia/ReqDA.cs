@@ -390,12 +390,13 @@ namespace CyleLia
             // minutes that stretch really held. Suspended minutes are not counted, so the loop
             // repeats until the owed span is used up. With no suspensions the first pass uses the
             // whole span and ends the loop: from 09:00 with 60 minutes gives 10:00.
-            while (ts.TotalMinutes > 0)
+            while (ts.TotalMinutes >= 1)
             {
                 dtRes = dtTmp + ts;//SLA end
 
                 // The (int) cast drops any seconds in each pass, so spans are settled in whole
-                // minutes only.
+                // minutes only. A remainder of less than a minute, which such a pass can never
+                // count, ends the loop instead of repeating it.
                 TimeSpan tsTmp = new TimeSpan(0, (int)GetReqDuration(dtTmp, dtRes, list), 0);
                 ts -= tsTmp;
 
@@ -810,7 +811,7 @@ namespace CyleLia
             // Members of a group who have not blocked group mail and are not disabled. The Absence
             // column is above 0 when the member has a type-1 unavailability covering the current
             // time; rows are not filtered on it.
-            sqlCmd.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND [user].sys_disabled <> 1 AND useranalgroup.sys_analgroup=@strGrpId";
+            sqlCmd.CommandText = "SELECT [user].sys_username, [user].sys_email, (SELECT count(sys_userunavail_id) FROM userunavail WHERE userunavail.sys_username = [user].sys_username AND [userunavail].sys_status_id IN (SELECT sys_status_id FROM [userunavailstatus] WHERE sys_status_type=1) AND (getdate() BETWEEN sys_userunavail_startdatetime AND sys_userunavail_enddatetime)) AS [Absence] FROM [user] INNER JOIN (analgroup INNER JOIN useranalgroup ON analgroup.sys_analgroup = useranalgroup.sys_analgroup) ON [user].sys_username = useranalgroup.sys_username WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_disabled <> 1) AND useranalgroup.sys_analgroup=@strGrpId";
             sqlCmd.CommandType = CommandType.Text;
 
             SqlParameter param = new SqlParameter();
@@ -2295,8 +2296,8 @@ namespace CyleLia
         {
 
             SqlCommand sqlCmd = new SqlCommand();
-            // Same update as UpdateCrStatus, but the date is sent as a string in the current
-            // culture and converted by the server.
+            // Same update as UpdateCrStatus. The date is sent as a DateTime value, so the server
+            // does not convert it from text and the current culture does not matter.
             sqlCmd.CommandText = "UPDATE request SET sys_requeststatus=@strStatus, sys_changestatus_date=@date WHERE sys_request_ID=@strReqId";
             sqlCmd.CommandType = CommandType.Text;
 
@@ -2311,7 +2312,7 @@ namespace CyleLia
             param = new SqlParameter();
             param.ParameterName = "@date";
             param.Direction = ParameterDirection.Input;
-            param.Value = DateTime.Now.ToString();
+            param.Value = DateTime.Now;
             sqlCmd.Parameters.Add(param);
 
             param = new SqlParameter();
