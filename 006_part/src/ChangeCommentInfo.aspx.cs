@@ -370,9 +370,9 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
         if (LayUtil.IsNumeric(commentId))
         {
             DataSet dsEditUser = UserDA.GetUserInfo(Session["User"].ToString());
-            DataSet dsOldComment = RequestDA.GetCommentById(commentId);
-            if (dsEditUser != null && dsEditUser.Tables.Count > 0 && dsEditUser.Tables[0].Rows.Count > 0 && dsEditUser.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
-                && dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            DataSet dsOldComment = dsEditUser != null && dsEditUser.Tables.Count > 0 && dsEditUser.Tables[0].Rows.Count > 0 && dsEditUser.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
+                ? RequestDA.GetCommentById(commentId) : null;
+            if (dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
             {
                 System.Data.DataRow drOld = dsOldComment.Tables[0].Rows[0];
                 textSubject.Text = drOld["sys_commentsubject"].ToString();

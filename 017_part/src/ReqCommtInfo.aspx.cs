@@ -479,9 +479,8 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 			// Without the edit right the stored subject, text and authors are kept; visibility and
 			// notifications are still saved.
 			DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
-			DataSet dsOldComment = RequestDA.GetCommentById(strCommentId);
-			if (dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
-				&& dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+			DataSet dsOldComment = dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0" ? RequestDA.GetCommentById(strCommentId) : null;
+			if (dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
 			{
 				DataRow drOld = dsOldComment.Tables[0].Rows[0];
 				textSubject.Text = drOld["sys_commentsubject"].ToString();
