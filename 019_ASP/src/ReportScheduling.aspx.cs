@@ -577,7 +577,7 @@ public partial class ReportScheduling : System.Web.UI.Page
             while (DateTime.Compare(dtRun, dtNow) < 0)
             {
                 dtMonth = dtMonth.AddMonths(1);
-                dtRun = dtMonth.AddDays(Math.Min(nDay, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
+                dtRun = dtMonth.AddDays(Math.Min(nDay, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dtRun.TimeOfDay);
             }
             return dtRun.ToString();
         }

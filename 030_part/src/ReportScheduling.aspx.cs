@@ -688,7 +688,7 @@ public partial class ReportScheduling : System.Web.UI.Page
                 while (System.DateTime.Compare(dtSot, dtTarget) < 0)
                 {
                     dtMonth = dtMonth.AddMonths(1);
-                    dtSot = dtMonth.AddDays(Math.Min(iEvery, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(DateTime.Parse(dr["sys_schedule_time"].ToString()).TimeOfDay);
+                    dtSot = dtMonth.AddDays(Math.Min(iEvery, DateTime.DaysInMonth(dtMonth.Year, dtMonth.Month)) - 1).Add(dtSot.TimeOfDay);
                 }
                 return dtSot.ToString();
             }
