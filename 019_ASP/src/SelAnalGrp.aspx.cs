@@ -172,6 +172,7 @@ public partial class SelAnalGrp : System.Web.UI.Page
                             // Delete only marks the row as deleted. A bound DataSet then leaves
                             // the row out of the view, so the group does not appear.
                             dsData.Tables[0].Rows[i].Delete();
+                            break;
                         }
                     }
                 }
