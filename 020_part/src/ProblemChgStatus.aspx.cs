@@ -428,8 +428,8 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
 
     /// <summary>
     /// Expects elements open1..open7 and close1..close7 in the hours XML. A missing element makes
-    /// Item(0) null and throws. The tables are built once and then reused, even when LoadSus later
-    /// loads another site's XML.
+    /// Item(0) null and throws. The tables are built on first use after each LoadSus loads the
+    /// hours XML.
     /// </summary>
     private void PrePareHrHash() {
         htOpenHr = new Hashtable();
@@ -514,6 +514,8 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
             }
         }
 
+        htOpenHr = null;
+        htCloseHr = null;
         listSus = new List<SusPeriod>();
         SusPeriod sp;
 
