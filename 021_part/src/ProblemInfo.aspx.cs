@@ -429,10 +429,11 @@ public partial class ProblemInfo : System.Web.UI.Page
             HistFlag = true;
         }
 
-        // A failed save only shows a message. The link and request steps below still run.
+        // A failed save shows a message and skips the link and request steps below.
         if (!ret)
         {
             ShowMsg("Failed to Save data.");
+            return ret;
         }
 
         // These rely on GetMaxProblemId returning the row just inserted when the problem is new.
@@ -442,9 +443,12 @@ public partial class ProblemInfo : System.Web.UI.Page
         //Also DeLink it if it's linked to other problem already
         if (LayUtil.IsNumeric(ViewState["newfromreq"].ToString()))
         {
-            // This uses the highest problem id, not ViewState, so the link targets the latest
-            // inserted problem even on an edit.
-            string newproblemid = ProblemDA.GetMaxProblemId();
+            // An existing problem uses its own id. A new problem uses the highest problem id.
+            string newproblemid = strid;
+            if (newproblemid == "")
+            {
+                newproblemid = ProblemDA.GetMaxProblemId();
+            }
             string reqid = ViewState["newfromreq"].ToString();
             RequestDA.DeLinkReq2Problem(reqid, newproblemid);
             RequestDA.LinkReq2Problem(reqid, newproblemid);
@@ -1026,9 +1030,9 @@ public partial class ProblemInfo : System.Web.UI.Page
             {
                 string olLogDate = GetValue("sys_problemdate");
                 DateTime logDate = DateTime.Parse(strLogDate);
-                // The old log date is parsed but not used further. It still throws if the stored
-                // value is empty.
-                DateTime olLogDate2 = DateTime.Parse(olLogDate);
+                // The old log date is parsed but not used further. An empty stored value is not
+                // parsed.
+                DateTime olLogDate2 = olLogDate != "" ? DateTime.Parse(olLogDate) : DateTime.MinValue;
 
                 //Calc duration time
                 if (iResolveHours != 0)
