@@ -208,9 +208,9 @@ public partial class ProblemInfo : System.Web.UI.Page
             {
                 for (int i = 0; i < 100; i++)
                 {
-                    if (htTabNode[i] == null)
+                    if (htTabNode[i.ToString()] == null)
                     {
-                        htTabNode[i] = htTabNodeWithInvIndex[sOrder];
+                        htTabNode[i.ToString()] = htTabNodeWithInvIndex[sOrder];
                         break;
                     }
                 }
