@@ -22,7 +22,7 @@ public partial class SelAWAssetLoc : System.Web.UI.Page
             hlClear.ImageUrl = "Application_Images/24x24/clear_icon_24px.png";
             hlClose.ImageUrl = "Application_Images/24x24/cancel_icon_24px.png";
 
-            if ((Session["Role"] == "enduser") && (SysDA.GetSettingValue("appcompanylevel", Application) == "true"))
+            if ((Convert.ToString(Session["Role"]) == "enduser") && (SysDA.GetSettingValue("appcompanylevel", Application) == "true"))
             {
                 DataSet ds = UserDA.GetEUserInfo(Session["User"].ToString());
                 if ((ds != null) && (ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
