@@ -493,7 +493,7 @@ if (Application["appallowenduserlogin"] != null && Application["appallowenduserl
                         string strHeight = eleRef.GetAttribute("height");
                         if (LayUtil.IsNumeric(strHeight))
                         {
-                            tx.TextMode = TextBoxMode.MultiLine;
+                            tx.TextMode = TextBoxMode.Password;
                             tx.Height = new Unit(((int.Parse(strHeight) * 16)).ToString() + "px");
                         }
                         tx.Text = strPwdPrompt;
