@@ -160,7 +160,7 @@ public class SelReqType : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         string settingpopupsolution = SysDA.GetSettingValue("popupsolutions", Application);
         if (settingpopupsolution == "0" || ViewState["solutionelement"].ToString().ToLower() == "false" || ViewState["solutiondescelement"].ToString().ToLower() == "false")
         {
-            ds = RequestDA.GetReqTypeByClass(strReqClass, settingpopupsolution, strParent);
+            ds = RequestDA.GetReqTypeByClass(strReqClass, "0", strParent);
         }
         else if (settingpopupsolution == "1")
         {
