@@ -121,6 +121,8 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
                 if (this.ViewState["CommentHTML"].ToString() == "false")
                 {
                     this.textComments.Text = dr["sys_comment"].ToString();
+                    this.textComments.Visible = true;
+                    this.htmlComment.Visible = false;
                 }
                 else
                 {
@@ -264,6 +266,9 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
                         this.htmlComment.Content = dr["sys_mail_body"].ToString();
                     }
                 }
+
+                this.textAuthor.Text = this.Session["User"].ToString();
+                this.sys_userH.Text = this.textAuthor.Text;
             }
             else
             {
