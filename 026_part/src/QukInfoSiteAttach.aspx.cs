@@ -52,6 +52,7 @@ public partial class QukInfoSiteAttach : System.Web.UI.Page
             if (pos != -1) {
                 if (pos == ((string)(ViewState["sys_sited"])).ToString().Length - 1) {
                     strsited = ((string)(ViewState["sys_sited"])).ToString().Substring(0, ((string)(ViewState["sys_sited"])).ToString().Length - 1);
+                    ViewState["sys_sited"] = strsited;
                 } else {
                     strsited = ((string)(ViewState["sys_sited"])).ToString().Substring(pos + 1);
                     ViewState["sys_sited"] = strsited;
