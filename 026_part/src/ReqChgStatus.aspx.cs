@@ -162,7 +162,7 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
                     RequestDA.UpdReqSolution(dr["sys_request_id"].ToString(), strSolutionLink);
                 }
             }
-            RequestDA.CompleteReqSuspention(strReqId, DateTime.Now, Session["User"].ToString());
+            RequestDA.CompleteReqSuspention(dr["sys_request_id"].ToString(), DateTime.Now, Session["User"].ToString());
             LoadSus(dr["sys_request_id"].ToString(), dr["sys_siteid"].ToString(), dr["sys_requestdate"].ToString());
             String strNewDuration = ((int)RequestDA.GetReqDuration(dr["sys_requestdate"].ToString(), DateTime.Now, listSus)).ToString();
             String strNewClass = ((int)RequestDA.GetReqDuration24Min(dr["sys_requestdate"].ToString(), DateTime.Now)).ToString();
@@ -223,7 +223,7 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
                             TimeSpan ts = new TimeSpan(0, (int)(strEsc3Hour * 60), 0);
                             dtEsc3 = RequestDA.GetDurationTime(strReqBegin, ts, listSus);
                         }
-                        RequestDA.UpdReqEscEmail(strReqId, dtResolve, dtEsc1, dtEsc2, dtEsc3);
+                        RequestDA.UpdReqEscEmail(dr["sys_request_id"].ToString(), dtResolve, dtEsc1, dtEsc2, dtEsc3);
                     }
                 }
                 RequestDA.UpdReqComplete(dr["sys_request_id"].ToString(), ddStatus.SelectedValue, DateTime.Now, strNewDuration, strNewClass, strResolved);
@@ -1004,26 +1004,6 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
 
 
 
-                if (SysDA.GetSettingValue("apprequestcloseactionoption", Application) != "nowarn")
-                {
-                    DataSet dsAct = RequestDA.GetReqOpenActions(strReqId);
-                    if (dsAct != null && dsAct.Tables.Count > 0 && dsAct.Tables[0].Rows.Count > 0)
-                    {
-                        if (SysDA.GetSettingValue("apprequestcloseactionoption", Application) == "warn")
-                        {
-                            strMsg = "This " + Application["apprequestterm"] + " contains incomplete tasks. Do you wish to close anyway?";
-                            lbStatusReqMsg.Text = strMsg;
-                            dialogReqStatus.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
-                            return;
-                        }
-                        else if (SysDA.GetSettingValue("apprequestcloseactionoption", Application) == "prevent")
-                        {
-                            strMsg = "You cannot close this " + Application["apprequestterm"] + " as it contains incomplete " + Application["appactionterm"] + ".";
-                            ShowMsg(strMsg);
-                            return;
-                        }
-                    }
-                }
                 string strAllowCloseChild = SysDA.GetSettingValue("requestspawnclose", Application);
                 string strchildcount = GetReqValue("spawncount");
                 if (strAllowCloseChild == "")
@@ -1033,6 +1013,27 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
                         strMsg = "You cannot close this " + Application["apprequestterm"] + " as it contains spawned " + Application["apprequestterm"] + "s that are not yet closed.";
                         ShowMsg(strMsg);
                         return;
+                    }
+                }
+                if (SysDA.GetSettingValue("apprequestcloseactionoption", Application) != "nowarn")
+                {
+                    DataSet dsAct = RequestDA.GetReqOpenActions(strReqId);
+                    if (dsAct != null && dsAct.Tables.Count > 0 && dsAct.Tables[0].Rows.Count > 0)
+                    {
+                        if (SysDA.GetSettingValue("apprequestcloseactionoption", Application) == "warn")
+                        {
+                            strMsg = "This " + Application["apprequestterm"] + " contains incomplete tasks. Do you wish to close anyway?";
+                            lbStatusReqMsg.Text = strMsg;
+                            ViewState["sys_closestatus"] = newStatus;
+                            dialogReqStatus.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
+                            return;
+                        }
+                        else if (SysDA.GetSettingValue("apprequestcloseactionoption", Application) == "prevent")
+                        {
+                            strMsg = "You cannot close this " + Application["apprequestterm"] + " as it contains incomplete " + Application["appactionterm"] + ".";
+                            ShowMsg(strMsg);
+                            return;
+                        }
                     }
                 }
             }
@@ -1306,6 +1307,10 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
 
     protected void imgCloseReq_Click(object sender, ImageClickEventArgs e)
     {
+        if (ViewState["sys_closestatus"] == null || ViewState["sys_closestatus"].ToString() != ddStatus.SelectedValue)
+        {
+            return;
+        }
         CloseRequest(ViewState["sys_request_id"].ToString());
         if (Session["ReqList"] != null)
         {
@@ -1315,6 +1320,11 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
     }
     protected void imgChgStatus_Click(object sender, ImageClickEventArgs e)
     {
+        string strPrevilege = GetUserVal("sys_status_suspend");
+        if (strPrevilege != "1" && strPrevilege != "2")
+        {
+            return;
+        }
         if (dpFromDate.Visible)
         {
             DateTime dtSus = (DateTime)dpFromDate.Value;
