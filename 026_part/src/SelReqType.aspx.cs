@@ -146,12 +146,12 @@ public partial class SelReqType : System.Web.UI.Page
                 && SysDA.GetSettingValue("appautoassignrequest",Application).Substring(0,2).ToLower() == "ap"
                 && ViewState["forcenonext"].ToString() == "")
                 {
-                    childNode.NavigateUrl = "SelReqTypeEffect.aspx?element=" + ViewState["element"].ToString() + "&sys_eusername="+ ViewState["sys_eusername"].ToString() + "&siteid="+ ViewState["siteid"]+ "&requesttype_id="+ dr["sys_requesttype_id"] + "&priority_id=" + dr["sys_priority_id"].ToString()+ "&popupsolutions="+ popupcount;
+                    childNode.NavigateUrl = "SelReqTypeEffect.aspx?element=" + HttpUtility.UrlEncode(ViewState["element"].ToString()) + "&sys_eusername="+ HttpUtility.UrlEncode(ViewState["sys_eusername"].ToString()) + "&siteid="+ HttpUtility.UrlEncode(Convert.ToString(ViewState["siteid"]))+ "&requesttype_id="+ HttpUtility.UrlEncode(dr["sys_requesttype_id"].ToString()) + "&priority_id=" + HttpUtility.UrlEncode(dr["sys_priority_id"].ToString())+ "&popupsolutions="+ HttpUtility.UrlEncode(popupcount);
                 }
                 else if (popupcount != "0")
                 {
-                    childNode.NavigateUrl = "SelReqTypeEffectSolu.aspx?element=" + ViewState["element"]
-                        + "&requesttype_id=" + dr["sys_requesttype_id"] + "&assignto=" + strAssignTo + "&solutionelement=" + ViewState["solutionelement"];
+                    childNode.NavigateUrl = "SelReqTypeEffectSolu.aspx?element=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["element"]))
+                        + "&requesttype_id=" + HttpUtility.UrlEncode(dr["sys_requesttype_id"].ToString()) + "&assignto=" + HttpUtility.UrlEncode(strAssignTo) + "&solutionelement=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["solutionelement"]));
                 }
                 else
                 {
@@ -194,9 +194,9 @@ public partial class SelReqType : System.Web.UI.Page
         string strPopupsolutions = SysDA.GetSettingValue("popupsolutions", Application);
         if (strPopupsolutions == "0" || ViewState["solutionelement"].ToString().ToLower() == "false" || ViewState["solutiondescelement"].ToString().ToLower() == "false")
         {
-            // This branch passes the raw setting value instead of "0", so a forced "false" element
-            // still filters children by the configured popup mode.
-            treeSubList = RequestDA.GetReqTypeByClass(sClass, strPopupsolutions, strParent);
+            // This branch passes "0", so a forced "false" element filters children the same way
+            // as the top level.
+            treeSubList = RequestDA.GetReqTypeByClass(sClass, "0", strParent);
         }
         else if (strPopupsolutions == "1")
         {
@@ -239,12 +239,12 @@ public partial class SelReqType : System.Web.UI.Page
                 && SysDA.GetSettingValue("appautoassignrequest", Application).Substring(0, 2).ToLower() == "ap"
                 && ViewState["forcenonext"].ToString() == "")
                 {
-                    childNode.NavigateUrl = "SelReqTypeEffect.aspx?element=" + ViewState["element"].ToString() + "&sys_eusername=" + ViewState["sys_eusername"].ToString() + "&siteid=" + ViewState["siteid"] + "&requesttype_id=" + dr["sys_requesttype_id"] + "&priority_id=" + dr["sys_priority_id"].ToString() + "&popupsolutions=" + popupcount;
+                    childNode.NavigateUrl = "SelReqTypeEffect.aspx?element=" + HttpUtility.UrlEncode(ViewState["element"].ToString()) + "&sys_eusername=" + HttpUtility.UrlEncode(ViewState["sys_eusername"].ToString()) + "&siteid=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["siteid"])) + "&requesttype_id=" + HttpUtility.UrlEncode(dr["sys_requesttype_id"].ToString()) + "&priority_id=" + HttpUtility.UrlEncode(dr["sys_priority_id"].ToString()) + "&popupsolutions=" + HttpUtility.UrlEncode(popupcount);
                 }
                 else if (popupcount != "0")
                 {
-                    childNode.NavigateUrl = "SelReqTypeEffectSolu.aspx?element=" + ViewState["element"]
-                        + "&sys_priority_id=" + dr["sys_priority_id"].ToString() + "&requesttype_id=" + dr["sys_requesttype_id"] + "&assignto=" + strAssignTo + "&solutionelement=" + ViewState["solutionelement"];
+                    childNode.NavigateUrl = "SelReqTypeEffectSolu.aspx?element=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["element"]))
+                        + "&sys_priority_id=" + HttpUtility.UrlEncode(dr["sys_priority_id"].ToString()) + "&requesttype_id=" + HttpUtility.UrlEncode(dr["sys_requesttype_id"].ToString()) + "&assignto=" + HttpUtility.UrlEncode(strAssignTo) + "&solutionelement=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["solutionelement"]));
                 }
                 else
                 {
