@@ -172,7 +172,7 @@ public partial class SysPendingOutEmails : System.Web.UI.Page
             Label lb = new Label();
             lb.Text = strField;
             lb.ID = "lb" + strField;
-            lb.Text = str;
+            lb.Text = HttpUtility.HtmlEncode(str);
 
             RadToolTip rtt = new RadToolTip();
             rtt.ID = "tt" + strField;
