@@ -93,7 +93,6 @@ public partial class UtlImportADUserSetting : System.Web.UI.Page
         textDefPassImpEUser.Text = r["sys_def_pass"].ToString();
 
         textLDAPUser.Text = r["sys_ldap_user"].ToString();
-        textLDAPPass.Attributes.Add("Value", r["sys_ldap_pass"].ToString());
 
         textCompany.Text = r["sys_company_id"].ToString();
         textLDAPBaseDN.Text = r["sys_base_dn"].ToString();
@@ -103,6 +102,11 @@ public partial class UtlImportADUserSetting : System.Web.UI.Page
     private bool SaveSetting()
     {
         String sys_ldap_id = this.ViewState["sys_ldap_id"].ToString(); 
+        // An empty password box keeps the stored password, read at the time of saving.
+        string strLDAPPass = textLDAPPass.Text;
+        DataSet dsOld = UtlDA.GetLDAPInfo(sys_ldap_id);
+        if (strLDAPPass == "" && dsOld != null && dsOld.Tables.Count > 0 && dsOld.Tables[0].Rows.Count > 0)
+            strLDAPPass = dsOld.Tables[0].Rows[0]["sys_ldap_pass"].ToString();
         
         UtlDA.UpdServer(sys_ldap_id, ""
             , ddLDAP.SelectedValue
@@ -111,7 +115,7 @@ public partial class UtlImportADUserSetting : System.Web.UI.Page
             , ddLDAPUserImpIntvl.SelectedValue
             , textDefPassImpEUser.Text
             , textLDAPUser.Text
-            , textLDAPPass.Text
+            , strLDAPPass
             , sys_company_idH.Text
             , textLDAPBaseDN.Text);
 
