@@ -125,7 +125,7 @@ public partial class AWAssetAuditedData : System.Web.UI.Page
             // Internet categories show only the name and one value, so extra values from the catch
             // below are dropped. For example, three headers give four slots, but Internet gives
             // two.
-            int length = headers.Count + 1;
+            int length = ds1.Tables[0].Columns.Count;
             if (strQueryCategory.StartsWith("Internet"))
             {
                 length = 2;
