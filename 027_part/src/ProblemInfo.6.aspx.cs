@@ -215,7 +215,7 @@ public partial class ProblemInfo : System.Web.UI.Page
             foreach (DataRow dr in curDs.Tables[0].Rows)
             {
                 iTimestamp = 0;
-                iTimestamp = Convert.ToInt32(Session["UtcTimeset"]);
+                if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null) { iTimestamp = Convert.ToInt32(Session["UtcTimeset"]); }
                 dr["sys_timestamp"] = Convert.ToDateTime(dr["sys_timestamp"]).AddMinutes(iTimestamp);
             }
         }
