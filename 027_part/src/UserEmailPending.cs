@@ -361,12 +361,37 @@ public class UserEmailPending : System.Web.UI.Page, System.Web.SessionState.IReq
 
     protected void btnDel_Click(object sender, ImageClickEventArgs e) {
         string mailId = textNameH.Text;
-        if (MailDA.DelMailIn(mailId)) {
+        if (CanAccessMail(mailId) && MailDA.DelMailIn(mailId)) {
             LoadCtrl();
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             return;
         }
         lbDelMSG.Text = "Failed to Delete.";
+    }
+
+    private bool CanAccessMail(string mailId) {
+        DataSet userInfo = UserDA.GetUserInfo(Session["User"].ToString());
+        if (userInfo == null || userInfo.Tables.Count <= 0 || userInfo.Tables[0].Rows.Count <= 0) {
+            return false;
+        }
+        string access = userInfo.Tables[0].Rows[0]["sys_emailaccesssite"].ToString();
+        string cond;
+        if (access == "1") {
+            cond = "sys_siteid is null or sys_siteid=''";
+        } else if (access == "2") {
+            cond = "sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser) or sys_siteid is null or sys_siteid=''";
+        } else if (access == "3") {
+            cond = "sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser)";
+        } else {
+            return false;
+        }
+        SqlCommand cmd = new SqlCommand();
+        cmd.CommandType = CommandType.Text;
+        cmd.CommandText = "SELECT sys_mail_id FROM [mailin] WHERE sys_mail_id=@mailid AND (" + cond + ")";
+        cmd.Parameters.AddWithValue("@mailid", mailId);
+        cmd.Parameters.AddWithValue("@strUser", Session["User"].ToString());
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
+        return ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0;
     }
 
     private class Cell : ITemplate {
@@ -409,7 +434,7 @@ public class UserEmailPending : System.Web.UI.Page, System.Web.SessionState.IReq
             } else {
                 HyperLink link = new HyperLink();
                 link.NavigateUrl = "InMailInfo.aspx?sys_mail_id=" + row["sys_mail_id"].ToString();
-                link.Text = LayUtil.RplTm(ParentPage.Application, row[strField].ToString());
+                link.Text = HttpUtility.HtmlEncode(LayUtil.RplTm(ParentPage.Application, row[strField].ToString()));
                 link.ID = "hl" + strField;
                 LayUtil.SetFont(link, ParentPage.Application);
                 container.Controls.Add(link);
