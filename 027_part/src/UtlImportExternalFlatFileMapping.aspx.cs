@@ -47,7 +47,7 @@ public partial class UtlImportExternalFlatFileMapping : System.Web.UI.Page
         ViewState["sys_flatfile_id"] = LayUtil.GetQueryString(Request, "sys_flatfile_id");
         ViewState["sys_name"] = Server.UrlDecode(LayUtil.GetQueryString(Request, "sys_name"));
 
-        lbTTL.Text = "Map Fields for External Flat File: '" + ViewState["sys_name"] + "'";
+        lbTTL.Text = "Map Fields for External Flat File: '" + Server.HtmlEncode((string)ViewState["sys_name"]) + "'";
 
         dialogInfo.WindowState = DialogWindowState.Hidden;
         dialogInfo.Header.CaptionText = "Edit Field Mapping";
