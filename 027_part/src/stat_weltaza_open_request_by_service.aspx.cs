@@ -128,6 +128,7 @@ public partial class StatWeltazaOpenRequestByService : System.Web.UI.Page
         cmd.Parameters.AddWithValue("@AsDate", dtPoint);
         cmd.CommandText = strSql;
 
+        dg.Columns.Clear();
         AddColumn("Service", "Service", "80%", HorizontalAlign.Left, false, dg);
         AddColumn("Total", "Total", "20%", HorizontalAlign.Center, true, dg);
         dg.Visible = true;
