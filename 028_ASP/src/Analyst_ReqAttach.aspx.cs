@@ -154,7 +154,7 @@ public partial class Analyst_ReqAttach : System.Web.UI.Page
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
         string strFileName = textNameH.Text; ;
-        if (strFileName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || strFileName == "." || strFileName == "..")
+        if (strFileName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || strFileName == "." || strFileName == ".." || (Convert.ToString(Session["Role"]) == "enduser" && SysDA.GetSettingValue("appenduserattachdelete", Application) == "false"))
         {
             dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
             return;
