@@ -24,6 +24,11 @@ public class EUserPass : System.Web.UI.Page
     {
         LayUtil.CheckLoginEUser(Session, Response);
 
+        if (SysDA.GetSettingValue("appenduserallowmypwd", Application) != "true")
+        {
+            Response.End();
+        }
+
         if (!IsPostBack)
         {
             if (SysDA.GetSettingValue("appenduserallowmypwd", Application) != "true")
