@@ -185,7 +185,7 @@ public partial class Admin_FormEditBtn : System.Web.UI.Page
                 if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5"
                     || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7"
                     || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13"
-                    || textEleH.Text == "sys_button14" || textEleH.Text == "sys_button3")
+                    || textEleH.Text == "sys_button14" || textEleH.Text == "sys_button15")
                 {
                     lbOnTab.Visible = true;
                     chkOnTab.Visible = true;
@@ -213,9 +213,8 @@ public partial class Admin_FormEditBtn : System.Web.UI.Page
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         UpdateField();
-        // The return value of SaveXML is ignored, so the page navigates back even when saving
-        // fails.
-        SaveXML();
+        // When SaveXML fails the page stays open instead of navigating back.
+        if (!SaveXML()) return;
 
         NavigateBack();
     }
