@@ -273,10 +273,11 @@ public partial class LibChgReqType : System.Web.UI.Page
             if (LibChgReqTypeDA.InsReqType(strValue, selectedNode.Value, listApprovalStatus.SelectedValue, selectedNode.Level, listAutoPop.SelectedValue, sys_userH.Text))
             {
                 ViewState["sys_change_requesttype_id"] = strValue;
+                selectedNode.Selected = false;
                 selectedNode.Nodes.Clear();
                 LoadSubTree(selectedNode.Value, selectedNode);
                 textAssignedAnalyst.Text = sys_userH.Text;
-                ViewState["OP"] = "";
+                ViewState["OP"] = "Update";
             }
             else
             {
