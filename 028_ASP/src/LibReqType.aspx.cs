@@ -410,9 +410,9 @@ public partial class Admin_LibReqType : System.Web.UI.Page
                 LoadSubTree(te.Value, te);
 
                 textAssignedAnalyst.Text = sys_userH.Text;
-                // An empty OP leaves Add mode. Because it is not null, the next save is neither an
-                // Add nor an Update until a node is clicked again.
-                ViewState["OP"] = "";
+                // The reload selects the new item, so the form leaves Add mode and the next save
+                // updates that item.
+                ViewState["OP"] = "Update";
             }
             else
             {
