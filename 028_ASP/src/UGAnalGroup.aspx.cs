@@ -690,6 +690,14 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         UpdateList();
+        ddMailGrp.Items.Clear();
+        ddMailGrp.Items.Add(new DropDownItem("(None)", ""));
+        if (ds != null && ds.Tables.Count > 0)
+        {
+            foreach (DataRow dr in ds.Tables[0].Rows)
+                ddMailGrp.Items.Add(new DropDownItem(dr["sys_analgroup"].ToString(), dr["sys_analgroup"].ToString()));
+        }
+        ddMailGrp.SelectedValue = "";
     }
 
     /// <summary>
