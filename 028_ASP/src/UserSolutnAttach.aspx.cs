@@ -146,6 +146,8 @@ public partial class UserSolutnAttach : System.Web.UI.Page
 
     protected void btnDel_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
+        if (Session["Role"] != null && Session["Role"].ToString() == "enduser" && SysDA.GetSettingValue("appenduserattachdelete", Application) == "false")
+            return;
         string strFileName = System.IO.Path.GetFileName(textNameH.Text);
         SolutionDA.DelSoluFile(ViewState["sys_solution_id"].ToString(), strFileName);
 
