@@ -38,7 +38,7 @@ public class Admin_UtlImportADEUserVWLog : System.Web.UI.Page
             return;
         }
 
-        lbTTL.Text = "Import " + Application["appenduserterm"] +": Logs for " + this.ViewState["sys_ldap_name"];
+        lbTTL.Text = "Import " + Application["appenduserterm"] +": Logs for " + HttpUtility.HtmlEncode(Convert.ToString(this.ViewState["sys_ldap_name"]));
     }
     private void UpdateList()
     {
