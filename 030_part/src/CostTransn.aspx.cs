@@ -99,7 +99,7 @@ public partial class CostTransn : System.Web.UI.Page
                     dpDate.DisplayModeFormat = this.Session["strculture"].ToString();
                 }
             }
-            lbTTL.Text = "Transactions Items for Cost Summary '" + this.ViewState["sys_cost_id"] + "'";
+            lbTTL.Text = "Transactions Items for Cost Summary '" + HttpUtility.HtmlEncode(this.ViewState["sys_cost_id"].ToString()) + "'";
         }else{
             if (SysDA.GetSettingValue("applocaltime", this.Application) == "true")
             {
@@ -366,19 +366,31 @@ public partial class CostTransn : System.Web.UI.Page
         this.dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         UpdatePage();
     }
+    private string StripCurrency(string strValue)
+    {
+        string sCurrency = SysDA.GetSettingValue("appcostcurrency", this.Application);
+        return strValue.StartsWith(sCurrency) ? strValue.Substring(sCurrency.Length) : strValue;
+    }
     private void InsCost()
     {
+        DateTime dtCost = (DateTime)dpDate.Value;
+        if (SysDA.GetSettingValue("applocaltime", this.Application) == "true")
+        {
+            int i = 0;
+            if (Convert.ToString(this.Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null) i = Convert.ToInt32(Session["UtcTimeset"]);
+            dtCost = dtCost.AddMinutes(-i);
+        }
         if (this.ViewState["sys_problem_id"].ToString() != "")
         {
-            CostDA.InsProblemCost(this.ViewState["sys_problem_id"].ToString(), (DateTime)dpDate.Value, textSummary.Text, "0");
+            CostDA.InsProblemCost(this.ViewState["sys_problem_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else if (this.ViewState["sys_change_id"].ToString() != "")
         {
-            CostDA.InsChangeCost(this.ViewState["sys_change_id"].ToString(), (DateTime)dpDate.Value, textSummary.Text, "0");
+            CostDA.InsChangeCost(this.ViewState["sys_change_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else
         {
-            CostDA.InsReqCost(this.ViewState["sys_request_id"].ToString(), (DateTime)dpDate.Value, textSummary.Text, "0");
+            CostDA.InsReqCost(this.ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         this.ViewState["sys_cost_id"] = CostDA.GetMaxCostId();
     }
@@ -390,7 +402,7 @@ public partial class CostTransn : System.Web.UI.Page
         }
         else
         {
-            string sCost = textLabourTotal.Text.Substring(1);
+            string sCost = StripCurrency(textLabourTotal.Text);
             if (!LayUtil.IsNumeric(sCost) || float.Parse(sCost) <= 0)
             {
                 ShowMsg(this.Application["appuserterm"] + " hourly rate is not yet set. Change rate in " + this.Application["appuserterm"] + " settings in Administration.");
@@ -406,20 +418,20 @@ public partial class CostTransn : System.Web.UI.Page
                     CostDA.InsCostLabourTransaction(this.ViewState["sys_cost_id"].ToString(),
                                     ddLabourUser.SelectedItem.Text,
                                     textLabourDesc.Text,
-                                    textLabourCost.Text.Substring(1),
+                                    StripCurrency(textLabourCost.Text),
                                     (DateTime)dpLabourStart.Value,
                                     (DateTime)dpLabourFinish.Value,
-                                    textLabourTotal.Text.Substring(1));
+                                    StripCurrency(textLabourTotal.Text));
                 }
                 else
                 {
                     CostDA.UpdCostLabourTransaction(this.ViewState["sys_costtransaction_id"].ToString(),
                                     ddLabourUser.SelectedItem.Text,
                                     textLabourDesc.Text,
-                                    textLabourCost.Text.Substring(1),
+                                    StripCurrency(textLabourCost.Text),
                                     (DateTime)dpLabourStart.Value,
                                     (DateTime)dpLabourFinish.Value,
-                                    textLabourTotal.Text.Substring(1));
+                                    StripCurrency(textLabourTotal.Text));
                     this.ViewState["LabourOP"] = "Add";
                 }
                 UpdTotal();
