@@ -237,7 +237,7 @@ public class StatReqAgeing : System.Web.UI.Page
         
         if (sys_company_idH.Text != "")
         {
-            sCon.Append(" AND euser.sys_siteid like @sys_company_id");
+            sCon.Append(" AND sys_siteid like @sys_company_id");
             cmd.Parameters.AddWithValue("@sys_company_id", sys_company_idH.Text + "/%");
         }
         string sCondition = sCon.ToString();
@@ -249,6 +249,7 @@ public class StatReqAgeing : System.Web.UI.Page
         sbCommand.Append("COUNT(*) AS CountOpened FROM [request] WHERE ");
         sbCommand.Append(sOpenStatus);
         sbCommand.Append(" AND sys_requestdate BETWEEN @DateFrom AND @DateTo");
+        sbCommand.Append(sCondition);
 
         cmd.Parameters.AddWithValue("@DateFrom", dtFrom);
         cmd.Parameters.AddWithValue("@DateTo", dtTo);
