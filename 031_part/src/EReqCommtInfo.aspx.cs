@@ -124,10 +124,10 @@ public partial class EReqCommtInfo : System.Web.UI.Page {
 			}
         } else {
 			if(ViewState["CommentHTML"].ToString() == "false"){
-				RequestDA.InsComment(textReqId.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, textComments.Text, sys_userH.Text, sys_eusernameH.Text, "1",  sys_usergroupH.Text);
+				RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, textComments.Text, sys_userH.Text, sys_eusernameH.Text, "1",  sys_usergroupH.Text);
 				RequestDA.UpdCommentdate(textReqId.Text, DateTime.Now); // update comment date
 			}else{
-				RequestDA.InsComment(textReqId.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
+				RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
 				RequestDA.UpdCommentdate(textReqId.Text, DateTime.Now); // update comment date
 			}
 
@@ -189,6 +189,13 @@ public partial class EReqCommtInfo : System.Web.UI.Page {
 	private void HideEditorControls (bool bValue){
 		textComments.Visible = !bValue;
 		htmlComment.Visible = bValue;
+	}
+
+	private DateTime ParseCommentDate(string s){
+		DateTime dt;
+		if (Session["strculture"] != null && DateTime.TryParseExact(s, Session["strculture"].ToString(), System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out dt))
+			return dt;
+		return Convert.ToDateTime(s);
 	}
 
 
