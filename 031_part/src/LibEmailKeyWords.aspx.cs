@@ -78,6 +78,7 @@ private void InitMyCtrl()
 		item = new DropDownItem("System Default: " + Application["appdefaultreqclass"].ToString(), "def");
 	}
 
+	ddReqClass.Items.Add(item);
 	item = new DropDownItem("No Change", "");
 	ddReqClass.Items.Add(item);
 	if (dsReqClasses != null && dsReqClasses.Tables.Count > 0 && dsReqClasses.Tables[0].Rows.Count > 0)
