@@ -934,6 +934,8 @@ public partial class ReportPdf : System.Web.UI.Page
 
         string filterValue1 = GetFirstDateValue(aFilterValue1);
         string filterValue2 = aDateFilterOperator == BETWEEN ? GetSecondDateValue(aFilterValue2) : GetSecondDateValue(aFilterValue1);
+        if ((aDateFilterOperator == ON || aDateFilterOperator == NOT_ON) && filterValue2 == aFilterValue1)
+            filterValue2 = DateTime.Parse(filterValue2).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 
         nParamCnt++;
         string DateValue1 = "@Param" + nParamCnt.ToString();
@@ -990,6 +992,18 @@ public partial class ReportPdf : System.Web.UI.Page
 
             case TOMORROW:
                 firstDateValue = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
+                break;
+
+            case THIS_WEEK:
+                firstDateValue = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd");
+                break;
+
+            case THIS_MONTH:
+                firstDateValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).ToString("yyyy-MM-dd");
+                break;
+
+            case THIS_YEAR:
+                firstDateValue = new DateTime(DateTime.Now.Year, 1, 1).ToString("yyyy-MM-dd");
                 break;
 
             case LAST_WEEK:
@@ -1095,6 +1109,18 @@ public partial class ReportPdf : System.Web.UI.Page
 
             case TOMORROW:
                 secondDateValue = DateTime.Now.AddDays(2).ToString("yyyy-MM-dd");
+                break;
+
+            case THIS_WEEK:
+                secondDateValue = DateTime.Now.AddDays(7 - (int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd");
+                break;
+
+            case THIS_MONTH:
+                secondDateValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).ToString("yyyy-MM-dd");
+                break;
+
+            case THIS_YEAR:
+                secondDateValue = new DateTime(DateTime.Now.Year + 1, 1, 1).ToString("yyyy-MM-dd");
                 break;
 
             case LAST_WEEK:
@@ -1376,7 +1402,7 @@ public partial class ReportPdf : System.Web.UI.Page
         string sFilterStmt = GenerateFilterStatements(aReport.FilterFields, cmd).Replace("WHERE (())", "");
         strSql += string.Join("", _listTableJoins.ToArray());
         strSql += sFilterStmt;
-        strSql += " GROUP BY " + aReport.GroupByField + " ORDER BY '" + strCount + "' DESC";
+        strSql += " GROUP BY " + aReport.GroupByField + " ORDER BY Total DESC";
 
         cmd.CommandText = strSql;
         DataTable dtFilteredData = LayUtilDA.GetDSCMD(cmd).Tables[0];
