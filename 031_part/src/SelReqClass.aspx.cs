@@ -124,7 +124,7 @@ using Infragistics.Web.UI.GridControls;
                 string strVal = ((DataRowView)((Infragistics.Web.UI.TemplateContainer)container).DataItem)[strField].ToString();
 
 				System.Web.UI.WebControls.HyperLink hp=new HyperLink();
-				hp.NavigateUrl = "javascript:window.opener.effect_priority('"+ScriptString(strID)+"','"+ScriptString(pPage.ViewState["element"].ToString())+"');self.close();";
+				hp.NavigateUrl = "javascript:window.opener.effect_requestclass('"+ScriptString(strID)+"','"+ScriptString(pPage.ViewState["element"].ToString())+"');self.close();";
 				hp.Text=strVal;
 				container.Controls.Add(hp);
 			}

@@ -122,7 +122,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("SelReqClass.aspx?element=usr_class");
             string cls = Db("SELECT sys_requestclass_id FROM requestclass ORDER BY sys_requestclass_id").ToString();
-            Assert.Contains("javascript:window.opener.effect_priority(&#39;" + cls + "&#39;,&#39;usr_class&#39;);self.close();", c.Html);
+            Assert.Contains("javascript:window.opener.effect_requestclass(&#39;" + cls + "&#39;,&#39;usr_class&#39;);self.close();", c.Html);
             c.Get("SelApprovalStatus.aspx?element=usr_status");
             Assert.Contains("javascript:window.opener.effect_chgapprovalstatus(&#39;Approved&#39;,&#39;usr_status&#39;);self.close();", c.Html);
         }
