@@ -261,7 +261,7 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
 
             if (sys_siteidH.Text != "")
             {
-                strCMD.Append(" AND (SELECT count(sys_siteid) FROM analsite WHERE [analsite].sys_username = [user].sys_username AND [analsite].sys_siteid = @sys_siteid2) > 0 ");
+                strCMD.Append(" AND [request].sys_siteid = @sys_siteid2 ");
                 cmd.Parameters.AddWithValue("@sys_siteid2", sys_siteidH.Text);
             }
         }
@@ -269,7 +269,7 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
         {
             if (sys_siteidH.Text != "")
             {
-                strCMD.Append(" AND (SELECT count(sys_siteid) FROM analsite WHERE [analsite].sys_username = [user].sys_username AND [analsite].sys_siteid = @sys_siteid2) > 0 ");
+                strCMD.Append(" AND [request].sys_siteid = @sys_siteid2 ");
                 cmd.Parameters.AddWithValue("@sys_siteid2", sys_siteidH.Text);
             }
         }
