@@ -368,6 +368,10 @@ public partial class ReportMngFrm : System.Web.UI.Page
 
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
+        if (Session["Role"].ToString() != "administrator")
+        {
+            return;
+        }
         if (ReportingDA.DelReport(textIdH.Text))
         {
             //Delete report access entries
