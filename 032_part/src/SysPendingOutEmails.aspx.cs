@@ -84,8 +84,8 @@ public partial class SysPendingOutEmails : System.Web.UI.Page
             tt.TargetControlID = lb.ID;
             tt.Position = ToolTipPosition.BottomCenter;
 
-            // The tooltip shows the raw mail body, not the text extracted into html.
-            tt.Text = strMailBody;
+            // The tooltip shows the text extracted into html, encoded for display.
+            tt.Text = HttpUtility.HtmlEncode(html);
 
             //Add the new controls to the container
             container.Controls.Add(lb);
