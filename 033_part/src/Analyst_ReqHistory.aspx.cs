@@ -39,7 +39,7 @@ public partial class Analyst_ReqHistory : System.Web.UI.Page
             Response.End();
             return;
         }
-        lbTTL.Text = "History for " + Application["apprequestterm"] + " Id " + this.ViewState["sys_request_id"].ToString();
+        lbTTL.Text = "History for " + Application["apprequestterm"] + " Id " + HttpUtility.HtmlEncode(this.ViewState["sys_request_id"].ToString());
         ((Infragistics.Web.UI.GridControls.FieldCaption)dgHistory.Columns[1].Header).Text = Application["appuserterm"].ToString();
         ((Infragistics.Web.UI.GridControls.FieldCaption)dgHistory.Columns[2].Header).Text = Application["appenduserterm"].ToString();
         Infragistics.Web.UI.ListControls.DropDownItem drItem1;
