@@ -163,8 +163,9 @@ public partial class Admin_FormEditBtn : System.Web.UI.Page {
 
                 imgBack.PostBackUrl = "FormDesigner.aspx?form=" + textFormH.Text + "&reqclass=" + textReqClassH.Text + "&brand=" + textBrandH.Text;
 
-                // On the request, problem and change forms, only these seven system buttons may
-                // show as a tab. The check here has to match the one in UpdateField, or the box is
+                // On the request and problem forms, only these seven system buttons may show as a
+                // tab; the change form also allows sys_button15. The check here has to match the
+                // one in UpdateField, or the box is
                 // shown but ignored, or hidden but applied.
                 if (textFormH.Text == "userrequest" || textFormH.Text == "userspawnedrequest" || textFormH.Text == "enduserrequest") {
                     if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button14") {
@@ -187,7 +188,7 @@ public partial class Admin_FormEditBtn : System.Web.UI.Page {
                         }
                     }
                 } else if (textFormH.Text == "change") {
-                    if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button14") {
+                    if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button14" || textEleH.Text == "sys_button15") {
                         lbOnTab.Visible = true;
                         chkOnTab.Visible = true;
                         if (ontab == "true") {
@@ -325,8 +326,8 @@ public partial class Admin_FormEditBtn : System.Web.UI.Page {
                         }
                     }
                 } else if (textFormH.Text == "change") {
-                    // The change form also accepts sys_button15 here, although InitCtrl never
-                    // shows the box for it. The unchecked box then writes "false".
+                    // The change form also accepts sys_button15 here, and InitCtrl shows the box
+                    // for it too.
                     if (textEleH.Text == "sys_button3" || textEleH.Text == "sys_button5" || textEleH.Text == "sys_button6" || textEleH.Text == "sys_button7" || textEleH.Text == "sys_button12" || textEleH.Text == "sys_button13" || textEleH.Text == "sys_button14" || textEleH.Text == "sys_button15") {
                         if (chkOnTab.Checked) {
                             LayUtil.SetAttribute(el, "ontab", "true");
