@@ -11,17 +11,17 @@
         if (e && e.tagName == 'SPAN') e.textContent = value; else if (e) e.value = value;
     }
     function verify() {
-        setField('<%=SelVerifyEUser.snctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strsurname)%>');
-        setField('<%=SelVerifyEUser.fnctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strforename)%>');
-        setField('<%=SelVerifyEUser.clctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strclient)%>');
-        setField('<%=SelVerifyEUser.phctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strphone)%>');
-        setField('<%=SelVerifyEUser.ectrId%>', '<%=HttpUtility.JavaScriptStringEncode(strEmail)%>');
-        setField('<%=SelVerifyEUser.mctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strmobile)%>');
-        setField('<%=SelVerifyEUser.s1ctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strstreet1)%>');
-        setField('<%=SelVerifyEUser.s2ctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strstreet2)%>');
-        setField('<%=SelVerifyEUser.suctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strsuburb)%>');
-        setField('<%=SelVerifyEUser.stctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strstate)%>');
-        setField('<%=SelVerifyEUser.pcctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strpostcode)%>');
+        setField('<%=snctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strsurname)%>');
+        setField('<%=fnctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strforename)%>');
+        setField('<%=clctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strclient)%>');
+        setField('<%=phctrId%>', '<%=HttpUtility.JavaScriptStringEncode(strphone)%>');
+        setField('<%=ectrId%>', '<%=HttpUtility.JavaScriptStringEncode(strEmail)%>');
+        setField('<%=mctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strmobile)%>');
+        setField('<%=s1ctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strstreet1)%>');
+        setField('<%=s2ctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strstreet2)%>');
+        setField('<%=suctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strsuburb)%>');
+        setField('<%=stctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strstate)%>');
+        setField('<%=pcctrlId%>', '<%=HttpUtility.JavaScriptStringEncode(strpostcode)%>');
         self.close();
     }
 </script>

@@ -25,23 +25,23 @@ public partial class SelVerifyEUser : System.Web.UI.Page
     public string strpostcode = String.Empty;
 
     /// <summary>
-    /// These are static, so one value is shared by every user and request in the application; each
-    /// load overwrites it.
+    /// These belong to this page instance, so each request holds its own values; each
+    /// load sets them.
     /// </summary>
-    public static string snctrId = "";
-    public static string fnctrId = "";
-    public static string clctrId = "";
-    public static string phctrId = "";
-    public static string ectrId = "";
-    public static string eattachID = "";
-    public static string docstatus = "";
+    public string snctrId = "";
+    public string fnctrId = "";
+    public string clctrId = "";
+    public string phctrId = "";
+    public string ectrId = "";
+    public string eattachID = "";
+    public string docstatus = "";
 
-    public static string mctrlId = String.Empty;
-    public static string s1ctrlId = String.Empty;
-    public static string s2ctrlId = String.Empty;
-    public static string suctrlId = String.Empty;
-    public static string stctrlId = String.Empty;
-    public static string pcctrlId = String.Empty;
+    public string mctrlId = String.Empty;
+    public string s1ctrlId = String.Empty;
+    public string s2ctrlId = String.Empty;
+    public string suctrlId = String.Empty;
+    public string stctrlId = String.Empty;
+    public string pcctrlId = String.Empty;
 
     public bool bMatch = false;
 
