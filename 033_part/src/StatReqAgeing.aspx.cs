@@ -247,7 +247,7 @@ public partial class StatReqAgeing : System.Web.UI.Page
 
         if (sys_company_idH.Text != "")
         {
-            sb.Append(" AND euser.sys_siteid like @sys_company_id");
+            sb.Append(" AND sys_siteid like @sys_company_id");
 
             // The trailing "/%" matches site ids that start with the company id followed by a
             // slash.
@@ -267,6 +267,7 @@ public partial class StatReqAgeing : System.Web.UI.Page
         // BETWEEN includes both ends, so a request dated exactly on a shared edge second falls
         // into both neighbouring bands.
         sbRequest.Append(" AND sys_requestdate BETWEEN @DateFrom AND @DateTo");
+        sbRequest.Append(strWhere);
 
         cmd.Parameters.AddWithValue("@DateFrom", dtFrom);
         cmd.Parameters.AddWithValue("@DateTo", dtTo);
