@@ -122,6 +122,7 @@ public partial class StatReqActivity : System.Web.UI.Page
         string strReqClass = ddReqClass.SelectedValue;
 
         StringBuilder strSQL = new StringBuilder();
+        dgResult.Columns.Clear();
         strSQL.Append("SELECT [listitem].listitem");
         AddColumn("listitem", ddReqClass.SelectedItem.Text, "150px", HorizontalAlign.Left, false, dgResult);
 
