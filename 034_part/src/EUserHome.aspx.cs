@@ -13,7 +13,7 @@ public partial class EUserHome : System.Web.UI.Page {
 
     protected void Page_Load(object sender, EventArgs e) {
         string strForward = Server.UrlDecode(LayUtil.GetQueryString(Request, "fwd")).Trim();
-        if (strForward != "") {
+        if (strForward != "" && IsLocalUrl(strForward)) {
             Response.Redirect(strForward);
         } else {
             string strHomeScreen = SysDA.GetSettingValue("appenduserhomescreen", Application);
@@ -35,5 +35,15 @@ public partial class EUserHome : System.Web.UI.Page {
                     break;
             }
         }
+    }
+
+    private bool IsLocalUrl(string url) {
+        if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\"))
+            return false;
+        Uri uri;
+        if (url.StartsWith("/") || !Uri.TryCreate(url, UriKind.Absolute, out uri))
+            return true;
+        return (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
+            && string.Equals(uri.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase);
     }
 }
