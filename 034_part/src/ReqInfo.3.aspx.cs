@@ -488,12 +488,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 }
             }
         }
-        // The path is split only on the first call while strReqTypeArray is null. Later calls
-        // reuse that array, so strVal is read only once.
-        if (strReqTypeArray == null)
-        {
-            strReqTypeArray = strVal.Split('/');
-        }
+        // The path is split on every call, so each level reads the segments of its own strVal.
+        strReqTypeArray = strVal.Split('/');
 
         // Nothing is selected when the path is shorter than this depth.
         if (strReqTypeArray.Length > (nDepth - 1))
@@ -527,6 +523,14 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 it = new DropDownItem(dr["sys_priority_id"].ToString(), dr["sys_priority_id"].ToString());
                 dd.Items.Add(it);
             }
+        }
+        if (strVal == "")
+        {
+            dd.SelectedItemIndex = 0;
+        }
+        else
+        {
+            dd.SelectedValue = strVal;
         }
     }
     private void SetDDImpact(WebDropDown dd, string strVal)
