@@ -144,8 +144,13 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
             {
                 string strOldActionId = action["sys_action_id"].ToString();
 
-                // Every template task must have got a new id in the first pass; a task whose
-                // insert failed has no entry here, and the lookup then fails.
+                // Every template task should have got a new id in the first pass; a task whose
+                // insert failed has no entry here and is skipped.
+                if (htActionIds[strOldActionId] == null)
+                {
+                    continue;
+                }
+
                 string strNewActionId = htActionIds[strOldActionId].ToString();
 
                 DataSet dsDepends = TaskDA.GetTemplateDependedAction(strOldActionId);
@@ -158,6 +163,11 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                     foreach (DataRow drDepend in dsDepends.Tables[0].Rows)
                     {
                         // Both ends of the link are translated to the new ids.
+                        if (htActionIds[drDepend["sys_actiondependson_id"].ToString()] == null)
+                        {
+                            continue;
+                        }
+
                         TaskDA.InsRealDpd(strNewActionId, htActionIds[drDepend["sys_actiondependson_id"].ToString()].ToString());
                     }
                 }
