@@ -49,6 +49,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         hdgDetail.IsSelfReference = false;
 
         AddColumn(hdgDetail, "sys_comment", "", "100%", this);
+        hdg.Bands.Add(hdgDetail);
 
         return hdg;
     }
