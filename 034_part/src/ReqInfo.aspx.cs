@@ -175,9 +175,9 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                 {
                     if (xNode.InnerText == "sys_siteid")
                     {
-                        DataSet ds3 = UserDA.GetEUserInfo(Session["euser"].ToString());
-                        if (Session["euser"] != "")
+                        if (Session["euser"] != "" && Session["euser"] != null)
                         {
+                            DataSet ds3 = UserDA.GetEUserInfo(Session["euser"].ToString());
                             sys_company_idH.Text = ds3.Tables[0].Rows[0]["sys_company_id"].ToString();
                         }
                         Session["euser"] = "";
@@ -409,7 +409,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                     }
                 }
             }
-            else
+            else if (htCtrl["sys_requestpriority"] != null)
             {
                 strUrgeny = GetUserInputDD("sys_requestpriority");
             }
@@ -492,7 +492,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
             // Local-time mode shifts the request date back by the session's UTC offset in minutes.
             // An offset of 120 turns 10:00 into 08:00.
-            if (SysDA.GetSettingValue("applocaltime", Application) == "true")
+            if (SysDA.GetSettingValue("applocaltime", Application) == "true" && strReqDate != "")
             {
                 DateTime NewReqDate = Convert.ToDateTime(strReqDate);
                 int myoffset = Convert.ToInt32(Session["UtcTimeset"]);
