@@ -643,7 +643,7 @@ public partial class UtlImpADUser : System.Web.UI.Page
         // Counts every entry reached, including ones later skipped, so a zero total means no
         // checked branch yielded a user entry.
         nTotal++;
-        entry.Properties["samAccountName"].Value.ToString();
+        Convert.ToString(entry.Properties["samAccountName"].Value);
 
         // The license check runs for every entry, including existing users that would only be
         // updated. It also runs before the email and username filters.
@@ -960,6 +960,7 @@ public partial class UtlImpADUser : System.Web.UI.Page
         if (LayUtilDA.RunSqlCmd(cmd))
         {
             nInsUser++;
+            htUser[strUserName.ToLower()] = "true";
             WriteImportLog(Application["appuserterm"] + ": '" + strUserName + "' Created From Active Directory ");
         }
         else
