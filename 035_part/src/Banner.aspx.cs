@@ -39,7 +39,8 @@ public partial class Banner : System.Web.UI.Page, IRequiresSessionState
     #region Load
     /// <summary>
     /// Runs before Page_Load, so the query values are copied into ViewState here on the first
-    /// request. On a postback the copies come back from ViewState and MyInit reads them again.
+    /// request. On a postback ViewState is not yet restored here, so MyInit reads the brand from
+    /// the query string instead.
     /// </summary>
     private void Page_Init()
     {
@@ -112,9 +113,9 @@ public partial class Banner : System.Web.UI.Page, IRequiresSessionState
 
     private void MyInit()
     {
-        // Assumes SaveQueryStr has stored "brand" earlier in this request or that ViewState
-        // restored it. If the key is absent, ToString throws here.
-        string strBrand = ViewState["brand"].ToString();
+        // Uses "brand" stored by SaveQueryStr earlier in this request. When the key is absent,
+        // as on a postback before ViewState is restored, the query string is read directly.
+        string strBrand = ViewState["brand"] != null ? ViewState["brand"].ToString() : Convert.ToString(LayUtil.GetQueryString(Request, "brand"));
 
         DataSet ds = BrandDA.GetBrandInfo(strBrand);
 
