@@ -38,7 +38,7 @@ public partial class FormEditImageBrowser : System.Web.UI.Page
                 if (strExtensions.Contains(fileName.Extension))
                 {
                     string strPath = fileName.Location;
-                    string strImgCode = "<img src='" + strPath + "' title='" + fileName.Name + "' class='thumbImages'/>";
+                    string strImgCode = "<img src=\"" + HttpUtility.HtmlEncode(strPath) + "\" title=\"" + HttpUtility.HtmlEncode(fileName.Name) + "\" class='thumbImages'/>";
                     fileName.Attributes.Add("Thumb", strImgCode);
                 }
             }
