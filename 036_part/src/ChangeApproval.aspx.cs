@@ -344,6 +344,14 @@ public partial class ChangeApproval : System.Web.UI.Page
         string strApprovalId;
         strApprovalId = textIDH.Text;
 
+        DataSet dsOwn = ChangeDA.GetChangeApprovalById(strApprovalId);
+        if (dsOwn == null || dsOwn.Tables.Count == 0 || dsOwn.Tables[0].Rows.Count == 0 || dsOwn.Tables[0].Rows[0]["sys_username"].ToString() != Session["User"].ToString())
+        {
+            ShowMsg("You are not allowed to change notes.");
+            dialogInfo.WindowState = DialogWindowState.Hidden;
+            return;
+        }
+
         bool bRet;
         bRet = ChangeDA.UpdChgApprovalCommt(strApprovalId, textCommt.Text);
         if (bRet)
@@ -820,18 +828,18 @@ public partial class ChangeApproval : System.Web.UI.Page
 
                 if (val.Length < 30)
                 {
-                    btn.Text = val;
+                    btn.Text = HttpUtility.HtmlEncode(val);
                     container.Controls.Add(btn);
                 }
                 else
                 {
-                    btn.Text = val.Substring(0, 27) + "...";
+                    btn.Text = HttpUtility.HtmlEncode(val.Substring(0, 27)) + "...";
 
                     RadToolTip tt = new RadToolTip();
                     tt.ID = "tt" + strField;
                     tt.TargetControlID = btn.ID;
                     tt.Position = ToolTipPosition.BottomCenter;
-                    tt.Text = val.Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
+                    tt.Text = HttpUtility.HtmlEncode(val).Replace("\r\n", "<br />").Replace("\n", "<br />").Replace("\r", "<br />");
                     tt.Style["Z-Index"] = "20001";
                     tt.Width = new Unit("600px");
                     container.Controls.Add(btn);
@@ -896,7 +904,7 @@ public partial class ChangeApproval : System.Web.UI.Page
                 ChangeDA.AddDepend2Id(strId, strDependId);
 
                 ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
-                    strUserId, "'Created'", "sys_changeapprovaldependson_id", "<NULL>", strDependId);
+                    ParentPage.Session["User"].ToString(), "'Created'", "sys_changeapprovaldependson_id", "<NULL>", strDependId);
 
                 if (strState == "0" || strState == "1")
                 {
@@ -908,7 +916,7 @@ public partial class ChangeApproval : System.Web.UI.Page
                 ChangeDA.RmvDependFrmId(strId, strDependId);
 
                 ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
-                    strUserId, "'Edited'", "sys_changeapprovaldependson_id", strDependId, "<NULL>");
+                    ParentPage.Session["User"].ToString(), "'Edited'", "sys_changeapprovaldependson_id", strDependId, "<NULL>");
             }
             ParentPage.UpdateList();
         }
