@@ -35,6 +35,7 @@ public partial class ChangeLink : System.Web.UI.Page
 
         // The grids are rebound on every request so that the checkbox templates and their handlers
         // exist on each postback.
+        filterStatus = (string)ViewState["filterStatus"];
         UpdateList();
     }
 
@@ -98,6 +99,8 @@ public partial class ChangeLink : System.Web.UI.Page
     /// </summary>
     protected void Filter_ValueChanged(object sender, DropDownSelectionChangedEventArgs e)
     {
+        filterStatus = null;
+        ViewState["filterStatus"] = null;
         UpdateList();
 
         hl.Visible = false;
@@ -116,6 +119,8 @@ public partial class ChangeLink : System.Web.UI.Page
 
     protected void Filter_ValueChanged1(object sender, DropDownSelectionChangedEventArgs e)
     {
+        filterStatus = null;
+        ViewState["filterStatus"] = null;
         UpdateList();
 
         hl.Visible = false;
@@ -131,9 +136,10 @@ public partial class ChangeLink : System.Web.UI.Page
 
     protected void imgBtnSrch_Click(object sender, ImageClickEventArgs e)
     {
-        // filterStatus is an instance field, so it is set only for this request. Any other
-        // postback reloads the unfiltered lists.
+        // filterStatus is kept in view state so that later postbacks rebuild the same
+        // filtered lists.
         filterStatus = "SearchFilter";
+        ViewState["filterStatus"] = filterStatus;
         UpdateList();
     }
 
