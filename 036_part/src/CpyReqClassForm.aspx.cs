@@ -35,7 +35,7 @@ public partial class FormDesignerCpyReqClassForm : System.Web.UI.Page
                     ddReqClass.Items.Add(c);
                 }
                 // Selects the first class so that SelectedItem is not null when UpdateList runs.
-                // If no classes exist, nothing is selected and UpdateList will throw.
+                // If no classes exist, nothing is selected and UpdateList binds no rows.
                 ddReqClass.SelectedItemIndex = 0;
             }
 
@@ -47,6 +47,11 @@ public partial class FormDesignerCpyReqClassForm : System.Web.UI.Page
     {
 
         CreateColumns();
+        if (ddReqClass.SelectedItem == null)
+        {
+            LayUtil.SetFont(form1, Application);
+            return;
+        }
         // Lists every class except the selected source, so a class is never offered as a copy
         // target of itself.
         dgUser.DataSource = LibReqClassDA.GetUsersWithoutMe(ddReqClass.SelectedItem.Value);
