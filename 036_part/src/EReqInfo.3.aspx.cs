@@ -1071,7 +1071,7 @@ public partial class EReqInfo : System.Web.UI.Page
                             // Redirects to this page with the class, notes and type on the query
                             // string. Response.Redirect ends the request here, so the SaveReqData
                             // call below never runs on this path.
-                            Response.Redirect("EReqInfo.aspx?reqclass=" + strRequestClass + "&sys_notes=" + strNotes + "&sys_requesttype_id=" + strRequestType + "&DynamicFrm=DynamicFrmGen");
+                            Response.Redirect("EReqInfo.aspx?reqclass=" + HttpUtility.UrlEncode(strRequestClass) + "&sys_notes=" + HttpUtility.UrlEncode(strNotes) + "&sys_requesttype_id=" + HttpUtility.UrlEncode(strRequestType) + "&DynamicFrm=DynamicFrmGen");
                         }
                         else
                         {
