@@ -692,6 +692,6 @@ public partial class EReqInfo : System.Web.UI.Page
         
         if (!string.IsNullOrEmpty(toEmail))
             LayUtil.SendOutEmail(Application, "req_created_by_euser", toEmail,
-                "", sEUserName, "request", sReqID, strReqClass, RequestDA.GetReqMailCmd(sReqID));
+                "", sEUserName, "request", sReqID, sReqClassID, RequestDA.GetReqMailCmd(sReqID));
     }
 }
