@@ -646,11 +646,10 @@ public partial class EReqInfo : System.Web.UI.Page
                 DataRow dr = dsOldValue.Tables[0].Rows[0];
                 result = "";
 
-                // On dynamic forms every field of an existing request returns the Notes view state
-                // instead of its stored value.
+                // An existing request shows its stored value on both form types.
                 if (ViewState["FrmGen"].ToString() == "DynamicFrmGen")
                 {
-                    result = ViewState["Notes"].ToString();
+                    result = dr[strField].ToString();
                 }
                 else
                 {
