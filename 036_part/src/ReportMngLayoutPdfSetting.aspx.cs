@@ -347,13 +347,16 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
 
     /// <summary>
     /// Margin rule, shared by every validator below: the trimmed text must parse as Int32. Empty
-    /// text, non-digits or a value beyond Int32 range make Parse throw, which marks it invalid.
-    /// Zero is allowed; negatives are not. For example, " 10 " passes, "-1" and "1.5" fail.
+    /// text passes (the export then uses its default); non-digits or a value beyond Int32 range
+    /// make Parse throw, which marks it invalid. Zero is allowed; negatives are not. For example,
+    /// " 10 " passes, "-1" and "1.5" fail.
     /// </summary>
     protected void cvLeftMargin_ServerValidate(object source, ServerValidateEventArgs args)
     {
         // The default is valid so that only a parse failure or a negative value rejects the input.
         args.IsValid = true;
+        if (textBoxLeftMargin.Text.Trim() == "")
+            return;
         int margLr;
         try
         {
@@ -371,6 +374,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvRightMargin_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (textBoxRightMargin.Text.Trim() == "")
+            return;
         int margRr;
         try
         {
@@ -388,6 +393,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvTopMargin_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (textBoxTopMargin.Text.Trim() == "")
+            return;
         int margT;
         try
         {
@@ -405,6 +412,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvBottomMargin_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (textBoxBottomMargin.Text.Trim() == "")
+            return;
         int margB;
         try
         {
@@ -425,6 +434,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvHeaderHeight_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbHeaderHeight.Text.Trim() == "")
+            return;
         int headerHeight;
         try
         {
@@ -445,6 +456,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvTitleYLoc_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbTitleYLoc.Text.Trim() == "")
+            return;
         int titleLoc;
         try
         {
@@ -465,6 +478,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvHeaderImgX_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbHeaderImgX.Text.Trim() == "")
+            return;
         int imgLoc;
         try
         {
@@ -482,6 +497,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvHeaderImgY_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbHeaderImgY.Text.Trim() == "")
+            return;
         int imgLoc;
         try
         {
@@ -502,6 +519,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvTitleSubYSpacing_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbTitleSubYSpacing.Text.Trim() == "")
+            return;
         int titleSubSpace;
         try
         {
@@ -523,6 +542,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvFooterTextYLoc_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbFooterTextYLoc.Text.Trim() == "")
+            return;
         int ft;
         try
         {
@@ -540,6 +561,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvFooterImgLocX_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbFooterImgLocX.Text.Trim() == "")
+            return;
         int akt;
         try
         {
@@ -557,6 +580,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvFooterImgLocY_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbFooterImgLocY.Text.Trim() == "")
+            return;
         int akt;
         try
         {
@@ -574,6 +599,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvFooterHeight_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbFooterHeight.Text.Trim() == "")
+            return;
         int cft;
         try
         {
@@ -591,6 +618,8 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     protected void cvPageNumberYLoc_ServerValidate(object source, ServerValidateEventArgs args)
     {
         args.IsValid = true;
+        if (tbPageNumberYLoc.Text.Trim() == "")
+            return;
         int pgs;
         try
         {
@@ -1013,6 +1042,10 @@ public partial class ReportLayoutPdfSetting : System.Web.UI.Page
     /// </summary>
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
+        if (!Page.IsValid)
+        {
+            return;
+        }
         XmlDocument xmldoc;
         String sys_report_id = ViewState["sys_report_id"].ToString();
 
