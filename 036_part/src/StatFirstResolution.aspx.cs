@@ -308,7 +308,7 @@ public partial class StatFirstResolution : System.Web.UI.Page
         // 2019-06-10: statsaccess
         if (ViewState["sys_statsaccess"].ToString() == "2")
         {
-            strBSql.Append("WHERE sys_username = @strUser ");
+            strBSql.Append("WHERE [user].sys_username = @strUser ");
             cmdGet.Parameters.AddWithValue("@strUser", ViewState["User"].ToString());
             hasWhere = true;
         }
@@ -323,7 +323,7 @@ public partial class StatFirstResolution : System.Web.UI.Page
                 strBSql.Append("WHERE ");
             }
             hasWhere = true;
-            strBSql.Append("sys_username IN (SELECT sys_username FROM analsite WHERE [analsite].sys_username = @sys_username2) ");
+            strBSql.Append("[user].sys_username IN (SELECT sys_username FROM analsite WHERE [analsite].sys_username = @sys_username2) ");
             cmdGet.Parameters.AddWithValue("@sys_username2", ViewState["User"].ToString());
             // 2020-07-21: TTADV-189
             if (sys_siteidH.Text != "")
