@@ -59,7 +59,8 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         tbServerUrl.Text = SysDA.GetSettingValue("appabsenceexchangeurl", Application);
         ddExchangeVersion.SelectedValue = SysDA.GetSettingValue("appabsenceexchangeversion", Application);
         tbUser.Text = SysDA.GetSettingValue("appabsenceexchangeuser", Application);
-        tbPassword.Attributes.Add("Value", SysDA.GetSettingValue("appabsenceexchangepass", Application));
+        // The stored password is not sent to the browser; an empty field keeps the stored value.
+        tbPassword.Attributes.Remove("Value");
         if (!string.IsNullOrEmpty(SysDA.GetSettingValue("appabsenceexchangeuseemail", Application)))
             if (Convert.ToBoolean(SysDA.GetSettingValue("appabsenceexchangeuseemail", Application)))
                 chkUseEmail.Checked = true;
@@ -82,7 +83,8 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         SysDA.SaveSettingValue("appabsenceexchangeurl", tbServerUrl.Text.Trim(), Application);
         SysDA.SaveSettingValue("appabsenceexchangeversion", ddExchangeVersion.SelectedValue, Application);
         SysDA.SaveSettingValue("appabsenceexchangeuser", tbUser.Text.Trim(), Application);
-        SysDA.SaveSettingValue("appabsenceexchangepass", tbPassword.Text.Trim(), Application);
+        if (tbPassword.Text.Trim() != "")
+            SysDA.SaveSettingValue("appabsenceexchangepass", tbPassword.Text.Trim(), Application);
         SysDA.SaveSettingValue("appabsenceexchangeuseemail", chkUseEmail.Checked.ToString(), Application);
 
         lbMsg.Text = "Saved.";
@@ -106,6 +108,8 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         string strVer = ddExchangeVersion.SelectedValue;
         string strUser = tbUser.Text.Trim();
         string strPass = tbPassword.Text.Trim();
+        if (strPass == "")
+            strPass = SysDA.GetSettingValue("appabsenceexchangepass", Application);
 
         if (strUrl == "")
         {
