@@ -257,6 +257,7 @@ public partial class EReqInfo : System.Web.UI.Page
         htTabNode = new Hashtable();
         htTabNodeWithInvIndex = new Hashtable();
         int nIndex = 0;
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement x in xmlForm.DocumentElement.ChildNodes)
         {
             // Counts every node bound to the request type column, whatever its element name.
