@@ -486,9 +486,9 @@ public partial class EReqInfo : System.Web.UI.Page
             string strDate = GetUserInputDate("sys_requestdate");
             string strSiteId = GetUserInputText("sys_siteid");
             // With local time enabled, the request date is shifted back by the session offset in
-            // minutes. For example, an offset of 480 turns 10:00 into 02:00. Convert.ToDateTime
-            // throws if the date is empty here.
-            if (SysDA.GetSettingValue("applocaltime", Application) == "true")
+            // minutes. For example, an offset of 480 turns 10:00 into 02:00. An empty date is left
+            // empty.
+            if (SysDA.GetSettingValue("applocaltime", Application) == "true" && strDate != "")
             {
                 DateTime dt = Convert.ToDateTime(strDate);
                 int utc = Convert.ToInt32(Session["UtcTimeset"]);
