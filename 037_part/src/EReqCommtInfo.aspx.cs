@@ -158,7 +158,7 @@ public partial class EReqCommtInfo : System.Web.UI.Page
             }
             else
             {
-                HTMLBody = htmlComment.Content;
+                string HTMLBody = htmlComment.Content;
                 if (HTMLBody.IndexOf("<base href=") > 0) {
                     HTMLBody = HTMLBody.Replace("<base", "<a");
                 }
@@ -172,19 +172,19 @@ public partial class EReqCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                RequestDA.InsComment(textReqId.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, textComments.Text,
+                RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, textComments.Text,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
             else
             {
-                HTMLBody = htmlComment.Content;
+                string HTMLBody = htmlComment.Content;
                 if (HTMLBody.IndexOf("<base href=") > 0)
                 {
                     HTMLBody = HTMLBody.Replace("<base", "<a");
                 }
 
-                RequestDA.InsComment(textReqId.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, HTMLBody,
+                RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, HTMLBody,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
@@ -260,6 +260,16 @@ public partial class EReqCommtInfo : System.Web.UI.Page
            Response.Redirect("EReqComment.aspx?sys_request_id=" + this.ViewState["sys_request_id"]+"&sys_username="+this.ViewState["sys_username"]);            
     }
     #endregion
+
+    private DateTime ParseCommentDate(string strDate)
+    {
+        DateTime dt;
+        if (Session["strculture"] != null && DateTime.TryParseExact(strDate, Session["strculture"].ToString(), null, System.Globalization.DateTimeStyles.None, out dt))
+            return dt;
+        if (DateTime.TryParse(strDate, out dt))
+            return dt;
+        return DateTime.Now;
+    }
 
     private void HideEditorControls(bool bValue)
     {
