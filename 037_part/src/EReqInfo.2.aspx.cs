@@ -524,7 +524,7 @@ public partial class EReqInfo : System.Web.UI.Page
             // When local time is on, the request date is shifted by the session's minute offset
             // before due times are worked out. For example, 10:00 with an offset of 60 becomes
             // 09:00.
-            if (SysDA.GetSettingValue("applocaltime", Application) == "true")
+            if (SysDA.GetSettingValue("applocaltime", Application) == "true" && ndate != "")
             {
                 DateTime TimeStartedDate = Convert.ToDateTime(ndate);
                 int Difference = Convert.ToInt32(Session["UtcTimeset"]);
