@@ -782,7 +782,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                         {
                             // Response.Redirect ends the request here, so the save below is not
                             // reached on this path.
-                            Response.Redirect("EReqInfo.aspx?reqclass=" + strClass + "&sys_notes=" + strNotes
+                            Response.Redirect("EReqInfo.aspx?reqclass=" + strClass + "&sys_notes=" + Server.UrlEncode(strNotes)
                                 + "&sys_requesttype_id=" + strTypeId + "&DynamicFrm=DynamicFrmGen");
                         }
                         else
