@@ -263,7 +263,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                             // "false" sends the click to the chkAllowComnt client check.
                             strOnClientClickOp = SysDA.GetSettingValue("applockenduserclose",Application);
                             if (strOnClientClickOp == "false")
-                                imgbtn.OnClientClick = "ReqAttach.aspx?field=" + node.Name + "&sys_request_id=" + this.ViewState["sys_request_id"]; 
+                                imgbtn.OnClientClick = "window.location.href='ReqAttach.aspx?field=" + node.Name + "&sys_request_id=" + this.ViewState["sys_request_id"] + "';return false;"; 
                             else
                                 imgbtn.Attributes.Add("onClick", "chkAllowComnt(this); return false;"); 
                             }
@@ -349,7 +349,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
                             // usable on a request that cannot be changed.
                             bLockEnduserComment = SysDA.GetSettingValue("applockenduserclose",Application);
                             if(bLockEnduserComment == "false")
-                                imgbtn.OnClientClick = "EReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=" + this.ViewState["sys_request_id"];
+                                imgbtn.OnClientClick = "window.location.href='EReqComment.aspx?CommentHTML=" + strCommentHtml + "&sys_request_id=" + this.ViewState["sys_request_id"] + "';return false;";
                             else 
                                 imgbtn.Attributes.Add("onClick","chkAllowComnt(this); return false;"); 
 
