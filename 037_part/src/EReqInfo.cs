@@ -262,6 +262,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
         htTabNode = new Hashtable();
         htTabNodeWithInvIndex = new Hashtable();
         int nOrderInvCnt = 0;
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement node in xmlForm.DocumentElement.ChildNodes)
         {
             if (node.InnerText == "sys_requesttype_id")
