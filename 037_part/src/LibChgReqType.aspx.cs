@@ -131,6 +131,10 @@ public partial class LibChgReqType : System.Web.UI.Page
     {
         Telerik.Web.UI.RadTreeNode sourceNode = e.SourceDragNode;
         Telerik.Web.UI.RadTreeNode destNode = e.DestDragNode;
+        if (destNode == null)
+        {
+            return;
+        }
 
         // Dropping a node into its own subtree would make it its own ancestor, so that case is
         // refused before the dialog appears.
@@ -367,6 +371,13 @@ public partial class LibChgReqType : System.Web.UI.Page
 
                 // Leaving "Add" mode means the next click on a node fills the panel again.
                 ViewState["OP"] = "";
+                Telerik.Web.UI.RadTreeNode newNode = this.treeChgReqTypes.FindNodeByValue(strReqType);
+                if (newNode != null)
+                {
+                    curNode.Selected = false;
+                    newNode.Selected = true;
+                    ViewState["OP"] = "Update";
+                }
                 return true;
             }
             else
