@@ -1188,7 +1188,7 @@ public class ReportPdf : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         strSQL += string.Join("", _listTableJoins.ToArray());
         strSQL += strFilterStatements;
 
-        strSQL += " GROUP BY " + aReport.GroupByField + " ORDER BY '" + strValHeading + "' DESC";
+        strSQL += " GROUP BY " + aReport.GroupByField + " ORDER BY Total DESC";
         cmd.CommandText = strSQL;
         DataTable dsResults = LayUtilDA.GetDSCMD(cmd).Tables[0];
 
@@ -2018,12 +2018,12 @@ public class ReportPdf : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
                     if (aBoolean == "AND" && !bOrAtStart)
                     {
                         AndString.Append(string.Format(" {0} <> '{1}'", aTableField, SqlText(aFilterValue1)));
-                        if (aFilterValue1 == "") AndString.Append(string.Format(" OR {0} IS NOT NULL", aTableField, aFilterValue1));
+                        if (aFilterValue1 == "") AndString.Append(string.Format(" AND {0} IS NOT NULL", aTableField, aFilterValue1));
                     }
                     else
                     {
                         OrString.Append(string.Format(" {0} <> '{1}'", aTableField, SqlText(aFilterValue1)));
-                        if (aFilterValue1 == "") OrString.Append(string.Format(" OR {0} IS NOT NULL", aTableField, aFilterValue1));
+                        if (aFilterValue1 == "") OrString.Append(string.Format(" AND {0} IS NOT NULL", aTableField, aFilterValue1));
                     }
                     break;
                 case IS_EMPTY:
@@ -2042,12 +2042,12 @@ public class ReportPdf : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
                     if (aBoolean == "AND" && !bOrAtStart)
                     {
                         AndString.Append(string.Format(" {0} <> ''", aTableField, aFilterValue1));
-                        if (aFilterValue1 == "") AndString.Append(string.Format(" OR {0} IS NOT NULL", aTableField, aFilterValue1));
+                        if (aFilterValue1 == "") AndString.Append(string.Format(" AND {0} IS NOT NULL", aTableField, aFilterValue1));
                     }
                     else
                     {
                         OrString.Append(string.Format(" {0} <> ''", aTableField, aFilterValue1));
-                        if (aFilterValue1 == "") OrString.Append(string.Format(" OR {0} IS NOT NULL", aTableField, aFilterValue1));
+                        if (aFilterValue1 == "") OrString.Append(string.Format(" AND {0} IS NOT NULL", aTableField, aFilterValue1));
                     }
                     break;
                 case STARTS_WITH:
