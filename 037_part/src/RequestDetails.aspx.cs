@@ -106,6 +106,12 @@ public partial class EReqInfo : System.Web.UI.Page
                 // column is not added again below.
                 htFlds[node.InnerText] = "true";
 
+                // The form's status is the one saved, so a different rule status is not announced.
+                if (node.InnerText == "sys_requeststatus" && strUserInput != reqStatusChanged)
+                {
+                    reqStatusChanged = string.Empty;
+                }
+
                 if (!bFirst) strSql += ",";
                 bFirst = false;
                 // An empty input becomes a NULL literal and gets no parameter.
