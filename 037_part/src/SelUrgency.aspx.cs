@@ -90,7 +90,7 @@ public partial class SelUrgency : System.Web.UI.Page
 
             HyperLink link = new HyperLink();
             link.NavigateUrl = "javascript:window.opener.effect_urgency('" + JsArg(urg) + "','" + JsArg(pPage.ViewState["element"].ToString()) + "');self.close();";
-            link.Text = urg;
+            link.Text = HttpUtility.HtmlEncode(urg);
             container.Controls.Add(link);
         }
     }
