@@ -162,7 +162,8 @@ public partial class UserSolutnAttach : System.Web.UI.Page
   {
     string strFn = Path.GetFileName(textNameH.Text);
     string strSolId = ViewState["sys_solution_id"].ToString();
-    if (strFn != "" && LayUtil.IsNumeric(strSolId))
+    if (strFn != "" && LayUtil.IsNumeric(strSolId) &&
+      !((Session["Role"] as string) == "enduser" && SysDA.GetSettingValue("appenduserattachdelete", Application) == "false"))
     {
       SolutionDA.DelSoluFile(strSolId, strFn);
     }
