@@ -572,9 +572,11 @@ namespace Infragistics.Web.UI.Framework.AppStyling
                         }
                     }
                          // A fresh entry starts only after one was filled. Otherwise the same
-                         // object carries on to the next project.
+                         // object, with Active cleared, carries on to the next project.
                          if ( item.ProjectName != null && item.ProjectName.Length > 0 )
                              item = new ProjectItem( null, null, null);
+                         else
+                             item.Active = false;
                 }
             }            
      }
