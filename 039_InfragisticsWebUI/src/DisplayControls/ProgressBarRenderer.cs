@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Infragistics.Web.UI.Framework;
@@ -291,9 +292,15 @@ namespace Infragistics.Web.UI.DisplayControls
 				else
 				{
 
-                    // A non-percentage interval is converted against Height whatever the
-                    // orientation. For example, 5px on a 50px bar is a 10% step.
-                    double scalePct = 100.0 * interval.Value / _progressBar.Height.Value;
+                    // A non-percentage interval is converted against the bar's length along the
+                    // fill axis. For example, 5px on a 50px bar is a 10% step.
+                    double barLength = _progressBar.Orientation == ProgressBarOrientation.Horizontal ? _progressBar.Width.Value : _progressBar.Height.Value;
+                    if ( barLength <= 0.0 )
+                    {
+                        // matches the 100px default length rendered along the fill axis
+                        barLength = 100.0;
+                    }
+                    double scalePct = 100.0 * interval.Value / barLength;
                     int C = (int)(periphery / scalePct);
                     snappedWidth = C * scalePct;
                 }
@@ -305,9 +312,8 @@ namespace Infragistics.Web.UI.DisplayControls
                 snappedWidth = periphery;
             }
 
-			// The number is formatted with the current culture, so some cultures may produce a
-			// decimal comma.
-			string retVal = ( 100.0 - snappedWidth ) + "%";
+			// The number is formatted with the invariant culture, so it always uses a decimal point.
+			string retVal = ( 100.0 - snappedWidth ).ToString( CultureInfo.InvariantCulture ) + "%";
 			return retVal;
         }
 
