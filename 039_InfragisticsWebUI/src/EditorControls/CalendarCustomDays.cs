@@ -95,7 +95,7 @@ namespace Infragistics.Web.UI.EditorControls
 		[ LocalizedDescription("LD_CalendarCustomDays_Item") ]
 		public CalendarCustomDay this[ int index ] {
 			get									{ return (CalendarCustomDay)List[index]; }
-			set									{ List[index] = value;				}
+			set									{ if ( value != null ) { value.owner = this; } List[index] = value; SaveProps(); }
 		}
 
 		#endregion
