@@ -43,10 +43,10 @@ namespace Infragistics.Web.UI.EditorControls
                 length += audioFiles.Count > 1 ? rawLength : ar.Length;
             }
 
-            // The header field written from length is a byte count, so the array size and the
-            // header are linked: two 1044-byte clips give a 2072-byte array, while header plus
-            // data need only 2044, leaving 28 zero bytes at the end.
-            byte[] merged = new byte[ length ];
+            // The RIFF size field counts the bytes after its own 8: the remaining 36 header bytes
+            // plus the data, so two 1044-byte clips give a 2044-byte array.
+            length = 36 + dataLength;
+            byte[] merged = new byte[ length + 8 ];
             using ( MemoryStream msMerged = new MemoryStream( merged ) )
             {
                 // generate header for a wav file with the length we merged
