@@ -96,7 +96,10 @@ namespace Infragistics.Web.UI.EditorControls
 		{
 			get
 			{
-				return new System.Random( RandomSeed.Next() );
+				lock ( RandomSeed )
+				{
+					return new System.Random( RandomSeed.Next() );
+				}
 			}
 		}
 		[NotifyParentProperty( true )]
@@ -195,7 +198,7 @@ namespace Infragistics.Web.UI.EditorControls
 		[LocalizedDescription("LD_C_LP_TextColor")]
 		[DefaultValue( typeof( Color ), "DarkGray" )]
 		[Editor( "System.Drawing.Design.ColorEditor", typeof(System.Drawing.Design.UITypeEditor) )]
-		[TypeConverter(typeof(TypeConverter.StandardValuesCollection))]
+		[TypeConverter(typeof(WebColorConverter))]
 		public Color TextColor
 		{
 			get
@@ -212,7 +215,7 @@ namespace Infragistics.Web.UI.EditorControls
 		[LocalizedDescription("LD_C_LP_BackgroundColor")]
 		[DefaultValue( typeof( Color ), "White" )]
 		[Editor("System.Drawing.Design.ColorEditor", typeof(System.Drawing.Design.UITypeEditor))]
-		[TypeConverter(typeof(TypeConverter.StandardValuesCollection))]
+		[TypeConverter(typeof(WebColorConverter))]
 		public Color BackgroundColor
 		{
 			get
