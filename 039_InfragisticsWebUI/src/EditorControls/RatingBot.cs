@@ -193,11 +193,11 @@ namespace Infragistics.Web.UI.EditorControls
             if (changed)
             {
                 // The event is queued and raised later in RaisePostDataChangedEvent.
-                EventList.Add(new Pair("value", new RatingRatedEventArgs(val, oldVal)));
-                // Value is set back to its previous value here. Whatever changes it afterwards
+                EventList.Add(new Pair("value", new RatingRatedEventArgs(oldVal, val)));
+                // Value takes the submitted value here. Whatever changes it afterwards
                 // goes through the queued RatingRatedEventArgs, which carries both the new and the
                 // old value.
-                _webRating.Value = oldVal;
+                _webRating.Value = val;
             }
         }
 
