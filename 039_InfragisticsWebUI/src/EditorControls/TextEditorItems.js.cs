@@ -591,9 +591,9 @@ namespace Infragistics.Web.UI.EditorControls
  				// "\r\n". For example, "a\r\nb\nc" becomes "a\r\nb\r\nc".
  				s = s.Replace("\r", String.Empty).Replace("\n", "\r\n");
 				// If the "\r\n" form is longer than MaxLength, the text falls back to bare '\n' so
-				// that the length counted against MaxLength stays the stored one. With the default
-				// MaxLength of 0, any text with a line break takes this path.
-				if (s.Length > MaxLength)
+				// that the length counted against MaxLength stays the stored one. The default
+				// MaxLength of 0 sets no limit, so the "\r\n" form is kept.
+				if (MaxLength > 0 && s.Length > MaxLength)
 					s = s.Replace("\r\n", "\n");
 
 				return s;
