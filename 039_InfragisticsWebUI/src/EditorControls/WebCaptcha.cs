@@ -858,7 +858,13 @@ namespace Infragistics.Web.UI.EditorControls
                 return;
             }
             // take start and end timestamps
-            long start = (long)this.Page.Session[FormSubmissionTimeoutGuid];
+            object startValue = this.Page.Session[FormSubmissionTimeoutGuid];
+            if (startValue == null)
+            {
+                this.IsValid = false;
+                return;
+            }
+            long start = (long)startValue;
             long end = DateTime.Now.Ticks;
             long ticks = end - start;
             TimeSpan ts = new TimeSpan(ticks);
@@ -891,7 +897,6 @@ namespace Infragistics.Web.UI.EditorControls
             {
                 _controlState = (object[])savedState;
                 this.Value = (string)_controlState[0];
-                this.PreviousValue = (string)_controlState[1];
                 
             }
         }
