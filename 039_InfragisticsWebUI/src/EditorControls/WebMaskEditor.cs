@@ -372,16 +372,16 @@ namespace Infragistics.Web.UI.EditorControls
 		{
 			get
 			{
-				// Modes 3 and above (RequiredPrompts and later) return the display-order text from
-				// GetTxt. Lower modes return the compacted raw text.
-				return ( this.DataMode >= MaskDataMode.RawTextWithRequiredPrompts )
+				// Modes above 3 (after RequiredPrompts) return the display-order text from
+				// GetTxt. Modes up to RequiredPrompts return the compacted raw text.
+				return ( this.DataMode > MaskDataMode.RawTextWithRequiredPrompts )
 					?  this.GetTxt( this.DataMode, this.EmptyPositionChar ) 
 					: this.GetRawTxt( this.DataMode, false ); 
 			}
 			set
 			{	
 				if (value == null) value = string.Empty;
-				if (this.DataMode >= MaskDataMode.RawTextWithRequiredPrompts)
+				if (this.DataMode > MaskDataMode.RawTextWithRequiredPrompts)
 					Text = value.ToString();
 				else
 					SetRawTxt(value.ToString());
