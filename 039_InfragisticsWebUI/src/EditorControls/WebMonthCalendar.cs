@@ -147,7 +147,7 @@ namespace Infragistics.Web.UI.EditorControls
                 var dates = this.SelectedDates;
                 // Both the range bound and the list are reset, so the setter always replaces the
                 // whole selection instead of adding to it.
-                dates.RangeMax = dates.RangeMax = DateTime.MinValue;
+                dates.RangeMin = dates.RangeMax = DateTime.MinValue;
                 dates.Clear();
 
                 // DateTime.MinValue and any date in year 1 mean "no date", so assigning either
