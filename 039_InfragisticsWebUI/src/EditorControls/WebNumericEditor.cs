@@ -1222,12 +1222,12 @@ namespace Infragistics.Web.UI.EditorControls
                         return (dbl >= ushort.MaxValue - 100) ? (ushort)ushort.MaxValue :
                             (dbl <= 0) ? (ushort)0 : (ushort)dcm;
                     case NumericDataMode.Sbyte:
-                        // Sbyte and byte use a margin of 1 rather than 100, since 100 would
-                        // swallow most of their range.
-                        return (dbl >= sbyte.MaxValue - 1) ? (sbyte)sbyte.MaxValue :
-                            (dbl <= sbyte.MinValue + 1) ? (sbyte)sbyte.MinValue : (sbyte)dcm;
+                        // Sbyte and byte clamp only at the type edge, since a margin of 100
+                        // would swallow most of their range.
+                        return (dbl >= sbyte.MaxValue) ? (sbyte)sbyte.MaxValue :
+                            (dbl <= sbyte.MinValue) ? (sbyte)sbyte.MinValue : (sbyte)dcm;
                     case NumericDataMode.Byte:
-                        return (dbl >= byte.MaxValue - 1) ? (byte)byte.MaxValue :
+                        return (dbl >= byte.MaxValue) ? (byte)byte.MaxValue :
                             (dbl <= 0) ? (byte)0 : (byte)dcm;
                     case NumericDataMode.Text: return GetTxt(dcm);
                 }
@@ -1262,10 +1262,10 @@ namespace Infragistics.Web.UI.EditorControls
                     return (dbl >= ushort.MaxValue - 100) ? (ushort)ushort.MaxValue :
                         (dbl <= 0) ? (ushort)0 : (ushort)dbl;
                 case NumericDataMode.Sbyte:
-                    return (dbl >= sbyte.MaxValue - 1) ? (sbyte)sbyte.MaxValue :
-                        (dbl <= sbyte.MinValue + 1) ? (sbyte)sbyte.MinValue : (sbyte)dbl;
+                    return (dbl >= sbyte.MaxValue) ? (sbyte)sbyte.MaxValue :
+                        (dbl <= sbyte.MinValue) ? (sbyte)sbyte.MinValue : (sbyte)dbl;
                 case NumericDataMode.Byte:
-                    return (dbl >= byte.MaxValue - 1) ? (byte)byte.MaxValue :
+                    return (dbl >= byte.MaxValue) ? (byte)byte.MaxValue :
                         (dbl <= 0) ? (byte)0 : (byte)dbl;
                 case NumericDataMode.Text: return GetTxt(dbl);
             }
