@@ -121,10 +121,9 @@ namespace Infragistics.Web.UI.Framework {
                         compressionApplied = COMPRESSION_GZIP;
                     }
 
-                    // For JSON request bodies the filter is still installed but no
-                    // Content-Encoding header is sent and IsCompressed stays false, so a later
-                    // event may wrap the filter again.
-                    if (!contentType.StartsWith(CONTENT_TYPE_JSON) && !string.IsNullOrEmpty(compressionApplied))
+                    // Whenever a filter is installed the Content-Encoding header is sent and
+                    // IsCompressed is set, so a later event does not wrap the filter again.
+                    if (!string.IsNullOrEmpty(compressionApplied))
                     {
                         response.AddHeader(CONTENT_ENCODING, compressionApplied);
                         app.Context.Trace.Write(string.Format("[{0}] Compression used: {1}", MODULE_NAME, compressionApplied));
