@@ -1417,7 +1417,7 @@ namespace Infragistics.Web.UI.GridControls
         protected override void LoadViewState(object savedState)
         {
             // The cast assumes the array from SaveViewState; other state shapes throw. A list
-            // shorter than seven entries throws on the index reads.
+            // shorter than eight entries throws on the index reads.
             ArrayList list = (ArrayList)savedState;
             base.LoadViewState(list[0]);
 
@@ -1446,6 +1446,10 @@ namespace Infragistics.Web.UI.GridControls
             if (list[6] != null)
             {
                 ((IStateManager)this.GroupingSettings).LoadViewState(list[6]);
+            }
+            if (list[7] != null)
+            {
+                ((IStateManager)AutoPostBackFlags).LoadViewState(list[7]);
             }
         }
 
