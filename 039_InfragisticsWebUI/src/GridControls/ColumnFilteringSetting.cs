@@ -216,9 +216,9 @@ namespace Infragistics.Web.UI.GridControls
             {
                 this.WriteClientOnlyProperty("aftImg", this.Grid.RunBot.StyleBot.ResolveImageUrl(this.AfterFilterAppliedImageUrl));
                 this.WriteClientOnlyProperty("befImg", this.Grid.RunBot.StyleBot.ResolveImageUrl(this.BeforeFilterAppliedImageUrl));
-                // The tooltip text is also passed through ResolveImageUrl, as are the two image
+                // The tooltip text is plain text and is written as it is, unlike the two image
                 // URLs.
-                this.WriteClientOnlyProperty("befAlt", this.Grid.RunBot.StyleBot.ResolveImageUrl(this.BeforeFilterAppliedAltText));
+                this.WriteClientOnlyProperty("befAlt", this.BeforeFilterAppliedAltText);
             }
             base.SaveClientProperties();
         }
