@@ -514,7 +514,7 @@ namespace Infragistics.Web.UI.GridControls
 					// Each entry is laid out as [0] column key, [1] property index, [2] new value.
 					object[] collection = (object[])kvp.Value;
 
-					setting = this._ColumnMoveSettings[(string)collection[0]];
+					setting = this.ColumnSettings[(string)collection[0]];
 
 					// create 
 					if ( setting == null )
