@@ -739,9 +739,9 @@ namespace Infragistics.Web.UI.GridControls
 						// index and new value. The index is handed on to LoadPositionalProperty
 						// unchanged.
 						object[] transaction = (object[])kvp.Value;
-						// This reads the field, not the ColumnSettings property, so the collection
-						// is not created lazily here.
-						ColumnResizeSetting setting = _columnResizeSettings[(string)transaction[0]];
+						// This reads the ColumnSettings property, so the collection is created
+						// lazily here when it does not exist yet.
+						ColumnResizeSetting setting = this.ColumnSettings[(string)transaction[0]];
 						if (setting == null)
 						{
 							setting = new ColumnResizeSetting();
@@ -1390,7 +1390,7 @@ namespace Infragistics.Web.UI.GridControls
             string controlToValidateID = null;
             
             // save the embedded editorID if one exists
-            if (!string.IsNullOrEmpty(this.EditorID))
+            if (!string.IsNullOrEmpty(this.EditorID) && !this.IsInternalEditor())
             {
                 this.WriteClientOnlyProperty("eid", this.EditorID);
                 // save the validator id as well
@@ -1460,6 +1460,14 @@ namespace Infragistics.Web.UI.GridControls
             }            
             // The read-only flag is always written, even when it is false.
             this.WriteClientOnlyProperty("ro", ReadOnly);
+        }
+
+        private bool IsInternalEditor()
+        {
+            if (this.Grid == null || string.IsNullOrEmpty(this.EditorID) || this.Editor == null)
+                return false;
+            // editors which exist on the page take precedence over internal editors.
+            return !(this._editor is ISupportEmbeddableEditors);
         }
 
         #endregion Methods
