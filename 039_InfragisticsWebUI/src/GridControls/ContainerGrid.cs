@@ -2643,6 +2643,7 @@ namespace Infragistics.Web.UI.GridControls
 		{
 			base.ResetXml();
 			this._xmlGroupedRows = null;
+			this._addedGroupedRowsNode = false;
 		}
 
 		#endregion // ResetXml
