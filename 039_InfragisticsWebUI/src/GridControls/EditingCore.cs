@@ -1003,9 +1003,8 @@ namespace Infragistics.Web.UI.GridControls
                             // Handling the date issue where we can't pass an entire validation of DateTime data type.
                             if (typeof(DateTime).IsAssignableFrom(targetType) || typeof(Nullable<DateTime>).IsAssignableFrom(targetType) || isDate)
                             {
-                                // An empty date string becomes null. A null Value here throws a
-                                // NullReferenceException.
-                                if (newRowValue.ToString() != "")
+                                // An empty date string becomes null. A null Value stays null.
+                                if (newRowValue != null && newRowValue.ToString() != "")
                                 {
                                     newRowValue = this.Grid.ConvertClientStringToServerDate((string)newRowValue);
                                 }
