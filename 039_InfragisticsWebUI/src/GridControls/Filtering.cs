@@ -1107,11 +1107,13 @@ namespace Infragistics.Web.UI.GridControls
             if (this._gridDataBinding != null)
             {
                 this.Grid.BehaviorEvents.DataBinding -= this._gridDataBinding;
+                this._gridDataBinding = null;
             }
 
             if (this._gridDataBound != null)
             {
                 this.Grid.BehaviorEvents.DataBound -= this._gridDataBound;
+                this._gridDataBound = null;
             }
 
 
