@@ -490,6 +490,10 @@ namespace Infragistics.Web.UI.GridControls
             {
                 this.ViewState[WidthProp] = this.Width;
             }
+            else
+            {
+                this.ViewState[WidthProp] = null;
+            }
             return base.SaveViewState();
         }
 
