@@ -274,8 +274,8 @@ namespace Infragistics.Web.UI.GridControls
                         // the current culture.
                         if (text == null)
                         {
-                            if( val is DateTime )
-                                text = ((DateTime)val).ToString("d");
+                            if( Value is DateTime )
+                                text = ((DateTime)Value).ToString("d");
                             else
                                 text = val.ToString();
                         }
