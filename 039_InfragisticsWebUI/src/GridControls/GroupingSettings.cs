@@ -1108,7 +1108,8 @@ namespace Infragistics.Web.UI.GridControls
 							band.GroupingSettings.GroupedColumns.Remove( column );
 
 							// Find the position to move it into.
-							colIdx = band.GroupingSettings.GroupedColumns.IndexOf( currentPosColumn );
+							if ( currentPosColumn != column )
+								colIdx = band.GroupingSettings.GroupedColumns.IndexOf( currentPosColumn );
 
 							band.GroupingSettings.GroupedColumns.Insert(colIdx, column );
 						}
