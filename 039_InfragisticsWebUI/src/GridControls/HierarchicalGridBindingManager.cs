@@ -124,7 +124,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <param name="keyFields"></param>
         private void CreateKeyFields(IBand band, Dictionary<string, string> keyFields)
         {
-            if (!String.IsNullOrEmpty(band.DataKeyFields))
+            if (!String.IsNullOrEmpty(band.DataKeyFields) && !keyFields.ContainsKey(band.DataMember))
             {
                 keyFields.Add(band.DataMember, band.DataKeyFields);
             }
