@@ -117,7 +117,8 @@ namespace Infragistics.Web.UI.GridControls
 
 				// The last page holds only what is left over. Example: 17 records, PageSize 8, 3
 				// pages: 17 - 2 * 8 = 1 row on page index 2.
-				return this.DataView.DataAdapter.GetRecordCount() -
+				int recordCount = this.Grid.CustomBinding ? this.Grid._customBindingRecordCount : this.DataView.DataAdapter.GetRecordCount();
+				return recordCount -
 					(pageCount - 1) * this.PageSize;
 			}
 		}
