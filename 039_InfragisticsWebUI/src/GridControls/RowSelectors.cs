@@ -112,6 +112,8 @@ namespace Infragistics.Web.UI.GridControls
         {
             // Adds the row selector cell to the client-side record template. On IE an empty
             // comment goes inside the otherwise empty th.
+            if (!this.Enabled)
+                return;
             e.StrBuilder.Append(string.Format("<th class='{0} '>{1}</th>"
                 , Grid.RunBot.StyleBot.GetStyleClassString("RowSelector")
                 , Grid.RunBot.UserAgent.IsIE ? "<!---->" : ""));
