@@ -1162,15 +1162,17 @@ namespace Infragistics.Web.UI.GridControls
 					this.Grid.GetDataView().DataAdapter.AddSummaryField(fieldKey);
 
 					// The column type id decides in CheckSumType which summary types are allowed;
-					// a column whose key no longer matches a field has gf null, and this line
-					// dereferences it.
-					string columnType = typeResolver.ResolveTypeId(gf.Type);
+					// a column whose key no longer matches a field has gf null and is not checked.
+					string columnType = gf != null ? typeResolver.ResolveTypeId(gf.Type) : null;
 
 					foreach (Summary summary in columnSumInfo.Summaries)
 					{
 						SummaryType sumType = summary.SummaryType;
 						if (sumType != SummaryType.Custom)
-							CheckSumType(sumType, fieldKey, gf.Type, columnType);
+						{
+							if (gf != null)
+								CheckSumType(sumType, fieldKey, gf.Type, columnType);
+						}
 						else
 						{
 							// Custom summaries always require a CalculateCustomSummary handler;
@@ -1766,13 +1768,16 @@ namespace Infragistics.Web.UI.GridControls
 			// The record count is taken from the first enabled summary column's field, or the row
 			// count under custom binding. It is written only when summaries and fields exist, so
 			// the lookup has something to resolve.
+			ColumnSummaryInfo firstColSumInfo = this.FirstEnabledColSumInfo();
+			GridField firstSumField = (firstColSumInfo != null && this.Grid != null && this.Grid.Fields != null)
+				? this.Grid.Fields.FromKey(firstColSumInfo.ColumnKey) as GridField : null;
 			if (this.ColumnSummaries.GetMaxSummaryCount() > 0 && this.Grid != null
-				&& this.Grid.Fields != null && this.Grid.Fields.Count > 0)
+				&& this.Grid.Fields != null && this.Grid.Fields.Count > 0
+				&& (this.Grid.CustomBinding || firstSumField != null))
 				WriteClientOnlyProperty("srrecnum", this.Grid.CustomBinding 
 					? this.Grid.Rows.Count 
 					: this.Grid.GetDataView().DataAdapter.Records.GetCount(
-						this.GetFieldName(this.Grid.Fields.FromKey(
-							this.FirstEnabledColSumInfo().ColumnKey) as GridField)));
+						this.GetFieldName(firstSumField)));
 			WriteClientOnlyProperty("srmaxsumc", this.ColumnSummaries.GetMaxSummaryRows());
 		}
 
