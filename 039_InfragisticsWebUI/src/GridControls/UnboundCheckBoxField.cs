@@ -668,15 +668,19 @@ namespace Infragistics.Web.UI.GridControls
                 var cc = this.CheckedCount;
                 var pc = this.PartialCount;
                 var wst = this.WasSetTrue;
+                var tr = this.TotalRows;
+                var hci = this.HeaderCheckedInternal;
+                var hcs = this.HeaderCheckBoxState;
+                var mode = this.HeaderCheckBoxMode;
 
                 // Order matters: each count setter recomputes the header state, so the mode and
                 // saved header state are written after the counts to override that result.
-                chkField.HeaderCheckedInternal = HeaderCheckedInternal;
+                chkField.TotalRows = tr;
                 chkField.CheckedCount = cc;
                 chkField.PartialCount = pc;
-                chkField.HeaderCheckBoxMode = HeaderCheckBoxMode;
-                chkField.HeaderCheckBoxState = HeaderCheckBoxState;
-                chkField.TotalRows = TotalRows;
+                chkField.HeaderCheckBoxMode = mode;
+                chkField.HeaderCheckedInternal = hci;
+                chkField.HeaderCheckBoxState = hcs;
                 chkField.WasSetTrue = wst;
             }
         }
