@@ -246,7 +246,7 @@ namespace Infragistics.Web.UI.GridControls
                 {
                     this.SetValue(3, value);
                 }
-                this.rowIndex = value;
+                this.rowIndex = value < 0 ? 0 : value;
             }
         }
 
