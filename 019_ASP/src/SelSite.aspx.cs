@@ -153,8 +153,8 @@ public partial class SelSite : System.Web.UI.Page
                                 if (intPosition != -1)
                                 {
                                     strEclientArray = strEclient.Substring(0, intPosition);
-                                    ds = UserDA.GetComSites(strEclientArray);
                                 }
+                                ds = UserDA.GetComSites(strEclientArray);
                             }
                         }
                         else
@@ -164,7 +164,7 @@ public partial class SelSite : System.Web.UI.Page
                             {
                                 string strAccessArray = strAccess.Substring(0, intPosition);
 
-                                ds = UserDA.GetComSites(ddCom.SelectedItem.Value);
+                                ds = UserDA.GetComSites(strAccessArray);
 
                             }
                         }
@@ -297,8 +297,8 @@ public partial class SelSite : System.Web.UI.Page
                                 if (intPosition != -1)
                                 {
                                     strEclientArray = strEclient.Substring(0, intPosition);
-                                    ds = UserDA.GetComSites(strEclientArray);
                                 }
+                                ds = UserDA.GetComSites(strEclientArray);
                             }
                         }
                         else
@@ -312,7 +312,7 @@ public partial class SelSite : System.Web.UI.Page
                                 if (strsiteid == "" & companyid == "")
                                 {
                                     ddCom.SelectedValue = "1";
-                                    ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
+                                    ds = UserDA.GetComSites(strAccessArray);
                                 }
 
 
@@ -321,7 +321,7 @@ public partial class SelSite : System.Web.UI.Page
 
                                     if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                                     {
-                                        ds = UserDA.GetCompAndSitesByInputval(strsiteid, companyid);
+                                        ds = UserDA.GetCompAndSitesByInputval(strsiteid, strAccessArray);
                                     }
                                     else
                                     {
@@ -481,8 +481,8 @@ public partial class SelSite : System.Web.UI.Page
                                 if (intPosition != -1)
                                 {
                                     strEclientArray = strEclient.Substring(0, intPosition);
-                                    ds = UserDA.GetComSites(strEclientArray);
                                 }
+                                ds = UserDA.GetComSites(strEclientArray);
                             }
                         }
                         else
@@ -495,7 +495,7 @@ public partial class SelSite : System.Web.UI.Page
                                 if (strsiteid == "" & companyid == "")
                                 {
                                     ddCom.SelectedValue = "1";
-                                    ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
+                                    ds = UserDA.GetComSites(strAccessArray);
 
                                 }
 
@@ -505,7 +505,7 @@ public partial class SelSite : System.Web.UI.Page
                                 {
                                     if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                                     {
-                                        ds = UserDA.GetComSitesByInputvalLoad(strsiteid, companyid);
+                                        ds = UserDA.GetComSitesByInputvalLoad(strsiteid, strAccessArray);
                                     }
                                     else
                                     {
@@ -655,6 +655,7 @@ public partial class SelSite : System.Web.UI.Page
             if(strComorSite == "Company")
             {
                 strrr = UserDA.GetComNameFrmSiteId(strsiteid);
+                string strsiteID = strsiteid;
 
                 if (strsiteid.Contains("'"))
                 {
@@ -666,12 +667,12 @@ public partial class SelSite : System.Web.UI.Page
 
                 if (pPage.ViewState["Cancel"].ToString() == "true" || pPage.ViewState["SaveSite"].ToString() == "true")
                 {
-                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
+                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + ScriptArg(strsiteID) + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
 
                 }
                 else
                 {
-                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
+                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + ScriptArg(strsiteID) + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
 
                 }
 
@@ -680,7 +681,7 @@ public partial class SelSite : System.Web.UI.Page
                 pPage.strpgelement = pPage.ViewState["element"].ToString();
 
 
-                hl.Text = strrr;
+                hl.Text = HttpUtility.HtmlEncode(strrr);
                 hl.ID = "Company" + strsiteid;
                 container.Controls.Add(hl);
 
@@ -699,17 +700,17 @@ public partial class SelSite : System.Web.UI.Page
 
                 if (pPage.ViewState["Cancel"].ToString() == "true" || pPage.ViewState["SaveSite"].ToString() == "true")
                 {
-                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
+                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + ScriptArg(strsiteID) + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
                     pPage.strpgelement = pPage.ViewState["CtrlID"].ToString();
                 }
                 else
                 {
-                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
+                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + ScriptArg(strsiteID) + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
                     pPage.strpgelement = pPage.ViewState["element"].ToString();
                 }
 
 
-                hl.Text = strsiteID;
+                hl.Text = HttpUtility.HtmlEncode(strsiteID);
                 hl.ID = "SiteOnly" + strsiteid;
                 container.Controls.Add(hl);
 
@@ -717,6 +718,7 @@ public partial class SelSite : System.Web.UI.Page
             else
             {
                 strrr = UserDA.GetSiteNameFrmSiteId(strsiteid);
+                string strsiteID = strsiteid;
 
                 if (strsiteid.Contains("'"))
                 {
@@ -728,12 +730,12 @@ public partial class SelSite : System.Web.UI.Page
 
                 if (pPage.ViewState["Cancel"].ToString() == "true" || pPage.ViewState["SaveSite"].ToString() == "true")
                 {
-                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
+                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + ScriptArg(strsiteID) + "','" + ScriptArg(pPage.ViewState["CtrlID"]) + "');self.close();";
 
                 }
                 else
                 {
-                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + strsiteid + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
+                    hl.NavigateUrl = "javascript:window.opener.effect_site('" + ScriptArg(strsiteID) + "','" + ScriptArg(pPage.ViewState["element"].ToString()) + "');self.close();";
 
                 }
 
@@ -741,7 +743,7 @@ public partial class SelSite : System.Web.UI.Page
 
                 pPage.strpgelement = pPage.ViewState["element"].ToString();
 
-                hl.Text = strrr;
+                hl.Text = HttpUtility.HtmlEncode(strrr);
                 hl.ID = "Site" + strsiteid;
                 container.Controls.Add(hl);
            
