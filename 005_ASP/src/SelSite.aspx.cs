@@ -160,7 +160,7 @@ public partial class SelSite : System.Web.UI.Page
                     // An end user with no sys_siteid gets the sites of their company. That company
                     // comes from sys_company_id, or from the part of sys_eclient_id before the
                     // first "/". For example, eclientid "12/7" gives cmpid "12". An eclientid
-                    // without "/" loads nothing, so ds stays null and the grid is left empty.
+                    // without "/" is used whole.
                     string strSiteId = row["sys_siteid"].ToString();
                     if (strSiteId == "")
                     {
@@ -179,22 +179,21 @@ public partial class SelSite : System.Web.UI.Page
                             if (num != -1)
                             {
                                 cmpid = eclientid.Substring(0, num);
-                                ds = UserDA.GetComSites(cmpid);
                             }
+                            ds = UserDA.GetComSites(cmpid);
                         }
 
                     }
                     else
                     {
                         string siteid = strSiteId;
-                        // Only a sys_siteid containing "/" loads a list, and that list is filtered
-                        // by the dropdown's company, not by the site. A site id without "/" leaves
-                        // ds null.
+                        // Only a sys_siteid containing "/" loads a list, the sites of the site's
+                        // company. A site id without "/" leaves ds null.
                         int ind = strSiteId.IndexOf("/");
                         if (ind != -1)
                         {
                             siteid = strSiteId.Substring(0, ind);
-                            ds = UserDA.GetComSites(ddCom.SelectedItem.Value);
+                            ds = UserDA.GetComSites(siteid);
                         }
                     }
                 }
@@ -312,8 +311,8 @@ public partial class SelSite : System.Web.UI.Page
                             if (num != -1)
                             {
                                 cmpid = eclientid.Substring(0, num);
-                                ds = UserDA.GetComSites(cmpid);
                             }
+                            ds = UserDA.GetComSites(cmpid);
                         }
 
                     }
@@ -326,21 +325,19 @@ public partial class SelSite : System.Web.UI.Page
                             siteid = strSiteId.Substring(0, ind);
 
                             // Both operands of "&" are always evaluated. With no criteria, the
-                            // dropdown is forced to value "1" before the list is loaded. This
-                            // assumes an item with value "1" exists.
+                            // dropdown is set to value "1" and the sites of the user's company are
+                            // loaded.
                             if (strsiteid == "" & companyid == "")
                             {
-                                // Assigning a value that no item has may leave SelectedItem null,
-                                // so "1" is then passed directly.
                                 ddCom.SelectedValue = "1";
-                                ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
+                                ds = UserDA.GetComSites(siteid);
                             }
 
                             if (strsiteid != "" || companyid != "")
                             {
                                 if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                                 {
-                                    ds = UserDA.GetCompAndSitesByInputval(strsiteid, companyid);
+                                    ds = UserDA.GetCompAndSitesByInputval(strsiteid, siteid);
                                 }
                                 else
                                 {
@@ -491,8 +488,8 @@ public partial class SelSite : System.Web.UI.Page
                             if (num != -1)
                             {
                                 cmpid = eclientid.Substring(0, num);
-                                ds = UserDA.GetComSites(cmpid);
                             }
+                            ds = UserDA.GetComSites(cmpid);
                         }
 
                     }
@@ -507,14 +504,14 @@ public partial class SelSite : System.Web.UI.Page
                             if (strsiteid == "" & companyid == "")
                             {
                                 ddCom.SelectedValue = "1";
-                                ds = UserDA.GetComSites(ddCom.SelectedItem != null ? ddCom.SelectedItem.Value : "1");
+                                ds = UserDA.GetComSites(siteid);
                             }
 
                             if (strsiteid != "" || companyid != "")
                             {
                                 if (SysDA.GetSettingValue("appcompanylevel", Application) == "true")
                                 {
-                                    ds = UserDA.GetComSitesByInputvalLoad(strsiteid, companyid);
+                                    ds = UserDA.GetComSitesByInputvalLoad(strsiteid, siteid);
                                 }
                                 else
                                 {
@@ -667,7 +664,7 @@ public partial class SelSite : System.Web.UI.Page
                 // Unlike the SiteOnly branch, this always records "element", even when the link
                 // itself targets CtrlID.
                 pPage.strpgelement = pPage.ViewState["element"].ToString();
-                hl.Text = cmpname;
+                hl.Text = HttpUtility.HtmlEncode(cmpname);
                 // The control ID is prefixed with the mode, so the Company and Site links for the
                 // same row keep distinct IDs.
                 hl.ID = "Company" + sid;
@@ -689,7 +686,7 @@ public partial class SelSite : System.Web.UI.Page
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + jsSid + "','" + JsArg(pPage.ViewState["element"].ToString()) + "');self.close();";
                     pPage.strpgelement = pPage.ViewState["element"].ToString();
                 }
-                hl.Text = siteonly;
+                hl.Text = HttpUtility.HtmlEncode(siteonly);
                 hl.ID = "SiteOnly" + sid;
                 container.Controls.Add(hl);
             }
@@ -709,7 +706,7 @@ public partial class SelSite : System.Web.UI.Page
                     hl.NavigateUrl = "javascript:window.opener.effect_site('" + jsSid + "','" + JsArg(pPage.ViewState["element"].ToString()) + "');self.close();";
                 }
                 pPage.strpgelement = pPage.ViewState["element"].ToString();
-                hl.Text = sitename;
+                hl.Text = HttpUtility.HtmlEncode(sitename);
                 hl.ID = "Site" + sid;
                 container.Controls.Add(hl);
             }
