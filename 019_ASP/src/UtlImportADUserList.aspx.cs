@@ -1086,6 +1086,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
             if (LayUtilDA.RunSqlCmd(cmd))
             {
                 nInsUser++;
+                htUser[strUserName.ToLower()] = "true";
                 WriteImportLog(Application["appuserterm"] + ": '" + strUserName + "' Created From Active Directory ");
             }
             else
