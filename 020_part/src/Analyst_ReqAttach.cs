@@ -240,7 +240,8 @@ public class Analyst_ReqAttach : System.Web.UI.Page, System.Web.SessionState.IRe
     protected void btnDel_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
         string deleteFileName = System.IO.Path.GetFileName(this.textNameH.Text);
-        if (!string.IsNullOrEmpty(deleteFileName) && deleteFileName != "." && deleteFileName != "..")
+        if (!string.IsNullOrEmpty(deleteFileName) && deleteFileName != "." && deleteFileName != ".."
+            && !((Convert.ToString(Session["Role"]) == "enduser") && (SysDA.GetSettingValue("appenduserattachdelete", this.Application) == "false")))
         {
             RequestDA.DelReqFile(this.ViewState["sys_request_id"].ToString(), deleteFileName);
         }
