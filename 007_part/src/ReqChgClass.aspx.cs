@@ -657,6 +657,8 @@ public partial class Analyst_ReqChgClass : System.Web.UI.Page
             xmlHours.XmlResolver = null;
             xmlHours.LoadXml(strWorkHr);
         }
+        htOpenHr = null;
+        htCloseHr = null;
 
         listSus = new List<SusPeriod>();
         SusPeriod sp;

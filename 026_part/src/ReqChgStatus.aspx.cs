@@ -666,6 +666,8 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
             xmlHours = new XmlDocument();
             xmlHours.LoadXml(strXml);
         }
+        htOpenHr = null;
+        htCloseHr = null;
         listSus = new List<SusPeriod>();
         SusPeriod sp;
         DateTime dtBegin = DateTime.Parse(strBegin);
