@@ -302,14 +302,13 @@ public partial class EProblemInfo : System.Web.UI.Page, System.Web.SessionState.
         {
             foreach (string stristr in htTabNodeWithInvIndex.Keys)
             {
-                // The keys stored here are ints while the keys set from ontaborder are strings, so
-                // htTabNode[i] only sees slots filled by this loop; the first displaced node goes
-                // to 0, the next to 1, and so on, up to 100 slots.
+                // The keys are strings, as those set from ontaborder; each displaced node goes to
+                // the first free order from 0, up to 100 slots.
                 for (int i = 0; i < 100; i++)
                 {
-                    if (htTabNode[i] == null)
+                    if (htTabNode[i.ToString()] == null)
                     {
-                        htTabNode[i] = htTabNodeWithInvIndex[stristr];
+                        htTabNode[i.ToString()] = htTabNodeWithInvIndex[stristr];
                         break;
                     }
                 }

@@ -443,9 +443,9 @@ public partial class UserSolu : System.Web.UI.Page
             {
                 for (int i = 0; i < 100; i++)
                 {
-                    if (htTabNode[i] == null)
+                    if (htTabNode[i.ToString()] == null)
                     {
-                        htTabNode[i] = htTabNodeWithInvIndex[key];
+                        htTabNode[i.ToString()] = htTabNodeWithInvIndex[key];
                         break;
                     }
                 }
