@@ -488,9 +488,8 @@ public partial class Banner : System.Web.UI.Page
                     string strheight = node.GetAttribute("height");
                     if (LayUtil.IsNumeric(strheight))
                     {
-                        // A numeric height switches the box to MultiLine. That replaces the
-                        // Password mode set above, so the typed text is shown.
-                        txt.TextMode = TextBoxMode.MultiLine;
+                        // A numeric height sets the box's height; it stays in Password mode.
+                        txt.TextMode = TextBoxMode.Password;
                         txt.Height = new Unit(((int.Parse(strheight)) * 16).ToString() + "px");
                     }
 

@@ -535,7 +535,7 @@ public partial class LoginUser : System.Web.UI.Page
                         string tbHeight = xmlElem.GetAttribute("height");
                         if (LayUtil.IsNumeric(tbHeight))
                         {
-                            tb.TextMode = TextBoxMode.MultiLine;
+                            tb.TextMode = TextBoxMode.Password;
                             tb.Height = new Unit((int.Parse(tbHeight) * 16).ToString() + "px");
                         }
 

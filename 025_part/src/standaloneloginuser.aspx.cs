@@ -495,7 +495,7 @@ public partial class LoginUser : System.Web.UI.Page
                         string textheight = xe.GetAttribute("height");
                         if (LayUtil.IsNumeric(textheight))
                         {
-                            tb.TextMode = TextBoxMode.MultiLine;
+                            tb.TextMode = TextBoxMode.Password;
                             tb.Height = new Unit((Int32.Parse(textheight) * 16).ToString() + "px");
                         }
 

@@ -470,7 +470,7 @@ public partial class LoginEUser : System.Web.UI.Page, System.Web.SessionState.IR
                             string strHeight = xe.GetAttribute("height");
                             if (LayUtil.IsNumeric(strHeight))
                             {
-                                txtT.TextMode = TextBoxMode.MultiLine;
+                                txtT.TextMode = TextBoxMode.Password;
                                 txtT.Height = new System.Web.UI.WebControls.Unit(((int.Parse(strHeight)) * 16).ToString() + "px");
                             }
                             txtT.Text = strUserPwd;
