@@ -1271,10 +1271,12 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
         else
         {
             // A renamed key is saved as a new row; dependants are then repointed and the old row
-            // deleted. Both follow even when the insert returns false; the old row stays when the
+            // deleted. Both follow only when the insert succeeds; the old row stays when the
             // dependants could not be repointed.
             cmd = GetInsCmd();
             Boolean bCheck = LayUtilDA.RunSqlCmd(cmd);
+            if (!bCheck)
+                return false;
             if (!LibPriorityDA.UpdateDependant(strPK, strNewPK))
                 return false;
             LibPriorityDA.DelPriority(strPK);
