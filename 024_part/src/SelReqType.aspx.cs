@@ -124,11 +124,11 @@ public class SelReqType : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             }
             else if (strSoluCount != "0" && Session["Role"].ToString() != "enduser" && SysDA.GetSettingValue("appautoassignrequest", Application).Length >= 2 && SysDA.GetSettingValue("appautoassignrequest", Application).Substring(0, 2).ToLower() == "ap" && ViewState["forcenonext"].ToString() == "")
             {
-                nMaster.NavigateUrl = @"SelReqTypeEffect.aspx?element" + @"=" + ViewState["element"].ToString() + @"&sys_eusername=" + ViewState["sys_eusername"].ToString() + @"&siteid=" + ViewState["siteid"] + @"&requesttype_id=" + ds.Tables[0].Rows[i]["sys_requesttype_id"] + @"&priority_id=" + ds.Tables[0].Rows[i]["sys_priority_id"].ToString() + @"&popupsolutions=" + strSoluCount;
+                nMaster.NavigateUrl = @"SelReqTypeEffect.aspx?element" + @"=" + HttpUtility.UrlEncode(ViewState["element"].ToString()) + @"&sys_eusername=" + HttpUtility.UrlEncode(ViewState["sys_eusername"].ToString()) + @"&siteid=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["siteid"])) + @"&requesttype_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_requesttype_id"].ToString()) + @"&priority_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_priority_id"].ToString()) + @"&popupsolutions=" + HttpUtility.UrlEncode(strSoluCount);
             }
             else if (strSoluCount != "0")
             {
-                nMaster.NavigateUrl = @"SelReqTypeEffectSolu.aspx?element=" + ViewState["element"] + @"&requesttype_id=" + ds.Tables[0].Rows[i]["sys_requesttype_id"] + @"&assignto=" + strAssignTo + @"&solutionelement=" + ViewState["solutionelement"];
+                nMaster.NavigateUrl = @"SelReqTypeEffectSolu.aspx?element=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["element"])) + @"&requesttype_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_requesttype_id"].ToString()) + @"&assignto=" + HttpUtility.UrlEncode(strAssignTo) + @"&solutionelement=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["solutionelement"]));
             }
             else
             {
@@ -204,11 +204,11 @@ public class SelReqType : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             }
             else if ( Session["Role"].ToString() != "enduser" && SysDA.GetSettingValue("appautoassignrequest", Application).Length >= 2 && SysDA.GetSettingValue("appautoassignrequest", Application).Substring(0, 2).ToLower() == "ap" && ViewState["forcenonext"].ToString() == "")
             {
-                nMaster.NavigateUrl = @"SelReqTypeEffect.aspx?element" + @"=" + ViewState["element"].ToString() + @"&sys_eusername=" + ViewState["sys_eusername"].ToString() + @"&siteid=" + ViewState["siteid"] + @"&requesttype_id=" + ds.Tables[0].Rows[i]["sys_requesttype_id"] + @"&priority_id=" + ds.Tables[0].Rows[i]["sys_priority_id"].ToString() + @"&popupsolutions=" + strSoluCount;
+                nMaster.NavigateUrl = @"SelReqTypeEffect.aspx?element" + @"=" + HttpUtility.UrlEncode(ViewState["element"].ToString()) + @"&sys_eusername=" + HttpUtility.UrlEncode(ViewState["sys_eusername"].ToString()) + @"&siteid=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["siteid"])) + @"&requesttype_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_requesttype_id"].ToString()) + @"&priority_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_priority_id"].ToString()) + @"&popupsolutions=" + HttpUtility.UrlEncode(strSoluCount);
             }
             else if (strSoluCount != "0")
             {
-                nMaster.NavigateUrl = @"SelReqTypeEffectSolu.aspx?element=" + ViewState["element"] + @"&sys_priority_id=" + ds.Tables[0].Rows[i]["sys_priority_id"].ToString() + @"&requesttype_id=" + ds.Tables[0].Rows[i]["sys_requesttype_id"] + @"&assignto=" + strAssignTo + @"&solutionelement=" + ViewState["solutionelement"];
+                nMaster.NavigateUrl = @"SelReqTypeEffectSolu.aspx?element=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["element"])) + @"&sys_priority_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_priority_id"].ToString()) + @"&requesttype_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_requesttype_id"].ToString()) + @"&assignto=" + HttpUtility.UrlEncode(strAssignTo) + @"&solutionelement=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["solutionelement"]));
             }
             else
             {
