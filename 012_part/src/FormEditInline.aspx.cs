@@ -111,7 +111,11 @@ public partial class FormEditInline : System.Web.UI.Page
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         UpdateData();
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
 
