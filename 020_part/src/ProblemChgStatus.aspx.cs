@@ -796,6 +796,7 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
                     if (SysDA.GetSettingValue("appproblemcloseactionoption", Application) == "warn") {
                         strMsg = "This Problem contains incomplete tasks. Do you wish to close anyway?";
                         lbStatusProblemMsg.Text = strMsg;
+                        ViewState["sys_closestatus"] = strNewStatus;
                         dialogProblemStatus.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
                         return;
                     } else if (SysDA.GetSettingValue("appproblemcloseactionoption", Application) == "prevent") {
@@ -811,6 +812,7 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
                 // This message is built but only the dialog is shown. The linked-request choice is
                 // made there, and imgClsLnkReq_Click completes the close.
                 strMsg = "Do you wish to complete " + Application["apprequestterm"] + "s linked to this Problem?";
+                ViewState["sys_closestatus"] = strNewStatus;
                 dialogClsReq.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
                 return;
             }
@@ -1081,6 +1083,9 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
     /// requests remain.
     /// </summary>
     protected void imgCloseProblem_Click(object sender, ImageClickEventArgs e) {
+        if (ViewState["sys_closestatus"] == null || ViewState["sys_closestatus"].ToString() != ddStatus.SelectedValue) {
+            return;
+        }
         //check for open requests
         String s = this.ViewState["sys_problem_id"].ToString();
         int reqCnt = ProblemDA.GetLinkedOpenRequestCnt(s);
@@ -1094,6 +1099,10 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
     }
 
     protected void imgChgStatus_Click(object sender, ImageClickEventArgs e) {
+        string strSus = GetUserVal("sys_status_suspend");
+        if (strSus != "1" && strSus != "2") {
+            return;
+        }
         // dpFromDate is visible only when the suspension dialog asked for a start date, when the
         // user's right is "2".
         if (dpFromDate.Visible) {
@@ -1107,6 +1116,9 @@ public partial class ProblemChgStatus : System.Web.UI.Page {
     }
 
     protected void imgClsLnkReq_Click(object sender, ImageClickEventArgs e) {
+        if (ViewState["sys_closestatus"] == null || ViewState["sys_closestatus"].ToString() != ddStatus.SelectedValue) {
+            return;
+        }
         CloseProblem(this.ViewState["sys_problem_id"].ToString(), ddStatus.SelectedValue);
         NavigateBack();
     }
