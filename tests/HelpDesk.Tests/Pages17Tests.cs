@@ -125,6 +125,23 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ClosingARequestEndsItsChildsHoldAndKeepsItsOwnDeadline()
+        {
+            string parent = Sql("INSERT INTO request (sys_requeststatus, sys_problemsummary, sys_eusername, sys_requestdate, sys_requestclass_id, sys_resolve) VALUES (1, @s, 'enduser', GETDATE(), '(Default)', '2031-01-01'); SELECT @@IDENTITY", "@s", "Scanner offline " + Tag).ToString();
+            string hold = Sql("SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend=1").ToString();
+            string child = Sql("INSERT INTO request (sys_requeststatus, sys_problemsummary, sys_eusername, sys_requestdate, sys_requestclass_id, sys_requestparent_id, sys_requestpriority) VALUES (@h, @s, 'enduser', GETDATE(), '(Default)', @p, 'Normal'); SELECT @@IDENTITY",
+                "@h", hold, "@s", "Scanner cable " + Tag, "@p", parent).ToString();
+            Sql("INSERT INTO suspend (sys_request_id, sys_suspend_begin, sys_suspend_begin_user) VALUES (@c, GETDATE(), 'admin')", "@c", child);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqChgStatus.aspx?sys_request_id=" + parent);
+            string closed = Sql("SELECT sys_status_ID FROM status WHERE sys_suspend=2").ToString();
+            c.Post(new Dictionary<string, string> { { "ddStatus", closed } }, "imgSaveStatus");
+            Assert.Equal(closed, Sql("SELECT sys_requeststatus FROM request WHERE sys_request_id=@id", "@id", child).ToString());
+            Assert.Equal(new DateTime(2031, 1, 1), (DateTime)Sql("SELECT sys_resolve FROM request WHERE sys_request_id=@id", "@id", parent));
+            Assert.NotNull(Sql("SELECT sys_suspend_end FROM suspend WHERE sys_request_id=@id", "@id", child) as DateTime?);
+        }
+
+        [Fact]
         public void AnalystPasswordPageChecksTheOldPassword()
         {
             SiteClient c = SiteClient.Analyst();

@@ -1,6 +1,7 @@
 // Sign-in through the real pages of the running site (./run.sh test starts it at http://127.0.0.1:8080/):
 // an analyst reaches the request list, an end user reaches the end-user home, a wrong password is refused.
 using System;
+using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -52,6 +53,23 @@ namespace HelpDesk.Tests
             string html = c.SignIn("LoginUser.aspx?form=&brand=", "admin", "wrong");
             Assert.EndsWith("LoginUser.aspx", c.Final.AbsolutePath, StringComparison.OrdinalIgnoreCase);
             Assert.Contains("Your username / password was not valid.", html);
+        }
+
+        [Fact]
+        public void EndUserPasswordBoxWithAHeightStaysMasked()
+        {
+            const string update = "UPDATE formprofile SET sys_formprofile_xml=@x WHERE sys_formprofile_id='standaloneloginenduser'";
+            string xml = Database.Db("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='standaloneloginenduser'").ToString();
+            try
+            {
+                Database.Db(update, new SqlParameter("@x", Regex.Replace(xml, "height=\"\"([^>]*>sys_userpwd<)", "height=\"2\"$1")));
+                SiteClient c = new SiteClient();
+                c.Get("login.aspx?form=enduser");
+                c.Get(SiteClient.Link(c.Html, "LoginEUser.aspx"));
+                Assert.Matches("<input[^>]*type=\"password\"", c.Html);
+                Assert.DoesNotContain("<textarea", c.Html);
+            }
+            finally { Database.Db(update, new SqlParameter("@x", xml)); }
         }
     }
 }
