@@ -351,7 +351,7 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 								"", "", "problem", strId, "", ProblemDA.GetProblemCommentsMailCmd4AdditionalEndUser(strCommentId, sendto), strsys_userid);
 						}
 				}
-				else if (SysDA.GetSettingValue("appemailproblemadditionalexternalusercomment", Application) == "true")
+				else if ((strType != "u") && (SysDA.GetSettingValue("appemailproblemadditionalexternalusercomment", Application) == "true"))
 				{
 					string strsys_userid = "";
 					if (SysDA.GetSettingValue("appemailprbmadditionalexternalusercommentsignature", Application) == "true")
