@@ -380,6 +380,8 @@ public partial class ProblemInfo : System.Web.UI.Page
             ShowMsg("Failed to Save data.");
             return false;
         }
+        if (!HistFlag)
+            return true;
 
         // These run after the record is written, because for a new record they read its id from
         // GetMaxProblemId.
@@ -387,7 +389,7 @@ public partial class ProblemInfo : System.Web.UI.Page
         SaveAssets();
         if (LayUtil.IsNumeric(this.ViewState["newfromreq"].ToString()))
         {
-            string strNewProblemID = ProblemDA.GetMaxProblemId();
+            string strNewProblemID = strProbleId != "" ? strProbleId : ProblemDA.GetMaxProblemId();
             string strReqIDs = this.ViewState["newfromreq"].ToString();
             // Links for these request ids are removed before they are created again, and an audit
             // entry records the link.
