@@ -1417,12 +1417,12 @@ public partial class ProblemInfo : System.Web.UI.Page, IRequiresSessionState
                     else
                     {
                         // For an empty value the picker starts at the server's current time plus
-                        // the same offset. No guard applies here: a null offset converts to 0,
-                        // while an empty string or non-integer text throws.
+                        // the same offset. A null or empty offset counts as 0, while
+                        // non-integer text throws.
                         if ((SysDA.GetSettingValue("applocaltime", Application) == "true"))
                         {
                             DateTime dtUpdateOn0 = DateTime.Now;
-                            dtUpdateOn0 = dtUpdateOn0.AddMinutes(Convert.ToInt32(Session["UtcTimeset"]));
+                            dtUpdateOn0 = dtUpdateOn0.AddMinutes(Convert.ToString(Session["UtcTimeset"]) == "" ? 0 : Convert.ToInt32(Session["UtcTimeset"]));
                             dpUpdateOn.Value = dtUpdateOn0;
                         }
                         else
