@@ -108,7 +108,7 @@ public class AWAssetAuditedData : System.Web.UI.Page
                 }
             }
             //2.根据1，我们可以按照这个形式来创建一行数据填充        
-            int colNumber = itemList1.Count + 1;
+            int colNumber = result.Tables[0].Columns.Count;
             if (strItemKey.StartsWith("Internet"))
                 colNumber = 2;
             foreach (String key2 in itemList)
