@@ -490,7 +490,7 @@ public partial class EProblemInfo : System.Web.UI.Page
             ShowMsg("Failed to Save data.");
         }
 
-        if (ret)
+        if (ret && HistFlag)
         {
             SaveItService();
             SaveAssets();
@@ -500,7 +500,7 @@ public partial class EProblemInfo : System.Web.UI.Page
         // is used for the link, so on an edit it may not be this record. The link is removed first
         // so the pair is not stored twice.
         String sys_mail_id = this.ViewState["newfromreq"].ToString();
-        if (ret && LayUtil.IsNumeric(sys_mail_id))
+        if (ret && HistFlag && LayUtil.IsNumeric(sys_mail_id))
         {
             String problem_id = ProblemDA.GetMaxProblemId();
             String req_id = this.ViewState["newfromreq"].ToString();
