@@ -496,13 +496,13 @@ public partial class EProblemInfo : System.Web.UI.Page
             SaveAssets();
         }
 
-        // A numeric newfromreq means the problem was opened from a request. The newest problem id
-        // is used for the link, so on an edit it may not be this record. The link is removed first
-        // so the pair is not stored twice.
+        // A numeric newfromreq means the problem was opened from a request. A saved problem links
+        // its own id, a new one the newest problem id. The link is removed first so the pair is
+        // not stored twice.
         String sys_mail_id = this.ViewState["newfromreq"].ToString();
         if (ret && HistFlag && LayUtil.IsNumeric(sys_mail_id))
         {
-            String problem_id = ProblemDA.GetMaxProblemId();
+            String problem_id = sys_problem_id != "" ? sys_problem_id : ProblemDA.GetMaxProblemId();
             String req_id = this.ViewState["newfromreq"].ToString();
             RequestDA.DeLinkReq2Problem(req_id, problem_id);
             RequestDA.LinkReq2Problem(req_id, problem_id);
