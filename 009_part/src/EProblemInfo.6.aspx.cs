@@ -609,9 +609,8 @@ public partial class EProblemInfo : System.Web.UI.Page
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 int utcTime = 0;
-                // Unlike the other lists, this offset is read without the "+0"/empty check. A
-                // missing value converts to 0.
-                utcTime = Convert.ToInt32(Session["UtcTimeset"]);
+                if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Convert.ToString(Session["UtcTimeset"]) != "")
+                    utcTime = Convert.ToInt32(Session["UtcTimeset"]);
                 dr["sys_timestamp"] = Convert.ToDateTime(dr["sys_timestamp"]).AddMinutes(utcTime);
             }
         }
