@@ -15,6 +15,8 @@ public partial class EUserPass : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginEUser(Session, Response);
+        if (IsPostBack && SysDA.GetSettingValue("appenduserallowmypwd", Application) != "true")
+            Response.End();
         if (!IsPostBack)
         { 
 			// The page answers only when appenduserallowmypwd is exactly "true"; otherwise the
