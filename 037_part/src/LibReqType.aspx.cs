@@ -396,9 +396,9 @@ public partial class Admin_LibReqType : System.Web.UI.Page
                 selectedNode.Nodes.Clear();
                 LoadSubTree(selectedNode.Value, selectedNode);
                 textAssignedAnalyst.Text = sys_userH.Text;
-                // Clearing the operation ends add mode so the next node click fills the form
-                // again.
-                ViewState["OP"] = "";
+                // The reload selects the new item, so the form leaves add mode and the next save
+                // updates that item.
+                ViewState["OP"] = "Update";
             }
             else
             {
