@@ -38,6 +38,8 @@ public partial class EReqInfo : System.Web.UI.Page
 	
 	protected void btnDel_Click(Object sender, System.Web.UI.ImageClickEventArgs e) 
 	{
+		if (Convert.ToString(Session["Role"]) == "enduser" && SysDA.GetSettingValue("appenduserattachdelete", Application) == "false")
+			return;
 		string strAttachId = textIdH.Text;
 		
 		RequestDA.DelReqFile(ViewState["sys_request_id"].ToString(), strAttachId);
