@@ -115,6 +115,16 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void AddedGroupIsOfferedAsMailGroupOnTheSamePage()
+        {
+            string name = Database.Unique("Grp");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGAnalGroup.aspx");
+            c.Post(V("textOP", "Add", "dialogInfo$textName", name), "dialogInfo$btnUpdate");
+            Assert.Contains("<option value=\"" + name + "\"", Name(c.Html, "(<select[^>]*name=\"[^\"]*ddMailGrp\".*?</select>)"));
+        }
+
+        [Fact]
         public void AnalystSitesAreSetFromTheirRow()
         {
             string user = "site" + DateTime.Now.Ticks % 1000000;

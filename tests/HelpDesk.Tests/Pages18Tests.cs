@@ -341,6 +341,26 @@ namespace HelpDesk.Tests
             c.Get("FormDesignerSrchSave.aspx?searchform=srchreq&toelementtype=label&toelement=label2");
             Assert.EndsWith("FormEditLabel.aspx?searchform=srchreq&element=label2", c.Final.PathAndQuery);
         }
+
+        [Fact]
+        public void ChangeFormApprovalButtonKeepsItsTabSetting()
+        {
+            string sql = "SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'";
+            string form = (string)Db(sql);
+            Db("UPDATE formprofile SET sys_formprofile_xml=@p0 WHERE sys_formprofile_id='change'", form.Replace("<sys_button15 ", "<sys_button15 ontab=\"true\" ontaborder=\"0\" "));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormEditBtn.aspx?form=change&reqclass=&brand=&element=sys_button15");
+                Assert.Contains("chkOnTab", c.Fields().Keys);
+                c.Post(null, "imgSave");
+                Assert.Matches("<sys_button15 [^>]*ontab=\"true\"", (string)Db(sql));
+            }
+            finally
+            {
+                Db("UPDATE formprofile SET sys_formprofile_xml=@p0 WHERE sys_formprofile_id='change'", form);
+            }
+        }
             private static void AddRequestType(SiteClient c, string parent, string name)
         {
             c.PostBack("treeReqTypes", "c:" + parent);
