@@ -59,7 +59,7 @@ public partial class CostTransn : System.Web.UI.Page
 
             }
 
-            lbTTL.Text = "Transactions Items for Cost Summary '" + ViewState["sys_cost_id"] + "'";
+            lbTTL.Text = "Transactions Items for Cost Summary '" + HttpUtility.HtmlEncode(ViewState["sys_cost_id"].ToString()) + "'";
         }
         else
         {
