@@ -415,17 +415,27 @@ public partial class CostTransn : System.Web.UI.Page
     //Save
     private void InsCost()
     {
+        System.DateTime dtCost = (System.DateTime)dpDate.Value;
+        if (SysDA.GetSettingValue("applocaltime", Application) == "true")
+        {
+            int timeset = 0;
+            if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null)
+            {
+                timeset = Convert.ToInt32(Session["UtcTimeset"]); //UtcTimeset saved as minutes
+            }
+            dtCost = dtCost.AddMinutes(-timeset);
+        }
         if (ViewState["sys_problem_id"].ToString() != "")
         {
-            CostDA.InsProblemCost(ViewState["sys_problem_id"].ToString(), (System.DateTime)dpDate.Value, textSummary.Text, "0");
+            CostDA.InsProblemCost(ViewState["sys_problem_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else if (ViewState["sys_change_id"].ToString() != "")
         {
-            CostDA.InsChangeCost(ViewState["sys_change_id"].ToString(), (System.DateTime)dpDate.Value, textSummary.Text, "0");
+            CostDA.InsChangeCost(ViewState["sys_change_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else
         {
-            CostDA.InsReqCost(ViewState["sys_request_id"].ToString(), (System.DateTime)dpDate.Value, textSummary.Text, "0");
+            CostDA.InsReqCost(ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
         }
 
         ViewState["sys_cost_id"] = CostDA.GetMaxCostId();
