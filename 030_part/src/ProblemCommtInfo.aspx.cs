@@ -357,7 +357,7 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
             RequestDA.InsCommentRead(strId, Session["User"].ToString());
         }
 
-        string strProblemId = ViewState["sys_problem_id"].ToString();
+        string strProblemId = sys_problem_idH.Text;
 
         if (SysDA.GetSettingValue("appemailproblemuserendusercomment", Application) == "true")
         {
