@@ -242,6 +242,7 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
 
         strCMD.Append("SELECT DATEDIFF(day, sys_requestdate, GETDATE()) AS reqage, * FROM [request] LEFT JOIN [euser] ON [request].sys_eusername=[euser].sys_eusername WHERE DATEDIFF(day, sys_requestdate, GETDATE())>50 AND ");
         strCMD.Append(statusStr);
+        strCMD.Append(condition.ToString());
 
         if (ddReqClass.SelectedValue != "all")
         {
