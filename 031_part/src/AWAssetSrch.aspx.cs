@@ -721,6 +721,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
               {
                  lbMsg.Font.Bold = true;
               }
+              ctrlRoot.Controls.Add(lbMsg);
            }
            else if (child.Name.Length >= 6 &&
                child.Name.Substring(0, 6).ToLower() == "filter")
@@ -1341,9 +1342,11 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         pger.GenerateGoToSection = true;
 
         DataTable SourceData = FindAsset();
+        // FindAsset returns null when no checked category returns a table; an empty table is used
+        // then.
+        if (SourceData == null)
+            SourceData = new DataTable();
         ApplySiteFilter(SourceData);
-        // FindAsset returns null when no checked category returns a table, so at least one must
-        // return a table before Rows.Count is read here.
         int nCount = SourceData.Rows.Count;
         pger.ItemCount = nCount;
         // Keeps the pager on its last page when the stored index is past the end.
