@@ -691,8 +691,6 @@ public partial class AWAssetSrch : System.Web.UI.Page
             if (child.Name.Length >= 5 && child.Name.Substring(0, 5).ToLower() == "label")
             {
                 Label lbl = new Label();
-                // These labels are configured but never added to the page, so layout labels do not
-                // appear.
                 lbl.Text = LayUtil.RplTm(Application, child.InnerText);
                 lbl.ID = "lb" + child.Name;
                 lbl.Style["Top"] = child.GetAttribute("top") + "px";
@@ -703,6 +701,7 @@ public partial class AWAssetSrch : System.Web.UI.Page
                 lbl.ForeColor = LayUtil.GetColorFrmStr(child.GetAttribute("color"));
                 if (child.GetAttribute("font-bold") == "true")
                     lbl.Font.Bold = true;
+                rootCtrl.Controls.Add(lbl);
                 continue;
             }
 
