@@ -1232,8 +1232,10 @@ public partial class AWAssetSrch : System.Web.UI.Page
         all_pager.GeneratePagerInfoSection = true;
         all_pager.GenerateGoToSection = true;
 
-        // FindAsset gives null when no category returned a table, and Rows.Count then throws.
+        // FindAsset gives null when no category returned a table; an empty table is used then.
         DataTable dtProblem = FindAsset();
+        if (dtProblem == null)
+            dtProblem = new DataTable();
         ApplySiteFilter(dtProblem);
 
         int nCount = dtProblem.Rows.Count;
