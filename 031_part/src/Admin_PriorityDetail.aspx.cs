@@ -1174,6 +1174,8 @@ public partial class Admin_PriorityDetail : System.Web.UI.Page
             {
                 objCmd = GetInsCmd();
                 bRes = LayUtilDA.RunSqlCmd(objCmd);
+                if (!bRes)
+                    return false;
 
                 // The old row stays while the references could not be moved to the new one.
                 if (!LibPriorityDA.UpdateDependant(strPKOld, strNewPK))
