@@ -11749,6 +11749,8 @@ namespace CyleLia
 
             string filterValue1 = GetFirstDateValue(aFilterValue1);
             string filterValue2 = aDateFilterOperator == BETWEEN ? GetSecondDateValue(aFilterValue2) : GetSecondDateValue(aFilterValue1);
+            if ((aDateFilterOperator == ON || aDateFilterOperator == NOT_ON) && filterValue2 == aFilterValue1)
+                filterValue2 = DateTime.Parse(filterValue2).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 
             nParamCnt++;
             string DateValue1 = "@Param" + nParamCnt.ToString();
