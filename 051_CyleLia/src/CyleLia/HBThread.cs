@@ -11809,6 +11809,18 @@ namespace CyleLia
                     firstDateValue = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                     break;
 
+                case THIS_WEEK:
+                    firstDateValue = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_MONTH:
+                    firstDateValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_YEAR:
+                    firstDateValue = new DateTime(DateTime.Now.Year, 1, 1).ToString("yyyy-MM-dd");
+                    break;
+
                 case LAST_WEEK:
                     firstDateValue = DateTime.Now.AddDays(-7).ToString("yyyy-MM-dd");
                     break;
@@ -11912,6 +11924,18 @@ namespace CyleLia
 
                 case TOMORROW:
                     secondDateValue = DateTime.Now.AddDays(2).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_WEEK:
+                    secondDateValue = DateTime.Now.AddDays(7 - (int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_MONTH:
+                    secondDateValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_YEAR:
+                    secondDateValue = new DateTime(DateTime.Now.Year + 1, 1, 1).ToString("yyyy-MM-dd");
                     break;
 
                 case LAST_WEEK:
