@@ -77,7 +77,7 @@ public partial class SysPendingOutEmails : System.Web.UI.Page
             Label lb = new Label();
             lb.Text = strField;
             lb.ID = "lb" + this.strField;
-            lb.Text = strValue;
+            lb.Text = HttpUtility.HtmlEncode(strValue);
 
             Telerik.Web.UI.RadToolTip tt = new RadToolTip();
             tt.ID = "tt" + this.strField;
