@@ -28,7 +28,7 @@ public partial class Analyst_ReqHistory : System.Web.UI.Page
         {
             Response.End();   // no more processing
         }
-        lbTTL.Text = "History for " + Application["apprequestterm"] + " Id " + ViewState["sys_request_id"].ToString();
+        lbTTL.Text = "History for " + Application["apprequestterm"] + " Id " + HttpUtility.HtmlEncode(ViewState["sys_request_id"].ToString());
 
         ((Infragistics.Web.UI.GridControls.FieldCaption)this.dgHistory.Columns[1].Header).Text = Application["appuserterm"].ToString();
         ((Infragistics.Web.UI.GridControls.FieldCaption)this.dgHistory.Columns[2].Header).Text = Application["appenduserterm"].ToString();
