@@ -34,7 +34,7 @@ public partial class ProblemHistory : System.Web.UI.Page
             Response.End();
             return;
         }
-        lbTTL.Text = "History for Problem Id " + ViewState["sys_problem_id"].ToString();
+        lbTTL.Text = "History for Problem Id " + HttpUtility.HtmlEncode(ViewState["sys_problem_id"].ToString());
         dgHistory.Columns[1].Header.Text = Application["appuserterm"].ToString();
 
         DropDownItem item = new DropDownItem("(None)", "");
