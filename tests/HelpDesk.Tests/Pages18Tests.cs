@@ -466,6 +466,20 @@ namespace HelpDesk.Tests
             Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
         }
             [Fact]
+        public void AgeingDetailKeepsToTheChosenGroup()
+        {
+            string summary = Unique("Old grouped "), group = Unique("Grp");
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedtoanalgroup, sys_requeststatus, sys_problemsummary, sys_siteid) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', @p0, 1, @p1, 'Main')", group, summary);
+            string id = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatReqAgeingOlder50.aspx?reqclass=&group=Other" + group);
+            c.Post(null, "imgRun");
+            Assert.DoesNotContain("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+            c.Get("StatReqAgeingOlder50.aspx?reqclass=&group=" + group);
+            c.Post(null, "imgRun");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+        }
+            [Fact]
         public void AnalystGroupSkillsSavedFromTheTypeTree()
         {
             string type = Unique("Skill");
@@ -521,6 +535,22 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportPdf.aspx?sys_report_id=" + id);
             Assert.Contains("Open requests", c.Html);
+            Assert.Contains(summary, c.Html);
+        }
+            [Fact]
+        public void ReportPageFiltersOnThisWeek()
+        {
+            string summary = Unique("Week row ");
+            Db("INSERT INTO request (sys_requestdate, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 1, @p0)", summary);
+            string a = "font-family='Verdana' font-size='12' color='#000000' align='left' headingalign='left'";
+            string xml = ("<report name='Week' type='Grid' mastertable='request' pagecolor='#FFFFFF'><header></header>"
+                + "<detail left='10' top='60' " + a + "><field1 heading='Summary' width='200' " + a + ">request.sys_problemsummary</field1></detail>"
+                + "<filter><filter1>AND&amp;request.sys_requestdate&amp;on / within&amp;This Week&amp;&amp;request</filter1></filter></report>").Replace('\'', '"');
+            string name = Unique("Report ");
+            Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_pdf_content, sys_report_resaccess) VALUES (@p0, 'request', @p1, @p1, 'false')", name, xml);
+            string id = Db("SELECT sys_report_id FROM report WHERE sys_report_name=@p0", name).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportPdf.aspx?sys_report_id=" + id);
             Assert.Contains(summary, c.Html);
         }
     }

@@ -112,5 +112,14 @@ namespace HelpDesk.Tests
             c.Post(SiteClient.Values("textKey", token, "checkBoxHardware", "on", "checkBoxInstalledApplications", "on", "checkBoxInternet", "on", "checkBoxScannedFiles", "on"), "imgSearch");
             Assert.Equal(4, Regex.Matches(c.Html, ">" + asset + "</a>").Count);
         }
+
+        [Fact]
+        public void AssetSearchRebuildWithNoCategoryListsNoAssets()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("AWAssetSrch.aspx");
+            c.Post(null, "Button1");
+            Assert.Contains("ProblemTabs", c.Html);
+        }
     }
 }
