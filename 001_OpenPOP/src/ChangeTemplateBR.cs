@@ -330,8 +330,7 @@ public static class ChangeTemplateBR
                     // The new id is the identity value produced by this insert, returned in the
                     // same command.
                     string newId = Convert.ToString(newIdParam.Value);
-                    // A failed insert adds no entry here. The second pass then reads a null from
-                    // htActionId for that template id, and ToString throws.
+                    // A failed insert adds no entry here; the second pass skips that template id.
                     htActionId.Add(dr["sys_action_id"].ToString(), newId);
                 }
             }
@@ -340,6 +339,10 @@ public static class ChangeTemplateBR
             foreach (DataRow dr in dsChgReqTypeTask.Tables[0].Rows)
             {
                 string strTemplateActionId = dr["sys_action_id"].ToString();
+                if (htActionId[strTemplateActionId] == null)
+                {
+                    continue;
+                }
                 string strRealActionId = htActionId[strTemplateActionId].ToString();
 
                 DataSet dsTmpltDepedend = TaskDA.GetTemplateDependedAction(strTemplateActionId);
@@ -348,7 +351,11 @@ public static class ChangeTemplateBR
                     foreach (DataRow dr2 in dsTmpltDepedend.Tables[0].Rows)
                     {
                         // Both ends are mapped through htActionId. A dependency on a template task
-                        // that was not created in the first pass throws here.
+                        // that was not created in the first pass is skipped.
+                        if (htActionId[dr2["sys_actiondependson_id"].ToString()] == null)
+                        {
+                            continue;
+                        }
                         TaskDA.InsRealDpd(strRealActionId, htActionId[dr2["sys_actiondependson_id"].ToString()].ToString());
                     }
                 }

@@ -161,6 +161,11 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
             foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
             {
                 string tplActionId = dr["sys_action_id"].ToString();
+                // A task whose insert failed has no entry in the map and is skipped.
+                if (htTemplate[tplActionId] == null)
+                {
+                    continue;
+                }
                 string realActionId = htTemplate[tplActionId].ToString();
 
                 //get a list of dependency
@@ -172,6 +177,10 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                         // Dependent tasks get only links to the new ids here. Their dates, due
                         // times and notification are left as they are, and only tasks with no
                         // dependency are started below.
+                        if (htTemplate[drDep["sys_actiondependson_id"].ToString()] == null)
+                        {
+                            continue;
+                        }
                         TaskDA.InsRealDpd(realActionId, htTemplate[drDep["sys_actiondependson_id"].ToString()].ToString());
                     }
                 }
