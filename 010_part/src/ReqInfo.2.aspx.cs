@@ -159,12 +159,11 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page, System.Web.SessionSta
                     // This lookup depends on Session["euser"] having been set by the sys_eusername
                     // element. That only holds if that element comes before sys_siteid in the form
                     // XML. Session["euser"] is cleared afterwards.
-                    DataSet ds = UserDA.GetEUserInfo(Session["euser"].ToString());
-
                     // This compares object references, not string contents, because Session
-                    // returns object.
-                    if (Session["euser"] != "")
+                    // returns object. Without an end user found, Session["euser"] is null.
+                    if (Session["euser"] != "" && Session["euser"] != null)
                     {
+                        DataSet ds = UserDA.GetEUserInfo(Session["euser"].ToString());
                         sys_company_idH.Text = ds.Tables[0].Rows[0]["sys_company_id"].ToString();
 
                     }
