@@ -969,6 +969,7 @@ public class UtlImpADUser : System.Web.UI.Page
             if (LayUtilDA.RunSqlCmd(cmd))
             {
                 nInsUser++;
+                htUser[strUserId.ToLower()] = "true";
                 WriteImportLog( (string)Application["appuserterm"] + ": '" + strUserId + "' Created From Active Directory ");
             }
             else

@@ -1125,6 +1125,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
             if (LayUtilDA.RunSqlCmd(strSql))
             {
                 nInsUser++;
+                htEUser[strUserName.ToLower()] = "true";
                 WriteImportLog(Application["appenduserterm"] + ": '" + strUserName + "' Created From Active Directory ");
             }
             else

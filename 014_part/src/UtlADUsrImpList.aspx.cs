@@ -1101,6 +1101,7 @@ public partial class UtlImpUserADList : System.Web.UI.Page
 			if(LayUtilDA.RunSqlCmd(sqlcmd))
 			{
 				nInsUser++;
+				htUser[strUsername.ToLower()] = "true";
                 WriteImportLog(Application["appuserterm"] + ": '" + strUsername + "' Created From Active Directory ");
 			}
 			else

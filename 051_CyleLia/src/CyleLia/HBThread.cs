@@ -9678,6 +9678,7 @@ namespace CyleLia
                 if (LayUtilDA.RunSqlCmd(oInsCmd))
                 {
                     nInsUser += 1;
+                    htUser[strUsername.ToLower()] = "true";
                     WriteImportLog(GetSettingVal("appuserterm") + ": '" + strUsername + "' Created From Active Directory ");
                 }
                 else
@@ -11125,6 +11126,7 @@ namespace CyleLia
             if (cmd.CommandText == "" || LayUtilDA.RunSqlCmd(cmd))
             {
                 if (bUpdate) nUpdUser++; else nInsUser++;
+                htEUser[strUserName.ToLower()] = "true";
                 WriteImportLog(GetSettingVal("appenduserterm") + ": '" + strUserName + "' " + (bUpdate ? "Updated" : "Created") + " From Active Directory ");
             }
             else
