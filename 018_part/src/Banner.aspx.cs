@@ -32,7 +32,7 @@ public partial class Banner : System.Web.UI.Page
 
     /// <summary>
     /// Runs before Page_Load. The query string is copied into ViewState only on the first request,
-    /// and MyInit reads ViewState["brand"] on every request, so this order must stay. Controls
+    /// and MyInit reads ViewState["brand"] (or, on a postback, the query string). Controls
     /// built here are recreated on each postback, before view state is applied.
     /// </summary>
     private void Page_Init()
@@ -99,9 +99,9 @@ public partial class Banner : System.Web.UI.Page
     //Init
     private void MyInit()
     {
-        // ViewState["brand"] is set in SaveQueryStr on the first request and read back from view
-        // state on postbacks. ToString() throws if the value is null.
-        string strBrand = ViewState["brand"].ToString();
+        // ViewState["brand"] is set in SaveQueryStr on the first request. On a postback view state
+        // is not yet restored here, so the query string is read directly.
+        string strBrand = ViewState["brand"] != null ? ViewState["brand"].ToString() : Convert.ToString(LayUtil.GetQueryString(Request, "brand"));
         DataSet dsbrand = BrandDA.GetBrandInfo(strBrand);
         // Because this uses &&, the right side runs only when dsbrand is null, so a null result
         // throws here instead of ending the response. A non-null DataSet with no tables passes
