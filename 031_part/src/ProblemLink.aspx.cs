@@ -41,6 +41,7 @@ public partial class ProblemLink : System.Web.UI.Page
         }
         // Without rebinding on each load, the dynamically added checkboxes would not exist on
         // postback and their CheckedChanged handlers would never run.
+        filterStatus = (string)ViewState["filterStatus"];
         UpdateList();
     }
 
@@ -95,6 +96,8 @@ public partial class ProblemLink : System.Web.UI.Page
 
     protected void Filter_ValueChanged(object sender, DropDownSelectionChangedEventArgs e)
     {
+        filterStatus = null;
+        ViewState["filterStatus"] = null;
         UpdateList();
 
         hl.Visible = false;
@@ -109,6 +112,8 @@ public partial class ProblemLink : System.Web.UI.Page
     }
     protected void Filter_ValueChanged1(object sender, DropDownSelectionChangedEventArgs e)
     {
+        filterStatus = null;
+        ViewState["filterStatus"] = null;
         UpdateList();
 
         hl.Visible = false;
@@ -123,9 +128,9 @@ public partial class ProblemLink : System.Web.UI.Page
 
     protected void imgBtnSrch_Click(object sender, ImageClickEventArgs e)
     {
-        // filterStatus is a plain field and is not kept across requests, so only the postback from
-        // the search button binds the filtered results.
+        // filterStatus is kept in view state, so later postbacks bind the same filtered results.
         filterStatus = "SearchFilter";
+        ViewState["filterStatus"] = filterStatus;
         UpdateList();
     }
 

@@ -69,6 +69,7 @@ public partial class ReqLink : System.Web.UI.Page
 
         // Runs on every request, postbacks too, so the template checkboxes exist again before
         // their CheckedChanged events are raised.
+        filterStatus = (string)ViewState["filterStatus"];
         UpdateList();
     }
 
@@ -103,7 +104,8 @@ public partial class ReqLink : System.Web.UI.Page
 
     protected void Filter_ValueChanged(object sender, DropDownSelectionChangedEventArgs e)
     {
-
+        filterStatus = null;
+        ViewState["filterStatus"] = null;
         UpdateList();
         hl.Visible = false;
         txtdatafield.Text = "";
@@ -119,7 +121,8 @@ public partial class ReqLink : System.Web.UI.Page
     }
     protected void Filter_ValueChanged1(object sender, DropDownSelectionChangedEventArgs e)
     {
-
+        filterStatus = null;
+        ViewState["filterStatus"] = null;
         UpdateList();
         hl.Visible = false;
         txtdatafield.Text = "";
@@ -133,8 +136,9 @@ public partial class ReqLink : System.Web.UI.Page
 
     protected void imgBtnSrch_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
-        // The flag lives only for this request; any later postback lists unfiltered rows again.
+        // The flag is kept in view state, so later postbacks rebuild the same filtered rows.
         filterStatus = "SearchFilter";
+        ViewState["filterStatus"] = filterStatus;
         UpdateList();
     }
 
