@@ -317,6 +317,24 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ChangeLinkStoresABoxTickedInTheSearchedList()
+        {
+            string summary = "searched link " + DateTime.Now.Ticks;
+            Sql("INSERT INTO request (sys_requesttype_id, sys_problemsummary, sys_requeststatus) VALUES ('General', @p0, 1)", summary);
+            string req = Sql("SELECT MAX(sys_request_id) FROM request").ToString();
+            // A newer open request stands before it in the list that is not searched.
+            Sql("INSERT INTO request (sys_requesttype_id, sys_problemsummary, sys_requeststatus) VALUES ('General', 'newer link 19', 1)");
+            string change = "6" + (DateTime.Now.Ticks % 100000);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeLink.aspx?sys_change_id=" + change);
+            c.Post(SiteClient.Values("txtdatafield", summary), "imgBtnSrch");
+            string box = Regex.Match(c.Html, "name=\"(dgReq\\$[^\"]*\\$" + change + req + ")\"").Groups[1].Value;
+            Assert.NotEqual("", box);
+            c.PostBack(box, "", SiteClient.Values(box, "on"));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM req_problem_change WHERE sys_change_id=@p0 AND sys_request_id=@p1", int.Parse(change), int.Parse(req)));
+        }
+
+        [Fact]
         public void EndUserRequestIsSavedAndShownOnReload()
         {
             SiteClient c = SiteClient.EndUser();
@@ -381,6 +399,24 @@ namespace HelpDesk.Tests
             c.PostBack(LinkTarget(c.Html, "btnState"));
             c.Post(SiteClient.Values("dialogState$ddState", Option(c.Html, "Approved")), "dialogState$btnUpdState");
             Assert.Equal(2, Count("SELECT sys_approval_state FROM changeapproval WHERE sys_change_id=@p0", int.Parse(change)));
+        }
+
+        [Fact]
+        public void ChangeApprovalDependencyIsAuditedAsTheUserWhoTicksIt()
+        {
+            string change = "5" + (DateTime.Now.Ticks % 100000);
+            Sql("INSERT INTO changeapproval (sys_change_id, sys_username, sys_approval_state) VALUES (@p0, 'admin', 0)", int.Parse(change));
+            string own = Sql("SELECT MAX(sys_changeapproval_id) FROM changeapproval").ToString();
+            Sql("INSERT INTO changeapproval (sys_change_id, sys_username, sys_approval_state) VALUES (@p0, 'approver19', 0)", int.Parse(change));
+            string other = Sql("SELECT MAX(sys_changeapproval_id) FROM changeapproval").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ChangeApproval.aspx?sys_change_id=" + change);
+            // Admin's approval (the first row) is made to depend on the other approver's.
+            c.PostBack(LinkTarget(c.Html, "btnDependency"));
+            string box = Regex.Match(c.Html, "name=\"([^\"]*dgApprvalDepd\\$[^\"]*\\$" + own + "_" + other + ")\"").Groups[1].Value;
+            Assert.NotEqual("", box);
+            c.PostBack(box, "", SiteClient.Values(box, "on"));
+            Assert.Equal("admin", Sql("SELECT LOWER(sys_user) FROM auditchange WHERE sys_change_id=@p0 AND sys_changedfield='sys_changeapprovaldependson_id'", int.Parse(change)));
         }
 
         [Fact]

@@ -89,6 +89,38 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void NewRequestWithNoEndUserIsSavedWhenSitesNameTheirCompany()
+        {
+            string notes = Unique("cable cut");
+            string company = Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appcompanylevel'").ToString();
+            string apart = Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appdispcompanyseperately'").ToString();
+            SiteClient admin = SiteClient.Analyst();
+            CompanySites(admin, "true", "true");
+            try
+            {
+                // A new session: no end user has been looked up in it yet.
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ReqInfo.aspx?reqclass=(Default)");
+                c.Post(new Dictionary<string, string> { { "textsys_field16", notes }, { "textsys_field21", "" }, { "sys_requesttype_idH", "General" } }, "imgbtnsys_button1");
+                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM request WHERE CAST(sys_notes AS NVARCHAR(255))=@n", new SqlParameter("@n", notes))));
+            }
+            finally
+            {
+                CompanySites(admin, company, apart);
+            }
+        }
+
+        /// <summary>Sets the company level (application settings) and the company shown apart from the site (request settings).</summary>
+        private static void CompanySites(SiteClient c, string company, string apart)
+        {
+            c.Get("SysApplication.aspx");
+            c.Post(new Dictionary<string, string> { { "ddCompany", company } }, "imgSave");
+            c.Get("SysReq.aspx");
+            c.Post(new Dictionary<string, string> { { "ddDispComSeperately", apart } }, "imgSave");
+            Assert.Equal(company + "/" + apart, Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appcompanylevel'") + "/" + Db("SELECT sys_setting_value FROM setting WHERE sys_setting_name='appdispcompanyseperately'"));
+        }
+
+        [Fact]
         public void SaveRefusesAnEmptyRequiredFieldAndMissingRequestsAreReported()
         {
             string id = NewRequest(Unique("screen flickers"));
