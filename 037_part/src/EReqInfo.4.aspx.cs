@@ -619,11 +619,10 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
             {
                 DataRow dr = dsOldValue.Tables[0].Rows[0];
                 string strVal = "";
-                // For dynamically generated forms, every field reads ViewState["Notes"] instead of
-                // the row value.
+                // An existing request shows its stored value on both form types.
                 if (this.ViewState["FrmGen"].ToString() == "DynamicFrmGen")
                 {
-                    strVal = this.ViewState["Notes"].ToString();
+                    strVal = dr[strField].ToString();
                 }
                 else
                 {
