@@ -69,6 +69,7 @@ public partial class EReqInfo : System.Web.UI.Page
             }
         }
 
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement node in xmlForm.DocumentElement.ChildNodes)
         {
             // The value is looked up by the field name in the node's inner text, not by the

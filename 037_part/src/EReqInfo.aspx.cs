@@ -73,6 +73,7 @@ public partial class EReqInfo : System.Web.UI.Page
 
         // Element order decides both the order of controls in phCtrls and their index in the
         // client arrays.
+        if (xmlForm.DocumentElement != null)
         foreach (XmlElement xe in xmlForm.DocumentElement.ChildNodes)
         {
             // The element text names the request column, and val is that column's current value.
