@@ -250,14 +250,14 @@ public partial class EReqInfo : System.Web.UI.Page
                     else
                     {
                         // When changes are not allowed, the applockenduserclose setting decides
-                        // what the click does. Only the value "false" puts the attachment page
-                        // address on the button. Any other value routes the click to chkAllowComnt
+                        // what the click does. Only the value "false" makes the button open the
+                        // attachment page. Any other value routes the click to chkAllowComnt
                         // and cancels the postback.
                         string sValue = SysDA.GetSettingValue("applockenduserclose", Application);
                         if (sValue == "false")
                         {
-                            Hll.OnClientClick = "ReqAttach.aspx?field=" + xmlRoot.Name +
-                            "&sys_request_id=" + this.ViewState["sys_request_id"];
+                            Hll.OnClientClick = "window.location.href='ReqAttach.aspx?field=" + xmlRoot.Name +
+                            "&sys_request_id=" + this.ViewState["sys_request_id"] + "';return false;";
                         }
                         else
                         {
