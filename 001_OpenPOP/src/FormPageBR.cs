@@ -243,7 +243,7 @@ public static class FormPageBR
 
     /// <summary>
     /// The comments tab of the end user's request and change pages (tab): the "add" button
-    /// (btnAddCommnt), which posts back to onAdd where the record may change, else holds the
+    /// (btnAddCommnt), which posts back to onAdd where the record may change, else opens the
     /// comment list's address strListURL where the "applockenduserclose" setting is "false" and
     /// says the record is closed (chkAllowComnt) where it is not; the expand-all button; and
     /// under them the cell for the comment list, which is returned.
@@ -272,12 +272,12 @@ public static class FormPageBR
         }
         else
         {
-            // Same lock rule as for attachments: only "false" puts the comment page
-            // address on the button.
+            // Same lock rule as for attachments: only "false" makes the button open the
+            // comment page.
             string sValue = SysDA.GetSettingValue("applockenduserclose", app);
             if (sValue == "false")
             {
-                Hll.OnClientClick = strListURL;
+                Hll.OnClientClick = "window.location.href='" + strListURL + "';return false;";
             }
             else
             {
