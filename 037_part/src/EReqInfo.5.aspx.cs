@@ -781,8 +781,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
         }
         if (!string.IsNullOrEmpty(strEmail))
         {
-            // Sends strReqClass, the page field, not the reqclass value read from the row above.
-            LayUtil.SendOutEmail(Application, "req_created_by_euser", strEmail, "", EndUsr, "request", id, strReqClass, RequestDA.GetReqMailCmd(id));
+            LayUtil.SendOutEmail(Application, "req_created_by_euser", strEmail, "", EndUsr, "request", id, reqclass, RequestDA.GetReqMailCmd(id));
         }
     }
 }
