@@ -262,6 +262,14 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
             else
             {
                 textSubject.Text = "Change " + ViewState["sys_change_id"];
+                if (appCommentPubPriv == "0")
+                {
+                    if (SysDA.GetSettingValue("commentdefaultpublicprivate", Application) != "private")
+                        ddPublic.Items.Add(new DropDownItem("Public (All " + Application["appuserterm"] + "s and " + Application["appenduserterm"] + "s", "1"));
+                    else
+                        ddPublic.Items.Add(new DropDownItem("Private (All " + Application["appuserterm"] + "s", "0"));
+                    ddPublic.SelectedItemIndex = 0;
+                }
                 htmlComment.Content = "";
                 textAuthor.Text = Session["User"].ToString();
                 sys_userH.Text = textAuthor.Text;
