@@ -11595,7 +11595,7 @@ namespace CyleLia
                             sbAndStmts.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbAndStmts.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         else
@@ -11603,7 +11603,7 @@ namespace CyleLia
                             sbWhere.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbWhere.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         break;
@@ -11633,7 +11633,7 @@ namespace CyleLia
                             sbAndStmts.Append(string.Format(" {0} <> ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbAndStmts.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         else
@@ -11641,7 +11641,7 @@ namespace CyleLia
                             sbWhere.Append(string.Format(" {0} <> ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbWhere.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         break;
