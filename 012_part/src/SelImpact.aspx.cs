@@ -97,7 +97,7 @@ public partial class SelImpact : System.Web.UI.Page
             HyperLink hl = new HyperLink();
             hl.NavigateUrl = "javascript:window.opener.effect_impact('"+EncodeJsArg(impact)+"','"
                 + EncodeJsArg(pPage.ViewState["element"].ToString())+"');self.close();";
-            hl.Text = impact;
+            hl.Text = HttpUtility.HtmlEncode(impact);
             container.Controls.Add(hl);
         }
     }

@@ -98,7 +98,7 @@ public partial class SelChgStatus : System.Web.UI.Page
             // Both the status and the target element name are JavaScript-string-encoded because
             // they are spliced inside single quotes in a javascript: URL.
             hl.NavigateUrl = "javascript:window.opener.effect_changestatus('" + HttpUtility.JavaScriptStringEncode(str) + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(pPage.ViewState["element"].ToString())) + "');self.close();";
-            hl.Text = str;
+            hl.Text = HttpUtility.HtmlEncode(str);
             container.Controls.Add(hl);
         }
     }
