@@ -201,5 +201,23 @@ namespace HelpDesk.Tests
             c.PostBack("tree", node.Groups[1].Value);
             Assert.Equal(summary, c.Fields()["textsys_field1"]);
         }
+
+        [Fact]
+        public void RequestFormOfAClassWithoutAnEndUserFormOpens()
+        {
+            string cls = Unique("Blank");
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc) VALUES (@c, @c)", new SqlParameter("@c", cls));
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EReqInfo.aspx?reqclass=" + Uri.EscapeDataString(cls));
+                Assert.Equal("/EReqInfo.aspx", c.Final.AbsolutePath);
+                Assert.Contains("__VIEWSTATE", c.Html);
+            }
+            finally
+            {
+                Db("DELETE FROM requestclass WHERE sys_requestclass_id=@c", new SqlParameter("@c", cls));
+            }
+        }
     }
 }

@@ -260,6 +260,25 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ChangeCommentOfAnAnalystWithoutTheVisibilityChoiceTakesTheDefault()
+        {
+            string chgId = Db("INSERT INTO change (sys_change_summary) VALUES ('commented'); SELECT SCOPE_IDENTITY()").ToString();
+            string subject = NewName("Note ");
+            object pub = Db("SELECT sys_comment_pubpriv FROM [user] WHERE sys_username='admin'");
+            Db("UPDATE [user] SET sys_comment_pubpriv='0' WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ChangeCommtInfo.aspx?inline=&sys_comment_id=&sys_change_id=" + chgId);
+                c.Post(new Dictionary<string, string> { { "textSubject", subject }, { "htmlComment", "the body" } }, "imgSave");
+                // The shipped default is public.
+                Assert.Equal("1", Db("SELECT sys_visible_euser FROM comments WHERE sys_change_id=@id AND sys_commentsubject=@s",
+                    new SqlParameter("@id", int.Parse(chgId)), new SqlParameter("@s", subject)).ToString());
+            }
+            finally { Db("UPDATE [user] SET sys_comment_pubpriv=@p WHERE sys_username='admin'", new SqlParameter("@p", pub)); }
+        }
+
+        [Fact]
         public void ChangeCommentFromMailIsWrittenByTheAnalystWhoSentIt()
         {
             string user = NewName("mailer");

@@ -277,6 +277,10 @@ namespace HelpDesk.Tests
             c.Post(null, "btnAddClient");
             c.Post(V("textTypeName", name), "imgSave");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name));
+            // The new type is the one being edited now: a second save renames it, it adds no other type.
+            c.Post(V("textTypeName", name + "b"), "imgSave");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name + "b"));
         }
 
         [Fact]
