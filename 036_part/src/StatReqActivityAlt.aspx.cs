@@ -185,6 +185,7 @@ public partial class StatReqActivity : System.Web.UI.Page
             strCommand.Append("SELECT [listitem].listitem");
 
             // Request class column
+            dgResult.Columns.Clear();
             AddColumn("listitem", ddReqClass.SelectedItem.Text, "150px", HorizontalAlign.Left, false, dgResult);
 
             // OPEN LAST MONTH column
