@@ -226,6 +226,7 @@ namespace ASP {
             string strSus = " (sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend=2))";
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             sb.Append("SELECT [listitem].listitem");
+            this.dgResult.Columns.Clear();
             this.AddColumn("listitem", "", "150px", System.Web.UI.WebControls.HorizontalAlign.Left, false, this.dgResult);
             string strField = "Open Last Month";
             sb.Append(", (SELECT count(sys_change_id) FROM [change] WHERE ");
