@@ -66,7 +66,8 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         // InitCtrl runs first.
         ddExchangeVersion.SelectedValue = SysDA.GetSettingValue("appabsenceexchangeversion", Application);
         tbUser.Text = SysDA.GetSettingValue("appabsenceexchangeuser", Application);
-        tbPassword.Attributes.Add("Value", SysDA.GetSettingValue("appabsenceexchangepass", Application));
+        // The stored password is not sent to the browser; an empty field keeps the stored value.
+        tbPassword.Attributes.Remove("Value");
         string strUseEmail = SysDA.GetSettingValue("appabsenceexchangeuseemail", Application);
         if (!String.IsNullOrEmpty(strUseEmail))
         {
@@ -100,8 +101,9 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         SysDA.SaveSettingValue("appabsenceexchangeversion", ddExchangeVersion.SelectedValue, Application);
         SysDA.SaveSettingValue("appabsenceexchangeuser", tbUser.Text.Trim(), Application);
         // The password is trimmed like the other fields, so leading and trailing spaces are not
-        // stored.
-        SysDA.SaveSettingValue("appabsenceexchangepass", tbPassword.Text.Trim(), Application);
+        // stored. An empty field keeps the stored password.
+        if (tbPassword.Text.Trim() != "")
+            SysDA.SaveSettingValue("appabsenceexchangepass", tbPassword.Text.Trim(), Application);
 
         SysDA.SaveSettingValue("appabsenceexchangeuseemail", chkUseEmail.Checked.ToString(), Application);
 
@@ -117,7 +119,8 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         NavigateBack();
     }
     /// <summary>
-    /// The test uses the values currently in the form, not the saved settings. It creates a
+    /// The test uses the values currently in the form, not the saved settings; only an empty
+    /// password field takes the saved password. It creates a
     /// two-hour appointment for the test address starting now and, if that succeeds, deletes it
     /// again by its id.
     /// </summary>
@@ -128,6 +131,8 @@ public partial class UserAbsenceExchange : System.Web.UI.Page
         string strVersion = ddExchangeVersion.SelectedValue;
         string strExchangeName = tbUser.Text.Trim();
         string strExchangePwd = tbPassword.Text.Trim();
+        if (strExchangePwd == "")
+            strExchangePwd = SysDA.GetSettingValue("appabsenceexchangepass", Application);
         // Only the URL is required here; the user, password and test address can be empty.
         if (strServiceURL == "")
         {
