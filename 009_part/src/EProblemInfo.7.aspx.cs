@@ -181,7 +181,14 @@ public partial class EProblemInfo : System.Web.UI.Page {
         }
         else if (textItemH.Text == "comment") {
             string strId = textIdH.Text;
-            RequestDA.DelComment(strId);
+            // Only where the list offers deletion, and only a comment that it lists for this problem.
+            DataSet dsComm = GetCommntDelete() ? ProblemDA.GetCommentByProblemIdWithGrpRes(ViewState["sys_problem_id"].ToString(), Session["User"].ToString()) : null;
+            if (dsComm != null && dsComm.Tables.Count > 0) {
+                foreach (DataRow dr in dsComm.Tables[0].Rows) {
+                    if (dr["sys_comment_id"].ToString() == strId)
+                        RequestDA.DelComment(strId);
+                }
+            }
 
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCommntList();
