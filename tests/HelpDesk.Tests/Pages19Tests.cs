@@ -146,6 +146,19 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ExchangePasswordIsKeptWithoutBeingShownOnTheSettingsPage()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UserAbsenceExchange.aspx");
+            c.Post(SiteClient.Values("tbServerUrl", "https://127.0.0.1/EWS/Exchange.asmx", "tbUser", "ex19", "tbPassword", "secret19"), "btnSave");
+            c.Get("UserAbsenceExchange.aspx");
+            Assert.DoesNotContain("secret19", c.Html);
+            c.Post(SiteClient.Values("tbUser", "ex19b"), "btnSave");
+            Assert.Equal("ex19b", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appabsenceexchangeuser'"));
+            Assert.Equal("secret19", Sql("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='appabsenceexchangepass'"));
+        }
+
+        [Fact]
         public void ExportMappingIsAddedAndAnEmptyFieldRefused()
         {
             SiteClient c = SiteClient.Analyst();
@@ -242,6 +255,22 @@ namespace HelpDesk.Tests
             c.Get("StatReqActivity.aspx");
             Assert.Contains("Still Open This Month", c.Html);
             Assert.Matches(service + "<.*?>1<", c.Html);
+        }
+
+        [Fact]
+        public void FirstResolutionOpensForAnAnalystLimitedToOwnStatistics()
+        {
+            Sql("UPDATE [user] SET sys_statsaccess=2 WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("StatFirstResolution.aspx");
+                Assert.Contains("Resolved on First Contact", c.Html);
+            }
+            finally
+            {
+                Sql("UPDATE [user] SET sys_statsaccess=0 WHERE sys_username='admin'");
+            }
         }
 
         [Fact]
@@ -376,6 +405,19 @@ namespace HelpDesk.Tests
             string xml = (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id));
             Assert.Contains("PageOrientation=\"Landscape\"", xml);
             Assert.Contains("HeaderText=\"Head19\"", xml);
+        }
+
+        [Fact]
+        public void PdfSettingsWithANonNumericMarginAreNotSaved()
+        {
+            Sql("INSERT INTO report (sys_report_name, sys_report_content, sys_report_resaccess) VALUES ('report19b', '<report><header></header></report>', 'false')");
+            string id = Sql("SELECT MAX(sys_report_id) FROM report").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportLayoutPdfSetting.aspx?view=pdf&sys_report_id=" + id + "&global=&element=");
+            c.Post(SiteClient.Values("textBoxLeftMargin", "ten"), "imgSave");
+            Assert.DoesNotContain("<pdf", (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id)));
+            c.Post(SiteClient.Values("textBoxLeftMargin", "10"), "imgSave");
+            Assert.Contains("Margin_Left=\"10\"", (string)Sql("SELECT sys_report_content FROM report WHERE sys_report_id=@p0", int.Parse(id)));
         }
 
         /// <summary>The postback target of the first link button of the given id.</summary>
