@@ -1039,8 +1039,8 @@ namespace Infragistics.Web.UI.GridControls
                             if (typeof(DateTime).IsAssignableFrom(targetType) || typeof(Nullable<DateTime>).IsAssignableFrom(targetType))
                             {
                                 // For unbound dates an empty string is kept as it is rather than
-                                // turned into null.
-                                if (newRowValue.ToString() != "")
+                                // turned into null. A null Value stays null.
+                                if (newRowValue != null && newRowValue.ToString() != "")
                                 {
                                     newRowValue = this.Grid.ConvertClientStringToServerDate((string)newRowValue);
                                 }
