@@ -229,4 +229,53 @@ public class ControlTests
         Assert.Equal(Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden, now);
         Assert.Matches("id=\"dialogInfo\"[^>]*display:none", html);
     }
+
+    [Fact]
+    public void WebDataGridWithASummaryOfARemovedColumnStillRenders() { InSite(WebDataGridSummaryPage); }
+
+    static void WebDataGridSummaryPage()
+    {
+        var grid = new Infragistics.Web.UI.GridControls.WebDataGrid { ID = "dg", AutoGenerateColumns = false };
+        grid.Columns.Add(new Infragistics.Web.UI.GridControls.BoundDataField { Key = "Name", DataFieldName = "sys_site_name" });
+        // The saved layout still sums a column the grid no longer shows.
+        var gone = new Infragistics.Web.UI.GridControls.ColumnSummaryInfo { ColumnKey = "Cost" };
+        gone.Summaries.Add(new Infragistics.Web.UI.GridControls.Summary { SummaryType = Infragistics.Web.UI.GridControls.SummaryType.Count });
+        grid.Behaviors.CreateBehavior<Infragistics.Web.UI.GridControls.SummaryRow>().ColumnSummaries.Add(gone);
+        // Given only its rows, the grid binds itself before it renders, with its behaviors loaded.
+        string html = Run(pb => grid.DataSource = Sites(), null, grid);
+        Assert.Contains(">Branch &amp; Depot<", html);
+    }
+
+    [Fact]
+    public void WebMaskEditorKeepsTheDigitsOfAValueAcrossAPostBack() { InSite(WebMaskEditorPage); }
+
+    static void WebMaskEditorPage()
+    {
+        Func<Infragistics.Web.UI.EditorControls.WebMaskEditor> make = () => new Infragistics.Web.UI.EditorControls.WebMaskEditor { ID = "txtPhone", InputMask = "000-0000" };
+        var mask = make();
+        string html = Run(pb => mask.Value = "1234567", null, mask);
+        Assert.Contains("123-4567", html);
+        var posted = make();
+        Run(null, PostOf(html, "txtPhone", "123-4567"), posted);
+        Assert.Equal("1234567", posted.Value);
+    }
+
+    [Fact]
+    public void WebRatingTakesThePostedRating() { InSite(WebRatingPage); }
+
+    static void WebRatingPage()
+    {
+        Func<Infragistics.Web.UI.EditorControls.WebRating> make = () => new Infragistics.Web.UI.EditorControls.WebRating { ID = "rtSurvey" };
+        string html = Run(null, null, make());
+        // A click on the fourth star writes its value into the rating's client state field.
+        string state = Regex.Match(html, "rtSurvey_clientState&#39;\\).value=&#39;(4\\|true)&#39;").Groups[1].Value;
+        Assert.Equal("4|true", state);
+        var posted = make();
+        double newValue = -1, previous = -1;
+        posted.Rated += (s, e) => { newValue = e.NewValue; previous = e.PreviousValue; };
+        Run(null, PostOf(html, "rtSurvey_clientState", state), posted);
+        Assert.Equal(4, posted.Value);
+        Assert.Equal(4, newValue);
+        Assert.Equal(0, previous);
+    }
 }
