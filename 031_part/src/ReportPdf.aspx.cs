@@ -789,7 +789,7 @@ public partial class ReportPdf : System.Web.UI.Page
                         sbAndStmts.Append(string.Format(" {0} <> '{1}'", FilterValue, SafeFilterValue1));
                         if (EnteredFilterValue1 == "")
                         {
-                            sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                            sbAndStmts.Append(string.Format(" AND {0} IS NOT NULL", FilterValue, SafeFilterValue1));
                         }
                     }
                     else
@@ -797,7 +797,7 @@ public partial class ReportPdf : System.Web.UI.Page
                         sbWhere.Append(string.Format(" {0} <> '{1}'", FilterValue, SafeFilterValue1));
                         if (EnteredFilterValue1 == "")
                         {
-                            sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                            sbWhere.Append(string.Format(" AND {0} IS NOT NULL", FilterValue, SafeFilterValue1));
                         }
                     }
                     break;
@@ -827,7 +827,7 @@ public partial class ReportPdf : System.Web.UI.Page
                         sbAndStmts.Append(string.Format(" {0} <> ''", FilterValue, SafeFilterValue1));
                         if (EnteredFilterValue1 == "")
                         {
-                            sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                            sbAndStmts.Append(string.Format(" AND {0} IS NOT NULL", FilterValue, SafeFilterValue1));
                         }
                     }
                     else
@@ -835,7 +835,7 @@ public partial class ReportPdf : System.Web.UI.Page
                         sbWhere.Append(string.Format(" {0} <> ''", FilterValue, SafeFilterValue1));
                         if (EnteredFilterValue1 == "")
                         {
-                            sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue, SafeFilterValue1));
+                            sbWhere.Append(string.Format(" AND {0} IS NOT NULL", FilterValue, SafeFilterValue1));
                         }
                     }
                     break;
