@@ -702,6 +702,11 @@ public partial class EReqInfo : System.Web.UI.Page
                  (xn.Name.Length >= 5 && xn.Name.Substring(0, 5) == "field"))
             {
                 ht[xn.InnerText] = "true";
+                // The form's status is the one saved, so a different rule status is not announced.
+                if (xn.InnerText == "sys_requeststatus" && strValue != reqStatusChanged)
+                {
+                    reqStatusChanged = string.Empty;
+                }
                 if (!bFirst)
                 {
                     strSql += ",";
