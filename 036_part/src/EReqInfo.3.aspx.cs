@@ -756,7 +756,11 @@ public partial class EReqInfo : System.Web.UI.Page
                 rowTask = row;
 
                 string strActionID = rowTask["sys_action_id"].ToString();
-                // The lookup relies on every template task having been inserted in the first pass.
+                // A template task whose insert failed in the first pass has no new id and is skipped.
+                if (htAction[strActionID] == null)
+                {
+                    continue;
+                }
                 string strNewActionID = htAction[strActionID].ToString();
 
                 DataSet dsDependedAction = TaskDA.GetTemplateDependedAction(strActionID);
@@ -765,6 +769,10 @@ public partial class EReqInfo : System.Web.UI.Page
                     foreach (DataRow rowDepended in dsDependedAction.Tables[0].Rows)
                     {
                         // Each dependency is remapped from template ids to the new action ids.
+                        if (htAction[rowDepended["sys_actiondependson_id"].ToString()] == null)
+                        {
+                            continue;
+                        }
                         TaskDA.InsRealDpd(strNewActionID, htAction[rowDepended["sys_actiondependson_id"].ToString()].ToString());
                     }
                 }
