@@ -321,7 +321,7 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
 
 
         //Notify the assigned user by email
-        string sPid = this.ViewState["sys_problem_id"].ToString();
+        string sPid = this.sys_problem_idH.Text;
         if (dsPCom == null)
         {
             dsPCom = ProblemDA.GetPrbCommFullInfo(intKey);
