@@ -273,7 +273,7 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 			RequestDA.InsCommentRead(strCommentId, Session["User"].ToString());//Let current user not be in New Comment grid if he update this comment
 		}
 
-		string strId = ViewState["sys_problem_id"].ToString();
+		string strId = sys_problem_idH.Text;
 
 		//Send mail to assigned user if another user added the comment
 		if ((SysDA.GetSettingValue("appemailproblemuserendusercomment", Application) == "true") &&
