@@ -15,6 +15,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
 
     public Label lbCost;
+    private DataSet dsCommnt; // the comments listed on this load
 
 
 
@@ -472,6 +473,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         {
             dsC = RequestDA.GetCommentByReqIdUser(this.ViewState["sys_request_id"].ToString(), Session["User"].ToString());
         }
+        dsCommnt = dsC;
 
         //Convert the html style, add a class for the original base
         //Check consider local server time
@@ -618,7 +620,15 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         else if (textItemH.Text == "comment")
         {
             string strCommentId = textIdH.Text;
-            RequestDA.DelComment(strCommentId);
+            // Only where the list offers deletion, and only a comment that it lists for this request.
+            if (GetCommntDelete() && dsCommnt != null && dsCommnt.Tables.Count > 0)
+            {
+                foreach (DataRow dr in dsCommnt.Tables[0].Rows)
+                {
+                    if (dr["sys_comment_id"].ToString() == strCommentId)
+                        RequestDA.DelComment(strCommentId);
+                }
+            }
             dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Closed;
             UpdateCommntList();
         }
