@@ -269,6 +269,7 @@ public partial class ProblemInfo : System.Web.UI.Page
     #endregion
 
     #region Comments
+    private DataSet dsCommnt; // the comments listed on this load
     private void UpdateCommntList()
         {
             Hashtable htOpen = new Hashtable();
@@ -303,6 +304,7 @@ public partial class ProblemInfo : System.Web.UI.Page
             {
                 ds2 = ProblemDA.GetCommentByProblemIdUser(ViewState["sys_problem_id"].ToString(), Session["User"].ToString());
             }
+            dsCommnt = ds2;
             if (SysDA.GetSettingValue("applocaltime", Application) == "true" && ds2 != null && ds2.Tables.Count > 0)
             {
                 int utcTimeOffsetSetting;
@@ -408,7 +410,15 @@ public partial class ProblemInfo : System.Web.UI.Page
         else if (textItemH.Text == "comment")
         {
             string strSysCommentID = textIdH.Text;
-            RequestDA.DelComment(strSysCommentID);
+            // Only where the list offers deletion, and only a comment that it lists for this problem.
+            if (GetCommntDelete() && dsCommnt != null && dsCommnt.Tables.Count > 0)
+            {
+                foreach (DataRow dr in dsCommnt.Tables[0].Rows)
+                {
+                    if (dr["sys_comment_id"].ToString() == strSysCommentID)
+                        RequestDA.DelComment(strSysCommentID);
+                }
+            }
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCommntList();
         }
