@@ -630,7 +630,7 @@ public partial class Banner : System.Web.UI.Page, IRequiresSessionState
 
                         if (LayUtil.IsNumeric(strHeight))
                         {
-                            txt.TextMode = TextBoxMode.MultiLine;
+                            txt.TextMode = TextBoxMode.Password;
                             txt.Height = new Unit((int.Parse(strHeight) * 16).ToString() + "px");
                         }
 
