@@ -251,7 +251,11 @@ public class Admin_FormEditDispField : System.Web.UI.Page
         }
 
         // The layout is saved before redirecting, since Response.Redirect ends the request.
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
     private void AddField()

@@ -183,7 +183,11 @@ public partial class Admin_FormEditStat : System.Web.UI.Page {
         {
             AddField();
         }
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
 

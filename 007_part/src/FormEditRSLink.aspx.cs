@@ -121,7 +121,11 @@ public partial class Admin_FormEditRSLink : System.Web.UI.Page
         {
             AddField();
         }
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
 

@@ -386,7 +386,11 @@ public partial class Admin_FormEditComboField : System.Web.UI.Page
             AddField(true);
         }
 
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
 
         NavigateBack();
     }

@@ -197,7 +197,11 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
         }
 
         // Saving comes before the redirect, because Response.Redirect ends the request.
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
 
         NavigateBack();
 

@@ -164,7 +164,11 @@ public class Admin_FormEditImage : System.Web.UI.Page, System.Web.SessionState.I
         else
             AddField();
         
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
 
         NavigateBack();
     }

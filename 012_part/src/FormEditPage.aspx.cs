@@ -217,7 +217,11 @@ public partial class Admin_FormEditPage : System.Web.UI.Page
         }
 
         //save to store
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
 
         //navigate back
         NavigateBack();

@@ -223,7 +223,11 @@ public partial class FormEditBtnInTab : System.Web.UI.Page
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         UpdateField();
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
 
@@ -426,8 +430,6 @@ public partial class FormEditBtnInTab : System.Web.UI.Page
     {
         if (textFormH.Text != "") 
         { 
-            // The page ignores the returned success flag, so the redirect happens even if the save
-            // fails.
             return FormDesignerDA.SaveFormXML(textFormH.Text, textReqClassH.Text, xmlForm.InnerXml); 
         }
         else if (textQukInfoH.Text != "") 

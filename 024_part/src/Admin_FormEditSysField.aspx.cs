@@ -1560,8 +1560,12 @@ public partial class Admin_FormEditSysField : System.Web.UI.Page, IRequiresSessi
         }
         
         // The XML is always saved, even when nothing changed. NavigateBack then redirects, which
-        // ends the request.
-        SaveXML();//save, since have to write back to the form anyway, even if no change
+        // ends the request; a failed save says so and stays on the page.
+        if (!SaveXML())//save, since have to write back to the form anyway, even if no change
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
          
         NavigateBack();
        

@@ -567,7 +567,7 @@ public class Admin_FormEditRSField : System.Web.UI.Page, System.Web.SessionState
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         // Whether this is an edit or an add depends only on the hidden element name. Save writes
-        // the XML and redirects either way.
+        // the XML and redirects in both cases; a failed save says so and stays on the page.
         if (textEleH.Text != "")
         {
             UpdateField();
@@ -577,7 +577,11 @@ public class Admin_FormEditRSField : System.Web.UI.Page, System.Web.SessionState
             AddField();
         }
 
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
 

@@ -196,7 +196,11 @@ public partial class FormEditBtnInTab : System.Web.UI.Page
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         UpdateField();
-        SaveXML();
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
 
         NavigateBack();
     }

@@ -87,9 +87,11 @@ public partial class Admin_FormEditRS : System.Web.UI.Page
                 "maxrows", textPageSize.Text);
         }
 
-        SaveXML();
-        // Redirects even when SaveXML returns false, so a failed save is not reported on this
-        // page.
+        if (!SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         NavigateBack();
     }
 

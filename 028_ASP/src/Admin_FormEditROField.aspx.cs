@@ -199,7 +199,11 @@ using System.Xml;
 
             // The layout is saved even when an update matched no element, so an unchanged document
             // may be written back.
-            SaveXML();
+            if (!SaveXML())
+            {
+                ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+                return;
+            }
 
             // The redirect happens only for the form case. Search, quick-info and result-set edits
             // stay on this page after saving.

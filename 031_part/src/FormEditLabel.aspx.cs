@@ -168,7 +168,11 @@ public partial class Admin_FormEditLabel : System.Web.UI.Page
         }
 
         // Saving must come before the redirect, because the redirect ends the request.
-        this.SaveXML();
+        if (!this.SaveXML())
+        {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
         this.NavigateBack();
     }
     private void AddField()

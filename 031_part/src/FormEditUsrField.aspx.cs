@@ -515,7 +515,11 @@ public partial class Admin_FormEditUsrField : System.Web.UI.Page
                     AddField();
                 }
                 //save the form
-                SaveXML();
+                if (!SaveXML())
+                {
+                    ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+                    return;
+                }
                 NavigateBack();
             }
         }

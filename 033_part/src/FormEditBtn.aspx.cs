@@ -214,7 +214,10 @@ public partial class Admin_FormEditBtn : System.Web.UI.Page {
     protected void imgSave_Click(object sender, ImageClickEventArgs e) {
 
         UpdateField();
-        SaveXML();
+        if (!SaveXML()) {
+            ClientScript.RegisterStartupScript(GetType(), "SaveFailed", "alert('Unable to save changes.');", true);
+            return;
+        }
 
         NavigateBack();
     }
