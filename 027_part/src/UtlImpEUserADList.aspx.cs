@@ -1093,6 +1093,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
             if (LayUtilDA.RunSqlCmd(strSQL))
             {
                 ++nInsUser;
+                htEUser[strUserName.ToLower()] = "true";
 
                 WriteImportLog(Application["appenduserterm"] + ": '" + strUserName + "' Created From Active Directory ");
             }
