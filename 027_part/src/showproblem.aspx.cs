@@ -288,14 +288,14 @@ public partial class ProblemInfo : System.Web.UI.Page
             // order tabs with invlid index
             foreach (string id in htTabNodeWithInvIndex.Keys)
             {
-                // Each duplicate takes the lowest integer key from 0 to 99 that is still empty;
-                // Hashtable order decides which duplicate gets which key, and a node finding no
-                // free key is left off the tabs.
+                // Each duplicate takes the lowest free order key from "0" to "99", a string as
+                // those set above; Hashtable order decides which duplicate gets which key, and a
+                // node finding no free key is left off the tabs.
                 for (int i = 0; i < 100; i++)
                 {
-                    if (htTabNode[i] == null)
+                    if (htTabNode[i.ToString()] == null)
                     {
-                        htTabNode[i] = htTabNodeWithInvIndex[id];
+                        htTabNode[i.ToString()] = htTabNodeWithInvIndex[id];
                         break;
                     }
                 }
