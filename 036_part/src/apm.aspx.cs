@@ -304,15 +304,14 @@ public partial class EReqInfo : System.Web.UI.Page
         {
             foreach (string sInvOrder in htTabNodeWithInvIndex.Keys)
             {
-                // Each duplicate tab node goes to the first integer slot from 0 to 99 that holds
-                // nothing; if all 100 are taken it is dropped. Hashtable keys come back in no set
-                // order, so duplicates are not placed in their queue order. Integer keys here are
-                // distinct from the string keys stored from "ontaborder".
+                // Each duplicate tab node goes to the first free slot from "0" to "99", a string key
+                // as those stored from "ontaborder"; if all 100 are taken it is dropped. Hashtable
+                // keys come back in no set order, so duplicates are not placed in their queue order.
                 for (int nOrder = 0; nOrder < 100; nOrder++)
                 {
-                    if (htTabNode[nOrder] == null)
+                    if (htTabNode[nOrder.ToString()] == null)
                     {
-                        htTabNode[nOrder] = htTabNodeWithInvIndex[sInvOrder];
+                        htTabNode[nOrder.ToString()] = htTabNodeWithInvIndex[sInvOrder];
                         break;
                     }
                 }

@@ -303,9 +303,9 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
             {
                 for (int i = 0; i < 100; i++)
                 {
-                    if (htTabNode[i] == null)
+                    if (htTabNode[i.ToString()] == null)
                     {
-                        htTabNode[i] = htTabNodeWithInvIndex[key];
+                        htTabNode[i.ToString()] = htTabNodeWithInvIndex[key];
                         break;
                     }
                 }
