@@ -941,6 +941,19 @@ public class LayUtil
         DateTime dt=DateTime.Parse(obj.ToString());
         return (dt.ToShortDateString() + " " + dt.ToShortTimeString());
     }
+    /// <summary>
+    /// A comment's date box is filled in the session's date format (objFormat) where local time is on;
+    /// other text is parsed with the current culture, and text that is not a date gives the current time.
+    /// </summary>
+    public static DateTime ParseCommentDate(string strDate, object objFormat)
+    {
+        DateTime dt;
+        if (objFormat != null && DateTime.TryParseExact(strDate, objFormat.ToString(), null, System.Globalization.DateTimeStyles.None, out dt))
+            return dt;
+        if (DateTime.TryParse(strDate, out dt))
+            return dt;
+        return DateTime.Now;
+    }
     public static List<string> ListFromString(string source, char separator, bool removeBlankEntries)
     {
         List<string> tmpList = new List<string>();

@@ -190,12 +190,12 @@ public class EChgCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                ChangeDA.InsComment(textChgId.Text, ParseCommentDate(textDate.Text),
+                ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
                     textSubject.Text, textComments.Text, "", sys_eusernameH.Text, "", "1");
             }
             else
             {
-                ChangeDA.InsComment(textChgId.Text, ParseCommentDate(textDate.Text),
+                ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
                     textSubject.Text, htmlComment.Content, "", sys_eusernameH.Text, "", "1");
             }
 
@@ -261,16 +261,5 @@ public class EChgCommtInfo : System.Web.UI.Page
     {
         textComments.Visible = !bValue;
         htmlComment.Visible = bValue;
-    }
-
-    /// <summary>The date box is filled in the session's date format where local time is on.</summary>
-    private DateTime ParseCommentDate(string strDate)
-    {
-        DateTime dt;
-        if (Session["strculture"] != null && DateTime.TryParseExact(strDate, Session["strculture"].ToString(), null, System.Globalization.DateTimeStyles.None, out dt))
-            return dt;
-        if (DateTime.TryParse(strDate, out dt))
-            return dt;
-        return DateTime.Now;
     }
 }

@@ -392,7 +392,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ChangeDA.InsCommentAdditionalNotify(sys_change_idH.Text, ParseCommentDate(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, strNotifyEmail);
+            ChangeDA.InsCommentAdditionalNotify(sys_change_idH.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, strNotifyEmail);
 
             commentId = RequestDA.GetMaxCommentId();
             RequestDA.InsCommentRead(commentId, Session["User"].ToString());
@@ -568,15 +568,4 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
         dialogMsg.InitialLocation = Infragistics.Web.UI.LayoutControls.DialogWindowPosition.Centered;
     }
     #endregion
-
-    /// <summary>The date box is filled in the session's date format where local time is on.</summary>
-    private DateTime ParseCommentDate(string strDate)
-    {
-        DateTime dt;
-        if (Session["strculture"] != null && DateTime.TryParseExact(strDate, Session["strculture"].ToString(), null, System.Globalization.DateTimeStyles.None, out dt))
-            return dt;
-        if (DateTime.TryParse(strDate, out dt))
-            return dt;
-        return DateTime.Now;
-    }
 }

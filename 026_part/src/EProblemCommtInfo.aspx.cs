@@ -314,7 +314,7 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ProblemDA.EuserInsComment(this.sys_problem_idH.Text, ParseCommentDate(this.textDate.Text), this.textSubject.Text, this.htmlComment.Content, this.textAuthor.Text, sOC);
+            ProblemDA.EuserInsComment(this.sys_problem_idH.Text, LayUtil.ParseCommentDate(this.textDate.Text, Session["strculture"]), this.textSubject.Text, this.htmlComment.Content, this.textAuthor.Text, sOC);
             intKey = RequestDA.GetMaxCommentId();
             RequestDA.InsCommentEUserRead(intKey, this.Session["User"].ToString());
         }
@@ -430,17 +430,6 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
 
         this.textSubject.ReadOnly = bValue;
 
-    }
-
-    /// <summary>The date box is filled in the session's date format where local time is on.</summary>
-    private DateTime ParseCommentDate(string strDate)
-    {
-        DateTime dt;
-        if (Session["strculture"] != null && DateTime.TryParseExact(strDate, Session["strculture"].ToString(), null, System.Globalization.DateTimeStyles.None, out dt))
-            return dt;
-        if (DateTime.TryParse(strDate, out dt))
-            return dt;
-        return DateTime.Now;
     }
 
 }

@@ -172,7 +172,7 @@ public partial class EReqCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, textComments.Text,
+                RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, textComments.Text,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
@@ -184,7 +184,7 @@ public partial class EReqCommtInfo : System.Web.UI.Page
                     HTMLBody = HTMLBody.Replace("<base", "<a");
                 }
 
-                RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, HTMLBody,
+                RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, HTMLBody,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
@@ -260,16 +260,6 @@ public partial class EReqCommtInfo : System.Web.UI.Page
            Response.Redirect("EReqComment.aspx?sys_request_id=" + this.ViewState["sys_request_id"]+"&sys_username="+this.ViewState["sys_username"]);            
     }
     #endregion
-
-    private DateTime ParseCommentDate(string strDate)
-    {
-        DateTime dt;
-        if (Session["strculture"] != null && DateTime.TryParseExact(strDate, Session["strculture"].ToString(), null, System.Globalization.DateTimeStyles.None, out dt))
-            return dt;
-        if (DateTime.TryParse(strDate, out dt))
-            return dt;
-        return DateTime.Now;
-    }
 
     private void HideEditorControls(bool bValue)
     {
