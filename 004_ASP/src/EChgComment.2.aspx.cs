@@ -190,12 +190,12 @@ public class EChgCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                ChangeDA.InsComment(textChgId.Text, Convert.ToDateTime(textDate.Text),
+                ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
                     textSubject.Text, textComments.Text, "", sys_eusernameH.Text, "", "1");
             }
             else
             {
-                ChangeDA.InsComment(textChgId.Text, Convert.ToDateTime(textDate.Text),
+                ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
                     textSubject.Text, htmlComment.Content, "", sys_eusernameH.Text, "", "1");
             }
 

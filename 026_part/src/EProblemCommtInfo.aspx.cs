@@ -121,6 +121,8 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
                 if (this.ViewState["CommentHTML"].ToString() == "false")
                 {
                     this.textComments.Text = dr["sys_comment"].ToString();
+                    this.textComments.Visible = true;
+                    this.htmlComment.Visible = false;
                 }
                 else
                 {
@@ -264,6 +266,9 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
                         this.htmlComment.Content = dr["sys_mail_body"].ToString();
                     }
                 }
+
+                this.textAuthor.Text = this.Session["User"].ToString();
+                this.sys_userH.Text = this.textAuthor.Text;
             }
             else
             {
@@ -309,14 +314,14 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ProblemDA.EuserInsComment(this.sys_problem_idH.Text, Convert.ToDateTime(this.textDate.Text), this.textSubject.Text, this.htmlComment.Content, this.textAuthor.Text, sOC);
+            ProblemDA.EuserInsComment(this.sys_problem_idH.Text, LayUtil.ParseCommentDate(this.textDate.Text, Session["strculture"]), this.textSubject.Text, this.htmlComment.Content, this.textAuthor.Text, sOC);
             intKey = RequestDA.GetMaxCommentId();
             RequestDA.InsCommentEUserRead(intKey, this.Session["User"].ToString());
         }
 
 
         //Notify the assigned user by email
-        string sPid = this.ViewState["sys_problem_id"].ToString();
+        string sPid = this.sys_problem_idH.Text;
         if (dsPCom == null)
         {
             dsPCom = ProblemDA.GetPrbCommFullInfo(intKey);

@@ -242,6 +242,7 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
 
         strCMD.Append("SELECT DATEDIFF(day, sys_requestdate, GETDATE()) AS reqage, * FROM [request] LEFT JOIN [euser] ON [request].sys_eusername=[euser].sys_eusername WHERE DATEDIFF(day, sys_requestdate, GETDATE())>50 AND ");
         strCMD.Append(statusStr);
+        strCMD.Append(condition.ToString());
 
         if (ddReqClass.SelectedValue != "all")
         {
@@ -261,7 +262,7 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
 
             if (sys_siteidH.Text != "")
             {
-                strCMD.Append(" AND (SELECT count(sys_siteid) FROM analsite WHERE [analsite].sys_username = [user].sys_username AND [analsite].sys_siteid = @sys_siteid2) > 0 ");
+                strCMD.Append(" AND [request].sys_siteid = @sys_siteid2 ");
                 cmd.Parameters.AddWithValue("@sys_siteid2", sys_siteidH.Text);
             }
         }
@@ -269,7 +270,7 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
         {
             if (sys_siteidH.Text != "")
             {
-                strCMD.Append(" AND (SELECT count(sys_siteid) FROM analsite WHERE [analsite].sys_username = [user].sys_username AND [analsite].sys_siteid = @sys_siteid2) > 0 ");
+                strCMD.Append(" AND [request].sys_siteid = @sys_siteid2 ");
                 cmd.Parameters.AddWithValue("@sys_siteid2", sys_siteidH.Text);
             }
         }

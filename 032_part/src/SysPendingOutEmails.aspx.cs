@@ -77,15 +77,15 @@ public partial class SysPendingOutEmails : System.Web.UI.Page
             Label lb = new Label();
             lb.Text = strField;
             lb.ID = "lb" + this.strField;
-            lb.Text = strValue;
+            lb.Text = HttpUtility.HtmlEncode(strValue);
 
             Telerik.Web.UI.RadToolTip tt = new RadToolTip();
             tt.ID = "tt" + this.strField;
             tt.TargetControlID = lb.ID;
             tt.Position = ToolTipPosition.BottomCenter;
 
-            // The tooltip shows the raw mail body, not the text extracted into html.
-            tt.Text = strMailBody;
+            // The tooltip shows the text extracted into html, encoded for display.
+            tt.Text = HttpUtility.HtmlEncode(html);
 
             //Add the new controls to the container
             container.Controls.Add(lb);

@@ -158,7 +158,7 @@ public partial class EReqCommtInfo : System.Web.UI.Page
             }
             else
             {
-                HTMLBody = htmlComment.Content;
+                string HTMLBody = htmlComment.Content;
                 if (HTMLBody.IndexOf("<base href=") > 0) {
                     HTMLBody = HTMLBody.Replace("<base", "<a");
                 }
@@ -172,19 +172,19 @@ public partial class EReqCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                RequestDA.InsComment(textReqId.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, textComments.Text,
+                RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, textComments.Text,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
             else
             {
-                HTMLBody = htmlComment.Content;
+                string HTMLBody = htmlComment.Content;
                 if (HTMLBody.IndexOf("<base href=") > 0)
                 {
                     HTMLBody = HTMLBody.Replace("<base", "<a");
                 }
 
-                RequestDA.InsComment(textReqId.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, HTMLBody,
+                RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, HTMLBody,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }

@@ -122,7 +122,7 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("SelReqClass.aspx?element=usr_class");
             string cls = Db("SELECT sys_requestclass_id FROM requestclass ORDER BY sys_requestclass_id").ToString();
-            Assert.Contains("javascript:window.opener.effect_priority(&#39;" + cls + "&#39;,&#39;usr_class&#39;);self.close();", c.Html);
+            Assert.Contains("javascript:window.opener.effect_requestclass(&#39;" + cls + "&#39;,&#39;usr_class&#39;);self.close();", c.Html);
             c.Get("SelApprovalStatus.aspx?element=usr_status");
             Assert.Contains("javascript:window.opener.effect_chgapprovalstatus(&#39;Approved&#39;,&#39;usr_status&#39;);self.close();", c.Html);
         }
@@ -277,6 +277,10 @@ namespace HelpDesk.Tests
             c.Post(null, "btnAddClient");
             c.Post(V("textTypeName", name), "imgSave");
             Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name));
+            // The new type is the one being edited now: a second save renames it, it adds no other type.
+            c.Post(V("textTypeName", name + "b"), "imgSave");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM changerequesttype WHERE sys_change_requesttype_id=@p0", name + "b"));
         }
 
         [Fact]
@@ -340,6 +344,26 @@ namespace HelpDesk.Tests
 
             c.Get("FormDesignerSrchSave.aspx?searchform=srchreq&toelementtype=label&toelement=label2");
             Assert.EndsWith("FormEditLabel.aspx?searchform=srchreq&element=label2", c.Final.PathAndQuery);
+        }
+
+        [Fact]
+        public void ChangeFormApprovalButtonKeepsItsTabSetting()
+        {
+            string sql = "SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'";
+            string form = (string)Db(sql);
+            Db("UPDATE formprofile SET sys_formprofile_xml=@p0 WHERE sys_formprofile_id='change'", form.Replace("<sys_button15 ", "<sys_button15 ontab=\"true\" ontaborder=\"0\" "));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormEditBtn.aspx?form=change&reqclass=&brand=&element=sys_button15");
+                Assert.Contains("chkOnTab", c.Fields().Keys);
+                c.Post(null, "imgSave");
+                Assert.Matches("<sys_button15 [^>]*ontab=\"true\"", (string)Db(sql));
+            }
+            finally
+            {
+                Db("UPDATE formprofile SET sys_formprofile_xml=@p0 WHERE sys_formprofile_id='change'", form);
+            }
         }
             private static void AddRequestType(SiteClient c, string parent, string name)
         {
@@ -446,6 +470,20 @@ namespace HelpDesk.Tests
             Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
         }
             [Fact]
+        public void AgeingDetailKeepsToTheChosenGroup()
+        {
+            string summary = Unique("Old grouped "), group = Unique("Grp");
+            Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_assignedtoanalgroup, sys_requeststatus, sys_problemsummary, sys_siteid) VALUES (DATEADD(day, -80, GETDATE()), 'enduser', @p0, 1, @p1, 'Main')", group, summary);
+            string id = Db("SELECT sys_request_id FROM request WHERE sys_problemsummary=@p0", summary).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("StatReqAgeingOlder50.aspx?reqclass=&group=Other" + group);
+            c.Post(null, "imgRun");
+            Assert.DoesNotContain("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+            c.Get("StatReqAgeingOlder50.aspx?reqclass=&group=" + group);
+            c.Post(null, "imgRun");
+            Assert.Contains("ReqInfo.aspx?sys_request_id=" + id + "\"", c.Html);
+        }
+            [Fact]
         public void AnalystGroupSkillsSavedFromTheTypeTree()
         {
             string type = Unique("Skill");
@@ -501,6 +539,22 @@ namespace HelpDesk.Tests
             SiteClient c = SiteClient.Analyst();
             c.Get("ReportPdf.aspx?sys_report_id=" + id);
             Assert.Contains("Open requests", c.Html);
+            Assert.Contains(summary, c.Html);
+        }
+            [Fact]
+        public void ReportPageFiltersOnThisWeek()
+        {
+            string summary = Unique("Week row ");
+            Db("INSERT INTO request (sys_requestdate, sys_requeststatus, sys_problemsummary) VALUES (GETDATE(), 1, @p0)", summary);
+            string a = "font-family='Verdana' font-size='12' color='#000000' align='left' headingalign='left'";
+            string xml = ("<report name='Week' type='Grid' mastertable='request' pagecolor='#FFFFFF'><header></header>"
+                + "<detail left='10' top='60' " + a + "><field1 heading='Summary' width='200' " + a + ">request.sys_problemsummary</field1></detail>"
+                + "<filter><filter1>AND&amp;request.sys_requestdate&amp;on / within&amp;This Week&amp;&amp;request</filter1></filter></report>").Replace('\'', '"');
+            string name = Unique("Report ");
+            Db("INSERT INTO report (sys_report_name, sys_report_group, sys_report_content, sys_report_pdf_content, sys_report_resaccess) VALUES (@p0, 'request', @p1, @p1, 'false')", name, xml);
+            string id = Db("SELECT sys_report_id FROM report WHERE sys_report_name=@p0", name).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportPdf.aspx?sys_report_id=" + id);
             Assert.Contains(summary, c.Html);
         }
     }

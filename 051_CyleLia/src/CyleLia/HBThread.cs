@@ -9678,6 +9678,7 @@ namespace CyleLia
                 if (LayUtilDA.RunSqlCmd(oInsCmd))
                 {
                     nInsUser += 1;
+                    htUser[strUsername.ToLower()] = "true";
                     WriteImportLog(GetSettingVal("appuserterm") + ": '" + strUsername + "' Created From Active Directory ");
                 }
                 else
@@ -11125,6 +11126,7 @@ namespace CyleLia
             if (cmd.CommandText == "" || LayUtilDA.RunSqlCmd(cmd))
             {
                 if (bUpdate) nUpdUser++; else nInsUser++;
+                htEUser[strUserName.ToLower()] = "true";
                 WriteImportLog(GetSettingVal("appenduserterm") + ": '" + strUserName + "' " + (bUpdate ? "Updated" : "Created") + " From Active Directory ");
             }
             else
@@ -11593,7 +11595,7 @@ namespace CyleLia
                             sbAndStmts.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbAndStmts.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         else
@@ -11601,7 +11603,7 @@ namespace CyleLia
                             sbWhere.Append(string.Format(" {0} <> {1}", FilterValue, ParamValue1));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbWhere.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         break;
@@ -11631,7 +11633,7 @@ namespace CyleLia
                             sbAndStmts.Append(string.Format(" {0} <> ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbAndStmts.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbAndStmts.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         else
@@ -11639,7 +11641,7 @@ namespace CyleLia
                             sbWhere.Append(string.Format(" {0} <> ''", FilterValue));
                             if (EnteredFilterValue1 == "")
                             {
-                                sbWhere.Append(string.Format(" OR {0} IS NOT NULL", FilterValue));
+                                sbWhere.Append(string.Format(" AND {0} IS NOT NULL", FilterValue));
                             }
                         }
                         break;
@@ -11749,6 +11751,8 @@ namespace CyleLia
 
             string filterValue1 = GetFirstDateValue(aFilterValue1);
             string filterValue2 = aDateFilterOperator == BETWEEN ? GetSecondDateValue(aFilterValue2) : GetSecondDateValue(aFilterValue1);
+            if ((aDateFilterOperator == ON || aDateFilterOperator == NOT_ON) && filterValue2 == aFilterValue1)
+                filterValue2 = DateTime.Parse(filterValue2).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 
             nParamCnt++;
             string DateValue1 = "@Param" + nParamCnt.ToString();
@@ -11805,6 +11809,18 @@ namespace CyleLia
 
                 case TOMORROW:
                     firstDateValue = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_WEEK:
+                    firstDateValue = DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_MONTH:
+                    firstDateValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_YEAR:
+                    firstDateValue = new DateTime(DateTime.Now.Year, 1, 1).ToString("yyyy-MM-dd");
                     break;
 
                 case LAST_WEEK:
@@ -11910,6 +11926,18 @@ namespace CyleLia
 
                 case TOMORROW:
                     secondDateValue = DateTime.Now.AddDays(2).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_WEEK:
+                    secondDateValue = DateTime.Now.AddDays(7 - (int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_MONTH:
+                    secondDateValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).ToString("yyyy-MM-dd");
+                    break;
+
+                case THIS_YEAR:
+                    secondDateValue = new DateTime(DateTime.Now.Year + 1, 1, 1).ToString("yyyy-MM-dd");
                     break;
 
                 case LAST_WEEK:
