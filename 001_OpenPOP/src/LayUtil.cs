@@ -954,6 +954,21 @@ public class LayUtil
             return dt;
         return DateTime.Now;
     }
+    /// <summary>
+    /// Whether the first table of a page's listed rows has a row whose strColumn is strValue: a page
+    /// deletes only an id that it lists.
+    /// </summary>
+    public static bool ListsValue(System.Data.DataSet ds, string strColumn, string strValue)
+    {
+        if (ds == null || ds.Tables.Count == 0 || !ds.Tables[0].Columns.Contains(strColumn))
+            return false;
+        foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
+        {
+            if (dr[strColumn].ToString() == strValue)
+                return true;
+        }
+        return false;
+    }
     public static List<string> ListFromString(string source, char separator, bool removeBlankEntries)
     {
         List<string> tmpList = new List<string>();

@@ -195,28 +195,13 @@ public partial class ChangeComment : System.Web.UI.Page
         ImageButton btn = (ImageButton)sender;
         string strID = btn.CommandArgument;
         // Rechecked on the server, and the id must be one of the comments listed for this user.
-        if (GetDelete() && IsListedComment(strID))
+        if (GetDelete() && LayUtil.ListsValue(ds, "sys_comment_id", strID))
         {
             RequestDA.DelComment(strID);
         }
         UpdateList();
     }
 
-    private bool IsListedComment(string strID)
-    {
-        if (ds == null || ds.Tables.Count == 0)
-        {
-            return false;
-        }
-        foreach (DataRow dr in ds.Tables[0].Rows)
-        {
-            if (dr["sys_comment_id"].ToString() == strID)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
     protected void hdgData_RowIslandsPopulated(object sender, Infragistics.Web.UI.GridControls.ContainerRowEventArgs e)
     {
         // Fires when a row's detail is expanded, so opening a comment marks it read for the

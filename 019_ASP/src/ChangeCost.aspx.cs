@@ -77,7 +77,7 @@ public partial class ChangeCost : System.Web.UI.Page
     protected void btnDel_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
         string id = textIDH.Text;
-        if (!LayUtil.IsNumeric(id) || !IsChangeCost(id))
+        if (!LayUtil.IsNumeric(id) || !LayUtil.ListsValue(ds, "sys_cost_id", id))
         {
             UpdatePage();
             return;
@@ -86,15 +86,6 @@ public partial class ChangeCost : System.Web.UI.Page
         CostDA.DelCost(id);
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         UpdatePage();
-    }
-    private bool IsChangeCost(string id)
-    {
-        if (ds == null || ds.Tables.Count <= 0) return false;
-        foreach (DataRow dr in ds.Tables[0].Rows)
-        {
-            if (dr["sys_cost_id"].ToString() == id) return true;
-        }
-        return false;
     }
     public string GetTransactionUrl(Object objVal)
     {

@@ -214,27 +214,12 @@ public class Analyst_ReqComment : System.Web.UI.Page
     {
         System.Web.UI.WebControls.ImageButton img = (System.Web.UI.WebControls.ImageButton)sender;
         string strCommentId = img.CommandArgument;
-        if (!GetDelete() || !IsListedComment(strCommentId))
+        if (!GetDelete() || !LayUtil.ListsValue(ds, "sys_comment_id", strCommentId))
         {
             return;
         }
         RequestDA.DelComment(strCommentId);
         UpdateList();
-    }
-    /// <summary>
-    /// Accepts only ids in the list this user was just shown, so no comment outside the user's
-    /// visibility can be deleted.
-    /// </summary>
-    private bool IsListedComment(string strCommentId)
-    {
-        if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Columns["sys_comment_id"] == null)
-            return false;
-        foreach (DataRow dr in ds.Tables[0].Rows)
-        {
-            if (dr["sys_comment_id"].ToString() == strCommentId)
-                return true;
-        }
-        return false;
     }
     /// <summary>
     /// Expanding a row's child island is taken as reading that comment and marks it read for the

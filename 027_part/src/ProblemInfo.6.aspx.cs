@@ -411,14 +411,8 @@ public partial class ProblemInfo : System.Web.UI.Page
         {
             string strSysCommentID = textIdH.Text;
             // Only where the list offers deletion, and only a comment that it lists for this problem.
-            if (GetCommntDelete() && dsCommnt != null && dsCommnt.Tables.Count > 0)
-            {
-                foreach (DataRow dr in dsCommnt.Tables[0].Rows)
-                {
-                    if (dr["sys_comment_id"].ToString() == strSysCommentID)
-                        RequestDA.DelComment(strSysCommentID);
-                }
-            }
+            if (GetCommntDelete() && LayUtil.ListsValue(dsCommnt, "sys_comment_id", strSysCommentID))
+                RequestDA.DelComment(strSysCommentID);
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCommntList();
         }

@@ -93,7 +93,7 @@ public class ProblemCost : System.Web.UI.Page
     {
         string sys_cost_id = textIDH.Text;
 
-        if (IsProblemCost(sys_cost_id))
+        if (LayUtil.ListsValue(CostDA.GetProblemCost(this.ViewState["sys_problem_id"].ToString()), "sys_cost_id", sys_cost_id))
         {
             CostDA.DelCostTransactions(sys_cost_id);
             CostDA.DelCost(sys_cost_id);
@@ -102,16 +102,6 @@ public class ProblemCost : System.Web.UI.Page
         dialogDelConfirm.WindowState = DialogWindowState.Hidden;
         
         UpdatePage();
-    }
-    private bool IsProblemCost(string sys_cost_id)
-    {
-        DataSet dsCost = CostDA.GetProblemCost(this.ViewState["sys_problem_id"].ToString());
-        if (dsCost == null || dsCost.Tables.Count <= 0) return false;
-        foreach (DataRow row in dsCost.Tables[0].Rows)
-        {
-            if (row["sys_cost_id"].ToString() == sys_cost_id) return true;
-        }
-        return false;
     }
     public string GetTransactionUrl(object objVal)
     {

@@ -92,7 +92,7 @@ public partial class ReqCost : System.Web.UI.Page
     {
         string strID = this.textIDH.Text;
 
-        if (IsReqCost(strID))
+        if (LayUtil.ListsValue(ds, "sys_cost_id", strID))
         {
             //Delete all cost transactions
             CostDA.DelCostTransactions(strID);
@@ -103,16 +103,6 @@ public partial class ReqCost : System.Web.UI.Page
 
         this.dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         UpdatePage();
-    }
-
-    private bool IsReqCost(string strID)
-    {
-        if (ds == null || ds.Tables.Count <= 0) return false;
-        foreach (DataRow dr in ds.Tables[0].Rows)
-        {
-            if (dr["sys_cost_id"].ToString() == strID) return true;
-        }
-        return false;
     }
 
     public string GetTransactionUrl(object objVal)

@@ -621,14 +621,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         {
             string strCommentId = textIdH.Text;
             // Only where the list offers deletion, and only a comment that it lists for this request.
-            if (GetCommntDelete() && dsCommnt != null && dsCommnt.Tables.Count > 0)
-            {
-                foreach (DataRow dr in dsCommnt.Tables[0].Rows)
-                {
-                    if (dr["sys_comment_id"].ToString() == strCommentId)
-                        RequestDA.DelComment(strCommentId);
-                }
-            }
+            if (GetCommntDelete() && LayUtil.ListsValue(dsCommnt, "sys_comment_id", strCommentId))
+                RequestDA.DelComment(strCommentId);
             dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Closed;
             UpdateCommntList();
         }

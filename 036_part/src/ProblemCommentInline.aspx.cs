@@ -116,30 +116,13 @@ public partial class ProblemCommentInline : System.Web.UI.Page
     {
         string strR = textNameH.Text;
 
-        if (IsListedComment(strR))
+        if (LayUtil.ListsValue(ds, "sys_comment_id", strR))
             RequestDA.DelComment(strR);
 
         hdgData.Rows.Clear();
         UpdateList();
 
         dialogDelConfirm.WindowState = DialogWindowState.Hidden;
-    }
-
-    private bool IsListedComment(string strId)
-    {
-        if (ds == null || strId == null || strId == "")
-            return false;
-        foreach (DataTable dt in ds.Tables)
-        {
-            if (!dt.Columns.Contains("sys_comment_id"))
-                continue;
-            foreach (DataRow row in dt.Rows)
-            {
-                if (row["sys_comment_id"].ToString() == strId)
-                    return true;
-            }
-        }
-        return false;
     }
 
     protected void hdgData_RowIslandsPopulated(object sender, ContainerRowEventArgs e)

@@ -96,28 +96,10 @@ public partial class ChangeCommentInline : System.Web.UI.Page
         }
         return "Private";
     }
-    private bool IsListedComment(String sId)
-    {
-        foreach (DataTable dt in ds.Tables)
-        {
-            if (!dt.Columns.Contains("sys_comment_id"))
-            {
-                continue;
-            }
-            foreach (DataRow row in dt.Rows)
-            {
-                if (row["sys_comment_id"].ToString() == sId)
-                {
-                    return true;
-                }
-            }
-        }
-        return false;
-    }
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
         String sValH = textNameH.Text;
-        if (!IsListedComment(sValH))
+        if (!LayUtil.ListsValue(ds, "sys_comment_id", sValH))
         {
             return;
         }
