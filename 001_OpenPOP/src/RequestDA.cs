@@ -1899,6 +1899,19 @@ public partial class RequestDA
         return LayUtilDA.GetDSCMD(cmdSQL);
     }
 
+    /// <summary>
+    /// The stored row of a comment for a user without the edit right (sys_comment_edit "0"), whose save
+    /// keeps the stored subject, text and authors; null where the user may edit or the comment is gone.
+    /// </summary>
+    public static DataRow GetCommentKeptFromEdit(string strUser, string strId)
+    {
+        DataSet dsUser = UserDA.GetUserInfo(strUser);
+        DataSet ds = dsUser.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0" ? GetCommentById(strId) : null;
+        if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
+            return null;
+        return ds.Tables[0].Rows[0];
+    }
+
     //get comments by Request_Id
     public static DataSet GetCommentByReqId(string strReqId)
     {

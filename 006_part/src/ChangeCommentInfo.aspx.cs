@@ -377,12 +377,9 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
 
         if (LayUtil.IsNumeric(commentId))
         {
-            DataSet dsEditUser = UserDA.GetUserInfo(Session["User"].ToString());
-            DataSet dsOldComment = dsEditUser != null && dsEditUser.Tables.Count > 0 && dsEditUser.Tables[0].Rows.Count > 0 && dsEditUser.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0"
-                ? RequestDA.GetCommentById(commentId) : null;
-            if (dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            System.Data.DataRow drOld = RequestDA.GetCommentKeptFromEdit(Session["User"].ToString(), commentId);
+            if (drOld != null)
             {
-                System.Data.DataRow drOld = dsOldComment.Tables[0].Rows[0];
                 textSubject.Text = drOld["sys_commentsubject"].ToString();
                 htmlComment.Content = drOld["sys_comment"].ToString();
                 sys_userH.Text = drOld["sys_comment_user"].ToString();

@@ -436,11 +436,9 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
         {
             // Without the edit right the stored subject, text and authors are kept; visibility and
             // notifications are still saved.
-            DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
-            DataSet dsOldComment = dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0" ? RequestDA.GetCommentById(strCommentId) : null;
-            if (dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            DataRow drOld = RequestDA.GetCommentKeptFromEdit(Session["User"].ToString(), strCommentId);
+            if (drOld != null)
             {
-                DataRow drOld = dsOldComment.Tables[0].Rows[0];
                 textSubject.Text = drOld["sys_commentsubject"].ToString();
                 textComments.Text = drOld["sys_comment"].ToString();
                 htmlComment.Content = drOld["sys_comment"].ToString();

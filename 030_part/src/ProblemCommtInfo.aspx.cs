@@ -338,11 +338,9 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
         {
             // Without the edit right the stored subject, text and authors are kept; the
             // notifications are still saved.
-            System.Data.DataSet dsUser_sec = UserDA.GetUserInfo(Session["User"].ToString());
-            System.Data.DataSet dsOldComment = dsUser_sec.Tables[0].Rows[0]["sys_comment_edit"].ToString() == "0" ? RequestDA.GetCommentById(strId) : null;
-            if (dsOldComment != null && dsOldComment.Tables.Count > 0 && dsOldComment.Tables[0].Rows.Count > 0)
+            System.Data.DataRow drOld = RequestDA.GetCommentKeptFromEdit(Session["User"].ToString(), strId);
+            if (drOld != null)
             {
-                System.Data.DataRow drOld = dsOldComment.Tables[0].Rows[0];
                 textSubject.Text = drOld["sys_commentsubject"].ToString();
                 htmlComment.Content = drOld["sys_comment"].ToString();
                 sys_userH.Text = drOld["sys_comment_user"].ToString();
