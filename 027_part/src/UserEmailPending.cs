@@ -316,13 +316,7 @@ public class UserEmailPending : System.Web.UI.Page, System.Web.SessionState.IReq
         } else {
             WebDataGrid grid = GenDG(false);
             grid.Width = new Unit("1000px");
-            if (access == "1") {
-                sql += "sys_siteid is null or sys_siteid=''";
-            } else if (access == "2") {
-                sql += " sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser) or sys_siteid is null or sys_siteid=''";
-            } else if (access == "3") {
-                sql += " sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser) ";
-            }
+            sql += AccessCondition(access);
             param = new SqlParameter();
             param.ParameterName = "@strUser";
             param.Direction = ParameterDirection.Input;
@@ -369,20 +363,26 @@ public class UserEmailPending : System.Web.UI.Page, System.Web.SessionState.IReq
         lbDelMSG.Text = "Failed to Delete.";
     }
 
+    // The mails that the site access setting lets a user see: 1 those of no site, 2 those of the
+    // user's sites or of no site, 3 those of the user's sites; null for any other value.
+    private static string AccessCondition(string access) {
+        if (access == "1") {
+            return "sys_siteid is null or sys_siteid=''";
+        } else if (access == "2") {
+            return " sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser) or sys_siteid is null or sys_siteid=''";
+        } else if (access == "3") {
+            return " sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser) ";
+        }
+        return null;
+    }
+
     private bool CanAccessMail(string mailId) {
         DataSet userInfo = UserDA.GetUserInfo(Session["User"].ToString());
         if (userInfo == null || userInfo.Tables.Count <= 0 || userInfo.Tables[0].Rows.Count <= 0) {
             return false;
         }
-        string access = userInfo.Tables[0].Rows[0]["sys_emailaccesssite"].ToString();
-        string cond;
-        if (access == "1") {
-            cond = "sys_siteid is null or sys_siteid=''";
-        } else if (access == "2") {
-            cond = "sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser) or sys_siteid is null or sys_siteid=''";
-        } else if (access == "3") {
-            cond = "sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username=@strUser)";
-        } else {
+        string cond = AccessCondition(userInfo.Tables[0].Rows[0]["sys_emailaccesssite"].ToString());
+        if (cond == null) {
             return false;
         }
         SqlCommand cmd = new SqlCommand();
