@@ -199,8 +199,8 @@ namespace Infragistics.Documents.Reports
 
 			wrapper.AddTable(this.tableStyle, styles.ToString());
 
-			// Two tables are opened, the second nested in the first, but only one
-			// EndCurrentElement follows at the end of this method.
+			// Two tables are opened, the second nested in the first, and both are
+			// closed at the end of this method.
 			wrapper.AddTable(null, styles.ToString());
 			if (grid.ShowHeader)
 			{
@@ -223,6 +223,7 @@ namespace Infragistics.Documents.Reports
 			if (behavior != null && behavior.Enabled)
 				ExportSummaries(grid, hasSelector, false);
 
+			wrapper.EndCurrentElement();
 			wrapper.EndCurrentElement();
 		}
 
