@@ -532,7 +532,7 @@ namespace Infragistics.Web.UI.LayoutControls
 			if (_owner == null) return;
 			// The property number written to the client is the numeric suffix of the "TCS" key, so
 			// the client side depends on the ID constants keeping these exact numbers.
-			for (int i = 0; i < 30; i++)
+			for (int i = 0; i < NumberOfProps; i++)
 			{
 				string val = this.GetValue("TCS" + i); 
 				if (val.Length < 1) continue;
