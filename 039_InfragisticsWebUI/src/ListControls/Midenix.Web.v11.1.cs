@@ -1058,10 +1058,10 @@ namespace Infragistics.Web.UI.ListControls{using Infragistics.Web.UI;using Infra
 				this._navigateUrlDescriptors = new ArrayList( 2 );
 				foreach ( string element in navUrlSplit )
 				{
-					// Names are not trimmed, so "Id, Name" looks up " Name" with a leading space
-					// and most likely finds nothing; unmatched names are dropped, which shifts the
+					// Names are trimmed, so "Id, Name" looks up "Name" without the leading space;
+					// unmatched names are dropped, which shifts the
 					// positions of later values in the format string.
-					PropertyDescriptor descriptor = descriptors.Find( element, true );
+					PropertyDescriptor descriptor = descriptors.Find( element.Trim(), true );
 					if ( descriptor != null )
 						this._navigateUrlDescriptors.Add( descriptor );
 
