@@ -2246,7 +2246,7 @@ namespace Infragistics.Web.UI.ListControls
                 if (val == null)
                 {
                     // Falls back to the editor text, which the client sends URI-escaped.
-                    val = Uri.UnescapeDataString(this.CurrentValue);
+                    val = this.CurrentValue == null ? string.Empty : Uri.UnescapeDataString(this.CurrentValue);
                 }
        
                 var args = new DropDownItemsRequestedEventArgs(val);
@@ -2706,13 +2706,14 @@ namespace Infragistics.Web.UI.ListControls
         /// <param name="savedState"></param>
         protected override void LoadControlState(object savedState)
         {
-            // Reads the values in the order SaveControlState writes them. The third element,
-            // LastPageIndex, is not read back here.
+            // Reads the values in the order SaveControlState writes them, including the third
+            // element, LastPageIndex.
             if (savedState != null)
             {
                 _controlState = (object[])savedState;
                 CurrentValue = (string)_controlState[0];
                 CurrentPage = (int)_controlState[1];
+                LastPageIndex = (int)_controlState[2];
             }
         }
 
