@@ -597,7 +597,7 @@ namespace Infragistics.Web.UI.NavigationControls
         /// </summary>
         public void Remove()
         {
-            // Starts true so that, if every remaining sibling is checked or partial, the parent
+            // Starts true so that, if every remaining sibling is checked, the parent
             // becomes Checked.
             bool hasChildChecked = true;
             if (this.ParentNode != null)
@@ -609,9 +609,9 @@ namespace Infragistics.Web.UI.NavigationControls
 
                 for (int i = 0; i < parentNode.Nodes.Count; i++)
                 {
-                    // One unchecked sibling is enough to leave the parent's state alone; it is
-                    // never cleared here.
-                    if (parentNode.Nodes[i].CheckState == CheckBoxState.Unchecked)
+                    // One sibling that is not fully checked is enough to leave the parent's state
+                    // alone; it is never cleared here.
+                    if (parentNode.Nodes[i].CheckState != CheckBoxState.Checked)
                     {
                         hasChildChecked = false;
                         break;
