@@ -177,8 +177,13 @@ namespace Infragistics.Web.UI.NavigationControls
         /// <param name="item">DataTreeNode to insert.</param>
         public void Insert(int index, DataTreeNode item)
         {
-            // Unlike Add, this never calls InitializeReferences, even while view state is tracked.
+            // Like Add, this calls InitializeReferences only while view state is tracked.
             this.InternalInsert(index, item);
+
+            if (((System.Web.UI.IStateManager)this).IsTrackingViewState)
+            {
+                this.InitializeReferences(item);
+            }
         }
 
 		#endregion //Insert
