@@ -275,9 +275,9 @@ namespace Infragistics.Web.UI.NavigationControls
                 // unchanged.
                 if (this.NavigateUrl != null && this.NavigateUrl.Trim().IndexOf("~/") == 0)
                 {
-                    // The untrimmed value is passed, so leading spaces before "~/" are still
-                    // present in the argument.
-                    return System.Web.VirtualPathUtility.ToAbsolute(this.NavigateUrl);
+                    // Leading whitespace is removed before the value is passed, so the argument
+                    // starts with "~/".
+                    return System.Web.VirtualPathUtility.ToAbsolute(this.NavigateUrl.TrimStart());
                 }
                 else
                     return this.NavigateUrl;
