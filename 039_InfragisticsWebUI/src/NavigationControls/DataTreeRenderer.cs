@@ -88,8 +88,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		/// </summary>
 		private String _displayChain;
 		/// <summary>
-		/// Set in RenderNodes, which runs after Initialize, so Initialize sees the value from any
-		/// earlier render pass.
+		/// Set in Initialize and again in RenderNodes from the tree's current checkbox mode.
 		/// </summary>
 		private bool _renderCheckBoxes;
 		private bool _applyDragDropCss;
@@ -345,6 +344,7 @@ namespace Infragistics.Web.UI.NavigationControls
 				false == this._dataTree.EnableConnectorLines;
 
 			List<string> checkImages = new List<string>();
+			this._renderCheckBoxes = this._dataTree.CheckBoxMode != CheckBoxMode.Off;
 
 			if (this._renderCheckBoxes)
 			{
