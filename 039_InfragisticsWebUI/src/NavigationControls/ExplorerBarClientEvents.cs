@@ -412,7 +412,7 @@ namespace Infragistics.Web.UI.NavigationControls
 
 		#region Internal/Protected Methods
 
-        // Decides whether a client event posts back. Only ItemClick is handled here; every other
+        // Decides whether a client event posts back. ItemClick and ItemSelected are handled here; every other
         // event uses the base rule.
         protected override AutoPostBackFlag PostBackAction(int indexOfClientEventName)
         {
@@ -424,6 +424,8 @@ namespace Infragistics.Web.UI.NavigationControls
                     if (((WebExplorerBar)Owner).HasItemClick)
                         return ((WebExplorerBar)Owner).AutoPostBackFlags.ItemClick;
                     break;
+                case ItemSelectedID:
+                    return ((WebExplorerBar)Owner).AutoPostBackFlags.ItemSelected;
             }
 
             // Also reached for ItemClick when there is no server handler.
