@@ -253,7 +253,18 @@ namespace Infragistics.Web.UI.NavigationControls
             }
             set
             {
+                value.Owner = this;
+
+                value.Control = this.Control;
+
                 _list[index] = value;
+
+                if (_isTrackingViewState)
+                {
+                    ((IStateManager)value).TrackViewState();
+                    value.SetDirty();
+                    _saveAll = true;
+                }
             }
         }
 
