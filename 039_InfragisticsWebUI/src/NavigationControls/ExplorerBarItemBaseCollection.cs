@@ -427,14 +427,15 @@ namespace Infragistics.Web.UI.NavigationControls
 				{
 					ExplorerBarItemBase curItem = null;
 					// The type codes are 'i' for an item and 'g' for a group, matching
-					// SaveViewState.
+					// SaveViewState. Items are made without a node, so TreeNode finds the bar's
+					// tree node by the address loaded from state.
 					switch ( (char)types[i] )
 					{
 						case 'i':
-							curItem = new ExplorerBarItem( (string)null );
+							curItem = new ExplorerBarItem( (DataTreeNode)null );
 							break;
 						case 'g':
-							curItem = new ExplorerBarGroup( (string)null );							
+							curItem = new ExplorerBarGroup( (DataTreeNode)null );							
 							break;
 					}
 					
@@ -463,9 +464,9 @@ namespace Infragistics.Web.UI.NavigationControls
 					{
 						ExplorerBarItemBase curItem = null;
 						if ( (char)types[i] == 'i' )						
-							curItem = new ExplorerBarItem( (string)null );
+							curItem = new ExplorerBarItem( (DataTreeNode)null );
 						else if ( (char)types[i] == 'g' )							
-							curItem = new ExplorerBarGroup( (string)null );
+							curItem = new ExplorerBarGroup( (DataTreeNode)null );
 						
 						this.Add( curItem );
 						((IStateManager)curItem).LoadViewState( itemStates[i] );

@@ -398,9 +398,9 @@ namespace Infragistics.Web.UI.NavigationControls
 			{
 				groupsState = ((IStateManager)Groups).SaveViewState();
 			}
-            // When the base has no state, the groups state is dropped too, even if groups produced
-            // some. LoadViewState then gets null and restores nothing for the groups.
-            if (baseState != null)
+            // State is saved when either the base or the groups produced some. LoadViewState
+            // then restores each part that is not null.
+            if (baseState != null || groupsState != null)
             {
                 return new object[] { baseState, groupsState };
             }
