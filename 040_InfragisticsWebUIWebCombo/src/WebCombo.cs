@@ -1184,7 +1184,7 @@ namespace Infragistics.WebUI.WebCombo
 		}
 		internal void GridPageIndexChangedHandler(object sender, PageEventArgs gridEventArgs)
 		{
-			OnPageIndexChanged(gridEventArgs.NewPageIndex, gridEventArgs.OldPageIndex);
+			gridEventArgs.Cancel = OnPageIndexChanged(gridEventArgs.NewPageIndex, gridEventArgs.OldPageIndex);
 				
 		}
 
