@@ -1825,11 +1825,25 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// copy event handlers...
 			//
 			AfterCellUpdateHandler = passin.AfterCellUpdateHandler; 
-			// CopyFrom copies only the properties assigned below. AfterXmlHttpResponseProcessed,
-			// BeforeXmlHttpRequest, the filter drop-down, filter populate, filter close and row
-			// filter properties, AfterRowUpdateHandler, BeforeRowUpdateHandler,
-			// AfterSortColumnHandler, BeforeSortColumnHandler, XmlVirtualScrollHandler and the
-			// three clipboard properties keep whatever this instance already held.
+			// CopyFrom copies only the properties assigned below.
+			AfterXmlHttpResponseProcessed = passin.AfterXmlHttpResponseProcessed;
+			BeforeXmlHttpRequest = passin.BeforeXmlHttpRequest;
+			BeforeFilterDroppedDown = passin.BeforeFilterDroppedDown;
+			AfterFilterDroppedDown = passin.AfterFilterDroppedDown;
+			BeforeFilterPopulated = passin.BeforeFilterPopulated;
+			AfterFilterPopulated = passin.AfterFilterPopulated;
+			BeforeFilterClosed = passin.BeforeFilterClosed;
+			AfterFilterClosed = passin.AfterFilterClosed;
+			AfterRowFilterApplied = passin.AfterRowFilterApplied;
+			BeforeRowFilterApplied = passin.BeforeRowFilterApplied;
+			AfterRowUpdateHandler = passin.AfterRowUpdateHandler;
+			BeforeRowUpdateHandler = passin.BeforeRowUpdateHandler;
+			AfterSortColumnHandler = passin.AfterSortColumnHandler;
+			BeforeSortColumnHandler = passin.BeforeSortColumnHandler;
+			XmlVirtualScrollHandler = passin.XmlVirtualScrollHandler;
+			BeforeClipboardOperation = passin.BeforeClipboardOperation;
+			AfterClipboardOperation = passin.AfterClipboardOperation;
+			ClipboardError = passin.ClipboardError;
 			AfterColumnMoveHandler = passin.AfterColumnMoveHandler; 
 			AfterColumnSizeChangeHandler = passin.AfterColumnSizeChangeHandler; 
 			AfterEnterEditModeHandler = passin.AfterEnterEditModeHandler; 
