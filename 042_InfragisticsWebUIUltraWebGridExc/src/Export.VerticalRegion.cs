@@ -170,6 +170,8 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		{
 			// "flush"
 			this.Commit(this.LastRowIndex + 1, Type.Missing, this.LastCellFormat);
+			this.StartRow = -1;
+			this.VotarSpecified = false;
 		}
 
 		public void HandleIndentChanged(object sender, IndentChangedEventArgs icea)
