@@ -219,6 +219,16 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 					HeaderCellExportedEventArgs headerCellExported = new HeaderCellExportedEventArgs( exportHelper, row, HeaderTypes.ColumnHeader );
                     fireEvent[ 12 ]( headerCellExported );
 				}
+				else
+				{
+					// A cancelled header cell still moves the shared cursor so the next column is read,
+					// and leaves its worksheet column empty, as the footer does, so later headers stay
+					// above their data columns. A hidden group-by column has no worksheet column.
+					ColumnDesc skipped = this.manager.CurrentColumn;
+					if ( ! ( skipped.IsGroupBy && band.Grid.DisplayLayout.GroupByColumnsHiddenDefault != GroupByColumnsHidden.No ) )
+						tempCursor.NextColumn( );
+					this.Cursor.NextColumn( );
+				}
 			}
 			this.Cursor.CarriageReturn( );
 			tempCursor.CarriageReturn( );
