@@ -751,7 +751,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			// changes the workbook before rendering them we should only keep
 			// track of the workbook initially if exporting to the browser.
 			// Otherwise we should just write it out to memory
-			if (null != this.rawBiff && ExportMode.FromBrowser != this.ExportMode)
+			if (ExportMode.FromBrowser != this.ExportMode)
 			{
 				this.isDeferredAccumulationMode = true;
 				this.accumulatedWorkbook = wb; // store reference so we dump data as late as possible
