@@ -31,6 +31,6 @@ namespace Infragistics.WebUI.UltraWebTab
         /// <summary>
         /// The default value of AsyncRequestContext.
         /// </summary>
-        Default = 0x21
+        Default = IncludeFormData | IncludePreviousSelectedTab
     }
 }
