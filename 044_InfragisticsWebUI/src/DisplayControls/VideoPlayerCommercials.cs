@@ -211,6 +211,8 @@ namespace Infragistics.Web.UI.DisplayControls {
         /// tracking in their getters.
         /// </summary>
         protected override void TrackViewState() {
+            base.TrackViewState();
+
             if (this._linkedCommercialsCollection != null)
                 ((IStateManager)this._linkedCommercialsCollection).TrackViewState();
 
