@@ -13,10 +13,10 @@ namespace Infragistics.Web.UI.DisplayControls
         public VideoPlayerSourceCollection() { }
 
         /// <summary>
-        /// Unlike the other collections, this constructor does not pass the owner to the base
+        /// Like the other collections, this constructor passes the owner to the base
         /// class.
         /// </summary>
-        public VideoPlayerSourceCollection(WebVideoPlayer owner) {  }
+        public VideoPlayerSourceCollection(WebVideoPlayer owner) : base(owner) {  }
 
         public void Add(VideoPlayerSource item)
         {
