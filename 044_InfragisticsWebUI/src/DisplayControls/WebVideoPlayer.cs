@@ -489,7 +489,7 @@ namespace Infragistics.Web.UI.DisplayControls
             #region ProgressLabelFormat
 
             // The format is emitted only when it differs from the default, and its text is
-            // appended as is.
+            // appended as a quoted string.
             if ( !String.IsNullOrEmpty(ProgressLabelFormat) &&  
                 ProgressLabelFormat != PROGRESS_LABEL_DEFAULT )
             {
@@ -498,7 +498,7 @@ namespace Infragistics.Web.UI.DisplayControls
                     ret += ",";
                 }
 
-                ret += "progressLabelFormat:" + ProgressLabelFormat;
+                ret += "progressLabelFormat:" + System.Web.HttpUtility.JavaScriptStringEncode(ProgressLabelFormat, true);
             }
 
             #endregion ProgressLabelFormat
