@@ -162,7 +162,7 @@ namespace Infragistics.Web.UI.EditorControls
 		/// </summary>
 		internal void SaveFile()
 		{
-			String fileName = String.Format("{0}{1}", DirectoryPath, _originalFileName);
+			String fileName = String.Format("{0}{1}", DirectoryPath, Path.GetFileName(_originalFileName));
 			if (!File.Exists(this._fullTemporaryFileName))
 			{
 				return;
@@ -179,6 +179,7 @@ namespace Infragistics.Web.UI.EditorControls
 			catch (Exception ex)
 			{
 				Trace.TraceError("Could not rename file from temporary to original filename. Thrown exception: {0}", ex.Message);
+				SetError(FileError.InternalExceptionFileWriting);
 			}
 			DeleteFile(this._fullTemporaryFileName);
 		}
