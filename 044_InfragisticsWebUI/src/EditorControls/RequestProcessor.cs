@@ -554,7 +554,7 @@ namespace Infragistics.Web.UI.EditorControls
 			String[] keyValue;
 			foreach (String part in headerParts)
 			{
-				splitParts = part.Split(';');
+				splitParts = Regex.Split(part, ";(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 				for (Int32 i = 0; i < splitParts.Length; i++)
 				{
 					if (i == 0)
@@ -563,7 +563,7 @@ namespace Infragistics.Web.UI.EditorControls
 					}
 					else
 					{
-						keyValue = splitParts[i].Split('=');
+						keyValue = splitParts[i].Split(new Char[] { '=' }, 2);
 					}
 
 					if (keyValue.Length == 2)
