@@ -22,7 +22,7 @@ namespace Infragistics.Web.UI.EditorControls
 				ICollection<TKey> keys;
 				lock (syncRoot)
 				{
-					keys = dictionary.Keys;
+					keys = new List<TKey>(dictionary.Keys);
 				}
 				return keys;
 			}
@@ -35,7 +35,7 @@ namespace Infragistics.Web.UI.EditorControls
 				ICollection<TValue> values;
 				lock (syncRoot)
 				{
-					values = dictionary.Values;
+					values = new List<TValue>(dictionary.Values);
 				}
 				return values;
 			}
@@ -198,7 +198,12 @@ namespace Infragistics.Web.UI.EditorControls
 		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
 		{
 
-			return ((IEnumerable<KeyValuePair<TKey, TValue>>)dictionary).GetEnumerator();
+			List<KeyValuePair<TKey, TValue>> snapshot;
+			lock (syncRoot)
+			{
+				snapshot = new List<KeyValuePair<TKey, TValue>>(dictionary);
+			}
+			return snapshot.GetEnumerator();
 		}
 
 		#endregion
@@ -207,7 +212,7 @@ namespace Infragistics.Web.UI.EditorControls
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return ((System.Collections.IEnumerable)dictionary).GetEnumerator();
+			return GetEnumerator();
 		}
 
 		#endregion
