@@ -270,7 +270,16 @@ namespace Infragistics.Web.UI.Framework
 
 			set
 			{
+				value.OwnerCollection = this;
+				value.Control = this.Control;
 				this._list[index] = value;
+
+				if (this._isTrackingViewState)
+				{
+					((System.Web.UI.IStateManager)value).TrackViewState();
+					value.SetDirty();
+					this._saveAll = true;
+				}
 			}
 		}
 
@@ -376,12 +385,8 @@ namespace Infragistics.Web.UI.Framework
 					stateList.Add(((System.Web.UI.IStateManager)item).SaveViewState());
 				}
 
-				// An empty full save returns null, which loads as no change rather than clearing
-				// the list.
-				if (typeList.Count > 0)
-				{
-					return new System.Web.UI.Pair(typeList, stateList);
-				}
+				// A full save is returned even when empty, so the load clears the list.
+				return new System.Web.UI.Pair(typeList, stateList);
 			}
 			else 
 			{
