@@ -425,7 +425,7 @@ namespace Infragistics.WebUI.WebSpellChecker
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected bool ShouldSerializeBadWordStyle()
         {
-            Style test = (Style)ViewState[BadWordStyleId];
+            Style test = this.subObjects == null ? null : (Style)this.subObjects[BadWordStyleId];
             
             if (test == null) 
                 return false;
