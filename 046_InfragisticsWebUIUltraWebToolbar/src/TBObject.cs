@@ -371,6 +371,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 				if ( value is string || value is int )
 				{
 					this.ViewState["Tag"] = value;
+					this.tag = null;
 				}
 				else // set in-memory only
 				{					
