@@ -183,9 +183,8 @@ namespace Infragistics.WebUI.Data
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected bool ShouldSerializeResourceKeyMember()
         {
-            // Unlike the other members this method is not virtual, and ShouldSerialize below does
-            // not call it, so a changed ResourceKeyMember alone does not make the whole binding
-            // persist.
+            // Unlike the other members this method is not virtual; ShouldSerialize below calls it,
+            // so a changed ResourceKeyMember alone makes the whole binding persist.
             return (String.Compare(this.ResourceKeyMember, ResourceKeyId) != 0);
         }
 
@@ -222,8 +221,7 @@ namespace Infragistics.WebUI.Data
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected bool ShouldSerializeRecurrencePatternMember()
         {
-            // Not called from ShouldSerialize, so a changed RecurrencePatternMember alone does not
-            // make the binding persist.
+            // Included in ShouldSerialize.
             return (String.Compare(this.RecurrencePatternMember, RecurrencePatternId) != 0);
         }
 
@@ -513,8 +511,7 @@ namespace Infragistics.WebUI.Data
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected virtual bool ShouldSerializeVarianceKeyMember()
         {
-            // Not called from ShouldSerialize, so a changed VarianceKeyMember alone does not make
-            // the binding persist.
+            // Included in ShouldSerialize.
             return (!this.VarianceKeyMember.Equals(VarianceKeyId));
         }
         #endregion //VarianceKeyMember
@@ -556,9 +553,7 @@ namespace Infragistics.WebUI.Data
         protected override bool ShouldSerialize()
         {
             // The binding persists when the base reports a change or any member listed here
-            // differs from its default; members left out of this list (ResourceKeyMember,
-            // RecurrencePatternMember, StatusMember, VarianceKeyMember) do not trigger persistence
-            // alone. The || stops at the first true, so later checks, and any null exceptions they
+            // differs from its default. The || stops at the first true, so later checks, and any null exceptions they
             // would throw, are skipped.
             return base.ShouldSerialize() ||
                 ShouldSerializeAllDayEventMember() ||
@@ -569,7 +564,11 @@ namespace Infragistics.WebUI.Data
                 ShouldSerializeShowTimeAsMember() ||
                 ShouldSerializeRecurrenceKeyMember() ||
                 ShouldSerializeOriginalStartDateTimeUtcMember() ||
-                ShouldSerializeStartDateTimeUtcMember();
+                ShouldSerializeStartDateTimeUtcMember() ||
+                ShouldSerializeStatusMember() ||
+                ShouldSerializeVarianceKeyMember() ||
+                ShouldSerializeResourceKeyMember() ||
+                ShouldSerializeRecurrencePatternMember();
         }
         #endregion //ShouldSerialize
 
