@@ -144,6 +144,13 @@ namespace Infragistics.UltraChart.Render.ActiveImage
 					longdesc = Core.Util.LabelFormatter.replaceKeywords( _Core.Environment, longdesc);
 					alt = Core.Util.LabelFormatter.replaceKeywords( _Core.Environment, alt );
 
+					// The formatted strings carry data labels and values, so they are encoded here
+					// for the attributes. HTMLTag writes attribute values as given (CIMMap encodes
+					// its own title and alt the same way).
+					title = System.Web.HttpUtility.HtmlAttributeEncode( title );
+					longdesc = System.Web.HttpUtility.HtmlAttributeEncode( longdesc );
+					alt = System.Web.HttpUtility.HtmlAttributeEncode( alt );
+
 					// copy data to CIM objects
 					string layerId = p.Layer.LayerID;
 					if (p is Infragistics.UltraChart.Core.Primitives.Box)
