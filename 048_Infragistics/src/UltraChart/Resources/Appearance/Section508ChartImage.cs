@@ -87,9 +87,9 @@ namespace Infragistics.UltraChart.Resources.Appearance
 		[ EditorBrowsable(EditorBrowsableState.Never) ]	
 		public new bool ShouldSerialize()
 		{ 
-			// AltFormatString is not checked, so a value set only there does not make this object
+			// AltFormatString is checked too, so a value set only there makes this object
 			// serialize. ShouldSerializeLongDescUrl already runs inside base.ShouldSerialize.
-			return base.ShouldSerialize() || ShouldSerializeLongDescUrl() || ShouldSerializeDescriptionLinkUrl() || ShouldSerializeScrollImageAltFormatString();
+			return base.ShouldSerialize() || ShouldSerializeLongDescUrl() || ShouldSerializeDescriptionLinkUrl() || ShouldSerializeScrollImageAltFormatString() || ShouldSerializeAltFormatString();
 		}
 
 		/// <summary>
