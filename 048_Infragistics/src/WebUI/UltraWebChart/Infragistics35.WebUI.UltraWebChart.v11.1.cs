@@ -319,7 +319,7 @@ namespace Infragistics.WebUI.UltraWebChart {
                 builder.Append("\"] = \"");
                 // Every kind of line break becomes <BR>, so each tooltip stays on one line inside
                 // its script string literal.
-                builder.Append(TooltipLayer.GetTooltip(this.ChartCore, this, value, this.Tooltips.FormatString).Replace("\r\n", "<BR>").Replace("\r", "<BR>").Replace("\n", "<BR>"));
+                builder.Append(TooltipLayer.GetTooltip(this.ChartCore, this, value, this.Tooltips.FormatString).Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r\n", "<BR>").Replace("\r", "<BR>").Replace("\n", "<BR>"));
                 builder.Append("\";\n");
             }
             // The count is inserted after the loop at offset 19, just inside "new Array(", so the
