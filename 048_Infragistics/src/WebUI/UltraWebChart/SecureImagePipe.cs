@@ -167,7 +167,10 @@ namespace Infragistics.WebUI.UltraWebChart
                 {
                     // A failed key check and a missing image look the same to the browser: both
                     // get the shared error bitmap.
-                    this.StreamTheImage(ErrorImage);
+                    lock (ErrorImage)
+                    {
+                        this.StreamTheImage(ErrorImage);
+                    }
                 }
 
                 this.Context.Response.Write("\r\n");
