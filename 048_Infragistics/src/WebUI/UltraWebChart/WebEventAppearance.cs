@@ -241,8 +241,7 @@ using Infragistics.WebUI.Design;
          /// </summary>
         public bool ShouldSerialize()
         {
-            // The object is persisted when any handler except ClientOnHideCrosshair is set, so a
-            // hide-crosshair handler alone is not written.
+            // The object is persisted when any handler is set.
             return  this.ShouldSerializeClientOnMouseClick() ||
                     this.ShouldSerializeClientOnMouseOut() ||
                     this.ShouldSerializeClientOnMouseOver() ||
@@ -251,6 +250,7 @@ using Infragistics.WebUI.Design;
                     this.ShouldSerializeClientOnDrilledDown() ||
                     this.ShouldSerializeClientOnHideTooltip() ||
                     this.ShouldSerializeClientOnShowCrosshair() ||
+                    this.ShouldSerializeClientOnHideCrosshair() ||
                     this.ShouldSerializeClientOnShowTooltip();
         }
 
@@ -506,7 +506,7 @@ using Infragistics.WebUI.Design;
          [EditorBrowsable(EditorBrowsableState.Never)]
          public void Reset()
          {
-             // Clears all ten handlers, including the one not checked by ShouldSerialize.
+             // Clears all ten handlers.
              this.ResetClientOnChartScroll();
              this.ResetClientOnCrosshairMove();
              this.ResetClientOnDrilledDown();
