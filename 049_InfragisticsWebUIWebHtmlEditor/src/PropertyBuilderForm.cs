@@ -248,11 +248,14 @@ namespace Infragistics.WebUI.WebHtmlEditor
             this.Enabled = false;
             try
             {
-                // Errors here are ignored and the form goes on closing with whatever part of the
-                // change was applied.
+                // Errors here are reported to the user, and the form goes on closing with whatever
+                // part of the change was applied.
                 ApplyChanges(htmlBoxComponent, htmlBoxWorking);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             this.Enabled = true;
             this.Cursor = Cursors.Default;
         }
