@@ -436,6 +436,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
             singleTags["tfoot"].Add("tbody");
 
             singleTags["th"] = new List<string>();
+            singleTags["th"].Add("th");
             singleTags["th"].Add("td");
 
             singleTags["td"] = new List<string>();
@@ -591,7 +592,8 @@ namespace Infragistics.WebUI.WebHtmlEditor
                             }
                             else
                             {
-                                processed += input;
+                                processed += "/" + input;
+                                prev = ch;
                                 elem = Elements.Script;
                             }
                         }
@@ -638,7 +640,13 @@ namespace Infragistics.WebUI.WebHtmlEditor
                             // A complete "<![CDATA[" inside a script is not copied, because the
                             // converter already opened its own CDATA section after the script
                             // start tag.
+                            result += processed;
+                            processed = result.Substring(0, result.Length - 2);
+                            result = String.Empty;
+                            prev2 = ' ';
+                            prev = ' ';
                             elem = Elements.Script;
+                            --i;
                         }
                         else
                         {
@@ -649,7 +657,9 @@ namespace Infragistics.WebUI.WebHtmlEditor
                             }
                             else
                             {
-                                processed += input;
+                                processed += input.Substring(2);
+                                prev2 = ' ';
+                                prev = ch;
                                 elem = Elements.Script;
                             }
                         }
@@ -661,13 +671,28 @@ namespace Infragistics.WebUI.WebHtmlEditor
                             // After "&#" the digits are read by the NamedEntity state.
                             elem = Elements.NamedEntity;
                         }
+                        else if (!Char.IsLetter(ch))
+                        {
+                            // A bare '&' (as in "a & b") stands for itself. The character after
+                            // it is parsed again in the state the '&' was met in.
+                            if (prevElem == Elements.Text)
+                            {
+                                processed += "&amp;"; //append
+                            }
+                            else
+                            {
+                                attributeValue += "&amp;"; //append
+                            }
+                            elem = prevElem;
+                            --i;
+                        }
                         else
                         {
                             input += ch;
-                            // The lookahead sends only lt, gt, amp, quot and apos to
-                            // NumericEntity, where they are kept as named references. Any other
-                            // name goes to NamedEntity. The first character of the name is already
-                            // in input.
+                            // The lookahead sends lt, gt, amp, quot and apos to NumericEntity,
+                            // where they are kept as named references. Any other name also goes
+                            // to NumericEntity and is looked up. The first character of the name
+                            // is already in input.
                             if (i + 2 < length)
                             {
                                 if (ch == 'l' || ch == 'g')
@@ -699,7 +724,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
                                     }
                                 }
                             }
-                            elem = Elements.NamedEntity;
+                            elem = Elements.NumericEntity;
                         }
                         break;
 
@@ -873,16 +898,17 @@ namespace Infragistics.WebUI.WebHtmlEditor
                 attributeValue = "";
                 element = Elements.AttributeText;
             }
-            else if (ch == '/' || ch == '>')  //string value in an attribute
+            else if ((ch == '/' || ch == '>') && attributeName != "")  //string value in an attribute
             {
-                // "name=" directly followed by '/' or '>' is written as name="name". The state
-                // does not change.
+                // "name=" directly followed by '/' or '>' is written as name="name", and the tag
+                // is then finished as below.
                 attributes += " " + attributeName + "=\"" + attributeName + "\"";
+                ParseTillQuote(ref tagName, "", ref attributes, ref processed, ref attributeValue,
+                    ref element, startTags, ref attributeLength, ch);
             }
             else if (ch == '/')//unvalid attribute, quotation is missed or tags are uncorectly sedenat
             {
-                processed += "<" + tagName.ToLower() + attributes + "/>";
-                element = Elements.TillGt;
+                ParsingDocumentMainTag("", ref tagName, attributes, ref processed, ref element, startTags);
             }
             else if (ch == '>')
             {
@@ -921,6 +947,10 @@ namespace Infragistics.WebUI.WebHtmlEditor
                         processed += "<![CDATA[";
                         startTags.Pop();
                         element = Elements.Script;//handling of embedded code
+                    }
+                    else
+                    {
+                        element = Elements.Text;
                     }
                 }
             }
@@ -1168,6 +1198,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
                     // minimized form name="name", as in checked="checked".
                     attributes += " " + attributeName + "=\"" + attributeName + "\"";
                     attributeName = "";
+                    id += ch;
                 }
                 else if (tagName == "")
                 {
@@ -1195,6 +1226,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
         private void ParsingNumericEntity(ref string id, ref string processed, ref string attributeValue, ref Elements element, Elements prevElement, ref int entvalue)
         {
             string s;
+            string name = id;
             id = id.ToLower();
             // These five names are predefined in XML, so they stay as named references and need no
             // lookup.
@@ -1216,8 +1248,16 @@ namespace Infragistics.WebUI.WebHtmlEditor
             {
                 //convert from char names to the appropriate character codes and append it to the output string
                 // end of numeric entity
-                charNamesAndCodes.TryGetValue(id, out entvalue);
-                s = "&#" + entvalue + ";";
+                // The table is case-sensitive ("Eacute" is not "eacute"), so the name is looked up
+                // as written first. A name the table does not know is kept as text.
+                if (charNamesAndCodes.TryGetValue(name, out entvalue) || charNamesAndCodes.TryGetValue(id, out entvalue))
+                {
+                    s = "&#" + entvalue + ";";
+                }
+                else
+                {
+                    s = "&amp;" + name + ";";
+                }
                 id = "";
                 if (prevElement == Elements.Text)
                 {
