@@ -273,7 +273,7 @@ namespace CyleLia {
 			}
 
 			try {
-				AddFileSecurity(path, "IIS AppPool\\" + strVirName, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, AccessControlType.Allow);
+				AddFileSecurity(path, "IIS AppPool\\PriteTixAppPool", FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, AccessControlType.Allow);
 			} catch (Exception ex) {
 				LogInfo("Information: Failed to grant folder permission to ApplicationPoolIdentity. This is for IIS 7 and above. Detail:" + ex.Message);
 			}
@@ -303,7 +303,7 @@ namespace CyleLia {
 			DirectoryInfo di = new DirectoryInfo(strFolderName);
 			DirectorySecurity ds = di.GetAccessControl(AccessControlSections.Access);
 
-			FileSystemAccessRule fsarule = new FileSystemAccessRule(account, rights, inherit, PropagationFlags.InheritOnly, controlType);
+			FileSystemAccessRule fsarule = new FileSystemAccessRule(account, rights, inherit, PropagationFlags.None, controlType);
 			ds.AddAccessRule(fsarule);
 
 			di.SetAccessControl(ds);
