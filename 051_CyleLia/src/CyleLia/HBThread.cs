@@ -236,6 +236,7 @@ namespace CyleLia
 						// is skipped and the loop tries again at once.
 						if (!SysDA.LoadConnStr())
 						{
+							Monitor.Exit(this);
 							continue;
 						}
 
@@ -266,7 +267,7 @@ namespace CyleLia
 
                             // The logged interval is the setting in seconds with "000" appended,
                             // so "60" is logged as 60000 milliseconds.
-                            LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "Interval:" + int.Parse(strProcStr + "000").ToString(), DateTime.Now);
+                            LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "Interval:" + strProcStr + "000", DateTime.Now);
 
 							LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "Process Email Starts :", DateTime.Now);
 
@@ -412,7 +413,7 @@ namespace CyleLia
 							Thread.Sleep(15000);
 						}
 
-                        LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Interval:" + int.Parse(nNowTime + "000").ToString(), DateTime.Now);
+                        LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Interval:" + nNowTime + "000", DateTime.Now);
 
                     }
 					catch (Exception e)
@@ -428,8 +429,10 @@ namespace CyleLia
 						{}
 
 						// When a pass fails outside the per-step handlers, the lock is released
-						// and the thread waits 15 seconds before the next pass.
-						Monitor.Exit(this);
+						// (unless the pass had already released it) and the thread waits 15
+						// seconds before the next pass.
+						if (Monitor.IsEntered(this))
+							Monitor.Exit(this);
 
 						Thread.Sleep(15000);
 					}
