@@ -223,7 +223,8 @@ namespace CyleLia
             SqlParameter prm = new SqlParameter();
             prm.ParameterName = "@sys_mail_messageid";
             prm.Direction = ParameterDirection.Input;
-            prm.Value = strMessageID;
+            if (strMessageID == null) prm.Value = DBNull.Value;
+            else prm.Value = strMessageID;
             myCommand.Parameters.Add(prm);
 
 
