@@ -172,8 +172,8 @@ namespace Infragistics.Web.UI.EditorControls
             }
 
             // The css value is always written, even when empty, and it is placed inside quotes
-            // without escaping.
-            result += "css:'" + this.CSS + "'";
+            // with backslashes and apostrophes escaped.
+            result += "css:'" + this.CSS.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 
             // The def flag is written only when it is true, so for example {ext:'default',css:'i'}
             // carries no def key.
