@@ -248,9 +248,9 @@ public class Report
         // InvalidCastException.
         foreach (XmlElement node in xn.ChildNodes)
         {
-            // Field text is expected as "table.field"; a value with no dot throws
-            // IndexOutOfRangeException, and fields whose second part is "LNK" are skipped.
-            if (node.InnerText.Split('.')[1] != "LNK")
+            // Field text is expected as "table.field"; fields whose second part is "LNK" are
+            // skipped, and a value with no dot is kept.
+            if (node.InnerText.Split('.').Length < 2 || node.InnerText.Split('.')[1] != "LNK")
             {
                 // Only children whose tag starts with "field", in any case, are taken; the summary
                 // attribute is stored under the field text, so a repeated field keeps its last
