@@ -408,7 +408,7 @@ namespace Infragistics.WebUI.WebSpellChecker
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void ResetBadWordStyle()
         {
-            Style style = ViewState[BadWordStyleId] as Style;
+            Style style = this.subObjects == null ? null : this.subObjects[BadWordStyleId] as Style;
             if (style != null)
             {
                 style.Reset();
