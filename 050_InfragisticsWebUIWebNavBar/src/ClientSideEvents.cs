@@ -481,8 +481,7 @@ namespace Infragistics.WebUI.WebNavBar
         #endregion
 
         /// <summary>
-        /// Copies only Click, Initialize, MouseOver and MouseOut. The Before and After handlers for
-        /// moves, row inserts and row deletes are left unchanged on this instance.
+        /// Copies every client side event handler of the passed in instance.
         /// </summary>
         public ClientSideEvents CopyFrom( ClientSideEvents passin )
         {
@@ -496,6 +495,22 @@ namespace Infragistics.WebUI.WebNavBar
             Initialize = passin.Initialize;
             MouseOver = passin.MouseOver;
             MouseOut = passin.MouseOut;
+            BeforeMoveToStart = passin.BeforeMoveToStart;
+            AfterMoveToStart = passin.AfterMoveToStart;
+            BeforeMoveBackward = passin.BeforeMoveBackward;
+            AfterMoveBackward = passin.AfterMoveBackward;
+            BeforeMovePrev = passin.BeforeMovePrev;
+            AfterMovePrev = passin.AfterMovePrev;
+            BeforeMoveNext = passin.BeforeMoveNext;
+            AfterMoveNext = passin.AfterMoveNext;
+            BeforeMoveForward = passin.BeforeMoveForward;
+            AfterMoveForward = passin.AfterMoveForward;
+            BeforeMoveToEnd = passin.BeforeMoveToEnd;
+            AfterMoveToEnd = passin.AfterMoveToEnd;
+            BeforeInsertRow = passin.BeforeInsertRow;
+            AfterInsertRow = passin.AfterInsertRow;
+            BeforeDeleteRow = passin.BeforeDeleteRow;
+            AfterDeleteRow = passin.AfterDeleteRow;
             return this;
         }
 
