@@ -780,9 +780,13 @@ namespace Infragistics.Web.UI.NavigationControls
 
         public void Insert(int index, DataMenuItem item)
         {
-            // Unlike Add, Insert and Move set neither NavControl nor Selected, and do not
-            // initialize references.
+            // Unlike Add, Insert and Move set neither NavControl nor Selected. Like Add, Insert
+            // initializes references while the collection tracks view state.
             this.InternalInsert(index, item);
+            if (((IStateManager)this).IsTrackingViewState)
+            {
+                InitializeReferences(item);
+            }
         }
 
         public void Move(DataMenuItem item, int index)
