@@ -259,7 +259,10 @@ namespace Infragistics.Web.UI.NavigationControls
             }
             set
             {
-                base[index] = value;
+                // Replacing is a removal and an insertion, so the new node is attached, tracked
+                // and journaled like an inserted one.
+                this.Remove(this[index]);
+                this.Insert(index, value);
             }
         }
 
