@@ -961,11 +961,11 @@ namespace Infragistics.Web.UI.NavigationControls
             {
                 // Only paths that begin with "~/" after trimming are resolved against the
                 // application root. For example, with the app at "/shop", "~/cart.aspx" becomes
-                // "/shop/cart.aspx". Any other value is returned unchanged. The trimmed text is
-                // only used for the check; the untrimmed value is what gets resolved.
+                // "/shop/cart.aspx". Any other value is returned unchanged. Leading whitespace
+                // is removed before the value is resolved.
                 if (NavigateUrl != null && NavigateUrl.Trim().IndexOf("~/") == 0)
                 {
-                    return System.Web.VirtualPathUtility.ToAbsolute(NavigateUrl);
+                    return System.Web.VirtualPathUtility.ToAbsolute(NavigateUrl.TrimStart());
                 }
                 else
                 {
