@@ -83,6 +83,77 @@ public class ServiceTests
         }
     }
 
+    // An interval of "1.5" seconds passes the worker's numeric check but not int.Parse. The worker still sends the
+    // queued mail, and after that pass it runs further ones (the next after its 15-second wait).
+    [Fact]
+    public void An_interval_that_is_not_whole_seconds_still_leaves_the_worker_sending_mail()
+    {
+        string id = Guid.NewGuid().ToString("N");
+        string first = "First notice " + id, second = "Second notice " + id;
+        object interval = Scalar("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name='bgprocessinterval'");
+        try
+        {
+            Save("bgprocessinterval", "1.5");
+            Queue(first);
+            WithService(() =>
+            {
+                Assert.True(Delivered(first), "the first pass sent nothing");
+                // Queued after the first pass sent its mail, so only a later pass can send it.
+                Queue(second);
+                Assert.True(Delivered(second), "the worker ran no further pass");
+            });
+        }
+        finally
+        {
+            Save("bgprocessinterval", interval);
+            Scalar("DELETE FROM [mail] WHERE sys_mail_subject IN (@p0, @p1)", first, second);
+        }
+    }
+
+    // Sets the mail settings, starts the service as mono-service runs it, runs the checks, then stops the
+    // service and puts the settings back.
+    static void WithService(Action checks)
+    {
+        object[] old = new object[Settings.GetLength(0)];
+        int pid = 0, saved = 0;
+        string pidFile = Path.Combine(Path.GetTempPath(), "cylelia-test-" + Guid.NewGuid().ToString("N") + ".pid");
+        try
+        {
+            for (; saved < old.Length; saved++)
+            {
+                old[saved] = Scalar("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name=@p0", Settings[saved, 0]);
+                Save(Settings[saved, 0], Settings[saved, 1]);
+            }
+            var psi = new ProcessStartInfo("mono-service", "-d:\"" + ExeDir + "\" -l:\"" + pidFile + "\" CyleLia.exe") { WorkingDirectory = ExeDir, UseShellExecute = false };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = Process.Start(psi)) p.WaitForExit(30000);
+            for (int i = 0; i < 50 && pid == 0; i++) { Thread.Sleep(200); if (File.Exists(pidFile)) int.TryParse(File.ReadAllText(pidFile).Trim(), out pid); }
+            Assert.NotEqual(0, pid);
+            checks();
+        }
+        finally
+        {
+            if (pid != 0) Stop(pid);
+            File.Delete(pidFile);
+            for (int i = 0; i < saved; i++)
+                Save(Settings[i, 0], old[i]);
+        }
+    }
+
+    // Queues a notification to the end user, as LayUtilDA.InsMail queues it.
+    static void Queue(string subject)
+    {
+        Scalar("INSERT INTO mail(sys_mail_to, sys_mail_subject, sys_mail_body, sys_mail_tried, sys_mail_status, sys_mail_creationtime, sys_mail_siteid,sys_mail_signatureuser,sys_reqclass) " +
+            "VALUES(@p0, @p1, @p2,0,'Pending',GETDATE(), @p3,@p4,@p5)", "enduser@localhost", subject, "<p>We are on it.</p>", "", "", "");
+    }
+
+    static bool Delivered(string subject)
+    {
+        for (DateTime end = DateTime.Now.AddSeconds(90); DateTime.Now < end; Thread.Sleep(2000))
+            if (TakeFromMailbox("enduser", "enduser", subject)) return true;
+        return false;
+    }
+
     // Reads the mailbox over POP3 and deletes the message with the given subject, if it is there.
     static bool TakeFromMailbox(string user, string pass, string subject)
     {
