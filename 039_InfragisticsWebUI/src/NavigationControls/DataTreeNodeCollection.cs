@@ -177,8 +177,13 @@ namespace Infragistics.Web.UI.NavigationControls
         /// <param name="item">DataTreeNode to insert.</param>
         public void Insert(int index, DataTreeNode item)
         {
-            // Unlike Add, this never calls InitializeReferences, even while view state is tracked.
+            // Like Add, this calls InitializeReferences only while view state is tracked.
             this.InternalInsert(index, item);
+
+            if (((System.Web.UI.IStateManager)this).IsTrackingViewState)
+            {
+                this.InitializeReferences(item);
+            }
         }
 
 		#endregion //Insert
@@ -254,7 +259,10 @@ namespace Infragistics.Web.UI.NavigationControls
             }
             set
             {
-                base[index] = value;
+                // Replacing is a removal and an insertion, so the new node is attached, tracked
+                // and journaled like an inserted one.
+                this.Remove(this[index]);
+                this.Insert(index, value);
             }
         }
 
