@@ -83,6 +83,16 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
         LoadCtrl();
     }
 
+    // A filter value is entered in a date picker for a DateTime field and in a text box otherwise.
+    private static Control NewValueControl(string strFieldType)
+    {
+        if (strFieldType == "DateTime")
+        {
+            return new RadDatePicker();
+        }
+        return new TextBox();
+    }
+
     private void LoadCtrl()
     {
         table = new HtmlTable();
@@ -90,8 +100,6 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
         HtmlTableRow tr;
         HtmlTableCell td;
         Label lb;
-        RadDatePicker dp;
-        TextBox tb;
       
         for (int i=0; i<gReport.FilterFields.Count; i++)
         {
@@ -140,16 +148,7 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
                     string strFieldType;
                     strFieldType = DataDesignDA.GetFieldType(strTable, strField);
                     
-                    if (strFieldType == "DateTime")
-                    {
-                        dp = new RadDatePicker();
-                        td.Controls.Add(dp);
-                    }
-                    else
-                    {
-                        tb = new TextBox();
-                        td.Controls.Add(tb);
-                    }
+                    td.Controls.Add(NewValueControl(strFieldType));
 
                     tr.Controls.Add(td);
 
@@ -162,16 +161,7 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
                         tr.Controls.Add(td);
 
                         td = new HtmlTableCell();
-                        if (strFieldType == "DateTime")
-                        {
-                            dp = new RadDatePicker();
-                            td.Controls.Add(dp);
-                        }
-                        else
-                        {
-                            tb = new TextBox();
-                            td.Controls.Add(tb);
-                        }
+                        td.Controls.Add(NewValueControl(strFieldType));
                         tr.Controls.Add(td);
                     }
 

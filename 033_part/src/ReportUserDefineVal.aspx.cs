@@ -178,16 +178,7 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
 
                     // The control type depends on the field type. imgRun_Click repeats the same
                     // lookup so that it casts Cells[1] to the matching type.
-                    if (strValType == "DateTime")
-                    {
-                        RadDatePicker dtVal = new RadDatePicker();
-                        ctrlCell.Controls.Add(dtVal);
-                    }
-                    else
-                    {
-                        TextBox tbVal = new TextBox();
-                        ctrlCell.Controls.Add(tbVal);
-                    }
+                    ctrlCell.Controls.Add(NewValueControl(strValType));
 
                     ctrlRow.Controls.Add(ctrlCell);
 
@@ -205,16 +196,7 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
 
                         HtmlTableCell ctrlCell3 = new HtmlTableCell();
 
-                        if (strValType == "DateTime")
-                        {
-                            RadDatePicker dtVal2 = new RadDatePicker();
-                            ctrlCell3.Controls.Add(dtVal2);
-                        }
-                        else
-                        {
-                            TextBox tbVal2 = new TextBox();
-                            ctrlCell3.Controls.Add(tbVal2);
-                        }
+                        ctrlCell3.Controls.Add(NewValueControl(strValType));
 
                         ctrlRow.Controls.Add(ctrlCell3);
                     }
@@ -227,6 +209,16 @@ public partial class ReportUserDefineVal : System.Web.UI.Page
         phCtrls.Controls.Add(table);
 
         LayUtil.SetFont(form1, Application);
+    }
+
+    // A filter value is entered in a date picker for a DateTime field and in a text box otherwise.
+    private static Control NewValueControl(string strValType)
+    {
+        if (strValType == "DateTime")
+        {
+            return new RadDatePicker();
+        }
+        return new TextBox();
     }
 
     protected void imgRun_Click(Object sender, ImageClickEventArgs e)
