@@ -38,47 +38,29 @@ public class ServiceTests
     {
         string id = Guid.NewGuid().ToString("N");
         string subject = "Printer jams on floor two " + id, notice = "Your printer ticket " + id;
-        object[] old = new object[Settings.GetLength(0)];
-        int pid = 0, saved = 0;
-        string pidFile = Path.Combine(Path.GetTempPath(), "cylelia-test-" + id + ".pid");
+        // The end user writes to the help desk ...
+        using (var smtp = new System.Net.Mail.SmtpClient("127.0.0.1", 25))
+            smtp.Send(new System.Net.Mail.MailMessage("enduser@localhost", "helpdesk@localhost", subject, "It jams on every page."));
+        // ... and a notification to the end user waits in the queue.
+        Queue(notice);
         try
         {
-            for (; saved < old.Length; saved++)
+            WithService(() =>
             {
-                old[saved] = Scalar("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name=@p0", Settings[saved, 0]);
-                Save(Settings[saved, 0], Settings[saved, 1]);
-            }
-
-            // The end user writes to the help desk ...
-            using (var smtp = new System.Net.Mail.SmtpClient("127.0.0.1", 25))
-                smtp.Send(new System.Net.Mail.MailMessage("enduser@localhost", "helpdesk@localhost", subject, "It jams on every page."));
-            // ... and a notification to the end user waits in the queue, as LayUtilDA.InsMail queues it.
-            Scalar("INSERT INTO mail(sys_mail_to, sys_mail_subject, sys_mail_body, sys_mail_tried, sys_mail_status, sys_mail_creationtime, sys_mail_siteid,sys_mail_signatureuser,sys_reqclass) " +
-                "VALUES(@p0, @p1, @p2,0,'Pending',GETDATE(), @p3,@p4,@p5)", "enduser@localhost", notice, "<p>We are on it.</p>", "", "", "");
-
-            var psi = new ProcessStartInfo("mono-service", "-d:\"" + ExeDir + "\" -l:\"" + pidFile + "\" CyleLia.exe") { WorkingDirectory = ExeDir, UseShellExecute = false };
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var p = Process.Start(psi)) p.WaitForExit(30000);
-            for (int i = 0; i < 50 && pid == 0; i++) { Thread.Sleep(200); if (File.Exists(pidFile)) int.TryParse(File.ReadAllText(pidFile).Trim(), out pid); }
-            Assert.NotEqual(0, pid);
-
-            bool request = false, delivered = false;
-            for (DateTime end = DateTime.Now.AddSeconds(90); DateTime.Now < end && !(request && delivered); Thread.Sleep(2000))
-            {
-                request = request || Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [request] WHERE sys_problemsummary=@p0 AND sys_eusername='enduser'", subject)) == 1;
-                delivered = delivered || TakeFromMailbox("enduser", "enduser", notice);
-            }
-            Assert.True(request, "no request from the mail");
-            Assert.True(delivered, "the notification did not reach enduser@localhost");
-            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mail] WHERE sys_mail_subject=@p0", notice)));
-            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mailin] WHERE sys_mail_subject=@p0", subject)));
+                bool request = false, delivered = false;
+                for (DateTime end = DateTime.Now.AddSeconds(90); DateTime.Now < end && !(request && delivered); Thread.Sleep(2000))
+                {
+                    request = request || Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [request] WHERE sys_problemsummary=@p0 AND sys_eusername='enduser'", subject)) == 1;
+                    delivered = delivered || TakeFromMailbox("enduser", "enduser", notice);
+                }
+                Assert.True(request, "no request from the mail");
+                Assert.True(delivered, "the notification did not reach enduser@localhost");
+                Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mail] WHERE sys_mail_subject=@p0", notice)));
+                Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mailin] WHERE sys_mail_subject=@p0", subject)));
+            });
         }
         finally
         {
-            if (pid != 0) Stop(pid);
-            File.Delete(pidFile);
-            for (int i = 0; i < saved; i++)
-                Save(Settings[i, 0], old[i]);
             Scalar("DELETE FROM [mail] WHERE sys_mail_subject=@p0", notice);
         }
     }
