@@ -250,7 +250,8 @@ public class Report
         {
             // Field text is expected as "table.field"; fields whose second part is "LNK" are
             // skipped, and a value with no dot is kept.
-            if (node.InnerText.Split('.').Length < 2 || node.InnerText.Split('.')[1] != "LNK")
+            string[] aryText = node.InnerText.Split('.');
+            if (aryText.Length < 2 || aryText[1] != "LNK")
             {
                 // Only children whose tag starts with "field", in any case, are taken; the summary
                 // attribute is stored under the field text, so a repeated field keeps its last

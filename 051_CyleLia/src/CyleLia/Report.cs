@@ -291,7 +291,8 @@ namespace CyleLia
             foreach (System.Xml.XmlElement xmlele in xml.GetElementsByTagName("detail").Item(0).ChildNodes)
             {
                 // Skip lookup link fields, keep the summary setting of each selected field
-                if (xmlele.Name.Length >= 5 && xmlele.Name.Substring(0, 5).ToLower() == "field" && (xmlele.InnerText.Split('.').Length < 2 || xmlele.InnerText.Split('.')[1] != "LNK"))
+                string[] aryText = xmlele.InnerText.Split('.');
+                if (xmlele.Name.Length >= 5 && xmlele.Name.Substring(0, 5).ToLower() == "field" && (aryText.Length < 2 || aryText[1] != "LNK"))
                 {
                     _selectedFields.Add(xmlele.InnerText);
                     // A repeated field is listed twice in SelectedFields but keeps only its last
