@@ -207,7 +207,7 @@ namespace Infragistics.Web.UI.DisplayControls
 			string result = "{";
 
 			//IMG Url
-			if (!string.IsNullOrEmpty(this.ImageUrl)) { result += "imageUrl:'" + EscapeQuoted(this.ImageUrl) + "',"; }
+			if (!string.IsNullOrEmpty(this.ImageUrl)) { result += "imageUrl:'" + EncodeJsString(this.ImageUrl) + "',"; }
 
 			//Times
 			if (this.Times != String.Empty)
@@ -241,13 +241,13 @@ namespace Infragistics.Web.UI.DisplayControls
             result += "visible:" + this.Visible.ToString().ToLower() + ",";
             result += "autohide:" + this.Autohide.ToString().ToLower() + ",";
 
-			if (!string.IsNullOrEmpty(this.Link)) { result += "link:'" + EscapeQuoted(this.Link) + "',"; }
+			if (!string.IsNullOrEmpty(this.Link)) { result += "link:'" + EncodeJsString(this.Link) + "',"; }
 
 			// Unit text such as "200px" is quoted, so the client gets it as a string.
 			if (!this.Width.IsEmpty) { result += "width:'" + this.Width.ToString() + "',"; }
 			if (!this.Height.IsEmpty) { result += "height:'" + this.Height.ToString() + "',"; }
 
-			if (!string.IsNullOrEmpty(this.Css)) { result += "css:'" + EscapeQuoted(this.Css) + "',"; }
+			if (!string.IsNullOrEmpty(this.Css)) { result += "css:'" + EncodeJsString(this.Css) + "',"; }
 
 			// Every field ends in a comma, so the last one is trimmed to keep valid object syntax.
 			if(result.EndsWith(",")) {result = result.Substring(0, result.Length - 1); } //get rid of ending ','
@@ -257,11 +257,6 @@ namespace Infragistics.Web.UI.DisplayControls
 			#endregion //version 10
 
 			return result;
-        }
-
-        private static string EscapeQuoted(string value)
-        {
-            return value.Replace("\\", "\\\\").Replace("'", "\\'");
         }
 
         public override string ToString()

@@ -95,20 +95,6 @@
             return result;
         }
 
-        private static string EncodeJsString(string value) {
-            if (String.IsNullOrEmpty(value))
-                return value;
-
-            StringBuilder sb = new StringBuilder(value.Length);
-            foreach (char c in value) {
-                if (c < ' ' || c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' ||
-                    c == '&' || c == '\u2028' || c == '\u2029')
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
-        }
 
         /// <summary>
         /// Gets a string representation of the VideoPlayerEmbeddedCommercial object.

@@ -117,25 +117,12 @@ namespace Infragistics.Web.UI.DisplayControls
 
             result += ",startTime:" + this.StartTime;
             // Title and link are escaped and inserted between single quotes as script strings.
-            result += string.Format(",title:'{0}'", EscapeScriptString(this.Title));
-            result += string.Format(",link:'{0}'", EscapeScriptString(this.Link));
+            result += string.Format(",title:'{0}'", EncodeJsString(this.Title));
+            result += string.Format(",link:'{0}'", EncodeJsString(this.Link));
 
             result += "}";
 
             return result;
-        }
-
-        private static string EscapeScriptString(string value)
-        {
-            if (string.IsNullOrEmpty(value)) { return string.Empty; }
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(value.Length);
-            foreach (char c in value)
-            {
-                if (c == '\\' || c == '\'' || c == '"') { sb.Append('\\').Append(c); }
-                else if (c < ' ' || c == '<' || c == '>' || c == '&' || c == '\u2028' || c == '\u2029') { sb.Append("\\u").Append(((int)c).ToString("x4")); }
-                else { sb.Append(c); }
-            }
-            return sb.ToString();
         }
 
         public override string ToString()

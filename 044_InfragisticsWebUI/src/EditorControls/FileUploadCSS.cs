@@ -525,7 +525,7 @@ namespace Infragistics.Web.UI.EditorControls
                         // Renaming a public property therefore changes the client-side option
                         // name.
                         options += prop.Name.Substring(0, 1).ToLowerInvariant() +
-                            prop.Name.Substring(1) + ":'" + value.ToString().Replace("\\", "\\\\").Replace("'", "\\'") + "'";
+                            prop.Name.Substring(1) + ":'" + EncodeJsString(value.ToString()) + "'";
 
                         first = false;
                     }

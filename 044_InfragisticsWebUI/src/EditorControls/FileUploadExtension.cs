@@ -61,9 +61,9 @@ namespace Infragistics.Web.UI.EditorControls
         protected override string ToOption()
         {
             // The stored string is emitted as one quoted value, even if it lists several
-            // extensions separated by semicolons, as in '.jpg;.png'. Backslashes and quotes
-            // inside it are escaped.
-            return "'" + this.Extension.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
+            // extensions separated by semicolons, as in '.jpg;.png', and encoded as a script
+            // string.
+            return "'" + EncodeJsString(this.Extension) + "'";
         }
         #endregion //Overrides
     }

@@ -172,8 +172,8 @@ namespace Infragistics.Web.UI.EditorControls
             }
 
             // The css value is always written, even when empty, and it is placed inside quotes
-            // with backslashes and apostrophes escaped.
-            result += "css:'" + this.CSS.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
+            // encoded as a script string.
+            result += "css:'" + EncodeJsString(this.CSS) + "'";
 
             // The def flag is written only when it is true, so for example {ext:'default',css:'i'}
             // carries no def key.

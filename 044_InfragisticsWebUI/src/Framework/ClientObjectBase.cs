@@ -26,6 +26,28 @@ namespace Infragistics.Web.UI.Framework
 			}
 		}
 
+		/// <summary>
+		/// Encodes a value for a single- or double-quoted script string: quotes, backslashes,
+		/// control characters, markup characters and the line and paragraph separators become
+		/// \u escapes.
+		/// </summary>
+		protected static string EncodeJsString(string value)
+		{
+			if (String.IsNullOrEmpty(value))
+				return value;
+
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(value.Length);
+			foreach (char c in value)
+			{
+				if (c < ' ' || c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' ||
+					c == '&' || c == '\u2028' || c == '\u2029')
+					sb.Append("\\u").Append(((int)c).ToString("x4"));
+				else
+					sb.Append(c);
+			}
+			return sb.ToString();
+		}
+
 		public ClientObjectBase() { }
 
 		/// <summary>
