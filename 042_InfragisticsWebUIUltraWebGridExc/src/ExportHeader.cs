@@ -186,12 +186,13 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				// return skips both the cell and the Exported event.
 				bool bExport = fireEvent[ 11 ]( headerCellExporting );
 
+				ColumnDesc layoutHelper = this.manager.CurrentColumn;
+				// Group-by columns have a worksheet column only when the layout shows hidden
+				// group-by columns as No.
+				bool bHasColumn = ! ( layoutHelper.IsGroupBy &&  band.Grid.DisplayLayout.GroupByColumnsHiddenDefault != GroupByColumnsHidden.No );
 				if ( bExport )
 				{
-					ColumnDesc layoutHelper = this.manager.CurrentColumn;
-					// Group-by columns are written only when the layout shows hidden group-by
-					// columns as No.
-					if ( ! ( layoutHelper.IsGroupBy &&  band.Grid.DisplayLayout.GroupByColumnsHiddenDefault != GroupByColumnsHidden.No ) )
+					if ( bHasColumn )
 					{
 						cell = cellFactory.CreateExportCell( layoutHelper );
 						cell.Context = ExportCell.CellContext.Header;
@@ -223,9 +224,8 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				{
 					// A cancelled header cell still moves the shared cursor so the next column is read,
 					// and leaves its worksheet column empty, as the footer does, so later headers stay
-					// above their data columns. A hidden group-by column has no worksheet column.
-					ColumnDesc skipped = this.manager.CurrentColumn;
-					if ( ! ( skipped.IsGroupBy && band.Grid.DisplayLayout.GroupByColumnsHiddenDefault != GroupByColumnsHidden.No ) )
+					// above their data columns.
+					if ( bHasColumn )
 						tempCursor.NextColumn( );
 					this.Cursor.NextColumn( );
 				}
