@@ -35,6 +35,8 @@ namespace CyleLia {
 		private System.ServiceProcess.ServiceInstaller serviceInstaller1;
 		public string VirtualAppName = "PriteTix";
 		public string PhysicalPath = "";
+		// The application pool the install creates; the install folder's rights go to its identity.
+		private const string strPoolName = "PriteTixAppPool";
 
 		public CyleLiaInst() {
 			// This call is required by the Designer.
@@ -89,7 +91,6 @@ namespace CyleLia {
 
 			//------------------ Create Application Pool
 			string iisObjectPath = "IIS://Localhost/W3SVC/AppPools";
-			string strPoolName = "PriteTixAppPool";
 			// Delete exist one first
 			try {
 				DirectoryEntry appPools = new DirectoryEntry(iisObjectPath);
@@ -273,7 +274,7 @@ namespace CyleLia {
 			}
 
 			try {
-				AddFileSecurity(path, "IIS AppPool\\PriteTixAppPool", FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, AccessControlType.Allow);
+				AddFileSecurity(path, "IIS AppPool\\" + strPoolName, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, AccessControlType.Allow);
 			} catch (Exception ex) {
 				LogInfo("Information: Failed to grant folder permission to ApplicationPoolIdentity. This is for IIS 7 and above. Detail:" + ex.Message);
 			}
