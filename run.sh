@@ -125,13 +125,13 @@ case "${1:-}" in
   web) build; start_web ;;
   service)
     build; start_db
-    cd "$ROOT/051_CyleLia/bin/Debug/net48"
+    cd "$ROOT/CyleLia/bin/Debug/net48"
     mono-service -d:"$PWD" -l:"$RUN/service.pid" CyleLia.exe
     echo "The service runs; its log is in $PWD/LogFiles/" ;;
   dbtool)
     build
-    if [ -n "${DISPLAY:-}" ]; then mono "$ROOT/038_DBTool/bin/Debug/net48/DBTool.exe"
-    else xvfb-run -a mono "$ROOT/038_DBTool/bin/Debug/net48/DBTool.exe"; fi ;;
+    if [ -n "${DISPLAY:-}" ]; then mono "$ROOT/DBTool/bin/Debug/net48/DBTool.exe"
+    else xvfb-run -a mono "$ROOT/DBTool/bin/Debug/net48/DBTool.exe"; fi ;;
   stop) stop_all ;;
   *) sed -n '2,7p' "$0"; exit 2 ;;
 esac

@@ -88,7 +88,7 @@ namespace HelpDesk.Tests
             try
             {
                 ((ReportPass)domain.CreateInstanceAndUnwrap(typeof(ReportPass).Assembly.FullName, typeof(ReportPass).FullName))
-                    .Run(DataCommon.ConnectionString, Path.Combine(Database.Root, "051_CyleLia", "bin", "Debug", "net48") + "/\\");
+                    .Run(DataCommon.ConnectionString, Path.Combine(Database.Root, "CyleLia", "bin", "Debug", "net48") + "/\\");
             }
             finally { AppDomain.Unload(domain); }
             string pdf = (string)Database.Db("SELECT a.sys_mail_attach_filename FROM mailoutattachment a JOIN mail m ON m.sys_mail_id=a.sys_mail_id WHERE m.sys_mail_subject=@n", new SqlParameter("@n", name));

@@ -19,7 +19,7 @@ public class ServiceCollection { }
 public class ServiceTests
 {
     static readonly string Root = FindRoot();
-    static readonly string ExeDir = Path.Combine(Root, "051_CyleLia", "bin", "Debug", "net48");
+    static readonly string ExeDir = Path.Combine(Root, "CyleLia", "bin", "Debug", "net48");
     static readonly string Conn = ConnStr();
 
     // The mail settings rows the service reads on each pass (HBThread.LoadSetting / ReceiveEmail / SendOutEmail).
