@@ -1,4 +1,4 @@
-// Page markup, last pass (issue 49, items 1-2), through the running site: the analyst absence statistics take
+// Page markup, through the running site: the analyst absence statistics take
 // the analyst, approver and status from their pop-ups into the hidden boxes the run filters by; the dashboard
 // shows each count beside its own caption.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Business rules (issue 61, item 6), through the running site: a criterion of a rule is deleted as a user does it,
+// Business rules, through the running site: a criterion of a rule is deleted as a user does it,
 // from its row's Delete and the confirm dialog's Delete; the rule and its other rows stay.
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// Issue 4: the control library's grids, drop-downs and dialog window built as a page builds them, rendered
+// The control library's grids, drop-downs and dialog window built as a page builds them, rendered
 // through the page life cycle, and posted back the way ASP.NET posts a form back (view state plus the
 // control's posted field; ASP.NET takes a request carrying __VIEWSTATE in its query string as a post back).
 using System;

@@ -1,4 +1,4 @@
-// Page markup, last pass (issue 49, items 3 and 4), through the running site: the cost page's way back and the
+// Page markup, through the running site: the cost page's way back and the
 // chart layout's boxes say what they are, a CAB template row is deleted from its confirm dialog, the asset search's
 // message shows in its dialog, and the statistics pages' Run and Copy Request's Save name images that ship.
 using System.Data.SqlClient;

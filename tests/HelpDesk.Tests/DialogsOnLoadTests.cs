@@ -1,4 +1,4 @@
-// Dialogs, messages and captions (issue 62), through the running site: a directory's filter page, opened from the
+// Dialogs, messages and captions, through the running site: a directory's filter page, opened from the
 // Filter link of Utilities › LDAP (AD) Import Analyst, keeps its dialogs out of sight on load, and Save with nothing
 // selected shows its message inside the message dialog.
 using System.Data.SqlClient;

@@ -1,4 +1,4 @@
-// Issue 32: the directory imports against the local directory server (stubs/ldap-setup.sh: slapd on 127.0.0.1,
+// The directory imports against the local directory server (stubs/ldap-setup.sh: slapd on 127.0.0.1,
 // dc=helpdesk,dc=local): analysts and end users brought in from their list and filter pages, and the service's
 // directory step. The imports disable the accounts that they do not find; each test enables them again and
 // removes what it added.

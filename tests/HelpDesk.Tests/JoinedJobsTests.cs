@@ -1,4 +1,4 @@
-// Jobs that were not joined (issue 38), each through the page or the service that runs it.
+// Jobs that were not joined, each through the page or the service that runs it.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -1,4 +1,4 @@
-// Issue 5: the mail stand-ins (stubs/CDO, stubs/ActiveUp.Net) driven through the service's own mail code
+// The mail stand-ins (stubs/CDO, stubs/ActiveUp.Net) driven through the service's own mail code
 // (CyleLia.HBThread) against the Debian mail servers on 127.0.0.1 (stubs/mailserver-setup.sh: exim4 on 25,
 // dovecot on 110/143/993, mailbox helpdesk/helpdesk) and the SQL Server stand-in the service keeps its
 // queue and incoming mail in.

@@ -1,4 +1,4 @@
-// Page markup a user can read, pages A to E (issue 54), through the running site: a request's cost transactions
+// Page markup a user can read, pages A to E, through the running site: a request's cost transactions
 // page, opened from the request's Costs › Add, has a caption before each box of the summary, the labour and the
 // item, and a labour line refused for an analyst with no hourly rate shows its message inside the message dialog.
 using System.Data.SqlClient;

@@ -1,4 +1,4 @@
-// Page markup of the company structure pages (issue 58) through the running site: Company Structure › Manage Site
+// Page markup of the company structure pages through the running site: Company Structure › Manage Site
 // opens a site's working hours in their dialog, which holds each day's open and close box after its caption and
 // stays out of sight until the row's button opens it.
 using System.Data.SqlClient;

@@ -1,4 +1,4 @@
-// Page markup of the form designer's pages (issue 55), through the running site as the administrator opens them:
+// Page markup of the form designer's pages, through the running site as the administrator opens them:
 // Form Design › Analyst Request › Field names each of its boxes right before it, keeps its helper boxes out of
 // sight, and a field that is already on the form is refused with the message inside the dialog its code opens.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Page markup (issue 36, items 6-9) through the running site: a dialog's buttons inside their dialog, controls
+// Page markup through the running site: a dialog's buttons inside their dialog, controls
 // that post when chosen, the texts a user reads, and helper boxes kept out of sight.
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -1,4 +1,4 @@
-// Page markup a user can read (issue 56, pages I to L), through the running site: Libraries › Request Types as
+// Page markup a user can read (pages I to L), through the running site: Libraries › Request Types as
 // the administrator opens it from the menu. What its code opens in a dialog (a message, the drag-drop choice and
 // its Move button) shows inside that dialog, which stays out of sight until then, and the type's boxes have
 // their captions before them.

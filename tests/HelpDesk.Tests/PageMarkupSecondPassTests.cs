@@ -1,4 +1,4 @@
-// Page markup, second pass (issue 43), through the running site: the statistics pages' filter boxes take
+// Page markup, through the running site: the statistics pages' filter boxes take
 // their pop-up's choice into the hidden box the run filters by, the list view column editor lists the chosen
 // table's fields and adds one of them, boxes say what they are, a change's, a problem's and an end user's
 // attachment is deleted from its confirm dialog and a closed period is added on a department.

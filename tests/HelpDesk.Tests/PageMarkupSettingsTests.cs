@@ -1,4 +1,4 @@
-// Page markup a user can read, pages S (issue 57), through the running site: the administrator's General
+// Page markup a user can read, pages S, through the running site: the administrator's General
 // Settings › Default Closed Periods keeps its period dialog hidden until a period's Edit opens it, and the dialog
 // holds the Begin and End pickers, each after its caption, with the period's dates and its Save; Request Settings'
 // specified assignee, kept in a hidden box, is chosen through the users' pop-up beside its box and saved.

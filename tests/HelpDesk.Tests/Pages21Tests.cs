@@ -1,4 +1,4 @@
-// The pages the first commit links to and lacks (issue 21), through the running site.
+// The pages the first commit links to and lacks, through the running site.
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Xunit;

@@ -1,4 +1,4 @@
-// Problem Settings' specified logged-by (issue 63), through the running site: chosen in the users' pop-up beside its
+// Problem Settings' specified logged-by, through the running site: chosen in the users' pop-up beside its
 // box and saved with Default Logged By set to Use Specified, it fills the logged-by of a new problem whose form holds
 // that field.
 using System.Data.SqlClient;

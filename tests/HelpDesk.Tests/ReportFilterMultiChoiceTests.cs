@@ -1,4 +1,4 @@
-// Report filters and multi-choice drop-downs through their pages (issue 48): on the report properties page a
+// Report filters and multi-choice drop-downs through their pages: on the report properties page a
 // change of table leaves only that table's fields in the filter list, and a filter value or label holding &, the
 // stored filter's separator, is refused; on Email Settings & Bodies two statuses chosen together are both stored.
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// Reports made and run as a user does (issue 45): a trend chart made on the properties page runs by its time
+// Reports made and run as a user does: a trend chart made on the properties page runs by its time
 // period and date range and exports its counts; a filter asked at run time, added on the properties page, sends
 // the run to the filter-value page first, and the run and its export keep the value given; an analyst who is
 // not an administrator opens the report list from the Reporting button.

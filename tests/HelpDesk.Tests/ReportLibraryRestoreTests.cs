@@ -1,4 +1,4 @@
-// The shipped report library (issue 63), through the running site: a library report deleted from the reports comes
+// The shipped report library, through the running site: a library report deleted from the reports comes
 // back, under its id and with the library's content, when Reporting > Restore default restores it, and the
 // Reporting list offers it again.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Columns of db/schema.sql that the code reads and writes (issue "Fresh install", item 5): the service's
+// Columns of db/schema.sql that the code reads and writes: the service's
 // escalation pass with mail on, the e-mail keyword list, closing a problem with its linked requests and
 // a directory server added on its page.
 using System;

@@ -1,4 +1,4 @@
-// Issue 6: the mail and escalation service (part 051) run as it is run, by mono-service, against the SQL
+// The mail and escalation service (part 051) run as it is run, by mono-service, against the SQL
 // Server stand-in and Debian's mail servers on 127.0.0.1 (stubs/mailserver-setup.sh: the service's mailbox
 // helpdesk/helpdesk, the seeded end user's mailbox enduser/enduser). It runs alone, after the other tests,
 // because the service works on every queued and incoming mail of the shared database and mailbox.

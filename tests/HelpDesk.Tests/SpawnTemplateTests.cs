@@ -1,5 +1,5 @@
-// The analyst's request page (ReqInfo.aspx) after its first save (issue 48): a spawned request keeps
-// its parent when it is opened and saved again, also after a spawned form left unsaved (issue 53), and
+// The analyst's request page (ReqInfo.aspx) after its first save: a spawned request keeps
+// its parent when it is opened and saved again, also after a spawned form left unsaved, and
 // a saved request's Templates button opens the template pop-up of the request's class (the button's
 // script runs in node as in SelectPopupTests).
 using System;
