@@ -1,4 +1,4 @@
-// The form designer's jobs that Pages14Tests leaves out, through the running site (./run.sh test starts it at
+// The form designer's jobs that PagesOfParts009To013Tests leaves out, through the running site (./run.sh test starts it at
 // http://127.0.0.1:8080/): the preview, combo fields, the inline comments box and a user's own result set,
 // each opened from the designer's link, saved and read back from the page (the request page for a combo
 // field's choices) or the database.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages12Tests
+    public class PagesOfParts004To005Tests
     {
         private static object Db(string sql, params SqlParameter[] ps)
         {

@@ -9,9 +9,9 @@ using static Database;
 
 namespace HelpDesk.Tests
 {
-    public class Pages13Tests
+    public class PagesOfParts006To008Tests
     {
-        static Pages13Tests() { Database.Use(); }
+        static PagesOfParts006To008Tests() { Database.Use(); }
 
         private static string NewName(string prefix)
         {

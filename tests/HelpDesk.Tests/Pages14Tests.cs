@@ -10,9 +10,9 @@ using static Database;
 
 namespace HelpDesk.Tests
 {
-    public class Pages14Tests
+    public class PagesOfParts009To013Tests
     {
-        static Pages14Tests() { Database.Use(); }
+        static PagesOfParts009To013Tests() { Database.Use(); }
 
         private static string Unique(string name)
         {

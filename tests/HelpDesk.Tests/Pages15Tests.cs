@@ -9,7 +9,7 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages15Tests
+    public class PagesOfParts014To015Tests
     {
         static object Scalar(string sql, params SqlParameter[] p)
         {

@@ -9,9 +9,9 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages16Tests
+    public class PagesOfParts016To019Tests
     {
-        public Pages16Tests() { Database.Use(); }
+        public PagesOfParts016To019Tests() { Database.Use(); }
 
         private static object Scalar(string sql, params SqlParameter[] parameters)
         {

@@ -12,9 +12,9 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages17Tests
+    public class PagesOfParts020To026Tests
     {
-        public Pages17Tests() { Database.Use(); }
+        public PagesOfParts020To026Tests() { Database.Use(); }
 
         static readonly string Tag = Guid.NewGuid().ToString("N").Substring(0, 6);
 

@@ -9,9 +9,9 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages18Tests
+    public class PagesOfParts027To031Tests
     {
-        public Pages18Tests() { Database.Use(); }
+        public PagesOfParts027To031Tests() { Database.Use(); }
 
         private static object Db(string sql, params object[] values)
         {

@@ -8,9 +8,9 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages19Tests
+    public class PagesOfParts032To037Tests
     {
-        public Pages19Tests() { Database.Use(); }
+        public PagesOfParts032To037Tests() { Database.Use(); }
 
         /// <summary>Runs SQL with the values as @p0, @p1, ... and returns the first column of the first row.</summary>
         private static object Sql(string sql, params object[] values)

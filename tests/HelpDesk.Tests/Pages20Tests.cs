@@ -5,7 +5,7 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages20Tests
+    public class LinkedListAndTaskPagesTests
     {
         [Fact]
         public void EndUserListsOwnRequestsByStatus()

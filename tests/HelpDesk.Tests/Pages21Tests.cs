@@ -5,7 +5,7 @@ using Xunit;
 
 namespace HelpDesk.Tests
 {
-    public class Pages21Tests
+    public class LinkedAdministrationPagesTests
     {
         [Fact]
         public void AdministratorAddsAndRemovesACustomFieldAndRefusesAnExistingName()
