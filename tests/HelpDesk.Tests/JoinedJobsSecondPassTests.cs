@@ -1,4 +1,4 @@
-// Jobs joined in a second pass, each through its page: a problem's and a change's task added from their task
+// Jobs that were not joined, each through its page: a problem's and a change's task added from their task
 // list, a request's callback added from its callback list, the request's Links page going back to the request,
 // the chosen approver removed from a change type's approval template, and a department added under a company.
 using System;
@@ -9,9 +9,9 @@ using static Database;
 
 namespace HelpDesk.Tests
 {
-    public class JoinedJobsSecondPassTests
+    public class JoinedPageJobsTests
     {
-        static JoinedJobsSecondPassTests() { Use(); }
+        static JoinedPageJobsTests() { Use(); }
 
         private static string NewRequest()
         {

@@ -11,9 +11,9 @@ using static Database;
 
 namespace HelpDesk.Tests
 {
-    public class PageMarkupSecondPassTests
+    public class PageMarkupFiltersAndConfirmsTests
     {
-        static PageMarkupSecondPassTests() { Use(); }
+        static PageMarkupFiltersAndConfirmsTests() { Use(); }
 
         [Fact]
         public void StatisticsFiltersTakeTheirPopupsChoice()

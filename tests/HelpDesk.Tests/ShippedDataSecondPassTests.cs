@@ -10,9 +10,9 @@ using static Database;
 
 namespace HelpDesk.Tests
 {
-    public class ShippedDataSecondPassTests
+    public class ShippedFormsAndLayoutsTests
     {
-        static ShippedDataSecondPassTests() { Use(); }
+        static ShippedFormsAndLayoutsTests() { Use(); }
 
         private static string NewRequest(string status)
         {

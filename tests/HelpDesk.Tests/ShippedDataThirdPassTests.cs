@@ -10,9 +10,9 @@ using static Database;
 
 namespace HelpDesk.Tests
 {
-    public class ShippedDataThirdPassTests
+    public class ShippedSchemaAndSettingsTests
     {
-        static ShippedDataThirdPassTests() { Use(); }
+        static ShippedSchemaAndSettingsTests() { Use(); }
 
         [Fact]
         public void TaskFromARequestTypesTemplateIsOpen()
