@@ -181,8 +181,7 @@ namespace SqlServerStandIn
         static decimal Dec(byte[] mag, bool pos, int scale)
         {
             var m = new byte[16]; Array.Copy(mag, m, Math.Min(16, mag.Length));
-            decimal d = new decimal(BitConverter.ToInt32(m, 0), BitConverter.ToInt32(m, 4), BitConverter.ToInt32(m, 8), !pos, (byte)scale);
-            return d;
+            return new decimal(BitConverter.ToInt32(m, 0), BitConverter.ToInt32(m, 4), BitConverter.ToInt32(m, 8), !pos, (byte)scale);
         }
 
         static DateTime Dt2(byte[] x, int scale, int timeLen)
