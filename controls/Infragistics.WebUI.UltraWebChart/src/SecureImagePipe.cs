@@ -15,7 +15,7 @@ namespace Infragistics.WebUI.UltraWebChart
     /// <summary>
     /// Provides functionality to Stream an Image from a Session.
     /// </summary>
-    [Designer("Infragistics.WebUI.UltraWebChart.SecureImageDesigner,Midenix.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [Designer("Infragistics.WebUI.UltraWebChart.SecureImageDesigner,Infragistics.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     [ToolboxBitmap(typeof(SecureImagePipe))]
     public class SecureImagePipe : Control, IUltraLicensedComponent
     {

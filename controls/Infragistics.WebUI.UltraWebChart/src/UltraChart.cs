@@ -1874,7 +1874,7 @@ namespace Infragistics.WebUI.UltraWebChart
 		/// of Series objects.</P></remarks>
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		[Editor("Infragistics.UltraChart.Resources.Editor.SeriesCollectionEditor, Midenix.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", "System.Drawing.Design.UITypeEditor, System.Drawing")]
+		[Editor("Infragistics.UltraChart.Resources.Editor.SeriesCollectionEditor, Infragistics.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", "System.Drawing.Design.UITypeEditor, System.Drawing")]
 		[LocalizedDescription("Web_SR_66")]
 		[NotifyParentProperty(true)]
 		[LocalizedCategory("Web_SR_1")]

@@ -17,7 +17,7 @@ using Infragistics.WebUI.Design;
         /// compile-time reference to the design assembly; it must match the deployed design
         /// assembly exactly.
         /// </summary>
-        private const string ClientSideEventEditor = "Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+        private const string ClientSideEventEditor = "Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
         /// <summary>
         /// All listener fields start as "" and the setters turn null into "", so the Length checks

@@ -12,7 +12,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 	/// Class representing a exporter for one UltraWebGrid's data.
 	/// </summary>
 	[
-		Designer("Infragistics.WebUI.UltraWebGrid.ExcelExport.Design.ExcelExporterDesigner,Midenix.WebUI.UltraWebGrid.ExcelExport.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb"),
+		Designer("Infragistics.WebUI.UltraWebGrid.ExcelExport.Design.ExcelExporterDesigner,Infragistics.WebUI.UltraWebGrid.ExcelExport.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb"),
 		ToolboxData("<{0}:UltraWebGridExcelExporter runat='server'></{0}:UltraWebGridExcelExporter>"),
 		DefaultEvent("BeginExport"),
 		DefaultProperty("ExportMode"),
@@ -164,7 +164,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		[ 
 			LocalizedCategory("LC_Design"),
 			LocalizedDescription("LD_UltraWebGridExcelExporter_P_AboutGetReturn"),
-			Editor("Infragistics.WebUI.Shared.AboutDialogEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor)),
+			Editor("Infragistics.WebUI.Shared.AboutDialogEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor)),
 			DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 			ParenthesizePropertyName(true),
 			DesignOnly(true),

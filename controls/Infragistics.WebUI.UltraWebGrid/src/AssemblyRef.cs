@@ -9,10 +9,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// design assemblies that are deployed.
 		/// </summary>
 		const string AssemblyVersionString = "Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
-		public const string Design = "Midenix.WebUI.Design.v11.1, " + AssemblyRef.AssemblyVersionString;
-		public const string Designer = "Midenix.WebUI.UltraWebGrid.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
+		public const string Design = "Infragistics.WebUI.Design.v11.1, " + AssemblyRef.AssemblyVersionString;
+		public const string Designer = "Infragistics.WebUI.UltraWebGrid.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
 		public const string BaseResourceName = "Infragistics.WebUI.UltraWebGrid.Strings";
 
-		public const string FormulaBuilderDesign = "Midenix.WebUI.UltraWebCalcManager.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
+		public const string FormulaBuilderDesign = "Infragistics.WebUI.UltraWebCalcManager.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
 	}
 }

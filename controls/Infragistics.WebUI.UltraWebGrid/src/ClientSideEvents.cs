@@ -39,7 +39,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// assembly's name, version and public key token exactly, or the property grid falls back
 		/// to a plain text box.
 		/// </summary>
-		const string ClientSideEventEditor = "Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		const string ClientSideEventEditor = "Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
 		[ LocalizedDescription("LD_ClientSideEvents_P_AfterHttpXmlResponseProcessed")]
 		[NotifyParentProperty( true )]

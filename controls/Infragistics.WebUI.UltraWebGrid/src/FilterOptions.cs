@@ -899,7 +899,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[PersistenceMode(PersistenceMode.InnerProperty),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		LocalizedDescription("LD_FilterOptions_P_RowFilterStyle"),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]
@@ -934,7 +934,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[PersistenceMode(PersistenceMode.InnerProperty),
 		LocalizedDescription("LD_FilterOptions_P_HighlightRowStyle"),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]
@@ -1155,7 +1155,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// <returns>A <see cref="GridItemStyle"/> object</returns>
 		[PersistenceMode(PersistenceMode.InnerProperty),
 		LocalizedDescription("LD_FilterOptions_P_RowStyle"),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]
@@ -1268,7 +1268,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
 		LocalizedDescription("LD_FilterOptions_P_FilterOperandDropDownStyle"),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]
@@ -1335,7 +1335,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[PersistenceMode(PersistenceMode.InnerProperty),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		LocalizedDescription("LD_FilterOptions_P_FilterOperandItemStyle"),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]
@@ -1393,7 +1393,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[PersistenceMode(PersistenceMode.InnerProperty),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		LocalizedDescription("LD_FilterOptions_P_FilterOperandItemHoverStyle"),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]
@@ -1457,7 +1457,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
 		LocalizedDescription("LD_FilterOptions_P_FilterOperandButtonStyle"),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), 
 		DefaultValue((string)null), 
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Styles")]

@@ -103,7 +103,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// Gets or sets the Image Directory to use
 		/// </summary>
 		[LocalizedDescription("LD_ImageUrls_P_ImageDirectory")]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[DefaultValue(imageDirectoryDefault)]
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
@@ -125,7 +125,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(collapseImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string CollapseImage
 		{
 			get
@@ -144,7 +144,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(filterAppliedImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string FilterAppliedImage
 		{
 			get
@@ -172,7 +172,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(filterImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string FilterImage
 		{
 			get
@@ -214,7 +214,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[UrlProperty()]
 		[NotifyParentProperty(true)]
 		[DefaultValue(expandImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string ExpandImage
 		{
 			get
@@ -239,7 +239,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[UrlProperty()]
 		[NotifyParentProperty(true)]
 		[DefaultValue(currentRowImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_CurrentRowImage")]
 		public string CurrentRowImage
 		{
@@ -267,7 +267,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[DefaultValue(currentEditRowImageDefault)]
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_CurrentEditRowImage")]
 		public string CurrentEditRowImage
 		{
@@ -294,7 +294,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(newRowImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_NewRowImage")]
 		public string NewRowImage
 		{
@@ -320,7 +320,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[UrlProperty()]
 		[NotifyParentProperty(true)]
 		[DefaultValue(groupByImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_GroupByImage")]
 		public string GroupByImage
 		{
@@ -345,7 +345,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </summary>
 		[NotifyParentProperty(true)]
 		[DefaultValue(unGroupByImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_UnGroupByImage")]
 		[UrlProperty()]
 		public string UnGroupByImage
@@ -372,7 +372,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[UrlProperty()]
 		[NotifyParentProperty(true)]
 		[DefaultValue(groupDownArrowDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_GroupDownArrow")]
 		public string GroupDownArrow
 		{
@@ -400,7 +400,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[UrlProperty()]
 		[NotifyParentProperty(true)]
 		[DefaultValue(groupUpArrowDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_GroupUpArrow")]
 		public string GroupUpArrow
 		{
@@ -427,7 +427,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[UrlProperty()]
 		[NotifyParentProperty(true)]
 		[DefaultValue(filterEqualsImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_FilterEqualsImage")]
 		public string FilterEquals
 		{
@@ -455,7 +455,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(sortAscendingDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_SortAscending")]
 		public string SortAscending
 		{
@@ -483,7 +483,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(sortDescendingDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_SortDescending")]
 		public string SortDescending
 		{
@@ -508,7 +508,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </summary>
 		[NotifyParentProperty(true)]
 		[DefaultValue(blankImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[UrlProperty()]
 		[LocalizedDescription("LD_ImageUrls_P_BlankImage")]
 		public string BlankImage
@@ -536,7 +536,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[LocalizedDescription("LD_ImageUrls_P_RowLabelBlankImage")]
 		[DefaultValue(blankImageDefault)]
 		[UrlProperty()]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string RowLabelBlankImage
 		{
 			get
@@ -567,7 +567,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[LocalizedDescription("LD_ImageUrls_P_GridCornerImage")]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string GridCornerImage
 		{
 			get
@@ -594,7 +594,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(fixedHeaderOffImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_FixedHeaderOffImage")]
 		public string FixedHeaderOffImage
 		{
@@ -621,7 +621,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[UrlProperty()]
 		[DefaultValue(fixedHeaderOnImageDefault)]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_ImageUrls_P_FixedHeaderOnImage")]
 		public string FixedHeaderOnImage
 		{

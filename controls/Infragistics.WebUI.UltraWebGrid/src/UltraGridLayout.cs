@@ -508,7 +508,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[NotifyParentProperty(true)]
 		[PersistenceMode(PersistenceMode.InnerProperty)]		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[TypeConverter(typeof(ExpandableObjectConverter))]
 		[LocalizedDescription("LD_UltraGridLayout_P_FrameStyle")]
 		[LocalizedCategory("LC_Styles")]
@@ -923,7 +923,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </summary>
 		[PersistenceMode(PersistenceMode.InnerProperty)]		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_UltraGridLayout_P_RowAlternateStyleDefault")]
 		[LocalizedCategory("LC_Styles")]
@@ -1124,7 +1124,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// <remarks><p class="body">This value is set in bands that do not have overriding values at the band level.  The <see cref="GridItemStyle"/> class includes several useful properties that allow you to create and retrieve style information, for a complete list of these properties please see the attributes located in the Help file that begin with 'EditCellStyleDefault' through "EditCellStyleDefault.Width'.</p></remarks>
 		[PersistenceMode(PersistenceMode.InnerProperty)]		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_UltraGridLayout_P_EditCellStyleDefault")]
 		[LocalizedCategory("LC_Styles")]
 		[DefaultValue(null)]
@@ -1150,7 +1150,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// <remarks><p class="body">A <see cref="Column"/> has four components: Header, ValueList, Footer and Cell components.</p></remarks>
 		[PersistenceMode(PersistenceMode.InnerProperty)]		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_UltraGridLayout_P_FooterStyleDefault")]
 		[LocalizedCategory("LC_Styles")]
 		[DefaultValue(null)]
@@ -1230,7 +1230,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </summary>
 		/// <remarks><p class="body">A <see cref="Column"/> has four components: Header, ValueList, Footer and Cell components.</p></remarks>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_UltraGridLayout_P_HeaderStyleDefault")]
 		[LocalizedCategory("LC_Styles")]
 		[NotifyParentProperty(true)]		
@@ -1362,7 +1362,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		NotifyParentProperty( true ),
 		LocalizedDescription("LD_UltraGridLayout_P_RowSelectorStyleDefault"),
 		LocalizedCategory("LC_Styles"),
-        Editor( "Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
+        Editor( "Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
 		DefaultValue( null ),
 		DesignerSerializationVisibility( DesignerSerializationVisibility.Content )]
 		public GridItemStyle RowSelectorStyleDefault
@@ -1431,7 +1431,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		NotifyParentProperty( true ),
 		LocalizedDescription("LD_UltraGridLayout_P_SelectedHeaderStyleDefault"),
 		LocalizedCategory("LC_Styles"),
-        Editor( "Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
+        Editor( "Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
 		DefaultValue( null ),
 		DesignerSerializationVisibility( DesignerSerializationVisibility.Content )]
 		public GridItemStyle SelectedHeaderStyleDefault
@@ -1483,7 +1483,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		#region RowStyleDefault
 		[
-		Editor( "Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
+		Editor( "Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
 		DefaultValue( null ),
 		NotifyParentProperty( true ),
 		LocalizedDescription("LD_UltraGridLayout_P_RowStyleDefault"),
@@ -1540,7 +1540,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		#region GroupByRowStyleDefault
 		[
-		Editor( "Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
+		Editor( "Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
 		DefaultValue( null ),
 		NotifyParentProperty( true ),
 		LocalizedDescription("LD_UltraGridLayout_P_GroupByRowStyleDefault"),
@@ -1592,7 +1592,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		#region SelectedGroupByRowStyleDefault
 		[
-		Editor( "Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
+		Editor( "Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
 		DefaultValue( null ),
 		NotifyParentProperty( true ),
 		LocalizedDescription("LD_UltraGridLayout_P_SelectedGroupByRowStyleDefault"),
@@ -1647,7 +1647,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		#region SelectedRowStyleDefault
 		[
-		Editor( "Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
+		Editor( "Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) ),
 		DefaultValue( null ),
 		NotifyParentProperty( true ),
 		LocalizedDescription("LD_UltraGridLayout_P_SelectedRowStyleDefault"),
@@ -2937,7 +2937,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[NotifyParentProperty(true)]
 		[LocalizedCategory("LC_Styles")]
-		[Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("LD_UltraGridLayout_P_RowExpAreaStyleDefault")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [DefaultValue(null)]
@@ -3577,7 +3577,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </remarks>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		LocalizedDescription("LD_UltraGridLayout_P_FixedCellStyleDefault"),
 		LocalizedCategory("LC_Styles"),
 		DefaultValue(null),
@@ -3642,7 +3642,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </remarks>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		LocalizedDescription("LD_UltraGridLayout_P_FixedHeaderStyleDefault"),
 		LocalizedCategory("LC_Styles"),
 		DefaultValue(null),
@@ -3694,7 +3694,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// </remarks>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		LocalizedDescription("LD_UltraGridLayout_P_FixedFooterStyleDefault"),
 		LocalizedCategory("LC_Styles"),
 		DefaultValue(null),
@@ -4467,7 +4467,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// Returns a reference to the style applied to cells whose formula could not be evaluated.
 		/// </summary>
 		[PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		NotifyParentProperty(true),
 		LocalizedCategory("LC_Appearance"),

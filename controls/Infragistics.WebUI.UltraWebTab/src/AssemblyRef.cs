@@ -10,8 +10,8 @@ namespace Infragistics.WebUI.UltraWebTab
 		/// <summary>
 		/// The full assembly name that design-time types are resolved against by name.
 		/// </summary>
-		public const string Design = "Midenix.WebUI.Design.v11.1, " + AssemblyRef.AssemblyVersionString;
-		public const string Designer = "Infragistics.WebUI.UltraWebTab.Design.UltraTabDesigner, Midenix.WebUI.UltraWebTab.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
+		public const string Design = "Infragistics.WebUI.Design.v11.1, " + AssemblyRef.AssemblyVersionString;
+		public const string Designer = "Infragistics.WebUI.UltraWebTab.Design.UltraTabDesigner, Infragistics.WebUI.UltraWebTab.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
 		
 
 		public const string AssemblyFileName = "Midenix.WebUI.UltraWebTab.v11.1";

@@ -84,7 +84,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		PersistenceMode(PersistenceMode.InnerProperty),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		TypeConverter(typeof(ExpandableObjectConverter)),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public Style DefaultStyle
 		{

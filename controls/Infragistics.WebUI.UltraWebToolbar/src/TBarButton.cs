@@ -327,7 +327,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// on the button.)</para>
 		/// </remarks>
 		[ Browsable(false)]
-		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
+		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
 		[ FileEditorType(FileTypes.Image) ]
 		[ LocalizedDescription("LD_UltraWebToolbar_P_Image") ]
 		[ LocalizedCategory("LC_Images") ]
@@ -446,7 +446,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// a <b>Width</b> and <b>Height</b> to have the image appear on the button.)</para>
 		/// </remarks>
 		[ Browsable(false)]
-		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
+		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
 		[ FileEditorType(FileTypes.Image) ]
 		[ LocalizedDescription("LD_UltraWebToolbar_P_DisabledImage") ]
 		[ LocalizedCategory("LC_Images") ]
@@ -474,7 +474,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// and <b>Height</b> to have the image appear on the button.)</para>
 		/// </remarks>
 		[ Browsable(false)]
-		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
+		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
 		[ FileEditorType(FileTypes.Image) ]
 		[ LocalizedDescription("LD_UltraWebToolbar_P_HoverImage") ]
 		[ LocalizedCategory("LC_Images") ]
@@ -503,7 +503,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// on the button.)</para>
 		/// </remarks>
 		[ Browsable(false)]
-		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
+		[ Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
 		[ FileEditorType(FileTypes.Image) ]
 		[ LocalizedDescription("LD_UltraWebToolbar_P_SelectedImage") ]
 		[ LocalizedCategory("LC_Images") ]
@@ -750,7 +750,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// <para class="body">Use this property to specify the button's appearance (the button
 		/// style attributes) when the button is not hovered over or selected.</para>
 		/// </remarks>
-        [Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ LocalizedDescription("LD_UltraWebToolbar_P_DefaultStyle") ]
 		[ LocalizedCategory("LC_Appearance") ]
 		[ DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -786,7 +786,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// style attributes) when the mouse is positioned over the button.</para>
 		/// </remarks>
 		[LocalizedDescription("LD_UltraWebToolbar_P_HoverStyle")]
-		[ Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
+		[ Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
 		[ LocalizedCategory("LC_Appearance") ]
 		[ DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[ PersistenceMode(PersistenceMode.InnerProperty) ]
@@ -820,7 +820,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		/// style attributes) when the button has been selected by the user.</para>
 		/// </remarks>
 		[ LocalizedDescription("LD_UltraWebToolbar_P_SelectedStyle") ]
-		[ Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
+		[ Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)) ]
 		[ LocalizedCategory("LC_Appearance") ]
 		[ DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[ PersistenceMode(PersistenceMode.InnerProperty) ]

@@ -306,7 +306,7 @@ namespace Infragistics.WebUI.WebCombo
 		NotifyParentProperty (true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle FooterStyle
 		{
@@ -328,7 +328,7 @@ namespace Infragistics.WebUI.WebCombo
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
 		TypeConverter(typeof(ExpandableObjectConverter)),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle FrameStyle
 		{
@@ -365,7 +365,7 @@ namespace Infragistics.WebUI.WebCombo
 		NotifyParentProperty (true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle HeaderStyle
 		{
@@ -486,7 +486,7 @@ namespace Infragistics.WebUI.WebCombo
 		NotifyParentProperty (true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle RowAlternateStyle
 		{
@@ -569,7 +569,7 @@ namespace Infragistics.WebUI.WebCombo
 		NotifyParentProperty (true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle RowSelectorStyle
 		{
@@ -606,7 +606,7 @@ namespace Infragistics.WebUI.WebCombo
 		NotifyParentProperty (true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle RowStyle
 		{
@@ -622,7 +622,7 @@ namespace Infragistics.WebUI.WebCombo
 		NotifyParentProperty (true),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
 		PersistenceMode(PersistenceMode.InnerProperty),
-		Editor("Infragistics.WebUI.Design.StyleEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",typeof(System.Drawing.Design.UITypeEditor))
 		]
 		public GridItemStyle SelectedRowStyle
 		{

@@ -26,7 +26,7 @@ namespace Infragistics.WebUI.WebCombo
 	using AppStyling = Infragistics.WebUI.Shared.AppStyling;
 	[LicenseProvider(typeof(Infragistics.WebUI.Shared.UltraLicenseProvider))]
 	[IntellisenseTargetNamespace("http://schemas.example/ASPNET/WebControls/WebCombo")]
-	[Designer("Infragistics.WebUI.WebCombo.Design.WebComboDesigner, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[Designer("Infragistics.WebUI.WebCombo.Design.WebComboDesigner, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[UltraLicense("WebCombo")]
 	[ToolboxData("<{0}:WebCombo runat=server></{0}:WebCombo>"), DefaultProperty("DropDownLayout"), DefaultEvent("SelectedRowChanged"), ToolboxBitmap(typeof(WebCombo))]
 	public class WebCombo : System.Web.UI.WebControls.DataBoundControl, IPostBackDataHandler, IPostBackEventHandler, INamingContainer, Infragistics.WebUI.Shared.IUltraLicensedComponent, IProvidesEmbeddableEditor, IGetClientSideEvents, ICanDropDown, IProvideDesignTimeHtml, ISupportPresetSerialization, IWebPartField, IDataBindable, IProvideStyleSheet, IProvideAppStyling, IProvideDefaultStyles
@@ -237,7 +237,7 @@ namespace Infragistics.WebUI.WebCombo
 		/// <summary>
 		/// Provides design time access to control version numbers.
 		/// </summary>
-		[Editor("Infragistics.WebUI.Shared.AboutDialogEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.WebUI.Shared.AboutDialogEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[DesignOnly(true), ParenthesizePropertyName(true), EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), LocalizedCategory("LC_Design"), LocalizedDescription("LD_WebCombo_P_Aboutgetreturn")]
 		public object About
 		{
@@ -596,7 +596,7 @@ namespace Infragistics.WebUI.WebCombo
 		#region DropImage1
 
 		[NotifyParentProperty(true), LocalizedCategory("LC_Images"), LocalizedDescription("LD_WebCombo_P_DropImage1"), DefaultValue("")]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string DropImage1
 		{
 			get
@@ -613,7 +613,7 @@ namespace Infragistics.WebUI.WebCombo
 		#region DropImage2
 
 		[DefaultValue(""), NotifyParentProperty(true), LocalizedCategory("LC_Images"), LocalizedDescription("LD_WebCombo_P_DropImage2")]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string DropImage2
 		{
 			get
@@ -630,7 +630,7 @@ namespace Infragistics.WebUI.WebCombo
 		#region DropImageXP1
 
 		[DefaultValue(""), NotifyParentProperty(true), LocalizedCategory("LC_Images"), LocalizedDescription("LD_WebCombo_P_DropImageXP1")]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string DropImageXP1
 		{
 			get
@@ -647,7 +647,7 @@ namespace Infragistics.WebUI.WebCombo
 		#region DropImageXP2
 
 		[DefaultValue(""), NotifyParentProperty(true), LocalizedCategory("LC_Images"), LocalizedDescription("LD_WebCombo_P_DropImageXP2")]
-		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.WebUI.Design.FilePathUIEditor, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string DropImageXP2
 		{
 			get
@@ -778,7 +778,7 @@ namespace Infragistics.WebUI.WebCombo
 		#endregion End ExpandEffects
 		
 		#region Rows
-		[Editor("Infragistics.WebUI.UltraWebGrid.RowsEditor, Midenix.WebUI.UltraWebGrid.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),  NotifyParentProperty(true), DefaultValue(""), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_Rows")]
+		[Editor("Infragistics.WebUI.UltraWebGrid.RowsEditor, Infragistics.WebUI.UltraWebGrid.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),  NotifyParentProperty(true), DefaultValue(""), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_Rows")]
 		public RowsCollection Rows
 		{
 			get
@@ -805,7 +805,7 @@ namespace Infragistics.WebUI.WebCombo
 		#endregion
 		
 		#region Columns
-		[Editor("Infragistics.WebUI.UltraWebGrid.ColumnsEditor, Midenix.WebUI.UltraWebGrid.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), NotifyParentProperty(true), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_Columns")]
+		[Editor("Infragistics.WebUI.UltraWebGrid.ColumnsEditor, Infragistics.WebUI.UltraWebGrid.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), NotifyParentProperty(true), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_Columns")]
 		public ColumnsCollection Columns
 		{
 			get
@@ -1872,7 +1872,7 @@ namespace Infragistics.WebUI.WebCombo
 		#endregion
 
 		#region DataTextField
-		[DefaultValue(null), NotifyParentProperty(true), Editor("Infragistics.WebUI.WebCombo.ColumnsListEditor, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_DataTextField")]
+		[DefaultValue(null), NotifyParentProperty(true), Editor("Infragistics.WebUI.WebCombo.ColumnsListEditor, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_DataTextField")]
 		public string DataTextField
 		{
 			get
@@ -1887,7 +1887,7 @@ namespace Infragistics.WebUI.WebCombo
 		#endregion
 
 		#region DataValueField
-		[DefaultValue(null), Editor("Infragistics.WebUI.WebCombo.ColumnsListEditor, Midenix.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), NotifyParentProperty(true), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_DataValueField")]
+		[DefaultValue(null), Editor("Infragistics.WebUI.WebCombo.ColumnsListEditor, Infragistics.WebUI.WebCombo.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)), NotifyParentProperty(true), LocalizedCategory("LC_Data"), LocalizedDescription("LD_WebCombo_P_DataValueField")]
 		public string DataValueField
 		{
 			get
@@ -2693,7 +2693,7 @@ namespace Infragistics.WebUI.WebCombo
 			, LocalizedCategory("LC_AppStyling")
 			, NotifyParentProperty( true )
 			, DefaultValue("")
-			, Editor( "Infragistics.WebUI.Design.StyleSetNameEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+			, Editor( "Infragistics.WebUI.Design.StyleSetNameEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string StyleSetName
 		{
 			

@@ -8,7 +8,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
 		/// This name and the Design name below carry the same version and token as
 		/// AssemblyVersionString, so all three must change together.
 		/// </summary>
-		public const string WebHtmlDesigner	 = "Midenix.WebUI.WebHtmlEditor.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		public const string WebHtmlDesigner	 = "Infragistics.WebUI.WebHtmlEditor.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 		private const string AssemblyVersionString = "Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
 		/// <summary>
@@ -27,7 +27,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
 		/// </summary>
 		internal const string ResWebHtmlEditorHTM_sslstub						= ResJavaScriptDirectory + "ig_htmleditor_sslstub.htm";
 
-		public const string Design  = "Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		public const string Design  = "Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 		public const string BaseResourceName	= "Infragistics.WebUI.WebHtmlEditor.Strings";
     }
 }

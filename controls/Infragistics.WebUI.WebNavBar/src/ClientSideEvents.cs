@@ -16,7 +16,7 @@ namespace Infragistics.WebUI.WebNavBar
 		/// The editor is named by an assembly-qualified string instead of a type. This means the
 		/// design assembly only has to be loaded when a designer opens the editor, not at run time.
 		/// </summary>
-		private const string ClientSideEventEditor = "Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		private const string ClientSideEventEditor = "Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 		
 		/// <summary>
 		/// When this is null, the instance keeps its own bag. Otherwise the ViewState property

@@ -9,8 +9,8 @@ namespace Infragistics.WebUI.WebSpellChecker
     /// </summary>
     internal class AssemblyRef
     {
-        public const string WebSpellCheckerDesigner = "Midenix.WebUI.WebSpellChecker.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
-        public const string Design = "Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+        public const string WebSpellCheckerDesigner = "Infragistics.WebUI.WebSpellChecker.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+        public const string Design = "Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
         public const string BaseResourceName = "Infragistics.WebUI.WebSpellChecker.Strings";
         /// <summary>
         /// A type name, a comma and a full assembly name together form an assembly-qualified type

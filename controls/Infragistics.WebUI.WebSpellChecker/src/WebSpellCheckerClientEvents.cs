@@ -28,7 +28,7 @@ namespace Infragistics.WebUI.WebSpellChecker
 		/// </REMARKS>
 		[System.ComponentModel.DefaultValue("")]
 		[Infragistics.WebUI.Design.ClientSideEventArguments("oWebSpellChecker, oEvent, uncheckedText")]
-		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[System.ComponentModel.NotifyParentProperty(true)]
 		[LocalizedDescription("LD_WebSpellCheckerClientEvents_P_GetText")]
 		public System.String GetText
@@ -59,7 +59,7 @@ namespace Infragistics.WebUI.WebSpellChecker
 		/// </REMARKS>
 		[System.ComponentModel.DefaultValue("")]
 		[Infragistics.WebUI.Design.ClientSideEventArguments("oWebSpellChecker, oEvent, checkedText ")]
-		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[System.ComponentModel.NotifyParentProperty(true)]
 		[LocalizedDescription("LD_WebSpellCheckerClientEvents_P_SetText")]
 		public System.String SetText
@@ -87,7 +87,7 @@ namespace Infragistics.WebUI.WebSpellChecker
 		/// </REMARKS>
 		[System.ComponentModel.DefaultValue("")]
 		[Infragistics.WebUI.Design.ClientSideEventArguments("oWebSpellChecker, oEvent, uncheckedText, checkedText")]
-		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[System.ComponentModel.NotifyParentProperty(true)]
 		[LocalizedDescription("LD_WebSpellCheckerClientEvents_P_SpellCheckComplete")]
 		public System.String SpellCheckComplete
@@ -118,7 +118,7 @@ namespace Infragistics.WebUI.WebSpellChecker
 		/// </REMARKS>
 		[System.ComponentModel.DefaultValue("")]
 		[Infragistics.WebUI.Design.ClientSideEventArguments("oWebSpellChecker, oEvent, uncheckedWord, checkedWord")]
-		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[System.ComponentModel.NotifyParentProperty(true)]
 		[LocalizedDescription("LD_WebSpellCheckerClientEvents_P_WordCorrected")]
 		public System.String WordCorrected
@@ -145,7 +145,7 @@ namespace Infragistics.WebUI.WebSpellChecker
 		/// </REMARKS>
 		[System.ComponentModel.DefaultValue("")]
 		[Infragistics.WebUI.Design.ClientSideEventArguments("oWebSpellChecker, oEvent, uncheckedText")]
-		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[System.ComponentModel.Editor("Infragistics.WebUI.Design.ClientSideEventEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[System.ComponentModel.NotifyParentProperty(true)]
 		[LocalizedDescription("LD_WebSpellCheckerClientEvents_P_BeforeSpellCheckBegins")]
 		public System.String BeforeSpellCheckBegins

@@ -34,7 +34,7 @@ namespace Infragistics.WebUI.WebSpellChecker
     [ToolboxBitmap(typeof(Bitmap))]
 	[TypeConverter(typeof(ExpandableObjectConverter))]
     [ Infragistics.WebUI.Design.IntellisenseTargetNamespaceAttribute("http://schemas.infragistics.example/ASPNET/WebControls/WebSpellChecker")]
-    [ Designer("Infragistics.WebUI.WebSpellChecker.Design.WebSpellCheckerDialogDesigner,Midenix.WebUI.WebSpellChecker.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [ Designer("Infragistics.WebUI.WebSpellChecker.Design.WebSpellCheckerDialogDesigner,Infragistics.WebUI.WebSpellChecker.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	public class WebSpellCheckerDialog : Infragistics.WebUI.WebControls.WebPanelBase, 
 		INamingContainer,
         IUltraLicensedComponent,
@@ -1162,7 +1162,7 @@ namespace Infragistics.WebUI.WebSpellChecker
 
         [ LocalizedCategory( "LC_AppStyling" ) ]
         [ LocalizedDescription( "LD_StyleSetName" ) ]
-        [ Editor("Infragistics.WebUI.Design.StyleSetNameEditor, Midenix.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [ Editor("Infragistics.WebUI.Design.StyleSetNameEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public string StyleSetName
         {
             get

@@ -54,7 +54,7 @@ namespace Infragistics.UltraChart.Resources.Appearance
 		/// <summary>
 		/// Gets the series collection for the Composite chart. Series is assoicated to a chart area, and rendered in a chart layer.
 		/// </summary>
-		[Editor("Infragistics.UltraChart.Resources.Editor.SeriesCollectionEditor, Midenix.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.UltraChart.Resources.Editor.SeriesCollectionEditor, Infragistics.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("SR_20053_4")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[NotifyParentProperty( true )]
@@ -110,7 +110,7 @@ namespace Infragistics.UltraChart.Resources.Appearance
 		/// <summary>
 		/// Gets the chart layers of chart. Chart Layer has the drawing of one or more chart area and ultra chart collections. Rendering order is based on the ZOrder value of each chart layer, high z order will get rendered last.
 		/// </summary>
-		[Editor("Infragistics.UltraChart.Resources.Editor.ChartLayerCollectionEditor, Midenix.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.UltraChart.Resources.Editor.ChartLayerCollectionEditor, Infragistics.WebUI.UltraChart.v11.1.Design, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[LocalizedDescription("SR_20053_6")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[PersistenceMode(PersistenceMode.InnerProperty)]
