@@ -17,7 +17,7 @@ namespace Infragistics.WebUI.UltraWebChart
 		/// <summary>
 		/// The prefix of the assembly name.
 		/// </summary>
-		internal const string AssemblyNamePrefix = "Midenix";
+		internal const string AssemblyNamePrefix = "Infragistics";
 
 		/// <summary>
 		/// A string which identifies a type declared in the common design dll.

@@ -14,7 +14,7 @@ namespace Infragistics.WebUI.UltraWebTab
 		public const string Designer = "Infragistics.WebUI.UltraWebTab.Design.UltraTabDesigner, Infragistics.WebUI.UltraWebTab.v11.1.Design, " + AssemblyRef.AssemblyVersionString;
 		
 
-		public const string AssemblyFileName = "Midenix.WebUI.UltraWebTab.v11.1";
+		public const string AssemblyFileName = "Infragistics.WebUI.UltraWebTab.v11.1";
 
 		/// <summary>
 		/// Type name for a late-bound style editor in the design assembly.

@@ -24,7 +24,7 @@ namespace Infragistics.WebUI.WebCombo
 		/// A version change must be made here as well.
 		/// </summary>
 		public const string StyleEditor = @"Infragistics.WebUI.Design.StyleEditor, Infragistics.WebUI.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
-		public const string AssemblyFileName = "Midenix.WebUI.WebCombo.v11.1";
+		public const string AssemblyFileName = "Infragistics.WebUI.WebCombo.v11.1";
 		public const string BaseResourceName = "Infragistics.WebUI.WebCombo.Strings";
     }
 }
