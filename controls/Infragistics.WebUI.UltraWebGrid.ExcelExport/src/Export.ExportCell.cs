@@ -202,32 +202,32 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
                         else
                         {
                             // Units other than points and pixels fall back to 240, which is 12pt.
-                            font.Height = (int) 240;
+                            font.Height = 240;
                         }
                         break;
                     case FontSize.XXSmall:
-                        font.Height = (int) (8 * 20);
+                        font.Height = 8 * 20;
                         break;
                     case FontSize.XSmall:
-                        font.Height = (int) (9 * 20);
+                        font.Height = 9 * 20;
                         break;
                     case FontSize.Smaller:
                     case FontSize.Small:
-                        font.Height = (int) (10 * 20);
+                        font.Height = 10 * 20;
                         break;
                     case FontSize.Larger:
                     case FontSize.Large:
-                        font.Height = (int) (14 * 20);
+                        font.Height = 14 * 20;
                         break;
                     case FontSize.XLarge:
-                        font.Height = (int) (18 * 20);
+                        font.Height = 18 * 20;
                         break;
                     case FontSize.XXLarge:
-                        font.Height = (int) (24 * 20);
+                        font.Height = 24 * 20;
                         break;
                     case FontSize.NotSet:
                     default:
-                        font.Height = (int) (12 * 20);
+                        font.Height = 12 * 20;
                         break;
                 }
                 if (apData.FontData.Bold)
