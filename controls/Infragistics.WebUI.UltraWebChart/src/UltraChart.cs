@@ -369,10 +369,10 @@ namespace Infragistics.WebUI.UltraWebChart
 			// Value must be a DateTime[] with start and end at indexes 0 and 1. The range text
 			// uses the current culture's short date, for example "start ... end".
 			DateTime[] dateTimeSpan  = (DateTime[])primitiveUnderObservation.Value;
-			chartCore.Environment[ "DATA_VALUE" ] = (object)(((DateTime)dateTimeSpan[0]).ToShortDateString() +
-				" ... " + ((DateTime)dateTimeSpan[1]).ToShortDateString());
-			chartCore.Environment[ "START_TIME" ] = (object)(DateTime)dateTimeSpan[0];
-			chartCore.Environment[ "END_TIME" ] = (object)(DateTime)dateTimeSpan[1];			
+			chartCore.Environment[ "DATA_VALUE" ] = dateTimeSpan[0].ToShortDateString() +
+				" ... " + dateTimeSpan[1].ToShortDateString();
+			chartCore.Environment[ "START_TIME" ] = dateTimeSpan[0];
+			chartCore.Environment[ "END_TIME" ] = dateTimeSpan[1];			
 			// TIME_ENTRY_INDEX is published only when the primitive carries that tag.
 			if ( primitiveUnderObservation.Tags != null && 
 				 primitiveUnderObservation.Tags.ContainsKey( "TIME_ENTRY_INDEX" ) )
