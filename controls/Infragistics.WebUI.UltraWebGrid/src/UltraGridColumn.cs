@@ -72,7 +72,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public UltraGridBand Band { get { ColumnsCollection c = PrimaryCollection as ColumnsCollection; return c == null ? null : c.Band; } }
 
 		[Browsable(false)]
-		public int Index { get { return PrimaryCollection == null ? -1 : PrimaryCollection.IndexOf((object)this); } }
+		public int Index { get { return PrimaryCollection == null ? -1 : PrimaryCollection.IndexOf(this); } }
 
 		[PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ColumnHeader Header { get { return header; } }

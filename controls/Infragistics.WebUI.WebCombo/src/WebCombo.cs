@@ -934,7 +934,7 @@ namespace Infragistics.WebUI.WebCombo
 
 			object searchValue = (null == value || value.GetType() == datatype_type )
 									? value
-									: (object)TypeDescriptor.GetConverter(datatype_type).ConvertTo(value, datatype_type);
+									: TypeDescriptor.GetConverter(datatype_type).ConvertTo(value, datatype_type);
 
 			if ( null != searchValue && ((IProvidesEmbeddableEditor)this).CanRenderType(searchValue.GetType()) )
 			{
