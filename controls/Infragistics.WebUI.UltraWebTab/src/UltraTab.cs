@@ -495,8 +495,8 @@ namespace Infragistics.WebUI.UltraWebTab {
 					this.owner.TargetUrl = value;
 
 				// The owner gets the value as passed, while the local copy is normalised through
-				// String0.
-				targetUrl = StyleHelper.String0(value);
+				// EmptyIfNull.
+				targetUrl = StyleHelper.EmptyIfNull(value);
 			}
 		}
 
@@ -522,7 +522,7 @@ namespace Infragistics.WebUI.UltraWebTab {
 				if (owner != null)
 					owner.UserControlUrl = value; 
 
-				userControlUrl = StyleHelper.String0(value);
+				userControlUrl = StyleHelper.EmptyIfNull(value);
 			}
 		}
 		/// <summary>
@@ -691,7 +691,7 @@ namespace Infragistics.WebUI.UltraWebTab {
 				if (owner != null)
 					owner.FrameTitle = value;
 
-				frameTitle = StyleHelper.String0(value);
+				frameTitle = StyleHelper.EmptyIfNull(value);
 			}
 		}
 
@@ -872,7 +872,7 @@ namespace Infragistics.WebUI.UltraWebTab {
 			// has targeturl
 			string result = TargetUrl;
 
-			if ( StyleHelper.String0(result).Length > 0 )
+			if ( StyleHelper.EmptyIfNull(result).Length > 0 )
 				return result;
 
 			// has user control
@@ -880,7 +880,7 @@ namespace Infragistics.WebUI.UltraWebTab {
 
 			// The user control URL counts only when it is longer than four characters, so a very
 			// short value is ignored.
-			if ( StyleHelper.String0(result).Length > 4 )
+			if ( StyleHelper.EmptyIfNull(result).Length > 4 )
 				return result;
 
 			// has custom settings

@@ -14,7 +14,7 @@ namespace Infragistics.WebUI.UltraWebTab
     internal static class StyleHelper
     {
         /// <summary>The string, or an empty string for null.</summary>
-        internal static string String0(string s) { return s ?? string.Empty; }
+        internal static string EmptyIfNull(string s) { return s ?? string.Empty; }
 
         /// <summary>The value stored under the key, or the default when none (or a value of another type) is stored.</summary>
         internal static string GetProp(StateBag bag, string key, string defaultValue)
@@ -46,7 +46,7 @@ namespace Infragistics.WebUI.UltraWebTab
         private Infragistics.WebUI.Shared.Style style;
 
         [DefaultValue("")]
-        public string Key { get { return key; } set { key = StyleHelper.String0(value); } }
+        public string Key { get { return key; } set { key = StyleHelper.EmptyIfNull(value); } }
 
         [DefaultValue(true)]
         public virtual bool Visible { get { return visible; } set { visible = value; } }
@@ -84,13 +84,13 @@ namespace Infragistics.WebUI.UltraWebTab
 
         public Tab() { }
 
-        public Tab(string text) { this.text = StyleHelper.String0(text); }
+        public Tab(string text) { this.text = StyleHelper.EmptyIfNull(text); }
 
         [DefaultValue(""), Localizable(true)]
-        public string Text { get { return text; } set { text = StyleHelper.String0(value); } }
+        public string Text { get { return text; } set { text = StyleHelper.EmptyIfNull(value); } }
 
         [DefaultValue("")]
-        public string ToolTip { get { return toolTip; } set { toolTip = StyleHelper.String0(value); } }
+        public string ToolTip { get { return toolTip; } set { toolTip = StyleHelper.EmptyIfNull(value); } }
 
         /// <summary>Any data the application attaches to the tab (kept for the request only).</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -103,10 +103,10 @@ namespace Infragistics.WebUI.UltraWebTab
         public string ID { get { return id; } set { id = value; } }
 
         [DefaultValue("")]
-        public string TargetUrl { get { return targetUrl; } set { targetUrl = StyleHelper.String0(value); } }
+        public string TargetUrl { get { return targetUrl; } set { targetUrl = StyleHelper.EmptyIfNull(value); } }
 
         [DefaultValue("")]
-        public string UserControlUrl { get { return userControlUrl; } set { userControlUrl = StyleHelper.String0(value); } }
+        public string UserControlUrl { get { return userControlUrl; } set { userControlUrl = StyleHelper.EmptyIfNull(value); } }
 
         public Color BorderColor { get { return borderColor; } set { borderColor = value; } }
         public Unit BorderWidth { get { return borderWidth; } set { borderWidth = value; } }
@@ -115,7 +115,7 @@ namespace Infragistics.WebUI.UltraWebTab
         [DefaultValue(OverflowType.Visible)]
         public OverflowType Scrollable { get { return scrollable; } set { scrollable = value; } }
         [DefaultValue("")]
-        public string FrameTitle { get { return frameTitle; } set { frameTitle = StyleHelper.String0(value); } }
+        public string FrameTitle { get { return frameTitle; } set { frameTitle = StyleHelper.EmptyIfNull(value); } }
         [DefaultValue(false)]
         public bool EnableRelativeLayout { get { return enableRelativeLayout; } set { enableRelativeLayout = value; } }
 
