@@ -1023,13 +1023,13 @@ namespace Infragistics.WebUI.WebHtmlEditor
                 //define: checked="checked"
                 if (!attributeNames.Contains(attributeName))
                 {
-                    int length2 = attributeValue.Length;
+                    int valueLength = attributeValue.Length;
 
                     // In an unquoted value, a '/' right before '>' is taken as the self-closing
                     // mark and removed. src=a.xml/> gives src="a.xml".
-                    if (length2 > 0 && attributeValue[length2 - 1] == '/')  //for case <XML id="xxx" src="MyXml.xml" />
+                    if (valueLength > 0 && attributeValue[valueLength - 1] == '/')  //for case <XML id="xxx" src="MyXml.xml" />
                     {
-                        attributeValue = attributeValue.Substring(0, length2 - 1);
+                        attributeValue = attributeValue.Substring(0, valueLength - 1);
                     }
 
                     attributeNames.Add(attributeName);
