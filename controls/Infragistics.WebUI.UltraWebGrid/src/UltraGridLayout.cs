@@ -1378,7 +1378,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 						this.IsTrackingViewState, this.Grid );
 
 					//AppStyling
-					this.AppStylingParticipant.PreRegisterStyle( this.rowSelectorStyleDefault, null, GridStyleRole.Label, 300 );
+					this.AppStylingParticipant.PreRegisterStyle( this.rowSelectorStyleDefault, null, GridStyleRole.Label, PRI_Label );
 				}
 
 				return this.rowSelectorStyleDefault;
@@ -1557,7 +1557,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 						this.IsTrackingViewState, this.Grid );
 
 					//AppStyling
-					this.AppStylingParticipant.PreRegisterStyle( this.groupByRowStyleDefault, null, GridStyleRole.GrpItem, 300 );
+					this.AppStylingParticipant.PreRegisterStyle( this.groupByRowStyleDefault, null, GridStyleRole.GrpItem, PRI_GrpItem );
 				}
 
 				return this.groupByRowStyleDefault;
@@ -1664,7 +1664,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 						this.IsTrackingViewState, this.Grid );
 
 					//AppStyling
-					this.AppStylingParticipant.PreRegisterStyle( this.selectedRowStyleDefault, null, GridStyleRole.Sel, 400 );
+					this.AppStylingParticipant.PreRegisterStyle( this.selectedRowStyleDefault, null, GridStyleRole.Sel, PRI_Selection );
 				}
 
 				return this.selectedRowStyleDefault;
@@ -3592,7 +3592,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (this.fixedCellStyleDefault == null && this.allowStyleCreation)
 				{
 					this.fixedCellStyleDefault = new GridItemStyle(this.IsTrackingViewState, this.Grid);
-					this.AppStylingParticipant.PreRegisterStyle(this.fixedCellStyleDefault, null, Infragistics.WebUI.UltraWebGrid.GridStyleRole.FxdCell, 175);
+					this.AppStylingParticipant.PreRegisterStyle(this.fixedCellStyleDefault, null, Infragistics.WebUI.UltraWebGrid.GridStyleRole.FxdCell, PRI_FixedCell);
 				}
 
 				return this.fixedCellStyleDefault;
@@ -3654,7 +3654,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (this.fixedHeaderStyleDefault == null && this.allowStyleCreation)
 				{
 					this.fixedHeaderStyleDefault = new GridItemStyle(this.IsTrackingViewState, this.Grid);
-					this.AppStylingParticipant.PreRegisterStyle(this.fixedHeaderStyleDefault, null, Infragistics.WebUI.UltraWebGrid.GridStyleRole.FxdHeader, 300);
+					this.AppStylingParticipant.PreRegisterStyle(this.fixedHeaderStyleDefault, null, Infragistics.WebUI.UltraWebGrid.GridStyleRole.FxdHeader, PRI_FixedHeader);
 				}
 
 				return this.fixedHeaderStyleDefault;
@@ -3706,7 +3706,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (this.fixedFooterStyleDefault == null && this.allowStyleCreation)
 				{
 					this.fixedFooterStyleDefault = new GridItemStyle(this.IsTrackingViewState, this.Grid);
-					this.AppStylingParticipant.PreRegisterStyle(this.fixedFooterStyleDefault, null, Infragistics.WebUI.UltraWebGrid.GridStyleRole.FxdFooter, 325);
+					this.AppStylingParticipant.PreRegisterStyle(this.fixedFooterStyleDefault, null, Infragistics.WebUI.UltraWebGrid.GridStyleRole.FxdFooter, PRI_FixedFooter);
 				}
 
 				return this.fixedFooterStyleDefault;
@@ -4482,7 +4482,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					// Created lazily, following the layout's view-state tracking, and
 					// pre-registered once at priority 175 in the formula-error role.
 					formulaErrorStyle = new GridItemStyle(this.IsTrackingViewState, this.Grid);
-					this.AppStylingParticipant.PreRegisterStyle(formulaErrorStyle, null, GridStyleRole.FormulaError, 175);
+					this.AppStylingParticipant.PreRegisterStyle(formulaErrorStyle, null, GridStyleRole.FormulaError, PRI_FormulaError);
 				}
 				return formulaErrorStyle;
 			}
@@ -5161,7 +5161,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 			// This is registered before the flush below so that it is included in the same pass.
 			if ( !HasRowExpAreaStyleModified )
-				AppStylingParticipant.PreRegisterStyle( this.RowExpAreaStyleModified, null, GridStyleRole.ExpArea, 300);
+				AppStylingParticipant.PreRegisterStyle( this.RowExpAreaStyleModified, null, GridStyleRole.ExpArea, PRI_ExpArea);
 
 			// Styles are registered in ascending priority order. The list is kept in design mode
 			// or while exporting, so a later call registers the same styles again.
