@@ -1581,7 +1581,7 @@ namespace Infragistics.WebUI.WebCombo
 				if (rp.grid.Bands.Count > 0)
 					rp.grid.Bands[0].BaseTableName = this.DropDownLayout.BaseTableName;
 
-				((Control)this.rp.grid).DataBind();
+				this.rp.grid.DataBind();
 
 				if (rp.grid.Bands.Count > 0)
 					this.DropDownLayout.BaseTableName = rp.grid.Bands[0].BaseTableName;
@@ -1618,7 +1618,7 @@ namespace Infragistics.WebUI.WebCombo
 					if (rp.grid.Bands.Count > 0)
 						rp.grid.Bands[0].BaseTableName = this.DropDownLayout.BaseTableName;
 
-					((Control)this.rp.grid).DataBind();
+					this.rp.grid.DataBind();
 
 					if (rp.grid.Bands.Count > 0)
 						this.DropDownLayout.BaseTableName = rp.grid.Bands[0].BaseTableName;
@@ -1748,12 +1748,12 @@ namespace Infragistics.WebUI.WebCombo
 			get
 			{
 				this.EnsureChildControls(); 
-				return ((BaseDataList)rp.grid).DataMember;
+				return rp.grid.DataMember;
 			}
 			set
 			{
 				this.EnsureChildControls(); 
-				((BaseDataList)rp.grid).DataMember = value;
+				rp.grid.DataMember = value;
 				rp.grid.Bands[0].BaseTableName = value;
 			}
 		}
@@ -1770,12 +1770,12 @@ namespace Infragistics.WebUI.WebCombo
 			get
 			{
 				this.EnsureChildControls();
-				return ((BaseDataList)rp.grid).DataSource;
+				return rp.grid.DataSource;
 			}
 			set
 			{
 				this.EnsureChildControls();
-				((System.Web.UI.WebControls.BaseDataList)rp.grid).DataSource = value;
+				rp.grid.DataSource = value;
 			}
 		}
 		#endregion
@@ -1788,7 +1788,7 @@ namespace Infragistics.WebUI.WebCombo
 			get
 			{
 				this.EnsureChildControls(); 
-				return ((BaseDataList)rp.grid).DataSourceID;
+				return rp.grid.DataSourceID;
             }
 			set
 			{
@@ -1802,7 +1802,7 @@ namespace Infragistics.WebUI.WebCombo
 					base.DataSourceID = value;
 
 				this.EnsureChildControls(); 
-				((BaseDataList)rp.grid).DataSourceID = base.DataSourceID;
+				rp.grid.DataSourceID = base.DataSourceID;
 			}
 		}
 
