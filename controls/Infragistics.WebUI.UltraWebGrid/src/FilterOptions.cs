@@ -1865,7 +1865,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			
 			// Styles
 			if (this.HasFilterDropDownStyle)
-				((Style) this.FilterDropDownStyle).Reset();
+				this.FilterDropDownStyle.Reset();
 
 			if (source.HasFilterDropDownStyle)
 				this.FilterDropDownStyle.CopyFrom(source.FilterDropDownStyle);
@@ -1905,25 +1905,25 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// Existing styles are reset in place, not dropped, so their Has* flags stay true after
 			// Reset.
 			if (HasFilterDropDownStyle)
-				((Style) this.FilterDropDownStyle).Reset();
+				this.FilterDropDownStyle.Reset();
 
 			if (HasFilterHighlightRowStyle)
-				((Style) this.FilterHighlightRowStyle).Reset();
+				this.FilterHighlightRowStyle.Reset();
 
 			if (HasFilterRowStyle)
-				((Style) this.FilterRowStyle).Reset();
+				this.FilterRowStyle.Reset();
 
 			if (HasFilterOperandItemStyle)
-				((Style) this.FilterOperandItemStyle).Reset();
+				this.FilterOperandItemStyle.Reset();
 
 			if (HasFilterOperandItemHoverStyle)
-				((Style) this.FilterOperandItemHoverStyle).Reset();
+				this.FilterOperandItemHoverStyle.Reset();
 
 			if (this.HasFilterOperandDropDownStyle)
-				((Style) this.FilterOperandDropDownStyle).Reset();
+				this.FilterOperandDropDownStyle.Reset();
 
 			if (this.HasFilterOperandButtonStyle)
-				((Style) this.FilterOperandButtonStyle).Reset();
+				this.FilterOperandButtonStyle.Reset();
 		}
 #endregion Reset
 

@@ -1524,7 +1524,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 						this.rowStyleMerged.MergeWith( this.FrameStyle, "background;font;color;cursor;text-align;vertical-align;white-space;text-overflow" );
 					}
 					// if CssClass is specified for row, row selection should not be based on it
-					if (((Style)this.rowStyleMerged).CssClass.Length > 0)
+					if (this.rowStyleMerged.CssClass.Length > 0)
 						OptSelectRow = false;
 				}
 				return this.rowStyleMerged;
@@ -1687,7 +1687,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					}
 					// Same rule as the row style: a CssClass on the merged selected row style
 					// switches OptSelectRow off.
-					if ( ((Style)this.selectedRowStyleMerged).CssClass.Length > 0)
+					if ( this.selectedRowStyleMerged.CssClass.Length > 0)
 						OptSelectRow = false;
 				}
 				return this.selectedRowStyleMerged;
@@ -2383,7 +2383,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if(oFooters != null)
 					return (ShowMarginInfo)oFooters;
 
-				return (ShowMarginInfo)ShowMarginInfo.No;
+				return ShowMarginInfo.No;
 			}
 			set
 			{
@@ -2408,7 +2408,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if(oVisible != null)
 					return (ShowMarginInfo)oVisible;
 
-				return (ShowMarginInfo)ShowMarginInfo.Yes;
+				return ShowMarginInfo.Yes;
 			}
 			set
 			{
@@ -2575,7 +2575,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if(oColMove != null)
 					return (AllowColumnMoving)oColMove; 
 
-				return (AllowColumnMoving)AllowColumnMoving.None;
+				return AllowColumnMoving.None;
 			}
 			set 
 			{
@@ -5960,7 +5960,7 @@ namespace Infragistics.WebUI.UltraWebGrid
         {
             get
             {
-                return (IParticipateInAppStyling)this;
+                return this;
             }
         }
         #endregion //IParticipateInAppStyling implementation
@@ -6147,12 +6147,12 @@ namespace Infragistics.WebUI.UltraWebGrid
                 UltraGridColumn yColumn = y as UltraGridColumn;
                 // The same instance compares equal before either band is read. Passing two nulls
                 // also returns 0 here.
-                if ((object)xColumn == (object)yColumn)
+                if (xColumn == yColumn)
                     return 0;
 
                 UltraGridBand xBand = xColumn.Band;
                 UltraGridBand yBand = yColumn.Band;
-                if ((object)yBand == (object)xBand)
+                if (yBand == xBand)
                 {
                     SortedColsCollection sortedColumns = yBand.SortedColumns;
                     // Columns in the same band are ordered by their position in SortedColumns. For
