@@ -95,7 +95,7 @@ namespace Infragistics.WebUI.Data
             // throws IndexOutOfRangeException.
             Activity act = instance as Activity;
             if (act != null)
-                ((WebDataObject)act).DataKey = keyValue[0];
+                act.DataKey = keyValue[0];
         }
 
         #endregion //Base overrides - Methods
@@ -114,7 +114,7 @@ namespace Infragistics.WebUI.Data
         {
             // When nothing has been set, the stored key "DataKey" falls back to the column
             // "ActivityID".
-            get { return (string)GetValue(DataKeyId, DEFAULT_DATAKEY); }
+            get { return GetValue(DataKeyId, DEFAULT_DATAKEY); }
             set { this.SetValue(DataKeyId, value); }
         }
         /// <summary>
@@ -168,7 +168,7 @@ namespace Infragistics.WebUI.Data
             {
                 // With nothing stored, the column name defaults to "ResourceID", the same text as
                 // the storage key.
-                return (string)GetValue(ResourceKeyId, ResourceKeyId);
+                return GetValue(ResourceKeyId, ResourceKeyId);
             }
 
             set
@@ -211,7 +211,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public string RecurrencePatternMember
         {
-            get { return (string)GetValue(RecurrencePatternId, RecurrencePatternId); }
+            get { return GetValue(RecurrencePatternId, RecurrencePatternId); }
             set { SetValue(RecurrencePatternId, value); }
         }
         /// <summary>
@@ -240,7 +240,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string StartDateTimeUtcMember
         {
-            get { return (string)base.GetValue(StartDateTimeUtcId, StartDateTimeUtcId); }
+            get { return base.GetValue(StartDateTimeUtcId, StartDateTimeUtcId); }
             set { SetValue(StartDateTimeUtcId, value); }
         }
         /// <summary>
@@ -270,7 +270,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string DurationMember
         {
-            get { return (string)GetValue(DurationId, DurationId); }
+            get { return GetValue(DurationId, DurationId); }
             set { SetValue(DurationId, value); }
         }
         /// <summary>
@@ -298,7 +298,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string AllDayEventMember
         {
-            get { return (string)GetValue(AllDayEventId, AllDayEventId); }
+            get { return GetValue(AllDayEventId, AllDayEventId); }
             set { SetValue(AllDayEventId, value); }
         }
         /// <summary>
@@ -325,7 +325,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string EnableReminderMember
         {
-            get { return (string)GetValue(EnableReminderId, EnableReminderId); }
+            get { return GetValue(EnableReminderId, EnableReminderId); }
             set { SetValue(EnableReminderId, value); }
         }
         /// <summary>
@@ -352,7 +352,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string ReminderIntervalMember
         {
-            get { return (string)GetValue(ReminderIntervalId, ReminderIntervalId); }
+            get { return GetValue(ReminderIntervalId, ReminderIntervalId); }
             set { SetValue(ReminderIntervalId, value); }
         }
         /// <summary>
@@ -379,7 +379,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string ShowTimeAsMember
         {
-            get { return (string)GetValue(ShowTimeAsId, ShowTimeAsId); }
+            get { return GetValue(ShowTimeAsId, ShowTimeAsId); }
             set { SetValue(ShowTimeAsId, value); }
         }
         /// <summary>
@@ -406,7 +406,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string ImportanceMember
         {
-            get { return (string)GetValue(ImportanceId, ImportanceId); }
+            get { return GetValue(ImportanceId, ImportanceId); }
             set { SetValue(ImportanceId, value); }
         }
         /// <summary>
@@ -433,7 +433,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string StatusMember
         {
-            get { return (string)base.GetValue(StatusId, StatusId); }
+            get { return base.GetValue(StatusId, StatusId); }
             set { SetValue(StatusId, value); }
         }
         /// <summary>
@@ -473,7 +473,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string RecurrenceKeyMember
         {
-            get { return (string)GetValue(RecurrenceKeyId, RecurrenceKeyId); }
+            get { return GetValue(RecurrenceKeyId, RecurrenceKeyId); }
             set { SetValue(RecurrenceKeyId, value); }
         }
         /// <summary>
@@ -501,7 +501,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string VarianceKeyMember
         {
-            get { return (string)GetValue(VarianceKeyId, VarianceKeyId); }
+            get { return GetValue(VarianceKeyId, VarianceKeyId); }
             set { SetValue(VarianceKeyId, value); }
         }
         /// <summary>
@@ -529,7 +529,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string OriginalStartDateTimeUtcMember
         {
-            get { return (string)GetValue(OriginalStartDateTimeUtcId, OriginalStartDateTimeUtcId); }
+            get { return GetValue(OriginalStartDateTimeUtcId, OriginalStartDateTimeUtcId); }
             set { SetValue(OriginalStartDateTimeUtcId, value); }
         }
         /// <summary>

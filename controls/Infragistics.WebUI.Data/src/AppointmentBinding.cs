@@ -66,7 +66,7 @@ namespace Infragistics.WebUI.Data
             // used, and an empty array throws IndexOutOfRangeException.
             Appointment apt = instance as Appointment;
             if (apt != null)
-                ((WebDataObject)apt).DataKey = keyValue[0];
+                apt.DataKey = keyValue[0];
         }
         #endregion //Base overrides
 
@@ -83,7 +83,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string SubjectMember
         {
-            get { return (string)GetValue(SubjectId, SubjectId); }
+            get { return GetValue(SubjectId, SubjectId); }
             // The same constant is the storage key, the default column name and the bound property
             // name in the attribute, so renaming it changes all three.
             set { SetValue(SubjectId, value); }
@@ -115,7 +115,7 @@ namespace Infragistics.WebUI.Data
         {
             // The default column is "ActivityDescription", not "Description", while the bound
             // property named in the attribute is "Description".
-            get { return (string)GetValue(DescriptionId, DescriptionId); }
+            get { return GetValue(DescriptionId, DescriptionId); }
             set { SetValue(DescriptionId, value); }
         }
         /// <summary>
@@ -142,7 +142,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string LocationMember
         {
-            get { return (string)GetValue(LocationId, LocationId); }
+            get { return GetValue(LocationId, LocationId); }
             set { SetValue(LocationId, value); }
         }        
         /// <summary>

@@ -69,7 +69,7 @@ namespace Infragistics.WebUI.Data
             // an empty array throws IndexOutOfRangeException.
             Resource res = instance as Resource;
             if (res != null)
-                ((WebDataObject)res).DataKey = keyValue[0];
+                res.DataKey = keyValue[0];
         }
 
         #endregion //Base overrides - Methods
@@ -87,7 +87,7 @@ namespace Infragistics.WebUI.Data
         public override string DataKeyMember
         {
             // When nothing has been stored under "DataKey", the column "ResourceID" is returned.
-            get { return (string)GetValue(DataKeyId, DEFAULT_DATAKEY); }
+            get { return GetValue(DataKeyId, DEFAULT_DATAKEY); }
             set { SetValue(DataKeyId, value); }
         }
         /// <summary>
@@ -125,7 +125,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string NameMember
         {
-            get { return (string)GetValue(NameId, NameId); }
+            get { return GetValue(NameId, NameId); }
             set { SetValue(NameId, value); }
         }
         /// <summary>
@@ -152,7 +152,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string EmailAddressMember
         {
-            get { return (string)GetValue(EmailAddressId, EmailAddressId); }
+            get { return GetValue(EmailAddressId, EmailAddressId); }
             set { SetValue(EmailAddressId, value); }
         }
         /// <summary>
@@ -179,7 +179,7 @@ namespace Infragistics.WebUI.Data
         [NotifyParentProperty(true)]
         public virtual string DescriptionMember
         {
-            get { return (string)GetValue(DescriptionId, DescriptionId); }
+            get { return GetValue(DescriptionId, DescriptionId); }
             set { SetValue(DescriptionId, value); }
         }
         /// <summary>
@@ -208,7 +208,7 @@ namespace Infragistics.WebUI.Data
         {
             // The default column name is the same text as the storage key, and the attribute
             // declares the column type as int.
-            get { return (string)GetValue(EnableEmailRemindersId, EnableEmailRemindersId); }
+            get { return GetValue(EnableEmailRemindersId, EnableEmailRemindersId); }
             set { SetValue(EnableEmailRemindersId, value); }
         }
         /// <summary>
