@@ -340,7 +340,7 @@ using System.Web.UI;
 			// used inside that branch.
 			long seqUpper = 1;
 
-            String ImgURL = ClientScript.ResolveUrl(ImageURL, (Control)null);
+            String ImgURL = ClientScript.ResolveUrl(ImageURL, null);
 
 			String fileName         = ImgURL;
 			String fileRelPath      = "";

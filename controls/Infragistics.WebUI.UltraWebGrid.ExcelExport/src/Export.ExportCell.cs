@@ -779,8 +779,8 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 
                             // Each line gets the font height plus 80 twips of padding, and the row
                             // never shrinks.
-                            wsRow.Height = Math.Max((int)(numCRs
-                                 * (this.cellFormat.Font.Height + 80)), // leave 80 for padding height inside cell
+                            wsRow.Height = Math.Max(numCRs
+                                 * (this.cellFormat.Font.Height + 80), // leave 80 for padding height inside cell
                                  wsRow.Height);
                         }
                         // The value is cleared before the format is applied and then set again

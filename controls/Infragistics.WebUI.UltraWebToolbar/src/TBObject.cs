@@ -469,7 +469,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		]
 		protected IDictionary ViewState
 		{
-			get { return (IDictionary) stateObj; }
+			get { return stateObj; }
 		}
 
 

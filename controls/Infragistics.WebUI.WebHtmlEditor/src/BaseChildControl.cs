@@ -101,7 +101,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
 			}
 			set
 			{
-				ViewState[ "Act" ] = (ActionType)value;
+				ViewState[ "Act" ] = value;
 			}
 		}
 
