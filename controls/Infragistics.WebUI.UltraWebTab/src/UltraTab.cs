@@ -886,8 +886,8 @@ namespace Infragistics.WebUI.UltraWebTab {
 			// has custom settings
 			if (BorderColor.IsEmpty && 
 				BorderWidth.IsEmpty && 
-				(int)BorderStyle == 0 && 
-				(int)Scrollable == 0 &&
+				BorderStyle == BorderStyle.NotSet && 
+				Scrollable == DefOverflowType &&
 				base.Controls.Count == 0 )
 				return null;
 
