@@ -187,7 +187,7 @@ namespace Infragistics.Web.UI.Framework
         /// }
         /// </remarks>
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true) ]
         [LocalizedDescription("LD_ClientEventsBase_P_Initialize")]
         [SwitchToDesignView( true )]
@@ -217,7 +217,7 @@ namespace Infragistics.Web.UI.Framework
         /// <para class="note"> <b>Note </b>  The event being raised is in the context of this control as are the prototype members of the event.</para>
         /// </remarks>
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_ClientEventsBase_P_AJAXResponse")]
         [SwitchToDesignView(true)]
@@ -247,7 +247,7 @@ namespace Infragistics.Web.UI.Framework
         /// <para class="note"> <b>Note </b>  The event being raised is in the context of this control as are the prototype members of the event.</para>
         /// </remarks>
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_ClientEventsBase_P_AJAXResponseError")]
         [SwitchToDesignView(true)]

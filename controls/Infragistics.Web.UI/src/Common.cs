@@ -14,7 +14,7 @@ namespace Infragistics.Web.UI
 	/// <summary>Names of the design-time assembly the editor attributes point to.</summary>
 	internal static class AssemblyRef
 	{
-		internal const string ASSEMBLYREF_WEBDESIGN = "Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		internal const string ASSEMBLYREF_WEBDESIGN = "Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 		internal const string D = ASSEMBLYREF_WEBDESIGN;
 	}
 

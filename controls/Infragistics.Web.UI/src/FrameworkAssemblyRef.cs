@@ -17,7 +17,7 @@ namespace Infragistics.Web.UI
 
         public const string naKeyString = "Infragistics\\NetAdvantage\\Net\\Full\\ASP.NET\\CLR3x";
 
-        public const string ClientSideEventEditor = "Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+        public const string ClientSideEventEditor = "Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
 
 

@@ -74,7 +74,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_ProgressChanging")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[ClientSideEventArguments(new string[] {"sender", "Infragistics.Web.UI.WebProgressBar", "eventArgs", "Infragistics.Web.UI.ProgressChangingEventArgs" })]
         [SwitchToDesignView(true)]
         public string ProgressChanging
@@ -107,7 +107,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)] 
         [LocalizedDescription("LD_ProgressChanged" )]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[ClientSideEventArguments(new string[] {"sender", "Infragistics.Web.UI.WebProgressBar", "eventArgs", "Infragistics.Web.UI.ProgressChangedEventArgs" })]
         [SwitchToDesignView(true)]
         public string ProgressChanged
@@ -137,7 +137,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)] 
         [LocalizedDescription("LD_Click")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[ClientSideEventArguments(new string[] {"sender", "Infragistics.Web.UI.WebProgressBar", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [SwitchToDesignView(true)]
         public string Click
@@ -168,7 +168,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [NotifyParentProperty(true)] 
         [LocalizedDescription("LD_MouseOut")]
 		[ClientSideEventArguments(new string[] {"sender", "Infragistics.Web.UI.WebProgressBar", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string MouseOut
         {
@@ -198,7 +198,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [NotifyParentProperty(true)] 
         [LocalizedDescription("LD_MouseOver")]
 		[ClientSideEventArguments(new string[] {"sender", "Infragistics.Web.UI.WebProgressBar", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string MouseOver
         {
@@ -227,7 +227,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)] 
         [LocalizedDescription("LD_DoubleClick")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[ClientSideEventArguments(new string[] {"sender", "Infragistics.Web.UI.WebProgressBar", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [SwitchToDesignView(true)]
         public string DoubleClick

@@ -40,7 +40,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// </summary>
         /// <value>Gets or sets an optional value that specifies the URL of the image to be used as a banner.</value>
         [NotifyParentProperty(true)]
-        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.VideoPlayerImageUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.VideoPlayerImageUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_P_VP_VB_ImageUrl")]
         [DefaultValue("")]
         public string ImageUrl
@@ -54,7 +54,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// </summary>
         /// <value>Gets or sets an optional array for indicating additional timings for banner to show during video.</value>
         [LocalizedDescription("LD_P_VP_VB_Show")]
-        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.StringListWithPipesUITypeEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.StringListWithPipesUITypeEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true)]
         [DefaultValue("")]
         public string Times
@@ -147,7 +147,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// <value>Gets or sets an optional link to point when banner clicked.</value>
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_P_VP_VB_Link")]
-        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue("")]
         public string Link
         {

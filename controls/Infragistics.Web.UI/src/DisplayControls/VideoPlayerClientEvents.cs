@@ -89,7 +89,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_Ended")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Ended {
             // The handler is stored under the key "Ended" and emitted as "ended:<value>". Setting
             // it throws if the value contains any of the rejected characters.
@@ -105,7 +105,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_Playing")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Playing {
             get { return this.GetProperty(VideoPlayerClientEvents.PlayingID); }
             set { this.SetProperty(VideoPlayerClientEvents.PlayingID, value); }
@@ -119,7 +119,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_Paused")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Paused {
             get { return this.GetProperty(VideoPlayerClientEvents.PausedID); }
             set { this.SetProperty(VideoPlayerClientEvents.PausedID, value); }
@@ -133,7 +133,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_Buffering")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Buffering {
             get { return this.GetProperty(VideoPlayerClientEvents.BufferingID); }
             set { this.SetProperty(VideoPlayerClientEvents.BufferingID, value); }
@@ -147,7 +147,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_Progress")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Progress {
             get { return this.GetProperty(VideoPlayerClientEvents.ProgressID); }
             set { this.SetProperty(VideoPlayerClientEvents.ProgressID, value); }
@@ -161,7 +161,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_Waiting")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Waiting {
             get { return this.GetProperty(VideoPlayerClientEvents.WaitingID); }
             set { this.SetProperty(VideoPlayerClientEvents.WaitingID, value); }
@@ -175,7 +175,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_BookmarkHit")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string BookmarkHit {
             get { return this.GetProperty(VideoPlayerClientEvents.BookmarkHitID); }
             set { this.SetProperty(VideoPlayerClientEvents.BookmarkHitID, value); }
@@ -189,7 +189,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_BookmarkClick")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string BookmarkClick {
             get { return this.GetProperty(VideoPlayerClientEvents.BookmarkClickID); }
             set { this.SetProperty(VideoPlayerClientEvents.BookmarkClickID, value); }
@@ -203,7 +203,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_EnterFullScreen")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string EnterFullScreen {
             get { return this.GetProperty(VideoPlayerClientEvents.EnterFullScreenID); }
             set { this.SetProperty(VideoPlayerClientEvents.EnterFullScreenID, value); }
@@ -217,7 +217,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_ExitFullScreen")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string ExitFullScreen {
             get { return this.GetProperty(VideoPlayerClientEvents.ExitFullScreenID); }
             set { this.SetProperty(VideoPlayerClientEvents.ExitFullScreenID, value); }
@@ -231,7 +231,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_RelatedVideoClick")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string RelatedVideoClick {
             // Unlike the other properties, this one and the ones after it use the id constants
             // without the class prefix. It resolves to the same constant.
@@ -247,7 +247,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_BannerVisible")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string BannerVisible {
             get { return this.GetProperty(BannerVisibleID); }
             set { this.SetProperty(BannerVisibleID, value); }
@@ -261,7 +261,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_BannerHidden")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string BannerHidden {
             get { return this.GetProperty(BannerHiddenID); }
             set { this.SetProperty(BannerHiddenID, value); }
@@ -275,7 +275,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_BannerClick")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string BannerClick {
             // The event-argument metadata differs from the other events, but the emitted option
             // has the same "bannerClick:<value>" form.
@@ -291,7 +291,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_E_VP_BrowserNotSupported")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string BrowserNotSupported {
             get { return this.GetProperty(BrowserNotSupportedID); }
             set { this.SetProperty(BrowserNotSupportedID, value); }

@@ -35,7 +35,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [LocalizedCategory("LC_Behavior")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        [Editor("Infragistics.Web.UI.jQuery.Design.LinkedSourceItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.LinkedSourceItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_P_VP_AdSources")]
         public VideoPlayerLinkedSourceCollection LinkedCommercials {
             // Created on first access. If this object is already tracking view state, the new
@@ -58,7 +58,7 @@ namespace Infragistics.Web.UI.DisplayControls {
         [LocalizedCategory("LC_Behavior")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        [Editor("Infragistics.Web.UI.jQuery.Design.EmbeddedCommercialItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.EmbeddedCommercialItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_P_VP_EmbeddedCommercials")]
         public VideoPlayerEmbeddedCommercialCollection EmbeddedCommercials {
             get {

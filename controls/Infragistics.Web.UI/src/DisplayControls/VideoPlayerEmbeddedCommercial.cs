@@ -64,7 +64,7 @@
         /// <summary>
         /// Gets or sets the commercial URL. The URL should be a valid URL to a commercial webpage.
         /// </summary> 
-        [Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_P_VP_VEC_Link")]
         [DefaultValue("")]
         [NotifyParentProperty(true)]

@@ -68,7 +68,7 @@ namespace Infragistics.Web.UI.DisplayControls
 		/// </summary>
         /// <value>Gets or sets an optional value to indicate the URL of an item to show in the VideoPlayerLinkedSource list.</value>
         [DefaultValue("")]
-        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_P_VP_VAS_Link")]
         [NotifyParentProperty(true)]
 		public string Link
@@ -81,7 +81,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [LocalizedCategory("LC_Behavior")]
         [LocalizedDescription("LD_P_VP_VAS_Sources")]
 		[PersistenceMode(PersistenceMode.InnerProperty)]
-        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.VideoSourcesItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor("Infragistics.Web.UI.jQuery.Design.VideoSourcesItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public VideoPlayerSourceCollection Sources
         {

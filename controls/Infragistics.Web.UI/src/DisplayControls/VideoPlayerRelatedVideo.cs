@@ -34,7 +34,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_P_VP_VRV_ImageUrl")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.VideoPlayerImageUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.VideoPlayerImageUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public string ImageUrl
         {
             get
@@ -127,7 +127,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [LocalizedCategory("LC_Behavior")]
         [PersistenceModeAttribute(PersistenceMode.InnerProperty)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        [Editor("Infragistics.Web.UI.jQuery.Design.VideoSourcesItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.VideoSourcesItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public VideoPlayerSourceCollection Sources
         {
             get
@@ -148,7 +148,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_P_VP_VRV_Title")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public string Link
         {
             get

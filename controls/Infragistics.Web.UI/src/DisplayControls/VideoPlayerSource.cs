@@ -22,7 +22,7 @@ namespace Infragistics.Web.UI.DisplayControls
         [DefaultValue("")]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_P_VP_VS_Source")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.SourceImageUrlEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.SourceImageUrlEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public string Source
         {
             get

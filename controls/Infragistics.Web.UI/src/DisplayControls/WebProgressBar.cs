@@ -18,7 +18,7 @@ namespace Infragistics.Web.UI.DisplayControls
 	[UltraLicense("WebProgressBar")]
 	[PersistChildren(false)]
     [LicenseProvider(typeof(UltraLicenseProvider))]
-    [Designer("Infragistics.Web.UI.Design.WebProgressBarDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]	
+    [Designer("Infragistics.Web.UI.Design.WebProgressBarDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]	
 	public class WebProgressBar : ControlMain
     {
 		

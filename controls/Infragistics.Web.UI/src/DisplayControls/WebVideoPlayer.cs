@@ -17,7 +17,7 @@ namespace Infragistics.Web.UI.DisplayControls
 	/// </summary>
 	[UltraLicense("WebVideoPlayer")]
 	[LicenseProvider(typeof(UltraLicenseProvider))]
-	[Designer("Infragistics.Web.UI.jQuery.Design.WebVideoPlayerDesigner,Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull)]
+	[Designer("Infragistics.Web.UI.jQuery.Design.WebVideoPlayerDesigner,Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull)]
 	[PersistChildren(false)]
 	[ParseChildren(true)]
     public class WebVideoPlayer : ClientControlMain
@@ -96,7 +96,7 @@ namespace Infragistics.Web.UI.DisplayControls
 
         [LocalizedDescription("LD_P_VP_PosterUrl")]
         [WidgetOption]
-        [Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.LinkUrlEditor,Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedCategory("LC_Appearance")]
         [DefaultValue("")]
         public string PosterUrl
@@ -252,7 +252,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// <summary>
         /// Represents video sources for several formats of video.
         /// </summary>
-        [Editor("Infragistics.Web.UI.jQuery.Design.VideoSourcesItemCollectionEditor,Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.VideoSourcesItemCollectionEditor,Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedDescription("LD_P_VP_Sources")]
         [LocalizedCategory("LC_Data")]
@@ -301,7 +301,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// </summary>
         [LocalizedDescription("LD_P_VP_Bookmarks")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [Editor("Infragistics.Web.UI.jQuery.Design.BookmarkItemCollectionEditor,Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.BookmarkItemCollectionEditor,Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedCategory("LC_Behavior")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public VideoPlayerBookmarkCollection Bookmarks
@@ -327,7 +327,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// </summary>
         [LocalizedDescription("LD_P_VP_Banner")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [Editor("Infragistics.Web.UI.jQuery.Design.BannerItemCollectionEditor,Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.BannerItemCollectionEditor,Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedCategory("LC_Behavior")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public VideoPlayerBannerCollection Banners
@@ -387,7 +387,7 @@ namespace Infragistics.Web.UI.DisplayControls
         /// </summary>
         [LocalizedDescription("LD_P_VP_RelatedVideos")]        
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [Editor("Infragistics.Web.UI.jQuery.Design.RelatedVideoItemCollectionEditor,Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.RelatedVideoItemCollectionEditor,Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " + AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedCategory("LC_Behavior")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public VideoPlayerRelatedVideoCollection RelatedVideos

@@ -445,7 +445,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// This property is NOT supported. It will be removed in future releases. Use the items/itemsSource +  jump keys/displayModeKey on the editor instead.
         /// list of values used for extended list selection
         /// </summary>
-        [Editor("Infragistics.Web.UI.Design.StringListWithPipesUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.StringListWithPipesUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_TextEditor_TextEditorButtons_ListOfValues")]
         [DefaultValue("")]
         [NotifyParentProperty(true)]

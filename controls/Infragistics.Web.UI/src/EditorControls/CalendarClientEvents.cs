@@ -88,7 +88,7 @@ namespace Infragistics.Web.UI.EditorControls
         [LocalizedDescription( "LD_CalendarClientEvents_VisibleMonthChanging" )]
         [EF.SwitchToDesignView( true )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.VisibleMonthChangingEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
         public string VisibleMonthChanging
@@ -117,7 +117,7 @@ namespace Infragistics.Web.UI.EditorControls
         [LocalizedDescription( "LD_CalendarClientEvents_VisibleMonthChanged" )]
         [EF.SwitchToDesignView( true )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.VisibleMonthChangedEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
         public string VisibleMonthChanged
@@ -142,7 +142,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_SelectionChanging" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarSelectionChangingEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -168,7 +168,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_SelectionChanged" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarSelectionChangedEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -194,7 +194,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_RenderDay" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarRenderDayEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -220,7 +220,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_MouseDown" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CancelEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -246,7 +246,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_MouseOver" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.EventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -271,7 +271,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_MouseOut" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.EventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -296,7 +296,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_KeyDown" )]
        [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CancelEventArgs" )]
-       [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+       [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
        [EF.SwitchToDesignView( true )]
        [DefaultValue( "" )]
        [NotifyParentProperty( true )]
@@ -321,7 +321,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_Focus" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.EventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -346,7 +346,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription("LD_CalendarClientEvents_Blur")]
         [EF.ClientSideEventArguments("sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.EventArgs")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [EF.SwitchToDesignView(true)]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
@@ -371,7 +371,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_ListOpening" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarListOpeningEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -396,7 +396,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_ListOpened" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarListOpenedEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -421,7 +421,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_ListClosing" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarListCloseEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]
@@ -446,7 +446,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// Gets/Sets client side event name that will be fired after the WebMonthCalendar month/year dropdown has closed.
         /// </summary>
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarListCloseEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [LocalizedDescription( "LD_CalendarClientEvents_ListClosed" )]
         [DefaultValue( "" )]
@@ -472,7 +472,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [LocalizedDescription( "LD_CalendarClientEvents_ListAnimationStopped" )]
         [EF.ClientSideEventArguments( "sender", "Infragistics.Web.UI.WebMonthCalendar", "eventArgs", "Infragistics.Web.UI.CalendarListAnimationStoppedEventArgs" )]
-        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+        [Editor( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
         [EF.SwitchToDesignView( true )]
         [DefaultValue( "" )]
         [NotifyParentProperty( true )]

@@ -76,7 +76,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-         "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+         "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
          AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FileSelecting
@@ -95,7 +95,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-             "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+             "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
              AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FileSelected
@@ -112,7 +112,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-             "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+             "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
              AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FileUploading
@@ -129,7 +129,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-             "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+             "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
              AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FileUploaded
@@ -146,7 +146,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-             "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+             "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
              AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FileUploadAborted
@@ -163,7 +163,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-             "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+             "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
              AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string CancelAllClicked
@@ -180,7 +180,7 @@ namespace Infragistics.Web.UI.EditorControls
         [NotifyParentProperty(true)]
         [ClientSideEventArguments("eventArgs", "jQuery.Event", "infoObject", "object")]
         [Editor("Infragistics.Web.UI.jQuery.Design.ClientSideEventEditor, " +
-             "Midenix.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
+             "Infragistics.Web.jQuery.Design.v" + AssemblyVersion.Version + ", " +
              AssemblyVersion.AssemblyFull, typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string OnError

@@ -37,7 +37,7 @@ namespace Infragistics.Web.UI.EditorControls
         [LocalizedDescription("LD_P_UF_E_Extension")]
         [NotifyParentProperty(true)]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public string Extension
         {
             get

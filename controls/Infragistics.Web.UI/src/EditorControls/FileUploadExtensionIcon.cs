@@ -89,7 +89,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// <summary>
         /// Gets the collection of extensions associated with the icon
         /// </summary>
-        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedDescription("LD_P_UF_EI_Extensions")]

@@ -91,7 +91,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [LocalizedDescription("LD_WR_CE_KeyDown")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
 		public string KeyDown
@@ -105,7 +105,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [LocalizedDescription("LD_WR_CE_MouseOver")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string MouseOver
@@ -119,7 +119,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [LocalizedDescription("LD_WR_CE_MouseOut")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string MouseOut
@@ -133,7 +133,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [LocalizedDescription("LD_WR_CE_MouseMove")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string MouseMove
@@ -147,7 +147,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.RatingEventArgs" })]
         [LocalizedDescription("LD_WR_CE_Rating")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string Rating
@@ -161,7 +161,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
 		[Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.RatedEventArgs" })]
         [LocalizedDescription("LD_WR_CE_Rated")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string Rated
@@ -175,7 +175,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [LocalizedDescription("LD_WR_CE_Focus")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string Focus
@@ -189,7 +189,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         [Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.WebRating", "eventArgs", "Infragistics.Web.UI.EventArgs" })]
         [LocalizedDescription("LD_WR_CE_Blur")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true), DefaultValue("")]
         [SwitchToDesignView(true)]
         public string Blur

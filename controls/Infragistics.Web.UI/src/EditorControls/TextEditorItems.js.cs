@@ -56,7 +56,7 @@ namespace Infragistics.Web.UI.EditorControls
 	/// <summary>
 	/// A server side text editor control.
 	/// </summary>
-	[Designer("Infragistics.Web.UI.Design.TextEditorDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[Designer("Infragistics.Web.UI.Design.TextEditorDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[ValidationProperty("Text")]	
 	[DefaultProperty("Text")]
 	[DefaultEvent("ValueChanged")]
@@ -452,7 +452,7 @@ namespace Infragistics.Web.UI.EditorControls
 		/// <summary>
 		/// Gets/sets the background color.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		public override Color BackColor
 		{
@@ -466,7 +466,7 @@ namespace Infragistics.Web.UI.EditorControls
 		/// <summary>
 		/// Gets/sets the foreground color.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		public override Color ForeColor
 		{
@@ -480,7 +480,7 @@ namespace Infragistics.Web.UI.EditorControls
 		/// <summary>
 		/// Gets/sets the border color.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		public override Color BorderColor
 		{

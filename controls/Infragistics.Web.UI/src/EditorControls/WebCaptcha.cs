@@ -20,7 +20,7 @@ namespace Infragistics.Web.UI.EditorControls
 
     [PersistChildren(false),
     ParseChildren(true),
-    Designer("Infragistics.Web.UI.Design.WebCaptchaDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb"),
+    Designer("Infragistics.Web.UI.Design.WebCaptchaDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb"),
     ToolboxData("<{0}:WebCaptcha runat=\"server\" Width=\"250px\"></{0}:WebCaptcha>"),
     ValidationProperty("InputValue"),
     UltraLicense("WebCaptcha"),

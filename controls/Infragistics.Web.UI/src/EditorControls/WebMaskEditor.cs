@@ -139,7 +139,7 @@ namespace Infragistics.Web.UI.EditorControls
 		[LocalizedCategory("LC_Behavior")]
 		[LocalizedDescription("LD_MaskEditor_InputMask")]
 		[DefaultValue(DefInputMask)]
-		[Editor("Infragistics.Web.UI.Design.MaskUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.MaskUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string InputMask
 		{
 			get 

@@ -23,7 +23,7 @@ namespace Infragistics.Web.UI.EditorControls
 	[ToolboxData("<{0}:WebMonthCalendar runat=\"server\" ></{0}:WebMonthCalendar>")]
 	[LicenseProvider(typeof(UltraLicenseProvider))]
 	[DefaultEvent("SelectedDateChanged"), ControlValueProperty("SelectedDate")]
-	[Designer("Infragistics.Web.UI.Design.MonthCalendarDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[Designer("Infragistics.Web.UI.Design.MonthCalendarDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[UltraLicense("WebMonthCalendar")]
 	public class WebMonthCalendar : ControlMain
 	{
@@ -928,7 +928,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// Gets or sets the background color of the control.
         /// </summary>
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public override System.Drawing.Color BackColor
         {
             get
@@ -946,7 +946,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// Gets or sets the foreground color of the Calendar control.
         /// </summary>
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public override System.Drawing.Color ForeColor
         {
             get
@@ -964,7 +964,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// Gets or sets the border color of the control.
         /// </summary>
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public override System.Drawing.Color BorderColor
         {
             get

@@ -18,7 +18,7 @@ namespace Infragistics.Web.UI.EditorControls
     /// <h3>Tag Prefix</h3>
     /// The <see cref="WebRating"/> must be registered before use.  To do this, use the <b>@Register</b> directive on the .aspx page where you will be using the control like so:
     /// <code  lang='ASPX'>
-    ///		  <%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Midenix.Web.v11.1" %>
+    ///		  <%@ Register TagPrefix="ig" Namespace="Infragistics.Web.UI.EditorControls" Assembly="Infragistics.Web.v11.1" %>
     /// </code>
     /// <p class="body">
     /// Once the control is registered and the assembly referenced, it can be used on the page like any other.  If we wanted to create a <see cref="WebRating"/> which used all the default behaviors and appearance default visual settings with five items, the markup might look something like this:
@@ -38,7 +38,7 @@ namespace Infragistics.Web.UI.EditorControls
     [ToolboxData("<{0}:WebRating runat=\"server\" ></{0}:WebRating>")]
     [ParseChildren(true)]
     [PersistChildren(false)]
-    [Designer("Infragistics.Web.UI.Design.WebRatingDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [Designer("Infragistics.Web.UI.Design.WebRatingDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     public class WebRating : ControlMain
     {
         #region Control States
@@ -536,7 +536,7 @@ namespace Infragistics.Web.UI.EditorControls
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedDescription("LD_WR_P_Items")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        [Editor("Infragistics.Web.UI.Design.CustomRatingImagesItemCollectionEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CustomRatingImagesItemCollectionEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [LocalizedCategory("LC_Appearance")]
         public WebRatingImageCollection CustomImages
         {

@@ -16,7 +16,7 @@ namespace Infragistics.Web.UI.EditorControls
     /// Control that allows you to upload one or multiple files to a server or a file system via HTTP.
     /// </summary>
     [ParseChildren(true), PersistChildren(false)]
-    [System.ComponentModel.Designer("Infragistics.Web.UI.jQuery.Design.WebUploadDesigner,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [System.ComponentModel.Designer("Infragistics.Web.UI.jQuery.Design.WebUploadDesigner,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     [UltraLicense("WebUpload")]
     [LicenseProvider(typeof(UltraLicenseProvider))]
     public class WebUpload : ClientControlMain
@@ -246,7 +246,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// <summary>
         /// Specifies the collection of allowed extensions that the file content type must match.
         /// </summary>
-        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [System.ComponentModel.DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedCategory("LC_Behavior")]
@@ -374,7 +374,7 @@ namespace Infragistics.Web.UI.EditorControls
          /// <summary>
         /// Provides a way for users to define icons that correspond to specific extensions.
         /// </summary>
-        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionIconsItemCollectionEditor,Midenix.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.jQuery.Design.ExtensionIconsItemCollectionEditor,Infragistics.Web.jQuery.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [System.ComponentModel.DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedCategory("LC_Appearance")]

@@ -59,7 +59,7 @@ namespace Infragistics.Web.UI.Framework
         /// <summary>
         /// The full designer assembly reference.
         /// </summary>
-        public const string DesignerAssemblyName = "Midenix.Web.jQuery.Design.v11.1, " + DesignerAssemblyVersionString;
+        public const string DesignerAssemblyName = "Infragistics.Web.jQuery.Design.v11.1, " + DesignerAssemblyVersionString;
 
     }
 }

@@ -928,7 +928,7 @@ namespace Infragistics.Web.UI.Framework
         /// Gets or sets the insecure submit tokens as a single string.
         /// </summary>
         [LocalizedCategory("LC_Behavior")]
-        [Editor("Infragistics.Web.UI.Design.StringListWithPipesUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.StringListWithPipesUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_ControlMain_P_InsecureSubmitTokens")]
         [DefaultValue("")]
         public string InsecureSubmitTokensAsString

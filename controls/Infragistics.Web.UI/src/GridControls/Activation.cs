@@ -147,7 +147,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[Framework.ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.ActiveCellChangingEventArgs")]
 		[LocalizedDescription("LD_CV_ActiveCellChanging")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[DefaultValue(""), NotifyParentProperty(true), Framework.SwitchToDesignView(true)]
 		public string ActiveCellChanging
 		{
@@ -167,7 +167,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[Framework.ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.ActiveCellChangedEventArgs")]
 		[LocalizedDescription("LD_CV_ActiveCellChanged")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[DefaultValue(""), NotifyParentProperty(true), Framework.SwitchToDesignView(true)]
 		public string ActiveCellChanged
 		{

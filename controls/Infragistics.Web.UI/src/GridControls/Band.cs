@@ -510,7 +510,7 @@ namespace Infragistics.Web.UI.GridControls
         [LocalizedDescription("LD_WDG_P_DataKeyFields")]
         [LocalizedCategory("LC_Data")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.BandSchemaDropDownUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.BandSchemaDropDownUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public virtual string DataKeyFields
         {
             get
@@ -1082,7 +1082,7 @@ namespace Infragistics.Web.UI.GridControls
         [LocalizedCategory("LC_Layout")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [MergableProperty(false)]
-        [Editor("Infragistics.Web.UI.Design.BandColumnsTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.BandColumnsTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public GridFieldCollection Columns
         {
             get
@@ -1111,8 +1111,8 @@ namespace Infragistics.Web.UI.GridControls
         [LocalizedDescription("LD_P_Behaviors")]
         [LocalizedCategory("LC_Behavior")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
-        [Editor("Infragistics.Web.UI.Design.BandBehaviorsTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+        [Editor("Infragistics.Web.UI.Design.BandBehaviorsTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue(null)]
         [MergableProperty(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]

@@ -199,7 +199,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <summary>
         /// Gets/sets the column key that the filter object is associate with.
         /// </summary>
-        [Editor("Infragistics.Web.UI.Design.ColumnFilterColumnKeyEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnFilterColumnKeyEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [LocalizedDescription("LD_P_ColumnKey")]
         public string ColumnKey
@@ -262,7 +262,7 @@ namespace Infragistics.Web.UI.GridControls
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [TypeConverter(typeof(ExpandableObjectConverter))]
-        [Editor("Infragistics.Web.UI.Design.FilteringConditionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.FilteringConditionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [LocalizedDescription("LD_CF_Condition")]
         public FilteringNode Condition
         {

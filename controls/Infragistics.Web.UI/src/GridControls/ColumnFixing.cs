@@ -285,7 +285,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <summary>
         /// Gets a collection of ColumnSettings which allow setting of properties on a column by column basis that modify the behavior of the ColumnFixing behavior.
         /// </summary>
-        [Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [LocalizedDescription("LD_P_ColumnFixingSettings")]
         [NotifyParentProperty(true)]

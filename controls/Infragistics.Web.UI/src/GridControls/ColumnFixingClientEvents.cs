@@ -50,7 +50,7 @@ namespace Infragistics.Web.UI.GridControls
         [DefaultValue("")]
         [LocalizedDescription("LD_CV_FixedStateChanging")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FixedStateChanging
         {
@@ -70,7 +70,7 @@ namespace Infragistics.Web.UI.GridControls
         [DefaultValue("")]
         [LocalizedDescription("LD_CV_FixedStateChanged")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         public string FixedStateChanged
         {

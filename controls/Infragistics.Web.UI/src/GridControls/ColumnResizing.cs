@@ -395,7 +395,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <summary>
 		/// Gets a <see cref="ColumnResizeSettings"/> object to which colum resizing is applied to the associated WebDataGrid.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[LocalizedDescription("LD_P_ColumnResizeSettings")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
@@ -1094,7 +1094,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DefaultValue("")]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_CV_ColumnResizing")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.ColumnResizingEventArgs")]
 		[SwitchToDesignView(true)]
 		public string ColumnResizing
@@ -1118,7 +1118,7 @@ namespace Infragistics.Web.UI.GridControls
 		[SwitchToDesignView(true)]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_CV_ColumnResizeDragging")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.ColumnResizeDraggingEventArgs")]
 		public string ColumnResizeDragging
 		{
@@ -1140,7 +1140,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DefaultValue("")]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_CV_ColumnResized")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.ColumnResizedEventArgs")]
 		[SwitchToDesignView(true)]
 		public string ColumnResized
@@ -1275,7 +1275,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [DefaultValue("")]
         [LocalizedDescription("LD_P_EditorID")]
-        [Editor("Infragistics.Web.UI.Design.SupportEmbeddableEditorsIDEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.SupportEmbeddableEditorsIDEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public string EditorID
         {
             get
@@ -1300,7 +1300,7 @@ namespace Infragistics.Web.UI.GridControls
             /// the current column.
             /// </remarks>
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ColumnEditorValidatorID,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnEditorValidatorID,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [LocalizedDescription("LD_ColumnEditor_P_ValidatorID")]
         public string ValidatorID
         {

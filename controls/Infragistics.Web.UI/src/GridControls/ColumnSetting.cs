@@ -87,7 +87,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <summary>
         /// Gets or sets the column key of the column this setting is to apply to.
         /// </summary>
-        [Editor("Infragistics.Web.UI.Design.ColumnSettingKeyEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnSettingKeyEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue("")]
         [LocalizedDescription("LD_P_ColumnKey")]
         public string ColumnKey

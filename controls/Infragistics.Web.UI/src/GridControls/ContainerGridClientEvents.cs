@@ -43,7 +43,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsPopulating" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
         [Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.CancelContainerGridRowEventArgs" })]
 		public string Populating
@@ -90,7 +90,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsPopulated" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "row", "Infragistics.Web.UI.ContainerGridRow" })]
 		public string Populated
@@ -113,7 +113,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsRowExpanding" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.CancelContainerGridRowEventArgs" })]
 		public string RowExpanding
@@ -135,7 +135,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsRowExpanded" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.ContainerGridRowEventArgs" })]
 		public string RowExpanded
@@ -158,7 +158,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsRowCollapsing" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.CancelContainerGridRowEventArgs" })]
 		public string RowCollapsing
@@ -180,7 +180,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsRowCollapsed" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.ContainerGridRowEventArgs" })]
 		public string RowCollapsed
@@ -203,7 +203,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsGroupedRowExpanding" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.CancelGroupedRowEventArgs" })]
 		public string GroupedRowExpanding
@@ -225,7 +225,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsGroupedRowExpanded" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.GroupedRowEventArgs" })]
 		public string GroupedRowExpanded
@@ -248,7 +248,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsGroupedRowCollapsing" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.CancelGroupedRowEventArgs" })]
 		public string GroupedRowCollapsing
@@ -270,7 +270,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsGroupedRowCollapsed" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.GroupedRowEventArgs" })]
 		public string GroupedRowCollapsed
@@ -296,7 +296,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsGroupedColumnsChanging" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.CancelGroupedColumnsEventArgs" })]
 		public string GroupedColumnsChanging
@@ -320,7 +320,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription( "LD_CV_WHDGEventsGroupedColumnsChanged" )]
         [DefaultValue( "" )]
 		[NotifyParentProperty( true )]
-		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
+		[EditorAttribute( "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( UITypeEditor ) )]
 		[SwitchToDesignView( true )]
 		[Infragistics.Web.UI.Framework.ClientSideEventArguments(new string[] { "sender", "Infragistics.Web.UI.ContainerGrid", "eventArgs", "Infragistics.Web.UI.GroupedColumnsEventArgs" })]
 		public string GroupedColumnsChanged

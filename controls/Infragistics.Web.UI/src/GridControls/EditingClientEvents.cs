@@ -121,7 +121,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_RowUpdating")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CancelUpdateRowEventArgs")]
 		[SwitchToDesignView(true)]
@@ -144,7 +144,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_RowUpdated")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.RowUpdatedEventArgs")]
 		[SwitchToDesignView(true)]
@@ -167,7 +167,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_RowsDeleting")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CancelRowsDeletingEventArgs")]
 		[SwitchToDesignView(true)]
@@ -190,7 +190,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_RowDeleted")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.RowsDeletedEventArgs")]
 		[SwitchToDesignView(true)]
@@ -213,7 +213,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_RowAdding")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CancelAddRowEventArgs")]
 		[SwitchToDesignView(true)]
@@ -236,7 +236,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_RowAdded")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.RowAddedEventArgs")]
 		[SwitchToDesignView(true)]
@@ -258,7 +258,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_CV_CellValueChanging")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CancelCellValueChangeEventArgs")]
 		[SwitchToDesignView(true)]
@@ -281,7 +281,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [DefaultValue("")]
 		[LocalizedDescription("LD_CV_CellValueChanged")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CellValueChangedEventArgs")]
 		[SwitchToDesignView(true)]

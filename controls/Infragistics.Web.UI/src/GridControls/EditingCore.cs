@@ -2139,7 +2139,7 @@ namespace Infragistics.Web.UI.GridControls
         [DefaultValue(null)]
         [MergableProperty(false)]
         [LocalizedDescription("LD_P_EditingCore_Behaviors")]
-        [System.ComponentModel.TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+        [System.ComponentModel.TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
         public EditingBehaviorCollection Behaviors
         {
             get { return GetBehaviors() as EditingBehaviorCollection; }

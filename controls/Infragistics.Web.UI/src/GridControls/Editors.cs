@@ -192,7 +192,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DefaultValue(typeof(Color), "White")]
 		[NotifyParentProperty(true)]
 		[Editor(
-		  "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",
+		  "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",
 		  typeof(UITypeEditor)
 		)]
 		public Color BackColor
@@ -215,7 +215,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DefaultValue(typeof(Color), "")]
 		[NotifyParentProperty(true)]
 		[Editor(
-		  "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",
+		  "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",
 		  typeof(UITypeEditor)
 		)]
 		public Color ForeColor
@@ -238,7 +238,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DefaultValue(typeof(Color), "")]
 		[NotifyParentProperty(true)]
 		[Editor(
-		  "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",
+		  "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb",
 		  typeof(UITypeEditor)
 		)]
 		public Color BorderColor

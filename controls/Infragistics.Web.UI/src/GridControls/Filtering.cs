@@ -345,7 +345,7 @@ namespace Infragistics.Web.UI.GridControls
         [NotifyParentProperty(true)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [LocalizedDescription("LD_P_ColumnFilteringSettings")]
-        [Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ColumnFilteringSettings ColumnSettings
         {
@@ -369,7 +369,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        [Editor("Infragistics.Web.UI.Design.ColumnFilterItemCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnFilterItemCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_P_ColumnFilters")]
         public ColumnFilters ColumnFilters

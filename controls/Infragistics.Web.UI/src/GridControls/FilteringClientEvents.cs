@@ -46,7 +46,7 @@ namespace Infragistics.Web.UI.GridControls
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.CancelApplyFiltersEventArgs")]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_DataFiltering")]
         public string DataFiltering
@@ -69,7 +69,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.DataFilteredArgs")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_DataFiltered")]
@@ -93,7 +93,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.ColumnFilterAddedArgs")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_ColumnFilterAdded")]
@@ -118,7 +118,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.CancelDropDownEventArgs")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_FilterDropdownDisplaying")]
@@ -142,7 +142,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.DropDownEventArgs")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_FilterDropdownDisplayed")]
@@ -166,7 +166,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.CancelDropDownEventArgs")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_FilterDropdownHiding")]
@@ -190,7 +190,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.DropDownEventArgs")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_FilterDropdownHidden")]

@@ -454,7 +454,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// only resolved when a designer asks for it.
 		/// </summary>
 		private const string ClientSideEventEditorTypeName =
-			"Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+			"Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
 		/// <summary>
 		/// IDs start at 3, not 0, so slots 0 to 2 are left below this class's first event. Each ID

@@ -181,7 +181,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Visible )]
 		[NotifyParentProperty( true )]
 		[PersistenceMode( PersistenceMode.InnerProperty )]
-		[Editor( "Infragistics.Web.UI.Design.GroupedColumnSettingCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.GroupedColumnSettingCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[LocalizedDescription( "LD_GS_P_ColumnSettings" )]
 		public ColumnGroupingSettings ColumnSettings
 		{
@@ -206,7 +206,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <remarks>
 		/// Use this collection to apply the level grouping in the client side.
 		/// </remarks>
-		[Editor( "Infragistics.Web.UI.Design.GroupedColumnsItemCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.GroupedColumnsItemCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[LocalizedDescription( "LD_GS_P_GroupedColumns" )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Visible )]
 		[NotifyParentProperty( true )]		
@@ -662,7 +662,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <summary>
 		/// Gets or Sets a value specifing the name of the file used to render the up-sort image. 
 		/// </summary>
-		[Editor( "Infragistics.Web.UI.Design.GridBehaviorImageBtnUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.GridBehaviorImageBtnUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[DefaultValue( "")]
 		[NotifyParentProperty( true )]
 		[LocalizedCategory( "LC_Appearance" )]
@@ -703,7 +703,7 @@ namespace Infragistics.Web.UI.GridControls
 		[DefaultValue( "" )]
 		[NotifyParentProperty( true )]
 		[LocalizedCategory( "LC_Appearance" )]
-		[Editor( "Infragistics.Web.UI.Design.GridBehaviorImageBtnUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.GridBehaviorImageBtnUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[LocalizedDescription("LD_GS_P_DescendingImageUrl")]
 		public string DescendingImageUrl
 		{

@@ -62,7 +62,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LE_RowEditTemplate_TemplateOpening")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CancelEditRowEventArgs")]
 		[SwitchToDesignView(true)]
@@ -85,7 +85,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LE_RowEditTemplate_TemplateOpened")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.EditRowEventArgs")]
 		[SwitchToDesignView(true)]
@@ -107,7 +107,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LE_RowEditTemplate_TemplateClosing")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.CancelEditRowEventArgs")]
 		[SwitchToDesignView(true)]
@@ -129,7 +129,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LE_RowEditTemplate_TemplateClosed")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid",
 								  "eventArgs", "Infragistics.Web.UI.EditRowEventArgs")]
 		[SwitchToDesignView(true)]

@@ -19,7 +19,7 @@ namespace Infragistics.Web.UI.GridControls
 	/// </summary>
 	[LocalizedDisplayName("BHVR_RowEditingTemplate")]
 	[LocalizedDescription("BHVRD_RowEditingTemplate")]
-	[GridBehaviorDesigner("Infragistics.Web.UI.Design.RowEditingTemplateDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[GridBehaviorDesigner("Infragistics.Web.UI.Design.RowEditingTemplateDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[ParentObjectType(typeof(EditingCore))]
 	public class RowEditingTemplate : GridBehavior, ITemplateBehavior, IClearBehaviorColumnInfo, IInheritableBehavior, IHierarchicalBehavior
 	{
@@ -81,7 +81,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// Gets the collection of bindings between column keys and the IDs of controls inside the editing row template.
 		/// </summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content),
-		Editor("Infragistics.Web.UI.Design.ClientBindingsUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+		Editor("Infragistics.Web.UI.Design.ClientBindingsUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		MergableProperty(false),
 		DefaultValue(null),
 		LocalizedDescription("LD_P_ERT_CLIENTBINDINGS"),
@@ -110,7 +110,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription("LD_P_ERT_OKButton"),
 		NotifyParentProperty(true),
 		DefaultValue(""),
-		Editor(@"Infragistics.Web.UI.Design.TemplateButtonIDsUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		Editor(@"Infragistics.Web.UI.Design.TemplateButtonIDsUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public virtual string OKButton
 		{
 			get { return GetValue(OKButtonID, string.Empty); }
@@ -128,7 +128,7 @@ namespace Infragistics.Web.UI.GridControls
 		[LocalizedDescription("LD_P_ERT_CancelButton"),
 		NotifyParentProperty(true),
 		DefaultValue(""),
-		Editor(@"Infragistics.Web.UI.Design.TemplateButtonIDsUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		Editor(@"Infragistics.Web.UI.Design.TemplateButtonIDsUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public virtual string CancelButton
 		{
 			get { return GetValue(CancelButtonID, string.Empty); }

@@ -68,7 +68,7 @@ namespace Infragistics.Web.UI.GridControls
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.RowSelectorClickingEventArgs" )]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_RowSelectorClicking")]
         public string RowSelectorClicking
@@ -84,7 +84,7 @@ namespace Infragistics.Web.UI.GridControls
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.RowSelectorClickedEventArgs" )]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_RowSelectorClicked")]
         public string RowSelectorClicked
@@ -99,7 +99,7 @@ namespace Infragistics.Web.UI.GridControls
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.MarginRowSelectorClickedEventArgs" )]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_HeaderRowSelectorClicked")]
         public string HeaderRowSelectorClicked
@@ -116,7 +116,7 @@ namespace Infragistics.Web.UI.GridControls
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.MarginRowSelectorClickedEventArgs" )]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [SwitchToDesignView(true)]
         [LocalizedDescription("LD_CV_FooterRowSelectorClicked")]
         public string FooterRowSelectorClicked

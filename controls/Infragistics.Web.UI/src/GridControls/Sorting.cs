@@ -502,7 +502,7 @@ using System.Collections;
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_P_SortingColumnSettings")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-        [Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public SortingColumnSettings ColumnSettings
         {
             get
@@ -762,7 +762,7 @@ using System.Collections;
         /// </summary>
         /// <value>The ascending image URL.</value>
         [UrlProperty]
-        [Editor("Infragistics.Web.UI.Design.GridBehaviorUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.GridBehaviorUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
         [LocalizedCategory("LC_Appearance")]
@@ -783,7 +783,7 @@ using System.Collections;
         /// </summary>
         /// <value>The descending image URL.</value>
         [UrlProperty]
-        [Editor("Infragistics.Web.UI.Design.GridBehaviorUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.GridBehaviorUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [NotifyParentProperty(true)]
         [LocalizedCategory("LC_Appearance")]

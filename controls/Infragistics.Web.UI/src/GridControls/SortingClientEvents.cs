@@ -54,7 +54,7 @@ namespace Infragistics.Web.UI.GridControls
         NotifyParentProperty(true),
         DefaultValue(""),
         LocalizedDescription("LE_Sorting_ColumnSorting"),
-        Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+        Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
         SwitchToDesignView(true),
         ClientSideEventArguments("sender", typeof(WebDataGrid), "eventArgs", typeof(SortingEventArgs)),
         ]
@@ -77,7 +77,7 @@ namespace Infragistics.Web.UI.GridControls
         [NotifyParentProperty(true),
         DefaultValue(""),
 		LocalizedDescription("LE_Sorting_ColumnSorted"),
-		Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+		Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		ClientSideEventArguments("sender", typeof(WebDataGrid), "eventArgs", typeof(SortedEventArgs)),
 		SwitchToDesignView(true)]
 		public string ColumnSorted

@@ -304,7 +304,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <summary>
 		/// Gets collection of summaries for the columns.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ColumnSummaryItemCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColumnSummaryItemCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		[LocalizedDescription("LD_P_ColumnSummaries")]
 		[NotifyParentProperty(true)]
@@ -489,7 +489,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
-		[Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColumnSettingCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[LocalizedDescription("LD_P_FooterSummariesSettings")]
 		[NotifyParentProperty(true)]
 		public SummaryRowSettings ColumnSettings

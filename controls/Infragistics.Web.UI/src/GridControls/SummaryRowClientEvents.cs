@@ -68,7 +68,7 @@ namespace Infragistics.Web.UI.GridControls
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_CV_SummaryCalculated")]
 		[SwitchToDesignView(true)]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string SummaryCalculated
 		{
 			// The value is the client handler name or script text; an unset event reads as the
@@ -89,7 +89,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[LocalizedDescription("LD_CV_SummaryDropdownDisplaying")]
 		[SwitchToDesignView(true)]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string SummaryDropdownDisplaying
 		{
 			// The handler receives a cancelable argument, so the client can stop the dropdown from
@@ -110,7 +110,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[LocalizedDescription("LD_CV_SummaryDropdownDisplayed")]
 		[SwitchToDesignView(true)]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string SummaryDropdownDisplayed
 		{
 			get { return GetProperty(SummaryDropdownDisplayedID); }
@@ -129,7 +129,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[LocalizedDescription("LD_CV_SummaryDropdownHiding")]
 		[SwitchToDesignView(true)]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string SummaryDropdownHiding
 		{
 			// Cancelable like the Displaying event, so the client can keep the dropdown open.
@@ -149,7 +149,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[LocalizedDescription("LD_CV_SummaryDropdownHidden")]
 		[SwitchToDesignView(true)]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string SummaryDropdownHidden
 		{
 			get { return GetProperty(SummaryDropdownHiddenID); }
@@ -168,7 +168,7 @@ namespace Infragistics.Web.UI.GridControls
 		
 		[LocalizedDescription("LD_CV_CalculateCustomSummary")]
 		[SwitchToDesignView(true)]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public string CalculateCustomSummary
 		{
 			// Client counterpart of the server-side custom summary calculation; it uses ID 8, the

@@ -139,7 +139,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </remarks>
 		[LocalizedDescription("LD_P_SummarySettings")]
 		[NotifyParentProperty(true)]
-		[Editor("Infragistics.Web.UI.Design.SummarySettingItemCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.SummarySettingItemCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public SummarySettings SummarySettings 

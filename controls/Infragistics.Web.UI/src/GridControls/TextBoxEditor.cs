@@ -21,7 +21,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// Gets or sets the background color of the editor.
 		/// </summary>
 		/// <value>The background color.</value>
-		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[NotifyParentProperty( true )]
 		public override Color BackColor
 		{
@@ -42,7 +42,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// Gets or sets the foreground color of the editor.
 		/// </summary>
 		/// <value>The foreground color.</value>
-		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		[NotifyParentProperty( true )]
 		public override Color ForeColor
 		{
@@ -61,7 +61,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		/// <value>The color of the border.</value>
 		[NotifyParentProperty( true )]
-		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public override Color BorderColor
 		{
 			get

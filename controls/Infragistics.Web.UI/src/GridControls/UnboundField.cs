@@ -36,7 +36,7 @@ namespace Infragistics.Web.UI.GridControls
         [LocalizedCategory("LC_Data"),
         DefaultValue(""),
         LocalizedDescription("LD_BDF_P_DataType"),
-        Editor("Infragistics.Web.UI.Design.DataTypeEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        Editor("Infragistics.Web.UI.Design.DataTypeEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public virtual string DataType
         {
             get

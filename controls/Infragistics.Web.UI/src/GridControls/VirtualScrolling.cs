@@ -765,7 +765,7 @@ namespace Infragistics.Web.UI.GridControls
 
         #region MoreRows...
 
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_VirtualScrollingClientEvents_MoreRowsRequesting")]
         [ClientSideEventArguments("sender", "Infragistics.Web.UI.WebDataGrid", "eventArgs", "Infragistics.Web.UI.CancelMoreRowsRequestingEventArgs")]
@@ -783,7 +783,7 @@ namespace Infragistics.Web.UI.GridControls
             }
         }
 
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [NotifyParentProperty(true)]
         [LocalizedDescription("LD_VirtualScrollingClientEvents_MoreRowsReceived")]
         [DefaultValue("")]
@@ -806,7 +806,7 @@ namespace Infragistics.Web.UI.GridControls
         #region FormatToolTip
 
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [LocalizedDescription("LD_VirtualScrollingClientEvents_FormatToolTip")]
         [SwitchToDesignView(true)]

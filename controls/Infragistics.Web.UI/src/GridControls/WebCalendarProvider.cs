@@ -204,7 +204,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <value>The background <see cref="Color"/> of the calendar.</value>
 		/// <seealso cref="DefaultCalendarContainer.CalendarStyle.BackColor"/>
 		[DefaultValue( typeof( Color ), @"White" )]
-		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[NotifyParentProperty( true )]
 		[LocalizedDescription( "LD_WDG_WCP_P_BackColor" )]
 		public System.Drawing.Color BackColor
@@ -238,7 +238,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <value>The border color <see cref="Color"/> of the calendar.</value>
 		/// <seealso cref="DefaultCalendarContainer.CalendarStyle.BorderColor"/>
 		[DefaultValue( typeof( Color ), @"" )]
-		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[NotifyParentProperty( true )]
 		[LocalizedDescription( "LD_WDG_WCP_P_BorderColor" )]
 		public System.Drawing.Color BorderColor
@@ -449,7 +449,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <value>Foreground <see cref="Color"/> of the calendar.</value>
 		/// <seealso cref="DefaultCalendarContainer.CalendarStyle.ForeColor"/>
 		[DefaultValue( typeof( Color ), @"" )]
-		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[NotifyParentProperty( true )]
 		[LocalizedDescription( "LD_WDG_WCP_P_ForeColor" )]
 		public System.Drawing.Color ForeColor

@@ -98,7 +98,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		/// <value>The background color of the element.</value>
 		[DefaultValue( typeof( Color ), @"" )]
-		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[NotifyParentProperty( true )]
 		[LocalizedDescription( "LD_WDG_WDIPB_P_BackColor" )]
 		public Color BackColor
@@ -132,7 +132,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// </summary>
 		/// <value>The foreground color of the element.</value>
 		[DefaultValue( typeof( Color ), @"" )]
-		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[NotifyParentProperty( true )]
 		[LocalizedDescription( "LD_WDG_WDIPB_P_ForeColor" )]
 		public Color ForeColor
@@ -164,7 +164,7 @@ namespace Infragistics.Web.UI.GridControls
 		/// <value>The border color of the element.</value>
 		[DefaultValue( typeof( Color ), @"" )]
 		[NotifyParentProperty( true )]
-		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
+		[Editor( "Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof( System.Drawing.Design.UITypeEditor ) )]
 		[LocalizedDescription( "LD_WDG_WDIPB_P_BorderColor" )]
 		public Color BorderColor
 		{

@@ -31,7 +31,7 @@ namespace Infragistics.Web.UI.GridControls
     [DefaultProperty("DataSource")]
     [ToolboxData("<{0}:WebHierarchicalDataGrid runat=server Width=\"400px\" Height=\"350px\" />")]
     [ValidationProperty("ValidationProperty")]
-    [Designer("Infragistics.Web.UI.Design.WebHierarchicalDataGridDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [Designer("Infragistics.Web.UI.Design.WebHierarchicalDataGridDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     [UltraLicense("WebHierarchicalDataGrid")]
     [LicenseProvider(typeof(Infragistics.Web.UI.Framework.UltraLicenseProvider))]
     public class WebHierarchicalDataGrid : Infragistics.Web.UI.Framework.Data.HierarchicalDataBoundControlMain, IBand, IPostBackDataHandler, ITemplateCollection
@@ -560,7 +560,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <devdoc>
         /// Gets a collection of child <see cref="Band"/> definitions for the current Band.
         /// </devdoc>
-        [Editor("Infragistics.Web.UI.Design.BandTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.BandTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedDescription("LD_WHDG_P_Bands")]
         [BandEditorBrowsable(false)]
@@ -1736,10 +1736,10 @@ namespace Infragistics.Web.UI.GridControls
         [LocalizedDescription("LD_P_EditorProviders")]
         [LocalizedCategory("LC_Behavior")]
         [DefaultValue((string)null)]
-        [TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+        [TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]        
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.EditorProvidersUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.EditorProvidersUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [BandEditorBrowsable(false)]
         public EditorProviderCollection EditorProviders
         {
@@ -2509,7 +2509,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <devdoc>
         /// Gets/sets the data key fields.
         /// </devdoc>
-        [Editor("Infragistics.Web.UI.Design.BandSchemaDropDownUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.BandSchemaDropDownUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [DefaultValue("")]
         [LocalizedDescription("LD_WDG_P_DataKeyFields")]
         [LocalizedCategory("LC_Data")]
@@ -2598,7 +2598,7 @@ namespace Infragistics.Web.UI.GridControls
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedDescription("LD_WDG_P_Columns")]
         [LocalizedCategory("LC_Layout")]
-        [Editor("Infragistics.Web.UI.Design.BandColumnsTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.BandColumnsTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         public GridFieldCollection Columns
         {
             get
@@ -2638,14 +2638,14 @@ namespace Infragistics.Web.UI.GridControls
         /// <devdoc>
         /// Gets additional functionality for the Band.
         /// </devdoc>
-        [Editor("Infragistics.Web.UI.Design.BandBehaviorsTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.BandBehaviorsTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [MergableProperty(false)]
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [LocalizedDescription("LD_P_Behaviors")]
         [LocalizedCategory("LC_Behavior")]
         [NotifyParentProperty(true)]
         [DefaultValue(null)]
-        [TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+        [TypeConverter("Infragistics.Web.UI.Design.ExpandableCollectionConverter,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public Behaviors Behaviors
         {

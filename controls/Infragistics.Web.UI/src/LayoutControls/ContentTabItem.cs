@@ -521,7 +521,7 @@ namespace Infragistics.Web.UI.LayoutControls
         [LocalizedDescription("LD_ContentTabItem_P_ImageUrl")]
         [LocalizedCategory("LC_Appearance")]
         [DefaultValue("")]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true)]
         [UrlProperty()]
         public string ImageUrl
@@ -549,7 +549,7 @@ namespace Infragistics.Web.UI.LayoutControls
         /// </returns>
         [LocalizedDescription("LD_ContentTabItem_P_HoverImageUrl")]
         [UrlProperty()]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true)]
         [DefaultValue("")]
         [LocalizedCategory("LC_Appearance")]
@@ -570,7 +570,7 @@ namespace Infragistics.Web.UI.LayoutControls
         /// that the property is not set.
         /// </returns>
         [UrlProperty()]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_ContentTabItem_P_SelectedImageUrl")]
         [NotifyParentProperty(true)]
         [DefaultValue("")]
@@ -592,7 +592,7 @@ namespace Infragistics.Web.UI.LayoutControls
         /// that the property is not set.
         /// </returns>
         [LocalizedDescription("LD_ContentTabItem_P_DisabledImageUrl")]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue("")]
         [UrlProperty()]
         [NotifyParentProperty(true)]
@@ -614,7 +614,7 @@ namespace Infragistics.Web.UI.LayoutControls
         /// that the property is not set.
         /// </returns>
         [UrlProperty()]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizedDescription("LD_ContentTabItem_P_ActiveImageUrl")]
         [NotifyParentProperty(true)]
         [DefaultValue("")]

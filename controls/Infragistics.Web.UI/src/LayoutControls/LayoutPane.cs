@@ -92,13 +92,13 @@ namespace Infragistics.Web.UI.LayoutControls
 		[NotifyParentProperty(true)]
 		public override string CssClass { get => base.CssClass; set => base.CssClass = value; }
 		
-		[NotifyParentProperty(true), Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[NotifyParentProperty(true), Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public override Color BackColor { get => base.BackColor; set => base.BackColor = value; }
 
-		[NotifyParentProperty(true), Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[NotifyParentProperty(true), Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public override Color ForeColor { get => base.ForeColor; set => base.ForeColor = value; }
 		
-		[NotifyParentProperty(true), Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[NotifyParentProperty(true), Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		public override Color BorderColor { get => base.BorderColor; set => base.BorderColor = value; }
 
 		[NotifyParentProperty(true)]

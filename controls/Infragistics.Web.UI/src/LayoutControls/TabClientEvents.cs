@@ -75,7 +75,7 @@ namespace Infragistics.Web.UI.LayoutControls
 		/// needed. This assembly therefore holds no compile-time reference to the design assembly.
 		/// The string must match the deployed design assembly exactly, or the editor is not found.
 		/// </summary>
-		private const string ClientSideEventEditorType = "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		private const string ClientSideEventEditorType = "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
 		/// <summary>
 		/// Order matters: entry i names the property with ID 3 + i. For example, "MouseOver" at

@@ -45,7 +45,7 @@ namespace Infragistics.Web.UI.LayoutControls
 	/// <seealso cref="Infragistics.Web.UI.LayoutControls.WebDialogWindow.Visible"/>
 	[UltraLicense("WebDialogWindow")]
 	[LicenseProvider(typeof(UltraLicenseProvider))]
-	[Designer("Infragistics.Web.UI.Design.DialogWindowDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[Designer("Infragistics.Web.UI.Design.DialogWindowDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[PersistChildren(false)]
 	[ParseChildren(true)]
 	[ToolboxData("<{0}:WebDialogWindow runat=\"server\" Width=\"400px\" Height=\"300px\" ></{0}:WebDialogWindow>")]

@@ -188,7 +188,7 @@ namespace Infragistics.Web.UI.LayoutControls
         "</Tabs></{0}:WebTab>")]
     [ParseChildren(true)]
     [PersistChildren(false)]
-    [Designer("Infragistics.Web.UI.Design.TabDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [Designer("Infragistics.Web.UI.Design.TabDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     [Infragistics.Web.UI.Framework.UltraLicense("WebTab")]
     [LicenseProvider(typeof(Infragistics.Web.UI.Framework.UltraLicenseProvider))]
     public class WebTab : LayoutControl
@@ -476,7 +476,7 @@ namespace Infragistics.Web.UI.LayoutControls
         [LocalizedDescription("LD_WebTab_P_Tabs")]
         [LocalizedCategory("LC_Behavior")]
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [Editor("Infragistics.Web.UI.Design.ItemCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ItemCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [Infragistics.Web.UI.Framework.Persistence.PersistenceIgnore()]
         public TabItemCollection Tabs
         {

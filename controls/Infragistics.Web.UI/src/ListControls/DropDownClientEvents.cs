@@ -133,7 +133,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the mouse is pressed over an item.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemMouseDown")]
 		[DefaultValue("")]
@@ -154,7 +154,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the mouse leaves an item.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemMouseOut")]
 		[DefaultValue("")]
@@ -171,7 +171,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the mouse moves over an item.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemMouseOver")]
 		[DefaultValue("")]
@@ -188,7 +188,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before the value changes.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ValueChanging")]
 		[DefaultValue("")]
@@ -208,7 +208,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after the value changed.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ValueChanged")]
 		[DefaultValue("")]
@@ -227,7 +227,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the control receives focus.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_Focus")]
 		[DefaultValue("")]
@@ -244,7 +244,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the control loses focus.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_Blur")]
 		[DefaultValue("")]
@@ -261,7 +261,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when a key is pressed in the input.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_InputKeyDown")]
 		[DefaultValue("")]
@@ -278,7 +278,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when a key is released in the input.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_InputKeyUp")]
 		[DefaultValue("")]
@@ -295,7 +295,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before the selection changes.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_SelectionChanging")]
 		[DefaultValue("")]
@@ -312,7 +312,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after the selection changed.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_SelectionChanged")]
 		[DefaultValue("")]
@@ -331,7 +331,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before the drop down closes.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_DropDownClosing")]
 		[DefaultValue("")]
@@ -350,7 +350,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before the drop down opens.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_DropDownOpening")]
 		[DefaultValue("")]
@@ -367,7 +367,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after the drop down closed.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_DropDownClosed")]
 		[DefaultValue("")]
@@ -384,7 +384,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after the drop down opened.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_DropDownOpened")]
 		[DefaultValue("")]
@@ -401,7 +401,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when items have been requested.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemsRequested")]
 		[DefaultValue("")]
@@ -418,7 +418,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after auto filtering started.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_AutoFilterStarted")]
 		[DefaultValue("")]
@@ -437,7 +437,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before auto filtering starts.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_AutoFilterStarting")]
 		[DefaultValue("")]
@@ -454,7 +454,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the mouse is pressed over the input.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_InputMouseDown")]
 		[DefaultValue("")]
@@ -471,7 +471,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the mouse moves over the input.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_InputMouseOver")]
 		[DefaultValue("")]
@@ -488,7 +488,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired when the mouse leaves the input.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_InputMouseOut")]
 		[DefaultValue("")]
@@ -505,7 +505,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after an item was added.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemAdded")]
 		[DefaultValue("")]
@@ -522,7 +522,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after an item was removed.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemRemoved")]
 		[DefaultValue("")]
@@ -539,7 +539,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after an item was inserted.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemInserted")]
 		[DefaultValue("")]
@@ -556,7 +556,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before the active item changes.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ActivationChanging")]
 		[DefaultValue("")]
@@ -575,7 +575,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after the active item changed.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ActivationChanged")]
 		[DefaultValue("")]
@@ -592,7 +592,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before data binding.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_DataBinding")]
 		[DefaultValue("")]
@@ -609,7 +609,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after data binding.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_DataBound")]
 		[DefaultValue("")]
@@ -626,7 +626,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired before an item is rendered.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemRendering")]
 		[DefaultValue("")]
@@ -643,7 +643,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// <summary>
 		/// Client handler fired after an item was rendered.
 		/// </summary>
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_DD_CE_ItemRendered")]
 		[DefaultValue("")]

@@ -98,7 +98,7 @@ namespace Infragistics.Web.UI.ListControls
 		        NotifyParentProperty(true)
         ]
 		[LocalizedDescription("LD_CV_ImageMouseOver")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -130,7 +130,7 @@ namespace Infragistics.Web.UI.ListControls
 		/// This event allows developers to track when the mouse out event has been raised over the image. 
 		/// </summary>
 		[
-            Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
+            Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor)),
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_ImageMouseOut")]
@@ -166,7 +166,7 @@ namespace Infragistics.Web.UI.ListControls
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_ImageClick")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -197,7 +197,7 @@ namespace Infragistics.Web.UI.ListControls
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_NextButtonClicked")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -229,7 +229,7 @@ namespace Infragistics.Web.UI.ListControls
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_PrevButtonClicked")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -258,7 +258,7 @@ namespace Infragistics.Web.UI.ListControls
         [SwitchToDesignView(true), NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_ImageSelected")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -289,7 +289,7 @@ namespace Infragistics.Web.UI.ListControls
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_ImageItemAdded")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -319,7 +319,7 @@ namespace Infragistics.Web.UI.ListControls
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_ImageItemRemoved")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",
@@ -349,7 +349,7 @@ namespace Infragistics.Web.UI.ListControls
 		    NotifyParentProperty(true)
 		]
 		[LocalizedDescription("LD_CV_ImageItemInserted")]
-		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[ClientSideEventArguments(new string[] {
 		"sender",
 			"Infragistics.Web.UI.WebImageViewer",

@@ -128,7 +128,7 @@ using System.Collections;using System.Collections.Generic;using System.Web.UI;us
 		[DefaultValue("")]
 		[NotifyParentProperty(true)]
 		[LocalizedDescription("LD_P_NavigateUrl")]
-		[System.ComponentModel.Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+		[System.ComponentModel.Editor("Infragistics.Web.UI.Design.CollectionObjectUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
 		public string NavigateUrl
 		{
 			get

@@ -354,7 +354,7 @@ namespace Infragistics.Web.UI.ListControls
         [LocalizedDescription("LD_P_ImageUrl")]
         [LocalizedCategory("LC_Images")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectImageUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectImageUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [UrlProperty()]
         [DefaultValue("")]
         public string ImageUrl
@@ -395,7 +395,7 @@ namespace Infragistics.Web.UI.ListControls
         [LocalizedDescription("LD_P_HoverUrl")]
         [LocalizedCategory("LC_Images")]
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.CollectionObjectImageUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.CollectionObjectImageUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [UrlProperty()]
         [DefaultValue("")]
         public string HoverImageUrl

@@ -45,7 +45,7 @@ namespace Infragistics.Web.UI.ListControls
     [DefaultEvent("SelectionChanged")]
     [PersistChildren(false)]
     [ValidationProperty("CurrentValue")]
-    [Designer("Infragistics.Web.UI.Design.DropDownDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [Designer("Infragistics.Web.UI.Design.DropDownDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     [ToolboxData("<{0}:WebDropDown runat=\"server\" Width=\"200px\"></{0}:WebDropDown>")]
     public class WebDropDown : ListControl, ISupportClientRendering
     {
@@ -562,7 +562,7 @@ namespace Infragistics.Web.UI.ListControls
 
         ///<summary>This is the background color of the editor and floating list.</summary> 
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public override System.Drawing.Color BackColor
         {
             get
@@ -576,7 +576,7 @@ namespace Infragistics.Web.UI.ListControls
         }
 
         ///<summary>This is the foreground color of the editor and floating list.</summary> 
-        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         [NotifyParentProperty(true)]
         public override System.Drawing.Color ForeColor
         {
@@ -594,7 +594,7 @@ namespace Infragistics.Web.UI.ListControls
         /// Gets or sets the border color of the control.
         /// </summary>
         [NotifyParentProperty(true)]
-        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ColorUITypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))]
         public override System.Drawing.Color BorderColor
         {
             get

@@ -22,7 +22,7 @@ namespace Infragistics.Web.UI.ListControls
 	[LicenseProvider(typeof(UltraLicenseProvider))]
 	[ToolboxData("<{0}:WebImageViewer runat=\"server\" Width=\"500px\" Height=\"150px\" ></{0}:WebImageViewer>")]
     [PersistChildren(false)]
-    [Designer("Infragistics.Web.UI.Design.ImageViewerDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+    [Designer("Infragistics.Web.UI.Design.ImageViewerDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
     [UltraLicense("WebImageViewer")]
 	public class WebImageViewer : ListControl
 	{
@@ -318,7 +318,7 @@ namespace Infragistics.Web.UI.ListControls
 
         #region Items
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        [Editor("Infragistics.Web.UI.Design.ItemCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+        [Editor("Infragistics.Web.UI.Design.ItemCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
         [LocalizedDescription("LD_P_Items")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public new ImageItemCollection Items

@@ -85,7 +85,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		protected const int NumberOfProperties = 45;
 
 		// type name of the design time editor for client side events.
-		private const string ClientSideEventEditorType = "Infragistics.Web.UI.Design.ClientSideEventEditor, Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
+		private const string ClientSideEventEditorType = "Infragistics.Web.UI.Design.ClientSideEventEditor, Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb";
 
 		/// <summary>
 		/// This is left null by the parameterless constructor, and PostBackAction then never reads

@@ -95,7 +95,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		/// This can be used in conjunction with Target in case a new browser window should be opened.
 		/// </summary>
 		[DefaultValue("")]
-		[Editor("Infragistics.Web.UI.Design.ExplorerBarUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ExplorerBarUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[LocalizedDescription("LD_WEBI_P_NavigateUrl")]
 		[NotifyParentProperty(true)]
 		[LocalizedCategory("LC_Behavior")]
@@ -119,7 +119,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		/// </summary>
 		[DefaultValue("")]
 		[LocalizedDescription("LD_WEBI_P_ImageUrl")]
-		[Editor("Infragistics.Web.UI.Design.ExplorerBarImageUrlEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.ExplorerBarImageUrlEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[NotifyParentProperty(true)]
 		[LocalizedCategory("LC_Behavior")]
 		public string ImageUrl

@@ -1053,7 +1053,7 @@ namespace Infragistics.Web.UI.NavigationControls
 	/// </summary>
 	[PersistChildren(false)]
 	[ParseChildren(true)]
-	[Designer("Infragistics.Web.UI.Design.DataMenuDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[Designer("Infragistics.Web.UI.Design.DataMenuDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[ToolboxData("<{0}:WebDataMenu runat=\"server\" ></{0}:WebDataMenu>")]
 	[DefaultEvent("ItemClick")]
     [LicenseProvider(typeof(UltraLicenseProvider)), UltraLicense("WebDataMenu")] 
@@ -1531,7 +1531,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		PersistenceMode(PersistenceMode.InnerProperty),
 		LocalizedDescription("LD_DM_P_Items"),
         DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
-		Editor("Infragistics.Web.UI.Design.HierarchicalCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))
+		Editor("Infragistics.Web.UI.Design.HierarchicalCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(System.Drawing.Design.UITypeEditor))
 		]
 		[LocalizedCategory("LC_Behavior")]
 		public DataMenuItemCollection Items

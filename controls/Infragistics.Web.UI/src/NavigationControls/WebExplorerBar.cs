@@ -27,7 +27,7 @@ namespace Infragistics.Web.UI.NavigationControls
 	[DefaultEvent("ItemClick")]
 	[ParseChildren(true)]
 	[ToolboxData("<{0}:WebExplorerBar runat=\"server\" Width=\"250px\"></{0}:WebExplorerBar>")]
-	[Designer("Infragistics.Web.UI.Design.ExplorerBarDesigner,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
+	[Designer("Infragistics.Web.UI.Design.ExplorerBarDesigner,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb")]
 	[Infragistics.Web.UI.Framework.UltraLicense("WebExplorerBar")]
 	[LicenseProvider(typeof(UltraLicenseProvider))]
 	public class WebExplorerBar : Infragistics.Web.UI.Framework.Data.HierarchicalDataBoundControlMain
@@ -907,7 +907,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		[LocalizedCategory("LC_Behavior")]
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		[TypeConverter(typeof(ExpandableObjectConverter))]
-		[Editor("Infragistics.Web.UI.Design.HierarchicalCollectionTypeEditor,Midenix.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
+		[Editor("Infragistics.Web.UI.Design.HierarchicalCollectionTypeEditor,Infragistics.Web.Design.v11.1, Version=11.1.20111.2238, Culture=neutral, PublicKeyToken=7dd5c3163f2cd0cb", typeof(UITypeEditor))]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ExplorerBarGroupCollection Groups
 		{
