@@ -86,7 +86,7 @@ namespace Infragistics.Web.UI.GridControls
 		{
 			get
 			{
-                return "Midenix.WebUI.WebDateChooser.v11.1";
+                return "Infragistics.WebUI.WebSchedule";
 			}
 		}
 

@@ -35,7 +35,7 @@ namespace Infragistics.Web.UI.GridControls
 		{
 			get
 			{
-                return "Midenix.WebUI.WebDataInput.v11.1";
+                return "Infragistics.WebUI.WebDataInput";
 			}
 		}
 		#endregion //AssemblyName
