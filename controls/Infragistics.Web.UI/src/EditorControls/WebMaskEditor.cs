@@ -660,7 +660,7 @@ namespace Infragistics.Web.UI.EditorControls
 					}
 				}
 			}
-			// do not store lone prompts, in order to avoid problems with required editors (Ticket: #95114).
+			// do not store lone prompts, in order to avoid problems with required editors.
 			if (emptyChar < 32 && ! nonPrompt)
 				return string.Empty;
 			return str.ToString();
