@@ -2014,7 +2014,7 @@ namespace Infragistics.Web.UI.EditorControls
             int decs = this.MaxLength;
             if (decs > 17)
                 decs = 17;
-            long limitLong = (long)0;
+            long limitLong = 0;
             if (decs > 0)
             {
                 if (decs > 1)

@@ -186,7 +186,7 @@ namespace Infragistics.Web.UI.Framework
         {
             // Unlike the other overloads, this casts and swallows InvalidCastException, so a
             // stored value of another type gives the default.
-            object val = (object)def;
+            object val = def;
 
             try
             {

@@ -468,7 +468,7 @@ namespace Infragistics.Web.UI.GridControls
                 values.Add(((IStateManager)this.Condition).SaveViewState());
             }
 
-            return (object)values;
+            return values;
         }
         #endregion //SaveViewState
 

@@ -628,7 +628,7 @@ namespace Infragistics.Web.UI.GridControls
 			base.LoadViewState( list[0] );
 
 			// The settings collection is created only when saved settings exist.
-			if ( (object)list[1] != null )
+			if ( list[1] != null )
 				( (IStateManager)this.ColumnSettings ).LoadViewState( list[1] );	
 		}
 
