@@ -313,8 +313,7 @@ namespace Infragistics.Web.UI.DisplayControls
             }
 
 			// The number is formatted with the invariant culture, so it always uses a decimal point.
-			string retVal = ( 100.0 - snappedWidth ).ToString( CultureInfo.InvariantCulture ) + "%";
-			return retVal;
+			return ( 100.0 - snappedWidth ).ToString( CultureInfo.InvariantCulture ) + "%";
         }
 
         #endregion //Protected

@@ -436,8 +436,7 @@ namespace Infragistics.Web.UI.EditorControls
 			// localized marker, never the values themselves.
 			if ( this.IsEmpty )
 				return string.Empty;
-			string ToStringString = SR.GetString("LD_HasData");
-			return ToStringString;
+			return SR.GetString("LD_HasData");
 		}
 
 		#endregion //ToString

@@ -1037,8 +1037,7 @@ namespace Infragistics.Web.UI.EditorControls
 			val = val.Replace("\r", "");
 
 			// split the string and place into an array
-			string[] aVals = val.Split(new char[] {'\n'});
-			return aVals;
+			return val.Split(new char[] {'\n'});
 		}
 
 		/// <summary>

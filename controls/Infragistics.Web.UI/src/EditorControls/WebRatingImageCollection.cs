@@ -166,8 +166,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         protected internal RatingImageItem CreateItem()
         {
-            RatingImageItem item = new RatingImageItem();
-            return item;
+            return new RatingImageItem();
         }
         #endregion //CreateItem
 

@@ -53,8 +53,7 @@ namespace Infragistics.Web.UI.GridControls
         protected internal override ICollectionObject CreateCollectionObject(string objectType)
         {
             // This is the fallback and creates a container without a band.
-            ContainerGrid newContainer = new ContainerGrid(this.Owner.OwnerControl.MainGrid, this, null);
-            return newContainer;
+            return new ContainerGrid(this.Owner.OwnerControl.MainGrid, this, null);
         }
 
         #region CreateCollection
@@ -90,8 +89,7 @@ namespace Infragistics.Web.UI.GridControls
                     }
                 }
 
-                ContainerGrid newContainer = new ContainerGrid(Owner.OwnerControl.MainGrid, this, targetBand); 
-                return newContainer;
+                return new ContainerGrid(Owner.OwnerControl.MainGrid, this, targetBand);
             }
 
             return CreateCollectionObject(objectType);

@@ -726,8 +726,7 @@ namespace Infragistics.Web.UI.GridControls
 
 		public int Add(ControlDataRecord record)
 		{
-			int index = this.InternalAdd(record);
-			return index;
+			return this.InternalAdd(record);
 		}
 
 		/// <summary>Called when a record was restored from view state.</summary>

@@ -970,8 +970,7 @@ namespace Infragistics.Web.UI.GridControls
         /// </summary>
         public override ColumnSettingCollection CreateColumnSettings()
         {
-            ColumnFilteringSettings cfs = new ColumnFilteringSettings(this.Grid);
-            return cfs;
+            return new ColumnFilteringSettings(this.Grid);
         }
 
         /// <summary>

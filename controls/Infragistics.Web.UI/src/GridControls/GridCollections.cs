@@ -163,8 +163,7 @@ namespace Infragistics.Web.UI.GridControls
 
 		public int Add(Summary summary)
 		{
-			int index = this.InternalAdd(summary);
-			return index;
+			return this.InternalAdd(summary);
 		}
 
 		public void Remove(Summary summary)
@@ -290,8 +289,7 @@ namespace Infragistics.Web.UI.GridControls
 
 		public int Add(ColumnSummaryInfo info)
 		{
-			int index = this.InternalAdd(info);
-			return index;
+			return this.InternalAdd(info);
 		}
 
 		public void Remove(ColumnSummaryInfo info)

@@ -408,8 +408,7 @@ namespace Infragistics.Web.UI.GridControls
 
         public Infragistics.Web.UI.Framework.Persistence.ControlData SaveSettings()
         {
-            ControlData result = Infragistics.Web.UI.Framework.Persistence.PersistenceManager.GetInstance().SaveCollectionProperty(this, "Columns");
-            return result;
+            return Infragistics.Web.UI.Framework.Persistence.PersistenceManager.GetInstance().SaveCollectionProperty(this, "Columns");
         }
 
         /// <summary>

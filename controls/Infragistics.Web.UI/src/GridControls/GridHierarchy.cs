@@ -607,8 +607,7 @@ namespace Infragistics.Web.UI.GridControls
 
 		public int Add(GroupedColumn column)
 		{
-			int index = this.InternalAdd(column);
-			return index;
+			return this.InternalAdd(column);
 		}
 
 		public void Insert(int index, GroupedColumn column)
@@ -665,8 +664,7 @@ namespace Infragistics.Web.UI.GridControls
 
 		public int Add(Band band)
 		{
-			int index = this.InternalAdd(band);
-			return index;
+			return this.InternalAdd(band);
 		}
 
 		public void Remove(Band band)

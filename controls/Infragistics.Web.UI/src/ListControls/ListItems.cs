@@ -1293,8 +1293,7 @@ namespace Infragistics.Web.UI.ListControls{ using Infragistics.Web.UI.Framework;
 		{
 			// Items always come from the owning ListControl's factory, so a collection with no
 			// ListControl throws NullReferenceException here.
-			ListItem item = this.ListControl.CreateItem() as ListItem;
-			return item;
+			return this.ListControl.CreateItem() as ListItem;
 		}
 		
 		protected internal ListItem Add()

@@ -674,8 +674,7 @@ namespace Infragistics.Web.UI.NavigationControls
         {
             // Every level of the data hierarchy is bound, so the whole source tree becomes nested
             // menu items.
-            bool result = true;
-            return result;
+            return true;
         }
         #endregion
     }
