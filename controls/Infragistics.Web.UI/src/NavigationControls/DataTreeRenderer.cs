@@ -29,7 +29,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		/// entries by index (0 blank, 2/5/8 first/middle/last, +1 plus, +2 minus, 13-15 single, 16
 		/// line), so reordering changes what is drawn.
 		/// </summary>
-		private static string[] _images1 = new string[] {
+		private static string[] _connectorLineImages = new string[] {
 				"igdt_Blank.gif",
 				"igdt_Empty.gif",
 				"igdt_First.gif",
@@ -53,7 +53,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		/// Images used when connector lines are off, indexed 0 leaf, 1 plus, 2 minus by
 		/// GetNodeImageIndex.
 		/// </summary>
-		private static string[] _images2 = new string[] {
+		private static string[] _noConnectorLineImages = new string[] {
 					"igdt_Leaf.gif",
 					"igdt_Plus.gif",
 					"igdt_Minus.gif",
@@ -356,9 +356,9 @@ namespace Infragistics.Web.UI.NavigationControls
 			// The image set depends on connector lines, so GetNodeImageIndex must use the same
 			// flag to pick indices.
 			if (this._dataTree.EnableConnectorLines)
-				this._imageManager = new ImageManager(StyleBot.ImageDirectoryResolved(), _images1, checkImages);
+				this._imageManager = new ImageManager(StyleBot.ImageDirectoryResolved(), _connectorLineImages, checkImages);
 			else
-				this._imageManager = new ImageManager(StyleBot.ImageDirectoryResolved(), _images2, checkImages);
+				this._imageManager = new ImageManager(StyleBot.ImageDirectoryResolved(), _noConnectorLineImages, checkImages);
 
 			// Cleared so nested tags are written with no line breaks, since whitespace between
 			// inline images and links would show as gaps.
