@@ -132,7 +132,7 @@ namespace Infragistics.Web.UI.EditorControls
 		private string _persistantText;
 		internal int _editType;
 		private int _hasButtons;
-		private int enabled0;
+		private int enabledWithParents;
 		internal bool setFocus;
 		internal System.EventArgs invalidValue;
 		internal int numericFactorState;
@@ -690,7 +690,7 @@ namespace Infragistics.Web.UI.EditorControls
 
 				// Runs on every set, including when the value is kept only in the field. It does
 				// nothing outside design mode.
-				this.UpdateDesigner0();
+				this.UpdateDesignerTextProperties();
 			}
 		}
 
@@ -860,34 +860,34 @@ namespace Infragistics.Web.UI.EditorControls
 
 		#endregion // Spin settings
 
-		#region Enabled0
+		#region EnabledWithParents
 
-		internal bool Enabled0
+		internal bool EnabledWithParents
 		{
 			get
 			{
 				Control control = this;
-				// The result is cached in enabled0: 0 means not yet computed, 1 means enabled, -1
+				// The result is cached in enabledWithParents: 0 means not yet computed, 1 means enabled, -1
 				// means a WebControl in the parent chain is disabled. The walk stops at the first
 				// disabled WebControl or after passing the root.
-				while (enabled0 == 0)
+				while (enabledWithParents == 0)
 				{
 					if (control == null)
 					{
-						enabled0 = 1;
+						enabledWithParents = 1;
 						break;
 					}
 					WebControl webControl = control as WebControl;
 					if (webControl != null && !webControl.Enabled)
-						enabled0 = -1;
+						enabledWithParents = -1;
 					else
 						control = control.Parent;
 				}
-				return enabled0 >= 0;
+				return enabledWithParents >= 0;
 			}
 		}
 
-		#endregion // Enabled0
+		#endregion // EnabledWithParents
 
 		#region RunBot, Renderer and ViewState
 
@@ -1090,9 +1090,9 @@ namespace Infragistics.Web.UI.EditorControls
         /// <param name="writer">The writer</param>
 		protected override void Render(HtmlTextWriter writer)
 		{
-			// Clears the cached Enabled0 result so that enabled changes made after an earlier read
+			// Clears the cached EnabledWithParents result so that enabled changes made after an earlier read
 			// are picked up for this render.
-			this.enabled0 = 0;
+			this.enabledWithParents = 0;
 
 			if (!DesignMode)
 				BeforeRenderToClient();
@@ -1207,12 +1207,12 @@ namespace Infragistics.Web.UI.EditorControls
 		}
 
 		// Called as UpdateDesigner() by the derived editors.
-		internal void UpdateDesigner() { UpdateDesigner0(); }
+		internal void UpdateDesigner() { UpdateDesignerTextProperties(); }
 
         /// <summary>
         /// Notifies the designer that the text related properties have changed.
         /// </summary>
-		internal void UpdateDesigner0()
+		internal void UpdateDesignerTextProperties()
 		{
 			if (DesignMode)
 			{

@@ -459,7 +459,7 @@ namespace Infragistics.Web.UI.EditorControls
 			DoMask(null);
 			for (int n = txt.Length; n-- > 0; )
 				if (mask[n] <= LastFlag) txt[n] = mask[n];
-			UpdateDesigner0();
+			UpdateDesignerTextProperties();
 		}
 
 		/// <summary>
@@ -618,7 +618,7 @@ namespace Infragistics.Web.UI.EditorControls
 			{
 				this.txt = txt;
 				this.RealText = txt.ToString();
-				this.UpdateDesigner0();
+				this.UpdateDesignerTextProperties();
 			}
 			return txt;
 		}
@@ -698,7 +698,7 @@ namespace Infragistics.Web.UI.EditorControls
 			{
 				this.txt = txt;
 				this.RealText = txt.ToString();
-				this.UpdateDesigner0();
+				this.UpdateDesignerTextProperties();
 			}
 			return txt;
 		}

@@ -98,7 +98,7 @@ namespace Infragistics.Web.UI.EditorControls
 		CalendarWeekendDays _weekendDays;
 
 		CultureInfo _culture;
-		CultureInfo _culture0;
+		CultureInfo _effectiveCulture;
 
 		//ControlState
 		object _selectedDate;
@@ -1405,17 +1405,17 @@ namespace Infragistics.Web.UI.EditorControls
         #endregion //WeekendDays
         #region Culture
 
-        #region Culture0
+        #region EffectiveCulture
         /// <summary>
         /// This is the effective culture: Culture if set, otherwise the current thread's culture.
         /// It is cached until Culture is assigned again.
         /// </summary>
-        internal CultureInfo Culture0
+        internal CultureInfo EffectiveCulture
         {
             get
             {
-                if (_culture0 != null)
-                    return _culture0;
+                if (_effectiveCulture != null)
+                    return _effectiveCulture;
 
                 CultureInfo ci = Culture;
                 if (ci == null)
@@ -1426,11 +1426,11 @@ namespace Infragistics.Web.UI.EditorControls
                         ? CultureInfo.CurrentCulture
                         : Thread.CurrentThread.CurrentCulture;
                 }
-                _culture0 = ci;
-                return _culture0;
+                _effectiveCulture = ci;
+                return _effectiveCulture;
             }
         } 
-        #endregion //Culture0
+        #endregion //EffectiveCulture
 
         #region Culture
         /// <summary>
@@ -1480,9 +1480,9 @@ namespace Infragistics.Web.UI.EditorControls
                     this.ViewState.Remove(CultureID);
                 else
                     this.ViewState[CultureID] = (value == null ? string.Empty : value.Name);
-                // The cached effective culture is dropped so Culture0 recomputes it from the new
+                // The cached effective culture is dropped so EffectiveCulture recomputes it from the new
                 // value.
-                _culture0 = null;
+                _effectiveCulture = null;
             }
         }
 
