@@ -29,7 +29,7 @@ namespace Infragistics.Web.UI.EditorControls
         /// <summary>
         /// AddNames registers these names in order, after the base event names.
         /// </summary>
-        static string[] _namesLocal = new string[8] { "KeyDown", "MouseOver", "MouseOut", "MouseMove", "Rating", "Rated", "Focus", "Blur" };
+        static string[] _namesLocal = new string[NumberOfPropertiesLocal] { "KeyDown", "MouseOver", "MouseOut", "MouseMove", "Rating", "Rated", "Focus", "Blur" };
 
         private const int NumberOfPropertiesLocal = 8;
 

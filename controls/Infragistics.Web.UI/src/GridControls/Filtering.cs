@@ -950,8 +950,8 @@ namespace Infragistics.Web.UI.GridControls
 			public const int FilterRowSelectorImageCssClass = 11;
 			public const int FilterRowSelectorCssClass = 12;
 			/// <summary>
-			/// Index 13 is the FilterRowCell role. OnLoad rewrites _roleInfos[13], [14], [15] and
-			/// [1] by position, so these numbers must stay equal to the slots the constructor
+			/// Index 13 is the FilterRowCell role. OnLoad rewrites the slots of these three and of FilteringCssClass
+			/// through these constants, so these numbers must stay equal to the slots the constructor
 			/// fills.
 			/// </summary>
 			public const int FilterRowCellCssClass = 13;
@@ -1017,18 +1017,18 @@ namespace Infragistics.Web.UI.GridControls
 
             // The hack suffix is appended to the role name here. Every load that reuses this
             // instance appends it once more.
-            _roleInfos[13].RoleName += hack;
-            _roleInfos[13].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "IE6 " : ">");
+            _roleInfos[RoleTable.FilterRowCellCssClass].RoleName += hack;
+            _roleInfos[RoleTable.FilterRowCellCssClass].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "IE6 " : ">");
 
-            _roleInfos[14].RoleName += hack;
-            _roleInfos[14].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "TopIE6 " : "Top>");
+            _roleInfos[RoleTable.FilterRowTopCellCssClass].RoleName += hack;
+            _roleInfos[RoleTable.FilterRowTopCellCssClass].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "TopIE6 " : "Top>");
 
-            _roleInfos[15].RoleName += hack;
-            _roleInfos[15].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "BottomIE6 " : "Bottom>");
+            _roleInfos[RoleTable.FilterRowBottomCellCssClass].RoleName += hack;
+            _roleInfos[RoleTable.FilterRowBottomCellCssClass].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "BottomIE6 " : "Bottom>");
 
             // Slot 1 is retargeted to the same selector as slot 13.
-            _roleInfos[1].RoleName += hack;
-            _roleInfos[1].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "IE6 " : ">");
+            _roleInfos[RoleTable.FilteringCssClass].RoleName += hack;
+            _roleInfos[RoleTable.FilteringCssClass].Selector = string.Format(selectorTemplate, Grid.RunBot.UserAgent.IsIE6 ? "IE6 " : ">");
 
             if (this.ColumnFilters.Grid == null)
             {
