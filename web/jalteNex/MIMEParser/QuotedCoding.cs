@@ -1,6 +1,6 @@
 using System;
 
-namespace jalteNex.MIMEParser
+namespace OpenPOP.MIMEParser
 {
 	/// <summary>
 	/// Decodes header encoded words of the form =?charset?Q-or-B?text?=.
