@@ -770,7 +770,6 @@ namespace CyleLia
 									{
 										DataRow drCom = dsCom.Tables[0].Rows[0];
 
-										//20080303 - TicketID:16641
 										strMethod = drCom["outemailmethod"].ToString();
 										strCDOAddress = drCom["outemailcdofromaddress"].ToString();
 
@@ -5599,7 +5598,6 @@ namespace CyleLia
                 strMailInPath = strAppRoot + DataCommon.DataFolder + "MailIn\\";
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "MailIn Folder Path", strMailInPath, DateTime.Now);
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ", "Start ReceiveEmail Method: ", DateTime.Now);
-                //Step 1
                 strAccessToken = GetSettingVal("accesstoken");
                 inEmailImapServer = GetSettingVal("inemailimapserver");
                 // Port and SSL are fixed values here and are not read from the settings.
