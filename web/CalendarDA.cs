@@ -77,30 +77,30 @@ public class CalendarDA
 		cmd.CommandText = "Activity_Add";
 		cmd.CommandType = CommandType.StoredProcedure;
 
-        cmd.Parameters.Add(new SqlParameter("@AllDayEvent", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).AllDayEvent));
-		cmd.Parameters.Add(new SqlParameter("@ActivityDescription", (object)appt.Description));
+        cmd.Parameters.Add(new SqlParameter("@AllDayEvent", appt.AllDayEvent));
+		cmd.Parameters.Add(new SqlParameter("@ActivityDescription", appt.Description));
 		// Duration and reminder interval are stored as seconds, for example 30 minutes is stored
 		// as 1800.
-		cmd.Parameters.Add(new SqlParameter("@Duration", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).Duration.TotalSeconds));
-		cmd.Parameters.Add(new SqlParameter("@Location", (object)appt.Location));
+		cmd.Parameters.Add(new SqlParameter("@Duration", appt.Duration.TotalSeconds));
+		cmd.Parameters.Add(new SqlParameter("@Location", appt.Location));
 		// The UTC start is round-tripped through its string form, which drops sub-second precision
 		// and relies on the current culture parsing back what it produced.
-		cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", (object)DateTime.Parse(((Infragistics.WebUI.WebSchedule.Activity)appt).StartDateTimeUtc.ToString())));
-		cmd.Parameters.Add(new SqlParameter("@Subject", (object)appt.Subject));
-		cmd.Parameters.Add(new SqlParameter("@EnableReminder", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).EnableReminder));
-		cmd.Parameters.Add(new SqlParameter("@ReminderInterval", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).ReminderInterval.TotalSeconds));
-		cmd.Parameters.Add(new SqlParameter("@ShowTimeAs", (object)(int)((Infragistics.WebUI.WebSchedule.Activity)appt).ShowTimeAs));
-		cmd.Parameters.Add(new SqlParameter("@Importance", (object)(int)((Infragistics.WebUI.WebSchedule.Activity)appt).Importance));
-		cmd.Parameters.Add(new SqlParameter("@Status", (object)(int)((Infragistics.WebUI.WebSchedule.Activity)appt).Status));
-        SqlParameter paramRecurrence = new SqlParameter("@RecurrenceKey", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).RecurrenceKey);
-        if (((Infragistics.WebUI.WebSchedule.Activity)appt).RecurrenceKey == null)
+		cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", DateTime.Parse(appt.StartDateTimeUtc.ToString())));
+		cmd.Parameters.Add(new SqlParameter("@Subject", appt.Subject));
+		cmd.Parameters.Add(new SqlParameter("@EnableReminder", appt.EnableReminder));
+		cmd.Parameters.Add(new SqlParameter("@ReminderInterval", appt.ReminderInterval.TotalSeconds));
+		cmd.Parameters.Add(new SqlParameter("@ShowTimeAs", (int)appt.ShowTimeAs));
+		cmd.Parameters.Add(new SqlParameter("@Importance", (int)appt.Importance));
+		cmd.Parameters.Add(new SqlParameter("@Status", (int)appt.Status));
+        SqlParameter paramRecurrence = new SqlParameter("@RecurrenceKey", appt.RecurrenceKey);
+        if (appt.RecurrenceKey == null)
         {
             // A null recurrence key is sent as "-999", so the procedure always receives a value
             // and never a null.
             paramRecurrence.Value = "-999";
         }
         cmd.Parameters.Add(paramRecurrence);
-		cmd.Parameters.Add(new SqlParameter("@ResourceName", (object)strUser));
+		cmd.Parameters.Add(new SqlParameter("@ResourceName", strUser));
 
 		// The procedure is expected to return the new activity id in the first cell of its first
 		// row; "-1" means no row came back.
@@ -122,7 +122,7 @@ public class CalendarDA
 		cmd.CommandText = "Activity_Rem";
 		cmd.CommandType = CommandType.StoredProcedure;
 
-		cmd.Parameters.Add(new SqlParameter("@DataKey", (object)strId));
+		cmd.Parameters.Add(new SqlParameter("@DataKey", strId));
 
 		return LayUtilDA.RunSqlCmd(cmd);
 	}
@@ -143,26 +143,26 @@ public class CalendarDA
         SqlCommand cmd = new SqlCommand();
         cmd.CommandText = "Activity_Upd";
         cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.Add(new SqlParameter("@DataKey", (object)appt.DataKey.ToString().Trim()));
-        cmd.Parameters.Add(new SqlParameter("@AllDayEvent", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).AllDayEvent));
-        cmd.Parameters.Add(new SqlParameter("@ActivityDescription", (object)appt.Description));
-        cmd.Parameters.Add(new SqlParameter("@Duration", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).Duration.TotalSeconds));
-        cmd.Parameters.Add(new SqlParameter("@Location", (object)appt.Location));
-        cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", (object)DateTime.Parse(((Infragistics.WebUI.WebSchedule.Activity)appt).StartDateTimeUtc.ToString())));
-        cmd.Parameters.Add(new SqlParameter("@Subject", (object)appt.Subject));
-        cmd.Parameters.Add(new SqlParameter("@EnableReminder", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).EnableReminder));
-        cmd.Parameters.Add(new SqlParameter("@ReminderInterval", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).ReminderInterval.TotalSeconds));
-        cmd.Parameters.Add(new SqlParameter("@ShowTimeAs", (object)(int)((Infragistics.WebUI.WebSchedule.Activity)appt).ShowTimeAs));
-        cmd.Parameters.Add(new SqlParameter("@Importance", (object)(int)((Infragistics.WebUI.WebSchedule.Activity)appt).Importance));
-        cmd.Parameters.Add(new SqlParameter("@Status", (object)(int)((Infragistics.WebUI.WebSchedule.Activity)appt).Status));
-        SqlParameter paramRecurrence = new SqlParameter("@RecurrenceKey", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).RecurrenceKey);
-        if (((Infragistics.WebUI.WebSchedule.Activity)appt).RecurrenceKey == null)
+        cmd.Parameters.Add(new SqlParameter("@DataKey", appt.DataKey.ToString().Trim()));
+        cmd.Parameters.Add(new SqlParameter("@AllDayEvent", appt.AllDayEvent));
+        cmd.Parameters.Add(new SqlParameter("@ActivityDescription", appt.Description));
+        cmd.Parameters.Add(new SqlParameter("@Duration", appt.Duration.TotalSeconds));
+        cmd.Parameters.Add(new SqlParameter("@Location", appt.Location));
+        cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", DateTime.Parse(appt.StartDateTimeUtc.ToString())));
+        cmd.Parameters.Add(new SqlParameter("@Subject", appt.Subject));
+        cmd.Parameters.Add(new SqlParameter("@EnableReminder", appt.EnableReminder));
+        cmd.Parameters.Add(new SqlParameter("@ReminderInterval", appt.ReminderInterval.TotalSeconds));
+        cmd.Parameters.Add(new SqlParameter("@ShowTimeAs", (int)appt.ShowTimeAs));
+        cmd.Parameters.Add(new SqlParameter("@Importance", (int)appt.Importance));
+        cmd.Parameters.Add(new SqlParameter("@Status", (int)appt.Status));
+        SqlParameter paramRecurrence = new SqlParameter("@RecurrenceKey", appt.RecurrenceKey);
+        if (appt.RecurrenceKey == null)
         {
             paramRecurrence.Value = "-999";
         }
         cmd.Parameters.Add(paramRecurrence);
         // Recurrence variances are not tracked on update; the variance key is always sent as null.
-        cmd.Parameters.Add(new SqlParameter("@VarianceKey", (object)System.DBNull.Value));
+        cmd.Parameters.Add(new SqlParameter("@VarianceKey", System.DBNull.Value));
 
 		return LayUtilDA.RunSqlCmd(cmd);
 	}
@@ -176,8 +176,8 @@ public class CalendarDA
         // ids that have no prefix.
         cmd.CommandText = "UPDATE Activity SET EnableReminder=@bEnable WHERE ActivityID=@strId";
         cmd.CommandType = CommandType.Text;
-        cmd.Parameters.Add(new SqlParameter("@strId", (object)strId));
-        cmd.Parameters.Add(new SqlParameter("@bEnable", (object)bEnable));
+        cmd.Parameters.Add(new SqlParameter("@strId", strId));
+        cmd.Parameters.Add(new SqlParameter("@bEnable", bEnable));
 
         return LayUtilDA.RunSqlCmd(cmd);
     }
@@ -192,14 +192,14 @@ public class CalendarDA
         // The leading character is dropped because calendar keys for callbacks carry a 'c' prefix
         // added in GetAppmntFrmCallback; for example "c42" becomes "42". An empty DataKey makes
         // Substring throw.
-        cmd.Parameters.Add(new SqlParameter("@strId", (object)appt.DataKey.ToString().Trim().Substring(1)));
-        cmd.Parameters.Add(new SqlParameter("@ActivityDescription", (object)appt.Description));
+        cmd.Parameters.Add(new SqlParameter("@strId", appt.DataKey.ToString().Trim().Substring(1)));
+        cmd.Parameters.Add(new SqlParameter("@ActivityDescription", appt.Description));
         // The stored callback time is local, while the read query shifts it to UTC by the server's
         // hour offset, so the time is converted back with ToLocalTime before saving. Reading and
         // writing must stay symmetric or the callback drifts by the offset on each save.
-        cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", (object)DateTime.Parse(((Infragistics.WebUI.WebSchedule.Activity)appt).StartDateTimeUtc.ToLocalTime().ToString())));
-        cmd.Parameters.Add(new SqlParameter("@EnableReminder", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).EnableReminder));
-        cmd.Parameters.Add(new SqlParameter("@ReminderInterval", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).ReminderInterval.TotalSeconds));
+        cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", DateTime.Parse(appt.StartDateTimeUtc.ToLocalTime().ToString())));
+        cmd.Parameters.Add(new SqlParameter("@EnableReminder", appt.EnableReminder));
+        cmd.Parameters.Add(new SqlParameter("@ReminderInterval", appt.ReminderInterval.TotalSeconds));
 
         return LayUtilDA.RunSqlCmd(cmd);
     }
@@ -213,8 +213,8 @@ public class CalendarDA
         cmd.CommandType = CommandType.Text;
         // strId here must already be the bare callback id, without the 'c' prefix that calendar
         // keys carry.
-        cmd.Parameters.Add(new SqlParameter("@strId", (object)strId));
-        cmd.Parameters.Add(new SqlParameter("@EnableReminder", (object)bEnable));
+        cmd.Parameters.Add(new SqlParameter("@strId", strId));
+        cmd.Parameters.Add(new SqlParameter("@EnableReminder", bEnable));
 
         return LayUtilDA.RunSqlCmd(cmd);
     }
@@ -225,7 +225,7 @@ public class CalendarDA
         SqlCommand cmd = new SqlCommand();
         cmd.CommandText = "DELETE FROM [callback] WHERE sys_callback_id=@strId";
         cmd.CommandType = CommandType.Text;
-        cmd.Parameters.Add(new SqlParameter("@strId", (object)strId));
+        cmd.Parameters.Add(new SqlParameter("@strId", strId));
 
         return LayUtilDA.RunSqlCmd(cmd);
     }
@@ -238,13 +238,13 @@ public class CalendarDA
         cmd.CommandType = CommandType.Text;
         // Task keys carry a 't' prefix from GetAppmntFrmTask, so "t17" becomes "17". A key that is
         // not prefixed would lose its first digit and update the wrong row.
-        cmd.Parameters.Add(new SqlParameter("@strId", (object)appt.DataKey.ToString().Trim().Substring(1)));
-        cmd.Parameters.Add(new SqlParameter("@ActivityDescription", (object)appt.Description));
+        cmd.Parameters.Add(new SqlParameter("@strId", appt.DataKey.ToString().Trim().Substring(1)));
+        cmd.Parameters.Add(new SqlParameter("@ActivityDescription", appt.Description));
         // Same local-time rule as callbacks: sys_actionscheduleddate is read back through the
         // server's hour offset, so it must be written in local time.
-        cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", (object)DateTime.Parse(((Infragistics.WebUI.WebSchedule.Activity)appt).StartDateTimeUtc.ToLocalTime().ToString())));
-        cmd.Parameters.Add(new SqlParameter("@EnableReminder", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).EnableReminder));
-        cmd.Parameters.Add(new SqlParameter("@ReminderInterval", (object)((Infragistics.WebUI.WebSchedule.Activity)appt).ReminderInterval.TotalSeconds));
+        cmd.Parameters.Add(new SqlParameter("@StartDateTimeUtc", DateTime.Parse(appt.StartDateTimeUtc.ToLocalTime().ToString())));
+        cmd.Parameters.Add(new SqlParameter("@EnableReminder", appt.EnableReminder));
+        cmd.Parameters.Add(new SqlParameter("@ReminderInterval", appt.ReminderInterval.TotalSeconds));
 
         return LayUtilDA.RunSqlCmd(cmd);
     }
@@ -256,8 +256,8 @@ public class CalendarDA
         cmd.CommandText = "UPDATE [action] SET sys_EnableReminder=@EnableReminder WHERE sys_action_id=@strId";
         cmd.CommandType = CommandType.Text;
         // strId here must be the bare action id, without the 't' prefix.
-        cmd.Parameters.Add(new SqlParameter("@strId", (object)strId));
-        cmd.Parameters.Add(new SqlParameter("@EnableReminder", (object)bEnable));
+        cmd.Parameters.Add(new SqlParameter("@strId", strId));
+        cmd.Parameters.Add(new SqlParameter("@EnableReminder", bEnable));
 
         return LayUtilDA.RunSqlCmd(cmd);
     }
