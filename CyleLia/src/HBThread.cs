@@ -6770,34 +6770,34 @@ namespace CyleLia
         #region Old working method
         private bool MatchSel1(DataRow dr, DataRow drRequest)
         {
-            string fpatt1 = dr["sys_brsel_field"].ToString();
-            string fpatt2 = dr["sys_brsel_op"].ToString();
+            string strBRSel_Field = dr["sys_brsel_field"].ToString();
+            string strBRSel_Op = dr["sys_brsel_op"].ToString();
             // The rule value is lowercased once here to match the lowercased request value.
-            string fpatt3 = dr["sys_brsel_value"].ToString().ToLower();
+            string strBRSel_Val = dr["sys_brsel_value"].ToString().ToLower();
 
             string fval = "";
             // The sys_eclient_id field is compared by its raw value. The sys_company_id field is
             // resolved to a company name first, so rule values for it must hold names, not ids. A
             // missing column in either case makes the condition false instead of throwing.
-            if (fpatt1 == "sys_company_id" || fpatt1 == "sys_eclient_id") // client can be parent or child company
+            if (strBRSel_Field == "sys_company_id" || strBRSel_Field == "sys_eclient_id") // client can be parent or child company
             {
-                if (fpatt1 == "sys_eclient_id")
+                if (strBRSel_Field == "sys_eclient_id")
                 {
                     try
                     {
-                        fval = drRequest[fpatt1].ToString();
+                        fval = drRequest[strBRSel_Field].ToString();
                     }
                     catch (Exception)
                     {
                         return false;
                     }
                 }
-                else if (fpatt1 == "sys_company_id") // can be parent or child company
+                else if (strBRSel_Field == "sys_company_id") // can be parent or child company
                 {
                     string deptId = "";
                     try
                     {
-                        deptId = drRequest[fpatt1].ToString();
+                        deptId = drRequest[strBRSel_Field].ToString();
                     }
                     catch (Exception)
                     {
@@ -6807,35 +6807,35 @@ namespace CyleLia
                     fval = ReqDA.GetComNameFrmDeptId(deptId); // retriving company name
                 }
             }
-            else if (fpatt1 == "sys_requestclass_id")
+            else if (strBRSel_Field == "sys_requestclass_id")
             {
-                fval = drRequest[fpatt1].ToString();
+                fval = drRequest[strBRSel_Field].ToString();
             }
-            else if (fpatt1 == "sys_createdby")
+            else if (strBRSel_Field == "sys_createdby")
             {
-                fval = drRequest[fpatt1].ToString();
+                fval = drRequest[strBRSel_Field].ToString();
             }
-            else if (fpatt1 == "sys_changestatus_date")
+            else if (strBRSel_Field == "sys_changestatus_date")
             {
-                fval = drRequest[fpatt1].ToString();
+                fval = drRequest[strBRSel_Field].ToString();
             }
-            else if (fpatt1 == "sys_requeststatus")
+            else if (strBRSel_Field == "sys_requeststatus")
             {
                 // Status, urgency and impact are compared by display name, not by id. All
                 // comparisons are case-insensitive, because both sides are lowercased.
-                fval = ReqDA.GetRequestStatusNameById(drRequest[fpatt1].ToString());
+                fval = ReqDA.GetRequestStatusNameById(drRequest[strBRSel_Field].ToString());
             }
-            else if (fpatt1 == "sys_urgency")
+            else if (strBRSel_Field == "sys_urgency")
             {
-                fval = ReqDA.GetRequestUrgencyNameById(drRequest[fpatt1].ToString());
+                fval = ReqDA.GetRequestUrgencyNameById(drRequest[strBRSel_Field].ToString());
             }
-            else if (fpatt1 == "sys_impact")
+            else if (strBRSel_Field == "sys_impact")
             {
-                fval = ReqDA.GetRequestImpactNameById(drRequest[fpatt1].ToString());
+                fval = ReqDA.GetRequestImpactNameById(drRequest[strBRSel_Field].ToString());
             }
-            else if (drRequest[fpatt1] != null)
+            else if (drRequest[strBRSel_Field] != null)
             {
-                fval = drRequest[fpatt1].ToString();
+                fval = drRequest[strBRSel_Field].ToString();
             }
 
             fval = fval.ToLower();
@@ -6843,38 +6843,38 @@ namespace CyleLia
             // Matching for value and operator
             bool blnMatch = false;
 
-            switch (fpatt2)
+            switch (strBRSel_Op)
             {
                 case IS:
-                    if (fval == fpatt3)
+                    if (fval == strBRSel_Val)
                         blnMatch = true;
                     break;
 
                 case IS_NOT:
-                    if (fval != fpatt3)
+                    if (fval != strBRSel_Val)
                         blnMatch = true;
                     break;
 
                 case CONTAINS:
-                    if (fval.IndexOf(fpatt3) != -1)
+                    if (fval.IndexOf(strBRSel_Val) != -1)
                         blnMatch = true;
                     break;
                 case "exact":
-                    if (fval.IndexOf(fpatt3) != -1)
+                    if (fval.IndexOf(strBRSel_Val) != -1)
                     {
                         string inputString = fval;
 
                         // A single-word pattern tested against multi-word text must equal one
                         // whole word split on spaces or tabs. For example, "net" is found inside
                         // "dot network" but matches no word there, so the result stays false.
-                        if (inputString.Contains(' ') && !fpatt3.Contains(' '))
+                        if (inputString.Contains(' ') && !strBRSel_Val.Contains(' '))
                         {
                             // Break down by spaces if present
                             string[] words = inputString.Split(new char[] { ' ', '\t' });
 
                             for (int j = 0; j < words.Length; j++)
                             {
-                                if (words[j] == fpatt3)
+                                if (words[j] == strBRSel_Val)
                                 {
                                     blnMatch = true;
                                     break;
@@ -6886,22 +6886,22 @@ namespace CyleLia
                             // When the text has no space, or the pattern itself has a space, only
                             // an ordinal equality of the whole lowercased value counts. An IndexOf
                             // hit alone is not enough.
-                            blnMatch = fval.Equals((string)fpatt3, StringComparison.Ordinal);
+                            blnMatch = fval.Equals((string)strBRSel_Val, StringComparison.Ordinal);
                         }
                     }
                     break;
 
                 case DOES_NOT_CONTAIN:
-                    if (fval.IndexOf(fpatt3) == -1)
+                    if (fval.IndexOf(strBRSel_Val) == -1)
                         blnMatch = true;
                     break;
 
                 case "begins with":
-                    blnMatch = fval.StartsWith(fpatt3) ? true : false;
+                    blnMatch = fval.StartsWith(strBRSel_Val) ? true : false;
                     break;
 
                 case ENDS_WITH:
-                    blnMatch = fval.EndsWith(fpatt3) ? true : false;
+                    blnMatch = fval.EndsWith(strBRSel_Val) ? true : false;
                     break;
 
                 case AFTER:
@@ -6942,7 +6942,7 @@ namespace CyleLia
                     // The rule value must parse as an Int32, or Convert throws. The threshold is
                     // the value times 60, so a value of 3 gives 180, in the units GetReqDuration
                     // returns.
-                    double hourValue = Convert.ToInt32((string)(fpatt3)) * 60;
+                    double hourValue = Convert.ToInt32((string)(strBRSel_Val)) * 60;
                     if (longTimeElapsed > hourValue)
                         blnMatch = true;
                     break;
@@ -6969,7 +6969,7 @@ namespace CyleLia
 
                     // Same scaling as "after": the value times 60. With no last comment date,
                     // elapsed stays 0, so "within" matches for any non-negative value.
-                    double hourValuee = Convert.ToInt32((string)(fpatt3)) * 60;
+                    double hourValuee = Convert.ToInt32((string)(strBRSel_Val)) * 60;
                     if (longTimeAgo <= hourValuee)
                         blnMatch = true;
                     break;
