@@ -6886,7 +6886,7 @@ namespace CyleLia
                             // When the text has no space, or the pattern itself has a space, only
                             // an ordinal equality of the whole lowercased value counts. An IndexOf
                             // hit alone is not enough.
-                            blnMatch = fval.Equals((string)strBRSel_Val, StringComparison.Ordinal);
+                            blnMatch = fval.Equals(strBRSel_Val, StringComparison.Ordinal);
                         }
                     }
                     break;
@@ -6913,17 +6913,17 @@ namespace CyleLia
                     htOpenHr = null;
                     htCloseHr = null;
 
-                    string requestId = Convert.ToString((object)drRequest["sys_request_id"]);
-                    string siteId = Convert.ToString((object)drRequest["sys_siteid"]);
+                    string requestId = Convert.ToString(drRequest["sys_request_id"]);
+                    string siteId = Convert.ToString(drRequest["sys_siteid"]);
 
-                    if (!string.IsNullOrEmpty(Convert.ToString((object)drRequest["sys_lastcommentdate"])))
+                    if (!string.IsNullOrEmpty(Convert.ToString(drRequest["sys_lastcommentdate"])))
                     {
-                        dtLastcommment = Convert.ToDateTime((string)(drRequest["sys_lastcommentdate"].ToString()));
+                        dtLastcommment = Convert.ToDateTime(drRequest["sys_lastcommentdate"].ToString());
                     }
 
-                    if (!string.IsNullOrEmpty(Convert.ToString((object)drRequest["sys_changestatus_date"])))
+                    if (!string.IsNullOrEmpty(Convert.ToString(drRequest["sys_changestatus_date"])))
                     {
-                        dtSysChgStatus = Convert.ToDateTime((string)(drRequest["sys_changestatus_date"].ToString()));
+                        dtSysChgStatus = Convert.ToDateTime(drRequest["sys_changestatus_date"].ToString());
                     }
 
                     // Elapsed time counts from the later of the last comment and the last status
@@ -6942,24 +6942,24 @@ namespace CyleLia
                     // The rule value must parse as an Int32, or Convert throws. The threshold is
                     // the value times 60, so a value of 3 gives 180, in the units GetReqDuration
                     // returns.
-                    double hourValue = Convert.ToInt32((string)(strBRSel_Val)) * 60;
+                    double hourValue = Convert.ToInt32(strBRSel_Val) * 60;
                     if (longTimeElapsed > hourValue)
                         blnMatch = true;
                     break;
                 case "within":
                     DateTime dtLastCmt = DateTime.MinValue;
                     //Update Variable for Request Suspend
-                    if (!string.IsNullOrEmpty(Convert.ToString((object)drRequest["sys_lastcommentdate"])))
+                    if (!string.IsNullOrEmpty(Convert.ToString(drRequest["sys_lastcommentdate"])))
                     {
-                        dtLastCmt = Convert.ToDateTime((string)(drRequest["sys_lastcommentdate"].ToString()));
+                        dtLastCmt = Convert.ToDateTime(drRequest["sys_lastcommentdate"].ToString());
                     }
                     double longTimeAgo = 0;
                     listSus = null;
                     htOpenHr = null;
                     htCloseHr = null;
 
-                    string requestIds = Convert.ToString((object)drRequest["sys_request_id"]);
-                    string siteIds = Convert.ToString((object)drRequest["sys_siteid"]);
+                    string requestIds = Convert.ToString(drRequest["sys_request_id"]);
+                    string siteIds = Convert.ToString(drRequest["sys_siteid"]);
 
                     if (dtLastCmt > DateTime.MinValue)
                     {
@@ -6969,7 +6969,7 @@ namespace CyleLia
 
                     // Same scaling as "after": the value times 60. With no last comment date,
                     // elapsed stays 0, so "within" matches for any non-negative value.
-                    double hourValuee = Convert.ToInt32((string)(strBRSel_Val)) * 60;
+                    double hourValuee = Convert.ToInt32(strBRSel_Val) * 60;
                     if (longTimeAgo <= hourValuee)
                         blnMatch = true;
                     break;
@@ -7150,7 +7150,7 @@ namespace CyleLia
                         // A status email is sent only when the update reports success. drRequest
                         // still holds the values read before the update, and the notification
                         // relies on that.
-                        if (ReqDA.UpdateRequest((string)drRequest["sys_request_id"].ToString(), (string)fieldname, (string)val))
+                        if (ReqDA.UpdateRequest(drRequest["sys_request_id"].ToString(), fieldname, val))
                         {
                             if (fieldname.Equals("sys_requeststatus"))
                             {
@@ -7172,13 +7172,13 @@ namespace CyleLia
         {
             string reqstatus = Convert.ToString(drRequest["sys_requeststatus"]);
 
-            string setting_reqid = Convert.ToString((object)drRequest["sys_request_id"]);
-            string setting_requestclass_id = Convert.ToString((object)drRequest["sys_requestclass_id"]);
+            string setting_reqid = Convert.ToString(drRequest["sys_request_id"]);
+            string setting_requestclass_id = Convert.ToString(drRequest["sys_requestclass_id"]);
 
             DataSet dsRequestStatusInfo = UserDA.Getstatus(newStatus);
             if (dsRequestStatusInfo != null && dsRequestStatusInfo.Tables.Count > 0 && dsRequestStatusInfo.Tables[0].Rows.Count > 0)
             {
-                String setting_reqstatus = Convert.ToString((object)dsRequestStatusInfo.Tables[0].Rows[0]["sys_suspend"]);
+                String setting_reqstatus = Convert.ToString(dsRequestStatusInfo.Tables[0].Rows[0]["sys_suspend"]);
                 // A status whose sys_suspend is "2" sends the close emails, whether or not the
                 // status actually changed. Any other status sends change emails only when the old
                 // and new status ids differ.
@@ -7198,7 +7198,7 @@ namespace CyleLia
                             {
                                 foreach (DataRow dr in dsFullInfoUserInGrp.Tables[0].Rows)
                                 {
-                                    String toEmail = Convert.ToString((object)dr["sys_email"]);
+                                    String toEmail = Convert.ToString(dr["sys_email"]);
                                     // Members without an email address are skipped, and the rest
                                     // of the group is still notified.
                                     if (!string.IsNullOrEmpty(toEmail))
@@ -7221,7 +7221,7 @@ namespace CyleLia
                             DataSet dsUserInfo = ReqDA.GetEUserInfo(setting_eusername);
                             if (dsUserInfo != null && dsUserInfo.Tables.Count > 0 && dsUserInfo.Tables[0].Rows.Count > 0)
                             {
-                                String toEmail = Convert.ToString((object)dsUserInfo.Tables[0].Rows[0]["sys_email"]);
+                                String toEmail = Convert.ToString(dsUserInfo.Tables[0].Rows[0]["sys_email"]);
                                 String sSignatureTemp = "";
                                 if (!string.IsNullOrEmpty(toEmail))
                                 {
@@ -7248,7 +7248,7 @@ namespace CyleLia
                             DataSet dsUserInfo = UserDA.GetUserInfo(setting_reqowner);
                             if (dsUserInfo != null && dsUserInfo.Tables.Count > 0 && dsUserInfo.Tables[0].Rows.Count > 0)
                             {
-                                String toEmail = Convert.ToString((object)dsUserInfo.Tables[0].Rows[0]["sys_email"]);
+                                String toEmail = Convert.ToString(dsUserInfo.Tables[0].Rows[0]["sys_email"]);
                                 if (!string.IsNullOrEmpty(toEmail))
                                 {
                                     LayUtilDA.SendOutEmail(htSetting, "req_close_requestowner", toEmail, "", setting_reqowner, "request", setting_reqid,
@@ -7294,7 +7294,7 @@ namespace CyleLia
                             DataSet dsUserInfo = ReqDA.GetEUserInfo(setting_eusername);
                             if (dsUserInfo != null && dsUserInfo.Tables.Count > 0 && dsUserInfo.Tables[0].Rows.Count > 0)
                             {
-                                String toEmail = Convert.ToString((object)dsUserInfo.Tables[0].Rows[0]["sys_email"]);
+                                String toEmail = Convert.ToString(dsUserInfo.Tables[0].Rows[0]["sys_email"]);
                                 String sSignatureTemp = "";
                                 if (!string.IsNullOrEmpty(toEmail))
                                 {
@@ -7318,7 +7318,7 @@ namespace CyleLia
                             DataSet dsUserInfo = UserDA.GetUserInfo(setting_reqowner);
                             if (dsUserInfo != null && dsUserInfo.Tables.Count > 0 && dsUserInfo.Tables[0].Rows.Count > 0)
                             {
-                                String toEmail = Convert.ToString((object)dsUserInfo.Tables[0].Rows[0]["sys_email"]);
+                                String toEmail = Convert.ToString(dsUserInfo.Tables[0].Rows[0]["sys_email"]);
                                 if (!string.IsNullOrEmpty(toEmail))
                                 {
                                     // In this call the owner name is passed in the position used
