@@ -123,8 +123,7 @@ public class AssetDA
     public static System.Data.DataSet GetAllAsset()
     {
         string strSql = "SELECT [ASSETS]._NAME AS ASSET_NAME, [ASSETS]._IPADDRESS AS IPAddr, [ASSETS]._ASSETTAG AS ASSET_TAG, [LOCATIONS]._FULLNAME AS LOC_NAME FROM [ASSETS] Left join [LOCATIONS] ON [ASSETS]._LOCATIONID = [LOCATIONS]._LOCATIONID";
-        DataSet ds = GetDSSQL(strSql);
-        return ds;
+        return GetDSSQL(strSql);
     }
 
     //This method returns asset with provided id.

@@ -168,8 +168,7 @@ public class BusinessRuleDA
         objParam.Direction = ParameterDirection.Input;
         objParam.Value = srtval;
         theCmd.Parameters.Add(objParam);
-        DataSet objDBset = LayUtilDA.GetDSCMD(theCmd);
-        return objDBset;
+        return LayUtilDA.GetDSCMD(theCmd);
     }
 
     /// <summary>

@@ -57,14 +57,12 @@ public class CalendarDA
 
     public static DataSet GetResFrmUser()
     {
-        DataSet ds = LayUtilDA.GetDSSQL("SELECT sys_username AS ID, sys_username AS ResourceName, sys_username AS ResourceDescription, sys_email AS EmailAddress FROM [user] AS Resources");
-        return ds;
+        return LayUtilDA.GetDSSQL("SELECT sys_username AS ID, sys_username AS ResourceName, sys_username AS ResourceDescription, sys_email AS EmailAddress FROM [user] AS Resources");
     }
 
     public static DataSet GetUserAppmnt()
     {
-        DataSet ds = LayUtilDA.GetDSSQL("SELECT ActivityID AS ID, * FROM Activity");
-        return ds;
+        return LayUtilDA.GetDSSQL("SELECT ActivityID AS ID, * FROM Activity");
     }
 
     /// <summary>
@@ -107,8 +105,7 @@ public class CalendarDA
 		DataSet ds = LayUtilDA.GetDSCMD(cmd);
         if (ds!=null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            string strID = ds.Tables[0].Rows[0][0].ToString();
-            return strID;
+            return ds.Tables[0].Rows[0][0].ToString();
         }
         else
             return "-1";
@@ -133,8 +130,7 @@ public class CalendarDA
     {
         // Each activity appears once per row in ActivityResource, so an activity shared by several
         // resources is returned several times, each time with a different ResourceKey.
-        DataSet ds = LayUtilDA.GetDSSQL("SELECT RTRIM(convert(char,Activity.ActivityID)) AS ID, StartDateTimeUtc,Duration,Subject,Location,ActivityDescription,ReminderInterval,Status,ShowTimeAs,Importance ,RTRIM(convert(char,VarianceID)) AS VarianceID,'' AS RecurrencePattern,RecurrenceID,ActivityResource.ResourceID AS ResourceKey, AllDayEvent, EnableReminder FROM Activity, ActivityResource WHERE Activity.ActivityID=ActivityResource.ActivityID");
-        return ds;
+        return LayUtilDA.GetDSSQL("SELECT RTRIM(convert(char,Activity.ActivityID)) AS ID, StartDateTimeUtc,Duration,Subject,Location,ActivityDescription,ReminderInterval,Status,ShowTimeAs,Importance ,RTRIM(convert(char,VarianceID)) AS VarianceID,'' AS RecurrencePattern,RecurrenceID,ActivityResource.ResourceID AS ResourceKey, AllDayEvent, EnableReminder FROM Activity, ActivityResource WHERE Activity.ActivityID=ActivityResource.ActivityID");
     }
 
     public static Boolean UpdAct(Infragistics.WebUI.WebSchedule.Appointment appt)

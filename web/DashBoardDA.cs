@@ -283,8 +283,7 @@ public class DashboardDA
     /// </summary>
     public static DataSet GetReqByStatus()
     {
-        var dsOriginal = LayUtilDA.GetDSSQL("SELECT [status].sys_status, (SELECT count(sys_request_id) FROM request WHERE request.sys_requeststatus = [status].sys_status_ID) AS CountOfOpen FROM [status] WHERE sys_suspend<>2 ORDER BY [status].sys_status");
-        return dsOriginal;
+        return LayUtilDA.GetDSSQL("SELECT [status].sys_status, (SELECT count(sys_request_id) FROM request WHERE request.sys_requeststatus = [status].sys_status_ID) AS CountOfOpen FROM [status] WHERE sys_suspend<>2 ORDER BY [status].sys_status");
     }
 
     /// <summary>
@@ -503,8 +502,7 @@ public class DashboardDA
     /// </summary>
     public static DataSet GetChgByStatus()
     {
-        DataSet dsOriginal = LayUtilDA.GetDSSQL("SELECT [changestatus].sys_change_status, (SELECT count(sys_change_id) FROM change WHERE change.sys_change_status = [changestatus].sys_change_status_id AND (sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend<>2))) AS CountOfOpen FROM [changestatus] ORDER BY [changestatus].sys_change_status");
-        return dsOriginal;
+        return LayUtilDA.GetDSSQL("SELECT [changestatus].sys_change_status, (SELECT count(sys_change_id) FROM change WHERE change.sys_change_status = [changestatus].sys_change_status_id AND (sys_change_status IN (SELECT sys_change_status_id FROM changestatus WHERE sys_change_suspend<>2))) AS CountOfOpen FROM [changestatus] ORDER BY [changestatus].sys_change_status");
     }
     /// <summary>
     /// Change counts by impact, with a fixed "No Impact" row.

@@ -34,8 +34,7 @@ public class MailDA
         parm.Direction = ParameterDirection.Input;
         parm.Value = strId;
         cmd.Parameters.Add(parm);
-        bool blnRet = LayUtilDA.RunSqlCmd(cmd);
-        return blnRet;
+        return LayUtilDA.RunSqlCmd(cmd);
     }
 
     /// <summary>

@@ -41,8 +41,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Returns the text of the largest problem id. "1" is returned only when no row comes back at
@@ -200,8 +199,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Counts the rows of GetProblemTask; a null or empty DataSet gives 0.
@@ -258,8 +256,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Counts the rows of GetCommentByProblemId; a null DataSet gives 0.
@@ -293,8 +290,7 @@ public class ProblemDA
         objParam.Value = strUser;
         cmd.Parameters.Add(objParam);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static Int32 GetCommentReadCntByUserProblemId(string strId, string strUser)
     {
@@ -323,16 +319,14 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static DataSet GetOpenProblem()
     {
         string strSql = "SELECT * FROM problem " +
                         "WHERE (sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2)) " +
                         "ORDER BY sys_problem_id desc";
-        DataSet ds = LayUtilDA.GetDSSQL(strSql);
-        return ds;
+        return LayUtilDA.GetDSSQL(strSql);
     }
     /// <summary>
     /// Lists open problems plus every problem already linked to this request, even a closed one.
@@ -356,8 +350,7 @@ public class ProblemDA
         objParam.Value = strReqId;
         cmd.Parameters.Add(objParam);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Same as GetOpenLinkProblem4Req, keyed on the change id; LinkedChange puts already-linked
@@ -380,8 +373,7 @@ public class ProblemDA
         objParam.Value = strChangeId;
         cmd.Parameters.Add(objParam);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Search variant of GetOpenLinkProblem4Req. field "0" matches the summary as a substring, "1"
@@ -437,8 +429,7 @@ public class ProblemDA
         }
         cmd.Parameters.Add(objParam);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static DataSet GetProblemHistory(string strId, string strField)
     {
@@ -470,8 +461,7 @@ public class ProblemDA
             objParam.Value = strField;
             cmd.Parameters.Add(objParam);
         }
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static DataSet GetProblemByReqType(string strReqType)
     {
@@ -483,8 +473,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strReqType;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Lists a problem's attachments as a one-table DataSet with columns AttachDate and FileName. A
@@ -640,8 +629,7 @@ public class ProblemDA
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// Rewrites every field of one callback. The reminder flag is stored as the text "1" or "0".
@@ -794,8 +782,7 @@ public class ProblemDA
         cmd.Parameters.Add(objParam);
 
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// All comments of the problem, regardless of group. readby works as in
@@ -819,8 +806,7 @@ public class ProblemDA
         cmd.Parameters.Add(objParam);
 
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     /// <summary>
     /// An empty author or group is stored as NULL. A NULL group makes the comment visible to every
@@ -1038,8 +1024,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static DataSet GetProblemByAsset(string strAsset)
     {
@@ -1051,8 +1036,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strAsset;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static bool SetProblemAssignment(string strUser, string strGrp, string strProblemId)
     {
@@ -1100,8 +1084,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strProblemId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static Int32 GetLinkedOpenRequestCnt(string strProblemId)
         {
@@ -1128,8 +1111,7 @@ public class ProblemDA
             objParam.Direction = System.Data.ParameterDirection.Input;
             objParam.Value = strProblemId;
             cmd.Parameters.Add(objParam);
-            DataSet ds = LayUtilDA.GetDSCMD(cmd);
-            return ds;
+            return LayUtilDA.GetDSCMD(cmd);
         }
 
         public static DataSet GetLinkedChange(string strProblemId)
@@ -1142,8 +1124,7 @@ public class ProblemDA
             objParam.Direction = System.Data.ParameterDirection.Input;
             objParam.Value = strProblemId;
             cmd.Parameters.Add(objParam);
-            DataSet ds = LayUtilDA.GetDSCMD(cmd);
-            return ds;
+            return LayUtilDA.GetDSCMD(cmd);
         }
     /// <summary>
     /// Inserts a link row with no change id; nothing here stops the same pair from being inserted
@@ -1241,8 +1222,7 @@ public class ProblemDA
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
 
     }
     /// <summary>
@@ -1807,8 +1787,7 @@ public class ProblemDA
             objParam.Value = strUser;
             cmd.Parameters.Add(objParam);
 
-            DataSet ds = LayUtilDA.GetDSCMD(cmd);
-            return ds;
+            return LayUtilDA.GetDSCMD(cmd);
         }
         public static Int32 GetUserOpenProblemCnt(string strUser)
         {
@@ -1836,8 +1815,7 @@ public class ProblemDA
     {
         string strSql = "SELECT * FROM problem " +
                         "WHERE sys_problem_status in (SELECT sys_problem_status_id FROM [problemstatus] WHERE [sys_problem_suspend]=1)";
-        DataSet ds = LayUtilDA.GetDSSQL(strSql);
-        return ds;
+        return LayUtilDA.GetDSSQL(strSql);
 
     }
         public static Int32 GetProblemCntByHold()
@@ -1857,8 +1835,7 @@ public class ProblemDA
         {
             string strSql = "SELECT * FROM problem " +
                             "WHERE sys_resolve<getdate() AND (sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2))";
-            DataSet ds = LayUtilDA.GetDSSQL(strSql);
-            return ds;
+            return LayUtilDA.GetDSSQL(strSql);
 
         }
         public static Int32 GetProblemByOutSLACnt()
@@ -1881,8 +1858,7 @@ public class ProblemDA
         string strSql = "SELECT * FROM problem " +
                         "WHERE ( sys_escalate1<getdate() AND ((sys_escalate2 is NOT NULL AND sys_escalate2>getdate()) OR (sys_escalate2 is NULL AND sys_escalate3 is NOT NULL AND sys_escalate3>getdate()) OR (sys_escalate2 is NULL AND sys_escalate3 is NULL AND sys_resolve is NOT NULL AND sys_resolve>getdate()) OR (sys_escalate2 is NULL AND sys_escalate3 is NULL AND sys_resolve is NULL) )) " +
                         "AND (sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2))";
-        DataSet ds = LayUtilDA.GetDSSQL(strSql);
-        return ds;
+        return LayUtilDA.GetDSSQL(strSql);
 
     }
         public static Int32 GetProblemByLevel1Cnt()
@@ -1904,8 +1880,7 @@ public class ProblemDA
             string strSql = "SELECT * FROM problem " +
                             "WHERE (sys_escalate2<getdate() AND ((sys_escalate3 is NOT NULL AND sys_escalate3>getdate()) OR (sys_escalate3 is NULL AND sys_resolve is NOT NULL AND sys_resolve>getdate()) OR (sys_escalate3 is NULL AND sys_resolve is NULL) )) " +
                             "AND (sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2))";
-            DataSet ds = LayUtilDA.GetDSSQL(strSql);
-            return ds;
+            return LayUtilDA.GetDSSQL(strSql);
 
         }
         public static Int32 GetProblemByLevel2Cnt()
@@ -1926,8 +1901,7 @@ public class ProblemDA
             string strSql = "SELECT * FROM problem " +
                             "WHERE (sys_escalate3<getdate() AND ((sys_resolve is NOT NULL AND sys_resolve>getdate()) OR (sys_resolve is NULL) )) " +
                             "AND (sys_problem_status IN (SELECT sys_problem_status_id FROM problemstatus WHERE sys_problem_suspend<>2))";
-            DataSet ds = LayUtilDA.GetDSSQL(strSql);
-            return ds;
+            return LayUtilDA.GetDSSQL(strSql);
 
         }
         public static Int32 GetProblemByLevel3Cnt()
@@ -1950,8 +1924,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strItemId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static bool ClearAssets(string strItemId)
     {
@@ -2075,8 +2048,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strProblemId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static DataSet GetItServices(string strItemId)
     {
@@ -2088,8 +2060,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strItemId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
     public static bool ClearItServices(string strItemId)
     {
@@ -2136,8 +2107,7 @@ public class ProblemDA
         objParam.Direction = System.Data.ParameterDirection.Input;
         objParam.Value = strId;
         cmd.Parameters.Add(objParam);
-        DataSet ds = LayUtilDA.GetDSCMD(cmd);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmd);
     }
 
 }

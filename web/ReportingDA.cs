@@ -320,8 +320,7 @@ public class ReportingDA
         cmdExist.CommandType = System.Data.CommandType.Text;
         cmdExist.Parameters.AddWithValue("@nReportID", reportID);
 
-        System.Data.DataTable dsReturn = LayUtilDA.GetDSCMD(cmdExist).Tables[0];
-        return dsReturn;
+        return LayUtilDA.GetDSCMD(cmdExist).Tables[0];
     }
 
     #endregion

@@ -1445,8 +1445,7 @@ public partial class RequestDA
         pm.Value = strActionId;
         cmdSQL.Parameters.Add(pm);
 
-        DataSet ds = LayUtilDA.GetDSCMD(cmdSQL);
-        return ds;
+        return LayUtilDA.GetDSCMD(cmdSQL);
     }
 
     //strReqId - is request in suspension

@@ -151,8 +151,7 @@ public partial class UserDA
 
     public static DataTable GetCompaniesID()
     {
-        DataTable dt = LayUtilDA.GetDTSQL("SELECT sys_company_id FROM [company] order by sys_company_id asc");
-        return dt;
+        return LayUtilDA.GetDTSQL("SELECT sys_company_id FROM [company] order by sys_company_id asc");
     }
     public static DataSet GetCompanies()
     {
