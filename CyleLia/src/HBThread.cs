@@ -7879,8 +7879,7 @@ namespace CyleLia
 
         public string GetIdFrmText(string strSub, string strBody)
         {
-            string strFrmSubject = GetFirstNoFrmText(strSub);
-            return strFrmSubject;
+            return GetFirstNoFrmText(strSub);
         }
         #endregion
         

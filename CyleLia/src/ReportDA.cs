@@ -20,8 +20,7 @@ namespace CyleLia
         {
             // Due report schedules, oldest first; a schedule with NULL sys_nextruntime never
             // matches, so clearing it stops the schedule.
-            DataSet ds = LayUtilDA.GetDSSQL("SELECT * FROM schedule WHERE [sys_nextruntime]<GETDATE() AND [sys_schedule_type]='report' ORDER BY [sys_nextruntime] ASC");
-            return ds;
+            return LayUtilDA.GetDSSQL("SELECT * FROM schedule WHERE [sys_nextruntime]<GETDATE() AND [sys_schedule_type]='report' ORDER BY [sys_nextruntime] ASC");
         }
 
         /// <summary>

@@ -1721,8 +1721,7 @@ namespace CyleLia
             // Open request count per analyst, with statuses having sys_suspend = 2 left out.
             // Analysts with no such requests get no row at all. The triggered date and frequency
             // come along so the caller can decide whether to notify again.
-            DataSet ds = LayUtilDA.GetDSSQL("SELECT Count(sys_request_id) AS [reqcount], sys_username, sys_requestsover, sys_requestsovernotifygroup, sys_requestsovernotifyfreq, sys_requestsovertriggereddate FROM [request] INNER JOIN [user] ON [user].sys_username = [request].sys_assignedto WHERE (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) GROUP BY sys_username, sys_requestsover, sys_requestsovernotifygroup, sys_requestsovernotifyfreq, sys_requestsovertriggereddate");
-            return ds;
+            return LayUtilDA.GetDSSQL("SELECT Count(sys_request_id) AS [reqcount], sys_username, sys_requestsover, sys_requestsovernotifygroup, sys_requestsovernotifyfreq, sys_requestsovertriggereddate FROM [request] INNER JOIN [user] ON [user].sys_username = [request].sys_assignedto WHERE (sys_requeststatus IN (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)) GROUP BY sys_username, sys_requestsover, sys_requestsovernotifygroup, sys_requestsovernotifyfreq, sys_requestsovertriggereddate");
         }
 
         public static SqlCommand GetUserReqOverflowCmd(string strUser)
