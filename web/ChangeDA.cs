@@ -1512,7 +1512,7 @@ public class ChangeDA
         oPrm1.ParameterName = "@Requested";
         oPrm1.Direction = ParameterDirection.Input;
         // Passed as text; SQL Server converts it to the column's type when comparing.
-        oPrm1.Value = "1";
+        oPrm1.Value = LayUtil.idChgApprvState_Requested;
         oCmdSelect.Parameters.Add(oPrm1);
 
         return (LayUtilDA.GetDSCMD(oCmdSelect));
@@ -1714,7 +1714,7 @@ public class ChangeDA
         oPrm1 = new SqlParameter();
         oPrm1.ParameterName = "@strState";
         oPrm1.Direction = ParameterDirection.Input;
-        oPrm1.Value = "0";
+        oPrm1.Value = LayUtil.idChgApprvState_NotYetReq;
         oCmdInsert.Parameters.Add(oPrm1);
 
         return (LayUtilDA.RunSqlCmd(oCmdInsert));
@@ -1761,7 +1761,7 @@ public class ChangeDA
         oPrm1.Direction = ParameterDirection.Input;
         // Only state "1" records when the approval was requested; any other state leaves that time
         // NULL.
-        if (strState == "1")
+        if (strState == LayUtil.idChgApprvState_Requested)
             oPrm1.Value = DateTime.Now;
         else
             oPrm1.Value = DBNull.Value;

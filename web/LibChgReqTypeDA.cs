@@ -1146,7 +1146,7 @@ public class LibChgReqTypeDA
         parms = new SqlParameter();
         parms.ParameterName = "@strState";
         parms.Direction = ParameterDirection.Input;
-        parms.Value = "0";
+        parms.Value = LayUtil.idChgApprvState_NotYetReq;
         sqlcom.Parameters.Add(parms);
         return LayUtilDA.RunSqlCmd(sqlcom);
     }

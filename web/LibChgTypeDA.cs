@@ -248,7 +248,7 @@ public class LibChgTypeDA
         paratype = new SqlParameter();
         paratype.ParameterName = "@strState";
         paratype.Direction = ParameterDirection.Input;
-        paratype.Value = "0";
+        paratype.Value = LayUtil.idChgApprvState_NotYetReq;
         cmd.Parameters.Add(paratype);
 
         return LayUtilDA.RunSqlCmd(cmd);
