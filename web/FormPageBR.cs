@@ -255,20 +255,20 @@ public static class FormPageBR
         HtmlTableCell hti = new HtmlTableCell();
         htr.Cells.Add(hti);
 
-        ImageButton Hll = new ImageButton();
-        ImageButton ImageButton1 = new ImageButton();
+        ImageButton btnAddComment = new ImageButton();
+        ImageButton btnExpandAll = new ImageButton();
 
-        Hll.Style["Cursor"] = "pointer !important";
-        ImageButton1.Style["Cursor"] = "pointer !important";
-        ImageButton1.ImageUrl = "Application_Images/16x16/expandall-16.png";
-        ImageButton1.OnClientClick = "javascript:expandall();return false;";
-        ImageButton1.Style["margin-left"] = "8px";
-        ImageButton1.Style["margin-right"] = "8px";
+        btnAddComment.Style["Cursor"] = "pointer !important";
+        btnExpandAll.Style["Cursor"] = "pointer !important";
+        btnExpandAll.ImageUrl = "Application_Images/16x16/expandall-16.png";
+        btnExpandAll.OnClientClick = "javascript:expandall();return false;";
+        btnExpandAll.Style["margin-left"] = "8px";
+        btnExpandAll.Style["margin-right"] = "8px";
 
         if (bAllowChange)
         {
-            Hll.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
-            Hll.Click += onAdd;
+            btnAddComment.OnClientClick = "javascript:__doPostBack(this.name,'');return false;";
+            btnAddComment.Click += onAdd;
         }
         else
         {
@@ -277,21 +277,21 @@ public static class FormPageBR
             string sValue = SysDA.GetSettingValue("applockenduserclose", app);
             if (sValue == "false")
             {
-                Hll.OnClientClick = "window.location.href='" + strListURL + "';return false;";
+                btnAddComment.OnClientClick = "window.location.href='" + strListURL + "';return false;";
             }
             else
             {
-                Hll.Attributes.Add("onClick", "chkAllowComnt(this); return false;");
+                btnAddComment.Attributes.Add("onClick", "chkAllowComnt(this); return false;");
             }
         }
-        Hll.ImageUrl = "Application_Images/16x16/add_icon_16px.png";
-        Hll.ToolTip = "Add " + app["appcommentterm"];
-        Hll.ID = "btnAddCommnt";
-        ImageButton1.ID = "btnexpandall";
+        btnAddComment.ImageUrl = "Application_Images/16x16/add_icon_16px.png";
+        btnAddComment.ToolTip = "Add " + app["appcommentterm"];
+        btnAddComment.ID = "btnAddCommnt";
+        btnExpandAll.ID = "btnexpandall";
 
         hti.Align = "right";
-        hti.Controls.Add(Hll);
-        hti.Controls.Add(ImageButton1);
+        hti.Controls.Add(btnAddComment);
+        hti.Controls.Add(btnExpandAll);
         html.Controls.Add(htr);
 
         htr = new HtmlTableRow();
