@@ -2208,10 +2208,10 @@ namespace CyleLia
                             // plain-text body has no cid: references to rewrite.
                             if (strHasHtml == "true" && attachs.Count > 0)
                             {
-                                DateTime DATTST = DateTime.Now;
+                                DateTime dtStamp = DateTime.Now;
                                 // All inline images of one message share one timestamp folder.
                                 // This is taken once before the loop.
-                                string timetick = DATTST.Ticks.ToString();
+                                string timetick = dtStamp.Ticks.ToString();
                                 foreach (OpenPop.Mime.MessagePart email in attachs)
                                 {
                                     // Only parts that carry a Content-ID are treated as inline
@@ -2252,11 +2252,11 @@ namespace CyleLia
                                         // month-23 date could never be told apart, but 2024/11
                                         // gives "202411", the same segment as 2024-1 followed by
                                         // day folders. The directory on disk uses the same layout.
-                                        mailinlineimgpath = mailinlineimgpath + DataCommon.DataFolderName + "/MailInlineImage/" + DATTST.Year + DATTST.Month + "/" + DATTST.Day + "/" + timetick + "/" + attfilename;
+                                        mailinlineimgpath = mailinlineimgpath + DataCommon.DataFolderName + "/MailInlineImage/" + dtStamp.Year + dtStamp.Month + "/" + dtStamp.Day + "/" + timetick + "/" + attfilename;
 
                                         try
                                         {
-                                            directorypath = strAppRoot + DataCommon.DataFolder + "MailInlineImage\\" + DATTST.Year + DATTST.Month + "\\" + DATTST.Day + "\\" + timetick;
+                                            directorypath = strAppRoot + DataCommon.DataFolder + "MailInlineImage\\" + dtStamp.Year + dtStamp.Month + "\\" + dtStamp.Day + "\\" + timetick;
                                         }
                                         catch (Exception ex)
                                         {
