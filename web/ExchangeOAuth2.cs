@@ -25,11 +25,11 @@ public class ExchangeOAuth2
     public string ValidateExchangeEmail(string clientid, string clientsecret, string tenant, string userEmail)
     {
         string tmpResult = "";
-        StringBuilder ErrorEmail = new StringBuilder();
+        StringBuilder stepLog = new StringBuilder();
         try
         {
             LayUtil.LogInfo(LayUtil.LogType.Info, "ValidateExchangeEmail", "Validation Started", DateTime.Now);
-            ErrorEmail.AppendLine(string.Format("{0}-{1}", "ValidateExchangeEmail Started", DateTime.Now));
+            stepLog.AppendLine(string.Format("{0}-{1}", "ValidateExchangeEmail Started", DateTime.Now));
             string clientID = clientid;
             string clientSecret = clientsecret;
             string tenantID = tenant;
@@ -41,7 +41,7 @@ public class ExchangeOAuth2
 
             string tokenUri = string.Format("https://login.microsoftonline.com/{0}/oauth2/v2.0/token",
                 tenantID);
-            ErrorEmail.AppendLine(string.Format("{0}-{1}", "Poststring Started", DateTime.Now));
+            stepLog.AppendLine(string.Format("{0}-{1}", "Poststring Started", DateTime.Now));
             // Any HTTP failure during the token request is rethrown from _postString_EWS and ends
             // in the catch below as an ERROR result.
             string response = _postString_EWS(tokenUri, parameters);
@@ -51,7 +51,7 @@ public class ExchangeOAuth2
             string mailAddress = userEmail;
             // set email directory
             string directory = Directory.GetCurrentDirectory() + "\\inbox";
-            ErrorEmail.AppendLine(string.Format("{0}-{1}", "Local Inbox ", directory));
+            stepLog.AppendLine(string.Format("{0}-{1}", "Local Inbox ", directory));
             // The base directory is made to end in a backslash so the data folder path can be
             // appended directly.
             string CurrentDirectory =  AppDomain.CurrentDomain.BaseDirectory;
@@ -60,7 +60,7 @@ public class ExchangeOAuth2
                 CurrentDirectory += @"\";
             }
             var FilePath = CurrentDirectory + DataCommon.DataFolder + "\\emailbodies\\";
-            ErrorEmail.AppendLine(string.Format("{0}-{1}", "File Path ", directory));
+            stepLog.AppendLine(string.Format("{0}-{1}", "File Path ", directory));
 
             LayUtil.LogInfo(LayUtil.LogType.Info, "ExchangeOAuth LocalInbox", directory, DateTime.Now);
             LayUtil.LogInfo(LayUtil.LogType.Info, "ExchangeOAuth FilePath", FilePath, DateTime.Now);
@@ -92,17 +92,17 @@ public class ExchangeOAuth2
             LayUtil.LogInfo(LayUtil.LogType.Info, "ExchangeOAuth", "Checking Email Done", DateTime.Now);
             LayUtil.LogInfo(LayUtil.LogType.Info, "ExchangeOAuth", "Validation Exchange Done", DateTime.Now);
 
-            tmpResult = string.Format("{0}:{1}:{2}", "SUCCESS", AccessToken, ErrorEmail.ToString());
-            tmpResult = tmpResult + ":" + ErrorEmail.ToString();
+            tmpResult = string.Format("{0}:{1}:{2}", "SUCCESS", AccessToken, stepLog.ToString());
+            tmpResult = tmpResult + ":" + stepLog.ToString();
             client.Quit();
             return tmpResult;
             
         }
         catch (Exception ep)
         {
-            LayUtil.LogInfo(LayUtil.LogType.Info, "Validate Exchange Email ", ep.ToString() + "==" + ErrorEmail.ToString(), DateTime.Now);
+            LayUtil.LogInfo(LayUtil.LogType.Info, "Validate Exchange Email ", ep.ToString() + "==" + stepLog.ToString(), DateTime.Now);
             Console.WriteLine(ep.ToString());
-            tmpResult = string.Format("{0}:{1}:{2}", "ERROR", ep.ToString(),ErrorEmail.ToString());
+            tmpResult = string.Format("{0}:{1}:{2}", "ERROR", ep.ToString(),stepLog.ToString());
         }
 
         return tmpResult;
