@@ -6536,11 +6536,11 @@ public partial class UserDA
         prm.Value = strEUser;
         cmd.Parameters.Add(prm);
 
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         // The number of matching rows is returned. A null or empty result gives 0.
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            return strDS.Tables[0].Rows.Count;
+            return ds.Tables[0].Rows.Count;
         }
         return 0; 
     }
@@ -6962,13 +6962,13 @@ sys_assignedto = [user].sys_username AND (sys_requeststatus IN
         prm.Direction = ParameterDirection.Input;
         prm.Value = strSiteId;
         cmd.Parameters.Add(prm);
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
             // The first row is the lowest load because of the ORDER BY. An empty string means no
             // analyst qualified, and callers must handle that.
-            strReturn = strDS.Tables[0].Rows[0]["sys_username"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_username"].ToString();
         }
         return strReturn;
 
@@ -7008,11 +7008,11 @@ sys_assignedto = [user].sys_username AND (sys_requeststatus IN
         prm.Direction = ParameterDirection.Input;
         prm.Value = strReqType;
         cmd.Parameters.Add(prm);
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_username"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_username"].ToString();
         }
         return strReturn;
 
@@ -7050,11 +7050,11 @@ sys_assignedto = [user].sys_username AND (sys_requeststatus IN
         prm.Direction = ParameterDirection.Input;
         prm.Value = strSiteId;
         cmd.Parameters.Add(prm);
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_username"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_username"].ToString();
         }
         return strReturn;
 
@@ -7068,7 +7068,7 @@ sys_assignedto = [user].sys_username AND (sys_requeststatus IN
     {
         // This is the global fallback: the least-loaded analyst of all who can be assigned and are
         // not absent now, with no request type or site limit.
-        DataSet strDS = LayUtilDA.GetDSSQL(@"SELECT [user].sys_username, [user].sys_assign, 
+        DataSet ds = LayUtilDA.GetDSSQL(@"SELECT [user].sys_username, [user].sys_assign, 
 [user].sys_autoassign, (SELECT Count(sys_request_id) FROM request WHERE 
 sys_assignedto = [user].sys_username AND (sys_requeststatus IN 
 (SELECT sys_status_ID FROM status WHERE sys_suspend<>2))) AS CountOfsys_request_id
@@ -7084,9 +7084,9 @@ ORDER BY (SELECT Count(sys_request_id) FROM request WHERE
 sys_assignedto = [user].sys_username AND (sys_requeststatus IN 
 (SELECT sys_status_ID FROM status WHERE sys_suspend<>2)));");
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_username"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_username"].ToString();
         }
         return strReturn;
 
@@ -7119,11 +7119,11 @@ ORDER BY COUNT(request.sys_request_id)";
         prm.Direction = ParameterDirection.Input;
         prm.Value = strReqType;
         cmd.Parameters.Add(prm);
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_analgroup"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_analgroup"].ToString();
         }
         return strReturn;
 
@@ -7155,11 +7155,11 @@ ORDER BY COUNT(request.sys_request_id)";
         prm.Value = strReqType;
         cmd.Parameters.Add(prm);
         cmd.Parameters.AddWithValue("@strSiteId", strSiteId);
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_analgroup"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_analgroup"].ToString();
         }
         return strReturn;
 
@@ -7174,14 +7174,14 @@ ORDER BY COUNT(request.sys_request_id)";
     {
         // Group load here is the total of all requests ever assigned to the group, with no status
         // filter.
-        DataSet strDS = LayUtilDA.GetDSSQL(@"SELECT analgroup.sys_analgroup, Count(request.sys_request_id) AS CountOfsys_request_id
+        DataSet ds = LayUtilDA.GetDSSQL(@"SELECT analgroup.sys_analgroup, Count(request.sys_request_id) AS CountOfsys_request_id
 FROM analgroup LEFT JOIN request ON analgroup.sys_analgroup = request.sys_assignedtoanalgroup
 GROUP BY analgroup.sys_analgroup
 ORDER BY Count(request.sys_request_id)");
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_analgroup"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_analgroup"].ToString();
         }
         return strReturn;
 
@@ -7206,11 +7206,11 @@ ORDER BY Count(request.sys_request_id)";
         cmd.CommandType = CommandType.Text;
 
         cmd.Parameters.AddWithValue("@strSiteId", strSiteId);
-        DataSet strDS = LayUtilDA.GetDSCMD(cmd);
+        DataSet ds = LayUtilDA.GetDSCMD(cmd);
         string strReturn = "";
-        if (strDS != null && strDS.Tables.Count > 0 && strDS.Tables[0].Rows.Count > 0)
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
-            strReturn = strDS.Tables[0].Rows[0]["sys_analgroup"].ToString();
+            strReturn = ds.Tables[0].Rows[0]["sys_analgroup"].ToString();
         }
         return strReturn;
 
@@ -8372,8 +8372,8 @@ WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_dis
 
         String strAbsenceUser = sys_username;
         String strAbsenceUserEmail = GetAbsenceUseremail(sys_username);
-        DateTime strAbsenceStart = Start;
-        DateTime strAbsenceEnd = End;
+        DateTime dtAbsenceStart = Start;
+        DateTime dtAbsenceEnd = End;
         String strAbsenceStatus = sys_status_id.ToString();
 
         //Read global settings for exchange URL/login/account/password
@@ -8412,7 +8412,7 @@ WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_dis
                     {
                         strAbsenceUser = strAbsenceUserEmail;
                     }
-                    if (LayUtil.CreateExchangeAppointment(gValue["appabsenceexchangeurl"].ToString(), gValue["appabsenceexchangeversion"].ToString(), gValue["appabsenceexchangeuser"].ToString(), gValue["appabsenceexchangepass"].ToString(), strAbsenceUser, Subject, strAbsenceStart, strAbsenceEnd, out strExchangeItemId, out strErrDetail))
+                    if (LayUtil.CreateExchangeAppointment(gValue["appabsenceexchangeurl"].ToString(), gValue["appabsenceexchangeversion"].ToString(), gValue["appabsenceexchangeuser"].ToString(), gValue["appabsenceexchangepass"].ToString(), strAbsenceUser, Subject, dtAbsenceStart, dtAbsenceEnd, out strExchangeItemId, out strErrDetail))
                     {
                         // The calendar item id is stored against the new row so that a later
                         // update or delete can find the appointment.
@@ -8461,10 +8461,10 @@ WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_dis
                             objCompose["{{subject}}"] = Subject;
                             // "d" gives the short date pattern of the current culture, so the date
                             // format follows the server's culture settings.
-                            objCompose["{{startdate}}"] = strAbsenceStart.ToString("d");
-                            objCompose["{{starttime}}"] = strAbsenceStart.ToString("HH:mm");
-                            objCompose["{{enddate}}"] = strAbsenceEnd.ToString("d");
-                            objCompose["{{endtime}}"] = strAbsenceEnd.ToString("HH:mm");
+                            objCompose["{{startdate}}"] = dtAbsenceStart.ToString("d");
+                            objCompose["{{starttime}}"] = dtAbsenceStart.ToString("HH:mm");
+                            objCompose["{{enddate}}"] = dtAbsenceEnd.ToString("d");
+                            objCompose["{{endtime}}"] = dtAbsenceEnd.ToString("HH:mm");
                             objCompose["{{type}}"] = sys_userunavailreason_id;
                             // In this branch the login name is used, because the switch to email
                             // happens only in the approved branch.
