@@ -551,11 +551,11 @@ public class ReportingDA
         if (aReport.Type == "Grid")
         {
             string strWidth="100";
-            int strIndex = 0;
+            int nIndex = 0;
             if (aReport.MasterTableName == "request" || aReport.MasterTableName == "problem" || aReport.MasterTableName == "change" || aReport.MasterTableName == "action")
             {
-                strIndex++;
-                System.Xml.XmlElement xlnk = xml.CreateElement("field" + strIndex.ToString());
+                nIndex++;
+                System.Xml.XmlElement xlnk = xml.CreateElement("field" + nIndex.ToString());
                 xlnk.InnerText = aReport.MasterTableName + ".LNK";
                 if (tt[xlnk.InnerText] == null)
                 {
@@ -579,8 +579,8 @@ public class ReportingDA
             }
             foreach (string strfield in aReport.SelectedFields)
             {
-                strIndex++;
-                System.Xml.XmlElement xs = xml.CreateElement("field" + strIndex.ToString());
+                nIndex++;
+                System.Xml.XmlElement xs = xml.CreateElement("field" + nIndex.ToString());
                 xs.InnerText = strfield;
                 if (aReport.FieldsSummary[strfield] != null)
                 {
