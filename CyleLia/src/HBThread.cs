@@ -399,21 +399,21 @@ namespace CyleLia
 
 						Monitor.Exit(this);
 
-                        string nNowTime = GetSettingVal("bgprocessinterval");
+                        string strIntervalSecs = GetSettingVal("bgprocessinterval");
 
-                        if (LayUtilDA.IsNumeric(nNowTime))
+                        if (LayUtilDA.IsNumeric(strIntervalSecs))
 						{							
 							// The setting holds whole seconds and appending "000" turns it into
 							// milliseconds, so "30" becomes 30000 and the loop sleeps 30 seconds.
 							// A non-numeric or missing setting falls back to a 15-second pause.
-							Thread.Sleep(int.Parse(nNowTime + "000"));
+							Thread.Sleep(int.Parse(strIntervalSecs + "000"));
 						}
 						else
 						{
 							Thread.Sleep(15000);
 						}
 
-                        LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Interval:" + nNowTime + "000", DateTime.Now);
+                        LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Interval:" + strIntervalSecs + "000", DateTime.Now);
 
                     }
 					catch (Exception e)
@@ -3856,7 +3856,7 @@ namespace CyleLia
         /// </summary>
         private string ExchangeReceiveMails(string strServer, int nPort, string strUser, string strPass, bool bSSL, string strIMAPMailbox, string strSiteId, string strCompanyId, string ExchangeEmail, string AccessToken)
         {
-            string nVal = "";
+            string strReceiveResult = "";
             string newAccessToken = "";
             try
             {
@@ -3868,7 +3868,7 @@ namespace CyleLia
                     string oAuthUserName = GetSettingVal("clientid");
                     // These three settings are read but not used below; the refresh path reads
                     // them again itself.
-                    string oAuthClientKey = GetSettingVal("tenantid");
+                    string oAuthTenantId = GetSettingVal("tenantid");
                     string oAuthClientSecret = GetSettingVal("clientsecret");
 
                     LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ExchangeReceiveMails 27.1", " Eachange Email " + ExchangeEmail, System.DateTime.Now);
@@ -3878,19 +3878,19 @@ namespace CyleLia
                         LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 28", "Started", System.DateTime.Now);
                         // ExchangeEmail is passed both as the login user and as the last-but-one
                         // argument, while strUser is ignored.
-                        nVal = ReceiveExchangeEmailIMAP(strServer, nPort, ExchangeEmail, strPass, bSSL, strIMAPMailbox, strSiteId, strCompanyId, ExchangeEmail, AccessToken);
-                        LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5050", "End " + nVal, System.DateTime.Now);
-                        if (!string.IsNullOrEmpty(nVal))
+                        strReceiveResult = ReceiveExchangeEmailIMAP(strServer, nPort, ExchangeEmail, strPass, bSSL, strIMAPMailbox, strSiteId, strCompanyId, ExchangeEmail, AccessToken);
+                        LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5050", "End " + strReceiveResult, System.DateTime.Now);
+                        if (!string.IsNullOrEmpty(strReceiveResult))
                         {
-                            LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5051", "End " + nVal, System.DateTime.Now);
+                            LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5051", "End " + strReceiveResult, System.DateTime.Now);
                             // IndexOf > 0 means a colon that is not the first character, so
                             // ErrorArray[0] is never empty. ErrorArray[1] is always there, since
                             // one colon at least gives two parts.
-                            if (nVal.IndexOf(":") > 0)
+                            if (strReceiveResult.IndexOf(":") > 0)
                             {
-                                LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5052", "End " + nVal, System.DateTime.Now);
-                                ErrorArray = nVal.Split(':');
-                                LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5053", "End " + nVal, System.DateTime.Now);
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5052", "End " + strReceiveResult, System.DateTime.Now);
+                                ErrorArray = strReceiveResult.Split(':');
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 5053", "End " + strReceiveResult, System.DateTime.Now);
                                 if (ErrorArray[0] == "ERROR")
                                 {
                                     LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "SendOutExchangeEmail Calling SendExchangeMail End Unauthorized A: " + ErrorArray[0] + ":" + ErrorArray[1], System.DateTime.Now);
@@ -3932,20 +3932,20 @@ namespace CyleLia
                                 }
                             }
                         }
-                        LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 50", "End " + nVal, System.DateTime.Now);
+                        LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 50", "End " + strReceiveResult, System.DateTime.Now);
                     }
                 }
-                LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 51", "End " + nVal, System.DateTime.Now);
-                return nVal;
+                LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 51", "End " + strReceiveResult, System.DateTime.Now);
+                return strReceiveResult;
             }
             catch (Exception uvEx)
             {
                 // "0" marks an unexpected failure for the caller, as opposed to "" (no OAuth
                 // token) or the receive result text.
-                nVal = "0";
+                strReceiveResult = "0";
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveExchangeEmailIMAP 999", uvEx.ToString(), System.DateTime.Now);
             }
-            return nVal;
+            return strReceiveResult;
         }
         /// <summary>
         /// Polls one mailbox over IMAP, stores every new message with its history and files, and
@@ -8001,35 +8001,35 @@ namespace CyleLia
         #region For Email to pack Xml suspensions - begin
         string GetWeekDayNum(DateTime dt)
         {
-            string iDay;
+            string strDay;
             switch (dt.DayOfWeek.ToString())
             {
                 case "Monday":
-                    iDay = "1";
+                    strDay = "1";
                     break;
                 case "Tuesday":
-                    iDay = "2";
+                    strDay = "2";
                     break;
                 case "Wednesday":
-                    iDay = "3";
+                    strDay = "3";
                     break;
                 case "Thursday":
-                    iDay = "4";
+                    strDay = "4";
                     break;
                 case "Friday":
-                    iDay = "5";
+                    strDay = "5";
                     break;
                 case "Saturday":
-                    iDay = "6";
+                    strDay = "6";
                     break;
                 case "Sunday":
-                    iDay = "7";
+                    strDay = "7";
                     break;
                 default:
-                    iDay = "7";
+                    strDay = "7";
                     break;
             }
-            return iDay;
+            return strDay;
         }
 
         void PrePareHrHash()
