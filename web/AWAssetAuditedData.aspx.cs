@@ -97,7 +97,7 @@ public class AWAssetAuditedData : System.Web.UI.Page
             result.Tables[0].Columns.AddRange(new DataColumn[] { col0 });
             AddColumn("Item", dg);
             //1.根据第1个Item来构建Column
-            List<AuditedItem> itemList1 = audit.GetItemsInCategory((String)itemList[0]);
+            List<AuditedItem> itemList1 = audit.GetItemsInCategory(itemList[0]);
             foreach (AuditedItem item1 in itemList1)
             {
                 DataColumn col1 = new DataColumn(item1.Name, typeof(string));
@@ -126,7 +126,7 @@ public class AWAssetAuditedData : System.Web.UI.Page
                     value2 = value2.TrimEnd('/');
                 }
                 objs[rowColIndex++] = value2;
-                List<AuditedItem> itemList2 = audit.GetItemsInCategory((String)key2);
+                List<AuditedItem> itemList2 = audit.GetItemsInCategory(key2);
                 foreach (AuditedItem item2 in itemList2)
                 {
                     try

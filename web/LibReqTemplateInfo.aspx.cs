@@ -3264,13 +3264,13 @@ public partial class LibReqTemplateInfo : System.Web.UI.Page
         // then this level's value. Example: "Hardware", "Printer" and then "Toner" give
         // "Hardware/Printer/Toner".
         string strPK = GetParentReqType(nDepth);
-        if (((object)e.NewValue).ToString() != "")
+        if (e.NewValue.ToString() != "")
         {
             if (strPK != "")
                 strPK += "/";
             // The new value is URL-decoded before it is joined, so item values carried in encoded
             // form match the stored request type ids.
-            strPK += HttpUtility.UrlDecode(((object)e.NewValue).ToString());
+            strPK += HttpUtility.UrlDecode(e.NewValue.ToString());
         }
         // The hidden field holds the full path. GetUserInput reads sys_requesttype_id from it, not
         // from any one drop-down.

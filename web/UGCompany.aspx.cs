@@ -588,7 +588,7 @@ public class Admin_UGCompany : System.Web.UI.Page, System.Web.SessionState.IRequ
     {
         // remember the id of company
         ImageButton btn = (ImageButton)sender;
-        string id = (string)btn.CommandArgument;
+        string id = btn.CommandArgument;
         textNameH.Text = id;
         // clear error message.
         lbHoursMsg.Text = "";
@@ -773,7 +773,7 @@ public class Admin_UGCompany : System.Web.UI.Page, System.Web.SessionState.IRequ
     {
         // remember the id of company
         ImageButton btn = (ImageButton)sender;
-        string id = (string)btn.CommandArgument;
+        string id = btn.CommandArgument;
         textNameH.Text = id;
         // get info and show.
         DataSet ds = UserDA.GetCompanyInfo(id);
@@ -807,7 +807,7 @@ public class Admin_UGCompany : System.Web.UI.Page, System.Web.SessionState.IRequ
     {
         // hidden field
         ImageButton btn = (ImageButton)sender;
-        string id = (string)btn.CommandArgument;
+        string id = btn.CommandArgument;
         textComIdH.Text = id;
         UpdateSusList();
         // set title of dialog.
@@ -823,7 +823,7 @@ public class Admin_UGCompany : System.Web.UI.Page, System.Web.SessionState.IRequ
     {
         // hidden field
         ImageButton btn = (ImageButton)sender;
-        string id = (string)btn.CommandArgument;
+        string id = btn.CommandArgument;
         UserDA.DelSus(id);
         UpdateSusList();
     }
@@ -835,7 +835,7 @@ public class Admin_UGCompany : System.Web.UI.Page, System.Web.SessionState.IRequ
     {
         // hidden field
         ImageButton btn = (ImageButton)sender;
-        string id = (string)btn.CommandArgument;
+        string id = btn.CommandArgument;
         textCPSusIdH.Text = id;
 
         // enter edit mode by checking op

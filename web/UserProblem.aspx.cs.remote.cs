@@ -2424,9 +2424,9 @@ public class UserProblem : System.Web.UI.Page
             }
         }
 
-        if (htReqType[(string)strReqType] != null && htReqType[(string)strReqType].ToString() != "")
+        if (htReqType[strReqType] != null && htReqType[strReqType].ToString() != "")
         {
-            string strParentID = htReqType[(string)strReqType].ToString();
+            string strParentID = htReqType[strReqType].ToString();
             return strReqType.Substring(strParentID.Length + 1);
         }
         else
