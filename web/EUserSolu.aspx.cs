@@ -1164,8 +1164,7 @@ public partial class EUserSolu : Page, IRequiresSessionState
 		try 
 		{
 			DataRow dr = dsOldValue.Tables[0].Rows[0];
-			string strRet = dr[strField].ToString();
-			return strRet;
+			return dr[strField].ToString();
 		}
 		catch
 		{
@@ -1371,7 +1370,6 @@ public partial class EUserSolu : Page, IRequiresSessionState
 	public string GetAttachUrl(object obj)
 	{ 
 		// The file name is URL-encoded. The solution ID is appended as is.
-		string strUrl = "~/GetAttachment.aspx?fn=" + Server.UrlEncode(obj.ToString()) + "&sys_solution_id=" + ViewState["sys_solution_id"].ToString();
-		return strUrl;
+		return "~/GetAttachment.aspx?fn=" + Server.UrlEncode(obj.ToString()) + "&sys_solution_id=" + ViewState["sys_solution_id"].ToString();
 	}
 }

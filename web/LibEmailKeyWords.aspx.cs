@@ -30,8 +30,7 @@ public class MyLabelRendererReportXLS : IRenderLabel
         // The chart can ask for a row index past the table's end; those rows get an empty label.
         if (nItemInd < _dt.Rows.Count)
         {
-            string strLabel = _dt.Rows[nItemInd][0].ToString() + " (" + _dt.Rows[nItemInd][1].ToString() + ")";
-            return strLabel;
+            return _dt.Rows[nItemInd][0].ToString() + " (" + _dt.Rows[nItemInd][1].ToString() + ")";
         }
         return "";
     }

@@ -41,8 +41,7 @@ public class MyLabelRenderer: IRenderLabel
 
             if (dataIndex < _dataSource.Tables[0].Rows.Count)
             {
-                string textV = _dataSource.Tables[0].Rows[dataIndex][_Fld].ToString() + " (" + _dataSource.Tables[0].Rows[dataIndex]["CountOfOpen"].ToString() + ")";
-                return textV;
+                return _dataSource.Tables[0].Rows[dataIndex][_Fld].ToString() + " (" + _dataSource.Tables[0].Rows[dataIndex]["CountOfOpen"].ToString() + ")";
             }
             else
             {

@@ -21,8 +21,7 @@ public class MyLabelRendererStatByCom : Infragistics.UltraChart.Resources.IRende
         int i = (int)context["DATA_ROW"];
         if (i < _dt.Rows.Count)
         {
-            String ret = _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
-            return ret;
+            return _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
         }
         return "";
     }

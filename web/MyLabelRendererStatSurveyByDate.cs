@@ -17,8 +17,7 @@ public class MyLabelRendererStatSurveyByDate : IRenderLabel
 		int iRow = (int)context["DATA_ROW"];
 		if (iRow < _ds.Tables[0].Rows.Count)
 		{
-			string strLabel = _ds.Tables[0].Rows[iRow][_Fld].ToString();
-			return strLabel;
+			return _ds.Tables[0].Rows[iRow][_Fld].ToString();
 		}
 		return "";
 	}

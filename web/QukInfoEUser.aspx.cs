@@ -507,8 +507,7 @@ public partial class QukInfoEUser : System.Web.UI.Page
 
         if (this.dsVal == null || this.dsVal.Tables.Count <= 0 || this.dsVal.Tables[0].Rows.Count <= 0)
         {
-            string strVal = "";
-            return strVal;
+            return "";
         }
         else
         {

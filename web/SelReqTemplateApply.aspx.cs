@@ -116,8 +116,7 @@ public partial class SelReqTemplateApply : System.Web.UI.Page
             try
             {
                 DataRow row = dsTemplateValue.Tables[0].Rows[0];
-                string strValue = row[strField].ToString();
-                return strValue;
+                return row[strField].ToString();
             }
             catch
             {

@@ -341,8 +341,7 @@ public partial class SelSolu : System.Web.UI.Page
             try
             {
                 DataRow dr = dsOldValue.Tables[0].Rows[0];
-                string strVal = dr[strField].ToString();
-                return strVal;
+                return dr[strField].ToString();
 
             }
             catch

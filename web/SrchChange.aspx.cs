@@ -2191,8 +2191,7 @@ public partial class SrchChange : System.Web.UI.Page, IRequiresSessionState {
 
     public string GetValue(String strField) {
         if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0) {
-            string str = "";
-            return str;
+            return "";
         }
         // Same rules as GetUserVal: only the first row is read, and a missing column gives "".
         try {

@@ -651,8 +651,7 @@ public class MyLabelRendererStatByDate:Infragistics.UltraChart.Resources.IRender
             int i = (int)context["DATA_ROW"];
             if (i < _ds.Tables[0].Rows.Count)
             {
-                string retVal = _ds.Tables[0].Rows[i][_Fld].ToString();
-                return retVal;
+                return _ds.Tables[0].Rows[i][_Fld].ToString();
             }
             return "";
         }

@@ -695,8 +695,7 @@ public class MyLabelRendererStatByDept : Infragistics.UltraChart.Resources.IRend
         // Any index past the end of the table yields an empty label instead of an exception.
         if (row < _dt.Rows.Count)
         {
-            string strResult = _dt.Rows[row][_Fld].ToString() + " (" + _dt.Rows[row][_Val].ToString() + ")";
-            return strResult;
+            return _dt.Rows[row][_Fld].ToString() + " (" + _dt.Rows[row][_Val].ToString() + ")";
         }
         else
         {

@@ -1087,8 +1087,7 @@ public partial class UGEUserSrch : System.Web.UI.Page
     {
         if (ds == null || ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
         {
-            string strOut="";
-            return strOut;
+            return "";
         }
         try
         {

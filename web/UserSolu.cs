@@ -2397,8 +2397,7 @@ public partial class UserSolu : System.Web.UI.Page, System.Web.SessionState.IReq
             try
             {
                 DataRow dr = dsOldValue.Tables[0].Rows[0];
-                String str = dr[strField].ToString();
-                return str;
+                return dr[strField].ToString();
             }
             catch
             {
