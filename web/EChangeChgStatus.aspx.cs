@@ -134,9 +134,7 @@ public partial class EChangeChgStatus : System.Web.UI.Page
         try
         {
             DataRow dr = dsChangeValue.Tables[0].Rows[0];
-            string strValue;
-            strValue = dr[strField].ToString();
-            return strValue;
+            return dr[strField].ToString();
         }
         catch
         {

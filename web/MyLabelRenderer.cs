@@ -20,15 +20,13 @@ public class MyLabelRenderer: IRenderLabel
     public string ToString(Hashtable context)
     {
         int dataIndex;
-        string strRtn;
 
         if (_Fld == "sys_usernamecolumn")
         {
             dataIndex = (int)context["DATA_COLUMN"];
             if (dataIndex < _dataSource.Tables[0].Columns.Count)
             {
-                strRtn = _dataSource.Tables[0].Columns[dataIndex].ColumnName + " (" + _dataSource.Tables[0].Rows[0][dataIndex].ToString() + ")";
-                return strRtn;
+                return _dataSource.Tables[0].Columns[dataIndex].ColumnName + " (" + _dataSource.Tables[0].Rows[0][dataIndex].ToString() + ")";
             }
             else
             {

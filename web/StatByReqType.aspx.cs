@@ -571,9 +571,7 @@ public class MyLabelRendererStatByReqTypeA : IRenderLabel
 
         if (i < _dt.Rows.Count)
         {
-            string strLabel = _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
-
-            return strLabel;            
+            return _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
         }
         else
         {
@@ -605,9 +603,7 @@ public class MyLabelRendererStatByUserGrp : IRenderLabel
 
         if (i < _dt.Rows.Count)
         {
-            string strLabel = _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
-
-            return strLabel;
+            return _dt.Rows[i][_Fld].ToString() + " (" + _dt.Rows[i][_Val].ToString() + ")";
         }
         else
         {

@@ -1990,8 +1990,6 @@ public partial class DashboardLargeSize : System.Web.UI.Page
 
         public string ToString(System.Collections.Hashtable context)
         {
-            String strReturn = "";
-
             if (_Fld == "sys_usernamecolumn")
             {
                 // In column mode each chart column is one user, and the table holds a single row
@@ -2001,9 +1999,8 @@ public partial class DashboardLargeSize : System.Web.UI.Page
                 // An index past the last column returns an empty label rather than throwing.
                 if (dataColumnIndex < _dataSource.Tables[0].Columns.Count)
                 {
-                    strReturn = _dataSource.Tables[0].Columns[dataColumnIndex].ColumnName + " (" +
+                    return _dataSource.Tables[0].Columns[dataColumnIndex].ColumnName + " (" +
                                 _dataSource.Tables[0].Rows[0][dataColumnIndex].ToString() + ")";
-                    return strReturn;
                 }
                 else
                 {
@@ -2020,9 +2017,8 @@ public partial class DashboardLargeSize : System.Web.UI.Page
                 // An index past the last row returns an empty label rather than throwing.
                 if (dataRowIndex < _dataSource.Tables[0].Rows.Count)
                 {
-                    strReturn = _dataSource.Tables[0].Rows[dataRowIndex][_Fld].ToString() + " (" +
+                    return _dataSource.Tables[0].Rows[dataRowIndex][_Fld].ToString() + " (" +
                                 _dataSource.Tables[0].Rows[dataRowIndex]["CountOfOpen"].ToString() + ")";
-                    return strReturn;
                 }
                 else
                 {

@@ -2234,8 +2234,7 @@ public partial class EUserInfoUser : System.Web.UI.Page
         try
         {
             DataRow dr = dsOldValue.Tables[0].Rows[0];
-            strResult = dr[strField].ToString();
-            return strResult;
+            return dr[strField].ToString();
         }
         catch
         {
