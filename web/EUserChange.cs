@@ -2034,11 +2034,11 @@ public class EUserChange : System.Web.UI.Page
             int nSize = ParentPage.nPageSize;
             // The configured size is offered as an extra choice only when the fixed 5 to 100 list
             // would not include it. For example, 12 or 150 is added, while 20 is not.
-            if (nSize % 5 != 0 || nSize > 100)
+            if (nSize % LayUtil.nPageSizeStep != 0 || nSize > LayUtil.nPageMaxSize)
             {
                 ddlShow.Items.Add(new ListItem(nSize.ToString(), nSize.ToString()));
             }
-            for (int i = 5; i <= 100; i += 5)
+            for (int i = LayUtil.nPageSizeStep; i <= LayUtil.nPageMaxSize; i += LayUtil.nPageSizeStep)
             {
                 ddlShow.Items.Add(new ListItem(i.ToString(), i.ToString()));
             }

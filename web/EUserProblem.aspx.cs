@@ -2270,11 +2270,11 @@ public partial class EUserProblem : System.Web.UI.Page
             div.Controls.Add(lb5);
             DropDownList ddlPageSize = new DropDownList();
             int nStdVal = ep.nPageSize;
-            if (nStdVal % 5 != 0 || nStdVal > 100)
+            if (nStdVal % LayUtil.nPageSizeStep != 0 || nStdVal > LayUtil.nPageMaxSize)
             {
                 ddlPageSize.Items.Add(new ListItem(nStdVal.ToString(), nStdVal.ToString()));
             }
-            for (int n = 5; n <= 100; n += 5)
+            for (int n = LayUtil.nPageSizeStep; n <= LayUtil.nPageMaxSize; n += LayUtil.nPageSizeStep)
             {
                 ddlPageSize.Items.Add(new ListItem(n.ToString(), n.ToString()));
             }

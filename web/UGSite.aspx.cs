@@ -497,11 +497,11 @@ public partial class Admin_UGSite : System.Web.UI.Page
             // 17 is not a multiple of 5, so it is added as an extra size option. This keeps the
             // default size selectable.
             int nMaxRows = 17;
-            if (nMaxRows % 5 != 0 || nMaxRows > 100)
+            if (nMaxRows % LayUtil.nPageSizeStep != 0 || nMaxRows > LayUtil.nPageMaxSize)
             {
                 ddl1.Items.Add(new ListItem(nMaxRows.ToString(), nMaxRows.ToString()));
             }
-            for (int i = 5; i <= 100; i += 5)
+            for (int i = LayUtil.nPageSizeStep; i <= LayUtil.nPageMaxSize; i += LayUtil.nPageSizeStep)
             {
                 ddl1.Items.Add(new ListItem(i.ToString(), i.ToString()));
             }

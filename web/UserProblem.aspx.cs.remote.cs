@@ -1356,12 +1356,12 @@ public class UserProblem : System.Web.UI.Page
 			DropDownList idPageSize = new DropDownList();
 
 			int pageSizeSelected = parentPage.nPageSize;
-			if (pageSizeSelected % 5 != 0 || pageSizeSelected > 100)
+			if (pageSizeSelected % LayUtil.nPageSizeStep != 0 || pageSizeSelected > LayUtil.nPageMaxSize)
 			{
 				idPageSize.Items.Add(new ListItem(pageSizeSelected.ToString(), pageSizeSelected.ToString()));
 			}
 
-			for (int j = 5; j <= 100; j = j + 5)
+			for (int j = LayUtil.nPageSizeStep; j <= LayUtil.nPageMaxSize; j = j + LayUtil.nPageSizeStep)
 			{
 				idPageSize.Items.Add(new ListItem(j.ToString(), j.ToString()));
 			}
