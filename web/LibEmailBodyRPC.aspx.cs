@@ -2283,34 +2283,33 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
 
         /// <summary>
         /// Saves the ticked statuses for either status dropdown and then sets the matching Enable
-        /// flag. oldAssigVal receives the event's NewValue and newAssigVaut its OldValue; newVaule
-        /// is split from the former.
+        /// flag. newValues is split from the event's NewValue and oldValues from its OldValue.
         /// </summary>
         protected void ddRstChg_ValueChanged(object sender, EventArgs e)
         {
             Infragistics.Web.UI.ListControls.WebDropDown ddRstChg = (Infragistics.Web.UI.ListControls.WebDropDown)sender;
-            string newAssigVaut = ((Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs)e).OldValue.ToString();
-            string oldAssigVal = ((Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs)e).NewValue.ToString();
+            string strOldValue = ((Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs)e).OldValue.ToString();
+            string strNewValue = ((Infragistics.Web.UI.ListControls.DropDownValueChangedEventArgs)e).NewValue.ToString();
             // Values arrive as a URL-encoded list. For example "Open%2CClosed" becomes
             // "Open,Closed" and splits into "Open" and "Closed".
-            oldAssigVal = oldAssigVal.Replace("%2C", ",");
-            oldAssigVal = oldAssigVal.Replace("%20", " ");
+            strNewValue = strNewValue.Replace("%2C", ",");
+            strNewValue = strNewValue.Replace("%20", " ");
 
-            string[] newVaule = oldAssigVal.Split(',');
-            string[] oldVaule = newAssigVaut.Split(',');
+            string[] newValues = strNewValue.Split(',');
+            string[] oldValues = strOldValue.Split(',');
             int val = 0;
 
             // Ticking "(None)" clears every tick and returns without saving, so the stored
             // statuses are unchanged by that postback.
-            if ((oldAssigVal.Contains("(None)")) && (!newAssigVaut.Contains("(None)")))
+            if ((strNewValue.Contains("(None)")) && (!strOldValue.Contains("(None)")))
             {
-                foreach (Infragistics.Web.UI.ListControls.DropDownItem dr in ddRstChg.Items)
+                foreach (Infragistics.Web.UI.ListControls.DropDownItem item in ddRstChg.Items)
                 {
-                    dr.Selected = false;
+                    item.Selected = false;
                 }
                 return;
             }
-            else if ((oldAssigVal.Contains("(None)")) && (newAssigVaut.Equals("(None)")))
+            else if ((strNewValue.Contains("(None)")) && (strOldValue.Equals("(None)")))
             {
 
                 ddRstChg.Items[0].Selected = false;
@@ -2322,20 +2321,20 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
             { 
                 // Every status in one list is first written "False" and every status in the other
                 // is then written "True". A status present in both therefore ends up "True".
-                foreach (string dr in oldVaule)
+                foreach (string strStatus in oldValues)
                 {
-                    if (dr != "(None)")
+                    if (strStatus != "(None)")
                     {
-                        SysDA.SaveStatusValue(dr, "False");
+                        SysDA.SaveStatusValue(strStatus, "False");
                         val = 0;
                     }
                 }
 
-                foreach (string dr in newVaule)
+                foreach (string strStatus in newValues)
                 {
-                    if (dr != "(None)")
+                    if (strStatus != "(None)")
                     {
-                        SysDA.SaveStatusValue(dr, "True");
+                        SysDA.SaveStatusValue(strStatus, "True");
                         val = 1;
                     }
                 }
@@ -2357,20 +2356,20 @@ public partial class LibEmailBodyRPC : System.Web.UI.Page
             }
             else if (ddRstChg.ID == "ddReqestOwnerChg")
             {
-                foreach (string dr in oldVaule)
+                foreach (string strStatus in oldValues)
                 {
-                    if (dr != "(None)")
+                    if (strStatus != "(None)")
                     {
-                        SysDA.SaveStatusOwnerValue(dr, "False");
+                        SysDA.SaveStatusOwnerValue(strStatus, "False");
                         val = 0;
                     }
                 }
 
-                foreach (string dr in newVaule)
+                foreach (string strStatus in newValues)
                 {
-                    if (dr != "(None)")
+                    if (strStatus != "(None)")
                     {
-                        SysDA.SaveStatusOwnerValue(dr, "True");
+                        SysDA.SaveStatusOwnerValue(strStatus, "True");
                         val = 1;
                     }
                 }
