@@ -73,12 +73,12 @@ public partial class ChangeHistory : System.Web.UI.Page
         ddField.Items.Add(item);
 
         // Get Master Table Column Info
-        DataSet tbl;
-        tbl = DataDesignDA.GetTblCol("change");
+        DataSet dsCols;
+        dsCols = DataDesignDA.GetTblCol("change");
         
-        if (tbl != null && tbl.Tables.Count > 0)
+        if (dsCols != null && dsCols.Tables.Count > 0)
         {
-            foreach (DataRow row in tbl.Tables[0].Rows)
+            foreach (DataRow row in dsCols.Tables[0].Rows)
             {
                 item = new DropDownItem(row["ColName"].ToString(), row["ColName"].ToString());
                 ddField.Items.Add(item);

@@ -459,9 +459,9 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
                         if (strReqClsType != "")
                         {
                             string strXml = FormDesignerDA.LoadClassFormXML("sys_requestclass_xmluserform", strReqClsType);
-                            XmlDocument dsXML = new XmlDocument();
-                            dsXML.LoadXml(strXml);
-                            foreach (XmlElement nodeTmp in dsXML.DocumentElement.ChildNodes)
+                            XmlDocument xmlClassForm = new XmlDocument();
+                            xmlClassForm.LoadXml(strXml);
+                            foreach (XmlElement nodeTmp in xmlClassForm.DocumentElement.ChildNodes)
                             {
                                 if (nodeTmp.Name.Length >= 9 && nodeTmp.Name.Substring(0, 9) == "sys_field") continue;
                                 if (nodeTmp.Name.Length >= 5 && nodeTmp.Name.Substring(0, 5) == "field") continue;

@@ -241,8 +241,8 @@ public partial class StatByCom : System.Web.UI.Page
 
     private void GetData()
     {
-        System.Data.SqlClient.SqlCommand strSQLCmd = new System.Data.SqlClient.SqlCommand();
-        strSQLCmd.CommandType = System.Data.CommandType.Text;
+        System.Data.SqlClient.SqlCommand sqlCmd = new System.Data.SqlClient.SqlCommand();
+        sqlCmd.CommandType = System.Data.CommandType.Text;
 
         StringBuilder strQuery = new StringBuilder();
         // A site-access value of "0" leaves sites unrestricted, so only an explicitly chosen site
@@ -253,29 +253,29 @@ public partial class StatByCom : System.Web.UI.Page
             if (this.sys_siteidH.Text != "")
             {
                 strQuery.Append(" AND request.sys_siteid = @sys_siteid");
-                strSQLCmd.Parameters.AddWithValue("@sys_siteid", this.sys_siteidH.Text);
+                sqlCmd.Parameters.AddWithValue("@sys_siteid", this.sys_siteidH.Text);
             }
         }
         else
         {
             strQuery.Append(" AND request.sys_siteid IN (SELECT sys_siteid FROM analsite WHERE sys_username = @sys_username)");
-            strSQLCmd.Parameters.AddWithValue("@sys_username", Session["User"].ToString());
+            sqlCmd.Parameters.AddWithValue("@sys_username", Session["User"].ToString());
             if (this.sys_siteidH.Text != "")
             {
                 strQuery.Append(" AND request.sys_siteid = @sys_siteid");
-                strSQLCmd.Parameters.AddWithValue("@sys_siteid", this.sys_siteidH.Text);
+                sqlCmd.Parameters.AddWithValue("@sys_siteid", this.sys_siteidH.Text);
             }
         }
 
         if (this.sys_assignedtoH.Text != "")
         {
             strQuery.Append(" AND sys_assignedto = @sys_assignedto");
-            strSQLCmd.Parameters.AddWithValue("@sys_assignedto", this.sys_assignedtoH.Text);
+            sqlCmd.Parameters.AddWithValue("@sys_assignedto", this.sys_assignedtoH.Text);
         }
         if (this.sys_assignedtoanalgroupH.Text != "")
         {
             strQuery.Append(" AND sys_assignedtoanalgroup = @sys_assignedtoanalgroup");
-            strSQLCmd.Parameters.AddWithValue("@sys_assignedtoanalgroup", this.sys_assignedtoanalgroupH.Text);
+            sqlCmd.Parameters.AddWithValue("@sys_assignedtoanalgroup", this.sys_assignedtoanalgroupH.Text);
         }
 
         // Statuses with sys_suspend = 2 count as closed, and every other status counts as open.
@@ -354,11 +354,11 @@ public partial class StatByCom : System.Web.UI.Page
         // requests on the final day are included.
         DateTime from = DateTime.Parse(((DateTime)dpFrom.Value).ToShortDateString() + " 12:00:00 AM");
         DateTime to = DateTime.Parse(((DateTime)dpTo.Value).ToShortDateString() + " 23:59:59 PM");
-        strSQLCmd.Parameters.AddWithValue("@DateFrom", from);
-        strSQLCmd.Parameters.AddWithValue("@DateTo", to);
+        sqlCmd.Parameters.AddWithValue("@DateFrom", from);
+        sqlCmd.Parameters.AddWithValue("@DateTo", to);
 
-        strSQLCmd.CommandText = sqlQuery.ToString();
-        dsData = LayUtilDA.GetDSCMD(strSQLCmd);
+        sqlCmd.CommandText = sqlQuery.ToString();
+        dsData = LayUtilDA.GetDSCMD(sqlCmd);
 
         #region Add 2 field for counting
         // Add 1 fields
@@ -398,28 +398,28 @@ public partial class StatByCom : System.Web.UI.Page
 
         #region To calcualte total figure
         // To Get the total figure of the unassigned euser
-        strSQLCmd = new System.Data.SqlClient.SqlCommand();
-        strSQLCmd.CommandType = System.Data.CommandType.Text;
+        sqlCmd = new System.Data.SqlClient.SqlCommand();
+        sqlCmd.CommandType = System.Data.CommandType.Text;
 
         // The second query reuses the filter text built for the first one, so it must receive
         // every parameter that text names. The parameters cannot be shared, because a SqlParameter
         // belongs to one command at a time.
         if (this.ViewState["sys_statsaccesssite"].ToString() != "0")
         {
-            strSQLCmd.Parameters.AddWithValue("@sys_username", Session["User"].ToString());
+            sqlCmd.Parameters.AddWithValue("@sys_username", Session["User"].ToString());
         }
         if (this.sys_siteidH.Text != "")
         {
-            strSQLCmd.Parameters.AddWithValue("@sys_siteid", this.sys_siteidH.Text);
+            sqlCmd.Parameters.AddWithValue("@sys_siteid", this.sys_siteidH.Text);
         }
 
         if (this.sys_assignedtoH.Text != "")
         {
-            strSQLCmd.Parameters.AddWithValue("@sys_assignedto", this.sys_assignedtoH.Text);
+            sqlCmd.Parameters.AddWithValue("@sys_assignedto", this.sys_assignedtoH.Text);
         }
         if (this.sys_assignedtoanalgroupH.Text != "")
         {
-            strSQLCmd.Parameters.AddWithValue("@sys_assignedtoanalgroup", this.sys_assignedtoanalgroupH.Text);
+            sqlCmd.Parameters.AddWithValue("@sys_assignedtoanalgroup", this.sys_assignedtoanalgroupH.Text);
         }
 
         sqlQuery = new StringBuilder();
@@ -477,12 +477,12 @@ public partial class StatByCom : System.Web.UI.Page
         sqlQuery.Append("FROM [company] ");
 
 
-        strSQLCmd.Parameters.AddWithValue("@DateFrom", from);
-        strSQLCmd.Parameters.AddWithValue("@DateTo", to);
+        sqlCmd.Parameters.AddWithValue("@DateFrom", from);
+        sqlCmd.Parameters.AddWithValue("@DateTo", to);
 
 
-        strSQLCmd.CommandText = sqlQuery.ToString();
-        DataSet dsTotal = LayUtilDA.GetDSCMD(strSQLCmd);
+        sqlCmd.CommandText = sqlQuery.ToString();
+        DataSet dsTotal = LayUtilDA.GetDSCMD(sqlCmd);
         #endregion
 
     }

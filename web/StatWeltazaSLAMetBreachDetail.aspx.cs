@@ -205,29 +205,29 @@ WHERE (sys_requestclosedate BETWEEN @DateFrom AND @DateTo) AND sys_requestclosed
         //Calculate values for 'total' and 'PercenatageMet'
         foreach (DataRow dr in dtData.Rows)
         {
-            int bBreach = 0;
-            int bMet = 0;
+            int nBreach = 0;
+            int nMet = 0;
 
             string cntMet = dr["CntMet"].ToString();
             string cntBreach = dr["CntBreach"].ToString();
 
             if (LayUtil.IsNumeric(cntMet))
             {
-                bMet = int.Parse(cntMet);
+                nMet = int.Parse(cntMet);
             }
 
             if (LayUtil.IsNumeric(cntBreach))
             {
-                bBreach = int.Parse(cntBreach);
+                nBreach = int.Parse(cntBreach);
             }
 
-            int total = bMet + bBreach;
+            int total = nMet + nBreach;
 
             dr["Total"] = total;
 
             if (total > 0)
             {
-                dr["PercentageMet"] = String.Format("{0:F2}%", (((float)bMet * 100) / total));
+                dr["PercentageMet"] = String.Format("{0:F2}%", (((float)nMet * 100) / total));
             }
             else
             {

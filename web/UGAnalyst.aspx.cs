@@ -519,11 +519,11 @@ public partial class Admin_UGAnalyst : System.Web.UI.Page
             UserDA.DeleteUserWhiteBoard(strName);
             SysUtlDA.MoveTemplettoAnotherOwnedby("", strName);
             //get commentID with connection to removing user using SQL query
-            DataSet cmdt = SysUtlDA.GetCommentID(strName);
+            DataSet dsComments = SysUtlDA.GetCommentID(strName);
             // Viewed markers for the user's comments are removed before the comments themselves.
-            if (cmdt.Tables[0].Rows.Count > 0)
+            if (dsComments.Tables[0].Rows.Count > 0)
             {
-                foreach (DataRow dr in cmdt.Tables[0].Rows)
+                foreach (DataRow dr in dsComments.Tables[0].Rows)
                 {
                     PurgecommtViewed(dr["sys_comment_id"].ToString());
                 }

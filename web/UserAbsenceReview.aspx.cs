@@ -35,20 +35,20 @@ public partial class UserAbsenceReview : System.Web.UI.Page
         }
         else
         {
-            DataTable da = UserDA.GetUserAbsenceById(int.Parse(strId));
+            DataTable dtAbsence = UserDA.GetUserAbsenceById(int.Parse(strId));
 
-            if (da == null || da.Rows.Count <= 0)
+            if (dtAbsence == null || dtAbsence.Rows.Count <= 0)
             {
                 Response.End();
                 return;
             }
             else
             {
-                DataRow li = da.Rows[0];
+                DataRow drAbsence = dtAbsence.Rows[0];
 
                 // Only the approver recorded on the request may review it. Anyone else gets the
                 // message and no controls filled.
-                if (li["sys_approver"].ToString() != Session["User"].ToString())
+                if (drAbsence["sys_approver"].ToString() != Session["User"].ToString())
                 {
                     lbTTL.Text = "Sorry, you are not the right Approver for this request.";
                     return;
@@ -66,14 +66,14 @@ public partial class UserAbsenceReview : System.Web.UI.Page
                         }
                     }
 
-                    lbNote.Text = li["sys_userunavail_note"].ToString();
-                    lbStartTime.Text = li["sys_userunavail_startdatetime"].ToString();
-                    lbEndTime.Text = li["sys_userunavail_enddatetime"].ToString();
+                    lbNote.Text = drAbsence["sys_userunavail_note"].ToString();
+                    lbStartTime.Text = drAbsence["sys_userunavail_startdatetime"].ToString();
+                    lbEndTime.Text = drAbsence["sys_userunavail_enddatetime"].ToString();
                     this.lbUserTerm.Text = Application["appuserterm"].ToString() + ":";
-                    this.lbUser.Text = li["sys_username"].ToString();
-                    this.lbType.Text = li["sys_userunavailreason_id"].ToString();
+                    this.lbUser.Text = drAbsence["sys_username"].ToString();
+                    this.lbType.Text = drAbsence["sys_userunavailreason_id"].ToString();
 
-                    this.cbStatus.SelectedValue = li["sys_status_id"].ToString();
+                    this.cbStatus.SelectedValue = drAbsence["sys_status_id"].ToString();
 
                     lbTTL.Text = "Review Absence Request";
                 }
@@ -89,29 +89,29 @@ public partial class UserAbsenceReview : System.Web.UI.Page
         // The record and the approver are fetched and checked again on save, because the first
         // check happened on an earlier request.
         string strId = ViewState["id"].ToString();
-        DataTable da = UserDA.GetUserAbsenceById(int.Parse(strId));
+        DataTable dtAbsence = UserDA.GetUserAbsenceById(int.Parse(strId));
 
-        if (da == null || da.Rows.Count <= 0)
+        if (dtAbsence == null || dtAbsence.Rows.Count <= 0)
         {
             Response.End();
         }
         else
         {
-            DataRow li = da.Rows[0];
+            DataRow drAbsence = dtAbsence.Rows[0];
 
-            if (li["sys_approver"].ToString() != Session["User"].ToString())
+            if (drAbsence["sys_approver"].ToString() != Session["User"].ToString())
             {
                 lbTTL.Text = "Sorry, you are not the right Approver for this request.";
                 return;
             }
 
             //update
-            UserDA.UpdateAbsence(strId, li["sys_userunavail_note"].ToString(),
-                    (DateTime)li["sys_userunavail_startdatetime"],
-                    (DateTime)li["sys_userunavail_enddatetime"],
+            UserDA.UpdateAbsence(strId, drAbsence["sys_userunavail_note"].ToString(),
+                    (DateTime)drAbsence["sys_userunavail_startdatetime"],
+                    (DateTime)drAbsence["sys_userunavail_enddatetime"],
                     null, null, RecurrenceState.NotRecurring,
-                    null, null, null, 0, li["sys_username"].ToString(),
-                    li["sys_userunavailreason_id"].ToString(),
+                    null, null, null, 0, drAbsence["sys_username"].ToString(),
+                    drAbsence["sys_userunavailreason_id"].ToString(),
                     Session["User"].ToString(), int.Parse(cbStatus.SelectedValue));
             lbMsg.Text = "Saved.";
         }
