@@ -191,13 +191,13 @@ public partial class EProblemInfo : System.Web.UI.Page
                     
                     t.Width = "100%";
                     r.Cells.Add(c);
-                    HyperLink li = new HyperLink();
-                    li.ImageUrl = "~/Application_Images/16x16/icons_edit_16px.png";
-                    li.ToolTip = "Show/Hide Tools";
-                    li.ID = "hl" + xn.Name;
+                    HyperLink hlTools = new HyperLink();
+                    hlTools.ImageUrl = "~/Application_Images/16x16/icons_edit_16px.png";
+                    hlTools.ToolTip = "Show/Hide Tools";
+                    hlTools.ID = "hl" + xn.Name;
                     c.Align = "right";
                     c.Height = "16px";
-                    c.Controls.Add(li);
+                    c.Controls.Add(hlTools);
                     t.Controls.Add(r);
 
                     r = new HtmlTableRow();
@@ -245,7 +245,7 @@ public partial class EProblemInfo : System.Web.UI.Page
                         edtCause = edt;
                     else if (xn.InnerText == "sys_problem_solution")
                         edtSolution = edt;
-                    li.NavigateUrl = "javascript:Show_HTMLTools(this, '" + edt.ClientID + "')";
+                    hlTools.NavigateUrl = "javascript:Show_HTMLTools(this, '" + edt.ClientID + "')";
                 }
                 else
                 {
