@@ -12,7 +12,7 @@ using System.Xml;
 using Telerik.Web.UI;
 
 /// <summary>
-/// Summary description for ProblemInfoster.
+/// Summary description for EProblemInfo.
 /// 
 /// This show/ edit the info of a problem
 /// </summary>
