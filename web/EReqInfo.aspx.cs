@@ -493,7 +493,7 @@ public partial class EReqInfo : System.Web.UI.Page
                             }
                             else
                             {
-                                // Issue #97 - Be able to clear a date value for manual population
+                                // Be able to clear a date value for manual population
                                 t.Nullable = true;
                                 t.Value = null;
                             }
@@ -824,7 +824,7 @@ public partial class EReqInfo : System.Web.UI.Page
                             // Session["User"] must be set whenever a request ID exists, or
                             // ToString throws.
                             nCommentRead = RequestDA.GetCommentReadCntByUserReqId(ViewState["sys_request_id"].ToString(), Session["User"].ToString());
-                            // Issue #75 - affects items tab and follow ups tab
+                            // Affects items tab and follow ups tab
                             if (nComment > 0)
                             {
                                 // More comments than the user has read selects the unread image.
@@ -1160,7 +1160,7 @@ public partial class EReqInfo : System.Web.UI.Page
                         nLen++;
 
                         // Attachments
-                        // Issue #106 - Allow end user to attach documents
+                        // Allow end user to attach documents
                         Session["docstatus"] = "";
                         if (SysDA.GetSettingValue("appenduserallowadddoc", Application) == "true")
                         {
@@ -1277,7 +1277,7 @@ public partial class EReqInfo : System.Web.UI.Page
 
                             ctlParent.Controls.Add(h);
 
-                            // issue #106 - Add asset information
+                            // Add asset information
                             if (SysDA.GetSettingValue("appallowenduserviewasset", Application) == "true")
                             {
                                 h = new HyperLink();
