@@ -412,7 +412,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         if (dsMatches == null || dsMatches.Tables.Count <= 0)
             return dt;
 
-        DataTable dtMatches = (DataTable)dsMatches.Tables[0];
+        DataTable dtMatches = dsMatches.Tables[0];
 
         // DataFrom and ExactVal are added to the query's own table before it is copied or merged,
         // so both columns reach the combined result.
@@ -1310,7 +1310,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         ctrltab.ID = "ProblemTabs";
         ctrltab.BorderWidth = Unit.Pixel(0);
         ctrltab.BorderColor = LayUtil.GetColorFrmStr(
-            LayUtil.GetAttribute((XmlElement)xmlForm.DocumentElement, "pagecolor"));
+            LayUtil.GetAttribute(xmlForm.DocumentElement, "pagecolor"));
 
         // Convert.ToInt32 throws on a missing or non-numeric top or left. The tab sits 300px below
         // and 15px right of the layout position: top 20 and left 10 give 320px and 35px.
@@ -1396,7 +1396,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
         ctrltab.Tabs.Add(pg);
 
         pg.BackColor = LayUtil.GetColorFrmStr(
-                LayUtil.GetAttribute((XmlElement)xmlForm.DocumentElement, "pagecolor"));
+                LayUtil.GetAttribute(xmlForm.DocumentElement, "pagecolor"));
 
         pg.ScrollBars = Infragistics.Web.UI.ContentOverflow.Auto;
 

@@ -662,7 +662,7 @@ public class Admin_FormEditRSField : System.Web.UI.Page, System.Web.SessionState
 
                 // The new field goes before the first sys_button1 element so that the buttons stay
                 // after the columns. When no such element exists, it is appended.
-                tList = ((XmlElement)nodeLnk).GetElementsByTagName("sys_button1");
+                tList = nodeLnk.GetElementsByTagName("sys_button1");
                 if (tList.Count > 0)
                     nodeLnk.InsertBefore(eleField, tList[0]);
                 else

@@ -40,7 +40,7 @@ public partial class ChangeCommentInline : System.Web.UI.Page
         hlAdd.NavigateUrl = GetURL("");
         hlBack.NavigateUrl = Session["ButtonBack"].ToString();
 
-        ((Infragistics.Web.UI.LayoutControls.WebDialogWindow)dialogDelConfirm).WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+        dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         hdgData.EmptyRowsTemplate = new MyEmptyRowsTemplate("No " + Application["appcommentterm"] + "s");
         LayUtil.SetFont(form1, Application);
     }
@@ -55,11 +55,11 @@ public partial class ChangeCommentInline : System.Web.UI.Page
         }else{
             ds = ChangeDA.GetCommentByChangeIdUser(ViewState["sys_change_id"].ToString(), Session["User"].ToString());
         }
-        ((Infragistics.Web.UI.DataSourceControls.WebHierarchicalDataSource)hds).DataViews[0].DataSource = ds;
-        ((Infragistics.Web.UI.DataSourceControls.WebHierarchicalDataSource)hds).DataViews[1].DataSource = ds;
+        hds.DataViews[0].DataSource = ds;
+        hds.DataViews[1].DataSource = ds;
 
-        ((Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid)hdgData).DataSource = hds;
-        ((Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid)hdgData).DataBind();
+        hdgData.DataSource = hds;
+        hdgData.DataBind();
     }
 
     protected override void OnInit(EventArgs e)
@@ -68,7 +68,7 @@ public partial class ChangeCommentInline : System.Web.UI.Page
         //////////////////////////////////////////////
         // Assign Delegates
         //////////////////////////////////////////////
-        ((Infragistics.Web.UI.GridControls.WebHierarchicalDataGrid)hdgData).InitializeRow += new Infragistics.Web.UI.GridControls.InitializeRowEventHandler(dg_InitializeRow);
+        hdgData.InitializeRow += new Infragistics.Web.UI.GridControls.InitializeRowEventHandler(dg_InitializeRow);
     }
 
     private void dg_InitializeRow(object sender, Infragistics.Web.UI.GridControls.RowEventArgs e)
@@ -106,7 +106,7 @@ public partial class ChangeCommentInline : System.Web.UI.Page
         RequestDA.DelComment(sValH);
         ((Infragistics.Web.UI.Framework.ObjectCollection)(hdgData.Rows)).Clear();
         UpdateList();
-        ((Infragistics.Web.UI.LayoutControls.WebDialogWindow)dialogDelConfirm).WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
+        dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
     }
     protected void hdgData_RowIslandsPopulated(object sender, Infragistics.Web.UI.GridControls.ContainerRowEventArgs e)
     {

@@ -545,7 +545,7 @@ public partial class Admin_FormEditUsrField : System.Web.UI.Page
 			}
 		}
 		nbrField++;
-		XmlElement element = (XmlElement)xmlForm.CreateElement("field" + nbrField.ToString());
+		XmlElement element = xmlForm.CreateElement("field" + nbrField.ToString());
         element.InnerText = ddFieldName.SelectedValue;
         LayUtil.SetAttribute(element, "font-family", ddFont.SelectedValue);
         LayUtil.SetAttribute(element, "font-size", ddFontSize.SelectedValue);
@@ -870,7 +870,7 @@ public partial class Admin_FormEditUsrField : System.Web.UI.Page
                 {
                     if (eNode.Name == ParentPage.textEleH.Text)
                     {
-                        XmlElement element = (XmlElement)ParentPage.xmlForm.CreateElement("readonlyuser");
+                        XmlElement element = ParentPage.xmlForm.CreateElement("readonlyuser");
                         LayUtil.SetAttribute(element, "user", strUser);
                         eNode.AppendChild(element);
                     }

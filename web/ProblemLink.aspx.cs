@@ -153,7 +153,7 @@ public partial class ProblemLink : System.Web.UI.Page
             DataRow dr;
             foreach (DataRow drow in dsReq.Tables[0].Rows)
             {
-                dr = (DataRow)drow;
+                dr = drow;
                 // Hashtable.Add throws on a duplicate key, so a request linked twice to the same
                 // problem stops the whole page.
                 htProblemReq.Add(dr["sys_request_id"].ToString(), "true");
@@ -168,7 +168,7 @@ public partial class ProblemLink : System.Web.UI.Page
             DataRow dr;
             foreach (DataRow drow in dsChg.Tables[0].Rows)
             {
-                dr = (DataRow)drow;
+                dr = drow;
                 htProblemChange.Add(dr["sys_change_id"].ToString(), "true");
             }
         }

@@ -100,7 +100,7 @@ public partial class Analyst_ReqChgStatus : System.Web.UI.Page
                 htStatus[dr["sys_status_ID"].ToString()] = dr["sys_status"].ToString();
             }
         }
-        if (IsStatusOpen(strStatus) || ((DataTable)dsUser.Tables[0]).Rows[0]["sys_requestsclosedatechange"].ToString() != "1")
+        if (IsStatusOpen(strStatus) || dsUser.Tables[0].Rows[0]["sys_requestsclosedatechange"].ToString() != "1")
         {
             lbChgClsTime.Visible = false;
         }
