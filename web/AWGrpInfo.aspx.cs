@@ -7,7 +7,7 @@ public class AWGrpInfo : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
     protected new System.Web.Profile.DefaultProfile Profile {
-        get { return (System.Web.Profile.DefaultProfile)((object)this.Context.Profile); }
+        get { return (System.Web.Profile.DefaultProfile)this.Context.Profile; }
     }
 
     protected new ASP.global_asax ApplicationInstance {

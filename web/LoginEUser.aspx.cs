@@ -46,11 +46,11 @@ public partial class LoginEUser : System.Web.UI.Page, System.Web.SessionState.IR
             String outpTime = outp.ToString();
             if (outpTime!="" && outpTime!="0")
             {
-                Session["UtcTimeset"] = (Object)outpTime;
+                Session["UtcTimeset"] = outpTime;
             }
             else
 			{
-				Session["UtcTimeset"] = (Object)"+0";
+				Session["UtcTimeset"] = "+0";
 			}
         }
 
