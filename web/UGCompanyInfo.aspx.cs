@@ -717,7 +717,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
         if (htChildName[strField] != null)
         {
             TextBox tb = (TextBox)cPlaceHolder.FindControl("text" + htChildName[strField].ToString());
-            if (tb != (TextBox)null)
+            if (tb != null)
             {
                 strVal = tb.Text;
             }
@@ -746,7 +746,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
             {
 
                 WebDropDown dd = (WebDropDown)cPlaceHolder.FindControl("dd" + child.Name);
-                if (dd != (WebDropDown)null)
+                if (dd != null)
                 {
                     strVal = dd.SelectedValue;
                 }
@@ -757,7 +757,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                 if (child.GetAttribute("htmleditor") == "true")
                 {
                     RadEditor html = (RadEditor)cPlaceHolder.FindControl("html" + child.Name);
-                    if (html != (RadEditor)null)
+                    if (html != null)
                     {
                         strVal = html.Content;
                     }
@@ -765,7 +765,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                 else if (DataDesignDA.GetFieldType("company", child.InnerText) == "DateTime")
                 {
                     WebDatePicker wdp = (WebDatePicker)cPlaceHolder.FindControl("datepicker" + child.Name);
-                    if (wdp != (WebDatePicker)null)
+                    if (wdp != null)
                     {
                         strVal = wdp.Text;
                     }
@@ -774,7 +774,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                 {
 
                     TextBox tb = (TextBox)cPlaceHolder.FindControl("text" + child.Name);
-                    if (tb != (TextBox)null)
+                    if (tb != null)
                     {
                         strVal = tb.Text;
                     }
@@ -794,7 +794,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                 if (child.GetAttribute("htmleditor") == "true")
                 {
                     RadEditor html = (RadEditor)cPlaceHolder.FindControl("html" + child.Name);
-                    if (html != (RadEditor)null)
+                    if (html != null)
                     {
                         strVal = html.Content;
                     }
@@ -802,7 +802,7 @@ public partial class UGCompanyInfo : System.Web.UI.Page, System.Web.SessionState
                 else
                 {
                     TextBox tb = (TextBox)cPlaceHolder.FindControl("text" + child.Name);
-                    if (tb != (TextBox)null)
+                    if (tb != null)
                     {
                         strVal = tb.Text;
                     }
