@@ -2112,7 +2112,7 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
     {
          WebDataGrid g = (WebDataGrid)sender;
         // Only the first sorted column is stored.
-        Session["ProblemSortField"] = ((ControlDataField)e.SortedColumns[0].Column).Key;
+        Session["ProblemSortField"] = e.SortedColumns[0].Column.Key;
         Session["ProblemSortAsc"] = e.SortedColumns[0].SortDirection;
     }
 

@@ -40,8 +40,8 @@ public partial class Analyst_ReqHistory : System.Web.UI.Page
             return;
         }
         lbTTL.Text = "History for " + Application["apprequestterm"] + " Id " + HttpUtility.HtmlEncode(this.ViewState["sys_request_id"].ToString());
-        ((Infragistics.Web.UI.GridControls.FieldCaption)dgHistory.Columns[1].Header).Text = Application["appuserterm"].ToString();
-        ((Infragistics.Web.UI.GridControls.FieldCaption)dgHistory.Columns[2].Header).Text = Application["appenduserterm"].ToString();
+        dgHistory.Columns[1].Header.Text = Application["appuserterm"].ToString();
+        dgHistory.Columns[2].Header.Text = Application["appenduserterm"].ToString();
         Infragistics.Web.UI.ListControls.DropDownItem drItem1;
         // The "(None)" entry carries an empty value, which is passed as the sort field when no
         // column is chosen.

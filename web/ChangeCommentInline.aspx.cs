@@ -104,7 +104,7 @@ public partial class ChangeCommentInline : System.Web.UI.Page
             return;
         }
         RequestDA.DelComment(sValH);
-        ((Infragistics.Web.UI.Framework.ObjectCollection)(hdgData.Rows)).Clear();
+        hdgData.Rows.Clear();
         UpdateList();
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
     }

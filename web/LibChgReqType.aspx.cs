@@ -65,7 +65,7 @@ public partial class LibChgReqType : System.Web.UI.Page
     /// </summary>
     private void LoadTypesTree()
     {
-        ((System.Web.UI.StateManagedCollection)this.treeChgReqTypes.Nodes).Clear();
+        this.treeChgReqTypes.Nodes.Clear();
 
         //root node
         Telerik.Web.UI.RadTreeNode rootNode = new Telerik.Web.UI.RadTreeNode();
@@ -306,7 +306,7 @@ public partial class LibChgReqType : System.Web.UI.Page
                     curNode.Text = textTypeName.Text;
 
                     //delete sub nodes
-                    ((System.Web.UI.StateManagedCollection)curNode.Nodes).Clear();
+                    curNode.Nodes.Clear();
 
                     //create sub nodes
                     LoadSubTree(curNode.Value, curNode);
@@ -364,7 +364,7 @@ public partial class LibChgReqType : System.Web.UI.Page
                 ViewState["sys_change_requesttype_id"] = strReqType;
 
                 //refresh
-                ((System.Web.UI.StateManagedCollection)curNode.Nodes).Clear();
+                curNode.Nodes.Clear();
                 LoadSubTree(curNode.Value, curNode);
 
                 textAssignedAnalyst.Text = this.sys_userH.Text;
@@ -530,7 +530,7 @@ public partial class LibChgReqType : System.Web.UI.Page
                     this.treeChgReqTypes.Nodes.Remove(srcNode);
                 }
 
-                ((System.Web.UI.StateManagedCollection)desNode.Nodes).Clear();
+                desNode.Nodes.Clear();
                 LoadSubTree(desNode.Value, desNode);
                 desNode.Selected = true;
             }
@@ -566,7 +566,7 @@ public partial class LibChgReqType : System.Web.UI.Page
                     this.treeChgReqTypes.Nodes.Remove(srcNode);
                 }
 
-                ((System.Web.UI.StateManagedCollection)desNode.Nodes).Clear();
+                desNode.Nodes.Clear();
                 LoadSubTree(desNode.Value, desNode);
                 desNode.Selected = true;
             }

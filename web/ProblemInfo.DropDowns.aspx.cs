@@ -207,7 +207,7 @@ public partial class ProblemInfo : Page
         WebDropDown ddReqType;
         WebDropDown ddSender = (WebDropDown)sender;
         // The Index attribute holds this dropdown's depth. A non-numeric value stops the handler.
-        string strDepth = ((WebControl)ddSender).Attributes["Index"].ToString();
+        string strDepth = ddSender.Attributes["Index"].ToString();
 
         if (!LayUtil.IsNumeric(strDepth)) return;
 

@@ -904,7 +904,7 @@ public partial class ProblemInfo : System.Web.UI.Page
                         // An empty result leaves the editor's current value in place.
                         if (strEndTime != "")
                         {
-                            ((Infragistics.Web.UI.EditorControls.WebTextEditor)dpExpire).Value = DateTime.Parse(strEndTime);
+                            dpExpire.Value = DateTime.Parse(strEndTime);
                         }
                     }
                     if (dblEsc1 != 0)
@@ -913,7 +913,7 @@ public partial class ProblemInfo : System.Web.UI.Page
                         string strEscStart = RequestDA.GetDurationTime(strStart, ts, listSus);
                         if (strEscStart != "")
                         {
-                            ((Infragistics.Web.UI.EditorControls.WebTextEditor)dpEsc1).Value = DateTime.Parse(strEscStart);
+                            dpEsc1.Value = DateTime.Parse(strEscStart);
                         }
                     }
                     if (dblEsc2 != 0)
@@ -924,7 +924,7 @@ public partial class ProblemInfo : System.Web.UI.Page
                         string strEscStart = RequestDA.GetDurationTime(strStart, ts, listSus);
                         if (strEscStart != "")
                         {
-                            ((Infragistics.Web.UI.EditorControls.WebTextEditor)dpEsc2).Value = DateTime.Parse(strEscStart);
+                            dpEsc2.Value = DateTime.Parse(strEscStart);
                         }
                     }
                     if (dblEsc3 != 0)
@@ -933,7 +933,7 @@ public partial class ProblemInfo : System.Web.UI.Page
                         string strEscStart = RequestDA.GetDurationTime(strStart, ts, listSus);
                         if (strEscStart != "")
                         {
-                            ((Infragistics.Web.UI.EditorControls.WebTextEditor)dpEsc3).Value = DateTime.Parse(strEscStart);
+                            dpEsc3.Value = DateTime.Parse(strEscStart);
                         }
 
                     }

@@ -64,8 +64,8 @@ public partial class ProblemLink : System.Web.UI.Page
         ddChgfield.SelectedValue = "0";
 
         WebTab1.Tabs[0].Text = Application["apprequestterm"].ToString() + "s";
-        ((FieldCaption)dgReq.Columns[2].Header).Text = Application["apprequesttypeterm"].ToString();
-        ((FieldCaption)dgReq.Columns[3].Header).Text = Application["apppriorityterm"].ToString();
+        dgReq.Columns[2].Header.Text = Application["apprequesttypeterm"].ToString();
+        dgReq.Columns[3].Header.Text = Application["apppriorityterm"].ToString();
         lbTTL.Text = "Linked " + Application["apprequestterm"] + "s and Changes";
         hlBack.NavigateUrl = Session["ButtonBack"].ToString();
         // The problem id is kept in ViewState so postbacks read it without the query string;
@@ -207,7 +207,7 @@ public partial class ProblemLink : System.Web.UI.Page
         {
             TemplateDataField newTemplateField = new TemplateDataField();
             newTemplateField.Key = "Linked";
-            ((GridField)newTemplateField).Header.Text = "Linked";
+            newTemplateField.Header.Text = "Linked";
             dgReq.Columns.Add(newTemplateField);
         }
 
@@ -224,7 +224,7 @@ public partial class ProblemLink : System.Web.UI.Page
         {
             TemplateDataField newTemplateField = new TemplateDataField();
             newTemplateField.Key = "Linked";
-            ((GridField)newTemplateField).Header.Text = "Linked";
+            newTemplateField.Header.Text = "Linked";
             dgChange.Columns.Add(newTemplateField);
         }
 

@@ -552,7 +552,7 @@ public partial class SysBRInfo : System.Web.UI.Page
             {
                 Label lbl;
                 // as plus the null check keeps a template without that label from throwing.
-                lbl = ((Infragistics.Web.UI.GridControls.ControlDataItem)e.Row.Items[2]).FindControl("lblsys_brsel_valuesuffix") as Label;
+                lbl = e.Row.Items[2].FindControl("lblsys_brsel_valuesuffix") as Label;
                 if (lbl != null) lbl.Visible = true;
             }
         }

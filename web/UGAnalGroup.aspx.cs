@@ -45,7 +45,7 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
         if (dialogSelSite.WindowState != Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden)
             InitSiteList(textNameH.Text);
 
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogDelConfirm.Header).CaptionText = "Please Confirm";
+        this.dialogDelConfirm.Header.CaptionText = "Please Confirm";
     }
 
     /// <summary>
@@ -60,15 +60,15 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
         dgSiteList.Columns[1].Header.Text = Application["appsiteterm"].ToString();
         dgSiteListWithoutCom.Columns[0].Header.Text = Application["appsiteterm"].ToString();
         dialogSelUser.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogSelUser.Header).CaptionText = "Select " + Application["appuserterm"];
+        this.dialogSelUser.Header.CaptionText = "Select " + Application["appuserterm"];
 
         dialogRequestTypes.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         dialogSelSite.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogSelSite.Header).CaptionText = "Select " + Application["appsiteterm"];
+        this.dialogSelSite.Header.CaptionText = "Select " + Application["appsiteterm"];
 
         lbTTL.Text = "Manage " + Application["appuserterm"] + " Group";
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogInfo.Header).CaptionText = "Edit " + Application["appuserterm"] + " Group";
+        this.dialogInfo.Header.CaptionText = "Edit " + Application["appuserterm"] + " Group";
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         dialogHidden.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
 
@@ -188,7 +188,7 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
             // "Update" tells btnUpdate_Click to treat the save as an edit of the group in
             // textNameH rather than a new group.
             textOP.Text = "Update";
-            ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogInfo.Header).CaptionText = "Edit " + Application["appuserterm"] + " Group";
+            this.dialogInfo.Header.CaptionText = "Edit " + Application["appuserterm"] + " Group";
             dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
         }
     }
@@ -742,7 +742,7 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
 
         if (iCount > 0 || iCount2 > 0 || iCount3 > 0 || iCount4 > 0)
         {
-            ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogDelConfirm.Header).CaptionText = "Analyst Group cannot be deleted";
+            this.dialogDelConfirm.Header.CaptionText = "Analyst Group cannot be deleted";
         }
         else
         {
@@ -782,7 +782,7 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
         }
 
         LoadClassTypesTree();
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogRequestTypes.Header).CaptionText = "Select Skills for " + strGrp;
+        this.dialogRequestTypes.Header.CaptionText = "Select Skills for " + strGrp;
         dialogRequestTypes.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
     }
 
@@ -930,7 +930,7 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
         String strName = b.CommandArgument;
         textNameH.Text = strName;
         InitUserList(strName);
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogSelUser.Header).CaptionText = "Select " + Application["appuserterm"] + " for " + strName;
+        this.dialogSelUser.Header.CaptionText = "Select " + Application["appuserterm"] + " for " + strName;
         dialogSelUser.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
     }
 
@@ -940,7 +940,7 @@ public partial class Admin_UGAnalGroup : System.Web.UI.Page
         String strName = b.CommandArgument;
         textNameH.Text = strName;
         InitSiteList(strName);
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogSelSite.Header).CaptionText = "Select " + Application["appsiteterm"] + " for " + strName;
+        this.dialogSelSite.Header.CaptionText = "Select " + Application["appsiteterm"] + " for " + strName;
         dialogSelSite.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal; 
     }
 

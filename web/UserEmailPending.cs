@@ -152,7 +152,7 @@ public class UserEmailPending : System.Web.UI.Page, System.Web.SessionState.IReq
         if (table[site] != null) {
             table.Remove(site);
         }
-        table.Add(site, ((ControlDataField)e.SortedColumns[0].Column).Key);
+        table.Add(site, e.SortedColumns[0].Column.Key);
         Session["SiteSortField"] = table;
 
         if (Session["SiteSortAsc"] == null) {

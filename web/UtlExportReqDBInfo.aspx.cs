@@ -35,7 +35,7 @@ public partial class UtlExportReqDBInfo : System.Web.UI.Page
     private void InitMyCtrl()
     {
         lbTTL.Text = Application["apprequestterm"] + " Export to External Database";
-        ((FieldCaption)dg.Columns[0].Header).Text = Application["apprequestterm"] + " Table Field";
+        dg.Columns[0].Header.Text = Application["apprequestterm"] + " Table Field";
 
         lbLSDField.Text = Application["apprequestterm"] + " Table Field";
 
@@ -43,7 +43,7 @@ public partial class UtlExportReqDBInfo : System.Web.UI.Page
         lbInstruction2.Text = "add export hyperlink to the " + Application["apprequestterm"] + " form. Set Hyperlnk URL: UtlExportReqDB.aspx";
 
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
-        ((LayoutHeader)dialogInfo.Header).CaptionText = "Edit Field Mapping";
+        dialogInfo.Header.CaptionText = "Edit Field Mapping";
 
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
 
@@ -130,7 +130,7 @@ public partial class UtlExportReqDBInfo : System.Web.UI.Page
         // textOP tells btnUpdate_Click whether to insert or update.
         textOP.Text = "Update";
         
-        ((LayoutHeader)dialogInfo.Header).CaptionText = "Edit Field Mapping";
+        dialogInfo.Header.CaptionText = "Edit Field Mapping";
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
     }
 

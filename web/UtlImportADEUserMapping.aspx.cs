@@ -33,7 +33,7 @@ public partial class Admin_UtlImportADEUserMapping : System.Web.UI.Page
 
         //message box
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogInfo.Header).CaptionText = "Edit Field Mapping";
+        this.dialogInfo.Header.CaptionText = "Edit Field Mapping";
         dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
         this.dialogHidden.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Hidden;
 
@@ -122,7 +122,7 @@ public partial class Admin_UtlImportADEUserMapping : System.Web.UI.Page
         this.textADAtt.Text = dr["sys_ad_attribute"].ToString();
 
         textOP.Text = "Update";
-        ((Infragistics.Web.UI.LayoutControls.LayoutHeader)this.dialogInfo.Header).CaptionText = "Edit Field Mapping";
+        this.dialogInfo.Header.CaptionText = "Edit Field Mapping";
         dialogInfo.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Normal;
     }
 
