@@ -277,10 +277,8 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
 
     private DataTable FindAsset()
     {
-        DataTable dtSearchRes = new DataTable(); ;
         // The search text is upper-cased with the current culture before every query.
-        dtSearchRes = PopulateMatches(textKey.Text.ToUpper());
-        return dtSearchRes;
+        return PopulateMatches(textKey.Text.ToUpper());
     }
 
     private DataTable PopulateMatches(string aSearchText)

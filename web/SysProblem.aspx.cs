@@ -121,8 +121,7 @@ public partial class SysProblem : System.Web.UI.Page
   // =========================================================================
   private DataSet GetSettingDS()
   {
-    DataSet ds = null;
-    return ds;
+    return null;
   }
 
   // =========================================================================
