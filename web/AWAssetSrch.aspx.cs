@@ -2021,14 +2021,14 @@ public partial class AWAssetSrch : System.Web.UI.Page, System.Web.SessionState.I
 
             // The configured size is listed first when it is not one of the 5..100 steps. Size 12
             // gives 12, 5, 10, ..., 100; size 20 adds nothing.
-            if (nOrgPageSize % 5 != 0 ||
-                nOrgPageSize > 100)
+            if (nOrgPageSize % LayUtil.nPageSizeStep != 0 ||
+                nOrgPageSize > LayUtil.nPageMaxSize)
             {
                 ddlPageSize.Items.Add(new ListItem(nOrgPageSize.ToString(),
                     nOrgPageSize.ToString()));
             }
-            for (int i = 5; i <= 100;
-                i += 5)
+            for (int i = LayUtil.nPageSizeStep; i <= LayUtil.nPageMaxSize;
+                i += LayUtil.nPageSizeStep)
             {
                 ddlPageSize.Items.Add(new ListItem(i.ToString(), i.ToString()));
             }
