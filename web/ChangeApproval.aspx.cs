@@ -78,13 +78,13 @@ public partial class ChangeApproval : System.Web.UI.Page
         dialogSelCab.Header.CaptionText = "Select Cab Group";
 
         DropDownItem item;
-        item = new DropDownItem("Not Yet Requested", "0");
+        item = new DropDownItem(LayUtil.ChgApprvState_NotYetReq, LayUtil.idChgApprvState_NotYetReq);
         ddState.Items.Add(item);
-        item = new DropDownItem("Requested", "1");
+        item = new DropDownItem(LayUtil.ChgApprvState_Requested, LayUtil.idChgApprvState_Requested);
         ddState.Items.Add(item);
-        item = new DropDownItem("Approved", "2");
+        item = new DropDownItem(LayUtil.ChgApprvState_Approved, LayUtil.idChgApprvState_Approved);
         ddState.Items.Add(item);
-        item = new DropDownItem("Rejected", "3");
+        item = new DropDownItem(LayUtil.ChgApprvState_Rejected, LayUtil.idChgApprvState_Rejected);
         ddState.Items.Add(item);
         ddState.SelectedItemIndex = 0;
 
@@ -189,24 +189,24 @@ public partial class ChangeApproval : System.Web.UI.Page
 
         switch (strVal)
         {
-            case "0":
-                strReturn = "Not Yet Requested";
+            case LayUtil.idChgApprvState_NotYetReq:
+                strReturn = LayUtil.ChgApprvState_NotYetReq;
                 break;
 
-            case "1":
-                strReturn = "Requested";
+            case LayUtil.idChgApprvState_Requested:
+                strReturn = LayUtil.ChgApprvState_Requested;
                 break;
 
-            case "2":
-                strReturn = "Approved";
+            case LayUtil.idChgApprvState_Approved:
+                strReturn = LayUtil.ChgApprvState_Approved;
                 break;
 
-            case "3":
-                strReturn = "Rejected";
+            case LayUtil.idChgApprvState_Rejected:
+                strReturn = LayUtil.ChgApprvState_Rejected;
                 break;
 
             default:
-                strReturn = "Not Yet Requested";
+                strReturn = LayUtil.ChgApprvState_NotYetReq;
                 break;
         }
 
@@ -404,7 +404,7 @@ public partial class ChangeApproval : System.Web.UI.Page
         string strState = dr["sys_approval_state"].ToString();
         if (dr["sys_username"].ToString() != Session["User"].ToString())
         {
-            if (strState == "2" || strState == "3")
+            if (strState == LayUtil.idChgApprvState_Approved || strState == LayUtil.idChgApprvState_Rejected)
             {
                 ShowMsg("You are not allowed to change state.");
                 return;
@@ -436,7 +436,7 @@ public partial class ChangeApproval : System.Web.UI.Page
         {
             // Check authentication
             string strState= ddState.SelectedValue;
-            if (strState == "2" || strState == "3")
+            if (strState == LayUtil.idChgApprvState_Approved || strState == LayUtil.idChgApprvState_Rejected)
             {
                 ShowMsg("You are not allowed to change state.");
                 dialogState.WindowState = DialogWindowState.Hidden;
@@ -449,7 +449,7 @@ public partial class ChangeApproval : System.Web.UI.Page
         bool bRet;
 
         string strChangeId = dr["sys_change_id"].ToString();
-        if (ddState.SelectedValue == "0")
+        if (ddState.SelectedValue == LayUtil.idChgApprvState_NotYetReq)
         {
             bRet = ChangeDA.UpdApprvlStateDate(strApprovalId, ddState.SelectedValue, "", "");
             if (bRet)
@@ -470,7 +470,7 @@ public partial class ChangeApproval : System.Web.UI.Page
             UpdDepState(strApprovalId, false);
         }
 
-        else if (ddState.SelectedValue == "1")
+        else if (ddState.SelectedValue == LayUtil.idChgApprvState_Requested)
         {
             bRet = ChangeDA.UpdApprvlStateDate(strApprovalId, ddState.SelectedValue, System.DateTime.Now.ToString(), "");
             if (bRet)
@@ -530,11 +530,11 @@ public partial class ChangeApproval : System.Web.UI.Page
 
             string strChgId = ViewState["sys_change_id"].ToString();
 
-            if (ddState.SelectedValue == "3")
+            if (ddState.SelectedValue == LayUtil.idChgApprvState_Rejected)
             {
                 if (SysDA.GetSettingValue("appsetchgrejectonfirstreject", Application) == "true")
                 {
-                    ChangeDA.UpdChgMainApprovalState(strChgId, "Rejected");
+                    ChangeDA.UpdChgMainApprovalState(strChgId, LayUtil.ChgApprvState_Rejected);
                     if (SysDA.GetSettingValue("appemailchangeapprovalstatusflag", Application) == "true")
                     {
                         DataSet dsChg = ChangeDA.GetChangeFullInfoById(strChgId);
@@ -567,7 +567,7 @@ public partial class ChangeApproval : System.Web.UI.Page
                 {
                     if (ChangeDA.IsAllApproved(strChgId, " sys_approval_state<>2"))
                     {
-                        ChangeDA.UpdChgMainApprovalState(strChgId, "Approved");
+                        ChangeDA.UpdChgMainApprovalState(strChgId, LayUtil.ChgApprvState_Approved);
                         if (SysDA.GetSettingValue("appemailchangeapprovalstatusflag", Application) == "true")
                         {
                             DataSet dsChg = ChangeDA.GetChangeFullInfoById(strChgId);
@@ -707,7 +707,7 @@ public partial class ChangeApproval : System.Web.UI.Page
             ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
                 Session["User"].ToString(), "'Created'", "sys_username", "<NULL>", strUserId);
             ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
-                Session["User"].ToString(), "'Created'", "sys_approval_state", "<NULL>", "0");
+                Session["User"].ToString(), "'Created'", "sys_approval_state", "<NULL>", LayUtil.idChgApprvState_NotYetReq);
             ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
                 Session["User"].ToString(), "'Created'", "sys_approval_commment", "<NULL>", "<br>");
 
@@ -756,7 +756,7 @@ public partial class ChangeApproval : System.Web.UI.Page
                         ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
                             Session["User"].ToString(), "'Created'", "sys_username", "<NULL>", strUserId);
                         ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
-                            Session["User"].ToString(), "'Created'", "sys_approval_state", "<NULL>", "0");
+                            Session["User"].ToString(), "'Created'", "sys_approval_state", "<NULL>", LayUtil.idChgApprvState_NotYetReq);
                         ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
                             Session["User"].ToString(), "'Created'", "sys_approval_commment", "<NULL>", "<br>");
                     }
@@ -906,7 +906,7 @@ public partial class ChangeApproval : System.Web.UI.Page
                 ChangeDA.InsChangeAudit(strChangeId, System.DateTime.Now,
                     ParentPage.Session["User"].ToString(), "'Created'", "sys_changeapprovaldependson_id", "<NULL>", strDependId);
 
-                if (strState == "0" || strState == "1")
+                if (strState == LayUtil.idChgApprvState_NotYetReq || strState == LayUtil.idChgApprvState_Requested)
                 {
                     ChangeDA.UpdApprvlStateDate(strId, "0", "", "");
                 }

@@ -117,9 +117,9 @@ public partial class LibChgReqTypeCabTemplate : System.Web.UI.Page
         dialogSelUser.Header.CaptionText = "Select " + Application["appuserterm"].ToString();
         dialogSelCab.Header.CaptionText = "Select " + "Cab Group";
 
-        Infragistics.Web.UI.ListControls.DropDownItem item1 = new Infragistics.Web.UI.ListControls.DropDownItem("Not Yet Requested", "0");
+        Infragistics.Web.UI.ListControls.DropDownItem item1 = new Infragistics.Web.UI.ListControls.DropDownItem(LayUtil.ChgApprvState_NotYetReq, LayUtil.idChgApprvState_NotYetReq);
         ddState.Items.Add(item1);
-        Infragistics.Web.UI.ListControls.DropDownItem item2 = new Infragistics.Web.UI.ListControls.DropDownItem("Requested", "1");
+        Infragistics.Web.UI.ListControls.DropDownItem item2 = new Infragistics.Web.UI.ListControls.DropDownItem(LayUtil.ChgApprvState_Requested, LayUtil.idChgApprvState_Requested);
         ddState.Items.Add(item2);
         ddState.SelectedItemIndex = 0;
 
@@ -192,29 +192,29 @@ public partial class LibChgReqTypeCabTemplate : System.Web.UI.Page
         string strShow = "";
         switch (strVal)
         {
-            case "0":
+            case LayUtil.idChgApprvState_NotYetReq:
                 {
-                    strShow = "Not Yet Requested";
+                    strShow = LayUtil.ChgApprvState_NotYetReq;
                     break;
                 }
-            case "1":
+            case LayUtil.idChgApprvState_Requested:
                 {
-                    strShow = "Requested";
+                    strShow = LayUtil.ChgApprvState_Requested;
                     break;
                 }
-            case "2":
+            case LayUtil.idChgApprvState_Approved:
                 {
-                    strShow = "Approved";
+                    strShow = LayUtil.ChgApprvState_Approved;
                     break;
                 }
-            case "3":
+            case LayUtil.idChgApprvState_Rejected:
                 {
-                    strShow = "Rejected";
+                    strShow = LayUtil.ChgApprvState_Rejected;
                     break;
                 }
             default:
                 {
-                    strShow = "Not Yet Requested";
+                    strShow = LayUtil.ChgApprvState_NotYetReq;
                     break;
                 }
         }
