@@ -667,7 +667,7 @@ public partial class EReqInfo : System.Web.UI.Page
 
             SqlCommand sql;
             SqlParameter parm;
-            StringBuilder str1, str2;
+            StringBuilder cmdText, cmdValue;
 
             //create tasks
             foreach (DataRow row in dsTask.Tables[0].Rows)
@@ -678,11 +678,11 @@ public partial class EReqInfo : System.Web.UI.Page
                 sql.CommandText = "";
                 sql.CommandType = CommandType.Text;
 
-                str1 = new StringBuilder();
-                str2 = new StringBuilder();
-                str1.Append("INSERT INTO [action](sys_action_createdfrom, sys_request_id ");
+                cmdText = new StringBuilder();
+                cmdValue = new StringBuilder();
+                cmdText.Append("INSERT INTO [action](sys_action_createdfrom, sys_request_id ");
                 // sys_action_createdfrom is always NULL for tasks built from a template.
-                str2.Append(" VALUES(NULL, " + strID);
+                cmdValue.Append(" VALUES(NULL, " + strID);
                 foreach (DataRow rowCol in dsTbl.Tables[0].Rows)
                 {
                     string strCol = rowCol["ColName"].ToString();
@@ -709,10 +709,10 @@ public partial class EReqInfo : System.Web.UI.Page
                         // column's value.
                         if (strVal != "")
                         {
-                            str1.Append(",");
-                            str1.Append(strCol);
-                            str2.Append(",");
-                            str2.Append("@" + strCol);
+                            cmdText.Append(",");
+                            cmdText.Append(strCol);
+                            cmdValue.Append(",");
+                            cmdValue.Append("@" + strCol);
 
                             parm = new SqlParameter();
                             parm.ParameterName = "@" + strCol;
@@ -732,10 +732,10 @@ public partial class EReqInfo : System.Web.UI.Page
                         }
                     }
                 }
-                str1.Append(")");
-                str2.Append(")");
+                cmdText.Append(")");
+                cmdValue.Append(")");
 
-                sql.CommandText = str1.Append(str2.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
+                sql.CommandText = cmdText.Append(cmdValue.ToString()).ToString() + "; SET @sys_inserted_action_id = SCOPE_IDENTITY()";
                 SqlParameter newIdParam = new SqlParameter("@sys_inserted_action_id", SqlDbType.BigInt);
                 newIdParam.Direction = ParameterDirection.Output;
                 sql.Parameters.Add(newIdParam);
@@ -790,9 +790,9 @@ public partial class EReqInfo : System.Web.UI.Page
                         sql.CommandText = "";
                         sql.CommandType = CommandType.Text;
 
-                        str1 = new StringBuilder();
-                        str2 = new StringBuilder();
-                        str1.Append("UPDATE [action] SET sys_actiondate=@sys_actiondate ");
+                        cmdText = new StringBuilder();
+                        cmdValue = new StringBuilder();
+                        cmdText.Append("UPDATE [action] SET sys_actiondate=@sys_actiondate ");
                         parm = new SqlParameter();
                         parm.ParameterName = "@sys_actiondate";
                         parm.Direction = ParameterDirection.Input;
@@ -854,7 +854,7 @@ public partial class EReqInfo : System.Web.UI.Page
                                 // date.
                                 if (strTime != "")
                                 {
-                                    str1.Append(", [sys_resolve]=@sys_resolve");
+                                    cmdText.Append(", [sys_resolve]=@sys_resolve");
                                     parm = new SqlParameter();
                                     parm.ParameterName = "@sys_resolve";
                                     parm.Direction = ParameterDirection.Input;
@@ -863,12 +863,12 @@ public partial class EReqInfo : System.Web.UI.Page
                                 }
                                 else
                                 {
-                                    str1.Append(", [sys_resolve]=NULL");
+                                    cmdText.Append(", [sys_resolve]=NULL");
                                 }
                             }
                             else
                             {
-                                str1.Append(", [sys_resolve]=NULL");
+                                cmdText.Append(", [sys_resolve]=NULL");
                             }
 
                             if (iEscT1 != 0)
@@ -878,7 +878,7 @@ public partial class EReqInfo : System.Web.UI.Page
 
                                 if (strTime != "")
                                 {
-                                    str1.Append(", [sys_escalate1]=@sys_escalate1");
+                                    cmdText.Append(", [sys_escalate1]=@sys_escalate1");
                                     parm = new SqlParameter();
                                     parm.ParameterName = "@sys_escalate1";
                                     parm.Direction = ParameterDirection.Input;
@@ -887,12 +887,12 @@ public partial class EReqInfo : System.Web.UI.Page
                                 }
                                 else
                                 {
-                                    str1.Append(", [sys_escalate1]=NULL");
+                                    cmdText.Append(", [sys_escalate1]=NULL");
                                 }
                             }
                             else
                             {
-                                str1.Append(", [sys_escalate1]=NULL");
+                                cmdText.Append(", [sys_escalate1]=NULL");
                             }
 
                             if (iEscT2 != 0)
@@ -902,7 +902,7 @@ public partial class EReqInfo : System.Web.UI.Page
 
                                 if (strTime != "")
                                 {
-                                    str1.Append(", [sys_escalate2]=@sys_escalate2");
+                                    cmdText.Append(", [sys_escalate2]=@sys_escalate2");
                                     parm = new SqlParameter();
                                     parm.ParameterName = "@sys_escalate2";
                                     parm.Direction = ParameterDirection.Input;
@@ -911,12 +911,12 @@ public partial class EReqInfo : System.Web.UI.Page
                                 }
                                 else
                                 {
-                                    str1.Append(", [sys_escalate2]=NULL");
+                                    cmdText.Append(", [sys_escalate2]=NULL");
                                 }
                             }
                             else
                             {
-                                str1.Append(", [sys_escalate2]=NULL");
+                                cmdText.Append(", [sys_escalate2]=NULL");
                             }
 
                             if (iEscT3 != 0)
@@ -926,7 +926,7 @@ public partial class EReqInfo : System.Web.UI.Page
 
                                 if (strTime != "")
                                 {
-                                    str1.Append(", [sys_escalate3]=@sys_escalate3");
+                                    cmdText.Append(", [sys_escalate3]=@sys_escalate3");
                                     parm = new SqlParameter();
                                     parm.ParameterName = "@sys_escalate3";
                                     parm.Direction = ParameterDirection.Input;
@@ -935,30 +935,30 @@ public partial class EReqInfo : System.Web.UI.Page
                                 }
                                 else
                                 {
-                                    str1.Append(", [sys_escalate3]=NULL");
+                                    cmdText.Append(", [sys_escalate3]=NULL");
                                 }
                             }
                             else
                             {
-                                str1.Append(", [sys_escalate3]=NULL");
+                                cmdText.Append(", [sys_escalate3]=NULL");
                             }
                         }
                         else
                         {
-                            str1.Append(", [sys_resolve]=NULL");
-                            str1.Append(", [sys_escalate1]=NULL");
-                            str1.Append(", [sys_escalate2]=NULL");
-                            str1.Append(", [sys_escalate3]=NULL");
+                            cmdText.Append(", [sys_resolve]=NULL");
+                            cmdText.Append(", [sys_escalate1]=NULL");
+                            cmdText.Append(", [sys_escalate2]=NULL");
+                            cmdText.Append(", [sys_escalate3]=NULL");
                         }
 
-                        str1.Append(" WHERE [sys_action_id]=@sys_action_id");
+                        cmdText.Append(" WHERE [sys_action_id]=@sys_action_id");
                         parm = new SqlParameter();
                         parm.ParameterName = "@sys_action_id";
                         parm.Direction = ParameterDirection.Input;
                         parm.Value = rowAction["sys_action_id"].ToString();
                         sql.Parameters.Add(parm);
 
-                        sql.CommandText = str1.ToString();
+                        sql.CommandText = cmdText.ToString();
 
                         //run sql command
                         LayUtilDA.RunSqlCmd(sql);
