@@ -1690,8 +1690,8 @@ public partial class ReportPdf : System.Web.UI.Page
                         DataRow dr = dtRet.NewRow();
                         dr["TimePeriod"] = timeT;
                         dr["Value"] = strGB;
-                        string str1 = timeV + "|||" + strGB;
-                        if (htTime[str1] == null) dr["Count"] = 0; else dr["Count"] = htTime[str1];
+                        string timeGroupKey = timeV + "|||" + strGB;
+                        if (htTime[timeGroupKey] == null) dr["Count"] = 0; else dr["Count"] = htTime[timeGroupKey];
                         dtRet.Rows.Add(dr);
                     }
                 }
@@ -1796,8 +1796,8 @@ public partial class ReportPdf : System.Web.UI.Page
                             dr = dtRet.NewRow();
                             dr["TimePeriod"] = timeV;
                             dr["Value"] = strGB;
-                            string str1 = timeV + "|||" + strGB;
-                            if (htTime[str1] == null) dr["Count"] = 0; else dr["Count"] = htTime[str1];
+                            string timeGroupKey = timeV + "|||" + strGB;
+                            if (htTime[timeGroupKey] == null) dr["Count"] = 0; else dr["Count"] = htTime[timeGroupKey];
                             dtRet.Rows.Add(dr);
                         }
                     }
@@ -1822,8 +1822,8 @@ public partial class ReportPdf : System.Web.UI.Page
                             dr = dtRet.NewRow();
                             dr["TimePeriod"] = timeV;
                             dr["Value"] = strGB;
-                            string str1 = timeV + "|||" + strGB;
-                            if (htTime[str1] == null) dr["Count"] = 0; else dr["Count"] = htTime[str1];
+                            string timeGroupKey = timeV + "|||" + strGB;
+                            if (htTime[timeGroupKey] == null) dr["Count"] = 0; else dr["Count"] = htTime[timeGroupKey];
                             dtRet.Rows.Add(dr);
                         }
                     }
