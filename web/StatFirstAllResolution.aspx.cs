@@ -178,14 +178,14 @@ dpFrom.Value = paramDateFrom;
 
 		if (dsData != null && dsData.Tables.Count > 0) {
 			DataTable dt = dsData.Tables[0];
-			DataColumn dcIssue = new DataColumn();
-			dcIssue.DataType = System.Type.GetType("System.Single");
-			dcIssue.ColumnName = "Percentage";
-			dcIssue.AutoIncrement = false;
-			dcIssue.Caption = "Percentage";
-			dcIssue.ReadOnly = false;
-			dcIssue.Unique = false;
-			dt.Columns.Add(dcIssue);
+			DataColumn dcPercentage = new DataColumn();
+			dcPercentage.DataType = System.Type.GetType("System.Single");
+			dcPercentage.ColumnName = "Percentage";
+			dcPercentage.AutoIncrement = false;
+			dcPercentage.Caption = "Percentage";
+			dcPercentage.ReadOnly = false;
+			dcPercentage.Unique = false;
+			dt.Columns.Add(dcPercentage);
 			foreach (DataRow dr in dt.Rows) {
 				string strValA = dr["TotalCnt"].ToString();
 				string strValB = dr["FirstResolutionCnt"].ToString();
