@@ -1539,8 +1539,8 @@ public partial class ReportPdf : System.Web.UI.Page
         string strFrom = string.Join("", _listTableJoins.ToArray());
         DataTable dtTrend = null;
         DataTable dtRet = null;
-        DateTime strStartT = DateTime.MaxValue;
-        DateTime strEndT = DateTime.MaxValue;
+        DateTime dtStartT = DateTime.MaxValue;
+        DateTime dtEndT = DateTime.MaxValue;
 
         try
         {
@@ -1557,8 +1557,8 @@ public partial class ReportPdf : System.Web.UI.Page
                 secondValue = secondValue + " 23:59:59 PM";
             }
 
-            strStartT = DateTime.Parse(firstValue);
-            strEndT = DateTime.Parse(secondValue);
+            dtStartT = DateTime.Parse(firstValue);
+            dtEndT = DateTime.Parse(secondValue);
         }
         catch
         {
@@ -1600,8 +1600,8 @@ public partial class ReportPdf : System.Web.UI.Page
             }
 
             dtRet = dtTrend.Clone();
-            DateTime d = strStartT;
-            while (d <= strEndT)
+            DateTime d = dtStartT;
+            while (d <= dtEndT)
             {
                 string timeV = "";
                 string timeT = "";
@@ -1708,7 +1708,7 @@ public partial class ReportPdf : System.Web.UI.Page
                         d = d.AddMonths(3);
                         break;
                     default:
-                        d = strEndT;
+                        d = dtEndT;
                         break;
                 }
             }
