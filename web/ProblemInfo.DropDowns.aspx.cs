@@ -116,7 +116,7 @@ public partial class ProblemInfo : Page
     // set values for DropDown
     private void SetDropDown(WebDropDown dd, string strList, bool bEmpty)
     {
-        DataSet ds = LibComboDA.GetSubItemList(strList); //defect 4375
+        DataSet ds = LibComboDA.GetSubItemList(strList);
 
         DropDownItem ddItem = new DropDownItem("", ""); // always add a blank item in case all real values are deactivated
         dd.Items.Add(ddItem);
@@ -124,7 +124,7 @@ public partial class ProblemInfo : Page
         if (ds != null && ds.Tables.Count > 0)
         {
             foreach (DataRow dr in ds.Tables[0].Rows)
-            { //defect 4420
+            {
                 ddItem = new DropDownItem(dr["listitem"].ToString(), dr["listitem"].ToString()); // set values for listitemvalue
                 dd.Items.Add(ddItem);
 
@@ -703,7 +703,7 @@ public partial class ProblemInfo : Page
                 {
                     if (varRetVal == "")
                     {   
-                        double minCount = RequestDA.GetReqDuration(dr["sys_problemdate"].ToString(),DateTime.Now, listSus); //DefectID-10786
+                        double minCount = RequestDA.GetReqDuration(dr["sys_problemdate"].ToString(),DateTime.Now, listSus);
                         varRetVal = minCount.ToString();
                     }           
                 }
@@ -757,7 +757,7 @@ public partial class ProblemInfo : Page
         if (strDurDisp == "decimal")
         {
             if ((strVal != "") // empty allowed
-                && (!LayUtil.IsNumeric(strVal))) //DefectID-10786
+                && (!LayUtil.IsNumeric(strVal)))
             {
                 boolRetVal = false;
             }
