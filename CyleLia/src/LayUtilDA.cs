@@ -584,8 +584,8 @@ namespace CyleLia
                 if (strReqClass.ToLower() == "(default)") strReqClass = "";
                 string sR0sub = ""; //The (default) request class
                 string sR0bod = "";
-                string sR1sub = ""; //The matched request class
-                string sR1bod = "";
+                string strDefaultSubject = ""; //The (default) request class's subject and body
+                string strDefaultBody = "";
                 Boolean bMsgFound = false;  //Is there a template specific to this request class?
 
                 foreach (XmlElement nodeXML in xmldoc.DocumentElement.ChildNodes)
@@ -594,7 +594,7 @@ namespace CyleLia
                     {
                         // sR0sub is always "". GetAttribute returns "" when the attribute is
                         // absent, so this keeps the last subject with no reqclass as the fallback.
-                        if (nodeXML.GetAttribute("reqclass") == sR0sub) sR1sub = nodeXML.InnerText;
+                        if (nodeXML.GetAttribute("reqclass") == sR0sub) strDefaultSubject = nodeXML.InnerText;
                         // If several elements carry the same class, the last one in document order
                         // wins.
                         if (nodeXML.GetAttribute("reqclass") == strReqClass)
@@ -605,7 +605,7 @@ namespace CyleLia
                     }
                     else if (nodeXML.Name == "body")
                     {
-                        if (nodeXML.GetAttribute("reqclass") == sR0bod) sR1bod = nodeXML.InnerText;
+                        if (nodeXML.GetAttribute("reqclass") == sR0bod) strDefaultBody = nodeXML.InnerText;
                         if (nodeXML.GetAttribute("reqclass") == strReqClass)
                         {
                             strBodyTemplate = nodeXML.InnerText;
@@ -619,8 +619,8 @@ namespace CyleLia
                 // the other stays empty.
                 if (!bMsgFound)
                 {
-                    strSubjectTemplate = sR1sub;
-                    strBodyTemplate = sR1bod;
+                    strSubjectTemplate = strDefaultSubject;
+                    strBodyTemplate = strDefaultBody;
                 }
 
 
@@ -750,15 +750,15 @@ namespace CyleLia
                 if (strReqClass.ToLower() == "(default)") strReqClass = "";
                 string sR0sub = ""; //The (default) request class
                 string sR0bod = "";
-                string sR1sub = ""; //The matched request class
-                string sR1bod = "";
+                string strDefaultSubject = ""; //The (default) request class's subject and body
+                string strDefaultBody = "";
                 Boolean bMsgFound = false;  //Is there a template specific to this request class?
 
                 foreach (XmlElement nodeXML in xmldoc.DocumentElement.ChildNodes)
                 {
                     if (nodeXML.Name == "subject")
                     {
-                        if (nodeXML.GetAttribute("reqclass") == sR0sub) sR1sub = nodeXML.InnerText;
+                        if (nodeXML.GetAttribute("reqclass") == sR0sub) strDefaultSubject = nodeXML.InnerText;
                         if (nodeXML.GetAttribute("reqclass") == strReqClass)
                         {
                             strSubjectTemplate = nodeXML.InnerText;
@@ -767,7 +767,7 @@ namespace CyleLia
                     }
                     else if (nodeXML.Name == "body")
                     {
-                        if (nodeXML.GetAttribute("reqclass") == sR0bod) sR1bod = nodeXML.InnerText;
+                        if (nodeXML.GetAttribute("reqclass") == sR0bod) strDefaultBody = nodeXML.InnerText;
                         if (nodeXML.GetAttribute("reqclass") == strReqClass)
                         {
                             strBodyTemplate = nodeXML.InnerText;
@@ -778,8 +778,8 @@ namespace CyleLia
 
                 if (!bMsgFound)
                 {
-                    strSubjectTemplate = sR1sub;
-                    strBodyTemplate = sR1bod;
+                    strSubjectTemplate = strDefaultSubject;
+                    strBodyTemplate = strDefaultBody;
                 }
 
 
