@@ -532,7 +532,7 @@ namespace Infragistics.Web.UI.EditorControls
 				// An odd code below LastFlag is an unfilled required slot. Code 21 ('#') is odd
 				// but is exempt here.
 				if ( this.txt[i] != WebMaskEditor.LastFlag && this.txt[i] <= WebMaskEditor.LastFlag
-					&& ( ( ( ( this.txt[i] & 1 )) & 0x00000001 ) ==  0x00000001 ) )
+					&& ( ( ( this.txt[i] & 1 ) & 0x00000001 ) ==  0x00000001 ) )
 					return false;
 			}
 			return true;
@@ -576,7 +576,7 @@ namespace Infragistics.Web.UI.EditorControls
 					// For other modes, an emptyChar below 1 drops the slot.
 					if ( prompts == MaskDataMode.RawTextWithLiterals
 						|| ( prompts == MaskDataMode.RawTextWithRequiredPromptsAndLiterals
-						&& ( ( ( ( ch & 1 )) & 0x00000001 ) ==  0 ) ) )
+						&& ( ( ( ch & 1 ) & 0x00000001 ) ==  0 ) ) )
 						continue;
 					// use prompt char
 					if ((ch = emptyChar) < 1)
@@ -647,7 +647,7 @@ namespace Infragistics.Web.UI.EditorControls
 					}
 					// we should do something otherwise
 					else if (prompts != MaskDataMode.RawTextWithRequiredPrompts
-						|| ( ( ( ( ch & 1 )) & 0x00000001 ) ==  0x00000001 ) )
+						|| ( ( ( ch & 1 ) & 0x00000001 ) ==  0x00000001 ) )
 					{
 						// prompts are not skipped
 						if (prompts != MaskDataMode.RawText && emptyChar > 0)
