@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="ReportPagePdf" %>
+<%@ Page Language="C#" AutoEventWireup="true" EnableSessionState="ReadOnly" Inherits="ReportPagePdf" %>

@@ -35,7 +35,7 @@ public partial class StatFirstAllResolution : System.Web.UI.Page
 		if (!IsPostBack) {
 			string strExp = LayUtil.GetQueryString(Request, "exp");
 			if (strExp == "pdf") {
-				ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+				ViewState["User"] = Session["User"].ToString();
 			} else {
 				ViewState["User"] = Session["User"].ToString();
 			}

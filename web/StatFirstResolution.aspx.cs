@@ -116,7 +116,7 @@ public partial class StatFirstResolution : System.Web.UI.Page
             string strExp = LayUtil.GetQueryString(Request, "exp");
             if (strExp == "pdf")
             {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             } // 2017-07-21: MAIS-2650
             else
             {

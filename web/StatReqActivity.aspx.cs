@@ -50,7 +50,7 @@ public partial class StatReqActivity : System.Web.UI.Page
 
             if (strExport == "pdf")
             {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             }
             else
             {

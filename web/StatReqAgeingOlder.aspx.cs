@@ -47,10 +47,10 @@ public partial class StatReqAgeingOlder50 : System.Web.UI.Page
         if (!this.IsPostBack)
         {
             string strTmp = LayUtil.GetQueryString(Request, "exp");
-            //if pdf then get user from querystring
+            //if pdf then get user from the session too (the PDF converter sends its cookie)
             if (strTmp == "pdf")
             {
-                this.ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                this.ViewState["User"] = Session["User"].ToString();
             }
             else
             {

@@ -33,7 +33,7 @@ public partial class StatWeltazaByStaffStudent : System.Web.UI.Page {
         if (!IsPostBack) {
             string exp = LayUtil.GetQueryString(Request, "exp");
             if (exp == "pdf") {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             }
             else {
                 ViewState["User"] = Session["User"].ToString();

@@ -27,7 +27,7 @@ using Telerik.Web.UI;
                 string strExport = LayUtil.GetQueryString(this.Request, "exp");
                 if (strExport == "pdf")
                 {
-                    ViewState["User"] = LayUtil.GetQueryString(this.Request, "user");
+                    ViewState["User"] = Session["User"].ToString();
                 }
                 else
                 {

@@ -26,7 +26,7 @@ public partial class StatWeltazaOpenRequestByService : System.Web.UI.Page
             String strExport = LayUtil.GetQueryString(Request, "exp");
             if (strExport == "pdf")
             {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             }
             else
             {

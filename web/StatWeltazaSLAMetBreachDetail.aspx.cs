@@ -71,11 +71,11 @@ public partial class StatWeltazaSLAMetBreachDetail : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            //Shift to Exp user
+            //Exp user is the session user too (the PDF converter sends its cookie)
             string exp = LayUtil.GetQueryString(Request, "exp").ToString();
             if (exp == "pdf")
             {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             }
             else
             {

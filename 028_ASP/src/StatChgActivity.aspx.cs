@@ -27,7 +27,7 @@ public partial class StatChgActivity : System.Web.UI.Page
             string strExp = LayUtil.GetQueryString(Request, "exp");
             if (strExp == "pdf")
             {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             }
             else
             {

@@ -26,7 +26,7 @@ public partial class StatReqActivity : System.Web.UI.Page
         if (!this.IsPostBack) { 
             string strExp = LayUtil.GetQueryString(Request, "exp");
             if (strExp == "pdf") {
-                ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                ViewState["User"] = Session["User"].ToString();
             } else {
                 ViewState["User"] = Session["User"].ToString();
             }

@@ -1,5 +1,5 @@
 // Reports, statistics and dashboards through the running site: a statistics page's PDF from the
-// Reporting menu's export, a layout element edited from the layout page,
+// Reporting menu's export (its PDF view is for the session's user only), a layout element edited from the layout page,
 // and the dashboard grouped by site and with problems and changes switched off.
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -24,6 +24,15 @@ namespace HelpDesk.Tests
             c.Get("Reporing.aspx");
             c.Get(SiteClient.Link(c.Html, "StatFirstResolution.aspx"));
             Assert.StartsWith("%PDF", c.PostBack("Javascript", "PDF"));
+        }
+
+        [Fact]
+        public void StatisticsPagesPdfViewChecksTheSessionsUserNotTheOneInTheQuery()
+        {
+            SiteClient c = SiteClient.EndUser();
+            foreach (string page in new[] { "StatWeltazaKPI", "StatChgActivity", "StatWeltazaOpenRequestByService", "StatReqAgeingOlder50", "StatWeltazaByStaffStudent",
+                "StatFirstAllResolution", "StatFirstResolution", "StatReqActivity", "StatWeltazaSLAMetBreachDetail" })
+                Assert.DoesNotContain("id=\"lbTTL\"", c.Get(page + ".aspx?exp=pdf&user=admin"));
         }
 
         [Fact]

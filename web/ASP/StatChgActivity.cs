@@ -141,7 +141,7 @@ namespace ASP {
                 // first visit
                 string exp = LayUtil.GetQueryString(Request, "exp");
                 if ((exp == "pdf")) {
-                    this.ViewState["User"] = LayUtil.GetQueryString(Request, "user");
+                    this.ViewState["User"] = Session["User"].ToString();
                 }
                 else {
                     this.ViewState["User"] = Session["User"].ToString();
