@@ -13,6 +13,7 @@ using System.Data.OleDb;
 
 public partial class ReportEmail : System.Web.UI.Page {
     protected void Page_Load(object sender, EventArgs e) {
+        LayUtil.CheckLoginAdmin(Session, Response);
         if (!IsPostBack) {
             //------------base--------------------
             ViewState["sys_schedule_id"] = LayUtil.GetQueryString(Request, "sys_schedule_id");

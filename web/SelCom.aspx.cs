@@ -16,6 +16,7 @@ public partial class SelCom : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        LayUtil.CheckLoginUser(Session, Response);
         if (!IsPostBack)
         {
             InitMyCtrl();

@@ -14,6 +14,7 @@ public partial class SelCom : System.Web.UI.Page
     public DataSet ds;
     protected void Page_Load(object sender, EventArgs e)
     {
+        SolveDex.CheckLoginUser(Session, Response);
         if (!IsPostBack)
         {
             InitMyCtrl();

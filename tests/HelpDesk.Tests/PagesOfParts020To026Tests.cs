@@ -284,6 +284,18 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void CompanyPickerAndReportMailPageSendAVisitorWhoIsNotSignedInToSignIn()
+        {
+            string schedule = Sql("INSERT INTO schedule (sys_schedule_name, sys_report_sentto, sys_reportmail_subject) VALUES (@n, 'a@example.org', @s); SELECT @@IDENTITY", "@n", "Visitor " + Tag, "@s", "Monthly " + Tag).ToString();
+            SiteClient v = new SiteClient();
+            v.Get("ReportEmail.aspx?sys_schedule_id=" + schedule);
+            Assert.EndsWith("Trn2Login.aspx", v.Final.AbsolutePath);
+            Assert.DoesNotContain("Monthly " + Tag, v.Html);
+            v.Get("SelCom.aspx?element=textCompany");
+            Assert.EndsWith("Trn2Login.aspx", v.Final.AbsolutePath);
+        }
+
+        [Fact]
         public void CalendarReminderIsAddedAndShownOnTheDay()
         {
             SiteClient c = SiteClient.Analyst();
