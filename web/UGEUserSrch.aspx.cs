@@ -660,9 +660,10 @@ public partial class UGEUserSrch : System.Web.UI.Page
         comm.CommandType = CommandType.Text;
         SqlParameter param;
         string strSql = "";
-        if (ViewState["searchsql"] != null && ViewState["searchsql"].ToString() != "")
+        // searchsql only flags a search whose SQL the session holds, as the other search pages' searchsql=true does.
+        if (ViewState["searchsql"] != null && ViewState["searchsql"].ToString() != "" && Session["EUserSrchSql"] != null)
         {
-            strSql = ViewState["searchsql"].ToString();
+            strSql = Session["EUserSrchSql"].ToString();
         }
         else if (ViewState["suppliedeuser"].ToString() != "")
         {

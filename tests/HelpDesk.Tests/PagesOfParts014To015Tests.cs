@@ -308,6 +308,17 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void EndUserSearchGoesByTheFormAndNotBySqlInTheAddress()
+        {
+            SiteClient c = SiteClient.Analyst();
+            c.Get("UGEUserSrch.aspx?searchsql=" + Uri.EscapeDataString("SELECT * FROM euser WHERE 1=0"));
+            Match search = Regex.Match(c.Html, "<input type=\"image\" name=\"([^\"]*)\" title=\"Search\"");
+            c.Post(SiteClient.Values("textsys_field1", "enduser"), search.Groups[1].Value);
+            Assert.EndsWith("UGEUser.aspx", c.Final.AbsolutePath);
+            Assert.Contains("EUserInfoUser.aspx?sys_eusername=enduser", c.Html);
+        }
+
+        [Fact]
         public void ReadOnlyFieldIsAddedToAFormAndDeleted()
         {
             Func<string> form = () => (string)Scalar("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='change'");
