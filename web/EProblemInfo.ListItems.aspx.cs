@@ -166,14 +166,18 @@ public partial class EProblemInfo : System.Web.UI.Page {
         }
         else if (textItemH.Text == "callback") {
             string strId = textIdH.Text;
-            ProblemDA.DeleteProblemCallback(strId);
+            // Only a callback, cost or task that this problem has.
+            if (LayUtil.ListsValue(ProblemDA.GetProblemCallback(ViewState["sys_problem_id"].ToString()), "sys_callback_id", strId))
+                ProblemDA.DeleteProblemCallback(strId);
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCallbackList();
         }
         else if (textItemH.Text == "cost") {
             string strId = textIdH.Text;
-            CostDA.DelCostTransactions(strId);
-            CostDA.DelCost(strId);
+            if (LayUtil.ListsValue(CostDA.GetProblemCost(ViewState["sys_problem_id"].ToString()), "sys_cost_id", strId)) {
+                CostDA.DelCostTransactions(strId);
+                CostDA.DelCost(strId);
+            }
 
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCostList();
@@ -196,7 +200,8 @@ public partial class EProblemInfo : System.Web.UI.Page {
         }
         else if (textItemH.Text == "task") {
             string strId = textIdH.Text;
-            RequestDA.DelTask(strId);
+            if (LayUtil.ListsValue(ProblemDA.GetProblemTask(ViewState["sys_problem_id"].ToString()), "sys_action_id", strId))
+                RequestDA.DelTask(strId);
 
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateTaskList();

@@ -395,15 +395,20 @@ public partial class ProblemInfo : System.Web.UI.Page
         else if (textItemH.Text == "callback")
         {
             string strSysCallbackID = textIdH.Text;
-            ProblemDA.DeleteProblemCallback(strSysCallbackID);
+            // Only a callback, cost or task that this problem has.
+            if (LayUtil.ListsValue(ProblemDA.GetProblemCallback(ViewState["sys_problem_id"].ToString()), "sys_callback_id", strSysCallbackID))
+                ProblemDA.DeleteProblemCallback(strSysCallbackID);
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCallbackList();
         }
         else if (textItemH.Text == "cost")
         {
             string sysCost = textIdH.Text;
-            CostDA.DelCostTransactions(sysCost);
-            CostDA.DelCost(sysCost);
+            if (LayUtil.ListsValue(CostDA.GetProblemCost(ViewState["sys_problem_id"].ToString()), "sys_cost_id", sysCost))
+            {
+                CostDA.DelCostTransactions(sysCost);
+                CostDA.DelCost(sysCost);
+            }
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateCostList();
         }
@@ -419,7 +424,8 @@ public partial class ProblemInfo : System.Web.UI.Page
         else if (textItemH.Text == "task")
         {
             string strSysTaskID = textIdH.Text;
-            RequestDA.DelTask(strSysTaskID);
+            if (LayUtil.ListsValue(ProblemDA.GetProblemTask(ViewState["sys_problem_id"].ToString()), "sys_action_id", strSysTaskID))
+                RequestDA.DelTask(strSysTaskID);
             dialogDelConfirm.WindowState = DialogWindowState.Hidden;
             UpdateTaskList();
         }

@@ -605,15 +605,20 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         else if (textItemH.Text == "callback")
         {
             string strCallbackId = textIdH.Text;
-            RequestDA.DeleteReqCallback(strCallbackId);
+            // Only a callback, cost or task that this request has.
+            if (LayUtil.ListsValue(RequestDA.GetReqCallback(this.ViewState["sys_request_id"].ToString()), "sys_callback_id", strCallbackId))
+                RequestDA.DeleteReqCallback(strCallbackId);
             dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Closed;
             UpdateCallbackList();
         }
         else if (textItemH.Text == "cost")
         {
             string strCostId = textIdH.Text;
-            CostDA.DelCostTransactions(strCostId);
-            CostDA.DelCost(strCostId);
+            if (LayUtil.ListsValue(CostDA.GetReqCost(this.ViewState["sys_request_id"].ToString()), "sys_cost_id", strCostId))
+            {
+                CostDA.DelCostTransactions(strCostId);
+                CostDA.DelCost(strCostId);
+            }
             dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Closed;
             UpdateCostList();
         }
@@ -629,7 +634,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         else if (textItemH.Text == "task")
         {
             string strTaskId = textIdH.Text;
-            RequestDA.DelTask(strTaskId);
+            if (LayUtil.ListsValue(RequestDA.GetReqTasks(this.ViewState["sys_request_id"].ToString()), "sys_action_id", strTaskId))
+                RequestDA.DelTask(strTaskId);
             dialogDelConfirm.WindowState = Infragistics.Web.UI.LayoutControls.DialogWindowState.Closed;
             UpdateTaskList();
         }

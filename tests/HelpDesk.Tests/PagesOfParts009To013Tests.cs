@@ -254,6 +254,24 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void EndUserProblemPageDeletesNoTaskCostOrCallbackOfAnotherProblem()
+        {
+            string mine = Db("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate, sys_eusername) VALUES (@s, 1, GETDATE(), 'enduser'); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", Unique("own problem"))).ToString();
+            string other = Db("INSERT INTO problem (sys_problem_summary, sys_problem_status, sys_problemdate) VALUES (@s, 1, GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@s", Unique("other problem"))).ToString();
+            string[] rows = {
+                "task", "action WHERE sys_action_id", Db("INSERT INTO action (sys_problem_id, sys_actionstatus, actiondesc, sys_actiondate) VALUES (@p, 0, 'check fan', GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", int.Parse(other))).ToString(),
+                "cost", "costsummary WHERE sys_cost_id", Db("INSERT INTO costsummary (sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@p, GETDATE(), 'fan', 4.5); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", int.Parse(other))).ToString(),
+                "callback", "callback WHERE sys_callback_id", Db("INSERT INTO callback (sys_problem_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@p, GETDATE(), 'ring back', 'admin', 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", int.Parse(other))).ToString() };
+            SiteClient c = SiteClient.EndUser();
+            for (int i = 0; i < rows.Length; i += 3)
+            {
+                c.Get("EProblemInfo.aspx?sys_problem_id=" + mine);
+                c.PostBack("dialogDelConfirm$btnDel", "", new Dictionary<string, string> { { "textItemH", rows[i] }, { "textIdH", rows[i + 2] } });
+                Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM " + rows[i + 1] + "=@id", new SqlParameter("@id", int.Parse(rows[i + 2])))));
+            }
+        }
+
+        [Fact]
         public void TableExportListsEachTableWithItsExportLink()
         {
             SiteClient c = SiteClient.Analyst();

@@ -296,6 +296,39 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ProblemPageDeletesOnlyTheTasksCostsAndCallbacksOfThisProblem()
+        {
+            string mine = NewProblem("Own rows " + Tag), other = NewProblem("Other rows " + Tag);
+            Func<string, string[]> rows = p => new[] {
+                "task", Sql("INSERT INTO action (sys_problem_id, sys_actionstatus, actiondesc, sys_actiondate) VALUES (@p, 0, 'check fan', GETDATE()); SELECT @@IDENTITY", "@p", p).ToString(),
+                "cost", Sql("INSERT INTO costsummary (sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@p, GETDATE(), 'fan', 4.5); SELECT @@IDENTITY", "@p", p).ToString(),
+                "callback", Sql("INSERT INTO callback (sys_problem_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@p, GETDATE(), 'ring back', 'admin', 0); SELECT @@IDENTITY", "@p", p).ToString() };
+            string[] own = rows(mine), others = rows(other);
+            var tables = new Dictionary<string, string> { { "task", "action WHERE sys_action_id" }, { "cost", "costsummary WHERE sys_cost_id" }, { "callback", "callback WHERE sys_callback_id" } };
+            // Admin's own problem form, with the task, callback and cost lists on its tabs.
+            string xml = Sql("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='problem'").ToString();
+            foreach (int n in new[] { 3, 12, 13 })
+                xml = xml.Replace("<sys_button" + n + " ", "<sys_button" + n + " ontab=\"true\" ontaborder=\"" + n + "\" ");
+            Sql("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'problem', NULL, @x)", "@x", xml);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                Func<string[], int, int> delete = (row, i) =>
+                {
+                    c.Get("ProblemInfo.aspx?sys_problem_id=" + mine);
+                    c.PostBack("dialogDelConfirm$btnDel", "", new Dictionary<string, string> { { "textItemH", row[i] }, { "textIdH", row[i + 1] } });
+                    return Convert.ToInt32(Sql("SELECT COUNT(*) FROM " + tables[row[i]] + "=@id", "@id", row[i + 1]));
+                };
+                for (int i = 0; i < 6; i += 2)
+                {
+                    Assert.Equal(1, delete(others, i));
+                    Assert.Equal(0, delete(own, i));
+                }
+            }
+            finally { Sql("DELETE FROM userform WHERE username='admin' AND formtype='problem'"); }
+        }
+
+        [Fact]
         public void CalendarReminderIsAddedAndShownOnTheDay()
         {
             SiteClient c = SiteClient.Analyst();

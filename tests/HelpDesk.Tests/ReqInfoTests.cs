@@ -230,6 +230,39 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void RequestPageDeletesOnlyTheTasksCostsAndCallbacksOfThisRequest()
+        {
+            string mine = NewRequest(Unique("own rows")), other = NewRequest(Unique("other rows"));
+            Func<string, string[]> rows = r => new[] {
+                "task", Db("INSERT INTO action (sys_request_id, sys_actionstatus, actiondesc, sys_actiondate) VALUES (@r, 0, 'swap cable', GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@r", int.Parse(r))).ToString(),
+                "cost", Db("INSERT INTO costsummary (sys_request_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@r, GETDATE(), 'cable', 3.5); SELECT SCOPE_IDENTITY()", new SqlParameter("@r", int.Parse(r))).ToString(),
+                "callback", Db("INSERT INTO callback (sys_request_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@r, GETDATE(), 'ring back', 'admin', 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@r", int.Parse(r))).ToString() };
+            string[] own = rows(mine), others = rows(other);
+            var tables = new Dictionary<string, string> { { "task", "action WHERE sys_action_id" }, { "cost", "costsummary WHERE sys_cost_id" }, { "callback", "callback WHERE sys_callback_id" } };
+            // Admin's own layout of the class form, with the task, callback and cost lists on its tabs.
+            string xml = Db("SELECT sys_requestclass_xmluserform FROM requestclass WHERE sys_requestclass_id='(Default)'").ToString();
+            foreach (int n in new[] { 3, 12, 13 })
+                xml = xml.Replace("<sys_button" + n + " ", "<sys_button" + n + " ontab=\"true\" ontaborder=\"" + n + "\" ");
+            Db("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'request', '(Default)', @x)", new SqlParameter("@x", xml));
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                for (int i = 0; i < 6; i += 2)
+                {
+                    c.Get("ReqInfo.aspx?sys_request_id=" + mine);
+                    c.PostBack("btnDel", "", new Dictionary<string, string> { { "textItemH", others[i] }, { "textIdH", others[i + 1] } });
+                    Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM " + tables[others[i]] + "=@id", new SqlParameter("@id", int.Parse(others[i + 1])))));
+                    c.PostBack("btnDel", "", new Dictionary<string, string> { { "textItemH", own[i] }, { "textIdH", own[i + 1] } });
+                    Assert.Equal(0, Convert.ToInt32(Db("SELECT COUNT(*) FROM " + tables[own[i]] + "=@id", new SqlParameter("@id", int.Parse(own[i + 1])))));
+                }
+            }
+            finally
+            {
+                Db("DELETE FROM userform WHERE username='admin' AND formtype='request' AND formname='(Default)'");
+            }
+        }
+
+        [Fact]
         public void ButtonsOnTabsListTheRequestsRowsAndChangeThem()
         {
             string id = NewRequest(Unique("scanner offline")), task = Unique("reinstall driver");
