@@ -75,6 +75,32 @@ public class ControlTests
         return q;
     }
 
+    // A form post as a browser sends one (the controls that read Request.Form see its fields).
+    class FormPost : System.Web.Hosting.SimpleWorkerRequest
+    {
+        readonly byte[] body;
+        public FormPost(string form, TextWriter output) : base("Test.aspx", "", output) { body = System.Text.Encoding.UTF8.GetBytes(form); }
+        public override string GetHttpVerbName() { return "POST"; }
+        public override string GetKnownRequestHeader(int index)
+        {
+            if (index == HeaderContentType) return "application/x-www-form-urlencoded";
+            if (index == HeaderContentLength) return body.Length.ToString();
+            return base.GetKnownRequestHeader(index);
+        }
+        public override byte[] GetPreloadedEntityBody() { return body; }
+        public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+    }
+
+    static string RunPost(string form, params Control[] ctrls)
+    {
+        var sw = new StringWriter();
+        var ctx = new HttpContext(new FormPost(form, sw));
+        HttpContext.Current = ctx;
+        try { ((IHttpHandler)new TestPage { Ctrls = ctrls }).ProcessRequest(ctx); ctx.Response.Flush(); }
+        finally { HttpContext.Current = null; }
+        return sw.ToString();
+    }
+
     static DataSet Sites()
     {
         var t = new DataTable();
@@ -277,5 +303,29 @@ public class ControlTests
         Assert.Equal(4, posted.Value);
         Assert.Equal(4, newValue);
         Assert.Equal(0, previous);
+    }
+
+    [Fact]
+    public void WebSpellCheckerDialogReadsPostedDictionariesOnlyFromTheSiteFolder() { InSite(WebSpellCheckerDialogPage); }
+
+    static void WebSpellCheckerDialogPage()
+    {
+        string site = Path.Combine(HttpRuntime.AppDomainAppPath, "spelling.txt"), outside = Path.Combine(Path.GetTempPath(), "spelling-" + Guid.NewGuid().ToString("N") + ".txt");
+        Func<Infragistics.WebUI.WebSpellChecker.WebSpellCheckerDialog> make = () => new Infragistics.WebUI.WebSpellChecker.WebSpellCheckerDialog { ID = "dlgSpell" };
+        File.WriteAllText(site, "the hello world");
+        try
+        {
+            // The site's own dictionary: a misspelt word is found, with its suggestion.
+            string html = RunPost("textToCheck=the+helo&Dictionary=" + HttpUtility.UrlEncode(site), make());
+            Assert.Contains("{word:'helo',pos:4,suggestions:['hello']}", html);
+            // A dictionary outside the site's folder is not read, nor is a user dictionary there.
+            File.WriteAllText(outside, "the hello world");
+            html = RunPost("textToCheck=the+helo&Dictionary=" + HttpUtility.UrlEncode(outside), make());
+            Assert.DoesNotContain("hello", html);
+            File.WriteAllText(outside, "helo");
+            html = RunPost("textToCheck=the+helo&Dictionary=" + HttpUtility.UrlEncode(site) + "&UserDictionaryFile=" + HttpUtility.UrlEncode(outside), make());
+            Assert.Contains("{word:'helo',pos:4,suggestions:['hello']}", html);
+        }
+        finally { File.Delete(outside); File.Delete(site); }
     }
 }

@@ -1013,7 +1013,7 @@ namespace Infragistics.WebUI.WebSpellChecker
             // Handle User Dictionary
 
             UserDictionaryFile = Page.Request.Form.Get("UserDictionaryFile");
-            if (UserDictionaryFile == null)
+            if (UserDictionaryFile == null || !InSiteFolder(UserDictionaryFile))
                 userDictionaryFile = "";
             if (!UserDictionaryFile.Equals(""))
             {
@@ -1036,10 +1036,23 @@ namespace Infragistics.WebUI.WebSpellChecker
                 userDictionaryFile = "";
                 return;
             }
-            if (!dictionary.Equals(""))
+            if (!dictionary.Equals("") && (dictionary == OverrideDictionary || InSiteFolder(dictionary)))
             {
                 CheckerEngine.DictFile = new DictFile(dictionary);
             }
+        }
+
+        /// <summary>
+        /// True when a posted dictionary file resolves inside the site's folder, where the
+        /// dictionaries look up names that are not rooted.
+        /// </summary>
+        private static bool InSiteFolder(string fileName)
+        {
+            string root = System.IO.Path.GetFullPath(HttpRuntime.AppDomainAppPath).TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            // Backslashes are separators too when the file is opened (MONO_IOMAP).
+            string name = fileName.Replace('\\', '/');
+            string path = System.IO.Path.IsPathRooted(name) ? name : System.IO.Path.Combine(root, name.TrimStart('~', '/'));
+            return System.IO.Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
         
         /// <summary>
