@@ -145,6 +145,24 @@ public class ControlTests
     }
 
     [Fact]
+    public void WebComboPostedFilterKeepsTheRowsWhoseTextStartsWithIt() { InSite(WebComboFilterPage); }
+
+    static void WebComboFilterPage()
+    {
+        Func<Infragistics.WebUI.WebCombo.WebCombo> make = () => new Infragistics.WebUI.WebCombo.WebCombo { ID = "cboSite", DataValueField = "sys_siteid", DataTextField = "sys_site_name" };
+        var combo = make();
+        string html = Run(pb => { combo.DataSource = Sites(); combo.DataBind(); }, null, combo);
+        // The combo's posted filter is the text typed into it, matched as text (a quote included).
+        foreach (string typed in new[] { "Branch", "Branch & D", "O'Brien" })
+        {
+            var posted = make();
+            string page = Run(pb => { posted.DataSource = Sites(); posted.DataBind(); }, PostOf(html, "cboSite", "SelectWhere\u0002" + typed), posted);
+            Assert.DoesNotContain(">Head Office</option>", page);
+            Assert.Equal(typed != "O'Brien", page.Contains(">Branch &amp; Depot</option>"));
+        }
+    }
+
+    [Fact]
     public void WebDataGridRendersBoundAndTemplateColumnsFromInitializeRow() { InSite(WebDataGridPage); }
 
     static void WebDataGridPage()

@@ -1051,7 +1051,7 @@ namespace Infragistics.WebUI.WebCombo
 		{
 			string selectWhere = (string)this.PostedData["SelectWhere"];
 			if (!this.rp.grid.IsXmlHttpRequest && selectWhere != null)
-				rp.grid.Bands[0].SelectWhere = selectWhere;
+				rp.grid.Bands[0].SelectWhere = this.FilterExpression(selectWhere);
 
 			if (initializeLayout != null)
 				this.initializeLayout(this, layoutEventArgs);
@@ -1135,15 +1135,18 @@ namespace Infragistics.WebUI.WebCombo
 						string selectWhereExisting = band.SelectWhere;
 						string selectSortExisting = band.SelectSort;
 
-						if (selectWhereExisting.Length > 0)
-							band.SelectWhere = "(" + selectWhereExisting + ") AND (" + aComboFilterInfo[1] + ")";
-						else
-							band.SelectWhere = aComboFilterInfo[1];
+						string filter = this.FilterExpression(aComboFilterInfo[1]);
+						string sort = this.SortExpression(aSortInfo[1]);
 
-						if (selectSortExisting.Length > 0)
-							band.SelectSort = selectSortExisting + "," + aSortInfo[1];
-						else
-							band.SelectSort = aSortInfo[1];
+						if (selectWhereExisting.Length > 0 && filter.Length > 0)
+							band.SelectWhere = "(" + selectWhereExisting + ") AND (" + filter + ")";
+						else if (filter.Length > 0)
+							band.SelectWhere = filter;
+
+						if (selectSortExisting.Length > 0 && sort.Length > 0)
+							band.SelectSort = selectSortExisting + "," + sort;
+						else if (sort.Length > 0)
+							band.SelectSort = sort;
 
 						DataBind();
 
@@ -1152,6 +1155,43 @@ namespace Infragistics.WebUI.WebCombo
 					}
 				}
 			}
+		}
+
+		// The client sends the text typed into the combo as its filter, and a column key with ASC or
+		// DESC as its sort; the band's expressions are built here, with the typed text as a literal.
+		private string FilterExpression(string text)
+		{
+			UltraGridBand band = this.rp.grid.Bands[0];
+			string field = this.DataTextField;
+			if ((field == null || field.Length == 0) && band.Columns.Count > 0)
+				field = band.Columns[0].BaseColumnName;
+			if (text == null || text.Length == 0 || field == null || field.Length == 0)
+				return string.Empty;
+			StringBuilder literal = new StringBuilder();
+			foreach (char c in text)
+				literal.Append(c == '\'' ? "''" : (c == '*' || c == '%' || c == '[' || c == ']') ? "[" + c + "]" : c.ToString());
+			return ColumnName(field) + " LIKE '" + literal.ToString() + "*'";
+		}
+
+		private string SortExpression(string sort)
+		{
+			string key = sort == null ? string.Empty : sort.Trim();
+			string direction = "ASC";
+			int space = key.LastIndexOf(' ');
+			if (space > 0 && (key.Substring(space + 1).ToUpperInvariant() == "ASC" || key.Substring(space + 1).ToUpperInvariant() == "DESC"))
+			{
+				direction = key.Substring(space + 1).ToUpperInvariant();
+				key = key.Substring(0, space).Trim();
+			}
+			UltraGridColumn col = key.Length == 0 ? null : this.rp.grid.Bands[0].Columns.FromKey(key);
+			if (col == null)
+				return string.Empty;
+			return ColumnName(col.BaseColumnName == null || col.BaseColumnName.Length == 0 ? col.Key : col.BaseColumnName) + " " + direction;
+		}
+
+		private static string ColumnName(string field)
+		{
+			return "[" + field.Replace("\\", "\\\\").Replace("]", "\\]") + "]";
 		}
 		#endregion
 
@@ -1358,7 +1398,7 @@ namespace Infragistics.WebUI.WebCombo
 						}
 						else if (strings[x] == "SelectWhere")
 						{
-							rp.grid.Bands[0].SelectWhere = strings[x + 1];
+							rp.grid.Bands[0].SelectWhere = this.FilterExpression(strings[x + 1]);
 						}
 					}
 				}
