@@ -147,7 +147,7 @@ namespace Infragistics.Web.UI.EditorControls
 	public enum InvalidValueType { Invalid = 0, LessThanMinValue = 1, GreaterThanMaxValue = 2 }
 
 	public enum CaptchaDictionaryMode { Off = 0, None = Off, Words = 1, LogicalQuestionAnswer = 2 }
-	public enum ProtectionMode { Default = 0, Captcha = 1, InvisibleInputField = 2, FormSubmissionTimeout = 3 }
+	public enum ProtectionMode { Default = 0, Captcha = Default, InvisibleInputField = 2, FormSubmissionTimeout = 3 }
 	public enum NoiseLevel { None = 0, Low = 1, Medium = 2, High = 3 }
 
 	/// <summary>Client events of the captcha.</summary>
