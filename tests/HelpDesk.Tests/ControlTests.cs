@@ -56,10 +56,13 @@ public class ControlTests
         if (failure != null) throw new Xunit.Sdk.XunitException(failure);
     }
 
-    static string Run(Action<bool> load, string post, params Control[] ctrls)
+    static string Run(Action<bool> load, string post, params Control[] ctrls) { return RunInSession(null, load, post, ctrls); }
+
+    static string RunInSession(System.Web.SessionState.IHttpSessionState session, Action<bool> load, string post, params Control[] ctrls)
     {
         var sw = new StringWriter();
         var ctx = new HttpContext(new HttpRequest("Test.aspx", "http://127.0.0.1/Test.aspx", post ?? ""), new HttpResponse(sw));
+        if (session != null) System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(ctx, session);
         HttpContext.Current = ctx;
         try { ((IHttpHandler)new TestPage { Ctrls = ctrls, Load = load }).ProcessRequest(ctx); }
         finally { HttpContext.Current = null; }
@@ -345,5 +348,28 @@ public class ControlTests
             Assert.Contains("{word:'helo',pos:4,suggestions:['hello']}", html);
         }
         finally { File.Delete(outside); File.Delete(site); }
+    }
+
+    [Fact]
+    public void WebCaptchaKeepsItsAnswerOutOfThePageAndChecksIt() { InSite(WebCaptchaPage); }
+
+    static void WebCaptchaPage()
+    {
+        var items = new System.Web.SessionState.SessionStateItemCollection();
+        var session = new System.Web.SessionState.HttpSessionStateContainer("s1", items, new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false);
+        Infragistics.Web.UI.EditorControls.WebCaptcha captcha = null;
+        Func<Control[]> make = () => new Control[] { new TextBox { ID = "txtAnswer" }, captcha = new Infragistics.Web.UI.EditorControls.WebCaptcha { ID = "captcha", CaptchaEditorID = "txtAnswer" } };
+        foreach (bool right in new[] { true, false })
+        {
+            string html = RunInSession(session, null, null, make());
+            // The image handler draws the answer it finds in the session under the guid of the page's image.
+            string guid = Regex.Match(html, "WebCaptchaImage.axd\\?guid=([^\"&]+)").Groups[1].Value;
+            string answer = ((Infragistics.Web.UI.EditorControls.CaptchaImageSettings)items[guid]).Text;
+            Assert.Equal(5, answer.Length);
+            string state = Regex.Match(html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            Assert.DoesNotContain(answer, System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(HttpUtility.HtmlDecode(state))));
+            RunInSession(session, null, PostOf(html, "txtAnswer", right ? answer.ToLowerInvariant() : "wrong"), make());
+            Assert.Equal(right, captcha.IsValid);
+        }
     }
 }

@@ -57,6 +57,8 @@ namespace Infragistics.Web.UI.EditorControls
 
         private bool _isValid;
         private object[] _controlState;
+        private string _valueKey;
+        private Dictionary<string, string> _dictionaryQuestions;
 
         public WebCaptcha()
             : base()
@@ -161,8 +163,9 @@ namespace Infragistics.Web.UI.EditorControls
         /// </summary>
         internal Dictionary<string, string> DictionaryQuestions
         {
-            get { return (Dictionary<string, string>)RunBot.GetValue("igc_cdq", (object)null); }
-            set { RunBot.SetValue("igc_cdq", value); }
+            // Kept for the request only (read from the file on load), since it holds the answers.
+            get { return _dictionaryQuestions; }
+            set { _dictionaryQuestions = value; }
         }
 
         /// <summary>
@@ -205,8 +208,22 @@ namespace Infragistics.Web.UI.EditorControls
         [DefaultValue("")]
         public string Value
         {
-            get { return RunBot.GetValue("igc_value", String.Empty); }
-            set { RunBot.SetValue("igc_value", value); }
+            get { return Page.Session[ValueKey] as string ?? String.Empty; }
+            set { Page.Session[ValueKey] = value; }
+        }
+
+        /// <summary>
+        /// The session key of the expected value: the value stays on the server, and only this key
+        /// goes to the page's control state.
+        /// </summary>
+        private string ValueKey
+        {
+            get
+            {
+                if (_valueKey == null)
+                    _valueKey = "igc_value" + System.Guid.NewGuid().ToString();
+                return _valueKey;
+            }
         }
 
         /// <summary>
@@ -896,14 +913,14 @@ namespace Infragistics.Web.UI.EditorControls
             if (savedState != null)
             {
                 _controlState = (object[])savedState;
-                this.Value = (string)_controlState[0];
+                this._valueKey = (string)_controlState[0];
                 
             }
         }
 
         protected override object SaveControlState()
         {
-            _controlState = new object[] { this.Value, this.PreviousValue };
+            _controlState = new object[] { this.ValueKey };
             return _controlState;
         }
     }
