@@ -103,6 +103,13 @@ public partial class EUserSurveyInfo : System.Web.UI.Page
         //Load Values.
         LoadVal();
 
+        //Only a survey of a request the end user raised is shown and saved.
+        if (!RequestDA.IsEUserReq(GetValue("sys_request_id"), Session["User"].ToString()))
+        {
+            Response.End();
+            return;
+        }
+
         // Set visible column.
         string strTable = "survey";
 

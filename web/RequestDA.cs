@@ -57,6 +57,17 @@ public partial class RequestDA
         return LayUtilDA.GetDSCMD(cmd);
     }
 
+    /// <summary>
+    /// Whether the request was raised by the end user (names compared without case). An unknown or
+    /// non-numeric id is no one's.
+    /// </summary>
+    public static bool IsEUserReq(string strReqId, string strEUser)
+    {
+        DataSet ds = GetReqById(strReqId);
+        return ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0
+            && ds.Tables[0].Rows[0]["sys_eusername"].ToString().ToLower() == strEUser.ToLower();
+    }
+
     public static DataSet GetReqByAsset(string strAsset)
     {
         SqlCommand cmd = new SqlCommand();

@@ -203,6 +203,15 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void SurveyOfAnotherEndUsersRequestIsNotShown()
+        {
+            string survey = Db("INSERT INTO request (sys_requestdate, sys_eusername) VALUES (GETDATE(), @u); INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), SCOPE_IDENTITY()); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@u", Unique("other").Replace(" ", ""))).ToString();
+            SiteClient c = SiteClient.EndUser();
+            Assert.DoesNotContain(">Rating</span>", c.Get("EUserSurveyInfo.aspx?sys_survey_id=" + survey));
+        }
+
+        [Fact]
         public void RequestFormOfAClassWithoutAnEndUserFormOpens()
         {
             string cls = Unique("Blank");

@@ -356,7 +356,7 @@ namespace HelpDesk.Tests
             [Fact]
         public void EndUserAnswersASurvey()
         {
-            string id = Db("INSERT INTO survey (sys_surveydate) VALUES (GETDATE()); SELECT SCOPE_IDENTITY()").ToString();
+            string id = Db("INSERT INTO request (sys_requestdate, sys_eusername) VALUES (GETDATE(), 'enduser'); INSERT INTO survey (sys_surveydate, sys_request_id) VALUES (GETDATE(), SCOPE_IDENTITY()); SELECT SCOPE_IDENTITY()").ToString();
             SiteClient c = SiteClient.EndUser();
             c.Get("EUserSurveyInfo.aspx?sys_survey_id=" + id);
             Assert.Contains(">Rating</span>", c.Html);
