@@ -23,6 +23,12 @@ public partial class GetEuserAttachment : System.Web.UI.Page
         strFileName = Server.UrlDecode(LayUtil.GetQueryString(Request, "fn"));
         strAssetCode = LayUtil.GetQueryString(Request, "sys_eusername");
         
+        //An end user gets only their own attachments.
+        if (Session["Role"].ToString() == "enduser" && strAssetCode.ToLower() != Session["User"].ToString().ToLower())
+        {
+            Response.End();
+            return;
+        }
 
         if (strFileName == "")
         {

@@ -52,6 +52,12 @@ public class QukInfoEuserAttach : System.Web.UI.Page, System.Web.SessionState.IR
             ViewState["sys_eusername"] = LayUtil.GetQueryString(Request, "sys_eusername");  
   
         }
+        //An end user sees and deletes only their own attachments.
+        if (Session["Role"].ToString() == "enduser" && ViewState["sys_eusername"].ToString().ToLower() != Session["User"].ToString().ToLower())
+        {
+            Response.End();
+            return;
+        }
         dialogDelConfirm.WindowState = DialogWindowState.Hidden;
 
         UpdateList();

@@ -31,6 +31,12 @@ public partial class QukInfoEuserAttach : System.Web.UI.Page
 		{
             this.ViewState["sys_eusername"] = LayUtil.GetQueryString(Request, "sys_eusername");
 		}
+        //An end user sees and deletes only their own attachments.
+        if (Session["Role"].ToString() == "enduser" && this.ViewState["sys_eusername"].ToString().ToLower() != Session["User"].ToString().ToLower())
+        {
+            Response.End();
+            return;
+        }
 		dialogDelConfirm.WindowState = DialogWindowState.Hidden;
 		UpdateList();
 	}

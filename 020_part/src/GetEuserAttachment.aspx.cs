@@ -9,6 +9,12 @@ public partial class GetEuserAttachment : System.Web.UI.Page
         LayUtil.CheckLogin(Session, Response);
         string this_filename = Server.UrlDecode(LayUtil.GetQueryString(Request, "fn"));
         string sys_username = LayUtil.GetQueryString(Request, "sys_eusername");
+        //An end user gets only their own attachments.
+        if (Session["Role"].ToString() == "enduser" && sys_username.ToLower() != Session["User"].ToString().ToLower())
+        {
+            Response.End();
+            return;
+        }
         string fileSrc = "";
         string fileName = "";
         if (this_filename == "")

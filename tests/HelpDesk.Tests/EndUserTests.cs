@@ -212,6 +212,36 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void EndUserListsOpensAndDeletesOnlyOwnAttachments()
+        {
+            string other = Unique("other").Replace(" ", ""), folder = Path.Combine(Database.Root, "web", "Data", "EnduserAttach");
+            string mine = Path.Combine(folder, "enduser", "mine.txt"), theirs = Path.Combine(folder, other, "theirs.txt");
+            foreach (string file in new[] { mine, theirs })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, "serial 42");
+            }
+            var security = Set("SysSecurity.aspx", On("ddEUserdoc"));
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                // The request form's document link puts the attachment window in the end user's mode.
+                c.Get("EReqInfo.aspx?reqclass=(Default)");
+                Assert.Contains(">mine.txt</a>", c.Get("QukInfoEuserAttach.aspx?sys_eusername=enduser"));
+                Assert.DoesNotContain("theirs.txt", c.Get("QukInfoEuserAttach.aspx?sys_eusername=" + other));
+                c.Post(new Dictionary<string, string> { { "textNameH", "theirs.txt" } }, "dialogDelConfirm$btnDel");
+                Assert.True(File.Exists(theirs));
+                Assert.NotEqual("serial 42", c.Get("GetEuserAttachment.aspx?fn=theirs.txt&sys_eusername=" + other));
+            }
+            finally
+            {
+                Set("SysSecurity.aspx", security);
+                Directory.Delete(Path.GetDirectoryName(mine), true);
+                Directory.Delete(Path.GetDirectoryName(theirs), true);
+            }
+        }
+
+        [Fact]
         public void RequestFormOfAClassWithoutAnEndUserFormOpens()
         {
             string cls = Unique("Blank");
