@@ -84,6 +84,12 @@ public partial class EReqCommtInfo : System.Web.UI.Page
             {
 
                 DataRow dr = ds.Tables[0].Rows[0];
+                //Only a comment of a request the end user raised is shown.
+                if (!RequestDA.IsEUserReq(dr["sys_request_id"].ToString(), Session["User"].ToString()))
+                {
+                    Response.End();
+                    return;
+                }
                 if (SysDA.GetSettingValue("applocaltime", Application) == "true")
                 {
                     if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null)
@@ -147,6 +153,13 @@ public partial class EReqCommtInfo : System.Web.UI.Page
     protected void imgSave_Click(object sender, ImageClickEventArgs e)
     {
         string strId = this.ViewState["sys_comment_id"].ToString();
+
+        //A comment is saved only on a request the end user raised.
+        if (!RequestDA.IsEUserReq(textReqId.Text, Session["User"].ToString()))
+        {
+            Response.End();
+            return;
+        }
 
         if (LayUtil.IsNumeric(strId))
         {

@@ -70,6 +70,11 @@ public partial class EReqCommtInfo : System.Web.UI.Page {
 			DataSet ds = RequestDA.GetCommentById(sync);
 			if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) {
 				DataRow dr = ds.Tables[0].Rows[0];
+                // only a comment of a request the end user raised is shown
+                if (!RequestDA.IsEUserReq(dr["sys_request_id"].ToString(), Session["User"].ToString())) {
+                    Response.End();
+                    return;
+                }
                 if (SysDA.GetSettingValue("applocaltime", Application) == "true") {
                     int utcTimeset = 0;
                     if (Convert.ToString(Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"] != null) {
@@ -114,6 +119,11 @@ public partial class EReqCommtInfo : System.Web.UI.Page {
 
     protected void imgSave_Click(object sender, ImageClickEventArgs e){
         string sync = ViewState["sys_comment_id"].ToString();
+        // a comment is saved only on a request the end user raised
+        if (!RequestDA.IsEUserReq(textReqId.Text, Session["User"].ToString())) {
+            Response.End();
+            return;
+        }
         if (LayUtil.IsNumeric(sync)) {
 			if(ViewState["CommentHTML"].ToString() == "false"){
 				RequestDA.UpdComment(sync, textReqId.Text, DateTime.Now, textSubject.Text, textComments.Text, sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);

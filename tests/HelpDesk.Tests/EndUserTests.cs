@@ -242,6 +242,21 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void CommentsOfAnotherEndUsersRequestAreNeitherShownNorAdded()
+        {
+            int req = Convert.ToInt32(Db("INSERT INTO request (sys_requestdate, sys_eusername, sys_problemsummary) VALUES (GETDATE(), @u, 'their laptop'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@u", Unique("other").Replace(" ", ""))));
+            string subject = Unique("their note");
+            string comment = Db("INSERT INTO comments (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment_user, sys_visible_euser) VALUES (@r, GETDATE(), @s, 'admin', 1); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@r", req), new SqlParameter("@s", subject)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            Assert.DoesNotContain(subject, c.Get("EReqCommtInfo.aspx?sys_comment_id=" + comment + "&sys_request_id=" + req));
+            c.Get("EReqCommtInfo.aspx?from=req&field=tab1&sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "textSubject", Unique("mine too") }, { "htmlComment", "same here" } }, "imgSave");
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM comments WHERE sys_request_id=@r", new SqlParameter("@r", req))));
+        }
+
+        [Fact]
         public void RequestFormOfAClassWithoutAnEndUserFormOpens()
         {
             string cls = Unique("Blank");

@@ -197,7 +197,7 @@ namespace HelpDesk.Tests
         [Fact]
         public void EndUserRequestCommentSaved()
         {
-            int req = 700000 + new Random().Next(99999);
+            int req = Convert.ToInt32(Db("INSERT INTO request (sys_requestdate, sys_eusername) VALUES (GETDATE(), 'enduser'); SELECT SCOPE_IDENTITY()"));
             string subject = Unique("Still ");
             SiteClient c = SiteClient.EndUser();
             c.Get("EReqCommtInfo.aspx?from=req&field=tab1&sys_request_id=" + req);
