@@ -85,7 +85,8 @@ public partial class Analyst_ReqCallback : System.Web.UI.Page
     {
 
         string strID = textNameH.Text;
-        RequestDA.DeleteReqCallback(strID);
+        if (LayUtil.ListsValue(ds, "sys_callback_id", strID))
+            RequestDA.DeleteReqCallback(strID);
         UpdatePage();
     
     }

@@ -91,7 +91,8 @@ public partial class ProblemCallback : System.Web.UI.Page
     {
         string sys_id = textNameH.Text;
 
-        ProblemDA.DeleteProblemCallback(sys_id);
+        if (LayUtil.ListsValue(ds, "sys_callback_id", sys_id))
+            ProblemDA.DeleteProblemCallback(sys_id);
 
         UpdatePage();
     }

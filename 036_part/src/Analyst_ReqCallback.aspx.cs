@@ -82,7 +82,8 @@ public partial class Analyst_ReqCallback : System.Web.UI.Page
 	protected void btnDel_Click(object sender, ImageClickEventArgs e)
 	{
 		String strId = textNameH.Text;
-		RequestDA.DeleteReqCallback(strId);
+		if (LayUtil.ListsValue(ds, "sys_callback_id", strId))
+			RequestDA.DeleteReqCallback(strId);
 		UpdatePage();
 	}
 

@@ -64,6 +64,19 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void RequestCallbackPageDeletesNoCallbackOfAnotherRequest()
+        {
+            int reqId = 900000 + new Random().Next(99999);
+            string note = Unique("Ring back ");
+            Db("INSERT INTO [callback] (sys_request_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@p0, GETDATE(), @p1, 'admin', 1)", reqId + 1, note);
+            string id = Db("SELECT sys_callback_id FROM [callback] WHERE sys_callback_note=@p0", note).ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReqCallback.aspx?sys_request_id=" + reqId);
+            c.Post(V("textNameH", id), "btnDel");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM [callback] WHERE sys_callback_id=@p0", id));
+        }
+
+        [Fact]
         public void CabGroupAddRefusesDuplicateAndEmptyThenDeletes()
         {
             string name = Unique("Cab");

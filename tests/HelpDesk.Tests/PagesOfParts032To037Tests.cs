@@ -64,6 +64,18 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ProblemCallbackPageDeletesNoCallbackOfAnotherProblem()
+        {
+            string id = NewProblem("Callback problem"), other = NewProblem("Other callback problem");
+            Sql("INSERT INTO callback (sys_problem_id, sys_callback_datetime, sys_callback_note, sys_username, sys_enablereminder) VALUES (@p0, GETDATE(), 'ring back 20', 'admin', 1)", int.Parse(other));
+            string cb = Sql("SELECT MAX(sys_callback_id) FROM callback").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ProblemCallback.aspx?sys_problem_id=" + id);
+            c.Post(SiteClient.Values("textNameH", cb), "btnDel");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM callback WHERE sys_callback_id=@p0", int.Parse(cb)));
+        }
+
+        [Fact]
         public void ProblemHistoryListsChangesOfTheChosenField()
         {
             string id = NewProblem("History problem");
