@@ -1110,7 +1110,7 @@ public partial class EUserTask : System.Web.UI.Page
 		protected void btnDel_Click(object sender, ImageClickEventArgs e)
 		{
 			string strInput = textNameH.Text;
-			if(LayUtil.IsNumeric(strInput))
+			if(LayUtil.IsNumeric(strInput) && LayUtil.ListsValue(dgMain.DataSource as DataSet, "sys_action_id", strInput))
 			{
 				RequestDA.DelTask(strInput);
 				this.UpdateList();					

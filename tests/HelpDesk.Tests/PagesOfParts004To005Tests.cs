@@ -111,6 +111,18 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void EndUserTaskPageDeletesNoTaskOfAnotherRequest()
+        {
+            string req = NewRequest("Tasks " + DateTime.Now.Ticks), other = NewRequest("Other tasks " + DateTime.Now.Ticks);
+            string task = Db("INSERT INTO [action] (sys_request_id, sys_actionstatus, actiondesc, sys_actiondate) VALUES (@r, 0, 'order toner', @d); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@r", other), new SqlParameter("@d", DateTime.Now)).ToString();
+            SiteClient c = SiteClient.EndUser();
+            Opens(c, "EUserTask.aspx?sys_request_id=" + req);
+            c.Post(new Dictionary<string, string> { { "textNameH", task } }, "dialogDelConfirm$btnDel");
+            Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM [action] WHERE sys_action_id=@t", new SqlParameter("@t", task))));
+        }
+
+        [Fact]
         public void RequestCallbackNeedsNoteAndIsStored()
         {
             string req = NewRequest("Callback " + DateTime.Now.Ticks);
