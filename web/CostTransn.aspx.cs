@@ -401,7 +401,8 @@ public partial class CostTransn : System.Web.UI.Page
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
         string id = textIDH.Text;
-        CostDA.DelCostTransactionById(id);
+        if (LayUtil.ListsValue(dgLabour.DataSource as DataSet, "sys_costtransaction_id", id) || LayUtil.ListsValue(dgItem.DataSource as DataSet, "sys_costtransaction_id", id))
+            CostDA.DelCostTransactionById(id);
         UpdTotal();
 
         ClearLabour2Add();

@@ -358,7 +358,8 @@ public partial class CostTransn : System.Web.UI.Page
     protected void btnDel_Click(object sender, ImageClickEventArgs e)
     {
         string iTransId = textIDH.Text;
-        CostDA.DelCostTransactionById(iTransId);
+        if (LayUtil.ListsValue(dgLabour.DataSource as DataSet, "sys_costtransaction_id", iTransId) || LayUtil.ListsValue(dgItem.DataSource as DataSet, "sys_costtransaction_id", iTransId))
+            CostDA.DelCostTransactionById(iTransId);
         UpdTotal();
         ClearLabour2Add();
         ClearItem2Add();

@@ -172,6 +172,24 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void CostTransactionPageDeletesOnlyTheLinesOfItsCost()
+        {
+            int problem = 800000 + new Random().Next(99999);
+            Func<string> line = () =>
+            {
+                string cost = Db("INSERT INTO costsummary (sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (@p0, GETDATE(), 'toner', 4.5); SELECT SCOPE_IDENTITY()", problem).ToString();
+                return cost + "|" + Db("INSERT INTO costtransaction (sys_cost_id, sys_costtransaction_type, sys_costtransaction, sys_costtransaction_description, sys_costtransaction_value, sys_costtransaction_quantity, sys_costtransaction_total) VALUES (@p0, 'Item', 'Toner', 'cartridge', 4.5, 1, 4.5); SELECT SCOPE_IDENTITY()", int.Parse(cost));
+            };
+            string[] own = line().Split('|'), other = line().Split('|');
+            SiteClient c = SiteClient.Analyst();
+            c.Get("CostTransn.aspx?back=Problem&sys_cost_id=" + own[0] + "&sys_problem_id=" + problem);
+            c.Post(V("textIDH", other[1]), "btnDel");
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM costtransaction WHERE sys_costtransaction_id=@p0", other[1]));
+            c.Post(V("textIDH", own[1]), "btnDel");
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM costtransaction WHERE sys_costtransaction_id=@p0", own[1]));
+        }
+
+        [Fact]
         public void ProblemCostSavedFromItsTransactionPageAndDeleted()
         {
             string summary = Unique("Toner ");
