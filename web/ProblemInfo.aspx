@@ -27,7 +27,7 @@
         <div id="StyleArea" runat="server"></div>
         <asp:PlaceHolder ID="phCtrls" runat="server" />
         <asp:PlaceHolder ID="phDG" runat="server">
-            <igg:WebDataGrid ID="dgTask" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgTask" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="Task"><Header Text="Task" />
                         <ItemTemplate><a href='<%# GetTaskUrl(Eval("sys_action_id")) %>'><%# Eval("sys_action_id") %></a></ItemTemplate></igg:TemplateDataField>
@@ -36,44 +36,44 @@
                         <ItemTemplate><%# GetTaskStatus(Eval("sys_actionstatus")) %></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgAttach" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="FileName"><Header Text="File" />
                         <ItemTemplate><asp:HyperLink runat="server" NavigateUrl='<%# GetAttachUrl(Eval("FileName")) %>' Text='<%# Eval("FileName") %>' /></ItemTemplate></igg:TemplateDataField>
                     <igg:BoundDataField Key="AttachDate" DataFieldName="AttachDate"><Header Text="Date" /></igg:BoundDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgReq" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="Request"><Header Text="Request" />
                         <ItemTemplate><a href='<%# GetReqUrl(Eval("sys_request_id")) %>'><%# Eval("sys_request_id") %></a></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgChange" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="Change"><Header Text="Change" />
                         <ItemTemplate><a href='<%# GetChangeUrl(Eval("sys_change_id")) %>'><%# Eval("sys_change_id") %></a></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgCommt" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgCommt" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="Subject"><Header Text="Subject" />
                         <ItemTemplate><a href='<%# GetCommntUrl(Eval("sys_comment_id")) %>'><%# Eval("sys_commentsubject") %></a></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgCallback" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="Callback"><Header Text="Callback" />
                         <ItemTemplate><a href='<%# GetCallbackUrl(Eval("sys_callback_id")) %>'><%# Eval("sys_callback_datetime") %></a></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgCost" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgCost" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:TemplateDataField Key="Cost"><Header Text="Cost" />
                         <ItemTemplate><a href='<%# GetCostTransactionUrl(Eval("sys_cost_id")) %>'><%# Eval("sys_cost_id") %></a></ItemTemplate></igg:TemplateDataField>
                 </Columns>
             </igg:WebDataGrid>
-            <igg:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false" Visible="false">
+            <igg:WebDataGrid ID="dgHistory" runat="server" AutoGenerateColumns="false" Visible="false" EnableViewState="false">
                 <Columns>
                     <igg:BoundDataField Key="sys_field" DataFieldName="sys_field"><Header Text="Field" /></igg:BoundDataField>
                 </Columns>

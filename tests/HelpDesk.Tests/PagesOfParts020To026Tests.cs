@@ -313,9 +313,9 @@ namespace HelpDesk.Tests
             try
             {
                 SiteClient c = SiteClient.Analyst();
+                c.Get("ProblemInfo.aspx?sys_problem_id=" + mine);
                 Func<string[], int, int> delete = (row, i) =>
                 {
-                    c.Get("ProblemInfo.aspx?sys_problem_id=" + mine);
                     c.PostBack("dialogDelConfirm$btnDel", "", new Dictionary<string, string> { { "textItemH", row[i] }, { "textIdH", row[i + 1] } });
                     return Convert.ToInt32(Sql("SELECT COUNT(*) FROM " + tables[row[i]] + "=@id", "@id", row[i + 1]));
                 };
@@ -324,6 +324,26 @@ namespace HelpDesk.Tests
                     Assert.Equal(1, delete(others, i));
                     Assert.Equal(0, delete(own, i));
                 }
+            }
+            finally { Sql("DELETE FROM userform WHERE username='admin' AND formtype='problem'"); }
+        }
+
+        [Fact]
+        public void ProblemPageWithItsTaskListOnATabListsItAgainAfterARefusedSave()
+        {
+            string id = NewProblem("Refused save " + Tag);
+            string task = Sql("INSERT INTO action (sys_problem_id, sys_actionstatus, actiondesc, sys_actiondate) VALUES (@p, 0, 'check fan', GETDATE()); SELECT @@IDENTITY", "@p", id).ToString();
+            // Admin's own problem form: the summary is required and the task list is on a tab.
+            string xml = Sql("SELECT sys_formprofile_xml FROM formprofile WHERE sys_formprofile_id='problem'").ToString();
+            xml = Regex.Replace(xml, "(<sys_field1 [^>]*)userreq=\"false\"", "$1userreq=\"true\"").Replace("<sys_button3 ", "<sys_button3 ontab=\"true\" ontaborder=\"3\" ");
+            Sql("INSERT INTO userform (username, formtype, formname, formxml) VALUES ('admin', 'problem', NULL, @x)", "@x", xml);
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("ProblemInfo.aspx?sys_problem_id=" + id);
+                c.PostBack("imgbtnsys_button1", "", new Dictionary<string, string> { { "textsys_field1", "" } });
+                Assert.Contains("You must enter a value", c.Html);
+                Assert.Contains("TaskInfo.aspx?from=problem&field=sys_button3&sys_action_id=" + task + "&sys_problem_id=" + id, c.Html);
             }
             finally { Sql("DELETE FROM userform WHERE username='admin' AND formtype='problem'"); }
         }
