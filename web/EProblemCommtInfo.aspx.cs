@@ -96,6 +96,12 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 DataRow dr = ds.Tables[0].Rows[0];
+                //Only a problem's comment is shown; a request's comment is its end user's.
+                if (dr["sys_problem_id"].ToString() == "")
+                {
+                    Response.End();
+                    return;
+                }
 
                 if (SysDA.GetSettingValue("applocaltime", this.Application) == "true")
                 {

@@ -251,6 +251,7 @@ namespace HelpDesk.Tests
                 new SqlParameter("@r", req), new SqlParameter("@s", subject)).ToString();
             SiteClient c = SiteClient.EndUser();
             Assert.DoesNotContain(subject, c.Get("EReqCommtInfo.aspx?sys_comment_id=" + comment + "&sys_request_id=" + req));
+            Assert.DoesNotContain(subject, c.Get("EProblemCommtInfo.aspx?sys_comment_id=" + comment));
             c.Get("EReqCommtInfo.aspx?from=req&field=tab1&sys_request_id=" + req);
             c.Post(new Dictionary<string, string> { { "textSubject", Unique("mine too") }, { "htmlComment", "same here" } }, "imgSave");
             Assert.Equal(1, Convert.ToInt32(Db("SELECT COUNT(*) FROM comments WHERE sys_request_id=@r", new SqlParameter("@r", req))));
