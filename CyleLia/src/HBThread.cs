@@ -2777,7 +2777,7 @@ namespace CyleLia
 
                 if (bSSL)
                 {
-                    string strResponse = (mapClient.ConnectSsl(strServer, nPort, new ActiveUp.Net.Security.SslHandShake(strServer, System.Security.Authentication.SslProtocols.Tls)));
+                    string strResponse = (mapClient.ConnectSsl(strServer, nPort, new ActiveUp.Net.Security.SslHandShake(strServer, System.Security.Authentication.SslProtocols.Tls12)));
                     if (strResponse.ToLower().StartsWith("ok"))
                     {
                         LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Cannot connect to IMAP TLS server!", DateTime.Now);
@@ -3775,7 +3775,7 @@ namespace CyleLia
                 string uri = string.Format("https://login.microsoftonline.com/{0}/oauth2/v2.0/token", tenantId);
                 Status.AppendLine("" + String.Format("{0}-{1}", "Poststring Started", DateTime.Now));
                 string content = _postString_EWS(uri, postString);
-                Status.AppendLine("" + String.Format("{0}-{1}-{2}", "Poststring End", DateTime.Now, content));
+                Status.AppendLine("" + String.Format("{0}-{1}", "Poststring End", DateTime.Now));
                 OAuthResponseParser parser = new OAuthResponseParser();
                 parser.Load(content);
                 string strUser = userEmail;
@@ -3909,7 +3909,7 @@ namespace CyleLia
                                         LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "SendOutExchangeEmail Calling SendExchangeMail Call Validating Exchange : " + uVClientId + ":" + uVTenantId, System.DateTime.Now);
 
                                         string tempExchangeEmailResult = ValidateExchangeEmail(uVClientId, uVClientSecret, uVTenantId, uVExchangeEmail);
-                                        LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "SendOutExchangeEmail Calling SendExchangeMail Call Validated Exchange : " + tempExchangeEmailResult, System.DateTime.Now);
+                                        LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "SendOutExchangeEmail Calling SendExchangeMail Call Validated Exchange : " + tempExchangeEmailResult.Split(':')[0], System.DateTime.Now);
 
                                         string[] uVResultArr = tempExchangeEmailResult.Split(':');
                                         if (uVResultArr[0] == "SUCCESS")
