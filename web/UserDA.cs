@@ -978,7 +978,7 @@ public partial class UserDA
     public static DataSet GetComSitesByInputvalLoad(string strSiteInputval, string strCompanyInputval)
     {
         SqlCommand cmd = new SqlCommand();
-        cmd.CommandText = "SELECT Top 100 sys_siteid,sys_company_id FROM site WHERE [sys_siteid] like @strSiteInputval Or [sys_company_id] like @strCompanyInputval ORDER BY sys_siteid";
+        cmd.CommandText = "SELECT Top 100 sys_siteid,sys_company_id FROM site WHERE [sys_siteid] like @strSiteInputval And [sys_company_id] like @strCompanyInputval ORDER BY sys_siteid";
         cmd.CommandType = CommandType.Text;
         SqlParameter param = new SqlParameter();
         param.ParameterName = "@strSiteInputval";
@@ -4892,7 +4892,7 @@ public partial class UserDA
         // In SQL, sys_siteid=NULL never matches. A missing site therefore falls back to company
         // and global rows only. Pass DBNull.Value, not null: a null parameter Value is treated by
         // SqlClient as not supplied.
-        param.Value = strSiteId;
+        param.Value = (object)strSiteId ?? DBNull.Value;
         sqlCmd.Parameters.Add(param);
         param = new SqlParameter();
         param.ParameterName = "@strCompanyId";
@@ -5733,8 +5733,8 @@ public partial class UserDA
             if(strCompanyId =="0" && strSite != "0" && strDeptId != "0")
             {
                 SqlCommand cmd = new SqlCommand();
-                string site = strSite + "%";
-                cmd.CommandText = "select * from (SELECT *, ROW_NUMBER() OVER(ORDER BY sys_eusername ASC) AS RowNumber FROM euser WHERE sys_company_id like @site and sys_eclient_id = @sys_eclient_id)as InnerTable WHERE RowNumber > " + minRowNumber.ToString() + " and RowNumber < " + maxRowNumber.ToString();
+                string site = "%" + strSite;
+                cmd.CommandText = "select * from (SELECT *, ROW_NUMBER() OVER(ORDER BY sys_eusername ASC) AS RowNumber FROM euser WHERE sys_siteid like @site and sys_eclient_id = @sys_eclient_id)as InnerTable WHERE RowNumber > " + minRowNumber.ToString() + " and RowNumber < " + maxRowNumber.ToString();
                 cmd.Parameters.AddWithValue("@site", site);
                 cmd.CommandType = CommandType.Text;  
                 SqlParameter param = new SqlParameter();
@@ -5743,8 +5743,8 @@ public partial class UserDA
                 param.Value = strDeptId;
                 cmd.Parameters.Add(param);
 
-                SqlCommand cntCmd = new SqlCommand("select COUNT(*) from euser where sys_eclient_id like @site and sys_siteid like @sys_siteid");
-                cntCmd.Parameters.AddWithValue("@site", site);
+                SqlCommand cntCmd = new SqlCommand("select COUNT(*) from euser where sys_eclient_id = @sys_eclient_id and sys_siteid like @sys_siteid");
+                cntCmd.Parameters.AddWithValue("@sys_eclient_id", strDeptId);
                 cntCmd.Parameters.AddWithValue("@sys_siteid", "%" + strSite);
                 recordCount = Convert.ToInt32(LayUtilDA.ExecuteCommandString_ExecuteScalar(cntCmd));
                 return LayUtilDA.GetDSCMD(cmd);
@@ -8295,7 +8295,7 @@ WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_dis
 
         SqlCommand objCommand = new SqlCommand();
 
-        objCommand.CommandText = "INSERT INTO [userunavail](sys_username, sys_userunavail_startdatetime, sys_userunavail_enddatetime,sys_userunavailreason_id,sys_userunavail_note, sys_status_id, sys_approver) VALUES(@sys_username, @Start, @End, @sys_userunavailreason_id, @Subject, @sys_status_id, @sys_approver)";
+        objCommand.CommandText = "INSERT INTO [userunavail](sys_username, sys_userunavail_startdatetime, sys_userunavail_enddatetime,sys_userunavailreason_id,sys_userunavail_note, sys_status_id, sys_approver) VALUES(@sys_username, @Start, @End, @sys_userunavailreason_id, @Subject, @sys_status_id, @sys_approver); SELECT SCOPE_IDENTITY()";
         objCommand.CommandType = CommandType.Text;
 
         SqlParameter objParam = new SqlParameter();
@@ -8357,16 +8357,16 @@ WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_dis
 
         objCommand.Parameters.Add(objParam);
 
-        Boolean Res = LayUtilDA.RunSqlCmd(objCommand);
-        if (!Res)
+        object objAbsenceId = LayUtilDA.ExecuteCommandString_ExecuteScalar(objCommand);
+        if (objAbsenceId == null)
         {
             // If the row was not written, nothing is synced to the mail server and no email is
             // sent.
             return;
         }
 
-        //Get AbsenceMaxId
-        String strAbsenceMax = GetAbsenceMaxId();
+        //The id of the row just inserted
+        String strAbsenceMax = objAbsenceId.ToString();
 
         String strApprover = sys_approver;
 
