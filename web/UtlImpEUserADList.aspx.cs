@@ -426,7 +426,8 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
                     Row = ds.Tables[0].Rows[i];
 
                     strUserId = Row["sys_eusername"].ToString();
-                    if (htADEUser[strUserId.ToLower()] == null)
+                    // Only end users a directory import created (sys_manualcreate 0) are disabled.
+                    if (htADEUser[strUserId.ToLower()] == null && Row["sys_manualcreate"].ToString() == "0")
                     {
                         if (Row["sys_disabled"] != null)
                         {
@@ -471,7 +472,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page
                 Row1 = ds.Tables[0].Rows[i];
 
                 strUserId = Row1["sys_eusername"].ToString();
-                if (htADEUser[strUserId.ToLower()] == null)
+                if (htADEUser[strUserId.ToLower()] == null && Row1["sys_manualcreate"].ToString() == "0")
                 {
                     WriteImportLog(String.Concat(Application["appenduserterm"], ": '", strUserId, "'  no longer in Active Directory"));
                     ++nDissabled;

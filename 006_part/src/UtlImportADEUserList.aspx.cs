@@ -336,9 +336,10 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
 
     /// <summary>
     /// Runs one import for a directory server: loads its settings and field mappings, does a first
-    /// pass that only collects usernames found in the selected nodes, disables local end users
-    /// missing from that set, then does a second pass that inserts or updates users. Counters are
-    /// reset per run and feed both the log file and the summary labels.
+    /// pass that only collects usernames found in the selected nodes, disables local end users that a
+    /// directory import created (sys_manualcreate 0) missing from that set, then does a second pass
+    /// that inserts or updates users. Counters are reset per run and feed both the log file and the
+    /// summary labels.
     /// </summary>
     private void ImgLdapEUser(string strId)
     {
@@ -424,13 +425,13 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
                 ImportNode(dr["sys_userou_id"].ToString(), true);
             }
             // Matching is case-insensitive: both sides are lowercased. If any node cannot be bound,
-            // nothing is disabled in this run.
+            // nothing is disabled in this run. End users not created by a directory import are kept.
             if (!bNodeBindFailed && dsEUser != null && dsEUser.Tables.Count > 0)
             {
                 foreach (DataRow dr in dsEUser.Tables[0].Rows)
                 {
                     string strUsername = dr["sys_eusername"].ToString();
-                    if (htADEUser[strUsername.ToLower()] == null)
+                    if (htADEUser[strUsername.ToLower()] == null && dr["sys_manualcreate"].ToString() == "0")
                     {
                         WriteImportLog("Disabled end user :" + strUsername);
                         UserDA.DisableEUser(strUsername, true);
@@ -462,7 +463,7 @@ public partial class UtlImpEUserADList : System.Web.UI.Page, System.Web.SessionS
                 foreach (DataRow dr in dsEUser.Tables[0].Rows)
                 {
                     string strUsername = dr["sys_eusername"].ToString();
-                    if (htADEUser[strUsername.ToLower()] == null)
+                    if (htADEUser[strUsername.ToLower()] == null && dr["sys_manualcreate"].ToString() == "0")
                     {
                         WriteImportLog(Application["appenduserterm"] + ": '" + strUsername + "'  no longer in Active Directory");
                         nForceDisableUser++;

@@ -10955,7 +10955,8 @@ namespace CyleLia
                         foreach (DataRow dr in dsEUser.Tables[0].Rows)
                         {
                             string strName = dr["sys_eusername"].ToString();
-                            if (htADEUser[strName.ToLower()] == null)
+                            // Only end users a directory import created (sys_manualcreate 0) are disabled.
+                            if (htADEUser[strName.ToLower()] == null && dr["sys_manualcreate"].ToString() == "0")
                             {
                                 WriteImportLog("Disabled end user :" + strName);
                                 UserDA.DisableEUser(strName, true);

@@ -108,6 +108,20 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void AnEndUserImportLeavesEndUsersAddedByHandEnabled()
+        {
+            List<string> enabled = Enabled("euser", "sys_eusername");
+            string name = Database.Unique("Branch directory"), manual = Database.Unique("walkin").Replace(" ", "");
+            Sql("INSERT INTO [euser] (sys_eusername, sys_manualcreate, sys_disabled) VALUES (@n, '1', 0)", manual);
+            try
+            {
+                Import("UtlImpEUserADList.aspx", "euser", name, "Customers");
+                Assert.Contains(manual, Enabled("euser", "sys_eusername"));
+            }
+            finally { Restore("euser", "sys_eusername", enabled, name, "alee", "kwong", manual); }
+        }
+
+        [Fact]
         public void TheServicesDirectoryStepImportsTheAnalystsOfAUnit()
         {
             List<string> enabled = Enabled("user", "sys_username");
