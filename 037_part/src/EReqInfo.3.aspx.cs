@@ -474,19 +474,27 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
             // Create task depends, update dates
             foreach (DataRow dr in dsTasks.Tables[0].Rows)
             {
-                // Second pass. The map lookup assumes every template task was inserted in the
-                // first pass, because a missing key yields null here.
+                // Second pass. A template task whose insert failed has no entry in the map and
+                // is skipped.
                 string strOldTaskId = dr["sys_action_id"].ToString();
+                if (htActions[strOldTaskId] == null)
+                {
+                    continue;
+                }
                 string strNewTaskId = htActions[strOldTaskId].ToString();
 
                 // If there are depends, create task depends
                 DataSet dsDepends = TaskDA.GetTemplateDependedAction(strOldTaskId);
                 // Tasks that depend on others get dependency rows only, and their dates are not
-                // set here. Every task they depend on must also be in the map.
+                // set here. A task they depend on that is not in the map is skipped.
                 if (dsDepends != null && dsDepends.Tables.Count > 0 && dsDepends.Tables[0].Rows.Count > 0)
                 {
                     foreach (DataRow dr1 in dsDepends.Tables[0].Rows)
                     {
+                        if (htActions[dr1["sys_actiondependson_id"].ToString()] == null)
+                        {
+                            continue;
+                        }
                         string strDependsActionId = htActions[dr1["sys_actiondependson_id"].ToString()].ToString();
                         TaskDA.InsRealDpd(strNewTaskId, strDependsActionId);
                     }
