@@ -139,8 +139,8 @@ public partial class SelReqType : System.Web.UI.Page
             {
                 // The effect page is used only when solutions would pop up and the auto-assign
                 // setting begins with "ap". A value shorter than two characters skips the
-                // Substring through the Length check. Top-level nodes need a nonzero popup count
-                // to get here, but child nodes do not.
+                // Substring through the Length check. Top-level and child nodes need a nonzero
+                // popup count to get here.
                 if (popupcount != "0" && Session["Role"].ToString() != "enduser"
                 && SysDA.GetSettingValue("appautoassignrequest",Application).Length >= 2
                 && SysDA.GetSettingValue("appautoassignrequest",Application).Substring(0,2).ToLower() == "ap"
@@ -234,7 +234,7 @@ public partial class SelReqType : System.Web.UI.Page
             }
             else
             {
-                if (Session["Role"].ToString() != "enduser"
+                if (popupcount != "0" && Session["Role"].ToString() != "enduser"
                 && SysDA.GetSettingValue("appautoassignrequest", Application).Length >= 2
                 && SysDA.GetSettingValue("appautoassignrequest", Application).Substring(0, 2).ToLower() == "ap"
                 && ViewState["forcenonext"].ToString() == "")

@@ -202,7 +202,7 @@ public class SelReqType : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             {
                 nMaster.NavigateUrl = @"javascript:window.opener.effect_requesttype('" + ds.Tables[0].Rows[i]["sys_requesttype_id"].ToString() + @"','" + ds.Tables[0].Rows[i]["sys_priority_id"].ToString() + @"','" + JsArg(ViewState["element"]) + @"','" + strAssignTo + @"','');self.close()";
             }
-            else if ( Session["Role"].ToString() != "enduser" && SysDA.GetSettingValue("appautoassignrequest", Application).Length >= 2 && SysDA.GetSettingValue("appautoassignrequest", Application).Substring(0, 2).ToLower() == "ap" && ViewState["forcenonext"].ToString() == "")
+            else if (strSoluCount != "0" && Session["Role"].ToString() != "enduser" && SysDA.GetSettingValue("appautoassignrequest", Application).Length >= 2 && SysDA.GetSettingValue("appautoassignrequest", Application).Substring(0, 2).ToLower() == "ap" && ViewState["forcenonext"].ToString() == "")
             {
                 nMaster.NavigateUrl = @"SelReqTypeEffect.aspx?element" + @"=" + HttpUtility.UrlEncode(ViewState["element"].ToString()) + @"&sys_eusername=" + HttpUtility.UrlEncode(ViewState["sys_eusername"].ToString()) + @"&siteid=" + HttpUtility.UrlEncode(Convert.ToString(ViewState["siteid"])) + @"&requesttype_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_requesttype_id"].ToString()) + @"&priority_id=" + HttpUtility.UrlEncode(ds.Tables[0].Rows[i]["sys_priority_id"].ToString()) + @"&popupsolutions=" + HttpUtility.UrlEncode(strSoluCount);
             }

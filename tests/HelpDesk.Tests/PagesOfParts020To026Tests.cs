@@ -284,6 +284,20 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void RequestTypeChildWithoutSolutionsIsHandedBackUnderAutoPop()
+        {
+            Sql("INSERT INTO requesttype (sys_requesttype_id, sys_priority_id) VALUES (@p, 'Normal'); INSERT INTO requesttype (sys_requesttype_id, sys_requesttypeparent_id, sys_priority_id) VALUES (@p + '-Jam', @p, 'Normal')", "@p", "Printer" + Tag);
+            string old = PageMarkupTests.Set("SysAssignment.aspx", "ddAutoSuggAssgn", "AP Load Balancing");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("SelReqType.aspx?element=ddsys_requesttype_id1&reqclass=(Default)");
+                Assert.Contains("window.opener.effect_requesttype(&#39;Printer" + Tag + "-Jam&#39;", c.Html);
+            }
+            finally { PageMarkupTests.Set("SysAssignment.aspx", "ddAutoSuggAssgn", old); }
+        }
+
+        [Fact]
         public void CompanyPickerAndReportMailPageSendAVisitorWhoIsNotSignedInToSignIn()
         {
             string schedule = Sql("INSERT INTO schedule (sys_schedule_name, sys_report_sentto, sys_reportmail_subject) VALUES (@n, 'a@example.org', @s); SELECT @@IDENTITY", "@n", "Visitor " + Tag, "@s", "Monthly " + Tag).ToString();
