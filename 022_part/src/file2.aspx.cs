@@ -688,7 +688,7 @@ else
                 }
                 else
                 {
-                    if ((ds.Tables[0].Rows[0]["sys_userpwd"].ToString() != "" || strLoginPwd != "") && !UserDA.ChkEUserPass(strLoginUser, strLoginPwd))
+                    if ((ds.Tables[0].Rows[0]["sys_euserpwd"].ToString() != "" || strLoginPwd != "") && !UserDA.ChkEUserPass(strLoginUser, strLoginPwd))
                     {
                         ShowMsg("Your username / password was not valid.");
                         return;
