@@ -550,6 +550,7 @@ public partial class CostTransn : System.Web.UI.Page
         }       
         else
         {
+            System.DateTime dtCost = (System.DateTime)dpDate.Value;
             if (SysDA.GetSettingValue("applocaltime", Application) == "true")
             {
                 int timeset = 0;
@@ -558,10 +559,10 @@ public partial class CostTransn : System.Web.UI.Page
                     timeset = Convert.ToInt32(Session["UtcTimeset"]); //UtcTimeset saved as minutes
                 }
 
-                dpDate.Value = Convert.ToString(((DateTime)dpDate.Value).AddMinutes(-timeset));
+                dtCost = dtCost.AddMinutes(-timeset);
             }
 
-            CostDA.UpdCost(strCostId, (System.DateTime)dpDate.Value, textSummary.Text);
+            CostDA.UpdCost(strCostId, dtCost, textSummary.Text);
         }
         lbSummary.Visible = true;
     }

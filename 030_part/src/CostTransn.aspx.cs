@@ -510,13 +510,14 @@ public partial class CostTransn : System.Web.UI.Page
         }
         else
         {
+            DateTime dtCost = (DateTime)dpDate.Value;
             if (SysDA.GetSettingValue("applocaltime", this.Application) == "true")
             {
                 int i = 0;
                 if (Convert.ToString(this.Session["UtcTimeset"]) != "+0" && Session["UtcTimeset"] != "" && Session["UtcTimeset"]!=null) i = Convert.ToInt32(Session["UtcTimeset"]);
-                dpDate.Value = Convert.ToString(((DateTime)dpDate.Value).AddMinutes(-i));
+                dtCost = dtCost.AddMinutes(-i);
             }
-            CostDA.UpdCost(this.ViewState["sys_cost_id"].ToString(), (DateTime)dpDate.Value, textSummary.Text);
+            CostDA.UpdCost(this.ViewState["sys_cost_id"].ToString(), dtCost, textSummary.Text);
         }
         this.lbSummary.Visible = true;
     }

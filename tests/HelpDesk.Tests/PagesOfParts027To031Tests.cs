@@ -190,6 +190,25 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void CostSavedTwiceInLocalTimeKeepsItsDate()
+        {
+            string cost = Db("INSERT INTO costsummary (sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (800000, '2024-05-01 10:00', 'toner', 0); SELECT SCOPE_IDENTITY()").ToString();
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysApplication.aspx");
+            c.Post(V("ddDefLocalTime", "true"), "imgSave");
+            try
+            {
+                c.Get("AnalystMenu.aspx");
+                c.Post(V("HiddenFieldClientTime", "-120"));   // the menu's post from a browser two hours east of UTC
+                c.Get("CostTransn.aspx?back=Problem&sys_problem_id=800000&sys_cost_id=" + cost);
+                c.Post(null, "imgSave");
+                c.Post(null, "imgSave");
+                Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 0), Db("SELECT sys_cost_date FROM costsummary WHERE sys_cost_id=@p0", int.Parse(cost)));
+            }
+            finally { c.Get("SysApplication.aspx"); c.Post(V("ddDefLocalTime", "false"), "imgSave"); }
+        }
+
+        [Fact]
         public void ProblemCostSavedFromItsTransactionPageAndDeleted()
         {
             string summary = Unique("Toner ");
