@@ -157,8 +157,12 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
         textHLImgTxt.Text = sImageAlt;
 
         imgDel.Visible = false;
-        // No back address is set here when a result set is being edited.
-        if (textRessetH.Text == "")
+        // A result set goes back to the result-set designer.
+        if (textRessetH.Text != "")
+        {
+            imgBack.PostBackUrl = "FormDesignerResultSet.aspx?global=" + LayUtil.GetQueryString(Request, "global") + "&resultset=" + textRessetH.Text;
+        }
+        else
         {
             if (textQukInfoH.Text != "")
             {
@@ -428,8 +432,8 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
 
     /// <summary>
     /// Checks the search form before quick info, which is the opposite of the back button's order.
-    /// With none of form, search form or quick info set, no redirect happens and the page renders
-    /// again.
+    /// A result set goes back to the result-set designer. With none of these set, no redirect
+    /// happens and the page renders again.
     /// </summary>
     private void NavigateBack()
     {
@@ -446,6 +450,10 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
         else if (textQukInfoH.Text != "")
         {
             Response.Redirect("FormDesignerQuk.aspx?quickinfo=" + textQukInfoH.Text);
+        }
+        else if (textRessetH.Text != "")
+        {
+            Response.Redirect("FormDesignerResultSet.aspx?global=" + LayUtil.GetQueryString(Request, "global") + "&resultset=" + textRessetH.Text);
         }
 
     }

@@ -124,10 +124,10 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
 
         // Delete is shown only when an existing element is being edited.
         imgDel.Visible = false;
-        // The result-set form has no back target set here, and NavigateBack has no branch for it
-        // either.
+        // A result set goes back to the result-set designer, as NavigateBack does.
         if (textRessetH.Text != "")
         {
+            imgBack.PostBackUrl = "FormDesignerResultSet.aspx?global=" + LayUtil.GetQueryString(Request, "global") + "&resultset=" + textRessetH.Text;
         }
         else if (textQukInfoH.Text != "")
         {
@@ -288,8 +288,8 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
     }
     private void NavigateBack()
     {
-        // The order here is form, search form, quick info, which differs from the order in
-        // SaveXML. When no context field is set, no redirect happens and the page simply renders
+        // The order here is form, search form, quick info, result set, which differs from the order
+        // in SaveXML. When no context field is set, no redirect happens and the page simply renders
         // again.
         if (textFormH.Text != "")
         {
@@ -302,6 +302,10 @@ public partial class Admin_FormEditHyperLink : System.Web.UI.Page
         else if (textQukInfoH.Text != "")
         {
             Response.Redirect("FormDesignerQuk.aspx?quickinfo=" + textQukInfoH.Text);
+        }
+        else if (textRessetH.Text != "")
+        {
+            Response.Redirect("FormDesignerResultSet.aspx?global=" + LayUtil.GetQueryString(Request, "global") + "&resultset=" + textRessetH.Text);
         }
     }
 }

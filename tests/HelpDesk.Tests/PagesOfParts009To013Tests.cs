@@ -412,6 +412,23 @@ namespace HelpDesk.Tests
             c.Post(new Dictionary<string, string> { { "textImgSrc", "Application_Images/logo.png" }, { "textLeft", "700" }, { "textTop", top }, { "textWidth", "120" }, { "textHeight", "40" } }, "imgSave");
             Assert.Matches("<image\\d+ left=\"700\" top=\"" + top + "\" width=\"120\" height=\"40\">Application_Images/logo.png<", ProblemForm());
         }
+
+        [Fact]
+        public void ResultSetHyperlinkSaveGoesBackToTheResultSetDesigner()
+        {
+            object rs = Db("SELECT sys_request_resultset_xml FROM [user] WHERE sys_username='admin'");
+            try
+            {
+                SiteClient c = SiteClient.Analyst();
+                c.Get("FormEditHyperLink.aspx?resultset=request");
+                c.Post(new Dictionary<string, string> { { "textCaption", "Portal" } }, "imgSave");
+                Assert.EndsWith("FormDesignerResultSet.aspx", c.Final.AbsolutePath);
+            }
+            finally
+            {
+                Db("UPDATE [user] SET sys_request_resultset_xml=@x WHERE sys_username='admin'", new SqlParameter("@x", rs));
+            }
+        }
     
         /// <summary>A postback like SiteClient.PostBack, encoded here: this page's view state is longer than Mono's form encoder takes.</summary>
         private static void LongPostBack(SiteClient c, string target, string field, string value)
