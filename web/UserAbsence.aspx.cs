@@ -28,6 +28,7 @@ public partial class UserAbsence : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginUser(Session, Response);
+        UserDA.AbsenceFilter = Convert.ToString(ViewState["AbsenceFilter"]);
 
         if (!IsPostBack)
         {
@@ -513,12 +514,13 @@ public partial class UserAbsence : System.Web.UI.Page
             strSqlTotal.Remove(strSqlTotal.Length - 5, 5);
         }
 
-        // The filter is stored in a member of UserDA, not passed to the rebind. It is written and
-        // the scheduler rebound inside one lock on Application, so another request cannot swap the
-        // filter between the two steps.
+        // The filter is kept in this page's view state and handed to the data source through
+        // UserDA.AbsenceFilter, which holds it for this request only (Page_Load sets it again on
+        // each postback), so other users' filters never reach this page.
         lock (Application)
         {
             UserDA.AbsenceFilter = strSqlTotal.ToString();
+            ViewState["AbsenceFilter"] = UserDA.AbsenceFilter;
             RadScheduler1.Rebind();
         }
     }

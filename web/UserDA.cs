@@ -8780,7 +8780,8 @@ WHERE sys_blockgroupemail = 0 AND ([user].sys_disabled IS NULL OR [user].sys_dis
     #region merged from UserDA.11.cs
 
     public static Hashtable htStatus = null;
-    public static string AbsenceFilter = "";
+    // Held per request: the absence page sets it from its own view state on every request.
+    public static string AbsenceFilter { get { return Convert.ToString(HttpContext.Current.Items["AbsenceFilter"]); } set { HttpContext.Current.Items["AbsenceFilter"] = value; } }
 
     public static DataSet GetAllAbsence()
     {

@@ -22,6 +22,7 @@ public partial class UserAbsence : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LayUtil.CheckLoginUser(Session, Response);
+        UserDA.AbsenceFilter = Convert.ToString(ViewState["AbsenceFilter"]);
         if (!IsPostBack)
         {
             // setup timeline view settings
@@ -440,6 +441,7 @@ public partial class UserAbsence : System.Web.UI.Page
         lock (Application)
         {
             UserDA.AbsenceFilter = sb.ToString();
+            ViewState["AbsenceFilter"] = UserDA.AbsenceFilter;
             RadScheduler1.Rebind();
         }
     }

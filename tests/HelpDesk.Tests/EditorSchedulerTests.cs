@@ -65,6 +65,22 @@ namespace HelpDesk.Tests
             Assert.Equal(1, Convert.ToInt32(Database.Db("SELECT sys_status_id FROM userunavail WHERE sys_userunavail_id=@i", new SqlParameter("@i", id))));
         }
 
+        [Fact]
+        public void AbsenceTypeFilterOfOneSessionLeavesAnotherSessionsCalendarAlone()
+        {
+            string note = Database.Unique("Ski trip");
+            Database.Db("UPDATE [user] SET sys_usecalendar='2' WHERE sys_username='admin'");
+            Database.Db("INSERT INTO userunavailreason (sys_userunavailreason_id) SELECT r FROM (SELECT 'Holiday' AS r UNION SELECT 'Sick') x WHERE r NOT IN (SELECT sys_userunavailreason_id FROM userunavailreason)");
+            Database.Db("INSERT INTO userunavail (sys_username, sys_userunavailreason_id, sys_userunavail_startdatetime, sys_userunavail_enddatetime, sys_userunavail_note, sys_status_id) VALUES ('admin', 'Holiday', GETDATE(), DATEADD(day, 1, GETDATE()), @n, 1)", new SqlParameter("@n", note));
+            SiteClient a = SiteClient.Analyst(), b = SiteClient.Analyst();
+            a.Get("UserAbsence.aspx");
+            a.Post(SiteClient.Values("cbType$c", Regex.Match(a.Html, "name=\"cbType\\$c\" value=\"(\\d+)\"[^>]*>Sick").Groups[1].Value));
+            Assert.DoesNotContain(note, a.Html);
+            // The other session sees only its own absences, unfiltered.
+            Database.Db("UPDATE [user] SET sys_usecalendar='1' WHERE sys_username='admin'");
+            Assert.Contains(note, b.Get("UserAbsence.aspx"));
+        }
+
         // The service's pass over due report schedules, in a domain that reads the service's settings file, with the
         // program folder as the service builds it (its folder and a backslash, HBThread.Worker).
         public class ReportPass : MarshalByRefObject
