@@ -137,7 +137,7 @@ public partial class ProblemInfo : Page
 
             if (ViewState["sys_problem_id"].ToString() != "")
             {
-                dd.SelectedValue = strList;
+                dd.SelectedValue = "";
             }
         }
     }

@@ -1203,11 +1203,11 @@ public partial class ProblemInfo : System.Web.UI.Page
                 }
             }
 
-            // On an existing problem, the selection is set to strList, which is also the list name
-            // passed to LibComboDA.
+            // On an existing problem no default is chosen: the blank item is selected, and the
+            // caller then selects the stored field value.
             if (this.ViewState["sys_problem_id"].ToString() != "")
             {
-                dd.SelectedValue = strList;
+                dd.SelectedValue = "";
             }
         }
     }
