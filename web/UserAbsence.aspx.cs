@@ -516,13 +516,10 @@ public partial class UserAbsence : System.Web.UI.Page
 
         // The filter is kept in this page's view state and handed to the data source through
         // UserDA.AbsenceFilter, which holds it for this request only (Page_Load sets it again on
-        // each postback), so other users' filters never reach this page.
-        lock (Application)
-        {
-            UserDA.AbsenceFilter = strSqlTotal.ToString();
-            ViewState["AbsenceFilter"] = UserDA.AbsenceFilter;
-            RadScheduler1.Rebind();
-        }
+        // each postback), so other users' filters never reach this page and no lock is needed.
+        UserDA.AbsenceFilter = strSqlTotal.ToString();
+        ViewState["AbsenceFilter"] = UserDA.AbsenceFilter;
+        RadScheduler1.Rebind();
     }
     protected void cbType_ItemChecked(object sender, RadComboBoxItemEventArgs e)
     {

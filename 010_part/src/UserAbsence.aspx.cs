@@ -438,12 +438,9 @@ public partial class UserAbsence : System.Web.UI.Page
             sb.Remove(sb.Length - 5, 5);
         }
 
-        lock (Application)
-        {
-            UserDA.AbsenceFilter = sb.ToString();
-            ViewState["AbsenceFilter"] = UserDA.AbsenceFilter;
-            RadScheduler1.Rebind();
-        }
+        UserDA.AbsenceFilter = sb.ToString();
+        ViewState["AbsenceFilter"] = UserDA.AbsenceFilter;
+        RadScheduler1.Rebind();
     }
 
     protected void cbType_ItemChecked(object sender, RadComboBoxItemEventArgs e)
