@@ -1280,8 +1280,8 @@ namespace Infragistics.Web.UI.GridControls
 					return true;
 			}
 
-			// Runs even when groupedRow is null.
-			if (groupedRow.HasChildGroupRows)
+			// A row in no grouped row is not hidden by one.
+			if (groupedRow != null && groupedRow.HasChildGroupRows)
 			{
 				GroupedRecord childGroupedRow = groupedRow.ChildGroupRows.GetGroupedRow(row);
 				return this.IsRowHiddenByGroupedRecord(childGroupedRow, row);
