@@ -354,11 +354,10 @@ namespace Infragistics.Web.UI.NavigationControls
                 this.SetValue(ClientUIFlags.Selected, value);
                 if (this.NavControl == null) return;
 
-                // Selecting an item makes it the menu's single SelectedItem. Deselecting always
-                // calls ClearSelectedItem, even when a different item is the one currently
-                // selected.
+                // Selecting an item makes it the menu's single SelectedItem. Deselecting clears
+                // the menu's selection only when this item is the one selected.
                 if (value) this.Menu.SelectedItem = this;
-                else this.Menu.ClearSelectedItem();
+                else if (this.Menu.SelectedItem == this) this.Menu.ClearSelectedItem();
             }
         }
 
