@@ -90,9 +90,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 							cell.Export( exportHelper, null );
 
 							SummaryCellExportedEventArgs summaryCellExported = new SummaryCellExportedEventArgs( exportHelper, this.Cursor.OutlineLevel );
-							// Slot 12 is raised here after a summary cell, which is the same slot
-							// the header uses after a header cell.
-							fireEvent[ 12 ]( summaryCellExported );
+							fireEvent[ 14 ]( summaryCellExported );
 						}
 						// The column advances even when the cell was cancelled, which leaves an
 						// empty gap in the sheet.
