@@ -1722,10 +1722,11 @@ namespace Infragistics.WebUI.UltraWebChart
 					initCode += templateOnLoadFunction;
 
 
-                    // A missing or empty Z-INDEX style counts as 0. Any other value must parse as
-                    // an integer, or int.Parse throws while rendering. The five layers then take
-                    // consecutive indexes, so a Z-INDEX of 10 yields {$Z0}..{$Z4} = 10..14.
-                    int zOrder = this.Style[ "Z-INDEX" ] == null || this.Style[ "Z-INDEX" ].Length == 0 ? 0 : int.Parse( this.Style[ "Z-INDEX" ] );
+                    // A missing, empty or non-numeric Z-INDEX style (such as "auto") counts as 0.
+                    // The five layers then take consecutive indexes, so a Z-INDEX of 10 yields
+                    // {$Z0}..{$Z4} = 10..14.
+                    int zOrder;
+                    int.TryParse( this.Style[ "Z-INDEX" ], out zOrder );
                     for ( int i = 0; i < 5; i++ )
                         replaceTempleteObjects[ "{$Z"+i+"}" ] = (zOrder + i).ToString();
 
