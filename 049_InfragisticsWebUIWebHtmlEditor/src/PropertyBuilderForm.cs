@@ -2116,7 +2116,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
 
         private void cmdToolbarItemUp_Click(object sender, System.EventArgs e)
         {
-            if (this.lvwToolbarItems.SelectedItems[0] != null)
+            if (this.lvwToolbarItems.SelectedItems.Count > 0)
             {
                 if (this.lvwToolbarItems.SelectedIndices[0] > 0)
                 {
@@ -2148,7 +2148,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
 
         private void cmdToolbarItemDown_Click(object sender, System.EventArgs e)
         {
-            if (this.lvwToolbarItems.SelectedItems[0] != null)
+            if (this.lvwToolbarItems.SelectedItems.Count > 0)
             {
                 if (this.lvwToolbarItems.SelectedIndices[0] < lvwToolbarItems.Items.Count - 1)
                 {
