@@ -1171,7 +1171,7 @@ public partial class EReqInfo : System.Web.UI.Page
             }
             else
             {
-                dd.SelectedValue = strList;
+                dd.SelectedValue = "";
             }
         }
     }

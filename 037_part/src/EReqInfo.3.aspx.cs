@@ -892,7 +892,7 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
             }
             else
             {
-                dd.SelectedValue = strList;
+                dd.SelectedValue = "";
             }
         }
     }

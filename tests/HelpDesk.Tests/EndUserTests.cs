@@ -258,6 +258,31 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void ExistingRequestWithAnEmptyListFieldKeepsItEmptyWhenSaved()
+        {
+            // A list drop-down on the end user's form, whose list has an entry named like the list.
+            string list = Unique("Service").Replace(" ", ""), cls = Unique("Listed");
+            Db("INSERT INTO listitem (listitem) VALUES (@l); INSERT INTO listitem (listitem, listitemparent) VALUES (@l, @l); INSERT INTO listitem (listitem, listitemparent) VALUES ('Email', @l)", new SqlParameter("@l", list));
+            Db("INSERT INTO requestclass (sys_requestclass_id, sys_requestclass_desc, sys_requesteuserclass, sys_requestclass_xmlenduserform) SELECT @c, @c, 1, " +
+                "REPLACE(sys_requestclass_xmlenduserform, '</request>', '<fieldcombo1 font-family=\"Verdana\" font-size=\"11\" color=\"#000000\" userreq=\"false\" width=\"200\" caption=\"Service\" tabindex=\"\" left=\"600\" top=\"200\" values=\"' + @l + '\">usr_service</fieldcombo1></request>') " +
+                "FROM requestclass WHERE sys_requestclass_id='(Default)'", new SqlParameter("@c", cls), new SqlParameter("@l", list));
+            string req = Db("INSERT INTO request (sys_requeststatus, sys_requestdate, sys_requestclass_id, sys_problemsummary, sys_eusername) VALUES ((SELECT MIN(sys_status_ID) FROM status WHERE sys_suspend<>2), GETDATE(), @c, 'no service yet', 'enduser'); SELECT SCOPE_IDENTITY()",
+                new SqlParameter("@c", cls)).ToString();
+            try
+            {
+                SiteClient c = SiteClient.EndUser();
+                c.Get("EReqInfo.aspx?sys_request_id=" + req);
+                Assert.Equal("", c.Fields()["ddfieldcombo1"]);
+                c.Post(null, "imgbtnsys_button1");
+                Assert.Equal("", Db("SELECT ISNULL(usr_service, '') FROM request WHERE sys_request_id=@r", new SqlParameter("@r", req)));
+            }
+            finally
+            {
+                Db("DELETE FROM requestclass WHERE sys_requestclass_id=@c; DELETE FROM listitem WHERE listitem=@l OR listitemparent=@l", new SqlParameter("@c", cls), new SqlParameter("@l", list));
+            }
+        }
+
+        [Fact]
         public void RequestFormOfAClassWithoutAnEndUserFormOpens()
         {
             string cls = Unique("Blank");
