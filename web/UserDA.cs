@@ -4959,7 +4959,7 @@ public partial class UserDA
         param = new SqlParameter();
         param.ParameterName = "@strSiteId";
         param.Direction = ParameterDirection.Input;
-        param.Value = strSiteId;
+        param.Value = (object)strSiteId ?? DBNull.Value;
         sqlCmd.Parameters.Add(param);
         param = new SqlParameter();
         param.ParameterName = "@strCompanyId";

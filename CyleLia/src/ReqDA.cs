@@ -619,7 +619,7 @@ namespace CyleLia
             param = new SqlParameter();
             param.ParameterName = "@strSiteId";
             param.Direction = ParameterDirection.Input;
-            param.Value = strSiteId;
+            param.Value = (object)strSiteId ?? DBNull.Value;
             sqlCmd.Parameters.Add(param);
 
             param = new SqlParameter();
@@ -1929,7 +1929,7 @@ namespace CyleLia
             param = new SqlParameter();
             param.ParameterName = "@strSiteId";
             param.Direction = ParameterDirection.Input;
-            param.Value = strSiteId;
+            param.Value = (object)strSiteId ?? DBNull.Value;
             sqlCmd.Parameters.Add(param);
 
             param = new SqlParameter();
