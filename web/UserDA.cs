@@ -5848,9 +5848,9 @@ public partial class UserDA
                     cmd.Parameters.Add(param);
                 }
 
-                // The count here always includes the company condition, whichever page query was
-                // chosen above.
-                SqlCommand cntCmd = new SqlCommand("select COUNT(*) from euser where sys_eclient_id =@sys_eclient_id and sys_siteid like @sys_siteid and sys_company_id =@strComId");
+                // The count adds the company condition only with company level, as the page query
+                // does.
+                SqlCommand cntCmd = new SqlCommand("select COUNT(*) from euser where sys_eclient_id =@sys_eclient_id and sys_siteid like @sys_siteid" + (companylevel == "true" ? " and sys_company_id =@strComId" : ""));
                 cntCmd.Parameters.AddWithValue("@sys_eclient_id", strDeptId);
                 cntCmd.Parameters.AddWithValue("@sys_siteid", "%" + strSite);
                 cntCmd.Parameters.AddWithValue("@strComId", strCompanyId);
