@@ -1717,11 +1717,11 @@ public partial class ReportPdf : System.Web.UI.Page
         {
             if (strGroupBy == "")
             {
-                dtTrend = ReportingDA.GetNoneGroupedTrendData(strTable, strTrend, strTime, strFrom, sFilterStmt);
+                dtTrend = ReportingDA.GetNoneGroupedTrendData(strTable, strTrend, strTime, strFrom, sFilterStmt, cmd);
             }
             else
             {
-                dtTrend = ReportingDA.GetGroupedTrendData(strTable, strGroupBy, strTrend, strTime, strFrom, sFilterStmt);
+                dtTrend = ReportingDA.GetGroupedTrendData(strTable, strGroupBy, strTrend, strTime, strFrom, sFilterStmt, cmd);
                 htStaff = new Hashtable();
                 foreach (DataRow row in dtTrend.Rows)
                 {

@@ -144,7 +144,7 @@ public class ReportingDA
     }
 
     public static System.Data.DataTable GetNoneGroupedTrendData(string tableName, string trendField, string timePeriod,
-                                                                          string strTables, string filterExp)
+                                                                          string strTables, string filterExp, System.Data.SqlClient.SqlCommand cmd)
     {
         var aSqlString = string.Format("SELECT CONVERT(varchar,DATEPART({2}, {1})) as TimePeriod, COUNT(*) as Count FROM [{0}] {3} {4} GROUP BY DATEPART({2}, {1}) ORDER BY DATEPART({2}, {1})", 
             tableName, 
@@ -153,11 +153,13 @@ public class ReportingDA
             strTables,
             filterExp);
 
-        return LayUtilDA.GetDSSQL(aSqlString).Tables[0];
+        cmd.CommandText = aSqlString;
+
+        return LayUtilDA.GetDSCMD(cmd).Tables[0];
     }
 
     public static System.Data.DataTable GetGroupedTrendData(string tableName, string groupBy, string trendField,
-                                                                      string timePeriod, string strTable, string filterExp)
+                                                                      string timePeriod, string strTable, string filterExp, System.Data.SqlClient.SqlCommand cmd)
     {
         var aSqlString = string.Format("SELECT CONVERT(varchar,DATEPART({3}, {2})) as TimePeriod, ISNULL({1},'None') as Value, COUNT(*) as Count FROM [{0}] {4} {5} GROUP BY {1}, DATEPART({3}, {2}) ORDER BY DATEPART({3}, {2}), {1}",
                 tableName,
@@ -167,7 +169,9 @@ public class ReportingDA
                 strTable,
                 filterExp);
 
-        return LayUtilDA.GetDSSQL(aSqlString).Tables[0];
+        cmd.CommandText = aSqlString;
+
+        return LayUtilDA.GetDSCMD(cmd).Tables[0];
     }
 
     public static System.Data.DataSet RunReportQuery(string aSqlString)

@@ -1505,11 +1505,11 @@ public class ReportPdf : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         {
             if (aReport.GroupByField == "")
             {
-                dtResults = ReportingDA.GetNoneGroupedTrendData(aReport.MasterTableName, aReport.TrendField, aReport.TimePeriod, strTableJoins, strFilterStatements);
+                dtResults = ReportingDA.GetNoneGroupedTrendData(aReport.MasterTableName, aReport.TrendField, aReport.TimePeriod, strTableJoins, strFilterStatements, cmd);
             }
             else
             {
-                dtResults = ReportingDA.GetGroupedTrendData(aReport.MasterTableName, aReport.GroupByField, aReport.TrendField, aReport.TimePeriod, strTableJoins, strFilterStatements);
+                dtResults = ReportingDA.GetGroupedTrendData(aReport.MasterTableName, aReport.GroupByField, aReport.TrendField, aReport.TimePeriod, strTableJoins, strFilterStatements, cmd);
 
                 htPeriods = new Hashtable();
                 foreach (DataRow row in dtResults.Rows)

@@ -34,6 +34,21 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void TrendChartByYearWithADateFilterRunsAndExportsItsCounts()
+        {
+            Db("INSERT INTO request (sys_requestdate, sys_requesttype_id, sys_requeststatus, sys_requestclass_id) VALUES (GETDATE(), 'General', 1, '(Default)')");
+            SiteClient c = SiteClient.Analyst();
+            c.Get("ReportMngProperty.aspx?sys_report_id=");
+            c.Post(SiteClient.Values("ddFilterField", "sys_requestdate", "ddOperator", "on / within", "textFilterVal1", "Last Year"), "btnAddFilter");
+            c.Post(SiteClient.Values("textName", Unique("Yearly"), "ddType", "Trend Chart", "ddGroupBy", "sys_requestdate", "ddTimePeriod", "Year", "textDateRange1", "Last Year"), "btnSave");
+            string id = ReportId(c);
+            Assert.Contains("ChartImages/", c.Get("ReportRun.aspx?sys_report_id=" + id));
+            string[] csv = c.Get("ReportRun.aspx?sys_report_id=" + id + "&export=CSV").Split('\n');
+            int year = Array.IndexOf(csv[0].Trim().Split(','), "\"" + DateTime.Now.Year + "\"");
+            Assert.NotEqual("\"0\"", csv[1].Trim().Split(',')[year]);
+        }
+
+        [Fact]
         public void FilterAskedAtRunTimeIsAskedAndItsValueKeptByTheExport()
         {
             string type = Unique("Scanner").Replace(" ", "");
