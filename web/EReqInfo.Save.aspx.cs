@@ -208,6 +208,9 @@ public partial class EReqInfo : System.Web.UI.Page
         }
     }
 
+    // The id of the request this page has just inserted, as the insert itself returned it.
+    private string strNewRequestID = "";
+
     private bool SaveData()
     {
         SqlCommand sql;
@@ -231,17 +234,19 @@ public partial class EReqInfo : System.Web.UI.Page
                 CheckBusinessRule();
 
                 sql = GetInsCmd();
+                sql.CommandText += "; SET @sys_new_request_id = SCOPE_IDENTITY()";
+                sql.Parameters.Add("@sys_new_request_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 bReturn = LayUtilDA.RunSqlCmd(sql);
+                strNewRequestID = Convert.ToString(sql.Parameters["@sys_new_request_id"].Value);
                 // HistFlag is set only on the insert path. SaveReqData runs ProcessUpdReq (audit,
                 // emails, tasks) only when this is true.
                 HistFlag = true;
 
                 //get the newly created request
                 string strRequestID = "";
-                // The new id is taken as the highest sys_request_id. This relies on no other
-                // insert landing between the insert and this read.
-                string strCheckRq = " Select Top 1 * From [request] order by sys_request_id desc";
-                DataSet dsRq = LayUtilDA.GetDSSQL(strCheckRq);
+                // The new request is read by the id its own insert returned. A failed insert
+                // returns no id, reads no request and sends no creation e-mail.
+                DataSet dsRq = RequestDA.GetReqById(strNewRequestID);
                 if (dsRq.Tables.Count > 0)
                 {
                     foreach (DataRow rowRq in dsRq.Tables[0].Rows)
@@ -253,10 +258,11 @@ public partial class EReqInfo : System.Web.UI.Page
                     }
                 }
 
-                // Rows[0] throws if the read-back above found no row, because strRequestID is then
-                // "".
-                DataRow rowReq = RequestDA.GetReqById(strRequestID).Tables[0].Rows[0];
-                SendEmailRequestCreated(rowReq);
+                if (bReturn)
+                {
+                    DataRow rowReq = RequestDA.GetReqById(strRequestID).Tables[0].Rows[0];
+                    SendEmailRequestCreated(rowReq);
+                }
             }
 
         }
@@ -297,9 +303,9 @@ public partial class EReqInfo : System.Web.UI.Page
         if (strID == "")
         {
             bAdd = true;
-            // On a new request, the id is taken as the current maximum and stored so that later
+            // On a new request, the id that SaveData's insert returned is stored so that later
             // buttons and the task builder use it.
-            strID = RequestDA.GetMaxReqId();
+            strID = strNewRequestID;
             ViewState["sys_request_id"] = strID;
 
             if (RequestDA.ReqInSus(strID))

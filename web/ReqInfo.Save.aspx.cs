@@ -399,6 +399,9 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         }
     }
 
+    // The id of the request this page has just inserted, as the insert itself returned it.
+    private string strNewRequestID = "";
+
     private bool SaveData()
     {
         SqlCommand cmd;
@@ -435,8 +438,11 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
             if (bReqFlag)
             {
                 cmd = GetInsCmd();
+                cmd.CommandText += "; SET @sys_new_request_id = SCOPE_IDENTITY()";
+                cmd.Parameters.Add("@sys_new_request_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 Session.Remove("Spwan"); // the spawn mark serves the spawned request's first save only
                 flag = LayUtilDA.RunSqlCmd(cmd);
+                strNewRequestID = Convert.ToString(cmd.Parameters["@sys_new_request_id"].Value);
                 HistFlag = true;
             }
         }
@@ -470,8 +476,8 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
 
     /// <summary>
     /// Runs after the insert or update succeeds. It writes audit rows, sends notification emails,
-    /// marks the response time and moves mail attachments. For a new request the id is taken as the
-    /// current maximum id, which assumes no other insert happened between the save and this call.
+    /// marks the response time and moves mail attachments. For a new request the id is the one
+    /// SaveData's insert returned.
     /// </summary>
     private bool ProcessUpdReq()
     {
@@ -487,7 +493,7 @@ public partial class Analyst_ReqInfo : System.Web.UI.Page
         if (sys_request_id == "")    //New Request
         {
             bReqNew = true;
-            sys_request_id = RequestDA.GetMaxReqId();
+            sys_request_id = strNewRequestID;
             Session["requestexportid"] = sys_request_id; //For export from another email
 
             this.ViewState["sys_request_id"] = sys_request_id;

@@ -30,10 +30,10 @@ public partial class EReqInfo : System.Web.UI.Page, System.Web.SessionState.IReq
         if (strReqId == "")
         {
             bAdd = true;
-            // A blank id means the request was just inserted by SaveData, so the highest request
-            // id is taken as this new row's id. That id is kept in ViewState so later steps and
-            // the redirect buttons address the same request.
-            strReqId = RequestDA.GetMaxReqId();
+            // A blank id means the request was just inserted by SaveData, so the id that insert
+            // returned is taken as this new row's id. That id is kept in ViewState so later steps
+            // and the redirect buttons address the same request.
+            strReqId = strNewReqId;
             ViewState["sys_request_id"] = strReqId;
 
             // A new request that starts inside a suspension period gets a suspend record from its

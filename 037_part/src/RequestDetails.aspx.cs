@@ -696,6 +696,9 @@ public partial class EReqInfo : System.Web.UI.Page
         }
     }
 
+    // The id of the request this page has just inserted, as the insert itself returned it.
+    private string strNewReqId = "";
+
     /// <summary>
     /// An empty request id means a new request, which is inserted. Otherwise the existing request
     /// is updated. Business rules are evaluated just before the command is built on both paths,
@@ -722,12 +725,16 @@ public partial class EReqInfo : System.Web.UI.Page
             {
                 CheckBusinessRule();
                 cmd = GetInsCmd();
+                cmd.CommandText += "; SET @sys_new_request_id = SCOPE_IDENTITY()";
+                cmd.Parameters.Add("@sys_new_request_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 bRet = LayUtilDA.RunSqlCmd(cmd);
+                strNewReqId = Convert.ToString(cmd.Parameters["@sys_new_request_id"].Value);
                 //Record tracking
                 HistFlag = true;
                 //email trigger
-                string strGetRequeatDet = " Select Top 1 * From [request] order by sys_request_id desc";
-                DataSet dsGetReq = LayUtilDA.GetDSSQL(strGetRequeatDet);
+                // The new request is read by the id its own insert returned. A failed insert
+                // returns no id, reads no request and sends no creation e-mail.
+                DataSet dsGetReq = RequestDA.GetReqById(strNewReqId);
                 string strReqId = "";
                 if (dsGetReq.Tables.Count > 0)
                 {
@@ -740,8 +747,11 @@ public partial class EReqInfo : System.Web.UI.Page
                     }
 
                 }
-                DataRow dr2 = RequestDA.GetReqById(strReqId).Tables[0].Rows[0];
-                SendEmailRequestCreated(dr2);
+                if (bRet)
+                {
+                    DataRow dr2 = RequestDA.GetReqById(strReqId).Tables[0].Rows[0];
+                    SendEmailRequestCreated(dr2);
+                }
             }
         }
         else
