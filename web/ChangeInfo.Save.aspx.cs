@@ -859,6 +859,9 @@ public partial class ChangeInfo : System.Web.UI.Page
         return cmd;
     }
 
+    // The id of the change this page has just inserted, as the insert itself returned it.
+    string strNewChangeId = "";
+
     /// <summary>
     /// Inserts when ViewState has no change ID, otherwise updates. HistFlag tells the caller that a
     /// write was attempted, so that auditing and mail follow.
@@ -901,7 +904,11 @@ public partial class ChangeInfo : System.Web.UI.Page
             if (bOK)
             {
                 cmd = GetInsCmd();
+                cmd.CommandText += "; SET @sys_new_change_id = SCOPE_IDENTITY()";
+                cmd.Parameters.Add("@sys_new_change_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 bReturn = LayUtilDA.RunSqlCmd(cmd);
+                strNewChangeId = Convert.ToString(cmd.Parameters["@sys_new_change_id"].Value);
+                strChgID = strNewChangeId;
                 HistFlag = true;
             }
         }
@@ -913,21 +920,23 @@ public partial class ChangeInfo : System.Web.UI.Page
         }
 
         // A failed save returns at once, so the IT services, assets and request/problem links
-        // below are written only after a successful save.
+        // below are written only after a successful save; a save that inserted nothing writes none.
         if (!bReturn)
         {
             ShowMsg("Failed to Save data.");
             return false;
         }
+        if (!HistFlag)
+            return true;
 
         SaveItService();
         SaveAssets();
-        // For a change raised from a request or problem, the newest change ID is taken as the one
-        // just inserted. Removing any existing link before adding it keeps the link from being
-        // doubled.
+        // For a change raised from a request or problem, the change's own ID is linked (for a new
+        // change the one its insert returned). Removing any existing link before adding it keeps
+        // the link from being doubled.
         if (LayUtil.IsNumeric(ViewState["newfromreq"].ToString()))
         {
-            string sys_change_id = ChangeDA.GetMaxChangeId();
+            string sys_change_id = strChgID;
             string strRequestId = ViewState["newfromreq"].ToString();
             RequestDA.DeLinkReq2Change(strRequestId, sys_change_id);
             RequestDA.LinkReq2Change(strRequestId, sys_change_id);
@@ -940,7 +949,7 @@ public partial class ChangeInfo : System.Web.UI.Page
         }
         else if (LayUtil.IsNumeric(ViewState["newfromproblem"].ToString()))
         {
-            string sys_change_id = ChangeDA.GetMaxChangeId();
+            string sys_change_id = strChgID;
             string strProblemId = ViewState["newfromproblem"].ToString();
             ProblemDA.DeLinkProblem2Change(strProblemId, sys_change_id);
             ProblemDA.LinkProblem2Change(strProblemId, sys_change_id);
@@ -956,9 +965,9 @@ public partial class ChangeInfo : System.Web.UI.Page
     }
 
     /// <summary>
-    /// On a new record the target is the highest change ID. On an existing one, the assets are
-    /// cleared and then rewritten from the list box, so the list box contents replace the stored
-    /// set.
+    /// On a new record the target is the ID SaveData's insert returned. On an existing one, the
+    /// assets are cleared and then rewritten from the list box, so the list box contents replace
+    /// the stored set.
     /// </summary>
     bool SaveAssets()
     {
@@ -969,7 +978,7 @@ public partial class ChangeInfo : System.Web.UI.Page
 
         if (strChangeID == "")
         {
-            strChangeID = ChangeDA.GetMaxChangeId();
+            strChangeID = strNewChangeId;
         }
         else
         {
@@ -1000,7 +1009,7 @@ public partial class ChangeInfo : System.Web.UI.Page
 
         if (strChangeID == "")
         {
-            strChangeID = ChangeDA.GetMaxChangeId();
+            strChangeID = strNewChangeId;
         }
         else
         {
@@ -1033,12 +1042,12 @@ public partial class ChangeInfo : System.Web.UI.Page
             sys_change_id = ViewState["sys_change_id"].ToString();
         }
 
-        // A new change takes the highest ID, which assumes the insert just made is the latest one.
-        // That ID is stored in ViewState so later postbacks update instead of inserting again.
+        // A new change takes the ID SaveData's insert returned. That ID is stored in ViewState so
+        // later postbacks update instead of inserting again.
         if (sys_change_id == "")
         {
             bNew = true;
-            sys_change_id = ChangeDA.GetMaxChangeId();
+            sys_change_id = strNewChangeId;
             ViewState["sys_change_id"] = sys_change_id;
         }
 

@@ -664,6 +664,9 @@ public partial class EChangeInfo : System.Web.UI.Page
         return cm;    
     }
 	
+    // The id of the change this page has just inserted, as the insert itself returned it.
+    private string strNewChangeId = "";
+
     private bool SaveData()
     {
         SqlCommand cm;
@@ -675,6 +678,8 @@ public partial class EChangeInfo : System.Web.UI.Page
         if (strPK == "")
         {
             cm = GetInsCmd();
+            cm.CommandText += "; SET @sys_new_change_id = SCOPE_IDENTITY()";
+            cm.Parameters.Add("@sys_new_change_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
         }
         else
         {
@@ -688,23 +693,28 @@ public partial class EChangeInfo : System.Web.UI.Page
             ShowMsg("Failed to Save data.");
             return false;
         }
+        if (strPK == "")
+        {
+            strNewChangeId = Convert.ToString(cm.Parameters["@sys_new_change_id"].Value);
+            strPK = strNewChangeId;
+        }
 
         SaveItService();
         SaveAssets();
 
-        // A change created from a request or problem is linked to it by the highest change id,
-        // after any existing link between the two is removed so the link is not duplicated. The
-        // request link takes priority over the problem link.
+        // A change created from a request or problem is linked to it by its own id (for a new
+        // change the one its insert returned), after any existing link between the two is removed
+        // so the link is not duplicated. The request link takes priority over the problem link.
         if (LayUtil.IsNumeric(ViewState["newfromreq"].ToString()))
         {
-            string strChg = ChangeDA.GetMaxChangeId();
+            string strChg = strPK;
             string strReq = ViewState["newfromreq"].ToString();
             RequestDA.DeLinkReq2Change(strReq, strChg);
             RequestDA.LinkReq2Change(strReq, strChg);
         }
         else if (LayUtil.IsNumeric(ViewState["newfromproblem"].ToString()))
         {
-            string strChg = ChangeDA.GetMaxChangeId();
+            string strChg = strPK;
             string strPrm = ViewState["newfromproblem"].ToString();
             ProblemDA.DeLinkProblem2Change(strPrm, strChg);
             ProblemDA.LinkProblem2Change(strPrm, strChg);
@@ -719,12 +729,12 @@ public partial class EChangeInfo : System.Web.UI.Page
            return true;
         }
         
-        // For a new record the id is taken as the highest change id; for an existing one its asset
-        // rows are cleared first so the list box is written again in full.
+        // For a new record the id is the one SaveData's insert returned; for an existing one its
+        // asset rows are cleared first so the list box is written again in full.
         string strPK = ViewState["sys_change_id"].ToString();       
         if (strPK == "")
         {
-           strPK = ChangeDA.GetMaxChangeId();
+           strPK = strNewChangeId;
         }
         else
         {
@@ -750,11 +760,11 @@ public partial class EChangeInfo : System.Web.UI.Page
         }
         
         // As with assets, an existing record has its service rows cleared and rewritten from the
-        // list box, while a new record uses the highest change id.
+        // list box, while a new record uses the id SaveData's insert returned.
         string strPK = ViewState["sys_change_id"].ToString();       
         if (strPK == "")
         {
-           strPK = ChangeDA.GetMaxChangeId();
+           strPK = strNewChangeId;
         }
         else
         {
@@ -783,9 +793,9 @@ public partial class EChangeInfo : System.Web.UI.Page
         if (strPK == "")
         {
            bNew = true;
-           // For a new record the id is taken as the highest change id after the insert, and
-           // stored in ViewState so later steps on this request treat the record as existing.
-           strPK = ChangeDA.GetMaxChangeId();       
+           // For a new record the id is the one SaveData's insert returned, and it is stored in
+           // ViewState so later steps on this request treat the record as existing.
+           strPK = strNewChangeId;
            ViewState["sys_change_id"] = strPK;
         }
 
