@@ -221,12 +221,13 @@ public class CostDA
 
     /// <summary>
     /// This sets only sys_request_id. The problem and change id columns take their column defaults,
-    /// and GetProblemCost and GetChangeCost will not return this row.
+    /// and GetProblemCost and GetChangeCost will not return this row. It returns the new row's id,
+    /// or "" when the insert fails.
     /// </summary>
-    public static bool InsReqCost(string strReqId, DateTime dt, string strDesc, string strVal)
+    public static string InsReqCost(string strReqId, DateTime dt, string strDesc, string strVal)
     {
         SqlCommand sqlCmd = new SqlCommand();
-        sqlCmd.CommandText = "Insert INTO [costsummary](sys_request_id, sys_cost_date, sys_cost_description, sys_cost_value) Values(@sys_request_id, @sys_cost_date, @sys_cost_description, @sys_cost_value)";
+        sqlCmd.CommandText = "Insert INTO [costsummary](sys_request_id, sys_cost_date, sys_cost_description, sys_cost_value) Values(@sys_request_id, @sys_cost_date, @sys_cost_description, @sys_cost_value); SELECT SCOPE_IDENTITY()";
 
         sqlCmd.CommandType = CommandType.Text;
         SqlParameter sqlPart = new SqlParameter();
@@ -260,7 +261,7 @@ public class CostDA
         sqlCmd.Parameters.Add(sqlPart);
 
 
-        return LayUtilDA.RunSqlCmd(sqlCmd);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(sqlCmd));
     }
 
     /// <summary>
@@ -327,10 +328,10 @@ public class CostDA
     /// <summary>
     /// Same shape as InsReqCost, but only sys_problem_id is set.
     /// </summary>
-    public static bool InsProblemCost(string strProblemId, DateTime dt, string strDesc, string strVal)
+    public static string InsProblemCost(string strProblemId, DateTime dt, string strDesc, string strVal)
     {
         SqlCommand sqlCmd = new SqlCommand();
-        sqlCmd.CommandText = "Insert INTO [costsummary](sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) Values(@sys_problem_id, @sys_cost_date, @sys_cost_description, @sys_cost_value)";
+        sqlCmd.CommandText = "Insert INTO [costsummary](sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) Values(@sys_problem_id, @sys_cost_date, @sys_cost_description, @sys_cost_value); SELECT SCOPE_IDENTITY()";
 
         sqlCmd.CommandType = CommandType.Text;
         SqlParameter sqlPart = new SqlParameter();
@@ -360,16 +361,16 @@ public class CostDA
         sqlCmd.Parameters.Add(sqlPart);
 
 
-        return LayUtilDA.RunSqlCmd(sqlCmd);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(sqlCmd));
     }
 
     /// <summary>
     /// Same shape as InsReqCost, but only sys_change_id is set.
     /// </summary>
-    public static bool InsChangeCost(string strChangeId, DateTime dt, string strDesc, string strVal)
+    public static string InsChangeCost(string strChangeId, DateTime dt, string strDesc, string strVal)
     {
         SqlCommand sqlCmd = new SqlCommand();
-        sqlCmd.CommandText = "Insert INTO [costsummary](sys_change_id, sys_cost_date, sys_cost_description, sys_cost_value) Values(@sys_change_id, @sys_cost_date, @sys_cost_description, @sys_cost_value)";
+        sqlCmd.CommandText = "Insert INTO [costsummary](sys_change_id, sys_cost_date, sys_cost_description, sys_cost_value) Values(@sys_change_id, @sys_cost_date, @sys_cost_description, @sys_cost_value); SELECT SCOPE_IDENTITY()";
 
         sqlCmd.CommandType = CommandType.Text;
         SqlParameter sqlPart = new SqlParameter();
@@ -399,7 +400,7 @@ public class CostDA
         sqlCmd.Parameters.Add(sqlPart);
 
 
-        return LayUtilDA.RunSqlCmd(sqlCmd);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(sqlCmd));
     }
 
     /// <summary>

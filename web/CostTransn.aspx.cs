@@ -428,18 +428,16 @@ public partial class CostTransn : System.Web.UI.Page
         }
         if (ViewState["sys_problem_id"].ToString() != "")
         {
-            CostDA.InsProblemCost(ViewState["sys_problem_id"].ToString(), dtCost, textSummary.Text, "0");
+            ViewState["sys_cost_id"] = CostDA.InsProblemCost(ViewState["sys_problem_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else if (ViewState["sys_change_id"].ToString() != "")
         {
-            CostDA.InsChangeCost(ViewState["sys_change_id"].ToString(), dtCost, textSummary.Text, "0");
+            ViewState["sys_cost_id"] = CostDA.InsChangeCost(ViewState["sys_change_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else
         {
-            CostDA.InsReqCost(ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
+            ViewState["sys_cost_id"] = CostDA.InsReqCost(ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
         }
-
-        ViewState["sys_cost_id"] = CostDA.GetMaxCostId();
     }
     protected void btnAddLabour_Clicked(object sender, ImageClickEventArgs e)
     {

@@ -383,17 +383,16 @@ public partial class CostTransn : System.Web.UI.Page
         }
         if (this.ViewState["sys_problem_id"].ToString() != "")
         {
-            CostDA.InsProblemCost(this.ViewState["sys_problem_id"].ToString(), dtCost, textSummary.Text, "0");
+            this.ViewState["sys_cost_id"] = CostDA.InsProblemCost(this.ViewState["sys_problem_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else if (this.ViewState["sys_change_id"].ToString() != "")
         {
-            CostDA.InsChangeCost(this.ViewState["sys_change_id"].ToString(), dtCost, textSummary.Text, "0");
+            this.ViewState["sys_cost_id"] = CostDA.InsChangeCost(this.ViewState["sys_change_id"].ToString(), dtCost, textSummary.Text, "0");
         }
         else
         {
-            CostDA.InsReqCost(this.ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
+            this.ViewState["sys_cost_id"] = CostDA.InsReqCost(this.ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
         }
-        this.ViewState["sys_cost_id"] = CostDA.GetMaxCostId();
     }
     protected void btnAddLabour_Clicked(object sender, ImageClickEventArgs e)
     {
