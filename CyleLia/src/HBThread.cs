@@ -1575,14 +1575,14 @@ namespace CyleLia
                 strMPath = directory + strVPath.Substring(indexOfImage + 1);
             }
 
-            // The path is cut at its first dot. If the text from that dot contains "src=", the
-            // part of it before its first 's' is put back. Otherwise only the text before the dot
-            // is kept.
+            // Only when the text from the first dot after the application base contains "src="
+            // is the path cut at that dot, and the part of that text before its first 's' put
+            // back. Otherwise the path is kept whole, extension included.
             if (strMPath.Contains('.'))
             {
-                int indexOfDot = strMPath.IndexOf('.');
+                int indexOfDot = strMPath.IndexOf('.', directory.Length);
                 string dotsrc = "";
-                if (indexOfDot > 0)
+                if (indexOfDot > 0 && strMPath.IndexOf("src=", indexOfDot) != -1)
                 {
                     dotsrc = strMPath.Substring(indexOfDot);
                     strMPath = strMPath.Substring(0, indexOfDot);
@@ -1649,9 +1649,9 @@ namespace CyleLia
             }
             if (strMPath.Contains('.'))
             {
-                int indexOfDot = strMPath.IndexOf('.');
+                int indexOfDot = strMPath.IndexOf('.', directory.Length);
                 string dotsrc = "";
-                if (indexOfDot > 0)
+                if (indexOfDot > 0 && strMPath.IndexOf("src=", indexOfDot) != -1)
                 {
                     dotsrc = strMPath.Substring(indexOfDot);
                     strMPath = strMPath.Substring(0, indexOfDot);
