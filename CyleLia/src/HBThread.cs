@@ -7587,7 +7587,7 @@ namespace CyleLia
                     ReqDA.UpdReqClass(strRequestClassId, strRequestId);
                 }
 
-                if (strNewStatus != "" && strNewStatus != "-1")
+                if (strNewStatus != "" && strNewStatus != "-1" && strRequestId != "")
                 {
                     DataRow drUpdReq = ReqDA.GetReqById(strRequestId).Tables[0].Rows[0];
                     ReqDA.UpdReqstatus(strNewStatus, strRequestId);

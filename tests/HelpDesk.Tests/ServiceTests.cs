@@ -27,7 +27,7 @@ public class ServiceTests
     {
         { "inemailmethod", "pop3" }, { "inemailpopserver", "127.0.0.1" }, { "inemailpopport", "110" },
         { "inemailpopusr", "helpdesk" }, { "inemailpoppwd", "helpdesk" }, { "inemailpopssl", "false" },
-        { "inemailimportrequests", "true" },
+        { "inemailimportrequests", "true" }, { "inemailimportcomments", "true" },
         { "outemailmethod", "smtp" }, { "outemailsmtpserver", "127.0.0.1" }, { "outemailsmtpport", "25" },
         { "outemailssl", "false" }, { "outemailaddr", "helpdesk@localhost" }, { "outemaildispname", "Help Desk" },
         { "outemailsmtpuser", "" }, { "outemailsmtppass", "" },
@@ -92,6 +92,32 @@ public class ServiceTests
         }
     }
 
+    // A comment mail on a problem whose subject holds a keyword with a new status is taken in once. The
+    // keyword's status is a request status, so it is not applied to the problem.
+    [Fact]
+    public void A_comment_mail_on_a_problem_whose_subject_holds_a_status_keyword_is_taken_in()
+    {
+        string id = Guid.NewGuid().ToString("N"), keyword = "kw" + id;
+        string problem = Convert.ToString(Scalar("INSERT INTO [problem](sys_problem_summary, sys_problem_status, sys_eusername, sys_siteid) VALUES(@p0, 1, 'enduser', 'Main'); SELECT SCOPE_IDENTITY()", "Problem " + id));
+        string subject = "Problem " + problem + " " + keyword;
+        Scalar("INSERT INTO emailkeywords(sys_keyword, sys_requesttype_id, sys_requestclass_id, sys_casesensitive, sys_request_status) VALUES(@p0, '', '', 0, '2')", keyword);
+        using (var smtp = new System.Net.Mail.SmtpClient("127.0.0.1", 25))
+            smtp.Send(new System.Net.Mail.MailMessage("enduser@localhost", "helpdesk@localhost", subject, "It is down again."));
+        try
+        {
+            WithService(() =>
+            {
+                Assert.True(Eventually(() => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [comments] WHERE sys_problem_id=@p0", problem)) > 0
+                    && Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [mailin] WHERE sys_mail_subject=@p0", subject)) == 0), "the comment mail was not taken in");
+                Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [comments] WHERE sys_problem_id=@p0", problem)));
+            });
+        }
+        finally
+        {
+            Scalar("DELETE FROM emailkeywords WHERE sys_keyword=@p0", keyword);
+        }
+    }
+
     // Sets the mail settings, starts the service as mono-service runs it, runs the checks, then stops the
     // service and puts the settings back.
     static void WithService(Action checks)
@@ -127,6 +153,13 @@ public class ServiceTests
     {
         Scalar("INSERT INTO mail(sys_mail_to, sys_mail_subject, sys_mail_body, sys_mail_tried, sys_mail_status, sys_mail_creationtime, sys_mail_siteid,sys_mail_signatureuser,sys_reqclass) " +
             "VALUES(@p0, @p1, @p2,0,'Pending',GETDATE(), @p3,@p4,@p5)", "enduser@localhost", subject, "<p>We are on it.</p>", "", "", "");
+    }
+
+    static bool Eventually(Func<bool> done)
+    {
+        for (DateTime end = DateTime.Now.AddSeconds(90); DateTime.Now < end; Thread.Sleep(2000))
+            if (done()) return true;
+        return false;
     }
 
     static bool Delivered(string subject)
