@@ -2494,10 +2494,8 @@ namespace CyleLia
                                     // twice.
                                     continue;
                                 }
-                                // The attachment folder is created only when the directory does
-                                // not already exist. If MailIn\<max id> is already on disk, that
-                                // whole block is skipped, including the foreach that saves the
-                                // files, so no attachments are written for this message.
+                                // The attachment folder is created when it is not on disk yet;
+                                // the files are saved into it either way.
                                 if (attachs.Count > 0)
                                 {
                                     // The folder name is the highest incoming-mail id read after
@@ -2580,108 +2578,108 @@ namespace CyleLia
                                             "The directory specified by path is read-only. Detail:" + e.Message, e, DateTime.Now);
                                             continue;
                                         }
-                                        try
+                                    }
+                                    try
+                                    {
+                                        foreach (OpenPop.Mime.MessagePart email in attachs)
                                         {
-                                            foreach (OpenPop.Mime.MessagePart email in attachs)
+                                            string fileName = email.FileName;
+                                            // Attachment names are cut at "@". Path.GetFileName
+                                            // then drops any directory part, which keeps the
+                                            // file inside the message folder.
+                                            int intAt = fileName.IndexOf("@");
+                                            if (intAt != -1)
                                             {
-                                                string fileName = email.FileName;
-                                                // Attachment names are cut at "@". Path.GetFileName
-                                                // then drops any directory part, which keeps the
-                                                // file inside the message folder.
-                                                int intAt = fileName.IndexOf("@");
-                                                if (intAt != -1)
-                                                {
-                                                    fileName = fileName.Substring(0, intAt);
-
-                                                }
-                                                fileName = System.IO.Path.GetFileName(fileName);
-                                                // A name that is empty or made only of dots is
-                                                // replaced by the current tick count.
-                                                if (fileName.Trim().Trim('.') == "")
-                                                {
-                                                    // Tick counts taken in quick succession can repeat.
-                                                    // A second unnamed attachment can then replace the
-                                                    // first.
-                                                    fileName = DateTime.Now.Ticks.ToString();
-
-
-                                                }
-                                                System.IO.FileInfo fiImages = new System.IO.FileInfo(directorypath + "\\" + fileName);
-                                                if (fiImages.Exists)
-                                                {
-                                                    fiImages.Delete();
-                                                }
-                                                try
-                                                {
-                                                    email.Save(fiImages);
-                                                }
-                                                catch (Exception ex)
-                                                {
-
-                                                    LayUtilDA.LogInfo(
-                                                      LayUtilDA.LogType.Error,
-                                                      "Background Process",
-                                                      "Attachment saving failed. Detail:" + ex.Message, DateTime.Now);
-                                                }
+                                                fileName = fileName.Substring(0, intAt);
 
                                             }
+                                            fileName = System.IO.Path.GetFileName(fileName);
+                                            // A name that is empty or made only of dots is
+                                            // replaced by the current tick count.
+                                            if (fileName.Trim().Trim('.') == "")
+                                            {
+                                                // Tick counts taken in quick succession can repeat.
+                                                // A second unnamed attachment can then replace the
+                                                // first.
+                                                fileName = DateTime.Now.Ticks.ToString();
+
+
+                                            }
+                                            System.IO.FileInfo fiImages = new System.IO.FileInfo(directorypath + "\\" + fileName);
+                                            if (fiImages.Exists)
+                                            {
+                                                fiImages.Delete();
+                                            }
+                                            try
+                                            {
+                                                email.Save(fiImages);
+                                            }
+                                            catch (Exception ex)
+                                            {
+
+                                                LayUtilDA.LogInfo(
+                                                  LayUtilDA.LogType.Error,
+                                                  "Background Process",
+                                                  "Attachment saving failed. Detail:" + ex.Message, DateTime.Now);
+                                            }
+
                                         }
-                                        catch (UnauthorizedAccessException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "The caller does not have the required permission. Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
-                                        catch (ArgumentNullException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "path is nullNothingnullptra null reference. Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
-                                        catch (System.IO.PathTooLongException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "The specified path, file name, or both exceed the system-defined maximum length. Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
-                                        catch (ArgumentException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "ArgumentException. Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
-                                        catch (DirectoryNotFoundException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "The specified path is invalid. Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
-                                        catch (NotSupportedException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "path contains a colon character (:) that is not part of a drive label (\"C:\\\"). Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
-                                        catch (IOException e)
-                                        {
-                                            LayUtilDA.LogInfo(
-                                            LayUtilDA.LogType.Error,
-                                            "Background Process",
-                                            "The directory specified by path is read-only. Detail:" + e.Message, e, DateTime.Now);
-                                            continue;
-                                        }
+                                    }
+                                    catch (UnauthorizedAccessException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "The caller does not have the required permission. Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
+                                    }
+                                    catch (ArgumentNullException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "path is nullNothingnullptra null reference. Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
+                                    }
+                                    catch (System.IO.PathTooLongException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "The specified path, file name, or both exceed the system-defined maximum length. Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
+                                    }
+                                    catch (ArgumentException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "ArgumentException. Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
+                                    }
+                                    catch (DirectoryNotFoundException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "The specified path is invalid. Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
+                                    }
+                                    catch (NotSupportedException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "path contains a colon character (:) that is not part of a drive label (\"C:\\\"). Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
+                                    }
+                                    catch (IOException e)
+                                    {
+                                        LayUtilDA.LogInfo(
+                                        LayUtilDA.LogType.Error,
+                                        "Background Process",
+                                        "The directory specified by path is read-only. Detail:" + e.Message, e, DateTime.Now);
+                                        continue;
                                     }
                                 }
                                 // Delete that email
@@ -3585,82 +3583,82 @@ namespace CyleLia
                                     LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The directory specified by path is read-only. Detail:" + ex.Message, ex, DateTime.Now);
                                     continue;
                                 }
+                            }
 
-                                try
+                            try
+                            {
+                                foreach (MimePart x in att)
                                 {
-                                    foreach (MimePart x in att)
+                                    string strFN = x.Filename;
+                                    // As with inline images, only the text before the first
+                                    // '@' is kept.
+                                    int nFN = strFN.IndexOf("@");
+                                    if (nFN != -1)
                                     {
-                                        string strFN = x.Filename;
-                                        // As with inline images, only the text before the first
-                                        // '@' is kept.
-                                        int nFN = strFN.IndexOf("@");
-                                        if (nFN != -1)
-                                        {
-                                            strFN = strFN.Substring(0, nFN);
-                                        }
-                                        // Keeping only the last path segment stops a name such as
-                                        // "..\\x.txt" from writing outside the mail's folder. An
-                                        // empty name, "." or ".." is replaced by the current
-                                        // ticks.
-                                        strFN = System.IO.Path.GetFileName(strFN);
-                                        if (strFN == "" || strFN == "." || strFN == "..")
-                                        {
-                                            strFN = DateTime.Now.Ticks.ToString();
-                                        }
-                                        System.IO.FileInfo fi = new System.IO.FileInfo(strAttachmentPath + "\\" + strFN);
+                                        strFN = strFN.Substring(0, nFN);
+                                    }
+                                    // Keeping only the last path segment stops a name such as
+                                    // "..\\x.txt" from writing outside the mail's folder. An
+                                    // empty name, "." or ".." is replaced by the current
+                                    // ticks.
+                                    strFN = System.IO.Path.GetFileName(strFN);
+                                    if (strFN == "" || strFN == "." || strFN == "..")
+                                    {
+                                        strFN = DateTime.Now.Ticks.ToString();
+                                    }
+                                    System.IO.FileInfo fi = new System.IO.FileInfo(strAttachmentPath + "\\" + strFN);
 
-                                        if (fi.Exists)
-                                        {
-                                            fi.Delete();
-                                        }
+                                    if (fi.Exists)
+                                    {
+                                        fi.Delete();
+                                    }
 
-                                        try
-                                        {
-                                            // A failed store is only logged, and the loop goes on
-                                            // with the next attachment.
-                                            x.StoreToFile(strAttachmentPath + "\\" + strFN);
-                                        }
-                                        catch (Exception exStoreEx)
-                                        {
-                                            LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Attachment saving failed. Detail:" + exStoreEx.Message, exStoreEx, DateTime.Now);
-                                        }
+                                    try
+                                    {
+                                        // A failed store is only logged, and the loop goes on
+                                        // with the next attachment.
+                                        x.StoreToFile(strAttachmentPath + "\\" + strFN);
+                                    }
+                                    catch (Exception exStoreEx)
+                                    {
+                                        LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Attachment saving failed. Detail:" + exStoreEx.Message, exStoreEx, DateTime.Now);
                                     }
                                 }
-                                catch (UnauthorizedAccessException unauth)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The caller does not have the required permission. Detail:" + unauth.Message, unauth, DateTime.Now);
-                                    continue;
-                                }
-                                catch (ArgumentNullException arguementNull)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path is nullNothingnullptra null reference. Detail:" + arguementNull.Message, arguementNull, DateTime.Now);
-                                    continue;
-                                }
-                                catch (System.IO.PathTooLongException pathTooLong)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path, file name, or both exceed the system-defined maximum length. Detail:" + pathTooLong.Message, pathTooLong, DateTime.Now);
-                                    continue;
-                                }
-                                catch (ArgumentException arguementException)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "ArgumentException. Detail:" + arguementException.Message, arguementException, DateTime.Now);
-                                    continue;
-                                }
-                                catch (System.IO.DirectoryNotFoundException directoryNotFound)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path is invalid. Detail:" + directoryNotFound.Message, directoryNotFound, DateTime.Now);
-                                    continue;
-                                }
-                                catch (NotSupportedException notSupported)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path contains a colon character (:) that is not part of a drive label (\"C:\\\"). Detail:" + notSupported.Message, notSupported, DateTime.Now);
-                                    continue;
-                                }
-                                catch (System.IO.IOException ex)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The directory specified by path is read-only. Detail:" + ex.Message, ex, DateTime.Now);
-                                    continue;
-                                }
+                            }
+                            catch (UnauthorizedAccessException unauth)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The caller does not have the required permission. Detail:" + unauth.Message, unauth, DateTime.Now);
+                                continue;
+                            }
+                            catch (ArgumentNullException arguementNull)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path is nullNothingnullptra null reference. Detail:" + arguementNull.Message, arguementNull, DateTime.Now);
+                                continue;
+                            }
+                            catch (System.IO.PathTooLongException pathTooLong)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path, file name, or both exceed the system-defined maximum length. Detail:" + pathTooLong.Message, pathTooLong, DateTime.Now);
+                                continue;
+                            }
+                            catch (ArgumentException arguementException)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "ArgumentException. Detail:" + arguementException.Message, arguementException, DateTime.Now);
+                                continue;
+                            }
+                            catch (System.IO.DirectoryNotFoundException directoryNotFound)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path is invalid. Detail:" + directoryNotFound.Message, directoryNotFound, DateTime.Now);
+                                continue;
+                            }
+                            catch (NotSupportedException notSupported)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path contains a colon character (:) that is not part of a drive label (\"C:\\\"). Detail:" + notSupported.Message, notSupported, DateTime.Now);
+                                continue;
+                            }
+                            catch (System.IO.IOException ex)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The directory specified by path is read-only. Detail:" + ex.Message, ex, DateTime.Now);
+                                continue;
                             }
                         }
 
@@ -5460,66 +5458,63 @@ namespace CyleLia
                                 string exMsg = exEF.Message;
                             }
 
-                            // Attachments are only saved when the folder does not exist yet. If it
-                            // already exists, nothing is written for this mail, and the mail is
-                            // still deleted below.
-                            if (!Directory.Exists(path))
+                            // The folder is created when it is not there yet; the attachments are
+                            // saved into it either way.
+                            //Create the full path
+                            try
                             {
-                                //Create the full path
-                                try
-                                {
+                                if (!Directory.Exists(path))
                                     Directory.CreateDirectory(path);
 
-                                    string strUniqueDateTime = "";
-                                    foreach (CDO.IBodyPart objBodyPart in objMessage.Attachments)
+                                string strUniqueDateTime = "";
+                                foreach (CDO.IBodyPart objBodyPart in objMessage.Attachments)
+                                {
+                                    string strMailFileUnique = GetAttachmentFileName(objBodyPart.FileName);
+                                    // An attachment whose name sanitizes to "" is saved under
+                                    // the tick count.
+                                    if (strMailFileUnique == "")
                                     {
-                                        string strMailFileUnique = GetAttachmentFileName(objBodyPart.FileName);
-                                        // An attachment whose name sanitizes to "" is saved under
-                                        // the tick count.
-                                        if (strMailFileUnique == "")
-                                        {
-                                            strUniqueDateTime = System.DateTime.Now.Ticks.ToString();
-                                            strMailFileUnique = strUniqueDateTime;
-                                        }
-
-                                        objBodyPart.SaveToFile(path + "\\" + strMailFileUnique);
+                                        strUniqueDateTime = System.DateTime.Now.Ticks.ToString();
+                                        strMailFileUnique = strUniqueDateTime;
                                     }
+
+                                    objBodyPart.SaveToFile(path + "\\" + strMailFileUnique);
                                 }
-                                catch (UnauthorizedAccessException exUA)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The caller does not have the required permission. Detail:" + exUA.Message, exUA, DateTime.Now);
-                                    continue;
-                                }
-                                catch (ArgumentNullException exAxN)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path is nullNothingnullptra null reference. Detail:" + exAxN.Message, exAxN, DateTime.Now);
-                                    continue;
-                                }
-                                catch (PathTooLongException exPTL)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path, file name, or both exceed the system-defined maximum length. Detail:" + exPTL.Message, exPTL, DateTime.Now);
-                                    continue;
-                                }
-                                catch (ArgumentException exAx)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "ArgumentException. Detail:" + exAx.Message, exAx, DateTime.Now);
-                                    continue;
-                                }
-                                catch (DirectoryNotFoundException exDirNF)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path is invalid. Detail:" + exDirNF.Message, exDirNF, DateTime.Now);
-                                    continue;
-                                }
-                                catch (NotSupportedException exNS)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path contains a colon character (:) that is not part of a drive label (\"C:\\\"). Detail:" + exNS.Message, exNS, DateTime.Now);
-                                    continue;
-                                }
-                                catch (IOException exIO)
-                                {
-                                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The directory specified by path is read-only. Detail:" + exIO.Message, exIO, DateTime.Now);
-                                    continue;
-                                }
+                            }
+                            catch (UnauthorizedAccessException exUA)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The caller does not have the required permission. Detail:" + exUA.Message, exUA, DateTime.Now);
+                                continue;
+                            }
+                            catch (ArgumentNullException exAxN)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path is nullNothingnullptra null reference. Detail:" + exAxN.Message, exAxN, DateTime.Now);
+                                continue;
+                            }
+                            catch (PathTooLongException exPTL)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path, file name, or both exceed the system-defined maximum length. Detail:" + exPTL.Message, exPTL, DateTime.Now);
+                                continue;
+                            }
+                            catch (ArgumentException exAx)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "ArgumentException. Detail:" + exAx.Message, exAx, DateTime.Now);
+                                continue;
+                            }
+                            catch (DirectoryNotFoundException exDirNF)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The specified path is invalid. Detail:" + exDirNF.Message, exDirNF, DateTime.Now);
+                                continue;
+                            }
+                            catch (NotSupportedException exNS)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "path contains a colon character (:) that is not part of a drive label (\"C:\\\"). Detail:" + exNS.Message, exNS, DateTime.Now);
+                                continue;
+                            }
+                            catch (IOException exIO)
+                            {
+                                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "The directory specified by path is read-only. Detail:" + exIO.Message, exIO, DateTime.Now);
+                                continue;
                             }
 
 

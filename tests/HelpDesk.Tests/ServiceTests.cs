@@ -118,6 +118,33 @@ public class ServiceTests
         }
     }
 
+    // The attachment of a mail is saved and reaches the request even when Data/MailIn already has a folder
+    // named by the new mail's id (left from an earlier mail of that id).
+    [Fact]
+    public void An_attachment_reaches_the_request_when_the_mails_folder_is_there_already()
+    {
+        string subject = "Printer log attached " + Guid.NewGuid().ToString("N"), request = "";
+        string folder = Path.Combine(Root, "web", "Data", "MailIn", (Convert.ToInt32(Scalar("SELECT ISNULL(IDENT_CURRENT('mailin'), 0)")) + 1).ToString());
+        Directory.CreateDirectory(folder);
+        var mail = new System.Net.Mail.MailMessage("enduser@localhost", "helpdesk@localhost", subject, "See the log.");
+        mail.Attachments.Add(new System.Net.Mail.Attachment(new MemoryStream(System.Text.Encoding.ASCII.GetBytes("paper jam")), "printer.log"));
+        using (var smtp = new System.Net.Mail.SmtpClient("127.0.0.1", 25))
+            smtp.Send(mail);
+        try
+        {
+            WithService(() =>
+            {
+                Assert.True(Eventually(() => (request = Convert.ToString(Scalar("SELECT sys_request_id FROM [request] WHERE sys_problemsummary=@p0", subject))) != ""), "no request from the mail");
+                Assert.True(Eventually(() => File.Exists(Path.Combine(Root, "web", "Data", "RequestAttach", request, "printer.log"))), "the attachment did not reach the request");
+            });
+        }
+        finally
+        {
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            if (request != "") Directory.Delete(Path.Combine(Root, "web", "Data", "RequestAttach", request), true);
+        }
+    }
+
     // Sets the mail settings, starts the service as mono-service runs it, runs the checks, then stops the
     // service and puts the settings back.
     static void WithService(Action checks)
