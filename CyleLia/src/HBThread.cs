@@ -2737,9 +2737,9 @@ namespace CyleLia
 
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveEmailIMAPold Checking OK G \n " + strResponse, "IMAP", DateTime.Now);
 
-                if (strResponse.ToLower().StartsWith("ok") || strResponse.ToLower().StartsWith("* ok"))
+                if (!strResponse.ToLower().StartsWith("ok") && !strResponse.ToLower().StartsWith("* ok"))
                 {
-                    LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveEmailIMAPold OK Confirm H", "IMAP", DateTime.Now);
+                    LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveEmailIMAPold Checking Response Not Match K \n " + strResponse, "IMAP", DateTime.Now);
 
                     if (bSSL)
                     {
@@ -2749,7 +2749,7 @@ namespace CyleLia
 
                         LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveEmailIMAPold Connected SSL J", "IMAP", DateTime.Now);
 
-                        if (strResponse.ToLower().StartsWith("ok"))
+                        if (!strResponse.ToLower().StartsWith("ok") && !strResponse.ToLower().StartsWith("* ok"))
                         {
                             LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Cannot connect to IMAP TLS server!", DateTime.Now);
                             return false;
@@ -2762,7 +2762,7 @@ namespace CyleLia
                 }
                 else
                 {
-                    LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveEmailIMAPold Checking Response Not Match K \n " + strResponse, "IMAP", DateTime.Now);
+                    LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process ReceiveEmailIMAPold OK Confirm H", "IMAP", DateTime.Now);
                 }
             }
             catch (System.TimeoutException ex)
@@ -2776,7 +2776,7 @@ namespace CyleLia
                 if (bSSL)
                 {
                     string strResponse = (mapClient.ConnectSsl(strServer, nPort, new ActiveUp.Net.Security.SslHandShake(strServer, System.Security.Authentication.SslProtocols.Tls12)));
-                    if (strResponse.ToLower().StartsWith("ok"))
+                    if (!strResponse.ToLower().StartsWith("ok") && !strResponse.ToLower().StartsWith("* ok"))
                     {
                         LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Cannot connect to IMAP TLS server!", DateTime.Now);
                         return false;

@@ -28,6 +28,8 @@ public class ServiceTests
         { "inemailmethod", "pop3" }, { "inemailpopserver", "127.0.0.1" }, { "inemailpopport", "110" },
         { "inemailpopusr", "helpdesk" }, { "inemailpoppwd", "helpdesk" }, { "inemailpopssl", "false" },
         { "inemailimportrequests", "true" }, { "inemailimportcomments", "true" },
+        { "inemailimapserver", "127.0.0.1" }, { "inemailimapport", "143" }, { "inemailimapusr", "helpdesk" },
+        { "inemailimappwd", "helpdesk" }, { "inemailimapssl", "false" }, { "inemailimapmailbox", "INBOX" },
         { "outemailmethod", "smtp" }, { "outemailsmtpserver", "127.0.0.1" }, { "outemailsmtpport", "25" },
         { "outemailssl", "false" }, { "outemailaddr", "helpdesk@localhost" }, { "outemaildispname", "Help Desk" },
         { "outemailsmtpuser", "" }, { "outemailsmtppass", "" },
@@ -145,9 +147,27 @@ public class ServiceTests
         }
     }
 
-    // Sets the mail settings, starts the service as mono-service runs it, runs the checks, then stops the
-    // service and puts the settings back.
-    static void WithService(Action checks)
+    // With the IMAP in-mail method on a plain (non-SSL) mailbox, whose server greets with "* OK", mail becomes
+    // a request.
+    [Fact]
+    public void Mail_to_a_plain_IMAP_mailbox_becomes_a_request()
+    {
+        string subject = "Screen flickers " + Guid.NewGuid().ToString("N");
+        using (var smtp = new System.Net.Mail.SmtpClient("127.0.0.1", 25))
+            smtp.Send(new System.Net.Mail.MailMessage("enduser@localhost", "helpdesk@localhost", subject, "Since this morning."));
+        try
+        {
+            WithService(() => Assert.True(Eventually(() => Convert.ToInt32(Scalar("SELECT COUNT(*) FROM [request] WHERE sys_problemsummary=@p0", subject)) == 1), "no request from the mail"), "imap");
+        }
+        finally
+        {
+            TakeFromMailbox("helpdesk", "helpdesk", subject);
+        }
+    }
+
+    // Sets the mail settings (with the given in-mail method), starts the service as mono-service runs it, runs
+    // the checks, then stops the service and puts the settings back.
+    static void WithService(Action checks, string method = "pop3")
     {
         object[] old = new object[Settings.GetLength(0)];
         int pid = 0, saved = 0;
@@ -157,7 +177,7 @@ public class ServiceTests
             for (; saved < old.Length; saved++)
             {
                 old[saved] = Scalar("SELECT sys_setting_value FROM [setting] WHERE sys_setting_name=@p0", Settings[saved, 0]);
-                Save(Settings[saved, 0], Settings[saved, 1]);
+                Save(Settings[saved, 0], Settings[saved, 0] == "inemailmethod" ? method : Settings[saved, 1]);
             }
             var psi = new ProcessStartInfo("mono-service", "-d:\"" + ExeDir + "\" -l:\"" + pidFile + "\" CyleLia.exe") { WorkingDirectory = ExeDir, UseShellExecute = false };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
