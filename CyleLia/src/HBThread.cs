@@ -4092,8 +4092,8 @@ namespace CyleLia
                                 LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "HTML Body " + strMailId + ":" + oMail.HtmlBody, System.DateTime.Now);
 
                                 // bHTML is forced to true, so only the first branch below ever
-                                // runs and the body is always the HTML body. strHTML is therefore
-                                // always "true".
+                                // runs and the body is the HTML body, or the text body when that
+                                // is empty. strHTML is therefore always "true".
                                 bHTML = true;
 
                                 LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "Geting Textbody To Check IsHTML " + strMailId + ":" + bHTML.ToString(), System.DateTime.Now);
@@ -4115,14 +4115,13 @@ namespace CyleLia
                                     LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "Text Body " + strMailId + ":" + oMail.TextBody, System.DateTime.Now);
                                     LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "Background Process", "HTML Body " + strMailId + ":" + oMail.HtmlBody, System.DateTime.Now);
 
-                                    // The fallback reads HtmlBody again. A message with an empty
-                                    // HTML body is therefore skipped by the check below, even when
-                                    // it has a text body.
+                                    // An empty HTML body falls back to the text body, so a
+                                    // plain-text message is not skipped by the check below.
                                     if (String.IsNullOrEmpty(btBody))
                                     {
 
                                         LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "If Body is Empty start", btBody, System.DateTime.Now);
-                                        btBody = oMail.HtmlBody;
+                                        btBody = oMail.TextBody;
                                         LayUtilDA.LogInfo(LayUtilDA.LogType.Info, "If Body is Empty end", btBody, System.DateTime.Now);
                                     }
 
