@@ -439,6 +439,11 @@ public partial class CostTransn : System.Web.UI.Page
             ViewState["sys_cost_id"] = CostDA.InsReqCost(ViewState["sys_request_id"].ToString(), dtCost, textSummary.Text, "0");
         }
     }
+    private string StripCurrency(string strValue)
+    {
+        string sCurrency = SysDA.GetSettingValue("appcostcurrency", Application);
+        return strValue.StartsWith(sCurrency) ? strValue.Substring(sCurrency.Length) : strValue;
+    }
     protected void btnAddLabour_Clicked(object sender, ImageClickEventArgs e)
     {
         if (textLabourTotal.Text == "")
@@ -447,7 +452,7 @@ public partial class CostTransn : System.Web.UI.Page
             return;
         }
 
-        string strTotal = textLabourTotal.Text.Substring(1);
+        string strTotal = StripCurrency(textLabourTotal.Text);
 
         if (!LayUtil.IsNumeric(strTotal) || float.Parse(strTotal) <= 0)
         {
@@ -462,15 +467,15 @@ public partial class CostTransn : System.Web.UI.Page
                 InsCost();
             }
 
-            CostDA.InsCostLabourTransaction(ViewState["sys_cost_id"].ToString(), ddLabourUser.SelectedItem.Text, textLabourDesc.Text, textLabourCost.Text.Substring(1) ,
-                (System.DateTime)dpLabourStart.Value, (System.DateTime)dpLabourFinish.Value, textLabourTotal.Text.Substring(1));
+            CostDA.InsCostLabourTransaction(ViewState["sys_cost_id"].ToString(), ddLabourUser.SelectedItem.Text, textLabourDesc.Text, StripCurrency(textLabourCost.Text) ,
+                (System.DateTime)dpLabourStart.Value, (System.DateTime)dpLabourFinish.Value, StripCurrency(textLabourTotal.Text));
             
         }
         else
         {
 
-            CostDA.UpdCostLabourTransaction(ViewState["sys_costtransaction_id"].ToString(), ddLabourUser.SelectedItem.Text, textLabourDesc.Text, textLabourCost.Text.Substring(1),
-                 (System.DateTime)dpLabourStart.Value, (System.DateTime)dpLabourFinish.Value, textLabourTotal.Text.Substring(1));
+            CostDA.UpdCostLabourTransaction(ViewState["sys_costtransaction_id"].ToString(), ddLabourUser.SelectedItem.Text, textLabourDesc.Text, StripCurrency(textLabourCost.Text),
+                 (System.DateTime)dpLabourStart.Value, (System.DateTime)dpLabourFinish.Value, StripCurrency(textLabourTotal.Text));
 
             ViewState["LabourOP"] = "Add";
         }
@@ -481,7 +486,7 @@ public partial class CostTransn : System.Web.UI.Page
     }
     protected void btnAddItem_Clicked(object sender, ImageClickEventArgs e)
     { 
-        string strTotal = textItemTotal.Text.Substring(1);
+        string strTotal = StripCurrency(textItemTotal.Text);
         if (!LayUtil.IsNumeric(strTotal) || float.Parse(strTotal) <= 0)
         {
             ShowMsg("The CostValue is not correctly set. Please Check!");
@@ -495,14 +500,14 @@ public partial class CostTransn : System.Web.UI.Page
                 InsCost();
             }
 
-            CostDA.InsCostItemTransaction(ViewState["sys_cost_id"].ToString(), ddCostItems.SelectedItem.Text, textItemDesc.Text, textItemCost.Text.Substring(1),
-                textItemQty.Text, textItemTotal.Text.Substring(1));
+            CostDA.InsCostItemTransaction(ViewState["sys_cost_id"].ToString(), ddCostItems.SelectedItem.Text, textItemDesc.Text, StripCurrency(textItemCost.Text),
+                textItemQty.Text, StripCurrency(textItemTotal.Text));
 
         }
         else
         {
-            CostDA.UpdCostItemTransaction(ViewState["sys_costtransaction_id"].ToString(), ddCostItems.SelectedItem.Text, textItemDesc.Text, textItemCost.Text.Substring(1),
-                textItemQty.Text, textItemTotal.Text.Substring(1));
+            CostDA.UpdCostItemTransaction(ViewState["sys_costtransaction_id"].ToString(), ddCostItems.SelectedItem.Text, textItemDesc.Text, StripCurrency(textItemCost.Text),
+                textItemQty.Text, StripCurrency(textItemTotal.Text));
 
             ViewState["ItemOP"] = "Add";
         }

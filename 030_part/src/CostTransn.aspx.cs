@@ -442,7 +442,7 @@ public partial class CostTransn : System.Web.UI.Page
     }
     protected void btnAddItem_Clicked(object sender, ImageClickEventArgs e)
     {
-        string sCost = textItemTotal.Text.Substring(1);
+        string sCost = StripCurrency(textItemTotal.Text);
         if (!LayUtil.IsNumeric(sCost) || float.Parse(sCost) <= 0)
         {
             ShowMsg("The CostValue is not correctly set. Please Check!");
@@ -458,18 +458,18 @@ public partial class CostTransn : System.Web.UI.Page
                 CostDA.InsCostItemTransaction(this.ViewState["sys_cost_id"].ToString(),
                                 ddCostItems.SelectedItem.Text,
                                 textItemDesc.Text,
-                                textItemCost.Text.Substring(1),
+                                StripCurrency(textItemCost.Text),
                                 textItemQty.Text,
-                                textItemTotal.Text.Substring(1));
+                                StripCurrency(textItemTotal.Text));
             }
             else
             {
                 CostDA.UpdCostItemTransaction(this.ViewState["sys_costtransaction_id"].ToString(),
                                 ddCostItems.SelectedItem.Text,
                                 textItemDesc.Text,
-                                textItemCost.Text.Substring(1),
+                                StripCurrency(textItemCost.Text),
                                 textItemQty.Text,
-                                textItemTotal.Text.Substring(1));
+                                StripCurrency(textItemTotal.Text));
                 this.ViewState["ItemOP"] = "Add";
             }
             UpdTotal();

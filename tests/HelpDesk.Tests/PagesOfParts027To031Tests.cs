@@ -209,6 +209,30 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void CostItemAddedUnderAThreeLetterCurrencyIsStored()
+        {
+            string cost = Db("INSERT INTO costsummary (sys_problem_id, sys_cost_date, sys_cost_description, sys_cost_value) VALUES (800000, GETDATE(), 'paper', 0); SELECT SCOPE_IDENTITY()").ToString();
+            string item = Unique("Paper");
+            Db("INSERT INTO costitem (sys_costitem, sys_costitem_description, sys_costitem_value) VALUES (@p0, 'A4', 4)", item);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("SysReq.aspx");
+            c.Post(V("textCurrency", "EUR"), "imgSave");
+            try
+            {
+                c.Get("CostTransn.aspx?back=Problem&sys_problem_id=800000&sys_cost_id=" + cost);
+                c.PostBack("ddCostItems", "", V("ddCostItems", item));
+                c.Post(null, "btnAddItem");
+                Assert.Equal(4m, Convert.ToDecimal(Db("SELECT sys_costtransaction_total FROM costtransaction WHERE sys_cost_id=@p0", int.Parse(cost))));
+            }
+            finally
+            {
+                c.Get("SysReq.aspx");
+                c.Post(V("textCurrency", "$"), "imgSave");
+                Db("DELETE FROM costitem WHERE sys_costitem=@p0", item);
+            }
+        }
+
+        [Fact]
         public void ProblemCostSavedFromItsTransactionPageAndDeleted()
         {
             string summary = Unique("Toner ");
