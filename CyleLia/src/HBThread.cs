@@ -6253,14 +6253,14 @@ namespace CyleLia
             // This closes the column list, appends the VALUES part and closes it, giving INSERT
             // INTO request (...) VALUES(...).
             strFields.Append(")" + strValues.ToString() + ")");
-            cmdTmp.CommandText = strFields.ToString();
+            cmdTmp.CommandText = strFields.ToString() + "; SET @sys_new_request_id = SCOPE_IDENTITY()";
+            cmdTmp.Parameters.Add("@sys_new_request_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
 
             // Start Create Request
             if (!LayUtilDA.RunSqlCmd(cmdTmp)) { return false; }
 
-            // The new request id is taken as the highest id after the insert, so it has to run
-            // straight after the insert succeeds.
-            String strReqId = ReqDA.GetMaxReqId();
+            // The new request id is the one its own insert returned.
+            String strReqId = Convert.ToString(cmdTmp.Parameters["@sys_new_request_id"].Value);
             // Attachment copy failure is only logged. The request stays created and the method
             // still returns true.
             if (!MailDA.CopyAttachFrmMail(strMailId, strReqId, ""))
