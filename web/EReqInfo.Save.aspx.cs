@@ -243,7 +243,6 @@ public partial class EReqInfo : System.Web.UI.Page
                 HistFlag = true;
 
                 //get the newly created request
-                string strRequestID = "";
                 // The new request is read by the id its own insert returned. A failed insert
                 // returns no id, reads no request and sends no creation e-mail.
                 DataSet dsRq = RequestDA.GetReqById(strNewRequestID);
@@ -253,14 +252,12 @@ public partial class EReqInfo : System.Web.UI.Page
                     {
                         Session["chkRqdate"] = rowRq["sys_requestdate"].ToString();
                         Session["assignedto"] = rowRq["sys_assignedto"].ToString();
-
-                        strRequestID = rowRq["sys_request_id"].ToString();
                     }
                 }
 
                 if (bReturn)
                 {
-                    DataRow rowReq = RequestDA.GetReqById(strRequestID).Tables[0].Rows[0];
+                    DataRow rowReq = dsRq.Tables[0].Rows[0];
                     SendEmailRequestCreated(rowReq);
                 }
             }

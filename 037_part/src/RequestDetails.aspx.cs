@@ -735,21 +735,19 @@ public partial class EReqInfo : System.Web.UI.Page
                 // The new request is read by the id its own insert returned. A failed insert
                 // returns no id, reads no request and sends no creation e-mail.
                 DataSet dsGetReq = RequestDA.GetReqById(strNewReqId);
-                string strReqId = "";
                 if (dsGetReq.Tables.Count > 0)
                 {
                     foreach (DataRow dr in dsGetReq.Tables[0].Rows)
                     {
                         Session["chkRqdate"] = dr["sys_requestdate"].ToString();
                         Session["assignedto"] = dr["sys_assignedto"].ToString();
-                        strReqId = dr["sys_request_id"].ToString();
                         
                     }
 
                 }
                 if (bRet)
                 {
-                    DataRow dr2 = RequestDA.GetReqById(strReqId).Tables[0].Rows[0];
+                    DataRow dr2 = dsGetReq.Tables[0].Rows[0];
                     SendEmailRequestCreated(dr2);
                 }
             }
