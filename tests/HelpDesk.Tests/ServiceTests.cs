@@ -211,9 +211,7 @@ public class ServiceTests
 
     static bool Delivered(string subject)
     {
-        for (DateTime end = DateTime.Now.AddSeconds(90); DateTime.Now < end; Thread.Sleep(2000))
-            if (TakeFromMailbox("enduser", "enduser", subject)) return true;
-        return false;
+        return Eventually(() => TakeFromMailbox("enduser", "enduser", subject));
     }
 
     // Reads the mailbox over POP3 and deletes the message with the given subject, if it is there.
