@@ -272,17 +272,13 @@ namespace HelpDesk.Tests
         [Fact]
         public void FirstResolutionOpensForAnAnalystLimitedToOwnStatistics()
         {
-            Sql("UPDATE [user] SET sys_statsaccess=2 WHERE sys_username='admin'");
-            try
-            {
-                SiteClient c = SiteClient.Analyst();
-                c.Get("StatFirstResolution.aspx");
-                Assert.Contains("Resolved on First Contact", c.Html);
-            }
-            finally
-            {
-                Sql("UPDATE [user] SET sys_statsaccess=0 WHERE sys_username='admin'");
-            }
+            // An analyst of its own, so the shared admin's statistics access stays as other tests expect it.
+            string user = "own" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Sql("INSERT INTO [user] (sys_username, sys_userpwd, sys_usergroup, sys_disabled, sys_statsaccess) VALUES (@p0, 'pw45', 'standard', 0, 2)", user);
+            SiteClient c = new SiteClient();
+            c.SignIn("LoginUser.aspx?form=&brand=", user, "pw45");
+            c.Get("StatFirstResolution.aspx");
+            Assert.Contains("Resolved on First Contact", c.Html);
         }
 
         [Fact]
