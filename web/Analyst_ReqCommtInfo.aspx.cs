@@ -485,7 +485,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
                 //save comment
-                RequestDA.InsCommentAdtNotify(sys_request_idH.Text, DateTime.Now, textSubject.Text, textComments.Text,
+                strCommentId = RequestDA.InsCommentAdtNotify(sys_request_idH.Text, DateTime.Now, textSubject.Text, textComments.Text,
                     sys_userH.Text, sys_eusernameH.Text, ddPublic.SelectedValue, sys_usergroupH.Text, additionaluserlist);
             }
             else
@@ -510,7 +510,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
                     rettemplateBody = templateBody;
                 }
 
-                RequestDA.InsCommentAdtNotify(sys_request_idH.Text, DateTime.Now, textSubject.Text, rettemplateBody,
+                strCommentId = RequestDA.InsCommentAdtNotify(sys_request_idH.Text, DateTime.Now, textSubject.Text, rettemplateBody,
                        sys_userH.Text, sys_eusernameH.Text, ddPublic.SelectedValue, sys_usergroupH.Text, additionaluserlist);
             
             }
@@ -537,7 +537,6 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
                     }
                 }
             }
-            strCommentId = RequestDA.GetMaxCommentId();
             RequestDA.InsCommentRead(strCommentId, Session["User"].ToString());
             //update request date
             RequestDA.UpdCommentdate(sys_request_idH.Text, DateTime.Now);

@@ -389,9 +389,8 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ChangeDA.InsCommentAdditionalNotify(sys_change_idH.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, strNotifyEmail);
+            commentId = ChangeDA.InsCommentAdditionalNotify(sys_change_idH.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, strNotifyEmail);
 
-            commentId = RequestDA.GetMaxCommentId();
             RequestDA.InsCommentRead(commentId, Session["User"].ToString());
         }
 

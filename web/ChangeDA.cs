@@ -813,12 +813,13 @@ public class ChangeDA
     }
 
 
-    static public bool InsComment(string strChangeId, DateTime dt, string strSubject, string strComment, string strUserAuthor
+    // Returns the new comment's id, or "" when the insert fails.
+    static public string InsComment(string strChangeId, DateTime dt, string strSubject, string strComment, string strUserAuthor
                                   , string strEUserAuthor, string strResGrp, string strVisibleEuser)
     {
         SqlCommand oCmdInsert = new SqlCommand();
         oCmdInsert.CommandText = "INSERT INTO [comments] (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment,sys_comment_user,sys_comment_euser, sys_analgroup, sys_visible_euser) " +
-                                 "VALUES (@sys_change_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser)";
+                                 "VALUES (@sys_change_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser); SELECT SCOPE_IDENTITY()";
         oCmdInsert.CommandType = CommandType.Text;
         SqlParameter oPrm1 = new SqlParameter();
         oPrm1.ParameterName = "@sys_change_id";
@@ -870,16 +871,17 @@ public class ChangeDA
         // above.
         oCmdInsert.Parameters.AddWithValue("@sys_visible_euser", strVisibleEuser);
 
-        return (LayUtilDA.RunSqlCmd(oCmdInsert));
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(oCmdInsert));
     }
 
 
-    static public bool InsCommentAdditionalNotify(string strChangeId, DateTime dt, string strSubject, string strComment, string strUserAuthor
+    // As InsComment, it returns the new comment's id, or "" when the insert fails.
+    static public string InsCommentAdditionalNotify(string strChangeId, DateTime dt, string strSubject, string strComment, string strUserAuthor
                                   , string strEUserAuthor, string strResGrp, string strVisibleEuser, string strNotifyEmail)
     {
         SqlCommand oCmdInsert = new SqlCommand();
         oCmdInsert.CommandText = "INSERT INTO [comments] (sys_change_id, sys_commentdate, sys_commentsubject, sys_comment,sys_comment_user,sys_comment_euser, sys_analgroup, sys_visible_euser,sys_additionalEmail) " +
-                                 "VALUES (@sys_change_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser,@sys_additionalEmail)";
+                                 "VALUES (@sys_change_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser,@sys_additionalEmail); SELECT SCOPE_IDENTITY()";
         oCmdInsert.CommandType = CommandType.Text;
         SqlParameter oPrm1 = new SqlParameter();
         oPrm1.ParameterName = "@sys_change_id";
@@ -934,7 +936,7 @@ public class ChangeDA
         oPrm1.Value = strNotifyEmail;
         oCmdInsert.Parameters.Add(oPrm1);
 
-        return (LayUtilDA.RunSqlCmd(oCmdInsert));
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(oCmdInsert));
     }
 
     static public bool UpdComment(string strId, string strChangeId, DateTime dt, string strSubject, string strComment, string strUserAuthor

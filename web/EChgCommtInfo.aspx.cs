@@ -190,16 +190,14 @@ public class EChgCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
+                sId = ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
                     textSubject.Text, textComments.Text, "", sys_eusernameH.Text, "", "1");
             }
             else
             {
-                ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
+                sId = ChangeDA.InsComment(textChgId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]),
                     textSubject.Text, htmlComment.Content, "", sys_eusernameH.Text, "", "1");
             }
-
-            sId = RequestDA.GetMaxCommentId();
 
             // update for user as Session["User"].ToString(), or else will show as 'Unread'
             RequestDA.InsCommentEUserRead(sId, Session["User"].ToString());

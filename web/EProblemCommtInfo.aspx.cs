@@ -320,8 +320,7 @@ public partial class EProblemCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ProblemDA.EuserInsComment(this.sys_problem_idH.Text, LayUtil.ParseCommentDate(this.textDate.Text, Session["strculture"]), this.textSubject.Text, this.htmlComment.Content, this.textAuthor.Text, sOC);
-            intKey = RequestDA.GetMaxCommentId();
+            intKey = ProblemDA.EuserInsComment(this.sys_problem_idH.Text, LayUtil.ParseCommentDate(this.textDate.Text, Session["strculture"]), this.textSubject.Text, this.htmlComment.Content, this.textAuthor.Text, sOC);
             RequestDA.InsCommentEUserRead(intKey, this.Session["User"].ToString());
         }
 

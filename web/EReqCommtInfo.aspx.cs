@@ -185,7 +185,7 @@ public partial class EReqCommtInfo : System.Web.UI.Page
         {
             if (this.ViewState["CommentHTML"].ToString() == "false")
             {
-                RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, textComments.Text,
+                strId = RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, textComments.Text,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
@@ -197,13 +197,12 @@ public partial class EReqCommtInfo : System.Web.UI.Page
                     HTMLBody = HTMLBody.Replace("<base", "<a");
                 }
 
-                RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, HTMLBody,
+                strId = RequestDA.InsComment(textReqId.Text, LayUtil.ParseCommentDate(textDate.Text, Session["strculture"]), textSubject.Text, HTMLBody,
                                     sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
                 RequestDA.UpdCommentdate(textReqId.Text, System.DateTime.Now);
             }
 
      
-            strId = RequestDA.GetMaxCommentId();
             RequestDA.InsCommentEUserRead(strId, Session["User"].ToString());
           
         }

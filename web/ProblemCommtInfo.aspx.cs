@@ -350,8 +350,7 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ProblemDA.InsComment(sys_problem_idH.Text, System.DateTime.Now, textSubject.Text, htmlComment.Content, sys_userH.Text, sys_usergroupH.Text, strNotification);
-            strId = RequestDA.GetMaxCommentId();
+            strId = ProblemDA.InsComment(sys_problem_idH.Text, System.DateTime.Now, textSubject.Text, htmlComment.Content, sys_userH.Text, sys_usergroupH.Text, strNotification);
             RequestDA.InsCommentRead(strId, Session["User"].ToString());
         }
 

@@ -810,12 +810,13 @@ public class ProblemDA
     }
     /// <summary>
     /// An empty author or group is stored as NULL. A NULL group makes the comment visible to every
-    /// user in GetCommentByProblemIdWithGrpRes. dt is written as the comment date.
+    /// user in GetCommentByProblemIdWithGrpRes. dt is written as the comment date. It returns the new
+    /// comment's id, or "" when the insert fails.
     /// </summary>
-    public static bool InsComment(string strProblemId, DateTime dt, string strSubject, string strComment, String strAuthor, String strResGrp, String strNotifyEmail)
+    public static string InsComment(string strProblemId, DateTime dt, string strSubject, string strComment, String strAuthor, String strResGrp, String strNotifyEmail)
     {
         SqlCommand cmd = new SqlCommand();
-        cmd.CommandText = "INSERT INTO [comments] (sys_problem_id, sys_commentdate, sys_commentsubject, sys_comment,sys_comment_user,sys_analgroup,sys_additionalEmail) VALUES (@sys_problem_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_user,@sys_analgroup,@sys_additionalEmail)";
+        cmd.CommandText = "INSERT INTO [comments] (sys_problem_id, sys_commentdate, sys_commentsubject, sys_comment,sys_comment_user,sys_analgroup,sys_additionalEmail) VALUES (@sys_problem_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_user,@sys_analgroup,@sys_additionalEmail); SELECT SCOPE_IDENTITY()";
         cmd.CommandType = System.Data.CommandType.Text;
         SqlParameter objParam = new SqlParameter();
         objParam.ParameterName = "@sys_problem_id";
@@ -864,7 +865,7 @@ public class ProblemDA
         objParam.Value = strNotifyEmail;
         cmd.Parameters.Add(objParam);
 
-        return LayUtilDA.RunSqlCmd(cmd);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(cmd));
     }
     /// <summary>
     /// strProblemId and dt are accepted but not written. The problem link and the comment date stay
@@ -922,12 +923,12 @@ public class ProblemDA
     }
     /// <summary>
     /// End-user comment: the author goes into sys_comment_euser and no group is set, so the comment
-    /// is visible to every analyst.
+    /// is visible to every analyst. As InsComment, it returns the new comment's id.
     /// </summary>
-    public static bool EuserInsComment(string strProblemId, DateTime dt, string strSubject, string strComment, String strAuthor, String strNotifyEmail)
+    public static string EuserInsComment(string strProblemId, DateTime dt, string strSubject, string strComment, String strAuthor, String strNotifyEmail)
     {
         SqlCommand cmd = new SqlCommand();
-        cmd.CommandText = "INSERT INTO [comments] (sys_problem_id, sys_commentdate, sys_commentsubject, sys_comment,sys_comment_euser,sys_additionalEmail) VALUES (@sys_problem_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_euser,@sys_additionalEmail)";
+        cmd.CommandText = "INSERT INTO [comments] (sys_problem_id, sys_commentdate, sys_commentsubject, sys_comment,sys_comment_euser,sys_additionalEmail) VALUES (@sys_problem_id, @sys_commentdate, @sys_commentsubject, @sys_comment,@sys_comment_euser,@sys_additionalEmail); SELECT SCOPE_IDENTITY()";
         cmd.CommandType = System.Data.CommandType.Text;
         SqlParameter objParam = new SqlParameter();
         objParam.ParameterName = "@sys_problem_id";
@@ -968,7 +969,7 @@ public class ProblemDA
         objParam.Value = strNotifyEmail;
         cmd.Parameters.Add(objParam);
 
-        return LayUtilDA.RunSqlCmd(cmd);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(cmd));
     }
     /// <summary>
     /// As UpdComment, for the end-user author column; the problem id and date are not written.

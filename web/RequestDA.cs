@@ -3699,16 +3699,16 @@ public partial class RequestDA
         return LayUtilDA.RunSqlCmd(cmdSQL);
     }
 
-    /// <summary>Adds a request comment with its additional notification addresses.</summary>
-    public static bool InsCommentAdtNotify(string strReqId, DateTime dt, string strSubject, string strComment, string strUserAuthor,
+    /// <summary>Adds a request comment with its additional notification addresses; returns the new comment's id, or "" when the insert fails.</summary>
+    public static string InsCommentAdtNotify(string strReqId, DateTime dt, string strSubject, string strComment, string strUserAuthor,
         string strEUserAuthor, string strVisibleEuser, string strResGrp, string strNotifyEmail)
     {
         SqlCommand cmdSQL = new SqlCommand();
         cmdSQL.CommandText = "INSERT INTO [comments] (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_comment_euser, sys_analgroup, sys_visible_euser, sys_additionalemail) " +
-                             "VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser, @sys_additionalemail)";
+                             "VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_analgroup, @sys_visible_euser, @sys_additionalemail); SELECT SCOPE_IDENTITY()";
         cmdSQL.Parameters.AddWithValue("@sys_request_id", strReqId);
         AddCommentParams(cmdSQL, dt, strSubject, strComment, strUserAuthor, strEUserAuthor, strVisibleEuser, strResGrp, strNotifyEmail);
-        return LayUtilDA.RunSqlCmd(cmdSQL);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(cmdSQL));
     }
 
     /// <summary>Updates a request comment with its additional notification addresses.</summary>
@@ -3776,12 +3776,12 @@ public partial class RequestDA
         return str == "" ? (object)DBNull.Value : str;
     }
 
-    /// <summary>A request comment; an empty analyst, end user or group is stored as NULL.</summary>
-    public static bool InsComment(string strReqId, DateTime dt, string strSubject, string strComment, string strUser, string strEUser, string strVisibleEUser, string strGrp)
+    /// <summary>A request comment; an empty analyst, end user or group is stored as NULL. Returns the new comment's id, or "" when the insert fails.</summary>
+    public static string InsComment(string strReqId, DateTime dt, string strSubject, string strComment, string strUser, string strEUser, string strVisibleEUser, string strGrp)
     {
         SqlCommand cmd = new SqlCommand();
         cmd.CommandText = "INSERT INTO [comments] (sys_request_id, sys_commentdate, sys_commentsubject, sys_comment, sys_comment_user, sys_comment_euser, sys_visible_euser, sys_analgroup)" +
-            " VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_visible_euser, @sys_analgroup)";
+            " VALUES (@sys_request_id, @sys_commentdate, @sys_commentsubject, @sys_comment, @sys_comment_user, @sys_comment_euser, @sys_visible_euser, @sys_analgroup); SELECT SCOPE_IDENTITY()";
         cmd.CommandType = CommandType.Text;
         cmd.Parameters.AddWithValue("@sys_request_id", strReqId);
         cmd.Parameters.AddWithValue("@sys_commentdate", dt);
@@ -3791,7 +3791,7 @@ public partial class RequestDA
         cmd.Parameters.AddWithValue("@sys_comment_euser", CommentValue(strEUser));
         cmd.Parameters.AddWithValue("@sys_visible_euser", CommentValue(strVisibleEUser));
         cmd.Parameters.AddWithValue("@sys_analgroup", CommentValue(strGrp));
-        return LayUtilDA.RunSqlCmd(cmd);
+        return Convert.ToString(LayUtilDA.ExecuteCommandString_ExecuteScalar(cmd));
     }
 
     /// <summary>As InsComment; the request and the comment date stay as inserted.</summary>

@@ -529,7 +529,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 		{
 			if (this.ViewState["CommentHTML"].ToString() == "false")
 			{
-				RequestDA.InsCommentAdtNotify(sys_request_idH.Text
+				strCommentId = RequestDA.InsCommentAdtNotify(sys_request_idH.Text
 					, DateTime.Now, textSubject.Text, textComments.Text
 					, sys_userH.Text, sys_eusernameH.Text, ddPublic.SelectedValue, sys_usergroupH.Text, strUserNotification);				 
 			}
@@ -556,7 +556,7 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 				{
                     rettemplateBody = templateBody;
                 }
-				RequestDA.InsCommentAdtNotify(sys_request_idH.Text
+				strCommentId = RequestDA.InsCommentAdtNotify(sys_request_idH.Text
 					, DateTime.Now, textSubject.Text, rettemplateBody
 					, sys_userH.Text, sys_eusernameH.Text, ddPublic.SelectedValue, sys_usergroupH.Text, strUserNotification);
 			}
@@ -570,8 +570,6 @@ public partial class Analyst_ReqCommtInfo : System.Web.UI.Page
 					RequestDA.SetReqResponded(this.ViewState["sys_request_id"].ToString(), sys_userH.Text, DateTime.Now);
 				}
 			}
-
-			strCommentId = RequestDA.GetMaxCommentId();
 
 			RequestDA.InsCommentRead(strCommentId, Session["User"].ToString());
 

@@ -266,10 +266,9 @@ public partial class ProblemCommtInfo : System.Web.UI.Page
 		}
 		else
 		{
-			ProblemDA.InsComment(sys_problem_idH.Text, System.DateTime.Now, textSubject.Text, htmlComment.Content,
+			strCommentId = ProblemDA.InsComment(sys_problem_idH.Text, System.DateTime.Now, textSubject.Text, htmlComment.Content,
 				sys_userH.Text, sys_usergroupH.Text,strUserNotification);
 
-			strCommentId = RequestDA.GetMaxCommentId();
 			RequestDA.InsCommentRead(strCommentId, Session["User"].ToString());//Let current user not be in New Comment grid if he update this comment
 		}
 

@@ -134,14 +134,13 @@ public partial class EReqCommtInfo : System.Web.UI.Page {
 			}
         } else {
 			if(ViewState["CommentHTML"].ToString() == "false"){
-				RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, textComments.Text, sys_userH.Text, sys_eusernameH.Text, "1",  sys_usergroupH.Text);
+				sync = RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, textComments.Text, sys_userH.Text, sys_eusernameH.Text, "1",  sys_usergroupH.Text);
 				RequestDA.UpdCommentdate(textReqId.Text, DateTime.Now); // update comment date
 			}else{
-				RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
+				sync = RequestDA.InsComment(textReqId.Text, ParseCommentDate(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, sys_eusernameH.Text, "1", sys_usergroupH.Text);
 				RequestDA.UpdCommentdate(textReqId.Text, DateTime.Now); // update comment date
 			}
 
-			sync = RequestDA.GetMaxCommentId();
 			RequestDA.InsCommentEUserRead(sync, Session["User"].ToString());
 		}
 

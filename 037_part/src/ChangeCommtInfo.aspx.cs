@@ -366,8 +366,7 @@ public partial class ChangeCommtInfo : System.Web.UI.Page
         }
         else
         {
-            ChangeDA.InsCommentAdditionalNotify(sys_change_idH.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, tbggg);
-            sys_comment_id = RequestDA.GetMaxCommentId();
+            sys_comment_id = ChangeDA.InsCommentAdditionalNotify(sys_change_idH.Text, Convert.ToDateTime(textDate.Text), textSubject.Text, htmlComment.Content, sys_userH.Text, "", sys_usergroupH.Text, ddPublic.SelectedValue, tbggg);
             RequestDA.InsCommentRead(sys_comment_id, Session["User"].ToString());
         }
 
