@@ -408,6 +408,9 @@ public partial class EProblemInfo : System.Web.UI.Page
 
     #region Save Data
 
+    // The id of the problem this page has just inserted, as the insert itself returned it.
+    string strNewProblemId = "";
+
     /// <summary>
     /// Inserts a new problem or updates the current one, then rewrites its service and asset links
     /// and links a source request when there is one. A failed insert or update skips the service
@@ -458,14 +461,15 @@ public partial class EProblemInfo : System.Web.UI.Page
             {
                 //insert
                 myCmd = GetInsCmd();
+                myCmd.CommandText += "; SET @sys_new_problem_id = SCOPE_IDENTITY()";
+                myCmd.Parameters.Add("@sys_new_problem_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 ret = LayUtilDA.RunSqlCmd(myCmd);
+                strNewProblemId = Convert.ToString(myCmd.Parameters["@sys_new_problem_id"].Value);
 
                 HistFlag = true;
 
-                // The newest row is taken to be the one just inserted. That holds only while no
-                // other insert runs at the same time.
-                String Selectcmd = " Select Top 1 * From [problem] order by sys_problem_id desc";
-                DataSet ds2 = LayUtilDA.GetDSSQL(Selectcmd);
+                // The new row is read by the id its own insert returned.
+                DataSet ds2 = ProblemDA.GetProblemById(strNewProblemId);
 
                 if (ds2.Tables.Count > 0)
                 {
@@ -497,12 +501,12 @@ public partial class EProblemInfo : System.Web.UI.Page
         }
 
         // A numeric newfromreq means the problem was opened from a request. A saved problem links
-        // its own id, a new one the newest problem id. The link is removed first so the pair is
-        // not stored twice.
+        // its own id, a new one the id its insert returned. The link is removed first so the pair
+        // is not stored twice.
         String sys_mail_id = this.ViewState["newfromreq"].ToString();
         if (ret && HistFlag && LayUtil.IsNumeric(sys_mail_id))
         {
-            String problem_id = sys_problem_id != "" ? sys_problem_id : ProblemDA.GetMaxProblemId();
+            String problem_id = sys_problem_id != "" ? sys_problem_id : strNewProblemId;
             String req_id = this.ViewState["newfromreq"].ToString();
             RequestDA.DeLinkReq2Problem(req_id, problem_id);
             RequestDA.LinkReq2Problem(req_id, problem_id);
@@ -513,7 +517,7 @@ public partial class EProblemInfo : System.Web.UI.Page
 
     /// <summary>
     /// Replaces all service links with the items in the list box. A new record has no id in
-    /// ViewState yet, so the newest problem id is used and there is nothing to clear.
+    /// ViewState yet, so the id its insert returned is used and there is nothing to clear.
     /// </summary>
     private bool SaveItService()
     {
@@ -525,7 +529,7 @@ public partial class EProblemInfo : System.Web.UI.Page
         String rid = ViewState["sys_problem_id"].ToString();
         if (rid == "")
         {
-            rid = ProblemDA.GetMaxProblemId();
+            rid = strNewProblemId;
         }
         else
         {
@@ -562,7 +566,7 @@ public partial class EProblemInfo : System.Web.UI.Page
         String pid = "";
         if (rid == "")
         {
-            rid = ProblemDA.GetMaxProblemId();
+            rid = strNewProblemId;
             pid = rid;
         }
         else
@@ -606,9 +610,9 @@ public partial class EProblemInfo : System.Web.UI.Page
         {
             newrec = true;
 
-            // For a new record the newest problem id is stored in ViewState. The redirects that
-            // follow read the id from there.
-            prid = ProblemDA.GetMaxProblemId();
+            // For a new record the id its insert returned is stored in ViewState. The redirects
+            // that follow read the id from there.
+            prid = strNewProblemId;
             ViewState["sys_problem_id"] = prid;
 
             // If the new problem falls in a suspension, that suspension is recorded from the

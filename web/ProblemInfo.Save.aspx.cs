@@ -326,6 +326,9 @@ public partial class ProblemInfo : System.Web.UI.Page
         return objCmd;
     }
 
+    // The id of the problem this page has just inserted, as the insert itself returned it.
+    string strNewProblemId = "";
+
     /// <summary>
     /// Inserts a new record or updates the existing one, then rewrites the link tables and any
     /// request links. Returns false when the SQL command fails. HistFlag tells SaveProblemData
@@ -365,7 +368,10 @@ public partial class ProblemInfo : System.Web.UI.Page
             if (hasDuplicate)
             {
                 objCmd = GetInsCmd();
+                objCmd.CommandText += "; SET @sys_new_problem_id = SCOPE_IDENTITY()";
+                objCmd.Parameters.Add("@sys_new_problem_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 bIsOK = LayUtilDA.RunSqlCmd(objCmd);
+                strNewProblemId = Convert.ToString(objCmd.Parameters["@sys_new_problem_id"].Value);
                 HistFlag = true;
             }
         }
@@ -383,13 +389,13 @@ public partial class ProblemInfo : System.Web.UI.Page
         if (!HistFlag)
             return true;
 
-        // These run after the record is written, because for a new record they read its id from
-        // GetMaxProblemId.
+        // These run after the record is written, because for a new record they take the id its
+        // insert returned.
         SaveItService();
         SaveAssets();
         if (LayUtil.IsNumeric(this.ViewState["newfromreq"].ToString()))
         {
-            string strNewProblemID = strProbleId != "" ? strProbleId : ProblemDA.GetMaxProblemId();
+            string strNewProblemID = strProbleId != "" ? strProbleId : strNewProblemId;
             string strReqIDs = this.ViewState["newfromreq"].ToString();
             // Links for these request ids are removed before they are created again, and an audit
             // entry records the link.
@@ -410,11 +416,10 @@ public partial class ProblemInfo : System.Web.UI.Page
         if (htCtrl["sys_itservice"] == null)
             return true;
         string strTmpID = this.ViewState["sys_problem_id"].ToString();
-        // A new record has no id in ViewState yet, so the highest id is taken. This assumes the
-        // insert that just ran produced it.
+        // A new record has no id in ViewState yet, so the id its insert returned is taken.
         if (strTmpID == "")
         {
-            strTmpID = ProblemDA.GetMaxProblemId();
+            strTmpID = strNewProblemId;
         }
         else
         {
@@ -444,7 +449,7 @@ public partial class ProblemInfo : System.Web.UI.Page
         string strProblemID = "";
         if (strTmpID == "")
         {
-            strTmpID = ProblemDA.GetMaxProblemId();
+            strTmpID = strNewProblemId;
             strProblemID = strTmpID;
         }
         else
@@ -466,7 +471,7 @@ public partial class ProblemInfo : System.Web.UI.Page
 
     /// <summary>
     /// Writes the audit trail, sends assignment emails and moves attachments from an incoming mail.
-    /// It runs after SaveData, so for a new record the id is read back as the highest id.
+    /// It runs after SaveData, so for a new record the id is the one SaveData's insert returned.
     /// </summary>
     private bool ProcessUpdProblem()
     {
@@ -477,7 +482,7 @@ public partial class ProblemInfo : System.Web.UI.Page
         if (strProblemID == "")
         {
             bIsAdd = true;
-            strProblemID = ProblemDA.GetMaxProblemId();
+            strProblemID = strNewProblemId;
             // Storing the id makes later redirects carry it, and a further save on this page runs
             // as an update.
             this.ViewState["sys_problem_id"] = strProblemID;

@@ -380,6 +380,9 @@ public partial class ProblemInfo : System.Web.UI.Page
         return cmd;
     }
 
+    // The id of the problem this page has just inserted, as the insert itself returned it.
+    string strNewProblemId = "";
+
     /// <summary>
     /// Inserts a new problem or updates an existing one. It then rewrites the IT service and asset
     /// links, and links the originating request if there is one.
@@ -418,7 +421,10 @@ public partial class ProblemInfo : System.Web.UI.Page
             if (bInsP)
             {
                 cmd = GetInsCmd();
+                cmd.CommandText += "; SET @sys_new_problem_id = SCOPE_IDENTITY()";
+                cmd.Parameters.Add("@sys_new_problem_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                 ret = LayUtilDA.RunSqlCmd(cmd);
+                strNewProblemId = Convert.ToString(cmd.Parameters["@sys_new_problem_id"].Value);
                 HistFlag = true;
             }
         }
@@ -435,19 +441,20 @@ public partial class ProblemInfo : System.Web.UI.Page
             ShowMsg("Failed to Save data.");
             return ret;
         }
+        if (!HistFlag)
+            return true;
 
-        // These rely on GetMaxProblemId returning the row just inserted when the problem is new.
-        // The order after the insert matters.
+        // For a new problem these take the id its insert returned, so they run after the insert.
         SaveItService();
         SaveAssets();
         //Also DeLink it if it's linked to other problem already
         if (LayUtil.IsNumeric(ViewState["newfromreq"].ToString()))
         {
-            // An existing problem uses its own id. A new problem uses the highest problem id.
+            // An existing problem uses its own id. A new problem uses the id its insert returned.
             string newproblemid = strid;
             if (newproblemid == "")
             {
-                newproblemid = ProblemDA.GetMaxProblemId();
+                newproblemid = strNewProblemId;
             }
             string reqid = ViewState["newfromreq"].ToString();
             RequestDA.DeLinkReq2Problem(reqid, newproblemid);
@@ -472,7 +479,7 @@ public partial class ProblemInfo : System.Web.UI.Page
         string problemid = ViewState["sys_problem_id"].ToString();
         if (problemid == "")
         {
-            problemid = ProblemDA.GetMaxProblemId();
+            problemid = strNewProblemId;
         }
         else
         {
@@ -505,7 +512,7 @@ public partial class ProblemInfo : System.Web.UI.Page
         string linkid = "";
         if (problemid == "")
         {
-            problemid = ProblemDA.GetMaxProblemId();
+            problemid = strNewProblemId;
             linkid = problemid;
         }
         else
@@ -542,7 +549,7 @@ public partial class ProblemInfo : System.Web.UI.Page
         if (problemid == "")
         {
             bNew = true;
-            problemid = ProblemDA.GetMaxProblemId();
+            problemid = strNewProblemId;
             // From here on, the redirect URLs and later saves treat the record as existing.
             ViewState["sys_problem_id"] = problemid;
 
