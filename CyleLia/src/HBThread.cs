@@ -9356,7 +9356,7 @@ namespace CyleLia
                         strUserAttr = htMapFld["sys_username"].ToString();
                     string strUsername = "";
                     if (memberobj.Properties[strUserAttr].Value == null || memberobj.Properties[strUserAttr].Value.ToString() == "")
-                        return;
+                        continue;
 
                     strUsername = memberobj.Properties[strUserAttr].Value.ToString();
 

@@ -138,6 +138,47 @@ namespace HelpDesk.Tests
             finally { Restore("user", "sys_username", enabled, name, "jsmith", "mbrown"); }
         }
 
+        // A group whose members are an analyst, a contact without a user name and another analyst: the step's
+        // disable pass goes on past the contact, so the analyst after it stays enabled.
+        [Fact]
+        public void TheServicesDirectoryStepKeepsTheGroupMembersAfterOneWithoutAUserName()
+        {
+            List<string> enabled = Enabled("user", "sys_username");
+            string name = Database.Unique("Shift directory");
+            const string contact = "cn=Printer Vendor,dc=helpdesk,dc=local", group = "cn=Night Shift,dc=helpdesk,dc=local";
+            Ldap("ldapadd -c", "dn: " + contact + "\nobjectClass: inetOrgPerson\ncn: Printer Vendor\nsn: Vendor\n\ndn: " + group + "\nobjectClass: group\ncn: Night Shift\n"
+                + "member: cn=John Smith,ou=Staff,dc=helpdesk,dc=local\nmember: " + contact + "\nmember: cn=Mary Brown,ou=Staff,dc=helpdesk,dc=local\n");
+            foreach (string u in new[] { "jsmith", "mbrown" })
+                Sql("INSERT INTO [user] (sys_username, sys_userpwd, sys_disabled) VALUES (@n, 'x', 0)", u);
+            try
+            {
+                string id = Sql("INSERT INTO directory (sys_ldap_name, sys_foruser, sys_ldap_type, sys_ldap_server, sys_ldap_user, sys_ldap_pass, sys_filter_emptyemail, sys_auto_imp, sys_def_pass) VALUES (@n, 'user', 'Active Directory', '" + Server + "', '', '', 'false', '0', 'welcome'); SELECT SCOPE_IDENTITY()", name).ToString();
+                Sql("INSERT INTO directoryincl VALUES (@n, 'LDAP://127.0.0.1/" + group + "')", id);
+                Service().Call("ImportLdapUsers", id);
+                List<string> after = Enabled("user", "sys_username");
+                Assert.Contains("jsmith", after);
+                Assert.Contains("mbrown", after);
+            }
+            finally
+            {
+                Restore("user", "sys_username", enabled, name, "jsmith", "mbrown");
+                Ldap("ldapdelete \"" + group + "\" \"" + contact + "\"", "");
+            }
+        }
+
+        // Writes to the directory server as its administrator (stubs/ldap-setup.sh).
+        static void Ldap(string command, string ldif)
+        {
+            string[] words = command.Split(new[] { ' ' }, 2);
+            var psi = new System.Diagnostics.ProcessStartInfo(words[0], "-x -H ldap://127.0.0.1:389/ -D cn=admin,dc=helpdesk,dc=local -w admin " + words[1]) { UseShellExecute = false, RedirectStandardInput = true };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                p.StandardInput.Write(ldif);
+                p.StandardInput.Close();
+                p.WaitForExit(30000);
+            }
+        }
+
         // The service's classes in a domain of their own whose settings point its data folder (its Export folder takes
         // the step's log) at web/Data from the tests' folder.
         internal static MailTests.Service Service()
