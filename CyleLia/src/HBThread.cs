@@ -2237,9 +2237,7 @@ namespace CyleLia
                                         attfilename = DateTime.Now.Ticks + attfilename;
 
                                         // The saved file name keeps only letters, digits, "-" and
-                                        // ".". The web path below is built from attfilename,
-                                        // before this cleaning, so the two names differ whenever
-                                        // characters were removed.
+                                        // ".". The web path below ends in the same cleaned name.
                                         string cleanfilename = System.Text.RegularExpressions.Regex.Replace(Uri.UnescapeDataString(attfilename.Trim()), "[^0-9a-zA-Z-.]+", "", System.Text.RegularExpressions.RegexOptions.Compiled);
                                         // Body references take the form "cid:<Content-ID>". Every
                                         // occurrence is replaced with the web path after the save
@@ -2252,7 +2250,7 @@ namespace CyleLia
                                         // month-23 date could never be told apart, but 2024/11
                                         // gives "202411", the same segment as 2024-1 followed by
                                         // day folders. The directory on disk uses the same layout.
-                                        mailinlineimgpath = mailinlineimgpath + DataCommon.DataFolderName + "/MailInlineImage/" + dtStamp.Year + dtStamp.Month + "/" + dtStamp.Day + "/" + timetick + "/" + attfilename;
+                                        mailinlineimgpath = mailinlineimgpath + DataCommon.DataFolderName + "/MailInlineImage/" + dtStamp.Year + dtStamp.Month + "/" + dtStamp.Day + "/" + timetick + "/" + cleanfilename;
 
                                         try
                                         {
@@ -3047,7 +3045,7 @@ namespace CyleLia
                                     // gives the year digits then "3". The day is its own segment,
                                     // so day 7 gives "/7/".
                                     string strNewAttachmentPath = GetServerPath() + "/" + DataCommon.DataFolderName + "" + "/MailInlineImage/" + tmpDT.Year.ToString()
-                                                                  + tmpDT.Month + "/" + tmpDT.Day + "/" + strTick + "/" + strFNAtt;
+                                                                  + tmpDT.Month + "/" + tmpDT.Day + "/" + strTick + "/" + strImageCode;
 
                                     try
                                     {
@@ -3210,7 +3208,7 @@ namespace CyleLia
 
                                     string strSearchString = "cid:" + strAttContID;
                                     string strNewAttachmentPath = GetServerPath() + "/" + DataCommon.DataFolderName + "" + "/MailInlineImage/" + tmpDT.Year.ToString()
-                                                                + tmpDT.Month + "/" + tmpDT.Day + "/" + strTick + "/" + strFNAtt;
+                                                                + tmpDT.Month + "/" + tmpDT.Day + "/" + strTick + "/" + strImageCode;
 
                                     try
                                     {
@@ -3358,7 +3356,7 @@ namespace CyleLia
 
                                     string strSearchString = "cid:" + strAttContID;
                                     string strNewAttachmentPath = GetServerPath() + "/" + DataCommon.DataFolderName + "" + "/MailInlineImage/" + tmpDT.Year.ToString()
-                                                                + tmpDT.Month + "/" + tmpDT.Day + "/" + strTick + "/" + strFNAtt;
+                                                                + tmpDT.Month + "/" + tmpDT.Day + "/" + strTick + "/" + strImageCode;
 
                                     try
                                     {
@@ -4247,11 +4245,9 @@ namespace CyleLia
                                                 // moves between them.
                                                 strFileName = System.DateTime.Now.Ticks.ToString() + strFileName;
 
-                                                // The file on disk uses this filtered name, which
-                                                // keeps only letters, digits, '-' and '.'. The URL
-                                                // on line 260 still uses the unfiltered strFileName,
-                                                // so a name with spaces or other characters gives a
-                                                // URL that does not match the saved file.
+                                                // The file on disk and the URL below use this
+                                                // filtered name, which keeps only letters, digits,
+                                                // '-' and '.'.
                                                 strSaveFilePath = System.Text.RegularExpressions.Regex.Replace(System.Uri.UnescapeDataString(strFileName.Trim()), @"[^0-9a-zA-Z-.]+", "", RegexOptions.Compiled);
 
 
@@ -4262,7 +4258,7 @@ namespace CyleLia
                                                 // '/' separators. Both must share the same year,
                                                 // month, day and ticks parts for the link to
                                                 // resolve.
-                                                strImg = strImg + DataCommon.DataFolderName + "/" + "MailInlineImage" + "/" + tDate.Year.ToString() + tDate.Month + "/" + tDate.Day + "/" + strTicks + "/" + strFileName;
+                                                strImg = strImg + DataCommon.DataFolderName + "/" + "MailInlineImage" + "/" + tDate.Year.ToString() + tDate.Month + "/" + tDate.Day + "/" + strTicks + "/" + strSaveFilePath;
 
 
                                                 string strReplaceText = strImg;

@@ -165,6 +165,42 @@ public class ServiceTests
         }
     }
 
+    // An inline image whose file name holds a space: the link that replaces its cid: in the request's description
+    // names the file that the image was saved as, over POP3 and over IMAP.
+    [Theory]
+    [InlineData("pop3")]
+    [InlineData("imap")]
+    public void An_inline_image_whose_name_has_a_space_is_linked_to_its_saved_file(string method)
+    {
+        string subject = "Error on screen " + Guid.NewGuid().ToString("N"), desc = "", link = "";
+        string mailFolder = Path.Combine(Root, "web", "Data", "MailIn", (Convert.ToInt32(Scalar("SELECT ISNULL(IDENT_CURRENT('mailin'), 0)")) + 1).ToString());
+        var body = new MimeKit.BodyBuilder { HtmlBody = "<p>See <img src=\"cid:shot1\"></p>" };
+        body.LinkedResources.Add("screen shot.png", new byte[] { 137, 80, 78, 71 }, new MimeKit.ContentType("image", "png")).ContentId = "shot1";
+        var mail = new MimeKit.MimeMessage(new[] { MimeKit.MailboxAddress.Parse("enduser@localhost") }, new[] { MimeKit.MailboxAddress.Parse("helpdesk@localhost") }, subject, body.ToMessageBody());
+        using (var smtp = new MailKit.Net.Smtp.SmtpClient())
+        {
+            smtp.Connect("127.0.0.1", 25, SecureSocketOptions.None);
+            smtp.Send(mail);
+            smtp.Disconnect(true);
+        }
+        try
+        {
+            WithService(() =>
+            {
+                Assert.True(Eventually(() => (desc = Convert.ToString(Scalar("SELECT sys_problemdesc FROM [request] WHERE sys_problemsummary=@p0", subject))) != ""), "no request from the mail");
+                link = System.Text.RegularExpressions.Regex.Match(desc, "/MailInlineImage/([^\"]+)\"").Groups[1].Value;
+                Assert.True(link != "" && File.Exists(Path.Combine(Root, "web", "Data", "MailInlineImage", link)), "no saved file at the image's link: " + desc);
+            }, method);
+        }
+        finally
+        {
+            TakeFromMailbox("helpdesk", "helpdesk", subject);
+            string request = Convert.ToString(Scalar("SELECT sys_request_id FROM [request] WHERE sys_problemsummary=@p0", subject));
+            foreach (string folder in new[] { mailFolder, request == "" ? "" : Path.Combine(Root, "web", "Data", "RequestAttach", request), link == "" ? "" : Path.GetDirectoryName(Path.Combine(Root, "web", "Data", "MailInlineImage", link)) })
+                if (folder != "" && Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
+    }
+
     // Sets the mail settings (with the given in-mail method), starts the service as mono-service runs it, runs
     // the checks, then stops the service and puts the settings back.
     static void WithService(Action checks, string method = "pop3")
