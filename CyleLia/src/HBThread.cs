@@ -10321,10 +10321,8 @@ namespace CyleLia
             {
                 string address = result.Record[i].Address;
                 Console.WriteLine("messageUrl=" + address);
-                // FileMode.CreateNew throws IOException if the file already exists, so a second
-                // run over the same inbox fails at message0.eml unless the temp folder is cleared
-                // first.
-                FileStream fileStream = new FileStream(@"c:\temp\message" + i + ".eml", FileMode.CreateNew);
+                // FileMode.Create replaces a file left by an earlier run over the same inbox.
+                FileStream fileStream = new FileStream(@"c:\temp\message" + i + ".eml", FileMode.Create);
                 
                 Stream inputStream = resource.GetInputStream(address);
                 byte[] buffer = new byte[4096];
@@ -10362,9 +10360,9 @@ namespace CyleLia
                     // Path.GetFileName strips any directory part, so a name like "a/b.txt" is
                     // written as "b.txt" directly under c:\temp.
                     fileName = Path.GetFileName(fileName);
-                    // Attachments from different messages share c:\temp, so two attachments with
-                    // the same name make CreateNew throw on the second.
-                    fileStream = new FileStream(@"c:\temp\" + fileName, FileMode.CreateNew);
+                    // Attachments from different messages share c:\temp, so of two attachments
+                    // with the same name the second replaces the first.
+                    fileStream = new FileStream(@"c:\temp\" + fileName, FileMode.Create);
 
                     inputStream = resource.GetInputStream(attachments[j].Address);
                     buffer = new byte[2048];
