@@ -3995,14 +3995,13 @@ namespace CyleLia
 
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Code Implement Starts Here", System.DateTime.Now);
 
-                // This inner try keeps one failing message from reaching the outer catch, which
-                // would report an auth error. The catch is outside the loop, though, so an
-                // exception that escapes a single message still ends the pass for all later
-                // messages.
-                try
+                // This inner try, around each message, keeps one failing message from reaching
+                // the outer catch, which would report an auth error, and from ending the pass for
+                // the later messages. The failing message is not deleted from the server.
+                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "For Loop Starts Here ", System.DateTime.Now);
+                for (int i = 0; i < infos.Length; i++)
                 {
-                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "For Loop Starts Here ", System.DateTime.Now);
-                    for (int i = 0; i < infos.Length; i++)
+                    try
                     {
                         EAGetMail.MailInfo info = infos[i];
                         Console.WriteLine("Index: {0}; Size: {1}; UIDL: {2}",
@@ -4643,12 +4642,12 @@ namespace CyleLia
                             }
                         }
                     }
-                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "For Loop Ends Here ", System.DateTime.Now);
+                    catch (Exception ex)
+                    {
+                        LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process ReceiveExchangeEmailIMAP Error 888 ", ex.ToString(), System.DateTime.Now);
+                    }
                 }
-                catch (Exception ex)
-                {
-                    LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process ReceiveExchangeEmailIMAP Error 888 ", ex.ToString(), System.DateTime.Now);
-                }
+                LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "For Loop Ends Here ", System.DateTime.Now);
 
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Background Process", "Code Implement Ends Here", System.DateTime.Now);
                 LayUtilDA.LogInfo(LayUtilDA.LogType.Error, "Quit Client ", "Quit", System.DateTime.Now);               
