@@ -6498,7 +6498,14 @@ namespace CyleLia
             }
             else if (strBRSel_Field == "euser_sys_ouname")
             {
-                strBRInVal = Convert.ToString(dsMailEUser.Tables[0].Rows[0]["sys_ouname"]);
+                try
+                {
+                    strBRInVal = Convert.ToString(dsMailEUser.Tables[0].Rows[0]["sys_ouname"]);
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
             }
             else if (htMailVal[strBRSel_Field] != null)
             {
