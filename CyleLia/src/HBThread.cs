@@ -7561,7 +7561,8 @@ namespace CyleLia
                 cmdIns.Parameters.Add(sprm);
             }
             strSQL.Append(")" + strSQL2.ToString() + ")");
-            cmdIns.CommandText = strSQL.ToString();
+            cmdIns.CommandText = strSQL.ToString() + "; SET @sys_new_comment_id = SCOPE_IDENTITY()";
+            cmdIns.Parameters.Add("@sys_new_comment_id", SqlDbType.BigInt).Direction = ParameterDirection.Output;
             bool blResult = LayUtilDA.RunSqlCmd(cmdIns);
             if (!MailDA.CopyAttachFrmMail(drMailIn["sys_mail_id"].ToString(), strId, strTypePrefix))
             {
@@ -7642,7 +7643,8 @@ namespace CyleLia
 
 
             //Start of notification
-            string strCommentId = ReqDA.GetMaxCommentId();
+            // The comment id is the one its own insert returned.
+            string strCommentId = Convert.ToString(cmdIns.Parameters["@sys_new_comment_id"].Value);
             if (strRequestId != "")
             {
                 if (blIsAnalyst)
