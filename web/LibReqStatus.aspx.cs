@@ -199,7 +199,8 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
 
         // sys_changestatus holds five dash-separated parts: days-label-code-closedby-solution,
         // e.g. "5-Open Date-1-admin-Resolved". The second part is not read here. Fewer than five
-        // parts throws, and a dash inside the closed-by text shifts part of it into the solution.
+        // parts throws. The closed-by text is saved with "%" and "-" written as "%25" and "%2D",
+        // so a dash in it does not shift the parts; the solution, the last part, keeps its dashes.
         if (dr["sys_changestatus"].ToString() != "" && dr["sys_changestatus"].ToString() != "NULL")
         {
             string changestatus = dr["sys_changestatus"].ToString();
@@ -208,7 +209,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 string[] ary = changestatus.Split(new char[] { '-' }, 5);
                 ddchangeStatus.SelectedValue = ary[2];
                 txtNoOfDays.Text = ary[0];
-                txtClosedby.Text = ary[3];
+                txtClosedby.Text = ary[3].Replace("%2D", "-").Replace("%25", "%");
                 txtSolution.Text = ary[4];
 
                 if (ddchangeStatus.SelectedValue == "0")
@@ -365,7 +366,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     return;
                 }
 
-                LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text + "-" + txtSolution.Text);
+                LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
             }
             else if (strCmd == "Update")
             {
@@ -393,7 +394,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     txtSolution.Text = "";
                 }
 
-                LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text + "-" + txtSolution.Text);
+                LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
             }
 
             txtNoOfDays.Enabled = false;
@@ -411,7 +412,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 return;
             }
 
-            LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text + "-" + txtSolution.Text);
+            LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
         }
         else if (strCmd == "Update")
         {
@@ -428,7 +429,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 return;
             }
 
-            LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text + "-" + txtSolution.Text);
+            LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
         }
 
         txtNoOfDays.Enabled = false;

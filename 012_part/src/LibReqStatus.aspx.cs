@@ -158,8 +158,8 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
         // sys_changestatus holds five dash-separated parts:
         // days-itemtext-selectedvalue-closedby-solution, e.g. "30-Open Date-1-admin-Done" gives
         // days 30, rule value 1, closed-by "admin", solution "Done". Index 2 carries the rule
-        // value; a dash typed inside days or closed-by text shifts the parts, while the solution
-        // keeps any dashes it contains.
+        // value; a dash typed inside days shifts the parts. The closed-by text is saved with "%"
+        // and "-" written as "%25" and "%2D", and the solution keeps any dashes it contains.
         if (theRow["sys_changestatus"].ToString() != "" && theRow["sys_changestatus"].ToString() != "NULL")
         {
             string ds1 = theRow["sys_changestatus"].ToString();
@@ -168,7 +168,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 string[] changestatus = ds1.Split(new char[] { '-' }, 5);
                 ddchangeStatus.SelectedValue = changestatus[2];
                 txtNoOfDays.Text = changestatus[0];
-                txtClosedby.Text = changestatus[3];
+                txtClosedby.Text = changestatus[3].Replace("%2D", "-").Replace("%25", "%");
                 txtSolution.Text = changestatus[4];
 
                 if (ddchangeStatus.SelectedValue == "0")
@@ -304,7 +304,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
 
                 // The rule string is built in the same five-part order that btnEditPre_Clicked
                 // splits, so both sides must change together.
-                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text + "-" + txtSolution.Text);
+                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
             }
 
             
@@ -333,7 +333,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 { txtNoOfDays.Text = ""; } 
                 if (txtSolution.Text == "")
                 { txtSolution.Text = ""; } 
-                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + txtClosedby.Text + "-" + txtSolution.Text );
+                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text );
             }
                         txtNoOfDays.Enabled = false;
 
@@ -352,7 +352,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     return;
                 }
 
-                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + txtClosedby.Text + "-" + txtSolution.Text );
+                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text );
             }
 
             
@@ -375,7 +375,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     lbMSG.Text = "Failed to save.";
                     return;
                 }
-                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text + "-" + txtSolution.Text);
+                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
             }
             txtNoOfDays.Enabled = false;
             txtSolution.Enabled = false;

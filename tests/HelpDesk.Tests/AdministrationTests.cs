@@ -59,6 +59,21 @@ namespace HelpDesk.Tests
         }
 
         [Fact]
+        public void StatusRuleWithADashInItsClosedByIsSavedAndReadBack()
+        {
+            string name = Database.Unique("Sts");
+            Db("INSERT INTO status (sys_status, sys_suspend, sys_allowenduser, sys_statusforcecolor, sys_statuscolor, sys_status_type, sys_status_value, sys_changestatus) VALUES (@p0, 0, 0, '0', '#FFFFFF', 1, 'False', '5-Open Date-1-admin-Reset')", name);
+            SiteClient c = SiteClient.Analyst();
+            c.Get("LibReqStatus.aspx");
+            string edit = Name(c.Html, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\"[^>]*>" + name + "</a>");
+            c.PostBack(edit);
+            c.Post(V("dialogInfo$txtClosedby", "Jean-Paul", "dialogInfo$txtSolution", "Reset - done"), "dialogInfo$btnUpdate");
+            c.PostBack(edit);
+            Assert.Equal("Jean-Paul", c.Fields()["dialogInfo$txtClosedby"]);
+            Assert.Equal("Reset - done", c.Fields()["dialogInfo$txtSolution"]);
+        }
+
+        [Fact]
         public void UrgencyIsAdded()
         {
             string name = Database.Unique("Urg");
