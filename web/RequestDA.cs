@@ -1289,8 +1289,8 @@ public partial class RequestDA
         {
             // For example, with a request open 09:00 to 17:00 (480 minutes) and a suspension from
             // 08:00 to 10:00, 120 minutes are added and 60 are taken off here, which leaves 420
-            // minutes counted.
-            spanSuspended = spanSuspended - dtStart.Subtract(dataFirst.dtStart);
+            // minutes counted. A suspension that ended before dtStart is taken off up to its end.
+            spanSuspended = spanSuspended - (System.DateTime.Compare(dataFirst.dtEnd, dtStart) < 0 ? dataFirst.dtEnd : dtStart).Subtract(dataFirst.dtStart);
         }
 
         if (intSuspLoc != -1)
