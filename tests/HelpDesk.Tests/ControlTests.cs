@@ -294,6 +294,18 @@ public class ControlTests
     }
 
     [Fact]
+    public void WebDataMenuKeepsItsSelectedItemWhenTheItemIsCopied() { InSite(WebDataMenuClonePage); }
+
+    static void WebDataMenuClonePage()
+    {
+        var menu = new Infragistics.Web.UI.NavigationControls.WebDataMenu { ID = "menu" };
+        Infragistics.Web.UI.NavigationControls.DataMenuItem copy = null;
+        Run(pb => { menu.Items.Add("Requests").Selected = true; copy = menu.Items[0].Clone(true); }, null, menu);
+        Assert.Same(menu.Items[0], menu.SelectedItem);
+        Assert.True(copy.Selected);
+    }
+
+    [Fact]
     public void WebMaskEditorKeepsTheDigitsOfAValueAcrossAPostBack() { InSite(WebMaskEditorPage); }
 
     static void WebMaskEditorPage()

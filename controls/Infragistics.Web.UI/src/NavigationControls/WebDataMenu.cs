@@ -521,8 +521,8 @@ namespace Infragistics.Web.UI.NavigationControls
 
         public override object Clone()
         {
-            // The constructor already sets NavControl, so properties copied below that depend on
-            // it (Selected in particular) act on the same menu as the source.
+            // The constructor already sets NavControl, so the clone refers to the same menu as the
+            // source.
             DataMenuItem clone = new DataMenuItem((NavControl as WebDataMenu));
             clone.NavControl = this.NavControl;
             clone.Value = this.Value;
@@ -540,9 +540,9 @@ namespace Infragistics.Web.UI.NavigationControls
             clone.ImageToolTip = this.ImageToolTip;
             clone.Key = this.Key;
             clone.NavigateUrl = this.NavigateUrl;
-            // The Selected setter also updates the menu. Cloning a selected item therefore moves
-            // the menu's SelectedItem onto the clone.
-            clone.Selected = this.Selected;
+            // Only the flag is copied: the Selected setter would make the clone, which is in no
+            // collection yet, the menu's SelectedItem.
+            clone.SetValue(ClientUIFlags.Selected, this.Selected);
             clone.Target = this.Target;
             clone.TemplateId = this.TemplateId;
             // Text is copied after IsSeparator, so a separator clone receives the localized
