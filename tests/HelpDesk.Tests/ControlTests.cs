@@ -306,6 +306,18 @@ public class ControlTests
     }
 
     [Fact]
+    public void WebDataMenuTakesAnItemAddedSelectedAsItsSelectedItem() { InSite(WebDataMenuAddSelectedPage); }
+
+    static void WebDataMenuAddSelectedPage()
+    {
+        var menu = new Infragistics.Web.UI.NavigationControls.WebDataMenu { ID = "menu" };
+        var item = new Infragistics.Web.UI.NavigationControls.DataMenuItem("Requests") { Selected = true };
+        Run(pb => { menu.Items.Add("Home").Selected = true; menu.Items.Add(item); }, null, menu);
+        Assert.Same(item, menu.SelectedItem);
+        Assert.False(menu.Items[0].Selected);
+    }
+
+    [Fact]
     public void WebMaskEditorKeepsTheDigitsOfAValueAcrossAPostBack() { InSite(WebMaskEditorPage); }
 
     static void WebMaskEditorPage()

@@ -720,13 +720,14 @@ namespace Infragistics.Web.UI.NavigationControls
                 return;
             }
 
-            // The Selected setter is re-run after NavControl is assigned so that an item marked
-            // selected while detached now registers as the menu's SelectedItem.
+            // The Selected setter is re-run after NavControl is assigned and the item is in the
+            // collection, so that an item marked selected while detached now registers as the
+            // menu's SelectedItem.
             item.NavControl = DataMenu;
+            this.InternalAdd(item);
             // Assigning the property to itself is intentional: it replays the setter's side effect
             // on the menu.
             item.Selected = item.Selected;
-            this.InternalAdd(item);
             // References to ControlMain and Owner are walked down through all descendants only
             // when the collection tracks view state. Otherwise they are left to whoever attaches
             // the collection later.
