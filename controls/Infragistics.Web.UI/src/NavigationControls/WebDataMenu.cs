@@ -654,9 +654,8 @@ namespace Infragistics.Web.UI.NavigationControls
             DataMenuItem item = (DataMenuItem)webObject;
             if (_imageUrlDescriptor != null)
             {
-                // ToString is called on the raw field value, so a null value in a data row will
-                // throw here.
-                item.ImageUrl = _imageUrlDescriptor.GetValue(value).ToString();
+                // A null field value gives an empty image URL.
+                item.ImageUrl = Convert.ToString(_imageUrlDescriptor.GetValue(value));
             }
 
             // The image URL is set before the base binding runs, so base bindings that write
