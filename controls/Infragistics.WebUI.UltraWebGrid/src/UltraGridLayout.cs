@@ -5911,7 +5911,7 @@ namespace Infragistics.WebUI.UltraWebGrid
                     }
                     break;
                 case (GridStyleRole.AddNewBox):
-                    if (this.GroupByBox.HasStyle)
+                    if (this.AddNewBox.HasStyle)
                     {
                         sb.Append(me.WebAgent.GetClassName(this.AddNewBox.BoxStyle));
                     }
