@@ -2084,7 +2084,7 @@ namespace Infragistics.WebUI.WebHtmlEditor
 
         private void cmdToolbarRemoveItem_Click(object sender, System.EventArgs e)
         {
-            if (this.lvwToolbarItems.Items.Count > 0)
+            if (this.lvwToolbarItems.SelectedItems.Count > 0)
             {
                 cmdApply.Text = this.strApply;
                 // The list view and Toolbar.Items are kept in the same order, and each list item's
