@@ -45,8 +45,8 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			for ( ; indexColumn < columnCount; indexColumn ++ )
 			{
 				ColumnDesc layoutHelper = manager.CurrentColumn;
-				// Hidden columns move neither cursor, unlike in the header, where the shared
-				// cursor advances for every column.
+				// A hidden column gets no worksheet column, but the shared cursor advances for
+				// every column, as in the header, so the next column is read.
 				if ( ! layoutHelper.Hidden )
 				{
 					if ( ! ( layoutHelper.IsGroupBy && band.Grid.DisplayLayout.GroupByColumnsHiddenDefault != GroupByColumnsHidden.No ) )
@@ -96,9 +96,8 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 						// empty gap in the sheet.
 						tempCursor.NextColumn( );
 					}
-
-					this.Cursor.NextColumn( );
 				}
+				this.Cursor.NextColumn( );
 				exportHelper.currentPos.X = tempCursor.Column;
 				exportHelper.currentPos.Y = tempCursor.Row;
 
