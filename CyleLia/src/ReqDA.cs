@@ -535,11 +535,11 @@ namespace CyleLia
                 tsSus += sp.dtEnd.Subtract(sp.dtStart);
                 iLastSus = i;
             }
-            // Only the first suspension is trimmed back to dtFrom. Any others that end before
-            // dtFrom stay fully counted.
+            // Only the first suspension is trimmed back to dtFrom, or taken off up to its end when
+            // it ended before dtFrom. Any others that end before dtFrom stay fully counted.
             SusPeriod spTmp = list.ElementAt(0);
             if (DateTime.Compare(spTmp.dtStart, dtFrom) < 0)
-                tsSus -= dtFrom.Subtract(spTmp.dtStart);
+                tsSus -= (DateTime.Compare(spTmp.dtEnd, dtFrom) < 0 ? spTmp.dtEnd : dtFrom).Subtract(spTmp.dtStart);
 
             // iLastSus stays -1 when every suspension starts at or after dtEnd, and then there is
             // nothing to trim at the end.
