@@ -130,8 +130,7 @@ public class MailTests : IDisposable
         Assert.Empty(Directory.GetFiles(dir));
     }
 
-    // The service's IMAP reader works over TLS only (a plain connection that greets OK makes it return
-    // false), hence IMAPS on 993.
+    // The service's IMAP reader over TLS, IMAPS on 993 (ServiceTests reads a plain IMAP mailbox).
     [Fact]
     public void ActiveUpImapReaderStoresMailSentThroughSmtp()
     {
