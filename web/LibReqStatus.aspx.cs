@@ -287,6 +287,13 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
         txtClosedby.Enabled = true;
     }
 
+    // The closed-by text as the rule stores it: "%" and "-" written as "%25" and "%2D", so that a dash in it
+    // does not shift the rule's dash-separated parts (btnEditPre_Clicked reads it back).
+    private string StoredClosedBy()
+    {
+        return txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D");
+    }
+
     private void ShowMsg(string strMsg)
     {
         lbMsg1.Text = strMsg;
@@ -366,7 +373,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     return;
                 }
 
-                LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
+                LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + StoredClosedBy() + "-" + txtSolution.Text);
             }
             else if (strCmd == "Update")
             {
@@ -394,7 +401,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     txtSolution.Text = "";
                 }
 
-                LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
+                LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + StoredClosedBy() + "-" + txtSolution.Text);
             }
 
             txtNoOfDays.Enabled = false;
@@ -412,7 +419,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 return;
             }
 
-            LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
+            LibReqStatusDA.InsertStatus(textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + StoredClosedBy() + "-" + txtSolution.Text);
         }
         else if (strCmd == "Update")
         {
@@ -429,7 +436,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 return;
             }
 
-            LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
+            LibReqStatusDA.UpdateStatusById(strId, textStatus.Text, iOnhold, iAllowUser, iForceColor, strColor, ichangestatus, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + StoredClosedBy() + "-" + txtSolution.Text);
         }
 
         txtNoOfDays.Enabled = false;

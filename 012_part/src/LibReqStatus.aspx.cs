@@ -239,6 +239,13 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
             txtClosedby.Enabled = true;
         }
     }
+    // The closed-by text as the rule stores it: "%" and "-" written as "%25" and "%2D", so that a dash in it
+    // does not shift the rule's dash-separated parts (btnEditPre_Clicked reads it back).
+    private string StoredClosedBy()
+    {
+        return txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D");
+    }
+
     private void ShowMsg(string strMsg)
     {
         lbMsg1.Text = strMsg;
@@ -304,7 +311,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
 
                 // The rule string is built in the same five-part order that btnEditPre_Clicked
                 // splits, so both sides must change together.
-                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
+                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + StoredClosedBy() + "-" + txtSolution.Text);
             }
 
             
@@ -333,7 +340,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                 { txtNoOfDays.Text = ""; } 
                 if (txtSolution.Text == "")
                 { txtSolution.Text = ""; } 
-                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text );
+                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + StoredClosedBy() + "-" + txtSolution.Text );
             }
                         txtNoOfDays.Enabled = false;
 
@@ -352,7 +359,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     return;
                 }
 
-                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text );
+                LibReqStatusDA.InsertStatus(textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, "False", txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue+ "-" + StoredClosedBy() + "-" + txtSolution.Text );
             }
 
             
@@ -375,7 +382,7 @@ public partial class Admin_LibReqStatus : System.Web.UI.Page
                     lbMSG.Text = "Failed to save.";
                     return;
                 }
-                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + txtClosedby.Text.Replace("%", "%25").Replace("-", "%2D") + "-" + txtSolution.Text);
+                LibReqStatusDA.UpdateStatusById(statusid, textStatus.Text, onsuspend, allowenduser, forcecolor, fieldColor, isenabled, txtNoOfDays.Text + "-" + ddchangeStatus.SelectedItem + "-" + ddchangeStatus.SelectedValue + "-" + StoredClosedBy() + "-" + txtSolution.Text);
             }
             txtNoOfDays.Enabled = false;
             txtSolution.Enabled = false;
